@@ -1,0 +1,12 @@
+using System.Collections.Generic;
+
+namespace BrasaRex.DTO.NDID
+{
+    /// <summary>
+    /// A counted product list.
+    /// </summary>
+    public class ProductList : TotalRecords
+    {
+        List<ProductEntity> Products { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+namespace BrasaRex.DTO.OpenAccOnline
+{
+	public enum JHWDocType
+	{
+        /// <summary>
+        /// CitizenId is 1 and Passport is 6. None is 0, the default value.
+        /// </summary>
+        CitizenId = 1,
+        Passport = 6,
+
+        None = 0
+    }
+}

@@ -1,0 +1,17 @@
+namespace BrasaRex.DTO
+{
+	/// <summary>
+	/// Favourite transfer channel codes from 1 to 8. No member has the value 0.
+	/// </summary>
+	public enum TranFavType
+	{
+        TrdPartyFENLAREX = 1,
+        ORFT = 2,
+        SMART = 3,
+        BAHTNET = 4,
+        SWIFT = 5,
+        ForeignDRAFT = 6,
+        P2P = 7,
+        EWallet = 8,
+	}
+}

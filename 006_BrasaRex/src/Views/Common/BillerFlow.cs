@@ -1,0 +1,15 @@
+using BrasaRex.ViewModels.Billers;
+
+namespace BrasaRex.Views.Common
+{
+    public enum BillerFlow
+    {
+        /// <summary>
+        /// Where the biller flow was entered. FromTransaction is 0, the default value.
+        /// </summary>
+        FromTransaction,
+        FromFavorite,
+        FromAutoPay,
+        FromEWallet
+    }
+}

@@ -1,0 +1,14 @@
+namespace BrasaRex.Views.Custom
+{
+    /// <summary>
+    /// Gray is 0, the default colour.
+    /// </summary>
+    public enum ColorLineEntry
+    {
+        Gray,
+        KSEGray,
+        Yellow,
+        Red,
+        RedBlack
+    }
+}

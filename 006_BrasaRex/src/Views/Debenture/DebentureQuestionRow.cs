@@ -1,0 +1,147 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using BrasaRex.DTO;
+using BrasaRex.Resources;
+using BrasaRex.Views.MFAO;
+using BrasaRex.Views.MFAO.QuestionRow;
+using Xamarin.Forms;
+
+namespace BrasaRex.Views.Debenture
+{
+    /// <summary>
+    /// One question row: keeps a single radio choice selected, records the pass state or the chosen
+    /// answer, and asks the hosting page to recheck after every tap.
+    /// </summary>
+    public class DebentureQuestionRow : Grid, INotifyPropertyChanged
+    {
+        private DebentureChoiceRadioButton Choice1;
+        private DebentureChoiceRadioButton Choice2;
+        private DebentureChoiceRadioButton Choice3;
+        private DebentureChoiceRadioButton Choice4;
+        private List<DebentureChoiceRadioButton> Choice;
+        private DebentureQuestionRiskEntity QuestionChoiceSet;
+        private QuestionFATCAEntity QuestionSet;
+        private Label Question;
+        private BoxView UnderLine;
+        private QuestionStyle type;
+        private Page page;
+
+        public bool IsFatcaPass { get; set; }
+        public bool IsRiskPass { get; set; }
+        public int Selection { get; set; }
+
+        private void Ontap(object sender, EventArgs e)
+        {
+            for (int i = 0; i < Choice.Count; i++)
+            {
+                var current = (DebentureChoiceRadioButton)sender;
+                if (Choice.IndexOf(current) != i)
+                {
+                    Choice[i].OnOtherTap();
+                }
+                else
+                {
+                    Choice[i].OnTapThis();
+                }
+            }
+            if (type == QuestionStyle.Fatca) 
+            {
+                // The cast assumes a tax-status row is always hosted by an MFAOFatca page; any
+                // other page throws here.
+                var fatca = (MFAOFatca)page;
+                // Only the second choice counts as a passing answer for a tax-status question;
+                // every other choice fails.
+                if (Choice[1].syrorelRadioButton.Checked)
+                {
+                    IsFatcaPass = true;
+                }
+                else
+                {
+                    // The alert shows only when the answer moves from a passing choice to a
+                    // failing one, so repeated taps on failing choices stay silent.
+                    if (IsFatcaPass)
+                    {
+                        fatca.DisplayAlert("", MFAOResources.FatcaAlart, "OK");
+                    }
+                    IsFatcaPass = false;
+                }
+                fatca.CheckPass();
+            }
+            else
+            {
+                // IsRiskPass is never set back to false here, so once any choice is checked it
+                // stays true. Selection is one-based: the third choice gives 3.
+                for (int i = 0; i < Choice.Count; i++)
+                {
+                    if (Choice[i].syrorelRadioButton.Checked)
+                    {
+                        IsRiskPass = true;
+                        Selection = i + 1;
+                    }
+                }
+                var risk = (IDebentureRiskPage)page;
+                risk.CheckPass();
+            }
+        }
+
+        /// <summary>
+        /// Same handling as Ontap, so both tap routes leave identical state.
+        /// </summary>
+        private void OnTappedRadio(object sender, EventArgs e)
+        {
+            for (int i = 0; i < Choice.Count; i++)
+            {
+                var current = (DebentureChoiceRadioButton)sender;
+                if (Choice.IndexOf(current) != i)
+                {
+                    Choice[i].OnOtherTap();
+                }
+                else
+                {
+                    Choice[i].OnTapThis();
+                }
+            }
+            if (type == QuestionStyle.Fatca)
+            {
+                var fatca = (MFAOFatca)page;
+                if (Choice[1].syrorelRadioButton.Checked)
+                {
+                    IsFatcaPass = true;
+                }
+                else
+                {
+                    if (IsFatcaPass)
+                    {
+                        fatca.DisplayAlert("", MFAOResources.FatcaAlart, "OK");
+                    }
+                    IsFatcaPass = false;
+                }
+                fatca.CheckPass();
+            }
+            else
+            {
+                for (int i = 0; i < Choice.Count; i++)
+                {
+                    if (Choice[i].syrorelRadioButton.Checked)
+                    {
+                        IsRiskPass = true;
+                        Selection = i + 1;
+                    }
+                }
+                var risk = (IDebentureRiskPage)page;
+                risk.CheckPass();
+            }
+        }
+
+        public void SetCheckedRadio(int choiceNumber, bool isChecked)
+        {
+            // choiceNumber is one-based and must be between 1 and the number of choices, otherwise
+            // the index is out of range.
+            Choice[choiceNumber - 1].syrorelRadioButton.Checked = isChecked;
+            // Unchecking records Selection as choiceNumber anyway, with IsRiskPass false.
+            IsRiskPass = isChecked;
+            Selection = choiceNumber;
+        }
+    }
+}

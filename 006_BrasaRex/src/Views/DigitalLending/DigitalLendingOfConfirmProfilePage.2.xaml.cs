@@ -1,0 +1,12 @@
+using BrasaRex.Models;
+using BrasaRex.Services;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace BrasaRex.Views.DigitalLending
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class DigitalLendingOfConfirmProfilePage : ContentPage
+    {
+    }
+}

@@ -1,0 +1,16 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace BrasaRex.Views.Login
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class LoginTempPinPage : ContentPage
+    {
+        public LoginTempPinPage()
+        {
+            InitializeComponent();
+            // The page draws its own back bar in row 0, so the platform bar is hidden.
+            NavigationPage.SetHasNavigationBar(this, false);
+        }
+    }
+}

@@ -1,0 +1,15 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace BrasaRex.Views.OpenAccOnline.ApplyDebitCard
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class ApplyDebitCardEditAddressPage : ContentPage
+    {
+		public ApplyDebitCardEditAddressPage ()
+		{
+			// Builds the XAML layout; named fields like EntryAddressNo stay null until this runs.
+			InitializeComponent ();
+		}
+	}
+}

@@ -1,0 +1,15 @@
+using BrasaRex.Services;
+
+namespace BrasaRex.Droid.Services
+{
+    /// <summary>
+    /// Page content is loaded relative to the APK's assets folder.
+    /// </summary>
+    public class BaseUrl : IBaseUrl
+    {
+        public string Get()
+        {
+            return "file:///android_asset/";
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using System;
+using BrasaRex.Services;
+
+namespace BrasaRex.Droid.Services
+{
+    public class FacebookService : IFacebookService
+    {
+        /// <summary>
+        /// Does nothing on this platform.
+        /// </summary>
+        [Obsolete]
+        public void Share(string contentURL, string contentTitle = null, string contentDescription = null, string imageURL = null)
+        {
+
+        }
+    }
+}

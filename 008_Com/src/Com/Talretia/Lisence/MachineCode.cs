@@ -1,0 +1,4 @@
+namespace Com.Talretia.Lisence {
+	public partial class MachineCode {
+	}
+}
