@@ -1,6 +1,7 @@
 #region
 
 using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
 using BrasaRex.Services;
 using BrasaRex.SAL;
 using BrasaRex.Services.Api;

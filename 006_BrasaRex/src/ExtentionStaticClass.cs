@@ -650,6 +650,14 @@ namespace BrasaRex
             return string.IsNullOrEmpty(value) || string.IsNullOrWhiteSpace(value);
         }
 
+        /// <summary>
+        /// "Y" for true, "N" for false: the consent action value the services take.
+        /// </summary>
+        public static string ToYN(this bool value)
+        {
+            return value ? "Y" : "N";
+        }
+
         public static string RemoveChar(this string value, params char[] allCharToRemove)
         {
             if (value == null)

@@ -12,7 +12,6 @@ namespace BrasaRex.APP { }
 namespace BrasaRex.Abstracts { }
 namespace BrasaRex.Actions { }
 namespace BrasaRex.Additionals { }
-namespace BrasaRex.Animation { }
 namespace BrasaRex.Annotations { }
 namespace BrasaRex.Api { }
 namespace BrasaRex.AppDelegate { }
@@ -133,7 +132,6 @@ namespace BrasaRex.DTO.BillPayment { }
 namespace BrasaRex.DTO.Billers { }
 namespace BrasaRex.DTO.Body { }
 namespace BrasaRex.DTO.BorrowMoney { }
-namespace BrasaRex.DTO.BrasaRex { }
 namespace BrasaRex.DTO.CRM.Customer { }
 namespace BrasaRex.DTO.CS { }
 namespace BrasaRex.DTO.CampaignVoucherDTO { }
@@ -328,7 +326,6 @@ namespace BrasaRex.Database { }
 namespace BrasaRex.DateTimeTool { }
 namespace BrasaRex.Dependency { }
 namespace BrasaRex.DependencyServiecs { }
-namespace BrasaRex.Device { }
 namespace BrasaRex.Dialog { }
 namespace BrasaRex.Domain { }
 namespace BrasaRex.DomainUtils { }
@@ -366,10 +363,6 @@ namespace BrasaRex.Graph { }
 namespace BrasaRex.GraphQL { }
 namespace BrasaRex.GraphQL.Ghoul { }
 namespace BrasaRex.GraphQL.OpenHouse { }
-namespace BrasaRex.Helper { }
-namespace BrasaRex.Helper.Class { }
-namespace BrasaRex.Helper.DataHelper { }
-namespace BrasaRex.Helper.ExceptionHelper { }
 namespace BrasaRex.Helpers { }
 namespace BrasaRex.Helpers.Class { }
 namespace BrasaRex.Helpers.Debenture { }
@@ -769,7 +762,6 @@ namespace BrasaRex.ViewModels.Popups { }
 namespace BrasaRex.ViewModels.Prime.PackageFlow { }
 namespace BrasaRex.ViewModels.PrimeViewModel { }
 namespace BrasaRex.ViewModels.RSPMutualFund { }
-namespace BrasaRex.ViewModels.Resources { }
 namespace BrasaRex.ViewModels.Resx { }
 namespace BrasaRex.ViewModels.SafeDistance { }
 namespace BrasaRex.ViewModels.Suitability.Debenture { }
@@ -789,19 +781,11 @@ namespace BrasaRex.Views.AccountOpenBuy { }
 namespace BrasaRex.Views.Accounts { }
 namespace BrasaRex.Views.Adapters { }
 namespace BrasaRex.Views.Alert { }
-namespace BrasaRex.Views.Animation { }
 namespace BrasaRex.Views.Announcements { }
-namespace BrasaRex.Views.App { }
 namespace BrasaRex.Views.AppList { }
 namespace BrasaRex.Views.AppSecurity { }
 namespace BrasaRex.Views.AppSetting { }
 namespace BrasaRex.Views.AppTutorial { }
-namespace BrasaRex.Views.Application.CarLoan { }
-namespace BrasaRex.Views.Application.CarLoan.Data { }
-namespace BrasaRex.Views.Application.CardChecking { }
-namespace BrasaRex.Views.Application.CardProduct { }
-namespace BrasaRex.Views.Application.DigitalLanding.Model { }
-namespace BrasaRex.Views.Application.DigitalLanding.OpenHouse { }
 namespace BrasaRex.Views.Apply.ATM { }
 namespace BrasaRex.Views.Apply.DebitCard { }
 namespace BrasaRex.Views.ApplyNewAccount { }
@@ -876,7 +860,6 @@ namespace BrasaRex.Views.CustomerCare { }
 namespace BrasaRex.Views.Customer_and_POLicy { }
 namespace BrasaRex.Views.D4V { }
 namespace BrasaRex.Views.DL { }
-namespace BrasaRex.Views.DTO { }
 namespace BrasaRex.Views.Dashboard { }
 namespace BrasaRex.Views.Debenture.Tabs { }
 namespace BrasaRex.Views.Debit { }
@@ -1179,8 +1162,6 @@ namespace BrasaRex.Views.Securities { }
 namespace BrasaRex.Views.Security_Communications.SecurityNotifications { }
 namespace BrasaRex.Views.SelectTransaction.Custom { }
 namespace BrasaRex.Views.Service { }
-namespace BrasaRex.Views.Services { }
-namespace BrasaRex.Views.Services.DeleteService { }
 namespace BrasaRex.Views.ServicesV4 { }
 namespace BrasaRex.Views.Setting { }
 namespace BrasaRex.Views.Settings { }
@@ -1257,7 +1238,6 @@ namespace BrasaRex.Views.UserProfile.MyReferral { }
 namespace BrasaRex.Views.UserProfile.PinCode { }
 namespace BrasaRex.Views.UserProfile.ResetPassword { }
 namespace BrasaRex.Views.UserProfile.UpdateFatca { }
-namespace BrasaRex.Views.UserProfile.UserProfileResources { }
 namespace BrasaRex.Views.UserProfile.WiFi { }
 namespace BrasaRex.Views.Util { }
 namespace BrasaRex.Views.Utilities { }
@@ -1330,4 +1310,14 @@ namespace nkma.Controls.Kit { }
 namespace nkma.Controls.Kit.SkiaSharpKits { }
 namespace param_interface { }
 namespace xBrasaRex.Utiliy { }
+namespace Rg.Plugins.Popup.Animations { }
+namespace Rg.Plugins.Popup.Enums { }
+namespace Rg.Plugins.Popup.Events { }
+namespace Rg.Plugins.Popup.Generic { }
+namespace ZXing.Net.Mobile.Core { }
 
+namespace BrasaRex.Constant { }
+namespace BrasaRex.DTO.Account { }
+namespace BrasaRex.DTO.Constant { }
+namespace BrasaRex.DTO.SYROREL { }
+namespace BrasaRex.Views.NLP.Features.View { }

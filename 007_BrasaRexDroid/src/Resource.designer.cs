@@ -1,10 +1,114 @@
 #pragma warning disable 1591
 
+[assembly: global::Android.Runtime.ResourceDesignerAttribute("BrasaRex.Droid.Resource", IsApplication=true)]
+
 namespace BrasaRex.Droid {
 	
 	
     [System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Android.Build.Tasks", "1.0.0.0")]
 	public partial class Resource {
+		
+		public partial class Color {
+			
+			// aapt resource value: 0x7f050000
+			public const int gray = 2131034112;
+			
+			static Color() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Color() {
+			}
+		}
+		
+		public partial class Drawable {
+			
+			// aapt resource value: 0x7f070160
+			public const int icon = 2131165536;
+			
+			// aapt resource value: 0x7f070161
+			public const int icon_noti_hd = 2131165537;
+			
+			// aapt resource value: 0x7f07017e
+			public const int pin_atm = 2131165566;
+			
+			// aapt resource value: 0x7f07017f
+			public const int pin_branch = 2131165567;
+			
+			// aapt resource value: 0x7f070180
+			public const int pin_branch_autoloan = 2131165568;
+			
+			static Drawable() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Drawable() {
+			}
+		}
+		
+		public partial class Id {
+			
+			// aapt resource value: 0x7f0a0000
+			public const int fingerprint_btn_Cancel = 2131361792;
+			
+			// aapt resource value: 0x7f0a0001
+			public const int fingerprint_status = 2131361793;
+			
+			static Id() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Id() {
+			}
+		}
+		
+		public partial class Layout {
+			
+			// aapt resource value: 0x7f0c0000
+			public const int Tabbar = 2131492864;
+			
+			// aapt resource value: 0x7f0c0001
+			public const int Toolbar = 2131492865;
+			
+			// aapt resource value: 0x7f0c0002
+			public const int fingerprint_dialog = 2131492866;
+			
+			static Layout() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Layout() {
+			}
+		}
+		
+		public partial class Mipmap {
+			
+			// aapt resource value: 0x7f0d0000
+			public const int ic_launcher = 2131558400;
+			
+			static Mipmap() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Mipmap() {
+			}
+		}
+		
+		public partial class Style {
+			
+			// aapt resource value: 0x7f100000
+			public const int LaunchTheme = 2131755008;
+			
+			// aapt resource value: 0x7f100001
+			public const int MyTheme = 2131755009;
+			
+			static Style() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Style() {
+			}
+		}
 		
 		public partial class String {
 			
@@ -904,6 +1008,18 @@ namespace BrasaRex.Droid {
 			
 			// aapt resource value: 0x7f0f012a
 			public const int visa = 2131689770;
+			
+			// aapt resource value: 0x7f0f012b
+			public const int facebook_app_id = 2131689771;
+			
+			// aapt resource value: 0x7f0f012c
+			public const int fingerprint_dialog_title = 2131689772;
+			
+			// aapt resource value: 0x7f0f012d
+			public const int fingerprint_error_user_canceled = 2131689773;
+			
+			// aapt resource value: 0x7f0f012e
+			public const int scan_failed = 2131689774;
 			
 			static String() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();

@@ -1,5 +1,6 @@
 using System;
 using Android.Runtime;
+using Java.Interop;
 
 namespace Com.Evdemex.Sdk {
 	public partial class EvdemexNotificationConfig {

@@ -17,7 +17,7 @@ namespace Com.Evdemex.Sdk
         }
 
         [global::Android.Runtime.Register(".ctor", "()V", "")]
-        public EvdemexPushServiceDefault() : base(IntPtr.Zero, JniHandleOwnership.DoNotTransfer)
+        public unsafe EvdemexPushServiceDefault() : base(IntPtr.Zero, JniHandleOwnership.DoNotTransfer)
         {
             // An instance reached from Java through the protected handle constructor already holds
             // a handle, so no second Java object is created here.

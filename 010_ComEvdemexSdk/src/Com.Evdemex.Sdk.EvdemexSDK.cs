@@ -62,7 +62,7 @@ namespace Com.Evdemex.Sdk {
 			_members.InstanceMethods.FinishCreateInstance ("()V", this, null);
 		}
 
-		public static new global::Com.Evdemex.Sdk.Config.EvdemexConfig Config {
+		public static new unsafe global::Com.Evdemex.Sdk.Config.EvdemexConfig Config {
 			[Register ("getConfig", "()Lcom/evdemex/sdk/config/EvdemexConfig;", "")]
 			get {
 				const string __id = "getConfig.()Lcom/evdemex/sdk/config/EvdemexConfig;";

@@ -144,7 +144,7 @@ namespace Com.Evdemex.Sdk
 		{
 			try {
 				var __args = stackalloc JniArgumentValue [1];
-				__args [0] = new JniArgumentValue ((exception == null) ? IntPtr.Zero : ((global::Java.Lang.Object) exception).Handle);
+				__args [0] = new JniArgumentValue ((exception == null) ? IntPtr.Zero : exception.Handle);
 				// InvokeVirtualVoidMethod dispatches virtually, so a Java subclass override runs;
 				// when this object is a managed subclass, the Java side calls back into the
 				// registered n_ handler instead.

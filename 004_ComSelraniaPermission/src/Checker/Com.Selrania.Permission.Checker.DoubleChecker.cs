@@ -6,7 +6,7 @@ using Java.Interop;
 namespace Com.Selrania.Permission.Checker {
 	// Metadata.xml XPath class reference: path="/api/package[@name='com.selrania.permission.checker']/class[@name='DoubleChecker']"
 	[global::Android.Runtime.Register ("com/selrania/permission/checker/DoubleChecker", DoNotGenerateAcw=true)]
-	public sealed partial class DoubleChecker : global::Java.Lang.Object, global::Com.Selrania.Permission.IPermissionChecker {
+	public sealed partial class DoubleChecker : global::Java.Lang.Object, global::Com.Selrania.Permission.Checker.IPermissionChecker {
 		internal static global::System.IntPtr class_ref {
 			get {
 				return _members.JniPeerType.PeerReference.Handle;

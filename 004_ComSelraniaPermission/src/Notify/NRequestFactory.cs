@@ -6,7 +6,7 @@ namespace Com.Selrania.Permission.Notify {
 
 	// Metadata.xml XPath class reference: path="/api/package[@name='com.selrania.permission.notify']/class[@name='NRequestFactory']"
 	[global::Android.Runtime.Register ("com/selrania/permission/notify/NRequestFactory", DoNotGenerateAcw=true)]
-	public class NRequestFactory : global::Java.Lang.Object, global::Com.Selrania.Permission.Notify.IPermissionRequestFactory {
+	public class NRequestFactory : global::Java.Lang.Object, global::Com.Selrania.Permission.Notify.Notify.IPermissionRequestFactory {
 		/// <summary>
 		/// The name here must match the Register attribute above. Every method lookup through
 		/// _members resolves against this Java class.

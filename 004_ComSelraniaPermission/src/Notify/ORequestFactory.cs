@@ -5,7 +5,7 @@ using Java.Interop;
 namespace Com.Selrania.Permission.Notify {
 	// Metadata.xml XPath class reference: path="/api/package[@name='com.selrania.permission.notify']/class[@name='ORequestFactory']"
 	[global::Android.Runtime.Register ("com/selrania/permission/notify/ORequestFactory", DoNotGenerateAcw=true)]
-	public class ORequestFactory : global::Java.Lang.Object, global::Com.Selrania.Permission.Notify.IPermissionRequestFactory {
+	public class ORequestFactory : global::Java.Lang.Object, global::Com.Selrania.Permission.Notify.Notify.IPermissionRequestFactory {
 
 		/// <summary>
 		/// The class name must stay in step with the Register attribute; method IDs are resolved

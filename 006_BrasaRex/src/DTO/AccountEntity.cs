@@ -480,5 +480,13 @@ namespace BrasaRex.DTO
 
         public string AutomationIdSetLabelUnitHolder { get; set; }
         public string AutomationIdSetDropDownUnitHolder { get; set; }
+
+        /// <summary>
+        /// Unit-holder account fields: the holder's name in each language and "1" when a sales
+        /// person is recorded for the account.
+        /// </summary>
+        public string NameEN { get; set; }
+        public string NameTH { get; set; }
+        public string HaveSales { get; set; }
     }
 }

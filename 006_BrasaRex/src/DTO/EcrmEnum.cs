@@ -252,7 +252,8 @@ namespace BrasaRex.DTO
         NONE = 0,
         REGISTER = 1,
         REGISTER_DIRECT = 2,
-        FORGOT_PASSWORD = 3
+        FORGOT_PASSWORD = 3,
+        INVALID_AUTH = -1
     }
 
     public enum RegisterChannel
@@ -309,7 +310,8 @@ namespace BrasaRex.DTO
         SendRequestTransferList = 3,
         BillTransfer = 4,
         BillPayment = 5,
-        DeRegister = 6
+        DeRegister = 6,
+        NotSet = 0,
     }
 
     public enum RTPType
@@ -391,7 +393,8 @@ namespace BrasaRex.DTO
 
     public enum AssetCompanyType
     {
-        KSM = 1
+        KSM = 1,
+        TORLEVEX = 2,
     }
 
     public enum CheckVersionMFNW
@@ -461,7 +464,13 @@ namespace BrasaRex.DTO
     public enum InvestingSelect
     {
         Case1 = 1,
-        Case2 = 2
+        Case2 = 2,
+        // A minimum subscription sum is present (Case1): the recommended funds, kept from the
+        // last order; without it (Case2) the guaranteed/other funds.
+        PERSISTED = Case1,
+        RecommendedFundList = Case1,
+        GUARANTEE = Case2,
+        OtherFunds = Case2,
     }
 
     public enum FundGroupCode
@@ -492,7 +501,10 @@ namespace BrasaRex.DTO
         groupFund_FundType = 7,
         RSP_Buy = 8, 
         RSP_Sell = 9,
-        RSP_Switch = 10
+        RSP_Switch = 10,
+        Investing = Buy,
+        Withdraw = Sell,
+        groupFund_AssetManage = groupFund_AssetMng,
     }
 
     public enum RSPTransactionState
@@ -505,7 +517,8 @@ namespace BrasaRex.DTO
     {
         Insert = 1,
         Update = 2,
-        Delete = 3
+        Delete = 3,
+        Unknown = 0,
     }
 
     /// <summary>
@@ -542,7 +555,9 @@ namespace BrasaRex.DTO
         SMARTA_RECOMMEND_EXISTING = 3,
         SMARTA_NOREC_EXISTING = 4,
         SMARTA_RECOMMEND_REC_ALL = 5,
-        SMARTA_RECOMMEND_REC_SINGLE = 6
+        SMARTA_RECOMMEND_REC_SINGLE = 6,
+        NAVROBOINVSUBINV = 7,
+        NAVROBOINVSUBRMF = 8,
     }
 
     public enum FlowName

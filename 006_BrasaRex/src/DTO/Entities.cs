@@ -42,6 +42,18 @@ namespace BrasaRex.DTO
         /// Open Mutual Time will run to Checking EAISession until Has Error Retun EAIErrorCode
         /// </summary>
         public string EAIErrorCode { get; set; }
+        /// <summary>
+        /// Message text that goes with the result, for example a check that failed.
+        /// </summary>
+        public string Message { get; set; }
+        /// <summary>
+        /// True when the call succeeded, that is when ErrorCode reports no error.
+        /// </summary>
+        public bool IsSuccess => !IsError();
+        /// <summary>
+        /// Same as IsSuccess: the returned code is a success code.
+        /// </summary>
+        public bool IsSuccessCode => !IsError();
         #endregion
     }
 
@@ -259,6 +271,8 @@ namespace BrasaRex.DTO
         public string riskUserBr { get; set; }
 
         public string riskUserDept { get; set; }
+
+        public DateTime? RiskDate { get; set; }
     }
 
     /// <summary>
@@ -389,6 +403,21 @@ namespace BrasaRex.DTO
         /// WayChoose
         /// </summary>
         public NewSuitWayChooseType WayChoose { get; set; }
+
+        /// <summary>
+        /// The account the profile belongs to and the recommended allocation, one percentage per
+        /// asset group (as text), with the risk score and the SID value of the holder.
+        /// </summary>
+        public string AccNo { get; set; }
+        public string AccName { get; set; }
+        public string AccHolderName { get; set; }
+        public string SidValue { get; set; }
+        public string RiskScore { get; set; }
+        public string Percent1 { get; set; }
+        public string Percent2 { get; set; }
+        public string Percent3 { get; set; }
+        public string Percent4 { get; set; }
+        public string Percent5 { get; set; }
     }
 
     public class RoboEntity : BaseEntity

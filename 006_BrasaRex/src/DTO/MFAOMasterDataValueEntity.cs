@@ -23,5 +23,9 @@ namespace BrasaRex.DTO
         /// </summary>
         public List<MFAOMasterDataValueEntity> MasterData { get; set; } = new List<MFAOMasterDataValueEntity>();
 
+        /// <summary>
+        /// Title (name prefix) choices.
+        /// </summary>
+        public List<string> title { get; set; } = new List<string>();
     }
 }

@@ -63,6 +63,11 @@ namespace BrasaRex.DTO
 		public string AssetClass { get; set; }
 
         #endregion
+
+        /// <summary>
+        /// The fund this holding is in.
+        /// </summary>
+        public MutualFundInfoEntity FundInfo { get; set; }
     }
 
     /// <summary>

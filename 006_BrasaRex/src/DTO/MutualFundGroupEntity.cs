@@ -29,5 +29,6 @@ namespace BrasaRex.DTO
 
         #endregion
 
+        public System.Collections.Generic.List<MutualFundInfoEntity> FundInfo { get; set; }
     }
 }

@@ -149,6 +149,16 @@ namespace BrasaRex.DTO
             }
         }
         #endregion
+
+        /// <summary>
+        /// The order being entered: the amount or the units, whether all units are sold, whether an
+        /// RSP plan is changed, and the kind of sale.
+        /// </summary>
+        public double Amount { get; set; }
+        public double Unit { get; set; }
+        public bool isSellAll { get; set; }
+        public bool IsUpdateRSP { get; set; }
+        public UIFundTransactionSubType tranSubType { get; set; }
     }
 
     /// <summary>

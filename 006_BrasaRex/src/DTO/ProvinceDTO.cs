@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Newtonsoft.Json;
 
 namespace BrasaRex.DTO
 {
@@ -48,6 +49,17 @@ namespace BrasaRex.DTO
         public string ProvinceCodeRM { get; set; }
 
         public DistrictAlvavikList District { get; set; }
+
+        /// <summary>
+        /// The names the address pickers use: ID is ProvinceCode, Name is ProvinceName and Districts
+        /// the province's district list.
+        /// </summary>
+        [JsonIgnore]
+        public string ID { get { return ProvinceCode; } set { ProvinceCode = value; } }
+        [JsonIgnore]
+        public string Name { get { return ProvinceName; } set { ProvinceName = value; } }
+        [JsonIgnore]
+        public List<DistrictAlvavikEntity> Districts => District?.Districts;
     }
 
     public class DistrictAlvavikList : TotalRecords
@@ -72,6 +84,14 @@ namespace BrasaRex.DTO
         /// Sub-districts belonging to this district; each carries its postal code.
         /// </summary>
         public TumbolAlvavikList SubDistrict { get; set; }
+
+        /// <summary>
+        /// Picker names: Name is DistrictName and Tumbols the district's sub-district list.
+        /// </summary>
+        [JsonIgnore]
+        public string Name { get { return DistrictName; } set { DistrictName = value; } }
+        [JsonIgnore]
+        public List<TumbolAlvavikEntity> Tumbols => SubDistrict?.SubDistricts;
     }
 
     public class TumbolAlvavikList : TotalRecords
@@ -93,5 +113,19 @@ namespace BrasaRex.DTO
         public string TumbolNameEng { get; set; }
         public string Postal_Code { get; set; }
         public string NameDisplay { get; set; }
+
+        /// <summary>
+        /// Picker names: Name is TumbolName; PostCodes starts as the one Postal_Code and can be
+        /// replaced.
+        /// </summary>
+        [JsonIgnore]
+        public string Name { get { return TumbolName; } set { TumbolName = value; } }
+        private List<string> _postCodes;
+        [JsonIgnore]
+        public List<string> PostCodes
+        {
+            get { return _postCodes ?? (_postCodes = Postal_Code == null ? new List<string>() : new List<string> { Postal_Code }); }
+            set { _postCodes = value; }
+        }
     }
 }

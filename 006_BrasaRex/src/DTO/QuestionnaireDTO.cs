@@ -217,6 +217,7 @@ namespace BrasaRex.DTO
         public string DescrTH { get { return _descrTH; } set { _descrTH = value; } }
         public string DescrEN { get { return _descrEN; } set { _descrEN = value; } }
 
+        public string DetailID { get; set; }
     }
 
     public class QuestionFATCAList : TotalRecords

@@ -84,6 +84,26 @@ namespace BrasaRex.DTO
         /// </summary>
         public bool? IsViewPDF { get; set; }
         public string UrlFile { get; set; }
+
+        /// <summary>
+        /// API factory statement: the account it is for, its lines, the number of lines in all
+        /// pages and whether this page is the last one.
+        /// </summary>
+        public Statement.HostBridgeAccountEntity AccountInfo { get; set; }
+        public List<AccountTransactionEntity> TransactionList { get; set; }
+        public int TotalCount { get; set; }
+        public bool CheckFinalData { get; set; }
+
+        private string _errorDescription;
+        /// <summary>
+        /// Error text shown on the statement page; falls back to ErrorMessage when the service
+        /// sends none, as results built from an exception do.
+        /// </summary>
+        public string ErrorDescription
+        {
+            get { return _errorDescription ?? ErrorMessage; }
+            set { _errorDescription = value; }
+        }
     }
 
     /// <summary>

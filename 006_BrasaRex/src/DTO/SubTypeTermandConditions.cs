@@ -50,5 +50,6 @@ namespace BrasaRex.DTO
 		DVP = 79,
 		EPayTermAndCon = 76,
 		DebenturePDPA = 80,
+		ApplyDebitCard = ConsentDSavingApplyDebitCard,
     }
 }

@@ -277,5 +277,14 @@ namespace BrasaRex.DTO
         #endregion
 
 
+        /// <summary>
+        /// The policy holder's sex ("M"/"F") and address, like the other members without a slot
+        /// number.
+        /// </summary>
+        public string Sex { get; set; }
+        public string Province { get; set; }
+        public string District { get; set; }
+        public string SubDistrict { get; set; }
+        public string ZipCode { get; set; }
     }
 }

@@ -13,5 +13,8 @@ namespace BrasaRex.DTO
         ForeignDRAFT = 6,
         P2P = 7,
         EWallet = 8,
+        // A payee of this bank (the third-party on-us transfer).
+        OnUs = TrdPartyFENLAREX,
+        Download = 9,
 	}
 }

@@ -246,20 +246,20 @@ namespace BrasaRex.DTO
             {
                 switch (this.TransactionType)
                 {
-                    case TransactionType.TransferLoan:
+                    case TransactionType.LoanWithDraw:
                         {
                             return BrasaRex.Resources.NewLoanResources.loan_from_acc_no_22 +
                                string.Format(" {0}-{1}-{2}-{3}", this.FrAccNo.Substring(0, 3), this.FrAccNo.Substring(3, 1),
                                this.FrAccNo.Substring(4, 5), this.FrAccNo.Substring(9, 1));
                         }
-                    // TopupLoan and TransferLoanIntraBank share the same label.
-                    case TransactionType.TopupLoan:
+                    // LoanOwner (46) and LoanOther (47) share the same label.
+                    case TransactionType.LoanOwner:
                         {
                             return BrasaRex.Resources.NewLoanResources.loan_from_acc_no_46_47 +
                                string.Format(" {0}-{1}-{2}-{3}", this.FrAccNo.Substring(0, 3), this.FrAccNo.Substring(3, 1),
                                this.FrAccNo.Substring(4, 5), this.FrAccNo.Substring(9, 1));
                         }
-                    case TransactionType.TransferLoanIntraBank:
+                    case TransactionType.LoanOther:
                         {
                             return BrasaRex.Resources.NewLoanResources.loan_from_acc_no_46_47 +
                                string.Format(" {0}-{1}-{2}-{3}", this.FrAccNo.Substring(0, 3), this.FrAccNo.Substring(3, 1),
@@ -287,19 +287,19 @@ namespace BrasaRex.DTO
 
                 switch (this.TransactionType)
                 {
-                    case TransactionType.TransferLoan:
+                    case TransactionType.LoanWithDraw:
                         {
                             return BrasaRex.Resources.NewLoanResources.loan_to_acc_no_22 + 
                                 string.Format(" {0}-{1}-{2}-{3}", this.ToAccNo.Substring(0, 3), this.ToAccNo.Substring(3, 1), 
                                 this.ToAccNo.Substring(4, 5), this.ToAccNo.Substring(9, 1));
                         }
-                    case TransactionType.TopupLoan:
+                    case TransactionType.LoanOwner:
                         {
                             return BrasaRex.Resources.NewLoanResources.loan_to_acc_no_46_47 +
                                 string.Format(" {0}-{1}-{2}-{3}", this.ToAccNo.Substring(0, 3), this.ToAccNo.Substring(3, 1),
                                 this.ToAccNo.Substring(4, 5), this.ToAccNo.Substring(9, 1));
                         }
-                    case TransactionType.TransferLoanIntraBank:
+                    case TransactionType.LoanOther:
                         {
                             return BrasaRex.Resources.NewLoanResources.loan_to_acc_no_46_47 +
                                 string.Format(" {0}-{1}-{2}-{3}", this.ToAccNo.Substring(0, 3), this.ToAccNo.Substring(3, 1),

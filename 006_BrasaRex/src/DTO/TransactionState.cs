@@ -10,6 +10,8 @@ namespace BrasaRex.DTO
         ConfirmOTP,
         TranFinish,
         RequestMobileAtATMSuccess = 14,
-        ATMTransactionFail = 15
+        ATMTransactionFail = 15,
+        // TranFinish is the successful end of a transaction.
+        Success = TranFinish,
     }
 }

@@ -141,5 +141,7 @@ namespace BrasaRex.DTO
         BillAlertPayment = 163,
         MobileTopupPackage = 169,
         PAPlusInsurance = 168,
+        // The mobile top-up paid on the top-up page (PaymentModes.TopUp).
+        TopUp = MobileTopup,
     }
 }

@@ -2149,5 +2149,11 @@ namespace BrasaRex.Resources {
                 return ResourceManager.GetString("button_Cancel", resourceCulture);
             }
         }
+        
+        internal static string car4cash_alert_message36 {
+            get {
+                return ResourceManager.GetString("car4cash_alert_message36", resourceCulture);
+            }
+        }
     }
 }

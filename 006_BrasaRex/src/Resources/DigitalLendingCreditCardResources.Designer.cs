@@ -2850,5 +2850,59 @@ namespace BrasaRex.Resources {
                 return ResourceManager.GetString("registerdetail_confirm_checkbox_ps2_thaionly", resourceCulture);
             }
         }
+        
+        internal static string document_list_process_title_work_status {
+            get {
+                return ResourceManager.GetString("document_list_process_title_work_status", resourceCulture);
+            }
+        }
+        
+        internal static string document_list_process_title_pay_method {
+            get {
+                return ResourceManager.GetString("document_list_process_title_pay_method", resourceCulture);
+            }
+        }
+        
+        internal static string document_list_process_title_additional_request_document_list {
+            get {
+                return ResourceManager.GetString("document_list_process_title_additional_request_document_list", resourceCulture);
+            }
+        }
+        
+        internal static string document_list_process_title_additional_not_request_document {
+            get {
+                return ResourceManager.GetString("document_list_process_title_additional_not_request_document", resourceCulture);
+            }
+        }
+        
+        internal static string document_list_process_title_additional_only_request_document {
+            get {
+                return ResourceManager.GetString("document_list_process_title_additional_only_request_document", resourceCulture);
+            }
+        }
+        
+        internal static string receive_method_text_1 {
+            get {
+                return ResourceManager.GetString("receive_method_text_1", resourceCulture);
+            }
+        }
+        
+        internal static string receive_method_text_2 {
+            get {
+                return ResourceManager.GetString("receive_method_text_2", resourceCulture);
+            }
+        }
+        
+        internal static string pay_method_text_1 {
+            get {
+                return ResourceManager.GetString("pay_method_text_1", resourceCulture);
+            }
+        }
+        
+        internal static string pay_method_text_2 {
+            get {
+                return ResourceManager.GetString("pay_method_text_2", resourceCulture);
+            }
+        }
     }
 }

@@ -1699,5 +1699,11 @@ namespace BrasaRex.Resources {
                 return ResourceManager.GetString("MutualFund_Recommend_No_Account", resourceCulture);
             }
         }
+        
+        internal static string RSPMutualFundEditNotification {
+            get {
+                return ResourceManager.GetString("RSPMutualFundEditNotification", resourceCulture);
+            }
+        }
     }
 }

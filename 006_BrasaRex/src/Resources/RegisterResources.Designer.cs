@@ -921,5 +921,113 @@ namespace BrasaRex.Resources {
                 return ResourceManager.GetString("Your_Account_Info", resourceCulture);
             }
         }
+        
+        internal static string TitleName {
+            get {
+                return ResourceManager.GetString("TitleName", resourceCulture);
+            }
+        }
+        
+        internal static string Error_tax_firstname {
+            get {
+                return ResourceManager.GetString("Error_tax_firstname", resourceCulture);
+            }
+        }
+        
+        internal static string FirstName {
+            get {
+                return ResourceManager.GetString("FirstName", resourceCulture);
+            }
+        }
+        
+        internal static string LastName {
+            get {
+                return ResourceManager.GetString("LastName", resourceCulture);
+            }
+        }
+        
+        internal static string Citizenship {
+            get {
+                return ResourceManager.GetString("Citizenship", resourceCulture);
+            }
+        }
+        
+        internal static string dateofbirth {
+            get {
+                return ResourceManager.GetString("dateofbirth", resourceCulture);
+            }
+        }
+        
+        internal static string PromptCitizenCard {
+            get {
+                return ResourceManager.GetString("PromptCitizenCard", resourceCulture);
+            }
+        }
+        
+        internal static string CitizenCard {
+            get {
+                return ResourceManager.GetString("CitizenCard", resourceCulture);
+            }
+        }
+        
+        internal static string telephone {
+            get {
+                return ResourceManager.GetString("telephone", resourceCulture);
+            }
+        }
+        
+        internal static string EmailAdress {
+            get {
+                return ResourceManager.GetString("EmailAdress", resourceCulture);
+            }
+        }
+        
+        internal static string addressNo {
+            get {
+                return ResourceManager.GetString("addressNo", resourceCulture);
+            }
+        }
+        
+        internal static string Province {
+            get {
+                return ResourceManager.GetString("Province", resourceCulture);
+            }
+        }
+        
+        internal static string Amphur {
+            get {
+                return ResourceManager.GetString("Amphur", resourceCulture);
+            }
+        }
+        
+        internal static string District {
+            get {
+                return ResourceManager.GetString("District", resourceCulture);
+            }
+        }
+        
+        internal static string zipcode {
+            get {
+                return ResourceManager.GetString("zipcode", resourceCulture);
+            }
+        }
+        
+        internal static string SelectBeneficiary {
+            get {
+                return ResourceManager.GetString("SelectBeneficiary", resourceCulture);
+            }
+        }
+        
+        internal static string TypeA {
+            get {
+                return ResourceManager.GetString("TypeA", resourceCulture);
+            }
+        }
+        
+        internal static string PhysicalPolicy_ToAddress {
+            get {
+                return ResourceManager.GetString("PhysicalPolicy_ToAddress", resourceCulture);
+            }
+        }
     }
 }

@@ -1318,5 +1318,53 @@ namespace BrasaRex.Resources {
                 return ResourceManager.GetString("ZipCode", resourceCulture);
             }
         }
+        
+        public static string Login_button_cancel {
+            get {
+                return ResourceManager.GetString("Login_button_cancel", resourceCulture);
+            }
+        }
+        
+        public static string channel_DALDENOR {
+            get {
+                return ResourceManager.GetString("channel_DALDENOR", resourceCulture);
+            }
+        }
+        
+        public static string UserProfileResources_MainPage_confirm_logout_return_user_title_subMenu {
+            get {
+                return ResourceManager.GetString("UserProfileResources_MainPage_confirm_logout_return_user_title_subMenu", resourceCulture);
+            }
+        }
+        
+        public static string UserProfileResources_MainPage_confirm_logout_return_user_desc_subMenu {
+            get {
+                return ResourceManager.GetString("UserProfileResources_MainPage_confirm_logout_return_user_desc_subMenu", resourceCulture);
+            }
+        }
+        
+        public static string UserProfileResources_MainPage_confirm_logout_return_user_confirm_button {
+            get {
+                return ResourceManager.GetString("UserProfileResources_MainPage_confirm_logout_return_user_confirm_button", resourceCulture);
+            }
+        }
+        
+        public static string ELVELIA_All_Not_Available {
+            get {
+                return ResourceManager.GetString("ELVELIA_All_Not_Available", resourceCulture);
+            }
+        }
+        
+        public static string ELVELIA_No_Account {
+            get {
+                return ResourceManager.GetString("ELVELIA_No_Account", resourceCulture);
+            }
+        }
+        
+        public static string Sticker_and_Chargebills_Display_MainFunc_path_DetailsTitle {
+            get {
+                return ResourceManager.GetString("Sticker_and_Chargebills_Display_MainFunc_path_DetailsTitle", resourceCulture);
+            }
+        }
     }
 }

@@ -919,5 +919,95 @@ namespace BrasaRex.Resources {
                 return ResourceManager.GetString("Year", resourceCulture);
             }
         }
+        
+        internal static string Register {
+            get {
+                return ResourceManager.GetString("Register", resourceCulture);
+            }
+        }
+        
+        internal static string InformationSet {
+            get {
+                return ResourceManager.GetString("InformationSet", resourceCulture);
+            }
+        }
+        
+        internal static string TravellerProfile {
+            get {
+                return ResourceManager.GetString("TravellerProfile", resourceCulture);
+            }
+        }
+        
+        internal static string PersonalGender {
+            get {
+                return ResourceManager.GetString("PersonalGender", resourceCulture);
+            }
+        }
+        
+        internal static string error_sex {
+            get {
+                return ResourceManager.GetString("error_sex", resourceCulture);
+            }
+        }
+        
+        internal static string PhoneTravel {
+            get {
+                return ResourceManager.GetString("PhoneTravel", resourceCulture);
+            }
+        }
+        
+        internal static string PersonalMail {
+            get {
+                return ResourceManager.GetString("PersonalMail", resourceCulture);
+            }
+        }
+        
+        internal static string ZipCode {
+            get {
+                return ResourceManager.GetString("ZipCode", resourceCulture);
+            }
+        }
+        
+        internal static string Flight {
+            get {
+                return ResourceManager.GetString("Flight", resourceCulture);
+            }
+        }
+        
+        internal static string Arrival {
+            get {
+                return ResourceManager.GetString("Arrival", resourceCulture);
+            }
+        }
+        
+        internal static string Next {
+            get {
+                return ResourceManager.GetString("Next", resourceCulture);
+            }
+        }
+        
+        internal static string Sir {
+            get {
+                return ResourceManager.GetString("Sir", resourceCulture);
+            }
+        }
+        
+        internal static string Lady {
+            get {
+                return ResourceManager.GetString("Lady", resourceCulture);
+            }
+        }
+        
+        internal static string Company {
+            get {
+                return ResourceManager.GetString("Company", resourceCulture);
+            }
+        }
+        
+        internal static string Individual {
+            get {
+                return ResourceManager.GetString("Individual", resourceCulture);
+            }
+        }
     }
 }

@@ -211,5 +211,23 @@ namespace BrasaRex.Resources {
                 return ResourceManager.GetString("submenu_transaction", resourceCulture);
             }
         }
+        
+        internal static string title_OTP_Failed {
+            get {
+                return ResourceManager.GetString("title_OTP_Failed", resourceCulture);
+            }
+        }
+        
+        internal static string button_Failed_OTP {
+            get {
+                return ResourceManager.GetString("button_Failed_OTP", resourceCulture);
+            }
+        }
+        
+        internal static string button_confirm {
+            get {
+                return ResourceManager.GetString("button_confirm", resourceCulture);
+            }
+        }
     }
 }

@@ -1276,5 +1276,41 @@ namespace BrasaRex.Resources {
                 return ResourceManager.GetString("Ver_No_Email", resourceCulture);
             }
         }
+        
+        internal static string EditProfile_HeaderTitle {
+            get {
+                return ResourceManager.GetString("EditProfile_HeaderTitle", resourceCulture);
+            }
+        }
+        
+        internal static string UserProfile_NameLabel {
+            get {
+                return ResourceManager.GetString("UserProfile_NameLabel", resourceCulture);
+            }
+        }
+        
+        internal static string UserProfile_EmailLabel {
+            get {
+                return ResourceManager.GetString("UserProfile_EmailLabel", resourceCulture);
+            }
+        }
+        
+        internal static string EditProfile_Email_Placeholder {
+            get {
+                return ResourceManager.GetString("EditProfile_Email_Placeholder", resourceCulture);
+            }
+        }
+        
+        internal static string UserProfile_AddressLabel {
+            get {
+                return ResourceManager.GetString("UserProfile_AddressLabel", resourceCulture);
+            }
+        }
+        
+        internal static string UserProfile_AddressPlaHolderLabel {
+            get {
+                return ResourceManager.GetString("UserProfile_AddressPlaHolderLabel", resourceCulture);
+            }
+        }
     }
 }

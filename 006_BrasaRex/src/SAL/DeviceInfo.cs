@@ -102,6 +102,10 @@ namespace BrasaRex.SAL
 		public string MacAddress {get;set;} = null;
 		public string DeviceSerial {get;set;} = null;
 		/// <summary>
+		/// Bundle (package) id of the app, sent as Origin to the robo service.
+		/// </summary>
+		public string BundleID {get;set;} = null;
+		/// <summary>
 		/// Reported state only; this class does not check the device itself.
 		/// </summary>
 		public bool IsDeviceRooted {get;set;} = false;

@@ -2743,6 +2743,15 @@ namespace BrasaRex.SAL
 		public string AnalyticSessionId { get; } = Guid.NewGuid().ToString();
 		public string AnalyticUserLoginSessionId { get; set; }
 		/// <summary>
+		/// Analytics id of the app install, sent to the robo service as IAPID; null until the
+		/// analytics service gives one.
+		/// </summary>
+		public Guid? AnalyticGuid { get; set; }
+		/// <summary>
+		/// Firebase authentication token, sent to the robo service as REFID when set.
+		/// </summary>
+		public string FireBaseAuthToken { get; set; }
+		/// <summary>
 		/// Returns an uppercase hex MD5 with no separators, for example 32 hex characters for any
 		/// non-empty input. Null maps to null and an empty string maps to an empty string, so
 		/// neither is hashed.

@@ -14,16 +14,6 @@ namespace BrasaRex.SAL
         /// instance rather than a copy.
         /// </summary>
         private energy.TransactionEntity _savedTransactionEntity = null;
-        /// <summary>
-        /// Field initializers run once per connection instance, so a settings change made after
-        /// construction is not reflected in this URL.
-        /// </summary>
-        private string URL_MKP_PAYMENT = PrinoMex.BASEURL + PrinoMex.Current.MKPConfig.URL_MKP_PAYMENT;
-        /// <summary>
-        /// Shared by the banner, token and blacklist calls, while payment confirmations go to
-        /// URL_MKP_PAYMENT.
-        /// </summary>
-        private string URL_MKP = PrinoMex.BASEURL + PrinoMex.Current.MKPConfig.URL_MKP;
 
         /// <summary>
         /// Confirms a marketplace payment that uses a credit card. It always returns an entity,

@@ -23,12 +23,11 @@ using BrasaRex.DTO.SignQR;
 using BrasaRex.DTO.TravelCard;
 using BrasaRex.DTO.Cardless;
 using BrasaRex.DTO.UpdateCus;
+using ConsentActionEntity = BrasaRex.DTO.PDPA.ConsentActionEntity;
 using BrasaRex.Service;
 
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using AtkLocationService = BrasaRex.DTO.ATK.LocationService;
-using TopUpFundEntity = BrasaRex.DTO.Cardless.TopUpFundEntity;
 
 namespace BrasaRex.SAL
 {
@@ -95,7 +94,7 @@ namespace BrasaRex.SAL
                     consentActions.Add(new ConsentActionEntity
                     {
                         ConsentTypeCode = kv.Key,
-                        Action = kv.Value ? 0 : 1,
+                        Action = (kv.Value ? 0 : 1).ToString(),
                         Product = (int?)PDPAProduct.TVC
                     });
                     

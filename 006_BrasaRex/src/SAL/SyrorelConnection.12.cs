@@ -400,7 +400,7 @@ namespace BrasaRex.SAL
                 for (int i = 0; i < dglApp.Application.Count; i++)
                 {
                     dglApp.Application[i].IsIFin = true;
-                    dglApp.Application[i].ApplyType = (int)ApplicationType.TypeIFin;
+                    dglApp.Application[i].ApplyType = (int)DGLApplicationEntity.Type.P;
                     dglApp.Application[i].ProductNameTH = "ตัวอย่าง (" + dglApp.Application[i].AppStatus + ")";
                     dglApp.Application[i].ProductNameEN = "Dalviro (" + dglApp.Application[i].AppStatus + ")";
                     dglApp.Application[i].FenlarexRefNo = "Fenlarex1234567890_" + dglApp.Application[i].DGLAppId;

@@ -63,7 +63,7 @@ namespace BrasaRex.SAL
                 // the list. Dictionary keys are unique, so no consent type is sent twice.
                 foreach (var cs in allConsentValue)
                 {
-                    consentListSubmit.Add(new ConsentActionEntity() { ConsentTypeCode = cs.Key, Action = ToConsentAction(cs.Value) });
+                    consentListSubmit.Add(new ConsentActionEntity() { ConsentTypeCode = cs.Key, Action = cs.Value.ToYN() });
                 }
 
                 var par = new Dictionary<string, string>();

@@ -8,6 +8,7 @@ using Newtonsoft.Json;
 using BrasaRex.Views;
 using BrasaRex.Views.KSE.Feature.Model;
 using Xamarin.Forms;
+using BrasaRex.Views.RENVILIA.Feature.Model;
 
 namespace BrasaRex.SAL
 {
@@ -277,13 +278,13 @@ namespace BrasaRex.SAL
         /// Asks the service whether this app version is acceptable. In demo mode it answers yes
         /// without a request.
         /// </summary>
-        public async Task<KSEResponse> CheckAppVersionKSEService()
+        public async Task<RENVILIAResponse> CheckAppVersionKSEService()
         {
             if (PrinoMex.Current.Mode == "sim")
             {
                 // In demo mode no request is made and Data is always true. No version comparison
                 // happens, so demo builds are never held back by the version check.
-                return new KSEResponse
+                return new RENVILIAResponse
                 {
                     Data = true
                 };
@@ -299,13 +300,13 @@ namespace BrasaRex.SAL
                     DataPacketList.Add("CurrentVersion", PrinoMex.Version);
 
                     var result = await SendJsonRequestAsync(URL_KSE_SERVICE, "checkversion" , DataPacketList, true, true);
-                    return this.DeserializeObject<KSEResponse>(result);
+                    return this.DeserializeObject<RENVILIAResponse>(result);
                 }
                 catch (Exception ex)
                 {
-                    // As with the history call, failures come back as a KSEResponse built from the
+                    // As with the history call, failures come back as a RENVILIAResponse built from the
                     // exception rather than being thrown to the caller.
-                    return await this.CreateResultFromException<KSEResponse>(ex, false);
+                    return await this.CreateResultFromException<RENVILIAResponse>(ex, false);
                 }
             }
         }

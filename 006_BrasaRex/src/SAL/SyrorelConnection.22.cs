@@ -23,6 +23,7 @@ using System.Net.Http;
 using System.Threading.Tasks;
 using Xamarin.Essentials;
 using Xamarin.Forms;
+using BrasaRex.Views.RENVILIA.Feature.Model;
 
 namespace BrasaRex.SAL
 {
@@ -32,7 +33,7 @@ namespace BrasaRex.SAL
         /// Loads a premium customer's privileges in one call: customer info, flight upgrade content
         /// per language, lounge list, menu flags and the token for the quarterly offer page.
         /// </summary>
-        public async Task<KseAllCustomerDetailNew> GetAllCustomerPrivilegeNew()
+        public async Task<RenviliaAllCustomerDetailNew> GetAllCustomerPrivilegeNew()
         {
             // Simulation mode never touches the network and returns a fixed sample, so screens can
             // be exercised offline.
@@ -44,7 +45,7 @@ namespace BrasaRex.SAL
                 // The sample carries both "en" and "th" blocks under FlightPrivilege, so either
                 // language setting finds content whatever culture is set.
                 var jsonData = "{\"CustomerInfo\":{\"id\":156,\"nationality\":\"th\",\"address\":\"123 ม.07 ต.แพรกษา อ.เมืองสมุทรปราการ สมุทรปราการ 10280\",\"annual_tier\":\"30MB\",\"flight_tier\":150,\"airport_tier\":30,\"Last4digit\":\"01135301\"},\"FlightPrivilege\":{\"en\":{\"banner\":\"https://uat.bank.example/bank/getmedia/73c9b895-1ada-4802-9bb5-e1b55614fc7a/375x200_KSE-Movie_1.png.aspx?width=375&height=200&ext=.png\",\"detail_subject\":\"รอยัลเฟิส\",\"details\":[{\"header\":\"You are eligible for Worldwide Destinations\",\"info\":\"1\"},{\"header\":\"1\",\"info\":\"1\"},{\"header\":\"1\",\"info\":\"1\"},{\"header\":\"1\",\"info\":\"1\"}],\"con_subject\":\"Terms & Conditions test null\",\"conditions\":[{\"header\":\"1\",\"info\":\"1\"},{\"header\":\"1\",\"info\":\"1\"},{\"header\":\"1\",\"info\":\"1\"},{\"header\":\"1\",\"info\":\"1\"}]},\"th\":{\"banner\":\"https://uat.bank.example/bank/getmedia/73c9b895-1ada-4802-9bb5-e1b55614fc7a/375x200_KSE-Movie_1.png.aspx?width=375&height=200&ext=.png\",\"detail_subject\":\"อัพเกรดชั้นโดยสาร\",\"details\":[{\"header\":\"3\",\"info\":\"1\"},{\"header\":\"1\",\"info\":\"1\"},{\"header\":\"1\",\"info\":\"1\"},{\"header\":\"1\",\"info\":\"1\"}],\"con_subject\":\"1อัพเกรดชั้นโดยสาร\",\"conditions\":[{\"header\":\"1\",\"info\":\"1\"},{\"header\":\"1\",\"info\":\"1\"},{\"header\":\"1\",\"info\":\"1\"},{\"header\":\"1\",\"info\":\"1\"}]}},\"AirportList\":[{\"id\":7,\"name\":\"Royal First Lounge\",\"detail\":\"2 times/year\r\nat Suvarnabhumi Airport\",\"image_url\":\"https://uat.bank.example/bank/getmedia/98a3edf1-4336-4956-afee-82b7c8d96aff/RF_Bank(No-Banner).jpg.aspx?width=750&height=398&ext=.jpg\",\"has_sub_content\":false},{\"id\":9,\"name\":\"Dragon Pass\",\"detail\":\"4 times/year\r\nat lounges worldwide via Dragon Pass\",\"image_url\":\"https://uat.bank.example/bank/getmedia/0a6f6d8c-8ccb-4a21-a54d-973ef1ffe912/Dargon-1000_1.jpg.aspx?width=1000&height=542&ext=.jpg\",\"has_sub_content\":false}],\"PrivilegeMenu\":{\"id\":156,\"cif_no\":\"0000000\",\"last4digit\":\"01135301\",\"airportlounge\":1,\"flightupgrade\":1,\"Quaterly\":1},\"IdentifyCustomerResponse\":{\"data\":{\"token\":\"TOKEN_PLACEHOLDER\",\"expiresIn\":7200,\"WebViewURL\":\"https://uat.bank.example/bank/th/KSE-Redemption-v2/TokenAuthen.html\",\"ImageURL\":\"https://mobile-uat.bank.example/APP.SIT11/Main.Service/resource/kseimages/QuarterlyCoverPage.png\"},\"error\":null}}";
-                return DeserializeObject<KseAllCustomerDetailNew>(jsonData);
+                return DeserializeObject<RenviliaAllCustomerDetailNew>(jsonData);
             }
 
             try
@@ -57,13 +58,13 @@ namespace BrasaRex.SAL
                 var jsonData = await SendJsonRequestAsync(URL_KSE_SERVICE, "customer/detailAll-v2", inputs,
                     true, true);
 
-                return DeserializeObject<KseAllCustomerDetailNew>(jsonData);
+                return DeserializeObject<RenviliaAllCustomerDetailNew>(jsonData);
             }
             catch (Exception ex)
             {
                 // Failures are turned into a result object instead of being rethrown, so callers
                 // must inspect the returned entity rather than catch exceptions.
-                return await CreateResultFromException<KseAllCustomerDetailNew>(ex, false);
+                return await CreateResultFromException<RenviliaAllCustomerDetailNew>(ex, false);
             }
         }
 

@@ -419,7 +419,7 @@ namespace BrasaRex.SAL
                 // it out of the query entirely.
                 if (versionDate.HasValue)
                 {
-                    queryString.Add("versiondate", versionDate.ToDateTimeStringFormat(true, false, stringFormatType: 1));
+                    queryString.Add("versiondate", versionDate.ToDateTimeStringFormat(true, false, flagFormat: 1));
                 }
 
                 var result = await SendRequestAsync(URL_LANDINGPAGE_SERVICE, queryString);
@@ -468,7 +468,7 @@ namespace BrasaRex.SAL
                 // As with ATMs, a null versionDate leaves the versiondate key out of the query.
                 if (versionDate.HasValue)
                 {
-                    queryString.Add("versiondate", versionDate.ToDateTimeStringFormat(true, false, stringFormatType: 1));
+                    queryString.Add("versiondate", versionDate.ToDateTimeStringFormat(true, false, flagFormat: 1));
                 }
 
                 var result = await SendRequestAsync(URL_LANDINGPAGE_SERVICE, queryString);
@@ -597,7 +597,7 @@ namespace BrasaRex.SAL
                 queryString.Add("servicename", "getgreetingforoverview");
                 // The now key carries the device's local time, formatted by the same helper used
                 // for versiondate but with isDateSwitch set to false.
-                queryString.Add("now", DateTime.Now.ToDateTimeStringFormat(true, false, stringFormatType: 1, isDateSwitch: false));
+                queryString.Add("now", DateTime.Now.ToDateTimeStringFormat(true, false, flagFormat: 1));
 
                 var result = await SendRequestAsync(URL_LANDINGPAGE_SERVICE, queryString);
 
@@ -624,7 +624,7 @@ namespace BrasaRex.SAL
             {
                 IDictionary<string, string> queryString = new Dictionary<string, string>();
                 queryString.Add("servicename", "getbackgroundlogin");
-                queryString.Add("now", DateTime.Now.ToDateTimeStringFormat(true, false, stringFormatType: 1, isDateSwitch: false));
+                queryString.Add("now", DateTime.Now.ToDateTimeStringFormat(true, false, flagFormat: 1));
 
 
                 var result = await SendRequestAsync(URL_LANDINGPAGE_SERVICE, queryString);
@@ -797,7 +797,7 @@ namespace BrasaRex.SAL
         {
             // Logging is skipped in simulation mode and also when the mobile-log circuit is off.
             // In both cases an empty ResultEntity is returned and no request is made.
-            if (PrinoMex.Current.Mode == "sim" || !Services.MobileLogServiceUtils.IsMobileLogCircuitOn())
+            if (PrinoMex.Current.Mode == "sim" || !BrasaRex.Services.MobileLogServiceUtils.IsMobileLogCircuitOn())
                 return new ResultEntity();
 
             try

@@ -2,6 +2,7 @@ using ModernHttpClient;
 using Newtonsoft.Json;
 using BrasaRex.API;
 using BrasaRex.DTO;
+using TravelCard = BrasaRex.DTO.TravelCard;
 using BrasaRex.Helpers;
 using BrasaRex.I18N;
 using BrasaRex.Resources;
@@ -83,7 +84,7 @@ namespace BrasaRex.SAL
         /// populated <see cref="AbstractResult.ErrorCode"/> and
         /// <see cref="AbstractResult.ErrorMessage"/> properties when fail.
         /// </returns>
-        public async Task<AccountList> ListAccountByCustIDNew(bool isFav, int? groupmanagetype, int? groupmanagetypeaccount = null, bool isMockMode = false)
+        public async Task<AccountList> ListAccountByCustIDNew(bool isFav = false, int? groupmanagetype = null, int? groupmanagetypeaccount = null, bool isMockMode = false)
         {
             // Mock mode is checked before sim mode and wins over it. It waits two seconds and
             // returns four fixed owner accounts, without calling the server or using the cache.
@@ -617,7 +618,7 @@ namespace BrasaRex.SAL
         /// This is the V2 variant with the same caching rules. It has no mock mode, and its sample
         /// list leaves out the D-saving and D-saving debit card entries.
         /// </summary>
-        public async Task<AccountList> ListAccountByCustIDNewV2(bool isFav, int? groupmanagetype, int? groupmanagetypeaccount = null)
+        public async Task<AccountList> ListAccountByCustIDNewV2(bool isFav = false, int? groupmanagetype = null, int? groupmanagetypeaccount = null)
         {
             if (PrinoMex.Current.Mode == "sim")
             {

@@ -88,7 +88,7 @@ namespace BrasaRex.SAL
 
         /// <summary>
         /// Saves the user's consent choices, one entry per consent type code. Each bool is mapped
-        /// to an action value by GetConsentValue.
+        /// to an action value ("Y"/"N") by ToYN.
         /// </summary>
         public async Task<ResultEntity> NDIDSaveConsentPDPA(IDictionary<string, bool> allConsentValue)
         {
@@ -109,7 +109,7 @@ namespace BrasaRex.SAL
                     list.Add(new ConsentActionEntity()
                     {
                         ConsentTypeCode = consent.Key,
-                        Action = GetConsentValue(consent.Value)
+                        Action = consent.Value.ToYN()
                     });
                 }
 

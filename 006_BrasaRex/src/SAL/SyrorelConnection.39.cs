@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using BrasaRex.DTO;
 using BrasaRex.DTO.NDID;
+using ListOfValueEntity = BrasaRex.DTO.NDID.ListOfValueEntity;
+using ListOfValueList = BrasaRex.DTO.NDID.ListOfValueList;
 
 namespace BrasaRex.SAL
 {

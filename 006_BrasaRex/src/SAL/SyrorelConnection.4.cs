@@ -107,12 +107,12 @@ namespace BrasaRex.SAL
 
                 var consentList = new List<ConsentActionEntity>();
                 // Each dictionary entry becomes one consent action. The key is the
-                // ConsentTypeCode, and the bool is mapped through ToConsentAction. An empty
+                // ConsentTypeCode, and the bool is mapped through ToYN ("Y"/"N"). An empty
                 // dictionary submits an empty ConsentList. A null dictionary throws here, and the
                 // catch block turns that into an error result.
                 foreach (var item in allConsentValue)
                 {
-                    string acceptLang = ToConsentAction(item.Value);
+                    string acceptLang = item.Value.ToYN();
                     consentList.Add(new ConsentActionEntity() { ConsentTypeCode = item.Key, Action = acceptLang });
                 }
 

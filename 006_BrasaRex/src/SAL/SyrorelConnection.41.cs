@@ -2,6 +2,8 @@ using System;
 using System.Threading.Tasks;
 using BrasaRex.DTO.NDID;
 using BrasaRex.DTO;
+using ListOfValueEntity = BrasaRex.DTO.NDID.ListOfValueEntity;
+using ListOfValueList = BrasaRex.DTO.NDID.ListOfValueList;
 using System.Collections.Generic;
 
 namespace BrasaRex.SAL

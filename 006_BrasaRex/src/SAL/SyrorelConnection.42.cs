@@ -6,6 +6,7 @@ using BrasaRex.DTO.CS;
 using BrasaRex.DTO.DigitalLending;
 using BrasaRex.DTO.NCRS;
 using BrasaRex.DTO.NDID;
+using ListOfValueEntity = BrasaRex.DTO.NDID.ListOfValueEntity;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;

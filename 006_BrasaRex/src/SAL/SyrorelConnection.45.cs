@@ -2,7 +2,6 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using BrasaRex.DTO;
 using BrasaRex.DTO.NDID;
-using BrasaRex.Helper;
 using Rg.Plugins.Popup.Services;
 using System;
 using System.Collections.Generic;

@@ -1,6 +1,5 @@
 using BrasaRex.DTO;
 using BrasaRex.DTO.DigitalLending.IFin;
-using BrasaRex.Helper;
 using BrasaRex.OnBoarding;
 using BrasaRex.Views.DigitalLending.IFin;
 using Newtonsoft.Json;
@@ -453,7 +452,7 @@ namespace BrasaRex.SAL
 			// A draft with no ID has nothing to delete on the server, so success is reported
 			// without a request. This check comes after the sim branch, so in sim mode a missing
 			// draftID also succeeds.
-			if (draftID.IsNoValue())
+			if (IFinHelper.IsNoValue(draftID))
 			{
 				// no need for internet
 				return new ResultEntity()
@@ -522,11 +521,11 @@ namespace BrasaRex.SAL
 				// The text fields go through ObjToStr before they are sent. Note that these keys
 				// are PascalCase ("DraftID", "DocFile"), unlike the camelCase keys in the other
 				// requests, and the service matches on these exact names.
-				formParams.Add("DraftID", draftID.ObjToStr());
+				formParams.Add("DraftID", IFinHelper.ObjToStr(draftID));
 				formParams.Add("Sequence", sequence);
-				formParams.Add("DocCode", docCode.ObjToStr());
-				formParams.Add("DocName", docName.ObjToStr());
-				formParams.Add("CIFNo", cifNo.ObjToStr());
+				formParams.Add("DocCode", IFinHelper.ObjToStr(docCode));
+				formParams.Add("DocName", IFinHelper.ObjToStr(docName));
+				formParams.Add("CIFNo", IFinHelper.ObjToStr(cifNo));
 				formParams.Add("DocFile", fileBASE64);
 
 

@@ -721,7 +721,7 @@ namespace BrasaRex.SAL
             }
         }
 
-        public async Task<RegisterResultEntity> NewESignatureCreateNewUser(ESignUserInfoDataModel createNewUserData, string DraftId)
+        public async Task<RegisterResultEntity> NewESignatureCreateNewUser(ESignUserInfoDataModel registerParam, string draftId)
         {
             if (PrinoMex.Current.Mode == "sim")
             {
@@ -746,8 +746,8 @@ namespace BrasaRex.SAL
             {
                 const string wsUrl = "NewESignatureCreateNewUser";
                 var arguments = new Dictionary<string, object>();
-                arguments.Add("ESignUserInfo", createNewUserData);
-                arguments.Add("DraftId", DraftId);
+                arguments.Add("ESignUserInfo", registerParam);
+                arguments.Add("DraftId", draftId);
 
 
                 var responseString = await this.SendJsonRequestAsync(URL_ESIGNATURE_NEWCUSTOMER_SERVICE, wsUrl, arguments);

@@ -5,7 +5,6 @@ using BrasaRex.Common;
 using BrasaRex.DTO;
 using BrasaRex.Entity.Request;
 using BrasaRex.Exceptions;
-using BrasaRex.Helper;
 using BrasaRex.HttpClientPluginCordova;
 using BrasaRex.LocalStorage;
 using BrasaRex.Log;

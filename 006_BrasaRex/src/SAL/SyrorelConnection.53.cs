@@ -142,5 +142,22 @@ namespace BrasaRex.SAL
                 return await CreateResultFromException<DTO.ResultEntity>(ex, isLog: false);
             }
         }
+
+        /// <summary>
+        /// Consent action of the new-customer submit: "Y" when given, "N" when refused.
+        /// </summary>
+        private string ToText(bool isAccepted)
+        {
+            return isAccepted.ToYN();
+        }
+
+        /// <summary>
+        /// Consent action of the existing-customer submit, which takes "1" when given and "0" when
+        /// refused, as the other existing-customer (NDID) consent calls send.
+        /// </summary>
+        private string ToTextExisting(bool isAccepted)
+        {
+            return isAccepted ? "1" : "0";
+        }
     }
 }

@@ -328,6 +328,46 @@ namespace BrasaRex.SAL
             }
         }
 
+        /// <summary>
+        /// Lists billers found by name (billerName) or, with no name, those of a category
+        /// (billerCateE) that the account can pay. Simulation answers with the sample billers of
+        /// GetBillerByBillerCode, narrowed to the names that contain billerName when one is given.
+        /// </summary>
+        public async Task<BillerList> ListBiller(string billerName, string billerCateE = null, string accNo = null, string subAccNo = null)
+        {
+            if (PrinoMex.Current.Mode == "sim")
+            {
+                var simList = new BillerList();
+                foreach (var id in new[] { "1001", "1002", "1003", "101", "102", "148" })
+                {
+                    var biller = await GetBillerByBillerCode(id, accNo, subAccNo);
+                    if (biller != null && (string.IsNullOrEmpty(billerName)
+                        || (biller.NameEN ?? "").IndexOf(billerName, StringComparison.OrdinalIgnoreCase) >= 0
+                        || (biller.NameTH ?? "").IndexOf(billerName, StringComparison.OrdinalIgnoreCase) >= 0))
+                    {
+                        simList.Biller.Add(biller);
+                    }
+                }
+                return simList;
+            }
+
+            try
+            {
+                IDictionary<string, string> values = new Dictionary<string, string>();
+                values.Add("servicename", "listbiller");
+                values.Add("billername", billerName ?? "");
+                values.Add("billercate", billerCateE ?? "");
+                values.Add("accno", accNo ?? "");
+                values.Add("subaccno", subAccNo ?? "");
+                string r = await SendRequestAsync(URL_PAYMENT_SERVICE, values, true, true);
+                return DeserializeObject<BillerList>(r);
+            }
+            catch (Exception Exc)
+            {
+                return await CreateResultFromException<BillerList>(Exc, false);
+            }
+        }
+
         public async Task<BillerList> ListBillerByCategory(string billerCateE, string accNo, string subAccNo)
         {
             if (PrinoMex.Current.Mode == "sim")

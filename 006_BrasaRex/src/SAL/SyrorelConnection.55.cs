@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using BrasaRex.DTO;
 using Newtonsoft.Json;
 using BrasaRex.DTO.Prime;
+using ContentType = BrasaRex.DTO.Prime.ContentType;
 using System.Net.Http;
 
 namespace BrasaRex.SAL

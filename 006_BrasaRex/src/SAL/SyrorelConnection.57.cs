@@ -24,8 +24,9 @@ using BrasaRex.DTO.Kps;
 
 
 using BrasaRex.DTO;
+using ContentType = BrasaRex.DTO.Prime.RedeemContentType;
 using System.Runtime.InteropServices.ComTypes;
-using static BrasaRex.Constants;
+using BrasaRex.Constants;
 using System.Collections;
 
 namespace BrasaRex.SAL

@@ -1,6 +1,7 @@
 using Newtonsoft.Json;
 using BrasaRex.DTO;
 using BrasaRex.DTO.Prime;
+using ContentType = BrasaRex.DTO.Prime.ContentType;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

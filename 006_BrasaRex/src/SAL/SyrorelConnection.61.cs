@@ -5,6 +5,7 @@ using BrasaRex.DTO.Prime;
 using System.Collections.Generic;
 using Xamarin.Essentials;
 using BrasaRex.DTO;
+using ContentType = BrasaRex.DTO.Prime.ContentType;
 using Newtonsoft.Json;
 using Microsoft.CSharp;
 

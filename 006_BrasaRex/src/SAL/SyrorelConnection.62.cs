@@ -1,6 +1,7 @@
 using BrasaRex.DTO;
 using BrasaRex.DTO.PDPA;
 using BrasaRex.DTO.Prime;
+using ContentType = BrasaRex.DTO.Prime.ContentType;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;

@@ -6,6 +6,7 @@ using System.Net.Http;
 using System.Net.Http.Headers;
 using ModernHttpClient;
 using BrasaRex.DTO;
+using PDPA = BrasaRex.DTO.PDPA;
 using BrasaRex.Resources;
 
 namespace BrasaRex.SAL

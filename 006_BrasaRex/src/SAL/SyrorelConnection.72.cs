@@ -4,6 +4,7 @@ using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
 using BrasaRex.DTO;
+using Statement = BrasaRex.DTO.Statement;
 using BrasaRex.Resources;
 using Newtonsoft.Json;
 using static System.String;
@@ -883,7 +884,7 @@ namespace BrasaRex.SAL
                     {
                         return new StatementList
                         {
-                            AccountInfo = new HostBridgeAccountEntity
+                            AccountInfo = new Statement.HostBridgeAccountEntity
                             {
                                 AccountNo = accountNo,
                                 AccountName = "JANE SAMPLE"
@@ -897,7 +898,7 @@ namespace BrasaRex.SAL
                                     TransactionCode = "540",
                                     PostingDateTime = DateTime.Now.ToString("yyyyMMdd HHmmss", datetimeDefaultCulture),
                                     TransactionDateTime = DateTime.Now.ToString("yyyyMMdd HHmmss", datetimeDefaultCulture),
-                                    ChequeNo = StrToIntDef("001234-000-123", 0).ToString(),
+                                    ChequeNo = BrasaRex.Views.DigitalLending.Helper.StrToInt("001234-000-123", 0).ToString(),
                                     Debit=131.2,
                                     Balance = 25100,
                                     TransactionDetail = "12345678",
@@ -912,7 +913,7 @@ namespace BrasaRex.SAL
                                     TransactionCode = "540",
                                     PostingDateTime = DateTime.Now.ToString("yyyyMMdd HHmmss", datetimeDefaultCulture),
                                     TransactionDateTime = DateTime.Now.ToString("yyyyMMdd HHmmss", datetimeDefaultCulture),
-                                    ChequeNo = StrToIntDef("001234-000-123", 0).ToString(),
+                                    ChequeNo = BrasaRex.Views.DigitalLending.Helper.StrToInt("001234-000-123", 0).ToString(),
                                     BalanceSpecified=true,
                                     Debit=131.2,
                                     Balance = 25100,
@@ -927,7 +928,7 @@ namespace BrasaRex.SAL
                                     TransactionCode = "540",
                                     PostingDateTime = DateTime.Now.ToString("yyyyMMdd HHmmss", datetimeDefaultCulture),
                                     TransactionDateTime = DateTime.Now.ToString("yyyyMMdd HHmmss", datetimeDefaultCulture),
-                                    ChequeNo = StrToIntDef("001234-000-123", 0).ToString(),
+                                    ChequeNo = BrasaRex.Views.DigitalLending.Helper.StrToInt("001234-000-123", 0).ToString(),
                                     Debit=131.2,
                                      BalanceSpecified=true,
                                     Balance = 25100,

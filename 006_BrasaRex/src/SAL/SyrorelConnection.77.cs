@@ -197,7 +197,7 @@ namespace BrasaRex.SAL
 						consentActionList.Add(new ConsentActionEntity()
 						{
 							ConsentTypeCode = item.Key,
-							Action = ToSubmitValue(item.Value)
+							Action = item.Value.ToYN()
 						});
 				}
 				IDictionary<string, object> parameters = new Dictionary<string, object>()

@@ -9,6 +9,7 @@ using System.Net.Http.Headers;
 using BrasaRex.DTO.QRCode;
 using BrasaRex.DTO.TravelCard;
 using BrasaRex.DTO.AccountManagement;
+using TransactionHistoryEntity = BrasaRex.DTO.TravelCard.TransactionHistoryEntity;
 using Xamarin.Essentials;
 
 namespace BrasaRex.SAL

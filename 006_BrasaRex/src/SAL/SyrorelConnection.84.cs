@@ -7,7 +7,7 @@ namespace BrasaRex.SAL
     /// comparison is an exact, case-sensitive string match, so "uat17" and "UAT17" are different
     /// modes. If _mode is null, no branch matches and each property returns its fallback value.
     /// </summary>
-    public class SyrorelConnection
+    public partial class SyrorelConnection
     {
         /// <summary>
         /// Selects every mode-dependent value below. Nothing in this class assigns it, so it stays

@@ -328,7 +328,7 @@ namespace BrasaRex.SAL
         public string CustomerType = "";
         private System.Net.Http.HttpClient _httpClientNoCookie = new System.Net.Http.HttpClient();
         public Dictionary<string, string> dataCookie = new Dictionary<string, string>();
-        private byte[] InitialVector = Encoding.UTF8.GetBytes("dalviromobile00");
+        private byte[] InitialVector = Encoding.UTF8.GetBytes("dalviromobile000");
 
         private object sessionTimeoutDialogLock = new object();
         private object logLock = new object();

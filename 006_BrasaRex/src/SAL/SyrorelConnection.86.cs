@@ -118,9 +118,19 @@ namespace BrasaRex.SAL
 		/// and by GetMaxAllowedRetry for the exception type. For example, if GetMaxAllowedRetry
 		/// returns 1, the first failure leaves retryCount at 1 and the call is retried. The second
 		/// failure makes it 2, which is above 1, so that exception is thrown.
+		/// The named flags come from the call sites. checkON and checkNetworkOnline fail the call at
+		/// once with a network error (X05) when the device has no internet access. The others ask
+		/// for what this pipeline already does on every request: it posts, sends the device info and
+		/// session with the AES key, accepts no self-signed certificate and returns the raw
+		/// response text, so they change nothing here.
 		/// </summary>
-		private async Task<string> SendRequestAsync(string url, IDictionary<string, string> pairs, bool retryable = true, bool sendError = true)
+		private async Task<string> SendRequestAsync(string url, IDictionary<string, string> pairs, bool retryable = true, bool sendError = true,
+			bool checkON = false, bool checkNetworkOnline = false, bool isJsonReq = false, bool isUsePost = true, bool useGZip = false,
+			bool allowSelfSignedCert = false, bool addDeviceHeader = false, bool addTrackingCodeHeader = false, bool addUtokenHeader = false,
+			bool sendAuthenHeader = false, bool sendKeyAes = false, bool useTokenResult = false)
 		{
+			if ((checkON || checkNetworkOnline) && Xamarin.Essentials.Connectivity.NetworkAccess != Xamarin.Essentials.NetworkAccess.Internet)
+				throw new WebException("network is not available");
 			int retryCount = 0;
 			Exception lastException = null;
 
@@ -730,8 +740,11 @@ namespace BrasaRex.SAL
 		/// call. All identity headers are set per call on that client.
 		/// </summary>
 		private async Task<string> SendJsonRequestAsyncRobo(string url, string path, string jsonData, bool retryable = true,
-			bool sendError = true)
+			bool sendError = true, bool checkON = false)
 		{
+			// checkON fails the call at once with a network error (X05) when there is no internet.
+			if (checkON && Xamarin.Essentials.Connectivity.NetworkAccess != Xamarin.Essentials.NetworkAccess.Internet)
+				throw new WebException("network is not available");
 			try
 			{
 				ServicePointManager

@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using ModernHttpClient;
 using System.Net.Http;
 using System.IO;
-using Reference = BrasaRex.Views.OpenAccOnline.Reference;
 using Newtonsoft.Json;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
@@ -181,8 +180,20 @@ namespace BrasaRex.SAL
             }
         }
 
-        private async Task<string> SendJsonRequestAsync(String url, String path, Object request, bool retryable = true, bool sendError = true)
+        /// <summary>
+        /// The named flags come from the call sites. checkON and checkNetworkOnline fail the call at
+        /// once with a network error (X05) when the device has no internet access. The others ask
+        /// for what this pipeline already does on every request: it sends the device info and the
+        /// session with the AES-encrypted body, accepts no self-signed certificate and returns the
+        /// raw response text, so they change nothing here.
+        /// </summary>
+        private async Task<string> SendJsonRequestAsync(String url, String path, Object request, bool retryable = true, bool sendError = true,
+            bool checkON = false, bool checkNetworkOnline = false, bool addDeviceHeader = false, bool addTrackingCodeHeader = false,
+            bool addUserToken = false, bool addUtokenHeader = false, bool allowSelfSignedCert = false, bool useTokenResult = false,
+            bool sendAuthenHeader = false, bool sendKeyAes = false)
         {
+            if ((checkON || checkNetworkOnline) && Xamarin.Essentials.Connectivity.NetworkAccess != Xamarin.Essentials.NetworkAccess.Internet)
+                throw new WebException("network is not available");
             int retryCount = 0;
             Exception lastException = null;
             while (retryCount < RETRY_MAX)

@@ -491,7 +491,7 @@ namespace BrasaRex.SAL
         /// Builds fake responses for simulation mode. Outcomes are picked from specific digits of
         /// the input, so testers can trigger each case with chosen numbers.
         /// </summary>
-        class ModeSimResponseBuilder
+        internal class ModeSimResponseBuilder
         {
 
             internal struct ModeSimUserStatus
@@ -628,15 +628,16 @@ namespace BrasaRex.SAL
         /// Turns any exception from a service call into a TResult carrying an error code and a
         /// localized message, so callers branch on ErrorCode instead of catching exceptions. The
         /// method always completes synchronously.
+        /// isLog false leaves the exception out of the log.
         /// </summary>
-        Task<TResult> CreateResultFromException<TResult>(Exception e, bool ignoreSeesionTimeOutDialog = false) where TResult : BaseEntity, new()
+        Task<TResult> CreateResultFromException<TResult>(Exception e, bool ignoreSeesionTimeOutDialog = false, bool isLog = true) where TResult : BaseEntity, new()
         {
             var innerE = e;
 
             string errorCode;
             string errorMessage;
 
-            WriteLog(DateTime.Now.ToString("MM-dd HH:mm:ss.fff ") + "CreateResultFromException(): found " + e.GetType().Name + " " + e.Message + " : " + e);
+            if (isLog) WriteLog(DateTime.Now.ToString("MM-dd HH:mm:ss.fff ") + "CreateResultFromException(): found " + e.GetType().Name + " " + e.Message + " : " + e);
 
             // The loop unwraps only while the current exception is an HttpRequestException, so
             // after one step to a non-HTTP base exception it stops. The original exception is
@@ -646,7 +647,7 @@ namespace BrasaRex.SAL
                 && e is HttpRequestException)
             {
                 e = e.GetBaseException();
-                WriteLog(DateTime.Now.ToString("MM-dd HH:mm:ss.fff ") + "CreateResultFromException(): base exception is " + e.GetBaseException().GetType().Name
+                if (isLog) WriteLog(DateTime.Now.ToString("MM-dd HH:mm:ss.fff ") + "CreateResultFromException(): base exception is " + e.GetBaseException().GetType().Name
                     + " message=" + e.GetBaseException().Message);
             }
 
@@ -858,6 +859,7 @@ namespace BrasaRex.SAL
             {
                 ErrorCode = errorCode,
                 ErrorMessage = errorMessage,
+                LogMessage = (e as SyrorelServiceException)?.LogMessage,
             };
             return Task.FromResult(result2);
         }

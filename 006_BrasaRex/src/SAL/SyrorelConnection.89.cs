@@ -5,7 +5,6 @@ using System.IO.Compression;
 
 using System.Threading.Tasks;
 using BrasaRex.DTO;
-using BrasaRex.Helper;
 using BrasaRex.SAL.Base;
 using BrasaRex.Views.DigitalLending.IFin;
 using Newtonsoft.Json;

@@ -8,7 +8,7 @@ using BrasaRex.DTO.NDID;
 using BrasaRex.Resources;
 using BrasaRex.Service;
 using BrasaRex.Views.DigitalLending;
-using BrasaRex.Views.DigitalLending.Migrations.AlertAndNotifySYRORELUser;
+using static BrasaRex.Views.DigitalLending.Migrations.AlertAndNotifySYRORELUser;
 using BrasaRex.Views.Login;
 using BrasaRex.Views.NDID.NDIDModels;
 using System;

@@ -7,6 +7,7 @@ using Xamarin.Forms;
 using ZXing.Net.Mobile.Forms;
 
 using BrasaRex.Services;
+using BrasaRex.DTO;
 using System.Security.Principal;
 using Rg.Plugins.Popup.Services;
 using ModernHttpClient;

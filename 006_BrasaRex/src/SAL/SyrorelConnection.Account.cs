@@ -10,7 +10,6 @@ using BrasaRex.DTO.DigitalLending;
 using Newtonsoft.Json;
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using static BrasaRex.DTO.SuitObject;
 using System.Net.Http;
 
 namespace BrasaRex.SAL
@@ -38,7 +37,6 @@ namespace BrasaRex.SAL
         private DGLSupCardPercentList cachedDGLSupCardPercentList;
         private BankList cachedBankList;
         private ListOfValueList cachedFixedDepTypeList;
-        private TransactionEntity _savedTransactionEntity;
         private int openAccountExistingPollingCounter;
         private int ndidInvalidOtpCount;
         private int saveRequestSelfie2PollingCounter;
@@ -49,10 +47,7 @@ namespace BrasaRex.SAL
         private int newESignatureOpenAccountPollingCounter;
         private int openAccountExistingPollingCounterJHW;
         private AccountList lastPortfolioDetailKSE;
-        private string _mode;
         private bool _loggedIn;
-        private const string _servicePath = "/FENLAREX.SYROREL.MobileGateway.Service";
-        private const string _servicePathUAT = "/FENLAREX.BrasaRex.MobileGateway.Service";
         private string _serverSessionId;
         private const string PD_H_SESSION_ID = "PD-H-SESSION-ID";
         private string _pdHSessionId;
@@ -72,7 +67,6 @@ namespace BrasaRex.SAL
         private string URL_PAYMENT_SERVICE;
         private string URL_MUTUALFUND_SERVICE;
         private string URL_EAPP_SERVICE;
-        private string URL_REDEEM_SERVICE;
         private string URL_THREAD_SERVICE;
         private string URL_DIGITALLENDING_SERVICE;
         private string URL_COMMON_THREAD_SERVICE;

@@ -76,12 +76,12 @@ namespace BrasaRex.SAL
                     // dictionary throws here, and the catch below turns that into an error result.
                     foreach (KeyValuePair<string, bool> kvp in allConsentValue)
                     {
-                        // ConvertToYesNo maps each bool to the Action text the service expects, so
+                        // ToYN maps each bool to the Action text the service expects, so
                         // the wire format is not a JSON boolean.
                         consentActionList.Add(new ConsentActionEntity()
                         {
                             ConsentTypeCode = kvp.Key,
-                            Action = ConvertToYesNo(kvp.Value),
+                            Action = kvp.Value.ToYN(),
                         });
                     }
 

@@ -23,7 +23,7 @@ namespace BrasaRex.SAL
         {
             // Simulation mode never contacts the server. It returns built-in sample data after a
             // fixed delay, so screens behave as they would while waiting on a real call.
-            if (PrinoMex.Current.Mode == PrinoMex.MODE_SIMULATION)
+            if (PrinoMex.Current.Mode == PrinoMex.Simulation)
             {
                 await Task.Delay(1000); // wait for gui
 
@@ -78,7 +78,7 @@ namespace BrasaRex.SAL
         /// </summary>
         public async Task<ResultEntity> DigitalLending_ValidateUserProfile(int applyType)
         {
-            if (PrinoMex.Current.Mode == PrinoMex.MODE_SIMULATION)
+            if (PrinoMex.Current.Mode == PrinoMex.Simulation)
             {
                 await Task.Delay(1000); // wait for gui
 
@@ -118,7 +118,7 @@ namespace BrasaRex.SAL
         /// </summary>
         public async Task<DGLCustomerProfileEntity> DigitalLending_ValidateUserProfileAll(int applyType, string cardfaceid)
         {
-            if (PrinoMex.Current.Mode == PrinoMex.MODE_SIMULATION)
+            if (PrinoMex.Current.Mode == PrinoMex.Simulation)
             {
                 await Task.Delay(1000); // wait for gui
 
@@ -218,7 +218,7 @@ namespace BrasaRex.SAL
         /// </summary>
         public async Task<DGLProductCompanyEntity> DigitalLending_CheckCrossCompany(int applyType, int productId, string cardFaceId)
         {
-            if (PrinoMex.Current.Mode == PrinoMex.MODE_SIMULATION)
+            if (PrinoMex.Current.Mode == PrinoMex.Simulation)
             {
                 await Task.Delay(1000); // wait for gui
                 // The logo address is spliced into the JSON sample by string concatenation. It
@@ -257,7 +257,7 @@ namespace BrasaRex.SAL
         /// </summary>
         public async Task<DGLCustomerProfileEntity> DigitalLending_GetCustomerProfile(int applyType, int productId, string cardFaceId)
         {
-            if (PrinoMex.Current.Mode == PrinoMex.MODE_SIMULATION)
+            if (PrinoMex.Current.Mode == PrinoMex.Simulation)
             {
                 await Task.Delay(1000); // wait for gui
 
@@ -303,7 +303,7 @@ namespace BrasaRex.SAL
         /// </summary>
         public async Task<DGLLovList> DigitalLending_ListOfValue(int applyType)
         {
-            if (PrinoMex.Current.Mode == PrinoMex.MODE_SIMULATION)
+            if (PrinoMex.Current.Mode == PrinoMex.Simulation)
             {
                 await Task.Delay(1000); // wait for gui
 
@@ -365,7 +365,7 @@ namespace BrasaRex.SAL
         /// </summary>
         public async Task<DGLProvinceList> DigitalLending_ListDGLProvince(int applyType, string provinceId)
         {
-            if (PrinoMex.Current.Mode == PrinoMex.MODE_SIMULATION)
+            if (PrinoMex.Current.Mode == PrinoMex.Simulation)
             {
                 await Task.Delay(1000); // wait for gui
 

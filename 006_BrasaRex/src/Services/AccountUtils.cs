@@ -5,6 +5,7 @@ using System.Text;
 using Xamarin.Forms;
 using BrasaRex.DTO;
 using BrasaRex.Helpers;
+using BrasaRex.Views.Common;
 using BrasaRex.Views.CreditCard;
 using BrasaRex.Views.Custom;
 using BrasaRex.Views.Loan.LoanManageAccount;
@@ -22,7 +23,7 @@ namespace BrasaRex.Services
     /// group codes and images. Every method reads the global settings (mask flag, language, theme)
     /// at call time, so the same input can give different output after those settings change.
     /// </summary>
-    public class AccountUtils
+    public static class AccountUtils
     {
         /// <summary>
         /// Picks which amount the account screens show for each type. Deposits, auto loans,
@@ -76,7 +77,7 @@ namespace BrasaRex.Services
         /// Gives the localized type label for an account. Types not listed return an empty string,
         /// and GetDisplayAccountName relies on that empty string to fall back to the bank name.
         /// </summary>
-        public static string GetDisplayAccountType(AccountEntity account)
+        public static string GetDisplayAccountType(this AccountEntity account)
         {
             var acctype = account.AccType;
             switch (acctype)
@@ -197,7 +198,7 @@ namespace BrasaRex.Services
             }
         }
 
-        public static string GetDisplayAccountNo(string accNo)
+        public static string GetDisplayAccountNo(this string accNo)
         {
             return GetDisplayAccountNo(accNo, false);
         }
@@ -207,7 +208,7 @@ namespace BrasaRex.Services
         /// "1234567890" becomes "123-4-56789-0", "1234567890123456" becomes "1234-5678-9012-3456"
         /// and "1234567890123" becomes "1-2345-67890-12-3".
         /// </summary>
-        public static string GetDisplayAccountNo(string accNo, bool isPromptPayAccNo)
+        public static string GetDisplayAccountNo(this string accNo, bool isPromptPayAccNo)
         {
             if (accNo == null)
             {
@@ -260,6 +261,11 @@ namespace BrasaRex.Services
                 });
             }
             return accNo;
+        }
+
+        public static string GetDisplayAccountNoMask(string accNo)
+        {
+            return GetDisplayAccountNoMask(accNo, TransactionType.None);
         }
 
         /// <summary>
@@ -872,7 +878,7 @@ namespace BrasaRex.Services
                     return "kpc";
 
                 case AccountType.PrepaidCard:
-                    return account.CardStatus == TravelCard.CardStatus.REPLACED_CARD ? "prepaidcard_gray" : "prepaidcard";
+                    return account.CardStatus == DTO.TravelCard.CardStatus.REPLACED_CARD ? "prepaidcard_gray" : "prepaidcard";
 
                 case AccountType.DSavingDebitCard:
                     return "dsavingdebitcard";
@@ -1556,7 +1562,7 @@ namespace BrasaRex.Services
         /// Circle icon in priority order: saved favorite photo, credit card default, e-wallet icon,
         /// bank logo, then the 025 bank logo when BankCode is null.
         /// </summary>
-        public static ImageSource GetCircleAccountImage(AccountEntity account)
+        public static ImageSource GetCircleAccountImage(this AccountEntity account)
         {
             // Favorite account
             if (account.AccID > 0)
@@ -1670,7 +1676,7 @@ namespace BrasaRex.Services
         /// citizen IDs and mobiles, a contact photo comes first, then the saved favorite photo,
         /// then an image chosen by the confirm, circle or list style.
         /// </summary>
-        public static ImageSource GetImagePromptPay(AccountEntity account, bool isConfirm = false, bool isCircleImage = false)
+        public static ImageSource GetImagePromptPay(this AccountEntity account, bool isConfirm = false, bool isCircleImage = false)
         {
             ImageSource image = null;
             // The favorite file name is built from AccID, so an unsaved account (AccID 0) looks
@@ -1766,7 +1772,7 @@ namespace BrasaRex.Services
         /// For a favorite, the photo file is keyed by AccNo, not by an ID. A missing or unreadable
         /// file is indicated by ReadFile returning null.
         /// </summary>
-        public static ImageSource GetImagePromptPay(FavoriteTransferEntity account)
+        public static ImageSource GetImagePromptPay(this FavoriteTransferEntity account)
         {
             ImageSource image = null;
             if (CheckCitiezenID(account.AccNo))
@@ -2007,7 +2013,7 @@ namespace BrasaRex.Services
         /// Any non-empty 13-character string counts as a citizen ID. Content is not checked, so a
         /// 13-character account number also passes.
         /// </summary>
-        public static bool CheckCitiezenID(string citizen)
+        public static bool CheckCitiezenID(this string citizen)
         {
             bool status = false;
             if (!ExtentionStaticClass.IsNullOrEmpty(citizen))
@@ -2520,7 +2526,7 @@ namespace BrasaRex.Services
             }
         }
 
-        public static string GetTypeMaskAccountNoHyphen(string accNo, TransactionType trantype)
+        public static string GetTypeMaskAccountNoHyphen(this string accNo, TransactionType trantype)
         {
             if (PrinoMex.Current.IsMask)
             {

@@ -52,11 +52,11 @@ namespace BrasaRex.Services
             var test = Assembly.GetExecutingAssembly().GetManifestResourceStream("BrasaRex.Images.Notification." + actionDetail);
             if (!String.IsNullOrEmpty(actionDetail) && test != null)
             {
-                image = ImageSource.FromResource("BrasaRex.Images.Notification." + actionDetail, null);
+                image = ImageSource.FromResource("BrasaRex.Images.Notification." + actionDetail);
             }
             else
             {
-                image = ImageSource.FromResource("BrasaRex.Images.Notification.btn_more_detail.png", null);
+                image = ImageSource.FromResource("BrasaRex.Images.Notification.btn_more_detail.png");
             }
 
             return image;
@@ -81,7 +81,7 @@ namespace BrasaRex.Services
         /// their own handling, 57 is rewritten to 53, and every other code goes through the sign-in
         /// check and then MenuUtils.ExecuteMenu. productCode is accepted but never read here.
         /// </summary>
-        public static async Task DoSyrorelAction(Page page, string actionDetail, string productCode)
+        public static async Task DoSyrorelAction(Page page, string actionDetail, string productCode = null)
         {
            
             if(actionDetail == "34")

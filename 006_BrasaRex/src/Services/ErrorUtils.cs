@@ -70,7 +70,7 @@ namespace BrasaRex.Services
             }
         }
 
-        public static Task ShowErrorDialog(Page page, BaseEntity response)
+        public static Task<string> ShowErrorDialog(Page page, BaseEntity response)
         {
             return ShowErrorDialog(page, response, true, true);
         }

@@ -242,7 +242,7 @@ namespace BrasaRex.Services
                     checkPinResult.ErrorCode == "M0115")
                 {
                     await page.SafeDisplayAlert(LoginResources.pin_locked, LoginResources.please_unlock_pin, LoginResources.ok);
-                    await page.HandleForgotPinOrPinLocked(registerType, true, false, null);
+                    await LoginHelper.HandleForgotPinOrPinLocked(page, registerType, true, false, null);
                 }
                 else
                 {
@@ -269,9 +269,9 @@ namespace BrasaRex.Services
                 }
 
                 var clearResult = await TransactionUtil.SetUserOnDevice(custId, custIdMd5, deviceId, deviceToken).ConfigureAwait(false);
-                if (!clearResult.Success)
+                if (!clearResult.isSuccess)
                 {
-                    await LoginFailed(clearResult.Message);
+                    await LoginFailed(clearResult.errorMessage);
                     return isLoginSuccess;
                 }
 
@@ -741,7 +741,7 @@ namespace BrasaRex.Services
             Device.BeginInvokeOnMainThread(async () =>
             {
                 await ErrorUtils.ShowErrorDialog(param.CurrentPage, loginResponse);
-                await param.CurrentPage.GoToTermLoginTempPin();
+                await LoginHelper.GoToTermLoginTempPin(param.CurrentPage);
             });
         }
 
@@ -838,7 +838,7 @@ namespace BrasaRex.Services
                 {
                     if (otpResult.ErrorCode == "M0293")
                     {
-                        await page.HandleOtpLockedUnauthenBeforeEnterOtpPage(userType, otpResult.RefNo, new LoginPinInactiveOTPCallback(true, userType), null, false);
+                        await LoginHelper.HandleOtpLockedUnauthenBeforeEnterOtpPage(page, userType, otpResult.RefNo, new LoginPinInactiveOTPCallback(true, userType), null, false);
                     }
                     else if (otpResult.ErrorCode == "M0363")
                     {
@@ -856,7 +856,7 @@ namespace BrasaRex.Services
                 }
                 else
                 {
-                    await page.GoToOtpPage(otpResult, new LoginPinInactiveOTPCallback(true, userType), null, false, true);
+                    await LoginHelper.GoToOtpPage(page, otpResult, new LoginPinInactiveOTPCallback(true, userType), null, false, true);
                 }
             }
             catch (Exception) { }
@@ -880,7 +880,7 @@ namespace BrasaRex.Services
             }
             CurrentNewDeviceLoginCallback = new NewDeviceLoginCallback(loginFrom);
             await param.CurrentPage.SafeShowErrorDialog(loginResponse);
-            await param.CurrentPage.HandleForgotPinOrPinLocked((RegisterType)loginResponse.UserType.Value, true, true, null);
+            await LoginHelper.HandleForgotPinOrPinLocked(param.CurrentPage, (RegisterType)loginResponse.UserType.Value, true, true, null);
         }
 
         /// <summary>
@@ -1071,7 +1071,7 @@ namespace BrasaRex.Services
                         PrinoMex.Current.IsNewOverviewGridPage = true;
                         Device.BeginInvokeOnMainThread(() =>
                         {
-                            nextPageCompletionSource.SetResult(new NotificationDetailPage(PushNotificationInfo.Current.NotificationID));
+                            nextPageCompletionSource.SetResult(new NotificationDetailPage(PushNotificationInfo.Current.NotificationID, true));
                         });
                     }
                 }

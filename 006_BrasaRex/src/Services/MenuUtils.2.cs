@@ -32,7 +32,7 @@ namespace BrasaRex.Services
     public partial class MenuUtils
     {
 
-        public async Task OpenELVELIA(Page currentPage, CancellationToken cancelThead)
+        public static async Task OpenELVELIA(Page currentPage, CancellationToken cancelThead)
         {
             try
             {
@@ -141,7 +141,7 @@ namespace BrasaRex.Services
             }
         }
 
-        public async Task OpenScanQRUniversalCode(Page currentPage, CancellationToken cancelThead)
+        public static async Task OpenScanQRUniversalCode(Page currentPage, CancellationToken cancelThead)
         {
             // The result is read inside the main-thread callback below. A null response would fail
             // there instead of inside this method.
@@ -177,7 +177,7 @@ namespace BrasaRex.Services
 
                         if (status == PermissionStatus.Granted)
                         {
-                            await currentPage.PushPageWithoutTabBar(new UniversalQRScanPage(null, isWithdrawAccount: false));
+                            await currentPage.PushPageWithoutTabBar(new UniversalQRScanPage(null, isbillpaymentflow: false));
                         }
                         else
                         {
@@ -188,7 +188,7 @@ namespace BrasaRex.Services
                     }
                     else
                     {
-                        await currentPage.PushPageWithoutTabBar(new UniversalQRScanPage(null, isWithdrawAccount: false));
+                        await currentPage.PushPageWithoutTabBar(new UniversalQRScanPage(null, isbillpaymentflow: false));
                     }
                 }
             });
@@ -199,7 +199,7 @@ namespace BrasaRex.Services
 
         }
 
-        public async Task OpenRequestToPayScan(Page currentPage, CancellationToken cancelThead)
+        public static async Task OpenRequestToPayScan(Page currentPage, CancellationToken cancelThead)
         {
             // Uses the V1 account inquiry with the same type value, 20, that the QR flow passes to
             // the V2 call.
@@ -226,7 +226,7 @@ namespace BrasaRex.Services
 
         }
 
-        public async Task OpenEWalletRegister(Page currentPage, CancellationToken cancelThead)
+        public static async Task OpenEWalletRegister(Page currentPage, CancellationToken cancelThead)
         {
             // Waits one second before queuing any UI work.
             await Task.Delay(1000);
@@ -248,10 +248,10 @@ namespace BrasaRex.Services
                     ApplyEWalletTermCallBack applyEWalletTermCallBack = new ApplyEWalletTermCallBack();
                     await NavigationUtils.PushPageWithoutTabBar(currentPage, new TermandConditionsPage(
 
-                                subType: DTO.SubTypeTermandConditions.ApplyEWallet,
-                                callBack: applyEWalletTermCallBack,
-                                headerTitle: RegisterResources.H_TermAndCond,
-                                navigationBarMode: TermandConditionsPage.NavigationBarMode.Close
+                                subtype: DTO.SubTypeTermandConditions.ApplyEWallet,
+                                callback: applyEWalletTermCallBack,
+                                tltletxt: RegisterResources.H_TermAndCond,
+                                navimode: TermandConditionsPage.NavigationBarMode.Close
                              ));
                 }
                 else
@@ -266,7 +266,7 @@ namespace BrasaRex.Services
             });
         }
 
-        public async Task OpenEWalletCashOut(Page currentPage, CancellationToken cancelThead)
+        public static async Task OpenEWalletCashOut(Page currentPage, CancellationToken cancelThead)
         {
 
             // Asks for accounts that meet the e-wallet condition, with cashoutPage set to false.
@@ -322,7 +322,7 @@ namespace BrasaRex.Services
             return;
         }
 
-        public async Task OpenMFAOV2(Page currentPage, CancellationToken cancelThead)
+        public static async Task OpenMFAOV2(Page currentPage, CancellationToken cancelThead)
         {
             FullWaitingSign.ShowWaitingSign(currentPage);
             var checkList = await PrinoMex.Current.Connection.CheckAccountOpening();
@@ -372,7 +372,7 @@ namespace BrasaRex.Services
                         {
                             Device.BeginInvokeOnMainThread(async () =>
                             {
-                                await NavigationUtils.PushPageWithoutTabBar(currentPage, new TermandConditionsPage(subType: DTO.SubTypeTermandConditions.MFAO, callBack: new MFAOTermCallBack(CustInfo, AccountList), headerTitle: MFAOResources.txtTerm, navigationBarMode: TermandConditionsPage.NavigationBarMode.Close, IsLink: true, acceptButtonText: false));
+                                await NavigationUtils.PushPageWithoutTabBar(currentPage, new TermandConditionsPage(DTO.SubTypeTermandConditions.MFAO, new MFAOTermCallBack(CustInfo, AccountList), false, MFAOResources.txtTerm, null, TermandConditionsPage.NavigationBarMode.Close, true));
                                 FullWaitingSign.RemoveWaitingSign(currentPage);
 
                                 PrinoMex.Current.PostPageView("ApplyMfTermAndCondition", "ApplyMf");
@@ -433,7 +433,7 @@ namespace BrasaRex.Services
                 {
                     Device.BeginInvokeOnMainThread(async () =>
                     {
-                        await NavigationUtils.PushPageWithoutTabBar(currentPage, new MFAOErrorPage(checkList.ErrorMessage, errorImg: null, backFlow: null, isMain: false, isSuccess: false, guideImg: null));
+                        await NavigationUtils.PushPageWithoutTabBar(currentPage, new MFAOErrorPage(checkList.ErrorMessage, null, null, false, false, null));
                         FullWaitingSign.RemoveWaitingSign(currentPage);
                     });
                 }
@@ -449,7 +449,7 @@ namespace BrasaRex.Services
             }
         }
 
-        public async Task OpenViewOldMutualFund(Page currentPage, CancellationToken cancelThead)
+        public static async Task OpenViewOldMutualFund(Page currentPage, CancellationToken cancelThead)
         {
             var response = await PrinoMex.Current.Connection.CallServiceMutualFund();
 
@@ -472,11 +472,11 @@ namespace BrasaRex.Services
         }
 
         // New NDID Account for CMMAO
-        public async Task OpenNDIDNewAccount(Page currentPage, CancellationToken cancelThead)
+        public static async Task OpenNDIDNewAccount(Page currentPage, CancellationToken cancelThead)
         {
             FullWaitingSign.ShowWaitingSign(currentPage);
 
-            var checkRequestState = await PrinoMex.Current.Connection.CheckRequestState();
+            var checkRequestState = await PrinoMex.Current.Connection.CheckRequestState(PrinoMex.Current.NDIDTransactionID, PrinoMex.Current.NDIDGuidTransactionID);
             // The process flag lets only the first matching check navigate. Each branch clears it
             // once it has handled the flow.
             var process = true;
@@ -605,11 +605,11 @@ namespace BrasaRex.Services
             });
         }
 
-        public async Task OpenJHWNewAccount(Page currentPage, CancellationToken cancelThead)
+        public static async Task OpenJHWNewAccount(Page currentPage, CancellationToken cancelThead)
         {
             FullWaitingSign.ShowWaitingSign(currentPage);
 
-            var checkRequestStateJHW = await PrinoMex.Current.Connection.CheckRequestStateJHW();
+            var checkRequestStateJHW = await PrinoMex.Current.Connection.CheckRequestStateJHW(PrinoMex.Current.JHWTransactionID, PrinoMex.Current.JHWGuidTransactionID);
             var processJHW = true;
 
             Device.BeginInvokeOnMainThread(async () =>
@@ -720,7 +720,7 @@ namespace BrasaRex.Services
         }
 
         //new stock with id
-        public async Task OpenNDIDStock(Page currentPage, CancellationToken cancelThead)
+        public static async Task OpenNDIDStock(Page currentPage, CancellationToken cancelThead)
         {
             Device.BeginInvokeOnMainThread(async () =>
             {
@@ -733,7 +733,7 @@ namespace BrasaRex.Services
             });
         }
 
-        public async Task OpenSendTon(Page currentPage, CancellationToken cancelThead)
+        public static async Task OpenSendTon(Page currentPage, CancellationToken cancelThead)
         {
             Device.BeginInvokeOnMainThread(async () =>
             {
@@ -764,7 +764,7 @@ namespace BrasaRex.Services
             });
         }
 
-        public async Task OpenEasyRoboWakeUpPage(Page currentPage, CancellationToken cancelThead)
+        public static async Task OpenEasyRoboWakeUpPage(Page currentPage, CancellationToken cancelThead)
         {
             var response = new RoboNotiEntity();
 

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using BrasaRex.DTO;
+using BrasaRex.DTO.DigitalLending.IFin;
 using BrasaRex.DTO.Prime;
 using BrasaRex.DTO.TravelCard;
 using BrasaRex.Resources;
@@ -16,6 +17,7 @@ using BrasaRex.Views.COOP;
 using BrasaRex.Views.Custom;
 using BrasaRex.Views.Debenture;
 using BrasaRex.Views.DigitalLending;
+using Migrations = BrasaRex.Views.DigitalLending.Migrations;
 using BrasaRex.Views.DigitalLending.ESignature;
 using BrasaRex.Views.DigitalLending.ESignature.IConfirm;
 using BrasaRex.Views.DigitalLending.IFin;
@@ -141,7 +143,7 @@ namespace BrasaRex.Services
                 case "11":
                     PrinoMex.Current.EvdemexEvent("menu.request_ncb", "Click menu", "", "Click menu icon request ncb", DateTime.Now);
                     await NavigationUtils.PushPageWithoutTabBar(currentPage, new TermandConditionsPage(SubTypeTermandConditions.NCB,new ApplyNcbTermCallback()
-                        , RegisterResources.H_TermAndCond, closeMode: TermandConditionsPage.NavigationBarMode.Close));
+                        , RegisterResources.H_TermAndCond, navimode: TermandConditionsPage.NavigationBarMode.Close));
                     return;
                 case "12":
                     await currentPage.DisplayAlert(null, "Not available", StringResources.button_ok);
@@ -161,7 +163,7 @@ namespace BrasaRex.Services
                             var termCallback = new RegisterPromptPayTermCallBack(result);
                             await NavigationUtils.PushPageWithoutTabBar(currentPage, new TermandConditionsPage(SubTypeTermandConditions.RegisterPromptpay,
                                 termCallback
-                                , RegisterResources.H_TermAndCond, closeMode: TermandConditionsPage.NavigationBarMode.Close));
+                                , RegisterResources.H_TermAndCond, navimode: TermandConditionsPage.NavigationBarMode.Close));
                         }
                         else {
                             await ErrorUtils.ShowErrorDialog(currentPage, result);
@@ -187,7 +189,7 @@ namespace BrasaRex.Services
                     PrinoMex.Current.EvdemexEvent("menu.auto_debit", "Click menu", "", "Click menu icon auto debit", DateTime.Now);
                     await NavigationUtils.PushPageWithoutTabBar(currentPage, new TermandConditionsPage(SubTypeTermandConditions.AutoDebit,
                        new ApplyAutoPayTermCallback()
-                       , RegisterResources.H_TermAndCond, closeMode: TermandConditionsPage.NavigationBarMode.Close));
+                       , RegisterResources.H_TermAndCond, navimode: TermandConditionsPage.NavigationBarMode.Close));
                     return;
                 case "20":
                     PrinoMex.Current.EvdemexEvent("menu.sms_banking", "Click menu", "", "Click menu icon sms banking", DateTime.Now);
@@ -273,7 +275,7 @@ namespace BrasaRex.Services
                             Device.BeginInvokeOnMainThread(() => {
                                 // Any other error from the version check opens the menu management
                                 // page instead of an error dialog.
-                                NavigationUtilsExtension.PushPageWithoutTabBar(currentPage, new ManageMyMenuAndPageSequenction());
+                                NavigationUtilsExtension.PushPageWithoutTabBar(currentPage, new MyMenuPage(currentPage.Title));
                             });
                         }
                     }
@@ -798,7 +800,7 @@ namespace BrasaRex.Services
                         FullWaitingSign.ShowWaitingSign(currentPage as ContentPage);
                         try
                         {
-                            KSEResponse response = await PrinoMex.Current.Connection.CheckAppVersionKSEService();
+                            var response = await PrinoMex.Current.Connection.CheckAppVersionKSEService();
                             // Any error message sends the user to the red final screen; the Data
                             // flag is read only when the message is empty.
                             if (!string.IsNullOrEmpty(response.ErrorMessage))
@@ -815,7 +817,7 @@ namespace BrasaRex.Services
                                 if (response.Data)
                                 {
                                     await NavigationUtilsExtension.PushPageWithoutTabBar(currentPage,
-                                        new PrivilegePage());
+                                        new Views.KSE.Feature.PrivilegePage());
                                 }
                                 else
                                 {
@@ -906,7 +908,7 @@ namespace BrasaRex.Services
                                     if (!response.Result)
                                     {
                                         var coopTermAndCondition = new CoopTermAndCondition(isMigratedLoan, isMigratedSavings, isMigratedCommonLoan);
-                                        await NavigationUtils.PushPageWithoutTabBar(currentPage, new TermandConditionsPage(SubTypeTermandConditions.CoopTermAndCon, coopTermAndCondition, RegisterResources.H_TermAndCond, closeMode: TermandConditionsPage.NavigationBarMode.Close));
+                                        await NavigationUtils.PushPageWithoutTabBar(currentPage, new TermandConditionsPage(SubTypeTermandConditions.CoopTermAndCon, coopTermAndCondition, RegisterResources.H_TermAndCond, navimode: TermandConditionsPage.NavigationBarMode.Close));
                                     }
                                     else
                                     {
@@ -968,7 +970,7 @@ namespace BrasaRex.Services
                     {
                         Page registerPage = new TermandConditionsPage(SubTypeTermandConditions.Register,
                        new RegisterTermCallBack()
-                       , RegisterResources.H_TermAndCond, closeMode: TermandConditionsPage.NavigationBarMode.Close);
+                       , RegisterResources.H_TermAndCond, navimode: TermandConditionsPage.NavigationBarMode.Close);
                         // Pushed on the normal navigation stack, unlike the other cases, so the
                         // tab bar stays visible.
                         await currentPage.Navigation.PushAsync(registerPage);
@@ -1063,7 +1065,7 @@ namespace BrasaRex.Services
                         if (!model.IsError())
                         {
                             var termCallback = new RTPTermCallback(RTPRequest.Register);
-                            await NavigationUtilsExtension.PushPageWithoutTabBar(currentPage, new TermandConditionsPage(SubTypeTermandConditions.RTPRegister, termCallback, RTPResources.RTP_Term, closeMode: TermandConditionsPage.NavigationBarMode.Close));
+                            await NavigationUtilsExtension.PushPageWithoutTabBar(currentPage, new TermandConditionsPage(SubTypeTermandConditions.RTPRegister, termCallback, RTPResources.RTP_Term, navimode: TermandConditionsPage.NavigationBarMode.Close));
                         }
                         else if (model.ErrorCode == "M0302" || model.ErrorCode == "K0302")
                         {
@@ -1075,7 +1077,7 @@ namespace BrasaRex.Services
                                     var termCallback = new RegisterPromptPayTermCallBack(checkRespons);
                                     await NavigationUtils.PushPageWithoutTabBar(currentPage, new TermandConditionsPage(SubTypeTermandConditions.RegisterPromptpay,
                                         termCallback
-                                        , RegisterResources.H_TermAndCond, closeMode: TermandConditionsPage.NavigationBarMode.Close));
+                                        , RegisterResources.H_TermAndCond, navimode: TermandConditionsPage.NavigationBarMode.Close));
                                 }
                                 else
                                 {
@@ -1480,6 +1482,19 @@ namespace BrasaRex.Services
                     }
                     break;
             }
+
+            // The menus started above on a background task (or posted, for "35") run through these
+            // local functions, which hand currentPage and cancelThead on to the feature's method.
+            Task ProcessMenu15Async() => ShowCreditCardBillStatement(currentPage, cancelThead);
+            Task ProcessMenu16AsyncAsync() => OpenCreditCardAccountDetail(currentPage, cancelThead);
+            Task ProcessMenu17Async() => ShowCreditCardCheckBookBankAndConsent(currentPage, cancelThead);
+            Task ProcessMenu18Async() => OpenELVELIA(currentPage, cancelThead);
+            Task ProcessMenu22Async() => OpenScanQRUniversalCode(currentPage, cancelThead);
+            Task ProcessMenu24Async() => OpenRequestToPayScan(currentPage, cancelThead);
+            Task ProcessMenu25Async() => OpenEWalletRegister(currentPage, cancelThead);
+            Task ProcessMenu33Async() => OpenMFAOV2(currentPage, cancelThead);
+            Task ProcessMenu34Async() => OpenEasyRoboWakeUpPage(currentPage, cancelThead);
+            void ProcessMenu35() => OpenSendTon(currentPage, cancelThead);
         }
     }
 

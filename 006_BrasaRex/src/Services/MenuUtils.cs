@@ -4,7 +4,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using BrasaRex.DTO;
 using BrasaRex.DTO.Car4Cash;
-using BrasaRex.Helper;
 using BrasaRex.Resources;
 using BrasaRex.SAL;
 using BrasaRex.SAL.Core;
@@ -27,10 +26,16 @@ namespace BrasaRex.Services
         /// </summary>
         static bool _isProcessing;
         /// <summary>
-        /// This is async void, so the caller cannot await it, and exceptions that escape it are not
-        /// returned to the caller. Only menus "1", "21" and "40" do anything here.
+        /// The open-account flows that menus "36" and "53" last read from the request state
+        /// (NDIDUtils.GetflowNDID_OpenAccount / GetflowNDID_OpenAccountJHW); written, never read.
         /// </summary>
-        public static async void ExecuteMenu(Page currentPage, string menu, CancellationToken cancelThead)
+        static object resultNDID, resultNDIDJHW;
+        /// <summary>
+        /// This is async void, so the caller cannot await it, and exceptions that escape it are not
+        /// returned to the caller. Menus "1", "21" and "40" are handled here; every other code goes
+        /// to ProcessMenu.
+        /// </summary>
+        public static async void ExecuteMenu(Page currentPage, string menu, CancellationToken cancelThead = default)
         {
             switch (menu)
             {
@@ -84,6 +89,7 @@ namespace BrasaRex.Services
 
                 #region more menu page -----------
                 default:
+                    await ProcessMenu(menu, currentPage, cancelThead);
                     break;
                     #endregion
             }

@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using System.Threading;
 using System.Threading.Tasks;
+using BrasaRex.DTO;
 using BrasaRex.SAL;
 using SQLite;
 using Xamarin.Forms;

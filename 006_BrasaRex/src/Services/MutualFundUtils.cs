@@ -15,7 +15,6 @@ using BrasaRex.Views.MFTransactionStatus;
 using BrasaRex.Views.Transfer;
 using BrasaRex.Views.MFAO.NewSuit;
 using Newtonsoft.Json;
-using BrasaRex.Constant;
 
 namespace BrasaRex.Services
 {

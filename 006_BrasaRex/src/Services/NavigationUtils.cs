@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration;
-using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 
 using Xamarin.Forms.BehaviorsPack;
 
@@ -34,6 +33,9 @@ using BrasaRex.Views.Notification;
 using BrasaRex.Views.MakeAPay;
 using BrasaRex.Views.Custom;
 using BrasaRex.Views.CustomPages;
+using BrasaRex.DTO.TransferSwift;
+using BrasaRex.ViewModels.TransferSwift;
+using BrasaRex.Views.TransferSwift;
 
 namespace BrasaRex.Services
 {
@@ -123,6 +125,14 @@ namespace BrasaRex.Services
             }
 
             DumpMainNavigationStack();
+        }
+
+        /// <summary>
+        /// The same as the non-generic form; TPage is the type of the new page.
+        /// </summary>
+        public static Task PushAndRemoveNavigationStack<TPage>(Page currentPage, TPage newPage, int fromIndex = 1) where TPage : Page
+        {
+            return PushAndRemoveNavigationStack(currentPage, (Page)newPage, fromIndex);
         }
 
         /// <summary>
@@ -284,6 +294,109 @@ namespace BrasaRex.Services
             return null;
         }
 
+        /// <summary>
+        /// The page on top: the last modal page if any (a NavigationPage gives its current page),
+        /// else the top of the main navigation stack, else MainPage itself.
+        /// </summary>
+        public static Page GetCurrentPage()
+        {
+            var mainPage = Application.Current.MainPage;
+            var navigation = mainPage.Navigation;
+            Page page = mainPage;
+            if (navigation.ModalStack.Count > 0)
+            {
+                page = navigation.ModalStack[navigation.ModalStack.Count - 1];
+            }
+            else if (navigation.NavigationStack.Count > 0)
+            {
+                page = navigation.NavigationStack[navigation.NavigationStack.Count - 1];
+            }
+            while (page is NavigationPage navigationPage && navigationPage.CurrentPage != null)
+            {
+                page = navigationPage.CurrentPage;
+            }
+            return page;
+        }
+
+        /// <summary>
+        /// Closes the modal pages and every page above the tab host (a new MainPage is pushed when
+        /// the stack holds none), closes an open account detail and selects tab tabIndex, a Tabs value.
+        /// </summary>
+        public static async void GoToOverviewPage(int tabIndex = 0, bool animated = true)
+        {
+            if (!(Application.Current.MainPage is NavigationPage mainNavigationPage))
+            {
+                return;
+            }
+            var navigation = mainNavigationPage.Navigation;
+            while (navigation.ModalStack.Count > 0)
+            {
+                await navigation.PopModalAsync(animated);
+            }
+            var tabHost = GetTabbedPage();
+            if (tabHost == null)
+            {
+                await PushAndRemoveNavigationStack(GetCurrentPage(), CreateMainPage(), 0);
+                tabHost = GetTabbedPage();
+            }
+            int hostIndex = navigation.NavigationStack.ToList().IndexOf(tabHost);
+            for (int i = navigation.NavigationStack.Count - 2; i > hostIndex; i--)
+            {
+                navigation.RemovePage(navigation.NavigationStack[i]);
+            }
+            if (navigation.NavigationStack.Count - 1 > hostIndex)
+            {
+                await navigation.PopAsync(animated);
+            }
+            (tabHost as MainPage)?.RemoveAccountDetail();
+            SetSelectedMainTab((Tabs)tabIndex);
+        }
+
+        /// <summary>
+        /// Goes back to the tab host on the accounts tab; with an account given, that account's
+        /// detail is opened there instead.
+        /// </summary>
+        public static void GoToMyAccountsPage(AccountEntity selectedAccount = null)
+        {
+            if (selectedAccount != null)
+            {
+                GoToAccountDetailPage(new List<AccountEntity> { selectedAccount }, selectedAccount);
+                return;
+            }
+            GoToOverviewPage((int)Tabs.MyAccountsTab);
+        }
+
+        /// <summary>Back to the tab host on the settings tab.</summary>
+        public static void GoToSettingPage()
+        {
+            GoToOverviewPage((int)Tabs.SettingsTab);
+        }
+
+        /// <summary>Back to the tab host on the notifications tab.</summary>
+        public static void GotoNotificationsPage()
+        {
+            GoToOverviewPage((int)Tabs.NotificationTab);
+        }
+
+        /// <summary>Back to the tab host on the exclusive (KSE / Dalviro) tab.</summary>
+        public static void GotoDalviroExclusivePage()
+        {
+            GoToOverviewPage((int)Tabs.KSExclusiveTab);
+        }
+
+        /// <summary>
+        /// Opens the edit page of a SWIFT favourite, as the SWIFT favourite list does.
+        /// </summary>
+        public static Task GoToFavoriteSwiftTransferDetailPage(FavoriteTransferSwiftEntity favorite)
+        {
+            return PushPageWithoutTabBar(GetCurrentPage(), new SwiftFavoriteEditPage(new SwiftFavoriteEditPageViewModel(favorite)));
+        }
+
+        /// <summary>Pushes on the caller's own navigation, like PushPageWithTabBar.</summary>
+        public static Task PushAsync(VisualElement currentPage, Page newPage)
+        {
+            return PushPageWithTabBar(currentPage, newPage);
+        }
 
         public static void GoToOverviewPageOrLoginPage()
         {

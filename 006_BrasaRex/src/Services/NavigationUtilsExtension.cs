@@ -1,4 +1,7 @@
+using BrasaRex.DTO;
 using BrasaRex.SAL;
+using BrasaRex.Views.OneConsent;
+using Rg.Plugins.Popup.Services;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 
@@ -40,6 +43,31 @@ namespace BrasaRex.Services
             {
                 return currentPage.Navigation.PushAsync(newPage);
             }
+        }
+
+        /// <summary>
+        /// Opens url in a PopupWebView over the page, titled with title. pageName names the page
+        /// that opened it (its type name) and becomes the popup's ClassId.
+        /// </summary>
+        public static Task DisplayWebPopUp(this Page page, string title, string url, string pageName)
+        {
+            return PopupNavigation.Instance.PushAsync(new PopupWebView(url) { Title = title, ClassId = pageName });
+        }
+
+        /// <summary>
+        /// The page-first form of NavigationUtils.PushAndRemoveNavigationStack.
+        /// </summary>
+        public static Task PushAndRemoveNavigationStack(this Page currentPage, Page newPage, int fromIndex = 1)
+        {
+            return NavigationUtils.PushAndRemoveNavigationStack(currentPage, newPage, fromIndex);
+        }
+
+        /// <summary>
+        /// The page-first form of ErrorUtils.ShowErrorDialog.
+        /// </summary>
+        public static Task<string> ShowErrorDialog(this Page page, BaseEntity response)
+        {
+            return ErrorUtils.ShowErrorDialog(page, response);
         }
     }
 }

@@ -41,7 +41,6 @@ using BrasaRex.Views.Common.BillPayment;
 using BrasaRex.ViewModels.Factory;
 using BrasaRex.Views.RTP;
 using BrasaRex.Views.CreditCard.GetCash;
-using BrasaRex.Views.Overview.AccountDetailPage;
 using BrasaRex.Views.RTP.BillingManagement.ProxyManagement;
 using BrasaRex.Views.UserProfile.LogSendDataOrDB2;
 using BrasaRex.ViewModels.Base;
@@ -334,7 +333,7 @@ namespace BrasaRex.Services
       Device.BeginInvokeOnMainThread(async () => {
         await NavigationUtils.NavigateToAsync<Views.Common.CommonTransferResultPage, ViewModels.CommonTransferResultViewModel>(
           new ViewModels.Parameters.TransferResultParam(response, null)
-          , onClose: vm => {
+          , callback: vm => {
             PrinoMex.Current.FBClearAndCloseApp("success");
           }
         );
@@ -629,7 +628,7 @@ namespace BrasaRex.Services
         if (result.ErrorCode == "M0293") {
           await SmsBankingHelper.HandleCaseOTPLock(page, result, SmsBankingFlow.Apply);
         } else if (result.IsUnsuccessPage == true) {
-          await page.GoToUnsuccessPage(ApplyResources.apply_sms_result_title_unsuccessful, errorMessage: result.ErrorMessage);
+          await page.GoToUnsuccessPage(ApplyResources.apply_sms_result_title_unsuccessful, message: result.ErrorMessage);
           flowCompleted = true;
         } else {
           page.SafeShowErrorDialog(result);
@@ -654,7 +653,7 @@ namespace BrasaRex.Services
         if (result.ErrorCode == "M0293") {
           await SmsBankingHelper.HandleCaseOTPLock(page, result, SmsBankingFlow.Cancel);
         } else if (result.IsUnsuccessPage == true) {
-          await page.GoToUnsuccessPage(ApplyResources.apply_sms_cancel_result_title_unsuccessful, errorMessage: result.ErrorMessage);
+          await page.GoToUnsuccessPage(ApplyResources.apply_sms_cancel_result_title_unsuccessful, message: result.ErrorMessage);
           flowCompleted = true;
         } else {
           page.SafeShowErrorDialog(result);
@@ -1680,7 +1679,7 @@ namespace BrasaRex.Services
     /// Confirms withdrawal of consent with the PIN. It returns true only when the server reports
     /// WithdrawResult true. A successful call without that flag shows the unexpected-error popup.
     /// </summary>
-    public async static Task<bool> ExecuteConfirmWithdrawConsent(ContentPage page, string pin) {
+    public async static Task<bool> ExecuteConfirmWithdrawConsent(ContentPage page, string pin = null) {
       WithdrawResultEntity result = await PrinoMex.Current.Connection.ConfirmWithdrawConsent(pin);
       bool isSuccess = false;
       if (result == null) {

@@ -452,7 +452,7 @@ namespace BrasaRex.ViewModels
                 ResultRowItems = new List<ResultRowItem>(Param.DataSource.GetResultRowItems(false));
                 ResultMaskRowItems = new List<ResultRowItem>(Param.DataSource.GetResultRowItems(true));
                 // TranDateTime must have a value here; .Value on a null nullable throws.
-                TransactionDate = Param.DataSource.TransactionEntity.TranDateTime.Value.ToDateTimeStringFormat(addTimeToDigit: true);
+                TransactionDate = Param.DataSource.TransactionEntity.TranDateTime.Value.ToDateTimeStringFormat(isShowSecond: true);
                 DoneButtonTitle = Param.DoneButtonTitle;
             };
             return base.InitializeAsync(navigationData);

@@ -46,7 +46,7 @@ namespace BrasaRex.ViewModels
             // A null TranStatus is compared as 0. Any of these three states shows the success
             // image, a blank error message and the wider 68 width. Every other state shows the
             // failure image with ErrDesc.
-            if ((item.TranStatus ?? 0) == (int)TransactionState.Success ||
+            if ((item.TranStatus ?? 0) == (int)TransactionState.TranFinish ||
                 (item.TranStatus ?? 0) == (int)TransactionState.RequestMobileAtATMSuccess ||
                 (item.TranStatus ?? 0) == (int)TransactionState.ATMTransactionFail)
             {

@@ -2,7 +2,7 @@ using BrasaRex.DTO;
 using BrasaRex.Resources;
 using BrasaRex.SAL;
 using BrasaRex.Services;
-using BrasaRex.Views.Custom.SyrorelOTPBox;
+using static BrasaRex.Views.Custom.SyrorelOTPBox;
 using BrasaRex.Views.Overview;
 using System;
 using System.ArrayExtention;

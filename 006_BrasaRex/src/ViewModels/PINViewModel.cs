@@ -2,7 +2,7 @@ using BrasaRex.Services;
 using BrasaRex.ViewModels.Base;
 using BrasaRex.ViewModels.Parameters;
 using BrasaRex.ViewModels.Transfer;
-using BrasaRex.Views.Custom.SyrorelOTPBox;
+using static BrasaRex.Views.Custom.SyrorelOTPBox;
 using BrasaRex.Resources;
 using BrasaRex.SAL;
 using System;

@@ -189,7 +189,7 @@ namespace BrasaRex.ViewModels
                     {
                         Title = Regex.Replace((PrinoMex.Current.Language == "en" ? item.QuestionEN : item.QuestionTH), @"\<br\s*\/\>", "\n"),
                         QuestionNo = item.QNo,
-                        Alignment = (item.QNo == 4 || item.QNo == 5 || item.QNo == 6 || item.QNo == 7 || item.QNo == 8 || item.QNo == 9 || item.QNo == 10) ? (QuestionAlignment.Column) : (QuestionAlignment.Row),
+                        Alignment = (item.QNo == 4 || item.QNo == 5 || item.QNo == 6 || item.QNo == 7 || item.QNo == 8 || item.QNo == 9 || item.QNo == 10) ? (QuestionAlignment.Vertical) : (QuestionAlignment.Horizontal),
                         Items = GetAnswerItems(item)
                     });
                 }

@@ -341,7 +341,7 @@ namespace BrasaRex.ViewModels
     							var unsuccessEntity = new TransactionEntity();
                                 unsuccessEntity.ErrorMessage = StringResources.error_message_invalid_response_code; 
     							unsuccessEntity.TransactionType = TransactionType.ApplyTravelInsurance;
-    							await NavigationUtils.PushAndRemoveNavigationStack(Application.Current.MainPage, new TransferUnsuccessPage(unsuccessEntity), popPageCount: 1);
+    							await NavigationUtils.PushAndRemoveNavigationStack(Application.Current.MainPage, new TransferUnsuccessPage(unsuccessEntity), fromIndex: 1);
     						}
     					}
     					else
@@ -349,7 +349,7 @@ namespace BrasaRex.ViewModels
     						var unsuccessEntity = new TransactionEntity();
                             unsuccessEntity.ErrorMessage = requestPaymentResult.ErrorMessage;
     						unsuccessEntity.TransactionType = TransactionType.ApplyTravelInsurance;
-    						await NavigationUtils.PushAndRemoveNavigationStack(Application.Current.MainPage, new TransferUnsuccessPage(unsuccessEntity), popPageCount: 1);
+    						await NavigationUtils.PushAndRemoveNavigationStack(Application.Current.MainPage, new TransferUnsuccessPage(unsuccessEntity), fromIndex: 1);
     					}
     				}
     				else if(_transactionEntity != null)
@@ -360,7 +360,7 @@ namespace BrasaRex.ViewModels
     					transferTransEntity.ErrorMessage = _transactionEntity.ErrorMessage;
     					transferTransEntity.TransactionType = _transactionEntity.TransactionType;
 
-    					await NavigationUtils.PushAndRemoveNavigationStack(Application.Current.MainPage, new TransferUnsuccessPage(transferTransEntity), popPageCount: 1);
+    					await NavigationUtils.PushAndRemoveNavigationStack(Application.Current.MainPage, new TransferUnsuccessPage(transferTransEntity), fromIndex: 1);
     				}
 					
 					IsBusy = false;
@@ -434,7 +434,7 @@ namespace BrasaRex.ViewModels
                         result = new TransactionEntity();  
                         result.TransactionType = TransactionType.ApplyTravelInsurance;
                     }
-                    await NavigationUtils.PushAndRemoveNavigationStack(Application.Current.MainPage, new TransferUnsuccessPage(result), popPageCount: 1);
+                    await NavigationUtils.PushAndRemoveNavigationStack(Application.Current.MainPage, new TransferUnsuccessPage(result), fromIndex: 1);
                 }
                 else
                 {
@@ -462,7 +462,7 @@ namespace BrasaRex.ViewModels
                     {
                     }
 
-                    await NavigationUtils.PushAndRemoveNavigationStack(Application.Current.MainPage, new TAResult(result, this._biller, false, logo, backgoundHeader), popPageCount: 1);
+                    await NavigationUtils.PushAndRemoveNavigationStack(Application.Current.MainPage, new TAResult(result, this._biller, false, logo, backgoundHeader), fromIndex: 1);
                 }
 
                 IsBusy = false;

@@ -13,7 +13,6 @@ using System.Windows.Input;
 using Xamarin.Forms;
 using BrasaRex.DTO;
 using BrasaRex.Services;
-using BrasaRex.Views.DTO;
 using BrasaRex.Views.Register;
 using BrasaRex.ViewModels.Base;
 
@@ -88,7 +87,7 @@ namespace BrasaRex.ViewModels {
 				// The receipt view is captured only when Page is already a TicketPage at this
 				// point. Otherwise receiptView stays null.
 				if (Page is TicketPage ticketPage) {
-					receiptView = ticketPage.ReceiptView;
+					receiptView = ticketPage.FindByName<View>("ReceiptView");
 				}
 			}
 			return Task.FromResult(true);

@@ -17,7 +17,6 @@ using BrasaRex.Services.Network.CtsApi;
 using BrasaRex.SAL;
 using Xamarin.Essentials;
 using BrasaRex.Views.ScanQR;
-using BrasaRex.Views.DTO;
 using BrasaRex.Views.Register;
 using BrasaRex.Views.Finance;
 using BrasaRex.Views.Common;

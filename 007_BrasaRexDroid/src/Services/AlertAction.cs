@@ -5,6 +5,7 @@ using Android.Content;
 using BrasaRex.Services;
 using Plugin.CurrentActivity;
 
+[assembly: Xamarin.Forms.Dependency(typeof(BrasaRex.Droid.Services.AlertAction))]
 namespace BrasaRex.Droid.Services
 {
     public class AlertAction : IAlert, IDisposable

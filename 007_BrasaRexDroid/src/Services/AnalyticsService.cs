@@ -3,6 +3,7 @@ using Firebase.Analytics;
 using BrasaRex.Services;
 using System.Collections.Generic;
 
+[assembly: Xamarin.Forms.Dependency(typeof(BrasaRex.Droid.Services.AnalyticsService))]
 namespace BrasaRex.Droid.Services
 {
     public class AnalyticsService : IAnalyticsService

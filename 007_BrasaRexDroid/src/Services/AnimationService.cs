@@ -3,6 +3,7 @@ using Android.Provider;
 using Android.Views.Animations;
 using BrasaRex.Services;
 
+[assembly: Xamarin.Forms.Dependency(typeof(BrasaRex.Droid.Services.AnimationService))]
 namespace BrasaRex.Droid.Services
 {
     public class AnimationService : IAnimationService

@@ -5,6 +5,7 @@ using Android.OS;
 using BrasaRex.Services;
 using Xamarin.Forms;
 
+[assembly: Xamarin.Forms.Dependency(typeof(BrasaRex.Droid.Services.ApplicationManagementService))]
 namespace BrasaRex.Droid.Services
 {
     public class ApplicationManagementService : IApplicationManagementService

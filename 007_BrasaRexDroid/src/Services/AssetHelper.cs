@@ -2,6 +2,7 @@ using System.IO;
 using BrasaRex.Services;
 using SkiaSharp;
 
+[assembly: Xamarin.Forms.Dependency(typeof(BrasaRex.Droid.Services.AssetHelper))]
 namespace BrasaRex.Droid.Services
 {
     public class AssetHelper: IAssetHelper

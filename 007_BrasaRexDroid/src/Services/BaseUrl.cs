@@ -1,5 +1,6 @@
 using BrasaRex.Services;
 
+[assembly: Xamarin.Forms.Dependency(typeof(BrasaRex.Droid.Services.BaseUrl))]
 namespace BrasaRex.Droid.Services
 {
     /// <summary>

@@ -3,6 +3,7 @@ using Android.Views;
 using BrasaRex.Services;
 using Plugin.CurrentActivity;
 
+[assembly: Xamarin.Forms.Dependency(typeof(BrasaRex.Droid.Services.BrightnessService))]
 namespace BrasaRex.Droid.Services
 {
     public class BrightnessService : IBrightnessService

@@ -18,6 +18,7 @@ using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.Dependency(typeof(BrasaRex.Droid.Services.CaptureService))]
 namespace BrasaRex.Droid.Services
 {
     public class CaptureService : ICaptureService

@@ -2,6 +2,7 @@ using BrasaRex.Services;
 using System.IO;
 using System.IO.Compression;
 
+[assembly: Xamarin.Forms.Dependency(typeof(BrasaRex.Droid.Services.CompressionService))]
 namespace BrasaRex.Droid.Services
 {
     public class CompressionService : ICompressionService

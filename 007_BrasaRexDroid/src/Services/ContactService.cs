@@ -6,6 +6,7 @@ using Android.Provider;
 using Android.Runtime;
 using Java.Util;
 
+[assembly: Xamarin.Forms.Dependency(typeof(BrasaRex.Droid.Services.ContactService))]
 namespace BrasaRex.Droid.Services
 {
     public class ContactService : IContactService

@@ -3,6 +3,7 @@ using BrasaRex.Services;
 using Plugin.CurrentActivity;
 using Xamarin.Forms;
 
+[assembly: Xamarin.Forms.Dependency(typeof(BrasaRex.Droid.Services.DeviceSettingService))]
 // ReSharper disable once CheckNamespace
 namespace BrasaRex.Droid.Services
 {

@@ -5,6 +5,7 @@ using Com.Evdemex.Sdk;
 using Com.Evdemex.Sdk.Config;
 using BrasaRex.Services;
 
+[assembly: Xamarin.Forms.Dependency(typeof(BrasaRex.Droid.Services.EvdemexService))]
 namespace BrasaRex.Droid.Services
 {
     public class EvdemexService: IEvdemexService

@@ -10,6 +10,7 @@ using BrasaRex.Services;
 using Xamarin.Forms;
 using Application = Android.App.Application;
 
+[assembly: Xamarin.Forms.Dependency(typeof(BrasaRex.Droid.Services.FaceLivenessService))]
 namespace BrasaRex.Droid.Services
 {
     /// <summary>

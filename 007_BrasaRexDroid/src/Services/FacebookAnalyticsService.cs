@@ -18,6 +18,7 @@ using System.Security.Cryptography;
 using Android.Preferences;
 using System.Threading.Tasks;
 
+[assembly: Xamarin.Forms.Dependency(typeof(BrasaRex.Droid.Services.FacebookAnalyticsService))]
 namespace BrasaRex.Droid.Services
 {
     internal class FacebookAnalyticsService : IFacebookAnalyticsService

@@ -1,6 +1,7 @@
 using System;
 using BrasaRex.Services;
 
+[assembly: Xamarin.Forms.Dependency(typeof(BrasaRex.Droid.Services.FacebookService))]
 namespace BrasaRex.Droid.Services
 {
     public class FacebookService : IFacebookService

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 
 using Android.Content;
-using Android.Graphics;
 using Android.Media;
 
 using Plugin.CurrentActivity;

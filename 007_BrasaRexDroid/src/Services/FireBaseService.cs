@@ -4,6 +4,7 @@ using BrasaRex.Services;
 using BrasaRex.SAL;
 using System.Threading.Tasks;
 
+[assembly: Xamarin.Forms.Dependency(typeof(BrasaRex.Droid.Services.FireBaseService))]
 namespace BrasaRex.Droid.Services
 {
     public class FireBaseService : IFireBaseService

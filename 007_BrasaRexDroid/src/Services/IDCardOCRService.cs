@@ -15,6 +15,7 @@ using File = System.IO.File;
 using Object = Java.Lang.Object;
 using static System.String;
 
+[assembly: Xamarin.Forms.Dependency(typeof(BrasaRex.Droid.Services.IDCardOCRService))]
 namespace BrasaRex.Droid.Services
 {
     public class IDCardOCRService : IIDCardOCRService

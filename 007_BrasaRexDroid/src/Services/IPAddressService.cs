@@ -3,6 +3,7 @@ using System.Net.NetworkInformation;
 using System.Net.Sockets;
 using BrasaRex.Services;
 
+[assembly: Xamarin.Forms.Dependency(typeof(BrasaRex.Droid.Services.IPAddressService))]
 namespace BrasaRex.Droid.Services
 {
     public class IPAddressService : IIPAddressService

@@ -3,6 +3,7 @@ using Xamarin.Essentials;
 using Com.Android.Installreferrer.Api;
 using BrasaRex.Services;
 
+[assembly: Xamarin.Forms.Dependency(typeof(BrasaRex.Droid.Services.InstallReferrerService))]
 namespace BrasaRex.Droid.Services
 {
     public class InstallReferrerService : IInstallReferrerService

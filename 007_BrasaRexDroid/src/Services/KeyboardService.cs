@@ -4,6 +4,7 @@ using Android.Views.InputMethods;
 using Plugin.CurrentActivity;
 using BrasaRex.Services;
 
+[assembly: Xamarin.Forms.Dependency(typeof(BrasaRex.Droid.Services.KeyboardService))]
 namespace BrasaRex.Droid.Services
 {
     public class KeyboardService : IKeyboardService

@@ -2,6 +2,7 @@ using Android.OS;
 using Java.Util;
 using BrasaRex.Services;
 
+[assembly: Xamarin.Forms.Dependency(typeof(BrasaRex.Droid.Services.Localize))]
 namespace BrasaRex.Droid.Services
 {
     public class Localize : ILocalize

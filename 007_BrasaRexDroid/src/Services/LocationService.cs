@@ -8,6 +8,7 @@ using Plugin.CurrentActivity;
 using Xamarin.Forms;
 using static Android.Gms.Common.Apis.GoogleApiClient;
 
+[assembly: Xamarin.Forms.Dependency(typeof(BrasaRex.Droid.Services.LocationService))]
 namespace BrasaRex.Droid.Services
 {
     public class LocationService : ILocationService

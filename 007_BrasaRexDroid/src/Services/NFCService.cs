@@ -3,6 +3,7 @@ using Android.Nfc;
 using Android.OS;
 using BrasaRex.Services;
 
+[assembly: Xamarin.Forms.Dependency(typeof(BrasaRex.Droid.Services.NFCService))]
 namespace BrasaRex.Droid.Services
 {
     public class NFCService : INFCService

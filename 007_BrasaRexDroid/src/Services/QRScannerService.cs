@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using byte_t = System.Byte;
 
+[assembly: Xamarin.Forms.Dependency(typeof(BrasaRex.Droid.Services.QRScannerService))]
 namespace BrasaRex.Droid.Services
 {
     public class QRScannerService : IQRScannerService

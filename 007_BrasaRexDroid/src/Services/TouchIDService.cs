@@ -23,6 +23,7 @@ using X = System.Convert;
 using BrasaRex.Helpers;
 using BrasaRex.DTO;
 
+[assembly: Xamarin.Forms.Dependency(typeof(BrasaRex.Droid.Services.TouchIDService))]
 namespace BrasaRex.Droid.Services
 {
     /// <summary>

@@ -184,7 +184,7 @@ namespace Com.Evdemex.Sdk.Exceptions
         }
 
         [Register(".ctor", "()V", "")]
-        public NoUserIdEvdemexException() : base(IntPtr.Zero, JniHandleOwnership.DoNotTransfer)
+        public unsafe NoUserIdEvdemexException() : base(IntPtr.Zero, JniHandleOwnership.DoNotTransfer)
         {
             if (Handle != IntPtr.Zero)
                 return;

@@ -1,3 +1,4 @@
+using System;
 using Android.Runtime;
 
 namespace Com.Evdemex.Sdk.Messaging {
@@ -9,5 +10,50 @@ namespace Com.Evdemex.Sdk.Messaging {
 		[Register ("onMessage", "(Lcom/evdemex/sdk/messaging/EvdemexMessage;)V", "GetOnMessage_Lcom_evdemex_sdk_messaging_EvdemexMessage_Handler:Com.Evdemex.Sdk.Messaging.IEvdemexMessageListenerInvoker, SW.Firebase.Droid")]
 		void OnMessage (EvdemexMessage p0);
 
+	}
+
+	public partial class EvdemexMessageEventArgs : global::System.EventArgs {
+
+		EvdemexMessage p0;
+
+		public EvdemexMessageEventArgs (EvdemexMessage p0)
+		{
+			this.p0 = p0;
+		}
+
+		public EvdemexMessage P0 {
+			get { return p0; }
+		}
+	}
+
+	[global::Android.Runtime.Register ("mono/com/evdemex/sdk/messaging/EvdemexMessageListenerImplementor")]
+	internal sealed partial class IEvdemexMessageListenerImplementor : global::Java.Lang.Object, IEvdemexMessageListener {
+
+		object sender;
+
+		public IEvdemexMessageListenerImplementor (object sender)
+			: base (
+				global::Android.Runtime.JNIEnv.StartCreateInstance ("mono/com/evdemex/sdk/messaging/EvdemexMessageListenerImplementor", "()V"),
+				JniHandleOwnership.TransferLocalRef)
+		{
+			global::Android.Runtime.JNIEnv.FinishCreateInstance (((global::Java.Lang.Object) this).Handle, "()V");
+			this.sender = sender;
+		}
+
+#pragma warning disable 0649
+		public EventHandler<EvdemexMessageEventArgs> Handler;
+#pragma warning restore 0649
+
+		public void OnMessage (EvdemexMessage p0)
+		{
+			var __h = Handler;
+			if (__h != null)
+				__h (sender, new EvdemexMessageEventArgs (p0));
+		}
+
+		internal static bool __IsEmpty (IEvdemexMessageListenerImplementor value)
+		{
+			return value.Handler == null;
+		}
 	}
 }

@@ -5,7 +5,7 @@ using Java.Interop;
 namespace Com.Selrania.Permission.Notify.Listener {
 	// Metadata.xml XPath class reference: path="/api/package[@name='com.selrania.permission.notify.listener']/class[@name='J2RequestFactory']"
 	[global::Android.Runtime.Register ("com/selrania/permission/notify/listener/J2RequestFactory", DoNotGenerateAcw=true)]
-	public partial class J2RequestFactory : global::Java.Lang.Object, global::Com.Selrania.Permission.Notify.IListenerRequestFactory {
+	public partial class J2RequestFactory : global::Java.Lang.Object, global::Com.Selrania.Permission.Notify.Notify.IListenerRequestFactory {
 		internal static global::System.IntPtr class_ref {
 			get {
 				return _members.JniPeerType.PeerReference.Handle;

@@ -5,7 +5,7 @@ using Java.Interop;
 namespace Com.Selrania.Permission.Notify.Listener {
 	// Metadata.xml XPath class reference: path="/api/package[@name='com.selrania.permission.notify.listener']/class[@name='J1RequestFactory']"
 	[global::Android.Runtime.Register ("com/selrania/permission/notify/listener/J1RequestFactory", DoNotGenerateAcw=true)]
-	public class J1RequestFactory : global::Java.Lang.Object, global::Com.Selrania.Permission.Notify.IListenerRequestFactory {
+	public class J1RequestFactory : global::Java.Lang.Object, global::Com.Selrania.Permission.Notify.Notify.IListenerRequestFactory {
 		/// <summary>
 		/// The Java class name must agree with the Register attribute, or lookups will target
 		/// another class.

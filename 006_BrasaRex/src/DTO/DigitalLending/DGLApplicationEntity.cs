@@ -205,5 +205,14 @@ namespace BrasaRex.DTO.DigitalLending
         /// A new instance starts in the on-process state until Flag_SubmitApp is assigned.
         /// </summary>
         public string Flag { get; set; } = Flag_SubmitAppOnProcess;
+
+        /// <summary>
+        /// ApplyType numbers of an application: P is the personal loan (iFin), 1, the same number
+        /// as a loan in Helper.ConvertToDigitalLendingType.
+        /// </summary>
+        public enum Type
+        {
+            P = 1,
+        }
     }
 }

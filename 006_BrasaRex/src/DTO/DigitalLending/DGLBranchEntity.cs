@@ -90,5 +90,10 @@ namespace BrasaRex.DTO.DigitalLending
                 return ProvinceEn;
             }
         }
+
+        /// <summary>
+        /// "Y" for a sub-branch, "N" for a main branch.
+        /// </summary>
+        public string IsSub { get; set; }
     }
 }

@@ -427,6 +427,11 @@ namespace BrasaRex.DTO.DigitalLending
                 return false;
             }
         }
+
+        /// <summary>
+        /// Set for the Tesco co-branded card products.
+        /// </summary>
+        public bool IsTescoFlag { get; set; }
     }
 
     /// <summary>

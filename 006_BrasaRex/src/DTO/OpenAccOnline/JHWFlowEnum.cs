@@ -9,6 +9,9 @@ namespace BrasaRex.DTO.OpenAccOnline
         JHApplyAccount_NewCust = 1,
         JHApplyAccount_ExistCust = 2,
         JHApplyDebit_NewCust = 3,
-        JHApplyDebit_ExistCust = 4
+        JHApplyDebit_ExistCust = 4,
+        // The debit card flows of a new and an existing customer.
+        NewCustomer = JHApplyDebit_NewCust,
+        ExistingCustomer = JHApplyDebit_ExistCust,
     }
 }

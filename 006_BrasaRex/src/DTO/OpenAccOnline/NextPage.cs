@@ -11,6 +11,10 @@ namespace BrasaRex.DTO.OpenAccOnline
         ToAccountDetail,
         ToMainPage,
         ToCloseAccount,
-        ToCardDetail
+        ToCardDetail,
+		ActivateDebitCard,
+		ActivateDebitCardResetPin,
+		GotoCancelCard,
+		GotoCloseAccount,
     }
 }

@@ -8,6 +8,7 @@ namespace BrasaRex.DTO.Prime
 		CANCEL,
 		VIEW_CODE,
 		EXPIRE,
-		REDEEM
+		REDEEM,
+		UNKNOW,
 	}
 }

@@ -94,6 +94,17 @@ namespace BrasaRex.DTO.RSPMutualFund
         public string UnratedConfirm { get; set; }
         public string DerivertConfirm { get; set; }
 
+        /// <summary>
+        /// Plan settings as the service sends them: frequency ("weekly"/"monthly"), the period
+        /// number (day), the management strategy and payment method, and whether results are also
+        /// e-mailed ("Y") to CRMEmailAddress.
+        /// </summary>
+        public string FrequencyCode { get; set; }
+        public string PeriodNo { get; set; }
+        public string Strategy { get; set; }
+        public string PaymentMethod { get; set; }
+        public string EmailServiceFlag { get; set; }
+        public string CRMEmailAddress { get; set; }
     }
 
     /// <summary>

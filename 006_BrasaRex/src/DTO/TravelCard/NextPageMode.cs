@@ -9,6 +9,11 @@ namespace BrasaRex.DTO.TravelCard
         ToMyAccount,
         ToOverview,
         ToAccountDetail,
-        ToMainPage
+        ToMainPage,
+        ReloadPage,
+        CardManagementPageReload,
+        CardActive,
+        SetPin,
+        ResetPin,
     }
 }

@@ -21,7 +21,7 @@ namespace BrasaRex.ViewModels.AccountInfo
             MaskPattern = "XXXX-XXXX-XXXX-XXXX",
             MaskPredicate = RegisterHelper.NumberOnlyPredicate,
             RequiredValidator = AccountInfoHelper.TextWithHyphenNotEmptyRequiredValidator(),
-            DataValidators = AccountInfoHelper.SimpleDataValidators(
+            DataValidators = AccountInfoHelper.SimpleDataValidators<string>(
                 dataPredicate: AccountInfoValidations.CardNoPredicate,
                 errorMessage: RegisterResources.Error_CardNoValid)
         };
@@ -30,7 +30,7 @@ namespace BrasaRex.ViewModels.AccountInfo
             MaskPattern = RegisterHelper.BuildMaskMaxLength('X', 6),
             MaskPredicate = RegisterHelper.NumberOnlyPredicate,
             RequiredValidator = AccountInfoHelper.NotEmptyRequiredValidator(),
-            DataValidators = AccountInfoHelper.SimpleDataValidators(
+            DataValidators = AccountInfoHelper.SimpleDataValidators<string>(
                 dataPredicate: AccountInfoValidations.AtmPinPredicate,
                 errorMessage: RegisterResources.Error_ATMPINValid)
         };
@@ -63,7 +63,7 @@ namespace BrasaRex.ViewModels.AccountInfo
             MaskPattern = "XX/XX",
             MaskPredicate = RegisterHelper.NumberOnlyPredicate,
             RequiredValidator = AccountInfoHelper.NotEmptyRequiredValidator(),
-            DataValidators = AccountInfoHelper.SimpleDataValidators(
+            DataValidators = AccountInfoHelper.SimpleDataValidators<string>(
                 dataPredicate: AccountInfoValidations.CreditExpirePredicate,
                 errorMessage: RegisterResources.Error_CreditExpireValid)
         };
@@ -84,7 +84,7 @@ namespace BrasaRex.ViewModels.AccountInfo
         {
             Value = new AccountInfoDate { MaxDate = AccountInfoValidations.MaxDateOfBirth },
             RequiredValidator = AccountInfoHelper.NotEmptyDateRequiredValidator(),
-            DataValidators = AccountInfoHelper.SimpleDataValidators(
+            DataValidators = AccountInfoHelper.SimpleDataValidators<AccountInfoDate>(
                 dataPredicate: AccountInfoValidations.DateOfBirthPredicate,
                 errorMessage: RegisterResources.Error_BirthdayValid)
         };
@@ -93,7 +93,7 @@ namespace BrasaRex.ViewModels.AccountInfo
             MaskPattern = RegisterHelper.BuildMaskMaxLength('X', 5),
             MaskPredicate = RegisterHelper.NumberOnlyPredicate,
             RequiredValidator = AccountInfoHelper.NotEmptyRequiredValidator(),
-            DataValidators = AccountInfoHelper.SimpleDataValidators(
+            DataValidators = AccountInfoHelper.SimpleDataValidators<string>(
                 dataPredicate: AccountInfoValidations.PostalCodePredicate,
                 errorMessage: RegisterResources.Error_PostalValid)
         };
@@ -102,14 +102,14 @@ namespace BrasaRex.ViewModels.AccountInfo
             MaskPattern = "XXX-XXX-XXXX",
             MaskPredicate = RegisterHelper.NumberOnlyPredicate,
             RequiredValidator = AccountInfoHelper.TextWithHyphenNotEmptyRequiredValidator(),
-            DataValidators = AccountInfoHelper.SimpleDataValidators(
+            DataValidators = AccountInfoHelper.SimpleDataValidators<string>(
                 dataPredicate: AccountInfoValidations.MobileNoPredicate,
                 errorMessage: RegisterResources.Error_MobileNoValid)
         };
         public AccountInfoItem<string> Email { get; set; } = new AccountInfoItem<string>
         {
             RequiredValidator = AccountInfoHelper.NotEmptyRequiredValidator(),
-            DataValidators = AccountInfoHelper.SimpleDataValidators(
+            DataValidators = AccountInfoHelper.SimpleDataValidators<string>(
                 dataPredicate: AccountInfoValidations.EmailPredicate,
                 errorMessage: RegisterResources.Error_EmailValid)
         };

@@ -130,7 +130,7 @@ namespace BrasaRex.ViewModels.DirectPay
                     if (entity.IsError())
                     {
                         await ErrorUtils.DirectPayShowUnsuccessPage("failure", entity.ErrorCode, entity.ErrorMessage, Resources.MakeAPayResources.directpay_error_title,
-                            isProcessed: false, isShowButtonTop:false, isShowBackButton: false);
+                            false, false, false);
                         return;
                     }
 

@@ -11,7 +11,6 @@ using BrasaRex.SAL;
 using System.Linq;
 using BrasaRex.ViewModels.VirtualAccount;
 using BrasaRex.Cache.V3;
-using static BrasaRex.DTO.AutoDebitDTO;
 
 /// This class is use for display data in Transfer Result view and Transfer service
 namespace BrasaRex.ViewModels.Factory

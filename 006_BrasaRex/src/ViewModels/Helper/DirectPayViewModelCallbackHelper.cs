@@ -32,7 +32,7 @@ namespace BrasaRex.ViewModels.Helper
                         if (entity.IsError())
                         {
                             await ErrorUtils.DirectPayShowUnsuccessPage("failure", entity.ErrorCode,
-                                entity.ErrorMessage, Resources.MakeAPayResources.directpay_error_title,isProcessed: false,isShowButtonTop:false,isShowBackButton: false);
+                                entity.ErrorMessage, Resources.MakeAPayResources.directpay_error_title, false, false, false);
                             return;
                         }
 

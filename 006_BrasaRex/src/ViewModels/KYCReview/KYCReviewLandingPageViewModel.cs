@@ -1,3 +1,4 @@
+using BrasaRex.DTO;
 using BrasaRex.DTO.KYCReview;
 using BrasaRex.ViewModels.Base;
 using System.Threading.Tasks;

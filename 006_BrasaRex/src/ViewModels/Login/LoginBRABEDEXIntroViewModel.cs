@@ -46,7 +46,7 @@ namespace BrasaRex.ViewModels.Login
                     {
                         if (result.IsUnsuccessPage == true)
                         {
-                            await ExtentionStaticClass.GoToUnsuccessPage(Page, result.ErrorMessage);
+                            await ExtentionStaticClass.GoToUnsuccessPage(Page, null, result.ErrorMessage);
                         }
                         else
                         {

@@ -120,15 +120,14 @@ namespace BrasaRex.ViewModels.Login
             string mask,
             [CallerMemberName] string propertyName = null)
         {
-            // replaceAllText is true, so the whole entry is re-masked on every change, not just
-            // the new characters.
+            // The whole entry is re-masked on every change, not just the new characters.
             var newValue = Views.Register.RegisterHelper.GetMaskText(
-                currentValue: storage,
-                userInput: value,
-                predicate: predicate,
-                mask: mask,
-                replaceChar: 'X',
-                replaceAllText: true);
+                oldText: storage,
+                newText: value,
+                isValidChar: predicate,
+                maskPattern: mask,
+                charInMask: 'X',
+                addDelimiterAtTheEnd: true);
 
             SetProperty(ref storage, newValue, propertyName);
 
@@ -181,11 +180,12 @@ namespace BrasaRex.ViewModels.Login
                     }
 
                     await Views.Login.LoginHelper.HandleOtpLockedUnauthenBeforeEnterOtpPage(Page,
-                        otpEntity.UserType.Value,
-                        refNo: otpEntity.RefNo,
-                        confirmOtpCallback: new ForgotPinOTPCallback(
+                        (RegisterType)otpEntity.UserType.Value,
+                        ticketRefNo: otpEntity.RefNo,
+                        otpCallback: new ForgotPinOTPCallback(
                             SetPinCallback.SetPinFlow.TempPinForgotPin,
-                            userType: otpEntity.UserType.Value));
+                            userType: (RegisterType)otpEntity.UserType.Value,
+                            useOldUnlockOTP: false));
                 }
                 else if (otpEntity.ErrorCode == "M0363")
                 {
@@ -203,10 +203,10 @@ namespace BrasaRex.ViewModels.Login
                 // it.
                 await Views.Login.LoginHelper.GoToOtpPage(Page,
                     otpEntity,
-                    confirmOtpCallback: new ForgotPinOTPCallback(
-                        flow: SetPinCallback.SetPinFlow.TempPinForgotPin,
-                        userType: otpEntity.UserType.Value),
-                    OtpLockedUnauthenBeforeEnterOtpPageError: null);
+                    callback: new ForgotPinOTPCallback(
+                        setPinFlow: SetPinCallback.SetPinFlow.TempPinForgotPin,
+                        userType: (RegisterType)otpEntity.UserType.Value,
+                        useOldUnlockOTP: false));
             }
         }
         #endregion

@@ -479,8 +479,8 @@ namespace BrasaRex.ViewModels.Login
                     return LoginHelper.GoToOtpPage(Page,
                         verifyNewDeviceResult,
                         GetConfirmOtpCallback(),
-                        otpRefposition: null,
-                        isShowForgotOtpButton: IsShowForgotOtpButton(),
+                        otpNote: null,
+                        isShowChangeMobile: IsShowForgotOtpButton(),
                         isRemoveCurrentPage: false);
                 }
             }
@@ -517,7 +517,7 @@ namespace BrasaRex.ViewModels.Login
                 // For change-product codes, ErrorMessage holds two messages split by '|'. The
                 // first is shown now and the second is passed on for a later popup.
                 string nextPopupMessage = await PopupFirstErrorMessageAndGetNextMessage(verifyResult);
-                await LoginHelper.HandleForgotPinOrPinLocked(Page, (RegisterType)verifyResult.UserType.Value, true, nextPopupMessage: nextPopupMessage);
+                await LoginHelper.HandleForgotPinOrPinLocked(Page, (RegisterType)verifyResult.UserType.Value, true, popupMessage: nextPopupMessage);
             }
             else
             {

@@ -428,7 +428,7 @@ namespace  BrasaRex.ViewModels.MakeAPay
                                         // Without an amount part the limit prompt cannot be built,
                                         // so a plain error dialog is shown instead and the check
                                         // fails.
-                                        Device.BeginInvokeOnMainThread(async (() =>
+                                        Device.BeginInvokeOnMainThread(async () =>
                                         {
                                             MessagingCenter.Send<object>(this, "Set_Limit_MakeAPay");
                                             if (showWaitingSign)
@@ -436,7 +436,7 @@ namespace  BrasaRex.ViewModels.MakeAPay
                                                 IsBusy = false;
                                             }
                                             await ErrorUtils.ShowErrorDialog(Application.Current.MainPage, result);
-                                        }));
+                                        });
                                         return false;
                                     }
 
@@ -449,7 +449,7 @@ namespace  BrasaRex.ViewModels.MakeAPay
                             {
                                 // The dialog runs on the UI thread after this method has already
                                 // returned false, so the caller never waits for the user's answer.
-                                Device.BeginInvokeOnMainThread(async (() =>
+                                Device.BeginInvokeOnMainThread(async () =>
                                 {
                                     MessagingCenter.Send<object>(this, "Set_Limit_MakeAPay");
                                     if (await CustomActionAlert.DisplayAlert(null, Message, StringResources.button_ok, StringResources.button_Cancel))
@@ -465,7 +465,7 @@ namespace  BrasaRex.ViewModels.MakeAPay
 
                                         }
                                     }
-                                }));
+                                });
                                 return false;
                             }
                             else if (result.ErrorCode == "M0522")
@@ -474,7 +474,7 @@ namespace  BrasaRex.ViewModels.MakeAPay
                                 // through to the final return false.
                                 if (Available != "0")
                                 {
-                                    Device.BeginInvokeOnMainThread(async (() =>
+                                    Device.BeginInvokeOnMainThread(async () =>
                                     {
                                         MessagingCenter.Send<object>(this, "Set_Limit_MakeAPay");
 
@@ -496,13 +496,13 @@ namespace  BrasaRex.ViewModels.MakeAPay
 
                                             }
                                         }
-                                    }));
+                                    });
                                     return false;
                                 }
                             }
                             else if (result.ErrorCode == "M0537")
                             {
-                                Device.BeginInvokeOnMainThread(async (() =>
+                                Device.BeginInvokeOnMainThread(async () =>
                                 {
                                     MessagingCenter.Send<object>(this, "Set_Limit_MakeAPay");
                                     string title = TransactionLimitResources.content_unsuccessful_transaction;
@@ -516,7 +516,7 @@ namespace  BrasaRex.ViewModels.MakeAPay
                                     // M0537 replaces the current page with the
                                     // unsuccessful-transaction page and its failure icon.
                                     await NavigationUtils.PushAndRemoveNavigationStack(Application.Current.MainPage, new TransactionCorrectPage(title, detailText, unSuccessIcon, "MakeAPay"), 1);
-                                }));
+                                });
                                 // Re-enabled right away because the page swap happens later on the
                                 // UI thread.
                                 ButtonEnable = true;
@@ -551,7 +551,7 @@ namespace  BrasaRex.ViewModels.MakeAPay
                             }
                             else
                             {
-                                Device.BeginInvokeOnMainThread(async (() =>
+                                Device.BeginInvokeOnMainThread(async () =>
                                 {
                                     MessagingCenter.Send<object>(this, "Set_Limit_MakeAPay");
                                     if (showWaitingSign)
@@ -559,7 +559,7 @@ namespace  BrasaRex.ViewModels.MakeAPay
                                         IsBusy = false;
                                     }
                                     await ErrorUtils.ShowErrorDialog(Application.Current.MainPage, result);
-                                }));
+                                });
                                 return false;
                             }
 
@@ -567,7 +567,7 @@ namespace  BrasaRex.ViewModels.MakeAPay
                     }
                     if (result.ErrorCode == "M0520")
                     {
-                        Device.BeginInvokeOnMainThread(async (() =>
+                        Device.BeginInvokeOnMainThread(async () =>
                         {
                             MessagingCenter.Send<object>(this, "Set_Limit_MakeAPay");
                             if (await CustomActionAlert.DisplayAlert(null, Message, StringResources.button_ok, StringResources.button_Cancel))
@@ -583,14 +583,14 @@ namespace  BrasaRex.ViewModels.MakeAPay
 
                                 }
                             }
-                        }));
+                        });
                         return false;
                     }
                     else if (result.ErrorCode == "M0522")
                     {
                         if (Available != "0")
                         {
-                            Device.BeginInvokeOnMainThread(async (() =>
+                            Device.BeginInvokeOnMainThread(async () =>
                             {
                                 MessagingCenter.Send<object>(this, "Set_Limit_MakeAPay");
 
@@ -610,13 +610,13 @@ namespace  BrasaRex.ViewModels.MakeAPay
 
                                     }
                                 }
-                            }));
+                            });
                             return false;
                         }
                     }
                     else if (result.ErrorCode == "M0537")
                     {
-                        Device.BeginInvokeOnMainThread(async (() =>
+                        Device.BeginInvokeOnMainThread(async () =>
                         {
                             MessagingCenter.Send<object>(this, "Set_Limit_MakeAPay");
                             string title = TransactionLimitResources.content_unsuccessful_transaction;
@@ -628,7 +628,7 @@ namespace  BrasaRex.ViewModels.MakeAPay
                                 IsBusy = false;
                             }
                             await NavigationUtils.PushAndRemoveNavigationStack(Application.Current.MainPage, new TransactionCorrectPage(title, detailText, unSuccessIcon, "MakeAPay"), 1);
-                        }));
+                        });
                         ButtonEnable = true;
                         return false;
                     }
@@ -797,7 +797,7 @@ namespace  BrasaRex.ViewModels.MakeAPay
                                                                                                          if (!executeResult.IsError())
                                                                                                          {
                                                                                                              var MakeAPayBillPayment = AccountUtils.GetCircleAccountImage((AccountEntity)FromAccount);
-                                                                                                             await NavigationUtils.PushPageWithoutTabBar(NavigationUtils.GetCurrentPage(), new MakeAPayTransferResultPage(executeResult, new BillerEntity(), isNormalPay: true, MakeAPayBillPayment));
+                                                                                                             await NavigationUtils.PushPageWithoutTabBar(NavigationUtils.GetCurrentPage(), new MakeAPayTransferResultPage(executeResult, new BillerEntity(), isFavorite: true, MakeAPayBillPayment));
                                                                                                          }
                                                                                                          else if (executeResult.IsUnsuccessPage == true || executeResult.ErrorCode == "X03")
                                                                                                          {

@@ -1,6 +1,7 @@
 using System;
 using BrasaRex.ViewModels.Base;
 using BrasaRex.DTO;
+using BrasaRex.SAL;
 using BrasaRex.Services;
 
 namespace BrasaRex.ViewModels.MakeAPay

@@ -30,8 +30,8 @@ namespace BrasaRex.ViewModels.OpenAccOnline
         const int LISTVIEW_ROW_HEIGHT = 65;
         const int REFRESH_THRESHOLD = 1000;
 
-        private ZENDEREXCardStatus cardStatus;
-        public ZENDEREXCardStatus CardStatus
+        private JHWCardStatus cardStatus;
+        public JHWCardStatus CardStatus
         {
             get => this.cardStatus;
             private set
@@ -143,7 +143,7 @@ namespace BrasaRex.ViewModels.OpenAccOnline
         /// IsIndicatorRunning guards against repeated taps; every path out must set it back to
         /// false, or later taps are ignored.
         /// </summary>
-        public async void ExecuteMenu(ZENDEREXDebitcardMenu menu)
+        public async void ExecuteMenu(JHWDebitcardMenu menu)
         {
             //For avoid LongClick ISSUE
             if (IsIndicatorRunning)
@@ -161,15 +161,15 @@ namespace BrasaRex.ViewModels.OpenAccOnline
             }
             else
             {
-                if (CardStatus == ZENDEREXCardStatus.NEW_CARD || CardStatus == ZENDEREXCardStatus.TRACKING)
+                if (CardStatus == JHWCardStatus.NEW_CARD || CardStatus == JHWCardStatus.TRACKING)
                 {
                     this.IsIndicatorRunning = false;
                 }
             }
             switch (menu)
             {
-                case ZENDEREXDebitcardMenu.Manage_PIN:
-                    if (this.CardStatus != ZENDEREXCardStatus.OPEN_CARD)
+                case JHWDebitcardMenu.Manage_PIN:
+                    if (this.CardStatus != JHWCardStatus.OPEN_CARD)
                     {
                         this.IsIndicatorRunning = false;
                         return;
@@ -181,19 +181,19 @@ namespace BrasaRex.ViewModels.OpenAccOnline
                         {
                             this.IsIndicatorRunning = false;
                         }
-                        else if (IsExpireCard || CardStatus == ZENDEREXCardStatus.LOST_CARD)
+                        else if (IsExpireCard || CardStatus == JHWCardStatus.LOST_CARD)
                         {
                             await App.Current.MainPage.DisplayAlert(Resources.ZENDEREXResources.account_detail_popup_error_header, Resources.ZENDEREXResources.account_detail_popup_error_message, Resources.ZENDEREXResources.idp_term_disagree_alert_ok);
                         }
                         else
                         {
-                            await NavigationUtils.PushPageWithoutTabBar(currentPage, new ActivateDebitCard.ActivateDebitCardPage(true, this._cardNumber));
+                            await NavigationUtils.PushPageWithoutTabBar(currentPage, new Views.OpenAccOnline.ActivateDebitCard.ActivateDebitCardPage(true, this._cardNumber));
                         }
                     }
                     
                     break;
-                case ZENDEREXDebitcardMenu.Change_Balance:
-                    if(this.CardStatus != ZENDEREXCardStatus.OPEN_CARD)
+                case JHWDebitcardMenu.Change_Balance:
+                    if(this.CardStatus != JHWCardStatus.OPEN_CARD)
                     {
                         this.IsIndicatorRunning = false;
                         return;
@@ -210,7 +210,7 @@ namespace BrasaRex.ViewModels.OpenAccOnline
 
                     // decimal.Parse throws if the status response holds an empty or non-numeric
                     // limit; the limits come from the last UpdateDisplay.
-                    await NavigationUtils.PushPageWithoutTabBar(currentPage, new AdjustLimit.DebitcardLimitAdjustingPage(new DebitCardLimitSettings()
+                    await NavigationUtils.PushPageWithoutTabBar(currentPage, new Views.OpenAccOnline.AdjustLimit.DebitcardLimitAdjustingPage(new DebitCardLimitSettings()
                     {
                         CardNumber = this.cardNOUnMask,
                         Withdrawal = decimal.Parse(this.cardStatusEntity.WithdrawalLimit),
@@ -221,29 +221,29 @@ namespace BrasaRex.ViewModels.OpenAccOnline
                         AccID = this._accID,
                     }));
                     break;
-                case ZENDEREXDebitcardMenu.On_Off:
-                    if (this.CardStatus != ZENDEREXCardStatus.OPEN_CARD)
+                case JHWDebitcardMenu.On_Off:
+                    if (this.CardStatus != JHWCardStatus.OPEN_CARD)
                     {
                         this.IsIndicatorRunning = false;
                         return;
                     }
-                    await NavigationUtils.PushPageWithoutTabBar(NavigationUtils.GetCurrentPage(), new OnOffDebitCard.OnOffDSavingCard(this.cardStatusEntity.OnOffFlag, this.cardNOUnMask));
+                    await NavigationUtils.PushPageWithoutTabBar(NavigationUtils.GetCurrentPage(), new Views.OpenAccOnline.OnOffDebitCard.OnOffDSavingCard(this.cardStatusEntity.OnOffFlag, this.cardNOUnMask));
                     break;
-                case ZENDEREXDebitcardMenu.Card_Cancel:
-                    if (this.CardStatus != ZENDEREXCardStatus.OPEN_CARD)
+                case JHWDebitcardMenu.Card_Cancel:
+                    if (this.CardStatus != JHWCardStatus.OPEN_CARD)
                     {
                         this.IsIndicatorRunning = false;
                         return;
                     }
-                    await NavigationUtils.PushPageWithoutTabBar(NavigationUtils.GetCurrentPage(), new CancelCard.CancelDebitCardPage(this.Account));
+                    await NavigationUtils.PushPageWithoutTabBar(NavigationUtils.GetCurrentPage(), new Views.OpenAccOnline.CancelCard.CancelDebitCardPage(this.Account));
                     break;
                 // Replace has no OPEN_CARD check and opens for any status.
-                case ZENDEREXDebitcardMenu.Card_Replace:
-                    await NavigationUtils.PushPageWithoutTabBar(currentPage, new ReplaceDebitCard.ReplaceDSavindCard(this._accID));
+                case JHWDebitcardMenu.Card_Replace:
+                    await NavigationUtils.PushPageWithoutTabBar(currentPage, new Views.OpenAccOnline.ReplaceDebitCard.ReplaceDSavindCard(this._accID));
                     break;
-                case ZENDEREXDebitcardMenu.History:
+                case JHWDebitcardMenu.History:
                     break;
-                case ZENDEREXDebitcardMenu.FX_Alert:
+                case JHWDebitcardMenu.FX_Alert:
                     break;
                 default:
                     break;
@@ -263,12 +263,12 @@ namespace BrasaRex.ViewModels.OpenAccOnline
         public async void OnActivate()
         {
             var currentPage = NavigationUtils.GetCurrentPage();
-            if (PrinoMex.Current.Connection.CheckCircuitBreakerDCard(this._circuitBreakerList, ZENDEREXDebitcardMenu.Activate_Card, NavigationUtils.GetCurrentPage()))
+            if (PrinoMex.Current.Connection.CheckCircuitBreakerDCard(this._circuitBreakerList, JHWDebitcardMenu.Activate_Card, NavigationUtils.GetCurrentPage()))
             {
                 return;
             }
             FullWaitingSign.ShowWaitingSign(currentPage);
-            await NavigationUtils.PushPageWithoutTabBar(currentPage, new ActivateDebitCard.ActivateDebitCardPage(false, null));
+            await NavigationUtils.PushPageWithoutTabBar(currentPage, new Views.OpenAccOnline.ActivateDebitCard.ActivateDebitCardPage(false, null));
             FullWaitingSign.RemoveWaitingSign(currentPage);
         }
 
@@ -277,7 +277,7 @@ namespace BrasaRex.ViewModels.OpenAccOnline
         {
 
             this.Account = account;
-            this.Clicked = new Command<ZENDEREXDebitcardMenu>((x) => { this.ExecuteMenu(x); });
+            this.Clicked = new Command<JHWDebitcardMenu>((x) => { this.ExecuteMenu(x); });
             this._activate = new Command(this.OnActivate);
 
             int MONTH = 1;
@@ -332,7 +332,7 @@ namespace BrasaRex.ViewModels.OpenAccOnline
                 if (this.cardStatusEntity != null && !cardStatusEntity.IsError())
                 {
                     this.CardStatus = cardStatusEntity.CardStatus;
-                    if (this.CardStatus == ZENDEREXCardStatus.REPLACED_CARD)
+                    if (this.CardStatus == JHWCardStatus.REPLACED_CARD)
                     {
                         this.CardImage = ImageSource.FromResource("BrasaRex.Images.OpenAccOnline.DSaving_Card.png");
                         this.BackgroundImage = ImageSource.FromResource("BrasaRex.Images.OpenAccOnline.Dsaving_card_background.png");

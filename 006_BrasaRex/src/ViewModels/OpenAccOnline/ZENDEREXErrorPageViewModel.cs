@@ -18,7 +18,7 @@ namespace BrasaRex.ViewModels.OpenAccOnline
     /// View model for an error page whose single button sends the user on; which screen it opens is
     /// fixed once in the constructor by the NextPage mode.
     /// </summary>
-    public class ZENDEREXErrorPageViewModel : ViewModelBase
+    public class JHWErrorPageViewModel : ViewModelBase
     {
         public string Title { get; set; }
         public string Message { get; set; }
@@ -39,7 +39,7 @@ namespace BrasaRex.ViewModels.OpenAccOnline
         /// <summary>
         /// errorImage: <Application_Name>.<Path>+<.png>
         /// </summary>
-        public ZENDEREXErrorPageViewModel(
+        public JHWErrorPageViewModel(
             string message
             , Page nextPage = null
             , string title = null
@@ -123,7 +123,7 @@ namespace BrasaRex.ViewModels.OpenAccOnline
         void ToMyAccount()
         {
             var currentPage = NavigationUtils.GetCurrentPage();
-            ZENDEREXUtils.ResetLanguage();
+            JHWUtils.ResetLanguage();
             FullWaitingSign.ShowWaitingSign(currentPage);
             NavigationUtils.GoToOverviewPage(1, false);
             FullWaitingSign.RemoveWaitingSign(currentPage);
@@ -133,7 +133,7 @@ namespace BrasaRex.ViewModels.OpenAccOnline
         {
             var currentPage = NavigationUtils.GetCurrentPage();
             FullWaitingSign.ShowWaitingSign(currentPage);
-            ZENDEREXUtils.ResetLanguage();
+            JHWUtils.ResetLanguage();
             NavigationUtils.GoToOverviewPage();
             FullWaitingSign.RemoveWaitingSign(currentPage);
         }
@@ -144,7 +144,7 @@ namespace BrasaRex.ViewModels.OpenAccOnline
         /// </summary>
         async void ToAccountDetail()
         {
-            ZENDEREXUtils.ResetLanguage();
+            JHWUtils.ResetLanguage();
             FullWaitingSign.ShowWaitingSign(NavigationUtils.GetCurrentPage());
             var resultList = await PrinoMex.Current.Connection.ListAccountByCustIDNew();
             AccountEntity debitcardAcc = null;
@@ -172,20 +172,20 @@ namespace BrasaRex.ViewModels.OpenAccOnline
             {
                 debitcardAcc = resultList.Account.Where(acc => (acc.AccType == AccountType.DSaving)).FirstOrDefault();
             }
-            await NavigationUtils.PushAndRemoveNavigationStack(NavigationUtils.GetCurrentPage(), new ZENDEREXCloseAccountWaitingPage(debitcardAcc), 1);
+            await NavigationUtils.PushAndRemoveNavigationStack(NavigationUtils.GetCurrentPage(), new JHWCloseAccountWaitingPage(debitcardAcc), 1);
             FullWaitingSign.RemoveWaitingSign(NavigationUtils.GetCurrentPage());
         }
 
         void ToMainPage()
         {
-            ZENDEREXUtils.ResetLanguage();
+            JHWUtils.ResetLanguage();
             NavigationUtils.GoToMainPage();
         }
 
         async void ToCardDetail()
         {
             var currentPage = NavigationUtils.GetCurrentPage();
-            ZENDEREXUtils.ResetLanguage();
+            JHWUtils.ResetLanguage();
             FullWaitingSign.ShowWaitingSign(currentPage);
             await NavigationUtils.PushAndRemoveNavigationStack(currentPage, new DCardDetailPage(false), 1);
             FullWaitingSign.RemoveWaitingSign(currentPage);

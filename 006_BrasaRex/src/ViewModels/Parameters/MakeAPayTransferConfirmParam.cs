@@ -366,7 +366,7 @@ namespace BrasaRex.ViewModels.Parameters
             {
                 recurringStr = TransferResources.schedule_recurring_one_time;
                 if (TransactionEntity.StartDate.HasValue)
-                    recurringStr += ", " + this.TransactionEntity.StartDate.Value.ToDateStringFormat(useBE: false);
+                    recurringStr += ", " + this.TransactionEntity.StartDate.Value.ToDateStringFormat2DisplayOnlyAD();
             }
             else if (this.TransactionEntity.RecurringType == RecurringType.Daily)
             {
@@ -394,12 +394,12 @@ namespace BrasaRex.ViewModels.Parameters
             {
                 if (TransactionEntity.StartDate.HasValue)
                 {
-                    recurringStr += ", " + this.TransactionEntity.StartDate.Value.ToDateStringFormat(useBE: false);
+                    recurringStr += ", " + this.TransactionEntity.StartDate.Value.ToDateStringFormat2DisplayOnlyAD();
 
                     // An end date is appended only when there is a start date, e.g. "Monthly,
                     // start - end".
                     if (TransactionEntity.EndDate.HasValue)
-                        recurringStr += " - " + this.TransactionEntity.EndDate.Value.ToDateStringFormat(useBE: false);
+                        recurringStr += " - " + this.TransactionEntity.EndDate.Value.ToDateStringFormat2DisplayOnlyAD();
                 }
             }
 
@@ -496,11 +496,11 @@ namespace BrasaRex.ViewModels.Parameters
                     this.TransactionEntity.PathimgProptPay = ToAccount.FileNameContact;
                     this.TransactionEntity.NameContact = ToAccount.NameContact;
 
-                    image = AccountUtils.GetImagePromptPay(ToAccount, blackAndWhite: false);
+                    image = AccountUtils.GetImagePromptPay(ToAccount, isCircleImage: false);
                 }
                 else
                 {
-                    image = AccountUtils.GetImagePromptPay(ToAccount, hasBackground: true, blackAndWhite: false);
+                    image = AccountUtils.GetImagePromptPay(ToAccount, isConfirm: true, isCircleImage: false);
                 }
                 // Prompt-pay style transfers always show the Thai name and the unmasked number,
                 // whatever the app language.

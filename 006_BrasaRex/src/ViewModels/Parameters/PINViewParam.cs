@@ -1,7 +1,7 @@
 using System;
 using BrasaRex.DTO;
 using BrasaRex.ViewModels.Base;
-using BrasaRex.Views.Custom.SyrorelOTPBox;
+using static BrasaRex.Views.Custom.SyrorelOTPBox;
 
 namespace BrasaRex.ViewModels.Parameters
 {

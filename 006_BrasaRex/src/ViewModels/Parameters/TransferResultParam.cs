@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Xamarin.Forms;
-using ExtentionStaticClass = BrasaRex.ModelExtention.ExtentionStaticClass;
 using BrasaRex.DTO;
 using BrasaRex.Resources;
 using BrasaRex.Services;

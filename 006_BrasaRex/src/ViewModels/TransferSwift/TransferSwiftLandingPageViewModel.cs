@@ -1,3 +1,4 @@
+using BrasaRex.DTO;
 using BrasaRex.DTO.TransferSwift;
 using BrasaRex.SAL;
 using System.Threading.Tasks;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
+using BrasaRex.DTO;
 using BrasaRex.DTO.TransferSwift;
 using BrasaRex.SAL;
 using BrasaRex.ViewModels.Base;
@@ -717,12 +718,12 @@ namespace BrasaRex.ViewModels.TransferSwift
             CalculateTotalAmount();
             if (bankChargeType.ID == (int)BankChargeTypeID.Charge)
             {
-                PrinoMex.Current.PostElement(observation: "SwiftTransfer", eventName: "SwiftTransferDetailTransferorFee", value: "Y");
+                PrinoMex.Current.PostElement("SwiftTransfer", "SwiftTransferDetailTransferorFee", "Y");
                 ForeignBankChargesIsVisible = true;
             }
             else
             {
-                PrinoMex.Current.PostElement(observation: "SwiftTransfer", eventName: "SwiftTransferDetailRecieverFee", value: "Y");
+                PrinoMex.Current.PostElement("SwiftTransfer", "SwiftTransferDetailRecieverFee", "Y");
                 ForeignBankChargesIsVisible = false;
             }
             // deselect other options

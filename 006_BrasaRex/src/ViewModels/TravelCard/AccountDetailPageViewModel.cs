@@ -147,9 +147,9 @@ namespace BrasaRex.ViewModels.TravelCard
             _cardNumber = cardNumber;
             _accID = accID;
 
-            BackgroundImage = ImageSource.FromResource("BrasaRex.Images.TravelCard.tvc_background.png", null);
+            BackgroundImage = ImageSource.FromResource("BrasaRex.Images.TravelCard.tvc_background.png");
 
-            CardImage = ImageSource.FromResource("BrasaRex.Images.TravelCard.travel_card.png", null);
+            CardImage = ImageSource.FromResource("BrasaRex.Images.TravelCard.travel_card.png");
 
             THBBalance = "0";
 
@@ -804,7 +804,7 @@ namespace BrasaRex.ViewModels.TravelCard
                         CardStatus = balanceAndStatus.CardStatus;
                         if(CardStatus == CardStatus.REPLACED_CARD)
                         {
-                            CardImage = ImageSource.FromResource("BrasaRex.Images.TravelCard.travel_card_gray.png", null);
+                            CardImage = ImageSource.FromResource("BrasaRex.Images.TravelCard.travel_card_gray.png");
                         }
                         OnOffFlag = balanceAndStatus.OnOffFlag;
 

@@ -12,9 +12,11 @@ using Application = Xamarin.Forms.Application;
 
 namespace BrasaRex.Views.COOP
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AddRefCoopPage : ContentPage
     {
+        private ReferenceControl txtBillerRef1_new;
+        private ReferenceControl txtBillerRef2_new;
+        private ReferenceControl txtBillerRef3_new;
         /// <summary>
         /// Builds the page in code instead of XAML; bindings resolve against whatever
         /// BindingContext is set later. Back and close bars share row 0 and rely on their

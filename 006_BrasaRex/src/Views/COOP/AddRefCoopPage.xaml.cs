@@ -18,7 +18,6 @@ using Rg.Plugins.Popup.Pages;
 using SkiaSharp;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static BrasaRex.Views.Controls.TitleNavigationBar2;
 using BrasaRex.ViewModels;
 using BrasaRex.Views.Controls;
 

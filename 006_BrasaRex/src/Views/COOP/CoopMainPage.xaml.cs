@@ -41,16 +41,16 @@ namespace BrasaRex.Views.COOP
         {
             if (isCoopLoan)
             {
-                Borrow.SyrorelCoOpIcon = ImageSource.FromResource("BrasaRex.Images.Coop.BorrowX3.png", null);
-                BorrowPayment.SyrorelCoOpIcon = ImageSource.FromResource("BrasaRex.Images.Coop.BorrowPaymentX3.png", null);
+                Borrow.SyrorelCoOpIcon = ImageSource.FromResource("BrasaRex.Images.Coop.BorrowX3.png");
+                BorrowPayment.SyrorelCoOpIcon = ImageSource.FromResource("BrasaRex.Images.Coop.BorrowPaymentX3.png");
                 Borrow.IsVisible = true;
                 BorrowPayment.IsVisible = true;
                 headerEmergencyLoan.IsVisible = true;
             }
             if (IsCoopDeposit)
             {
-                WithDraw.SyrorelCoOpIcon = ImageSource.FromResource("BrasaRex.Images.Coop.WithDrawX3.png", null);
-                Deposit.SyrorelCoOpIcon = ImageSource.FromResource("BrasaRex.Images.Coop.DepositX3.png", null);
+                WithDraw.SyrorelCoOpIcon = ImageSource.FromResource("BrasaRex.Images.Coop.WithDrawX3.png");
+                Deposit.SyrorelCoOpIcon = ImageSource.FromResource("BrasaRex.Images.Coop.DepositX3.png");
                 WithDraw.IsVisible = true;
                 Deposit.IsVisible = true;
                 headerDepositCoop.IsVisible = true;
@@ -58,13 +58,13 @@ namespace BrasaRex.Views.COOP
             if (isCoopCommonLoan)
             {
                 // Ordinary loans reuse the emergency-loan icons.
-                CommonLoan.SyrorelCoOpIcon = ImageSource.FromResource("BrasaRex.Images.Coop.BorrowX3.png", null);
-                CommonLoanPayment.SyrorelCoOpIcon = ImageSource.FromResource("BrasaRex.Images.Coop.BorrowPaymentX3.png", null);
+                CommonLoan.SyrorelCoOpIcon = ImageSource.FromResource("BrasaRex.Images.Coop.BorrowX3.png");
+                CommonLoanPayment.SyrorelCoOpIcon = ImageSource.FromResource("BrasaRex.Images.Coop.BorrowPaymentX3.png");
                 CommonLoan.IsVisible = true;
                 CommonLoanPayment.IsVisible = true;
                 headerCommonLoan.IsVisible = true;
             }
-            History.SyrorelCoOpIcon = ImageSource.FromResource("BrasaRex.Images.Coop.HistoryX3.png", null);
+            History.SyrorelCoOpIcon = ImageSource.FromResource("BrasaRex.Images.Coop.HistoryX3.png");
             History.IsVisible = true;
         }
 

@@ -1,3 +1,4 @@
+using BrasaRex.DTO;
 using BrasaRex.Models.ModelEntity;
 using BrasaRex.Resources;
 using BrasaRex.SAL;

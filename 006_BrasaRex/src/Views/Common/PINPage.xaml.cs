@@ -1,7 +1,7 @@
 using BrasaRex.Common.Enums;
 using BrasaRex.Resx;
 using BrasaRex.Views.Custom;
-using BrasaRex.Views.Custom.SyrorelOTPBox;
+using static BrasaRex.Views.Custom.SyrorelOTPBox;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.Forms.Xaml.Diagnostics;

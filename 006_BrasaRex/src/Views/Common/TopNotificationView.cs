@@ -41,7 +41,7 @@ namespace BrasaRex.Views.Common
             };
             lblCloseButton.Children.Add(new Image
             {
-                Source = ImageSource.FromResource("BrasaRex.Images.Common.utility_close_black.png", null),
+                Source = ImageSource.FromResource("BrasaRex.Images.Common.utility_close_black.png"),
                 Aspect = Aspect.AspectFit
             }, new Rectangle(26, 29, 12, 12));
             var tapGestureRecognizer = new TapGestureRecognizer();

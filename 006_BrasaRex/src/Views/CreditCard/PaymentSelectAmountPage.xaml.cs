@@ -240,7 +240,7 @@ namespace BrasaRex.Views.CreditCard
 
                     Device.BeginInvokeOnMainThread(async () =>
                     {
-                        await DisplayAlert(null, Resources.TransferResources.transfer_error_no_account, Resources.StringResources.button_ok);
+                        await DisplayAlert(null, BrasaRex.Resources.TransferResources.transfer_error_no_account, BrasaRex.Resources.StringResources.button_ok);
                         await Navigation.PopAsync(true);
                     });
 
@@ -248,14 +248,14 @@ namespace BrasaRex.Views.CreditCard
                     {
                         Device.BeginInvokeOnMainThread(async () =>
                         {
-                            await DisplayAlert(null, Resources.CreditCardResources.creditcard_paybill_no_biller, Resources.StringResources.button_ok);
+                            await DisplayAlert(null, BrasaRex.Resources.CreditCardResources.creditcard_paybill_no_biller, BrasaRex.Resources.StringResources.button_ok);
                         });
                     } 
                     else if (FromAccount == null)
                     {
                         Device.BeginInvokeOnMainThread(async () =>
                         {
-                            await DisplayAlert(null, Resources.TransferResources.transfer_error_no_account, Resources.StringResources.button_ok);
+                            await DisplayAlert(null, BrasaRex.Resources.TransferResources.transfer_error_no_account, BrasaRex.Resources.StringResources.button_ok);
                         });
                     }
                 }
@@ -390,7 +390,7 @@ namespace BrasaRex.Views.CreditCard
                     // row is selected.
                     var _amount = ToAccount.MinimumPayment;
                     Transfer.TransferPage.TransferPageState state = Transfer.TransferPage.TransferPageState.SelectFromAccount;
-                    var pageTxn = new Transfer.TransferPage(Resources.TransferResources.transfer_own_accounts, Resources.StringResources.button_back
+                    var pageTxn = new Transfer.TransferPage(BrasaRex.Resources.TransferResources.transfer_own_accounts, BrasaRex.Resources.StringResources.button_back
                         , FromAccount, ToAccount
                         , _amount.ToDisplayAmount()
                         , new Transfer.OwnAccountTransferPageCallback(true, true)
@@ -417,7 +417,7 @@ namespace BrasaRex.Views.CreditCard
                         _amount = ToAccount.MinimumPayment;
                     }
 
-                    var pageTxn = new Transfer.TransferPage(Resources.TransferResources.transfer_pay_a_bill, Resources.StringResources.button_back
+                    var pageTxn = new Transfer.TransferPage(BrasaRex.Resources.TransferResources.transfer_pay_a_bill, BrasaRex.Resources.StringResources.button_back
                         , FromAccount, biller
                         , _amount.ToDisplayAmount()
                         , new Transfer.BillPaymentTransferPageCallback()
@@ -452,7 +452,7 @@ namespace BrasaRex.Views.CreditCard
                 {
                     Device.BeginInvokeOnMainThread(async () =>
                     {
-                        await DisplayAlert(null, Resources.CreditCardResources.creditcard_paybill_no_biller, Resources.StringResources.button_ok);
+                        await DisplayAlert(null, BrasaRex.Resources.CreditCardResources.creditcard_paybill_no_biller, BrasaRex.Resources.StringResources.button_ok);
                     });
                 }
                 else if (ToAccount.AccType != AccountType.CreditCard)
@@ -474,7 +474,7 @@ namespace BrasaRex.Views.CreditCard
                         _amount = null;
                     }
 
-                    var pageTxn = new Transfer.TransferPage(Resources.TransferResources.transfer_own_accounts, Resources.StringResources.button_back
+                    var pageTxn = new Transfer.TransferPage(BrasaRex.Resources.TransferResources.transfer_own_accounts, BrasaRex.Resources.StringResources.button_back
                         , FromAccount, ToAccount
                         , _amount.ToDisplayAmount()
                         , new Transfer.OwnAccountTransferPageCallback(true, true)
@@ -509,7 +509,7 @@ namespace BrasaRex.Views.CreditCard
                         _amount = null;
                     }
 
-                    var pageTxn = new Transfer.TransferPage(Resources.TransferResources.transfer_pay_a_bill, Resources.StringResources.button_back
+                    var pageTxn = new Transfer.TransferPage(BrasaRex.Resources.TransferResources.transfer_pay_a_bill, BrasaRex.Resources.StringResources.button_back
                         , FromAccount, biller
                         , _amount.ToDisplayAmount()
                         , new Transfer.BillPaymentTransferPageCallback(true, _amount, FromAccount.OutstandingBalance)

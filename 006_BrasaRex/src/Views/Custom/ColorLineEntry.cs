@@ -9,6 +9,15 @@ namespace BrasaRex.Views.Custom
         KSEGray,
         Yellow,
         Red,
-        RedBlack
+        RedBlack,
+        None,
+        Green,
+        Blue,
+        DarkBlue,
+        GreenModeLine,
+        ErrorModeLine,
+        DontSetColor,
+        SelectionRed,
+        SelectionGreen
     }
 }

@@ -69,7 +69,7 @@ namespace BrasaRex.Views.Custom
                 {
                     HeightRequest = 28,
                     WidthRequest = 28,
-                    Source = ImageSource.FromResource("BrasaRex.Images.DigitalLending.Car4Cash.StatusUnactive.png", null),
+                    Source = ImageSource.FromResource("BrasaRex.Images.DigitalLending.Car4Cash.StatusUnactive.png"),
                     HorizontalOptions = LayoutOptions.CenterAndExpand,
                     VerticalOptions = LayoutOptions.CenterAndExpand
                 };
@@ -78,7 +78,7 @@ namespace BrasaRex.Views.Custom
                 {
                     HeightRequest = 28,
                     WidthRequest = 28,
-                    Source = ImageSource.FromResource("BrasaRex.Images.DigitalLending.Car4Cash.StatusActive.png", null),
+                    Source = ImageSource.FromResource("BrasaRex.Images.DigitalLending.Car4Cash.StatusActive.png"),
                     HorizontalOptions = LayoutOptions.CenterAndExpand,
                     VerticalOptions = LayoutOptions.CenterAndExpand
                 };

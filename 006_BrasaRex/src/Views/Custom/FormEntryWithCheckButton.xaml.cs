@@ -191,8 +191,8 @@ namespace BrasaRex.Views.Custom
 
             radioButton = new SyrorelRadioButton
             {
-                UnCheckedImageSource = ImageSource.FromResource("BrasaRex.Images.Common.multiSelectCircle.png", null),
-                CheckedImageSource = ImageSource.FromResource("BrasaRex.Images.Common.multiSelectCircleTick.png", null),
+                UnCheckedImageSource = ImageSource.FromResource("BrasaRex.Images.Common.multiSelectCircle.png"),
+                CheckedImageSource = ImageSource.FromResource("BrasaRex.Images.Common.multiSelectCircleTick.png"),
                 WidthRequest = 18,
                 HeightRequest = 18,
                 VerticalOptions = LayoutOptions.Center,

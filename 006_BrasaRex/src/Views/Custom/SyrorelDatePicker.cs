@@ -65,7 +65,7 @@ namespace BrasaRex.Views.Custom
             BindableProperty.Create("IsVisibleLine", typeof(bool), typeof(SyrorelDatePicker), true, propertyChanged: OnIsVisibleLineChanged, defaultBindingMode: BindingMode.OneWay);
 
         public static readonly BindableProperty IconImageProperty =
-            BindableProperty.Create("IconImage", typeof(ImageSource), typeof(SyrorelDatePicker), ImageSource.FromResource("BrasaRex.Images.Common.utility_select_date.png", null), propertyChanged: OnIconImageChanged, defaultBindingMode: BindingMode.OneWay);
+            BindableProperty.Create("IconImage", typeof(ImageSource), typeof(SyrorelDatePicker), ImageSource.FromResource("BrasaRex.Images.Common.utility_select_date.png"), propertyChanged: OnIconImageChanged, defaultBindingMode: BindingMode.OneWay);
 
         #region Date
 

@@ -46,8 +46,8 @@ namespace BrasaRex.Views.Custom
         /// Instance copies of the images; the change callbacks overwrite them, but the Image
         /// controls keep the source they got in the constructor.
         /// </summary>
-        ImageSource imgCheck = ImageSource.FromResource("BrasaRex.Images.Common.multiSelectCircleTick.png", null);
-        ImageSource imgUnCheck = ImageSource.FromResource("BrasaRex.Images.Common.multiSelectCircle.png", null);
+        ImageSource imgCheck = ImageSource.FromResource("BrasaRex.Images.Common.multiSelectCircleTick.png");
+        ImageSource imgUnCheck = ImageSource.FromResource("BrasaRex.Images.Common.multiSelectCircle.png");
 
         // Create BindableProperty for the UnCheckedImage with default image
         public static readonly BindableProperty UnCheckedImageSourceProperty =

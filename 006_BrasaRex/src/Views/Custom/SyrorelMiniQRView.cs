@@ -2,7 +2,6 @@ using System;
 using System.IO;
 
 using Xamarin.Forms;
-using Global = BrasaRex.Helpers.Global;
 
 namespace BrasaRex.Views.Custom
 {

@@ -14,7 +14,6 @@ using BrasaRex.Views.Custom;
 using Rg.Plugins.Popup.Services;
 
 using ZXing.Mobile;
-using BrasaRex.APIService;
 
 namespace BrasaRex.Views.DVP
 {

@@ -5,7 +5,6 @@ using BrasaRex.BLL;
 using BrasaRex.Custom;
 using BrasaRex.Extension;
 using BrasaRex.Extension.DeviceSpecific;
-using BrasaRex.Helper.Class;
 using BrasaRex.Helpers.Class;
 using BrasaRex.Local;
 using BrasaRex.Model;

@@ -4,7 +4,6 @@ using BrasaRex.DTO;
 using Xamarin.Forms;
 using BrasaRex.Resources;
 using BrasaRex.Views.Custom;
-using static BrasaRex.Views.Debenture.DebentureDOPPage;
 
 namespace BrasaRex.Views.Debenture
 {

@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace BrasaRex.Views.Debenture
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DebentureEditAddressPage : ContentPage
     {        
         private const string ResourceClassName = "MFAOResources";

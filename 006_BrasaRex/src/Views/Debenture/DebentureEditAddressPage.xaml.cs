@@ -116,10 +116,10 @@ namespace BrasaRex.Views.Debenture {
             NavigationPage.SetHasNavigationBar(this, false);
             EditCode = editcode;
             if (EditCode == 1) {
-                TxtAddressTitle = Resources.DebentureResources.head_contact_address;
+                TxtAddressTitle = BrasaRex.Resources.DebentureResources.head_contact_address;
             }
             if (EditCode == 2) {
-                TxtAddressTitle = Resources.DebentureResources.head_workplace_address;
+                TxtAddressTitle = BrasaRex.Resources.DebentureResources.head_workplace_address;
             }
             BindingContext = this;
 
@@ -346,7 +346,7 @@ namespace BrasaRex.Views.Debenture {
                     if (SelectObjZipCode == null) {
                         PickerAddressZipCode.ModeLineColor = Custom.ColorLineEntry.Red;
                     }
-                    await DisplayAlert(Resources.RegisterResources.ErrorAlertMessage, Resources.MFAOResources.Error_RequiredValue, Resources.RegisterResources.OK);
+                    await DisplayAlert(BrasaRex.Resources.RegisterResources.ErrorAlertMessage, BrasaRex.Resources.MFAOResources.Error_RequiredValue, BrasaRex.Resources.RegisterResources.OK);
                 }
             } catch (Exception) {
 

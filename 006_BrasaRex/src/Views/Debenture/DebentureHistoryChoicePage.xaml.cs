@@ -5,6 +5,7 @@ using BrasaRex.Services.Validators;
 using System;
 using System.Diagnostics;
 using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using BrasaRex.DTO;
 

@@ -113,7 +113,7 @@ namespace BrasaRex.Views.Debenture
             try
             {
                 Page_Header = (DebentureHistoryResources.Debenture_History);
-                SearchData_ImageSource = ImageSource.FromResource("BrasaRex.Images.Common.utility_search.png", null);
+                SearchData_ImageSource = ImageSource.FromResource("BrasaRex.Images.Common.utility_search.png");
                 Colorline = WhiteLineColor;
             }
             catch (Exception ex)

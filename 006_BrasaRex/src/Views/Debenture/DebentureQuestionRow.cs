@@ -4,7 +4,7 @@ using System.ComponentModel;
 using BrasaRex.DTO;
 using BrasaRex.Resources;
 using BrasaRex.Views.MFAO;
-using BrasaRex.Views.MFAO.QuestionRow;
+using static BrasaRex.Views.MFAO.QuestionRow;
 using Xamarin.Forms;
 
 namespace BrasaRex.Views.Debenture

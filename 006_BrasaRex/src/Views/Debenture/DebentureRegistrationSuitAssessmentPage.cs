@@ -10,7 +10,6 @@ using BrasaRex.Services;
 using BrasaRex.Services.ChangeLanguage;
 using BrasaRex.Views.Custom;
 using BrasaRex.Views.MFAO;
-using TranslateExtension = BrasaRex.Services.ChangeLanguage.TranslateExtension;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -11,7 +11,6 @@ using BrasaRex.Models.Results;
 using BrasaRex.Resources.Languages;
 using BrasaRex.Models.Requests.Debenture;
 using BrasaRex.Models.Responses;
-using static BrasaRex.CustomView.ConstantAppValues;
 using Xamarin.Essentials;
 using BrasaRex.Models.Consts;
 using Newtonsoft.Json;
@@ -20,7 +19,6 @@ using Rg.Plugins.Popup.Extensions;
 
 namespace BrasaRex.Views.Debenture
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DebentureRegistrationSuitResultPage : ContentPage
     {
         /// <summary>
@@ -220,19 +218,6 @@ namespace BrasaRex.Views.Debenture
             label.SetBinding(Label.TextProperty, bindingPath);
             label.SetDynamicResource(VisualElement.StyleProperty, "Style-Label-SubBodyMedium");
             return label;
-        }
-
-        /// <summary>
-        /// Returns to the first page of the navigation stack, discarding the pages pushed since.
-        /// </summary>
-        private async void btnSecondary_Clicked(object sender, EventArgs e)
-        {
-            await Navigation.PopToRootAsync();
-        }
-
-        private async void btnPrimary_Clicked(object sender, EventArgs e)
-        {
-            await Navigation.PopPopupAsync();
         }
     }
 }

@@ -6,12 +6,7 @@ using Xamarin.Forms.Xaml;
 using BrasaRex.Helpers;
 using BrasaRex.SAL;
 using BrasaRex.DTO;
-using DBForwatdRegisterEntity = FENLAREX.SYROREL.DTO.DebentureCustInfo.DBForwatdRegisterEntity;
 using DebentureCustInfoEntity = FENLAREX.SYROREL.DTO.DebentureCustInfo.DebentureCustInfoEntity;
-using DBValueAccountEntity = FENLAREX.SYROREL.DTO.DebentureCustInfo.DBValueAccountEntity;
-using DebentureContactEntity = FENLAREX.SYROREL.DTO.DebentureCustInfo.DebentureContactEntity;
-using DBShareHolderContactEntity = FENLAREX.SYROREL.DTO.DebentureCustInfo.DBShareHolderContactEntity;
-using DBAttachedFileEntity = FENLAREX.SYROREL.DTO.DebentureCustInfo.DBAttachedFileEntity;
 using BrasaRex.Interfaces;
 
 namespace BrasaRex.Views.Debenture

@@ -220,9 +220,9 @@ namespace BrasaRex.Views.Debenture
                                 // A successful response with no questions is reported using the
                                 // response's ErrorMessage, which may be empty in that case.
                                 DisplayAlert(
-                                    Resources.RegisterResources.ErrorAlertMessage,
+                                    BrasaRex.Resources.RegisterResources.ErrorAlertMessage,
                                     RiskQuestion.ErrorMessage,
-                                    Resources.RegisterResources.OK
+                                    BrasaRex.Resources.RegisterResources.OK
                                 );
                             }
                             
@@ -231,9 +231,9 @@ namespace BrasaRex.Views.Debenture
                         else
                         {
                             DisplayAlert(
-                                Resources.RegisterResources.ErrorAlertMessage,
+                                BrasaRex.Resources.RegisterResources.ErrorAlertMessage,
                                 RiskQuestion.ErrorMessage,
-                                Resources.RegisterResources.OK
+                                BrasaRex.Resources.RegisterResources.OK
                             );
 
                             FullWaitingSign.RemoveWaitingSign(this);
@@ -301,9 +301,9 @@ namespace BrasaRex.Views.Debenture
                         Device.BeginInvokeOnMainThread(async () =>
                         {
                             await DisplayAlert(
-                                Resources.RegisterResources.ErrorAlertMessage,
+                                BrasaRex.Resources.RegisterResources.ErrorAlertMessage,
                                 RiskAnswer.ErrorMessage,
-                                Resources.RegisterResources.OK
+                                BrasaRex.Resources.RegisterResources.OK
                             );
                             FullWaitingSign.RemoveWaitingSign(this);
                         });
@@ -313,9 +313,9 @@ namespace BrasaRex.Views.Debenture
                         Device.BeginInvokeOnMainThread(async () =>
                         {
                             await DisplayAlert(
-                                Resources.RegisterResources.ErrorAlertMessage,
+                                BrasaRex.Resources.RegisterResources.ErrorAlertMessage,
                                 "Null",
-                                Resources.RegisterResources.OK
+                                BrasaRex.Resources.RegisterResources.OK
                             );
                             FullWaitingSign.RemoveWaitingSign(this);
                         });

@@ -6,7 +6,6 @@ using Rg.Plugins.Popup.Services;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using BrasaRex.Helper;
 using Newtonsoft.Json;
 using System.Threading.Tasks;
 using System.Net.Http;
@@ -14,7 +13,6 @@ using System.Net.Http.Headers;
 
 namespace BrasaRex.Views.Debenture
 {
-    [XamlFilePath("Views/Debenture/DebentureRiskAssessmentResult.xaml")]
     public partial class DebentureRiskAssessmentResult : ContentPage
     {
         string ShowAccName = "";

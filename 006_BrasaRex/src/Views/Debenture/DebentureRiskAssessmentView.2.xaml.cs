@@ -16,8 +16,6 @@ namespace BrasaRex.Views.Debenture
 {
 	public partial class DebentureRiskAssessmentView : ContentPage
 	{
-        DebenturePickerRiskviewModel viewModel;
-
         ScrollView MainScrollView;
         Label RiskShort;
         Label RiskGovernment;
@@ -30,59 +28,6 @@ namespace BrasaRex.Views.Debenture
 		{
 			InitializeComponent ();
 		}
-        #region backtosuite
-        async void BackButton_Clicked(object sender, System.EventArgs e)
-        {
-            ClassUiltilities.MyLog("risktest backtosuite");
-
-            BrasaRex.Class.GotoPageClass gotopage = new Class.GotoPageClass
-            {
-                CurrentPage = BrasaRex.Enum.CURRENTPAGE.Debenture,
-                CurrentPageSuitability = BrasaRex.Enum.CURRENTPAGESUITABILITY.DEBENTURERISKASSESSMENT,
-            };
-
-            // The selection page is inserted below this one before popping, so Back lands on it
-            // instead of the page that opened this one. Inserting needs this page still on the
-            // stack, so the order cannot be swapped.
-            this.Navigation.InsertPageBefore(new SuitAssementTypeView(gotopage), this);
-            App.admin_AllbackPage = BrasaRex.Enum.ADMINALLBACKPAGE.ADMIN_SUITE_ASSESSMENTTYPE;
-            await this.Navigation.PopAsync();
-        }
-        #endregion
-        public DebentureRiskAssessmentView(DebenturePickerRiskviewModel _viewModel)
-        {
-            InitializeComponent();
-            ClassUiltilities.MyLog("risktest 11 DebentureSuitAssessment4");
-
-            viewModel = _viewModel;
-            Task.Factory.StartNew(async () =>
-            {
-                ClassUiltilities.MyLog("risktest 11 DebentureSuitAssessment7");
-                // Storage is requested only when the platform reports that no rationale should be
-                // shown. The task is started and not awaited, so the constructor returns at once.
-                if (!await Plugin.Permissions.CrossPermissions.Current.ShouldShowRequestPermissionRationaleAsync(Permission.Storage))
-                {
-                    ClassUiltilities.MyLog("risktest 11 DebentureSuitAssessment8");
-
-                    await Plugin.Permissions.CrossPermissions.Current.RequestPermissionsAsync(Permission.Storage);
-                }
-
-            });
-        }
-
-        void RiskNew_Clicked(object sender, System.EventArgs e)
-        {
-            
-            BrasaRex.Class.GotoPageClass gotopage = new Class.GotoPageClass
-            {
-                CurrentPage = BrasaRex.Enum.CURRENTPAGE.Debenture,
-                CurrentPageSuitability = BrasaRex.Enum.CURRENTPAGESUITABILITY.SUITABILITYASSESSMENTTEST,
-            };
-            // Same insert-then-pop swap as Back, but it opens the selection page at the assessment
-            // test step so a new assessment starts.
-            this.Navigation.InsertPageBefore(new SuitAssementTypeView(gotopage), this);
-            this.Navigation.PopAsync();
-        }
 
         /// <summary>
         /// Builds the page in code. Main grid rows: header bar, scrolling content, and a fixed

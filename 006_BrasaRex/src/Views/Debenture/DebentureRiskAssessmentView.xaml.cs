@@ -6,7 +6,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static BrasaRex.Models.RepositoryErrorDetail;
 using static System.Net.Mime.MediaTypeNames;
 
 namespace BrasaRex.Views.Debenture

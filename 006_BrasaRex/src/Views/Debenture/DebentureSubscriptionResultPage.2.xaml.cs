@@ -15,7 +15,6 @@ using System;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using ResourceString = BrasaRex.Localize.Debenture.DebentureResources;
 
 namespace BrasaRex.Views.Debenture
 {
@@ -58,48 +57,6 @@ namespace BrasaRex.Views.Debenture
         #endregion
 
         #region Page Specific  Event
-        private async void SaveActionImage_Tapped(object sender, EventArgs e)
-        {
-            try
-            {
-                // Text, subject and title all use the same resource key, built from the current
-                // DEBT_SET and TR_TYPE, so each combination needs its own "sub_result_text" entry.
-                await Share.RequestAsync(new ShareTextRequest
-                {
-                    Text = LocalizeResourceManager.Current["sub_result_text" + DebentureCustomMenu.Current.DEBT_SET + DebentureCustomMenu.Current.TR_TYPE],
-                    Subject = LocalizeResourceManager.Current["sub_result_text" + DebentureCustomMenu.Current.DEBT_SET + DebentureCustomMenu.Current.TR_TYPE],
-                    Title = LocalizeResourceManager.Current["sub_result_text" + DebentureCustomMenu.Current.DEBT_SET + DebentureCustomMenu.Current.TR_TYPE]
-                });
-            }
-            catch (Exception ex)
-            {
-                // A share failure is only logged; the user sees no message.
-                ErrorLogsController.Instance.ReportErrorLogs(ex);
-            }
-        }
-        private void DoneButton_Clicked(object sender, EventArgs e)
-        {
-            Device.BeginInvokeOnMainThread(() =>
-            {
-                try
-                {
-                    // Index 0 is the first page of the navigation stack; popping through its
-                    // Navigation returns the flow toward the start. Throws if the stack is empty,
-                    // which lands in the catch below.
-                    var topPage = Navigation.NavigationStack[0];
-                    // Resets the subscription page counter so the next pass through the flow
-                    // starts at zero.
-                    DebentureCustomMenu.Current.SubscriptionPageCount = 0;
-                    // Not awaited, with animation off; a failure after this point is not caught by
-                    // the surrounding try.
-                    topPage.Navigation.PopAsync(false);
-                }
-                catch (Exception ex)
-                {
-                    ErrorLogsController.Instance.ReportErrorLogs(ex);
-                }
-            });
-        }
 
         #endregion
 
@@ -508,44 +465,7 @@ namespace BrasaRex.Views.Debenture
         #endregion
 
         #region Override Method
-        protected override void OnAppearing()
-        {
-            Device.BeginInvokeOnMainThread(() =>
-            {
-                try
-                {
-                    // Returns a task that is not awaited; the fade runs without blocking the rest
-                    // of OnAppearing.
-                    ReceiptView.FadeTo(1, 500);
-                    SubMenuBar.TitleBar = null;
-                }
-                catch (Exception ex)
-                {
-                    ErrorLogsController.Instance.ReportErrorLogs(ex);
-                }
-            });
-            // Set outside the main-thread callback, before base.OnAppearing, so the page is
-            // already flagged as bar-less when the base class handles appearing; the callback may
-            // run later.
-            WithoutBarPage = true;
-            base.OnAppearing();
-        }
 
-        protected override bool OnBackButtonPressed()
-        {
-            try
-            {
-                DoneButton_Clicked(null, null);
-            }
-            catch (Exception ex)
-            {
-                ErrorLogsController.Instance.ReportErrorLogs(ex);
-            }
-
-            // Returning true tells the platform the back press is handled, so default navigation
-            // never pops just this page; the done logic returns to the start of the flow instead.
-            return true;
-        }
         #endregion
 
         #endregion

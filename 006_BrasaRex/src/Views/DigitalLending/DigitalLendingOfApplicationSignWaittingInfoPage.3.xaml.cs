@@ -15,7 +15,7 @@ namespace BrasaRex.Views.DigitalLending
         /// The application and barcode are kept for the OTP page, which calls back once the user
         /// confirms the one-time code.
         /// </summary>
-        private class MyOTPCallback : Common.ConfirmOTPCallbackNew
+        private class MyOTPCallback : Views.Common.ConfirmOTPCallbackNew
         {
             private DGLApplicationEntity _application;
             private string _barcode;
@@ -26,12 +26,12 @@ namespace BrasaRex.Views.DigitalLending
                 _barcode = barcode;
             }
 
-            public override void OnBackNaviagePage(Common.ConfirmOTPNewPage page)
+            public override void OnBackNaviagePage(Views.Common.ConfirmOTPNewPage page)
             {
                 page.Navigation.PopAsync();
             }
 
-            public override async Task<bool> OnConfirmOTP(Common.ConfirmOTPNewPage page, string otpReferenceNo, string otpPasword)
+            public override async Task<bool> OnConfirmOTP(Views.Common.ConfirmOTPNewPage page, string otpReferenceNo, string otpPasword)
             {
                 // The waiting sign is removed whether or not the request failed, before any
                 // navigation or dialog.

@@ -389,7 +389,7 @@ namespace BrasaRex.Views.DigitalLending
                                                     StringResources.OTPPage_header_page,
                                                     entity.ResultID,
                                                     callback,
-                                                    Custom.SyrorelOTPBox.OTPFlow.Normal);
+                                                    BrasaRex.Views.Custom.SyrorelOTPBox.OTPFlow.Normal);
                                             await NavigationUtils.PushPageWithTabBar(this, otpPage);
                                         }
                                     });

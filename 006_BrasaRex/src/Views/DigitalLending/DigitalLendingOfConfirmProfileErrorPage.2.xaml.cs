@@ -6,7 +6,6 @@ using Rg.Plugins.Popup.Services;
 
 namespace BrasaRex.Views.DigitalLending
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DigitalLendingOfConfirmProfileErrorPage : ContentPage
     {
         /// <summary>

@@ -10,7 +10,6 @@ using Xamarin.Forms.Xaml;
 
 namespace BrasaRex.Views.DigitalLending
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DigitalLendingOfConfirmProfileErrorPage : ContentPage
     {
         /// <summary>

@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace BrasaRex.Views.DigitalLending
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DigitalLendingOfConfirmProfilePage : ContentPage
     {
     }

@@ -129,17 +129,17 @@ namespace BrasaRex.Views.DigitalLending
 
         private void SetTitle()
         {
-            TextTitle = Resources.DigitalLendingResources.digital_lending_for_loan_product_registered;
+            TextTitle = BrasaRex.Resources.DigitalLendingResources.digital_lending_for_loan_product_registered;
 
             // The back label follows the ApplyType of RegisterDetailModel.Current at the moment
             // the page is built.
             if (RegisterDetailModel.Current.ApplyType == DigitalLendingType.CreditCard)
             {
-                BackButton.Text = Resources.DigitalLendingCreditCardResources.back;
+                BackButton.Text = BrasaRex.Resources.DigitalLendingCreditCardResources.back;
             }
             else
             {
-                BackButton.Text = Resources.DigitalLendingResources.back2lang;
+                BackButton.Text = BrasaRex.Resources.DigitalLendingResources.back2lang;
             }
         }
 
@@ -238,7 +238,7 @@ namespace BrasaRex.Views.DigitalLending
                             {
                                 Device.BeginInvokeOnMainThread(async () =>
                                 {
-                                    await DisplayAlert("", PrinoMex.Current.IFinMessageCloseMenu, Resources.DigitalLendingResources.accept);
+                                    await DisplayAlert("", PrinoMex.Current.IFinMessageCloseMenu, BrasaRex.Resources.DigitalLendingResources.accept);
                                 });
 
                                 FullWaitingSign.RemoveWaitingSign(this);
@@ -430,7 +430,7 @@ namespace BrasaRex.Views.DigitalLending
                                 }
                                 else
                                 {
-                                    await NavigationUtils.PushAndRemoveNavigationStack(this, new IFinSuccessPage(IFinSuccessPage.Mode.Unsuccess, Resources.IFinResources.ifin_calculation2_success1, Resources.IFinResources.ifinsuccesspage_applyunsuccess_title, false, true, Resources.IFinResources.homebutton), startingPageIndex: 1);
+                                    await NavigationUtils.PushAndRemoveNavigationStack(this, new IFinSuccessPage(IFinSuccessPage.Mode.Unsuccess, BrasaRex.Resources.IFinResources.ifin_calculation2_success1, BrasaRex.Resources.IFinResources.ifinsuccesspage_applyunsuccess_title, false, true, BrasaRex.Resources.IFinResources.homebutton), startingPageIndex: 1);
                                 }
                                 break;
                             // Any other error code is handled like a successful validation,
@@ -616,10 +616,10 @@ namespace BrasaRex.Views.DigitalLending
                         if (model != null)
                         {
                             bool isYes = await CustomActionAlert.DisplayAlert(
-                                    Resources.DigitalLendingResources.photo_document_draft_delete_confirm_title,
-                                    Resources.DigitalLendingResources.photo_document_draft_delete_confirm_message,
-                                    Resources.DigitalLendingResources.photo_document_draft_delete_confirm_btn_yes,
-                                    Resources.DigitalLendingResources.photo_document_draft_delete_confirm_btn_cancel,
+                                    BrasaRex.Resources.DigitalLendingResources.photo_document_draft_delete_confirm_title,
+                                    BrasaRex.Resources.DigitalLendingResources.photo_document_draft_delete_confirm_message,
+                                    BrasaRex.Resources.DigitalLendingResources.photo_document_draft_delete_confirm_btn_yes,
+                                    BrasaRex.Resources.DigitalLendingResources.photo_document_draft_delete_confirm_btn_cancel,
                                     isRounded: true,
                                     destructionPosition: DestructionPosition.Left);
 

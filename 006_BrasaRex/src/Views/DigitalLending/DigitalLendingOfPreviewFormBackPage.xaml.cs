@@ -9,7 +9,6 @@ using BrasaRex.Views.Custom;
 using Rg.Plugins.Popup.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static DataType.PreLoanData;
 
 namespace BrasaRex.Views.DigitalLending
 {

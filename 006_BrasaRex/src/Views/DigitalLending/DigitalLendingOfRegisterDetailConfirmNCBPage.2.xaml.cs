@@ -11,7 +11,6 @@ using Xamarin.Forms.Xaml;
 
 namespace BrasaRex.Views.DigitalLending
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DigitalLendingOfRegisterDetailConfirmNCBPage : ContentPage
     {
         /// <summary>

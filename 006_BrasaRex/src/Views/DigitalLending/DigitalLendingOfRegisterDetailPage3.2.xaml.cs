@@ -160,7 +160,7 @@ namespace BrasaRex.Views.DigitalLending
         string name = "";
         try
         {
-          Custom.UIPatching.PickerPatching pickerObj = sender as Custom.UIPatching.PickerPatching;
+          BrasaRex.Views.Custom.UIPatching.PickerPatching pickerObj = sender as BrasaRex.Views.Custom.UIPatching.PickerPatching;
           // An index outside Items, such as -1 after the items are reloaded, gives an empty name.
           // The lookup then yields no province.
           name = (pickerObj.SelectedIndex < 0 || pickerObj.SelectedIndex >= pickerObj.Items.Count) ? "" : Helper.Trim(pickerObj.Items[pickerObj.SelectedIndex]);
@@ -203,7 +203,7 @@ namespace BrasaRex.Views.DigitalLending
         string name = "";
         try
         {
-          Custom.UIPatching.PickerPatching pickerObj = sender as Custom.UIPatching.PickerPatching;
+          BrasaRex.Views.Custom.UIPatching.PickerPatching pickerObj = sender as BrasaRex.Views.Custom.UIPatching.PickerPatching;
           name = (pickerObj.SelectedIndex < 0 || pickerObj.SelectedIndex >= pickerObj.Items.Count) ? "" : Helper.Trim(pickerObj.Items[pickerObj.SelectedIndex]);
           // The district is resolved inside the chosen province only. The same name under another
           // province does not match.
@@ -237,7 +237,7 @@ namespace BrasaRex.Views.DigitalLending
         string name = "";
         try
         {
-          Custom.UIPatching.PickerPatching pickerObj = sender as Custom.UIPatching.PickerPatching;
+          BrasaRex.Views.Custom.UIPatching.PickerPatching pickerObj = sender as BrasaRex.Views.Custom.UIPatching.PickerPatching;
           name = (pickerObj.SelectedIndex < 0 || pickerObj.SelectedIndex >= pickerObj.Items.Count) ? "" : Helper.Trim(pickerObj.Items[pickerObj.SelectedIndex]);
           // The sub-district is resolved inside the current district only.
           SelectObjSubDistrict = Helper.GetSubDistrict(SelectObjDistrict, name);
@@ -269,7 +269,7 @@ namespace BrasaRex.Views.DigitalLending
         string name = "";
         try
         {
-          Custom.UIPatching.PickerPatching pickerObj = sender as Custom.UIPatching.PickerPatching;
+          BrasaRex.Views.Custom.UIPatching.PickerPatching pickerObj = sender as BrasaRex.Views.Custom.UIPatching.PickerPatching;
           name = (pickerObj.SelectedIndex < 0 || pickerObj.SelectedIndex >= pickerObj.Items.Count) ? "" : Helper.Trim(pickerObj.Items[pickerObj.SelectedIndex]);
           // The postcode is the last level, so nothing below it is reloaded.
           SelectObjZipCode = Helper.GetZipCode(SelectObjSubDistrict, name);

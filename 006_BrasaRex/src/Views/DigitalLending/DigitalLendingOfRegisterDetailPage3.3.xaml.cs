@@ -12,7 +12,6 @@ using BrasaRex.Views.Custom;
 
 namespace BrasaRex.Views.DigitalLending
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class DigitalLendingOfRegisterDetailPage3 : ContentPage
 	{
         private async  void NextButton_Clicked(object sender, EventArgs e)

@@ -203,10 +203,10 @@ namespace BrasaRex.Views.DigitalLending
                 // call skips the images and layout and goes to the error dialog.
                 RegisterDetailModel.Current.ResponseDataLovList = await PrinoMex.Current.Connection.DigitalLending_ListOfValue((int)RegisterDetailModel.Current.ApplyType);
                 RegisterDetailModel.Current.ResponseDataAddressList = await PrinoMex.Current.Connection.DigitalLending_ListDGLAddressValue((int)RegisterDetailModel.Current.ApplyType, null);
-                imgYes = ImageSource.FromResource(PathImgtick, null);
-                imgNo = ImageSource.FromResource(PathImgOvel, null);
-                imgYes1 = ImageSource.FromResource(PathImgtick, null);
-                imgNo1 = ImageSource.FromResource(PathImgOvel, null);
+                imgYes = ImageSource.FromResource(PathImgtick);
+                imgNo = ImageSource.FromResource(PathImgOvel);
+                imgYes1 = ImageSource.FromResource(PathImgtick);
+                imgNo1 = ImageSource.FromResource(PathImgOvel);
                 #region Update Page on Main Thread
                 // Everything that touches controls or bound properties is marshalled back to the
                 // main thread. The choice lists are already stored on RegisterDetailModel.Current

@@ -9,6 +9,14 @@ namespace BrasaRex.Views.DigitalLending
 {
 	public partial class DigitalLendingOfRegisterDetailPage4 : ContentPage
 	{
+		private SyrorelBackNavigationBar BackNavigationBar;
+		private StackLayout Choosebankbranch;
+		private Button NextButton;
+		private ScrollView ScrollViewList;
+		private SyrorelEntryLineColor TxtAmountMin;
+		private SyrorelBindablePicker picker_bank_select_branch;
+		private SyrorelBindablePicker picker_bank_select_province;
+		private SyrorelBindablePicker picker_duration_installment;
 		private static readonly Color MainTextColor = Color.FromHex("#6F5F5E");
 		private static readonly Color SubTextColor = Color.FromHex("#999999");
 

@@ -42,7 +42,7 @@ namespace BrasaRex.Views.DigitalLending
                 string selItem = "";
                 try
                 {
-                    Custom.UIPatching.PickerPatching ctrSender = sender as Custom.UIPatching.PickerPatching;
+                    BrasaRex.Views.Custom.UIPatching.PickerPatching ctrSender = sender as BrasaRex.Views.Custom.UIPatching.PickerPatching;
                     // An index of -1 or one past the item count means nothing is picked. The text
                     // then becomes empty, the lookup finds no province, and every level below is
                     // disabled.
@@ -80,7 +80,7 @@ namespace BrasaRex.Views.DigitalLending
                 string selItem = "";
                 try
                 {
-                    Custom.UIPatching.PickerPatching ctrSender = sender as Custom.UIPatching.PickerPatching;
+                    BrasaRex.Views.Custom.UIPatching.PickerPatching ctrSender = sender as BrasaRex.Views.Custom.UIPatching.PickerPatching;
                     selItem = ctrSender.SelectedIndex > -1 && ctrSender.SelectedIndex < ctrSender.Items.Count ? Helper.Trim(ctrSender.Items[ctrSender.SelectedIndex]) : "";
                     SelectObjDistrict = Helper.GetDistrict(SelectObjProvince, selItem, false);
                 }
@@ -106,7 +106,7 @@ namespace BrasaRex.Views.DigitalLending
                 string selItem = "";
                 try
                 {
-                    Custom.UIPatching.PickerPatching ctrSender = sender as Custom.UIPatching.PickerPatching;
+                    BrasaRex.Views.Custom.UIPatching.PickerPatching ctrSender = sender as BrasaRex.Views.Custom.UIPatching.PickerPatching;
                     selItem = ctrSender.SelectedIndex > -1 && ctrSender.SelectedIndex < ctrSender.Items.Count ? Helper.Trim(ctrSender.Items[ctrSender.SelectedIndex]) : "";
                     SelectObjSubDistrict = Helper.GetSubDistrict(SelectObjDistrict, selItem, false);
                 }
@@ -131,7 +131,7 @@ namespace BrasaRex.Views.DigitalLending
                 string selItem = "";
                 try
                 {
-                    Custom.UIPatching.PickerPatching ctrSender = sender as Custom.UIPatching.PickerPatching;
+                    BrasaRex.Views.Custom.UIPatching.PickerPatching ctrSender = sender as BrasaRex.Views.Custom.UIPatching.PickerPatching;
                     selItem = ctrSender.SelectedIndex > -1 && ctrSender.SelectedIndex < ctrSender.Items.Count ? Helper.Trim(ctrSender.Items[ctrSender.SelectedIndex]) : "";
                     SelectObjZipCode = Helper.GetZipCode(SelectObjSubDistrict, selItem, false);
                 }
@@ -210,27 +210,27 @@ namespace BrasaRex.Views.DigitalLending
                 // user fixes one field at a time.
                 if (Helper.ValidateNotNull(this.picker_reference_person_name_title) == false)
                 {
-                    await DisplayAlert("", Resources.DigitalLendingResources.validate_message_picker + Resources.DigitalLendingResources.register_detail_married_name_title_title, Resources.DigitalLendingResources.accept);
+                    await DisplayAlert("", BrasaRex.Resources.DigitalLendingResources.validate_message_picker + BrasaRex.Resources.DigitalLendingResources.register_detail_married_name_title_title, BrasaRex.Resources.DigitalLendingResources.accept);
                     return;
                 }
                 if (Helper.ValidateNotNull(this.entry_reference_person_fullname) == false)
                 {
-                    await DisplayAlert("", Resources.DigitalLendingResources.validate_message_textbox + Resources.DigitalLendingResources.register_detail_reference_person_fullname_title, Resources.DigitalLendingResources.accept);
+                    await DisplayAlert("", BrasaRex.Resources.DigitalLendingResources.validate_message_textbox + BrasaRex.Resources.DigitalLendingResources.register_detail_reference_person_fullname_title, BrasaRex.Resources.DigitalLendingResources.accept);
                     return;
                 }
                 if (Helper.ValidateNotNull(this.entry_reference_person_surname) == false)
                 {
-                    await DisplayAlert("", Resources.DigitalLendingResources.validate_message_textbox + Resources.DigitalLendingResources.register_detail_reference_person_surname_title1, Resources.DigitalLendingResources.accept);
+                    await DisplayAlert("", BrasaRex.Resources.DigitalLendingResources.validate_message_textbox + BrasaRex.Resources.DigitalLendingResources.register_detail_reference_person_surname_title1, BrasaRex.Resources.DigitalLendingResources.accept);
                     return;
                 }
                 if (Helper.ValidateNotNull(this.picker_reference_person_relative) == false)
                 {
-                    await DisplayAlert("", Resources.DigitalLendingResources.validate_message_picker + Resources.DigitalLendingResources.register_detail_reference_person_relative_title, Resources.DigitalLendingResources.accept);
+                    await DisplayAlert("", BrasaRex.Resources.DigitalLendingResources.validate_message_picker + BrasaRex.Resources.DigitalLendingResources.register_detail_reference_person_relative_title, BrasaRex.Resources.DigitalLendingResources.accept);
                     return;
                 }
                 if (Helper.ValidateNotNull(this.entry_reference_person_phone_number) == false)
                 {
-                    await DisplayAlert("", Resources.DigitalLendingResources.validate_message_textbox + Resources.DigitalLendingResources.register_detail_reference_person_phone_number_title, Resources.DigitalLendingResources.accept);
+                    await DisplayAlert("", BrasaRex.Resources.DigitalLendingResources.validate_message_textbox + BrasaRex.Resources.DigitalLendingResources.register_detail_reference_person_phone_number_title, BrasaRex.Resources.DigitalLendingResources.accept);
                     return;
                 }
                 // The person who acknowledges the debt is optional. Their title, first name and
@@ -240,17 +240,17 @@ namespace BrasaRex.Views.DigitalLending
                 {
                     if (Helper.ValidateNotNull(this.picker_person_accept_to_debt_name_title) == false)
                     {
-                        await DisplayAlert("", Resources.DigitalLendingResources.validate_message_picker + Resources.DigitalLendingResources.register_detail_married_name_title_title, Resources.DigitalLendingResources.accept);
+                        await DisplayAlert("", BrasaRex.Resources.DigitalLendingResources.validate_message_picker + BrasaRex.Resources.DigitalLendingResources.register_detail_married_name_title_title, BrasaRex.Resources.DigitalLendingResources.accept);
                         return;
                     }
                     if (Helper.ValidateNotNull(this.entry_person_accept_to_debt_fullname) == false)
                     {
-                        await DisplayAlert("", Resources.DigitalLendingResources.validate_message_textbox + Resources.DigitalLendingResources.register_detail_reference_person_fullname_title, Resources.DigitalLendingResources.accept);
+                        await DisplayAlert("", BrasaRex.Resources.DigitalLendingResources.validate_message_textbox + BrasaRex.Resources.DigitalLendingResources.register_detail_reference_person_fullname_title, BrasaRex.Resources.DigitalLendingResources.accept);
                         return;
                     }
                     if (Helper.ValidateNotNull(this.entry_person_accept_to_debt_surname) == false)
                     {
-                        await DisplayAlert("", Resources.DigitalLendingResources.validate_message_textbox + Resources.DigitalLendingResources.register_detail_reference_person_surname_title1, Resources.DigitalLendingResources.accept);
+                        await DisplayAlert("", BrasaRex.Resources.DigitalLendingResources.validate_message_textbox + BrasaRex.Resources.DigitalLendingResources.register_detail_reference_person_surname_title1, BrasaRex.Resources.DigitalLendingResources.accept);
                         return;
                     }
                 }
@@ -261,34 +261,34 @@ namespace BrasaRex.Views.DigitalLending
                 {
                     if (Helper.ValidateNotNull(this.entry_address_number) == false)
                     {
-                        await DisplayAlert("", Resources.DigitalLendingResources.validate_message_textbox + Resources.DigitalLendingResources.register_detail_address_number_title, Resources.DigitalLendingResources.accept);
+                        await DisplayAlert("", BrasaRex.Resources.DigitalLendingResources.validate_message_textbox + BrasaRex.Resources.DigitalLendingResources.register_detail_address_number_title, BrasaRex.Resources.DigitalLendingResources.accept);
                         return;
                     }
                     // Either the group or the road is enough. The alert appears only when both are
                     // empty.
                     if ((Helper.ValidateNotNull(this.entry_address_group) == false) && (Helper.ValidateNotNull(this.entry_address_road) == false))
                     {
-                        await DisplayAlert("", Resources.DigitalLendingResources.validate_message_textbox + Resources.DigitalLendingResources.register_detail_validate_address_group_or_road, Resources.DigitalLendingResources.accept);
+                        await DisplayAlert("", BrasaRex.Resources.DigitalLendingResources.validate_message_textbox + BrasaRex.Resources.DigitalLendingResources.register_detail_validate_address_group_or_road, BrasaRex.Resources.DigitalLendingResources.accept);
                         return;
                     }
                     if (Helper.ValidateNotNull(this.picker_address_province) == false)
                     {
-                        await DisplayAlert("", Resources.DigitalLendingResources.validate_message_picker + Resources.DigitalLendingResources.register_detail_address_province_title, Resources.DigitalLendingResources.accept);
+                        await DisplayAlert("", BrasaRex.Resources.DigitalLendingResources.validate_message_picker + BrasaRex.Resources.DigitalLendingResources.register_detail_address_province_title, BrasaRex.Resources.DigitalLendingResources.accept);
                         return;
                     }
                     if (Helper.ValidateNotNull(this.picker_address_district) == false)
                     {
-                        await DisplayAlert("", Resources.DigitalLendingResources.validate_message_picker + Resources.DigitalLendingResources.register_detail_address_district_title, Resources.DigitalLendingResources.accept);
+                        await DisplayAlert("", BrasaRex.Resources.DigitalLendingResources.validate_message_picker + BrasaRex.Resources.DigitalLendingResources.register_detail_address_district_title, BrasaRex.Resources.DigitalLendingResources.accept);
                         return;
                     }
                     if (Helper.ValidateNotNull(this.picker_address_canton) == false)
                     {
-                        await DisplayAlert("", Resources.DigitalLendingResources.validate_message_picker + Resources.DigitalLendingResources.register_detail_address_canton_title, Resources.DigitalLendingResources.accept);
+                        await DisplayAlert("", BrasaRex.Resources.DigitalLendingResources.validate_message_picker + BrasaRex.Resources.DigitalLendingResources.register_detail_address_canton_title, BrasaRex.Resources.DigitalLendingResources.accept);
                         return;
                     }
                     if (Helper.ValidateNotNull(this.picker_address_postcode) == false)
                     {
-                        await DisplayAlert("", Resources.DigitalLendingResources.validate_message_picker + Resources.DigitalLendingResources.register_detail_address_postcode_title, Resources.DigitalLendingResources.accept);
+                        await DisplayAlert("", BrasaRex.Resources.DigitalLendingResources.validate_message_picker + BrasaRex.Resources.DigitalLendingResources.register_detail_address_postcode_title, BrasaRex.Resources.DigitalLendingResources.accept);
                         return;
                     }
                 }
@@ -298,7 +298,7 @@ namespace BrasaRex.Views.DigitalLending
                 SetRegisterModel();
 
                 PrinoMex.Current.PostEvent("ApplyIFin", "ClickiFinReferencePersonDone", "Y");
-                Custom.FullWaitingSign.ShowWaitingSign(this);
+                BrasaRex.Views.Custom.FullWaitingSign.ShowWaitingSign(this);
                 // This runs off the UI thread. Every alert or navigation inside it goes through
                 // Device.BeginInvokeOnMainThread, and the waiting sign is removed on each path
                 // that returns.
@@ -307,7 +307,7 @@ namespace BrasaRex.Views.DigitalLending
                     var phonenumberreferenceperson = await PrinoMex.Current.Connection.CheckFormatPhoneNumber(entry_reference_person_phone_number.Text);
                     if (phonenumberreferenceperson.IsError())
                     {
-                        Custom.FullWaitingSign.RemoveWaitingSign(this);
+                        BrasaRex.Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
                         // Error codes starting with "X" get the general error dialog. Any other
                         // error counts as a bad number: the field gets a red line and a format
                         // message is shown.
@@ -323,7 +323,7 @@ namespace BrasaRex.Views.DigitalLending
                             Device.BeginInvokeOnMainThread(async () =>
                             {
                                 this.entry_reference_person_phone_number.ModeLineColor = ColorLineEntry.Red;
-                                await DisplayAlert("", Resources.DigitalLendingResources.registerdetail_validatemsg_phonenumber_error, Resources.DigitalLendingResources.accept);
+                                await DisplayAlert("", BrasaRex.Resources.DigitalLendingResources.registerdetail_validatemsg_phonenumber_error, BrasaRex.Resources.DigitalLendingResources.accept);
                             });
                         }
 
@@ -337,7 +337,7 @@ namespace BrasaRex.Views.DigitalLending
                         var phonenumbeResultEntity = await PrinoMex.Current.Connection.CheckFormatPhoneNumber(entry_person_accept_to_debt_phone_number.Text);
                         if (phonenumbeResultEntity.IsError())
                         {
-                            Custom.FullWaitingSign.RemoveWaitingSign(this);
+                            BrasaRex.Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
                             if (phonenumbeResultEntity.ErrorCode.StartsWith("X"))
                             {
                                 Device.BeginInvokeOnMainThread(async () =>
@@ -350,7 +350,7 @@ namespace BrasaRex.Views.DigitalLending
                                 Device.BeginInvokeOnMainThread(async () =>
                                 {
                                     this.entry_person_accept_to_debt_phone_number.ModeLineColor = ColorLineEntry.Red;
-                                    await DisplayAlert("", Resources.DigitalLendingResources.registerdetail_validatemsg_phonenumber_error, Resources.DigitalLendingResources.accept);
+                                    await DisplayAlert("", BrasaRex.Resources.DigitalLendingResources.registerdetail_validatemsg_phonenumber_error, BrasaRex.Resources.DigitalLendingResources.accept);
                                 });
                             }
 
@@ -378,7 +378,7 @@ namespace BrasaRex.Views.DigitalLending
                             {
                                 await ErrorUtils.ShowErrorDialog(this, responseData);
                             });
-                            Custom.FullWaitingSign.RemoveWaitingSign(this);
+                            BrasaRex.Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
                             return;
                         }
 
@@ -391,7 +391,7 @@ namespace BrasaRex.Views.DigitalLending
                     // Whether the terms could be preloaded decides, below, between the
                     // confirmation step and the error result page.
                     bool termLoaded = await Helper.PreloadTerm("ncb", RegisterDetailModel.Current.NCBTerms, 5);
-                    Custom.FullWaitingSign.RemoveWaitingSign(this);
+                    BrasaRex.Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
                     Device.BeginInvokeOnMainThread(async () =>
                     {
                         if (responseSaveDraftData.IsError())
@@ -404,7 +404,7 @@ namespace BrasaRex.Views.DigitalLending
                                 RegisterDetailModel.Current.LatestSavePoint = 3;
                                 RegisterDetailModel.Current.DraftFileModel = RegisterDraftHelper.SaveDraft(RegisterDetailModel.Current);
 
-                                await DisplayAlert(null, Resources.DigitalLendingResources.register_document_not_completed_thaionly, Resources.DigitalLendingResources.accept);
+                                await DisplayAlert(null, BrasaRex.Resources.DigitalLendingResources.register_document_not_completed_thaionly, BrasaRex.Resources.DigitalLendingResources.accept);
                                 await NavigationUtils.PushAndRemoveNavigationStack(this, new DigitalLendingOfRequestDocumentPage(), 2);
                             }
                             else
@@ -437,12 +437,12 @@ namespace BrasaRex.Views.DigitalLending
                         if (termLoaded == false)
                         {
                             await NavigationUtils.PushAndRemoveNavigationStack(this, new DigitalLendingOfRegisterResultPage(ImageSource.FromResource("BrasaRex.Images.DigitalLending.group4.png")
-                                                                                                                          , Resources.DigitalLendingResources.register_result_error_title
-                                                                                                                          , Resources.DigitalLendingResources.register_detail_confirm_page_ncb_error_message1
+                                                                                                                          , BrasaRex.Resources.DigitalLendingResources.register_result_error_title
+                                                                                                                          , BrasaRex.Resources.DigitalLendingResources.register_detail_confirm_page_ncb_error_message1
                                                                                                                           , null
-                                                                                                                          , Resources.DigitalLendingResources.register_detail_confirm_page_ncb_error_message3
-                                                                                                                          , Resources.DigitalLendingResources.register_detail_confirm_page_ncb_error_message4
-                                                                                                                          , Resources.DigitalLendingResources.register_result_back_to_main_page
+                                                                                                                          , BrasaRex.Resources.DigitalLendingResources.register_detail_confirm_page_ncb_error_message3
+                                                                                                                          , BrasaRex.Resources.DigitalLendingResources.register_detail_confirm_page_ncb_error_message4
+                                                                                                                          , BrasaRex.Resources.DigitalLendingResources.register_result_back_to_main_page
                                                                                                                           , false), 1);
                         }
                         else

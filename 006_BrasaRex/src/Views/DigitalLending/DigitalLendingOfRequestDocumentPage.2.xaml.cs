@@ -50,7 +50,6 @@ namespace BrasaRex.Views.DigitalLending
         }
 
         /* BANK */
-        public BankEntity SelectedBank { get; set; }
         public async void Bank_Tapped(object sender, EventArgs e)
         {
             SAL.PrinoMex.Current.PostElement(

@@ -16,7 +16,6 @@ namespace BrasaRex.Views.DigitalLending
 	public partial class DigitalLendingOfRequestDocumentPage : ContentPage
 	{
 
-		public bool IsIndicatorRunning { get; set; }
 		/// <summary>
 		/// One row of the required-document list: the document entity, its display title and the
 		/// arrow icon shown beside it.
@@ -28,7 +27,6 @@ namespace BrasaRex.Views.DigitalLending
 			public ImageSource ImageShowInitial { get; set; } = ImageSource.FromResource("BrasaRex.Images.DigitalLending.utility_dropdown_right.png");
 		}
 
-		public BankEntity SelectedBank { get; set; } = null;
 		/// <summary>
 		/// Loads banks, lookup values and, if the cached list is missing, empty or errored, the
 		/// type-20 accounts. The bank and repayment setup only runs on the first load, and

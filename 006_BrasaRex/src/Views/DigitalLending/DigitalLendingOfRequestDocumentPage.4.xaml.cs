@@ -12,7 +12,6 @@ using Xamarin.Forms.Xaml;
 
 namespace BrasaRex.Views.DigitalLending
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DigitalLendingOfRequestDocumentPage : Xamarin.Forms.ContentPage
     {
         private async void OnGridListItemSelected(object sender, Xamarin.Forms.SelectedItemChangedEventArgs e)
@@ -128,64 +127,5 @@ namespace BrasaRex.Views.DigitalLending
             }
         }
 
-        protected override async void OnAppearing() { 
-            // This placeholder is overwritten with an empty string when the bank list loads, and
-            // stays only when the list failed.
-            this.BankEntry.Text = Helper.PleaseSelectOption.NameDisplay;
-            SelectedBank = RegisterDetailModel.Current.Page0.BankReceive;
-            if (RegisterDetailModel.Current.MyBankList.IsError() || RegisterDetailModel.Current.MyBankList.Bank == null)
-            {
-                // On a bank list error the list and account sections are left unchanged, but the
-                // rest of the page is still set up below.
-                await ErrorUtils.ShowErrorDialog(Xamarin.Forms.Application.Current.MainPage, RegisterDetailModel.Current.MyBankList);
-            }
-            else
-            {
-                this.BankListView.ItemsSource = RegisterDetailModel.Current.MyBankList.Bank;
-                var isNullSelected = SelectedBank == null;
-                if (isNullSelected)
-                {
-                    // With no stored bank, the first Fenlarex bank in the list is preselected; if none
-                    // exists, BankReceive stays null and the other-bank fields are shown.
-                    var bank_models = RegisterDetailModel.Current.MyBankList.Bank.FirstOrDefault(o => AccountUtils.IsFenlarexBankCode(o.BankCode));
-                    SelectedBank = bank_models;
-                    RegisterDetailModel.Current.Page0.BankReceive = SelectedBank;
-                }
-                if (RegisterDetailModel.Current.Page0.BankReceive != null && AccountUtils.IsFenlarexBankCode(RegisterDetailModel.Current.Page0.BankReceive.BankCode))
-                {
-                    telnetroAccount.IsVisible = true;
-                    otherAccount.IsVisible = false;
-                    Lorbelormethod.IsVisible = true;
-                    // Defaults apply only when no bank was stored before, so values already chosen
-                    // survive a return to this page.
-                    if (isNullSelected)
-                    {
-                        RegisterDetailModel.Current.Page0.AccountReceiveNumberOption = null;
-                        RegisterDetailModel.Current.Page0.IsPayBySelf = false;
-                        RegisterDetailModel.Current.Page0.IsPayByDeductedFromAccount = true;
-                    }
-                }
-                else
-                {
-                    telnetroAccount.IsVisible = false;
-                    otherAccount.IsVisible = true;
-                    Lorbelormethod.IsVisible = false;
-                    if (isNullSelected)
-                    {
-                        RegisterDetailModel.Current.Page0.AccountReceiveNumberOption = null;
-                                RegisterDetailModel.Current.Page0.IsPayBySelf = true;
-                        RegisterDetailModel.Current.Page0.IsPayByDeductedFromAccount = false;
-                    }
-                }
-                OnPropertyChanged("SelectedBank");
-                this.BankEntry.Text = "";
-            }
-            this.SetUI_SelectWorkStatusOf();
-                this.SetUI_SelectPayBy();
-            // The binding context is set after the model and visibility are updated, so bindings
-            // read the final values.
-            this.BindingContext = this;
-            this.IsIndicatorRunning = false;
-        }
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using BrasaRex.Helper;
 using BrasaRex.Models;
 using BrasaRex.Services;
 using BrasaRex.ViewModels.DigitalLending;
@@ -11,7 +10,6 @@ using Xamarin.Forms.Xaml;
 
 namespace BrasaRex.Views.DigitalLending
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DigitalLendingOfRequestDocumentPage : ContentPage
     {
         RequestDocumentViewModel requestDocumentViewModel = new RequestDocumentViewModel();

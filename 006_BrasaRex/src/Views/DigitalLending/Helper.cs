@@ -12,6 +12,7 @@ using BrasaRex.SAL;
 using BrasaRex.Services;
 using BrasaRex.Views.Custom;
 using BrasaRex.Views.Custom.UIPatching;
+using BrasaRex.Views.DigitalLending.Custom;
 using BrasaRex.Views.Custom.Validations.Rules.Abstracts;
 using Newtonsoft.Json;
 using Rg.Plugins.Popup.Services;
@@ -2345,6 +2346,32 @@ namespace BrasaRex.Views.DigitalLending
                 return false;
             }
             return true;
+        }
+        public static bool ValidateNotNull(DglEntryLineColor lineColor)
+        {
+            if (IsNoValue(lineColor.Text))
+            {
+                lineColor.ModeLineColor = ColorLineEntry.Red;
+                return false;
+            }
+            return true;
+        }
+        public static bool ValidateNotNullWithoutRedLine(DglEntryLineColor lineColor)
+        {
+            return !IsNoValue(lineColor.Text);
+        }
+        public static bool ValidateNotNull(DglBindablePicker lineColor)
+        {
+            if (SelectOptionModel.IsOptionOfNullOrPleaseSelect(ObjToStr(lineColor.SelectedItem)))
+            {
+                lineColor.ModeLineColor = ColorLineEntry.Red;
+                return false;
+            }
+            return true;
+        }
+        public static bool ValidateNotNullWithoutRedLine(DglBindablePicker lineColor)
+        {
+            return !SelectOptionModel.IsOptionOfNullOrPleaseSelect(ObjToStr(lineColor.SelectedItem));
         }
         public static bool ValidateAccountNo(SyrorelEntryLineColor lineColor)
         {

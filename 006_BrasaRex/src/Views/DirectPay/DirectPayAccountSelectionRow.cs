@@ -155,7 +155,7 @@ namespace BrasaRex.Views.DirectPay
                     WidthRequest = 40,
                     HeightRequest = 40,
                     Aspect = Aspect.AspectFit,
-                    Source = ImageSource.FromResource("BrasaRex.Images.Common.add_credit_card.png", null)
+                    Source = ImageSource.FromResource("BrasaRex.Images.Common.add_credit_card.png")
                 };
             }
             else

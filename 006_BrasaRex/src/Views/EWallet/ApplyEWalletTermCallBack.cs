@@ -7,7 +7,6 @@ using BrasaRex.CustomControls;
 using BrasaRex.DTO;
 using BrasaRex.SAL;
 using BrasaRex.Services;
-using BrasaRex.Views.App;
 using BrasaRex.Views.Custom;
 using BrasaRex.Views.Login;
 using BrasaRex.Views.TermandConditions;

@@ -19,14 +19,14 @@ namespace BrasaRex.Views.EmailVerification
 				// and Done buttons below.
 				isChoose = false;
 				var actionImageProfile = new string[]{
-					Resources.StringResources.Action_Image_Choice_take_photo ,
-					Resources.StringResources.Action_Image_Choice_choose_library ,
-					Resources.StringResources.Action_Image_Choice_restore_default_photo
+					BrasaRex.Resources.StringResources.Action_Image_Choice_take_photo ,
+					BrasaRex.Resources.StringResources.Action_Image_Choice_choose_library ,
+					BrasaRex.Resources.StringResources.Action_Image_Choice_restore_default_photo
 				};
 
 				string action = await DisplayActionSheet(
-					Resources.StringResources.Action_Image_Title_change_profile_photo,
-					Resources.StringResources.button_Cancel,
+					BrasaRex.Resources.StringResources.Action_Image_Title_change_profile_photo,
+					BrasaRex.Resources.StringResources.button_Cancel,
 					null,
 					actionImageProfile);
 				// Set after the sheet closes so it also changes on Cancel. 1 marks the profile
@@ -52,7 +52,7 @@ namespace BrasaRex.Views.EmailVerification
 					// then none of the flags are set.
 					if (cameraStatus != PermissionStatus.Granted || storageStatus != PermissionStatus.Granted)
 					{
-						await DisplayAlert("Capture Image", "Camera not allow", Resources.StringResources.button_ok);
+						await DisplayAlert("Capture Image", "Camera not allow", BrasaRex.Resources.StringResources.button_ok);
 						return;
 					}
 
@@ -70,7 +70,7 @@ namespace BrasaRex.Views.EmailVerification
 					bool? isLibAccess = DeviceInfo.Current.IsPhotoLibraryAuthorizationStatus;
 					if (isLibAccess != null && !isLibAccess.Value)
 					{
-						await DisplayAlert("Select Image", "Photo Library not allow", Resources.StringResources.button_ok);
+						await DisplayAlert("Select Image", "Photo Library not allow", BrasaRex.Resources.StringResources.button_ok);
 					}
 					else
 					{
@@ -94,7 +94,7 @@ namespace BrasaRex.Views.EmailVerification
 							// request counts as allowed.
 							if (doRequest && !isAllow)
 							{
-								await DisplayAlert("Select Image", "Photo Library not allow", Resources.StringResources.button_ok);
+								await DisplayAlert("Select Image", "Photo Library not allow", BrasaRex.Resources.StringResources.button_ok);
 							}
 							else
 							{
@@ -143,14 +143,14 @@ namespace BrasaRex.Views.EmailVerification
 			{
 				isChoose = false;
 				var actionImageProfile = new string[]{
-					Resources.StringResources.Action_Image_Choice_take_photo ,
-					Resources.StringResources.Action_Image_Choice_choose_library ,
-					Resources.StringResources.Action_Image_Choice_restore_default_photo
+					BrasaRex.Resources.StringResources.Action_Image_Choice_take_photo ,
+					BrasaRex.Resources.StringResources.Action_Image_Choice_choose_library ,
+					BrasaRex.Resources.StringResources.Action_Image_Choice_restore_default_photo
 				};
 
 				string action = await DisplayActionSheet(
-					Resources.StringResources.Action_Image_Title_change_cover_photo,
-					Resources.StringResources.button_Cancel,
+					BrasaRex.Resources.StringResources.Action_Image_Title_change_cover_photo,
+					BrasaRex.Resources.StringResources.button_Cancel,
 					null,
 					actionImageProfile);
 				// 2 marks the cover photo for CropImage.
@@ -181,7 +181,7 @@ namespace BrasaRex.Views.EmailVerification
 							}
 							else
 							{
-								await DisplayAlert("Capture Image", "Camera not allow", Resources.StringResources.button_ok);
+								await DisplayAlert("Capture Image", "Camera not allow", BrasaRex.Resources.StringResources.button_ok);
 							}
 							_flagImageCover = 1;
 							IsEnable_Button_Next = true;
@@ -193,7 +193,7 @@ namespace BrasaRex.Views.EmailVerification
 							// On iOS an explicit camera denial returns before any flag changes.
 							if (isCamAccess != null && !isCamAccess.Value)
 							{
-								await DisplayAlert("Capture Image", "Camera not allow", Resources.StringResources.button_ok);
+								await DisplayAlert("Capture Image", "Camera not allow", BrasaRex.Resources.StringResources.button_ok);
 								return;
 							}
 							bool isAllow = false;
@@ -205,7 +205,7 @@ namespace BrasaRex.Views.EmailVerification
 							}
 							if (doRequest && !isAllow)
 							{
-								await DisplayAlert("Capture Image", "Camera not allow", Resources.StringResources.button_ok);
+								await DisplayAlert("Capture Image", "Camera not allow", BrasaRex.Resources.StringResources.button_ok);
 								return;
 							}
 							Attachment img = await DependencyService.Get<IPhotoService>().TakePhoto();
@@ -227,7 +227,7 @@ namespace BrasaRex.Views.EmailVerification
 								}
 								else
 								{
-									await DisplayAlert("Capture Image", "Camera not allow", Resources.StringResources.button_ok);
+									await DisplayAlert("Capture Image", "Camera not allow", BrasaRex.Resources.StringResources.button_ok);
 								}
 								_flagImageCover = 1;
 								IsEnable_Button_Next = true;
@@ -243,7 +243,7 @@ namespace BrasaRex.Views.EmailVerification
 						bool? isLibAccess = DeviceInfo.Current.IsPhotoLibraryAuthorizationStatus;
 						if (isLibAccess != null && !isLibAccess.Value)
 						{
-							await DisplayAlert("Select Image", "Photo Library not allow", Resources.StringResources.button_ok);
+							await DisplayAlert("Select Image", "Photo Library not allow", BrasaRex.Resources.StringResources.button_ok);
 						}
 						else
 						{
@@ -257,7 +257,7 @@ namespace BrasaRex.Views.EmailVerification
 						bool? isLibAccess = DeviceInfo.Current.IsPhotoLibraryAuthorizationStatus;
 						if (isLibAccess != null && !isLibAccess.Value)
 						{
-							await DisplayAlert("Select Image", "Photo Library not allow", Resources.StringResources.button_ok);
+							await DisplayAlert("Select Image", "Photo Library not allow", BrasaRex.Resources.StringResources.button_ok);
 						}
 						else
 						{
@@ -270,7 +270,7 @@ namespace BrasaRex.Views.EmailVerification
 							}
 							if (doRequest && !isAllow)
 							{
-								await DisplayAlert("Select Image", "Photo Library not allow", Resources.StringResources.button_ok);
+								await DisplayAlert("Select Image", "Photo Library not allow", BrasaRex.Resources.StringResources.button_ok);
 							}
 							else
 							{
@@ -290,7 +290,7 @@ namespace BrasaRex.Views.EmailVerification
 									}
 									else
 									{
-										await DisplayAlert("Select Image", "Photo Library not allow", Resources.StringResources.button_ok);
+										await DisplayAlert("Select Image", "Photo Library not allow", BrasaRex.Resources.StringResources.button_ok);
 									}
 									_flagImageCover = 1;
 									IsEnable_Button_Next = true;

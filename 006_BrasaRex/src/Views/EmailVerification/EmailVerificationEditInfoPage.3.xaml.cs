@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace BrasaRex.Views.EmailVerification
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class EmailVerificationEditInfoPage : ContentPage
     {
         /// <summary>

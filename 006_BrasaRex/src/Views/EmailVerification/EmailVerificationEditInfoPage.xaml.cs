@@ -26,7 +26,6 @@ using System.IO;
 namespace BrasaRex.Views.EmailVerification
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    [XamlFilePath("Views/EmailVerification/EmailVerificationEditInfoPage.xaml")]
     public partial class EmailVerificationEditInfoPage : ContentPage
     {
 
@@ -39,7 +38,7 @@ namespace BrasaRex.Views.EmailVerification
         Attachment attachProfile;
         Attachment attachCover;
         private ImageSource _defaultImageCover = CoverImageUtils.GetDefaultCoverImage();
-        private ImageSource _defaultImageProfile = ImageSource.FromResource("BrasaRex.Images.UserProfile.icon_Profile_default_Small.png", null);
+        private ImageSource _defaultImageProfile = ImageSource.FromResource("BrasaRex.Images.UserProfile.icon_Profile_default_Small.png");
         bool _initialForm = false;
         int? StateKPage = default(int?);
         private string _verEmail;
@@ -501,12 +500,12 @@ namespace BrasaRex.Views.EmailVerification
                         // one update profile
                         string textTitle = UserProfileResources.EditProfile_label_reset_success_online_titile;
                         string textNotify = UserProfileResources.EditProfile_label_reset_success_online_detail;
-                        ImageSource img = ImageSource.FromResource("BrasaRex.Images.UserProfile.display_BigUser.png", null);
+                        ImageSource img = ImageSource.FromResource("BrasaRex.Images.UserProfile.display_BigUser.png");
                         if (resultEditPro.IsError())
                         {
                             textTitle = UserProfileResources.EditProfile_label_reset_failed_online_titile;
                             textNotify = resultEditPro.ErrorMessage;
-                            img = ImageSource.FromResource("BrasaRex.Images.UserProfile.display_BigFialed.png", null);
+                            img = ImageSource.FromResource("BrasaRex.Images.UserProfile.display_BigFialed.png");
                         }
                         else
                         {
@@ -575,7 +574,7 @@ namespace BrasaRex.Views.EmailVerification
                     custInfo = new CustInfoBusEntity();
                     custInfo.Email = "customer@mail.example";
                     custInfo.Address = "99 Sample Road, Sample District, Bangkok 10000";
-                    ImageProfile = ImageSource.FromResource("BrasaRex.Images.UserProfile.icon_Profile_default_Small.png", null);
+                    ImageProfile = ImageSource.FromResource("BrasaRex.Images.UserProfile.icon_Profile_default_Small.png");
                     CoverPhotoImage = CoverImageUtils.GetDefaultCoverImage();
                 }
                 else
@@ -640,7 +639,7 @@ namespace BrasaRex.Views.EmailVerification
                     AddressFlow2.IsVisible = true;
 
                     CoverPhotoImage = CoverImageUtils.GetCoverImage(false);
-                    ImageProfile = ImageSource.FromResource("BrasaRex.Images.UserProfile.icon_Profile_default_Small.png", null);
+                    ImageProfile = ImageSource.FromResource("BrasaRex.Images.UserProfile.icon_Profile_default_Small.png");
                     ImageProfile = PrinoMex.Current.CustomerImageProfile; try
                     {
                         if ((custInfo.ProfileImage.IsNullOrEmptyOrWhiteSpace() == false) && (custInfo.ProfileImageBase.IsNullOrEmptyOrWhiteSpace() == true))

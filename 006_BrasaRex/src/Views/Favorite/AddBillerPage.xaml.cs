@@ -9,7 +9,6 @@ using BrasaRex.Views.BillPay;
 using BrasaRex.Views.Common;
 using BrasaRex.Views.Custom;
 using BrasaRex.Views.Dialog;
-using BrasaRex.Views.Services;
 using BrasaRex.Views.Transfer;
 using SkiaSharp;
 using System;

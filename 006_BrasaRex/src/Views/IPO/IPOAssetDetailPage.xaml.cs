@@ -149,7 +149,7 @@ namespace BrasaRex.Views.IPO
 
         void MappingData()
         {
-            var subscribeButton = new QuickActionButton(ImageSource.FromResource("BrasaRex.Images.MutualFund.quickSubscribeDetail.png", null),
+            var subscribeButton = new QuickActionButton(ImageSource.FromResource("BrasaRex.Images.MutualFund.quickSubscribeDetail.png"),
                                                         DebentureResources.subscribe,
                                                         16, 16, "btnSubscribe_ipo", "");
 

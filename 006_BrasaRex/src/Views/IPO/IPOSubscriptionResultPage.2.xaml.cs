@@ -5,8 +5,6 @@ using Xamarin.Forms.Xaml;
 using Xamarin.Essentials;
 using SkiaSharp;
 using SkiaSharp.Views.Forms;
-using BrasaRex.Helper;
-using BrasaRex.Helper.Enum;
 using BrasaRex.LogExceptionClass;
 using BrasaRex.Methods;
 using BrasaRex.Popup;

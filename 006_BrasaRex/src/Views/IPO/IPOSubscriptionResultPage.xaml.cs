@@ -382,7 +382,7 @@ namespace BrasaRex.Views.IPO
                         if (!autoSave)
                         {
                             isReceiptAlreadyManualSaved = true;
-                            SaveActionImage.Source = ImageSource.FromResource("BrasaRex.Images.Transfer.result_save_edited.png", null);
+                            SaveActionImage.Source = ImageSource.FromResource("BrasaRex.Images.Transfer.result_save_edited.png");
                             SaveActionText = TransferResources.result_action_saved;
                         }
 

@@ -61,7 +61,7 @@ namespace BrasaRex.Views.IPO
             {
                 if (reserveResult.IsUnsuccessPage == true)
                 {
-                    DebentureHelper.GoToUnsuccessPage(this, Resources.IPOResources.unsuccessful_subscription, reserveResult.ErrorMessage);
+                    DebentureHelper.GoToUnsuccessPage(this, BrasaRex.Resources.IPOResources.unsuccessful_subscription, reserveResult.ErrorMessage);
                     isGoToUnsuccessPage = true;
                 }
                 else
@@ -91,7 +91,7 @@ namespace BrasaRex.Views.IPO
             {
                 if (preBillResult.IsUnsuccessPage == true)
                 {
-                    DebentureHelper.GoToUnsuccessPage(this, Resources.IPOResources.unsuccessful_subscription, preBillResult.ErrorMessage);
+                    DebentureHelper.GoToUnsuccessPage(this, BrasaRex.Resources.IPOResources.unsuccessful_subscription, preBillResult.ErrorMessage);
                     isGoToUnsuccessPage = true;
                 }
                 else

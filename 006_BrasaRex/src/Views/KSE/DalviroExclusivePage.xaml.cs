@@ -382,12 +382,12 @@ namespace BrasaRex.Views.KSE
         /// </summary>
         private async void NewsFeed_ViewAllClicked(object sender, EventArgs e)
         {
-            await Services.NavigationUtils.PushPageWithTabBar(this, new ViewAllPage(Resources.KSEResources.kse_news_feed, NewsResponse, FeedType.News));
+            await Services.NavigationUtils.PushPageWithTabBar(this, new ViewAllPage(BrasaRex.Resources.KSEResources.kse_news_feed, NewsResponse, FeedType.News));
         }
 
         private async void EventBooking_ViewAllClicked(object sender, EventArgs e)
         {
-            await Services.NavigationUtils.PushPageWithTabBar(this, new ViewAllPage(Resources.KSEResources.kse_dalviro_events, EventBookingResponse, FeedType.Event));
+            await Services.NavigationUtils.PushPageWithTabBar(this, new ViewAllPage(BrasaRex.Resources.KSEResources.kse_dalviro_events, EventBookingResponse, FeedType.Event));
 
         }
 
@@ -409,13 +409,13 @@ namespace BrasaRex.Views.KSE
         {
             var headlineRow = (HeadlineRow)sender;
             FeedModel feedModel = headlineRow.Feed;
-            await Services.NavigationUtils.PushPageWithTabBar(this, new ViewAllPage(Resources.KSEResources.kse_investment_update, feedModel, FeedType.Investment));
+            await Services.NavigationUtils.PushPageWithTabBar(this, new ViewAllPage(BrasaRex.Resources.KSEResources.kse_investment_update, feedModel, FeedType.Investment));
         }
 
         private async void EventBooking_RowSelected(object sender, EventArgs e)
         {
             var headlineRow = (HeadlineRow)sender;
-            await Services.NavigationUtils.PushPageWithoutTabBar(this, new FeedDetailPage(Resources.KSEResources.kse_dalviro_exclusive, FeedType.Event, headlineRow.Feed));
+            await Services.NavigationUtils.PushPageWithoutTabBar(this, new FeedDetailPage(BrasaRex.Resources.KSEResources.kse_dalviro_exclusive, FeedType.Event, headlineRow.Feed));
 
         }
 
@@ -472,11 +472,11 @@ namespace BrasaRex.Views.KSE
         private void UpdateUILanguage()
         {
 
-            Header = Resources.KSEResources.kse_dalviro_exclusive;
-            SubHeader = Resources.KSEResources.kse_what_do_you_want_to_do;
-            HeaderFeedFrame = Resources.KSEResources.kse_news_feed;
-            HeaderInvestmentUpdate = Resources.KSEResources.kse_investment_update;
-            HeaderEventBooking = Resources.KSEResources.kse_event_booking;
+            Header = BrasaRex.Resources.KSEResources.kse_dalviro_exclusive;
+            SubHeader = BrasaRex.Resources.KSEResources.kse_what_do_you_want_to_do;
+            HeaderFeedFrame = BrasaRex.Resources.KSEResources.kse_news_feed;
+            HeaderInvestmentUpdate = BrasaRex.Resources.KSEResources.kse_investment_update;
+            HeaderEventBooking = BrasaRex.Resources.KSEResources.kse_event_booking;
 
             try
             {

@@ -265,14 +265,14 @@ namespace BrasaRex.Views.Locate {
 			if (IsGetCurrentLocation && currentPose != null)
 			{
 				LocateUsMap.MoveToRegion(Xamarin.Forms.Maps.MapSpan.FromCenterAndRadius(new Position(currentPose.Latitude, currentPose.Longitude), Xamarin.Forms.Maps.Distance.FromMiles(0.5)));
-				CurrentLocationPointerImageSource = ImageSource.FromResource("BrasaRex.Images.Locate.current_location_pointer_blue.png", null);
+				CurrentLocationPointerImageSource = ImageSource.FromResource("BrasaRex.Images.Locate.current_location_pointer_blue.png");
 			}
 	}
 
 
 	private void LocateUsMap_CameraChanged(object sender, EventArgs e)
 	{
-			CurrentLocationPointerImageSource = ImageSource.FromResource("BrasaRex.Images.Locate.current_location_pointer_black.png", null);
+			CurrentLocationPointerImageSource = ImageSource.FromResource("BrasaRex.Images.Locate.current_location_pointer_black.png");
 
 	}
 

@@ -35,7 +35,7 @@ namespace BrasaRex.Views.Login
         /// </summary>
         public static Task GoToTermLoginTempPin(Page page)
         {
-            RegisterTermCallBack callback = RegisterProduct.SetupPinUser;
+            RegisterTermCallBack callback = new RegisterTermCallBack(RegisterProduct.SetupPinUser);
 
             return page.PushPageWithoutTabBar(
                     new TermandConditionsPage(
@@ -51,7 +51,7 @@ namespace BrasaRex.Views.Login
             // The callback is stored statically before navigating, so the new-device terms flow
             // reads whichever entry point ran last.
             CurrentNewDeviceLoginCallback = new FacebookPayNewDeviceLoginCallback();
-            RegisterTermCallBack termCallBack = RegisterProduct.NewDevice;
+            RegisterTermCallBack termCallBack = new RegisterTermCallBack(RegisterProduct.NewDevice);
 
             return TaskUtils.SafeInvoke(() =>
                 NavigationUtils.NavigateToAsync(
@@ -66,7 +66,7 @@ namespace BrasaRex.Views.Login
         public static Task GoToLoginMakeAPayNewDevice()
         {
             CurrentNewDeviceLoginCallback = new MakeAPayNewDeviceLoginCallback();
-            RegisterTermCallBack termCallBack = RegisterProduct.NewDevice;
+            RegisterTermCallBack termCallBack = new RegisterTermCallBack(RegisterProduct.NewDevice);
 
             return TaskUtils.SafeInvoke(() =>
                 NavigationUtils.NavigateToAsync(
@@ -81,7 +81,7 @@ namespace BrasaRex.Views.Login
         public static Task GotoLoginDirectPayNewDevice()
         {
             CurrentNewDeviceLoginCallback = new DirectPayNewDeviceLoginCallback();
-            RegisterTermCallBack termCallBack = RegisterProduct.NewDevice;
+            RegisterTermCallBack termCallBack = new RegisterTermCallBack(RegisterProduct.NewDevice);
 
             return TaskUtils.SafeInvoke(() =>
                 NavigationUtils.NavigateToAsync(
@@ -107,7 +107,7 @@ namespace BrasaRex.Views.Login
         public static Task GotoLoginD4VNewDevice()
         {
             CurrentNewDeviceLoginCallback = new D4VNewDeviceLoginCallback();
-            RegisterTermCallBack termCallBack = RegisterProduct.NewDevice;
+            RegisterTermCallBack termCallBack = new RegisterTermCallBack(RegisterProduct.NewDevice);
 
             return TaskUtils.SafeInvoke(() =>
                 NavigationUtils.NavigateToAsync(

@@ -23,6 +23,7 @@ using BrasaRex.Views.UserProfile.RequestTemp;
 using BrasaRex.Models;
 using BrasaRex.Views.TermandConditions;
 using BrasaRex.Services.CampaignBanner;
+using BrasaRex.ViewModels.Login;
 using DeviceInfo = BrasaRex.SAL.DeviceInfo;
 
 namespace BrasaRex.Views.Login

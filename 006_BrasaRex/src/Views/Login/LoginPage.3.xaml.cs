@@ -10,12 +10,23 @@ using System.Linq;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static BrasaRex.Models.ScannedParticipants;
+using BrasaRex.Views.KSE;
 
 namespace BrasaRex.Views.Login
 {
     public partial class LoginPage : ContentPage
     {
+        private LoginPage _page;
+        private Image LocalBackgroundImage, ServerBackgroundImage, LanguageButton, HelpsButton;
+        private ScrollView MainScrollView, AdsView;
+        private AbsoluteLayout MainAbsoluteLayout, HeaderPartLogo, HeaderPart, GhostHiddenMenu;
+        private Label VersionLabel, NewRegisterButtonLabel, OrLabel, NewSignInButtonLabel, RequestAndLoginTempPasswordLabelButton;
+        private Label WhiteContactButtonLabel, WhiteLocationButtonLabel, WhitePrivilegesButtonLabel, WhiteFxRatesButtonLabel;
+        private CustomLabel WelcomeLabel1, WelcomeLabel2;
+        private Grid ButtonsRow, WhiteIconGrid;
+        private CustomFrame NewRegisterButtonFrame, LoginFrame;
+        private StackLayout AdsLayout;
+
         /// <summary>
         /// Builds the page in code. Children of an AbsoluteLayout draw in add order, so the server
         /// background covers the local one once loaded, and GhostHiddenMenu, added after the

@@ -5,7 +5,6 @@ using BrasaRex.SAL;
 using BrasaRex.Services;
 using BrasaRex.Utilities;
 using BrasaRex.ViewModels.Login;
-using BrasaRex.Views.Animation;
 using BrasaRex.Views.Common;
 using BrasaRex.Views.Custom;
 using Rg.Plugins.Popup.Pages;

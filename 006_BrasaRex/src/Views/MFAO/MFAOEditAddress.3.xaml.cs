@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace BrasaRex.Views.MFAO
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MFAOEditAddress : ContentPage
     {
     }

@@ -8,7 +8,6 @@ using Newtonsoft.Json.Linq;
 
 namespace BrasaRex.Views.MFAO
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MFAOInfo1Personal_2 : ContentPage
     {
         public string TxtPersonalStatus { get; set; }

@@ -13,7 +13,6 @@ using Xamarin.Forms.Xaml;
 
 namespace BrasaRex.Views.MFAO
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MFAOInfo3Address : ContentPage
     {
         /// <summary>

@@ -7,8 +7,6 @@ namespace BrasaRex.Views.MFAO
 {
     public partial class MFAOInfo6Benefit : ContentPage
     {
-        public string TxtBenefitTitle { get; set; }
-        public string TxtBenefitTypeCard { get; set; }
 
         #region Validate query predicate helpers
 

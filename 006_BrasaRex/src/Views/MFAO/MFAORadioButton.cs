@@ -29,7 +29,7 @@ namespace BrasaRex.Views.MFAO
 
         public static readonly BindableProperty CheckedImageProperty =
             BindableProperty.Create("CheckedImage", typeof(ImageSource), typeof(MFAORadioButton),
-                defaultValue: ImageSource.FromResource("BrasaRex.Images.Common.multiSelectCircleTick.png",null));
+                defaultValue: ImageSource.FromResource("BrasaRex.Images.Common.multiSelectCircleTick.png"));
         public ImageSource CheckedImage
         {
             get { return (ImageSource)GetValue(CheckedImageProperty); }
@@ -37,7 +37,7 @@ namespace BrasaRex.Views.MFAO
         }
         public static readonly BindableProperty UnCheckedImageProperty =
             BindableProperty.Create("UnCheckedImage", typeof(ImageSource), typeof(MFAORadioButton),
-                defaultValue: ImageSource.FromResource("BrasaRex.Images.Common.multiSelectCircle.png",null));
+                defaultValue: ImageSource.FromResource("BrasaRex.Images.Common.multiSelectCircle.png"));
         public ImageSource UnCheckedImage
         {
             get { return (ImageSource)GetValue(UnCheckedImageProperty); }
@@ -66,7 +66,7 @@ namespace BrasaRex.Views.MFAO
 
             Image emptyCircle = new Image
             {
-                Source = ImageSource.FromResource("BrasaRex.Images.Common.multiSelectCircle.png", null),
+                Source = ImageSource.FromResource("BrasaRex.Images.Common.multiSelectCircle.png"),
                 Margin = new Thickness(20, 19, 20, 19),
                 VerticalOptions = LayoutOptions.Center,
                 HorizontalOptions = LayoutOptions.End,
@@ -81,7 +81,7 @@ namespace BrasaRex.Views.MFAO
             emptyCircle.AutomationId = "rdo_obj" + _automationID + "_mutualfund";
             Image fullCircle = new Image
             {
-                Source = ImageSource.FromResource("BrasaRex.Images.Common.multiSelectCircleTick.png", null),
+                Source = ImageSource.FromResource("BrasaRex.Images.Common.multiSelectCircleTick.png"),
                 Margin = new Thickness(20, 19, 20, 19),
                 VerticalOptions = LayoutOptions.Center,
                 HorizontalOptions = LayoutOptions.End,

@@ -141,13 +141,13 @@ namespace BrasaRex.Views.MFAO
                                 MainAccountSelection.Children.Add(subAccount);
                             }
                         }
-                        else { await DisplayAlert(Resources.RegisterResources.ErrorAlertMessage, Resources.MFAOResources.Error_TranSessionState, Resources.RegisterResources.OK); }
+                        else { await DisplayAlert(BrasaRex.Resources.RegisterResources.ErrorAlertMessage, BrasaRex.Resources.MFAOResources.Error_TranSessionState, BrasaRex.Resources.RegisterResources.OK); }
                     }
-                    else { await DisplayAlert(Resources.RegisterResources.ErrorAlertMessage, Resources.MFAOResources.Error_TranSessionState, Resources.RegisterResources.OK); }
+                    else { await DisplayAlert(BrasaRex.Resources.RegisterResources.ErrorAlertMessage, BrasaRex.Resources.MFAOResources.Error_TranSessionState, BrasaRex.Resources.RegisterResources.OK); }
                     FullWaitingSign.RemoveWaitingSign(this);
                 });
             }
-            catch (Exception) { DisplayAlert(Resources.RegisterResources.ErrorAlertMessage, Resources.MFAOResources.Error_TranSessionState, Resources.RegisterResources.OK); }
+            catch (Exception) { DisplayAlert(BrasaRex.Resources.RegisterResources.ErrorAlertMessage, BrasaRex.Resources.MFAOResources.Error_TranSessionState, BrasaRex.Resources.RegisterResources.OK); }
         }
 
         protected override void OnAppearing()
@@ -255,7 +255,7 @@ namespace BrasaRex.Views.MFAO
                             {
                                 Device.BeginInvokeOnMainThread(async () =>
                                 {
-                                    await DisplayAlert(Resources.RegisterResources.ErrorAlertMessage, Resources.MFAOResources.Error_TranSessionState, Resources.RegisterResources.OK);
+                                    await DisplayAlert(BrasaRex.Resources.RegisterResources.ErrorAlertMessage, BrasaRex.Resources.MFAOResources.Error_TranSessionState, BrasaRex.Resources.RegisterResources.OK);
                                 }); ;
                             }
                         }
@@ -272,7 +272,7 @@ namespace BrasaRex.Views.MFAO
                     {
                         Device.BeginInvokeOnMainThread(async () =>
                         {
-                            await DisplayAlert(Resources.RegisterResources.ErrorAlertMessage, checkActiveAccount.ErrorMessage, Resources.RegisterResources.OK);
+                            await DisplayAlert(BrasaRex.Resources.RegisterResources.ErrorAlertMessage, checkActiveAccount.ErrorMessage, BrasaRex.Resources.RegisterResources.OK);
                             FullWaitingSign.RemoveWaitingSign(this);
                         });
                     }
@@ -283,7 +283,7 @@ namespace BrasaRex.Views.MFAO
                 Device.BeginInvokeOnMainThread(async () =>
                 {
                     btnNext_Click.IsEnabled = true;
-                    await DisplayAlert(Resources.RegisterResources.ErrorAlertMessage, Resources.MFAOResources.Error_TranSessionState, Resources.RegisterResources.OK);
+                    await DisplayAlert(BrasaRex.Resources.RegisterResources.ErrorAlertMessage, BrasaRex.Resources.MFAOResources.Error_TranSessionState, BrasaRex.Resources.RegisterResources.OK);
                 }); ;
             }
         }

@@ -249,7 +249,7 @@ namespace BrasaRex.Views.MakeAPay
             if (PrinoMex.Current.TransMakeAPayEntity.ShopImage.IsNullOrEmptyOrWhiteSpace())
             {
                 // add default picture when the shop has no image
-                toAccountImageSource = ImageSource.FromResource("BrasaRex.Images.Transfer.shopHis.png", null);
+                toAccountImageSource = ImageSource.FromResource("BrasaRex.Images.Transfer.shopHis.png");
 
             }
             else
@@ -612,7 +612,7 @@ namespace BrasaRex.Views.MakeAPay
             ToAccNoLabel.Text = accNo;
             ToAccImage.Source = imageSource;
             // This default shop image is set on every call, whatever image source is passed in.
-            ToAccImageDefaul.Source = ImageSource.FromResource("BrasaRex.Images.Transfer.shopHis.png", null);
+            ToAccImageDefaul.Source = ImageSource.FromResource("BrasaRex.Images.Transfer.shopHis.png");
         }
     }
 }

@@ -10,7 +10,6 @@ using Xamarin.Forms.Xaml;
 
 namespace BrasaRex.Views.MarketPlace
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MKPNewConfirmMKPPaymentPage : ContentPage
     {
         private AbsoluteLayout ReceiptView;

@@ -15,7 +15,6 @@ using BrasaRex.Resources;
 
 namespace BrasaRex.Views.MarketPlace
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MKPNewConfirmMKPPaymentPage : ContentPage
     {
     }

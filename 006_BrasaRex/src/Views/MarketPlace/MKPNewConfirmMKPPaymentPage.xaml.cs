@@ -61,7 +61,7 @@ namespace BrasaRex.Views.MarketPlace
                     string fromAccount = AccountUtils.GetTypeMaskAccount(_transaction.FrAccNo, false);
                     string toAccount = AccountUtils.GetTypeMaskAccount(_transaction.ToAccNo, false);
                     var fromImage = _fromAccount.AccType == AccountType.CreditCard ? AccountUtils.GetCircleAccountCreditCardImage(_fromAccount, false, false) : AccountUtils.GetCircleAccountImage(_fromAccount);
-                    var toImage = ImageSource.FromResource($"BrasaRex.Images.Insurance.protect_round.png", null); ;
+                    var toImage = ImageSource.FromResource($"BrasaRex.Images.Insurance.protect_round.png"); ;
                     // N2 gives two decimals with group separators. For example, 1234.5 shows as
                     // "1,234.50 THB" in a culture that uses comma grouping.
                     string result_amount = $"{_transaction.Amount:N2}" + " THB";

@@ -9,6 +9,19 @@ using BrasaRex.Views.Transfer;
 
 namespace BrasaRex.Views.MarketPlace {
 	public partial class MKPPrePaymentResultPage : ContentPage {
+		private Grid bottomLayout;
+		private AbsoluteLayout _asllLoading;
+		private Button _btnNext;
+		private AndroidBlurImage _iBlur;
+		private NavigationBar backButton;
+		private CircleImage _ciFromAccountImage;
+		private Image Pointer;
+		private AbsoluteLayout accountListContent;
+		private AbsoluteLayout previewContent;
+		private Label AmountHeaderLabel;
+		private Label AmountLabel;
+		private Image NoteIconImage;
+		private Label NoteDetailLabel;
 		/// <summary>
 		/// Builds the page in code; overlay is added after body so it draws on top.
 		/// </summary>

@@ -102,7 +102,7 @@ namespace BrasaRex.Views.MarketPlace
 				{
 					Device.BeginInvokeOnMainThread(async () =>
 					{
-						await DisplayAlert(Resources.UserProfileResources.RevokeBioResultPage_unsuccess_title, urlconfig != null ? urlconfig.ErrorMessage : Resources.StringResources.error_message_tls_problem, Resources.StringResources.button_ok);
+						await DisplayAlert(BrasaRex.Resources.UserProfileResources.RevokeBioResultPage_unsuccess_title, urlconfig != null ? urlconfig.ErrorMessage : BrasaRex.Resources.StringResources.error_message_tls_problem, BrasaRex.Resources.StringResources.button_ok);
 						await Navigation.PopAsync();
 					});
 				}
@@ -166,8 +166,8 @@ namespace BrasaRex.Views.MarketPlace
             var unsuccessParam = new UnsuccessParam
             {
                 IsShowBackButton = false,
-                ButtonTitle = Resources.RoboResources.Robo_ContactUs_Result_btn,
-                ResultTitle = Resources.UserProfileResources.RevokeBioResultPage_unsuccess_title
+                ButtonTitle = BrasaRex.Resources.RoboResources.Robo_ContactUs_Result_btn,
+                ResultTitle = BrasaRex.Resources.UserProfileResources.RevokeBioResultPage_unsuccess_title
             };
             // act is declared before this assignment so the lambda can call itself when the user
             // chooses retry on a failed bill lookup.
@@ -188,7 +188,7 @@ namespace BrasaRex.Views.MarketPlace
 							{
 								FullWaitingSign.RemoveWaitingSign(this);
 
-								var isRetry = await DisplayAlert(Resources.UserProfileResources.RevokeBioResultPage_unsuccess_title, Resources.StringResources.error_message_tls_problem, Resources.TravelCardResources.card_apply_retry, Resources.StringResources.button_Cancel);
+								var isRetry = await DisplayAlert(BrasaRex.Resources.UserProfileResources.RevokeBioResultPage_unsuccess_title, BrasaRex.Resources.StringResources.error_message_tls_problem, BrasaRex.Resources.TravelCardResources.card_apply_retry, BrasaRex.Resources.StringResources.button_Cancel);
 
 								if (isRetry)
 								{
@@ -210,7 +210,7 @@ namespace BrasaRex.Views.MarketPlace
 
 					if (prePaymentResult == null)
 					{
-						unsuccessParam.ResultMessage = Resources.StringResources.error_message_tls_problem;
+						unsuccessParam.ResultMessage = BrasaRex.Resources.StringResources.error_message_tls_problem;
 						SetUnsuccessPage(unsuccessParam);
 						return;
 					}
@@ -234,7 +234,7 @@ namespace BrasaRex.Views.MarketPlace
 								Device.BeginInvokeOnMainThread(async () =>
 								{
 									FullWaitingSign.RemoveWaitingSign(this);
-									var goToSetting = await DisplayAlert(null, Message, Resources.StringResources.button_ok, Resources.StringResources.button_Cancel);
+									var goToSetting = await DisplayAlert(null, Message, BrasaRex.Resources.StringResources.button_ok, BrasaRex.Resources.StringResources.button_Cancel);
 
 									if (goToSetting)
 										{
@@ -253,7 +253,7 @@ namespace BrasaRex.Views.MarketPlace
 												FullWaitingSign.RemoveWaitingSign(this);
 												// For M0522, Available already carries a ": "
 												// prefix, so concatenating gives "Message: amount".
-												await DisplayAlert(null, Message + Available, Resources.StringResources.button_ok, Resources.StringResources.button_Cancel);
+												await DisplayAlert(null, Message + Available, BrasaRex.Resources.StringResources.button_ok, BrasaRex.Resources.StringResources.button_Cancel);
 											});
 									}
 								return;
@@ -261,7 +261,7 @@ namespace BrasaRex.Views.MarketPlace
 							case "M0537":
 								Device.BeginInvokeOnMainThread(async () =>
 								{
-									string message = Resources.TransactionLimitResources.content_unsuccessful_transaction;
+									string message = BrasaRex.Resources.TransactionLimitResources.content_unsuccessful_transaction;
 									string submsg = prePaymentResult.ErrorMessage;
 									ImageSource img = ImageSource.FromResource("BrasaRex.Images.UserProfile.display_BigFialed.png");
 									FullWaitingSign.RemoveWaitingSign(this);
@@ -277,7 +277,7 @@ namespace BrasaRex.Views.MarketPlace
 									var obj = SyrorelIdentity.Current.CustIdMd5;
 									var cancellationTokenSource = new CancellationTokenSource();
 									var pinPage = new ConfirmOTPNewPage("",
-										Resources.StringResources.OTPPage_header_page, "",
+										BrasaRex.Resources.StringResources.OTPPage_header_page, "",
 										new LoginPINPageCallback(this, obj, cancellationTokenSource),
 										SyrorelOTPBox.OTPFlow.LoginPIN);
 
@@ -290,7 +290,7 @@ namespace BrasaRex.Views.MarketPlace
 								Device.BeginInvokeOnMainThread(async () =>
 										{
 											FullWaitingSign.RemoveWaitingSign(this);
-											await DisplayAlert(Resources.UserProfileResources.RevokeBioResultPage_unsuccess_title, Resources.StringResources.error_message_tls_problem, Resources.StringResources.button_ok);
+											await DisplayAlert(BrasaRex.Resources.UserProfileResources.RevokeBioResultPage_unsuccess_title, BrasaRex.Resources.StringResources.error_message_tls_problem, BrasaRex.Resources.StringResources.button_ok);
 										});
 								return;
 						}

@@ -15,7 +15,6 @@ using BrasaRex.Views.Dialog;
 using Xamarin.Forms;
 namespace BrasaRex.Views.MutualFund
 {
-    [Xamarin.Forms.Xaml.XamlFilePath("Views/MutualFund/LTF_RMFHistoryPage.xaml")]
     public partial class LTF_RMFHistoryPage : ContentPage, IViewModelCallback
     {
         private int _selectedYear = DateTime.Now.Year;

@@ -1,5 +1,4 @@
 using BrasaRex.DTO;
-using BrasaRex.Helper;
 using BrasaRex.Resources;
 using BrasaRex.SAL;
 using BrasaRex.Services;

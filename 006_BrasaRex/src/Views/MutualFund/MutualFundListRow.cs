@@ -108,7 +108,7 @@ namespace BrasaRex.Views.MutualFund
 
             imgExpand = new Image()
             {
-                Source = ImageSource.FromResource("BrasaRex.Images.MutualFund.upArrow_back.png", null),
+                Source = ImageSource.FromResource("BrasaRex.Images.MutualFund.upArrow_back.png"),
                 HeightRequest = 16,
                 WidthRequest = 16,
                 HorizontalOptions = LayoutOptions.Start,
@@ -119,7 +119,7 @@ namespace BrasaRex.Views.MutualFund
 
             imgCollapse = new Image()
             {
-                Source = ImageSource.FromResource("BrasaRex.Images.MutualFund.downArrow_back.png", null),
+                Source = ImageSource.FromResource("BrasaRex.Images.MutualFund.downArrow_back.png"),
                 HeightRequest = 16,
                 WidthRequest = 16,
                 HorizontalOptions = LayoutOptions.Start,

@@ -2,8 +2,6 @@ using Xamarin.Forms;
 
 namespace BrasaRex.Views.MutualFund
 {
-    [Xamarin.Forms.Xaml.XamlFilePath("Views/MutualFund/MutualFundNewOverviewMenu.xaml")]
-    [Xamarin.Forms.Xaml.XamlCompilation(Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
     public partial class MutualFundNewOverviewMenu : ContentPage
     {
         /// <summary>

@@ -8,7 +8,6 @@ using BrasaRex.SAL;
 using BrasaRex.Services;
 using BrasaRex.Services.Utils;
 using BrasaRex.Utils;
-using BrasaRex.Views.Application;
 using BrasaRex.Views.Authen;
 using BrasaRex.Views.BookBank;
 using BrasaRex.Views.Custom;

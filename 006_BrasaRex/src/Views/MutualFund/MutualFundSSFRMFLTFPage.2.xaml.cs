@@ -17,7 +17,6 @@ using SkiaSharp;
 
 namespace BrasaRex.Views.MutualFund
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MutualFundSSFRMFLTFPage : ContentPage, IViewModelCallback
     {
         private async void LoadSubscriptionLTFRMFByYear(int year)

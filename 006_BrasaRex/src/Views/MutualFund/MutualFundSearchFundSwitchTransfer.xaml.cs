@@ -302,7 +302,7 @@ namespace BrasaRex.Views.MutualFund
             // The multi-account icon is shown only for a buy with more than one usable account.
             if (GetAccountList(_accList, _funEntity) > 1 && _funEntity.tranType == TransactionType.BuyFund)
             {
-                displayMultiAccIcon = new Image { Source = ImageSource.FromResource("BrasaRex.Images.Transfer.MF_selectAcc.png", null) };
+                displayMultiAccIcon = new Image { Source = ImageSource.FromResource("BrasaRex.Images.Transfer.MF_selectAcc.png") };
             }
             // BindingContext is set only after the account list returns, so the header bindings
             // resolve with the values set in the constructor.
@@ -501,10 +501,10 @@ namespace BrasaRex.Views.MutualFund
                 }
                 #endregion
                 mutualFundGroupName1.FundGroupName = mutualFundGroupName.FundGroupName.Trim();
-                mutualFundGroupName1.StateExpand = ImageSource.FromResource("BrasaRex.Images.MutualFund.MF_utilityDown.png", null);
+                mutualFundGroupName1.StateExpand = ImageSource.FromResource("BrasaRex.Images.MutualFund.MF_utilityDown.png");
                 if (mutualFundGroupName.IsExpand)
                 {
-                    mutualFundGroupName1.StateExpand = ImageSource.FromResource("BrasaRex.Images.MutualFund.MF_utilityUP.png", null);
+                    mutualFundGroupName1.StateExpand = ImageSource.FromResource("BrasaRex.Images.MutualFund.MF_utilityUP.png");
                     foreach (MutualFundInfoEntity mutualFundInfoEntity in mutualFundGroupName.ToList())
                     {
                         MutualFundInfoEntity mutualFundInfoEntity1 = new MutualFundInfoEntity();

@@ -10,11 +10,6 @@ namespace BrasaRex.Views.MutualFund
     {
         private SyrorelBackNavigationBar CustomNavigationBar;
 
-        public MutualFundStatement()
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Builds the page in code. Rows are auto-sized, and the list and the empty note share row
         /// 7, so their visibility bindings decide which one shows.

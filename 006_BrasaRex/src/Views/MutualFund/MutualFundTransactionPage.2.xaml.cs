@@ -18,7 +18,6 @@ using BrasaRex.Views.Custom;
 
 namespace BrasaRex.Views.MutualFund
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MutualFundTransactionPage : ContentPage
     {
 

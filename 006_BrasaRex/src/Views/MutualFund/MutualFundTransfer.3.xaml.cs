@@ -18,7 +18,6 @@ using Xamarin.Forms.Xaml;
 
 namespace BrasaRex.Views.MutualFund
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MutualFundTransfer : ContentPage
     {
 

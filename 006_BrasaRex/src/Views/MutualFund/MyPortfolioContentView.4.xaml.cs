@@ -267,7 +267,7 @@ namespace BrasaRex.Views.MutualFund
                         IsVisibleIcon = true,
                         IsVisibleLine = false,
                         HeightRequestEntry = 60,
-                        IconImage = ImageSource.FromResource("BrasaRex.Images.MutualFund.big_utility_back.png", null),
+                        IconImage = ImageSource.FromResource("BrasaRex.Images.MutualFund.big_utility_back.png"),
                         Margin = new Thickness(75, 0, 0, 0),
                         LabelAutomationId = "lbl_allunitholder_mutualfund"
                     };
@@ -284,7 +284,7 @@ namespace BrasaRex.Views.MutualFund
                         IsVisibleIcon = true,
                         IsVisibleLine = false,
                         HeightRequestEntry = 60,
-                        IconImage = ImageSource.FromResource("BrasaRex.Images.MutualFund.big_utility_back.png", null),
+                        IconImage = ImageSource.FromResource("BrasaRex.Images.MutualFund.big_utility_back.png"),
                         Text = MutualFundResources.placeholder_all_account,
                         Margin = new Thickness(75, 0, 0, 0),
                         LabelAutomationId = "lbl_allunitholder_mutualfund"

@@ -456,7 +456,7 @@ namespace BrasaRex.Views.MutualFund
                     IsVisibleLine = false,
                     HeightRequestEntry = 60,
                     IconImage = ImageSource.FromResource("BrasaRex.Images.MutualFund.big_utility_back.png"),
-                    Text = Resources.MutualFundResources.placeholder_all_account,
+                    Text = BrasaRex.Resources.MutualFundResources.placeholder_all_account,
                     Margin = new Thickness(75, 0, 0, 0),
                     LabelAutomationId = "lbl_allunitholder_mutualfund"
                 };
@@ -488,7 +488,7 @@ namespace BrasaRex.Views.MutualFund
                 TextColor = (Color)Application.Current.Resources["WarmGrayColor"],
                 IsVisible = false,
                 Margin = new Thickness(75, 0, 0, 0),
-                Text = Resources.MutualFundResources.label_unit_holder,
+                Text = BrasaRex.Resources.MutualFundResources.label_unit_holder,
                 AutomationId = "lbl_unitholdertitle_mutualfund"
             };
 
@@ -530,7 +530,7 @@ namespace BrasaRex.Views.MutualFund
 
                     // The synthetic "all" entry carries the placeholder text as its AccNo, so this
                     // comparison is how it is told apart from real accounts.
-                    if (SelectedUnitHolder.AccNo == Resources.MutualFundResources.placeholder_all_account)
+                    if (SelectedUnitHolder.AccNo == BrasaRex.Resources.MutualFundResources.placeholder_all_account)
                     {
                         UnitHoderEntry.Text = SelectedUnitHolder.AccNo;
                         CheckIsVisible("UnitHolderLabel", false);
@@ -605,7 +605,7 @@ namespace BrasaRex.Views.MutualFund
                         _accountFundAllUnit.Account = new List<AccountEntity>();
                         var accountAll = new AccountEntity()
                         {
-                            AccNo = Resources.MutualFundResources.placeholder_all_account,
+                            AccNo = BrasaRex.Resources.MutualFundResources.placeholder_all_account,
                             AccType = AccountType.MutualFund,
                             AutomationIdSetLabelUnitHolder = "lbl_unitholder1_mutualfund",
                             AutomationIdSetDropDownUnitHolder = "ddl_unitholder1_mutualfund"
@@ -718,7 +718,7 @@ namespace BrasaRex.Views.MutualFund
                             _accountFundAllUnit.Account = new List<AccountEntity>();
                             var accountAll = new AccountEntity()
                             {
-                                AccNo = Resources.MutualFundResources.placeholder_all_account,
+                                AccNo = BrasaRex.Resources.MutualFundResources.placeholder_all_account,
                                 AccType = AccountType.MutualFund,
                                 AutomationIdSetLabelUnitHolder = "lbl_unitholder1_mutualfund",
                                 AutomationIdSetDropDownUnitHolder = "ddl_unitholder1_mutualfund"
@@ -840,7 +840,7 @@ namespace BrasaRex.Views.MutualFund
             {
                 // A real account loads its own graph. A null selection and the "all" entry both
                 // fall through to the combined graph.
-                if (SelectedUnitHolder != null && SelectedUnitHolder.AccNo.GetValueOrDefault("") != Resources.MutualFundResources.placeholder_all_account)
+                if (SelectedUnitHolder != null && SelectedUnitHolder.AccNo.GetValueOrDefault("") != BrasaRex.Resources.MutualFundResources.placeholder_all_account)
                 {
                     Views.Custom.FullWaitingSign.ShowWaitingSign(Services.NavigationUtils.GetPage(this));
                     _graph = await SAL.PrinoMex.Current.Connection.GetGraphByUnitHolder(SelectedUnitHolder.AccNo);

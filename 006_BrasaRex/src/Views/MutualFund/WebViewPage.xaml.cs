@@ -77,9 +77,9 @@ const string MSG_Close = "CLOSE_MF_FLOW";
             ,
              string urlResourec, TransactionType type
             , int flagNextPage
-            , MFWebViewMode mfViewmode = MFWebViewMode.Disclaimer
-            , object fund = null)
-            : this(funEntity, NavigationBarName, headerPage, urlResourec, type, flagNextPage, mfViewmode, fund, null)
+            , MFWebViewMode mfViewmode
+            , object fund)
+            : this(funEntity, NavigationBarName, headerPage, urlResourec, type, flagNextPage, mfViewmode, fund, null, null)
         {
 
         }
@@ -121,8 +121,8 @@ const string MSG_Close = "CLOSE_MF_FLOW";
             , string headerPage
             , string urlResourec, TransactionType type
             , int flagNextPage
-            , MFWebViewMode mfViewmode = MFWebViewMode.Disclaimer
-            , object fund = null, WebViewPageCallback _callBack = null)
+            , MFWebViewMode mfViewmode
+            , object fund, WebViewPageCallback _callBack)
 
         {
             IntializeView(funEntity, NavigationBarName, headerPage, type, flagNextPage, mfViewmode, fund, _callBack);

@@ -13,7 +13,6 @@ using Xamarin.Forms.Xaml;
 
 namespace BrasaRex.Views.NDID
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class NDIDExistingOpenAccountCusInfoPage : ContentPage
     {
         /// <summary>

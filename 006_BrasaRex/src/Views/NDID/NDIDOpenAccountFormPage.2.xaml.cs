@@ -1,5 +1,4 @@
 using System;
-using BrasaRex.DTO.BrasaRex;
 using Rg.Plugins.Popup.Extensions;
 using Xamarin.Forms;
 using BrasaRex.Views;

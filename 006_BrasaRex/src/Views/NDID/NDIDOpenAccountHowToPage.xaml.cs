@@ -9,7 +9,6 @@ using Xamarin.Forms.Xaml;
 namespace BrasaRex.Views.NDID
 {
 
-    [XamlFilePath("Views/NDID/NDIDOpenAccountHowToPage.xaml")]
     public partial class NDIDOpenAccountHowToPage : ContentPage
     {
 

@@ -59,7 +59,7 @@ namespace BrasaRex.Views.NDID
             // page has been pushed does not stack a second one.
             if (Navigation.NavigationStack[Navigation.NavigationStack.Count - 1] is NDIDOpenAccountSetPinPage)
             {
-                var page = new Common.ConfirmOTPNewPage(Resources.RegisterResources.Back, Resources.StringResources.OTPPage_header_page, "", new NDIDRegisterPinCallback(), SyrorelOTPBox.OTPFlow.New_PIN);
+                var page = new Common.ConfirmOTPNewPage(BrasaRex.Resources.RegisterResources.Back, BrasaRex.Resources.StringResources.OTPPage_header_page, "", new NDIDRegisterPinCallback(), SyrorelOTPBox.OTPFlow.New_PIN);
                 await Navigation.PushAsync(page);
             }
         }

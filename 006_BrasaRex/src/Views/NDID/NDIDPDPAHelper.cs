@@ -48,6 +48,7 @@ namespace BrasaRex.Views.NDID
             ExistingCasa = 3,
             Default = 4,
             Statement = 5,
+            Stock = 6,
         }
 
         /// <summary>

@@ -6,14 +6,15 @@ namespace BrasaRex.Views.NDID
 {
 	public partial class NDIDPersonalInfoPage : ContentPage
 	{
-		public NDIDPersonalInfoPage ()
-		{
-			#if DEV
-			NDIDPersonalInformationView.Instance.TestClean ();
-			#endif
-			InitializeComponent ();
-		}
-
+		private SyrorelBindablePicker PrefixPicker;
+		private SyrorelEntryLineColor FirstNameEntry;
+		private SyrorelEntryLineColor LastNameEntry;
+		private SyrorelDatePicker DobPicker;
+		private SyrorelEntryLineColor CitizenIDEntry;
+		private SyrorelEntryLineColor LaserIDEntry;
+		private SyrorelDatePicker ExpiryDatePicker;
+		private StackLayout LifeLongCardStack;
+		private SyrorelCheckBox LifeLongCardCheckBox;
 		void InitializeComponent ()
 		{
 			var warmGrayColor = (Color)Application.Current.Resources ["WarmGrayColor"];

@@ -9,6 +9,7 @@ using Plugin.Permissions.Abstractions;
 using System;
 using System.Threading.Tasks;
 using Xamarin.Essentials;
+using PermissionStatus = Plugin.Permissions.Abstractions.PermissionStatus;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -23,7 +23,6 @@ namespace BrasaRex.Views.Notification
         }
         public DTO.NotificationMessageEntity Item { get; set; }
     }
-    [XamlFilePath("Views/Notification/PrivilegePage.xaml")]
     public partial class PrivilegePage : ContentPage
     {
 

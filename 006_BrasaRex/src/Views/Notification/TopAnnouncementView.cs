@@ -71,7 +71,7 @@ namespace BrasaRex.Views.Notification
             {
                 HeightRequest = 30,
                 WidthRequest = 30,
-                Source = ImageSource.FromResource("BrasaRex.Images.Announcement.isCloseBlack.png", null),
+                Source = ImageSource.FromResource("BrasaRex.Images.Announcement.isCloseBlack.png"),
                 Aspect = Aspect.Fill,
             };
 

@@ -15,10 +15,6 @@ namespace BrasaRex.Views.OneConsent
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MarketConductConsentPage : Rg.Plugins.Popup.Pages.PopupPage
     {
-        public MarketConductConsentPage()
-        {
-            InitializeComponent();
-        }
     }
 
     /// <summary>

@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 
 namespace BrasaRex.Views.OpenAccOnline
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class JHWExistingAddressFormPopupPage : ContentPage
     {
         /// <summary>
@@ -28,12 +27,6 @@ namespace BrasaRex.Views.OpenAccOnline
         private SyrorelBindablePicker SubdistrictPicker;
         private SyrorelBindablePicker ZipcodePicker;
         private Button NextButton;
-
-        public JHWExistingAddressFormPopupPage()
-        {
-            InitializeComponent();
-
-        }
 
         /// <summary>
         /// Builds the whole layout in code: grid rows are close bar, title, scrolling fields (takes

@@ -206,7 +206,7 @@ namespace BrasaRex.Views.OpenAccOnline
 
             Image image = new Image()
             {
-                Source = ImageSource.FromResource("BrasaRex.Images.Common.utility_dropdown_yellow_right.png", null),
+                Source = ImageSource.FromResource("BrasaRex.Images.Common.utility_dropdown_yellow_right.png"),
                 HeightRequest = 13,
                 Aspect = Aspect.AspectFit,
                 Margin = new Thickness(4, 0, 0, 0),

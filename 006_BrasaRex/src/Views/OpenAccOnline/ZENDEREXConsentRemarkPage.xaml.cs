@@ -1,4 +1,3 @@
-using BrasaRex.Helper;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

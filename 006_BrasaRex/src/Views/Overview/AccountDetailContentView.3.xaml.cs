@@ -270,7 +270,7 @@ namespace BrasaRex.Views.Overview
                     transferPageCallback,
                     TransferPage.TransferPageState.EnterAmount,
                     TransferPage.TransferPageState.EnterAmount,
-                    forceToAccount: true);
+                    fixedToAccount: true);
 
                 transferPage.ForceAllowChangeFromAccount = true;
 

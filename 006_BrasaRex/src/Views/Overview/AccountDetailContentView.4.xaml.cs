@@ -1,5 +1,4 @@
 using BrasaRex.DTO;
-using BrasaRex.Helper;
 using BrasaRex.Resources;
 using BrasaRex.ViewModel;
 using BrasaRex.Views.Custom;
@@ -10,7 +9,6 @@ using Xamarin.Forms.Xaml;
 
 namespace BrasaRex.Views.Overview
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AccountDetailContentView : ContentView
     {
         /// <summary>

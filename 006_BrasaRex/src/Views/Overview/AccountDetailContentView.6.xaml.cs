@@ -14,7 +14,6 @@ using Newtonsoft.Json;
 
 namespace BrasaRex.Views.Overview
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AccountDetailContentView : ContentView
     {
         private async void LoadHistoryIfNeeded(AccountEntity account)

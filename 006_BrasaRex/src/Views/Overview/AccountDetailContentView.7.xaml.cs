@@ -22,7 +22,6 @@ using Xamarin.Forms.Xaml;
 
 namespace BrasaRex.Views.Overview
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AccountDetailContentView : ContentView
     {
         #region Secondary Method

@@ -212,6 +212,5 @@ namespace BrasaRex.Views.Overview
         }
 
         bool backgroundImagePrepared;
-        bool updating;
     }
 }

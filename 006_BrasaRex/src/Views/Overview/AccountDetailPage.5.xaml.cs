@@ -12,7 +12,6 @@ using BrasaRex.Views.Payment;
 using BrasaRex.Views.Fund;
 using BrasaRex.Views.Statement;
 using BrasaRex.Resources;
-using BrasaRex.Views.Services.DeleteService;
 using BrasaRex.Models;
 
 namespace BrasaRex.Views.Overview

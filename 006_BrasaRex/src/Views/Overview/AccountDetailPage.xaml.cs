@@ -18,7 +18,6 @@ using BrasaRex.SAL;
 using BrasaRex.Services;
 using BrasaRex.Views.Styles.Custom;
 
-using HMR = BrasaRex.Resources.Strings.HomePage;
 using AT = BrasaRex.DTO.AccountType;
 using BrasaRex.Views.Custom;
 

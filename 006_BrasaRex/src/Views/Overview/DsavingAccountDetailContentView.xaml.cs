@@ -830,24 +830,24 @@ namespace BrasaRex.Views.Overview
             {
                 var callback = new OwnAccountTransferPageCallback(true, false);
                 var page = new TransferPage(
-                                todo: TransferResources.transfer_transfer_to_own_account,
-                                fromHeader: OverviewResources.detail_title_account_detail,
-                                fromAccount: Account,
-                                toAccount: null,
-                                amount: null,
-                                callback: callback,
-                                fromPageState: TransferPage.TransferPageState.SelectToAccount,
-                                toPageState: TransferPage.TransferPageState.SelectToAccount,
-                                remark: null,
-                                fixedFromAccount: false,
-                                editTransaction: null,
-                                isEditMode: false,
-                                isRepeatMode: false,
-                                repeatTransaction: null,
-                                fixToAccountForBELNERIO: false,
-                                rspMutualFund: null,
-                                scheduleModel: null,
-                                roboFund: null
+                                TransferResources.transfer_transfer_to_own_account,
+                                OverviewResources.detail_title_account_detail,
+                                Account,
+                                null,
+                                null,
+                                callback,
+                                TransferPage.TransferPageState.SelectToAccount,
+                                TransferPage.TransferPageState.SelectToAccount,
+                                null,
+                                false,
+                                null,
+                                false,
+                                false,
+                                null,
+                                false,
+                                null,
+                                null,
+                                null
                             );
                 page.ForceAllowChangeFromAccount = true;
                 await callback.OnFromAccountSelected(page, Account);
@@ -857,24 +857,24 @@ namespace BrasaRex.Views.Overview
             {
                 var callback = new OtherAccountTransferPageCallback();
                 var page = new TransferPage(
-                                todo: TransferResources.transfer_transfer_to_other_account,
-                                fromHeader: OverviewResources.detail_title_account_detail,
-                                fromAccount: Account,
-                                toAccount: null,
-                                amount: null,
-                                callback: callback,
-                                fromPageState: TransferPage.TransferPageState.SelectToAccount,
-                                toPageState: TransferPage.TransferPageState.SelectToAccount,
-                                remark: null,
-                                fixedFromAccount: false,
-                                editTransaction: null,
-                                isEditMode: false,
-                                isRepeatMode: false,
-                                repeatTransaction: null,
-                                fixToAccountForBELNERIO: false,
-                                rspMutualFund: null,
-                                scheduleModel: null,
-                                roboFund: null
+                                TransferResources.transfer_transfer_to_other_account,
+                                OverviewResources.detail_title_account_detail,
+                                Account,
+                                null,
+                                null,
+                                callback,
+                                TransferPage.TransferPageState.SelectToAccount,
+                                TransferPage.TransferPageState.SelectToAccount,
+                                null,
+                                false,
+                                null,
+                                false,
+                                false,
+                                null,
+                                false,
+                                null,
+                                null,
+                                null
                             );
                 page.ForceAllowChangeFromAccount = true;
                 await callback.OnFromAccountSelected(page, Account);
@@ -891,24 +891,24 @@ namespace BrasaRex.Views.Overview
                 {
                     var callback = new TransferPromptPay();
                     var page = new TransferPage(
-                                todo: TransferResources.transfer_promptpay,
-                                fromHeader: TransferResources.transfer_title_promptpay,
-                                fromAccount: Account,
-                                toAccount: null,
-                                amount: null,
-                                callback: callback,
-                                fromPageState: TransferPage.TransferPageState.SelectToAccount,
-                                toPageState: TransferPage.TransferPageState.SelectToAccount,
-                                remark: null,
-                                fixedFromAccount: false,
-                                editTransaction: null,
-                                isEditMode: false,
-                                isRepeatMode: false,
-                                repeatTransaction: null,
-                                fixToAccountForBELNERIO: false,
-                                rspMutualFund: null,
-                                scheduleModel: null,
-                                roboFund: null
+                                TransferResources.transfer_promptpay,
+                                TransferResources.transfer_title_promptpay,
+                                Account,
+                                null,
+                                null,
+                                callback,
+                                TransferPage.TransferPageState.SelectToAccount,
+                                TransferPage.TransferPageState.SelectToAccount,
+                                null,
+                                false,
+                                null,
+                                false,
+                                false,
+                                null,
+                                false,
+                                null,
+                                null,
+                                null
                             );
                     page.ForceAllowChangeFromAccount = true;
                     await callback.OnFromAccountSelected(page, Account);
@@ -923,24 +923,24 @@ namespace BrasaRex.Views.Overview
             if (PrinoMex.Current.isCircuitBreaker("5", NavigationUtils.GetPage(this), true, "MENU"))
             {
                 var page = new TransferPage(
-                            todo: TransferResources.transfer_pay_a_bill,
-                            fromHeader: OverviewResources.detail_title_account_detail,
-                            fromAccount: Account,
-                            toAccount: null,
-                            amount: null,
-                            callback: new BillPaymentTransferPageCallback(),
-                            fromPageState: TransferPage.TransferPageState.SelectToAccount,
-                            toPageState: TransferPage.TransferPageState.SelectToAccount,
-                            remark: null,
-                            fixedFromAccount: false,
-                            editTransaction: null,
-                            isEditMode: false,
-                            isRepeatMode: false,
-                            repeatTransaction: null,
-                            fixToAccountForBELNERIO: false,
-                            rspMutualFund: null,
-                            scheduleModel: null,
-                            roboFund: null
+                            TransferResources.transfer_pay_a_bill,
+                            OverviewResources.detail_title_account_detail,
+                            Account,
+                            null,
+                            null,
+                            new BillPaymentTransferPageCallback(),
+                            TransferPage.TransferPageState.SelectToAccount,
+                            TransferPage.TransferPageState.SelectToAccount,
+                            null,
+                            false,
+                            null,
+                            false,
+                            false,
+                            null,
+                            false,
+                            null,
+                            null,
+                            null
                         );
                 page.ForceAllowChangeFromAccount = true;
                 await NavigationUtils.PushPageWithoutTabBar(this, page);
@@ -960,26 +960,26 @@ namespace BrasaRex.Views.Overview
 
                 // The payment source is fixed to MainAccount and the loan is the target, so the
                 // page opens directly at amount entry.
-                var callback = new OwnAccountTransferPageCallback(fromEditable: false, toEditable: true);
+                var callback = new OwnAccountTransferPageCallback(false, true);
                 var page = new TransferPage(
-                                todo: TransferResources.transfer_transfer_to_own_account,
-                                fromHeader: OverviewResources.detail_title_account_detail,
-                                fromAccount: MainAccount,
-                                toAccount: Account,
-                                amount: null,
-                                callback: callback,
-                                fromPageState: TransferPage.TransferPageState.EnterAmount,
-                                toPageState: TransferPage.TransferPageState.EnterAmount,
-                                remark: null,
-                                fixedFromAccount: true,
-                                editTransaction: null,
-                                isEditMode: false,
-                                isRepeatMode: false,
-                                repeatTransaction: null,
-                                fixToAccountForBELNERIO: false,
-                                rspMutualFund: null,
-                                scheduleModel: null,
-                                roboFund: null
+                                TransferResources.transfer_transfer_to_own_account,
+                                OverviewResources.detail_title_account_detail,
+                                MainAccount,
+                                Account,
+                                null,
+                                callback,
+                                TransferPage.TransferPageState.EnterAmount,
+                                TransferPage.TransferPageState.EnterAmount,
+                                null,
+                                true,
+                                null,
+                                false,
+                                false,
+                                null,
+                                false,
+                                null,
+                                null,
+                                null
                             );
                 page.ForceAllowChangeFromAccount = true;
                 await NavigationUtils.PushPageWithoutTabBar(this, page);
@@ -989,24 +989,24 @@ namespace BrasaRex.Views.Overview
         public async void TransferCashwithdrawal_Clicked(object sender, EventArgs e)
         {
             var page = new TransferPage(
-                            todo: TransferResources.transfer_cash_withdrawal_detail_account,
-                            fromHeader: MutualFundResources.MFBack,
-                            fromAccount: Account,
-                            toAccount: null,
-                            amount: null,
-                            callback: new CashWithdrawalLoanPageCallback(),
-                            fromPageState: TransferPage.TransferPageState.SelectToAccount,
-                            toPageState: TransferPage.TransferPageState.SelectToAccount,
+                            TransferResources.transfer_cash_withdrawal_detail_account,
+                            MutualFundResources.MFBack,
+                            Account,
+                            null,
+                            null,
+                            new CashWithdrawalLoanPageCallback(),
+                            TransferPage.TransferPageState.SelectToAccount,
+                            TransferPage.TransferPageState.SelectToAccount,
                             TransferResources.transfer_cash_withdrawal_header_amount,
-                            fixedFromAccount: false,
-                            editTransaction: null,
-                            isEditMode: false,
-                            isRepeatMode: false,
-                            repeatTransaction: null,
-                            fixToAccountForBELNERIO: false,
-                            rspMutualFund: null,
-                            scheduleModel: null,
-                            roboFund: null
+                            false,
+                            null,
+                            false,
+                            false,
+                            null,
+                            false,
+                            null,
+                            null,
+                            null
                         );
             page.ForceAllowChangeFromAccount = true;
             page.FixedFromAccount = true;
@@ -1030,27 +1030,27 @@ namespace BrasaRex.Views.Overview
             if (PrinoMex.Current.isCircuitBreaker("4", NavigationUtils.GetPage(this), true, "MENU"))
             {
                 var page = new TransferPage(
-                            todo: TransferResources.transfer_topup,
-                            fromHeader: OverviewResources.detail_title_account_detail,
-                            fromAccount: Account,
-                            toAccount: null,
-                            amount: null,
-                            callback: new BillPaymentTransferPageCallback
+                            TransferResources.transfer_topup,
+                            OverviewResources.detail_title_account_detail,
+                            Account,
+                            null,
+                            null,
+                            new BillPaymentTransferPageCallback
                             {
                                 PaymentMode = PaymentModes.TopUp
                             },
-                            fromPageState: TransferPage.TransferPageState.SelectToAccount,
-                            toPageState: TransferPage.TransferPageState.SelectToAccount,
-                            remark: null,
-                            fixedFromAccount: false,
-                            editTransaction: null,
-                            isEditMode: false,
-                            isRepeatMode: false,
-                            repeatTransaction: null,
-                            fixToAccountForBELNERIO: false,
-                            rspMutualFund: null,
-                            scheduleModel: null,
-                            roboFund: null
+                            TransferPage.TransferPageState.SelectToAccount,
+                            TransferPage.TransferPageState.SelectToAccount,
+                            null,
+                            false,
+                            null,
+                            false,
+                            false,
+                            null,
+                            false,
+                            null,
+                            null,
+                            null
                         );
                 page.ForceAllowChangeFromAccount = true;
                 await NavigationUtils.PushPageWithoutTabBar(this, page);

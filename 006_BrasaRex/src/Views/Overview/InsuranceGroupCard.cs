@@ -169,7 +169,7 @@ namespace BrasaRex.Views.Overview {
                 IsVisible = collapsed
             };
             Image footerIcon = new Image {
-                Source = ImageSource.FromResource("BrasaRex.Images.Common.utility_dropdown_yellow.png", null),
+                Source = ImageSource.FromResource("BrasaRex.Images.Common.utility_dropdown_yellow.png"),
                 Aspect = Aspect.Fill,
                 AutomationId = "btn_ExpandInsurerMyacc_insurer"
             };

@@ -484,13 +484,13 @@ namespace BrasaRex.Views.Overview
                 string Menu = button.Menu;
                 // Both menu types use the shared cancelSource, so cancelling it stops any menu
                 // started here.
-                MenuUtils.ExecuteMenu(this.GetCurrentPage(), Menu, cancelSource.Token);
+                MenuUtils.ExecuteMenu(NavigationUtils.GetPage(this), Menu, cancelSource.Token);
             }
             else if (sender is CustomMenu)
             {
                 var button = sender as CustomMenu;
                 string Menu = button.Menu;
-                MenuUtils.ExecuteMenu(this.GetCurrentPage(), Menu, cancelSource.Token);
+                MenuUtils.ExecuteMenu(NavigationUtils.GetPage(this), Menu, cancelSource.Token);
             }
         }
 
@@ -505,15 +505,49 @@ namespace BrasaRex.Views.Overview
                 // page can read them.
                 PrinoMex.Current.PrimeId = button.PrimeId;
                 PrinoMex.Current.PrimeMenuName = button.MenuName;
-                MenuUtils.ExecuteMenu(this.GetCurrentPage(), Menu, cancelSource.Token);
+                MenuUtils.ExecuteMenu(NavigationUtils.GetPage(this), Menu, cancelSource.Token);
             }
             else if (sender is CustomMenu)
             {
                 var button = sender as CustomMenu;
                 string Menu = button.Menu;
-                MenuUtils.ExecuteMenu(this.GetCurrentPage(), Menu, cancelSource.Token);
+                MenuUtils.ExecuteMenu(NavigationUtils.GetPage(this), Menu, cancelSource.Token);
             }
         }
+
+        /// <summary>
+        /// Card faces shared by every instance of this view; GetCardFaceImage fills it from the
+        /// server and LoadCardFaceFromSQLite from the local table.
+        /// </summary>
+        public static CardFaceList cardFaceList = new CardFaceList();
+
+        /// <summary>
+        /// Set when the server list should be written to the local table by LoadCardFaceToSQLite.
+        /// </summary>
+        public static bool hasNewCardFace;
+
+        private static SQLiteConnection _cfDatabase;
+
+        /// <summary>
+        /// The local card face table's connection, opened on first use.
+        /// </summary>
+        private static SQLiteConnection CFdatabase
+        {
+            get
+            {
+                if (_cfDatabase == null)
+                {
+                    _cfDatabase = DependencyService.Get<ISQLite>().GetConnection();
+                }
+                return _cfDatabase;
+            }
+        }
+
+        /// <summary>
+        /// One subscriber object for all instances, so the "overview-popup" message has a single
+        /// handler however often the view is built.
+        /// </summary>
+        private static readonly object _overviewPagePopupProcessSubscriber = new object();
 
         public async static Task LoadCardFaceToSQLite()
         {
@@ -667,12 +701,12 @@ namespace BrasaRex.Views.Overview
                 DateTime dateToday = DateTime.Now;
                 // The config is fetched only once; after it is cached, later calls neither fetch
                 // again nor re-check the date, so isIXNETEC stays as first set.
-                if (PrinoMex.Current.IXNETECConfig == null)
+                if (PrinoMex.Current.TTBConfig == null)
                 {
                     var resultConfig = await PrinoMex.Current.Connection.GetConfigByConfigName("SYROREL", "DATE_CHANGE_IXNETEC_LOGO");
                     if (resultConfig != null)
                     {
-                        PrinoMex.Current.IXNETECConfig = resultConfig.ConfigValue;
+                        PrinoMex.Current.TTBConfig = resultConfig.ConfigValue;
                         // The value is cached before it is parsed, so a bad date is never retried;
                         // the parse error is swallowed and the old logo stays.
                         DateTime changeLogoDate = DateTime.Parse(resultConfig.ConfigValue);
@@ -681,7 +715,7 @@ namespace BrasaRex.Views.Overview
                         // configured day, local time.
                         if(dateToday.Date >= changeLogoDate.Date)
                         {
-                            PrinoMex.Current.isIXNETEC = true;
+                            PrinoMex.Current.isTTB = true;
                         }
                     }
                 }

@@ -204,7 +204,7 @@ namespace BrasaRex.Views.Overview
         {
             // The system config is fetched only while the cached value is null.
             if (PrinoMex.Current.TTBConfig == null) {
-                GetSystemConfigTTB();
+                GetSystemConfigIXNETEC();
             }
             if(!_isInsuranceLoaded) Task.Run(InsuranceInfoLoad);
             // A new registration model is created on every appearance, so each visit starts with

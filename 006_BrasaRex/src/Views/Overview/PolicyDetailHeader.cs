@@ -260,7 +260,7 @@ namespace BrasaRex.Views.Overview
                 img_CompanyIconPocDetail_insurer.AutomationId = "img_CompanyIconPocDetail_insurer_" + idNumber;
                 string resourceId = $"BrasaRex.Images.Insurance.{Policy.companyCode}@2x.png";
                 img_CompanyIconPocDetail_insurer.Source =
-                    ImageSource.FromResource(resourceId, null);
+                    ImageSource.FromResource(resourceId);
             }
             p_PolicyNo = CheckNullOrEmtry(Policy.policyNo);
             // Only "th" picks Thai text. Any other language falls back to the English fields.

@@ -153,7 +153,7 @@ namespace BrasaRex.Views.PDPA
 
             Image imgArrow = new Image()
             {
-                Source = ImageSource.FromResource("BrasaRex.Images.Common.utility_back_bkk_right.png", null),
+                Source = ImageSource.FromResource("BrasaRex.Images.Common.utility_back_bkk_right.png"),
                 HeightRequest = 23,
                 Aspect = Aspect.AspectFit,
                 Margin = new Thickness(0, 0, 0, 0),

@@ -69,13 +69,13 @@ namespace BrasaRex.Views.RTP
             // the value to appear.
             var refLabel = new CustomLabel
             {
-                Text = string.Format(Resources.RTPResources.RTP_Ref, account.ReferenceNo),
+                Text = string.Format(BrasaRex.Resources.RTPResources.RTP_Ref, account.ReferenceNo),
                 IsEllipsize = true,
                 Margin = new Thickness(0, 0, 0, 0)
             }.DynamicResource(StyleProperty, "Style-Label-SubBody");
             var statusLabel = new CustomLabel
             {
-                Text = string.Format(Resources.RTPResources.RTP_Status, account.Status),
+                Text = string.Format(BrasaRex.Resources.RTPResources.RTP_Status, account.Status),
                 IsEllipsize = true,
                 Margin = new Thickness(0, 0, 0, 0)
             }.DynamicResource(StyleProperty, "Style-Label-SubBody");

@@ -41,13 +41,13 @@ namespace BrasaRex.Views.RTP
 
             CoverImageUtils.SetCoverImage(headerBackgroundImage, serverBackgroundImage);
 
-            this.HeaderLabel.Text = Resources.TransferResources.result_transfer_successful;
-            this.ReceiptHeaderLabel.Text = Resources.TransferResources.result_transfer_successful;
+            this.HeaderLabel.Text = BrasaRex.Resources.TransferResources.result_transfer_successful;
+            this.ReceiptHeaderLabel.Text = BrasaRex.Resources.TransferResources.result_transfer_successful;
 
             if (mode == RTPRequest.BillPayment)
             {
-                this.HeaderLabel.Text = Resources.TransferResources.result_payment_successful;
-                this.ReceiptHeaderLabel.Text = Resources.TransferResources.result_payment_successful;
+                this.HeaderLabel.Text = BrasaRex.Resources.TransferResources.result_payment_successful;
+                this.ReceiptHeaderLabel.Text = BrasaRex.Resources.TransferResources.result_payment_successful;
             }
 
 			if (_rtp.TranDateTime != null)
@@ -80,9 +80,9 @@ namespace BrasaRex.Views.RTP
 			// amounts for the receipt values, and a "+fee" line shown under the amount on screen.
 			if (_rtp.TransferFee != null)
 			{
-                details.Add(Resources.TransferResources.confirm_service_fee);
-                detailMasks.Add(String.Format("{0:N2}", _rtp.TransferFee) + " " + Resources.TransferResources.transfer_thb);
-                detailBackup.Add("+" + Resources.TransferResources.confirm_service_fee_pattern.Replace("{amount}", String.Format("{0:N2}", _rtp.TransferFee)).Replace("{currency}", Resources.TransferResources.transfer_thb));
+                details.Add(BrasaRex.Resources.TransferResources.confirm_service_fee);
+                detailMasks.Add(String.Format("{0:N2}", _rtp.TransferFee) + " " + BrasaRex.Resources.TransferResources.transfer_thb);
+                detailBackup.Add("+" + BrasaRex.Resources.TransferResources.confirm_service_fee_pattern.Replace("{amount}", String.Format("{0:N2}", _rtp.TransferFee)).Replace("{currency}", BrasaRex.Resources.TransferResources.transfer_thb));
 
                 // The fee line is highlighted only for a positive fee. A zero fee is listed in the
                 // default color.
@@ -94,19 +94,19 @@ namespace BrasaRex.Views.RTP
 
 			if (amountDisplay != null)
 			{
-                this.AddAmountRow(Resources.TransferResources.result_label_amount, amount, currency, detailBackup.ToArray(), detailTextColor);
+                this.AddAmountRow(BrasaRex.Resources.TransferResources.result_label_amount, amount, currency, detailBackup.ToArray(), detailTextColor);
             }
 
             string accNoMask = AccountUtils.GetDisplayAccountNoMask(_rtp.FrAccNo, TransactionType.TransferP2PCitizen);
             // The payer row goes only to the receipt (addScreen is false). On screen, the payer
             // appears in the from/to grid set just below.
-            this.AddDataRow(Resources.RTPResources.RTP_Payer, frAccountName, new string[] { _rtp.FrAccNo }, new string[] { accNoMask }, false, true, fromAccountImageSource, null, false, true);
-            this.SetFromAccountData(Resources.RTPResources.RTP_Payer, frAccountName, _rtp.FrAccNo, fromAccountImageSource);
+            this.AddDataRow(BrasaRex.Resources.RTPResources.RTP_Payer, frAccountName, new string[] { _rtp.FrAccNo }, new string[] { accNoMask }, false, true, fromAccountImageSource, null, false, true);
+            this.SetFromAccountData(BrasaRex.Resources.RTPResources.RTP_Payer, frAccountName, _rtp.FrAccNo, fromAccountImageSource);
 
-            string toAccountLabel = Resources.RTPResources.RTP_Requester;
+            string toAccountLabel = BrasaRex.Resources.RTPResources.RTP_Requester;
             if (mode == RTPRequest.BillPayment)
             {
-                toAccountLabel = Resources.RTPResources.RTP_Biller;
+                toAccountLabel = BrasaRex.Resources.RTPResources.RTP_Biller;
             }
 
             string accNoMask2 = AccountUtils.GetDisplayAccountNoMask(_rtp.ToAccNo, TransactionType.TransferP2PCitizen);
@@ -122,13 +122,13 @@ namespace BrasaRex.Views.RTP
                 // the group row may hold just Ref2.
                 if (!string.IsNullOrEmpty(_rtp.Ref1))
                 {
-                    stringDataHeader.Add(Resources.TransferResources.result_label_ref1);
+                    stringDataHeader.Add(BrasaRex.Resources.TransferResources.result_label_ref1);
                     stringDataDetail.Add(_rtp.Ref1);
                 }
 
                 if (!string.IsNullOrEmpty(_rtp.Ref2))
                 {
-                    stringDataHeader.Add(Resources.TransferResources.result_label_ref2);
+                    stringDataHeader.Add(BrasaRex.Resources.TransferResources.result_label_ref2);
                     stringDataDetail.Add(_rtp.Ref2);
                 }
             }
@@ -142,16 +142,16 @@ namespace BrasaRex.Views.RTP
 			// value font. The screen amount was already added near the top.
 			if (amountDisplay != null)
 			{
-                this.AddDataRow(Resources.TransferResources.result_label_amount, amountDisplay, detailMasks.ToArray(), null, false, true, null, details.ToArray(), true, false, true);
+                this.AddDataRow(BrasaRex.Resources.TransferResources.result_label_amount, amountDisplay, detailMasks.ToArray(), null, false, true, null, details.ToArray(), true, false, true);
             }
 
 			// The reference row draws a bottom line only when a note row follows it.
-			this.AddRefAndQRCRow(Resources.TransferResources.result_label_refno,_rtp.RefNo, _rtp.QRCimagevalue,Resources.TransferResources.scan_for_verify,
+			this.AddRefAndQRCRow(BrasaRex.Resources.TransferResources.result_label_refno,_rtp.RefNo, _rtp.QRCimagevalue,BrasaRex.Resources.TransferResources.scan_for_verify,
 			                     (!string.IsNullOrEmpty(_rtp.Memo)));
 
 			if (!string.IsNullOrEmpty(_rtp.Memo)) 
 			{
-                this.AddDataRow(Resources.TransferResources.result_label_note, _rtp.Memo, null, null, true, true, null, null, false);
+                this.AddDataRow(BrasaRex.Resources.TransferResources.result_label_note, _rtp.Memo, null, null, true, true, null, null, false);
 			}
 
             if (!string.IsNullOrWhiteSpace(_rtp.QRCimagevalue))
@@ -237,7 +237,7 @@ namespace BrasaRex.Views.RTP
 					{
 						if (!quietMode)
 						{
-                            await DisplayAlert(null, Resources.TransferResources.receipt_message_cannot_save_receipt, Resources.StringResources.button_ok);
+                            await DisplayAlert(null, BrasaRex.Resources.TransferResources.receipt_message_cannot_save_receipt, BrasaRex.Resources.StringResources.button_ok);
 						}
 					}
 					else
@@ -250,20 +250,20 @@ namespace BrasaRex.Views.RTP
 						{
 							this.manualSaved = true;
                             SaveActionImage.Source = ImageSource.FromResource("BrasaRex.Images.Transfer.result_save_edited.png");
-                            SaveActionLabel.Text = Resources.TransferResources.result_action_saved;
+                            SaveActionLabel.Text = BrasaRex.Resources.TransferResources.result_action_saved;
 						}
 
 						// Done is enabled once any save succeeds. Until then OnAppearing keeps it
 						// disabled.
 						this.DoneButton.IsEnabled = true;
 
-                        TopNotificationView.ShowTopNotification(this, Resources.TransferResources.result_message_saved_receipt).AutoHide(5000);
+                        TopNotificationView.ShowTopNotification(this, BrasaRex.Resources.TransferResources.result_message_saved_receipt).AutoHide(5000);
 					}
 				}
 				catch (Exception)
 				{
                     if (!quietMode) {
-                        await DisplayAlert(null, Resources.TransferResources.receipt_message_cannot_save_receipt, Resources.StringResources.button_ok);
+                        await DisplayAlert(null, BrasaRex.Resources.TransferResources.receipt_message_cannot_save_receipt, BrasaRex.Resources.StringResources.button_ok);
                     }
 				}
 
@@ -280,7 +280,7 @@ namespace BrasaRex.Views.RTP
             // whether automatic or manual.
             if (String.IsNullOrEmpty(savedPath))
             {
-				this.DisplayAlert(null, "Could not share receipt because the receipt has not been saved.", Resources.StringResources.button_ok);
+				this.DisplayAlert(null, "Could not share receipt because the receipt has not been saved.", BrasaRex.Resources.StringResources.button_ok);
                 return;
             }
 

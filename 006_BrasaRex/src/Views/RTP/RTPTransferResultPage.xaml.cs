@@ -13,6 +13,32 @@ namespace BrasaRex.Views.RTP
 {
 	public partial class RTPTransferResultPage : ContentPage
     {
+        StackLayout ReceiptMainContent;
+        Label ReceiptHeaderLabel;
+        Label ReceiptTransactionDateLabel;
+        Label lblCopy;
+        Image headerBackgroundImage;
+        Image serverBackgroundImage;
+        StackLayout MainContent;
+        Label HeaderLabel;
+        Label TransactionDateLabel;
+        Grid FromToGrid;
+        Label FromLabel;
+        Label ToLabel;
+        Image FromAccImage;
+        Image ToAccImage;
+        Label FromAccNameLabel;
+        Label ToAccNameLabel;
+        Label FromAccNoLabel;
+        Label ToAccNoLabel;
+        Image MainImageTransaction;
+        AbsoluteLayout SaveAction;
+        Image SaveActionImage;
+        Label SaveActionLabel;
+        AbsoluteLayout ShareAction;
+        Image ShareActionImage;
+        Button DoneButton;
+
         /// <summary>
         /// Children draw in the order they are added, so the receipt view added first sits under
         /// the white background and every later layer. Reordering these adds changes what is

@@ -10,7 +10,6 @@ using Xamarin.Forms.Xaml;
 namespace BrasaRex.Views.Register
 {
 
-    [XamlFilePath("Views/Register/RegisterResultPage.xaml")]
     public partial class RegisterResultPage : ContentPage
     {
         /// <summary>

@@ -8,7 +8,6 @@ using Xamarin.Forms.Xaml;
 
 namespace BrasaRex.Views.RegisterPromptPay
 {
-    [XamlFilePath("Views/RegisterPromptPay/ResultRow.xaml")]
     public partial class ResultRow : Grid
     {
         /// <summary>

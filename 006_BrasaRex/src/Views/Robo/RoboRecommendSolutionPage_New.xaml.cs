@@ -1,6 +1,5 @@
 using BrasaRex.Class;
 using BrasaRex.DTO;
-using BrasaRex.Helper;
 using BrasaRex.ViewModels;
 using BrasaRex.Views.Custom;
 using BrasaRex.Views.Robo;

@@ -26,7 +26,7 @@ namespace BrasaRex.Views.Robo
                 PrinoMex.Current.PostEvent("SmartAdvisor", "ClickSmartAdvisorBackToMain", "Y");
                 // Returns true only for the OK button. Cancel or dismissing the alert leaves the
                 // user on this page.
-                bool answer = await DisplayAlert("", Resources.RoboResources.Roobo_Smart_Advisor_Exit, Resources.RoboResources.Robo_OK, Resources.RoboResources.Robo_Cancel);
+                bool answer = await DisplayAlert("", BrasaRex.Resources.RoboResources.Roobo_Smart_Advisor_Exit, BrasaRex.Resources.RoboResources.Robo_OK, BrasaRex.Resources.RoboResources.Robo_Cancel);
                 if (answer == true)
                 {
                     // Fire-and-forget, so the handler returns right after the confirmation. The

@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 
 namespace BrasaRex.Views.Robo
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SMAGraphRecommed : ContentPage
     {
         private void InitializeComponent()

@@ -11,6 +11,11 @@ namespace BrasaRex.Views.Robo
 {
 	public partial class SMAYourInvestment : ContentPage
 	{
+		Grid mainLayout;
+		StackLayout GainLoss;
+		Button GainLossPer;
+		StackLayout MutualFundGrid;
+
 		public SMAYourInvestment()
 		{
 			// The constructor only builds the view tree and never sets BindingContext, so every

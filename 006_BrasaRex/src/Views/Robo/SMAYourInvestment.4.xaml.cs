@@ -10,7 +10,6 @@ using Xamarin.Forms.Xaml;
 
 namespace BrasaRex.Views.Robo
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SMAYourInvestment : ContentPage
     {
         /// <summary>

@@ -1,7 +1,4 @@
 using Newtonsoft.Json;
-using BrasaRex.Helper;
-using BrasaRex.Helper.DataHelper;
-using BrasaRex.Helper.ExceptionHelper;
 using BrasaRex.Models;
 using BrasaRex.Util;
 using BrasaRex.Views.Custom;
@@ -12,7 +9,6 @@ using Xamarin.Forms.Xaml;
 
 namespace BrasaRex.Views.Schedule
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class RSPListSchedule : ContentPage
     {
         private SyrorelBackNavigationBar CustomNavigationBar;

@@ -11,9 +11,38 @@ using Xamarin.Forms.Xaml;
 
 namespace BrasaRex.Views.TA
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class TAResult : ContentPage
     {
+        StackLayout ReceiptMainContent;
+        Label ReceiptHeaderLabel;
+        Label ReceiptTransactionDateLabel;
+        Label lblCopy;
+        Image headerBackgroundImage;
+        Image serverBackgroundImage;
+        StackLayout MainContent;
+        Label HeaderLabel;
+        Label TransactionDateLabel;
+        Grid FromToGrid;
+        Label FromLabel;
+        Label ToLabel;
+        Image FromAccImage;
+        Image ToAccImage;
+        Label FromAccNameLabel;
+        Label ToAccNameLabel;
+        Label FromAccNoLabel;
+        Label ToAccNoLabel;
+        Image MainImageTransaction;
+        AbsoluteLayout SaveAction;
+        Image SaveActionImage;
+        Label SaveActionLabel;
+        AbsoluteLayout FavoriteAction;
+        Image FavoriteActionImage;
+        AbsoluteLayout ShareAction;
+        Image ShareActionImage;
+        StackLayout Detail;
+        Label result_detail1;
+        Label result_detail2;
+
         public TAResult()
         {
             InitializeComponent();

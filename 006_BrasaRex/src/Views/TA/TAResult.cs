@@ -14,7 +14,6 @@ using Xamarin.Forms.Xaml;
 
 namespace BrasaRex.Views.TA
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class TAResult : ContentPage
     {
         #region Constructors

@@ -19,7 +19,6 @@ using BrasaRex.Merge;
 
 namespace BrasaRex.Views.TA
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class TravelInsuranceTravellerInformaiton1 : ContentPage
     {
 

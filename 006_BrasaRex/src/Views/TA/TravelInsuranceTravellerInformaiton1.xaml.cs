@@ -466,6 +466,11 @@ namespace BrasaRex.Views.TA
         /// </summary>
         public const string TxtPleaseSelectTh = "กรุณาเลือก";
         public const string TxtPleaseSelectEn = "Please select";
+
+        /// <summary>
+        /// The first entry of the personal title list, in the language the pickers use.
+        /// </summary>
+        private string txtPleaseselectTitle => BrasaRex.Views.DigitalLending.Helper.IsEngLanguage ? TxtPleaseSelectEn : TxtPleaseSelectTh;
         bool txtPersonalEPolicy = true;
         int transactionID = 4;
         private SyrorelConnection connection = PrinoMex.Current.Connection;

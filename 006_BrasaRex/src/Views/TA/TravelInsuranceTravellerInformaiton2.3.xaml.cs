@@ -2,7 +2,6 @@
 #pragma warning disable CS4014
 
 using BrasaRex.DTO;
-using BrasaRex.Helper;
 using BrasaRex.Mobile.Account;
 using BrasaRex.Resources;
 using BrasaRex.SAL;

@@ -13,7 +13,6 @@ using Xamarin.Forms.Xaml;
 
 namespace BrasaRex.Views.TA
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class TravelInsuranceTravellerInformaiton2 : ContentPage
     {
         /// <summary>

@@ -24,48 +24,6 @@ namespace BrasaRex.Views.TA
 {
     public partial class TravelInsuranceTravellerInformaiton3 : ContentPage
     {
-        public const string TxtPleaseSelectID = "-1";
-        public const string TxtPleaseSelectTh = "กรุณาเลือก";
-        public const string TxtPleaseSelectEn = "Please select";
-
-        //---------------------------Init Value to bind picker---------------------------
-        MFAOMasterDataValueEntity Benefit;
-
-        public String TxtPersonalTitle { get; set; } = "";
-        public string TxtPersonalName { get; set; } = "";
-        public string TxtPersonalLastname { get; set; } = "";
-        public DateTime? TxtPersonalBirthdate { get; set; } = null;
-        public string TxtPersonalBirthdateDisplay { get; set; } = "";
-        public string TxtPersonalCitizenId { get; set; } = "";
-
-        public string TxtMobileTel { get; set; } = "";
-       
-        public string TxtEmail { get; set; } = "";
-       
-
-        public string TxtDepartureFlight { get; set; } = "";
-        public string TxtArrivalFlight { get; set; } = "";
-       
-        public bool TxtBenefittype { get; set; } = false;
-      
-
-        public bool TaxAddress { get; set; } = false;
-
-
-        /// <summary>
-        /// F/M
-        /// </summary>
-        public string Sex { get; set; } = "";
-
-        public String Taxtype { get; set; } = "";
-      
-
-        public String BenefitTitle { get; set; } = "";
-        public string BenefitName { get; set; } = "";
-        public string BenefitLastname { get; set; } = "";
-        public string Benefitcode { get; set; } = "";
-        public string BenefitCodename { get; set; } = "";
-
         #region --- --- === Controller Event === --- ---
         private void SyrorelDatePicker_DateSelected(object sender, DateChangedEventArgs e)
         {

@@ -1,7 +1,6 @@
 using BrasaRex.SAL;
 using BrasaRex.Resources;
 using BrasaRex.DTO;
-using BrasaRex.Device;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -514,7 +514,7 @@ namespace BrasaRex.Views.TA
                 {
                     TxtPersonalName = TAInfo.Name3.GetValueOrDefault("");
                     TxtPersonalLastname = TAInfo.LastName3.GetValueOrDefault("");
-                    TxtPersonalNationality = Resources.TAResources.Thai;
+                    TxtPersonalNationality = BrasaRex.Resources.TAResources.Thai;
                     TxtPersonalBirthdate = TAInfo.DateOfBirth3;
                     // TxtPersonalBirthdate.Value throws when DateOfBirth3 is null. The catch below
                     // then swallows the error and skips every later field, including
@@ -557,7 +557,7 @@ namespace BrasaRex.Views.TA
                 }
                 else if (TAInfo != null && TAInfo.Title3.IsNullOrEmpty())
                 {
-                    TxtPersonalNationality = Resources.TAResources.Thai;
+                    TxtPersonalNationality = BrasaRex.Resources.TAResources.Thai;
                     TxtAddressNo = TAInfo.Address1;
                     TxtProvince = TAInfo.Province1;
                     TxtAmphur = TAInfo.District1;
@@ -797,7 +797,7 @@ namespace BrasaRex.Views.TA
                                 {
                                     Device.BeginInvokeOnMainThread(async () =>
                                     {
-                                        await NavigationUtils.PushPageWithoutTabBar(this, new TAAddUnitHolderPage(Resources.TAResources.Error_TranSessionState));
+                                        await NavigationUtils.PushPageWithoutTabBar(this, new TAAddUnitHolderPage(BrasaRex.Resources.TAResources.Error_TranSessionState));
                                     });
                                 }
                             }

@@ -4,7 +4,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using BrasaRex.Resource;
 using BrasaRex.Services;
-using BrasaRex.Helper;
 using BrasaRex.DTO;
 using BrasaRex.Views.Custom;
 using BrasaRex.Views.DigitalLending;

@@ -319,7 +319,7 @@ namespace BrasaRex.Views.TA
                 // duplicate check.
                 if (TxtPersonalCitizenId.IsNullOrEmpty() || !Helper.ValidateCitizenID(TxtPersonalCitizenId.GetValueOrDefault("")))
                 {
-                    DisplayAlert("", Resources.TAResources.error_citizen_id, Resources.RegisterResources.OK);
+                    DisplayAlert("", BrasaRex.Resources.TAResources.error_citizen_id, BrasaRex.Resources.RegisterResources.OK);
                     return false;
                 }
                 // The ID is compared with travellers 1 to 4 in order, and only the first match is
@@ -328,34 +328,34 @@ namespace BrasaRex.Views.TA
                 // traveller 5.
                 if (!TxtPersonalCitizenId.IsNullOrEmpty() && Helper.ValidateCitizenID(TxtPersonalCitizenId.GetValueOrDefault("")))
                 {
-                    var _builder = new StringBuilder(Resources.TAResources.error_citizen_duplicate);
+                    var _builder = new StringBuilder(BrasaRex.Resources.TAResources.error_citizen_duplicate);
 
                     if (TAInfo.CitizenCard1 == TxtPersonalCitizenId)
                     {
                         _builder.Replace("{}", "1");
                         _builder.Replace("[]", "5");
-                        DisplayAlert("", ((_builder.ToString())), Resources.RegisterResources.OK);
+                        DisplayAlert("", ((_builder.ToString())), BrasaRex.Resources.RegisterResources.OK);
                         return false;
                     }
                     else if (TAInfo.CitizenCard2 == TxtPersonalCitizenId)
                     {
                         _builder.Replace("{}", "2");
                         _builder.Replace("[]", "5");
-                        DisplayAlert("", ((_builder.ToString())), Resources.RegisterResources.OK);
+                        DisplayAlert("", ((_builder.ToString())), BrasaRex.Resources.RegisterResources.OK);
                         return false;
                     }
                     else if (TAInfo.CitizenCard3 == TxtPersonalCitizenId)
                     {
                         _builder.Replace("{}", "3");
                         _builder.Replace("[]", "5");
-                        DisplayAlert("", ((_builder.ToString())), Resources.RegisterResources.OK);
+                        DisplayAlert("", ((_builder.ToString())), BrasaRex.Resources.RegisterResources.OK);
                         return false;
                     }
                     else if (TAInfo.CitizenCard4 == TxtPersonalCitizenId)
                     {
                         _builder.Replace("{}", "4");
                         _builder.Replace("[]", "5");
-                        DisplayAlert("", ((_builder.ToString())), Resources.RegisterResources.OK);
+                        DisplayAlert("", ((_builder.ToString())), BrasaRex.Resources.RegisterResources.OK);
                         return false;
                     }
                 }
@@ -365,7 +365,7 @@ namespace BrasaRex.Views.TA
                     // a separate tax address is used.
                     if (TaxNumber.IsNullOrEmpty() || !Helper.ValidateCitizenID(TaxNumber.GetValueOrDefault("")))
                     {
-                        DisplayAlert("", Resources.TAResources.error_tax_id, Resources.RegisterResources.OK);
+                        DisplayAlert("", BrasaRex.Resources.TAResources.error_tax_id, BrasaRex.Resources.RegisterResources.OK);
                         return false;
                     }
                 }
@@ -393,7 +393,7 @@ namespace BrasaRex.Views.TA
                         });
                         if (!await choose.Task)
                         {
-                            DisplayAlert("", Resources.RegisterResources.Error_MobileNoValid, Resources.RegisterResources.OK);
+                            DisplayAlert("", BrasaRex.Resources.RegisterResources.Error_MobileNoValid, BrasaRex.Resources.RegisterResources.OK);
                             return false;
                         }
                     }
@@ -404,14 +404,14 @@ namespace BrasaRex.Views.TA
                 }
                 else
                 {
-                    DisplayAlert("", Resources.TAResources.error_mobileNo, Resources.RegisterResources.OK);
+                    DisplayAlert("", BrasaRex.Resources.TAResources.error_mobileNo, BrasaRex.Resources.RegisterResources.OK);
                     return false;
                 }
                 // The e-mail must match the pattern and must not be empty. Passing this check is
                 // the last step before validation succeeds.
                 if (!_patternEmail.IsMatch(TxtEmail.GetValueOrDefault("")) || TxtEmail.IsNullOrEmpty())
                 {
-                    DisplayAlert("", Resources.TAResources.error_email, Resources.RegisterResources.OK);
+                    DisplayAlert("", BrasaRex.Resources.TAResources.error_email, BrasaRex.Resources.RegisterResources.OK);
                     return false;
                 }
                 else
@@ -441,7 +441,7 @@ namespace BrasaRex.Views.TA
                     // years, months and days up to today's date.
                     if (years < 1 || (years == 1 && months < 0) || (years == 1 && months == 0 && days < 0))
                     {
-                        DisplayAlert("", Resources.TAResources.error_out_of_range, Resources.RegisterResources.OK);
+                        DisplayAlert("", BrasaRex.Resources.TAResources.error_out_of_range, BrasaRex.Resources.RegisterResources.OK);
                         return false;
                     }
                     #endregion
@@ -450,7 +450,7 @@ namespace BrasaRex.Views.TA
                     // limits show the same out-of-range message.
                     if (years > 75 || (years == 75 && months > 11) || (years == 75 && months == 11 && days > 30))
                     {
-                        DisplayAlert("", Resources.TAResources.error_out_of_range, Resources.RegisterResources.OK);
+                        DisplayAlert("", BrasaRex.Resources.TAResources.error_out_of_range, BrasaRex.Resources.RegisterResources.OK);
                         return false;
                     }
                     #endregion
@@ -460,14 +460,14 @@ namespace BrasaRex.Views.TA
                     // check above has already rejected them.
                     if ((years < 15 && years > 0 || (years == 14 && months < 11) || (years == 14 && months == 11 && days <= 30)) && (TxtPersonalTitle.ToUpper() != "MISS" && TxtPersonalTitle.ToUpper() != "MASTER"))
                     {
-                        DisplayAlert("", Resources.TAResources.error_title, Resources.RegisterResources.OK);
+                        DisplayAlert("", BrasaRex.Resources.TAResources.error_title, BrasaRex.Resources.RegisterResources.OK);
                         return false;
                     }
                     #endregion
                 }
                 else
                 {
-                    DisplayAlert("", Resources.TAResources.error_out_of_range, Resources.RegisterResources.OK);
+                    DisplayAlert("", BrasaRex.Resources.TAResources.error_out_of_range, BrasaRex.Resources.RegisterResources.OK);
                     return false;
                 }
             }
@@ -487,7 +487,7 @@ namespace BrasaRex.Views.TA
             {
                 // No accept button is given, so the only button returns false and the result
                 // becomes true. The warning informs the user but does not block them.
-                result = !await DisplayAlert("", Resources.TAResources.warning_condition, null, Resources.RegisterResources.OK);
+                result = !await DisplayAlert("", BrasaRex.Resources.TAResources.warning_condition, null, BrasaRex.Resources.RegisterResources.OK);
             }
 
             return result;
@@ -500,7 +500,7 @@ namespace BrasaRex.Views.TA
             {
                 Device.BeginInvokeOnMainThread(async () =>
                 {
-                    await DisplayAlert("", Resources.TAResources.error_travel_condition, Resources.RegisterResources.OK);
+                    await DisplayAlert("", BrasaRex.Resources.TAResources.error_travel_condition, BrasaRex.Resources.RegisterResources.OK);
                 });
                 return false;
             }
@@ -512,7 +512,7 @@ namespace BrasaRex.Views.TA
                 {
                     Device.BeginInvokeOnMainThread(async () =>
                     {
-                        await DisplayAlert("", Resources.TAResources.error_benefit_condition, Resources.RegisterResources.OK);
+                        await DisplayAlert("", BrasaRex.Resources.TAResources.error_benefit_condition, BrasaRex.Resources.RegisterResources.OK);
                     });
                     return false;
                 }

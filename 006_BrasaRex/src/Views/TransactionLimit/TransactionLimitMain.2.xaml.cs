@@ -10,7 +10,6 @@ using Xamarin.Forms.Xaml;
 
 namespace BrasaRex.Views.TransactionLimit
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class TransactionLimitMain : ContentPage
     {
         /// <summary>

@@ -7,6 +7,9 @@ namespace BrasaRex.Views.TransactionLimit
 {
     public partial class TransactionLimitMain : ContentPage
     {
+        SyrorelBackNavigationBar NavigationBack;
+        StackLayout MainLayout;
+
         /// <summary>
         /// Builds the layout in code: rows hold back bar, title, then a scrollable MainLayout other
         /// code fills.

@@ -13,7 +13,6 @@ using BrasaRex.Model;
 
 namespace BrasaRex.Views.TransactionLimit
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class TransactionLimitMain : ContentPage
     {
         public TransactionLimitMain()

@@ -88,7 +88,7 @@ namespace BrasaRex.Views.TransactionLimit
                                 {
                                     GenernalPopup.PopUpMessage(TransactionLimitResources.title_OTP_Failed,
                                     otp.ErrorMessage,
-                                     StringResources.button_confirm, StringResources.button_Cancel,
+                                     StringResources.button_CONFIRM, StringResources.button_Cancel,
                                      async () =>
                                      {
                                          var confirmLogout = await DisplayAlert(StringResources.UserProfileResources_MainPage_confirm_logout_return_user_title_subMenu, StringResources.UserProfileResources_MainPage_confirm_logout_return_user_desc_subMenu, StringResources.button_ok, StringResources.button_Cancel);
@@ -170,7 +170,7 @@ namespace BrasaRex.Views.TransactionLimit
                                 {
                                     GenernalPopup.PopUpMessage(TransactionLimitResources.title_OTP_Failed,
                                      otp.ErrorMessage,
-                                      StringResources.button_confirm, StringResources.button_Cancel,
+                                      StringResources.button_CONFIRM, StringResources.button_Cancel,
                                       async () =>
                                       {
                                           var result = await DisplayAlert(StringResources.UserProfileResources_MainPage_confirm_logout_return_user_title_subMenu, StringResources.UserProfileResources_MainPage_confirm_logout_return_user_desc_subMenu, StringResources.button_ok, StringResources.button_Cancel);
@@ -251,7 +251,7 @@ namespace BrasaRex.Views.TransactionLimit
                                 {
                                     GenernalPopup.PopUpMessage(TransactionLimitResources.title_OTP_Failed,
                                     otp.ErrorMessage,
-                                     StringResources.button_confirm, StringResources.button_Cancel,
+                                     StringResources.button_CONFIRM, StringResources.button_Cancel,
                                      async () =>
                                      {
                                          var confirmLogout = await DisplayAlert(StringResources.UserProfileResources_MainPage_confirm_logout_return_user_title_subMenu, StringResources.UserProfileResources_MainPage_confirm_logout_return_user_desc_subMenu, StringResources.button_ok, StringResources.button_Cancel);
@@ -323,7 +323,7 @@ namespace BrasaRex.Views.TransactionLimit
                                 {
                                     GenernalPopup.PopUpMessage(TransactionLimitResources.title_OTP_Failed,
                                      otp.ErrorMessage,
-                                      StringResources.button_confirm, StringResources.button_Cancel,
+                                      StringResources.button_CONFIRM, StringResources.button_Cancel,
                                       async () =>
                                       {
                                           var result = await DisplayAlert(StringResources.UserProfileResources_MainPage_confirm_logout_return_user_title_subMenu, StringResources.UserProfileResources_MainPage_confirm_logout_return_user_desc_subMenu, StringResources.button_ok, StringResources.button_Cancel);

@@ -75,7 +75,7 @@ namespace BrasaRex.Views.Transfer
             {
                 this.image = new Image
                 {
-                    Source = ImageSource.FromResource("BrasaRex.Images.Favorite.default_Fav_Bill.png", null),
+                    Source = ImageSource.FromResource("BrasaRex.Images.Favorite.default_Fav_Bill.png"),
                     WidthRequest = 40,
                     HeightRequest = 40,
                     VerticalOptions = LayoutOptions.Center,

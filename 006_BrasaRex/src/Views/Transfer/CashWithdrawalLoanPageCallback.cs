@@ -37,12 +37,12 @@ namespace BrasaRex.Views.Transfer
 		public View CreateFromAccountSelectionView(IAccountSelectionViewCallback callback, object selectedAccount = null)
         {
 			// from VALNETIX => VALNETIX
-			return new FromAccountSelectionView(callback, FromAccounts: false, 
-												FromSaving: false, FromCurrent: false, 
-												FromFixed: false, FromLoan: false, 
-												FromCredit: false, FromVALNETIXOnly : true, 
-												ToAccount: false, ToVALNETIXAccount: false, ToVALNETIXNominee: false,
-												Limited: decimal.Zero);
+			return new FromAccountSelectionView(callback, false, 
+												false, false, 
+												false, false, 
+												false, true, 
+												false, false, false,
+												decimal.Zero);
         }
 
         public View CreateToAccountSelectionView(IAccountSelectionViewCallback callback, object selectedAccount = null)

@@ -39,12 +39,12 @@ namespace BrasaRex.Views.Transfer
         public View CreateFromAccountSelectionView(IAccountSelectionViewCallback callback, object selectedAccount = null)
         {
             // Same as the loan flow except FromFixed is true.
-            return new FromAccountSelectionView(callback, FromAccounts: false,
-                                                FromSaving: false, FromCurrent: false,
-                                                FromFixed: true, FromLoan: false,
-                                                FromCredit: false, FromVALNETIXOnly: true,
-                                                ToAccount: false, ToVALNETIXAccount: false, ToVALNETIXNominee: false,
-                                                Limited: decimal.Zero);
+            return new FromAccountSelectionView(callback, false,
+                                                false, false,
+                                                true, false,
+                                                false, true,
+                                                false, false, false,
+                                                decimal.Zero);
         }
 
         public View CreateToAccountSelectionView(IAccountSelectionViewCallback callback, object selectedAccount = null)

@@ -13,7 +13,6 @@ using BrasaRex.Views.Custom;
 using Rg.Plugins.Popup.Services;
 using System.Collections.Generic;
 using BrasaRex.Views.TransactionLimit;
-using BrasaRex.Views.App;
 using System.Threading.Tasks;
 using System.Collections.Generic;
 

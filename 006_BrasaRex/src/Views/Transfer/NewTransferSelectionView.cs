@@ -83,7 +83,7 @@ namespace BrasaRex.Views.Transfer
 
             ownLabel = new Label
             {
-                Text = Resources.TransferResources.newtransfer_own,
+                Text = BrasaRex.Resources.TransferResources.newtransfer_own,
                 Style = (Style)Application.Current.Resources["Style-Label-Action"],
                 HorizontalTextAlignment = TextAlignment.Center,
                 VerticalTextAlignment = TextAlignment.Center,
@@ -93,7 +93,7 @@ namespace BrasaRex.Views.Transfer
 
             otherLabel = new Label
             {
-                Text = Resources.TransferResources.newtransfer_other,
+                Text = BrasaRex.Resources.TransferResources.newtransfer_other,
                 Style = (Style)Application.Current.Resources["Style-Label-Action"],
                 HorizontalTextAlignment = TextAlignment.Center,
                 VerticalTextAlignment = TextAlignment.Center,
@@ -103,7 +103,7 @@ namespace BrasaRex.Views.Transfer
 
             promptPayLabel = new Label
             {
-                Text = Resources.TransferResources.newtransfer_promptpay,
+                Text = BrasaRex.Resources.TransferResources.newtransfer_promptpay,
                 Style = (Style)Application.Current.Resources["Style-Label-Action"],
                 HorizontalTextAlignment = TextAlignment.Center,
                 VerticalTextAlignment = TextAlignment.Center,

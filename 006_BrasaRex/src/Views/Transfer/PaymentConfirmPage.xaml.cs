@@ -96,17 +96,17 @@ namespace BrasaRex.Views.Transfer
                         // If the URL loader returns null or throws, the bundled default biller
                         // image is used, so the "to" row always has an image. The image for the
                         // result page is only set when the load works; otherwise it stays null.
-                        toAccountImageSource = ImageUtils.GetImageResourceFromUrl(uri) ?? ImageSource.FromResource("BrasaRex.Images.Transfer.result_biller_default.png", null);
+                        toAccountImageSource = ImageUtils.GetImageResourceFromUrl(uri) ?? ImageSource.FromResource("BrasaRex.Images.Transfer.result_biller_default.png");
                         displayToAccountImageForResult = toAccountImageSource;
                     }
                     catch (Exception)
                     {
-                        toAccountImageSource = ImageSource.FromResource("BrasaRex.Images.Transfer.result_biller_default.png", null);
+                        toAccountImageSource = ImageSource.FromResource("BrasaRex.Images.Transfer.result_biller_default.png");
                     }
                 }
                 else
                 {
-                    toAccountImageSource = ImageSource.FromResource("BrasaRex.Images.Transfer.result_biller_default.png", null);
+                    toAccountImageSource = ImageSource.FromResource("BrasaRex.Images.Transfer.result_biller_default.png");
                 }
 
                 // Read toAccountName

@@ -65,19 +65,19 @@ namespace BrasaRex.Views.Transfer
             {
                 if (Transaction.FrAccType == (int)ACCOUNTTYPE.BILLER)
                 {
-                    fromSourceImage = ImageSource.FromResource("BrasaRex.Images.Transfer.circle_biller.png", null);
+                    fromSourceImage = ImageSource.FromResource("BrasaRex.Images.Transfer.circle_biller.png");
                 }
                 else if (Transaction.FrAccType == (int)ACCOUNTTYPE.CITIZENID)
                 {
-                    fromSourceImage = ImageSource.FromResource("BrasaRex.Images.Apply.confirm_citizen_id.png", null);
+                    fromSourceImage = ImageSource.FromResource("BrasaRex.Images.Apply.confirm_citizen_id.png");
                 }
                 else if (Transaction.FrAccType == (int)ACCOUNTTYPE.MOBILE)
                 {
-                    fromSourceImage = ImageSource.FromResource("BrasaRex.Images.Apply.confirm_mobile.png", null);
+                    fromSourceImage = ImageSource.FromResource("BrasaRex.Images.Apply.confirm_mobile.png");
                 }
                 else if (Transaction.FrAccType == (int)ACCOUNTTYPE.EWALLET)
                 {
-                    fromSourceImage = ImageSource.FromResource("BrasaRex.Images.Transfer.confirm_ewallet.png", null);
+                    fromSourceImage = ImageSource.FromResource("BrasaRex.Images.Transfer.confirm_ewallet.png");
                 }
                 else if (Transaction.FrAccType == (int)ACCOUNTTYPE.AFTAP)
                 {
@@ -99,19 +99,19 @@ namespace BrasaRex.Views.Transfer
             {
                 if (Transaction.ToAccType == (int)ACCOUNTTYPE.BILLER)
                 {
-                    toSourceImage = ImageSource.FromResource("BrasaRex.Images.Transfer.circle_biller.png", null);
+                    toSourceImage = ImageSource.FromResource("BrasaRex.Images.Transfer.circle_biller.png");
                 }
                 else if (Transaction.ToAccType == (int)ACCOUNTTYPE.CITIZENID)
                 {
-                    toSourceImage = ImageSource.FromResource("BrasaRex.Images.Apply.confirm_citizen_id.png", null);
+                    toSourceImage = ImageSource.FromResource("BrasaRex.Images.Apply.confirm_citizen_id.png");
                 }
                 else if (Transaction.ToAccType == (int)ACCOUNTTYPE.MOBILE)
                 {
-                    toSourceImage = ImageSource.FromResource("BrasaRex.Images.Apply.confirm_mobile.png", null);
+                    toSourceImage = ImageSource.FromResource("BrasaRex.Images.Apply.confirm_mobile.png");
                 }
                 else if (Transaction.ToAccType == (int)ACCOUNTTYPE.EWALLET)
                 {
-                    toSourceImage = ImageSource.FromResource("BrasaRex.Images.Transfer.confirm_ewallet.png", null);
+                    toSourceImage = ImageSource.FromResource("BrasaRex.Images.Transfer.confirm_ewallet.png");
                 }
                 else if (Transaction.ToAccType == (int)ACCOUNTTYPE.AFTAP)
                 {

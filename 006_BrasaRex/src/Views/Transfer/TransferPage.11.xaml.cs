@@ -21,26 +21,11 @@ using BrasaRex.Schedules.TransferSchedules;
 
 using BrasaRex.Views.Custom;
 using BrasaRex.Views.TransactionLimit;
-using RateEntity = BrasaRex.DTO.RateEntity;
 
 namespace BrasaRex.Views.Transfer
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class TransferPage : ContentPage
     {
-        /// <summary>
-        /// Numeric values are explicit so that persisted or compared states keep their meaning;
-        /// BackToState is given EnterAmount from the PromptPay callback.
-        /// </summary>
-        public enum TransferPageState
-        {
-            SelectFromAccount = 0,
-            SelectToAccount = 1,
-            EnterAmount = 2,
-            Preview = 3,
-            NewWealthEnterAmount = 4,
-        }
-
         /// <summary>
         /// Advances the flow one step. EnterAmount submits the amount and slides in the preview,
         /// Preview hands off to the callback, and NewWealthEnterAmount checks the schedule and then

@@ -21,7 +21,8 @@ namespace BrasaRex.Views.Transfer
             SelectToAccount,
             EnterAmount,
             Preview,
-            NewWealthEnterAmount
+            NewWealthEnterAmount,
+            WealthPreview
         }
 
         public async void UpdateDisplay()

@@ -3,14 +3,12 @@ using System.Linq;
 using BrasaRex.AppText;
 using BrasaRex.DTO;
 using BrasaRex.Services;
-using BrasaRex.Animation;
 using BrasaRex.Managers;
 using BrasaRex.SAL;
 using BrasaRex.Utils;
 using BrasaRex.Views.Custom;
 using BrasaRex.Views.Statement.FSS;
 using Rg.Plugins.Popup.Extensions;
-using Status = BrasaRex.DTO.Status;
 using BrasaRex.DTO.Model;
 using BrasaRex.DTO.Service;
 using BrasaRex.Views.TransferLanding;
@@ -22,7 +20,6 @@ using BrasaRex.Extensions;
 using BrasaRex.SAL.Analytics;
 using SkiaSharp;
 using SkiaSharp.Views.Forms;
-using IResourceService = BrasaRex.Services.IResourceService;
 
 namespace BrasaRex.Views.Transfer
 {	

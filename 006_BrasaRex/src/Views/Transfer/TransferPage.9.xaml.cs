@@ -211,7 +211,7 @@ namespace BrasaRex.Views.Transfer
                         // The as cast gives null when FromAccount is not an AccountEntity, and
                         // that null is passed on to GetCurrencyAccountLabel.
                         AccountEntity accEntity = FromAccount as AccountEntity;
-                        SelectAccImage.Source = ImageSource.FromResource("BrasaRex.Images.Transfer.MF_selectAcc.png", null);
+                        SelectAccImage.Source = ImageSource.FromResource("BrasaRex.Images.Transfer.MF_selectAcc.png");
                         GetCurrencyAccountLabel(accEntity);
                         GetAssetCompImage();
                         // These fixed offsets differ from the -55 set just below. The background

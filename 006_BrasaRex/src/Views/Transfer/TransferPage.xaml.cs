@@ -194,7 +194,7 @@ namespace BrasaRex.Views.Transfer
             if (_currentState == TransferPageState.NewWealthEnterAmount && !rsp)
             {
                 SelectAccImage.Source =
-                ImageSource.FromResource("BrasaRex.Images.Transfer.MF_selectAcc.png", null);
+                ImageSource.FromResource("BrasaRex.Images.Transfer.MF_selectAcc.png");
                 GetCurrencyAccountLabel(accountEntity);
             }
             else if (_currentState == TransferPageState.NewWealthEnterAmount && rsp && SelectAccImage.IsVisible)
@@ -306,12 +306,12 @@ namespace BrasaRex.Views.Transfer
                 {
                     if (String.IsNullOrEmpty(Note))
                     {
-                        NoteIconImageBillAlert.Source = ImageSource.FromResource("BrasaRex.Images.Transfer.transfer_note.png", null);
+                        NoteIconImageBillAlert.Source = ImageSource.FromResource("BrasaRex.Images.Transfer.transfer_note.png");
                         NoteDetailLabelBillAlert.Text = TransferResources.transfer_label_add_note;
                     }
                     else
                     {
-                        NoteIconImageBillAlert.Source = ImageSource.FromResource("BrasaRex.Images.Transfer.transfer_note_edited.png", null);
+                        NoteIconImageBillAlert.Source = ImageSource.FromResource("BrasaRex.Images.Transfer.transfer_note_edited.png");
                         NoteDetailLabelBillAlert.Text = TransferResources.transfer_label_edit_note;
                     }
                 }
@@ -319,12 +319,12 @@ namespace BrasaRex.Views.Transfer
                 {
                     if (String.IsNullOrEmpty(Note))
                     {
-                        NoteIconImage.Source = ImageSource.FromResource("BrasaRex.Images.Transfer.transfer_note.png", null);
+                        NoteIconImage.Source = ImageSource.FromResource("BrasaRex.Images.Transfer.transfer_note.png");
                         NoteDetailLabel.Text = TransferResources.transfer_label_add_note;
                     }
                     else
                     {
-                        NoteIconImage.Source = ImageSource.FromResource("BrasaRex.Images.Transfer.transfer_note_edited.png", null);
+                        NoteIconImage.Source = ImageSource.FromResource("BrasaRex.Images.Transfer.transfer_note_edited.png");
                         NoteDetailLabel.Text = TransferResources.transfer_label_edit_note;
                     }
                 }
@@ -333,12 +333,12 @@ namespace BrasaRex.Views.Transfer
             {
                 if (String.IsNullOrEmpty(Note))
                 {
-                    NoteIconImage.Source = ImageSource.FromResource("BrasaRex.Images.Transfer.transfer_note.png", null);
+                    NoteIconImage.Source = ImageSource.FromResource("BrasaRex.Images.Transfer.transfer_note.png");
                     NoteDetailLabel.Text = TransferResources.transfer_label_add_note;
                 }
                 else
                 {
-                    NoteIconImage.Source = ImageSource.FromResource("BrasaRex.Images.Transfer.transfer_note_edited.png", null);
+                    NoteIconImage.Source = ImageSource.FromResource("BrasaRex.Images.Transfer.transfer_note_edited.png");
                     NoteDetailLabel.Text = TransferResources.transfer_label_edit_note;
                 }
             }
@@ -356,11 +356,11 @@ namespace BrasaRex.Views.Transfer
                 rspSubScheduleDetailLabel.IsVisible = false;
                 if (Schedule.RecurringType == RecurringType.Now)
                 {
-                    ScheduleIconImage.Source = ImageSource.FromResource("BrasaRex.Images.Transfer.transfer_schedule.png", null);
+                    ScheduleIconImage.Source = ImageSource.FromResource("BrasaRex.Images.Transfer.transfer_schedule.png");
                 }
                 else
                 {
-                    ScheduleIconImage.Source = ImageSource.FromResource("BrasaRex.Images.Transfer.transfer_schedule_edited.png", null);
+                    ScheduleIconImage.Source = ImageSource.FromResource("BrasaRex.Images.Transfer.transfer_schedule_edited.png");
                 }
                 if (Schedule.RecurringType == RecurringType.Now)
                 {
@@ -405,11 +405,11 @@ namespace BrasaRex.Views.Transfer
             {
                 if (Schedule.RecurringType == RecurringType.Now)
                 {
-                    ScheduleIconImage.Source = ImageSource.FromResource("BrasaRex.Images.Transfer.transfer_schedule.png", null);
+                    ScheduleIconImage.Source = ImageSource.FromResource("BrasaRex.Images.Transfer.transfer_schedule.png");
                 }
                 else
                 {
-                    ScheduleIconImage.Source = ImageSource.FromResource("BrasaRex.Images.Transfer.transfer_schedule_edited.png", null);
+                    ScheduleIconImage.Source = ImageSource.FromResource("BrasaRex.Images.Transfer.transfer_schedule_edited.png");
                 }
                 if (Schedule.RecurringType == RecurringType.Now)
                 {

@@ -6,6 +6,36 @@ namespace BrasaRex.Views.Transfer
 {
     public partial class TransferResultPage : ContentPage
     {
+        StackLayout ReceiptMainContent;
+        Label ReceiptHeaderLabel;
+        Label ReceiptTransactionDateLabel;
+        Label lblCopy;
+        Image headerBackgroundImage;
+        Image serverBackgroundImage;
+        Image ShadowBox;
+        Image FooterZipZapImage;
+        CustomFrame MainFrame;
+        StackLayout MainContent;
+        Label HeaderLabel;
+        Label TransactionDateLabel;
+        Grid FromToGrid;
+        Label FromLabel;
+        Label ToLabel;
+        Image FromAccImage;
+        Image ToAccImage;
+        Label FromAccNameLabel;
+        Label ToAccNameLabel;
+        Label FromAccNoLabel;
+        Label ToAccNoLabel;
+        Image MainImageTransaction;
+        AbsoluteLayout MainAction;
+        Label RemarkLabel;
+        Image SaveActionImage;
+        Label SaveActionLabel;
+        Image FavoriteActionImage;
+        Image ShareActionImage;
+        Button DoneButton;
+
         /// <summary>
         /// Children added later draw on top, so the white cover added right after ReceiptView hides
         /// the receipt from the visible page while it stays laid out for rendering. Keep that

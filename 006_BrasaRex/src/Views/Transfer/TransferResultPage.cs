@@ -369,7 +369,7 @@ namespace BrasaRex.Views.Transfer
 						if (!autoSave)
 						{
 							manualSaved = true;
-							SaveActionImage.Source = ImageSource.FromResource("BrasaRex.Images.Transfer.result_save_edited.png", null);
+							SaveActionImage.Source = ImageSource.FromResource("BrasaRex.Images.Transfer.result_save_edited.png");
 							SaveActionLabel.Text = TransferResources.result_action_saved;
 						}
 
@@ -461,7 +461,7 @@ namespace BrasaRex.Views.Transfer
 				else
 				{
                     added = true;
-					FavoriteActionImage.Source = ImageSource.FromResource("BrasaRex.Images.Transfer.result_favorite_edited.png", null);
+					FavoriteActionImage.Source = ImageSource.FromResource("BrasaRex.Images.Transfer.result_favorite_edited.png");
 					TopNotificationView.ShowTopNotification(this, TransferResources.result_message_added_to_favorite, TransferResources.result_message_button_edit, async (sender2, e2) =>
 					{
 						TransactionFavoriteList data = new TransactionFavoriteList();
@@ -578,7 +578,7 @@ namespace BrasaRex.Views.Transfer
 				else
 				{
                     added = true;
-					FavoriteActionImage.Source = ImageSource.FromResource("BrasaRex.Images.Transfer.result_favorite_edited.png", null);
+					FavoriteActionImage.Source = ImageSource.FromResource("BrasaRex.Images.Transfer.result_favorite_edited.png");
 					TopNotificationView.ShowTopNotification(this, TransferResources.result_message_added_to_favorite, TransferResources.result_message_button_edit, async (sender2, e2) =>
 						{
 							// The favourite is fetched again by the ID returned from the add call,

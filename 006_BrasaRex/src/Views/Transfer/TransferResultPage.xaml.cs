@@ -7,7 +7,6 @@ using BrasaRex.Resources;
 using BrasaRex.SAL;
 using BrasaRex.Services;
 using BrasaRex.ServicesAPI;
-using BrasaRex.Views.Application;
 using BrasaRex.Views.Custom;
 using BrasaRex.Views.PinCode;
 using Plugin.Permissions.Abstractions;

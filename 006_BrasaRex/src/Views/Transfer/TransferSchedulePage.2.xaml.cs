@@ -13,7 +13,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace BrasaRex.Views.Transfer {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class TransferSchedulePage : ContentPage {
         /// <summary>
         /// Set to this page in InitializeComponent and used as the stack's BindingContext, so paths

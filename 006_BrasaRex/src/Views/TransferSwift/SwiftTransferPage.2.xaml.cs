@@ -12,7 +12,6 @@ using Xamarin.Forms.Xaml;
 
 namespace BrasaRex.Views.TransferSwift
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SwiftTransferPage : ContentPage
     {
         public enum SwiftTransferPageState

@@ -43,15 +43,15 @@ namespace BrasaRex.Views.TransferSwift
             // Create the same FromAccountSelectionView
             var fromAccountSelectionView = new FromAccountSelectionView(
                 callback,
-                isBlockNotCASASavingFromTransfer: false,
-                isBlockNotCASACurrentFromTransfer: false,
-                isBlockODFromTransfer: false,
-                isPayment: false,
-                        isBillPayment: false,
-                        isInterTransfer: false,
-                        isOnlyRedeemAmount: true,
-                        isEnableReceivingSideIsFixedTerm: false,
-                        isTransferToFixedTerm: false);
+                false,
+                false,
+                false,
+                false,
+                        false,
+                        false,
+                        true,
+                        false,
+                        false);
 
             return fromAccountSelectionView;
         }

@@ -10,7 +10,6 @@ using Xamarin.Forms.Xaml;
 
 namespace BrasaRex.Views.TransferSwift
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class TransferInfoPage : DisableDarkModePage
     {
         private SyrorelBackNavigationBar CloseNavigationBar;

@@ -7,7 +7,6 @@ using Xamarin.Essentials;
 
 namespace BrasaRex.Views.TransferSwift
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class TransferResultPage : ContentPage
     {
         TransferResultViewModel viewModel;

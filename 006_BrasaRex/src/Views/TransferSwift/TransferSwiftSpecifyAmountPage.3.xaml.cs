@@ -23,7 +23,6 @@ using CustomControl.Layout.SwitchButton;
 
 namespace BrasaRex.Views.TransferSwift
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class TransferSwiftSpecifyAmountPage : DisableDarkModePage
     {
     }

@@ -6,9 +6,19 @@ using Xamarin.Forms.Xaml;
 
 namespace BrasaRex.Views.TravelCard
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AccountDetailPage : DisableDarkModePage
     {
+        ScrollView MainScrollView;
+        RowDefinition MenuRow;
+        Image BackgroundImageView;
+        AbsoluteLayout CardDetailsLayout;
+        Image CardImage;
+        StackLayout CardStatusLayout;
+        DisableSelectionListView listView;
+        Button THBWithdrawButton;
+        Button THBTopUpButton;
+        ActivityIndicator Indicator;
+
         public AccountDetailPage()
         {
             InitializeComponent ();

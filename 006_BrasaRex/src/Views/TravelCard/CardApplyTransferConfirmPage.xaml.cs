@@ -36,9 +36,9 @@ namespace BrasaRex.Views.TravelCard
 
             AddFromToAccount(transaction, fromAccount);
             AddFeeDetail(transaction);
-            MainLayout.Children.Add(new SYRORELConfirmView(ImageSource.FromResource("BrasaRex.Images.Common.transfer_confrefno.png", null), TransferResources.confirm_label_refno, transaction.RefNo));
+            MainLayout.Children.Add(new SYRORELConfirmView(ImageSource.FromResource("BrasaRex.Images.Common.transfer_confrefno.png"), TransferResources.confirm_label_refno, transaction.RefNo));
             // A missing transaction date is shown as "-".
-            MainLayout.Children.Add(new SYRORELConfirmView(ImageSource.FromResource("BrasaRex.Images.Common.transfer_confdate.png", null), TransferResources.confirm_label_transaction_date, transaction.TranDateTime == null ? "-" : transaction.TranDateTime?.ToDateTimeStringFormat()));
+            MainLayout.Children.Add(new SYRORELConfirmView(ImageSource.FromResource("BrasaRex.Images.Common.transfer_confdate.png"), TransferResources.confirm_label_transaction_date, transaction.TranDateTime == null ? "-" : transaction.TranDateTime?.ToDateTimeStringFormat()));
             // The fee notes are added last, so they appear below the reference number and date.
             if(transaction.TransferFee != null)
             {
@@ -63,7 +63,7 @@ namespace BrasaRex.Views.TravelCard
             // counts as an empty string, so it gets length 0 and no flag.
             var toAccountNo = PrinoMex.Current.IsEntryNo ? AccountUtils.GetDisplayAccountNo(transaction.ToAccNo, transaction.ToAccNo.GetValueOrDefault("").Length == 15) : AccountUtils.GetTypeMaskAccount(transaction.ToAccNo, transaction.ToAccNo.GetValueOrDefault("").Length == 15);
 
-            SYRORELConfirmView toView = new SYRORELConfirmView(ImageSource.FromResource(icon, null), 
+            SYRORELConfirmView toView = new SYRORELConfirmView(ImageSource.FromResource(icon), 
                 transaction.TransactionType.ToString().StartsWith("Transfer", StringComparison.Ordinal) ? TransferResources.confirm_label_transfer_to : TransferResources.confirm_label_to, 
                 toAccountName, 
                 new string[] { toAccountNo }, 0, 0, true);
@@ -86,7 +86,7 @@ namespace BrasaRex.Views.TravelCard
             // "1,234.50 THB".
             string value = $"{transaction.Amount:N2}" + " THB";
             string title = TransferResources.confirm_label_amount;
-            MainLayout.Children.Add(new SYRORELConfirmView(ImageSource.FromResource("BrasaRex.Images.Common.transfer_confamount.png", null), title, value, extraNote.ToArray(), titleColor: color));
+            MainLayout.Children.Add(new SYRORELConfirmView(ImageSource.FromResource("BrasaRex.Images.Common.transfer_confamount.png"), title, value, extraNote.ToArray(), titleColor: color));
         }
         private void AddExtraNote(decimal? transferFee)
         {

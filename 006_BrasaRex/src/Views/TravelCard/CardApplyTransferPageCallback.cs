@@ -28,17 +28,17 @@ namespace BrasaRex.Views.TravelCard
         {
             // Only current and savings accounts can be picked, and balances stay hidden.
             return new FromAccountSelectionView(
-                callback: callback,
-                isHideNAVCash: false,
-                isCheckEditeble: false,
-                isHideSaving: false,
-                isHideCurrent: false,
-                isHideCredit: false,
-                isOnlySelectingCASA: true,
-                isHideBalance: true,
-                isHideBilling: false,
-                isHideOutstanding: false,
-                isHideCreditLimit: false);
+                callback,
+                false,
+                false,
+                false,
+                false,
+                false,
+                true,
+                true,
+                false,
+                false,
+                false);
         }
 
         public Task<bool> OnFromAccountSelected(CardApplyTransferPage page, object selectedAccount)

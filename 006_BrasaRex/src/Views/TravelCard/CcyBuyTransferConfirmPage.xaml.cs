@@ -13,7 +13,6 @@ using BrasaRex.Views.Custom;
 
 namespace BrasaRex.Views.TravelCard
 {
-    [XamlFilePath("Views/TravelCard/Buy/CcyBuyTransferConfirmPage.xaml")]
     public partial class CcyBuyTransferConfirmPage : ContentPage
     {
         private BuyInquiryResponse _response;

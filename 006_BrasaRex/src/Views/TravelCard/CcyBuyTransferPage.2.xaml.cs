@@ -11,7 +11,6 @@ using BrasaRex.SAL;
 
 namespace BrasaRex.Views.TravelCard
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CcyBuyTransferPage : ContentPage
     {
         /// <summary>

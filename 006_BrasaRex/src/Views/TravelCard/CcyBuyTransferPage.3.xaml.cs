@@ -7,6 +7,43 @@ namespace BrasaRex.Views.TravelCard {
     
     
     public partial class CcyBuyTransferPage : global::Xamarin.Forms.ContentPage {
+        CcyBuyTransferPage _page;
+        AbsoluteLayout PageLayout;
+        Grid PreviewPanel;
+        AbsoluteLayout AmountPreviewPanel;
+        BoxView LinePreview;
+        Label NoteIconLabel;
+        AbsoluteLayout NoteIconImageWrapper;
+        Image NoteIconImage;
+        Label NoteDetailLabel;
+        ScrollView ConfirmPanel;
+        StackLayout ConfirmLayout;
+        AbsoluteLayout AmountPanel;
+        Label AmountHeaderLabel;
+        StackLayout STAmount;
+        Label AmountLabel;
+        StackLayout STCrossBorder;
+        Label CBAmountLabel;
+        Label CBCurrencyLabel;
+        Label LocalAmountLabel;
+        Label LocalCurrencyCodeLabel;
+        Label AvailableLabel;
+        AbsoluteLayout BackgroundView;
+        AndroidBlurImage BackgroundImageView;
+        SyrorelWhiteBackNavigationBar BackNavigationBar;
+        CustomLabel PageTitleLabel;
+        AbsoluteLayout AccountSelectionPanel;
+        CircleImage FromAccountImage;
+        CustomLabel FromAccountLabel;
+        CustomLabel FromAccountSmallLabel;
+        Image ArrowImage;
+        Image Pointer;
+        Image ToAccountImage;
+        CustomLabel ToAccountLabel;
+        CustomLabel ToAccountSmallLabel;
+        BoxView CurtainView;
+        Button NextButton;
+
         
         /// <summary>
         /// Children draw in insertion order, so the white curtain (below 240) covers the hidden

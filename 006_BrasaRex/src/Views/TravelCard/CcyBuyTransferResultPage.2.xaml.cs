@@ -6,9 +6,33 @@ using Xamarin.Forms.Xaml;
 
 namespace BrasaRex.Views.TravelCard
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CcyBuyTransferResultPage : ContentPage
     {
+        StackLayout ReceiptMainContent;
+        Label ReceiptHeaderLabel;
+        Label ReceiptTransactionDateLabel;
+        Label lblCopy;
+        Image headerBackgroundImage;
+        Image serverBackgroundImage;
+        StackLayout MainContent;
+        Label HeaderLabel;
+        Label TransactionDateLabel;
+        Grid FromToGrid;
+        Label FromLabel;
+        Label ToLabel;
+        Image FromAccImage;
+        Image ToAccImage;
+        Label FromAccNameLabel;
+        Label ToAccNameLabel;
+        Label FromAccNoLabel;
+        Label ToAccNoLabel;
+        Image MainImageTransaction;
+        AbsoluteLayout SaveAction;
+        Image SaveActionImage;
+        Label SaveActionLabel;
+        AbsoluteLayout ShareAction;
+        Image ShareActionImage;
+
         /// <summary>
         /// Children are layered in add order, so ReceiptView sits under the white page background
         /// and stays hidden on screen while still laid out for image capture. The card margin

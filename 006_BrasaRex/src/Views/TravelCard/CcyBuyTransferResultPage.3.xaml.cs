@@ -8,7 +8,6 @@ using Xamarin.Forms.Xaml;
 
 namespace BrasaRex.Views.TravelCard
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CcyBuyTransferResultPage : ContentPage
     {
         /// <summary>

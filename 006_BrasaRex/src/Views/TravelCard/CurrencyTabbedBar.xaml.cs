@@ -7,10 +7,6 @@ using System.Collections.ObjectModel;
 
 namespace BrasaRex.Views.TravelCard
 {
-    /// <summary>
-    /// Called with the currency code of the newly selected tab.
-    /// </summary>
-    public delegate Task LoadTransaction(string ccy);
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CurrencyTabbedBar : ContentView
     {

@@ -17,7 +17,6 @@ using static Newtonsoft.Json.JsonConvert;
 
 namespace BrasaRex.Views.TravelCard
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class EditAddressPage : ContentPage
     {
         #region -- Private --

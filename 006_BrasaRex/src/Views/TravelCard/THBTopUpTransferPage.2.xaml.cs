@@ -210,7 +210,7 @@ namespace BrasaRex.Views.TravelCard
 
                     if (!string.IsNullOrEmpty(tranEntity.Ref1))
                     {
-                        ConfirmLayout.Children.Add(new SYRORELConfirmView(Helpers.Bootstrapper.ImageSource("Common.transfer_confref.png"), TransferResources.scantopay_ref1, tranEntity.Ref1, null, 15));
+                        ConfirmLayout.Children.Add(new SYRORELConfirmView(ImageSource.FromResource("BrasaRex.Images.Common.transfer_confref.png"), TransferResources.scantopay_ref1, tranEntity.Ref1, null, 15));
                     }
                     if (!string.IsNullOrEmpty(tranEntity.Ref2))
                     {
@@ -222,7 +222,7 @@ namespace BrasaRex.Views.TravelCard
                     }
                     // The fee always uses two decimals, e.g. 15 is shown as "+15.00 THB",
                     // independent of MaximumFractionDigits.
-                    ConfirmLayout.Children.Add(new SYRORELConfirmView(Helpers.Bootstrapper.ImageSource("Common.transfer_confamount.png"), TransferResources.scantopay_Fee, string.Format("+{0} THB", string.Format("{0:N2}", tranEntity.TransferFee)), null, 10));
+                    ConfirmLayout.Children.Add(new SYRORELConfirmView(ImageSource.FromResource("BrasaRex.Images.Common.transfer_confamount.png"), TransferResources.scantopay_Fee, string.Format("+{0} THB", string.Format("{0:N2}", tranEntity.TransferFee)), null, 10));
                     UpdateFromAccountDisplay();
                     UpdateToAccountDisplay();     
                     UpdateBackNavigationBar();

@@ -38,17 +38,17 @@ namespace BrasaRex.Views.TravelCard
             // Among the account kinds this call lists, only the cash card account kind and travel
             // card currencies are allowed as sources.
             return new FromAccountSelectionView(callback,
-                                                isAllowAnyAccount: false,
-                                                isAllowSavingAccount: false,
-                                                isAllowFixedDepositAccount: false,
-                                                isAllowLoanAccount: false,
-                                                isAllowTravelCardAccount: false,
-                                                isAllowRabbitCashCardAccount: true,
-                                                isAllowTravelCardCurrency: true,
-                                                isAllowUSD: false,
-                                                isAllowBlocking: false,
-                                                isAllowBlockedWhenCredit: false,
-                                                creditedMinimumbalance: decimal.Zero);
+                                                false,
+                                                false,
+                                                false,
+                                                false,
+                                                false,
+                                                true,
+                                                true,
+                                                false,
+                                                false,
+                                                false,
+                                                decimal.Zero);
         }
 
         public async Task<bool> OnFromAccountSelected(THBTopUpTransferPage page, object selectedAccount)
@@ -160,6 +160,15 @@ namespace BrasaRex.Views.TravelCard
                     isProcessing = false;
                 }
             });
+        }
+
+        /// <summary>
+        /// Confirm from the full preview layout (isNewConfirm): the next step is the same buy
+        /// inquiry and confirm page as from the short preview.
+        /// </summary>
+        public void OnPreviewConfirmed_NextStep(THBTopUpTransferPage page, string note)
+        {
+            OnPreviewConfirmed(page, note);
         }
 
         public void UpdateFromAccountDisplay(Image imageView, Label label, Label smallLabel, Label availableLabel, object selectedAccount)

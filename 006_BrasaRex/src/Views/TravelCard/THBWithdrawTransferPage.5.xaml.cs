@@ -23,13 +23,14 @@ namespace BrasaRex.Views.TravelCard
     {
         public enum TransferPageState
         {
+            Choice,
             SelectFromAccount,
             SelectToAccount,
             EnterAmount,
             Preview
         }
 
-        private async void InsideNumClick(object sender, NumClickEventArgs e)
+        private async void InsideNumClick(object sender, NumPadEventArgs e)
         {
             if (this._currentState == TransferPageState.EnterAmount)
             {

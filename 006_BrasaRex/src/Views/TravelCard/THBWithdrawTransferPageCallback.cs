@@ -37,7 +37,7 @@ namespace BrasaRex.Views.TravelCard
 
         public View CreateToAccountSelectionView(IAccountSelectionViewCallback callback, object selectedAccount = null)
         {
-            return new FromAccountSelectionView(callback, isShowTHBWithdrawAcount: false, isUsedForTransfer: false, isUsedForCreditPayment: false, isUsedForTopup: false, isUsedForChangeTransferLimit: false, isUsedForGetCashOwner: true, isUsedForAutoTopup: true, isToAccountAfterLimit: false, isUsedForWithdrawLoanInterestTransfer: false, isUsedForOpenTD: false, limit: 0);
+            return new FromAccountSelectionView(callback, false, false, false, false, false, true, true, false, false, false, 0);
         }
 
         public async Task<bool> OnChoiceViewSelected(THBWithdrawTransferPage page)

@@ -1,4 +1,3 @@
-using BrasaRex.Helper;
 using BrasaRex.Models;
 using BrasaRex.Views.Custom;
 using System;

@@ -13,7 +13,6 @@ namespace BrasaRex.Views.TravelCard
 	using static BrasaRex.Services.NavigationUtils;
 	using SkiaSharp.Views.Forms;
 
-	[XamlCompilation (XamlCompilationOptions.Compile)]
 	public partial class THBWithdrawTransferResultPage : ContentPage
     {
 		/// <summary>

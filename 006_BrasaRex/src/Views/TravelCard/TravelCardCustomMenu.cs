@@ -101,7 +101,7 @@ namespace BrasaRex.Views.TravelCard
             // Icon
             this._icon = new Image
             {
-                Source = ImageSource.FromResource("BrasaRex.Images.TravelCard.Menu.menu_" + name + ".png", null),
+                Source = ImageSource.FromResource("BrasaRex.Images.TravelCard.Menu.menu_" + name + ".png"),
                 Aspect = Aspect.AspectFit
             };
 

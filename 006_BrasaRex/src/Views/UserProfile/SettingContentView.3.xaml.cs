@@ -1,6 +1,6 @@
 using System;
 using Xamarin.Forms;
-using BrasaRex.Views.Overview.MainPage;
+using static BrasaRex.Views.Overview.MainPage;
 using BrasaRex.Views.Custom;
 
 namespace BrasaRex.Views.UserProfile

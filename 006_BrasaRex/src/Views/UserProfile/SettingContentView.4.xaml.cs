@@ -1,6 +1,6 @@
 using BrasaRex.Resources;
 using BrasaRex.Views.Common;
-using BrasaRex.Views.Overview.MainPage;
+using static BrasaRex.Views.Overview.MainPage;
 using System;
 using System.Threading.Tasks;
 using Xamarin.Forms;

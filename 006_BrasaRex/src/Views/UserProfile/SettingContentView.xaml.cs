@@ -5,7 +5,7 @@ using System;
 using System.Threading.Tasks;
 using BrasaRex.Views.RTPPage.RTP_Transfer;
 using BrasaRex.Views.RTPPage.RTP_Withdrawal;
-using BrasaRex.Views.Overview.MainPage;
+using static BrasaRex.Views.Overview.MainPage;
 using BrasaRex.Views.RTPPage;
 using BrasaRex.Resources;
 using BrasaRex.Views.Custom;

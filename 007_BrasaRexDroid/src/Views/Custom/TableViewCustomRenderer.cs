@@ -21,7 +21,7 @@ namespace BrasaRex.Droid.Views.Custom
             }
             try
             {
-                ListView listView = Control;
+                Android.Widget.ListView listView = Control;
                 listView.Divider = new Android.Graphics.Drawables.ColorDrawable(Android.Graphics.Color.Transparent);
                 listView.DividerHeight = 0;
                 listView.SetHeaderDividersEnabled(false);

@@ -138,7 +138,7 @@ namespace Com.Evdemex.Sdk.Messaging.Model {
 		[global::System.Diagnostics.CodeAnalysis.SuppressMessage ("Trimming", "IL2026:RequiresUnreferencedCode", Justification = "Types preserved by the generator will be preserved by the runtime")]
 		[global::System.ComponentModel.EditorBrowsable (global::System.ComponentModel.EditorBrowsableState.Advanced)]
 		[global::Android.Runtime.Register (".ctor", "()V", "")]
-		public Arg () : base (IntPtr.Zero, JniHandleOwnership.DoNotTransfer)
+		public unsafe Arg () : base (IntPtr.Zero, JniHandleOwnership.DoNotTransfer)
 		{
 			// A non-zero handle means the Java side already built this instance and is attaching a
 			// managed peer to it, so a second Java object must not be created.
@@ -369,7 +369,7 @@ namespace Com.Evdemex.Sdk.Messaging.Model {
 		[global::System.Diagnostics.CodeAnalysis.SuppressMessage ("Trimming", "IL2026:RequiresUnreferencedCode", Justification = "Types preserved by the generator will be preserved by the runtime")]
 		[global::System.ComponentModel.EditorBrowsable (global::System.ComponentModel.EditorBrowsableState.Advanced)]
 		[global::Android.Runtime.Register (".ctor", "()V", "")]
-		public Args () : base (IntPtr.Zero, JniHandleOwnership.DoNotTransfer)
+		public unsafe Args () : base (IntPtr.Zero, JniHandleOwnership.DoNotTransfer)
 		{
 			// A non-zero handle means the Java instance already exists and only needs its managed
 			// peer, so creating another would leave two Java objects for one wrapper.
@@ -535,7 +535,7 @@ namespace Com.Evdemex.Sdk.Messaging.Model {
 		[global::System.Diagnostics.CodeAnalysis.SuppressMessage ("Trimming", "IL2026:RequiresUnreferencedCode", Justification = "Types preserved by the generator will be preserved by the runtime")]
 		[global::System.ComponentModel.EditorBrowsable (global::System.ComponentModel.EditorBrowsableState.Advanced)]
 		[global::Android.Runtime.Register (".ctor", "()V", "")]
-		public Conditions () : base (IntPtr.Zero, JniHandleOwnership.DoNotTransfer)
+		public unsafe Conditions () : base (IntPtr.Zero, JniHandleOwnership.DoNotTransfer)
 		{
 			// Return early when the Java object came first; only a managed-side construction
 			// should allocate a new Java instance.
@@ -799,7 +799,7 @@ namespace Com.Evdemex.Sdk.Messaging.Model {
 		[global::System.Diagnostics.CodeAnalysis.SuppressMessage ("Trimming", "IL2026:RequiresUnreferencedCode", Justification = "Types preserved by the generator will be preserved by the runtime")]
 		[global::System.ComponentModel.EditorBrowsable (global::System.ComponentModel.EditorBrowsableState.Advanced)]
 		[global::Android.Runtime.Register (".ctor", "()V", "")]
-		public Trigger () : base (IntPtr.Zero, JniHandleOwnership.DoNotTransfer)
+		public unsafe Trigger () : base (IntPtr.Zero, JniHandleOwnership.DoNotTransfer)
 		{
 			// Skip Java allocation when this peer wraps an instance Java already created.
 			if (Handle != IntPtr.Zero)

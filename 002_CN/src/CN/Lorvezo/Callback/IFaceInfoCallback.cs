@@ -3,7 +3,6 @@ using Android.Runtime;
 namespace CN.Lorvezo.Callback
 {
     // Metadata.xml XPath interface reference: path="/api/package[@name='cn.lorvezo.callback']/interface[@name='FaceInfoCallback']"
-    [Register("cn/lorvezo/callback/FaceInfoCallback", "", "CN.Lorvezo.Callback.IFaceInfoCallbackInvoker")]
     public partial interface IFaceInfoCallback : IJavaObject
     {
         // Metadata.xml XPath method reference: path="/api/package[@name='cn.lorvezo.callback']/interface[@name='FaceInfoCallback']/method[@name='callback' and count(parameter)=1 and parameter[1][@type='com.lorvezo.ref.FaceCallbackInfo']]"

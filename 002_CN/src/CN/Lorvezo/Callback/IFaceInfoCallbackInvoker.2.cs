@@ -1,4 +1,5 @@
 using Android.Runtime;
+using Java.Interop;
 using CN.Lorvezo.Jni;
 using System;
 
@@ -9,7 +10,7 @@ namespace CN.Lorvezo.Callback
     /// Java-side wrapper class being generated, because the Java type already exists.
     /// </summary>
     [global::Android.Runtime.Register("cn/lorvezo/callback/FaceInfoCallback", DoNotGenerateAcw = true)]
-    internal class IFaceInfoCallbackInvoker : global::Java.Lang.Object, global::CN.Lorvezo.Callback.IFaceInfoCallback
+    internal partial class IFaceInfoCallbackInvoker : global::Java.Lang.Object, global::CN.Lorvezo.Callback.IFaceInfoCallback
     {
         /// <summary>
         /// Held in a static field so the delegate handed to the runtime stays reachable. It is

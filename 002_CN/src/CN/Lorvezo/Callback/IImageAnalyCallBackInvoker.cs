@@ -1,4 +1,5 @@
 using Android.Runtime;
+using Java.Interop;
 using CN.Lorvezo.Jni;
 using System;
 

@@ -258,6 +258,35 @@ namespace CN.Lorvezo.Libproject {
 				JNIEnv.CopyArray (faceInfos, native_faceInfos);
 		}
 
+		// FaceInfoCallback.callback, which LiveActivity implements on the Java side.
+		[global::Android.Runtime.Register ("callback", "(Lcom/lorvezo/ref/FaceCallbackInfo;)Ljava/lang/Object;", "GetCallback_Lcom_lorvezo_ref_FaceCallbackInfo_Handler")]
+		public virtual unsafe global::Java.Lang.Object? Callback (global::CN.Lorvezo.Reference.FaceCallbackInfo? faceCallbackInfo)
+		{
+			try {
+				JniArgumentValue* __args = stackalloc JniArgumentValue [1];
+				__args [0] = new JniArgumentValue ((faceCallbackInfo == null) ? IntPtr.Zero : ((global::Java.Lang.Object) faceCallbackInfo).Handle);
+				var __rm = _members.InstanceMethods.InvokeVirtualObjectMethod ("callback.(Lcom/lorvezo/ref/FaceCallbackInfo;)Ljava/lang/Object;", this, __args);
+				return global::Java.Lang.Object.GetObject<global::Java.Lang.Object> (__rm.Handle, JniHandleOwnership.TransferLocalRef);
+			} finally {
+				GC.KeepAlive (faceCallbackInfo);
+			}
+		}
+
+		static Delegate cb_callback_Lcom_lorvezo_ref_FaceCallbackInfo_;
+		static Delegate GetCallback_Lcom_lorvezo_ref_FaceCallbackInfo_Handler ()
+		{
+			if (cb_callback_Lcom_lorvezo_ref_FaceCallbackInfo_ == null)
+				cb_callback_Lcom_lorvezo_ref_FaceCallbackInfo_ = JNINativeWrapper.CreateDelegate ((_JniMarshal_PPL_L) n_Callback_Lcom_lorvezo_ref_FaceCallbackInfo_);
+			return cb_callback_Lcom_lorvezo_ref_FaceCallbackInfo_;
+		}
+
+		static IntPtr n_Callback_Lcom_lorvezo_ref_FaceCallbackInfo_ (IntPtr jnienv, IntPtr native__this, IntPtr native_faceCallbackInfo)
+		{
+			global::CN.Lorvezo.Libproject.LiveActivity __this = global::Java.Lang.Object.GetObject<global::CN.Lorvezo.Libproject.LiveActivity> (jnienv, native__this, JniHandleOwnership.DoNotTransfer)!;
+			var faceCallbackInfo = global::Java.Lang.Object.GetObject<global::CN.Lorvezo.Reference.FaceCallbackInfo> (native_faceCallbackInfo, JniHandleOwnership.DoNotTransfer);
+			return JNIEnv.ToLocalJniHandle (__this.Callback (faceCallbackInfo));
+		}
+
 		// Metadata.xml XPath method reference: path="/api/package[@name='cn.lorvezo.libproject']/class[@name='LiveActivity']/method[@name='detectFinished' and count(parameter)=0]"
 		[global::Android.Runtime.Register ("detectFinished", "()V", "GetDetectFinishedHandler")]
 		public virtual unsafe void DetectFinished ()

@@ -4,7 +4,7 @@ namespace FENLAREX.SYROREL.DTO
     /// Announcement record. The constructor sets nothing, so an unset int reads 0, an unset bool
     /// false and an unset string null; callers cannot tell an unset value from a real 0 or false.
     /// </summary>
-    public class AnnounceContentEntity : BrasaRex.BaseEntity
+    public class AnnounceContentEntity : BrasaRex.DTO.BaseEntity
     {
         private int _contentDetailID;
         private int _contentPageID;

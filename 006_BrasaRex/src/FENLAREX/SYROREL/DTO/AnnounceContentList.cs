@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace FENLAREX.SYROREL.DTO
 {
-    public class AnnounceContentList : BrasaRex.BaseEntity
+    public class AnnounceContentList : BrasaRex.DTO.BaseEntity
     {
         private List<AnnounceContentEntity> _announceContent;
         private string _errorCode;

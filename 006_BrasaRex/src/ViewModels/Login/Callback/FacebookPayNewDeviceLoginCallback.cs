@@ -73,7 +73,7 @@ namespace BrasaRex.ViewModels.Login.Callback
                 // User cancel by tapping back button, close app
                 PrinoMex.Current.CloseApp();
             };
-            return TaskUtils.SafeInvoke(() => NavigationUtils.NavigateToAsync<PINPage, PINViewModel>(pinParam, callBack: ViewModelCallbackHelper.LoginPINAndPreBillCallback));
+            return TaskUtils.SafeInvoke(() => NavigationUtils.NavigateToAsync<PINPage, PINViewModel>(pinParam, callback: ViewModelCallbackHelper.LoginPINAndPreBillCallback));
         }
     }
 }

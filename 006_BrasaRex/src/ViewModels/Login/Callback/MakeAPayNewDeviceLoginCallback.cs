@@ -75,7 +75,7 @@ namespace BrasaRex.ViewModels.Login.Callback
                 // User cancel by tapping back button, close app
                 PrinoMex.Current.MakeAPayCloseApp();
             };
-            return TaskUtils.SafeInvoke(() => NavigationUtils.NavigateToAsync<PINPage, PINViewModel>(pinParam, callBack: MakeAPayViewModelCallbackHelper.MakeAPayLoginPINAndPreBillCallback));
+            return TaskUtils.SafeInvoke(() => NavigationUtils.NavigateToAsync<PINPage, PINViewModel>(pinParam, callback: MakeAPayViewModelCallbackHelper.MakeAPayLoginPINAndPreBillCallback));
         }
     }
 }

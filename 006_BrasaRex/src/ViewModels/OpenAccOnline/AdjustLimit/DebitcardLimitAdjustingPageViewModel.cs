@@ -11,7 +11,7 @@ using BrasaRex.ViewModels.Base;
 using BrasaRex.ViewModels.Parameters;
 using BrasaRex.Views.Common;
 using BrasaRex.Views.Custom;
-using BrasaRex.Views.Custom.SyrorelOTPBox;
+using static BrasaRex.Views.Custom.SyrorelOTPBox;
 using BrasaRex.Views.OpenAccount;
 using BrasaRex.Views.OpenAccOnline.AdjustLimit;
 using Xamarin.Forms;
@@ -167,11 +167,11 @@ namespace BrasaRex.ViewModels.OpenAccOnline.AdjustLimit
                 DebitcardAdjustLimitOTPCallback OTPCallback = new DebitcardAdjustLimitOTPCallback(_settings, isWithdrawal);
 
                 ConfirmOTPNewPage page = new ConfirmOTPNewPage(
-                   backButtonText: StringResources.button_back,
-                   headerText: StringResources.OTPPage_header_page,
-                   refCode: result.ResultValue,
+                   backButtonLabel: StringResources.button_back,
+                   titlePageHeader: StringResources.OTPPage_header_page,
+                   otpReference: result.ResultValue,
                    callback: OTPCallback,
-                   otpFlow: OTPFlow.Normal
+                   mode: OTPFlow.Normal
                    );
                 await NavigationUtils.PushPageWithTabBar(currentPage, page);
             }

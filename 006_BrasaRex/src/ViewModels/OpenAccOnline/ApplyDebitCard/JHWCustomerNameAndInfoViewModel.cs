@@ -434,7 +434,7 @@ namespace BrasaRex.ViewModels.OpenAccOnline.ApplyDebitCard
             SecondItemSelected = new Command(Secondname_Tapped);
             ThirdItemSelected = new Command(Thirdname_Tapped);
             // An embedded resource path; it must match the image's resource name in this assembly.
-            ImageSource = ImageSource.FromResource("BrasaRex.Images.OpenAccOnline.DSaving_Card.png", null);
+            ImageSource = ImageSource.FromResource("BrasaRex.Images.OpenAccOnline.DSaving_Card.png");
 
             IsChooseCase1 = true;
             IsChooseCase2 = false;

@@ -64,7 +64,7 @@ namespace BrasaRex.ViewModels.TravelCard.Transaction
 
             // The mini QR view is added last, so it always sits below the reference and any note
             // row.
-            ResultItems.Add(new SyrorelMiniQRView(transaction.QRCimagevalue));
+            ResultItems.Add(new SyrorelMiniQRView(transaction.QRCimagevalue, LayoutOptions.Center));
         }
 
         /// <summary>

@@ -58,7 +58,7 @@ namespace BrasaRex.ViewModels.TravelCard.Transaction
                 this.AddDataRow(TransferResources.result_label_note, transaction.Note);
             }
 
-            ResultItems.Add(new SyrorelMiniQRView(transaction.QRCimagevalue));
+            ResultItems.Add(new SyrorelMiniQRView(transaction.QRCimagevalue, LayoutOptions.Center));
         }
 
         private void AddAmountAndFee(string label, string totalAmountLabel, string feePattern, SellInquiryResponse transaction)

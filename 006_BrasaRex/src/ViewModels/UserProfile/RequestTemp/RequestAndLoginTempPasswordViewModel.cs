@@ -13,7 +13,6 @@ using BrasaRex.Services.Token;
 using BrasaRex.Resources;
 using BrasaRex.SAL;
 using BrasaRex.Views.Custom;
-using BrasaRex.Views.DTO;
 using BrasaRex.Views.Notification;
 using BrasaRex.Views.Register;
 using BrasaRex.Views.TermandConditions;

@@ -54,6 +54,21 @@ namespace BrasaRex.Views.Apply.AutoPay
             return false;
         }
 
+        /// <summary>
+        /// This flow takes no amount and has no preview step: the confirm page is pushed from
+        /// OnToAccountSelected.
+        /// </summary>
+        public Task<bool> OnAmountSubmitted(TransferPage page, string amount)
+        {
+            throw new NotSupportedException();
+        }
+
+        public void OnPreviewConfirmed(TransferPage page, object fromAccount, object toAccount, string amount,
+            RecurringType recurringType, DateTime startDate, DateTime endDate, string note)
+        {
+            throw new NotSupportedException();
+        }
+
         public Task<bool> OnFromAccountSelected(TransferPage page, object selectedAccount)
         {
             // A selection that is not an AccountEntity leaves fromAccount null, and the later

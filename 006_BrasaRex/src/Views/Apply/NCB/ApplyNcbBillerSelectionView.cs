@@ -1,7 +1,6 @@
 using System;
 using Xamarin.Forms;
 
-using static BrasaRex.Services.DesignUtils;
 using BrasaRex.ReadOTP;
 using ZXing;
 using BrasaRex.Services;

@@ -61,13 +61,51 @@ namespace BrasaRex.Views.Apply.NCB
             });
         }
 
+        /// <summary>
+        /// The preview is opened with both sides already chosen; these views serve only if the
+        /// page asks to change them, with the same choices as the NCB request flow.
+        /// </summary>
+        public View CreateFromAccountSelectionView(IAccountSelectionViewCallback callback, object selectedAccount = null)
+        {
+            return new FromAccountSelectionView(callback: callback, credit: false, singleTrust: false, multiTrust: false, bancAssurance: false,
+                rsp: false, investment: false, all: true, criteria_45: false, loan: false, cd: false, limit: 0M);
+        }
+
+        public View CreateToAccountSelectionView(IAccountSelectionViewCallback callback, object selectedAccount = null)
+        {
+            return new ApplyNcbBillerSelectionView(callback);
+        }
+
+        public Task<bool> OnFromAccountSelected(TransferPage page, object selectedAccount)
+        {
+            return Task.FromResult(true);
+        }
+
+        public Task<bool> OnToAccountSelected(TransferPage page, object selectedAccount)
+        {
+            return Task.FromResult(true);
+        }
+
+        /// <summary>
+        /// The fee is fixed by the request, so there is no amount to check or submit.
+        /// </summary>
+        public bool IsValidAmount(string amount)
+        {
+            return true;
+        }
+
+        public Task<bool> OnAmountSubmitted(TransferPage page, string amount)
+        {
+            throw new NotSupportedException();
+        }
+
         public void UpdateFromAccountDisplay(Image imageView, Label label, Label smallLabel, Label availableLabel, Label availableLabelQRX, object selectedAccount, Image defaultImageView)
         {
             // With no account chosen, a placeholder image and prompt are shown and the balance
             // label is left unchanged.
             if (selectedAccount == null)
             {
-                imageView.Source = ImageSource.FromResource("BrasaRex.Images.Transfer.circle_account.png", null);
+                imageView.Source = ImageSource.FromResource("BrasaRex.Images.Transfer.circle_account.png");
                 label.Text = ApplyResources.apply_ncb_placeholder_from_account;
                 smallLabel.Text = "";
             }
@@ -98,7 +136,7 @@ namespace BrasaRex.Views.Apply.NCB
             // The payee is always shown as the bureau; the account passed in is expected to be an
             // NCBEntity, and any other type leaves ncb null, so reading its name fails.
             NCBEntity ncb = selectedAccount as NCBEntity;
-            imageView.Source = ImageSource.FromResource("BrasaRex.Images.Transfer.circle_ncb.png", null);
+            imageView.Source = ImageSource.FromResource("BrasaRex.Images.Transfer.circle_ncb.png");
             if (PrinoMex.Current.Language == "th")
             {
                 label.Text = ncb.NCBThai;

@@ -59,7 +59,7 @@ namespace BrasaRex.Views.Apply.SMS
 				LabelDataAutomationId = "lblRefNo"
 			};
 			this.MainLayout.Children.Add(new SYRORELConfirmView(
-				iconBank: ImageSource.FromResource("BrasaRex.Images.Common.transfer_confrefno.png", null),
+				iconBank: ImageSource.FromResource("BrasaRex.Images.Common.transfer_confrefno.png"),
 				dataHeader: TransferResources.confirm_label_refno,
 				dataContent: refNo,
 				dataDescription: null,
@@ -75,7 +75,7 @@ namespace BrasaRex.Views.Apply.SMS
 				LabelDataAutomationId = "lblTransDateTime"
 			};
 			this.MainLayout.Children.Add(new SYRORELConfirmView(
-				iconBank: ImageSource.FromResource("BrasaRex.Images.Common.transfer_confdate.png", null),
+				iconBank: ImageSource.FromResource("BrasaRex.Images.Common.transfer_confdate.png"),
 				dataHeader: TransferResources.confirm_label_transaction_date,
 				dataContent: transDateTime,
 				dataDescription: null,

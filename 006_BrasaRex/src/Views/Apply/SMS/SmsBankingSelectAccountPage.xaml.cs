@@ -8,7 +8,6 @@ using BrasaRex.DTO;
 using BrasaRex.SAL;
 using BrasaRex.Services;
 using BrasaRex.StaticValue;
-using BrasaRex.StaticValue.Constants;
 using BrasaRex.Views.Common;
 using BrasaRex.Views.Custom;
 using BrasaRex.Views.MyIpDormitory;

@@ -7,6 +7,7 @@ using BrasaRex.Resources;
 using BrasaRex.DTO;
 using Rg.Plugins.Popup.Services;
 using BrasaRex.Renderer;
+using BrasaRex.Views.Custom;
 
 namespace BrasaRex.Views.CreditCard.GetCash
 {

@@ -3,7 +3,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
-using BrasaRex.ViewModels.Resources;
+using BrasaRex.Resources;
 using BrasaRex.Views.Common;
 using BrasaRex.Views.Custom;
 using BrasaRex.Services;

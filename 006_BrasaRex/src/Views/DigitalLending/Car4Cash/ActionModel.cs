@@ -3,7 +3,6 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
 	using System;
 	using Newtonsoft.Json;
 	using Xamarin.Forms;
-	using static BrasaRex.Views.DigitalLending.PersonalLoan.ApplicationStatusView;
 
 	public class ActionModel
 	{

@@ -36,7 +36,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
         {
             InitializeComponent();
             NavigationPage.SetHasNavigationBar(this, false);
-            ImageIcon = ImageSource.FromResource("BrasaRex.Images.DigitalLending.display_big_check_green.png", null);
+            ImageIcon = ImageSource.FromResource("BrasaRex.Images.DigitalLending.display_big_check_green.png");
             // Casting a null decimal? to double throws InvalidOperationException, so both amounts
             // must be non-null when the page is built.
             _approveAmount = (double)approveAmount;

@@ -436,8 +436,8 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
                     }
 
                     InterestText = String.Format("{0} {1}% {2}",
-                        Resources.Car4CashResources.car4cashcalculatecarpriceresult_interest_text, _interest,
-                        Resources.Car4CashResources.car4cashcalculatecarpriceresult_interest_text2);
+                        BrasaRex.Resources.Car4CashResources.car4cashcalculatecarpriceresult_interest_text, _interest,
+                        BrasaRex.Resources.Car4CashResources.car4cashcalculatecarpriceresult_interest_text2);
                     OnPropertyChanged("InterestText");
                     CalInstallment();
                 }

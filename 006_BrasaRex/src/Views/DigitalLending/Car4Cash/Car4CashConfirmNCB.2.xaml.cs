@@ -18,14 +18,6 @@ using BrasaRex.DTO.Car4Cash.Models;
 
 namespace BrasaRex.Views.DigitalLending.Car4Cash
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
-	public partial class Car4CashConfirmNCB : ContentPage
-	{
-		public Car4CashConfirmNCB ()
-		{
-			InitializeComponent();
-		}
-	}
 	/// <summary>
 	/// Handles the OTP step of the credit bureau consent: on a correct OTP it captures the consent
 	/// picture, uploads it, saves it to the photo album and pushes a waiting page that leads to the

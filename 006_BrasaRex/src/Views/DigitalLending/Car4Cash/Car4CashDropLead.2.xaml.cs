@@ -13,8 +13,6 @@ using Xamarin.Forms.Maps;
 using Xamarin.Forms.Xaml;
 using ZXing.Net.Mobile.Forms;
 using ZXing.QrCode.Internal;
-using static BrasaRex.Views.Custom.DialogOkCancelView;
-using DataStoreModel = BrasaRex.ApplicationStart.DataStoreModel;
 
 namespace BrasaRex.Views.DigitalLending.Car4Cash
 {

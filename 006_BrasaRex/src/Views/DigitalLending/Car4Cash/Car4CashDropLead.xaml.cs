@@ -22,6 +22,16 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
 
         public bool IsIndicatorRunning { get => _isIndicatorRunning; set { _isIndicatorRunning = value; OnPropertyChanged("IsIndicatorRunning"); } }
 
+        /// <summary>
+        /// Why the customer is sent to leave contact details instead of applying.
+        /// </summary>
+        public enum SubChannel
+        {
+            NonFenlarex,
+            IncorrectInformation,
+            NonQualification
+        }
+
         private Car4CashDropLead.SubChannel subChannel;
 
         private bool _isFirstLoad = true;
@@ -387,7 +397,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
             else
             {
                 EmailInfo.ModeLineColor = ColorLineEntry.Red;
-                DisplayAlert(Resources.Car4CashResources.erroralertmessage, Resources.Car4CashResources.erroremailvalid, Resources.Car4CashResources.ok);
+                DisplayAlert(BrasaRex.Resources.Car4CashResources.erroralertmessage, BrasaRex.Resources.Car4CashResources.erroremailvalid, BrasaRex.Resources.Car4CashResources.ok);
             }
         }
 
@@ -419,10 +429,10 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
 
                             await NavigationUtils.PushPageWithoutTabBar(this, new Car4CashSuccessPage(
                                 Car4CashSuccessPage.Mode.Success,
-                                Resources.Car4CashResources.car4cashsuccesspage_droplead_incorrectdata_text,
-                                Resources.Car4CashResources.car4cashsuccesspage_droplead_title,
+                                BrasaRex.Resources.Car4CashResources.car4cashsuccesspage_droplead_incorrectdata_text,
+                                BrasaRex.Resources.Car4CashResources.car4cashsuccesspage_droplead_title,
                                 false, true,
-                                Resources.Car4CashResources.homebutton));
+                                BrasaRex.Resources.Car4CashResources.homebutton));
                         }
                         else
                         {
@@ -431,7 +441,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
                                 await NavigationUtils.PushPageWithoutTabBar(this, new Car4CashSuccessPage(
                                       Car4CashSuccessPage.Mode.Unsuccess,
                                       result.ErrorMessage,
-                                      Resources.Car4CashResources.car4cashunsuccesspage_systemerror_title,
+                                      BrasaRex.Resources.Car4CashResources.car4cashunsuccesspage_systemerror_title,
                                       true));
                             }
                             else
@@ -734,7 +744,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
                     // background thread after the awaited check.
                     Device.BeginInvokeOnMainThread(async () =>
                     {
-                        await DisplayAlert(Resources.Car4CashResources.erroralertmessage, Resources.Car4CashResources.errormobilevalid, Resources.Car4CashResources.ok);
+                        await DisplayAlert(BrasaRex.Resources.Car4CashResources.erroralertmessage, BrasaRex.Resources.Car4CashResources.errormobilevalid, BrasaRex.Resources.Car4CashResources.ok);
                     });
                     FullWaitingSign.RemoveWaitingSign(this);
                 }
@@ -755,7 +765,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
             // button is disabled separately by checkEnabledButton.
             if (!Helper.ValidateNotNull(FirstNameInfo))
             {
-                await DisplayAlert("", Resources.Car4CashResources.car4cash_alert_message8, Resources.Car4CashResources.ok);
+                await DisplayAlert("", BrasaRex.Resources.Car4CashResources.car4cash_alert_message8, BrasaRex.Resources.Car4CashResources.ok);
             }
         }
 
@@ -763,7 +773,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
         {
             if (!Helper.ValidateNotNull(LastNameInfo))
             {
-                await DisplayAlert("", Resources.Car4CashResources.car4cash_alert_message10, Resources.Car4CashResources.ok);
+                await DisplayAlert("", BrasaRex.Resources.Car4CashResources.car4cash_alert_message10, BrasaRex.Resources.Car4CashResources.ok);
             }
         }
 
@@ -775,7 +785,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
                 // filled, since that field is optional.
                 if (!Helper.ValidateMaxLength(TelAddedInfo, 10, 9))
                 {
-                    await DisplayAlert("", Resources.Car4CashResources.car4cash_alert_message12, Resources.Car4CashResources.ok);
+                    await DisplayAlert("", BrasaRex.Resources.Car4CashResources.car4cash_alert_message12, BrasaRex.Resources.Car4CashResources.ok);
                 }
             }
         }

@@ -7,6 +7,17 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
 {
     public partial class Car4CashDropLead : ContentPage
     {
+        private Button ConfirmButton;
+        private SyrorelEntryLineColor EmailInfo;
+        private SyrorelEntryLineColor FirstNameInfo;
+        private SyrorelEntryLineColor LastNameInfo;
+        private SyrorelEntryLineColor MobileInfo;
+        private SyrorelBindablePicker PickerAddressDistrict;
+        private SyrorelBindablePicker PickerAddressProvince;
+        private SyrorelBindablePicker PickerAddressSubDistrict;
+        private SyrorelBindablePicker PickerAddressZipCode;
+        private ScrollView ScrollViewPage;
+        private SyrorelEntryLineColor TelAddedInfo;
         private const string DropdownIconResource = "BrasaRex.Images.Common.utility_dropdown.png";
 
         private void InitializeComponent()

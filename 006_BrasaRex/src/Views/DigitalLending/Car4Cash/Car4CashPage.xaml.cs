@@ -16,7 +16,6 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
     using Xamarin.Forms.Xaml;
     using Xamarin.Forms.Xaml.Internals;
 
-    [XamlFilePath("Views/DigitalLending/Car4Cash/Car4CashPage.xaml")]
     public partial class Car4CashPage
     {
         private bool _isIndicatorRunning;

@@ -12,17 +12,17 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
         {
             if (!Car4CashHelper.ValidateNotNull(PickerCurrent_Owner_Working_Age))
             {
-                await DisplayAlert("", Resources.Car4CashResources.car4cash_alert_message29, Resources.Car4CashResources.ok);
+                await DisplayAlert("", BrasaRex.Resources.Car4CashResources.car4cash_alert_message29, BrasaRex.Resources.Car4CashResources.ok);
                 _isOwnerExperiencePass = false;
             }
-            else if (PickerCurrent_Owner_Working_Age.ctrPicker.SelectedIndex > Helper.GetSelectOptionIndexByDisplay(PickerCurrent_Owner_Working_Age.ctrPicker, Resources.Car4CashResources.txtaddselect_owner_total_experience) + 1)
+            else if (PickerCurrent_Owner_Working_Age.ctrPicker.SelectedIndex > Helper.GetSelectOptionIndexByDisplay(PickerCurrent_Owner_Working_Age.ctrPicker, BrasaRex.Resources.Car4CashResources.txtaddselect_owner_total_experience) + 1)
             {
                 _isOwnerExperiencePass = true;
             }
             else
             {
                 _isOwnerExperiencePass = false;
-                await DisplayAlert("", Resources.Car4CashResources.car4cash_notpass_require_message, BrasaRex.Resources.RegisterResources.OK);
+                await DisplayAlert("", BrasaRex.Resources.Car4CashResources.car4cash_notpass_require_message, BrasaRex.Resources.RegisterResources.OK);
             }
             // The check runs even after a failure alert, so the Next button is always brought up
             // to date with the result just set.
@@ -51,12 +51,12 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
 
                 if (!Helper.ValidateNotNull(EntryIncome))
                 {
-                    await DisplayAlert("", Resources.Car4CashResources.car4cash_alert_message21, Resources.Car4CashResources.ok);
+                    await DisplayAlert("", BrasaRex.Resources.Car4CashResources.car4cash_alert_message21, BrasaRex.Resources.Car4CashResources.ok);
                     _isOverMinimumSalary = false;
                 }
                 else if (Convert.ToDouble(EntryIncome.Text) < MinimumSalary)
                 {
-                    await DisplayAlert("", Resources.Car4CashResources.car4cash_notpass_require_message, BrasaRex.Resources.RegisterResources.OK);
+                    await DisplayAlert("", BrasaRex.Resources.Car4CashResources.car4cash_notpass_require_message, BrasaRex.Resources.RegisterResources.OK);
                     _isOverMinimumSalary = false;
                     EntryIncome.ModeLineColor = ColorLineEntry.Red;
                 }
@@ -177,7 +177,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
                 {
                     _isEmployeeExperiencePass = false;
                 }
-                else if (PickerCurrent_Working_Age.ctrPicker.SelectedIndex > Helper.GetSelectOptionIndexByDisplay(PickerCurrent_Working_Age.ctrPicker, Resources.Car4CashResources.txtaddselect_current_experience) + 1)
+                else if (PickerCurrent_Working_Age.ctrPicker.SelectedIndex > Helper.GetSelectOptionIndexByDisplay(PickerCurrent_Working_Age.ctrPicker, BrasaRex.Resources.Car4CashResources.txtaddselect_current_experience) + 1)
                 {
                     _isEmployeeExperiencePass = true;
                 }
@@ -196,7 +196,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
                 {
                     _isEmployeeExtraExperiencePass = false;
                 }
-                else if (PickerCurrent_Working_Age_Extra.ctrPicker.SelectedIndex > Helper.GetSelectOptionIndexByDisplay(PickerCurrent_Working_Age_Extra.ctrPicker, Resources.Car4CashResources.txtaddselect_total_experience) + 1)
+                else if (PickerCurrent_Working_Age_Extra.ctrPicker.SelectedIndex > Helper.GetSelectOptionIndexByDisplay(PickerCurrent_Working_Age_Extra.ctrPicker, BrasaRex.Resources.Car4CashResources.txtaddselect_total_experience) + 1)
                 {
                     _isEmployeeExtraExperiencePass = true;
                 }
@@ -209,7 +209,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
                 {
                     _isOwnerExperiencePass = false;
                 }
-                else if (PickerCurrent_Owner_Working_Age.ctrPicker.SelectedIndex > Helper.GetSelectOptionIndexByDisplay(PickerCurrent_Owner_Working_Age.ctrPicker, Resources.Car4CashResources.txtaddselect_owner_total_experience) + 1)
+                else if (PickerCurrent_Owner_Working_Age.ctrPicker.SelectedIndex > Helper.GetSelectOptionIndexByDisplay(PickerCurrent_Owner_Working_Age.ctrPicker, BrasaRex.Resources.Car4CashResources.txtaddselect_owner_total_experience) + 1)
                 {
                     _isOwnerExperiencePass = true;
                 }

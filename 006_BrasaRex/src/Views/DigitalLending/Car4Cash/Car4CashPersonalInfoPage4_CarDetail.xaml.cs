@@ -213,7 +213,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
                         string selectedItem = "";
                         try
                         {
-                            var picker = sender as Custom.UIPatching.PickerPatching;
+                            var picker = sender as BrasaRex.Views.Custom.UIPatching.PickerPatching;
                             // An index outside the items yields an empty name; an exception in the
                             // lookup is swallowed so the display and button state are still
                             // refreshed in finally.

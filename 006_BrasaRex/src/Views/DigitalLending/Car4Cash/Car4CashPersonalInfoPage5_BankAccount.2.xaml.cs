@@ -5,18 +5,23 @@ using Xamarin.Forms.Xaml;
 
 namespace BrasaRex.Views.DigitalLending.Car4Cash
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Car4CashPersonalInfoPage5_BankAccount : ContentPage
     {
-        /// <summary>
-        /// Page built in code by the private InitializeComponent below; handlers and named fields
-        /// it wires are declared in the other half of this partial class.
-        /// </summary>
-        public Car4CashPersonalInfoPage5_BankAccount()
-        {
-            InitializeComponent();
-        }
-
+        private SyrorelBackNavigationBar BackNavigationBar;
+        private SyrorelEntryLineColor BankEntry;
+        private ListView BankListView;
+        private Label LblSubTitle3;
+        private Button NextButton;
+        private SyrorelRadioButton RSBymyself;
+        private SyrorelRadioButton RSDeduction;
+        private StackLayout STStatusBar;
+        private ScrollView ScrollViewPage;
+        private StackLayout dalviroAccount;
+        private StackLayout dalviromethod;
+        private StackLayout dataview;
+        private SyrorelEntryLineColor entry_otherAccount;
+        private StackLayout otherAccount;
+        private SyrorelBindablePicker picker_dalviroAccount;
         private void InitializeComponent()
         {
             BackgroundColor = Color.White;

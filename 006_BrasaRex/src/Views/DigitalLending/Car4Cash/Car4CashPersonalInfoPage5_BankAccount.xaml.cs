@@ -82,8 +82,8 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
         {
             try
             {
-                correct = ImageSource.FromResource(PathCorrect, null);
-                pathlink = ImageSource.FromResource(PathPathLink, null);
+                correct = ImageSource.FromResource(PathCorrect);
+                pathlink = ImageSource.FromResource(PathPathLink);
 
                 // The status bar is built before InitializeComponent but added afterwards, because
                 // STStatusBar exists only once the XAML is loaded.

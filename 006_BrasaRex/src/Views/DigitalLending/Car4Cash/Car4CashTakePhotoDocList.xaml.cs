@@ -426,11 +426,11 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
 
                         if (obj == null || obj.Images?.Count <= 0)
                         {
-                            x.ImageShowInitial = ImageSource.FromResource(ImageInitial, null);
+                            x.ImageShowInitial = ImageSource.FromResource(ImageInitial);
                         }
                         else
                         {
-                            x.ImageShowInitial = ImageSource.FromResource(ImageDone, null);
+                            x.ImageShowInitial = ImageSource.FromResource(ImageDone);
                             ImageDoneCount++;
                         }
                     }
@@ -495,7 +495,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
             /// <summary>
             /// Every row starts with the camera icon until the update marks it done.
             /// </summary>
-            public ImageSource ImageShowInitial { get; set; } = ImageSource.FromResource(ImageInitial, null);
+            public ImageSource ImageShowInitial { get; set; } = ImageSource.FromResource(ImageInitial);
         }
     }
 }

@@ -47,13 +47,13 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
 					{
 						case "CID":
 							PrinoMex.Current.PostPageView("Car4CashFenlarexTakeCitizenInstruction", "Car4CashApply");
-							ImageIntro.Source = ImageSource.FromResource(PathImgIdCard, null);
+							ImageIntro.Source = ImageSource.FromResource(PathImgIdCard);
 							ImageIntro.HeightRequest = 150;
 							SetDefaullTextDetail(detailTexts, DocType.IdCard);
 							break;
 						case "PSL":
 							PrinoMex.Current.PostPageView("Car4CashFenlarexTakeSlipInstruction", "Car4CashApply");
-							ImageIntro.Source = ImageSource.FromResource(PathImgSlip, null);
+							ImageIntro.Source = ImageSource.FromResource(PathImgSlip);
 							ImageIntro.HeightRequest = 250;
 							SetDefaullTextDetail(detailTexts, DocType.Slip);
 							break;
@@ -63,13 +63,13 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
 							// are shown.
 							if (Car4CashDraftModel.Current.Page3IncomeInfo.HaveSlip == true)
 							{
-								ImageIntro.Source = ImageSource.FromResource(PathImgSlip, null);
+								ImageIntro.Source = ImageSource.FromResource(PathImgSlip);
 								ImageIntro.HeightRequest = 150;
 								SetDefaullTextDetail(detailTexts, DocType.CarBook);
 							}
 							else if (Car4CashDraftModel.Current.Page3IncomeInfo.HaveSlip == false)
 							{
-								ImageIntro.Source = ImageSource.FromResource(PathImgCarBook, null);
+								ImageIntro.Source = ImageSource.FromResource(PathImgCarBook);
 								ImageIntro.HeightRequest = 150;
 								SetDefaullTextDetail(detailTexts, DocType.CarBookOfNonSalary);
 							}

@@ -80,7 +80,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
                 {
                     _uploadList++;
                 }
-                DetailPreviewPhotoText = string.Format(Resources.Car4CashResources.car4cashtakephotosave_document_counter_text, _uploadList, _uploadLimit);
+                DetailPreviewPhotoText = string.Format(BrasaRex.Resources.Car4CashResources.car4cashtakephotosave_document_counter_text, _uploadList, _uploadLimit);
                 #endregion
                 // The page is its own binding context so the label can bind to
                 // DetailPreviewPhotoText.

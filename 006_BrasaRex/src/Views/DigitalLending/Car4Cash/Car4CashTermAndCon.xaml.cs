@@ -76,7 +76,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
                     IsIndicatorRunning = true;
                 });
 
-                Custom.FullWaitingSign.ShowWaitingSign(this);
+                BrasaRex.Views.Custom.FullWaitingSign.ShowWaitingSign(this);
                
 
                 Device.BeginInvokeOnMainThread(() =>
@@ -115,7 +115,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
             {
                 // The waiting sign is removed as soon as the posted work is queued, which can be
                 // before the web page has finished loading.
-                Custom.FullWaitingSign.RemoveWaitingSign(this);
+                BrasaRex.Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
             }
         }
 

@@ -6,8 +6,6 @@ using Rg.Plugins.Popup.Extensions;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
-using static BrasaRex.DataGlobal;
-using static BrasaRex.Helpers.CommonPage;
 
 namespace BrasaRex.Views.DigitalLending.Car4Cash
 {

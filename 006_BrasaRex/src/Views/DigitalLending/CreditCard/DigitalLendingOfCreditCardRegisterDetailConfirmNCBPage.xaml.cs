@@ -13,7 +13,7 @@ namespace BrasaRex.Views.DigitalLending.CreditCard
     using BrasaRex.Services;
     using BrasaRex.Views.Common;
     using BrasaRex.Views.Custom;
-    using BrasaRex.Views.Custom.SyrorelOTPBox;
+    using static BrasaRex.Views.Custom.SyrorelOTPBox;
     using BrasaRex.Resources;
 
     [XamlCompilation(XamlCompilationOptions.Compile)]

@@ -9,6 +9,7 @@ using BrasaRex.Views.Custom;
 using BrasaRex.Services;
 using System.Threading.Tasks;
 using System.Collections.ObjectModel;
+using static BrasaRex.Views.DigitalLending.DigitalLendingOfRegisterDetailConfirmPage;
 
 namespace BrasaRex.Views.DigitalLending.CreditCard
 {

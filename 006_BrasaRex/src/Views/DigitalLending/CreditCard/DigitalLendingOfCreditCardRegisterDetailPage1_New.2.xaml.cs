@@ -10,7 +10,7 @@ using BrasaRex.Resources;
 using BrasaRex.DTO;
 using BrasaRex.DTO.DigitalLending;
 using Rg.Plugins.Popup.Extensions;
-using static BrasaRex.Constants;
+using BrasaRex.Constants;
 using BrasaRex.Utils;
 
 namespace BrasaRex.Views.DigitalLending.CreditCard

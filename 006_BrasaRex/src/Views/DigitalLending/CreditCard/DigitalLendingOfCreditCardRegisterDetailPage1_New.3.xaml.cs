@@ -11,6 +11,17 @@ namespace BrasaRex.Views.DigitalLending.CreditCard
 {
     public partial class DigitalLendingOfCreditCardRegisterDetailPage1_New : ContentPage
     {
+        private SyrorelBackNavigationBar BackNavigationBar;
+        private Grid CheckboxView;
+        private SyrorelEntryLineColor EntryEmail;
+        private SyrorelEntryLineColor EntryFname;
+        private SyrorelEntryLineColor EntryLname;
+        private SyrorelEntryLineColor EntryPhoneNumber;
+        private Button NextButton;
+        private Label ReceiveEmailLabel;
+        private ScrollView ScrollViewList;
+        private Label SubTitleLabel;
+        private Label TitleLabel;
         /// <summary>
         /// Builds the page in code. Root rows: 0 back bar, 1 title, 2 scrolling form, 3 empty star
         /// filler, 4 bottom bar. The busy indicator and the Next button grid share row 4, and the

@@ -12,6 +12,74 @@ namespace BrasaRex.Views.DigitalLending.CreditCard
 {
     public partial class DigitalLendingOfCreditCardRegisterDetailPage2 : ContentPage
     {
+        private const string PathImgOvel = "BrasaRex.Images.Common.multiSelectCircle.png";
+        private const string PathImgtick = "BrasaRex.Images.Common.radio_Button.png";
+        /// <summary>
+        /// Thai-only texts apply only to credit-card applications of the ZENVARO issuer.
+        /// </summary>
+        private readonly bool thaiOnly = RegisterDetailModel.Current.ApplyType == DigitalLendingType.CreditCard && RegisterDetailModel.Current.Product?.CompanyCode == "ZENVARO";
+        private ImageSource _imgYes;
+        public ImageSource imgYes { get => _imgYes; set { _imgYes = value; OnPropertyChanged(); } }
+        private ImageSource _imgNo;
+        public ImageSource imgNo { get => _imgNo; set { _imgNo = value; OnPropertyChanged(); } }
+        private BrasaRex.DTO.DigitalLending.DGLProvinceEntity SelectObjProvince { get; set; }
+        private BrasaRex.DTO.DigitalLending.DGLDistrictEntity SelectObjDistrict { get; set; }
+        private BrasaRex.DTO.DigitalLending.DGLSubDistrictEntity SelectObjSubDistrict { get; set; }
+        private BrasaRex.DTO.DigitalLending.DGLZipCodeEntity SelectObjZipCode { get; set; }
+        private string _addressBinding;
+        public string AddressBinding { get => _addressBinding; set => _addressBinding = value; }
+        private bool IsFristLoad = true;
+        private readonly System.Collections.ObjectModel.ObservableCollection<string> AddressStatusList = new System.Collections.ObjectModel.ObservableCollection<string>();
+        private readonly System.Collections.Generic.List<BrasaRex.DTO.DigitalLending.DGLLovEntity> AddressStatusListForCheck = new System.Collections.Generic.List<BrasaRex.DTO.DigitalLending.DGLLovEntity>();
+        private double _lastScrollPosY;
+        private int _scrollingOnLayoutChange;
+
+        /// <summary>
+        /// Records a scroll position above 1 so the next Scrolled events can restore it if showing
+        /// or hiding the address block sends the view back to the top.
+        /// </summary>
+        private void SaveScrollPosition()
+        {
+            if (ScrollViewList.ScrollY > 1)
+            {
+                _lastScrollPosY = ScrollViewList.ScrollY;
+                _scrollingOnLayoutChange = 10;
+            }
+        }
+
+        private void ScrollViewList_Scrolled(object sender, ScrolledEventArgs e)
+        {
+            if (_scrollingOnLayoutChange > 0)
+            {
+                _scrollingOnLayoutChange--;
+                if (Math.Abs(ScrollViewList.ScrollY) < 1)
+                {
+                    ScrollViewList.ScrollToAsync(0, _lastScrollPosY, false);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Whether the self-entered address block is shown.
+        /// </summary>
+        private bool VisibleAddress()
+        {
+            return AddressLayout.IsVisible;
+        }
+
+        private void VisibleAddress(bool visible)
+        {
+            AddressLayout.IsVisible = visible;
+        }
+
+        public DigitalLendingOfCreditCardRegisterDetailPage2()
+        {
+            InitializeComponent();
+            NavigationPage.SetHasNavigationBar(this, false);
+            BindingContext = this;
+            SetLayoutInitial();
+        }
+
         #region Event Click
         /// <summary>
         /// Validates the fields in on-screen order and stops at the first failure, so the user sees
@@ -67,8 +135,8 @@ namespace BrasaRex.Views.DigitalLending.CreditCard
                 if (!Helper.ValidateNotNullWithoutRedLine(EntryCurrentAddressDurationYearTime)
                     && !Helper.ValidateNotNullWithoutRedLine(EntryCurrentAddressDurationMonthTime))
                 {
-                    EntryCurrentAddressDurationYearTime.ModeLineColor = Custom.ColorLineEntry.Red;
-                    EntryCurrentAddressDurationMonthTime.ModeLineColor = Custom.ColorLineEntry.Red;
+                    EntryCurrentAddressDurationYearTime.ModeLineColor = BrasaRex.Views.Custom.ColorLineEntry.Red;
+                    EntryCurrentAddressDurationMonthTime.ModeLineColor = BrasaRex.Views.Custom.ColorLineEntry.Red;
 
                     if (thaiOnly)
                     {
@@ -85,7 +153,7 @@ namespace BrasaRex.Views.DigitalLending.CreditCard
                 //มากกว่า 11 เดือน
                 if (Helper.ObjToInt(EntryCurrentAddressDurationMonthTime.Text) > 11)
                 {
-                    EntryCurrentAddressDurationMonthTime.ModeLineColor = Custom.ColorLineEntry.Red;
+                    EntryCurrentAddressDurationMonthTime.ModeLineColor = BrasaRex.Views.Custom.ColorLineEntry.Red;
                     if (thaiOnly)
                     {
                         await DisplayAlert("", DigitalLendingCreditCardResources.validate_message_textbox_thaionly + " " + DigitalLendingCreditCardResources.month_thaionly + " " + DigitalLendingCreditCardResources.registerdetail_page2_current_address_duration_thaionly + " " + DigitalLendingCreditCardResources.displayalert_overmonth_end_thaionly, DigitalLendingCreditCardResources.accept_thaionly);
@@ -176,7 +244,7 @@ namespace BrasaRex.Views.DigitalLending.CreditCard
                 // saved model unchanged.
                 SetRegisterModel();
 
-                Custom.FullWaitingSign.ShowWaitingSign(this);
+                BrasaRex.Views.Custom.FullWaitingSign.ShowWaitingSign(this);
                 // The save point is set to 5 before the call because the call sends
                 // RegisterDetailModel.Current.LatestSavePoint. On error "M0361" it is set back to
                 // 3.
@@ -218,7 +286,7 @@ namespace BrasaRex.Views.DigitalLending.CreditCard
                 // The waiting sign is removed only on this success path, after page 3 has been
                 // pushed. On the error and exception paths above it is never removed in this
                 // method.
-                Custom.FullWaitingSign.RemoveWaitingSign(this);
+                BrasaRex.Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
             }
             catch (Exception ex)
             {
@@ -362,11 +430,11 @@ namespace BrasaRex.Views.DigitalLending.CreditCard
         /// </summary>
         public async void EditButton_Tapped(object sender, EventArgs e)
         {
-            Custom.FullWaitingSign.ShowWaitingSign(this);
+            BrasaRex.Views.Custom.FullWaitingSign.ShowWaitingSign(this);
             SetRegisterModel();
             // The address list is fetched again on every tap, before the modal opens.
             RegisterDetailModel.Current.ResponseDataAddressList = await PrinoMex.Current.Connection.DigitalLending_ListDGLAddressValue((int)RegisterDetailModel.Current.ApplyType, null);
-            Custom.FullWaitingSign.RemoveWaitingSign(this);
+            BrasaRex.Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
             await Navigation.PushModalAsync(new DigitalLendingOfCreditCardRegisterDetailAddressPage(DigitalLendingOfCreditCardAddressPage.Page2));
 
         }

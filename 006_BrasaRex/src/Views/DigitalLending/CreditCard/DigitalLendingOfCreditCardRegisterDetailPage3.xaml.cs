@@ -13,7 +13,6 @@ using Xamarin.Forms.Maps;
 using BrasaRex.DTO.DigitalLending.DGLAYCAP;
 using Xamarin.Essentials;
 using SkiaSharp;
-using BrasaRex.Common.Enum;
 using BrasaRex.Views.DigitalLending.CreditCard;
 using BrasaRex.DTO.Settings;
 
@@ -21,6 +20,32 @@ namespace BrasaRex.Views.DigitalLending.CreditCard
 {
     public partial class DigitalLendingOfCreditCardRegisterDetailPage3 : ContentPage
     {
+        private const string PathImgOvel = "BrasaRex.Images.Common.multiSelectCircle.png";
+        private const string PathImgtick = "BrasaRex.Images.Common.radio_Button.png";
+        /// <summary>
+        /// Thai-only texts apply only to credit-card applications of the ZENVARO issuer.
+        /// </summary>
+        private readonly bool thaiOnly = RegisterDetailModel.Current.ApplyType == DigitalLendingType.CreditCard && RegisterDetailModel.Current.Product?.CompanyCode == "ZENVARO";
+        private ImageSource _imgYes;
+        public ImageSource imgYes { get => _imgYes; set { _imgYes = value; OnPropertyChanged(); } }
+        private ImageSource _imgNo;
+        public ImageSource imgNo { get => _imgNo; set { _imgNo = value; OnPropertyChanged(); } }
+        private string _addressBinding;
+        public string AddressBinding { get => _addressBinding; set => _addressBinding = value; }
+        private readonly System.Collections.ObjectModel.ObservableCollection<string> SourceOfOtherIncome = new System.Collections.ObjectModel.ObservableCollection<string>();
+        private readonly System.Collections.ObjectModel.ObservableCollection<string> ConvenientTimeList = new System.Collections.ObjectModel.ObservableCollection<string>();
+        private readonly System.Collections.ObjectModel.ObservableCollection<string> BusinessTypeList = new System.Collections.ObjectModel.ObservableCollection<string>();
+        private readonly System.Collections.ObjectModel.ObservableCollection<string> JobTypeList = new System.Collections.ObjectModel.ObservableCollection<string>();
+        private readonly System.Collections.ObjectModel.ObservableCollection<string> JobPositionList = new System.Collections.ObjectModel.ObservableCollection<string>();
+
+        public DigitalLendingOfCreditCardRegisterDetailPage3()
+        {
+            InitializeComponent();
+            NavigationPage.SetHasNavigationBar(this, false);
+            BindingContext = this;
+            SetLayoutInitial();
+        }
+
         async void NextButton_Clicked(object sender, EventArgs e)
         {
             try
@@ -93,11 +118,11 @@ namespace BrasaRex.Views.DigitalLending.CreditCard
                 {
                     // Both lines are set to gray and then straight to red in the same pass.
                     // Nothing renders in between, so only the red state is ever seen.
-                    PickerSinceTime.ModeLineColor = Views.Custom.ColorLineEntry.Gray;
-                    PickerToTime.ModeLineColor = Views.Custom.ColorLineEntry.Gray;
+                    PickerSinceTime.ModeLineColor = BrasaRex.Views.Custom.ColorLineEntry.Gray;
+                    PickerToTime.ModeLineColor = BrasaRex.Views.Custom.ColorLineEntry.Gray;
 
-                    PickerSinceTime.ModeLineColor = Views.Custom.ColorLineEntry.Red;
-                    PickerToTime.ModeLineColor = Views.Custom.ColorLineEntry.Red;
+                    PickerSinceTime.ModeLineColor = BrasaRex.Views.Custom.ColorLineEntry.Red;
+                    PickerToTime.ModeLineColor = BrasaRex.Views.Custom.ColorLineEntry.Red;
                     // Message แสดงข้อความ เวลาที่สะดวกในการติดต่อ - ถึง และท้ายด้วย ต้องมาก่อน
                     if (thaiOnly)
                         await DisplayAlert("", DigitalLendingCreditCardResources.validate_message_picker_thaionly + " " +
@@ -156,7 +181,7 @@ namespace BrasaRex.Views.DigitalLending.CreditCard
                 // Validate max month = 11
                 if (Helper.ObjToInt(EntryCurrentWorkDurationMonthTime.Text) > 11)
                 {
-                    EntryCurrentWorkDurationMonthTime.ModeLineColor = Views.Custom.ColorLineEntry.Red;
+                    EntryCurrentWorkDurationMonthTime.ModeLineColor = BrasaRex.Views.Custom.ColorLineEntry.Red;
                     if (thaiOnly)
                         await DisplayAlert("", DigitalLendingCreditCardResources.validate_message_textbox_thaionly + " " + DigitalLendingCreditCardResources.month_thaionly + " " + DigitalLendingCreditCardResources.registerdetail_page3_current_work_duration_thaionly + " " + DigitalLendingCreditCardResources.displayalert_overmonth_end_thaionly, DigitalLendingCreditCardResources.accept_thaionly);
                     else
@@ -170,8 +195,8 @@ namespace BrasaRex.Views.DigitalLending.CreditCard
                 // a red line themselves, so both fields are marked red here by hand.
                 if (!Helper.ValidateNotNullWithoutRedLine(EntryCurrentWorkDurationYearTime) && !Helper.ValidateNotNullWithoutRedLine(EntryCurrentWorkDurationMonthTime))
                 {
-                    EntryCurrentWorkDurationYearTime.ModeLineColor = Views.Custom.ColorLineEntry.Red;
-                    EntryCurrentWorkDurationMonthTime.ModeLineColor = Views.Custom.ColorLineEntry.Red;
+                    EntryCurrentWorkDurationYearTime.ModeLineColor = BrasaRex.Views.Custom.ColorLineEntry.Red;
+                    EntryCurrentWorkDurationMonthTime.ModeLineColor = BrasaRex.Views.Custom.ColorLineEntry.Red;
                     // Message แสดงข้อความ กรุณากรอก ตามด้วย โปรดระบุระยะเวลาทำงาน
                     if (thaiOnly)
                         await DisplayAlert("", DigitalLendingCreditCardResources.validate_message_textbox_thaionly + " " + DigitalLendingCreditCardResources.registerdetail_page3_current_work_duration_thaionly, DigitalLendingCreditCardResources.accept_thaionly);
@@ -197,7 +222,7 @@ namespace BrasaRex.Views.DigitalLending.CreditCard
                 // Every return taken after this point must remove the waiting sign. The error
                 // branches of the draft save and the outer catch return without calling
                 // RemoveWaitingSign.
-                Views.Custom.FullWaitingSign.ShowWaitingSign(this);
+                BrasaRex.Views.Custom.FullWaitingSign.ShowWaitingSign(this);
                 // The save point is set to this step before saving, and it is lowered to 3 only
                 // when the server reports incomplete documents.
                 RegisterDetailModel.Current.LatestSavePoint = 6;
@@ -296,7 +321,7 @@ namespace BrasaRex.Views.DigitalLending.CreditCard
                                 {
                                     await ErrorUtils.ShowErrorDialog(this, responseData);
                                 });
-                                Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
+                                BrasaRex.Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
                                 return;
                             }
 
@@ -337,7 +362,7 @@ namespace BrasaRex.Views.DigitalLending.CreditCard
 
                 // This is reached only after the next page has been pushed, so the sign stays up
                 // during navigation.
-                Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
+                BrasaRex.Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
 
             }
 
@@ -459,14 +484,14 @@ namespace BrasaRex.Views.DigitalLending.CreditCard
         /// </summary>
         public async void EditButton_Tapped(object sender, EventArgs e)
         {
-            Views.Custom.FullWaitingSign.ShowWaitingSign(this);
+            BrasaRex.Views.Custom.FullWaitingSign.ShowWaitingSign(this);
             SetRegisterModel();
 
             // The second argument is passed as null, as shown, and the whole address list is
             // replaced on each tap.
             RegisterDetailModel.Current.ResponseDataAddressList = await PrinoMex.Current.Connection.DigitalLending_ListDGLAddressValue((Int32)RegisterDetailModel.Current.ApplyType, null);
 
-            Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
+            BrasaRex.Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
             await Navigation.PushModalAsync(new DigitalLendingOfCreditCardRegisterDetailAddressPage(DigitalLendingOfCreditCardAddressPage.Page3));
         }
 

@@ -419,8 +419,6 @@ namespace BrasaRex.Views.DigitalLending.CreditCard
         }
         private double SetScrollView { get; set; }
 
-        public BankEntity SelectedBank { get; set; }
-
 
 
 

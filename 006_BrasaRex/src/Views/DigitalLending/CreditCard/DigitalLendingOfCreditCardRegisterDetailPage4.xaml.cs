@@ -103,8 +103,8 @@ namespace BrasaRex.Views.DigitalLending.CreditCard
 
             try
             {
-                imgYes0 = ImageSource.FromResource(PathImgOvel, null);
-                imgNo0 = ImageSource.FromResource(PathImgOvel, null);
+                imgYes0 = ImageSource.FromResource(PathImgOvel);
+                imgNo0 = ImageSource.FromResource(PathImgOvel);
 
                 InitializeComponent();
                 // A missing flag counts as false, so the ratio slider is hidden unless the product
@@ -480,8 +480,8 @@ namespace BrasaRex.Views.DigitalLending.CreditCard
         {
             try
             {
-                imgYes0 = ImageSource.FromResource(PathImgtick, null);
-                imgNo0 = ImageSource.FromResource(PathImgOvel, null);
+                imgYes0 = ImageSource.FromResource(PathImgtick);
+                imgNo0 = ImageSource.FromResource(PathImgOvel);
                 RegisterDetailModel.Current.CreditCardPage4.MinimumPay = true;
                 RegisterDetailModel.Current.CreditCardPage4.MonthyPay = false;
                 RadioButtonLineColor0.Color = (Color)Application.Current.Resources["PinkishGrayColor"];
@@ -500,8 +500,8 @@ namespace BrasaRex.Views.DigitalLending.CreditCard
         {
             try
             {
-                imgYes0 = ImageSource.FromResource(PathImgOvel, null);
-                imgNo0 = ImageSource.FromResource(PathImgtick, null);
+                imgYes0 = ImageSource.FromResource(PathImgOvel);
+                imgNo0 = ImageSource.FromResource(PathImgtick);
                 RegisterDetailModel.Current.CreditCardPage4.MinimumPay = false;
                 RegisterDetailModel.Current.CreditCardPage4.MonthyPay = true;
                 RadioButtonLineColor0.Color = (Color)Application.Current.Resources["PinkishGrayColor"];

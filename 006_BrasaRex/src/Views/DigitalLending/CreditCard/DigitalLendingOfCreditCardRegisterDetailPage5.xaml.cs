@@ -4,14 +4,81 @@ using BrasaRex.Views.Custom;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static BrasaRex.SAL.Shared;
-using static BrasaRex.DTO.AddressEntity;
 
 namespace BrasaRex.Views.DigitalLending.CreditCard
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DigitalLendingOfCreditCardRegisterDetailPage5 : ContentPage
     {
+        private const string PathImgOvel = "BrasaRex.Images.Common.multiSelectCircle.png";
+        private const string PathImgtick = "BrasaRex.Images.Common.radio_Button.png";
+        /// <summary>
+        /// Thai-only texts apply only to credit-card applications of the ZENVARO issuer.
+        /// </summary>
+        private readonly bool thaiOnly = RegisterDetailModel.Current.ApplyType == DigitalLendingType.CreditCard && RegisterDetailModel.Current.Product?.CompanyCode == "ZENVARO";
+        private ImageSource _imgYes1;
+        public ImageSource imgYes1 { get => _imgYes1; set { _imgYes1 = value; OnPropertyChanged(); } }
+        private ImageSource _imgNo1;
+        public ImageSource imgNo1 { get => _imgNo1; set { _imgNo1 = value; OnPropertyChanged(); } }
+        private ImageSource _imgYes2;
+        public ImageSource imgYes2 { get => _imgYes2; set { _imgYes2 = value; OnPropertyChanged(); } }
+        private ImageSource _imgNo2;
+        public ImageSource imgNo2 { get => _imgNo2; set { _imgNo2 = value; OnPropertyChanged(); } }
+        private BrasaRex.DTO.DigitalLending.DGLProvinceEntity SelectObjProvince { get; set; }
+        private BrasaRex.DTO.DigitalLending.DGLDistrictEntity SelectObjDistrict { get; set; }
+        private BrasaRex.DTO.DigitalLending.DGLSubDistrictEntity SelectObjSubDistrict { get; set; }
+        private BrasaRex.DTO.DigitalLending.DGLZipCodeEntity SelectObjZipCode { get; set; }
+        private readonly System.Collections.ObjectModel.ObservableCollection<string> RelationType = new System.Collections.ObjectModel.ObservableCollection<string>();
+        private readonly System.Collections.ObjectModel.ObservableCollection<string> SupSpendingPercent = new System.Collections.ObjectModel.ObservableCollection<string>();
+        private double _lastScrollPosY;
+        private int _scrollingOnLayoutChange;
+
+        /// <summary>
+        /// Records a scroll position above 1 so the next Scrolled events can restore it if showing
+        /// or hiding the address block sends the view back to the top.
+        /// </summary>
+        private void SaveScrollPosition()
+        {
+            if (ScrollViewList.ScrollY > 1)
+            {
+                _lastScrollPosY = ScrollViewList.ScrollY;
+                _scrollingOnLayoutChange = 10;
+            }
+        }
+
+        private void ScrollViewList_Scrolled(object sender, ScrolledEventArgs e)
+        {
+            if (_scrollingOnLayoutChange > 0)
+            {
+                _scrollingOnLayoutChange--;
+                if (Math.Abs(ScrollViewList.ScrollY) < 1)
+                {
+                    ScrollViewList.ScrollToAsync(0, _lastScrollPosY, false);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Whether the self-entered address block is shown.
+        /// </summary>
+        private bool VisibleAddress()
+        {
+            return AddressLayout.IsVisible;
+        }
+
+        private void VisibleAddress(bool visible)
+        {
+            AddressLayout.IsVisible = visible;
+        }
+
+        public DigitalLendingOfCreditCardRegisterDetailPage5()
+        {
+            InitializeComponent();
+            NavigationPage.SetHasNavigationBar(this, false);
+            BindingContext = this;
+            SetLayoutInitial();
+        }
+
         private async void NextButton_Clicked(System.Object sender, System.EventArgs e)
         {
             try
@@ -143,7 +210,7 @@ namespace BrasaRex.Views.DigitalLending.CreditCard
                         // one.
                         if (!Helper.ValidateCitizenIDOrPassport(EntryCitizenId.Text))
                         {
-                            EntryCitizenId.ModeLineColor = Custom.ColorLineEntry.Red;
+                            EntryCitizenId.ModeLineColor = BrasaRex.Views.Custom.ColorLineEntry.Red;
                             if (thaiOnly)
                             {
                                 await DisplayAlert("", DigitalLendingCreditCardResources.validate_message_textbox_thaionly + " " + DigitalLendingCreditCardResources.registerdetail_page5_citizen_id_thaionly + " " + DigitalLendingCreditCardResources.validate_message_textbox_end_thaionly, DigitalLendingCreditCardResources.accept_thaionly);

@@ -12,7 +12,6 @@ using System.Collections.Generic;
 
 namespace BrasaRex.Views.DigitalLending.CreditCard
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class DigitalLendingOfCreditCardRequestDocumentPage : ContentPage
     {
         public class DataList

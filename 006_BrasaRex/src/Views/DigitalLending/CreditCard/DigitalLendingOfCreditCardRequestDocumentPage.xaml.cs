@@ -289,16 +289,16 @@ namespace BrasaRex.Views.DigitalLending.CreditCard
                        RegisterDetailModel.Current.Product?.CompanyCode == "ZENVARO";
             try
             {
-                imgYes0 = Xamarin.Forms.ImageSource.FromResource(PathImgtick, null);
-                imgNo0 = Xamarin.Forms.ImageSource.FromResource(PathImgOvel, null);
-                imgYes1 = Xamarin.Forms.ImageSource.FromResource(PathImgOvel, null);
-                imgNo1 = Xamarin.Forms.ImageSource.FromResource(PathImgOvel, null);
-                imgYes2 = Xamarin.Forms.ImageSource.FromResource(PathImgOvel, null);
-                imgNo2 = Xamarin.Forms.ImageSource.FromResource(PathImgtick, null);
-                correct = Xamarin.Forms.ImageSource.FromResource(PathCorrect, null);
-                pathlink = Xamarin.Forms.ImageSource.FromResource(PathPathLink, null);
-                check = Xamarin.Forms.ImageSource.FromResource(PathCheck, null);
-                rectangle = Xamarin.Forms.ImageSource.FromResource(PathRectangle, null);
+                imgYes0 = Xamarin.Forms.ImageSource.FromResource(PathImgtick);
+                imgNo0 = Xamarin.Forms.ImageSource.FromResource(PathImgOvel);
+                imgYes1 = Xamarin.Forms.ImageSource.FromResource(PathImgOvel);
+                imgNo1 = Xamarin.Forms.ImageSource.FromResource(PathImgOvel);
+                imgYes2 = Xamarin.Forms.ImageSource.FromResource(PathImgOvel);
+                imgNo2 = Xamarin.Forms.ImageSource.FromResource(PathImgtick);
+                correct = Xamarin.Forms.ImageSource.FromResource(PathCorrect);
+                pathlink = Xamarin.Forms.ImageSource.FromResource(PathPathLink);
+                check = Xamarin.Forms.ImageSource.FromResource(PathCheck);
+                rectangle = Xamarin.Forms.ImageSource.FromResource(PathRectangle);
                 // SetModel runs before InitializeComponent, so the summary strings and picker
                 // lists exist before the XAML is built.
                 SetModel();
@@ -626,12 +626,12 @@ namespace BrasaRex.Views.DigitalLending.CreditCard
                             if (d == null || d.Images?.Count <= 0)
                             {
                                 model.ImageShowInitial =
-                                    Xamarin.Forms.ImageSource.FromResource(ImageInitial, null);
+                                    Xamarin.Forms.ImageSource.FromResource(ImageInitial);
                             }
                             else
                             {
                                 model.ImageShowInitial =
-                                    Xamarin.Forms.ImageSource.FromResource(ImageDone, null);
+                                    Xamarin.Forms.ImageSource.FromResource(ImageDone);
                                 countAllImageDone++;
                             }
                         }
@@ -855,8 +855,8 @@ namespace BrasaRex.Views.DigitalLending.CreditCard
         {
             try
             {
-                imgYes0 = Xamarin.Forms.ImageSource.FromResource(PathImgtick, null);
-                imgNo0 = Xamarin.Forms.ImageSource.FromResource(PathImgOvel, null);
+                imgYes0 = Xamarin.Forms.ImageSource.FromResource(PathImgtick);
+                imgNo0 = Xamarin.Forms.ImageSource.FromResource(PathImgOvel);
                 RegisterDetailModel.Current.CreditCardRequestDocumentPage.Employee = true;
                 RegisterDetailModel.Current.CreditCardRequestDocumentPage.Owner = false;
                 SetModel();

@@ -153,12 +153,12 @@ namespace BrasaRex.Views.DigitalLending.CreditCard
 
             await NavigationUtils.PushAndRemoveNavigationStack(this, new DigitalLendingOfRegisterResultPage(
                 ImageSource.FromResource("BrasaRex.Images.DigitalLending.group4.png"),
-                (thaiOnly ? Resources.DigitalLendingCreditCardResources.register_result_error_title_thaionly : Resources.DigitalLendingCreditCardResources.register_result_error_title),
-                (thaiOnly ? Resources.DigitalLendingResources.register_detail_confirm_page_ncb_error_message1_thaionly: Resources.DigitalLendingResources.register_detail_confirm_page_ncb_error_message1),
+                (thaiOnly ? BrasaRex.Resources.DigitalLendingCreditCardResources.register_result_error_title_thaionly : BrasaRex.Resources.DigitalLendingCreditCardResources.register_result_error_title),
+                (thaiOnly ? BrasaRex.Resources.DigitalLendingResources.register_detail_confirm_page_ncb_error_message1_thaionly: BrasaRex.Resources.DigitalLendingResources.register_detail_confirm_page_ncb_error_message1),
                 null,
-                (thaiOnly ? Resources.DigitalLendingResources.register_detail_confirm_page_ncb_error_message3_thaionly : Resources.DigitalLendingResources.register_detail_confirm_page_ncb_error_message3),
-                (thaiOnly ? Resources.DigitalLendingResources.register_detail_confirm_page_ncb_error_message4_thaionly : Resources.DigitalLendingResources.register_detail_confirm_page_ncb_error_message4),
-                (thaiOnly ? Resources.DigitalLendingResources.register_result_back_to_main_page_thaionly : Resources.DigitalLendingResources.register_result_back_to_main_page),
+                (thaiOnly ? BrasaRex.Resources.DigitalLendingResources.register_detail_confirm_page_ncb_error_message3_thaionly : BrasaRex.Resources.DigitalLendingResources.register_detail_confirm_page_ncb_error_message3),
+                (thaiOnly ? BrasaRex.Resources.DigitalLendingResources.register_detail_confirm_page_ncb_error_message4_thaionly : BrasaRex.Resources.DigitalLendingResources.register_detail_confirm_page_ncb_error_message4),
+                (thaiOnly ? BrasaRex.Resources.DigitalLendingResources.register_result_back_to_main_page_thaionly : BrasaRex.Resources.DigitalLendingResources.register_result_back_to_main_page),
                 false), 1);
         }
 

@@ -6,7 +6,6 @@ using BrasaRex.Views.Custom;
 using BrasaRex.Views.Custom.UIPatching;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
-using Helper = BrasaRex.Helpers.Helper;
 
 namespace BrasaRex.Views.DigitalLending.Custom
 {

@@ -110,7 +110,7 @@ namespace BrasaRex.Views.DigitalLending.Custom
                 }
                 else
                 {
-                    var btn1 = new Button { Text = Resources.DigitalLendingResources.ResourceManager.GetString("btn_fullpopupwebview_close"), Style = (Style)Application.Current.Resources["Style-Button-Primary"] };
+                    var btn1 = new Button { Text = BrasaRex.Resources.DigitalLendingResources.ResourceManager.GetString("btn_fullpopupwebview_close"), Style = (Style)Application.Current.Resources["Style-Button-Primary"] };
                     btn1.Clicked += ButtonClose_Clicked;
 
                     g.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Star) });

@@ -1,6 +1,5 @@
 using System;
 using BrasaRex.DTO.DigitalLending;
-using BrasaRex.Helper;
 using BrasaRex.Views.Custom;
 using Xamarin.Forms;
 

@@ -1,4 +1,4 @@
-using DigitalLendingOfRegisterDetailPage3_1;
+using static BrasaRex.Views.DigitalLending.DigitalLendingOfRegisterDetailPage3_1;
 using BrasaRex.DTO;
 using BrasaRex.DTO.DigitalLending;
 using BrasaRex.Resources;

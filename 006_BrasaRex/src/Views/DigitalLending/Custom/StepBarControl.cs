@@ -269,7 +269,7 @@ namespace BrasaRex.Views.DigitalLending.Custom
                     HeightRequest = item.HeightRequest,
                 }, i, 0);
 
-                grid.Children.Add(new Views.Custom.CustomLabel
+                grid.Children.Add(new BrasaRex.Views.Custom.CustomLabel
                 {
                     Style = LabelStyle,
                     Text = item.DisplayNumber,
@@ -291,7 +291,7 @@ namespace BrasaRex.Views.DigitalLending.Custom
                     // sits beside its circle.
                     i += 1;
 
-                    grid.Children.Add(new Views.Custom.CustomLabel
+                    grid.Children.Add(new BrasaRex.Views.Custom.CustomLabel
                     {
                         Style = LabelStyle,
                         Text = item.DisplayTitle,
@@ -337,7 +337,7 @@ namespace BrasaRex.Views.DigitalLending.Custom
                         HeightRequest = item.HeightRequest,
                     }, i, 0);
 
-                    grid.Children.Add(new Views.Custom.CustomLabel
+                    grid.Children.Add(new BrasaRex.Views.Custom.CustomLabel
                     {
                         Style = LabelStyle,
                         Text = item.DisplayNumber,
@@ -381,7 +381,7 @@ namespace BrasaRex.Views.DigitalLending.Custom
                         HeightRequest = item.HeightRequest,
                     }, i, 0);
 
-                    grid.Children.Add(new Views.Custom.CustomLabel
+                    grid.Children.Add(new BrasaRex.Views.Custom.CustomLabel
                     {
                         Style = LabelStyle,
                         Text = item.DisplayNumber,
@@ -404,7 +404,7 @@ namespace BrasaRex.Views.DigitalLending.Custom
                     // the following steps shift by one column.
                     i += 1;
 
-                    grid.Children.Add(new Views.Custom.CustomLabel
+                    grid.Children.Add(new BrasaRex.Views.Custom.CustomLabel
                     {
                         Style = LabelStyle,
                         Text = item.DisplayTitle,

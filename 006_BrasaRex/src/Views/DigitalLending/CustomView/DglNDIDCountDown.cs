@@ -5,7 +5,7 @@ using System.Text;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using static BrasaRex.Views.DigitalLending.IFin.IFinInterface;
-using static BrasaRex.Views.DigitalLending.IFin.IFinConstant;
+using static BrasaRex.Views.DigitalLending.IFin.IFinConstants;
 using static BrasaRex.Views.DigitalLending.IFin.IFinHelper;
 using static BrasaRex.Views.DigitalLending.IFin.IFinSaveDraftModel;
 using BrasaRex.Views.DigitalLending.ESignature.ESignatureIConfirmTagConfirmModel;

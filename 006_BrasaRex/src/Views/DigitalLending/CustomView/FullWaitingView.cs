@@ -34,9 +34,9 @@ namespace BrasaRex.Views.DigitalLending.CustomView
 
         public FullWaitingView()
         {
-            MessageTitle = Resources.RalreTroResources.full_waiting_view_title;
+            MessageTitle = BrasaRex.Resources.RalreTroResources.full_waiting_view_title;
 
-            MessageDetail = Resources.RalreTroResources.full_waiting_view_detail;
+            MessageDetail = BrasaRex.Resources.RalreTroResources.full_waiting_view_detail;
 
             Initialize();
         }

@@ -13,7 +13,6 @@ using BrasaRex.Views.Transfer;
 
 namespace BrasaRex.Views.DigitalLending.ESignature
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ESignatureAccountInfoPage : ContentPage
     {
 
@@ -32,7 +31,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature
                         // Each time the own bank is chosen, the picker resets to its first
                         // account.
                         PickerReceiveDalviroAccount.ctrPicker.SelectedIndex = 0;
-                        PickerReceiveDalviroAccount.ModeLineColor = Views.Custom.ColorLineEntry.Gray;
+                        PickerReceiveDalviroAccount.ModeLineColor = BrasaRex.Views.Custom.ColorLineEntry.Gray;
                     }
                     else
                     {

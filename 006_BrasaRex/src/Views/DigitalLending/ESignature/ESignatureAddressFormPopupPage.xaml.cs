@@ -17,6 +17,57 @@ namespace BrasaRex.Views.DigitalLending.ESignature
 	public partial class ESignatureAddressFormPopupPage : ContentPage
 	{
         /// <summary>
+        /// Which address the form edits: AddressFormTypeEnum (0 ID card, 1 current, 2 office).
+        /// </summary>
+        private readonly int addressType;
+        /// <summary>
+        /// Save point of the address step the form belongs to.
+        /// </summary>
+        private int lastSavePoint = 5;
+        private bool submitButtonClicked;
+        private bool _initializing;
+        private bool _loaded;
+        public bool IsCurrentAddress { get; set; }
+        public bool IsOfficeAddress { get; set; }
+
+        public enum AddressFormTypeEnum
+        {
+            IDCard = 0,
+            Contact = 1,
+            Office = 2
+        }
+
+        /// <summary>
+        /// The address entered, sent to the address page when the form is submitted.
+        /// </summary>
+        public BrasaRex.DTO.NDID.OpenAccountKycEntity AddressInfo { get; set; } = new BrasaRex.DTO.NDID.OpenAccountKycEntity();
+        public BrasaRex.DTO.DigitalLending.DGLProvinceEntity SelectObjProvince { get; set; }
+        public BrasaRex.DTO.DigitalLending.DGLDistrictEntity SelectObjDistrict { get; set; }
+        public BrasaRex.DTO.DigitalLending.DGLSubDistrictEntity SelectObjSubDistrict { get; set; }
+        public BrasaRex.DTO.DigitalLending.DGLZipCodeEntity SelectObjZipCode { get; set; }
+        public string HeaderText { get; }
+
+        private bool isSameIDCardAddress;
+        public bool IsSameIDCardAddress { get => isSameIDCardAddress; set { isSameIDCardAddress = value; OnPropertyChanged(); } }
+        private bool isNotSameIDCardAddress = true;
+        public bool IsNotSameIDCardAddress { get => isNotSameIDCardAddress; set { isNotSameIDCardAddress = value; OnPropertyChanged(); } }
+        private bool isInstallmentCompleted;
+        public bool IsInstallmentCompleted { get => isInstallmentCompleted; set { isInstallmentCompleted = value; OnPropertyChanged(); } }
+        private bool isNextButtonEnabled;
+        public bool IsNextButtonEnabled { get => isNextButtonEnabled; set { isNextButtonEnabled = value; OnPropertyChanged(); } }
+        private bool isEnableFieldInput = true;
+        public bool IsEnableFieldInput { get => isEnableFieldInput; set { isEnableFieldInput = value; OnPropertyChanged(); } }
+
+        public ESignatureAddressFormPopupPage(int addressType, string title)
+        {
+            this.addressType = addressType;
+            HeaderText = title;
+            InitializeComponent();
+            NavigationPage.SetHasNavigationBar(this, false);
+            BindingContext = this;
+        }
+
+        /// <summary>
         /// Loads the province tree if it isn't cached yet, then fills the form on the main thread
         /// from the draft for addressType 0, 1 or 2.
         /// </summary>

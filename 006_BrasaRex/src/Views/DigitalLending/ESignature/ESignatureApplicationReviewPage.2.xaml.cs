@@ -5,7 +5,7 @@ using BrasaRex.SAL.MasterConnection;
 using BrasaRex.Services;
 using BrasaRex.Views.Custom;
 using BrasaRex.Views.DigitalLending.Custom;
-using BrasaRex.Views.DigitalLending.Custom.DglAppReview;
+using static BrasaRex.Views.DigitalLending.Custom.DglAppReview;
 using BrasaRex.Views.DigitalLending.IFin;
 using System;
 using System.Collections.Generic;

@@ -152,7 +152,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature
 								{
 									// The draft is deleted through the call that matches the
 									// e-signature flow in use.
-									if (IFinModel.Instance.EsigFlow == EsigFlow.Current)
+									if (IFinModel.Instance.EsigFlow == ESignatureFlow.NewCustomer)
 									{
 										await PrinoMex.Current.Connection.NewESignatureDeleteDraft(
 											IFinModel.Instance.DraftId,

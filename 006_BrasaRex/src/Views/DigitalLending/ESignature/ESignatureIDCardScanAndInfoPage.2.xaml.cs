@@ -334,7 +334,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature
                     {
                         Device.BeginInvokeOnMainThread(async () =>
                         {
-                            await IFinHelper.ShowErrorDisplayAlert(this, result, isPopPage: false);
+                            await IFinHelper.ShowErrorDisplayAlert(this, result, false);
                         });
                     }
 

@@ -340,7 +340,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature
                         if (result)
                         {
                             result = await IFinHelper.IFinSaveDraft(
-                                this, isCheckBlockPage: true,
+                                this, true,
                                 IFinModel.Instance.DraftId, lastSavePoint,
                                 IFinSaveDraftModel.Instance, null, null, null, null);
                         }

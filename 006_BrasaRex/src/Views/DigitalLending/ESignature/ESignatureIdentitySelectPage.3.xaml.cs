@@ -20,7 +20,6 @@ namespace BrasaRex.Views.DigitalLending.ESignature
 {
     public partial class ESignatureIdentitySelectPage : ContentPage
     {
-        public BankEntity SelectedBank { get; set; }
 
         private void LoadBankList()
         {

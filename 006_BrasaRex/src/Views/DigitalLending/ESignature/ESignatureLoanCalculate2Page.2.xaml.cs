@@ -6,6 +6,16 @@ namespace BrasaRex.Views.DigitalLending.ESignature
 {
     public partial class ESignatureLoanCalculate2Page : ContentPage
     {
+        private Button ApplyButton;
+        private SyrorelBackNavigationBar BackBar;
+        private CustomFrame CFCalculateLoanInfo;
+        private CustomFrame CFCalculateLoanPrice;
+        private CustomFrame InterestRateInfo;
+        private Label LabelHeader;
+        private Label LbInterestText;
+        private StackLayout STMonth;
+        private ScrollView ScrollViewPage;
+        private Slider SliderLoan;
         /// <summary>
         /// Bindings resolve against the page itself; Apply starts disabled.
         /// </summary>

@@ -389,7 +389,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature
 				FullWaitingSign.ShowWaitingSign(this);
 				// The flow type decides which endpoint deletes the draft. Both receive the same
 				// draft id and latest save point.
-				if (IFinModel.Instance.EsigFlow == EsigFlow.NORMAL_FLOW)
+				if (IFinModel.Instance.EsigFlow == ESignatureFlow.NewCustomer)
 				{
 					resultDeleteDraft = await PrinoMex.Current.Connection.NewESignatureDeleteDraft(IFinModel.Instance.DraftId, IFinModel.Instance.LatestSavePoint);
 				}

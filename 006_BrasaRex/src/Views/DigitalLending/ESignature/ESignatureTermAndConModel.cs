@@ -1,3 +1,4 @@
+using BrasaRex.DTO;
 namespace BrasaRex.Views.DigitalLending.ESignature
 {
     /// <summary>

@@ -9,7 +9,6 @@ using BrasaRex.Services;
 using BrasaRex.Views.Custom;
 using BrasaRex.Views.DigitalLending.IFin;
 using Xamarin.Forms;
-using Helper = BrasaRex.Custom.Helper;
 
 namespace BrasaRex.Views.DigitalLending.ESignature
 {

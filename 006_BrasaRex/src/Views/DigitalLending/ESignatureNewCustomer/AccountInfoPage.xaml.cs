@@ -13,7 +13,7 @@ using Xamarin.Forms.Xaml;
 using BrasaRex.Views.DigitalLending.ESignatureNewCustomer.Fatca;
 using BrasaRex.Views.DigitalLending.ESignatureNewCustomer.TermAndCondition;
 using BrasaRex.Views.DigitalLending.Custom;
-using BrasaRex.Views.DigitalLending.Custom.StepBarControl;
+using static BrasaRex.Views.DigitalLending.Custom.StepBarControl;
 using BrasaRex.Views.DigitalLending.IFin;
 using BrasaRex.Views.DigitalLending.ESignatureNewCustomer;
 

@@ -315,7 +315,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
         {
             try
             {
-                Views.Custom.FullWaitingSign.ShowWaitingSign(this);
+                BrasaRex.Views.Custom.FullWaitingSign.ShowWaitingSign(this);
 
                 // start: อัพโหลด screenshot ครั้งที่ 1
                 string delayJsonDeclareCredit = await IFinHelper.GetSysConfigValue("DELAY_TIMEOUT_MIN");
@@ -416,7 +416,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
             }
             finally
             {
-                Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
+                BrasaRex.Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
             }
         }
 
@@ -497,7 +497,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
 
                         bool runVorNa = true;
                         // save to back-end before capture screenshot
-                        Views.Custom.FullWaitingSign.ShowWaitingSign(this);
+                        BrasaRex.Views.Custom.FullWaitingSign.ShowWaitingSign(this);
                         if (runVorNa)
                         {
                             // The draft is saved on the server before the screenshot is taken and
@@ -516,20 +516,20 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
                         {
                             await NavigationUtils.PushPageWithoutTabBar(this, new FatcaQAPage());
                             runVorNa = false;
-                            Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
+                            BrasaRex.Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
                         }
 
                         if (runVorNa && !IFinSaveDraftModel.Instance.ESignSaveAllDataModel.DoFatcaFlag)
                         {
                             await NavigationUtils.PushPageWithoutTabBar(this, new AccountInfoPage());
                             runVorNa = false;
-                            Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
+                            BrasaRex.Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
                         }
                     }
                     catch (Exception errMsg)
                     {
                         Helper.DebugError(this, errMsg);
-                        Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
+                        BrasaRex.Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
                     }
                 });
             }
@@ -560,7 +560,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
                 // The picker shows its value and a green line only when it passes validation.
                 // Otherwise it falls back to the placeholder.
                 PickerLoanApprovedAmount.lblDisplayData.IsVisible = IFinHelper.ValidateNotNullWithoutRedLine(PickerLoanApprovedAmount);
-                PickerLoanApprovedAmount.ModeLineColor = (PickerLoanApprovedAmount.lblDisplayData.IsVisible) ? Views.Custom.ColorLineEntry.Green : Views.Custom.ColorLineEntry.None;
+                PickerLoanApprovedAmount.ModeLineColor = (PickerLoanApprovedAmount.lblDisplayData.IsVisible) ? BrasaRex.Views.Custom.ColorLineEntry.Green : BrasaRex.Views.Custom.ColorLineEntry.None;
                 PickerLoanApprovedAmount.lblDisplayPlaceholder.IsVisible = !PickerLoanApprovedAmount.lblDisplayData.IsVisible;
                 CheckEnableButton();
             }

@@ -10,7 +10,6 @@ using System;
 using System.Text.RegularExpressions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static BrasaRex.Custom.Constants.Enum;
 using BrasaRex.Views.DigitalLending.ESignatureNewCustomer.ProductSelectionInfo;
 using BrasaRex.Views.DigitalLending.ESignatureNewCustomer.ExistingCustomerESign;
 

@@ -5,7 +5,6 @@ using BrasaRex.Resources;
 using BrasaRex.SAL;
 using BrasaRex.Services;
 using BrasaRex.Utilities;
-using BrasaRex.Utilities.Constant;
 using BrasaRex.Views.DigitalLending.Custom;
 using BrasaRex.Views.DigitalLending.ESignature;
 using BrasaRex.Views.DigitalLending.ESignatureNewCustomer.TermAndCondition;

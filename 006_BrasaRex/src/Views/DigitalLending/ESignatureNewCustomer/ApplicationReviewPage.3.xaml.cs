@@ -34,7 +34,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
                 string occupationDesc = string.Empty;
                 // The occupation code and description are looked up only in the new flow.
                 // Otherwise empty strings are sent to the service.
-                if (IFinModel.Instance.EsigFlow == IFinEsigFlow.New_flow)
+                if (IFinModel.Instance.EsigFlow == ESignatureFlow.NewCustomer)
                 {
                     var occupation = IFinHelper.GetLov(Helper.ObjToStr(IFinSaveDraftModel.Instance.saveAllPageDataModel.Customer_Type_Des), "OCCUPATION_TYPE");
                     if (occupation != null)

@@ -1,6 +1,6 @@
 using BrasaRex.Views.DigitalLending.Custom;
 using BrasaRex.Views.DigitalLending.ESignature;
-using BrasaRex.Views.DigitalLending.Helper;
+using static BrasaRex.Views.DigitalLending.Helper;
 using BrasaRex.SQLites;
 using BrasaRex.Views.DigitalLending.IFin;
 using BrasaRex.Resources;

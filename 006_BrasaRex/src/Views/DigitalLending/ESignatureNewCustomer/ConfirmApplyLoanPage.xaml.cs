@@ -10,13 +10,12 @@ using BrasaRex.SAL;
 using BrasaRex.DTO.DigitalLending.ESignature;
 using BrasaRex.DTO.ResultCenter;
 using BrasaRex.DTO.ListOfValue;
-using BrasaRex.DTO.ResultEntity;
+using static BrasaRex.DTO.ResultEntity;
 using BrasaRex.Views.DigitalLending.Models.Notification;
 using BrasaRex.DTO;
 using BrasaRex.Resources;
 using BrasaRex.Views.Custom;
 using BrasaRex.Views.DigitalLending.ESignature;
-using SpecialCharNameEN = BrasaRex.DTO.DigitalLending.ESignature.ESignatureCustomerEntity.SpecialCharNameEN;
 using BrasaRex.Views.DigitalLending.ESignatureNewCustomer;
 using BrasaRex.Views.DigitalLending.CustomView;
 using BrasaRex.Views.DigitalLending.ESignatureNewCustomer.NCB;
@@ -469,7 +468,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
                 string occupationType = String.Empty, occupationIdDescription = String.Empty;
                 // The occupation type is looked up only in the NEWCUST_01 flow. In every other
                 // flow it is sent as an empty string.
-                if (IFinModel.Instance.EsigFlow == IFinEsigFlow.NEWCUST_01)
+                if (IFinModel.Instance.EsigFlow == ESignatureFlow.NewCustomer)
                 {
                     var occuLOV = IFinHelper.GetLov(Helper.ObjToStr(IFinSaveDraftModel.Instance.saveAllPageDataModel.Customer_Type_Des), "OCCUPATION_TYPE");
                     if (occuLOV != null)
@@ -681,7 +680,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
                         break;
                 }
                 string occupationType = String.Empty, occupationIdDescription = String.Empty;
-                if (IFinModel.Instance.EsigFlow == IFinEsigFlow.NEWCUST_01)
+                if (IFinModel.Instance.EsigFlow == ESignatureFlow.NewCustomer)
                 {
                     var occuLOV = IFinHelper.GetLov(Helper.ObjToStr(IFinSaveDraftModel.Instance.saveAllPageDataModel.Customer_Type_Des), "OCCUPATION_TYPE");
                     if (occuLOV != null)

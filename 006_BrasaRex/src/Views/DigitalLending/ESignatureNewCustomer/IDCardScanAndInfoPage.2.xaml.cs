@@ -59,23 +59,23 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
                 // shown than for a number that fails the checksum.
                 if (string.IsNullOrEmpty(IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Id_No))
                 {
-                    IDCardEntry.ModeLineColor = Views.Custom.ColorLineEntry.Red;
-                    IDCardEntry.ErrorMessage = Resources.IFinResources.esig_new_cannotread_ocr;
+                    IDCardEntry.ModeLineColor = BrasaRex.Views.Custom.ColorLineEntry.Red;
+                    IDCardEntry.ErrorMessage = BrasaRex.Resources.IFinResources.esig_new_cannotread_ocr;
                 }
                 else
                 {
                     // Dashes are removed because the check-digit test expects digits only.
                     if (!Helper.ValidateCitizenID(Helper.Trim(IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Id_No).Replace("-", "")))
                     {
-                        IDCardEntry.ModeLineColor = Views.Custom.ColorLineEntry.Red;
-                        IDCardEntry.ErrorMessage = Resources.IFinResources.esig_field_validation_msg_citizenid_incorrect;
+                        IDCardEntry.ModeLineColor = BrasaRex.Views.Custom.ColorLineEntry.Red;
+                        IDCardEntry.ErrorMessage = BrasaRex.Resources.IFinResources.esig_field_validation_msg_citizenid_incorrect;
                     }
                     else
                     {
                         // ResetColor runs before the gray line is set so a red state from an
                         // earlier check does not remain.
                         IDCardEntry.ResetColor();
-                        IDCardEntry.ModeLineColor = Views.Custom.ColorLineEntry.Gray;
+                        IDCardEntry.ModeLineColor = BrasaRex.Views.Custom.ColorLineEntry.Gray;
                         IDCardEntry.ErrorMessage = "";
                     }
                 }
@@ -380,7 +380,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
                         {
                             // A timeout gives the user an X09 network message no matter what the
                             // last poll returned.
-                            result = new ResultEntity { ErrorCode = "X09", ErrorMessage = Resources.StringResources.error_message_network + " (X09)" };
+                            result = new ResultEntity { ErrorCode = "X09", ErrorMessage = BrasaRex.Resources.StringResources.error_message_network + " (X09)" };
                             Device.BeginInvokeOnMainThread(async () =>
                             {
                                 await ErrorUtils.ShowErrorDialog(this, result);

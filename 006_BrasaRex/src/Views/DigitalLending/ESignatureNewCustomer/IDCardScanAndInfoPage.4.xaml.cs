@@ -12,6 +12,18 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
 {
     public partial class IDCardScanAndInfoPage : ContentPage
     {
+        private Button BtnNext;
+        private DglEntryLineColor EntryFirstNameEN;
+        private DglEntryLineColor EntryFirstNameTH;
+        private DglEntryLineColor EntryLastNameEN;
+        private DglEntryLineColor EntryLastNameTH;
+        private DglEntryLineColor IDCardEntry;
+        private Image ImageIDCard;
+        private DglEntryLineColor LaserEntry;
+        private DglBindablePicker PickerTitleName;
+        private StackLayout StackDOB;
+        private StackLayout StackIDCardExpireDate;
+        private StackLayout StackStatusBar;
         private static string Translate(string key)
         {
             var extension = new TranslateExtension

@@ -1,3 +1,4 @@
+using BrasaRex.DTO;
 using Newtonsoft.Json;
 using BrasaRex.Models;
 using BrasaRex.SAL;
@@ -173,7 +174,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
 
                 // Only the no-CAS new customer flow falls back to a default nationality; in other
                 // flows a missing value is stored as it came back.
-                if (string.IsNullOrEmpty(result.Nationality) && IFinModel.Instance.EsigFlow == EsigEnum.NewCustomerNoCAS)
+                if (string.IsNullOrEmpty(result.Nationality) && IFinModel.Instance.EsigFlow == ESignatureFlow.NewCustomer)
                 {
                     //default ให้ เอา ไปทำ flow แอป
                     IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Nationality = "TH";
@@ -185,7 +186,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
 
                 // The no-CAS flow always marks an account to be opened, whatever the bank
                 // returned.
-                if (IFinModel.Instance.EsigFlow == EsigEnum.NewCustomerNoCAS)
+                if (IFinModel.Instance.EsigFlow == ESignatureFlow.NewCustomer)
                 {
                     IFinSaveDraftModel.Instance.ESignSaveAllDataModel.OpenAccountFlag = true;
                 }

@@ -467,9 +467,9 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
                             // draft was saved with.
                             passUploadImage = await IFinHelper.IFinSaveDraft(
                                  this,
-                                 loadingBinding: false,
+                                 false,
                                  IFinModel.Instance.DraftId,
-                                 lastPage: (lastSavePoint = 2),
+                                 (lastSavePoint = 2),
                                  IFinSaveDraftModel.Instance);
                         }
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using BrasaRex.Resources;
 using BrasaRex.Services.ConfigLocal;
-using BrasaRex.Views.Custom.Label;
 
 using BrasaRex.Views.DigitalLending.Custom;
 using BrasaRex.Views.DigitalLending.IFin;
@@ -433,7 +432,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
         {
             try
             {
-                Views.Custom.FullWaitingSign.ShowWaitingSign(this);
+                BrasaRex.Views.Custom.FullWaitingSign.ShowWaitingSign(this);
 
                 bool OK = true;
                 // DeleteDraft always returns true here, so the restart always clears the local
@@ -458,7 +457,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
                 }
                 // The waiting sign is removed right away, without waiting for the navigation
                 // queued on the main thread.
-                Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
+                BrasaRex.Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
             }
             catch (Exception ex)
             {
@@ -480,7 +479,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
 
                 this.buttonPressed = true;
 
-                Views.Custom.FullWaitingSign.ShowWaitingSign(this);
+                BrasaRex.Views.Custom.FullWaitingSign.ShowWaitingSign(this);
 
                 bool OK = true;
                 if (OK)
@@ -504,7 +503,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
                             if (Helper.IsNoValue(responseCheckEmail.ErrorMessage))
                             {
                                 await Services.ErrorUtils.ShowErrorDialog(this, responseCheckEmail);
-                                EntryEmail.ModeLineColor = Views.Custom.ColorLineEntry.Red;
+                                EntryEmail.ModeLineColor = BrasaRex.Views.Custom.ColorLineEntry.Red;
                                 // The field is marked red with no inline text, because the dialog
                                 // has already told the user what went wrong.
                                 EntryEmail.ErrorMessage = "";
@@ -522,7 +521,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
                                 displayAlert.BtnRightClicked += (object sender1, EventArgs e1) =>
                                 {
                                     DglDisplayAlert.Close(this);
-                                    EntryEmail.ModeLineColor = Views.Custom.ColorLineEntry.Red;
+                                    EntryEmail.ModeLineColor = BrasaRex.Views.Custom.ColorLineEntry.Red;
                                     EntryEmail.ErrorMessage = "";
                                     EntryEmail.Focus();
                                 };
@@ -545,7 +544,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
                             displayAlert.BtnRightClicked += (object sender1, EventArgs e1) =>
                             {
                                 DglDisplayAlert.Close(this);
-                                EntryEmail.ModeLineColor = Views.Custom.ColorLineEntry.Red;
+                                EntryEmail.ModeLineColor = BrasaRex.Views.Custom.ColorLineEntry.Red;
                                 EntryEmail.ErrorMessage = IFinResources.esig_field_validation_msg_email_existing_syrorel;
                                 EntryEmail.Focus();
                             };
@@ -554,7 +553,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
                     else
                     {
                         OK = true;
-                        EntryEmail.ModeLineColor = Views.Custom.ColorLineEntry.Gray;
+                        EntryEmail.ModeLineColor = BrasaRex.Views.Custom.ColorLineEntry.Gray;
                         EntryEmail.ErrorMessage = "";
                     }
                 }
@@ -590,7 +589,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
             {
                 this.buttonPressed = false;
 
-                Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
+                BrasaRex.Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
             }
         }
 
@@ -611,7 +610,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
             try
             {
                 PickerTitleName.lblDisplayData.IsVisible = IFinHelper.ValidateNotNullWithoutRedLine(PickerTitleName);
-                PickerTitleName.ModeLineColor = PickerTitleName.lblDisplayData.IsVisible ? Views.Custom.ColorLineEntry.Gray : Views.Custom.ColorLineEntry.Red;
+                PickerTitleName.ModeLineColor = PickerTitleName.lblDisplayData.IsVisible ? BrasaRex.Views.Custom.ColorLineEntry.Gray : BrasaRex.Views.Custom.ColorLineEntry.Red;
                 PickerTitleName.lblDisplayPlaceholder.IsVisible = !PickerTitleName.lblDisplayData.IsVisible;
                 this.CheckEnableButton();
             }
@@ -644,17 +643,17 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
                 // inline message.
                 if (IFinHelper.IsNoValue(this.EntryFirstNameTH.Text))
                 {
-                    this.EntryFirstNameTH.ModeLineColor = Views.Custom.ColorLineEntry.Red;
+                    this.EntryFirstNameTH.ModeLineColor = BrasaRex.Views.Custom.ColorLineEntry.Red;
                     this.EntryFirstNameTH.ErrorMessage = IFinResources.esig_field_validation_msg_please_specify;
                 }
                 else if (IFinHelper.IsLanguageName(this.EntryFirstNameTH.Text, true))
                 {
-                    this.EntryFirstNameTH.ModeLineColor = Views.Custom.ColorLineEntry.Gray;
+                    this.EntryFirstNameTH.ModeLineColor = BrasaRex.Views.Custom.ColorLineEntry.Gray;
                     this.EntryFirstNameTH.ErrorMessage = "";
                 }
                 else
                 {
-                    this.EntryFirstNameTH.ModeLineColor = Views.Custom.ColorLineEntry.Red;
+                    this.EntryFirstNameTH.ModeLineColor = BrasaRex.Views.Custom.ColorLineEntry.Red;
                     this.EntryFirstNameTH.ErrorMessage = IFinResources.esig_field_validation_msg_thai_language_only;
                 }
                 this.CheckEnableButton();

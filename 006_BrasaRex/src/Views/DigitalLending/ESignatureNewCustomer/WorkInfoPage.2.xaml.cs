@@ -314,7 +314,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
                 if (!isLoaded)
                 {
                     FullWaitingSign.ShowWaitingSign(this);
-                    if (IFinModel.Instance.EsigFlow == ESignaturePersonalFlow.ESigPersonalNewRegFlow)
+                    if (IFinModel.Instance.EsigFlow == ESignatureFlow.NewCustomer)
                     {
                         // Occupation type and category are looked up only in the new-registration
                         // flow. In other flows they keep their current values.

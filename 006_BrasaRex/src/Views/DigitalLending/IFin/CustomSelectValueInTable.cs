@@ -53,7 +53,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
 
         public CustomSelectValueInTable(Dictionary<String, Object> listValue)
         {
-            var customFrame = new Views.Custom.CustomFrame
+            var customFrame = new BrasaRex.Views.Custom.CustomFrame
             {
                 OutlineWidth = 1,
                 BorderColor = DisableMonthColor,

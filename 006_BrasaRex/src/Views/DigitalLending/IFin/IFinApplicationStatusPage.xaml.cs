@@ -124,7 +124,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
         {
             try
             {
-                Custom.FullWaitingSign.ShowWaitingSign(this);
+                BrasaRex.Views.Custom.FullWaitingSign.ShowWaitingSign(this);
                 // int.Parse throws on a non-numeric id, and First() throws on an empty list. Both
                 // reach the outer catch, which shows the error dialog.
                 DGLApplicationList listResponse = await SAL.PrinoMex.Current.Connection.IFinListUserApplication(int.Parse(_application.DGLAppId));
@@ -153,12 +153,12 @@ namespace BrasaRex.Views.DigitalLending.IFin
                     // The waiting sign is removed here even if building the page threw, so the
                     // spinner never stays up.
                     BindingContext = this;
-                    Custom.FullWaitingSign.RemoveWaitingSign(this);
+                    BrasaRex.Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
                 });
             }
             catch (Exception e)
             {
-                Custom.FullWaitingSign.RemoveWaitingSign(this);
+                BrasaRex.Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
                 Helper.DebugError(this, e);
                 await ErrorUtils.ShowErrorDialog(this, e);
             }
@@ -449,7 +449,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
         {
             try
             {
-                Custom.FullWaitingSign.ShowWaitingSign(this);
+                BrasaRex.Views.Custom.FullWaitingSign.ShowWaitingSign(this);
                 switch (_buttonState)
                 {
                     case BUTTON_STATE.REQUESTDOCUMENT:
@@ -502,13 +502,13 @@ namespace BrasaRex.Views.DigitalLending.IFin
             }
             catch (Exception ex)
             {
-                Custom.FullWaitingSign.RemoveWaitingSign(this);
+                BrasaRex.Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
                 Helper.DebugError(this, ex);
                 await ErrorUtils.ShowErrorDialog(this, ex);
             }
             finally
             {
-                Custom.FullWaitingSign.RemoveWaitingSign(this);
+                BrasaRex.Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
             }
         }
         /// <summary>

@@ -15,7 +15,6 @@ using Xamarin.Forms.Xaml;
 
 namespace BrasaRex.Views.DigitalLending.IFin
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class IFinConfirmNCBPage : ContentPage
     {
         async private void ShowConnectionErrorDialog()
@@ -149,7 +148,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
 
                 // Only new applications record a save point; other routes go straight to the
                 // waiting page.
-                if (IFinSaveDraftModel.Instance.appRoute == IFinSaveDraftModel.AppRoute.New)
+                if (IFinSaveDraftModel.Instance.appRoute == IFinRoute.NewApp)
                 {
                     IFinDraftModel.Current.LatestSavePoint = lastSavePoint;
                     IFinDraftModel.Current.SaveDateTime = DateTime.Now;

@@ -6,6 +6,13 @@ namespace BrasaRex.Views.DigitalLending.IFin
 {
     public partial class IFinLoanCalculate2Page : ContentPage
     {
+        private Button ApplyButton;
+        private CustomFrame CFCalculateLoanInfo;
+        private CustomFrame CFCalculateLoanPrice;
+        private Label LbInterestText;
+        private StackLayout STMonth;
+        private ScrollView ScrollViewPage;
+        private Slider SliderLoan;
         #region InitializeComponent
         /// <summary>
         /// The page is its own BindingContext, so the binding paths here, such as UpperValue shared

@@ -313,25 +313,25 @@ namespace BrasaRex.Views.DigitalLending.IFin
                     // leaves the menu empty.
                     if (RegisterStatusDetailModel.Current.IFinApplicationList.flag == 1)//Flag 1 : กรุณาเลือกบริการ (X) + กดเดินหน้าสมัครสินเชื่อ (V) + กดเดินหน้าติดตามสถานะสินเชื่อ (X) 
                     {
-                        DataList?.Add(new DataModel { Title = IFinResources.ifinpage_register_text, Image = ImageSource.FromResource("BrasaRex.Images.DigitalLending.menu_product_loan.png", null), FlagCase = IFinApplicationFlag.New });
+                        DataList?.Add(new DataModel { Title = IFinResources.ifinpage_register_text, Image = ImageSource.FromResource("BrasaRex.Images.DigitalLending.menu_product_loan.png"), FlagCase = IFinApplicationFlag.New });
                     }
                     else if (RegisterStatusDetailModel.Current.IFinApplicationList.flag == 2)//Flag 2 : กรุณาเลือกบริการ (X) + กดเดินหน้าเปิดบัญชีกรอกข้อมูลการสมัครเดิม (V) + กดเดินหน้าติดตามสถานะสินเชื่อ (X)
                     {
-                        DataList?.Add(new DataModel { Title = SetChoiceText(IFinResources.ifinpage_registerdraft_text, ListDraft.Count), Image = ImageSource.FromResource("BrasaRex.Images.DigitalLending.menu_register_draft.png", null), FlagCase = IFinApplicationFlag.Draft });
+                        DataList?.Add(new DataModel { Title = SetChoiceText(IFinResources.ifinpage_registerdraft_text, ListDraft.Count), Image = ImageSource.FromResource("BrasaRex.Images.DigitalLending.menu_register_draft.png"), FlagCase = IFinApplicationFlag.Draft });
                     }
                     else if (RegisterStatusDetailModel.Current.IFinApplicationList.flag == 3)//Flag 3 : กรุณาเลือกบริการ (X) + กดเดินหน้าสมัครสินเชื่อ (V) + กดเดินหน้าติดตามสถานะสินเชื่อ (V) 
                     {
-                        DataList?.Add(new DataModel { Title = IFinResources.ifinpage_register_text, Image = ImageSource.FromResource("BrasaRex.Images.DigitalLending.menu_product_loan.png", null), FlagCase = IFinApplicationFlag.New });
-                        DataList?.Add(new DataModel { Title = SetChoiceText(IFinResources.ifinpage_registerstatus_text, ListSubmitApp.Count), Image = ImageSource.FromResource("BrasaRex.Images.DigitalLending.menu_register_status.png", null), FlagCase = IFinApplicationFlag.SubmitApp });
+                        DataList?.Add(new DataModel { Title = IFinResources.ifinpage_register_text, Image = ImageSource.FromResource("BrasaRex.Images.DigitalLending.menu_product_loan.png"), FlagCase = IFinApplicationFlag.New });
+                        DataList?.Add(new DataModel { Title = SetChoiceText(IFinResources.ifinpage_registerstatus_text, ListSubmitApp.Count), Image = ImageSource.FromResource("BrasaRex.Images.DigitalLending.menu_register_status.png"), FlagCase = IFinApplicationFlag.SubmitApp });
                     }
                     else if (RegisterStatusDetailModel.Current.IFinApplicationList.flag == 4)//Flag 4 : กรุณาเลือกบริการ (X) + กดเดินหน้าเปิดบัญชีกรอกข้อมูลการสมัครเดิม (V) + กดเดินหน้าติดตามสถานะสินเชื่อ (V)
                     {
-                        DataList?.Add(new DataModel { Title = SetChoiceText(IFinResources.ifinpage_registerdraft_text, ListDraft.Count), Image = ImageSource.FromResource("BrasaRex.Images.DigitalLending.menu_register_draft.png", null), FlagCase = IFinApplicationFlag.Draft }); 
-                        DataList?.Add(new DataModel { Title = SetChoiceText(IFinResources.ifinpage_registerstatus_text, ListSubmitApp.Count), Image = ImageSource.FromResource("BrasaRex.Images.DigitalLending.menu_register_status.png", null), FlagCase = IFinApplicationFlag.SubmitApp });
+                        DataList?.Add(new DataModel { Title = SetChoiceText(IFinResources.ifinpage_registerdraft_text, ListDraft.Count), Image = ImageSource.FromResource("BrasaRex.Images.DigitalLending.menu_register_draft.png"), FlagCase = IFinApplicationFlag.Draft }); 
+                        DataList?.Add(new DataModel { Title = SetChoiceText(IFinResources.ifinpage_registerstatus_text, ListSubmitApp.Count), Image = ImageSource.FromResource("BrasaRex.Images.DigitalLending.menu_register_status.png"), FlagCase = IFinApplicationFlag.SubmitApp });
                     }
                     else if (RegisterStatusDetailModel.Current.IFinApplicationList.flag == 5)//Flag 5 : กรุณาเลือกบริการ (V) + กดเดินหน้าเปิดบัญชีกรอกข้อมูลการสมัครเดิม (X/Disable) + กดเดินหน้าติดตามสถานะสินเชื่อ (V) 
                     {
-                        DataList?.Add(new DataModel { Title = SetChoiceText(IFinResources.ifinpage_registerstatus_text, ListSubmitApp.Count), Image = ImageSource.FromResource("BrasaRex.Images.DigitalLending.menu_register_status.png", null), FlagCase = IFinApplicationFlag.SubmitApp });
+                        DataList?.Add(new DataModel { Title = SetChoiceText(IFinResources.ifinpage_registerstatus_text, ListSubmitApp.Count), Image = ImageSource.FromResource("BrasaRex.Images.DigitalLending.menu_register_status.png"), FlagCase = IFinApplicationFlag.SubmitApp });
                     }
                 }
             }

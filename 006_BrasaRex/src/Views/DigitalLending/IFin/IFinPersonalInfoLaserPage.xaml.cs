@@ -343,12 +343,12 @@ namespace BrasaRex.Views.DigitalLending.IFin
             // also decides whether Next is enabled.
             if (_checkResult)
             {
-                LaserIDEntry.ModeLineColor = Custom.ColorLineEntry.Gray;
+                LaserIDEntry.ModeLineColor = BrasaRex.Views.Custom.ColorLineEntry.Gray;
                 return true;
             }
             else if (!_checkResult)
             {
-                LaserIDEntry.ModeLineColor = Custom.ColorLineEntry.Red;
+                LaserIDEntry.ModeLineColor = BrasaRex.Views.Custom.ColorLineEntry.Red;
                 return false;
             }
             return false;

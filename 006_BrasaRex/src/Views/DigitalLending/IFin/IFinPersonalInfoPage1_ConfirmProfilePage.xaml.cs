@@ -476,23 +476,23 @@ namespace BrasaRex.Views.DigitalLending.IFin
             base.OnDisappearing();
         }
 
-        private void PickerTitleName_SelectedIndexChanged(object sender, Custom.SelectedIndexChangedEventArgs e)
+        private void PickerTitleName_SelectedIndexChanged(object sender, BrasaRex.Views.Custom.SelectedIndexChangedEventArgs e)
         {
         }
 
-        private void PickerStatus_SelectedIndexChanged(object sender, Custom.SelectedIndexChangedEventArgs e)
+        private void PickerStatus_SelectedIndexChanged(object sender, BrasaRex.Views.Custom.SelectedIndexChangedEventArgs e)
         {
         }
 
-        private void PickerHighEducation_SelectedIndexChanged(object sender, Custom.SelectedIndexChangedEventArgs e)
+        private void PickerHighEducation_SelectedIndexChanged(object sender, BrasaRex.Views.Custom.SelectedIndexChangedEventArgs e)
         {
         }
 
-        private void PickerReferrenceRelation_SelectedIndexChanged(object sender, Custom.SelectedIndexChangedEventArgs e)
+        private void PickerReferrenceRelation_SelectedIndexChanged(object sender, BrasaRex.Views.Custom.SelectedIndexChangedEventArgs e)
         {
         }
 
-        private void PickerReferrenceTitleName_SelectedIndexChanged(object sender, Custom.SelectedIndexChangedEventArgs e)
+        private void PickerReferrenceTitleName_SelectedIndexChanged(object sender, BrasaRex.Views.Custom.SelectedIndexChangedEventArgs e)
         {
         }
 

@@ -5,7 +5,6 @@ using BrasaRex.DTO.DigitalLending;
 using Rg.Plugins.Popup.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using BrasaRex.Helper;
 using BrasaRex.IHelper;
 using BrasaRex.SAL;
 using BrasaRex.Resources;

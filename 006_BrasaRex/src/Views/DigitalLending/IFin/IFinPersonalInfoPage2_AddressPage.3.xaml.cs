@@ -206,7 +206,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
                 ValidateData();
                 var canPass = true;
 
-                EntryAddPhone.ModeLineColor = Custom.ColorLineEntry.Gray;
+                EntryAddPhone.ModeLineColor = BrasaRex.Views.Custom.ColorLineEntry.Gray;
 
                 // An empty home phone is accepted without an alert; the length and format checks
                 // run only when a value is present.
@@ -288,7 +288,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
                 ValidateData();
                 var canPass = true;
 
-                EntryOfficeAddPhone.ModeLineColor = Custom.ColorLineEntry.Gray;
+                EntryOfficeAddPhone.ModeLineColor = BrasaRex.Views.Custom.ColorLineEntry.Gray;
 
                 // Unlike the home phone, the office phone is checked even when empty, so leaving
                 // it blank can trigger the alert.

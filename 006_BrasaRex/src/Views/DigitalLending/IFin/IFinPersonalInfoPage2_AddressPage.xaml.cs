@@ -12,12 +12,61 @@ using BrasaRex.DTO.DigitalLending;
 using BrasaRex.Models.DigitalLending.IFin;
 using Rg.Plugins.Popup.Services;
 using BrasaRex.Views.PopUp;
-using static BrasaRex.Views.Custom.ToolBar;
 
 namespace BrasaRex.Views.DigitalLending.IFin
 {
     public partial class IFinPersonalInfoPage2_AddressPage : ContentPage
     {
+        private DGLProvinceEntity SelectObjProvince { get; set; }
+        private DGLDistrictEntity SelectObjDistrict { get; set; }
+        private DGLSubDistrictEntity SelectObjSubDistrict { get; set; }
+        private DGLZipCodeEntity SelectObjZipCode { get; set; }
+        private DGLProvinceEntity SelectObjOfficeProvince { get; set; }
+        private DGLDistrictEntity SelectObjOfficeDistrict { get; set; }
+        private DGLSubDistrictEntity SelectObjOfficeSubDistrict { get; set; }
+        private DGLZipCodeEntity SelectObjOfficeZipCode { get; set; }
+        /// <summary>
+        /// Where mail is sent: "01" current address, "02" office address, with its description.
+        /// </summary>
+        private string mailingAddress;
+        private string mailingAddressDes;
+        private bool _isBackButtonEnabled = true;
+        /// <summary>
+        /// Set while saved values are put back into the pickers, so the change handlers leave the
+        /// lower levels alone.
+        /// </summary>
+        private bool RegisterAddressInitializing;
+        private bool officeAddressInitializing;
+        /// <summary>
+        /// Which fields currently hold a valid value; Next is enabled when all do.
+        /// </summary>
+        private bool isCheckEntryMobile;
+        private bool isCheckEntryOfficeAddress;
+        private bool isCheckEntryOfficeName;
+        private bool isCheckEntryRegisterNewAddress;
+        private bool isCheckOfficeAddPhone;
+        private bool isCheckOfficeTelephone;
+        private bool isCheckPickerOfficeAddressStatus;
+        private bool isCheckPickerOfficeDistrict;
+        private bool isCheckPickerOfficeProvince;
+        private bool isCheckPickerOfficeSubDistrict;
+        private bool isCheckPickerOfficeZipCode;
+        private bool isCheckPickerRegisterDistrict;
+        private bool isCheckPickerRegisterProvince;
+        private bool isCheckPickerRegisterSubDistrict;
+        private bool isCheckPickerRegisterZipCode;
+        private bool isCheckRadioButtonInstallment;
+        private bool isCheckRadioButtonPost;
+        private bool isCheckpickerRegisterAddressStatus;
+
+        public IFinPersonalInfoPage2_AddressPage()
+        {
+            InitializeComponent();
+            NavigationPage.SetHasNavigationBar(this, false);
+            BindingContext = this;
+            Loading();
+        }
+
         /// <summary>
         /// Loads the province list and wires the four-level registered and office cascades:
         /// province, district, sub-district, postcode. Each handler clears and reloads every level

@@ -12,7 +12,6 @@ using static BrasaRex.Views.Custom.SyrorelEntryLineColor;
 
 namespace BrasaRex.Views.DigitalLending.IFin
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class IFinPersonalInfoPage3_RevenuePage : ContentPage
     {
         private async void NextButton_Clicked(object sender, EventArgs e)

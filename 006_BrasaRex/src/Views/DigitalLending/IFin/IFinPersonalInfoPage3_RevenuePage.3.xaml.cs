@@ -11,7 +11,6 @@ using Xamarin.Forms.Xaml;
 
 namespace BrasaRex.Views.DigitalLending.IFin
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class IFinPersonalInfoPage3_RevenuePage : ContentPage
 	{
 		private void EntryOldCompanyName_Unfocused(object sender, FocusEventArgs e)

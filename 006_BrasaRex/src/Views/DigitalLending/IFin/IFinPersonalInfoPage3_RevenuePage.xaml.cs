@@ -15,7 +15,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
     public partial class IFinPersonalInfoPage3_RevenuePage : ContentPage
     {
         private const int lastSavePoint = 5;
-        Custom.CustomStatusBar StatusBar;
+        BrasaRex.Views.Custom.CustomStatusBar StatusBar;
         private bool _isBackButtonEnabled = true;
         private CancellationTokenSource TokenSource1 = new CancellationTokenSource();
         bool _isFirstLoad = true;
@@ -238,7 +238,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
 
         public IFinPersonalInfoPage3_RevenuePage()
         {
-            StatusBar = new Custom.CustomStatusBar(4, IFinModel.Instance.StatusBarText, 1, false);
+            StatusBar = new BrasaRex.Views.Custom.CustomStatusBar(4, IFinModel.Instance.StatusBarText, 1, false);
             NavigationPage.SetHasNavigationBar(this, false);
             InitializeComponent();
             // Each focus handler only reports to analytics that the named field was touched; it

@@ -9,7 +9,6 @@ using BrasaRex.DTO;
 using BrasaRex.Services;
 using Plugin.Permissions;
 using KingFinanceService.SYRORELApi.Model;
-using static BrasaRex.Models.MenuModels.MenuTreeData;
 using BrasaRex.Views.DigitalLending.IFin;
 using BrasaRex.Models;
 
@@ -162,7 +161,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
         {
             try
             {
-                switch (((Custom.SyrorelRadioButton)sender).AutomationId)
+                switch (((BrasaRex.Views.Custom.SyrorelRadioButton)sender).AutomationId)
                 {
                     case "rdo_baybankaccountselfpayment":
                         BrasaRex.SAL.PrinoMex.Current.PostElement("ApplyIFin", "SelfPayment", "Y");
@@ -179,7 +178,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
                         DalviroAccountDeduction.IsVisible = true;
                         // Choosing auto debit resets the deduction picker to its prompt item, so
                         // an earlier pick must be made again before Next is enabled.
-                        picker_dalviroAccountDeduction.ModeLineColor = Custom.ColorLineEntry.Gray;
+                        picker_dalviroAccountDeduction.ModeLineColor = BrasaRex.Views.Custom.ColorLineEntry.Gray;
                         picker_dalviroAccountDeduction.ctrPicker.SelectedItem = IFinResources.txtaddselect_deduct_money_account;
                         break;
                     case "RadioMessenger":
@@ -307,7 +306,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
 
         void picker_dalviroAccount_Unfocused(object sender, FocusEventArgs e)
         {
-            picker_dalviroAccount.ModeLineColor = Custom.ColorLineEntry.Gray;
+            picker_dalviroAccount.ModeLineColor = BrasaRex.Views.Custom.ColorLineEntry.Gray;
             // While the page is first loading the empty-field alert is skipped, so restoring a
             // draft does not raise errors.
             if (!IFinHelper.ValidateNotNull(picker_dalviroAccount) && AccountUtils.IsFenlarexBankCode(SelectedBank.BankCode) && !_isFirstLoad)
@@ -320,7 +319,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
 
         void Picker_DeductionDate_Unfocused(object sender, FocusEventArgs e)
         {
-            Picker_DeductionDate.ModeLineColor = Custom.ColorLineEntry.Gray;
+            Picker_DeductionDate.ModeLineColor = BrasaRex.Views.Custom.ColorLineEntry.Gray;
 
             if (!IFinHelper.ValidateNotNull(Picker_DeductionDate) && !_isFirstLoad)
             {
@@ -332,7 +331,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
 
         void picker_dalviroAccountDeduction_Unfocused(object sender, FocusEventArgs e)
         {
-            picker_dalviroAccountDeduction.ModeLineColor = Custom.ColorLineEntry.Gray;
+            picker_dalviroAccountDeduction.ModeLineColor = BrasaRex.Views.Custom.ColorLineEntry.Gray;
 
             if (!IFinHelper.ValidateNotNull(picker_dalviroAccountDeduction) && !_isFirstLoad)
             {
@@ -346,7 +345,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
         {
             try
             {
-                entry_otherAccount.ModeLineColor = Custom.ColorLineEntry.Gray;
+                entry_otherAccount.ModeLineColor = BrasaRex.Views.Custom.ColorLineEntry.Gray;
 
                 if (!Helper.ValidateNotNull(entry_otherAccount))
                 {
@@ -401,7 +400,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
 
         private void ValidateReceiveAcc()
         {
-            entry_otherAccount.ModeLineColor = Custom.ColorLineEntry.Gray;
+            entry_otherAccount.ModeLineColor = BrasaRex.Views.Custom.ColorLineEntry.Gray;
             var inputFull = Helper.ValidateNotNull(entry_otherAccount);
             var flag = true;
 
@@ -414,7 +413,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
             if (flag && otherAccount.IsVisible == true && !Helper.ValidateMaxLength(entry_otherAccount, 12, 10))
             {
                 AlertMessage(IFinResources.ifin_alert_message23);
-                entry_otherAccount.ModeLineColor = Custom.ColorLineEntry.Red;
+                entry_otherAccount.ModeLineColor = BrasaRex.Views.Custom.ColorLineEntry.Red;
                 flag = false;
             }
 
@@ -422,7 +421,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
             {
                 if (Helper.ValidateMaxLength(entry_otherAccount, 12, 10))
                 {
-                    entry_otherAccount.ModeLineColor = Custom.ColorLineEntry.Gray;
+                    entry_otherAccount.ModeLineColor = BrasaRex.Views.Custom.ColorLineEntry.Gray;
                     flag = false;
                 }
             }

@@ -13,62 +13,6 @@ namespace BrasaRex.Views.DigitalLending.IFin
 {
     public partial class IFinPersonalInfoPage4_BankAccountPage : ContentPage
     {
-        protected override async void OnAppearing()
-        {
-            try
-            {
-                base.OnAppearing();
-                // Queued on the main thread, so the indicator flag is set after this handler
-                // yields rather than immediately.
-                Device.BeginInvokeOnMainThread(LoadingWaitSign);
-                FullWaitingSign.ShowWaitingSign(this);
-                ReadData();
-                // This reads MyBankList.Bank without a null check on MyBankList, so the bank list
-                // model must already exist before the page appears.
-                if (IFinModel.Instance.MyBankList.Bank == null)
-                {
-                    IFinModel.Instance.MyBankList = await PrinoMex.Current.Connection.IFinBankList();
-                }
-
-
-                // The account list is fetched again when it is missing, flagged as an error, or
-                // empty, so a failed or empty earlier load is retried each time the page appears.
-                if (IFinModel.Instance.MyAccountList == null || IFinModel.Instance.MyAccountList.IsError()
-                    || IFinModel.Instance.MyAccountList?.Account == null || IFinModel.Instance.MyAccountList?.Account?.Count <= 0)
-                {
-                    IFinModel.Instance.MyAccountList = await PrinoMex.Current.Connection.IFinListAccByCustID();
-                }
-
-                if (IFinModel.Instance.MyAccountList != null)
-                {
-                    foreach (var account in IFinModel.Instance.MyAccountList.Account)
-                    {
-                    }
-                }
-
-                // Account and due-date lists and the data source load only once; later appearances
-                // refresh just the button state.
-                if (IsFirstLoad)
-                {
-                    await LoadAccountList();
-                    LoadDueDateList();
-                    Device.BeginInvokeOnMainThread(LoadingDataSource);
-                }
-
-                CheckEnabledButton();
-            }
-            catch (Exception ex)
-            {
-                Helper.DebugError(this, ex);
-            }
-            finally
-            {
-                // Cleared in finally so that an exception during the first load still stops the
-                // heavy loading from repeating on the next appearance.
-                IsFirstLoad = false;
-                FullWaitingSign.RemoveWaitingSign(this);
-            }
-        }
 
         void LoadingWaitSign()
         {
@@ -151,7 +95,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
         private async void BankListView_ItemTapped(object sender, ItemTappedEventArgs e)
         {
             // Posts this element before the try, so a tap with no selected item is still recorded.
-            BrasaRex.SAL.PrinoMex.Current.PostElement(nameof(BrasaRex.Resources.Tranls.ApplyIFin), nameof(BrasaRex.Resources.Tranls.BankForReceiveMoney), "Y");
+            BrasaRex.SAL.PrinoMex.Current.PostElement(nameof(ElementFile.ApplyIFin), nameof(ElementApplyIFin.BankForReceiveMoney), "Y");
             try
             {
                 if (BankListView.SelectedItem != null)

@@ -14,14 +14,14 @@ namespace BrasaRex.Views.DigitalLending.IFin
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class IFinPersonalInfoPage4_ReferencePage : ContentPage
     {
-        Custom.CustomStatusBar StatusBar;
+        BrasaRex.Views.Custom.CustomStatusBar StatusBar;
 
         public IFinPersonalInfoPage4_ReferencePage()
         {
             string[] stepName = { "", "" };
             // Constructor arguments are passed as they stand: 4, two empty step names, 1 and
             // false.
-            StatusBar = new Custom.CustomStatusBar(4, stepName, 1, false);
+            StatusBar = new BrasaRex.Views.Custom.CustomStatusBar(4, stepName, 1, false);
             InitializeComponent();
             // Hides the system navigation bar; the page supplies its own back bar that pops via
             // NavigationUtils.

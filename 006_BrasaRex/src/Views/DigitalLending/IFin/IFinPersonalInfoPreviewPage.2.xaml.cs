@@ -9,7 +9,6 @@ using Xamarin.Forms.Xaml;
 
 namespace BrasaRex.Views.DigitalLending.IFin
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class IFinPersonalInfoPreviewPage : ContentPage
     {
         public IFinPersonalInfoPreviewPage()

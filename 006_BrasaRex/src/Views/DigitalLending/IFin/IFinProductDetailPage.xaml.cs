@@ -8,7 +8,7 @@ using BrasaRex.Views.Custom;
 using BrasaRex.Views.DigitalLending.Custom;
 using BrasaRex.Views.DigitalLending.ESignature;
 using BrasaRex.Views.DigitalLending.ESignatureNewCustomer.DialogMessage;
-using BrasaRex.Views.Login.DeferredDeeplink;
+using static BrasaRex.Views.Login.DeferredDeeplink;
 using System;
 using System.Threading.Tasks;
 using Xamarin.Forms;

@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using BrasaRex.DTO;
-using BrasaRex.Helper;
 using BrasaRex.SAL;
 using BrasaRex.Services;
 using BrasaRex.Views.Custom;

@@ -215,7 +215,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
             {
                 // Shown before the layout work is queued. The finally block removes it once the
                 // work has been queued, not once it has finished.
-                Custom.FullWaitingSign.ShowWaitingSign(this);
+                BrasaRex.Views.Custom.FullWaitingSign.ShowWaitingSign(this);
 
                 // The flag is cleared inside the posted action, so it becomes false only once the
                 // layout has actually been applied on the main thread.
@@ -232,7 +232,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
             }
             finally
             {
-                Custom.FullWaitingSign.RemoveWaitingSign(this);
+                BrasaRex.Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
             }
         }
 
@@ -332,7 +332,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
 
         private async void Button_Clicked(object sender, EventArgs e)
         {
-            Custom.FullWaitingSign.ShowWaitingSign(this);
+            BrasaRex.Views.Custom.FullWaitingSign.ShowWaitingSign(this);
 
             // With no next page the user goes to the overview, and this page is then taken off the
             // navigation stack so nothing can navigate back to the result screen.
@@ -347,7 +347,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
             }
 
             // Removed after navigation ends, whichever branch ran.
-            Custom.FullWaitingSign.RemoveWaitingSign(this);
+            BrasaRex.Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
         }
 
         private async void btnBack_Clicked(object sender, EventArgs e)

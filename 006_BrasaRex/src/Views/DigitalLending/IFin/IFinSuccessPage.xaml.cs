@@ -3,7 +3,6 @@ using System.Text;
 using BrasaRex.DTO;
 using BrasaRex.LocalObject;
 using BrasaRex.Services;
-using BrasaRex.View;
 using BrasaRex.Views.Custom;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

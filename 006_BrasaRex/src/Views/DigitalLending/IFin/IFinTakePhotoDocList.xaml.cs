@@ -1,3 +1,4 @@
+using BrasaRex.DTO;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -231,7 +231,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
             {
                 Helper.DebugError(this, e);
 
-                return ImageSource.FromResource(PathImgDefault, null);
+                return ImageSource.FromResource(PathImgDefault);
             }
         }
 

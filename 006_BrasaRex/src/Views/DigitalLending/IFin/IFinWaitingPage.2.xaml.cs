@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace BrasaRex.Views.DigitalLending.IFin
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class IFinWaitingPage : ContentPage
     {
         public IFinWaitingPage()

@@ -61,7 +61,7 @@ namespace BrasaRex.Views.DigitalLending.Migrations
 
             gridWaiting.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Auto) });
 
-            gridWaiting.Children.Add(new Views.Custom.CustomLabel
+            gridWaiting.Children.Add(new BrasaRex.Views.Custom.CustomLabel
             {
                 Text = msg,
                 Margin=new Thickness(20,0,20,0),
@@ -133,7 +133,7 @@ namespace BrasaRex.Views.DigitalLending.Migrations
 
             gridWaiting.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Auto) });
 
-            gridWaiting.Children.Add(new Views.Custom.CustomLabel
+            gridWaiting.Children.Add(new BrasaRex.Views.Custom.CustomLabel
             {
                 Text = msg,
                 Margin = new Thickness(20, 0, 20, 0),
@@ -241,7 +241,7 @@ namespace BrasaRex.Views.DigitalLending.Migrations
             {
                 // The waiting sign is removed first so it does not cover the popup, the unsuccess
                 // page or the alert shown next.
-                Views.Custom.FullWaitingSign.RemoveWaitingSign(page);
+                BrasaRex.Views.Custom.FullWaitingSign.RemoveWaitingSign(page);
 
                 if (res.IsUnsuccessPage == true)
                 {

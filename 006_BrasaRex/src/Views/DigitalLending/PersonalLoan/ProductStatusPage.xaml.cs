@@ -98,7 +98,7 @@ namespace BrasaRex.Views.DigitalLending.PersonalLoan
         {
             try
             {
-                Views.Custom.FullWaitingSign.ShowWaitingSign(this);
+                BrasaRex.Views.Custom.FullWaitingSign.ShowWaitingSign(this);
                 // The id is parsed before the request, so a DGLAppId that is not an int throws
                 // into the catch below and leaves the page showing constructor data.
                 var list = await PrinoMex.Current.Connection.ListUserApplication(int.Parse(_application.DGLAppId));
@@ -127,7 +127,7 @@ namespace BrasaRex.Views.DigitalLending.PersonalLoan
             }
             finally
             {
-                Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
+                BrasaRex.Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
             }
         }
         protected override void OnAppearing()

@@ -8,7 +8,7 @@ using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using BrasaRex.Views.DigitalLending.CustomView;
-using BrasaRex.Views.DigitalLending.Custom.DglAppReview;
+using static BrasaRex.Views.DigitalLending.Custom.DglAppReview;
 using BrasaRex.Views.DigitalLending.IFin;
 using static BrasaRex.Views.DigitalLending.Custom.StepBarControl;
 using DataModel = BrasaRex.Views.DigitalLending.Custom.DglAppReview.DataModel;

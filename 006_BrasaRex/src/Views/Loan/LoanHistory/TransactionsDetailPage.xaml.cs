@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 namespace BrasaRex.Views.Loan.LoanHistory
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    [XamlFilePath("Views/Loan/LoanHistory/TransactionsDetailPage.xaml")]
     public partial class TransactionsDetailPage : ContentPage
     {
         public double InsufficientHeight { get; set; }

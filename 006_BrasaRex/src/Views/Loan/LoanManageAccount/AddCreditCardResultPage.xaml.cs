@@ -29,12 +29,12 @@ namespace BrasaRex.Views.Loan.LoanManageAccount
                 if (resultEntity.Result)
                 {
                     Image = SuccessImage;
-                    TxtTitle = Resources.NewLoanResources.add_success_creditcard;
+                    TxtTitle = BrasaRex.Resources.NewLoanResources.add_success_creditcard;
                 }
                 else
                 {
                     Image = UnsuccessImage;
-                    TxtTitle = Resources.NewLoanResources.add_unsuccess_creditcard;
+                    TxtTitle = BrasaRex.Resources.NewLoanResources.add_unsuccess_creditcard;
                 }
             }
             // A caller-supplied title always wins over the result-based title; a null resultEntity

@@ -425,8 +425,8 @@ namespace BrasaRex.Views.Loan.LoanManageAccount
                 }
                 else
                 {
-                    imgYes = ImageSource.FromResource(PathImgOvel, null);
-                    imgNo = ImageSource.FromResource(PathImgOvel, null);
+                    imgYes = ImageSource.FromResource(PathImgOvel);
+                    imgNo = ImageSource.FromResource(PathImgOvel);
 
                     ResultEntity response = new ResultEntity();
                     FullWaitingSign.ShowWaitingSign(this);
@@ -522,8 +522,8 @@ namespace BrasaRex.Views.Loan.LoanManageAccount
 
         private void LabelYes_Tapped(object sender, EventArgs e)
         {
-            imgYes = ImageSource.FromResource(PathImgtick, null);
-            imgNo = ImageSource.FromResource(PathImgOvel, null);
+            imgYes = ImageSource.FromResource(PathImgtick);
+            imgNo = ImageSource.FromResource(PathImgOvel);
 
             // Answering yes or no first clears every entry and resets the state. This keeps input
             // from the other answer from reaching VerifyAccount, and the button stays disabled
@@ -542,8 +542,8 @@ namespace BrasaRex.Views.Loan.LoanManageAccount
 
         private void LabelNo_Tapped(object sender, EventArgs e)
         {
-            imgYes = ImageSource.FromResource(PathImgOvel, null);
-            imgNo = ImageSource.FromResource(PathImgtick, null);
+            imgYes = ImageSource.FromResource(PathImgOvel);
+            imgNo = ImageSource.FromResource(PathImgtick);
 
             ClearEmptyText();
 

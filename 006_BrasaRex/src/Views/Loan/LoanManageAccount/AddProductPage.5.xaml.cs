@@ -19,7 +19,6 @@ using Xamarin.Forms.Xaml;
 
 namespace BrasaRex.Views.Loan.LoanManageAccount
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class AddProductPage : ContentPage
     {
         enum BUTTONCLICK_STATE

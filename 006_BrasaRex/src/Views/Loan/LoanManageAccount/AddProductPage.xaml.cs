@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 using BrasaRex.Common;
 using BrasaRex.DataBase;
-using BrasaRex.Device;
 using BrasaRex.DTO;
 using BrasaRex.Resources;
 using BrasaRex.Resources.Helpers;

@@ -345,15 +345,15 @@ namespace BrasaRex.Views.Loan.LoanManageAccount
                                                     // TRACKING, REPLACED_CARD and CLOSE statuses.
                                                     if (account.CardStatus == DTO.TravelCard.CardStatus.NEW_CARD)
                                                     {
-                                                        account.DisplayAccountNo = Resources.TravelCardResources.waiting_for_card_activation;
+                                                        account.DisplayAccountNo = BrasaRex.Resources.TravelCardResources.waiting_for_card_activation;
                                                     }
                                                     else if (account.CardStatus == DTO.TravelCard.CardStatus.TRACKING)
                                                     {
-                                                        account.DisplayAccountNo = Resources.TravelCardResources.my_account_status_inactive + " " + Resources.TravelCardResources.my_account_status_inactive_2;
+                                                        account.DisplayAccountNo = BrasaRex.Resources.TravelCardResources.my_account_status_inactive + " " + BrasaRex.Resources.TravelCardResources.my_account_status_inactive_2;
                                                     }
                                                     else if (account.CardStatus == DTO.TravelCard.CardStatus.REPLACED_CARD)
                                                     {
-                                                        account.DisplayAccountNo = Resources.TravelCardResources.my_account_status_replaced;
+                                                        account.DisplayAccountNo = BrasaRex.Resources.TravelCardResources.my_account_status_replaced;
                                                     }
                                                     else
                                                     {
@@ -449,7 +449,7 @@ namespace BrasaRex.Views.Loan.LoanManageAccount
                         // insurance delete endpoint.
                         if (insuranceList != null && insuranceList.InsuranceList.Count > 0)
                         {
-                            GroupAccountModel newGroup = new GroupAccountModel { GroupHeader = Resources.InsuranceResources.Insurance };
+                            GroupAccountModel newGroup = new GroupAccountModel { GroupHeader = BrasaRex.Resources.InsuranceResources.Insurance };
                             foreach (var insurance in insuranceList.InsuranceList)
                             {
                                 DTO.AccountEntity account = new DTO.AccountEntity { AccType = DTO.AccountType.InsuranceInfo };
@@ -634,23 +634,23 @@ namespace BrasaRex.Views.Loan.LoanManageAccount
                     // account gets the close-account message instead of the plain remove message.
                     if (!account.IsNDIDClosed.HasValue || !account.IsNDIDClosed.Value)
                     {
-                        title = Resources.NewLoanResources.loan_remove_account;
-                        message = Resources.NewLoanResources.loan_closeaccount_alert;
+                        title = BrasaRex.Resources.NewLoanResources.loan_remove_account;
+                        message = BrasaRex.Resources.NewLoanResources.loan_closeaccount_alert;
                     }
                     else
                     {
-                        title = Resources.NewLoanResources.loan_remove_account;
-                        message = Resources.NewLoanResources.loan_remove_alert_message1;
+                        title = BrasaRex.Resources.NewLoanResources.loan_remove_account;
+                        message = BrasaRex.Resources.NewLoanResources.loan_remove_alert_message1;
                     }
                 }
                 else
                 {
-                    title = Resources.NewLoanResources.loan_remove_account;
-                    message = Resources.NewLoanResources.loan_remove_alert_message1;
+                    title = BrasaRex.Resources.NewLoanResources.loan_remove_account;
+                    message = BrasaRex.Resources.NewLoanResources.loan_remove_alert_message1;
                 }
                 isCloseSaving = await BrasaRex.Services.CustomActionAlert.DisplayAlert(title, message,
-                                                                                     Resources.NewLoanResources.loan_yes_i_am_sure,
-                                                                                     Resources.NewLoanResources.loan_cancel,
+                                                                                     BrasaRex.Resources.NewLoanResources.loan_yes_i_am_sure,
+                                                                                     BrasaRex.Resources.NewLoanResources.loan_cancel,
                                                                                      true,
                                                                                      BrasaRex.Services.DestructionPosition.Left
                                                                                     , true, true);

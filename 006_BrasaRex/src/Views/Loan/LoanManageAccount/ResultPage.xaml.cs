@@ -197,13 +197,13 @@ namespace BrasaRex.Views.Loan.LoanManageAccount
                     {
                         if (isSuccess)
                         {
-                            ResultTitle = Resources.InsuranceResources.Remove_Success_Insurance_header;
-                            ResultMessage = Resources.InsuranceResources.Remove_Success_Insurance_detail;
+                            ResultTitle = BrasaRex.Resources.InsuranceResources.Remove_Success_Insurance_header;
+                            ResultMessage = BrasaRex.Resources.InsuranceResources.Remove_Success_Insurance_detail;
                         }
                         else
                         {
-                            ResultTitle = Resources.InsuranceResources.Remove_UnSuccess_Insurance_header;
-                            ResultMessage = Resources.InsuranceResources.Remove_UnSuccess_Insurance_detail;
+                            ResultTitle = BrasaRex.Resources.InsuranceResources.Remove_UnSuccess_Insurance_header;
+                            ResultMessage = BrasaRex.Resources.InsuranceResources.Remove_UnSuccess_Insurance_detail;
                         }
                     }
                     else if (account != null)
@@ -319,35 +319,35 @@ namespace BrasaRex.Views.Loan.LoanManageAccount
                     case DTO.AccountType.Saving:
                     case DTO.AccountType.eSaving:
                     case DTO.AccountType.DSaving:
-                        return Resources.NewLoanResources.add_success_saving;       
+                        return BrasaRex.Resources.NewLoanResources.add_success_saving;       
                     case DTO.AccountType.Current:
-                        return Resources.NewLoanResources.add_success_current;
+                        return BrasaRex.Resources.NewLoanResources.add_success_current;
                     case DTO.AccountType.Fixed:
-                        return Resources.NewLoanResources.add_success_fixed;
+                        return BrasaRex.Resources.NewLoanResources.add_success_fixed;
                     case DTO.AccountType.MutualFund:
-                        return Resources.NewLoanResources.add_success_mutualfund;
+                        return BrasaRex.Resources.NewLoanResources.add_success_mutualfund;
                     case DTO.AccountType.Securities:
-                        return Resources.NewLoanResources.add_success_securities;
+                        return BrasaRex.Resources.NewLoanResources.add_success_securities;
                     case DTO.AccountType.CreditCard:
-                        return Resources.NewLoanResources.add_success_creditcard;
+                        return BrasaRex.Resources.NewLoanResources.add_success_creditcard;
                     case DTO.AccountType.PersonalLoan:
-                        return Resources.NewLoanResources.add_success_personalloan;
+                        return BrasaRex.Resources.NewLoanResources.add_success_personalloan;
                     case DTO.AccountType.HomeLoan:
-                        return Resources.NewLoanResources.add_success_homeloan;
+                        return BrasaRex.Resources.NewLoanResources.add_success_homeloan;
                     case DTO.AccountType.AutoLoan:
-                        return Resources.NewLoanResources.add_success_autoloan;
+                        return BrasaRex.Resources.NewLoanResources.add_success_autoloan;
                     case DTO.AccountType.EWallet:
-                        return Resources.EWalletResource.EWallet_Add_Success_Header;
+                        return BrasaRex.Resources.EWalletResource.EWallet_Add_Success_Header;
                     case DTO.AccountType.iFinLoan:
-                        return Resources.NewLoanResources.add_success_ifin;
+                        return BrasaRex.Resources.NewLoanResources.add_success_ifin;
                     case DTO.AccountType.KPCLoan:
-                        return Resources.NewLoanResources.add_success_kpc;
+                        return BrasaRex.Resources.NewLoanResources.add_success_kpc;
                     case DTO.AccountType.SmileCashLine2:
-                        return Resources.NewLoanResources.add_success_smilecashline;
+                        return BrasaRex.Resources.NewLoanResources.add_success_smilecashline;
                     case DTO.AccountType.InsuranceInfo:
-                        return Resources.InsuranceResources.Manualadd_Confirm_Success_Header;
+                        return BrasaRex.Resources.InsuranceResources.Manualadd_Confirm_Success_Header;
                     case DTO.AccountType.PrepaidCard:
-                        return Resources.NewLoanResources.add_success_prepaid_card;
+                        return BrasaRex.Resources.NewLoanResources.add_success_prepaid_card;
                     default:
                         return null;
                 }
@@ -358,35 +358,35 @@ namespace BrasaRex.Views.Loan.LoanManageAccount
                 case DTO.AccountType.Saving:
                 case DTO.AccountType.eSaving:
                 case DTO.AccountType.DSaving:
-                    return Resources.NewLoanResources.add_unsuccess_saving;
+                    return BrasaRex.Resources.NewLoanResources.add_unsuccess_saving;
                 case DTO.AccountType.Current:
-                    return Resources.NewLoanResources.add_unsuccess_current;
+                    return BrasaRex.Resources.NewLoanResources.add_unsuccess_current;
                 case DTO.AccountType.Fixed:
-                    return Resources.NewLoanResources.add_unsuccess_fixed;
+                    return BrasaRex.Resources.NewLoanResources.add_unsuccess_fixed;
                 case DTO.AccountType.MutualFund:
-                    return Resources.NewLoanResources.add_unsuccess_mutualfund;
+                    return BrasaRex.Resources.NewLoanResources.add_unsuccess_mutualfund;
                 case DTO.AccountType.Securities:
-                    return Resources.NewLoanResources.add_unsuccess_securities;
+                    return BrasaRex.Resources.NewLoanResources.add_unsuccess_securities;
                 case DTO.AccountType.CreditCard:
-                    return Resources.NewLoanResources.add_unsuccess_creditcard;
+                    return BrasaRex.Resources.NewLoanResources.add_unsuccess_creditcard;
                 case DTO.AccountType.PersonalLoan:
-                    return Resources.NewLoanResources.add_unsuccess_personalloan;
+                    return BrasaRex.Resources.NewLoanResources.add_unsuccess_personalloan;
                 case DTO.AccountType.HomeLoan:
-                    return Resources.NewLoanResources.add_unsuccess_homeloan;
+                    return BrasaRex.Resources.NewLoanResources.add_unsuccess_homeloan;
                 case DTO.AccountType.AutoLoan:
-                    return Resources.NewLoanResources.add_unsuccess_autoloan;
+                    return BrasaRex.Resources.NewLoanResources.add_unsuccess_autoloan;
                 case DTO.AccountType.EWallet:
-                    return Resources.EWalletResource.EWallet_Add_Unsuccess_Header;
+                    return BrasaRex.Resources.EWalletResource.EWallet_Add_Unsuccess_Header;
                 case DTO.AccountType.iFinLoan:
-                    return Resources.NewLoanResources.add_unsuccess_ifin;
+                    return BrasaRex.Resources.NewLoanResources.add_unsuccess_ifin;
                 case DTO.AccountType.KPCLoan:
-                    return Resources.NewLoanResources.add_unsuccess_kpc;
+                    return BrasaRex.Resources.NewLoanResources.add_unsuccess_kpc;
                 case DTO.AccountType.SmileCashLine2:
-                    return Resources.NewLoanResources.add_unsuccess_smilecashline;
+                    return BrasaRex.Resources.NewLoanResources.add_unsuccess_smilecashline;
                 case DTO.AccountType.InsuranceInfo:
-                    return Resources.InsuranceResources.Manualadd_Confirm_Unsuccess_Header;
+                    return BrasaRex.Resources.InsuranceResources.Manualadd_Confirm_Unsuccess_Header;
                 case DTO.AccountType.PrepaidCard:
-                    return Resources.NewLoanResources.add_unsuccess_prepaid_card;
+                    return BrasaRex.Resources.NewLoanResources.add_unsuccess_prepaid_card;
                 default:
                     return null;
             }
@@ -405,35 +405,35 @@ namespace BrasaRex.Views.Loan.LoanManageAccount
                     case DTO.AccountType.Saving:
                     case DTO.AccountType.eSaving:
                     case DTO.AccountType.DSaving:
-                        return Resources.NewLoanResources.add_success_detail_saving;
+                        return BrasaRex.Resources.NewLoanResources.add_success_detail_saving;
                     case DTO.AccountType.Current:
-                        return Resources.NewLoanResources.add_success_detail_current;
+                        return BrasaRex.Resources.NewLoanResources.add_success_detail_current;
                     case DTO.AccountType.Fixed:
-                        return Resources.NewLoanResources.add_success_detail_fixed;
+                        return BrasaRex.Resources.NewLoanResources.add_success_detail_fixed;
                     case DTO.AccountType.MutualFund:
-                        return Resources.NewLoanResources.add_success_detail_mutualfund;
+                        return BrasaRex.Resources.NewLoanResources.add_success_detail_mutualfund;
                     case DTO.AccountType.Securities:
-                        return Resources.NewLoanResources.add_success_detail_securities;
+                        return BrasaRex.Resources.NewLoanResources.add_success_detail_securities;
                     case DTO.AccountType.CreditCard:
-                        return Resources.NewLoanResources.add_success_detail_creditcard;
+                        return BrasaRex.Resources.NewLoanResources.add_success_detail_creditcard;
                     case DTO.AccountType.PersonalLoan:
-                        return Resources.NewLoanResources.add_success_detail_personalloan;
+                        return BrasaRex.Resources.NewLoanResources.add_success_detail_personalloan;
                     case DTO.AccountType.HomeLoan:
-                        return Resources.NewLoanResources.add_success_detail_homeloan;
+                        return BrasaRex.Resources.NewLoanResources.add_success_detail_homeloan;
                     case DTO.AccountType.AutoLoan:
-                        return Resources.NewLoanResources.add_success_detail_autoloan;
+                        return BrasaRex.Resources.NewLoanResources.add_success_detail_autoloan;
                     case DTO.AccountType.EWallet:
-                        return Resources.EWalletResource.EWallet_Add_Success_Detail;
+                        return BrasaRex.Resources.EWalletResource.EWallet_Add_Success_Detail;
                     case DTO.AccountType.iFinLoan:
-                        return Resources.NewLoanResources.add_success_detail_ifin;
+                        return BrasaRex.Resources.NewLoanResources.add_success_detail_ifin;
                     case DTO.AccountType.KPCLoan:
-                        return Resources.NewLoanResources.add_success_detail_kpc;
+                        return BrasaRex.Resources.NewLoanResources.add_success_detail_kpc;
                     case DTO.AccountType.SmileCashLine2:
-                        return Resources.NewLoanResources.add_success_detail_smilecashline;
+                        return BrasaRex.Resources.NewLoanResources.add_success_detail_smilecashline;
                     case DTO.AccountType.InsuranceInfo:
-                        return Resources.InsuranceResources.Manualadd_Confirm_Success_Detail;
+                        return BrasaRex.Resources.InsuranceResources.Manualadd_Confirm_Success_Detail;
                     case DTO.AccountType.PrepaidCard:
-                        return Resources.NewLoanResources.add_success_detail_prepaid_card;
+                        return BrasaRex.Resources.NewLoanResources.add_success_detail_prepaid_card;
                     default:
                         return null;
                 }
@@ -454,34 +454,34 @@ namespace BrasaRex.Views.Loan.LoanManageAccount
                     case DTO.AccountType.Saving:
                     case DTO.AccountType.eSaving:
                     case DTO.AccountType.DSaving:
-                        return Resources.NewLoanResources.edit_success_saving;
+                        return BrasaRex.Resources.NewLoanResources.edit_success_saving;
                     case DTO.AccountType.Current:
-                        return Resources.NewLoanResources.edit_success_current;
+                        return BrasaRex.Resources.NewLoanResources.edit_success_current;
                     case DTO.AccountType.Fixed:
-                        return Resources.NewLoanResources.edit_success_fixed;
+                        return BrasaRex.Resources.NewLoanResources.edit_success_fixed;
                     case DTO.AccountType.MutualFund:
-                        return Resources.NewLoanResources.edit_success_mutualfund;
+                        return BrasaRex.Resources.NewLoanResources.edit_success_mutualfund;
                     case DTO.AccountType.Securities:
-                        return Resources.NewLoanResources.edit_success_securities;
+                        return BrasaRex.Resources.NewLoanResources.edit_success_securities;
                     case DTO.AccountType.CreditCard:
-                        return Resources.NewLoanResources.edit_success_creditcard;
+                        return BrasaRex.Resources.NewLoanResources.edit_success_creditcard;
                     case DTO.AccountType.PersonalLoan:
                      // SmileCashLine2 falls through to the personal loan text in both edit header
                      // switches, unlike add and remove.
                      case DTO.AccountType.SmileCashLine2:
-                        return Resources.NewLoanResources.edit_success_personalloan;
+                        return BrasaRex.Resources.NewLoanResources.edit_success_personalloan;
                     case DTO.AccountType.HomeLoan:
-                        return Resources.NewLoanResources.edit_success_homeloan;
+                        return BrasaRex.Resources.NewLoanResources.edit_success_homeloan;
                     case DTO.AccountType.AutoLoan:
-                        return Resources.NewLoanResources.edit_success_autoloan;
+                        return BrasaRex.Resources.NewLoanResources.edit_success_autoloan;
                     case DTO.AccountType.EWallet:
-                        return Resources.EWalletResource.EWallet_Edit_Success_Header;
+                        return BrasaRex.Resources.EWalletResource.EWallet_Edit_Success_Header;
                     case DTO.AccountType.iFinLoan:
-                        return Resources.NewLoanResources.edit_success_ifin;
+                        return BrasaRex.Resources.NewLoanResources.edit_success_ifin;
                     case DTO.AccountType.KPCLoan:
-                        return Resources.NewLoanResources.edit_success_kpc;
+                        return BrasaRex.Resources.NewLoanResources.edit_success_kpc;
                     case DTO.AccountType.PrepaidCard:
-                        return Resources.NewLoanResources.edit_success_prepaid_card;
+                        return BrasaRex.Resources.NewLoanResources.edit_success_prepaid_card;
                     default:
                         return null;
                 }
@@ -491,28 +491,28 @@ namespace BrasaRex.Views.Loan.LoanManageAccount
                 case DTO.AccountType.Saving:
                 case DTO.AccountType.eSaving:
                 case DTO.AccountType.DSaving:
-                    return Resources.NewLoanResources.edit_unsuccess_saving;
+                    return BrasaRex.Resources.NewLoanResources.edit_unsuccess_saving;
                 case DTO.AccountType.Current:
-                    return Resources.NewLoanResources.edit_unsuccess_current;
+                    return BrasaRex.Resources.NewLoanResources.edit_unsuccess_current;
                 case DTO.AccountType.Fixed:
-                    return Resources.NewLoanResources.edit_unsuccess_fixed;
+                    return BrasaRex.Resources.NewLoanResources.edit_unsuccess_fixed;
                 case DTO.AccountType.MutualFund:
-                    return Resources.NewLoanResources.edit_unsuccess_mutualfund;
+                    return BrasaRex.Resources.NewLoanResources.edit_unsuccess_mutualfund;
                 case DTO.AccountType.Securities:
-                    return Resources.NewLoanResources.edit_unsuccess_securities;
+                    return BrasaRex.Resources.NewLoanResources.edit_unsuccess_securities;
                 case DTO.AccountType.CreditCard:
-                    return Resources.NewLoanResources.edit_unsuccess_creditcard;
+                    return BrasaRex.Resources.NewLoanResources.edit_unsuccess_creditcard;
                 case DTO.AccountType.PersonalLoan:
                 case DTO.AccountType.SmileCashLine2:
-                    return Resources.NewLoanResources.edit_unsuccess_personalloan;
+                    return BrasaRex.Resources.NewLoanResources.edit_unsuccess_personalloan;
                 case DTO.AccountType.HomeLoan:
-                    return Resources.NewLoanResources.edit_unsuccess_homeloan;
+                    return BrasaRex.Resources.NewLoanResources.edit_unsuccess_homeloan;
                 case DTO.AccountType.AutoLoan:
-                    return Resources.NewLoanResources.edit_unsuccess_autoloan;
+                    return BrasaRex.Resources.NewLoanResources.edit_unsuccess_autoloan;
                 case DTO.AccountType.EWallet:
-                    return Resources.EWalletResource.EWallet_Edit_Unsuccess_Header;
+                    return BrasaRex.Resources.EWalletResource.EWallet_Edit_Unsuccess_Header;
                 case DTO.AccountType.PrepaidCard:
-                    return Resources.NewLoanResources.edit_unsuccess_prepaid_card;
+                    return BrasaRex.Resources.NewLoanResources.edit_unsuccess_prepaid_card;
                 default:
                     return null;
             }
@@ -532,35 +532,35 @@ namespace BrasaRex.Views.Loan.LoanManageAccount
                     case DTO.AccountType.Saving:
                     case DTO.AccountType.eSaving:
                     case DTO.AccountType.DSaving:
-                        return Resources.NewLoanResources.edit_success_detail_saving;
+                        return BrasaRex.Resources.NewLoanResources.edit_success_detail_saving;
                     case DTO.AccountType.Current:
-                        return Resources.NewLoanResources.edit_success_detail_current;
+                        return BrasaRex.Resources.NewLoanResources.edit_success_detail_current;
                     case DTO.AccountType.Fixed:
-                        return Resources.NewLoanResources.edit_success_detail_fixed;
+                        return BrasaRex.Resources.NewLoanResources.edit_success_detail_fixed;
                     case DTO.AccountType.MutualFund:
-                        return Resources.NewLoanResources.edit_success_detail_mutualfund;
+                        return BrasaRex.Resources.NewLoanResources.edit_success_detail_mutualfund;
                     case DTO.AccountType.Securities:
-                        return Resources.NewLoanResources.edit_success_detail_securities;
+                        return BrasaRex.Resources.NewLoanResources.edit_success_detail_securities;
                     case DTO.AccountType.CreditCard:
-                        return Resources.NewLoanResources.edit_success_detail_creditcard;
+                        return BrasaRex.Resources.NewLoanResources.edit_success_detail_creditcard;
                     case DTO.AccountType.PersonalLoan:
-                        return Resources.NewLoanResources.edit_success_detail_personalloan;
+                        return BrasaRex.Resources.NewLoanResources.edit_success_detail_personalloan;
                     case DTO.AccountType.HomeLoan:
-                        return Resources.NewLoanResources.edit_success_detail_homeloan;
+                        return BrasaRex.Resources.NewLoanResources.edit_success_detail_homeloan;
                     case DTO.AccountType.AutoLoan:
                         // For AutoLoan the edit detail uses edit_success_autoloan, the same key as
                         // its edit header, not a detail key.
-                        return Resources.NewLoanResources.edit_success_autoloan;
+                        return BrasaRex.Resources.NewLoanResources.edit_success_autoloan;
                     case DTO.AccountType.EWallet:
-                        return Resources.EWalletResource.EWallet_Edit_Success_Detail;
+                        return BrasaRex.Resources.EWalletResource.EWallet_Edit_Success_Detail;
                     case DTO.AccountType.iFinLoan:
-                        return Resources.NewLoanResources.edit_success_detail_ifin;
+                        return BrasaRex.Resources.NewLoanResources.edit_success_detail_ifin;
                     case DTO.AccountType.KPCLoan:
-                        return Resources.NewLoanResources.edit_success_detail_kpc;
+                        return BrasaRex.Resources.NewLoanResources.edit_success_detail_kpc;
                     case DTO.AccountType.SmileCashLine2:
-                        return Resources.NewLoanResources.edit_success_detail_smilecashline;
+                        return BrasaRex.Resources.NewLoanResources.edit_success_detail_smilecashline;
                     case DTO.AccountType.PrepaidCard:
-                        return Resources.NewLoanResources.edit_success_detail_prepaid_card;
+                        return BrasaRex.Resources.NewLoanResources.edit_success_detail_prepaid_card;
                     default:
                         return null;
                 }
@@ -581,33 +581,33 @@ namespace BrasaRex.Views.Loan.LoanManageAccount
                     case DTO.AccountType.Saving:
                     case DTO.AccountType.eSaving:
                     case DTO.AccountType.DSaving:
-                        return Resources.NewLoanResources.remove_success_saving;
+                        return BrasaRex.Resources.NewLoanResources.remove_success_saving;
                     case DTO.AccountType.Current:
-                        return Resources.NewLoanResources.remove_success_current;
+                        return BrasaRex.Resources.NewLoanResources.remove_success_current;
                     case DTO.AccountType.Fixed:
-                        return Resources.NewLoanResources.remove_success_fixed;
+                        return BrasaRex.Resources.NewLoanResources.remove_success_fixed;
                     case DTO.AccountType.MutualFund:
-                        return Resources.NewLoanResources.remove_success_mutualfund;
+                        return BrasaRex.Resources.NewLoanResources.remove_success_mutualfund;
                     case DTO.AccountType.Securities:
-                        return Resources.NewLoanResources.remove_success_securities;
+                        return BrasaRex.Resources.NewLoanResources.remove_success_securities;
                     case DTO.AccountType.CreditCard:
-                        return Resources.NewLoanResources.remove_success_creditcard;
+                        return BrasaRex.Resources.NewLoanResources.remove_success_creditcard;
                     case DTO.AccountType.PersonalLoan:
-                        return Resources.NewLoanResources.remove_success_personalloan;
+                        return BrasaRex.Resources.NewLoanResources.remove_success_personalloan;
                     case DTO.AccountType.HomeLoan:
-                        return Resources.NewLoanResources.remove_success_homeloan;
+                        return BrasaRex.Resources.NewLoanResources.remove_success_homeloan;
                     case DTO.AccountType.AutoLoan:
-                        return Resources.NewLoanResources.remove_success_autoloan;
+                        return BrasaRex.Resources.NewLoanResources.remove_success_autoloan;
                     case DTO.AccountType.EWallet:
-                        return Resources.EWalletResource.EWallet_Delete_Success_Header;
+                        return BrasaRex.Resources.EWalletResource.EWallet_Delete_Success_Header;
                     case DTO.AccountType.iFinLoan:
-                        return Resources.NewLoanResources.remove_success_ifin;
+                        return BrasaRex.Resources.NewLoanResources.remove_success_ifin;
                     case DTO.AccountType.KPCLoan:
-                        return Resources.NewLoanResources.remove_success_kpc;
+                        return BrasaRex.Resources.NewLoanResources.remove_success_kpc;
                     case DTO.AccountType.SmileCashLine2:
-                        return Resources.NewLoanResources.remove_success_smilecashline;
+                        return BrasaRex.Resources.NewLoanResources.remove_success_smilecashline;
                     case DTO.AccountType.PrepaidCard:
-                        return Resources.NewLoanResources.remove_success_prepaid_card;
+                        return BrasaRex.Resources.NewLoanResources.remove_success_prepaid_card;
                     default:
                         return null;
                 }
@@ -617,33 +617,33 @@ namespace BrasaRex.Views.Loan.LoanManageAccount
                 case DTO.AccountType.Saving:
                 case DTO.AccountType.eSaving:
                 case DTO.AccountType.DSaving:
-                    return Resources.NewLoanResources.remove_unsuccess_saving;
+                    return BrasaRex.Resources.NewLoanResources.remove_unsuccess_saving;
                 case DTO.AccountType.Current:
-                    return Resources.NewLoanResources.remove_unsuccess_current;
+                    return BrasaRex.Resources.NewLoanResources.remove_unsuccess_current;
                 case DTO.AccountType.Fixed:
-                    return Resources.NewLoanResources.remove_unsuccess_fixed;
+                    return BrasaRex.Resources.NewLoanResources.remove_unsuccess_fixed;
                 case DTO.AccountType.MutualFund:
-                    return Resources.NewLoanResources.remove_unsuccess_mutualfund;
+                    return BrasaRex.Resources.NewLoanResources.remove_unsuccess_mutualfund;
                 case DTO.AccountType.Securities:
-                    return Resources.NewLoanResources.remove_unsuccess_securities;
+                    return BrasaRex.Resources.NewLoanResources.remove_unsuccess_securities;
                 case DTO.AccountType.CreditCard:
-                    return Resources.NewLoanResources.remove_unsuccess_creditcard;
+                    return BrasaRex.Resources.NewLoanResources.remove_unsuccess_creditcard;
                 case DTO.AccountType.PersonalLoan:
-                    return Resources.NewLoanResources.remove_unsuccess_personalloan;
+                    return BrasaRex.Resources.NewLoanResources.remove_unsuccess_personalloan;
                 case DTO.AccountType.HomeLoan:
-                    return Resources.NewLoanResources.remove_unsuccess_homeloan;
+                    return BrasaRex.Resources.NewLoanResources.remove_unsuccess_homeloan;
                 case DTO.AccountType.AutoLoan:
-                    return Resources.NewLoanResources.remove_unsuccess_autoloan;
+                    return BrasaRex.Resources.NewLoanResources.remove_unsuccess_autoloan;
                 case DTO.AccountType.EWallet:
-                    return Resources.EWalletResource.EWallet_Delete_Unsuccess_Header;
+                    return BrasaRex.Resources.EWalletResource.EWallet_Delete_Unsuccess_Header;
                 case DTO.AccountType.iFinLoan:
-                    return Resources.NewLoanResources.remove_unsuccess_ifin;
+                    return BrasaRex.Resources.NewLoanResources.remove_unsuccess_ifin;
                 case DTO.AccountType.KPCLoan:
-                    return Resources.NewLoanResources.remove_unsuccess_kpc;
+                    return BrasaRex.Resources.NewLoanResources.remove_unsuccess_kpc;
                 case DTO.AccountType.SmileCashLine2:
-                    return Resources.NewLoanResources.remove_unsuccess_smilecashline;
+                    return BrasaRex.Resources.NewLoanResources.remove_unsuccess_smilecashline;
                 case DTO.AccountType.PrepaidCard:
-                    return Resources.NewLoanResources.remove_unsuccess_prepaid_card;
+                    return BrasaRex.Resources.NewLoanResources.remove_unsuccess_prepaid_card;
                 default:
                     return null;
             }
@@ -663,33 +663,33 @@ namespace BrasaRex.Views.Loan.LoanManageAccount
                     case DTO.AccountType.Saving:
                     case DTO.AccountType.eSaving:
                     case DTO.AccountType.DSaving:
-                        return Resources.NewLoanResources.remove_success_detail_saving;
+                        return BrasaRex.Resources.NewLoanResources.remove_success_detail_saving;
                     case DTO.AccountType.Current:
-                        return Resources.NewLoanResources.remove_success_detail_current;
+                        return BrasaRex.Resources.NewLoanResources.remove_success_detail_current;
                     case DTO.AccountType.Fixed:
-                        return Resources.NewLoanResources.remove_success_detail_fixed;
+                        return BrasaRex.Resources.NewLoanResources.remove_success_detail_fixed;
                     case DTO.AccountType.MutualFund:
-                        return Resources.NewLoanResources.remove_success_detail_mutualfund;
+                        return BrasaRex.Resources.NewLoanResources.remove_success_detail_mutualfund;
                     case DTO.AccountType.Securities:
-                        return Resources.NewLoanResources.remove_success_detail_securities;
+                        return BrasaRex.Resources.NewLoanResources.remove_success_detail_securities;
                     case DTO.AccountType.CreditCard:
-                        return Resources.NewLoanResources.remove_success_detail_creditcard;
+                        return BrasaRex.Resources.NewLoanResources.remove_success_detail_creditcard;
                     case DTO.AccountType.PersonalLoan:
-                        return Resources.NewLoanResources.remove_success_detail_personalloan;
+                        return BrasaRex.Resources.NewLoanResources.remove_success_detail_personalloan;
                     case DTO.AccountType.HomeLoan:
-                        return Resources.NewLoanResources.remove_success_detail_homeloan;
+                        return BrasaRex.Resources.NewLoanResources.remove_success_detail_homeloan;
                     case DTO.AccountType.AutoLoan:
-                        return Resources.NewLoanResources.remove_success_detail_autoloan;
+                        return BrasaRex.Resources.NewLoanResources.remove_success_detail_autoloan;
                     case DTO.AccountType.EWallet:
-                        return Resources.EWalletResource.EWallet_Delete_Success_Detail;
+                        return BrasaRex.Resources.EWalletResource.EWallet_Delete_Success_Detail;
                     case DTO.AccountType.iFinLoan:
-                        return Resources.NewLoanResources.remove_success_detail_ifin;
+                        return BrasaRex.Resources.NewLoanResources.remove_success_detail_ifin;
                     case DTO.AccountType.KPCLoan:
-                        return Resources.NewLoanResources.remove_success_detail_kpc;
+                        return BrasaRex.Resources.NewLoanResources.remove_success_detail_kpc;
                     case DTO.AccountType.SmileCashLine2:
-                        return Resources.NewLoanResources.remove_success_detail_smilecashline;
+                        return BrasaRex.Resources.NewLoanResources.remove_success_detail_smilecashline;
                     case DTO.AccountType.PrepaidCard:
-                        return Resources.NewLoanResources.remove_success_detail_prepaid_card;
+                        return BrasaRex.Resources.NewLoanResources.remove_success_detail_prepaid_card;
                     default:
                         return null;
                 }

@@ -5,7 +5,7 @@ using BrasaRex.DTO;
 using Xamarin.Forms;
 using BrasaRex.Resources;
 using BrasaRex.Views.Common;
-using BrasaRex.Views.Custom.SyrorelOTPBox;
+using BrasaRex.SAL;
 using BrasaRex.Utilities.MessagingCenter;
 using BrasaRex.Views.Loan.LoanManageAccount;
 using BrasaRex.ViewModels.Login;

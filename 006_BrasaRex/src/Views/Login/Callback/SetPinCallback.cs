@@ -2,7 +2,7 @@ using System.Threading.Tasks;
 using Xamarin.Forms;
 using BrasaRex.Resources;
 using BrasaRex.Views.Common;
-using BrasaRex.Views.Custom.SyrorelOTPBox;
+using BrasaRex.Views.Custom;
 
 namespace BrasaRex.Views.Login.Callback
 {
@@ -21,7 +21,11 @@ namespace BrasaRex.Views.Login.Callback
             ActivateUserForgotPin,
             ActivateUserNewDevice,
             ActivateUserLoginPin,
-            FirstLoginWithBRABEDEX
+            FirstLoginWithBRABEDEX,
+            ForgotPinUnlockAccount,
+            ActivateUserISD,
+            ActivateUserD4V,
+            ActivateUserCASAOut
         }
 
         private readonly SetPinFlow setPinFlow;

@@ -4,9 +4,21 @@ using Xamarin.Forms.Xaml;
 
 namespace BrasaRex.Views.MFAO.MFFlip
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class FlipRegisterEditAddress : ContentPage
     {
+        private SyrorelCloseNavigationBar CustomNavigationBar;
+        private SyrorelEntryLineColor EntryAddressNo;
+        private SyrorelEntryLineColor EntryAddressMoo;
+        private StackLayout STBuilding;
+        private SyrorelEntryLineColor EntryAddressBuilding;
+        private Label lblFloor;
+        private SyrorelEntryLineColor EntryAddressFloor;
+        private SyrorelEntryLineColor EntryAddressAlley;
+        private SyrorelEntryLineColor EntryAddressRoad;
+        private SyrorelBindablePicker PickerAddressProvince;
+        private SyrorelBindablePicker PickerAddressAmphur;
+        private SyrorelBindablePicker PickerAddressDistrict;
+        private SyrorelBindablePicker PickerAddressZipCode;
         private static string Translate(string key)
         {
             // Uses the markup extension in code so text comes from MFAOResources the same way XAML

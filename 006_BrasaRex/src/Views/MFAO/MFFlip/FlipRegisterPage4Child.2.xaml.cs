@@ -14,7 +14,6 @@ using BrasaRex.Views.DigitalLending;
 
 namespace BrasaRex.Views.MFAO.MFFlip
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class FlipRegisterPage4Child : ContentPage
     {
         /// <summary>

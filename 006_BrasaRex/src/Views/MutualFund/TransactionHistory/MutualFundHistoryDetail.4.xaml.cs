@@ -19,7 +19,6 @@ using BrasaRex.Views.Transfer;
 
 namespace BrasaRex.Views.MutualFund.TransactionHistory
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MutualFundHistoryDetail : ContentPage
     {
         /// <summary>

@@ -253,7 +253,7 @@ namespace BrasaRex.Views.MutualFund.TransactionHistory
                     IsVisibleIcon = true,
                     IsVisibleLine = false,
                     HeightRequestEntry = 60,
-                    IconImage = ImageSource.FromResource("BrasaRex.Images.MutualFund.big_utility_back.png", null),
+                    IconImage = ImageSource.FromResource("BrasaRex.Images.MutualFund.big_utility_back.png"),
                     Margin = new Thickness(75, 0, 0, 0),
                     LabelAutomationId = "lbl_allunitholder_mutualfund"
                 };
@@ -352,7 +352,7 @@ namespace BrasaRex.Views.MutualFund.TransactionHistory
             // "BrasaRex.Images.Account.kse_small_mutualfund.png".
             String bankType = SAL.PrinoMex.Current.IsKSE ? "kse" : "acc";
             String accType = "mutualfund";
-            return ImageSource.FromResource(String.Format("BrasaRex.Images.Account.{0}_{1}_{2}.png", bankType, "small", accType), null);
+            return ImageSource.FromResource(String.Format("BrasaRex.Images.Account.{0}_{1}_{2}.png", bankType, "small", accType));
         }
 
         /// <summary>

@@ -94,7 +94,7 @@ namespace BrasaRex.Views.NDID.CloseAccount
         {
             if (selectedAccount == null)
             {
-                imageView.Source = ImageSource.FromResource("BrasaRex.Images.Transfer.circle_account.png", null);
+                imageView.Source = ImageSource.FromResource("BrasaRex.Images.Transfer.circle_account.png");
                 label.Text = TransferResources.transfer_placeholder_from_account;
                 smallLabel.Text = "";
             }
@@ -130,7 +130,7 @@ namespace BrasaRex.Views.NDID.CloseAccount
         {
             if (selectedAccount == null)
             {
-                imageView.Source = ImageSource.FromResource("BrasaRex.Images.Transfer.circle_account.png", null);
+                imageView.Source = ImageSource.FromResource("BrasaRex.Images.Transfer.circle_account.png");
                 label.Text = TransferResources.transfer_placeholder_to_own_account;
                 smallLabel.Text = "";
             }
@@ -169,6 +169,29 @@ namespace BrasaRex.Views.NDID.CloseAccount
                     smallLabel.Text = AccountUtils.GetTypeMaskAccount(to.AccNo);
                 }
             }
+        }
+
+        /// <summary>
+        /// Closing moves the whole balance: the confirm page opens from OnToAccountSelected, so the
+        /// amount and preview steps of the transfer page are never reached.
+        /// </summary>
+        public Task<bool> OnFromAccountSelected(TransferPage page, object selectedAccount)
+        {
+            return Task.FromResult(selectedAccount != null);
+        }
+
+        public bool IsValidAmount(string amount)
+        {
+            return decimal.TryParse(amount, out decimal value) && value > decimal.Zero;
+        }
+
+        public Task<bool> OnAmountSubmitted(TransferPage page, string amount)
+        {
+            return Task.FromResult(false);
+        }
+
+        public void OnPreviewConfirmed(TransferPage page, object fromAccount, object toAccount, string amount, RecurringType recurringType, DateTime startDate, DateTime endDate, string note)
+        {
         }
     }
 }

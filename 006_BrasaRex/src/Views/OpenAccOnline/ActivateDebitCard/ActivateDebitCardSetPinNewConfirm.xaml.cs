@@ -9,7 +9,7 @@ using BrasaRex.Services;
 using BrasaRex.ViewModels.OpenAccOnline;
 using BrasaRex.Views.Common;
 using BrasaRex.Views.Custom;
-using BrasaRex.Views.Custom.SyrorelOTPBox;
+using static BrasaRex.Views.Custom.SyrorelOTPBox;
 using BrasaRex.Views.OpenAccOnline.ApplyDebitCard;
 using Rg.Plugins.Popup.Extensions;
 using Xamarin.Forms;

@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace BrasaRex.Views.OpenAccOnline.ApplyDebitCard
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ApplyDebitCardEditAddressPage : ContentPage
     {
 		public ApplyDebitCardEditAddressPage ()

@@ -7,7 +7,6 @@ using BrasaRex.Resources;
 
 namespace BrasaRex.Views.OpenAccOnline.ApplyDebitCard
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ApplyDebitCardEditAddressPage : ContentPage
     {
     }

@@ -6,6 +6,8 @@ namespace BrasaRex.Views.OpenAccOnline.ApplyDebitCard
 {
     public partial class ApplyDebitCardSummaryPage : ContentPage
     {
+        ApplyDebitCardSummaryPage _page;
+
         /// <summary>
         /// Builds the page in code; bindings resolve against the page itself, so CardFee, TotalFee,
         /// DisplayName, FullAddress and ButtonEnable must be page properties.

@@ -28,10 +28,10 @@ namespace BrasaRex.Views.OpenAccOnline.ApplyDebitCard
 
         public View CreateFromAccountSelectionView(IAccountSelectionViewCallback callback, object selectedAccount = null)
         {
-            return new FromAccountSelectionView(callback, showSyrorelGecAccountsOnly: false, saGolReqOnly: false,
-                showFavAccountsOnly: false, showEtbCardReqOnly: false,
-                showPayBills: false, showTaxAccounts: false, showAllExceptCard: true,
-                showTaxFlag: false, showEBillerAccounts: true, disableEtbSimulated: false, _customerInfo.TotalFee);
+            return new FromAccountSelectionView(callback, false, false,
+                false, false,
+                false, false, true,
+                false, true, false, _customerInfo.TotalFee);
         }
 
         public Task<bool> OnFromAccountSelected(ApplyDebitCardTransferPage page, object selectedAccount)

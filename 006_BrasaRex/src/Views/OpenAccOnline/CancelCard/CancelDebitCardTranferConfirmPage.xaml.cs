@@ -197,9 +197,9 @@ namespace BrasaRex.Views.OpenAccOnline.CancelCard
                             // When isGotoCloseAccount is set, the success page offers the
                             // close-account step instead of "done". The flag is cleared right
                             // after, so it only affects this one success.
-                            ZENDEREXErrorPageViewModel info = new ZENDEREXErrorPageViewModel(string.Format(ZENDEREXResources.card_cancel_success_message, _cardNo), null, ZENDEREXResources.card_cancel_success_title,
+                            JHWErrorPageViewModel info = new JHWErrorPageViewModel(string.Format(ZENDEREXResources.card_cancel_success_message, _cardNo), null, ZENDEREXResources.card_cancel_success_title,
                           PrinoMex.Current.isGotoCloseAccount == true ? ZENDEREXResources.close_account_button : ZENDEREXResources.card_apply_done, ZENDEREXResources.card_cancel_alert_success_image,
-                          PrinoMex.Current.isGotoCloseAccount == true ? NextPage.GotoCloseAccount : NextPage.GotoCancelCard, null, retryCount: 1);
+                          PrinoMex.Current.isGotoCloseAccount == true ? NextPage.GotoCloseAccount : NextPage.GotoCancelCard, null, index: 1);
                             PrinoMex.Current.isGotoCloseAccount = false;
                             await page.Navigation.PushAsync(new ApplyDebitCardErrorPage(info));
                         }
@@ -226,8 +226,8 @@ namespace BrasaRex.Views.OpenAccOnline.CancelCard
                             {
                                 Device.BeginInvokeOnMainThread(async () =>
                                 {
-                                    ZENDEREXErrorPageViewModel infoData = new ZENDEREXErrorPageViewModel(result.ErrorMessage, null, ZENDEREXResources.card_apply_payment_error_header,
-                                            ZENDEREXResources.card_apply_done, ZENDEREXResources.card_apply_alert_failed_image, NextPage.ToOverview, retryCount: 1);
+                                    JHWErrorPageViewModel infoData = new JHWErrorPageViewModel(result.ErrorMessage, null, ZENDEREXResources.card_apply_payment_error_header,
+                                            ZENDEREXResources.card_apply_done, ZENDEREXResources.card_apply_alert_failed_image, NextPage.ToOverview, index: 1);
                                     await page.Navigation.PushAsync(new ApplyDebitCardErrorPage(infoData));
                                 });
                             }
@@ -235,8 +235,8 @@ namespace BrasaRex.Views.OpenAccOnline.CancelCard
                             {
                                 Device.BeginInvokeOnMainThread(async () =>
                                 {
-                                    ZENDEREXErrorPageViewModel infoData = new ZENDEREXErrorPageViewModel(ZENDEREXResources.card_apply_alert_unsuccess_message, null, ZENDEREXResources.card_apply_payment_error_header,
-                                            ZENDEREXResources.card_apply_done, ZENDEREXResources.card_apply_alert_failed_image, NextPage.ToOverview, retryCount: 1);
+                                    JHWErrorPageViewModel infoData = new JHWErrorPageViewModel(ZENDEREXResources.card_apply_alert_unsuccess_message, null, ZENDEREXResources.card_apply_payment_error_header,
+                                            ZENDEREXResources.card_apply_done, ZENDEREXResources.card_apply_alert_failed_image, NextPage.ToOverview, index: 1);
                                     await page.Navigation.PushAsync(new ApplyDebitCardErrorPage(infoData));
                                 });
                             }
@@ -246,8 +246,8 @@ namespace BrasaRex.Views.OpenAccOnline.CancelCard
                             // A null result gets the unexpected-error text tagged " (X12)".
                             Device.BeginInvokeOnMainThread(async () =>
                             {
-                                ZENDEREXErrorPageViewModel info = new ZENDEREXErrorPageViewModel(StringResources.error_message_unexpected + " (X12)", null, ZENDEREXResources.card_apply_payment_error_header,
-                            ZENDEREXResources.card_apply_done, ZENDEREXResources.card_apply_alert_failed_image, NextPage.ToOverview, retryCount: 1);
+                                JHWErrorPageViewModel info = new JHWErrorPageViewModel(StringResources.error_message_unexpected + " (X12)", null, ZENDEREXResources.card_apply_payment_error_header,
+                            ZENDEREXResources.card_apply_done, ZENDEREXResources.card_apply_alert_failed_image, NextPage.ToOverview, index: 1);
                                 await page.Navigation.PushAsync(new ApplyDebitCardErrorPage(info));
                             });
                         }

@@ -98,7 +98,7 @@ namespace BrasaRex.Views.OpenAccOnline.CloseAccount
         public void UpdateFromAccountDisplay(Image imageView, Label label, Label smallLabel, Label availableLabel, Label availableLabelQRX, object selectedAccount, Image defaultImageView)
         {
             if (selectedAccount == null) {
-                imageView.Source = ImageSource.FromResource("BrasaRex.Images.Transfer.circle_account.png", null);
+                imageView.Source = ImageSource.FromResource("BrasaRex.Images.Transfer.circle_account.png");
                 label.Text = TransferResources.transfer_placeholder_from_account;
                 smallLabel.Text = "";
             } else if (selectedAccount is AccountEntity) {
@@ -134,7 +134,7 @@ namespace BrasaRex.Views.OpenAccOnline.CloseAccount
         {
             if (selectedAccount == null)
             {
-                imageView.Source = ImageSource.FromResource("BrasaRex.Images.Transfer.circle_account.png", null);
+                imageView.Source = ImageSource.FromResource("BrasaRex.Images.Transfer.circle_account.png");
                 label.Text = TransferResources.transfer_placeholder_to_own_account;
                 smallLabel.Text = "";
             }
@@ -175,6 +175,34 @@ namespace BrasaRex.Views.OpenAccOnline.CloseAccount
                     smallLabel.Text = AccountUtils.GetTypeMaskAccount(account.AccNo);
                 }
             }
+        }
+
+        public Task<bool> OnFromAccountSelected(TransferPage page, object selectedAccount)
+        {
+            fromAccount = selectedAccount as AccountEntity;
+            if (mySelectionView != null && selectedAccount != null)
+            {
+                mySelectionView.SetFromAccount(fromAccount);
+            }
+            return Task.FromResult(true);
+        }
+
+        /// <summary>
+        /// Closing an account moves the whole balance, so no amount is entered on this flow: the
+        /// destination pick goes straight to the confirm page.
+        /// </summary>
+        public bool IsValidAmount(string amount)
+        {
+            return false;
+        }
+
+        public Task<bool> OnAmountSubmitted(TransferPage page, string amount)
+        {
+            return Task.FromResult(false);
+        }
+
+        public void OnPreviewConfirmed(TransferPage page, object fromAccount, object toAccount, string amount, RecurringType recurringType, DateTime startDate, DateTime endDate, string note)
+        {
         }
     }
 }

@@ -657,5 +657,33 @@ namespace BrasaRex.Views.OpenAccOnline.CloseAccount
                 smallLabel.Text = "";
             }
         }
+
+        public Task<bool> OnFromAccountSelected(TransferPage page, object selectedAccount)
+        {
+            fromAccount = selectedAccount as AccountEntity;
+            if (mySelectionView != null && selectedAccount != null)
+            {
+                mySelectionView.SetFromAccount(fromAccount);
+            }
+            return Task.FromResult(true);
+        }
+
+        /// <summary>
+        /// Closing an account moves the whole balance, so no amount is entered on this flow: the
+        /// destination pick goes straight to the confirm page.
+        /// </summary>
+        public bool IsValidAmount(string amount)
+        {
+            return false;
+        }
+
+        public Task<bool> OnAmountSubmitted(TransferPage page, string amount)
+        {
+            return Task.FromResult(false);
+        }
+
+        public void OnPreviewConfirmed(TransferPage page, object fromAccount, object toAccount, string amount, RecurringType recurringType, DateTime startDate, DateTime endDate, string note)
+        {
+        }
     }
 }

@@ -114,10 +114,10 @@ namespace BrasaRex.Views.OpenAccOnline.DebitcardDetail
             BindingContext = this;
 
             AccountNameDisplay = OverviewResources.overview_accounttype_dsaving_debitcard;
-            imgChangeBalance.Source = ImageSource.FromResource("BrasaRex.Images.Common.utility_back_bkk_right.png", null);
-            imgManagePIN.Source = ImageSource.FromResource("BrasaRex.Images.Common.utility_back_bkk_right.png", null);
-            imgCancel.Source = ImageSource.FromResource("BrasaRex.Images.Common.utility_back_bkk_right.png", null);
-            imgReplace.Source = ImageSource.FromResource("BrasaRex.Images.Common.utility_back_bkk_right.png", null);
+            imgChangeBalance.Source = ImageSource.FromResource("BrasaRex.Images.Common.utility_back_bkk_right.png");
+            imgManagePIN.Source = ImageSource.FromResource("BrasaRex.Images.Common.utility_back_bkk_right.png");
+            imgCancel.Source = ImageSource.FromResource("BrasaRex.Images.Common.utility_back_bkk_right.png");
+            imgReplace.Source = ImageSource.FromResource("BrasaRex.Images.Common.utility_back_bkk_right.png");
 
             ChangeBalancetxt.Text = JHWResources.ResourceManager.GetString("menu_change_balance_new");
             ManagePINtxt.Text = JHWResources.ResourceManager.GetString("menu_manage_pin_new");
@@ -350,18 +350,18 @@ namespace BrasaRex.Views.OpenAccOnline.DebitcardDetail
 
             Image cardIcon = new Image
             {
-                Source = ImageSource.FromResource("BrasaRex.Images.OpenAccOnline.NewDebit.DCard.png", null),
+                Source = ImageSource.FromResource("BrasaRex.Images.OpenAccOnline.NewDebit.DCard.png"),
             };
 
             if (cardStatusEntity.CardStatus == JHWCardStatus.OPEN_CARD && !cardStatusEntity.OnOffFlag)
             {
-                cardIcon.Source = ImageSource.FromResource("BrasaRex.Images.OpenAccOnline.NewDebit.judhaiOffCard_" + lang + ".png", null);
+                cardIcon.Source = ImageSource.FromResource("BrasaRex.Images.OpenAccOnline.NewDebit.judhaiOffCard_" + lang + ".png");
             }
             // Runs after the OPEN_CARD check. A LOST_CARD or HOT_CARD card always shows the
             // suspend image, whatever its on/off flag is.
             if (cardStatusEntity.CardStatus == JHWCardStatus.LOST_CARD || cardStatusEntity.CardStatus == JHWCardStatus.HOT_CARD)
             {
-                cardIcon.Source = ImageSource.FromResource("BrasaRex.Images.OpenAccOnline.NewDebit.judhaiSuspendCard_" + lang + ".png", null);
+                cardIcon.Source = ImageSource.FromResource("BrasaRex.Images.OpenAccOnline.NewDebit.judhaiSuspendCard_" + lang + ".png");
             }
 
             // cardIcon was created just above and has not been added yet, so this Remove finds

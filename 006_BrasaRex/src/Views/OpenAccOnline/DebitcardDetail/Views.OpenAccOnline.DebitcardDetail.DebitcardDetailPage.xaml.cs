@@ -22,7 +22,6 @@ using BrasaRex.Views.Custom;
 
 namespace BrasaRex.Views.OpenAccOnline.DebitcardDetail
 {
-    [Xamarin.Forms.Xaml.XamlFilePathAttribute("Views/OpenAccOnline/DebitcardDetail/DebitcardDetailPage.xaml")]
     public partial class DebitcardDetailPage : Xamarin.Forms.ContentView, IDetailContentView
     {
         private readonly DebitcardAccountDetailViewModel vm;

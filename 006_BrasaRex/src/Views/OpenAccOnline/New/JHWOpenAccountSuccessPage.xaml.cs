@@ -7,7 +7,7 @@ using BrasaRex.SAL;
 using BrasaRex.Services;
 using BrasaRex.Views.Common;
 using BrasaRex.Views.Custom;
-using BrasaRex.Views.Login.DeferredDeeplink;
+using static BrasaRex.Views.Login.DeferredDeeplink;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -132,11 +132,11 @@ namespace BrasaRex.Views.OpenAccOnline.New
                                     switch (state.IconType)
                                     {
                                         case NDIDStateIconType.Green:
-                                            imageSource = ImageSource.FromResource("BrasaRex.Images.OpenAccOnline.status_green.png", null);
+                                            imageSource = ImageSource.FromResource("BrasaRex.Images.OpenAccOnline.status_green.png");
                                             opacity = 0.3f;
                                             break;
                                         case NDIDStateIconType.Yellow:
-                                            imageSource = ImageSource.FromResource("BrasaRex.Images.OpenAccOnline.status_yellow.png", null);
+                                            imageSource = ImageSource.FromResource("BrasaRex.Images.OpenAccOnline.status_yellow.png");
                                             opacity = 1.0f;
                                             // Only a yellow state is treated as the current step.
                                             // If several states are yellow, the OptionID of the
@@ -144,7 +144,7 @@ namespace BrasaRex.Views.OpenAccOnline.New
                                             _currentOptionID = state.OptionID;
                                             break;
                                         default:
-                                            imageSource = ImageSource.FromResource("BrasaRex.Images.OpenAccOnline.status_gray.png", null);
+                                            imageSource = ImageSource.FromResource("BrasaRex.Images.OpenAccOnline.status_gray.png");
                                             opacity = 0.3f;
                                             break;
                                     }

@@ -4,14 +4,12 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using BrasaRex.Helper;
 using BrasaRex.ViewModels.PrimeViewModel;
 using BrasaRex.Views.Custom;
 using BrasaRex.Views.Prime.Custom;
 
 namespace BrasaRex.Views.Prime.ActivityBooking
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class ActivityBookingSuccessPage : ContentPage
 	{
         /// <summary>
@@ -36,15 +34,6 @@ namespace BrasaRex.Views.Prime.ActivityBooking
 			InitializeComponent ();
             // The page supplies its own header and Done button, so the navigation bar is hidden.
             NavigationPage.SetHasNavigationBar(this, false);
-        }
-
-        /// <summary>
-        /// Popping modally assumes this page was pushed with PushModalAsync; the returned task is
-        /// not awaited.
-        /// </summary>
-        public void OnDoneClicked(Object sender, EventArgs e)
-        {
-            Navigation.PopModalAsync();
         }
 
         private void InitializeComponent()

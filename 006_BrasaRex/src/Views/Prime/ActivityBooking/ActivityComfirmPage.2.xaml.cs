@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 
 namespace BrasaRex.Views.Prime.ActivityBooking
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ActivityComfirmPage : ContentPage
     {
         private Label lblSpeakerName1;

@@ -4,7 +4,6 @@ using System;
 using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static BrasaRex.Custom.Enum;
 
 namespace BrasaRex.Views.Prime.ActivityBooking
 {
@@ -305,33 +304,5 @@ namespace BrasaRex.Views.Prime.ActivityBooking
 
         #endregion
 
-        #region Handler Methods
-
-        /// <summary>
-        /// On Done button clicked
-        /// </summary>
-        /// <param name="sender"></param>
-        /// <param name="e"></param>
-        private void OnDoneClicked(object sender, EventArgs e)
-        {
-            // The two checks are separate ifs, not else-if. When the flag is FromNone, neither
-            // branch runs and the button does nothing.
-            if (EnumBookingBackFrom.FromUpcoming.Equals(SharedData.BookingBackFromPage))
-            {
-                // The flag is left as FromUpcoming here. PushAsync is not awaited, so the handler
-                // returns before navigation completes.
-                Navigation.PushAsync(new ActivityUpcomingPage());
-            }
-            // Only this branch clears the shared flag after navigating.
-            if (EnumBookingBackFrom.FromHistory.Equals(SharedData.BookingBackFromPage))
-            {
-                // This pushes a fresh instance of this same page type onto the stack.
-                Navigation.PushAsync(new ActivityHistoryPage());
-                // Reset data
-                SharedData.BookingBackFromPage = EnumBookingBackFrom.FromNone;
-            }
-        }
-
-        #endregion
     }
 }

@@ -90,17 +90,17 @@ namespace BrasaRex.Views.Prime.Component
                     {
                         case HistoryStatus.CANCEL:
                             StatusLbl.TextColor = (Color)Application.Current.Resources["KSEANPRedeemGrey"];
-                            StatusLbl.Text = Resources.PrimeResources.redemption_history_cancel;
+                            StatusLbl.Text = BrasaRex.Resources.PrimeResources.redemption_history_cancel;
                             break;
                         case HistoryStatus.EXPIRE:
                             StatusLbl.TextColor = (Color)Application.Current.Resources["KSERed"];
-                            StatusLbl.Text = Resources.PrimeResources.redemption_history_expired;
+                            StatusLbl.Text = BrasaRex.Resources.PrimeResources.redemption_history_expired;
                             break;
                         case HistoryStatus.VIEW_CODE:
-                            StatusLbl.Text = Resources.PrimeResources.redemption_history_view_code;
+                            StatusLbl.Text = BrasaRex.Resources.PrimeResources.redemption_history_view_code;
                             break;
                         case HistoryStatus.REDEEM:
-                            StatusLbl.Text = Resources.PrimeResources.redemption_history_redeem;
+                            StatusLbl.Text = BrasaRex.Resources.PrimeResources.redemption_history_redeem;
                             break;
                     }
 

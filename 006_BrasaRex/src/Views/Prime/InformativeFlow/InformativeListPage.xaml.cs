@@ -58,7 +58,7 @@ namespace BrasaRex.Views.Prime.InformativeFlow
                         // on top.
                         if (!string.IsNullOrEmpty(informativeDetail.ErrorMessage) || string.IsNullOrEmpty(informativeDetail.InformativeData.PrivilegeNameTH))
                         {
-                            await NavigationUtils.PushAndRemoveNavigationStack(this, new PrimeFinalScreen(Mode.RED, Resources.PrimeResources.handle_error_title_prime,Resources.PrimeResources.handle_error_message_prime, null, Resources.PrimeResources.done,this), 1);
+                            await NavigationUtils.PushAndRemoveNavigationStack(this, new PrimeFinalScreen(Mode.RED, BrasaRex.Resources.PrimeResources.handle_error_title_prime,BrasaRex.Resources.PrimeResources.handle_error_message_prime, null, BrasaRex.Resources.PrimeResources.done,this), 1);
                         }
                         else if (_menuType == MenuType.PRIVILEGE_NEWS && informativeSelected.ContentType == ContentType.INFORMATIVE_TEXT)
                         {

@@ -1,7 +1,7 @@
 using System;
 using BrasaRex.Services;
 using BrasaRex.ViewModels.Prime.MainPage;
-using BrasaRex.Views.Overview.MainPage;
+using static BrasaRex.Views.Overview.MainPage;
 
 using Xamarin.Forms.Xaml;
 using BrasaRex.Views.Custom;

@@ -93,7 +93,7 @@ namespace BrasaRex.Views.Statement.FSS
                 // Setting IsCancelTap leaves the row unchanged, and the pending action is skipped,
                 // so the list and count stay at their pre-tap values.
                 e.IsCancelTap = true;
-                await DisplayAlert("", Resources.FSSResources.over_account_select_limit, Resources.FSSResources.ok);
+                await DisplayAlert("", BrasaRex.Resources.FSSResources.over_account_select_limit, BrasaRex.Resources.FSSResources.ok);
             }
             else
             {

@@ -49,9 +49,9 @@ namespace BrasaRex.Views.Statement.FSS
             }
             string dateString = transactionDate.ToDateTimeStringFormat();
 
-            SYRORELConfirmView fromAccountView = new SYRORELConfirmView(bankImage, Resources.TransferResources.confirm_label_from, fromName, new string[]{ fromAccountNumber });
+            SYRORELConfirmView fromAccountView = new SYRORELConfirmView(bankImage, BrasaRex.Resources.TransferResources.confirm_label_from, fromName, new string[]{ fromAccountNumber });
             SYRORELConfirmView toFSSView = new SYRORELConfirmView(ImageSource.FromResource("BrasaRex.Images.FSS.fss_confirm_icon.png"), 
-                Resources.FSSResources.for_fss, 
+                BrasaRex.Resources.FSSResources.for_fss, 
                 toAccountNumber,
                 null, 0, 10, true
                 );
@@ -59,27 +59,27 @@ namespace BrasaRex.Views.Statement.FSS
                 new SYRORELConfirmArrow(fromAccountView, toFSSView, 0, 10));
             layoutMain.Children.Add(new SYRORELConfirmView(
                 ImageSource.FromResource("BrasaRex.Images.Common.transfer_confamount.png"),
-                Resources.FSSResources.number_of_copies_required, copyString,
+                BrasaRex.Resources.FSSResources.number_of_copies_required, copyString,
                 null, 15, 0, false));
 
             layoutMain.Children.Add(new SYRORELConfirmView(
                 ImageSource.FromResource("BrasaRex.Images.Common.transfer_confamount.png"),
-                Resources.FSSResources.fee, feeString,
+                BrasaRex.Resources.FSSResources.fee, feeString,
                 null, 15, 0, false));
 
             layoutMain.Children.Add(new SYRORELConfirmView(
                 ImageSource.FromResource("BrasaRex.Images.Common.transfer_confrefno.png"),
-                Resources.TransferResources.confirm_label_refno, refNo,
+                BrasaRex.Resources.TransferResources.confirm_label_refno, refNo,
                 null, 15, 0, false));
 
             layoutMain.Children.Add(new SYRORELConfirmView(
                 ImageSource.FromResource("BrasaRex.Images.Common.transfer_confdate.png"),
-                Resources.TransferResources.confirm_label_transaction_date, dateString,
+                BrasaRex.Resources.TransferResources.confirm_label_transaction_date, dateString,
                 null, 15, 0, false));
 
             layoutMain.Children.Add(new Label()
             {
-                Text = Resources.FSSResources.confirm_note_1,
+                Text = BrasaRex.Resources.FSSResources.confirm_note_1,
                 Style = (Xamarin.Forms.Style)Application.Current.Resources["Style-Label-SubNavigation"],
                 TextColor = (Color)Application.Current.Resources["WarmGrayColor"],
                 HorizontalOptions = LayoutOptions.StartAndExpand,
@@ -87,7 +87,7 @@ namespace BrasaRex.Views.Statement.FSS
             });
             layoutMain.Children.Add(new Label()
             {
-                Text = Resources.FSSResources.confirm_note_2,
+                Text = BrasaRex.Resources.FSSResources.confirm_note_2,
                 Style = (Xamarin.Forms.Style)Application.Current.Resources["Style-Label-SubNavigation"],
                 TextColor = (Color)Application.Current.Resources["StrawberryColor"],
                 HorizontalOptions = LayoutOptions.StartAndExpand,

@@ -10,7 +10,6 @@ using Xamarin.Forms.Xaml;
 
 namespace BrasaRex.Views.Statement.FSS
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class FSSProductDetailPage : ContentPage
     {
         public FSSProductDetailPage ()

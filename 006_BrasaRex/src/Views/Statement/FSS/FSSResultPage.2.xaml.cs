@@ -4,9 +4,18 @@ using Xamarin.Forms.Xaml;
 
 namespace BrasaRex.Views.Statement.FSS
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class FSSResultPage : ContentPage
     {
+        AbsoluteLayout ReceiptView;
+        StackLayout ReceiptMainContent;
+        Label lblCopy;
+        Image headerBackgroundImage;
+        Image serverBackgroundImage;
+        CustomFrame MainFrame;
+        StackLayout MainContent;
+        Image MainImageTransaction;
+        Button DoneButton;
+
         public FSSResultPage()
         {
             InitializeComponent();

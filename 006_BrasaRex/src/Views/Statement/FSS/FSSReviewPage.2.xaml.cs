@@ -11,13 +11,8 @@ using Xamarin.Forms.Xaml;
 
 namespace BrasaRex.Views.Statement.FSS
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class FSSReviewPage : ContentPage
     {
-        public FSSReviewPage()
-        {
-            InitializeComponent();
-        }
     }
 
     /// <summary>
@@ -172,6 +167,29 @@ namespace BrasaRex.Views.Statement.FSS
             imageView.Source = ImageSource.FromResource("BrasaRex.Images.FSS.fss_sources_of_funds_icon.png");
             label.Text = Resources.FSSResources.request_certification_transfer_page_label_line_1;
             smallLabel.Text = Resources.FSSResources.request_certification_transfer_page_label_line_2;
+        }
+
+        /// <summary>
+        /// The certificate request is sent as soon as the fee account is picked, so the flow never
+        /// reaches the destination, amount or preview steps.
+        /// </summary>
+        public Task<bool> OnToAccountSelected(TransferPage page, object selectedAccount)
+        {
+            return Task.FromResult(false);
+        }
+
+        public bool IsValidAmount(string amount)
+        {
+            return false;
+        }
+
+        public Task<bool> OnAmountSubmitted(TransferPage page, string amount)
+        {
+            return Task.FromResult(false);
+        }
+
+        public void OnPreviewConfirmed(TransferPage page, object fromAccount, object toAccount, string amount, RecurringType recurringType, DateTime startDate, DateTime endDate, string note)
+        {
         }
     }
 }

@@ -12,6 +12,19 @@ namespace BrasaRex.Views.TravelCard.AccountDetail
 	[XamlFilePath ("Views/TravelCard/AccountDetail/TravelCardDetailContentView.xaml")]
 	public partial class TravelCardDetailContentView : ContentView, IDetailContentView
 	{
+		ScrollView MainScrollView;
+		RowDefinition MenuRow;
+		AbsoluteLayout BackgroundView;
+		CustomFillImage BackgroundImageView;
+		AbsoluteLayout CardDetailsLayout;
+		Image CardImage;
+		StackLayout CardStatusLayout;
+		Grid MenuGrid;
+		DisableSelectionListView listView;
+		Button THBWithdrawButton;
+		Button THBTopUpButton;
+		ActivityIndicator Indicator;
+
 		/// <summary>
 		/// Builds the view in code when no runtime XAML override is available. Named controls must
 		/// be created and registered before any layout, so lookups by name inside templates and

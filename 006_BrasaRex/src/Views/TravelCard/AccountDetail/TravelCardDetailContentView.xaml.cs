@@ -200,7 +200,7 @@ namespace BrasaRex.Views.TravelCard.AccountDetail
               );
               grid.Children.Add(new Image
               {
-                Source = ImageSource.FromResource("BrasaRex.Images.TravelCard.lock_icon.png", null),
+                Source = ImageSource.FromResource("BrasaRex.Images.TravelCard.lock_icon.png"),
                 HorizontalOptions = LayoutOptions.CenterAndExpand,
                 VerticalOptions = LayoutOptions.CenterAndExpand,
                 HeightRequest = 17,

@@ -7,7 +7,7 @@ using BrasaRex.Services;
 using BrasaRex.ViewModels.TravelCard;
 using BrasaRex.Views.Common;
 using BrasaRex.Views.Custom;
-using BrasaRex.Views.Custom.SyrorelOTPBox;
+using static BrasaRex.Views.Custom.SyrorelOTPBox;
 using Rg.Plugins.Popup.Extensions;
 using System;
 using System.Collections.Generic;

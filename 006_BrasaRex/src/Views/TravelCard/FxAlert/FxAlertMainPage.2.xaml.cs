@@ -22,11 +22,6 @@ namespace BrasaRex.Views.TravelCard.FxAlert
 	{
 
         /// <summary>
-        /// The number of decimal places is kept as a string.
-        /// </summary>
-        private static string rateDps = "4";
-
-        /// <summary>
         /// Builds the row template for the currency list. Each row has a flag in the top left, "1
         /// &lt;Ccy&gt;" beside it, and a full-width separator in the second row.
         /// </summary>

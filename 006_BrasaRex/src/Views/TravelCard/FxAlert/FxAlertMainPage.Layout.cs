@@ -6,6 +6,15 @@ namespace BrasaRex.Views.TravelCard.FxAlert
 {
     public partial class FxAlertMainPage : DisableDarkModePage
     {
+        FxAlertMainPage _page;
+        ListView lvCurrency;
+        Switch swShowListDetailAutoBuy;
+        SyrorelEntryCurrencyLineColor EntryBuyAmount;
+        StackLayout rootR2;
+        BoxView AccountStartLine;
+        AbsoluteLayout PageLayout;
+        BoxView AccountEndLine;
+
         private const string ResourceClassName = "TravelCardResources";
         private const string DropdownImage = "BrasaRex.Images.Common.utility_dropdown.png";
         private const string LineSeparatorColorKey = "LineSeparatorColor";

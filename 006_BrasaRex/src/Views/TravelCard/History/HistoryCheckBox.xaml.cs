@@ -48,7 +48,7 @@ namespace BrasaRex.Views.TravelCard.History
             }
         }
 
-        ImageSource _checkImage = ImageSource.FromResource("BrasaRex.Images.TravelCard.verify_data.png", null);
+        ImageSource _checkImage = ImageSource.FromResource("BrasaRex.Images.TravelCard.verify_data.png");
 
         public event EventHandler Checked;
 

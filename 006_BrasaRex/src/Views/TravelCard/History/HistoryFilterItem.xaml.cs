@@ -1,4 +1,3 @@
-using BrasaRex.Helper;
 using System;
 using Xamarin.Essentials;
 using Xamarin.Forms;

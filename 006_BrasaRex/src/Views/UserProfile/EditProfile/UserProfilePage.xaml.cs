@@ -2,7 +2,6 @@ using BrasaRex.DTO;
 using BrasaRex.SAL;
 using BrasaRex.Services;
 using BrasaRex.Views.Custom;
-using BrasaRex.Views.UserProfile.UserProfileResources;
 using System;
 using System.Threading.Tasks;
 using Rg.Plugins.Popup.Extensions;

@@ -24,19 +24,19 @@ namespace BrasaRex.Views.UserProfile.RevokeBio
             {
                 Image = ImageSource.FromResource("BrasaRex.Images.UserProfile.display_BigFialed.png");
                 ResultMessage = result.ErrorMessage;
-                ResultTitle = Resources.UserProfileResources.RevokeBioResultPage_unsuccess_title;
+                ResultTitle = BrasaRex.Resources.UserProfileResources.RevokeBioResultPage_unsuccess_title;
             }
             else if ( result.Result )
             {
                 Image = ImageSource.FromResource("BrasaRex.Images.UserProfile.display_BigCheck.png");
-                ResultTitle = Resources.UserProfileResources.RevokeBioResultPage_success_title;
-                ResultMessage = Resources.UserProfileResources.RevokeBioResultPage_success_message;
+                ResultTitle = BrasaRex.Resources.UserProfileResources.RevokeBioResultPage_success_title;
+                ResultMessage = BrasaRex.Resources.UserProfileResources.RevokeBioResultPage_success_message;
             }
             else if (!result.Result)
             {
                 Image = ImageSource.FromResource("BrasaRex.Images.DigitalLending.waiting.png");
-                ResultTitle = Resources.UserProfileResources.RevokeBioResultPage_success_title_processing;
-                ResultMessage = Resources.UserProfileResources.RevokeBioResultPage_success_message_processing;
+                ResultTitle = BrasaRex.Resources.UserProfileResources.RevokeBioResultPage_success_title_processing;
+                ResultMessage = BrasaRex.Resources.UserProfileResources.RevokeBioResultPage_success_message_processing;
             }
 
             // Set before InitializeComponent so the bindings find these values when the XAML

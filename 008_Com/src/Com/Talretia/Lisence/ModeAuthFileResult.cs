@@ -49,7 +49,7 @@ namespace Com.Talretia.Lisence {
 		/// <java-name>
 		/// getExpiratioTime
 		/// </java-name>
-		public virtual global::System.String? ExpiratioTime {
+		public virtual unsafe global::System.String? ExpiratioTime {
 			[Register ("getExpiratioTime", "()Ljava/lang/String;", "GetGetExpiratioTimeHandler")]
 			get {
 				// The text before the dot is the Java method name, and the rest is its JNI

@@ -31,7 +31,7 @@ namespace Talretia.Sun.Misc {
 
 		// Metadata.xml XPath method reference: path="/api/package[@name='talretia.sun.misc']/class[@name='CharacterDecoder']/method[@name='bytesPerAtom' and count(parameter)=0]"
 		[Register ("bytesPerAtom", "()I", "GetBytesPerAtomHandler")]
-		protected override int BytesPerAtom ()
+		protected override unsafe int BytesPerAtom ()
 		{
 			const string __id = "bytesPerAtom.()I";
 			// This uses virtual dispatch on the Java object, because the Java method is abstract
@@ -42,7 +42,7 @@ namespace Talretia.Sun.Misc {
 
 		// Metadata.xml XPath method reference: path="/api/package[@name='talretia.sun.misc']/class[@name='CharacterDecoder']/method[@name='bytesPerLine' and count(parameter)=0]"
 		[Register ("bytesPerLine", "()I", "GetBytesPerLineHandler")]
-		protected override int BytesPerLine ()
+		protected override unsafe int BytesPerLine ()
 		{
 			// The name and "()I" signature must match the Java method, which takes no arguments
 			// and returns an int.

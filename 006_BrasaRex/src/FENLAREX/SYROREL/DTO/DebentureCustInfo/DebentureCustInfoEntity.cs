@@ -8,7 +8,7 @@ namespace FENLAREX.SYROREL.DTO.DebentureCustInfo
     /// Bond subscriber details: name, contact address, work address, identity and registration
     /// state, held as plain values with no checks.
     /// </summary>
-    public class DebentureCustInfoEntity : BrasaRex.BaseEntity
+    public class DebentureCustInfoEntity : BrasaRex.DTO.BaseEntity
     {
         /// <summary>
         /// Backing field names differ from the property names, so a serializer that reads

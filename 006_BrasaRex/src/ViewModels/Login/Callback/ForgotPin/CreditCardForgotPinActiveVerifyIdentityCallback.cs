@@ -35,7 +35,7 @@ namespace BrasaRex.ViewModels.Login.Callback.ForgotPin
         {
             // isVerifyNow true is the only difference in setup from
             // CreditCardForgotPinVerifyIdentityCallback.
-            new CreditCardVisibilityConfigurator(isVerifyNow: true).ConfigureVisibility(accountInfo);
+            new CreditCardVisibilityConfigurator(isCitizenShowUpper: true).ConfigureVisibility(accountInfo);
         }
 
         public bool HasNoEmptyRequiredField(AccountInfoViewModel accountInfo, Page page)

@@ -33,7 +33,7 @@ namespace BrasaRex.ViewModels.Login.Callback.ForgotPin
         public void ConfigureVisibility(AccountInfoViewModel accountInfo)
         {
             // isVerifyNow false here, where the active variant passes true.
-            new CreditCardVisibilityConfigurator(isVerifyNow: false).ConfigureVisibility(accountInfo);
+            new CreditCardVisibilityConfigurator(isCitizenShowUpper: false).ConfigureVisibility(accountInfo);
         }
 
         public bool HasNoEmptyRequiredField(AccountInfoViewModel accountInfo, Page page)

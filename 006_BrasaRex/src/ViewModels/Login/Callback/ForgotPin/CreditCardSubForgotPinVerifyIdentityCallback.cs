@@ -60,7 +60,7 @@ namespace BrasaRex.ViewModels.Login.Callback.ForgotPin
 
         public void ConfigureVisibility(AccountInfoViewModel accountInfo)
         {
-            new CreditCardVisibilityConfigurator(isVerifyNow: false).ConfigureVisibility(accountInfo);
+            new CreditCardVisibilityConfigurator(isCitizenShowUpper: false).ConfigureVisibility(accountInfo);
         }
 
         public bool HasNoEmptyRequiredField(AccountInfoViewModel accountInfo, Page page)

@@ -37,7 +37,7 @@ namespace BrasaRex.ViewModels.Login.Callback.ForgotPin
         {
             // isVerifyNow true is the only setup difference from
             // DebitForgotPinVerifyIdentityCallback.
-            new DebitVisibilityConfigurator(isVerifyNow: true).ConfigureVisibility(accountInfo);
+            new DebitVisibilityConfigurator(isCitizenShowUpper: true).ConfigureVisibility(accountInfo);
         }
 
         public bool HasNoEmptyRequiredField(AccountInfoViewModel accountInfo, Page page)

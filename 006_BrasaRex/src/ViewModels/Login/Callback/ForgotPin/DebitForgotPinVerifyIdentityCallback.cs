@@ -36,7 +36,7 @@ namespace BrasaRex.ViewModels.Login.Callback.ForgotPin
         public void ConfigureVisibility(AccountInfoViewModel accountInfo)
         {
             // isVerifyNow false here, where the active variant passes true.
-            new DebitVisibilityConfigurator(isVerifyNow: false).ConfigureVisibility(accountInfo);
+            new DebitVisibilityConfigurator(isCitizenShowUpper: false).ConfigureVisibility(accountInfo);
         }
 
         public bool HasNoEmptyRequiredField(AccountInfoViewModel accountInfo, Page page)

@@ -60,7 +60,7 @@ namespace BrasaRex.ViewModels.Login.Callback.ForgotPin
 
         public void ConfigureVisibility(AccountInfoViewModel accountInfo)
         {
-            new DebitVisibilityConfigurator(isVerifyNow: false).ConfigureVisibility(accountInfo);
+            new DebitVisibilityConfigurator(isCitizenShowUpper: false).ConfigureVisibility(accountInfo);
         }
 
         public bool HasNoEmptyRequiredField(AccountInfoViewModel accountInfo, Page page)

@@ -33,7 +33,7 @@ namespace BrasaRex.ViewModels.Login.Callback.LoginPin
 
         public void ConfigureVisibility(AccountInfoViewModel accountInfo)
         {
-            new CreditCardVisibilityConfigurator(waitForOTP: false).ConfigureVisibility(accountInfo);
+            new CreditCardVisibilityConfigurator(isCitizenShowUpper: false).ConfigureVisibility(accountInfo);
         }
 
         public bool HasNoEmptyRequiredField(AccountInfoViewModel accountInfo, Page page)

@@ -34,7 +34,7 @@ namespace BrasaRex.ViewModels.Login.Callback.LoginPin
 
         public void ConfigureVisibility(AccountInfoViewModel accountInfo)
         {
-            new DebitVisibilityConfigurator(waitForOTP: false)
+            new DebitVisibilityConfigurator(isCitizenShowUpper: false)
                 .ConfigureVisibility(accountInfo);
         }
         

@@ -54,7 +54,7 @@ namespace BrasaRex.ViewModels.Login.Callback.NewDevice
 
         public void ConfigureVisibility(AccountInfoViewModel accountInfo)
         {
-            new CreditCardVisibilityConfigurator(waitForOTP: false).ConfigureVisibility(accountInfo);
+            new CreditCardVisibilityConfigurator(isCitizenShowUpper: false).ConfigureVisibility(accountInfo);
         }
 
         public bool HasNoEmptyRequiredField(AccountInfoViewModel accountInfo, Page page)

@@ -55,7 +55,7 @@ namespace BrasaRex.ViewModels.Login.Callback.NewDevice
 
         public void ConfigureVisibility(AccountInfoViewModel accountInfo)
         {
-            new DebitVisibilityConfigurator(waitForOTP: false).ConfigureVisibility(accountInfo);
+            new DebitVisibilityConfigurator(isCitizenShowUpper: false).ConfigureVisibility(accountInfo);
         }
 
         public bool HasNoEmptyRequiredField(AccountInfoViewModel accountInfo, Page page)

@@ -1,3 +1,4 @@
+using BrasaRex.DTO;
 using BrasaRex.SAL;
 using BrasaRex.Services;
 using BrasaRex.Views.DigitalLending.IFin;
@@ -261,7 +262,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature.IConfirm
                                         true,
                                         IFinModel.Instance.DraftId,
                                         lastSavePoint = (int)IFinSavePoint.SCR_103,
-                                        data: IFinSaveDraftModel.Instance);
+                                        IFinSaveDraftModel.Instance);
                                 }
                                 if (isSuccess)
                                 {

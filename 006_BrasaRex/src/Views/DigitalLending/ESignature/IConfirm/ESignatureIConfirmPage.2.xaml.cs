@@ -13,6 +13,9 @@ using Xamarin.Forms.Xaml;
 
 namespace BrasaRex.Views.DigitalLending.ESignature.IConfirm {
     public partial class ESignatureIConfirmPage : ContentPage {
+        private CustomFrame FrameDalviroIConfirm;
+        private StackLayout StackStatusBar;
+        private StackLayout stackPhone;
         /// <summary>
         /// Builds the page in code. The page is its own binding context, so the expiry label's
         /// "QRCodeExpire" binding reads a property of this page. The frame sits over the whole QR

@@ -15,7 +15,6 @@ using static BrasaRex.Views.DigitalLending.IFin.IFinSaveDraftModel;
 
 namespace BrasaRex.Views.DigitalLending.ESignature.IConfirm
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ESignatureIConfirmPage : ContentPage
     {
         public ESignatureIConfirmPage()

@@ -454,7 +454,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature.IConfirm
         public async Task<bool> DeleteDraft()
         {
             ResultEntity resultDeleteDraft = new ResultEntity();
-            if (IFinModel.Instance.EsigFlow == EsigFlowEnum.NewEsig)
+            if (IFinModel.Instance.EsigFlow == ESignatureFlow.NewCustomer)
             {
                 resultDeleteDraft = await PrinoMex.Current.Connection.NewESignatureDeleteDraft(IFinModel.Instance.DraftId, IFinModel.Instance.LatestSavePoint);
             }

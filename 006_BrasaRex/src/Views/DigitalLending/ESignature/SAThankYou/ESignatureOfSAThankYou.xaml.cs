@@ -81,13 +81,13 @@ namespace BrasaRex.Views.DigitalLending.ESignature.SAThankYou
         {
             try
             {
-                Views.Custom.FullWaitingSign.ShowWaitingSign(this);
+                BrasaRex.Views.Custom.FullWaitingSign.ShowWaitingSign(this);
 
                 await Services.NavigationUtils.PushPageWithoutTabBar(this, new ESignatureApplicationStatus(_dglAppId, _isNewApp));
 
                 // The waiting sign is removed only when the push succeeds; if navigation throws,
                 // the catch logs the error and leaves the sign shown.
-                Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
+                BrasaRex.Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
             }
             catch (Exception ex)
             {
@@ -99,7 +99,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature.SAThankYou
         {
             try
             {
-                Views.Custom.FullWaitingSign.ShowWaitingSign(this);
+                BrasaRex.Views.Custom.FullWaitingSign.ShowWaitingSign(this);
 
                 IFinHelper.TagPostEvent(
                     "ClickIFinSuccess", 
@@ -123,7 +123,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature.SAThankYou
                 Navigation.RemovePage(this);
                 
 
-                Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
+                BrasaRex.Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
             }
             catch (Exception ex)
             {

@@ -572,7 +572,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature.TakePhoto
                                 }
                             }
                             item.IsTicked = doc?.Images?.Count > 0;
-                            item.ImageShowInitial = item.IsTicked ? ImageSource.FromResource(ImageDone, null) : ImageSource.FromResource(ImageInitial, null);
+                            item.ImageShowInitial = item.IsTicked ? ImageSource.FromResource(ImageDone) : ImageSource.FromResource(ImageInitial);
                             if (item.IsTicked)
                             {
                                 i++;
@@ -909,7 +909,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature.TakePhoto
                     }
                 }
             }
-            public ImageSource ImageShowInitial { get; set; } = ImageSource.FromResource(ImageInitial, null);
+            public ImageSource ImageShowInitial { get; set; } = ImageSource.FromResource(ImageInitial);
         }
         /// <summary>
         /// Comparison ignores case, unlike the switch in PostAnalyticsTag.

@@ -179,12 +179,12 @@ namespace BrasaRex.Views.DigitalLending.ESignature.Views
                             if (result.IsUnsuccessPage == true)
                             {
                                 await NavigationUtils.PushAndRemoveNavigationStack(currentPage, new ESignatureNDIDUnsuccessPage(result, "สมัครบริการไม่สำเร็จ"));
-                                Custom.FullWaitingSign.RemoveWaitingSign(currentPage);
+                                BrasaRex.Views.Custom.FullWaitingSign.RemoveWaitingSign(currentPage);
                             }
                             else
                             {
                                 await ErrorUtils.ShowErrorDialog(currentPage, result);
-                                Custom.FullWaitingSign.RemoveWaitingSign(currentPage);
+                                BrasaRex.Views.Custom.FullWaitingSign.RemoveWaitingSign(currentPage);
                             }
                         });
                         return;

@@ -18,7 +18,6 @@ using Xamarin.Forms.Xaml;
 using BrasaRex.Views.Finance;
 using BrasaRex.Views.Collection.CollectionHistory;
 using Xamarin.Essentials;
-using BrasaRex.Models.Constants;
 
 namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.Fatca
 {

@@ -8,7 +8,6 @@ using Xamarin.Forms.Xaml;
 
 namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.IConfirm
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class IConfirmPage : ContentPage
     {
         /// <summary>

@@ -268,7 +268,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.IConfirm
                                 // The assignment inside the argument records the new save point in
                                 // lastSavePoint and passes it in a single step.
                                 isProcess = await IFinHelper.IFinSaveDraft(this,
-                                                                            savePoint: lastSavePoint = (int)IFinConstants.SAVEPOINT.IFIN_CONFIRM_TERM).ConfigureAwait(true);
+                                                                            lastSavePoint: lastSavePoint = (int)IFinConstants.SAVEPOINT.IFIN_CONFIRM_TERM).ConfigureAwait(true);
                             }
 
                             if (isProcess)
@@ -601,7 +601,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.IConfirm
                 {
                     // The draft is saved at the unsigned-form save point before the code page
                     // opens. The page is pushed only if that save succeeds.
-                    isProcess = await IFinHelper.IFinSaveDraft(this,savePoint: lastSavePoint = (int)IFinConstants.SAVEPOINT.E_SIGN_UNSIGN_FORM);
+                    isProcess = await IFinHelper.IFinSaveDraft(this,lastSavePoint: lastSavePoint = (int)IFinConstants.SAVEPOINT.E_SIGN_UNSIGN_FORM);
                 }
 
                 if (isProcess)

@@ -8,6 +8,7 @@ using Newtonsoft.Json;
 using Plugin.Permissions;
 
 using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
 
 using BrasaRex.Resources;
 using BrasaRex.Services;
@@ -282,7 +283,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.NCB
                                 // The assignment inside the argument sets the field to 20 and
                                 // passes 20 as the save point. The local used by the conditions
                                 // keeps its original value.
-                                result = await IFinHelper.IFinSaveDraft(this, questionnairePoint: this.lastSavePoint = 20);
+                                result = await IFinHelper.IFinSaveDraft(this, lastSavePoint: this.lastSavePoint = 20);
                             }
                             if (result && lastSavePoint < 21)
                             {
@@ -354,7 +355,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.NCB
 
                             if (result && lastSavePoint < 20)
                             {
-                                result = await IFinHelper.IFinSaveDraft(this, questionnairePoint: this.lastSavePoint = 20);
+                                result = await IFinHelper.IFinSaveDraft(this, lastSavePoint: this.lastSavePoint = 20);
                             }
                             if (result && lastSavePoint < 21)
                             {
@@ -930,7 +931,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.NCB
                 // The file name and save point 21 are recorded only after a successful upload. A
                 // failed upload therefore repeats the capture on the next attempt.
                 IFinSaveDraftModel.Instance.ImageFileNameNCB = fileName;
-                await IFinHelper.IFinSaveDraft(this, questionnairePoint: lastSavePoint = 21);
+                await IFinHelper.IFinSaveDraft(this, lastSavePoint: lastSavePoint = 21);
 
                 // The camera permission is checked only while this page is on top of the stack. A
                 // page already pushed by an error path skips the check.
@@ -986,7 +987,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.NCB
             {
                 // Save point 22 is written only after the account is confirmed open. A failure
                 // leaves the session to repeat the consent save and the account opening.
-                result = await IFinHelper.IFinSaveDraft(this, questionnairePoint: lastSavePoint = 22);
+                result = await IFinHelper.IFinSaveDraft(this, lastSavePoint: lastSavePoint = 22);
             }
 
             return result;

@@ -92,7 +92,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.NCB
         {
             try
             {
-                Views.Custom.FullWaitingSign.ShowWaitingSign(this);
+                BrasaRex.Views.Custom.FullWaitingSign.ShowWaitingSign(this);
 
                 // OnAppearing starts this method with Task.Run, so every change to the view tree
                 // is marshalled back to the main thread here.
@@ -124,14 +124,14 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.NCB
 
                     // Runs whether or not building the content threw an exception, so the waiting
                     // sign never stays up after a load failure.
-                    Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
+                    BrasaRex.Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
 
                     BindingContext = this;
                 });
             }
             catch (Exception ex)
             {
-                Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
+                BrasaRex.Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
 				Helper.DebugError(this, ex);
                 await Services.ErrorUtils.ShowErrorDialog(this, ex);
             }
@@ -307,7 +307,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.NCB
         {
             try
             {           
-                Views.Custom.FullWaitingSign.ShowWaitingSign(this);
+                BrasaRex.Views.Custom.FullWaitingSign.ShowWaitingSign(this);
 
                 IFin.IFinHelper.TagPostEvent(SAL.PrinoMex.NDType.AcceptConsentInformationDisclosureNext.ToString(), "Y");
                 // The draft model is updated before the calls are made, so the draft saved
@@ -347,7 +347,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.NCB
             {
                 // Removes the waiting sign on every path. Navigation is queued on the main thread,
                 // so the sign can be removed before the next page shows.
-                Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
+                BrasaRex.Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
             }
         }
         /// <summary>
@@ -370,7 +370,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.NCB
                 IFin.IFinHelper.TagPostPageView(this, null);
                 if (answer)
                 {
-                    Views.Custom.FullWaitingSign.ShowWaitingSign(this);
+                    BrasaRex.Views.Custom.FullWaitingSign.ShowWaitingSign(this);
 
                     bool isProcess = true;
                     if (isProcess)
@@ -426,7 +426,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.NCB
                             {
                                 //Go to Overview Page
                                 Services.NavigationUtils.GoToOverviewPageOrLoginPage();
-                                Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
+                                BrasaRex.Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
 
                             }
                         });
@@ -434,7 +434,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.NCB
                 }
                 // Removes the waiting sign even when the dialog was cancelled or a step failed.
                 // The finally block removes it again.
-                Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
+                BrasaRex.Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
             }
             catch (Exception ex)
             {
@@ -443,7 +443,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.NCB
             }
             finally
             {
-                Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
+                BrasaRex.Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
             }
         }
         private void OnScrolled(object sender, ScrolledEventArgs e)
@@ -470,7 +470,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.NCB
         {
             try
             {
-                Views.Custom.FullWaitingSign.ShowWaitingSign(this);
+                BrasaRex.Views.Custom.FullWaitingSign.ShowWaitingSign(this);
 
                 bool isProcess = true;
                 // Count - 2 is the page just below this one on the stack. This only works when at
@@ -503,7 +503,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.NCB
             }
             finally
             {
-                Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
+                BrasaRex.Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
             }
         }
         protected override bool OnBackButtonPressed()

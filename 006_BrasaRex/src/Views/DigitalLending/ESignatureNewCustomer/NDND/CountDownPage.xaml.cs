@@ -364,7 +364,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.NDND
                         // reports success. On failure the user stays here, with polling already
                         // stopped.
                         if (nextStep == true)
-                            nextStep = await IFinHelper.IFinSaveDraft(this, draftId: IFinModel.Instance.DraftId, lastSavePoint: this.lastSavePoint, postData: IFinSaveDraftModel.Instance);
+                            nextStep = await IFinHelper.IFinSaveDraft(this, draftId: IFinModel.Instance.DraftId, lastSavePoint: this.lastSavePoint, modelIFin: IFinSaveDraftModel.Instance);
 
                         if (nextStep == true)
                         {
@@ -564,7 +564,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.NDND
                             IFinSaveDraftModel.Instance.IdentificationCH = IdentificationChannel.iconfirm;
                             // The assignment inside the argument also sets the field to 100, so
                             // any later save from this page uses 100 instead of 16.
-                            nextStep = await IFinHelper.IFinSaveDraft(this, draftId: IFinModel.Instance.DraftId, lastSavePoint: this.lastSavePoint = 100, postData: IFinSaveDraftModel.Instance);
+                            nextStep = await IFinHelper.IFinSaveDraft(this, draftId: IFinModel.Instance.DraftId, lastSavePoint: this.lastSavePoint = 100, modelIFin: IFinSaveDraftModel.Instance);
                         }
 
                         if (nextStep == true)

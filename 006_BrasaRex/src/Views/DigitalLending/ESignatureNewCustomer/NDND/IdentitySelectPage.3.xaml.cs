@@ -11,6 +11,18 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.NDND
 {
     public partial class IdentitySelectPage : ContentPage
     {
+        private SyrorelEntryLineColor BankEntry;
+        private ListView BankListView;
+        private SyrorelCheckBox CheckBoxConsent;
+        private CircleImage ImageBank;
+        private CustomLabel LabelBank;
+        private Label LbCheckBox;
+        private Label LbDetails;
+        private ScrollView ScrollViewPage;
+        private StackLayout StackStatusBar;
+        private TermCheckedBox Term47;
+        private StackLayout dataview;
+        private StackLayout stackBullet;
         /// <summary>
         /// Builds the page in code; every x:Name element is registered in the NameScope, and
         /// BindingContext is the page itself, so the bindings resolve against its own properties.

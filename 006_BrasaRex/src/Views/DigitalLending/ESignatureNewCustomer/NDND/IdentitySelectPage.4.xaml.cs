@@ -14,18 +14,11 @@ using System.Collections.Generic;
 using System.Linq;
 using BrasaRex.Views.Transfer;
 using static BrasaRex.Views.Transfer.BankSelectionRow;
-using static BrasaRex.Views.TranferFW.BankRow;
-using static BrasaRex.Views.TranferFW.BankSourceSelectionRow;
 
 namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.NDND
 {
     public partial class IdentitySelectPage : ContentPage
     {
-        /// <summary>
-        /// This is an auto-property with no notification of its own, so every assignment below is
-        /// followed by OnPropertyChanged to refresh the bindings.
-        /// </summary>
-        public BankEntity SelectedBank { get; set; }
 
         private void InitBankEntry()
         {

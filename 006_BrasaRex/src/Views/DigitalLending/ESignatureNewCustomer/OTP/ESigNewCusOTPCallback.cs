@@ -259,7 +259,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.OTP
                                                                                            IFinResources.esig_confirmpin,
                                                                                            "",
                                                         new ESigNewCusRegisterConfirmPinCallback(),
-                                                        Views.Custom.SyrorelOTPBox.OTPFlow.Confirm_PIN, token);
+                                                        BrasaRex.Views.Custom.SyrorelOTPBox.OTPFlow.Confirm_PIN, token);
 
                 Device.BeginInvokeOnMainThread(async () =>
                 {

@@ -5,7 +5,6 @@ using BrasaRex.Views.Custom;
 
 namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.OTP
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ESigNewCusOpenAccountSuccessPage : ContentPage
     {
         /// <summary>

@@ -8,7 +8,6 @@ using Xamarin.Forms.Xaml;
 
 namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.PDPA
 {
-    [XamlFilePath("Views/DigitalLending/ESignatureNewCustomer/PDPA/ConsentRemarkPage.xaml")]
     public partial class ConsentRemarkPage : ContentPage
     {
         public ConsentRemarkPage(string header, string body)

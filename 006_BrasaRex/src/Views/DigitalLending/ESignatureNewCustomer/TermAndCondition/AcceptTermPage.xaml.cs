@@ -125,10 +125,10 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.TermAndCondition
             var result = new ResultEntity()
             {
                 ErrorCode = String.Empty,
-                ErrorMessage = Resources.DigitalLendingResources.register_detail_confirm_page_ncb_error_message1
+                ErrorMessage = BrasaRex.Resources.DigitalLendingResources.register_detail_confirm_page_ncb_error_message1
             };
 
-            var unsuccessMessage = Resources.DigitalLendingResources.register_result_error_title;
+            var unsuccessMessage = BrasaRex.Resources.DigitalLendingResources.register_result_error_title;
 
             await NavigationUtils.PushAndRemoveNavigationStack(this, new ESignatureNDIDUnsuccessPage(result, unsuccessMessage));
         }

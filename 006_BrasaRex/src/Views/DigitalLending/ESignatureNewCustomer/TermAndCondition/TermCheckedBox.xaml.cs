@@ -35,7 +35,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.TermAndCondition
         public TermCheckedBox()
         {
             InitializeComponent();
-            TermChecked.Source = ImageSource.FromResource("BrasaRex.Images.Common.checkbox_black.png", null);
+            TermChecked.Source = ImageSource.FromResource("BrasaRex.Images.Common.checkbox_black.png");
 
             double rate;
             double screenWidth = DeviceInfo.Current.ScreenWidth;
@@ -149,11 +149,11 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.TermAndCondition
                 this.checkedBox = value;
                 if (value)
                 {
-                    this.TermChecked.Source = ImageSource.FromResource("BrasaRex.Images.Common.checkbox_black_tick.png", null);
+                    this.TermChecked.Source = ImageSource.FromResource("BrasaRex.Images.Common.checkbox_black_tick.png");
                 }
                 else
                 {
-                    this.TermChecked.Source = ImageSource.FromResource("BrasaRex.Images.Common.checkbox_black.png", null);
+                    this.TermChecked.Source = ImageSource.FromResource("BrasaRex.Images.Common.checkbox_black.png");
                 }
             }
         }
@@ -167,12 +167,12 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.TermAndCondition
             if (this.checkedBox)
             {
                 this.checkedBox = false;
-                this.TermChecked.Source = ImageSource.FromResource("BrasaRex.Images.Common.checkbox_black.png", null);
+                this.TermChecked.Source = ImageSource.FromResource("BrasaRex.Images.Common.checkbox_black.png");
             }
             else
             {
                 this.checkedBox = true;
-                this.TermChecked.Source = ImageSource.FromResource("BrasaRex.Images.Common.checkbox_black_tick.png", null);
+                this.TermChecked.Source = ImageSource.FromResource("BrasaRex.Images.Common.checkbox_black_tick.png");
             }
             SendMessage(this.checkedBox);
         }

@@ -4,7 +4,6 @@ using BrasaRex.SAL;
 using BrasaRex.Services;
 using BrasaRex.Views.Custom;
 using BrasaRex.Views.DigitalLending.ESignature;
-using BrasaRex.Views.DigitalLending.ESignatureNewCustomer.Application;
 using BrasaRex.Views.DigitalLending.ESignatureNewCustomer.PDPA;
 using BrasaRex.Views.DigitalLending.IFin;
 using System;

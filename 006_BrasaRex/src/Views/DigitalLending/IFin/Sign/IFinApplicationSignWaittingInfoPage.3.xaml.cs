@@ -1,7 +1,7 @@
 using BrasaRex.Custom;
 using BrasaRex.DTO;
 using BrasaRex.DTO.DigitalLending;
-using BrasaRex.DTO.ProvinceList;
+using static BrasaRex.DTO.ProvinceList;
 using BrasaRex.Models;
 using BrasaRex.SAL;
 using BrasaRex.Services;

@@ -561,6 +561,5 @@ namespace CN.Oblebex.Plus.Passport.Data
 /// </summary>
 internal delegate void _JniMarshal_PPL_V(IntPtr jnienv, IntPtr klass, IntPtr p0);
 internal delegate void _JniMarshal_PPZ_V(IntPtr jnienv, IntPtr klass, bool p0);
-internal delegate IntPtr _JniMarshal_PP_L(IntPtr jnienv, IntPtr klass);
 internal delegate void _JniMarshal_PP_V(IntPtr jnienv, IntPtr klass);
 internal delegate bool _JniMarshal_PP_Z(IntPtr jnienv, IntPtr klass);

@@ -1,0 +1,72 @@
+using Xamarin.Forms;
+using BrasaRex.DTO;
+using BrasaRex.Services;
+using BrasaRex.ViewModels.Base;
+
+namespace BrasaRex.ViewModels.Login
+{
+    /// <summary>
+    /// Sign-in on LoginCustIdPage with customer id and password. As in the DirectPay login, the
+    /// customer id goes to the server as it was typed, with LoginType.PASS; a successful sign-in
+    /// goes on through LoginLogoutUtils.LogIn like the PIN logins.
+    /// </summary>
+    public class LoginByCustIdViewModel : ViewModelBase
+    {
+        private string username;
+        public string Username
+        {
+            get => username;
+            set
+            {
+                SetProperty(ref username, value);
+                // Next's enabled state depends on both fields.
+                OnPropertyChanged(nameof(NextCommand));
+            }
+        }
+
+        private string password;
+        public string Password
+        {
+            get => password;
+            set
+            {
+                SetProperty(ref password, value);
+                OnPropertyChanged(nameof(NextCommand));
+            }
+        }
+
+        public LoginByCustIdViewModel() : base(null)
+        {
+        }
+
+        public override async void NextExecute()
+        {
+            if (IsBusy || !CanNextExecute())
+                return;
+
+            IsBusy = true;
+            try
+            {
+                await LoginLogoutUtils.LogIn(new LoginParam
+                {
+                    CurrentPage = Page as ContentPage,
+                    CustIdMd5 = Username.Trim(),
+                    Password = Password,
+                    LoginBy = LoginBy.Button,
+                    LoginType = LoginType.PASS,
+                    LoginForm = "CustId-Button",
+                    IsRemovePageAfterLogin = true
+                });
+            }
+            finally
+            {
+                IsBusy = false;
+            }
+        }
+
+        public override bool CanNextExecute()
+        {
+            return !string.IsNullOrWhiteSpace(Username) && !string.IsNullOrEmpty(Password);
+        }
+    }
+}

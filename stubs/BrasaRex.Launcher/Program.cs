@@ -1,0 +1,126 @@
+// The launcher's program: starts the app on the stand-in Android host and lets the user work its screen.
+//   dotnet run --project stubs/BrasaRex.Launcher -- [--data <folder>] [deep link]
+// Commands (one a line): tap <text or x:Name> | type <entry> <text> | pick <picker> <item> | back | show | quit
+// An entry, picker or target with spaces in its name is written in double quotes.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Threading;
+using Android.OS;
+using Environment = System.Environment;
+
+namespace BrasaRex.Launcher
+{
+    static class Program
+    {
+        static int Main(string [] args)
+        {
+            string data = Environment.GetEnvironmentVariable("BRASAREX_DATA_DIR");
+            if (string.IsNullOrEmpty(data))
+                data = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "BrasaRex");
+            string link = null;
+            for (int i = 0; i < args.Length; i++)
+            {
+                if (args [i] == "--data" && i + 1 < args.Length)
+                    data = args [++i];
+                else
+                    link = args [i];
+            }
+            AppDomain.CurrentDomain.UnhandledException += (s, e) => Console.Error.WriteLine("The app stopped: " + e.ExceptionObject);
+
+            bool quit = false, step = false;
+            try
+            {
+                var host = Host.Start(data, link);
+                host.Notice += Console.WriteLine;
+                var main = new Handler(Looper.MainLooper);
+                bool echo = Console.IsInputRedirected;
+                var shownOnce = new AutoResetEvent(false);
+                new Thread(() =>
+                {
+                    string line;
+                    while (shownOnce.WaitOne() && (line = Console.ReadLine()) != null)
+                    {
+                        string command = line;
+                        main.Post(() =>
+                        {
+                            if (echo)
+                                Console.WriteLine("> " + command);
+                            quit = !Run(host, command);
+                            step = true;
+                        });
+                    }
+                    main.Post(() => quit = true);
+                }) { IsBackground = true, Name = "stdin" }.Start();
+
+                host.RunUntilIdle();
+                string shown = Show(host);
+                shownOnce.Set();
+                while (!quit && !host.Finished)
+                {
+                    step = false;
+                    host.RunUntil(() => quit || step || host.Finished || host.ScreenDiffers(shown));
+                    if (quit || host.Finished)
+                        break;
+                    host.RunUntilIdle();
+                    shown = Show(host);
+                    shownOnce.Set();
+                }
+                if (host.Finished)
+                {
+                    Console.WriteLine("(the app has closed)");
+                }
+                else
+                {
+                    host.Leave();
+                    host.RunUntilIdle(5000);
+                }
+                return 0;
+            }
+            catch (Exception e)
+            {
+                Console.Error.WriteLine("The app stopped: " + e);
+                return 1;
+            }
+        }
+
+        static string Show(Host host)
+        {
+            string text = host.Screen.Render();
+            Console.Write("\n" + text);
+            Console.Out.Flush();
+            return text;
+        }
+
+        /// <summary>Runs one command on the main thread; false for quit.</summary>
+        static bool Run(Host host, string line)
+        {
+            var words = Regex.Matches(line, "\"([^\"]*)\"|(\\S+)").Cast<Match>().Select(m => m.Groups [1].Success ? m.Groups [1].Value : m.Value).ToList();
+            if (words.Count == 0)
+                return true;
+            string rest(int from) => string.Join(" ", words.Skip(from));
+            try
+            {
+                switch (words [0].ToLowerInvariant())
+                {
+                    case "tap" when words.Count > 1: host.Tap(rest(1)); break;
+                    case "type" when words.Count > 1: host.Type(words [1], rest(2)); break;
+                    case "pick" when words.Count > 2: host.Pick(words [1], rest(2)); break;
+                    case "back": host.Back(); break;
+                    case "show": break;
+                    case "quit": case "exit": return false;
+                    default:
+                        Console.WriteLine("Commands: tap <text or name> | type <entry> <text> | pick <picker> <item> | back | show | quit");
+                        break;
+                }
+            }
+            catch (NotOnScreenException e)
+            {
+                Console.WriteLine(e.Message);
+            }
+            return true;
+        }
+    }
+}

@@ -1,0 +1,531 @@
+// The launcher's screen: it stands in for the phone's display and touch. It shows as text what is on top
+// (the page on top of the navigation and modal stacks, any open popup, Xamarin.Forms alerts and Android
+// dialogs): titles, labels, entries, buttons, tappable views, list rows, pickers. A tap reaches a view as a
+// touch does (Button.SendClicked, TapGestureRecognizer.SendTapped, ListView.NotifyRowTapped, selection).
+using System;
+using System.CodeDom.Compiler;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Text;
+using System.Text.RegularExpressions;
+using Rg.Plugins.Popup.Pages;
+using Rg.Plugins.Popup.Services;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+using AndroidDialog = Android.App.Dialog;
+using AndroidAlert = Android.App.AlertDialog;
+using Page = Xamarin.Forms.Page;
+
+namespace BrasaRex.Launcher
+{
+    /// <summary>A command that names nothing on the screen (not an error of the app).</summary>
+    public class NotOnScreenException : Exception
+    {
+        public NotOnScreenException(string message)
+            : base(message)
+        {
+        }
+    }
+
+    public sealed class Screen
+    {
+        const int MaxRows = 40;
+
+        sealed class Target
+        {
+            public string Kind, Text, Name;
+            public string [] Keys;
+            public Action Act;
+        }
+
+        /// <summary>What one layer of the screen (page, popup, dialog) offers to the user's hands.</summary>
+        sealed class Layer
+        {
+            public readonly List<Target> Taps = new List<Target>();
+            public readonly List<Target> Inputs = new List<Target>();   // Act is unused; Type gives the text
+            public readonly Dictionary<Target, Action<string>> TypeInto = new Dictionary<Target, Action<string>>();
+            public readonly Dictionary<Target, Picker> Pickers = new Dictionary<Target, Picker>();
+        }
+
+        static readonly Dictionary<Type, FieldInfo []> xamlFields = new Dictionary<Type, FieldInfo []>();
+        static readonly Assembly forms = typeof(Element).Assembly;
+
+        readonly List<object> alerts = new List<object>();   // AlertArguments, ActionSheetArguments, PromptArguments
+        readonly Dictionary<PromptArguments, string> promptTexts = new Dictionary<PromptArguments, string>();
+        readonly ConditionalWeakTable<ItemsView, Dictionary<object, View>> itemViews = new ConditionalWeakTable<ItemsView, Dictionary<object, View>>();
+        Dictionary<Element, string> names;
+        StringBuilder text;
+        Layer layer;
+
+        internal Screen()
+        {
+            // As the Android platform does, the screen shows the alerts that pages send.
+            MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (page, args) => alerts.Add(args));
+            MessagingCenter.Subscribe<Page, ActionSheetArguments>(this, Page.ActionSheetSignalName, (page, args) => alerts.Add(args));
+            MessagingCenter.Subscribe<Page, PromptArguments>(this, Page.PromptSignalName, (page, args) => alerts.Add(args));
+        }
+
+        /// <summary>The pages shown, from the root (MainPage or the top modal page) to the page on top.</summary>
+        internal List<Page> ShownChain(Xamarin.Forms.Application app)
+        {
+            var modals = app.MainPage.Navigation.ModalStack;
+            Page page = modals.Count > 0 ? modals [modals.Count - 1] : app.MainPage;
+            var chain = new List<Page>();
+            while (page != null && !chain.Contains(page))
+            {
+                chain.Add(page);
+                switch (page)
+                {
+                    case NavigationPage n: page = n.CurrentPage; break;
+                    case TabbedPage t: page = t.CurrentPage; break;
+                    case CarouselPage c: page = c.CurrentPage; break;
+                    case FlyoutPage f: page = f.IsPresented ? f.Flyout : f.Detail; break;
+                    default: page = null; break;
+                }
+            }
+            return chain;
+        }
+
+        internal IReadOnlyList<PopupPage> Popups() => PopupNavigation.Instance.PopupStack;
+
+        List<Layer> layers = new List<Layer>();
+
+        /// <summary>The screen as text. Also refreshes what the user's commands can reach.</summary>
+        public string Render()
+        {
+            text = new StringBuilder();
+            names = new Dictionary<Element, string>();
+            layers = new List<Layer>();
+            var app = Xamarin.Forms.Application.Current;
+            if (app?.MainPage == null)
+                return "(the app shows no page yet)\n";
+
+            var chain = ShownChain(app);
+            var page = chain [chain.Count - 1];
+            foreach (var p in chain)
+                Scan(p);
+            ShowPage(page, page.Title ?? chain.Select(p => p.Title).LastOrDefault(t => !string.IsNullOrEmpty(t)));
+            foreach (var popup in Popups())
+                ShowPage(popup, null, "popup ");
+            ShowAlerts();
+            return text.ToString();
+        }
+
+        void ShowPage(Page page, string title, string kind = "")
+        {
+            layer = new Layer();
+            layers.Add(layer);
+            Scan(page);
+            Line("", "== " + kind + page.GetType().Name + (string.IsNullOrEmpty(title) ? "" : " \"" + Clean(title) + "\"") + (page.IsBusy ? " (busy)" : "") + " ==");
+            foreach (var item in page.ToolbarItems)
+                AddTap("", "toolbar", item.Text, null, item.IsEnabled, () => ((IMenuItemController)item).Activate());
+            foreach (var child in ((IElementController)page).LogicalChildren)
+                if (!(child is Page))
+                    Walk(child, "  ", false);
+        }
+
+        void ShowAlerts()
+        {
+            foreach (var dialog in AndroidDialog.Showing)
+            {
+                layer = new Layer();
+                layers.Add(layer);
+                Line("", "== dialog" + (string.IsNullOrEmpty(dialog.Title) ? "" : " \"" + Clean(dialog.Title) + "\"") + " ==");
+                if (dialog is AndroidAlert alert)
+                {
+                    Line("  ", Clean(alert.Message));
+                    foreach (var button in alert.Buttons)
+                        AddTap("  ", "button", button.Value, null, true, () => alert.Click(button.Key));
+                }
+            }
+            foreach (var args in alerts)
+            {
+                layer = new Layer();
+                layers.Add(layer);
+                switch (args)
+                {
+                    case AlertArguments a:
+                        Line("", "== alert" + Quote(a.Title) + " ==");
+                        Line("  ", Clean(a.Message));
+                        if (a.Accept != null)
+                            AddTap("  ", "button", a.Accept, null, true, () => Answer(a, () => a.SetResult(true)));
+                        AddTap("  ", "button", a.Cancel, null, true, () => Answer(a, () => a.SetResult(false)));
+                        break;
+                    case ActionSheetArguments s:
+                        Line("", "== choices" + Quote(s.Title) + " ==");
+                        foreach (var b in new [] { s.Destruction }.Concat(s.Buttons ?? Enumerable.Empty<string>()).Concat(new [] { s.Cancel }).Where(b => b != null))
+                            AddTap("  ", "button", b, null, true, () => Answer(s, () => s.SetResult(b)));
+                        break;
+                    case PromptArguments p:
+                        Line("", "== prompt" + Quote(p.Title) + " ==");
+                        Line("  ", Clean(p.Message));
+                        promptTexts.TryGetValue(p, out var typed);
+                        AddInput("  ", "prompt", p.Placeholder, typed ?? p.InitialValue ?? "", false, t => promptTexts [p] = t);
+                        AddTap("  ", "button", p.Accept, null, true, () => Answer(p, () => p.SetResult(promptTexts.TryGetValue(p, out var t) ? t : p.InitialValue ?? "")));
+                        AddTap("  ", "button", p.Cancel, null, true, () => Answer(p, () => p.SetResult(null)));
+                        break;
+                }
+            }
+        }
+
+        void Answer(object args, Action setResult)
+        {
+            alerts.Remove(args);
+            setResult();
+        }
+
+        /// <summary>The back button on an open dialog: a Forms alert is dismissed, an Android dialog canceled.</summary>
+        internal bool CancelDialog()
+        {
+            switch (alerts.LastOrDefault())
+            {
+                case AlertArguments a: Answer(a, () => a.SetResult(false)); return true;
+                case ActionSheetArguments s: Answer(s, () => s.SetResult(null)); return true;
+                case PromptArguments p: Answer(p, () => p.SetResult(null)); return true;
+            }
+            var dialog = AndroidDialog.Showing.LastOrDefault();
+            if (dialog == null)
+                return false;
+            dialog.Cancel();
+            return true;
+        }
+
+        void Walk(Element e, string indent, bool inTappable)
+        {
+            if (e is VisualElement ve && !ve.IsVisible)
+                return;
+            Scan(e);
+            string name = Name(e);
+            if (e is View v && !(e is Button) && !(e is ImageButton))
+            {
+                var tap = v.GestureRecognizers.OfType<TapGestureRecognizer>().OrderBy(t => t.NumberOfTapsRequired).FirstOrDefault();
+                if (tap != null)
+                {
+                    string label = e is Image img ? ImageName(img.Source) : Clean(string.Join(" ", Texts(e)));
+                    AddTap(indent, "tap", label, name, v.IsEnabled, () => tap.SendTapped(v), Texts(e).ToArray());
+                    if (e is Layout || e is ContentView || e is ScrollView)
+                        foreach (var child in ((IElementController)e).LogicalChildren)
+                            Walk(child, indent + "  ", true);
+                    return;
+                }
+            }
+            switch (e)
+            {
+                case Label l:
+                    var spanTaps = l.FormattedText?.Spans.Where(s => s.GestureRecognizers.OfType<TapGestureRecognizer>().Any()).ToList();
+                    if (!inTappable && (spanTaps == null || spanTaps.Count < l.FormattedText.Spans.Count))
+                        Line(indent, "label: " + Clean(LabelText(l)), name);
+                    foreach (var span in spanTaps ?? new List<Span>())
+                        AddTap(indent, "tap", span.Text, null, l.IsEnabled, () => span.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(l));
+                    return;
+                case Button b:
+                    AddTap(indent, "button", b.Text, name, b.IsEnabled, () => { b.SendPressed(); b.SendReleased(); b.SendClicked(); });
+                    return;
+                case ImageButton ib:
+                    AddTap(indent, "button", ImageName(ib.Source), name, ib.IsEnabled, () => { ib.SendPressed(); ib.SendReleased(); ib.SendClicked(); });
+                    return;
+                case SearchBar sb:
+                    AddInput(indent, "search", sb.Placeholder, sb.Text, false, t => TypeInto(sb, t, sb.OnSearchButtonPressed), name, sb.IsEnabled && !sb.IsReadOnly);
+                    return;
+                case Entry en:
+                    AddInput(indent, "entry", en.Placeholder, en.Text, en.IsPassword, t => TypeInto(en, t, en.SendCompleted), name, en.IsEnabled && !en.IsReadOnly);
+                    return;
+                case Editor ed:
+                    AddInput(indent, "editor", ed.Placeholder, ed.Text, false, t => TypeInto(ed, t, ed.SendCompleted), name, ed.IsEnabled && !ed.IsReadOnly);
+                    return;
+                case Picker p:
+                    var picker = new Target { Kind = "picker", Text = p.Title, Name = name, Keys = new [] { name, p.Title } };
+                    layer.Pickers [picker] = p;
+                    Line(indent, "picker: " + string.Join(" | ", p.Items.Select((item, i) => Clean(item) + (i == p.SelectedIndex ? "*" : ""))) + Quote(p.Title), name);
+                    return;
+                case CheckBox cb:
+                    AddTap(indent, "check", (cb.IsChecked ? "[x]" : "[ ]"), name, cb.IsEnabled, () => cb.IsChecked = !cb.IsChecked);
+                    return;
+                case Switch sw:
+                    AddTap(indent, "switch", (sw.IsToggled ? "[on]" : "[off]"), name, sw.IsEnabled, () => sw.IsToggled = !sw.IsToggled);
+                    return;
+                case RadioButton rb:
+                    AddTap(indent, "radio", (rb.IsChecked ? "(o) " : "( ) ") + rb.Content, name, rb.IsEnabled, () => rb.IsChecked = true, new [] { rb.Content?.ToString() });
+                    return;
+                case ActivityIndicator ai:
+                    if (ai.IsRunning)
+                        Line(indent, "busy: (working)", name);
+                    return;
+                case WebView wv:
+                    Line(indent, "web: " + (wv.Source as UrlWebViewSource)?.Url, name);
+                    return;
+                case ListView lv:
+                    ShowList(lv, indent, name);
+                    return;
+                case ItemsView iv:
+                    ShowItems(iv, indent, name);
+                    return;
+            }
+            foreach (var child in ((IElementController)e).LogicalChildren)
+                if (!(child is Page))
+                    Walk(child, indent, inTappable);
+        }
+
+        void ShowList(ListView lv, string indent, string name)
+        {
+            Line(indent, "list:", name);
+            if (lv.Header is View header)
+                Walk(header, indent + "  ", false);
+            var items = ((ITemplatedItemsView<Cell>)lv).TemplatedItems;
+            int shown = 0;
+            if (lv.IsGroupingEnabled)
+            {
+                for (int g = 0; g < items.Count; g++)
+                {
+                    var group = items.GetGroup(g);
+                    if (group.HeaderContent != null)
+                        Line(indent + "  ", "group: " + Clean(string.Join(" ", CellTexts(group.HeaderContent))));
+                    for (int i = 0; i < group.Count; i++)
+                    {
+                        int gi = g, ii = i;
+                        var cell = group [i];
+                        if (shown++ < MaxRows)
+                            ShowCell(lv, cell, indent + "  ", () => lv.NotifyRowTapped(gi, ii, cell));
+                    }
+                }
+            }
+            else
+            {
+                for (int i = 0; i < items.Count; i++)
+                {
+                    int ii = i;
+                    var cell = items [i];
+                    if (shown++ < MaxRows)
+                        ShowCell(lv, cell, indent + "  ", () => lv.NotifyRowTapped(ii, cell));
+                }
+            }
+            if (shown > MaxRows)
+                Line(indent + "  ", "(" + (shown - MaxRows) + " more rows)");
+            if (lv.Footer is View footer)
+                Walk(footer, indent + "  ", false);
+        }
+
+        void ShowCell(ListView lv, Cell cell, string indent, Action tapped)
+        {
+            var texts = CellTexts(cell).ToArray();
+            AddTap(indent, "row", Clean(string.Join(" ", texts)), null, lv.IsEnabled && cell.IsEnabled, tapped, texts);
+            if (cell is ViewCell vc && vc.View != null)
+            {
+                Scan(vc.View);
+                foreach (var child in ((IElementController)vc.View).LogicalChildren)
+                    Walk(child, indent + "  ", true);
+            }
+        }
+
+        IEnumerable<string> CellTexts(Cell cell)
+        {
+            switch (cell)
+            {
+                case TextCell t: return new [] { t.Text, t.Detail }.Where(s => !string.IsNullOrEmpty(s));
+                case SwitchCell s: return new [] { s.Text, s.On ? "[on]" : "[off]" };
+                case EntryCell en: return new [] { en.Label, en.Text };
+                case ViewCell v when v.View != null: return Texts(v.View);
+            }
+            return Enumerable.Empty<string>();
+        }
+
+        void ShowItems(ItemsView iv, string indent, string name)
+        {
+            var items = new List<object>();
+            foreach (var item in iv.ItemsSource ?? new object [0])
+            {
+                if (iv is GroupableItemsView g && g.IsGrouped && item is IEnumerable group && !(item is string))
+                    items.AddRange(group.Cast<object>());
+                else
+                    items.Add(item);
+            }
+            if (iv is CarouselView carousel)
+            {
+                Line(indent, "carousel: " + (items.Count == 0 ? "(empty)" : (carousel.Position + 1) + "/" + items.Count), name);
+                if (carousel.Position >= 0 && carousel.Position < items.Count)
+                    Walk(ItemView(iv, items [carousel.Position]), indent + "  ", false);
+                return;
+            }
+            Line(indent, "list:" + (items.Count == 0 ? " (empty)" : ""), name);
+            var selectable = iv as SelectableItemsView;
+            foreach (var item in items.Take(MaxRows))
+            {
+                var view = ItemView(iv, item);
+                if (!view.IsVisible)
+                    continue;
+                Action act = null;
+                var tap = view.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault();
+                if (selectable != null && selectable.SelectionMode == SelectionMode.Single)
+                    act = () => selectable.SelectedItem = item;
+                else if (selectable != null && selectable.SelectionMode == SelectionMode.Multiple)
+                    act = () => { if (!selectable.SelectedItems.Remove(item)) selectable.SelectedItems.Add(item); };
+                else if (tap != null)
+                    act = () => tap.SendTapped(view);
+                var texts = Texts(view).ToArray();
+                string row = Clean(string.Join(" ", texts));
+                if (act != null)
+                    AddTap(indent + "  ", "row", row, null, iv.IsEnabled, act, texts);
+                else
+                    Line(indent + "  ", "row: " + row);
+                Scan(view);
+                foreach (var child in ((IElementController)view).LogicalChildren)
+                    Walk(child, indent + "    ", true);
+            }
+            if (items.Count > MaxRows)
+                Line(indent + "  ", "(" + (items.Count - MaxRows) + " more rows)");
+        }
+
+        /// <summary>The view that the item template makes for an item, made once as the platform's list does.</summary>
+        View ItemView(ItemsView iv, object item)
+        {
+            var views = itemViews.GetOrCreateValue(iv);
+            if (item != null && views.TryGetValue(item, out var view))
+                return view;
+            var template = iv.ItemTemplate;
+            if (template is DataTemplateSelector selector)
+                template = selector.SelectTemplate(item, iv);
+            view = template?.CreateContent() as View ?? new Label { Text = item?.ToString() };
+            view.BindingContext = item;
+            view.Parent = iv;
+            if (item != null)
+                views [item] = view;
+            return view;
+        }
+
+        static void TypeInto(InputView view, string text, Action completed)
+        {
+            var controller = (IElementController)view;
+            controller.SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, true);
+            if (view.MaxLength >= 0 && text.Length > view.MaxLength)
+                text = text.Substring(0, view.MaxLength);
+            view.Text = text;
+            completed();
+            controller.SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, false);
+        }
+
+        /// <summary>The texts a view shows (its labels, buttons and entries), as a touch on it would read.</summary>
+        IEnumerable<string> Texts(Element e)
+        {
+            if (e is VisualElement ve && !ve.IsVisible)
+                yield break;
+            switch (e)
+            {
+                case Label l: yield return LabelText(l); yield break;
+                case Button b: yield return b.Text; yield break;
+                case Entry en: yield return en.IsPassword ? null : en.Text ?? en.Placeholder; yield break;
+            }
+            foreach (var child in ((IElementController)e).LogicalChildren)
+                foreach (var t in Texts(child))
+                    if (!string.IsNullOrWhiteSpace(t))
+                        yield return t;
+        }
+
+        static string LabelText(Label l) => l.FormattedText != null ? string.Concat(l.FormattedText.Spans.Select(s => s.Text)) : l.Text;
+
+        static string ImageName(ImageSource source)
+        {
+            switch (source)
+            {
+                case FileImageSource f: return f.File;
+                case UriImageSource u: return u.Uri?.ToString();
+            }
+            return "(image)";
+        }
+
+        void AddTap(string indent, string kind, string label, string name, bool enabled, Action act, string [] more = null)
+        {
+            var target = new Target { Kind = kind, Text = Clean(label), Name = name, Act = act, Keys = new [] { name, label }.Concat(more ?? new string [0]).ToArray() };
+            if (enabled)
+                layer.Taps.Add(target);
+            Line(indent, kind + ": " + target.Text + (enabled ? "" : " (disabled)"), name);
+        }
+
+        void AddInput(string indent, string kind, string placeholder, string value, bool password, Action<string> typeInto, string name = null, bool enabled = true)
+        {
+            var target = new Target { Kind = kind, Text = placeholder, Name = name, Keys = new [] { name, placeholder, kind } };
+            if (enabled)
+            {
+                layer.Inputs.Add(target);
+                layer.TypeInto [target] = typeInto;
+            }
+            string shown = password ? new string('•', (value ?? "").Length) : value ?? "";
+            Line(indent, kind + ": " + Quote(placeholder).Trim() + " = \"" + shown + "\"" + (enabled ? "" : " (read-only)"), name);
+        }
+
+        void Line(string indent, string line, string name = null)
+        {
+            text.Append(indent).Append(line);
+            if (name != null)
+                text.Append("  [").Append(name).Append(']');
+            text.Append('\n');
+        }
+
+        string Name(Element e) => names.TryGetValue(e, out var n) ? n : null;
+
+        /// <summary>x:Name: the fields that XamlG generates in the page (and in XAML views) name their elements.</summary>
+        void Scan(Element e)
+        {
+            for (var type = e.GetType(); type != null && type.Assembly != forms && type != typeof(object); type = type.BaseType)
+            {
+                if (!xamlFields.TryGetValue(type, out var fields))
+                    xamlFields [type] = fields = type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                        .Where(f => typeof(Element).IsAssignableFrom(f.FieldType) && f.GetCustomAttribute<GeneratedCodeAttribute>()?.Tool?.Contains("XamlG") == true)
+                        .ToArray();
+                foreach (var f in fields)
+                    if (f.GetValue(e) is Element named && !names.ContainsKey(named))
+                        names [named] = f.Name;
+            }
+        }
+
+        static string Quote(string s) => string.IsNullOrEmpty(s) ? "" : " \"" + Clean(s) + "\"";
+
+        static string Clean(string s) => s == null ? "" : Regex.Replace(s, @"\s+", " ").Trim();
+
+        Layer Top()
+        {
+            if (layers.Count == 0)
+                Render();
+            return layers.LastOrDefault() ?? throw new NotOnScreenException("The app shows nothing yet.");
+        }
+
+        static Target Find(IEnumerable<Target> targets, string what, string kind)
+        {
+            string w = Clean(what);
+            var list = targets.ToList();
+            var exact = list.FirstOrDefault(t => t.Keys.Any(k => string.Equals(Clean(k), w, StringComparison.OrdinalIgnoreCase)));
+            if (exact != null)
+                return exact;
+            var near = list.Where(t => t.Keys.Any(k => !string.IsNullOrEmpty(k) && Clean(k).IndexOf(w, StringComparison.OrdinalIgnoreCase) >= 0)).ToList();
+            if (near.Count == 1)
+                return near [0];
+            if (near.Count > 1)
+                throw new NotOnScreenException("'" + what + "' fits several " + kind + "s: " + string.Join(", ", near.Select(t => t.Name ?? t.Text)));
+            throw new NotOnScreenException("No " + kind + " '" + what + "' on top of the screen.");
+        }
+
+        internal void Tap(string what)
+        {
+            Render();
+            Find(Top().Taps, what, "tappable view").Act();
+        }
+
+        internal void Type(string what, string value)
+        {
+            Render();
+            var top = Top();
+            top.TypeInto [Find(top.Inputs, what, "entry")] (value);
+        }
+
+        internal void Pick(string what, string item)
+        {
+            Render();
+            var picker = Top().Pickers [Find(Top().Pickers.Keys, what, "picker")];
+            var near = picker.Items.Where(i => Clean(i).IndexOf(Clean(item), StringComparison.OrdinalIgnoreCase) >= 0).ToList();
+            string found = picker.Items.FirstOrDefault(i => string.Equals(Clean(i), Clean(item), StringComparison.OrdinalIgnoreCase)) ?? (near.Count == 1 ? near [0] : null);
+            picker.SelectedIndex = picker.Items.IndexOf(found ?? throw new NotOnScreenException("The picker has no single item '" + item + "'."));
+        }
+    }
+}

@@ -1,0 +1,330 @@
+// Stand-in for the Android host (Mono.Android): android.graphics. Colors, rectangles, matrices, paths,
+// paints and drawables are plain data; this host has no graphics stack (Skia behind android.graphics on
+// a phone), so decoding, encoding, making or drawing a bitmap throws JavaNotPresentException.
+using System;
+using System.IO;
+using System.Threading.Tasks;
+using Android.Runtime;
+
+namespace Android.Graphics
+{
+	public struct Color
+	{
+		readonly int argb;
+
+		public Color (int argb)
+		{
+			this.argb = argb;
+		}
+
+		public Color (int r, int g, int b)
+			: this (255, r, g, b)
+		{
+		}
+
+		Color (int a, int r, int g, int b)
+		{
+			argb = (a & 0xff) << 24 | (r & 0xff) << 16 | (g & 0xff) << 8 | (b & 0xff);
+		}
+
+		public byte A => (byte) (argb >> 24);
+		public byte R => (byte) (argb >> 16);
+		public byte G => (byte) (argb >> 8);
+		public byte B => (byte) argb;
+
+		public int ToArgb () => argb;
+
+		public static Color Argb (int alpha, int red, int green, int blue) => new Color (alpha, red, green, blue);
+
+		public static implicit operator int (Color color) => color.argb;
+
+		public static Color Transparent => new Color (0);
+		public static Color White => new Color (unchecked ((int) 0xffffffff));
+		public static Color Gray => new Color (unchecked ((int) 0xff888888));
+		public static Color Yellow => new Color (unchecked ((int) 0xffffff00));
+
+		/// <summary>#RRGGBB or #AARRGGBB, as android.graphics.Color.parseColor reads it.</summary>
+		public static Color ParseColor (string colorString)
+		{
+			if (colorString == null || colorString.Length != 7 && colorString.Length != 9 || colorString [0] != '#')
+				throw new Java.Lang.IllegalArgumentException ("Unknown color");
+			long value = Convert.ToInt64 (colorString.Substring (1), 16);
+			if (colorString.Length == 7)
+				value |= 0xff000000;
+			return new Color (unchecked ((int) value));
+		}
+	}
+
+	public partial class Rect : Java.Lang.Object
+	{
+		public Rect ()
+		{
+		}
+
+		public Rect (int left, int top, int right, int bottom)
+		{
+			Left = left;
+			Top = top;
+			Right = right;
+			Bottom = bottom;
+		}
+
+		public int Left { get; set; }
+		public int Top { get; set; }
+		public int Right { get; set; }
+		public int Bottom { get; set; }
+
+		public int Width () => Right - Left;
+
+		public int Height () => Bottom - Top;
+
+		public override string ToString () => "Rect(" + Left + ", " + Top + " - " + Right + ", " + Bottom + ")";
+	}
+
+	/// <summary>A 3x3 affine matrix, built as android.graphics.Matrix builds it.</summary>
+	public class Matrix : Java.Lang.Object
+	{
+		float [] m = { 1, 0, 0, 0, 1, 0, 0, 0, 1 };
+
+		public float [] Values => (float []) m.Clone ();
+
+		static float [] Multiply (float [] a, float [] b)
+		{
+			var r = new float [9];
+			for (int i = 0; i < 3; i++)
+				for (int j = 0; j < 3; j++)
+					r [i * 3 + j] = a [i * 3] * b [j] + a [i * 3 + 1] * b [3 + j] + a [i * 3 + 2] * b [6 + j];
+			return r;
+		}
+
+		static float [] Rotation (float degrees)
+		{
+			double rad = degrees * Math.PI / 180;
+			float c = (float) Math.Cos (rad), s = (float) Math.Sin (rad);
+			return new [] { c, -s, 0, s, c, 0, 0, 0, 1 };
+		}
+
+		public void SetScale (float sx, float sy) => m = new [] { sx, 0, 0, 0, sy, 0, 0, 0, 1f };
+
+		public void SetRotate (float degrees) => m = Rotation (degrees);
+
+		public bool PostScale (float sx, float sy)
+		{
+			m = Multiply (new [] { sx, 0, 0, 0, sy, 0, 0, 0, 1f }, m);
+			return true;
+		}
+	}
+
+	public class Path : Java.Lang.Object
+	{
+		public enum Direction
+		{
+			Cw = 0,
+			Ccw = 1,
+		}
+
+		public void AddCircle (float x, float y, float radius, Direction dir) { }
+	}
+
+	public partial class Paint
+	{
+		public Paint ()
+		{
+		}
+
+		public bool Dither { get; set; }
+
+		public Shader Shader { get; private set; }
+
+		public Shader SetShader (Shader shader) => Shader = shader;
+
+		public class FontMetrics : Java.Lang.Object
+		{
+			public float Ascent { get; set; }
+			public float Descent { get; set; }
+			public float Leading { get; set; }
+		}
+
+		public FontMetrics GetFontMetrics () => throw new JavaNotPresentException ("android.graphics.Paint.getFontMetrics (no font engine on this host)");
+	}
+
+	public class Shader : Java.Lang.Object
+	{
+		public enum TileMode
+		{
+			Clamp = 0,
+			Repeat = 1,
+			Mirror = 2,
+		}
+	}
+
+	public class LinearGradient : Shader
+	{
+		public LinearGradient (float x0, float y0, float x1, float y1, Color color0, Color color1, TileMode tile)
+		{
+		}
+	}
+
+	public class Typeface : Java.Lang.Object
+	{
+		public static Typeface CreateFromAsset (Android.Content.Res.AssetManager mgr, string path) => throw new JavaNotPresentException ("android.graphics.Typeface.createFromAsset (no font engine on this host)");
+	}
+
+	public class Canvas : Java.Lang.Object
+	{
+		public Canvas (Bitmap bitmap) => throw new JavaNotPresentException ("android.graphics.Canvas (no graphics stack on this host)");
+
+		public void DrawColor (Color color) { }
+		public void DrawPaint (Paint paint) { }
+		public int Save () => 0;
+		public bool ClipPath (Path path) => false;
+		public void Restore () { }
+	}
+
+	public sealed partial class Bitmap
+	{
+		static Exception Absent (string what) => new JavaNotPresentException ("android.graphics.Bitmap." + what + " (no graphics stack on this host)");
+
+		public sealed class Config : Java.Lang.Object
+		{
+			Config () { }
+			public static Config Argb8888 { get; } = new Config ();
+			public static Config Rgb565 { get; } = new Config ();
+		}
+
+		public sealed class CompressFormat : Java.Lang.Object
+		{
+			CompressFormat () { }
+			public static CompressFormat Jpeg { get; } = new CompressFormat ();
+			public static CompressFormat Png { get; } = new CompressFormat ();
+		}
+
+		public int Width => throw Absent ("getWidth");
+		public int Height => throw Absent ("getHeight");
+		public int ByteCount => throw Absent ("getByteCount");
+
+		public bool Compress (CompressFormat format, int quality, Stream stream) => throw Absent ("compress");
+		public void GetPixels (int [] pixels, int offset, int stride, int x, int y, int width, int height) => throw Absent ("getPixels");
+		public void CopyPixelsToBuffer (Java.Nio.Buffer dst) => throw Absent ("copyPixelsToBuffer");
+		public AndroidBitmapInfo GetBitmapInfo () => throw Absent ("getBitmapInfo");
+		public void Recycle () => throw Absent ("recycle");
+
+		public static Bitmap CreateBitmap (int width, int height, Config config) => throw Absent ("createBitmap");
+		public static Bitmap CreateBitmap (Bitmap source, int x, int y, int width, int height, Matrix m, bool filter) => throw Absent ("createBitmap");
+		public static Bitmap CreateScaledBitmap (Bitmap src, int dstWidth, int dstHeight, bool filter) => throw Absent ("createScaledBitmap");
+	}
+
+	public struct AndroidBitmapInfo
+	{
+		public uint Width { get; set; }
+		public uint Height { get; set; }
+	}
+
+	public static class BitmapFactory
+	{
+		static Exception Absent (string what) => new JavaNotPresentException ("android.graphics.BitmapFactory." + what + " (no graphics stack on this host)");
+
+		public class Options : Java.Lang.Object
+		{
+			public bool InJustDecodeBounds { get; set; }
+			public bool InPurgeable { get; set; }
+			public int InSampleSize { get; set; }
+			public Bitmap.Config InPreferredConfig { get; set; }
+			public int OutWidth { get; set; }
+			public int OutHeight { get; set; }
+		}
+
+		public static Bitmap DecodeStream (Stream stream) => throw Absent ("decodeStream");
+		public static Bitmap DecodeStream (Stream stream, Rect outPadding, Options opts) => throw Absent ("decodeStream");
+		public static Bitmap DecodeByteArray (byte [] data, int offset, int length) => throw Absent ("decodeByteArray");
+		public static Task<Bitmap> DecodeByteArrayAsync (byte [] data, int offset, int length, Options opts) => throw Absent ("decodeByteArray");
+		public static Bitmap DecodeFile (string pathName, Options opts) => throw Absent ("decodeFile");
+	}
+
+	public sealed class BitmapRegionDecoder : Java.Lang.Object
+	{
+		static Exception Absent => new JavaNotPresentException ("android.graphics.BitmapRegionDecoder (no graphics stack on this host)");
+
+		BitmapRegionDecoder () { }
+
+		public int Width => throw Absent;
+		public int Height => throw Absent;
+
+		public static BitmapRegionDecoder NewInstance (byte [] data, int offset, int length, bool isShareable) => throw Absent;
+		public static BitmapRegionDecoder NewInstance (Stream stream, bool isShareable) => throw Absent;
+		public Bitmap DecodeRegion (Rect rect, BitmapFactory.Options options) => throw Absent;
+	}
+}
+
+namespace Android.Graphics.Drawables
+{
+	public class ColorDrawable : Drawable
+	{
+		public ColorDrawable (Color color)
+		{
+			Color = color;
+		}
+
+		public Color Color { get; }
+	}
+
+	public class GradientDrawable : Drawable
+	{
+		public float CornerRadius { get; private set; }
+		public int StrokeWidth { get; private set; }
+		public Color StrokeColor { get; private set; }
+		public int Color { get; private set; }
+
+		public void SetCornerRadius (float radius) => CornerRadius = radius;
+
+		public void SetStroke (int width, Color color)
+		{
+			StrokeWidth = width;
+			StrokeColor = color;
+		}
+
+		public void SetColor (int argb) => Color = argb;
+	}
+
+	public class PaintDrawable : Drawable
+	{
+		public PaintDrawable (Color color)
+		{
+			Color = color;
+		}
+
+		public Color Color { get; }
+
+		public float CornerRadius { get; private set; }
+
+		public void SetCornerRadius (float radius) => CornerRadius = radius;
+	}
+
+	public class RippleDrawable : Drawable
+	{
+		public RippleDrawable (Android.Content.Res.ColorStateList color, Drawable content, Drawable mask)
+		{
+			RippleColor = color;
+			Content = content;
+			Mask = mask;
+		}
+
+		public Android.Content.Res.ColorStateList RippleColor { get; }
+		public Drawable Content { get; }
+		public Drawable Mask { get; }
+	}
+}
+
+namespace Java.Nio
+{
+	public abstract class Buffer : Java.Lang.Object
+	{
+	}
+
+	public abstract class ByteBuffer : Buffer
+	{
+		public static ByteBuffer AllocateDirect (int capacity) => throw new JavaNotPresentException ("java.nio.ByteBuffer.allocateDirect (no JVM memory here)");
+
+		public IntPtr GetDirectBufferAddress () => throw new JavaNotPresentException ("java.nio.Buffer.address");
+	}
+}

@@ -1,0 +1,132 @@
+// Stand-in for the Android host (Mono.Android): android.hardware's sensors, camera and fingerprint
+// types, and android.nfc. This headless host has no sensor, camera, fingerprint reader or NFC
+// controller: the managers answer as Android does on a device without them.
+using System;
+using System.Collections.Generic;
+using Android.Runtime;
+
+namespace Android.Hardware
+{
+	public enum SensorType
+	{
+		Accelerometer = 1,
+		Light = 5,
+		Proximity = 8,
+	}
+
+	public enum SensorDelay
+	{
+		Fastest = 0,
+		Game = 1,
+		Ui = 2,
+		Normal = 3,
+	}
+
+	public enum SensorStatus
+	{
+		Unreliable = 0,
+		AccuracyLow = 1,
+		AccuracyMedium = 2,
+		AccuracyHigh = 3,
+	}
+
+	public sealed class Sensor : Java.Lang.Object
+	{
+		Sensor () { }
+	}
+
+	public class SensorEvent : Java.Lang.Object
+	{
+		SensorEvent () { }
+
+		public Sensor Sensor { get; set; }
+
+		public IList<float> Values { get; } = new List<float> ();
+	}
+
+	public partial interface ISensorEventListener : IJavaObject, Java.Interop.IJavaPeerable
+	{
+		void OnSensorChanged (SensorEvent e);
+		void OnAccuracyChanged (Sensor sensor, [GeneratedEnum] SensorStatus accuracy);
+	}
+
+	public class SensorManager : Java.Lang.Object
+	{
+		internal SensorManager () { }
+
+		/// <summary>No sensor of any type: null, as on a device without one.</summary>
+		public Sensor GetDefaultSensor (SensorType type) => null;
+
+		public bool RegisterListener (ISensorEventListener listener, Sensor sensor, SensorDelay rateUs) => sensor != null;
+	}
+
+	public partial class Camera
+	{
+		public Parameters GetParameters () => throw new JavaNotPresentException ("android.hardware.Camera.getParameters");
+
+		public void SetParameters (Parameters @params) => throw new JavaNotPresentException ("android.hardware.Camera.setParameters");
+
+		public class Parameters : Java.Lang.Object
+		{
+			Parameters () { }
+
+			public string FlashMode { get; set; }
+		}
+	}
+}
+
+namespace Android.Hardware.Fingerprints
+{
+	public enum FingerprintState
+	{
+		AcquiredGood = 0,
+		ErrorHwUnavailable = 1,
+		ErrorUnableToProcess = 2,
+		ErrorTimeout = 3,
+		ErrorNoSpace = 4,
+		ErrorCanceled = 5,
+		ErrorLockout = 7,
+		ErrorVendor = 8,
+		ErrorLockoutPermanent = 9,
+	}
+
+	public sealed class FingerprintManager : Java.Lang.Object
+	{
+		FingerprintManager () { }
+	}
+}
+
+namespace Android.Nfc
+{
+	public sealed class NfcAdapter : Java.Lang.Object
+	{
+		NfcAdapter () { }
+
+		/// <summary>No NFC controller on this host: null, as on a device without one.</summary>
+		public static NfcAdapter GetDefaultAdapter (Android.Content.Context context) => null;
+
+		public bool IsEnabled => false;
+
+		public void EnableForegroundDispatch (Android.App.Activity activity, Android.App.PendingIntent intent, Android.Content.IntentFilter [] filters, string [][] techLists) { }
+
+		public void DisableForegroundDispatch (Android.App.Activity activity) { }
+	}
+}
+
+namespace Android.Content
+{
+	public class IntentFilter : Java.Lang.Object
+	{
+	}
+}
+
+namespace Android
+{
+	public sealed partial class Manifest
+	{
+		public static class Permission
+		{
+			public const string UseFingerprint = "android.permission.USE_FINGERPRINT";
+		}
+	}
+}
