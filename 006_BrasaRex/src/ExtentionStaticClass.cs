@@ -722,7 +722,7 @@ namespace BrasaRex
         /// <summary>
         /// Get Thai MMM
         /// </summary>
-        public static string GetThaiMMM(int month)
+        public static string GetThaiMMM(this int month)
         {
             return arrMonth[month - 1];
         }

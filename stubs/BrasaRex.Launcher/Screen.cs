@@ -108,6 +108,14 @@ namespace BrasaRex.Launcher
             foreach (var p in chain)
                 Scan(p);
             ShowPage(page, page.Title ?? chain.Select(p => p.Title).LastOrDefault(t => !string.IsNullOrEmpty(t)));
+            foreach (var p in chain)
+            {
+                if (p is TabbedPage tabs)
+                    foreach (var tab in tabs.Children)
+                        AddTap("  ", "tab", tab.Title + (tab == tabs.CurrentPage ? "*" : ""), null, true, () => tabs.CurrentPage = tab, new [] { tab.Title });
+                if (p is FlyoutPage flyout && !flyout.IsPresented && flyout.IsGestureEnabled)
+                    AddTap("  ", "menu", flyout.Flyout?.Title ?? "menu", null, true, () => flyout.IsPresented = true, new [] { "menu" });
+            }
             foreach (var popup in Popups())
                 ShowPage(popup, null, "popup ");
             ShowAlerts();
@@ -206,9 +214,8 @@ namespace BrasaRex.Launcher
                 {
                     string label = e is Image img ? ImageName(img.Source) : Clean(string.Join(" ", Texts(e)));
                     AddTap(indent, "tap", label, name, v.IsEnabled, () => tap.SendTapped(v), Texts(e).ToArray());
-                    if (e is Layout || e is ContentView || e is ScrollView)
-                        foreach (var child in ((IElementController)e).LogicalChildren)
-                            Walk(child, indent + "  ", true);
+                    foreach (var child in ((IElementController)e).LogicalChildren)
+                        Walk(child, indent + "  ", true);
                     return;
                 }
             }
@@ -249,6 +256,12 @@ namespace BrasaRex.Launcher
                     return;
                 case RadioButton rb:
                     AddTap(indent, "radio", (rb.IsChecked ? "(o) " : "( ) ") + rb.Content, name, rb.IsEnabled, () => rb.IsChecked = true, new [] { rb.Content?.ToString() });
+                    return;
+                case DatePicker dp:
+                    Line(indent, "date: " + dp.Date.ToString(dp.Format ?? "d"), name);
+                    return;
+                case TimePicker tp:
+                    Line(indent, "time: " + tp.Time, name);
                     return;
                 case ActivityIndicator ai:
                     if (ai.IsRunning)
@@ -350,6 +363,10 @@ namespace BrasaRex.Launcher
                 return;
             }
             Line(indent, "list:" + (items.Count == 0 ? " (empty)" : ""), name);
+            if (items.Count == 0 && iv.EmptyView is string empty)
+                Line(indent + "  ", "label: " + Clean(empty));
+            else if (items.Count == 0 && iv.EmptyView is View emptyView)
+                Walk(emptyView, indent + "  ", false);
             var selectable = iv as SelectableItemsView;
             foreach (var item in items.Take(MaxRows))
             {

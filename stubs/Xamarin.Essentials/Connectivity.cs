@@ -24,6 +24,17 @@ namespace Xamarin.Essentials
             }
         }
 
+        /// <summary>The kinds of the machine's network interfaces that are up (loopback left out).</summary>
+        public static System.Collections.Generic.IEnumerable<ConnectionProfile> ConnectionProfiles =>
+            NetworkInterface.GetAllNetworkInterfaces()
+                .Where(n => n.OperationalStatus == OperationalStatus.Up && n.NetworkInterfaceType != NetworkInterfaceType.Loopback)
+                .Select(n => n.NetworkInterfaceType == NetworkInterfaceType.Wireless80211 ? ConnectionProfile.WiFi
+                    : n.NetworkInterfaceType == NetworkInterfaceType.Wwanpp || n.NetworkInterfaceType == NetworkInterfaceType.Wwanpp2 || n.NetworkInterfaceType == NetworkInterfaceType.Ppp ? ConnectionProfile.Cellular
+                    : n.NetworkInterfaceType == NetworkInterfaceType.Ethernet || n.NetworkInterfaceType == NetworkInterfaceType.GigabitEthernet ? ConnectionProfile.Ethernet
+                    : ConnectionProfile.Unknown)
+                .Distinct()
+                .ToList();
+
         public static event EventHandler<ConnectivityChangedEventArgs> ConnectivityChanged
         {
             add
@@ -52,6 +63,15 @@ namespace Xamarin.Essentials
         None,
         Local,
         Internet,
+    }
+
+    public enum ConnectionProfile
+    {
+        Unknown,
+        Bluetooth,
+        Cellular,
+        Ethernet,
+        WiFi,
     }
 
     public class ConnectivityChangedEventArgs : EventArgs

@@ -2666,6 +2666,50 @@ namespace BrasaRex.SAL
 			}
 		}
 
+		/// <summary>
+		/// CurrentFlowName values: 1 is an existing customer applying for another account with
+		/// NDID, 2 a new user applying (the default). CFName gives them as ints, FlowName as an
+		/// enum.
+		/// </summary>
+		public static class CFName
+		{
+			public const int ApplyMoreAcc = 1;
+			public const int NewUser = 2;
+		}
+
+		public enum FlowName
+		{
+			ApplyNewAccountWithNdid = 1,
+			ApplyNewUser = 2,
+		}
+
+		/// <summary>
+		/// Analytics names of the NCB consent steps of the new-customer e-signature flow.
+		/// </summary>
+		public enum NDType
+		{
+			NCBConsent,
+			NCBConsentNotAccept,
+			AcceptConsentInformationDisclosureNext,
+			DisAgreeConsentInformationDisclosureNext,
+		}
+
+		/// <summary>
+		/// Set at log-in from the "TURNONLIGHT" auto-approve setting.
+		/// </summary>
+		public bool IsTurnOnLight { get; set; }
+
+		/// <summary>
+		/// Set while the log-in runs for a managed (MDM) device.
+		/// </summary>
+		public bool IsMDMLoginFlow { get; set; }
+
+		/// <summary>
+		/// Number of decimals of a travel card exchange rate (FX alert rates are entered with
+		/// 2 up to this many).
+		/// </summary>
+		public int TravelCardRateDps { get; set; } = 4;
+
 		public int CurrentFlowNameALTTS
 		{
 			get

@@ -16,6 +16,14 @@ namespace BrasaRex.SAL
     public partial class SyrorelConnection
     {
         #region "Payment service"
+        /// <summary>
+        /// Looks a biller up by its code alone, with no account or sub-account.
+        /// </summary>
+        public Task<BillerEntity> GetBillerByBillerCode(string billerId)
+        {
+            return GetBillerByBillerCode(billerId, null, null);
+        }
+
         public async Task<BillerEntity> GetBillerByBillerCode(string billerId, string accNo, string subaccno)
         {
             // Simulation mode returns fixed sample billers after a short delay and never calls the

@@ -15,6 +15,14 @@ namespace BrasaRex.SAL
         #region "CallWebService"
 
         /// <summary>
+        /// Format check of a mobile number given without a country code or country id.
+        /// </summary>
+        public Task<ResultEntity> CheckMobileNoThaiFormat(string mobileNo)
+        {
+            return CheckMobileNoThaiFormat(mobileNo, null, null);
+        }
+
+        /// <summary>
         /// Sends the mobile number to the register service for a format check. In simulation mode
         /// it always reports success without touching the network.
         /// </summary>

@@ -119,7 +119,8 @@ namespace BrasaRex.SAL
 		/// returns 1, the first failure leaves retryCount at 1 and the call is retried. The second
 		/// failure makes it 2, which is above 1, so that exception is thrown.
 		/// The named flags come from the call sites. checkON and checkNetworkOnline fail the call at
-		/// once with a network error (X05) when the device has no internet access. The others ask
+		/// once with a network error (X05) when the device has no internet access. useGZip passes the
+		/// reply through DGL_GZipDecompress (a reply that is not gzip comes back unchanged). The others ask
 		/// for what this pipeline already does on every request: it posts, sends the device info and
 		/// session with the AES key, accepts no self-signed certificate and returns the raw
 		/// response text, so they change nothing here.
@@ -140,7 +141,8 @@ namespace BrasaRex.SAL
 				{
 					// retryCount is passed down so that retries, and only retries, carry the
 					// DEVICERETRY header.
-					return await TrySendRequestAsync(url, pairs, retryCount);
+					string response = await TrySendRequestAsync(url, pairs, retryCount);
+					return useGZip ? DGL_GZipDecompress(response) : response;
 				}
 				catch (Exception e)
 				{

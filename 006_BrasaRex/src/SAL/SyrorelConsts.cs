@@ -42,6 +42,13 @@ namespace BrasaRex.SAL
             public const string BELNERIOVerifyChangeMobileFailedThreeOrMoreTimes = "M0644";
             public const string CASAWOCardForgotPinChangeMobilePopup = "M0645";
             public const string ForceUpdateApp = "M0363";
+            // iConfirm / KYC results of the e-signature QR and barcode step.
+            public const string M0672 = "M0672";
+            public const string M0675 = "M0675";
+            public const string M0676 = "M0676";
+            public const string M0677 = "M0677";
+            public const string M0678 = "M0678";
+            public const string M0698 = "M0698";
         }
         
         public static class SyrorelConnection

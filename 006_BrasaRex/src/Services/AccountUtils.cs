@@ -263,7 +263,7 @@ namespace BrasaRex.Services
             return accNo;
         }
 
-        public static string GetDisplayAccountNoMask(string accNo)
+        public static string GetDisplayAccountNoMask(this string accNo)
         {
             return GetDisplayAccountNoMask(accNo, TransactionType.None);
         }
@@ -274,7 +274,7 @@ namespace BrasaRex.Services
         /// Scan-to-pay only masks 15-character numbers. Every other type goes through the general
         /// length rules further down.
         /// </summary>
-        public static string GetDisplayAccountNoMask(string accNo, TransactionType trantype)
+        public static string GetDisplayAccountNoMask(this string accNo, TransactionType trantype)
         {
             if (accNo == null)
             {
@@ -469,7 +469,7 @@ namespace BrasaRex.Services
             }
         }
 
-        public static string GetDisplayAccountNoMaskDigit(string accNo)
+        public static string GetDisplayAccountNoMaskDigit(this string accNo)
         {
             return GetDisplayAccountNoMaskDigit(accNo, TransactionType.None);
         }
@@ -480,7 +480,7 @@ namespace BrasaRex.Services
         /// becomes "1234-56XX-XXXX-3456". All other lengths are passed on with the same transaction
         /// type.
         /// </summary>
-        public static string GetDisplayAccountNoMaskDigit(string accNo, TransactionType trantype)
+        public static string GetDisplayAccountNoMaskDigit(this string accNo, TransactionType trantype)
         {
             if (accNo == null)
             {
@@ -703,7 +703,7 @@ namespace BrasaRex.Services
         /// <summary>
         /// Formats 10-digit mobile numbers 3-3-4 and returns any other length unchanged.
         /// </summary>
-        public static string GetDisplayMobileNo(string mobileNo) // 09x-123-4567
+        public static string GetDisplayMobileNo(this string mobileNo) // 09x-123-4567
         {
             if (mobileNo == null)
             {
@@ -716,7 +716,7 @@ namespace BrasaRex.Services
             return mobileNo;
         }
 
-        public static string GetDisplayMobileNoMask(string mobileNo)
+        public static string GetDisplayMobileNoMask(this string mobileNo)
         {
             if (mobileNo == null)
             {
@@ -730,7 +730,7 @@ namespace BrasaRex.Services
             return mobileNo;
         }
 
-        public static string GetDisplayCitizenID(string citizenId)
+        public static string GetDisplayCitizenID(this string citizenId)
         {
             if (citizenId == null)
             {
@@ -775,7 +775,7 @@ namespace BrasaRex.Services
         /// by language), then the type label. If the type label is empty, the bank name is tried
         /// again, this time for any bank code.
         /// </summary>
-        public static string GetDisplayAccountName(AccountEntity account)
+        public static string GetDisplayAccountName(this AccountEntity account)
         {
             if (!string.IsNullOrEmpty(account.AccNickName))
             {
@@ -817,7 +817,7 @@ namespace BrasaRex.Services
             return displayAccountType;
         }
 
-        public static string GetDisplayAccountNickName(AccountEntity account)
+        public static string GetDisplayAccountNickName(this AccountEntity account)
         {
             if (!string.IsNullOrEmpty(account.AccNickName))
             {
@@ -1885,7 +1885,7 @@ namespace BrasaRex.Services
             return image;
         }
 
-        public static ImageSource GetImagePromptPayDetail(String account, bool isFav = false)
+        public static ImageSource GetImagePromptPayDetail(this String account, bool isFav = false)
         {
             ImageSource image = null;
             if (CheckCitiezenID(account))
@@ -1929,7 +1929,7 @@ namespace BrasaRex.Services
         /// the name, then the generic label. For mobiles, a contact name takes priority over saved
         /// names.
         /// </summary>
-        public static string GetTypeNamePromptPay(AccountEntity account)
+        public static string GetTypeNamePromptPay(this AccountEntity account)
         {
             string name = null;
             if (CheckCitiezenID(account.AccNo))
@@ -1984,7 +1984,7 @@ namespace BrasaRex.Services
             return name;
         }
 
-        public static string GetTypeNamePromptPay(string account, bool isRTP = false)
+        public static string GetTypeNamePromptPay(this string account, bool isRTP = false)
         {
             string name = null;
             if (CheckCitiezenID(account))
@@ -2030,7 +2030,7 @@ namespace BrasaRex.Services
         /// Everything that is not a citizen ID is formatted as a mobile, including 15-character
         /// e-wallet numbers.
         /// </summary>
-        public static string GetFormatPromptPay(string promptpay)
+        public static string GetFormatPromptPay(this string promptpay)
         {
             string format = promptpay;
             if (CheckCitiezenID(promptpay))
@@ -2193,7 +2193,7 @@ namespace BrasaRex.Services
         /// <summary>
         /// The six P2P transfer types that count as PromptPay for masking.
         /// </summary>
-        public static bool CheckIsPromptpay(TransactionType tranType)
+        public static bool CheckIsPromptpay(this TransactionType tranType)
         {
             if (tranType == TransactionType.TransferP2PCitizenOffUs)
             {
@@ -2475,7 +2475,7 @@ namespace BrasaRex.Services
             }
         }
 
-        public static string GetTypeMaskAccount(string accNo)
+        public static string GetTypeMaskAccount(this string accNo)
         {
             if (PrinoMex.Current.IsMask)
             {
@@ -2487,7 +2487,7 @@ namespace BrasaRex.Services
             }
         }
 
-        public static string GetTypeMaskAccount(string accNo, TransactionType trantype)
+        public static string GetTypeMaskAccount(this string accNo, TransactionType trantype)
         {
             if (PrinoMex.Current.IsMask)
             {
@@ -2502,7 +2502,7 @@ namespace BrasaRex.Services
         /// <summary>
         /// isPromptPayAccNo is only used when masking is off. Masked output ignores it.
         /// </summary>
-        public static String GetTypeMaskAccount(String accNo, bool isPromptPayAccNo)
+        public static String GetTypeMaskAccount(this String accNo, bool isPromptPayAccNo)
         {
             if (PrinoMex.Current.IsMask)
             {

@@ -1430,9 +1430,7 @@ namespace BrasaRex.Services
                                     pageCallback,
                                     fromAccountState,
                                     toAccountState,
-                                    isNewConfirm: true,
-                                    isBillAlertPushFlow: true,
-                                    billPreBillPayResult: preBillPayResult)
+                                    isNewConfirm: true)
                                 {
                                     ForceAllowChangeFromAccount = true,
                                     FixedFromAccount = true,

@@ -463,7 +463,7 @@ namespace BrasaRex.Services
             }
 
             // The overview page is built only after the mutual fund service call has succeeded.
-            var page = new MutualFundNewOverviewMenu();
+            var page = new MutualFundNewOverviewMenu(await PrinoMex.Current.Connection.GetGraphLandingDataMain());
 
             Device.BeginInvokeOnMainThread(async () =>
             {

@@ -328,7 +328,7 @@ namespace BrasaRex.Services
                                 cancelThead.ThrowIfCancellationRequested();
                                 Device.BeginInvokeOnMainThread(() =>
                                 {
-                                    NavigationUtilsExtension.PushPageWithoutTabBar(currentPage, new OAAccountPage(null));
+                                    NavigationUtilsExtension.PushPageWithoutTabBar(currentPage, new BrasaRex.Views.MFAO.MFAOFirstPage());
                                 });
                             }
                         } else FullWaitingSign.RemoveWaitingSign(currentPage);
@@ -368,7 +368,7 @@ namespace BrasaRex.Services
                             FullWaitingSign.RemoveWaitingSign(currentPage);
                             cancelThead.ThrowIfCancellationRequested();
                             Device.BeginInvokeOnMainThread(() =>
-                                NavigationUtilsExtension.PushPageWithoutTabBar(currentPage, new SmartPortfolioPassPage()));
+                                NavigationUtilsExtension.PushPageWithoutTabBar(currentPage, new BrasaRex.Views.Robo.RoboWelcomePage()));
                         }
                     }else FullWaitingSign.RemoveWaitingSign(currentPage);
                     
@@ -602,7 +602,7 @@ namespace BrasaRex.Services
                                 }
                                 else
                                 {
-                                    Page reConfirmPinPage = await MenuUtils.GetReConfirmPINPage(currentPage, pageGotoIFin);
+                                    ContentPage reConfirmPinPage = await MenuUtils.GetReConfirmPINPage(currentPage, pageGotoIFin);
                                     // A null PIN page means nothing is opened and no message is
                                     // shown.
                                     if (reConfirmPinPage != null)

@@ -153,7 +153,7 @@ namespace BrasaRex.Services
                         //มาตรการด่านแรกถ้าพัง URL
                         if (systemConfig4C.IsUnsuccessPage == true)
                         {
-                            await NavigationUtils.PushPageWithoutTabBar(currentPage, new Car4CashSuccessPage(Car4CashSuccessPage.Mode.ApplyUnsuccess, systemConfig4C.ErrorMessage, Car4CashResources.car4cashsuccesspage_applyunsuccess_title, false, true, Car4CashResources.homebutton));
+                            await NavigationUtils.PushPageWithoutTabBar(currentPage, new Car4CashSuccessPage(Car4CashSuccessPage.Mode.Unsuccess, systemConfig4C.ErrorMessage, Car4CashResources.car4cashsuccesspage_applyunsuccess_title, false, true, Car4CashResources.homebutton));
                             return;
                         }
                         else//error case อื่นๆ
@@ -242,7 +242,7 @@ namespace BrasaRex.Services
                         //มาตรการด่านแรกถ้าพัง URL
                         if (Car4CashDraftModel.ListApplication.IsUnsuccessPage == true)
                         {
-                            await NavigationUtils.PushPageWithoutTabBar(currentPage, new Car4CashSuccessPage(Car4CashSuccessPage.Mode.ApplyUnsuccess, Car4CashDraftModel.ListApplication.ErrorMessage, Car4CashResources.car4cashsuccesspage_applyunsuccess_title, false, true, Car4CashResources.homebutton));
+                            await NavigationUtils.PushPageWithoutTabBar(currentPage, new Car4CashSuccessPage(Car4CashSuccessPage.Mode.Unsuccess, Car4CashDraftModel.ListApplication.ErrorMessage, Car4CashResources.car4cashsuccesspage_applyunsuccess_title, false, true, Car4CashResources.homebutton));
                         }
                         else//error case อื่นๆ
                         {

@@ -69,5 +69,47 @@ namespace BrasaRex.Services
         {
             return ErrorUtils.ShowErrorDialog(page, response);
         }
+
+        /// <summary>
+        /// The page-first form of ErrorUtils.ShowErrorDialog for an exception.
+        /// </summary>
+        public static Task ShowErrorDialog(this Page page, System.Exception ex)
+        {
+            return ErrorUtils.ShowErrorDialog(page, ex);
+        }
+
+        /// <summary>
+        /// The page-first forms of NavigationUtils.GoToTicketPage, GoToForceUpdateAppPage and
+        /// PopToPage, and of ErrorUtils.PopupUnexcpectedError.
+        /// </summary>
+        public static Task GoToTicketPage(this Page page, string refNo, RefNoType? refNoType)
+        {
+            return NavigationUtils.GoToTicketPage(page, refNo, refNoType);
+        }
+
+        public static Task GoToTicketPage(this Page page, string refNo, int? refNoType)
+        {
+            return NavigationUtils.GoToTicketPage(page, refNo, refNoType);
+        }
+
+        public static Task GoToForceUpdateAppPage(this Page page)
+        {
+            return NavigationUtils.GoToForceUpdateAppPage(page);
+        }
+
+        public static Task<bool> PopToPage<T>(this INavigation navigation) where T : Page
+        {
+            return NavigationUtils.PopToPage<T>(navigation);
+        }
+
+        public static Task PopupUnexcpectedError(this Page page, BaseEntity entityToLogFullError)
+        {
+            return ErrorUtils.PopupUnexcpectedError(page, entityToLogFullError);
+        }
+
+        public static Task PopupUnexcpectedError(this Page page, string logFullError = null)
+        {
+            return ErrorUtils.PopupUnexcpectedError(page, logFullError);
+        }
     }
 }

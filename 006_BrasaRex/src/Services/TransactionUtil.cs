@@ -964,6 +964,35 @@ namespace BrasaRex.Services
     }
     #endregion
 
+    #region Tax Certificate
+    /// <summary>
+    /// Gets the customer's tax certificate and opens its file the way the bill statement PDF opens.
+    /// </summary>
+    public async static Task<bool> ExecuteTaxCertificate(Page page) {
+      FullWaitingSign.ShowWaitingSign(page);
+      StatementList certificate = await PrinoMex.Current.Connection.GetTaxCertificate();
+      FullWaitingSign.RemoveWaitingSign(page);
+      if (certificate.IsError()) {
+        Device.BeginInvokeOnMainThread(async () => {
+          await ErrorUtils.ShowErrorDialog(page, certificate);
+        });
+        return false;
+      }
+      Device.BeginInvokeOnMainThread(async () => {
+        if (Device.RuntimePlatform == "Android") {
+          if (await DependencyService.Get<IViewPDF>().CheckPDFViewer() == false) {
+            await page.DisplayAlert(null, "no pdf reader, show error message.", StringResources.button_ok);
+          } else {
+            await DependencyService.Get<IViewPDF>().PdfDownloadAndViewTask(certificate.UrlFile);
+          }
+        } else {
+          await NavigationUtils.PushPageWithoutTabBar(page, new ViewFile(new Views.CreditCard.BillStatementPDFFileCallback(certificate.UrlFile)));
+        }
+      });
+      return true;
+    }
+    #endregion
+
     #region Version
     /// <summary>
     /// Offers an update when the server version is newer than PrinoMex.Version. The check runs

@@ -29,7 +29,7 @@ namespace BrasaRex.Views.BScanC
 
         public View CreateFromAccountSelectionView(IAccountSelectionViewCallback callback, object selectedAccount = null)
         {
-            return new FromAccountSelectionView(callback, isPromptpayHide: false, isOmiseHide: false, isTerminalHide: false, isDepositsHide: false, isFXHide: false, isUtiltiiesHide: false, isBScanCOnlyShow: true);
+            return new FromAccountSelectionView(callback);
         }
 
         public View CreateToAccountSelectionView(IAccountSelectionViewCallback callback, object selectedAccount = null)

@@ -33,7 +33,7 @@ namespace BrasaRex.Views.BillAlert {
         /// </summary>
         public View CreateFromAccountSelectionView(IAccountSelectionViewCallback callback, object selectedAccount = null)
         {
-            return new FromAccountSelectionView(callback, showSaving: false, showCurrent: false, showFixed: false, showLoan: false, showOverdraft: false, showCredit: false, showPAY: true);
+            return new FromAccountSelectionView(callback);
         }
 
         public View CreateToAccountSelectionView(IAccountSelectionViewCallback callback, object selectedAccount = null)

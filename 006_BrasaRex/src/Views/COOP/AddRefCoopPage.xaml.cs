@@ -551,7 +551,7 @@ namespace BrasaRex.Views.COOP
             }
             else
             {
-                this.txtBillerRef1_new.ReferenceMode = (BillerData.Ref1SelectionList.IsNullOrEmptyOrWhiteSpace() ? BrasaRex.Views.Favorite.ReferenceControl.ReferenceType.TextBox : BrasaRex.Views.Favorite.ReferenceControl.ReferenceType.SelectionList);
+                this.txtBillerRef1_new.ReferenceMode = (BillerData.Ref1SelectionList.IsNullOrEmptyOrWhiteSpace() ? BrasaRex.Views.Favorite.ReferenceControl.ReferenceType.TextEntry : BrasaRex.Views.Favorite.ReferenceControl.ReferenceType.SelectionList);
             }
             txtBillerRef1_new.SelectionList = PickerChoice.FromRefSelectionList(BillerData.Ref1SelectionList);
             // Ref1 is always required and always visible, whatever the biller data says.
@@ -588,7 +588,7 @@ namespace BrasaRex.Views.COOP
             // A null Ref2ValidateType is treated as 1, which gives a text box. Only an explicit
             // non-1 value switches to a selection list, unlike Ref1, which decides by whether a
             // selection list is present.
-            txtBillerRef2_new.ReferenceMode = (BillerData.Ref2ValidateType.GetValueOrDefault(1) == 1 ? BrasaRex.Views.Favorite.ReferenceControl.ReferenceType.TextBox : BrasaRex.Views.Favorite.ReferenceControl.ReferenceType.SelectionList);
+            txtBillerRef2_new.ReferenceMode = (BillerData.Ref2ValidateType.GetValueOrDefault(1) == 1 ? BrasaRex.Views.Favorite.ReferenceControl.ReferenceType.TextEntry : BrasaRex.Views.Favorite.ReferenceControl.ReferenceType.SelectionList);
             txtBillerRef2_new.SelectionList = PickerChoice.FromRefSelectionList(BillerData.Ref2SelectionList);
             // Ref2 is required only when Ref2InputType is exactly 1. Null or any other value makes
             // it optional in the control, and EnableSubmitButton separately exempts type 2.
@@ -612,7 +612,7 @@ namespace BrasaRex.Views.COOP
             txtBillerRef3_new.IsVisible = _isShowReference3;
             // A null Ref3ValidateType is treated as 1, so the field is a text box unless the
             // biller explicitly sets another type.
-            txtBillerRef3_new.ReferenceMode = (BillerData.Ref3ValidateType.GetValueOrDefault(1) == 1 ? BrasaRex.Views.Favorite.ReferenceControl.ReferenceType.TextBox : BrasaRex.Views.Favorite.ReferenceControl.ReferenceType.SelectionList);
+            txtBillerRef3_new.ReferenceMode = (BillerData.Ref3ValidateType.GetValueOrDefault(1) == 1 ? BrasaRex.Views.Favorite.ReferenceControl.ReferenceType.TextEntry : BrasaRex.Views.Favorite.ReferenceControl.ReferenceType.SelectionList);
             txtBillerRef3_new.SelectionList = PickerChoice.FromRefSelectionList(BillerData.Ref3SelectionList);
             // Ref3 is required only when Ref3InputType is exactly 1.
             txtBillerRef3_new.IsValidationRequireField = (BillerData.Ref3InputType.HasValue && BillerData.Ref3InputType.Value == 1 ? true : false);

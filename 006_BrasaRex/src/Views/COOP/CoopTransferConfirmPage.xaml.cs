@@ -252,15 +252,15 @@ namespace BrasaRex.Views.COOP
                     }
                     else if (_transaction.TransactionType == TransactionType.COOPLoanPayment)
                     {
-                        await TransactionUtil.ExecuteCoopLoanPayment(this, null, "", _biller: _biller, _transaction: _transaction, fromAccImg: displayFromAccountImage, toAccImg: displayToAccountImage);
+                        await TransactionUtil.ExecuteCoopLoanPayment(this, null, "", _biller: _biller, _transaction: _transaction, _isFavorite: false, fromAccountImageSource: displayFromAccountImage, toAccountImageSource: displayToAccountImage);
                     }
                     else if (_transaction.TransactionType == TransactionType.COOPOrdinaryLoanPayment)
                     {
-                        await TransactionUtil.ExecuteCoopLoanPayment(this, null, "", _biller: _biller, _transaction: _transaction, fromAccImg: displayFromAccountImage, toAccImg: displayToAccountImage);
+                        await TransactionUtil.ExecuteCoopLoanPayment(this, null, "", _biller: _biller, _transaction: _transaction, _isFavorite: false, fromAccountImageSource: displayFromAccountImage, toAccountImageSource: displayToAccountImage);
                     }
                     else if (_transaction.TransactionType == TransactionType.COOPDeposit)
                     {
-                        await TransactionUtil.ExecuteCoopDeposit(this, null, "", _biller: _biller, _transaction: _transaction, fromAccImg: displayFromAccountImage, toAccImg: displayToAccountImage);
+                        await TransactionUtil.ExecuteCoopDeposit(this, null, "", _biller: _biller, _transaction: _transaction, _isFavorite: false, fromAccountImageSource: displayFromAccountImage, toAccountImageSource: displayToAccountImage);
                     }
                     else if (_transaction.TransactionType == TransactionType.COOPWithdraw)
                     {
@@ -382,15 +382,15 @@ namespace BrasaRex.Views.COOP
                 }
                 else if (_transaction.TransactionType == TransactionType.COOPLoanPayment)
                 {
-                    await TransactionUtil.ExecuteCoopLoanPayment(page, otpReferenceNo, otpPasword, _biller: _biller, _transaction: _transaction, fromAccImg: _fromAccountImageSource, toAccImg: _toAccountImageSource);
+                    await TransactionUtil.ExecuteCoopLoanPayment(page, otpReferenceNo, otpPasword, _biller: _biller, _transaction: _transaction, _isFavorite: false, fromAccountImageSource: _fromAccountImageSource, toAccountImageSource: _toAccountImageSource);
                 }
                 else if (_transaction.TransactionType == TransactionType.COOPOrdinaryLoanPayment)
                 {
-                    await TransactionUtil.ExecuteCoopLoanPayment(page, otpReferenceNo, otpPasword, _biller: _biller, _transaction: _transaction, fromAccImg: _fromAccountImageSource, toAccImg: _toAccountImageSource);
+                    await TransactionUtil.ExecuteCoopLoanPayment(page, otpReferenceNo, otpPasword, _biller: _biller, _transaction: _transaction, _isFavorite: false, fromAccountImageSource: _fromAccountImageSource, toAccountImageSource: _toAccountImageSource);
                 }
                 else if (_transaction.TransactionType == TransactionType.COOPDeposit)
                 {
-                    result = await TransactionUtil.ExecuteCoopDeposit(page, otpReferenceNo, otpPasword, _biller: _biller, _transaction: _transaction, fromAccImg: _fromAccountImageSource, toAccImg: _toAccountImageSource);
+                    result = await TransactionUtil.ExecuteCoopDeposit(page, otpReferenceNo, otpPasword, _biller: _biller, _transaction: _transaction, _isFavorite: false, fromAccountImageSource: _fromAccountImageSource, toAccountImageSource: _toAccountImageSource);
                 }
                 else if (_transaction.TransactionType == TransactionType.COOPWithdraw)
                 {

@@ -355,7 +355,7 @@ namespace BrasaRex.Views.COOP
                 String accName = String.IsNullOrEmpty(toAcc.BillerNickName) ? (PrinoMex.Current.Language == "th" ? toAcc.NameTH : toAcc.NameEN) : toAcc.BillerNickName;
                 if (toAcc.UseImageCreditCard == true && !ExtentionStaticClass.IsNullOrEmptyOrWhiteSpace(toAcc.Ref1))
                 {
-                    imageView.Source = AccountUtils.GetCircleAccountCreditCardImage(new AccountEntity() { AccNo = toAcc.Ref1 }, creditCardOnly: true);
+                    imageView.Source = AccountUtils.GetCircleAccountCreditCardImage(new AccountEntity() { AccNo = toAcc.Ref1 });
                 }
                 else if (ExtentionStaticClass.IsNullOrEmpty(toAcc.ImgPath) == false)
                 {

@@ -10,6 +10,10 @@ namespace BrasaRex.Views.Common
         FromTransaction,
         FromFavorite,
         FromAutoPay,
-        FromEWallet
+        FromEWallet,
+        /// <summary>
+        /// The coop search page opened to find a coop; its header reads the find-coop title.
+        /// </summary>
+        FindCoop
     }
 }

@@ -51,6 +51,15 @@ namespace BrasaRex.Views.Common
         /// passed as the command parameter for the save and share taps, which receive this laid-out
         /// receipt rather than the visible card. Moving it above the cover would show it on screen.
         /// </summary>
+        /// <summary>
+        /// One row of the result list: the summary view that binds to a ResultRowItem, as the
+        /// preview pages use in their result lists.
+        /// </summary>
+        private static object CreateResultRowView()
+        {
+            return new TransferSummaryView();
+        }
+
         private void InitializeComponent()
         {
             var root = new AbsoluteLayout();
@@ -192,7 +201,7 @@ namespace BrasaRex.Views.Common
             AbsoluteLayout.SetLayoutBounds(MainFrame, new Rectangle(0, 0, 1, 1));
             AbsoluteLayout.SetLayoutFlags(MainFrame, AbsoluteLayoutFlags.SizeProportional);
             MainFrame.SetValue(VisualElement.BackgroundColorProperty, Color.White);
-            MainFrame.SetValue(Layout.PaddingProperty, new Thickness(0));
+            MainFrame.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(0));
             MainFrame.SetValue(Frame.HasShadowProperty, false);
             MainFrame.SetValue(View.MarginProperty, new Thickness(12, 104, 12, 184));
             MainFrame.SetValue(Frame.CornerRadiusProperty, 4f);

@@ -78,7 +78,7 @@ namespace BrasaRex.Views.Common
 
             // The step bar appears only for New_PIN or Confirm_PIN outside an e-signature flow,
             // and only when the caller asks for it.
-            if ((DigitalLending.IFin.IFinModel.Instance.EsigFlow == DigitalLending.IFin.IFinModel.EsigFlowStatus.None
+            if ((!isNewESig
                  && (otpMode == SyrorelOTPBox.OTPFlow.New_PIN
                      || otpMode == SyrorelOTPBox.OTPFlow.Confirm_PIN))
                 && showStatusBar

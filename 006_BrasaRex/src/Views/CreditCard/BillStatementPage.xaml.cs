@@ -126,11 +126,11 @@ namespace BrasaRex.Views.CreditCard
             try
             {
                 base.OnAppearing();
-                // LoadStatement(0) runs only on the first appearance, so coming back from a modal
+                // SetDataStatement(0) runs only on the first appearance, so coming back from a modal
                 // page does not reload the statement.
                 if (_initialForm)
                 {
-                    await LoadStatement(0);
+                    await SetDataStatement(0);
                     IsIndicatorRunning = false;
                     _initialForm = false;
                 }
@@ -157,7 +157,7 @@ namespace BrasaRex.Views.CreditCard
                 MessagingCenter.Subscribe<SelectPeriodPage, int>(this, "selected-period", async (page, indexPeriod) =>
                 {
                     IsIndicatorRunning = true;
-                    await LoadStatement(indexPeriod);
+                    await SetDataStatement(indexPeriod);
                     IsIndicatorRunning = false;
                 });
                 // The share image is visible only for a non-error account whose ShareFlagBill is

@@ -101,7 +101,7 @@ namespace BrasaRex.Views.CreditCard
                 {
                     // Full amount shows OutstandingBalance and falls back to AvailBal only when
                     // OutstandingBalance is null.
-                    fullAmount = new SelectionAmountRow(SelectionAmountRow.AmountType.Total_Amount, ToAccount.OutstandingBalance != null ? ToAccount.OutstandingBalance : ToAccount.AvailBal);
+                    fullAmount = new SelectionAmountRow(SelectionAmountRow.AmountType.Full_Amount, ToAccount.OutstandingBalance != null ? ToAccount.OutstandingBalance : ToAccount.AvailBal);
                     fullAmount.SelectedChanged += FullAmount_SelectedChanged;
 
                     minimumAmount = new SelectionAmountRow(SelectionAmountRow.AmountType.Minimum_Amount, ToAccount.MinimumPayment);
@@ -114,7 +114,7 @@ namespace BrasaRex.Views.CreditCard
                     MainContentList.Children.Add(minimumAmount);
                     MainContentList.Children.Add(enterAmount);
 
-                    TxnHeader.ToAccountDefaultImageSource = Services.AccountUtils.GetCircleAccountCreditCardImage(ToAccount, defaultImage: true);
+                    TxnHeader.ToAccountDefaultImageSource = Services.AccountUtils.GetCircleAccountCreditCardImage(ToAccount, isDefaultImage: true);
                     TxnHeader.ToAccountImageSource = Services.AccountUtils.GetCircleAccountCreditCardImage(ToAccount);
                     TxnHeader.ToAccountDetailText = Services.AccountUtils.GetTypeMaskAccount(ToAccount.AccNo);
                     TxnHeader.ToAccountText = ToAccount.AccNickName.GetValueOrDefault(ToAccount.AccName.GetValueOrDefault(ToAccount.AccNo));
@@ -213,7 +213,7 @@ namespace BrasaRex.Views.CreditCard
                     // just to start.
                     _tasks.Add(await Task.Factory.StartNew(async () =>
                     {
-                        accounts = await connection.ListAccountInquiryByAccType();
+                        accounts = await connection.ListAccountInquiryByAccType(null);
 
                     }));
                 }
@@ -322,7 +322,7 @@ namespace BrasaRex.Views.CreditCard
 
                     Device.BeginInvokeOnMainThread(() =>
                     {
-                        TxnHeader.ToAccountDefaultImageSource = Services.AccountUtils.GetCircleAccountCreditCardImage(ToAccount, defaultImage: true);
+                        TxnHeader.ToAccountDefaultImageSource = Services.AccountUtils.GetCircleAccountCreditCardImage(ToAccount, isDefaultImage: true);
                         TxnHeader.ToAccountImageSource = Services.AccountUtils.GetCircleAccountCreditCardImage(ToAccount);
                     });
                 }

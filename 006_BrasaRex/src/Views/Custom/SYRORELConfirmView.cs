@@ -31,14 +31,14 @@ namespace BrasaRex.Views.Custom
         /// row 2 on. A null or empty detail array gives just the two text rows. A null automationId
         /// falls back to a new default id set.
         /// </summary>
-        public SYRORELConfirmView(ImageSource imgPath, string txtHeaderData, string txtData, string[] detail, double marginTop = 15, double marginBotton = 0, bool circleIcon = false, Color? detailTextColor = null, bool isEllipsizeDetailLabel = false, double detailLabelTopMargin = 3, SYRORELConfirmViewAutomationId automationId = null, double WidthRequestIcon = 30d, double HeightRequestIcon = 30d, bool imgLayout = false, ImageSource imgPathDefault = null)
+        public SYRORELConfirmView(ImageSource imgPath, string txtHeaderData, string txtData, string[] detail = null, double marginTop = 15, double marginBotton = 0, bool circleIcon = false, Color? detailTextColor = null, bool isEllipsizeDetailLabel = false, double detailLabelTopMargin = 3, SYRORELConfirmViewAutomationId automationId = null, double WidthRequestIcon = 30d, double HeightRequestIcon = 30d, bool imgLayout = false, ImageSource imgPathDefault = null, double paddingHorizontal = 20)
         {
             InitialStyle();
 
             RowSpacing = 0;
             ColumnSpacing = 0;
 
-            Margin = new Thickness(20, marginTop, 20, marginBotton);
+            Margin = new Thickness(paddingHorizontal, marginTop, paddingHorizontal, marginBotton);
             Padding = new Thickness(0, 0, 0, 0);
 
             RowDefinitions.Add(new RowDefinition() { Height = GridLength.Auto });

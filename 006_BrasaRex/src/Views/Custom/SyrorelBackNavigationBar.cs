@@ -17,7 +17,7 @@ namespace BrasaRex.Views.Custom
         /// Registered without a CLR wrapper or a change handler, so nothing in this class reacts to
         /// it.
         /// </summary>
-        public static readonly BindableProperty IsWhiteButtonProperty = BindableProperty.Create(nameof(IsWhiteButton), typeof(bool), typeof(SyrorelBackNavigationBar), false, propertyChanged: null);
+        public static readonly BindableProperty IsWhiteButtonProperty = BindableProperty.Create("IsWhiteButton", typeof(bool), typeof(SyrorelBackNavigationBar), false, propertyChanged: null);
         
         public Image image;
         AbsoluteLayout buttonLayout;

@@ -25,7 +25,10 @@ namespace BrasaRex.Views.Custom
             LoginPIN = 7,
             NewDevice_ConfirmPIN = 8, 
             LoginOTP = 9,
-            MutaulFundAccountOpening = 10
+            MutaulFundAccountOpening = 10,
+            // OTP pages of the login unlock flows (LoginHelper); shown with the generic OTP texts.
+            verifyUnlockOTPUnauthen = 11,
+            validateOTPPIN = 12
         }
 
         public static readonly BindableProperty OTPReferenceProperty = BindableProperty.Create("OTPReference", typeof(string), typeof(SyrorelOTPBox), "", defaultBindingMode: BindingMode.TwoWay, propertyChanged: OnOTPReferenceChanged);

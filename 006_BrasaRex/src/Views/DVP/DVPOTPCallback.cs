@@ -43,7 +43,7 @@ namespace BrasaRex.Views.DVP
                     {
                         Device.BeginInvokeOnMainThread(async () =>
                         {
-                            await NavigationUtils.PushAndRemoveNavigationStack(page, new DVPResultPage(message: response.ErrorMessage, showCloseBtn: false), 1);
+                            await NavigationUtils.PushAndRemoveNavigationStack(page, new DVPResultPage(TxtMessage: response.ErrorMessage), 1);
                         });
                         
                         // This error path returns true, the same as success, because the result

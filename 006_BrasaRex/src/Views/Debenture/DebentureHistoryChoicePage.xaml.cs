@@ -21,7 +21,7 @@ namespace BrasaRex.Views.Debenture
             InitializeComponent();
             // Hidden because the page supplies its own back bar, which pops through
             // ExtentionStaticClass.PopPage.
-            NavigationPage.SetHasNavigationBar(this, false);
+            Xamarin.Forms.NavigationPage.SetHasNavigationBar(this, false);
         }
 
         private void btnBack_Clicked(object sender, EventArgs e)

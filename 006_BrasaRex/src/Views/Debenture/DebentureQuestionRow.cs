@@ -31,6 +31,66 @@ namespace BrasaRex.Views.Debenture
         public bool IsRiskPass { get; set; }
         public int Selection { get; set; }
 
+        /// <summary>
+        /// Builds a risk question row: the question text on top, then one radio choice per row
+        /// for each of the four choices, then a 1-unit underline. The page must implement
+        /// IDebentureRiskPage because a tap casts to it.
+        /// </summary>
+        public DebentureQuestionRow(Page page, QuestionStyle style, DebentureQuestionRiskEntity set)
+        {
+            this.page = page;
+            type = style;
+            QuestionChoiceSet = set;
+            bool th = BrasaRex.SAL.PrinoMex.Current.Language == "th";
+
+            RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+            RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+            RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+            RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+            RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+            RowDefinitions.Add(new RowDefinition { Height = new GridLength(10) });
+            RowDefinitions.Add(new RowDefinition { Height = new GridLength(1) });
+            ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
+
+            Question = new Label()
+            {
+                Text = th ? set.QuestionTH : set.QuestionEN,
+                HorizontalOptions = new LayoutOptions(LayoutAlignment.Start, false),
+                VerticalOptions = new LayoutOptions(LayoutAlignment.Start, false),
+                Style = (Style)Application.Current.Resources["Style-Label-MainBody"]
+            };
+            Question.AutomationId = "lbl_question_" + set.QuestionNo + "_debenture";
+
+            Choice1 = new DebentureChoiceRadioButton(th ? set.Choice1TH : set.Choice1EN, false, "rdo_choice1_" + set.QuestionNo + "_debenture");
+            Choice2 = new DebentureChoiceRadioButton(th ? set.Choice2TH : set.Choice2EN, false, "rdo_choice2_" + set.QuestionNo + "_debenture");
+            Choice3 = new DebentureChoiceRadioButton(th ? set.Choice3TH : set.Choice3EN, false, "rdo_choice3_" + set.QuestionNo + "_debenture");
+            Choice4 = new DebentureChoiceRadioButton(th ? set.Choice4TH : set.Choice4EN, false, "rdo_choice4_" + set.QuestionNo + "_debenture");
+
+            // The tap check reads choices by index, so keep this add order.
+            Choice = new List<DebentureChoiceRadioButton> { Choice1, Choice2, Choice3, Choice4 };
+            foreach (var c in Choice)
+            {
+                c.Margin = new Thickness(0, 10, 0, 0);
+                c.OnTapped += Ontap;
+                c.OnTappedRadio += OnTappedRadio;
+            }
+
+            UnderLine = new BoxView()
+            {
+                HeightRequest = 1,
+                Color = (Color)Application.Current.Resources["WhiteLineColor"]
+            };
+
+            this.AddChild(Question, 0, 0, 1, 1);
+            this.AddChild(Choice1, 1, 0, 1, 1);
+            this.AddChild(Choice2, 2, 0, 1, 1);
+            this.AddChild(Choice3, 3, 0, 1, 1);
+            this.AddChild(Choice4, 4, 0, 1, 1);
+            this.AddChild(UnderLine, 6, 0, 1, 1);
+            this.HorizontalOptions = LayoutOptions.FillAndExpand;
+            this.VerticalOptions = new LayoutOptions(LayoutAlignment.Start, false);
+        }
+
         private void Ontap(object sender, EventArgs e)
         {
             for (int i = 0; i < Choice.Count; i++)

@@ -22,6 +22,11 @@ namespace BrasaRex.Views.Debenture
     {
         private const double leftMargin = 52;
         private const double rightMaring = 32;
+        /// <summary>
+        /// Width of the label column: 40% of the screen width left after the 52 and 32 side
+        /// margins, as on the other result pages.
+        /// </summary>
+        private static readonly double leftColumnWidth = ((SAL.DeviceInfo.Current.ScreenWidth - leftMargin - rightMaring) * 0.4);
         public double LeftColumnWidth
         {
             get { return leftColumnWidth; }

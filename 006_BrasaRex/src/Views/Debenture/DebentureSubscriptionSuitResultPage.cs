@@ -5,6 +5,7 @@ namespace BrasaRex.Views.Debenture
 {
     public partial class DebentureSubscriptionSuitResultPage : ContentPage
     {
+        private ScrollView MainScrollView;
         /// <summary>
         /// Content rows 0–9 must match the SetRow indices used below; row 8 is the one-pixel
         /// separator.

@@ -105,7 +105,7 @@ namespace BrasaRex.Views.DigitalLending
                         RegisterDetailModel.Current.MySystemConfigList = await PrinoMex.Current.Connection.DigitalLending_ListSystemConfig();
                     }
 
-                    var Application = await PrinoMex.Current.Connection.ListUserApplication();
+                    var Application = await PrinoMex.Current.Connection.ListUserApplication(null);
                     // Newest first: most recently updated, then most recently created, then latest
                     // apply date. A null response or a null Application list gives an empty list.
                     RegisterStatusDetailModel.Current.ApplicationList = Application != null && Application.Application != null ? Application.Application.OrderByDescending(o => o.UpdatedDate).ThenByDescending(o => o.CreatedDate).ThenByDescending(o => o.ApplyDate).ToList() : new List<DGLApplicationEntity>();

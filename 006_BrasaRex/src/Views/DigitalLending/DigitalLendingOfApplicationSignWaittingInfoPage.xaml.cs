@@ -14,6 +14,68 @@ namespace BrasaRex.Views.DigitalLending
 {
     public partial class DigitalLendingOfApplicationSignWaittingInfoPage : ContentPage, IDigitalLendingOfPreviewFormPageCallback, IDigitalLendingOfScanBarcodePageCallback
     {
+        /// <summary>
+        /// The application and barcode are kept for the OTP page, which calls back once the user
+        /// confirms the one-time code.
+        /// </summary>
+        private class MyOTPCallback : Views.Common.ConfirmOTPCallbackNew
+        {
+            private DGLApplicationEntity _application;
+            private string _barcode;
+
+            public MyOTPCallback(DGLApplicationEntity application, string barcode)
+            {
+                _application = application;
+                _barcode = barcode;
+            }
+
+            public override void OnBackNaviagePage(Views.Common.ConfirmOTPNewPage page)
+            {
+                page.Navigation.PopAsync();
+            }
+
+            public override async Task<bool> OnConfirmOTP(Views.Common.ConfirmOTPNewPage page, string otpReferenceNo, string otpPasword)
+            {
+                // The waiting sign is removed whether or not the request failed, before any
+                // navigation or dialog.
+                FullWaitingSign.ShowWaitingSign(page);
+                var result = await SAL.PrinoMex.Current.Connection.DigitalLending_ConfirmRequestDisburse(otpPasword,
+                    _application.DGLAppId, _barcode,
+                    null, null);
+                FullWaitingSign.RemoveWaitingSign(page);
+                if (result.IsError())
+                {
+                    // An IsUnsuccessPage error goes to the completed page like a success, but the
+                    // method still returns false.
+                    if (result.IsUnsuccessPage == true)
+                    {
+                        Device.BeginInvokeOnMainThread(async () =>
+                        {
+                            // The last argument 1 is also used on the success path, so both
+                            // outcomes leave the stack in the same shape.
+                            await NavigationUtils.PushAndRemoveNavigationStack(page, new DigitalLendingOfApplicationSignCompletedPage(result), 1);
+                        });
+                    }
+                    else
+                    {
+                        Device.BeginInvokeOnMainThread(async () =>
+                        {
+                            await ErrorUtils.ShowErrorDialog(page, result);
+                            // After an error dialog the entered code is cleared so a new one can
+                            // be typed.
+                            page.ClearOTP();
+                        });
+                    }
+                    return false;
+                }
+                Device.BeginInvokeOnMainThread(async () =>
+                {
+                    await NavigationUtils.PushAndRemoveNavigationStack(page, new DigitalLendingOfApplicationSignCompletedPage(result), 1);
+                });
+                return true;
+            }
+        }
+
         private DGLApplicationEntity _application;
         private const int MAX_SIGNATURE_FAIL = 0;
 

@@ -53,7 +53,7 @@ namespace BrasaRex.Views.DigitalLending
         /// This overload passes an empty string as the fourth argument to the four-argument
         /// constructor, so all page setup happens in that one constructor.
         /// </summary>
-        public DigitalLendingOfConfirmProfileErrorPage (DigitalLendingUnsuccessType type, string branchName, string phoneNumber) : this(type, branchName, phoneNumber, "")
+        public DigitalLendingOfConfirmProfileErrorPage (DigitalLendingUnsuccessType type, string branchName = "", string phoneNumber = "") : this(type, branchName, phoneNumber, "")
         {
             
         }

@@ -430,7 +430,7 @@ namespace BrasaRex.Views.DigitalLending
                                 }
                                 else
                                 {
-                                    await NavigationUtils.PushAndRemoveNavigationStack(this, new IFinSuccessPage(IFinSuccessPage.Mode.Unsuccess, BrasaRex.Resources.IFinResources.ifin_calculation2_success1, BrasaRex.Resources.IFinResources.ifinsuccesspage_applyunsuccess_title, false, true, BrasaRex.Resources.IFinResources.homebutton), startingPageIndex: 1);
+                                    await NavigationUtils.PushAndRemoveNavigationStack(this, new IFinSuccessPage(IFinSuccessPage.Mode.Unsuccess, BrasaRex.Resources.IFinResources.ifin_calculation2_success1, BrasaRex.Resources.IFinResources.ifinsuccesspage_applyunsuccess_title, false, true, BrasaRex.Resources.IFinResources.homebutton), fromIndex: 1);
                                 }
                                 break;
                             // Any other error code is handled like a successful validation,
@@ -620,7 +620,7 @@ namespace BrasaRex.Views.DigitalLending
                                     BrasaRex.Resources.DigitalLendingResources.photo_document_draft_delete_confirm_message,
                                     BrasaRex.Resources.DigitalLendingResources.photo_document_draft_delete_confirm_btn_yes,
                                     BrasaRex.Resources.DigitalLendingResources.photo_document_draft_delete_confirm_btn_cancel,
-                                    isRounded: true,
+                                    isDestruction: true,
                                     destructionPosition: DestructionPosition.Left);
 
                             if (isYes)

@@ -40,7 +40,7 @@ namespace BrasaRex.Views.DigitalLending
                 InitializeComponent();
                 // Credit-card texts are applied first. The Thai-only texts below override them,
                 // and an explicit backButtonText overrides both.
-                if (RegisterDetailModel.Current != null && RegisterDetailModel.Current.ApplyType == DTO.DigitalLending.DigitalLendingType.CreditCard)
+                if (RegisterDetailModel.Current != null && RegisterDetailModel.Current.ApplyType == DigitalLendingType.CreditCard)
                 {
                     DetailPreviewPhoto.Text = BrasaRex.Resources.DigitalLendingCreditCardResources.sign_ploan_capture_form_instruction;
                     RetakeBtn.Text = BrasaRex.Resources.DigitalLendingCreditCardResources.sign_ploan_capture_form_retake_button;

@@ -108,7 +108,7 @@ namespace BrasaRex.Views.DigitalLending
                 // the page is fetched from the address instead.
                 if (preloadedTermContent != null)
                 {
-                    this.WebViewTerm.Source = (WebViewSource)new HtmlWebViewSource()
+                    this.WebViewTerm.Source = new HtmlWebViewSource()
                     {
                         BaseUrl = url,
                         Html = System.Text.Encoding.UTF8.GetString(preloadedTermContent, 0, preloadedTermContent.Length)

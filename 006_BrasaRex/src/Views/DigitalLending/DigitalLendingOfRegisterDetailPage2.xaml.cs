@@ -145,7 +145,7 @@ namespace BrasaRex.Views.DigitalLending
 				// Both lists are stored on the shared model for later use. They must be loaded
 				// before SetLayoutInitial runs.
 				RegisterDetailModel.Current.ResponseDataLovList = await PrinoMex.Current.Connection.DigitalLending_ListOfValue((int)RegisterDetailModel.Current.ApplyType);
-				RegisterDetailModel.Current.ResponseDataAddressList = await PrinoMex.Current.Connection.DigitalLending_ListDGLAddressValue((int)RegisterDetailModel.Current.ApplyType);
+				RegisterDetailModel.Current.ResponseDataAddressList = await PrinoMex.Current.Connection.DigitalLending_ListDGLAddressValue((int)RegisterDetailModel.Current.ApplyType, null);
 				
 				imgYes = ImageSource.FromResource(PathImgtick);
 				imgNo = ImageSource.FromResource(PathImgOvel);
@@ -394,7 +394,7 @@ namespace BrasaRex.Views.DigitalLending
 					// server answers M0361, it is lowered to 3 and the local draft is stored with
 					// that value.
 					RegisterDetailModel.Current.LatestSavePoint = 5;
-					ResultEntity responseSaveDraftData = await PrinoMex.Current.Connection.DigitalLending_SaveDraftImage((int)RegisterDetailModel.Current.ApplyType, RegisterDetailModel.Current.Product.ProductId, RegisterDetailModel.Current.LatestSavePoint, RegisterDetailModel.Current.DraftId);
+					ResultEntity responseSaveDraftData = await PrinoMex.Current.Connection.DigitalLending_SaveDraftImage((int)RegisterDetailModel.Current.ApplyType, RegisterDetailModel.Current.Product.ProductId, RegisterDetailModel.Current.LatestSavePoint, RegisterDetailModel.Current.DraftId, null, 1, null);
 					FullWaitingSign.RemoveWaitingSign(this);
 
 					Device.BeginInvokeOnMainThread(async () =>

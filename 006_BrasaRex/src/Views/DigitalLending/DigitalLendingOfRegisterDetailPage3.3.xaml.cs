@@ -188,7 +188,7 @@ namespace BrasaRex.Views.DigitalLending
 
                     // The branch list is loaded into the shared model here, before the draft is
                     // saved, so the pages after this one can use it.
-                    RegisterDetailModel.Current.ResponseDataBranchList = await PrinoMex.Current.Connection.DigitalLending_ListDGLBranch();
+                    RegisterDetailModel.Current.ResponseDataBranchList = await PrinoMex.Current.Connection.DigitalLending_ListDGLBranch(0, null);
                     // The capture is of ContentLayout, so the image holds this page's form as
                     // shown at the moment Next was pressed. The same bytes are saved to the photo
                     // album and sent with the draft.

@@ -9,6 +9,9 @@ namespace BrasaRex.Views.DigitalLending
 {
 	public partial class DigitalLendingOfRegisterDetailPage4 : ContentPage
 	{
+		private Image imagebranchbangkok;
+		private BoxView linebranchbangkok;
+		private Label textbranchbangkok;
 		private SyrorelBackNavigationBar BackNavigationBar;
 		private StackLayout Choosebankbranch;
 		private Button NextButton;

@@ -268,7 +268,7 @@ namespace BrasaRex.Views.DigitalLending
             {
                 day = 5;
             }
-            SubTitle = DigitalLendingResources.digital_lending_register_request_document_note.Replace("${DAY}", Convert.ToString(day)) + " " + _application.DecisionDate.Value.ToDateTimeStringFormat(onlyDate: true);
+            SubTitle = DigitalLendingResources.digital_lending_register_request_document_note.Replace("${DAY}", Convert.ToString(day)) + " " + _application.DecisionDate.Value.ToDateStringFormat();
 
         }
 

@@ -50,7 +50,7 @@ namespace BrasaRex.Views.DigitalLending
         {
             try
             {
-                SYROREL_DeviceInfo deviceInfo = DeviceInfo.Current;
+                BrasaRex.SAL.DeviceInfo deviceInfo = BrasaRex.SAL.DeviceInfo.Current;
 
                 InitializeComponent();
 
@@ -96,7 +96,7 @@ namespace BrasaRex.Views.DigitalLending
                         RegisterDetailModel.Current.MySystemConfigList = await PrinoMex.Current.Connection.DigitalLending_ListSystemConfig();
                     }
 
-                    DGLApplicationList response = await PrinoMex.Current.Connection.ListUserApplication();
+                    DGLApplicationList response = await PrinoMex.Current.Connection.ListUserApplication(null);
                     // Newest activity comes first: UpdatedDate, then CreatedDate, then ApplyDate
                     // as tie-breakers. A null response or a null Application list gives an empty
                     // list, so CreateChoice can always read Count.

@@ -120,6 +120,14 @@ namespace BrasaRex.Views.DigitalLending
                 return "";
             }
         }
+        /// <summary>
+        /// Strips the whitespace around a value read from the address master data, so it can be
+        /// compared with a fixed text such as "Please select"; null becomes "".
+        /// </summary>
+        public static string RemoveWhitespace(string str)
+        {
+            return Trim(str);
+        }
         //======================================================================================================================================================================
         /// <summary>
         /// Use to convert string to integer
@@ -202,14 +210,14 @@ namespace BrasaRex.Views.DigitalLending
         /// <summary>
         /// convert value from any object to string 
         /// </summary>
-        public static string ObjToStr(object obj)
+        public static string ObjToStr(this object obj)
         {
             return ObjToStr(obj, "");
         }
         /// <summary>
         /// convert value from any object to string 
         /// </summary>
-        public static string ObjToStr(object obj, string defaultStr)
+        public static string ObjToStr(this object obj, string defaultStr)
         {
             try
             {
@@ -261,14 +269,14 @@ namespace BrasaRex.Views.DigitalLending
         /// <summary>
         /// convert value from any object to integer 
         /// </summary>
-        public static int ObjToInt(object obj)
+        public static int ObjToInt(this object obj)
         {
             return ObjToInt(obj, 0);
         }
         /// <summary>
         /// convert value from any object to integer 
         /// </summary>
-        public static int ObjToInt(object obj, int defaultValue)
+        public static int ObjToInt(this object obj, int defaultValue)
         {
             if (obj == null)
             {
@@ -337,7 +345,7 @@ namespace BrasaRex.Views.DigitalLending
 
         //Function of data type DateTime or DateTime?
         #region Function of data type DateTime or DateTime?
-        public static bool IsNoValue(string str)
+        public static bool IsNoValue(this string str)
         {
             try
             {
@@ -678,12 +686,19 @@ namespace BrasaRex.Views.DigitalLending
 
             return _sInfo;
         }
-        public static void DebugError(object objClass, Exception exception)
+        public static void DebugError(this object objClass, Exception exception)
         {
             DebugError(objClass, "", exception);
         }
-        public static void DebugError(object objClass, string message, Exception exception)
+        public static void DebugError(this object objClass, string message, Exception exception)
         {
+        }
+        /// <summary>
+        /// Writes to the debug output how long the named step took since start.
+        /// </summary>
+        public static void LogEndTimer(string name, DateTime start)
+        {
+            System.Diagnostics.Debug.WriteLine(name + ": " + (DateTime.Now - start).TotalMilliseconds + " ms");
         }
         /// <summary>
         /// True when the trimmed name ends in "." plus one of the listed extensions, in any case.
@@ -1154,7 +1169,7 @@ namespace BrasaRex.Views.DigitalLending
                 default: return DigitalLendingType.None;
             }
         }
-        public static DigitalLendingType ConvertToDigitalLendingType(DGLProductCompanyEntity product)
+        public static DigitalLendingType ConvertToDigitalLendingType(this DGLProductCompanyEntity product)
         {
             // An ApplyType of 1 or more decides the type. Values above 2 map to None, and the
             // company code fallback is not used then.
@@ -1327,7 +1342,7 @@ namespace BrasaRex.Views.DigitalLending
         /// <summary>
         /// ทำรายการ จังหวัด ใน Picker
         /// </summary>
-        public static void LoadPickerOfProvince(PickerPatching objPicker, List<DGLProvinceEntity> dataList, bool isAddPleaseSelect)
+        public static void LoadPickerOfProvince(PickerPatching objPicker, List<DGLProvinceEntity> dataList, bool isAddPleaseSelect = true)
         {
             try
             {
@@ -1400,7 +1415,7 @@ namespace BrasaRex.Views.DigitalLending
         /// <summary>
         /// ทำรายการ อำเภอ ใน Picker
         /// </summary>
-        public static void LoadPickerOfDistrict(PickerPatching objPicker, DGLProvinceEntity provinceObj, bool isAddPleaseSelect)
+        public static void LoadPickerOfDistrict(PickerPatching objPicker, DGLProvinceEntity provinceObj, bool isAddPleaseSelect = true)
         {
             try
             {
@@ -1467,7 +1482,7 @@ namespace BrasaRex.Views.DigitalLending
         /// <summary>
         /// ทำรายการ ตำบล ใน Picker
         /// </summary>
-        public static void LoadPickerOfSubDistrict(PickerPatching objPicker, DGLDistrictEntity cityObj, bool isAddPleaseSelect)
+        public static void LoadPickerOfSubDistrict(PickerPatching objPicker, DGLDistrictEntity cityObj, bool isAddPleaseSelect = true)
         {
             try
             {
@@ -1534,7 +1549,7 @@ namespace BrasaRex.Views.DigitalLending
         /// <summary>
         /// ทำรายการ รหัสไปรษณีย์ ใน Picker
         /// </summary>
-        public static void LoadPickerOfZipCode(PickerPatching objPicker, DGLSubDistrictEntity subDisObj, bool isAddPleaseSelect)
+        public static void LoadPickerOfZipCode(PickerPatching objPicker, DGLSubDistrictEntity subDisObj, bool isAddPleaseSelect = true)
         {
             try
             {
@@ -1579,7 +1594,7 @@ namespace BrasaRex.Views.DigitalLending
         /// <summary>
         /// หา DGLProvinceEntity โดยตรวจสอบจาก ในลิสต์
         /// </summary>
-        public static DGLProvinceEntity GetProvince(List<DGLProvinceEntity> dataList, string key, bool isByCode)
+        public static DGLProvinceEntity GetProvince(List<DGLProvinceEntity> dataList, string key, bool isByCode = false)
         {
             DGLProvinceEntity _value = null;
             try
@@ -1618,7 +1633,7 @@ namespace BrasaRex.Views.DigitalLending
         /// <summary>
         /// หา DGLDistrictEntity โดยตรวจสอบจาก ในลิสต์
         /// </summary>
-        public static DGLDistrictEntity GetDistrict(DGLProvinceEntity provinceObj, string key, bool isByCode)
+        public static DGLDistrictEntity GetDistrict(DGLProvinceEntity provinceObj, string key, bool isByCode = false)
         {
             DGLDistrictEntity _value = null;
             try
@@ -1657,7 +1672,7 @@ namespace BrasaRex.Views.DigitalLending
         /// <summary>
         /// หา DGLSubDistrictEntity โดยตรวจสอบจาก ในลิสต์
         /// </summary>
-        public static DGLSubDistrictEntity GetSubDistrict(DGLDistrictEntity disObj, string key, bool isByCode)
+        public static DGLSubDistrictEntity GetSubDistrict(DGLDistrictEntity disObj, string key, bool isByCode = false)
         {
             DGLSubDistrictEntity _value = null;
             try
@@ -1696,7 +1711,7 @@ namespace BrasaRex.Views.DigitalLending
         /// <summary>
         /// หา DGLZipCodeEntity โดยตรวจสอบจาก ในลิสต์
         /// </summary>
-        public static DGLZipCodeEntity GetZipCode(DGLSubDistrictEntity subdisObj, string key, bool isByCode)
+        public static DGLZipCodeEntity GetZipCode(DGLSubDistrictEntity subdisObj, string key, bool isByCode = false)
         {
             DGLZipCodeEntity _value = null;
             try
@@ -1790,7 +1805,7 @@ namespace BrasaRex.Views.DigitalLending
         /// <summary>
         /// get ข้อมูล Lov จาก data base
         /// </summary>
-        public static List<DGLLovEntity> LoadLovList(DGLLovList list, string lovType, bool isAddPleaseSelect)
+        public static List<DGLLovEntity> LoadLovList(DGLLovList list, string lovType, bool isAddPleaseSelect = true)
         {
             if (list == null || list.Lov == null || list.Lov.Count <= 0)
             {
@@ -1924,7 +1939,7 @@ namespace BrasaRex.Views.DigitalLending
         /// <summary>
         /// get ข้อมูล SupCardPercent จาก data base
         /// </summary>
-        public static List<SelectOptionModel> LoadSupCardPercentList(DGLSupCardPercentList list, string busClassId, bool isAddPleaseSelect)
+        public static List<SelectOptionModel> LoadSupCardPercentList(DGLSupCardPercentList list, string busClassId, bool isAddPleaseSelect = true)
         {
             if (list == null || list.SupCardPercent == null || list.SupCardPercent.Count <= 0)
             {
@@ -2311,7 +2326,7 @@ namespace BrasaRex.Views.DigitalLending
 
             return true;
         }
-        public static bool ValidateNotNull(SyrorelEntryLineColor lineColor)
+        public static bool ValidateNotNull(this SyrorelEntryLineColor lineColor)
         {
             //เช็ค Null
             if (IsNoValue(lineColor.Text))
@@ -2323,11 +2338,11 @@ namespace BrasaRex.Views.DigitalLending
 
             return true;
         }
-        public static bool ValidateNotNullWithoutRedLine(SyrorelEntryLineColor lineColor)
+        public static bool ValidateNotNullWithoutRedLine(this SyrorelEntryLineColor lineColor)
         {
             return !IsNoValue(lineColor.Text);
         }
-        public static bool ValidateNotNull(SyrorelBindablePicker lineColor)
+        public static bool ValidateNotNull(this SyrorelBindablePicker lineColor)
         {
             //เช็ค Null
             if (SelectOptionModel.IsOptionOfNullOrPleaseSelect(ObjToStr(lineColor.SelectedItem)))
@@ -2339,7 +2354,7 @@ namespace BrasaRex.Views.DigitalLending
 
             return true;
         }
-        public static bool ValidateNotNullWithoutRedLine(SyrorelBindablePicker lineColor)
+        public static bool ValidateNotNullWithoutRedLine(this SyrorelBindablePicker lineColor)
         {
             if (SelectOptionModel.IsOptionOfNullOrPleaseSelect(ObjToStr(lineColor.SelectedItem)))
             {
@@ -2347,7 +2362,7 @@ namespace BrasaRex.Views.DigitalLending
             }
             return true;
         }
-        public static bool ValidateNotNull(DglEntryLineColor lineColor)
+        public static bool ValidateNotNull(this DglEntryLineColor lineColor)
         {
             if (IsNoValue(lineColor.Text))
             {
@@ -2356,11 +2371,11 @@ namespace BrasaRex.Views.DigitalLending
             }
             return true;
         }
-        public static bool ValidateNotNullWithoutRedLine(DglEntryLineColor lineColor)
+        public static bool ValidateNotNullWithoutRedLine(this DglEntryLineColor lineColor)
         {
             return !IsNoValue(lineColor.Text);
         }
-        public static bool ValidateNotNull(DglBindablePicker lineColor)
+        public static bool ValidateNotNull(this DglBindablePicker lineColor)
         {
             if (SelectOptionModel.IsOptionOfNullOrPleaseSelect(ObjToStr(lineColor.SelectedItem)))
             {
@@ -2369,7 +2384,7 @@ namespace BrasaRex.Views.DigitalLending
             }
             return true;
         }
-        public static bool ValidateNotNullWithoutRedLine(DglBindablePicker lineColor)
+        public static bool ValidateNotNullWithoutRedLine(this DglBindablePicker lineColor)
         {
             return !SelectOptionModel.IsOptionOfNullOrPleaseSelect(ObjToStr(lineColor.SelectedItem));
         }
@@ -2450,7 +2465,7 @@ namespace BrasaRex.Views.DigitalLending
         /// "1-2345-67890-12-3". Existing dashes are removed first, so formatting twice gives the
         /// same result.
         /// </summary>
-        public static string FormatCitizenID(string citizen)
+        public static string FormatCitizenID(this string citizen)
         {
             try
             {

@@ -111,7 +111,7 @@ namespace BrasaRex.Views.DigitalLending
         /// equals "Bang kok". Returns defaultIndex when there is no match, either input is null or
         /// the loop throws.
         /// </summary>
-        public static int IndexOfDisplay(IList<string> nameList, SelectOptionModel option, int defaultIndex)
+        public static int IndexOfDisplay(IList<string> nameList, SelectOptionModel option, int defaultIndex = 0)
         {
             int index = defaultIndex;
             try

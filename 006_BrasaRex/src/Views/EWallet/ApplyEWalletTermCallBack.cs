@@ -25,7 +25,7 @@ namespace BrasaRex.Views.EWallet
             Task.Run(async () =>
             {
                 AccountBankEntity accBank = new AccountBankEntity();
-                accBank = await connection.PreApplyEWallet();
+                accBank = await connection.PreApplyEWallet(null, null);
 
                 FullWaitingSign.RemoveWaitingSign(page);
 

@@ -20,7 +20,7 @@ using BrasaRex.Views.Payment;
 
 namespace BrasaRex.Views.Favorite
 {
-    public class FavoriteExtention
+    public static class FavoriteExtention
     {
         /// <summary>
         /// Returns true only when the code is one of the listed entries, compared exactly, so "2"
@@ -62,7 +62,7 @@ namespace BrasaRex.Views.Favorite
             return value;
         }
 
-        public static ImageSource GetImageFromBankCode(string bankCode)
+        public static ImageSource GetImageFromBankCode(this string bankCode)
         {
             // Only bank "011" has a second icon, used when the isTTB setting is on; every other
             // code maps straight to "bank_<code>.png".

@@ -103,7 +103,7 @@ namespace BrasaRex.Views.KYCReview
                                 null,
                                 KYCReviewResources.kyc_fail_header, 
                                 KYCReviewResources.kyc_done,
-                                TravelCardResources.card_apply_alert_failed_image, NextPageMode.ToOverview, allowUpdateNextPageMode: true);
+                                TravelCardResources.card_apply_alert_failed_image, NextPageMode.ToOverview);
 
                             await Navigation.PushAsync(new CardApplyErrorPage(card));
                         }

@@ -7,6 +7,8 @@ namespace BrasaRex.Views.Locate
 	{
 		private sealed partial class LocationCellTemplate
 		{
+			internal LocateUsPage root;
+
 			/// <summary>
 			/// Builds one list row in code: icon, tappable name/address block, tappable directions
 			/// block with distance, and a divider. Each call returns a new ViewCell, so rows never

@@ -12,6 +12,8 @@ namespace BrasaRex.Views.Locate
     {
         private sealed partial class fow
         {
+            internal LocateUsPage root;
+
             /// <summary>
             /// Builds one list row as a ViewCell; the binding paths LocationImage, CustomName,
             /// CustomAddress and Distance are resolved against each row's BindingContext.

@@ -31,5 +31,14 @@ namespace BrasaRex.Views.Locate
             ONCENTER,
             ONTOP
         }
+        /// <summary>
+        /// LocateEntity.LocationType values: 1 branch, 2 ATM, 3 center (shown as a branch).
+        /// </summary>
+        private enum LOCATION_TYPE
+        {
+            BRANCH = 1,
+            ATM = 2,
+            CENTER = 3
+        }
     }
 }

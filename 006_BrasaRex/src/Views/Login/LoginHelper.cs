@@ -439,7 +439,7 @@ namespace BrasaRex.Views.Login
             {
                 // The current page is removed so the user cannot go back to PIN verification after
                 // the OTP is sent.
-                await GoToOtpPage(page, verifyResult, new LoginPinInactiveOTPCallback(isD4v: false, userType: userType), isRemoveCurrentPage:true);
+                await GoToOtpPage(page, verifyResult, new LoginPinInactiveOTPCallback(isFlowCASAWOCard: false, userType: userType), isRemoveCurrentPage:true);
             }
         }
 

@@ -11,6 +11,7 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using BrasaRex.Views.KSE;
+using NotConverter = BrasaRex.Services.Converter.NotConverter;
 
 namespace BrasaRex.Views.Login
 {

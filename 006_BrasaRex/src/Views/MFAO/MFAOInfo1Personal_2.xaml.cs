@@ -19,6 +19,156 @@ namespace BrasaRex.Views.MFAO
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MFAOInfo1Personal_2 : ContentPage
     {
+        #region Page state
+        public CustInfoBusEntity CustInfo;
+        public AccountList AccountList;
+        public MasterDataList LOVData;
+        public MFAOFullAddress FullAddress = new MFAOFullAddress();
+        public ResultEntity statusTransactionState;
+        private int transactionID = 4;
+
+        // ListOfValueID of the "other" entry in each master data list; choosing it opens the
+        // matching free-text field or country picker.
+        private const string OccupationOtherCode = "99";
+        private const string BusinessTypeOtherCode = "99";
+        private const string SourceOfIncomeOtherCode = "99";
+        private const string CountryOfIncomeOtherCode = "99";
+
+        public ObservableCollection<string> StatusOptionList { get; set; }
+        public ObservableCollection<string> OccupationOptionList { get; set; }
+        public ObservableCollection<string> PositionNameOptionList { get; set; }
+        public ObservableCollection<string> TypeOfBizOptionList { get; set; }
+        public ObservableCollection<string> GroupOfWorkPlaceBusinessOptionList { get; set; }
+        public ObservableCollection<string> WorkPlaceBusinessOptionList { get; set; }
+        public ObservableCollection<string> IncomeOptionList { get; set; }
+        public ObservableCollection<string> CountryOfIncomeOptionList { get; set; }
+        public ObservableCollection<string> SourceOfIncomeOptionList { get; set; }
+        public ObservableCollection<string> AllCountryList { get; set; }
+
+        private string _txtPositionName;
+        public string TxtPositionName
+        {
+            get { return _txtPositionName; }
+            set
+            {
+                _txtPositionName = value;
+                OnPropertyChanged("TxtPositionName");
+            }
+        }
+        private string _txtPersonalWorkPlaceName;
+        public string TxtPersonalWorkPlaceName
+        {
+            get { return _txtPersonalWorkPlaceName; }
+            set
+            {
+                _txtPersonalWorkPlaceName = value;
+                OnPropertyChanged("TxtPersonalWorkPlaceName");
+            }
+        }
+        private string _txtPersonalOccupationOther;
+        public string TxtPersonalOccupationOther
+        {
+            get { return _txtPersonalOccupationOther; }
+            set
+            {
+                _txtPersonalOccupationOther = value;
+                OnPropertyChanged("TxtPersonalOccupationOther");
+            }
+        }
+        private string _txtPersonalTypeOfBizOther;
+        public string TxtPersonalTypeOfBizOther
+        {
+            get { return _txtPersonalTypeOfBizOther; }
+            set
+            {
+                _txtPersonalTypeOfBizOther = value;
+                OnPropertyChanged("TxtPersonalTypeOfBizOther");
+            }
+        }
+        private string _txtPersonalSourceOfIncomeOther;
+        public string TxtPersonalSourceOfIncomeOther
+        {
+            get { return _txtPersonalSourceOfIncomeOther; }
+            set
+            {
+                _txtPersonalSourceOfIncomeOther = value;
+                OnPropertyChanged("TxtPersonalSourceOfIncomeOther");
+            }
+        }
+        private string _txtPersonalIncome;
+        public string TxtPersonalIncome
+        {
+            get { return _txtPersonalIncome; }
+            set
+            {
+                _txtPersonalIncome = value;
+                OnPropertyChanged("TxtPersonalIncome");
+            }
+        }
+        private string _txtPersonalIncome2;
+        public string TxtPersonalIncome2
+        {
+            get { return _txtPersonalIncome2; }
+            set
+            {
+                _txtPersonalIncome2 = value;
+                OnPropertyChanged("TxtPersonalIncome2");
+            }
+        }
+        private int? _txtPersonalOccupationFlagType;
+        public int? TxtPersonalOccupationFlagType
+        {
+            get { return _txtPersonalOccupationFlagType; }
+            set
+            {
+                _txtPersonalOccupationFlagType = value;
+                OnPropertyChanged("TxtPersonalOccupationFlagType");
+            }
+        }
+        private int? _txtPersonalOccupationFlagAddress;
+        public int? TxtPersonalOccupationFlagAddress
+        {
+            get { return _txtPersonalOccupationFlagAddress; }
+            set
+            {
+                _txtPersonalOccupationFlagAddress = value;
+                OnPropertyChanged("TxtPersonalOccupationFlagAddress");
+            }
+        }
+        private bool _positionDepartmentName;
+        public bool PositionDepartmentName
+        {
+            get { return _positionDepartmentName; }
+            set
+            {
+                _positionDepartmentName = value;
+                OnPropertyChanged("PositionDepartmentName");
+            }
+        }
+        private string _txtCountryIncomeOther;
+        public string TxtCountryIncomeOther
+        {
+            get { return _txtCountryIncomeOther; }
+            set
+            {
+                _txtCountryIncomeOther = value;
+                OnPropertyChanged("TxtCountryIncomeOther");
+            }
+        }
+        #endregion
+
+        public MFAOInfo1Personal_2(CustInfoBusEntity CustInfo, MFAOInfoEntity MFAOInfo, MasterDataList LOVData, AccountList AccountList)
+        {
+            InitializeComponent();
+            NavigationPage.SetHasNavigationBar(this, false);
+            BindingContext = this;
+            this.CustInfo = CustInfo;
+            this.MFAOInfo = MFAOInfo;
+            this.LOVData = LOVData;
+            this.AccountList = AccountList;
+            SetDropdownList();
+        }
+
         #region Function SetDropdownList
         private void SetDropdownList()
         {

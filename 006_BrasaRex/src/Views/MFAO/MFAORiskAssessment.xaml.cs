@@ -1,4 +1,5 @@
 using BrasaRex.DTO;
+using BrasaRex.Views.Custom;
 using BrasaRex.Services;
 using BrasaRex.Resources;
 using BrasaRex.SAL;

@@ -524,7 +524,7 @@ namespace BrasaRex.Views.MutualFund
                             MutualFundCutomerList mfList = new MutualFundCutomerList();
                             RoboFundList mfListRecommend = new RoboFundList();
 
-                            AccountList response = await PrinoMex.Current.Connection.ListAccountInquiryByAccType((int)AccType.type_mutual, true);
+                            AccountList response = await PrinoMex.Current.Connection.ListAccountInquiryByAccType((int)AccountType.Mutual_Fund, true);
 
                             graphRecommend = await PrinoMex.Current.Connection.GetCustomerDataNewWealth();
                             // Recommended funds are only requested for a customer whose data
@@ -607,7 +607,7 @@ namespace BrasaRex.Views.MutualFund
                             // fetched even when the version check then fails.
                             response = await PrinoMex.Current.Connection.CheckVersionMFNewWeal(CheckVersionMFNW.RECOMMEND);
 
-                            AccountList resAcc = await PrinoMex.Current.Connection.ListAccountInquiryByAccType((int)AccType.type_mutual, true);
+                            AccountList resAcc = await PrinoMex.Current.Connection.ListAccountInquiryByAccType((int)AccountType.Mutual_Fund, true);
                             // The first argument picks which published content set to load; the
                             // variable names tie sets 1, 2 and 3 to the banner, recommended funds
                             // and recommended tax funds. The second argument is 10 in each call.
@@ -762,7 +762,7 @@ namespace BrasaRex.Views.MutualFund
                             // The first mutual fund account returned is the one passed to the next
                             // page. The same rule applies to the history, benefits and dividend
                             // items.
-                            AccountList response = await PrinoMex.Current.Connection.ListAccountInquiryByAccType((int)AccType.type_mutual, true);
+                            AccountList response = await PrinoMex.Current.Connection.ListAccountInquiryByAccType((int)AccountType.Mutual_Fund, true);
                             Custom.FullWaitingSign.RemoveWaitingSign(currentPage);
                             if (response.IsError())
                             {
@@ -798,7 +798,7 @@ namespace BrasaRex.Views.MutualFund
                         Task.Run(async () =>
                         {
                             Custom.FullWaitingSign.ShowWaitingSign(currentPage);
-                            AccountList response = await PrinoMex.Current.Connection.ListAccountInquiryByAccType((int)AccType.type_mutual, true);
+                            AccountList response = await PrinoMex.Current.Connection.ListAccountInquiryByAccType((int)AccountType.Mutual_Fund, true);
                             Custom.FullWaitingSign.RemoveWaitingSign(currentPage);
                             if (response.IsError())
                             {
@@ -834,7 +834,7 @@ namespace BrasaRex.Views.MutualFund
                         Task.Run(async () =>
                         {
                             Custom.FullWaitingSign.ShowWaitingSign(currentPage);
-                            AccountList response = await PrinoMex.Current.Connection.ListAccountInquiryByAccType((int)AccType.type_mutual, true);
+                            AccountList response = await PrinoMex.Current.Connection.ListAccountInquiryByAccType((int)AccountType.Mutual_Fund, true);
                             Custom.FullWaitingSign.RemoveWaitingSign(currentPage);
                             if (response.IsError())
                             {
@@ -999,7 +999,7 @@ namespace BrasaRex.Views.MutualFund
                         Task.Run(async () =>
                         {
                             Custom.FullWaitingSign.ShowWaitingSign(currentPage);
-                            AccountList response = await PrinoMex.Current.Connection.ListAccountInquiryByAccType((int)AccType.type_mutual, true);
+                            AccountList response = await PrinoMex.Current.Connection.ListAccountInquiryByAccType((int)AccountType.Mutual_Fund, true);
                             Custom.FullWaitingSign.RemoveWaitingSign(currentPage);
                             if (response.IsError())
                             {

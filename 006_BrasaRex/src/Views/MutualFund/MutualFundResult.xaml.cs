@@ -30,6 +30,50 @@ namespace BrasaRex.Views.MutualFund
 {
     public partial class MutualFundResult : ContentPage
     {
+        private MutualFundInfoEntity _fundEntity;
+        private TransactionFundEntity _tranfundEntity;
+        private ImageSource _fromAccountImageSource;
+        private ImageSource _fromAccountDefaultImageSource;
+        private ImageSource _fromAccountUrlImageSource;
+        private ImageSource _toAccountImageSource;
+        private bool _isRSPMutualFund;
+        private bool _isEditRSPMutualFund;
+        private bool loading;
+        private bool saving;
+        private bool saved;
+        private bool manualSaved;
+        private bool isShare;
+        private string fileUrl;
+
+        public string headerText { get; set; }
+        public string headerDate { get; set; }
+
+        public string ActionSaveText { get; set; }
+
+        public MutualFundResult(MutualFundInfoEntity fundEntity, TransactionFundEntity tranfundEntity, ImageSource fromAccountImageSource, ImageSource toAccountImageSource, bool isRSPMutualFund = false, bool isEditRSPMutualFund = false)
+            : this(fundEntity, tranfundEntity, fromAccountImageSource, null, null, toAccountImageSource, isRSPMutualFund, isEditRSPMutualFund)
+        {
+        }
+
+        /// <summary>
+        /// isRSPMutualFund shows the regular investment plan result; isEditRSPMutualFund marks an
+        /// edit of an existing plan.
+        /// </summary>
+        public MutualFundResult(MutualFundInfoEntity fundEntity, TransactionFundEntity tranfundEntity, ImageSource fromAccountImageSource, ImageSource fromAccountDefaultImageSource, ImageSource fromAccountUrlImageSource, ImageSource toAccountImageSource, bool isRSPMutualFund, bool isEditRSPMutualFund)
+        {
+            InitializeComponent();
+            NavigationPage.SetHasNavigationBar(this, false);
+            _fundEntity = fundEntity;
+            _tranfundEntity = tranfundEntity;
+            _fromAccountImageSource = fromAccountImageSource;
+            _fromAccountDefaultImageSource = fromAccountDefaultImageSource;
+            _fromAccountUrlImageSource = fromAccountUrlImageSource;
+            _toAccountImageSource = toAccountImageSource;
+            _isRSPMutualFund = isRSPMutualFund;
+            _isEditRSPMutualFund = isEditRSPMutualFund;
+            BindingContext = this;
+        }
+
         protected override void OnAppearing()
         {
             base.OnAppearing();

@@ -9,6 +9,7 @@ using BrasaRex.SAL;
 using BrasaRex.Services;
 using BrasaRex.Views.Account;
 using BrasaRex.Views.Custom;
+using BrasaRex.Views.Schedule;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using System.Globalization;
@@ -440,6 +441,62 @@ namespace BrasaRex.Views.MutualFund
         public string rspFundCode;
         public ObservableCollection<ScheduleRowItem> rspList { get; set; }
         public RSPMutualFund.RSPMutualFundList RSPMutualFundList { get; set; }
+
+        bool isFundLoaded;
+
+        /// <summary>
+        /// Shows the funds of a loaded list; later loads pass isFundLoaded so the service knows
+        /// the list is already on screen.
+        /// </summary>
+        void parsingList(MutualFundInfoList list)
+        {
+            if (list == null || list.FundInfo == null)
+                return;
+            mfList = list;
+            checkMFInfo();
+            Device.BeginInvokeOnMainThread(() =>
+            {
+                mutualfundList = new ObservableCollection<MutualFundInfoEntity>(mfList.FundInfo);
+                OnPropertyChanged(nameof(mutualfundList));
+            });
+            isFundLoaded = true;
+        }
+
+        ObservableCollection<ScheduleRowItem> ConvertScheduleListToScheduleRowItem(RSPMutualFund.RSPMutualFundList list)
+        {
+            var rows = new ObservableCollection<ScheduleRowItem>();
+            foreach (var record in list.RSPMutualFund)
+            {
+                rows.Add(new ScheduleRowItem
+                {
+                    FundCode = record.FundCode,
+                    FundName = PrinoMex.Current.Language == "en" ? record.FundNameEN : record.FundNameTH,
+                    Amount = record.Amount,
+                    Unit = record.Unit,
+                    ScheduleDisplay = GetScheduleDisplay(record),
+                    AccountNo = AccountUtils.GetTypeMaskAccount(record.WithdrawAcct),
+                    Entity = record
+                });
+            }
+            return rows;
+        }
+
+        /// <summary>Fills the savings-plan list from RSPMutualFundList and shows it.</summary>
+        void SetUpRSPData()
+        {
+            foreach (var row in ConvertScheduleListToScheduleRowItem(RSPMutualFundList))
+            {
+                rspList.Add(row);
+            }
+            CheckIsVisible("LblNoDataTabBuy", false);
+            CheckIsVisible("listDataFundRSP", true);
+        }
+
+        void SetUpNoData()
+        {
+            CheckIsVisible("listDataFundRSP", false);
+            CheckIsVisible("LblNoDataTabBuy", true);
+        }
 
         /// <summary>
         /// Fixed en-US culture, so numbers and dates format the same whatever the device language.

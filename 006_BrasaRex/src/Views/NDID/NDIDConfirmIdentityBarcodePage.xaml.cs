@@ -1,4 +1,5 @@
 using BrasaRex.Resources;
+using BrasaRex.Views.Custom;
 using BrasaRex.SAL;
 using BrasaRex.Services;
 using BrasaRex.DTO;

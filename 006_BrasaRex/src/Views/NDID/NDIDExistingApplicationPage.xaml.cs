@@ -206,7 +206,7 @@ namespace BrasaRex.Views.NDID
                                 NDIDUtils.ResetLanguage(page);
 
                                 PrinoMex.Current.ClearNDIDData();
-                                if (PrinoMex.Current.CurrentFlowName == (int)FlowEnum.Use)
+                                if (PrinoMex.Current.CurrentFlowName == PrinoMex.CFName.NewUser)
                                 {
                                     PrinoMex.Current.FlagFlowNew = false;
                                 }

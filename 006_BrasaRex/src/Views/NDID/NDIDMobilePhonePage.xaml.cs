@@ -305,7 +305,7 @@ namespace BrasaRex.Views.NDID
 
 							if (NDIDUtils.IsMockMode)
 							{
-								await page.Navigation.PushAsync(new MockMode());
+								await page.Navigation.PushAsync(new MockMode(false));
 							}
 							else
 							{

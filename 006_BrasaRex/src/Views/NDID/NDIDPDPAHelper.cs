@@ -49,6 +49,7 @@ namespace BrasaRex.Views.NDID
             Default = 4,
             Statement = 5,
             Stock = 6,
+            NewCasa = 7,
         }
 
         /// <summary>

@@ -168,7 +168,7 @@ public partial class NDIDPDPAPrivacyPage : global::Xamarin.Forms.ContentPage {
                                     if (!NDIDUtils.IsMockMode) {
                                         await Navigation.PushAsync(new NDIDStepsPage());
                                     } else {
-                                        await Navigation.PushAsync(new MockMode());
+                                        await Navigation.PushAsync(new MockMode(false));
                                     }
                                 }
                             });
@@ -180,7 +180,7 @@ public partial class NDIDPDPAPrivacyPage : global::Xamarin.Forms.ContentPage {
                                     if (!NDIDUtils.IsMockMode) {
                                         await Navigation.PushAsync(new NDIDMobilePhonePage());
                                     } else {
-                                        await Navigation.PushAsync(new MockMode());
+                                        await Navigation.PushAsync(new MockMode(false));
                                     }
                                 }
                             });

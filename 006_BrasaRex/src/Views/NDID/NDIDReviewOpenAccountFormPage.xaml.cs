@@ -18,6 +18,64 @@ namespace BrasaRex.Views.NDID
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class NDIDReviewOpenAccountFormPage : ContentPage
     {
+        NDIDGetReviewAppEntity getReviewApp;
+        int confirmFlow = 0;
+        bool dataLoaded = false;
+
+        public NDIDReviewOpenAccountFormPage()
+        {
+            InitializeComponent();
+        }
+
+        protected override async void OnAppearing()
+        {
+            base.OnAppearing();
+            if (dataLoaded)
+                return;
+
+            FullWaitingSign.ShowWaitingSign(this);
+            getReviewApp = await PrinoMex.Current.Connection.GetReviewApp(PrinoMex.Current.NDIDTransactionID, PrinoMex.Current.NDIDGuidTransactionID);
+            FullWaitingSign.RemoveWaitingSign(this);
+            if (getReviewApp.IsError())
+            {
+                if (getReviewApp.IsUnsuccessPage == true)
+                    await NavigationUtils.PushAndRemoveNavigationStack(this, new NDIDUnsuccessPage(getReviewApp), 0);
+                else
+                    await ErrorUtils.ShowErrorDialog(this, getReviewApp);
+                return;
+            }
+            loadData();
+        }
+
+        async void EditButton_Clicked(object sender, EventArgs e)
+        {
+            await Navigation.PopAsync();
+        }
+
+        /// <summary>
+        /// As on the existing-customer form (NDIDExistingOpenAccountCusInfoPage): confirmFlow 1 goes
+        /// straight to the selfie step, any other value asks for the PIN first (MyOTPCallback).
+        /// </summary>
+        async void ConfirmButton_Clicked(object sender, EventArgs e)
+        {
+            if (!dataLoaded)
+                return;
+
+            if (confirmFlow == 1)
+            {
+                if (!PrinoMex.IsProductionBuild && NDIDUtils.IsMockTest)
+                    await Navigation.PushAsync(new MockSelfie(false));
+                else
+                    await Navigation.PushAsync(new NDIDOpenAccountSelfiePage());
+            }
+            else
+            {
+                ConfirmOTPNewPage confirmPage = new ConfirmOTPNewPage(StringResources.button_back, StringResources.OTPBox_LoginPin, "", new MyOTPCallback(this), SyrorelOTPBox.OTPFlow.PIN);
+                confirmPage.BackgroundColor = Color.White;
+                await Navigation.PushAsync(confirmPage);
+            }
+        }
+
         async void loadData()
         {
             try

@@ -1,4 +1,5 @@
 using System;
+using BrasaRex.DTO;
 using System.Reflection;
 using BrasaRex.Base;
 using BrasaRex.Resources;

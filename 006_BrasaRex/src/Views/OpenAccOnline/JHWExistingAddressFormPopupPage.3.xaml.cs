@@ -1,7 +1,4 @@
-using BrasaRex.ViewModel.OpenAccOnline;
 using BrasaRex.Views.Custom;
-using OpenAccOnline.API.Model;
-using OpenAccOnline.API.Model.JHW;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -179,7 +179,7 @@ namespace BrasaRex.Views.OpenAccOnline
             TapGestureRecognizer spanGesture = new TapGestureRecognizer();
             spanGesture.Tapped += (sender, e) =>
             {
-                this.Navigation.PushModalAsync(new JHWConsentRemarkPage(remarkHeader, remarkBody));
+                this.Navigation.PushModalAsync(new ZENDEREXConsentRemarkPage(remarkHeader, remarkBody));
             };
             AddConsentLink(layout, caption, spanGesture, automationIdSuffix);
         }

@@ -14,16 +14,16 @@ namespace BrasaRex.Views.OpenAccOnline
         const bool DYNAMIC_FONT = false;
 
         private TapGestureRecognizer _tapGestureRecognizer;
-        private ZENDEREXDebitcardMenu _menu;
+        private JHWDebitcardMenu _menu;
         private CustomLabel _text;
         private Image _icon;
 
         public TapGestureRecognizer TapGesture { get => _tapGestureRecognizer; set => _tapGestureRecognizer = value; }
-        public ZENDEREXDebitcardMenu Menu => _menu;
+        public JHWDebitcardMenu Menu => _menu;
         public CustomLabel Text { get => _text; set => _text = value; }
         public Image Icon { get => _icon; set => _icon = value; }
 
-        public ZENDEREXDebitcardCustomMenu(ZENDEREXDebitcardMenu menu, ZENDEREXCardStatus cardStatus, int topMargin = 16, bool isLastRow = false)
+        public ZENDEREXDebitcardCustomMenu(JHWDebitcardMenu menu, JHWCardStatus cardStatus, int topMargin = 16, bool isLastRow = false)
         {
             _menu = menu;
             // The lower-cased enum name keys both the embedded icon and the caption string, e.g.

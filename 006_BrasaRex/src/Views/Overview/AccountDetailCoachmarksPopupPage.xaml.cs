@@ -39,7 +39,7 @@ namespace BrasaRex.Views.Overview
             // Sent after the pop so the next screen shows its coachmark once this overlay is
             // leaving.
             MessagingCenter.Send<object>(Application.Current.MainPage, "invoke-2nd-coachmark");
-            MutualFund.MutualFundOverview.MainWay = false;
+            BrasaRex.Views.MutualFund.MutualFundOverview.MainWay = false;
             //  Sends a shared "notification".
             MessagingCenter.Send<object>(this, "New-Suit-coachmark");
 

@@ -17,9 +17,7 @@ using Xamarin.Forms;
 using BrasaRex.Views.Custom;
 using System.Globalization;
 using Rg.Plugins.Popup.Extensions;
-using static BrasaRex.Models.CheckmoveStepObject;
 using BrasaRex.Models;
-using static BrasaRex.Views.Loan.LoanAccount.ChildApplicationHistoryDetail;
 
 namespace BrasaRex.Views.Overview
 {

@@ -34,7 +34,6 @@ using BrasaRex.Views.Transfer.CashWithDrawal;
 using Newtonsoft.Json;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static BrasaRex.Views.CreditCard.BillingStatementSelectPeriodPage;
 using static BrasaRex.Views.Transfer.BillPaymentTransferPageCallback;
 
 namespace BrasaRex.Views.Overview

@@ -571,7 +571,7 @@ namespace BrasaRex.Views.Overview
                 {
                     // Rows are ordered with BinnoComparer before insert, so the table and the list
                     // read back later follow that order.
-                    cardFaceListForDB.CardFaceListResult.Sort(new BinnoComparer());
+                    cardFaceListForDB.CardFaceListResult.Sort(new BrasaRex.Views.Common.BinnoComparer());
                     if (cardFace == null)
                     {
                         // Full load: each entity in the list is written, whatever its ActionType

@@ -17,8 +17,6 @@ using BrasaRex.Views.Dashboard;
 using BrasaRex.Views.DigitalLending;
 using BrasaRex.Views.HotMenu;
 using BrasaRex.Views.Notification;
-using Auth = BrasaRex.Views.Authentications;
-using Tran = BrasaRex.Views.Transactions;
 using BrasaRex.Views.MenuWebview;
 using BrasaRex.Views.Onboarding;
 using BrasaRex.Views.ServicesV4;
@@ -29,7 +27,6 @@ using Rg.Plugins.Popup.Pages;
 using Plugin.Permissions.Abstractions;
 using BrasaRex.Utils;
 using Xamarin.Essentials;
-using static BrasaRex.Views.Dashboard.ButtonShowStatus;
 using Permissions = Xamarin.Essentials.Permissions;
 using BrasaRex.Helpers;
 

@@ -7,7 +7,7 @@ using BrasaRex.SAL;
 using BrasaRex.Views.Custom;
 using BrasaRex.DTO.PDPA;
 using Xamarin.Forms;
-using static BrasaRex.DTO.PDPA.PDPAHelper;
+using static BrasaRex.Views.PDPA.PDPAHelper;
 using static BrasaRex.Views.Custom.SyrorelBackNavigationBar;
 using Xamarin.Forms.Xaml;
 using BrasaRex.Resources;

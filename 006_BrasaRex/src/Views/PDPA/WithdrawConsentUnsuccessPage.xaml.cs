@@ -1,4 +1,5 @@
 using BrasaRex.Services;
+using BrasaRex.DTO;
 using System;
 using Xamarin.Forms;
 

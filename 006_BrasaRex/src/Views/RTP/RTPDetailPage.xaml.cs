@@ -3,7 +3,6 @@ using BrasaRex.DTO.Struct;
 using BrasaRex.Resources;
 using BrasaRex.SAL;
 using BrasaRex.Services;
-using BrasaRex.Views.Account;
 using BrasaRex.Views.Custom;
 using BrasaRex.Views.Maintenance;
 using BrasaRex.Views.TransactionLimit;

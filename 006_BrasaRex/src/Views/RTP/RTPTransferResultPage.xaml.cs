@@ -13,6 +13,10 @@ namespace BrasaRex.Views.RTP
 {
 	public partial class RTPTransferResultPage : ContentPage
     {
+        AbsoluteLayout ReceiptView;
+        CustomFrame MainFrame;
+        AbsoluteLayout MainAction;
+
         StackLayout ReceiptMainContent;
         Label ReceiptHeaderLabel;
         Label ReceiptTransactionDateLabel;

@@ -14,7 +14,6 @@ using Xamarin.Forms.Xaml;
 using ZXing;
 using ZXing.Common;
 using ZXing.Mobile;
-using static BrasaRex.Views.RTP.RTPSwipeDownRequestAction;
 
 namespace BrasaRex.Views.RTP
 {

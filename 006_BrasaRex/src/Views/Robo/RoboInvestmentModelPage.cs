@@ -8,7 +8,6 @@ using BrasaRex.DTO;
 using BrasaRex.Models;
 using BrasaRex.SAL;
 using BrasaRex.Services;
-using static BrasaRex.DTO.Enum;
 using static BrasaRex.SAL.PrinoMex;
 using System.Net.Http;
 

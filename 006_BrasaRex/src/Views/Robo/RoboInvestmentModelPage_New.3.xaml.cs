@@ -1,5 +1,4 @@
 using BrasaRex.Core.Cache;
-using BrasaRex.Core.Constants;
 using BrasaRex.Core.Utils;
 using BrasaRex.Custom.Loading;
 using BrasaRex.DTO;

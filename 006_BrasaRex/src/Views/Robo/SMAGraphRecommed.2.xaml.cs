@@ -7,7 +7,6 @@ using Newtonsoft.Json;
 using BrasaRex.SAL;
 using BrasaRex.Services;
 using BrasaRex.DTO;
-using static BrasaRex.Utils.FontName;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Rg.Plugins.Popup.Extensions;

@@ -11,6 +11,19 @@ namespace BrasaRex.Views.Robo
 {
 	public partial class SMAYourInvestment : ContentPage
 	{
+		StackLayout stFundGroup;
+		CustomWebView WebView;
+		Label DataValue1;
+		Label TextDataValue1;
+		Label DataValue2;
+		Label TextDataValue2;
+		Label DataValue3;
+		Label TextDataValue3;
+		Label DataValue4;
+		Label TextDataValue4;
+		Label DataValue5;
+		Label TextDataValue5;
+
 		Grid mainLayout;
 		StackLayout GainLoss;
 		Button GainLossPer;

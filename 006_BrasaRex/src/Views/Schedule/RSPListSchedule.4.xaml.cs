@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using BrasaRex.DTO;
 using BrasaRex.DTO.RSPMutualFund;
 using BrasaRex.Resources;
 using BrasaRex.SAL;

@@ -4,6 +4,14 @@ namespace BrasaRex.Views.Schedule
 {
     public partial class RSPListSchedule : ContentPage
     {
+		/// <summary>
+		/// The row template of the schedule list, built by aro.
+		/// </summary>
+		private object LoadScheduleItemTemplate()
+		{
+			return new aro().LoadDataTemplate();
+		}
+
 		private sealed partial class aro
 		{
 			/// <summary>

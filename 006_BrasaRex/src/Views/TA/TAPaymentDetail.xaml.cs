@@ -7,7 +7,6 @@ using System;
 using System.Text;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static BrasaRex.ViewModels.TAPageViewModel;
 
 namespace BrasaRex.Views.TA
 {

@@ -13,6 +13,11 @@ namespace BrasaRex.Views.TA
 {
     public partial class TAResult : ContentPage
     {
+        AbsoluteLayout ReceiptView;
+        CustomFrame MainFrame;
+        AbsoluteLayout MainAction;
+        Button DoneButton;
+
         StackLayout ReceiptMainContent;
         Label ReceiptHeaderLabel;
         Label ReceiptTransactionDateLabel;

@@ -8,7 +8,6 @@ using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using BrasaRex.Views;
-using BrasaRex.Views.Account;
 using BrasaRex.DTO;
 
 namespace BrasaRex.Views.TA

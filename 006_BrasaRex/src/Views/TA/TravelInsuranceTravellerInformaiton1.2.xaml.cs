@@ -11,7 +11,6 @@ using BrasaRex.SAL;
 using BrasaRex.Views.DigitalLending;
 using SQLite;
 
-using BrasaRex.Views.Account;
 using BrasaRex.Views;
 using BrasaRex.DTO;
 using BrasaRex.Views.Custom;
@@ -476,7 +475,7 @@ namespace BrasaRex.Views.TA
 				// computed for today or earlier.
 				if (TxtPersonalBirthdate <= DateTime.Now.Date)
 				{
-					var Age = new Age(birthDate, DateTime.Now.Date);
+					var Age = new BrasaRex.Services.Age(birthDate, DateTime.Now.Date);
 					int Years = Age.Years;
 					int Months = Age.Months;
 					int Days = Age.Days;
@@ -521,7 +520,7 @@ namespace BrasaRex.Views.TA
 		async Task<bool> Warning()
 		{
 			bool chooseResult = true;
-			var Age = new Age(TxtPersonalBirthdate.Value, DateTime.Now.Date);
+			var Age = new BrasaRex.Services.Age(TxtPersonalBirthdate.Value, DateTime.Now.Date);
 			int Years = Age.Years;
 			int Months = Age.Months;
 			int Days = Age.Days;

@@ -15,7 +15,6 @@ using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static BrasaRex.Views.Custom.CommonMethodPopup;
 
 namespace BrasaRex.Views.TA
 {
@@ -644,18 +643,12 @@ namespace BrasaRex.Views.TA
         private async Task SetDropDownList()
         {
             //set data source title benefit
-            var listTitle = new List<TabPicker>()
+            // (TabPicker, a key/value class of the missing CommonMethodPopup, is replaced by
+            // KeyValuePair.)
+            var listTitle = new List<KeyValuePair<string, string>>()
             {
-                new TabPicker()
-                {
-                    Key = "M",
-                    Value = TAResources.Sir
-                },
-                new TabPicker()
-                {
-                    Key = "F",
-                    Value = TAResources.Lady
-                }
+                new KeyValuePair<string, string>("M", TAResources.Sir),
+                new KeyValuePair<string, string>("F", TAResources.Lady)
             };
 
             foreach (var item in listTitle)

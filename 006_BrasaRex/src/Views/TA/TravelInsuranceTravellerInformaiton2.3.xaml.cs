@@ -2,7 +2,6 @@
 #pragma warning disable CS4014
 
 using BrasaRex.DTO;
-using BrasaRex.Mobile.Account;
 using BrasaRex.Resources;
 using BrasaRex.SAL;
 using BrasaRex.Views.Custom;
@@ -16,7 +15,6 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using static BrasaRex.DTO.ActionType;
-using static BrasaRex.DTO.FirebaseCloudMessageSettings;
 
 
 namespace BrasaRex.Views.TA
@@ -464,7 +462,7 @@ namespace BrasaRex.Views.TA
                 // A birth date later than today is out of range.
                 if(TxtPersonalBirthdate <= DateTime.Now.Date)
                 {
-                    Age age = new Age(birthDate, DateTime.Now.Date);
+                    BrasaRex.Services.Age age = new BrasaRex.Services.Age(birthDate, DateTime.Now.Date);
                     int years = age.Years;
                     int months = age.Months;
                     int days = age.Days;
@@ -506,7 +504,7 @@ namespace BrasaRex.Views.TA
         private async Task<bool> Warning()
         {
             bool confirm = true;
-            Age age = new Age(TxtPersonalBirthdate.Value, DateTime.Now.Date);
+            BrasaRex.Services.Age age = new BrasaRex.Services.Age(TxtPersonalBirthdate.Value, DateTime.Now.Date);
             int years = age.Years;
             int months = age.Months;
             int days = age.Days;

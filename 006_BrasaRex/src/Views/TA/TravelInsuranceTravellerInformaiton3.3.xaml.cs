@@ -448,7 +448,7 @@ namespace BrasaRex.Views.TA
                 // outside the allowed band.
                 if (TxtPersonalBirthdate <= DateTime.Now.Date)
                 {
-                    Age age = new Age(birthDate, DateTime.Now.Date);
+                    BrasaRex.Services.Age age = new BrasaRex.Services.Age(birthDate, DateTime.Now.Date);
 
                     int year = age.Years;
                     int month = age.Months;
@@ -487,7 +487,7 @@ namespace BrasaRex.Views.TA
         private async Task<bool> Warning()
         {
             bool tempdata = true;
-            Age age = new Age(TxtPersonalBirthdate.Value, DateTime.Now.Date);
+            BrasaRex.Services.Age age = new BrasaRex.Services.Age(TxtPersonalBirthdate.Value, DateTime.Now.Date);
 
             int year = age.Years;
             int month = age.Months;

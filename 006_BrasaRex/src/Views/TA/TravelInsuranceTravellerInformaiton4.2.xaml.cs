@@ -483,7 +483,7 @@ namespace BrasaRex.Views.TA
                 //validate
                 if (TxtPersonalBirthdate <= DateTime.Now.Date)
                 {
-                    Age Age = new Age(birthDate, DateTime.Now.Date);
+                    BrasaRex.Services.Age Age = new BrasaRex.Services.Age(birthDate, DateTime.Now.Date);
                     int Ageyears = Age.Years;
                     int Agemonths = Age.Months;
                     int Agedays = Age.Days;
@@ -530,7 +530,7 @@ namespace BrasaRex.Views.TA
         private async Task<Boolean> Warning()
         {
             Boolean warning = true;
-            Age Age = new Age(TxtPersonalBirthdate.Value, DateTime.Now.Date);
+            BrasaRex.Services.Age Age = new BrasaRex.Services.Age(TxtPersonalBirthdate.Value, DateTime.Now.Date);
             int Ageyears = Age.Years;
             int Agemonths = Age.Months;
             int Agedays = Age.Days;

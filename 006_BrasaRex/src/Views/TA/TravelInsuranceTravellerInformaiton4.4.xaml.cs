@@ -2,7 +2,6 @@ using BrasaRex.DTO;
 using BrasaRex.Funtions;
 using BrasaRex.Models;
 using BrasaRex.Services;
-using BrasaRex.Views.Account;
 using BrasaRex.Views.DigitalLending;
 using Rg.Plugins.Popup.Services;
 using System;

@@ -9,7 +9,6 @@ using System.Text;
 using Xamarin.Forms;
 using BrasaRex.Views.Custom;
 using BrasaRex.Services;
-using BrasaRex.Application;
 using BrasaRex.DTO;
 using ZXing.Mobile;
 using SkiaSharp;

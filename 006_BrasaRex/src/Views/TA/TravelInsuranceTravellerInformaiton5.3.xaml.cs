@@ -5,7 +5,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static BrasaRex.DTO.DateExtension;
 using System.Text;
 using BrasaRex.DTO;
 using BrasaRex.Views.DigitalLending;
@@ -432,7 +431,7 @@ namespace BrasaRex.Views.TA
                 // calculation runs only when the date is on or before today.
                 if (TxtPersonalBirthdate != null && TxtPersonalBirthdate <= DateTime.Now.Date)
                 {
-                    var age = new Age(birthDate, DateTime.Now.Date);
+                    var age = new BrasaRex.Services.Age(birthDate, DateTime.Now.Date);
                     int years = age.Years;
                     int months = age.Months;
                     int days = age.Days;
@@ -478,7 +477,7 @@ namespace BrasaRex.Views.TA
         {
             bool result = true;
             //ผู้เดินทางเป็นผู้เยาว์ ต้องมีผู้ปกครองยินยอมให้เดินทางไปประเทศสหรัฐอเมริกา/แคนาดา มีสิทธิ์โดนปฏิเสธการเดินทาง
-            Age age = new Age(TxtPersonalBirthdate.Value, DateTime.Now.Date);
+            BrasaRex.Services.Age age = new BrasaRex.Services.Age(TxtPersonalBirthdate.Value, DateTime.Now.Date);
             int years = age.Years;
             int months = age.Months;
             int days = age.Days;

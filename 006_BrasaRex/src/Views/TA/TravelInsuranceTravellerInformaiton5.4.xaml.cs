@@ -10,8 +10,6 @@ using BrasaRex.Models;
 using BrasaRex.Services;
 using Plugin.Permissions;
 using Plugin.Permissions.Abstractions;
-using static BrasaRex.DTO.CashlessClaimModels;
-using static BrasaRex.Services.APIServiceGen;
 
 namespace BrasaRex.Views.TA
 {

@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using System.Threading.Tasks;
 using BrasaRex.DTO;
+using BrasaRex.Views.Apply.SMS;
 using BrasaRex.Resources;
 using BrasaRex.SAL;
 using BrasaRex.Services;

@@ -385,7 +385,7 @@ namespace BrasaRex.Views.TransactionLimit
         /// The fourth argument is the request amount string. A non-blank value makes the success
         /// screen use the bill-pay wording.
         /// </summary>
-        public TransactionOTPCallBack(TransactionLimitMain page, string transferpage, string isTransfer, string isBillPay)
+        public TransactionOTPCallBack(TransactionLimitMain page, string transferpage, string isTransfer, string isBillPay = null)
         {
             _transactionLimit = page;
             _transferpage = transferpage;

@@ -13,7 +13,6 @@ using Plugin.Permissions;
 using BrasaRex.Services.StorageDataService;
 using System.Linq;
 using BrasaRex.Views.Loan.LoanManageAccount;
-using LoanConst = BrasaRex.Services.Loan.LOANHD.LoanConst;
 using ZXing;
 using BrasaRex.Views.TermandConditions;
 using BrasaRex.Views.Custom;

@@ -456,7 +456,7 @@ namespace BrasaRex.Views.Transfer
                         {
                             Device.BeginInvokeOnMainThread(async () =>
                             {
-                                await NavigationUtils.PushAndRemoveNavigationStack(this, new Views.OpenAccOnline.CloseAccount.JHWCloseAccountSelfiePage(_transaction.Ref5, displayFromAccountImage, displayToAccountImage));
+                                await NavigationUtils.PushAndRemoveNavigationStack(this, new Views.OpenAccOnline.CloseAccount.ZENDEREXCloseAccountSelfiePage(_transaction.Ref5, displayFromAccountImage, displayToAccountImage));
                             });
                         }
                         else if (_transaction.ConfirmFlow == 1 && _fromaccount.AccType != AccountType.DSaving)

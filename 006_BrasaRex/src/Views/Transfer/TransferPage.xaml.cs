@@ -18,6 +18,14 @@ namespace BrasaRex.Views.Transfer
     public partial class TransferPage : ContentPage
     {
         /// <summary>
+        /// A page that starts with no accounts or amount chosen; the menu opens it this way.
+        /// </summary>
+        public TransferPage(string pageTitle, string backButtonLabel, TransferPageState previousPage, TransferPageState currentState, TransferPageCallback callback)
+            : this(pageTitle, backButtonLabel, null, null, null, callback, currentState, previousPage)
+        {
+        }
+
+        /// <summary>
         /// The order of assignments matters. Schedule must exist before InitializeComponent and
         /// UpdateDisplay read it. The XAML controls only exist after InitializeComponent, so every
         /// control access below it depends on that call coming first.

@@ -7,7 +7,6 @@ using BrasaRex.DTO;
 using BrasaRex.Localization;
 using BrasaRex.Popups.Alert;
 using BrasaRex.Popups.Transfers;
-using RateEntity = BrasaRex.DTO.RateEntity;
 using BrasaRex.Resources;
 using BrasaRex.SAL;
 using BrasaRex.Services;

@@ -35,6 +35,10 @@ namespace BrasaRex.Views.Transfer
         Image FavoriteActionImage;
         Image ShareActionImage;
         Button DoneButton;
+        AbsoluteLayout ReceiptView;
+        AbsoluteLayout SaveAction;
+        AbsoluteLayout FavoriteAction;
+        AbsoluteLayout ShareAction;
 
         /// <summary>
         /// Children added later draw on top, so the white cover added right after ReceiptView hides

@@ -16,12 +16,21 @@ using System.Collections.Generic;
 using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
+using DeviceInfo = BrasaRex.SAL.DeviceInfo;
 using Xamarin.Forms.Xaml;
 
 namespace BrasaRex.Views.Transfer
 {
     public partial class TransferResultPage : ContentPage
     {
+        /// <summary>
+        /// A result page with no callback: the page fills itself from sourceData.
+        /// </summary>
+        public TransferResultPage(Object sourceData, BillerEntity biller, Boolean isFavorite, ImageSource fromAccountImageSource, ImageSource toAccountImageSource)
+            : this(sourceData, biller, isFavorite, (ITransferResultPage)null, fromAccountImageSource, toAccountImageSource)
+        {
+        }
+
         /// <summary>
         /// Builds the post-transaction result page and its receipt view. With a callback, all
         /// layout is delegated to it and the page fills nothing itself; without one, the page fills

@@ -1,4 +1,5 @@
 using System;
+using BrasaRex.DTO;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,4 +1,5 @@
 using Xamarin.Forms;
+using BrasaRex.DTO;
 using BrasaRex.Models;
 using BrasaRex.Resources;
 using BrasaRex.SAL;

@@ -8,6 +8,10 @@ namespace BrasaRex.Views.TravelCard
 {
     public partial class AccountDetailPage : DisableDarkModePage
     {
+        AbsoluteLayout BackgroundView;
+        Grid MenuGrid;
+        Grid TabBarGrid;
+
         ScrollView MainScrollView;
         RowDefinition MenuRow;
         Image BackgroundImageView;
@@ -254,10 +258,8 @@ namespace BrasaRex.Views.TravelCard
             Grid.SetRow(listView, 5);
             listView.SetBinding(VisualElement.HeightRequestProperty, "ListViewHeight");
             listView.SetBinding(ListView.ItemsSourceProperty, "Currency");
-            var templateLoader = new CurrencyTemplateLoader { root = this };
-            var currencyTemplate = new DataTemplate(templateLoader.LoadDataTemplate);
-            templateLoader.parentValues = new object[] { currencyTemplate, listView, contentGrid, MainScrollView, rootLayout, this };
-            listView.ItemTemplate = currencyTemplate;
+            // Each row is built by CreateCurrencyRateTemplate (AccountDetailPage.3).
+            listView.ItemTemplate = CreateCurrencyRateTemplate();
             contentGrid.Children.Add(listView);
 
             // Baht account

@@ -24,6 +24,7 @@ using BrasaRex.Views.UserProfile;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
+using DeviceInfo = BrasaRex.SAL.DeviceInfo;
 using Xamarin.Forms.Xaml;
 
 namespace BrasaRex.Views.TravelCard

@@ -8,6 +8,35 @@ namespace BrasaRex.Views.TravelCard
 {
 	public partial class CardApplyTransferResultPage : ContentPage
 	{
+        global::Xamarin.Forms.AbsoluteLayout ReceiptView;
+        global::Xamarin.Forms.StackLayout ReceiptMainContent;
+        global::Xamarin.Forms.Label ReceiptHeaderLabel;
+        global::Xamarin.Forms.Label ReceiptTransactionDateLabel;
+        global::Xamarin.Forms.Label lblCopy;
+        global::Xamarin.Forms.Image headerBackgroundImage;
+        global::Xamarin.Forms.Image serverBackgroundImage;
+        global::BrasaRex.Views.Custom.CustomFrame MainFrame;
+        global::Xamarin.Forms.StackLayout MainContent;
+        global::Xamarin.Forms.Label HeaderLabel;
+        global::Xamarin.Forms.Label TransactionDateLabel;
+        global::Xamarin.Forms.Grid FromToGrid;
+        global::Xamarin.Forms.Label FromLabel;
+        global::Xamarin.Forms.Label ToLabel;
+        global::Xamarin.Forms.Image FromAccImage;
+        global::Xamarin.Forms.Image ToAccImage;
+        global::Xamarin.Forms.Label FromAccNameLabel;
+        global::Xamarin.Forms.Label ToAccNameLabel;
+        global::Xamarin.Forms.Label FromAccNoLabel;
+        global::Xamarin.Forms.Label ToAccNoLabel;
+        global::Xamarin.Forms.Image MainImageTransaction;
+        global::Xamarin.Forms.AbsoluteLayout MainAction;
+        global::Xamarin.Forms.AbsoluteLayout SaveAction;
+        global::Xamarin.Forms.Image SaveActionImage;
+        global::Xamarin.Forms.Label SaveActionLabel;
+        global::Xamarin.Forms.AbsoluteLayout ShareAction;
+        global::Xamarin.Forms.Image ShareActionImage;
+        global::Xamarin.Forms.Button DoneButton;
+
         /// <summary>
         /// Builds the page tree in code. Each named element is registered in the page's name scope
         /// and copied to its field, so name lookups and code-behind handlers see the same

@@ -296,11 +296,11 @@ namespace BrasaRex.Views.TravelCard
             var navPage = new CardApplyErrorPage(
                new CardApplyErrorPageViewModel(
                    message: TravelCardResources.card_apply_alert_success_message,
-                   detailMessage: null,
-                   titleMessage: TravelCardResources.card_apply_alert_success_title,
-                   buttonTextMessage: TravelCardResources.card_apply_done,
-                   logo: TravelCardResources.card_apply_alert_success_image,
-                   mode: NextPageMode.ToMyAccount
+                   nextPage: null,
+                   title: TravelCardResources.card_apply_alert_success_title,
+                   nextButtonText: TravelCardResources.card_apply_done,
+                   errorImage: TravelCardResources.card_apply_alert_success_image,
+                   nextPageMode: NextPageMode.ToMyAccount
                )
                {
 

@@ -8,6 +8,11 @@ namespace BrasaRex.Views.TravelCard
 {
     public partial class CcyBuyTransferResultPage : ContentPage
     {
+        AbsoluteLayout ReceiptView;
+        CustomFrame MainFrame;
+        AbsoluteLayout MainAction;
+        Button DoneButton;
+
         StackLayout ReceiptMainContent;
         Label ReceiptHeaderLabel;
         Label ReceiptTransactionDateLabel;

@@ -10,7 +10,6 @@ using BrasaRex.DTO;
 using BrasaRex.SAL;
 using BrasaRex.Services;
 
-using static BrasaRex.ViewUtils.ViewGenerator;
 using BrasaRex.Views.Transfer;
 using BrasaRex.Views.Custom;
 using System.Runtime.Serialization.Json;

@@ -8,7 +8,6 @@ using BrasaRex.Services;
 using BrasaRex.Views.Custom;
 using BrasaRex.Views.Transfer;
 using Xamarin.Forms;
-using static BrasaRex.Forms.MaskEntry;
 
 namespace BrasaRex.Views.TravelCard
 {

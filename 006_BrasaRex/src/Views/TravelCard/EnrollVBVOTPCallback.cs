@@ -5,7 +5,6 @@ using BrasaRex.Resources;
 using BrasaRex.Views.Common;
 using BrasaRex.Views.Custom;
 using BrasaRex.Views.Vehicle;
-using BrasaRex.PopupPage;
 using BrasaRex.Services;
 using BrasaRex.ViewModels.Vehicles;
 using BrasaRex.ViewModels.SafeDistance;
@@ -67,19 +66,19 @@ namespace BrasaRex.Views.TravelCard
                             view = new CardApplyErrorPageViewModel(
                                 message: TravelCardResources.vbv_on_success_message,
                                 nextPage: new VBVMainPage(response.EnrollmentStatus, response.ActiveStatus),
-                                pageTitle: TravelCardResources.vbv_on_off_success_header,
-                                retryBtnMessage: TravelCardResources.card_apply_done,
+                                title: TravelCardResources.vbv_on_off_success_header,
+                                nextButtonText: TravelCardResources.card_apply_done,
                                 nextPageMode: NextPageMode.ToNextPage,
-                                headerImageSource: TravelCardResources.card_apply_alert_success_image);
+                                errorImage: TravelCardResources.card_apply_alert_success_image);
                         }
                         else
                         {
                             view = new CardApplyErrorPageViewModel(
                               message: TravelCardResources.vbv_off_success_message,
                               nextPage: new VBVMainPage(response.EnrollmentStatus, response.ActiveStatus),
-                              pageTitle: TravelCardResources.vbv_on_off_success_header,
-                              retryBtnMessage: TravelCardResources.card_apply_done,
-                              headerImageSource: TravelCardResources.card_apply_alert_success_image,
+                              title: TravelCardResources.vbv_on_off_success_header,
+                              nextButtonText: TravelCardResources.card_apply_done,
+                              errorImage: TravelCardResources.card_apply_alert_success_image,
                               nextPageMode: NextPageMode.ToNextPage);
                         }
 
@@ -120,9 +119,9 @@ namespace BrasaRex.Views.TravelCard
                                 CardApplyErrorPageViewModel view = new CardApplyErrorPageViewModel(
                                  message: result.ErrorMessage,
                                  nextPage: null,
-                                 pageTitle: TravelCardResources.vbv_on_off_fail_header,
-                                 retryBtnMessage: result.ErrorCode == "M0495" ? TravelCardResources.account_detail_ok : TravelCardResources.card_apply_retry,
-                                 headerImageSource: TravelCardResources.card_apply_alert_failed_image,
+                                 title: TravelCardResources.vbv_on_off_fail_header,
+                                 nextButtonText: result.ErrorCode == "M0495" ? TravelCardResources.account_detail_ok : TravelCardResources.card_apply_retry,
+                                 errorImage: TravelCardResources.card_apply_alert_failed_image,
                                  nextPageMode: NextPageMode.ToMainPage);
 
                                 await page.Navigation.PushAsync(new CardApplyErrorPage(view));
@@ -136,9 +135,9 @@ namespace BrasaRex.Views.TravelCard
                             CardApplyErrorPageViewModel view = new CardApplyErrorPageViewModel(
                             message: StringResources.error_message_unexpected + " (X12)",
                             nextPage: null,
-                            pageTitle: TravelCardResources.vbv_on_off_fail_header,
-                            retryBtnMessage: TravelCardResources.card_apply_retry,
-                            headerImageSource: TravelCardResources.card_apply_alert_failed_image,
+                            title: TravelCardResources.vbv_on_off_fail_header,
+                            nextButtonText: TravelCardResources.card_apply_retry,
+                            errorImage: TravelCardResources.card_apply_alert_failed_image,
                             nextPageMode: NextPageMode.ToMainPage);
 
                             await page.Navigation.PushAsync(new CardApplyErrorPage(view));

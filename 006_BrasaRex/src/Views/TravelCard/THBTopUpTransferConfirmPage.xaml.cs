@@ -184,7 +184,7 @@ namespace BrasaRex.Views.TravelCard
 	                {
 	                    // When no response came back at all, the generic unexpected-error text is
 	                    // tagged "(X12)" so this failure point can be told apart from others.
-	                    var tvcVM = new CardApplyErrorPageViewModel(buyResult != null ? buyResult.ErrorMessage : StringResources.error_message_unexpected + " (X12)", refundingMode: RefundingMode.TVC, header: TravelCardResources.top_up_thb_error, retryButtonText: TravelCardResources.card_apply_retry, imageResource: TravelCardResources.card_apply_alert_failed_image, nextPageMode: NextPageMode.ToMainPage);
+	                    var tvcVM = new CardApplyErrorPageViewModel(buyResult != null ? buyResult.ErrorMessage : StringResources.error_message_unexpected + " (X12)", title: TravelCardResources.top_up_thb_error, nextButtonText: TravelCardResources.card_apply_retry, errorImage: TravelCardResources.card_apply_alert_failed_image, nextPageMode: NextPageMode.ToMainPage);
 
 	                    await Navigation.PushAsync(new CardApplyErrorPage(tvcVM));
 	                }

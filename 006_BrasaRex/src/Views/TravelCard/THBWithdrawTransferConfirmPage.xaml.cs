@@ -162,14 +162,14 @@ namespace BrasaRex.Views.TravelCard
 					else
 					{
 						var errorModel = new CardApplyErrorPageViewModel(
-							errorMessage: confirmResult != null ? confirmResult.ErrorMessage : StringResources.error_message_unexpected + " (X12)",
-							errorCode: null,
-							headerText: TravelCardResources.transfer_out_thb_error,
-							buttonText: TravelCardResources.card_apply_retry,
-							icon: TravelCardResources.card_apply_alert_failed_image,
-							nextPage: NextPageMode.ToMainPage,
-							actionNextPage: null,
-							step: 1);
+							message: confirmResult != null ? confirmResult.ErrorMessage : StringResources.error_message_unexpected + " (X12)",
+							nextPage: null,
+							title: TravelCardResources.transfer_out_thb_error,
+							nextButtonText: TravelCardResources.card_apply_retry,
+							errorImage: TravelCardResources.card_apply_alert_failed_image,
+							nextPageMode: NextPageMode.ToMainPage,
+							cardNumber: null,
+							index: 1);
 						await Navigation.PushAsync(new CardApplyErrorPage(errorModel));
 					}
 				}

@@ -86,8 +86,6 @@ namespace Android.Graphics
 	{
 		float [] m = { 1, 0, 0, 0, 1, 0, 0, 0, 1 };
 
-		public float [] Values => (float []) m.Clone ();
-
 		static float [] Multiply (float [] a, float [] b)
 		{
 			var r = new float [9];

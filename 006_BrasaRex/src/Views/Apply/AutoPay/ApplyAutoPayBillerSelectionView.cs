@@ -36,15 +36,14 @@ namespace BrasaRex.Views.Apply.AutoPay
             };
 
             var addRow = new AccountSelectionActionRow(
-                titleText: TransferResources.payment_action_add_a_new_biller,
-                iconSource: ImageSource.FromResource(
-                    path: "BrasaRex.Images.Common.utility_search.png"),
-                iconHeightRequest: 19,
-                iconWidthRequest: 19
+                TransferResources.payment_action_add_a_new_biller,
+                ImageSource.FromResource("BrasaRex.Images.Common.utility_search.png"),
+                19,
+                19
             );
 
             var selectGroup = new AccountSelectionGroupHeaderRow(
-                titleText: ApplyResources.apply_autopay_select_biller_category
+                ApplyResources.apply_autopay_select_biller_category
             );
 
             var selectRow = new SyrorelEntryLineColor

@@ -101,7 +101,7 @@ namespace BrasaRex.Views.Apply.AutoPay
             // The paying side shows the customer's full name with a masked account number.
             var fromView = new SYRORELConfirmView(_fromAccountImageSource, ApplyResources.apply_autopay_confirm_from, PrinoMex.Current.CustomerFullName, new string[] { AccountUtils.GetTypeMaskAccount(_account.AccNo) });
             this._toAccountImageSource = toAllAccountImageSource;
-            var toView = new SYRORELConfirmView(_toAccountImageSource, ApplyResources.apply_autopay_confirm_to, accountName, new string[] { AccountUtils.GetTypeMaskAccount(acctosubtitle) }, paymentAmount: true);
+            var toView = new SYRORELConfirmView(_toAccountImageSource, ApplyResources.apply_autopay_confirm_to, accountName, new string[] { AccountUtils.GetTypeMaskAccount(acctosubtitle) });
             MainLayout.Children.Add(new SYRORELConfirmArrow(fromView, toView));
 
             // Loaded only after toView exists, so the default icon set above shows until the

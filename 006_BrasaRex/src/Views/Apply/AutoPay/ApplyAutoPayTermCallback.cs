@@ -29,11 +29,14 @@ namespace BrasaRex.Views.Apply.AutoPay
 
             TransferPage transferPage = new TransferPage
             (
-                title: ApplyResources.apply_autopay_title,    
-                backButtonTitle: StringResources.button_back,
+                pageTitle: ApplyResources.apply_autopay_title,
+                backButtonLabel: StringResources.button_back,
+                fromAccount: null,
+                toAccount: null,
+                amount: null,
                 callback: new ApplyAutoPayTransferPageCallback(),
-                currentState: TransferPage.TransferPageState.SelectFromAccount,
-                defaultState: TransferPage.TransferPageState.SelectFromAccount
+                initialState: TransferPage.TransferPageState.SelectFromAccount,
+                minimumState: TransferPage.TransferPageState.SelectFromAccount
             );
 
             // The push is awaited before the terms page is removed, so the stack never runs empty

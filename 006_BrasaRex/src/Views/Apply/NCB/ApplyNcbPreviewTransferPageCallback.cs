@@ -67,8 +67,7 @@ namespace BrasaRex.Views.Apply.NCB
         /// </summary>
         public View CreateFromAccountSelectionView(IAccountSelectionViewCallback callback, object selectedAccount = null)
         {
-            return new FromAccountSelectionView(callback: callback, credit: false, singleTrust: false, multiTrust: false, bancAssurance: false,
-                rsp: false, investment: false, all: true, criteria_45: false, loan: false, cd: false, limit: 0M);
+            return new FromAccountSelectionView(callback);
         }
 
         public View CreateToAccountSelectionView(IAccountSelectionViewCallback callback, object selectedAccount = null)

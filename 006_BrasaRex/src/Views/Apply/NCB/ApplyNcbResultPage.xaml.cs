@@ -39,7 +39,7 @@ namespace BrasaRex.Views.Apply.NCB
             string refNo = transaction.RefNo;
             // Value throws InvalidOperationException when TranDateTime has no value, so a
             // transaction without a date cannot open this page.
-            string tranDateTime = transaction.TranDateTime.Value.ToDateTimeStringFormat(showTime: true);
+            string tranDateTime = transaction.TranDateTime.Value.ToDateTimeStringFormat();
             string mobileNoDisplay = AccountUtils.GetDisplayMobileNo(request.MobileNo);
             string nameDisplay = AccountUtils.GetDisplayAccountName(request.Account);
 

@@ -26,16 +26,14 @@ namespace BrasaRex.Views.Apply.NCB
             agreed = true;
 
             TransferPage nextPage = new TransferPage(
-                title: ApplyResources.apply_ncb_title,
-                backButtonText: StringResources.button_back,
+                pageTitle: ApplyResources.apply_ncb_title,
+                backButtonLabel: StringResources.button_back,
+                fromAccount: null,
+                toAccount: null,
                 amount: null,
-                sourceAccount: null,
-                amountText: null,
                 callback: new ApplyNcbTransferPageCallback(),
-                state: TransferPage.TransferPageState.SelectFromAccount,
                 initialState: TransferPage.TransferPageState.SelectFromAccount,
-                transferScreen: null,
-                isForNickName: false
+                minimumState: TransferPage.TransferPageState.SelectFromAccount
             );
 
             // The terms page is removed only after the push completes, so the new page returns to

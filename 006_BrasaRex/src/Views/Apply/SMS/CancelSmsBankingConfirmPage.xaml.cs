@@ -43,12 +43,12 @@ namespace BrasaRex.Views.Apply.SMS
 				LabelDetailAutomationId = new string[] { "lblAccountNo" }
 			};
 			this.MainLayout.Children.Add(new SYRORELConfirmView(
-				iconBank: AccountUtils.GetCircleBankImageSource("025"),
-				dataHeader: ApplyResources.apply_sms_confirm_from,
-				dataContent: result.AccountName,
-				dataDescription: new string[] { result.AccountNo },
-				descriptionSize: 0,
-				descriptionHeight: 0,
+				imgPath: AccountUtils.GetCircleBankImageSource("025"),
+				txtHeaderData: ApplyResources.apply_sms_confirm_from,
+				txtData: result.AccountName,
+				detail: new string[] { result.AccountNo },
+				marginTop: 0,
+				marginBotton: 0,
 			   automationId: accountAutomationId)
 			);
 
@@ -59,12 +59,12 @@ namespace BrasaRex.Views.Apply.SMS
 				LabelDataAutomationId = "lblRefNo"
 			};
 			this.MainLayout.Children.Add(new SYRORELConfirmView(
-				iconBank: ImageSource.FromResource("BrasaRex.Images.Common.transfer_confrefno.png"),
-				dataHeader: TransferResources.confirm_label_refno,
-				dataContent: refNo,
-				dataDescription: null,
-				descriptionSize: 15.0,
-				descriptionHeight: 0.0,
+				imgPath: ImageSource.FromResource("BrasaRex.Images.Common.transfer_confrefno.png"),
+				txtHeaderData: TransferResources.confirm_label_refno,
+				txtData: refNo,
+				detail: null,
+				marginTop: 15.0,
+				marginBotton: 0.0,
 			   automationId: refNoDataAutomationId)
 			);
 
@@ -75,12 +75,12 @@ namespace BrasaRex.Views.Apply.SMS
 				LabelDataAutomationId = "lblTransDateTime"
 			};
 			this.MainLayout.Children.Add(new SYRORELConfirmView(
-				iconBank: ImageSource.FromResource("BrasaRex.Images.Common.transfer_confdate.png"),
-				dataHeader: TransferResources.confirm_label_transaction_date,
-				dataContent: transDateTime,
-				dataDescription: null,
-				descriptionSize: 15.0,
-				descriptionHeight: 0.0,
+				imgPath: ImageSource.FromResource("BrasaRex.Images.Common.transfer_confdate.png"),
+				txtHeaderData: TransferResources.confirm_label_transaction_date,
+				txtData: transDateTime,
+				detail: null,
+				marginTop: 15.0,
+				marginBotton: 0.0,
 			   automationId: transDateTimeAutomationId)
 			);
 		}
@@ -120,7 +120,7 @@ namespace BrasaRex.Views.Apply.SMS
 						// through to the error dialog.
 						if (otpEntity.IsUnsuccessPage == true)
 						{
-							await this.GoToUnsuccessPage(ApplyResources.apply_sms_cancel_result_title_unsuccessful, otpEntity.ErrorMessage, true, position: 1, isRedirect: false);
+							await this.GoToUnsuccessPage(ApplyResources.apply_sms_cancel_result_title_unsuccessful, otpEntity.ErrorMessage, true, 1);
 						}
 						else
 						{

@@ -35,7 +35,7 @@ namespace BrasaRex.Views.Apply.SMS
             }
 
 
-            string transDate = transactionDate.ToDateTimeStringFormat(fullMonth: true);
+            string transDate = transactionDate.ToDateString_FullMonthFormat() + " " + transactionDate.ToTimeStringFormat();
             string refNo = result.RefNo;
 
             TransactionDateLabel.Text = transDate;
@@ -50,8 +50,8 @@ namespace BrasaRex.Views.Apply.SMS
             // in MainContent.
             MainContent.Children.Add(
                 new SyrorelResultView(
-                    title: TransferResources.result_label_refno, 
-                    value: refNo, 
+                    txtHeaderData: TransferResources.result_label_refno,
+                    txtData: refNo,
                     null,
                     null,
                     "Style-Label-RoboSubBodyMedium",

@@ -30,16 +30,16 @@ namespace BrasaRex.Views.Apply.SMS
         {
             if (result.IsUnsuccessPage == true)
             {
-                string title = flow == SmsBankingFlow.Enroll
+                string title = flow == SmsBankingFlow.Apply
                     ? Resources.ApplyResources.apply_sms_result_title_unsuccessful
                     : Resources.ApplyResources.apply_sms_cancel_result_title_unsuccessful;
 
                 await  currentPage.GoToUnsuccessPage(
-                    title: title,
+                    title,
                     result.ErrorMessage,
-                    showBackToMainBtn: true,
-                    number_nav_pre_pop: 1,
-                    callback: GoToUnlockOTPSettingMenu, false);
+                    true,
+                    1,
+                    GoToUnlockOTPSettingMenu, false);
             }
             else
             {
@@ -97,29 +97,28 @@ namespace BrasaRex.Views.Apply.SMS
                     // Each branch replaces the current page, removing one page from the stack so
                     // Back does not return to the locked screen.
                     await currentPage.SafePushAndRemoveNavigationStack(new UnlockOTPPage(
-                        accountFlow: ZENVARO,
-                        moduleFlow: UnlockOTP,
-                        customCallBackKit: new UnlockOTPPageCallBack(0, false)
+                        AccountFlow.ZENVARO,
+                        ModuleFlow.UnlockOTP,
+                        new UnlockOTPPageCallBack(0, false)
                         ),
-                        number_of_pages_should_remove: 1);
+                        fromIndex: 1);
                 }
                 else if (status == 3)
                 {
                     await currentPage.SafePushAndRemoveNavigationStack(new UnlockOTPPage(
-                        accountFlow: BELNERIO,
-                        moduleFlow: UnlockOTP,
-                        customCallBackKit: new UnlockOTPPageCallBack(0, false)
+                        AccountFlow.BELNERIO,
+                        ModuleFlow.UnlockOTP,
+                        new UnlockOTPPageCallBack(0, false)
                         ),
-                        number_of_pages_should_remove: 1);
+                        fromIndex: 1);
                 }
                 else
                 {
                     await currentPage.SafePushAndRemoveNavigationStack(new SubMenuPage(
-                        mode: ProcessMode.UserProfile_UnlockOTP,
-                        callBack: new UnlockOTPMenuCallBack(0, false),
-                        check_transactions_is_2fa_able: false
+                        ProcessMode.UserProfile_UnlockOTP,
+                        new UnlockOTPMenuCallBack(0, false)
                         ),
-                        number_of_pages_should_remove: 1);
+                        fromIndex: 1);
                 }
 
                 FullWaitingSign.RemoveWaitingSign(currentPage);

@@ -21,14 +21,14 @@ namespace BrasaRex.Views.Apply.SMS
         private readonly SmsBankingFlow flow;
 
         /// <summary>
-        /// Maps the flow to 1 for Inquiry and 2 for Cancel; any other flow throws when this is
+        /// Maps the flow to 1 for Apply and 2 for Cancel; any other flow throws when this is
         /// read.
         /// </summary>
         public int FlagType
         {
             get
             {
-                if (flow == SmsBankingFlow.Inquiry)
+                if (flow == SmsBankingFlow.Apply)
                 {
                     return 1;
                 }

@@ -111,8 +111,8 @@ namespace BrasaRex.Views.CreditCard.GetCash
             {
                 if (page.TransData != null)
                 {
-                    txnHeader.FromAccountDefaultImageSource = AccountUtils.GetCircleAccountCreditCardImage(new AccountEntity() { AccNo = page.TransData.FrCardNo, AccType = AccountType.CreditCard }, isDefaultImage: true, isFullImage: false);
-                    txnHeader.FromAccountImageSource = AccountUtils.GetCircleAccountCreditCardImage(new AccountEntity() { AccNo = page.TransData.FrCardNo, AccType = AccountType.CreditCard }, isDefaultImage: false, isFullImage: false);
+                    txnHeader.FromAccountDefaultImageSource = AccountUtils.GetCircleAccountCreditCardImage(new AccountEntity() { AccNo = page.TransData.FrCardNo, AccType = AccountType.CreditCard }, isDefaultImage: true);
+                    txnHeader.FromAccountImageSource = AccountUtils.GetCircleAccountCreditCardImage(new AccountEntity() { AccNo = page.TransData.FrCardNo, AccType = AccountType.CreditCard }, isDefaultImage: false);
                     txnHeader.ToAccountImageSource = AccountUtils.GetCircleBankImageSource(page.TransData.ToBankCode);
 
                     txnHeader.FromAccountText = page.TransData.FrAccNameEN.GetValueOrDefault(AccountUtils.GetDisplayAccountType(new AccountEntity() { AccType = AccountType.CreditCard }));
@@ -245,8 +245,8 @@ namespace BrasaRex.Views.CreditCard.GetCash
             {
                 if (page.TransData != null)
                 {
-                    txnHeader.FromAccountDefaultImageSource = AccountUtils.GetCircleAccountCreditCardImage(new AccountEntity() { AccNo = page.TransData.FrCardNo, AccType = AccountType.CreditCard }, isDefaultImage: true, isFullImage: false);
-                    txnHeader.FromAccountImageSource = AccountUtils.GetCircleAccountCreditCardImage(new AccountEntity() { AccNo = page.TransData.FrCardNo, AccType = AccountType.CreditCard }, isDefaultImage: false, isFullImage: false);
+                    txnHeader.FromAccountDefaultImageSource = AccountUtils.GetCircleAccountCreditCardImage(new AccountEntity() { AccNo = page.TransData.FrCardNo, AccType = AccountType.CreditCard }, isDefaultImage: true);
+                    txnHeader.FromAccountImageSource = AccountUtils.GetCircleAccountCreditCardImage(new AccountEntity() { AccNo = page.TransData.FrCardNo, AccType = AccountType.CreditCard }, isDefaultImage: false);
                     txnHeader.ToAccountImageSource = AccountUtils.GetCircleBankImageSource(page.TransData.ToBankCode);
 
                     txnHeader.FromAccountText = page.TransData.FrAccNameEN.GetValueOrDefault(AccountUtils.GetDisplayAccountType(new AccountEntity() { AccType = AccountType.CreditCard }));
@@ -377,11 +377,11 @@ namespace BrasaRex.Views.CreditCard.GetCash
                                 header = StringResources.OTPBox_Pin;
                             }
 
-                            var nextpage = new ConfirmOTPNewPage(backText: StringResources.button_back,
-                                header: header,
-                                txnRef: result.OTPRef,
-                                callBack: new GetCashConfirmOTPCallback(result, _fromAccountImageSource, _toAccountImageSource), flow: flow,
-                                Ref: null,
+                            var nextpage = new ConfirmOTPNewPage(StringResources.button_back,
+                                header,
+                                result.OTPRef,
+                                new GetCashConfirmOTPCallback(result, _fromAccountImageSource, _toAccountImageSource), flow,
+                                null,
                                 null, false);
                             await page.Navigation.PushAsync(nextpage);
                         }

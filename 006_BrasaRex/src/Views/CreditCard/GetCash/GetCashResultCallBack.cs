@@ -96,7 +96,7 @@ namespace BrasaRex.Views.CreditCard.GetCash
             // The amount row is receipt-only (addScreen false); the screen shows it through
             // AddAmountRow instead.
             AddDataRow(ReceiptMainContent, MainContent, TransferResources.result_label_amount, txn.Amount.ToDisplayAmount() + " " + StringResources.default_currency_THB, null, null, false);
-            page.AddAmountRow(TransferResources.result_label_amount, txn.Amount.ToDisplayAmount(), StringResources.default_currency_THB);
+            page.AddAmountRow(TransferResources.result_label_amount, txn.Amount.ToDisplayAmount(), StringResources.default_currency_THB, null);
 
             // An instalment draw shows its term, and a revolving draw shows its interest percent.
             // A null ToInterest prints as "0.00%".

@@ -100,7 +100,7 @@ namespace BrasaRex.Views.CreditCard.GetCash
                 page.IsIndicatorRunning = true;
                 // PreGetCash must succeed before ConfirmGetCash is called. A null reply or error
                 // reply stops the flow with a dialog.
-                var entity = await page.connection.PreGetCash(page.TransData.FrCardNo, TransactionType.ZENVAROGetCashRevolving);
+                var entity = await page.connection.PreGetCash(page.TransData.FrCardNo, TransactionType.ZENVAROGetCashRevolving, null);
                 if (entity != null)
                 {
                     if (!entity.IsError())

@@ -22,7 +22,7 @@ namespace BrasaRex.Views.CreditCard.GetCash
         {
             // Only showCreditCard is set among the filters, so the source list offers credit cards
             // for the cash draw.
-            return new FromAccountSelectionView(callback, onlySelectMainAccount: false, false, false, false, false, false, showCreditCard: true, false, false, false, decimal.Zero);
+            return new FromAccountSelectionView(callback, false, false, false, false, false, false, true, false, false, false, decimal.Zero);
         }
 
         public View CreateToAccountSelectionView(IAccountSelectionViewCallback callback, object selectedAccount = null)

@@ -129,7 +129,7 @@ namespace BrasaRex.Views.CreditCard.Redeem
             {
                 // The range line is updated before the request, so it is visible while loading.
                 ActionRow.Refresh(frPoint.Value.ToString(), toPoint.Value.ToString());
-                data = await PrinoMex.Current.Connection.ListProductRedemption(Account.AccNo, catalogueID, frPoint, toPoint, 1, 20, null);
+                data = await PrinoMex.Current.Connection.ListProductRedemption(Account.AccNo, catalogueID, frPoint.Value, toPoint.Value, 1, 20, null);
             }
             else
             {

@@ -168,7 +168,7 @@ namespace BrasaRex.Views.CreditCard.Redeem
                 {
                     var responseUnsuc = response;
                     var newPage = new Loan.LoanManageAccount.ResultAppFromPage(responseUnsuc, CreditCardResources.Redeem_result_transfer_unsuccessful, responseUnsuc.ErrorMessage, ImageSource.FromResource("BrasaRex.Images.UserProfile.display_BigFialed.png"),
-                        "", "", new Overview.AccountDetailPage.ResultCreditCardPageCallback(), isNotCreditCardAmount: false);
+                        "", "", new Overview.AccountDetailPage.ResultCreditCardPageCallback());
 
 
                     Device.BeginInvokeOnMainThread(async () =>

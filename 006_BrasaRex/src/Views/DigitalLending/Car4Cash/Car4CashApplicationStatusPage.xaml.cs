@@ -444,7 +444,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
 							await NavigationUtils.PushPageWithoutTabBar(this, new Car4CashTakePhotoDocList(false));
 							break;
 						case "rejected":
-							await NavigationUtils.PushPageWithoutTabBar(this, new Car4CashSuccessPage(Car4CashSuccessPage.Mode.APPLYFAIL,
+							await NavigationUtils.PushPageWithoutTabBar(this, new Car4CashSuccessPage(Car4CashSuccessPage.Mode.RedError,
 								 Car4CashResources.car4cashsuccesspage_applyunsuccess_text,
 								 Car4CashResources.car4cashsuccesspage_applyunsuccess_title,
 								 false,

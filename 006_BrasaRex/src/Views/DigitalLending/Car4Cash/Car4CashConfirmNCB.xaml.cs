@@ -44,7 +44,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
 
         public Car4CashConfirmNCB()
         {
-            StatusBar = new CustomStatusBar(CustomStatusBar.BindingApp.Car4Cash, Car4CashDraftModel.Current.StatusBarText, CustomStatusBar.WaveStageList.Two);
+            StatusBar = new CustomStatusBar(4, Car4CashDraftModel.Current.StatusBarText, 2);
             InitializeComponent();
             NavigationPage.SetHasNavigationBar(this, false);
             BindingContext = this;
@@ -119,10 +119,10 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
             LabelPhoneNumber.Text = _phoneNo.Substring(0, 3) + "-" + _phoneNo.Substring(3, 3) + "-" + _phoneNo.Substring(6, 4);
 
             LabelNCBReferenceNo.Text = _NCBreferenceNo;
-            LabelNCBTimestamp.Text = _NCBstampDate.ToDateStringFormatDisplayOnlyThaiBE() + " " + _NCBstampDate.ToTimeStringFormat(used24Hours: true, includeSeccond: false);
+            LabelNCBTimestamp.Text = _NCBstampDate.ToDateStringFormatDisplayOnlyThaiBE() + " " + _NCBstampDate.ToTimeStringFormat(isShowSecond: false);
 
             LabelBottomRefNo.Text = _NCBreferenceNo;
-            LabelBottomRefTime.Text = _NCBstampDate.ToDateStringFormatDisplayOnlyThaiBE() + " " + _NCBstampDate.ToTimeStringFormat(used24Hours: true, includeSeccond: false);
+            LabelBottomRefTime.Text = _NCBstampDate.ToDateStringFormatDisplayOnlyThaiBE() + " " + _NCBstampDate.ToTimeStringFormat(isShowSecond: false);
         }
 
         private async Task GetNcbReference()

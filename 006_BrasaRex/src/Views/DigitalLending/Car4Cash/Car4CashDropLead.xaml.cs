@@ -161,7 +161,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
                         var Selected = "";
                         try
                         {
-                            UIPatching.PickerPatching picker = sender as UIPatching.PickerPatching;
+                            BrasaRex.Views.Custom.UIPatching.PickerPatching picker = sender as BrasaRex.Views.Custom.UIPatching.PickerPatching;
                             // A selection index outside the item list yields an empty name, so the
                             // lookup below runs with "" and the district cascade is rebuilt from
                             // whatever that returns.
@@ -226,7 +226,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
                         var Selected = "";
                         try
                         {
-                            UIPatching.PickerPatching picker = sender as UIPatching.PickerPatching;
+                            BrasaRex.Views.Custom.UIPatching.PickerPatching picker = sender as BrasaRex.Views.Custom.UIPatching.PickerPatching;
                             Selected = (picker.SelectedIndex > -1 && picker.SelectedIndex < picker.Items.Count) ? Helper.Trim(picker.Items[picker.SelectedIndex]) : "";
                             SelectObjDistrict = Car4CashHelper.GetDistrict(SelectObjProvince, Selected);
 
@@ -270,7 +270,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
                         var Selected = "";
                         try
                         {
-                            UIPatching.PickerPatching picker = sender as UIPatching.PickerPatching;
+                            BrasaRex.Views.Custom.UIPatching.PickerPatching picker = sender as BrasaRex.Views.Custom.UIPatching.PickerPatching;
                             Selected = (picker.SelectedIndex > -1 && picker.SelectedIndex < picker.Items.Count) ? Helper.Trim(picker.Items[picker.SelectedIndex]) : "";
 
                             SelectObjSubDistrict = Car4CashHelper.GetSubDistrict(SelectObjDistrict, Selected);
@@ -311,7 +311,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
                         var Selected = "";
                         try
                         {
-                            UIPatching.PickerPatching picker = sender as UIPatching.PickerPatching;
+                            BrasaRex.Views.Custom.UIPatching.PickerPatching picker = sender as BrasaRex.Views.Custom.UIPatching.PickerPatching;
                             Selected = (picker.SelectedIndex > -1 && picker.SelectedIndex < picker.Items.Count) ? Helper.Trim(picker.Items[picker.SelectedIndex]) : "";
 
                             SelectObjZipCode = Car4CashHelper.GetZipCode(SelectObjSubDistrict, Selected);

@@ -61,7 +61,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
 
         #region Load Provinces
 
-        public static void LoadPickerOfProvince(PickerPatching objPicker, List<DGLProvinceEntity> dataList, bool isAddPleaseSelect)
+        public static void LoadPickerOfProvince(PickerPatching objPicker, List<DGLProvinceEntity> dataList, bool isAddPleaseSelect = true)
         {
             try
             {
@@ -116,7 +116,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
             }
         }
 
-        public static void LoadPickerOfDistrict(PickerPatching objPicker, DGLProvinceEntity provinceObj, bool isAddPleaseSelect)
+        public static void LoadPickerOfDistrict(PickerPatching objPicker, DGLProvinceEntity provinceObj, bool isAddPleaseSelect = true)
         {
             try
             {
@@ -162,7 +162,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
             }
         }
 
-        public static void LoadPickerOfSubDistrict(PickerPatching objPicker, DGLDistrictEntity cityObj, bool isAddPleaseSelect)
+        public static void LoadPickerOfSubDistrict(PickerPatching objPicker, DGLDistrictEntity cityObj, bool isAddPleaseSelect = true)
         {
             try
             {
@@ -207,7 +207,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
             }
         }
 
-        public static void LoadPickerOfZipCode(PickerPatching objPicker, DGLSubDistrictEntity subDisObj, bool isAddPleaseSelect)
+        public static void LoadPickerOfZipCode(PickerPatching objPicker, DGLSubDistrictEntity subDisObj, bool isAddPleaseSelect = true)
         {
             try
             {
@@ -243,7 +243,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
         /// Returns the first entry whose id, or whose English or Thai name, equals key ignoring
         /// case; null when the list is null or empty, nothing matches, or a comparison throws.
         /// </summary>
-        public static DGLProvinceEntity GetProvince(List<DGLProvinceEntity> dataList, string key, bool isByCode)
+        public static DGLProvinceEntity GetProvince(List<DGLProvinceEntity> dataList, string key, bool isByCode = false)
         {
             DGLProvinceEntity province = null;
             try
@@ -284,7 +284,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
         /// <summary>
         /// Same search as GetProvince over the province's districts; the first match wins.
         /// </summary>
-        public static DGLDistrictEntity GetDistrict(DGLProvinceEntity provinceObj, string key, bool isByCode)
+        public static DGLDistrictEntity GetDistrict(DGLProvinceEntity provinceObj, string key, bool isByCode = false)
         {
             DGLDistrictEntity district = null;
             try
@@ -322,7 +322,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
         /// <summary>
         /// Same search over the district's sub-districts; the first match wins.
         /// </summary>
-        public static DGLSubDistrictEntity GetSubDistrict(DGLDistrictEntity disObj, string key, bool isByCode)
+        public static DGLSubDistrictEntity GetSubDistrict(DGLDistrictEntity disObj, string key, bool isByCode = false)
         {
             DGLSubDistrictEntity subdis = null;
             try
@@ -361,7 +361,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
         /// By code compares ZipcodeId; by name compares the code text itself, as shown in the zip
         /// code picker.
         /// </summary>
-        public static DGLZipCodeEntity GetZipCode(DGLSubDistrictEntity subdisObj, string key, bool isByCode)
+        public static DGLZipCodeEntity GetZipCode(DGLSubDistrictEntity subdisObj, string key, bool isByCode = false)
         {
             DGLZipCodeEntity zipcode = null;
             try

@@ -173,7 +173,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
 
         public Car4CashNewConfirmNCBPage()
         {
-            StatusBar = new CustomStatusBar(4, Car4CashDraftModel.Current.StatusBarText);
+            StatusBar = new CustomStatusBar(4, Car4CashDraftModel.Current.StatusBarText, 3);
             InitializeComponent();
 
             NavigationPage.SetHasNavigationBar(this, false);
@@ -381,7 +381,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
 
                 ConfirmOTPNewPage OTPPage;
 
-                var callback = new OTPCallback();
+                var callback = new Car4CashNewConfirmNCBPage_OTPCallback();
                 callback.C4CNCBPage = this;
 
                 var OTPReguestResult = await PrinoMex.Current.Connection.C4CGetOTPRefByUsername();

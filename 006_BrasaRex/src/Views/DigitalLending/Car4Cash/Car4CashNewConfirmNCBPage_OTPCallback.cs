@@ -68,7 +68,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
                         {
                             Device.BeginInvokeOnMainThread(async delegate
                             {
-                                await NavigationUtils.PushPageWithoutTabBar(page, new Car4CashSuccessPage(Car4CashSuccessPage.Mode.RedError, Car4CashResources.car4cashncbconfirm_otp_lock_message, Car4CashResources.car4cashncbconfirm_otp_lock_title, isCanBackPage: true, isAddTempPage: true, Car4CashResources.homebutton));
+                                await NavigationUtils.PushPageWithoutTabBar(page, new Car4CashSuccessPage(Car4CashSuccessPage.Mode.RedError, Car4CashResources.car4cashncbconfirm_otp_lock_message, Car4CashResources.car4cashncbconfirm_otp_lock_title, useMode: false, showButton: true, wordingButton: Car4CashResources.homebutton, isVisibleBackButton: true));
                             });
                         }
                         else
@@ -105,7 +105,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
                                     else
                                     {
                                         isProcess = false;
-                                        await NavigationUtils.PushPageWithoutTabBar(page, new Car4CashSuccessPage(Car4CashSuccessPage.Mode.Unsuccess, saveImageResult.ErrorMessage, Car4CashResources.car4cashunsuccesspage_applyerror_title, isCanBackPage: true, isAddTempPage: true, Car4CashResources.homebutton));
+                                        await NavigationUtils.PushPageWithoutTabBar(page, new Car4CashSuccessPage(Car4CashSuccessPage.Mode.Unsuccess, saveImageResult.ErrorMessage, Car4CashResources.car4cashunsuccesspage_applyerror_title, useMode: false, showButton: true, wordingButton: Car4CashResources.homebutton, isVisibleBackButton: true));
                                     }
 
                                     if (isProcess)
@@ -133,16 +133,16 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
                                                 {
                                                 }
 
-                                                await NavigationUtils.PushPageWithoutTabBar(page, new Car4CashSuccessPage(Car4CashSuccessPage.Mode.Success, Car4CashResources.car4cashsuccesspage_successresubmitapp_message, Car4CashResources.car4cashsuccesspage_successnewapp_title, isCanBackPage: false, isAddTempPage: true, Car4CashResources.homebutton));
+                                                await NavigationUtils.PushPageWithoutTabBar(page, new Car4CashSuccessPage(Car4CashSuccessPage.Mode.Success, Car4CashResources.car4cashsuccesspage_successresubmitapp_message, Car4CashResources.car4cashsuccesspage_successnewapp_title, useMode: false, showButton: true, wordingButton: Car4CashResources.homebutton, isVisibleBackButton: false));
                                             }
                                             else
                                             {
-                                                await NavigationUtils.PushPageWithoutTabBar(page, new Car4CashSuccessPage(Car4CashSuccessPage.Mode.Unsuccess, rs.ErrorMessage, Car4CashResources.car4cashunsuccesspage_applyerror_title, isCanBackPage: true, isAddTempPage: true, Car4CashResources.homebutton));
+                                                await NavigationUtils.PushPageWithoutTabBar(page, new Car4CashSuccessPage(Car4CashSuccessPage.Mode.Unsuccess, rs.ErrorMessage, Car4CashResources.car4cashunsuccesspage_applyerror_title, useMode: false, showButton: true, wordingButton: Car4CashResources.homebutton, isVisibleBackButton: true));
                                             }
                                         }
                                         else
                                         {
-                                            await NavigationUtils.PushPageWithoutTabBar(page, new Car4CashSuccessPage(Car4CashSuccessPage.Mode.Unsuccess, rs.ErrorMessage, Car4CashResources.car4cashunsuccesspage_applyerror_title, isCanBackPage: true, isAddTempPage: true, Car4CashResources.homebutton));
+                                            await NavigationUtils.PushPageWithoutTabBar(page, new Car4CashSuccessPage(Car4CashSuccessPage.Mode.Unsuccess, rs.ErrorMessage, Car4CashResources.car4cashunsuccesspage_applyerror_title, useMode: false, showButton: true, wordingButton: Car4CashResources.homebutton, isVisibleBackButton: true));
                                         }
                                     }
 
@@ -171,7 +171,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
                     {
                         Device.BeginInvokeOnMainThread(async delegate
                         {
-                            await NavigationUtils.PushPageWithoutTabBar(page, new Car4CashSuccessPage(Car4CashSuccessPage.Mode.RedError, Car4CashResources.car4cashncbconfirm_otp_lock_message, Car4CashResources.car4cashncbconfirm_otp_lock_title, isCanBackPage: true, isAddTempPage: true, Car4CashResources.homebutton));
+                            await NavigationUtils.PushPageWithoutTabBar(page, new Car4CashSuccessPage(Car4CashSuccessPage.Mode.RedError, Car4CashResources.car4cashncbconfirm_otp_lock_message, Car4CashResources.car4cashncbconfirm_otp_lock_title, useMode: false, showButton: true, wordingButton: Car4CashResources.homebutton, isVisibleBackButton: true));
                         });
                     }
                     else

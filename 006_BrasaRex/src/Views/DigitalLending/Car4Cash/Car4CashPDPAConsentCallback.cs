@@ -100,7 +100,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
                         {
                             // The failure page carries the server's error message and offers a
                             // home button.
-                            await NavigationUtils.PushPageWithoutTabBar(currentPage, new Car4CashSuccessPage(Car4CashSuccessPage.Mode.Failed, responseData.ErrorMessage, Car4CashResources.car4cashsuccesspage_applyunsuccess_title, isHomePage: false, isGotoHomePage: true, Car4CashResources.homebutton, isHideHomeBtn: false, null));
+                            await NavigationUtils.PushPageWithoutTabBar(currentPage, new Car4CashSuccessPage(Car4CashSuccessPage.Mode.RedError, responseData.ErrorMessage, Car4CashResources.car4cashsuccesspage_applyunsuccess_title, false, true, Car4CashResources.homebutton, false, null));
                         }
                     }
                 }

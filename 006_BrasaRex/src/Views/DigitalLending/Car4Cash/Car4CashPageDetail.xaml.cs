@@ -130,7 +130,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
                             {
                                 await NavigationUtils.PushPageWithoutTabBar(
                                     this,
-                                    new Car4CashSuccessPage(Car4CashSuccessPage.Mode.ApplyUnsuccess, resultService.ErrorMessage, BrasaRex.Resources.Car4CashResources.car4cashsuccesspage_applyunsuccess_title, false, true, BrasaRex.Resources.Car4CashResources.homebutton, false, null)
+                                    new Car4CashSuccessPage(Car4CashSuccessPage.Mode.RedError, resultService.ErrorMessage, BrasaRex.Resources.Car4CashResources.car4cashsuccesspage_applyunsuccess_title, false, true, BrasaRex.Resources.Car4CashResources.homebutton, false, null)
                                 );
                             }
                             else

@@ -128,7 +128,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
                 // The status bar is built before InitializeComponent. It is added to STStatusBar
                 // only afterwards, because that container exists only once the XAML has been
                 // loaded.
-                StatusBar = new CustomStatusBar(4, Car4CashDraftModel.Current.StatusBarText);
+                StatusBar = new CustomStatusBar(4, Car4CashDraftModel.Current.StatusBarText, 1);
                 InitializeComponent();
                 NavigationPage.SetHasNavigationBar(this, false);
                 // The page binds to itself, so the image, list and indicator properties must raise

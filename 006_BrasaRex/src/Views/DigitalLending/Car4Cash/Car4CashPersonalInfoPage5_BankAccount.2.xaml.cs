@@ -7,6 +7,33 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
 {
     public partial class Car4CashPersonalInfoPage5_BankAccount : ContentPage
     {
+        /// <summary>
+        /// Row of the bank list: the bank's circle logo and its name, bound to a BankEntity.
+        /// </summary>
+        private sealed class BankItemTemplate
+        {
+            public Car4CashPersonalInfoPage5_BankAccount root;
+
+            public object LoadDataTemplate()
+            {
+                var logo = new Image { WidthRequest = 30, HeightRequest = 30, VerticalOptions = LayoutOptions.Center };
+                logo.SetBinding(Image.SourceProperty, "CircleImageSource");
+                var name = new Label { VerticalOptions = LayoutOptions.Center, HorizontalOptions = LayoutOptions.FillAndExpand };
+                name.SetBinding(Label.TextProperty, "BankName");
+                name.SetDynamicResource(VisualElement.StyleProperty, "Style-Label-MainBody");
+                return new ViewCell
+                {
+                    View = new StackLayout
+                    {
+                        Orientation = StackOrientation.Horizontal,
+                        Padding = new Thickness(20, 0, 20, 0),
+                        Spacing = 15,
+                        Children = { logo, name }
+                    }
+                };
+            }
+        }
+
         private SyrorelBackNavigationBar BackNavigationBar;
         private SyrorelEntryLineColor BankEntry;
         private ListView BankListView;

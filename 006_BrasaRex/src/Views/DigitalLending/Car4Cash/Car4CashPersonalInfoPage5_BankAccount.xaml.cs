@@ -145,7 +145,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
             await LoadAccountList();
             Device.BeginInvokeOnMainThread(() =>
             {
-                BrasaRex.Views.Custom.FullWaitingSign.HideWaitingSign(this);
+                BrasaRex.Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
             });
         }
 
@@ -338,18 +338,12 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
             // errors.
             BrasaRex.Views.Custom.FullWaitingSign.ShowWaitingSign(this);
             bool? checkActiveResult = null;
-            // Validation, zipping and the upload check run off the UI thread, so the page stays
-            // responsive while files are packaged.
+            // Validation and the draft save run off the UI thread, so the page stays responsive.
             Task.Run(async () =>
             {
                 try
                 {
-                    if (Helper.ValidateString(BankEntry, "bank", true))
-                    {
-                        App.IsEnterPersonalInfo = false;
-                        App.Current.MainPage = new NavigationPage(new Car4CashConnection.Car4CashProcessErrorPage());
-                    }
-                    else if (Helper.ValidateObject(SelectedBank, "bank found", "bank not found", BankEntry))
+                    if (SelectedBank != null)
                     {
                         bool checkNotAnyOptionSelected = !_payMethod.HasValue;
 
@@ -359,12 +353,12 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
                         if (SelectedBank.BankCode == "025" && picker_dalviroAccount.ctrPicker.SelectedIndex <= 0)
                         {
                             await DisplayAlert("", BrasaRex.Resources.Car4CashResources.car4cash_alert_message33, BrasaRex.Resources.Car4CashResources.ok);
-                            PrinoMex.Current.PostElement("Car4CashApply", "Car4CashFenlarexBankAccountNumber", PrinoMex.isNo);
+                            PrinoMex.Current.PostElement("Car4CashApply", "Car4CashFenlarexBankAccountNumber", "N");
                         }
-                        else if (SelectedBank.BankCode != "025" && !Car4CashHelper.ValidateNotNull(entry_otherAccount))
+                        else if (SelectedBank.BankCode != "025" && !Helper.ValidateNotNull(entry_otherAccount))
                         {
                             await DisplayAlert("", BrasaRex.Resources.Car4CashResources.car4cash_alert_message34, BrasaRex.Resources.Car4CashResources.ok);
-                            PrinoMex.Current.PostElement("Car4CashApply", "Car4CashFenlarexBankAccountNumber", PrinoMex.isNo);
+                            PrinoMex.Current.PostElement("Car4CashApply", "Car4CashFenlarexBankAccountNumber", "N");
                         }
                         else if (checkNotAnyOptionSelected)
                         {
@@ -385,34 +379,18 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
                             // saving, so the package and the stored draft include the bank,
                             // account and payment method.
                             SaveData();
-                            Debug.WriteLine("OK");
-                            if (Car4CashDraftModel.Current.typePhone == TypeOakSavePictureStatus.Mobile)
+                            Car4CashDraftModel.Current.LatestSavePoint = 6;
+                            Car4CashDraftModel.Current.SaveDateTime = DateTime.Now;
+                            ResultEntity result = await PrinoMex.Current.Connection.C4CSaveDraftData(Car4CashDraftModel.Current.DraftId, Car4CashDraftModel.Current.LatestSavePoint);
+                            if (result.IsError())
                             {
-                                Car4CashHelper.zipCase1();
-
-                                Car4CashDraftModel.Current.SetZipSetupData();
-                                // Sizes are formatted with a thousands separator and one decimal
-                                // place, so 1234.56 becomes "1,234.6".
-                                var filesize = Car4CashUtils.GetFileSizeSum(Car4CashDraftModel.Current.zipSetup).ToString("#,##0.0");
-
-                                await DisplayAlert("", BrasaRex.Resources.Car4CashResources.car4cash_alert_message36 + " " + filesize + " MB.", BrasaRex.Resources.Car4CashResources.ok);
-                                checkActiveResult = await Task.Run(() => Car4CashUtils.isMachineReadyToUpload(Car4CashDraftModel.Current.ApplicationId, Car4CashDraftModel.Current.zipSetup));
+                                Device.BeginInvokeOnMainThread(async () => await ErrorUtils.ShowErrorDialog(this, result));
                             }
-
-                            // Notebook entries skip the upload check. On Mobile the flow continues
-                            // only when the check returns true; otherwise the page stays as it is
-                            // with the sign hidden.
-                            if (checkActiveResult == true || Car4CashDraftModel.Current.typePhone == TypeOakSavePictureStatus.Notebook)
+                            else
                             {
-                                PrinoMex.Current.PostElement("Car4CashApply", PrinoMex.End);
-
-                                // The new draft ID is stored on the model first, because the save
-                                // call reads it back by that ID.
-                                Car4CashDraftModel.Current.TempDraftID = await Car4CashDraftDataModel.CreateNewDraft(Car4CashDraftModel.Current);
-                                await Car4CashDraftDataModel.SaveDraftCar4Cash(Car4CashDraftModel.Current.TempDraftID);
-                                Debug.WriteLine("Save Car4Cashdraft data in Database OK.");
-
-                                await NavigationUtils.PushPage(new Car4CashConfirmationPage());
+                                Car4CashDraftHelper.SaveDraftList(Car4CashDraftModel.Current);
+                                PrinoMex.Current.PostEvent("Car4CashApply", "Car4CashFenlarexBankAccountNext", "Y");
+                                Device.BeginInvokeOnMainThread(async () => await NavigationUtils.PushPageWithoutTabBar(this, new Car4CashTakePhotoDocList(true)));
                             }
                         }
                     }
@@ -423,11 +401,19 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
                 }
                 Device.BeginInvokeOnMainThread(() =>
                     {
-                        BrasaRex.Views.Custom.FullWaitingSign.HideWaitingSign(this);
+                        BrasaRex.Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
                     });
 
             });
 
+        }
+
+        /// <summary>
+        /// Shows the please-select text in the bank field until a bank is chosen.
+        /// </summary>
+        private void ResetBankEntry()
+        {
+            BankEntry.Text = SelectedBank == null ? Helper.PleaseSelectOption.NameDisplay : "";
         }
 
         private void SaveData()

@@ -105,7 +105,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
         /// values. The useMode flag lets the mode replace the caller's title, message and label
         /// with resource text. RedError and Waiting ignore it.
         /// </summary>
-        public Car4CashSuccessPage(Mode selectMode, string message, string title = null, bool useMode = true, bool showButton = true, string wordingButton = null, bool isVisibleBackButton = false, Page nextPage = null)
+        public Car4CashSuccessPage(Mode selectMode, string message = null, string title = null, bool useMode = true, bool showButton = true, string wordingButton = null, bool isVisibleBackButton = false, Page nextPage = null)
         {
             try
             {
@@ -330,7 +330,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
         {
             // The route decides the call. NCB submits the current detail, SubmitApp appends to an
             // existing application, and any other route does nothing.
-            if (Car4CashDraftModel.Route == Car4CashDraftModel.C4CRoute.NCB)
+            if (Car4CashDraftModel.Route == Car4CashDraftModel.C4CRoute.NewApp)
             {
                 Task.Run(async () =>
                 {

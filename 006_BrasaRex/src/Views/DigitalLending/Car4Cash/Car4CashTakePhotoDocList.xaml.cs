@@ -81,7 +81,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
             {
                 base.OnAppearing();
 
-                if (Car4CashDraftModel.Route == Car4CashDraftModel.C4CRoute.Apply)
+                if (Car4CashDraftModel.Route == Car4CashDraftModel.C4CRoute.NewApp)
                 {
                     PrinoMex.Current.PostPageView("Car4CashFenlarexTakePhoto", "Car4CashApply");
                 }
@@ -255,7 +255,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
 
                             // Analytics event names differ by route, and only the CID, PSL and BBP
                             // codes post an event; other codes navigate without one.
-                            if (Car4CashDraftModel.Route == Car4CashDraftModel.C4CRoute.Apply)
+                            if (Car4CashDraftModel.Route == Car4CashDraftModel.C4CRoute.NewApp)
                             {
                                 switch (obj.RequireDocument.DocCode)
                                 {
@@ -338,7 +338,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
 
                 // Apply saves the draft at save point 8 on the server before moving on; a server
                 // error leads to the unsuccessful page instead of confirmation.
-                if (Car4CashDraftModel.Route == Car4CashDraftModel.C4CRoute.Apply)
+                if (Car4CashDraftModel.Route == Car4CashDraftModel.C4CRoute.NewApp)
                 {
                     Car4CashDraftModel.Current.LatestSavePoint = 8;
                     Car4CashDraftModel.Current.SaveDateTime = DateTime.Now;
@@ -377,7 +377,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
                     {
                         var successResubmitMessage = new Car4CashSuccessPage(Car4CashResources.car4cashsuccesspage_resubmit_message, Car4CashResources.car4cashsuccesspage_resubmit_title);
 
-                        await NavigationUtils.PushPageWithoutTabBar(this, new Car4CashSuccessPage(Car4CashSuccessPage.Mode.Waiting, null, null, true, false, page: successResubmitMessage));
+                        await NavigationUtils.PushPageWithoutTabBar(this, new Car4CashSuccessPage(Car4CashSuccessPage.Mode.Waiting, null, null, true, false, nextPage: successResubmitMessage));
                     });
 
                     FullWaitingSign.RemoveWaitingSign(this);

@@ -306,7 +306,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
 
 				// In the draft route the draft is saved on the server with save point 7 before the
 				// photo pages are removed.
-				if (Car4CashDraftModel.Route == Car4CashTakePhotoFlowType.Draft) //take part ไม่ต้อง update next-step data
+				if (Car4CashDraftModel.Route == Car4CashDraftModel.C4CRoute.NewApp) //take part ไม่ต้อง update next-step data
 				{
 					Car4CashDraftModel.Current.LatestSavePoint = 7;
 					Car4CashDraftModel.Current.SaveDateTime = DateTime.Now;
@@ -611,7 +611,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
 					// major version 7 is the user asked here, and a refusal ends the capture.
 					if (isCameraAuthorizationStatus == null)
 					{
-						if ((DeviceInfo.Current.DevicePlatform == Platform.iOS) && DeviceInfo.Current.MajorVersion > 7)
+						if ((DeviceInfo.Current.DevicePlatform == BrasaRex.SAL.DeviceInfo.Platform.iOS) && DeviceInfo.Current.MajorVersion > 7)
 						{
 							resultRequestAuthorize = await DependencyService.Get<IPhotoService>().RequestCameraAuthorized();
 							showPopupDialog = true;

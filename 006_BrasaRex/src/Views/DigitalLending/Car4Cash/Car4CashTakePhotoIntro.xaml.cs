@@ -89,7 +89,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
                             // For BBP the instructions depend on route and income data. Reapply
                             // picks by HaveSlip, and a null HaveSlip sets no picture and no bullet
                             // text.
-                            if (Car4CashDraftModel.Route == Car4CashDraftModel.C4CRoute.Reapply)
+                            if (Car4CashDraftModel.Route == Car4CashDraftModel.C4CRoute.SubmitApp)
                             {
                                 PrinoMex.Current.PostPageView("Car4CashFenlarexTakeLicenseBookInstruction", "Car4CashApply");
                                 if (Car4CashDraftModel.Current.Page3IncomeInfo.HaveSlip != null && Car4CashDraftModel.Current.Page3IncomeInfo.HaveSlip == true)

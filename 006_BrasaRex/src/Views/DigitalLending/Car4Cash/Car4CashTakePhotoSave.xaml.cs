@@ -307,12 +307,12 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
             // The file name is the MD5 hex of the customer ID, "car4cash", a 14-digit
             // yyyyMMddHHmmss stamp and ".jpg", joined by underscores. Formatting with the English
             // culture keeps the stamp in Gregorian ASCII digits whatever the device locale is.
-            ImageModel.Filename = string.Format("{0}_{1}_{2}.{3}", BrasaRex.DA.DA.ExtentionStaticClass.ToMD5Hex(PrinoMex.Current.CustomerProfile.CustomerID), _fileTypeCode, _timeStamp, _extension.ToLower());
+            ImageModel.Filename = string.Format("{0}_{1}_{2}.{3}", BrasaRex.ExtentionStaticClass.ToMD5Hex(PrinoMex.Current.CustomerProfile.CustomerID), _fileTypeCode, _timeStamp, _extension.ToLower());
             ResultEntity resultEntity = new ResultEntity();
 
             // บันทึกไฟล์เอกสาร
             // เลือก Route 
-            if (Car4CashDraftModel.Route == Car4CashDraftModel.C4CRoute.CreateDraft)
+            if (Car4CashDraftModel.Route == Car4CashDraftModel.C4CRoute.NewApp)
             {
                 // หมายความ ว่ากดเริ่มทำรายการใหม่ หรือ เลือกเปิดดูรายการเอกสารที่มีอยู่
                 resultEntity = await PrinoMex.Current.Connection.C4CSaveImageToFileServer(

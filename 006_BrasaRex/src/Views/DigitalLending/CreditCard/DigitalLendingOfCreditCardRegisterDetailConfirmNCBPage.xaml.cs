@@ -235,7 +235,7 @@ namespace BrasaRex.Views.DigitalLending.CreditCard
         {
             try
             {
-                this.ShowWaitingSign();
+                FullWaitingSign.ShowWaitingSign(this);
 
                 // Need to show otp
                 bool agreeFlg = true;
@@ -290,14 +290,14 @@ namespace BrasaRex.Views.DigitalLending.CreditCard
             {
                 // This also runs after an OTP error return and after an exception, so the waiting
                 // sign never stays up.
-                this.RemoveWaitingSign();
+                FullWaitingSign.RemoveWaitingSign(this);
             }
         }
         async void DisagreeButton_Clicked(object sender, EventArgs e)
         {
             try
             {
-                this.ShowWaitingSign();
+                FullWaitingSign.ShowWaitingSign(this);
 
                 // Need to show otp
                 bool agreeFlg = false;
@@ -345,7 +345,7 @@ namespace BrasaRex.Views.DigitalLending.CreditCard
             }
             finally
             {
-                this.RemoveWaitingSign();
+                FullWaitingSign.RemoveWaitingSign(this);
             }
         }
 

@@ -424,7 +424,7 @@ namespace BrasaRex.Views.DigitalLending.CreditCard
                         RegisterDetailModel.Current.Product.ProductId,
                         RegisterDetailModel.Current.LatestSavePoint,
                         RegisterDetailModel.Current.DraftId,
-                        null, 1);
+                        null, 1, null);
                 if (resultDraft.IsError())
                 {
                     // For M0361 the draft is still saved locally at save point 3, and the user is

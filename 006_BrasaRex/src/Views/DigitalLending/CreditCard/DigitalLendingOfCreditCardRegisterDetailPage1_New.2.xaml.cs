@@ -314,8 +314,7 @@ namespace BrasaRex.Views.DigitalLending.CreditCard
                     (int)RegisterDetailModel.Current.ApplyType,
                     RegisterDetailModel.Current.Product.ProductId,
                     RegisterDetailModel.Current.LatestSavePoint,
-                    RegisterDetailModel.Current.DraftId
-                    );
+                    RegisterDetailModel.Current.DraftId, null, 1, null);
 
                 // ตรวจสอบ error
                 if (result.IsError())

@@ -11,6 +11,22 @@ namespace BrasaRex.Views.DigitalLending.CreditCard
 {
     public partial class DigitalLendingOfCreditCardRegisterDetailPage1_New : ContentPage
     {
+        private Image Checkboxtoggle;
+        private Label EmailLabel;
+        private BoxView EmailLineColor;
+        private Label MobileLabel;
+        private BoxView RadioButtonLineColor0;
+        private BoxView RadioButtonLineColor1;
+        private BoxView RadioFemaleButtonLineColor;
+        private BoxView RadioMaleButtonLineColor;
+        private Label StatusCoupleLabel;
+        private Label StatusGenderFemaleLabel;
+        private Label StatusGenderLabel;
+        private Label StatusGenderMaleLabel;
+        private Label StatusMarriedLabel;
+        private Label StatusSingleLabel;
+        private Label lblFname;
+        private Label lblLname;
         private SyrorelBackNavigationBar BackNavigationBar;
         private Grid CheckboxView;
         private SyrorelEntryLineColor EntryEmail;

@@ -16,7 +16,7 @@ namespace BrasaRex.Views.DigitalLending.CreditCard
             AddressStatusListForCheck.Clear();
             // The third argument asks LoadLovList to add a please-select entry. The entries are
             // read in order, so the picker indexes line up with the list.
-            foreach (var item in Helper.LoadLovList(RegisterDetailModel.Current.ResponseDataLovList, "OWNER_SHIP", addPleaseSelect: true))
+            foreach (var item in Helper.LoadLovList(RegisterDetailModel.Current.ResponseDataLovList, "OWNER_SHIP", isAddPleaseSelect: true))
             {
                 AddressStatusList.Add(item.NameDisplay);
                 // Only entries whose DglLovId is "5" or "6" go into the check list, compared

@@ -374,7 +374,7 @@ namespace BrasaRex.Views.DigitalLending.CreditCard
                 var response = await PrinoMex.Current.Connection.DigitalLending_SaveDraftImage((int)RegisterDetailModel.Current.ApplyType
                     , RegisterDetailModel.Current.Product.ProductId
                     , RegisterDetailModel.Current.LatestSavePoint
-                    , RegisterDetailModel.Current.DraftId);
+                    , RegisterDetailModel.Current.DraftId, null, 1, null);
                 if (response.IsError())
                 {
                     // For error code M0361 the save point drops back to 3 and the draft is stored

@@ -373,7 +373,7 @@ namespace BrasaRex.Views.DigitalLending.CreditCard
                 // The save point is set before the draft is saved, so the server records that this
                 // step was reached.
                 RegisterDetailModel.Current.LatestSavePoint = 8;
-                var response1 = await SAL.PrinoMex.Current.Connection.DigitalLending_SaveDraftImage((int)RegisterDetailModel.Current.ApplyType, RegisterDetailModel.Current.Product.ProductId, RegisterDetailModel.Current.LatestSavePoint, RegisterDetailModel.Current.DraftId, null, 1);
+                var response1 = await SAL.PrinoMex.Current.Connection.DigitalLending_SaveDraftImage((int)RegisterDetailModel.Current.ApplyType, RegisterDetailModel.Current.Product.ProductId, RegisterDetailModel.Current.LatestSavePoint, RegisterDetailModel.Current.DraftId, null, 1, null);
                 if (response1.IsError())
                 {
                     FullWaitingSign.RemoveWaitingSign(this);

@@ -771,7 +771,7 @@ namespace BrasaRex.Views.DigitalLending.CreditCard
                     .DigitalLending_SaveDraftImage((int) RegisterDetailModel.Current.ApplyType,
                         RegisterDetailModel.Current.Product.ProductId,
                         RegisterDetailModel.Current.LatestSavePoint,
-                        RegisterDetailModel.Current.DraftId);
+                        RegisterDetailModel.Current.DraftId, null, 1, null);
                 if (response.IsError())
                 {
                     await ErrorUtils.ShowErrorDialog(this, response);

@@ -44,7 +44,7 @@ namespace BrasaRex.Views.DigitalLending.CreditCard
                     RegisterDetailModel.Current.Product.ProductId,
                     RegisterDetailModel.Current.LatestSavePoint,
                     RegisterDetailModel.Current.DraftId,
-                    fileBytes);
+                    fileBytes, 1, null);
                 // A server error shows a dialog and leaves this page; saved5 stays false.
                 if (result.IsError())
                 {
@@ -55,7 +55,7 @@ namespace BrasaRex.Views.DigitalLending.CreditCard
                 // Set only after a successful upload.
                 saved5 = true;
 
-                await NotifyImageSaved();
+                await GotoSuccessPage();
             }
             catch (Exception ex)
             {

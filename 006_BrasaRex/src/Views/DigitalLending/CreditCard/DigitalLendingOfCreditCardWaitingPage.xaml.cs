@@ -150,7 +150,7 @@ namespace BrasaRex.Views.DigitalLending.CreditCard
                 
                 // The test-capture switch forces the bureau consent to load even when the
                 // applicant did not accept it. Otherwise the slot counts as done and saved so it
-                // does not hold up NotifyImageSaved.
+                // does not hold up GotoSuccessPage.
                 if (RegisterDetailModel.Current.IsCreditCardAcceptTermOfEConsentFlg || Helper.IsTestCapture)
                 {
                     Task.Run(OnLoadTerms);
@@ -193,10 +193,10 @@ namespace BrasaRex.Views.DigitalLending.CreditCard
                 saved5 = true;
 
                 // This is true only when no consent load was started. In that case nothing will
-                // ever call NotifyImageSaved from a handler, so it is called once here.
+                // ever call GotoSuccessPage from a handler, so it is called once here.
                 if (saved && saved1 && saved2 && saved3 && saved4 && saved5)
                 {
-                    Task.Run(NotifyImageSaved);
+                    Task.Run(GotoSuccessPage);
                 }
 
                 // The page binds to its own properties, such as FullName and RefNo.
@@ -219,10 +219,10 @@ namespace BrasaRex.Views.DigitalLending.CreditCard
                     RegisterDetailModel.Current.ConfirmProfileData?.DataNationality.ToUpper() == "THAILAND") { FullName = RegisterDetailModel.Current.ConfirmProfileData.DataNameTh; }
                 else { FullName = RegisterDetailModel.Current.ConfirmProfileData.FullNameDisplay; }
 
-                BirthDate = RegisterDetailModel.Current.ConfirmProfileData.Extra_BirthDate.HasValue ? RegisterDetailModel.Current.ConfirmProfileData.Extra_BirthDate.Value.ToDateStringFormat(thaidate: thaiOnly) : "";
+                BirthDate = RegisterDetailModel.Current.ConfirmProfileData.Extra_BirthDate.HasValue ? RegisterDetailModel.Current.ConfirmProfileData.Extra_BirthDate.Value.ToDateStringFormat(thaiOnly: thaiOnly) : "";
                 PersonalId = Helper.FormatCitizenID(RegisterDetailModel.Current.ConfirmProfileData.Extra_IdNo);
                 PhoneNumber = Helper.FormatMobile(RegisterDetailModel.Current.CustomerProfile.CustInfoBus.MobileNoOTP);
-                TrancDateTime = !RegisterDetailModel.Current.NCBRefDateTime.HasValue? "" : RegisterDetailModel.Current.NCBRefDateTime.Value.ToDateTimeStringFormat(thaidate: thaiOnly);
+                TrancDateTime = !RegisterDetailModel.Current.NCBRefDateTime.HasValue? "" : RegisterDetailModel.Current.NCBRefDateTime.Value.ToDateTimeStringFormat(thaiOnly: thaiOnly);
                 TrancRefNo = RegisterDetailModel.Current.NCBRefNo;
                 // The reference date and number shown in the notice section repeat the transaction
                 // values.
@@ -494,7 +494,7 @@ namespace BrasaRex.Views.DigitalLending.CreditCard
 
                 await DependencyService.Get<ICaptureService>().SaveToPhotoAlbum(fileBytes, "Dalviro");
                 // With this test switch the image only goes to the album. The slot is never marked
-                // saved, so NotifyImageSaved is never reached from this slot.
+                // saved, so GotoSuccessPage is never reached from this slot.
                 if (Helper.IsFixTestMyDeviceGUID) { return; }
 
                 // The bureau consent is recorded as save point 8, and the other consents as 9.
@@ -509,7 +509,7 @@ namespace BrasaRex.Views.DigitalLending.CreditCard
                     return;
                 }
                 saved = true;
-                await NotifyImageSaved();
+                await GotoSuccessPage();
             }
             catch (Exception ex)
             {
@@ -560,7 +560,7 @@ namespace BrasaRex.Views.DigitalLending.CreditCard
                     return;
                 }
                 saved1 = true;
-                await NotifyImageSaved();
+                await GotoSuccessPage();
             }
             catch (Exception ex)
             {
@@ -593,7 +593,7 @@ namespace BrasaRex.Views.DigitalLending.CreditCard
                     return;
                 }
                 saved2 = true;
-                await NotifyImageSaved();
+                await GotoSuccessPage();
             }
             catch (Exception ex)
             {
@@ -626,7 +626,7 @@ namespace BrasaRex.Views.DigitalLending.CreditCard
                     return;
                 }
                 saved3 = true;
-                await NotifyImageSaved();
+                await GotoSuccessPage();
             }
             catch (Exception ex)
             {
@@ -659,7 +659,7 @@ namespace BrasaRex.Views.DigitalLending.CreditCard
                     return;
                 }
                 saved4 = true;
-                await NotifyImageSaved();
+                await GotoSuccessPage();
             }
             catch (Exception ex)
             {

@@ -32,7 +32,7 @@ namespace BrasaRex.Views.DigitalLending.Custom
         public static ContentPage CURRENT_PAGE;
         public event EventHandler<EventArgs> BtnLeftClicked;
         public event EventHandler<EventArgs> BtnRightClicked;
-        public DglDisplayAlert(string title, string detail, string btnLeftText, string btnRightText, double heightRequest = 256)
+        public DglDisplayAlert(string title, string detail, string btnLeftText = null, string btnRightText = null, double heightRequest = 256)
         {
             try
             {

@@ -1,10 +1,10 @@
 using BrasaRex.Resources;
 using BrasaRex.Services;
+using BrasaRex.Views.Custom;
 using System;
 using System.Text;
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using static BrasaRex.Views.DigitalLending.IFin.IFinInterface;
 using static BrasaRex.Views.DigitalLending.IFin.IFinConstants;
 using static BrasaRex.Views.DigitalLending.IFin.IFinHelper;
 using static BrasaRex.Views.DigitalLending.IFin.IFinSaveDraftModel;

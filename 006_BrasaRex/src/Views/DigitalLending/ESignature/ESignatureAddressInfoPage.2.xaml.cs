@@ -145,11 +145,11 @@ namespace BrasaRex.Views.DigitalLending.ESignature
         private void LabelEditIdCardAddress_Tapped(object sender, EventArgs e)
         {
             var page = new DglDisplayAlert(
-                title: IFinResources.esig_idcardaddressinfo,
-                message: IFinResources.esig_idcardaddressinfo_details,
-                leftLabel: "",
-                rightLabel: IFinResources.ok,
-                iconHeight: 256
+                IFinResources.esig_idcardaddressinfo,
+                IFinResources.esig_idcardaddressinfo_details,
+                "",
+                IFinResources.ok,
+                256
             );
             DglDisplayAlert.Show(this, page);
 

@@ -235,13 +235,13 @@ namespace BrasaRex.Views.DigitalLending.ESignature
 			{
 				string identChannel = IFinHelper.GetIdentificationChannel(IFinSaveDraftModel.Instance.IdentificationCH);
 
-				NDIDv5IdentityProvideList resultListDP = await PrinoMex.Current.Connection.IFinESignatureListIdp(transaction_ID: IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Transaction_ID,
-																		 									guid: IFinSaveDraftModel.Instance.ESignSaveAllDataModel.GUID,
-																		 									id_No: IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Id_No,
+				NDIDv5IdentityProvideList resultListDP = await PrinoMex.Current.Connection.IFinESignatureListIdp(transactionID: IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Transaction_ID,
+																		 									guidTransactionID: IFinSaveDraftModel.Instance.ESignSaveAllDataModel.GUID,
+																		 									citizenID: IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Id_No,
 																		 									draftID: IFinModel.Instance.DraftId,
 																		 									IAL: IFinSaveDraftModel.Instance.ESignSaveAllDataModel.IAL,
 																		 									AAL: IFinSaveDraftModel.Instance.ESignSaveAllDataModel.AAL,
-																		 									IdentificationCH: identChannel);
+																		 									channel: identChannel);
 				
 				if (resultListDP.IsError())
 				{
@@ -253,7 +253,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature
 						{
 							await NavigationUtils.PushAndRemoveNavigationStack(this, 
                                                                                new ESignatureNDIDUnsuccessPage(resultListDP, null),
-								                                               numRemovePage: 1);
+								                                               fromIndex: 1);
 						});
 					}
 					else
@@ -403,12 +403,12 @@ namespace BrasaRex.Views.DigitalLending.ESignature
 					}
 				}
 				
-				ResultEntity resultSelectIDP = await PrinoMex.Current.Connection.IFinESignatureSelectedIDP(transaction_ID: IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Transaction_ID,
-																	 									guid: IFinSaveDraftModel.Instance.ESignSaveAllDataModel.GUID, 
-                                                                                                        selectedIDP: getSelectIDP,
+				ResultEntity resultSelectIDP = await PrinoMex.Current.Connection.IFinESignatureSelectedIDP(transactionID: IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Transaction_ID,
+																	 									guidTransactionID: IFinSaveDraftModel.Instance.ESignSaveAllDataModel.GUID, 
+                                                                                                        provider: getSelectIDP,
                                                                                                         nodeID: nodeID,
                                                                                                         serviceID: serviceID, 
-                                                                                                        id_No: IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Id_No
+                                                                                                        citizenID: IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Id_No
 				);
 
 				if (resultSelectIDP.IsError())
@@ -421,7 +421,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature
 						{
 							await NavigationUtils.PushAndRemoveNavigationStack(this,
 																			   new ESignatureNDIDUnsuccessPage(resultSelectIDP, null),
-																			   numRemovePage: 1);
+																			   fromIndex: 1);
 						});
 					}
 					else
@@ -455,11 +455,11 @@ namespace BrasaRex.Views.DigitalLending.ESignature
 				
 				string Channel = IFinHelper.GetIdentificationChannel(IFinSaveDraftModel.Instance.IdentificationCH);
 
-				RPRequestEntity result = await PrinoMex.Current.Connection.IFinESignatureSubmitRequestToIDP(transaction_ID: IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Transaction_ID,
-                                                                                                                guid: IFinSaveDraftModel.Instance.ESignSaveAllDataModel.GUID,
+				RPRequestEntity result = await PrinoMex.Current.Connection.IFinESignatureSubmitRequestToIDP(transactionID: IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Transaction_ID,
+                                                                                                                guidTransactionID: IFinSaveDraftModel.Instance.ESignSaveAllDataModel.GUID,
                                                                                                                 draftID: IFinModel.Instance.DraftId,
-                                                                                                                id_No: IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Id_No,
-                                                                                                                IdentificationCH: Channel,
+                                                                                                                citizenID: IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Id_No,
+                                                                                                                channel: Channel,
                                                                                                                 email: IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Email);
 
 				// A null IsUnsuccessPage is turned into false here so that the .Value reads
@@ -523,7 +523,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature
 									{
 										await NavigationUtils.PushAndRemoveNavigationStack(this,
 																						   new ESignatureNDIDUnsuccessPage(resultInterval, null),
-																						   numRemovePage: 1);
+																						   fromIndex: 1);
 									});
 								}
 								else
@@ -543,12 +543,12 @@ namespace BrasaRex.Views.DigitalLending.ESignature
 							// the unsuccess page or an alert and ends the method.
 							if (resultInterval.ResultValue == "-1")
 							{
-								result = await PrinoMex.Current.Connection.IFinESignatureSubmitRequestToIDP(transaction_ID: IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Transaction_ID,
-																					  		 				   guid: IFinSaveDraftModel.Instance.ESignSaveAllDataModel.GUID,
+								result = await PrinoMex.Current.Connection.IFinESignatureSubmitRequestToIDP(transactionID: IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Transaction_ID,
+																					  		 				   guidTransactionID: IFinSaveDraftModel.Instance.ESignSaveAllDataModel.GUID,
 																					  		 				   draftID: IFinModel.Instance.DraftId,
-																					  		 				   id_No: IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Id_No,
+																					  		 				   citizenID: IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Id_No,
 																									 		   email: IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Email,
-                                                                                                                   IdentificationCH: Channel);
+                                                                                                                   channel: Channel);
 								if (result.IsError() == false)
 								{
 									continue;
@@ -568,7 +568,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature
 											{
 												await NavigationUtils.PushAndRemoveNavigationStack(this,
 																								   new ESignatureNDIDUnsuccessPage(result, null),
-																								   numRemovePage: 1);
+																								   fromIndex: 1);
 											});
 										}
 										else
@@ -617,7 +617,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature
 						{
 							await NavigationUtils.PushAndRemoveNavigationStack(this,
 																			   new ESignatureNDIDUnsuccessPage(result, null),
-																			   numRemovePage: 1);
+																			   fromIndex: 1);
 						});
 					}
 					else
@@ -644,8 +644,8 @@ namespace BrasaRex.Views.DigitalLending.ESignature
 		{
 			try
 			{
-				return await PrinoMex.Current.Connection.IFinESignatureCheckRequestStatus(transaction_ID: IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Transaction_ID,
-				                                                                             guid: IFinSaveDraftModel.Instance.ESignSaveAllDataModel.GUID,
+				return await PrinoMex.Current.Connection.IFinESignatureCheckRequestStatus(transactionID: IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Transaction_ID,
+				                                                                             guidTransactionID: IFinSaveDraftModel.Instance.ESignSaveAllDataModel.GUID,
 				                                                                             rpReferenceNumber: IFinModel.Instance.IFinESignatureRPReferenceNumber);
 			}
 			catch (Exception)
@@ -691,7 +691,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature
 
                                 await NavigationUtils.PushAndRemoveNavigationStack(this, 
 									                                               new ESignatureNDIDUnsuccessPage(result, null),
-                                                                                   numRemovePage: 1);
+                                                                                   fromIndex: 1);
 
                             });
                         }
@@ -753,12 +753,12 @@ namespace BrasaRex.Views.DigitalLending.ESignature
 				this.Title = "SelfieComparing";
 				IFinHelper.TagPostPageView(this);
 				string Channel = IFinHelper.GetIdentificationChannel(IFinSaveDraftModel.Instance.IdentificationCH);
-				ResultEntity result = await PrinoMex.Current.Connection.IFinESignatureSaveRequestSelfie(transaction_ID: IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Transaction_ID, 
-                                  										              guid: IFinSaveDraftModel.Instance.ESignSaveAllDataModel.GUID, 
-                                  										              draftId: IFinModel.Instance.DraftId,
-                                  										              openAccountFlag: IFinSaveDraftModel.Instance.ESignSaveAllDataModel.OpenAccountFlag,
-                                  										              selfieImage: System.Convert.ToBase64String(bestFaceImageData), 
-                                                                                      IdentificationCH: Channel);
+				ResultEntity result = await PrinoMex.Current.Connection.IFinESignatureSaveRequestSelfie(tranID: IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Transaction_ID, 
+                                  										              guidTransactionID: IFinSaveDraftModel.Instance.ESignSaveAllDataModel.GUID, 
+                                  										              draftID: IFinModel.Instance.DraftId,
+                                  										              openAcc: IFinSaveDraftModel.Instance.ESignSaveAllDataModel.OpenAccountFlag,
+                                  										              selfieFaceImage1: System.Convert.ToBase64String(bestFaceImageData), 
+                                                                                      channel: Channel);
 
 				return result;
 			}
@@ -875,7 +875,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature
 										{
 											await NavigationUtils.PushAndRemoveNavigationStack(this,
 																							   new ESignatureNDIDUnsuccessPage(resultCheckRequestStatus, null),
-																							   numRemovePage: 1);
+																							   fromIndex: 1);
 										});
 									}
 									else
@@ -1110,7 +1110,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature
 						{
 							await NavigationUtils.PushAndRemoveNavigationStack(this,
 																			   new ESignatureNDIDUnsuccessPage(rmCustomerModifyResult, null),
-																			   numRemovePage: 1);
+																			   fromIndex: 1);
 						});
 					}
 					else
@@ -1138,8 +1138,8 @@ namespace BrasaRex.Views.DigitalLending.ESignature
 		{
 			try
             {
-				NCBConsentRefEntity ncbConsentData = await PrinoMex.Current.Connection.IFinESignatureGetNCBConsent(transaction_ID: IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Transaction_ID,
-																			 										guid: IFinSaveDraftModel.Instance.ESignSaveAllDataModel.GUID);
+				NCBConsentRefEntity ncbConsentData = await PrinoMex.Current.Connection.IFinESignatureGetNCBConsent(transactionID: IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Transaction_ID,
+																			 										guidTransactionID: IFinSaveDraftModel.Instance.ESignSaveAllDataModel.GUID);
 				if (ncbConsentData.IsError())
 				{
 					if (ncbConsentData.IsUnsuccessPage.Value)
@@ -1149,7 +1149,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature
 
 							await NavigationUtils.PushAndRemoveNavigationStack(this,
 																			   new ESignatureNDIDUnsuccessPage (ncbConsentData, null),
-																			   numRemovePage: 1);
+																			   fromIndex: 1);
 						});
 					}
 					else
@@ -1280,8 +1280,8 @@ namespace BrasaRex.Views.DigitalLending.ESignature
 						if (isProcess && lastedSavePointResumePage < 18)
 						{
 							FullWaitingSign.ShowWaitingSign(this);
-							NCBConsentRefEntity ncbConsentData = await PrinoMex.Current.Connection.IFinESignatureGetNCBConsent(transaction_ID: IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Transaction_ID,
-																		 										guid: IFinSaveDraftModel.Instance.ESignSaveAllDataModel.GUID);
+							NCBConsentRefEntity ncbConsentData = await PrinoMex.Current.Connection.IFinESignatureGetNCBConsent(transactionID: IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Transaction_ID,
+																		 										guidTransactionID: IFinSaveDraftModel.Instance.ESignSaveAllDataModel.GUID);
 							FullWaitingSign.RemoveWaitingSign(this);
 							if (ncbConsentData.IsError())
 							{
@@ -1290,7 +1290,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature
 								{
 									await NavigationUtils.PushAndRemoveNavigationStack(this,
 											   new ESignatureNDIDUnsuccessPage(ncbConsentData, null),
-																					   numRemovePage: 1);
+																					   fromIndex: 1);
 								}
 								else
 								{
@@ -1352,7 +1352,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature
 										{										
 											await NavigationUtils.PushAndRemoveNavigationStack(this,
 																							   new ESignatureNDIDUnsuccessPage(resultCheckRequestStatus, null),
-																							   numRemovePage: 1);
+																							   fromIndex: 1);
 										});
 									}
 									else

@@ -53,7 +53,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature
                 }
                 if (isPass)
                 {
-                    NCBCaptureX.Content = new ESignatureConfirmNCBView(true);
+                    NCBCaptureX.Content = new BrasaRex.Views.DigitalLending.ESignatureNewCustomer.NCB.ConfirmNCBView(true);
                     // Waits delayWaitingScreen (3000 ms) after setting the view as content, so the
                     // view can lay out before CaptureNCBConsent turns NCBCaptureX.Content into an
                     // image.
@@ -75,7 +75,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature
                     FullWaitingSign.ShowWaitingSign(this);
                     Device.BeginInvokeOnMainThread(async () =>
                     {
-                        await NavigationUtils.PushPageWithoutTabBar(this, new TakePhoto.ESignatureTakePhotoDocList(isShowConfirmGuide: true, isMovePageByFirstTime: true));
+                        await NavigationUtils.PushPageWithoutTabBar(this, new TakePhoto.ESignatureTakePhotoDocList(isShowProgressBar: true, isNewApp: true));
                     });
                 }
             }

@@ -87,7 +87,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature
                             StackLayoutX.Children.Clear();
                             // The trailing 30-unit BoxView leaves space under the consent view,
                             // inside the scroll area.
-                            StackLayoutX.Children.Add(new ESignatureConfirmNCBView(false));
+                            StackLayoutX.Children.Add(new BrasaRex.Views.DigitalLending.ESignatureNewCustomer.NCB.ConfirmNCBView(false));
 
                             StackLayoutX.Children.Add(new BoxView { HeightRequest = 30 });
                             IsIndicatorRunning = false;
@@ -154,7 +154,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature
             {
                 // The transaction ID and GUID come from the shared draft model, so the earlier
                 // e-signature steps must have filled them in.
-                var submitConsentTermResult = await PrinoMex.Current.Connection.IFinESigSubmitConsent(IFin.IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Transaction_ID, IFin.IFinSaveDraftModel.Instance.ESignSaveAllDataModel.GUID, ncb_term: acceptNcbTerm);
+                var submitConsentTermResult = await PrinoMex.Current.Connection.IFinESigSubmitConsent(IFin.IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Transaction_ID, IFin.IFinSaveDraftModel.Instance.ESignSaveAllDataModel.GUID, NCBTerm: acceptNcbTerm);
                 if (submitConsentTermResult.IsError())
                 {
                     await PrinoMex.Current.PostPageView("iFinESigValidateIDCardResult", "ValidateIDCard");

@@ -162,7 +162,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature
 
                 // IAL and AAL are read from the saved draft and sent with the transaction, GUID
                 // and ID number to fetch the identity providers for the "ndid" service.
-                decimal? Ial = Views.DigitalLending.IFin.IFinSaveDraftModel.Instance.ESignSaveAllDataModel.IAL;
+                decimal? Ial = BrasaRex.Views.DigitalLending.IFin.IFinSaveDraftModel.Instance.ESignSaveAllDataModel.IAL;
 
                 NDIDv5IdentityProvideList providerList = await PrinoMex.Current.Connection.IFinESignatureListIdp(
                     DigitalLending.IFin.IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Transaction_ID,
@@ -171,7 +171,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature
                     DigitalLending.IFin.IFinModel.Instance.DraftId,
                     Ial,
                     DigitalLending.IFin.IFinSaveDraftModel.Instance.ESignSaveAllDataModel.AAL,
-                    serviceCode: "ndid");
+                    channel: "ndid");
 
 
                 // The waiting sign is also removed in finally; this early removal hides it before

@@ -6,6 +6,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature
 {
     public partial class ESignatureLoanCalculate2Page : ContentPage
     {
+        private ESignatureLoanCalculate2Page _page;
         private Button ApplyButton;
         private SyrorelBackNavigationBar BackBar;
         private CustomFrame CFCalculateLoanInfo;
@@ -420,7 +421,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature
             ApplyButton = new Button();
             ApplyButton.Text = Translate("ifincalculatecarpriceresult_apply_button");
             ApplyButton.SetDynamicResource(VisualElement.StyleProperty, "Style-Button-Primary");
-            ApplyButton.Clicked += ApplyButton_Clicked;
+            ApplyButton.Clicked += OnNext;
             ApplyButton.IsEnabled = false;
             ApplyButton.AutomationId = "btn_installmentcalculationclickapply_c4c";
             buttonGrid.Children.Add(ApplyButton);

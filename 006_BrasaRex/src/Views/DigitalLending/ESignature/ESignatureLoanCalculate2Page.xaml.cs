@@ -608,31 +608,6 @@ namespace BrasaRex.Views.DigitalLending.ESignature
             }
         }
 
-        private async void ApplyButton_Clicked(object sender, EventArgs e)
-        {
-            try
-            {
-                // Data is saved and the promotion page is opened only after the ID limit check
-                // passes.
-                bool dopaResult = await CheckDOPALimit();
-
-                if (dopaResult)
-                {
-                    SaveData();
-
-                    Device.BeginInvokeOnMainThread(async () =>
-                    {
-                        //push to promotion code
-                        await NavigationUtils.PushPageWithoutTabBar(this, new ESignaturePromotionCodePage());
-                    });
-                }
-            }
-            catch (Exception ex)
-            {
-
-            }
-        }
-
         private async void btnBack_Clicked(object sender, EventArgs e)
         {
             await NavigationUtils.PopPage(this);

@@ -40,7 +40,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature
                 // Every handler ends by re-evaluating the continue button, and errors are only
                 // logged, so a failing check leaves the current UI state as it was instead of
                 // crashing the page.
-                Models.Helper.DebugError(this, ex);
+                Helper.DebugError(this, ex);
             }
         }
 
@@ -57,7 +57,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature
             }
             catch (Exception ex)
             {
-                Models.Helper.DebugError(this, ex);
+                Helper.DebugError(this, ex);
             }
         }
 
@@ -74,7 +74,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature
             }
             catch (Exception ex)
             {
-                Models.Helper.DebugError(this, ex);
+                Helper.DebugError(this, ex);
             }
         }
 
@@ -90,7 +90,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature
             }
             catch (Exception ex)
             {
-                Models.Helper.DebugError(this, ex);
+                Helper.DebugError(this, ex);
             }
         }
 
@@ -124,7 +124,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature
             }
             catch (Exception ex)
             {
-                Models.Helper.DebugError(this, ex);
+                Helper.DebugError(this, ex);
             }
         }
 
@@ -136,7 +136,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature
             }
             catch (Exception ex)
             {
-                Models.Helper.DebugError(this, ex);
+                Helper.DebugError(this, ex);
             }
         }
 
@@ -161,7 +161,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature
             }
             catch (Exception ex)
             {
-                Models.Helper.DebugError(this, ex);
+                Helper.DebugError(this, ex);
             }
         }
 
@@ -176,7 +176,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature
             }
             catch (Exception ex)
             {
-                Models.Helper.DebugError(this, ex);
+                Helper.DebugError(this, ex);
             }
         }
 
@@ -193,7 +193,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature
             }
             catch (Exception ex)
             {
-                Models.Helper.DebugError(this, ex);
+                Helper.DebugError(this, ex);
             }
         }
 
@@ -209,7 +209,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature
             }
             catch (Exception ex)
             {
-                Models.Helper.DebugError(this, ex);
+                Helper.DebugError(this, ex);
             }
         }
 
@@ -248,7 +248,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature
             }
             catch (Exception ex)
             {
-                Models.Helper.DebugError(this, ex);
+                Helper.DebugError(this, ex);
             }
         }
         #endregion

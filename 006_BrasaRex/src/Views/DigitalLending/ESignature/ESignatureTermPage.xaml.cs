@@ -313,17 +313,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature
                 {
                     // Consent is submitted only after logging succeeds. The remaining consent
                     // flags are passed as null because this page has no such choices.
-                    ResultEntity result = await PrinoMex.Current.Connection.IFinESigSubmitConsent(transactionId: transactionId,
-                                                                                                     guidTransactionId: guidTransactionId,
-                                                                                                     applyPloanTerm: applyPloanTerm,
-                                                                                                     interestAndFeeTerm: interestAndFeeTerm,
-                                                                                                     esignatureTerm: esignatureTerm,
-                                                                                                     creditScoringTerm: creditScoringTerm,
-                                                                                                     isCreditScore: null,
-                                                                                                     agree1: null,
-                                                                                                     agree2: null,
-                                                                                                     agree3: null,
-                                                                                                     isWalkin: null);
+                    ResultEntity result = await PrinoMex.Current.Connection.IFinESigSubmitConsent(transactionId, guidTransactionId, applyPloanTerm: applyPloanTerm, interestAndFeeTerm: interestAndFeeTerm, esignatureTerm: esignatureTerm, creditScoringTerm: creditScoringTerm);
                     if (result.IsError())
                     {
                         isProcess = false;

@@ -414,7 +414,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
             }
             catch (Exception ex)
             {
-                BrasaRex.SAL.Helper.DebugError(this, ex);
+                BrasaRex.Views.DigitalLending.Helper.DebugError(this, ex);
             }
         }
     }

@@ -303,8 +303,8 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
             {
                 bool? crossSellingTerm = Term71.Checked;
                 var result = await PrinoMex.Current.Connection.NewESignatureSubmitConsent(
-                     Transaction_id: IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Transaction_ID,
-                     GUID: IFinSaveDraftModel.Instance.ESignSaveAllDataModel.GUID,
+                     IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Transaction_ID,
+                     IFinSaveDraftModel.Instance.ESignSaveAllDataModel.GUID,
                      crossSellingTerm: crossSellingTerm);
 
                 if (result.IsError())

@@ -12,6 +12,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
 {
     public partial class IDCardScanAndInfoPage : ContentPage
     {
+        private IDCardScanAndInfoPage _page;
         private Button BtnNext;
         private DglEntryLineColor EntryFirstNameEN;
         private DglEntryLineColor EntryFirstNameTH;
@@ -61,13 +62,13 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
                 Padding = new Thickness(0),
             };
 
-            Grid1.RowDefinitions.Add(new RowDefinition { Height = new GridLengthTypeConverter().ConvertFromInvariantString("Auto") }); // row 1 Navigator
-            Grid1.RowDefinitions.Add(new RowDefinition { Height = new GridLengthTypeConverter().ConvertFromInvariantString("Auto") }); // row 2 StatusBar
-            Grid1.RowDefinitions.Add(new RowDefinition { Height = new GridLengthTypeConverter().ConvertFromInvariantString("*") }); // row 3 content Page
-            Grid1.RowDefinitions.Add(new RowDefinition { Height = new GridLengthTypeConverter().ConvertFromInvariantString("Auto") }); // row 4 next button
+            Grid1.RowDefinitions.Add(new RowDefinition { Height = (GridLength)new GridLengthTypeConverter().ConvertFromInvariantString("Auto") }); // row 1 Navigator
+            Grid1.RowDefinitions.Add(new RowDefinition { Height = (GridLength)new GridLengthTypeConverter().ConvertFromInvariantString("Auto") }); // row 2 StatusBar
+            Grid1.RowDefinitions.Add(new RowDefinition { Height = (GridLength)new GridLengthTypeConverter().ConvertFromInvariantString("*") }); // row 3 content Page
+            Grid1.RowDefinitions.Add(new RowDefinition { Height = (GridLength)new GridLengthTypeConverter().ConvertFromInvariantString("Auto") }); // row 4 next button
 
-            Grid1.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLengthTypeConverter().ConvertFromInvariantString("Auto") });  // col 1
-            Grid1.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLengthTypeConverter().ConvertFromInvariantString("*") }); // col 2
+            Grid1.ColumnDefinitions.Add(new ColumnDefinition { Width = (GridLength)new GridLengthTypeConverter().ConvertFromInvariantString("Auto") });  // col 1
+            Grid1.ColumnDefinitions.Add(new ColumnDefinition { Width = (GridLength)new GridLengthTypeConverter().ConvertFromInvariantString("*") }); // col 2
 
             SyrorelBackNavigationBar backNavigationBar = new SyrorelBackNavigationBar();
             backNavigationBar.SetBinding(Element.AutomationIdProperty, "BtnNavigationBack");
@@ -128,7 +129,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
             ImageIDCard = new Image
             {
                 Margin = new Thickness(20, 10, 20, 20),
-                Source = ImageSource.FromResource("BrasaRex.Images.DigitalLending.ESignature.scan_idcard.png", Utility.GetAssembly()),
+                Source = ImageSource.FromResource("BrasaRex.Images.DigitalLending.ESignature.scan_idcard.png", typeof(IDCardScanAndInfoPage).Assembly),
             };
             ImageIDCard.SetBinding(Element.AutomationIdProperty, "ImgCitizenCard");
 
@@ -145,8 +146,8 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
                 Margin = new Thickness(20, 10, 0, 0),
             };
             IDCardGrid.SetBinding(Grid.IsVisibleProperty, "IsShowLaserIDInfo");
-            IDCardGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLengthTypeConverter().ConvertFromInvariantString("Auto") });
-            IDCardGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLengthTypeConverter().ConvertFromInvariantString("Auto") });
+            IDCardGrid.RowDefinitions.Add(new RowDefinition { Height = (GridLength)new GridLengthTypeConverter().ConvertFromInvariantString("Auto") });
+            IDCardGrid.RowDefinitions.Add(new RowDefinition { Height = (GridLength)new GridLengthTypeConverter().ConvertFromInvariantString("Auto") });
             Label LblCitizenCard = new Label
             {
                 Text = Translate("esig_idcardnumber"),
@@ -165,7 +166,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
                 IsEnableEntry = false,
                 EntryKeyboard = Keyboard.Numeric,
                 IsVisibleIcon = false,
-                IconImage = ImageSource.FromResource("BrasaRex.Images.DigitalLending.cameraIcon.png", Utility.GetAssembly()),
+                IconImage = ImageSource.FromResource("BrasaRex.Images.DigitalLending.cameraIcon.png", typeof(IDCardScanAndInfoPage).Assembly),
                 IconImageWidthRequest = 24,
                 IconImageHeightRequest = 24,
             };
@@ -191,8 +192,8 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
                 Margin = new Thickness(20, 10, 0, 0),
             };
             laserIdInfoGrid.SetBinding(Grid.IsVisibleProperty, "IsShowLaserIDInfo");
-            laserIdInfoGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLengthTypeConverter().ConvertFromInvariantString("Auto") });
-            laserIdInfoGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLengthTypeConverter().ConvertFromInvariantString("Auto") });
+            laserIdInfoGrid.RowDefinitions.Add(new RowDefinition { Height = (GridLength)new GridLengthTypeConverter().ConvertFromInvariantString("Auto") });
+            laserIdInfoGrid.RowDefinitions.Add(new RowDefinition { Height = (GridLength)new GridLengthTypeConverter().ConvertFromInvariantString("Auto") });
             Label LblLaserId = new Label
             {
                 Text = Translate("esig_laser12digit"),
@@ -208,7 +209,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
                 Margin = new Thickness(0, -10, 0, 0),
                 MaxLength = 14,
                 IsVisibleIcon = true,
-                IconImage = ImageSource.FromResource("BrasaRex.Images.DigitalLending.laserid.png", Utility.GetAssembly()),
+                IconImage = ImageSource.FromResource("BrasaRex.Images.DigitalLending.laserid.png", typeof(IDCardScanAndInfoPage).Assembly),
                 IconImageWidthRequest = 60,
                 IconImageHeightRequest = 40,
             };
@@ -246,8 +247,8 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
                 ColumnSpacing = 0,
                 Margin = new Thickness(20, 10, 0, 0),
             };
-            TitleNameGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLengthTypeConverter().ConvertFromInvariantString("Auto") });
-            TitleNameGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLengthTypeConverter().ConvertFromInvariantString("Auto") });
+            TitleNameGrid.RowDefinitions.Add(new RowDefinition { Height = (GridLength)new GridLengthTypeConverter().ConvertFromInvariantString("Auto") });
+            TitleNameGrid.RowDefinitions.Add(new RowDefinition { Height = (GridLength)new GridLengthTypeConverter().ConvertFromInvariantString("Auto") });
             Label LblTitleName = new Label
             {
                 Text = Translate("esig_titlename"),
@@ -260,8 +261,8 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
 
             PickerTitleName = new DglBindablePicker()
             {
-                IconImage = ImageSource.FromResource("BrasaRex.Images.DigitalLending.utilityDropDown.png", Utility.GetAssembly()),
-                Title = Utility.GetResourcesByName("esig_field_validation_msg_please_specify"),
+                IconImage = ImageSource.FromResource("BrasaRex.Images.DigitalLending.utilityDropDown.png", typeof(IDCardScanAndInfoPage).Assembly),
+                Title = Translate("esig_field_validation_msg_please_specify"),
                 Placeholder = Translate("esig_field_validation_msg_please_specify"),
                 Margin = new Thickness(0, -10, 0, 0),
             };
@@ -281,8 +282,8 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
                 ColumnSpacing = 0,
                 Margin = new Thickness(20, 10, 0, 0),
             };
-            FirstNameTHGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLengthTypeConverter().ConvertFromInvariantString("Auto") });
-            FirstNameTHGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLengthTypeConverter().ConvertFromInvariantString("Auto") });
+            FirstNameTHGrid.RowDefinitions.Add(new RowDefinition { Height = (GridLength)new GridLengthTypeConverter().ConvertFromInvariantString("Auto") });
+            FirstNameTHGrid.RowDefinitions.Add(new RowDefinition { Height = (GridLength)new GridLengthTypeConverter().ConvertFromInvariantString("Auto") });
             Label LblFirstNameTH = new Label
             {
                 Text = Translate("esig_firstnameth"),
@@ -315,8 +316,8 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
                 ColumnSpacing = 0,
                 Margin = new Thickness(20, 10, 0, 0),
             };
-            LastNameTHGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLengthTypeConverter().ConvertFromInvariantString("Auto") });
-            LastNameTHGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLengthTypeConverter().ConvertFromInvariantString("Auto") });
+            LastNameTHGrid.RowDefinitions.Add(new RowDefinition { Height = (GridLength)new GridLengthTypeConverter().ConvertFromInvariantString("Auto") });
+            LastNameTHGrid.RowDefinitions.Add(new RowDefinition { Height = (GridLength)new GridLengthTypeConverter().ConvertFromInvariantString("Auto") });
             Label LblLastNameTH = new Label
             {
                 Text = Translate("esig_lastnameth"),
@@ -349,8 +350,8 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
                 ColumnSpacing = 0,
                 Margin = new Thickness(20, 10, 0, 0),
             };
-            FirstNameENGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLengthTypeConverter().ConvertFromInvariantString("Auto") });
-            FirstNameENGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLengthTypeConverter().ConvertFromInvariantString("Auto") });
+            FirstNameENGrid.RowDefinitions.Add(new RowDefinition { Height = (GridLength)new GridLengthTypeConverter().ConvertFromInvariantString("Auto") });
+            FirstNameENGrid.RowDefinitions.Add(new RowDefinition { Height = (GridLength)new GridLengthTypeConverter().ConvertFromInvariantString("Auto") });
             Label LblFirstNameEN = new Label
             {
                 Text = Translate("esig_firstnameen"),
@@ -383,8 +384,8 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
                 ColumnSpacing = 0,
                 Margin = new Thickness(20, 10, 0, 0),
             };
-            LastNameENGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLengthTypeConverter().ConvertFromInvariantString("Auto") });
-            LastNameENGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLengthTypeConverter().ConvertFromInvariantString("Auto") });
+            LastNameENGrid.RowDefinitions.Add(new RowDefinition { Height = (GridLength)new GridLengthTypeConverter().ConvertFromInvariantString("Auto") });
+            LastNameENGrid.RowDefinitions.Add(new RowDefinition { Height = (GridLength)new GridLengthTypeConverter().ConvertFromInvariantString("Auto") });
             Label LblLastNameEN = new Label
             {
                 Text = Translate("esig_lastnameen"),

@@ -360,8 +360,8 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
                 // Both images are re-encoded as JPEG before they are stored; if either capture
                 // returns null, the original bytes are kept, so the draft never holds a null image
                 // just because resizing failed.
-                byte[] small_head_image = BitmapExtensions.Capture(headImageData, format: SKEncodedImageFormat.Jpeg);
-                byte[] small_card_image = BitmapExtensions.Capture(cardImageData, format: SKEncodedImageFormat.Jpeg);
+                byte[] small_head_image = BitmapExtensions.Capture(headImageData, imageFormat: SKEncodedImageFormat.Jpeg);
+                byte[] small_card_image = BitmapExtensions.Capture(cardImageData, imageFormat: SKEncodedImageFormat.Jpeg);
 
                 //Only update IDCardSourceImage if resize is OK else use original
                 IFinSaveDraftModel.Instance.IDcardHeadImageData = small_head_image ?? headImageData;

@@ -547,26 +547,6 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
             }
         }
 
-        async void ApplyButton_Clicked(object sender, EventArgs e)
-        {
-            try
-            {
-                FullWaitingSign.ShowWaitingSign(this);
-
-                SaveData();
-
-                await NavigationUtils.PushPageWithoutTabBar(this, new LoanCalculateResultPage(PageLoanCalculate2Page));
-            }
-            catch (Exception ex)
-            {
-                Helper.DebugError(this, ex);
-            }
-            finally
-            {
-                FullWaitingSign.RemoveWaitingSign(this);
-            }
-        }
-
         async void btnBack_Clicked(object sender, EventArgs e)
         {
             try

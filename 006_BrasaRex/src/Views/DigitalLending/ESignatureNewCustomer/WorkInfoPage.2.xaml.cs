@@ -180,7 +180,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
 
             try
             {
-                if (IFinModel.Instance.EsigJobCategory == ESignatureJobCategory.Personal)
+                if (IFinModel.Instance.EsigJobCategory == ESignatureJobCategory.Individual)
                 {
                     double income = IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Request_Income;
                     double incomeBonus = Helper.ObjToDouble(IFinSaveDraftModel.Instance.ESignSaveAllDataModel.BonusIncome, 0);
@@ -237,7 +237,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
         {
             try
             {
-                if (IFinModel.Instance.EsigJobCategory == ESignatureJobCategory.Personal)
+                if (IFinModel.Instance.EsigJobCategory == ESignatureJobCategory.Individual)
                 {
                     double income = Helper.ObjToDouble(EntrySalary.Text, 0);
                     double incomeBonus = Helper.ObjToDouble(EntryBonus.Text, 0);
@@ -328,7 +328,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
                     SetJobCategory();
                     // The job list has to load before the pickers are built and prefilled, so that
                     // the saved job name can be selected.
-                    await GetIFinESigListJobType(jobCatagory: jobCatagory, occupationType: occupationType);
+                    await GetIFinESigListJobType(jobCategory: jobCatagory, occupationType: occupationType);
                     SetPickerYear();
                     SetPickerMonth();
                     SetPickerCountryIncome();

@@ -377,7 +377,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
             {
                 IFinHelper.TagPostElement("MonthlyIncomeSE", "Y");
 
-                double seincome = BrasaRex.Helper.ObjToDouble(SeIncome, 0);
+                double seincome = BrasaRex.Views.DigitalLending.Helper.ObjToDouble(SeIncome, 0);
                 // Like the salary field, zero or unreadable input is rendered as an empty string
                 // by the "#,#" format.
                 SeIncome = seincome.ToString("#,#", CultureInfo.InvariantCulture);

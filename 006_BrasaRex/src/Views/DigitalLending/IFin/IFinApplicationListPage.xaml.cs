@@ -46,7 +46,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
                 try
                 {
                     DGLApplicationList obj =
-                        await PrinoMex.Current.Connection.IFinListUserApplication();
+                        await PrinoMex.Current.Connection.IFinListUserApplication(null);
 
                     // Newest activity first: UpdatedDate decides, then CreatedDate, then ApplyDate
                     // break ties; a missing list or Application yields an empty list.
@@ -114,7 +114,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
 
                 PrinoMex.Current.PostPageView(
                     pageName: "iFinApplicationStatusFlowMenu",
-                    applicationTag: "ApplyIFin");
+                    currentFlow: "ApplyIFin");
 
                 // Not awaited, so OnAppearing returns at once and the list is refreshed on every
                 // appearance; errors are handled inside Loading.
@@ -214,7 +214,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
                     RegisterStatusDetailModel.Current.ApplicationCurrent = item.ApplicationEntity;
                     await NavigationUtils.PushPageWithoutTabBar(
                         this,
-                        new ESignatureApplicationStatus(applicationId: item.ApplicationEntity.DGLAppId, isFaceReg: false));
+                        new ESignatureApplicationStatus(item.ApplicationEntity.DGLAppId));
                 }
             }
             catch (Exception ex)

@@ -25,6 +25,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
         private bool _NCBconsentStatus;
         private bool thaiOnly = true;
         private ResultEntity _ncbReferenceData;
+        private bool process;
 
         private string ncbTimeStamp;
         private bool isVisibleNCBRefAndDate;
@@ -80,7 +81,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
         {
             // The status bar is built before InitializeComponent. It can only be attached after
             // it, once STStatusBar exists.
-            StatusBar = new CustomStatusBar(StatusBarCurrent.CustomerInformation, IFinModel.Instance.StatusBarText, 3, false);
+            StatusBar = new CustomStatusBar(4, IFinModel.Instance.StatusBarText, 3, false);
             InitializeComponent();
             NavigationPage.SetHasNavigationBar(this, false);
             // The page is its own binding source, so XAML binds to the notifying properties
@@ -170,131 +171,41 @@ namespace BrasaRex.Views.DigitalLending.IFin
             }
         }
         /// <summary>
-        /// Marks consent, then starts the reference check and the OTP request as background tasks.
-        /// Navigation happens later, on the main thread.
+        /// Marks consent, then on a background task fetches the NCB reference and, when that
+        /// succeeds, requests the enhancement OTP (GetNCBReferenceAndSendOTP and
+        /// req_enhancementOTP clear process on failure).
         /// </summary>
         public void AgreeButton_Clicked(object sender, EventArgs e)
         {
-            try
+            if (process)
             {
-                Page page = this;
-                
-                PrinoMex.Current.PostEvent("ApplyIFin", "AcceptConsentInformationDisclosureNext", "Y");
-
-                Device.BeginInvokeOnMainThread(() =>
+                return;
+            }
+            PrinoMex.Current.PostEvent("ApplyIFin", "AcceptConsentInformationDisclosureNext", "Y");
+            FullWaitingSign.ShowWaitingSign(this);
+            process = true;
+            this._NCBconsentStatus = true;
+            Task.Run(async () =>
+            {
+                try
                 {
-                    FullWaitingSign.ShowWaitingSign(this);
-                });
-               
-                bool process = false;
-                process = true;
-                this._NCBconsentStatus = true;
-
-
-                #region Step 1 : Validate NCB reference number.
-                if (process == true)
-                {
-                    var task = Task.Run(async () =>
+                    await GetNCBReferenceAndSendOTP();
+                    if (process)
                     {
-                        process = await isValidNCBReferenceNo();
-                    });
+                        await req_enhancementOTP();
+                    }
                 }
-                #endregion
-
-                #region Step 2 : Send OTP to destination
-                if (process == true)
+                catch (Exception ex)
                 {
-                    var task = Task.Run(async () =>
-                    {
-                        ResultEntity responseOTP = new ResultEntity();
-                        try
-                        {
-                            // The OTP request carries the NCB reference and its timestamp.
-                            // NCBTimeStamp is held as a string and parsed here with the current
-                            // culture.
-                            responseOTP = await PrinoMex.Current.Connection.GenerateOTPSendNCBOTPSendToSMS(IFinModel.Instance.productId,IFinSaveDraftModel.Instance.saveAllPageDataModel.Th_First_Name, this.NCBReferenceNo, Convert.ToDateTime(this.NCBTimeStamp), IFinSaveDraftModel.Instance.saveAllPageDataModel.Phone);
-                        }
-                        catch (Exception ex)
-                        {
-                            Helper.DebugError(this, ex);
-                            responseOTP = null;
-                        }
-
-
-                        // Navigation and error dialogs touch the UI, so they run on the main
-                        // thread after the OTP call returns on a background thread.
-                        Device.BeginInvokeOnMainThread(async () =>
-                        {
-                            
-                            try
-                            {
-                                var childPage = new Digital_Lending_IFin_Views.IFinApplicationConfirmationPage();
-                                if (responseOTP.IsSuccess)
-                                {
-                                    
-                                    // The confirmation page reports back through this callback.
-                                    // False clears consent and hides the NCB reference and date,
-                                    // and true restores both.
-                                    childPage.isValidInformationOkPressCallback = (dataModel) =>
-                                    {
-                                        IFinModel.Instance.ModelIsValidInformationErrorMessage = dataModel;
-                                        if (dataModel == false)
-                                        {
-                                            this._NCBconsentStatus = false;
-                                            this.IsVisibleNCBRefAndDate = false;
-                                        }
-                                        else
-                                        {
-                                            this._NCBconsentStatus = true;
-                                            this.IsVisibleNCBRefAndDate = true;
-                                        }
-                                        return;
-                                    };
-
-                                    // These values tell the confirmation page which OTP response
-                                    // to verify, where it was sent and which field it validates.
-                                    childPage.responseOTP = responseOTP;
-                                    childPage.formattedDestination = IFinSaveDraftModel.Instance.saveAllPageDataModel.Phone;
-                                    childPage.deliveryMethod = IFinService.THIRNParty.SendGain.ToString();
-                                    childPage.validateField = IFinService.ValidateFormField.NCBRefNo;
-                                    childPage.validateFieldValue = this.NCBReferenceNo;
-                                    childPage.caller = IFinService.caller.CustomerInformation;
-
-                                    await NavigationUtils.PushAsync(page, childPage);
-                                    
-                                    FullWaitingSign.RemoveWaitingSign(this);
-
-                                }
-                                else //if OTP Not Send
-                                {
-                                    await ErrorUtils.ShowErrorDialog(page, responseOTP);
-                                    // The failure path clears the waiting sign through the
-                                    // overload that takes a flag, unlike the success and exception
-                                    // paths.
-                                    FullWaitingSign.RemoveWaitingSign((ContentPage)page, false);
-                                }
-                            }
-                            catch (Exception ex)
-                            {
-                                Helper.DebugError(this, ex);
-                                IFinService.DebugError(page, ex);
-                                await ErrorUtils.ShowErrorDialog(page, ex);
-                                FullWaitingSign.RemoveWaitingSign((ContentPage)page);
-                            }
-
-                        });
-                    });
+                    Helper.DebugError(this, ex);
+                    Device.BeginInvokeOnMainThread(async () => await ErrorUtils.ShowErrorDialog(this, ex));
                 }
-                #endregion
-            }
-            catch (Exception ex)
-            {
-                Helper.DebugError(this, ex);
-            }
-            finally
-            {
-                FullWaitingSign.RemoveWaitingSign(this);
-            }
+                finally
+                {
+                    process = false;
+                    Device.BeginInvokeOnMainThread(() => FullWaitingSign.RemoveWaitingSign(this));
+                }
+            });
         }
 
         /// <summary>

@@ -73,3 +73,71 @@ namespace BrasaRex.Views.DigitalLending.IFin
         BankForReceiveMoney
     }
 }
+
+namespace BrasaRex.Views.DigitalLending.IFin
+{
+    /// <summary>
+    /// Save points of the new-customer e-signature draft, as the pages save them (ID card scan 2,
+    /// ID card info 3, personal info 4 ... NCB capture 20-22; IConfirm 101/102 as in
+    /// IFinConstants.SAVEPOINT). The resume switch of EnterMobilePhoneNoPage maps each back to its
+    /// page. The loan-status and AIS values follow the last page value (23) in order.
+    /// </summary>
+    public enum IFinLatestSavePoints
+    {
+        ID_CARD_SCAN = 2,
+        ID_CARD_INFO = 3,
+        PERSONAL_INFO = 4,
+        ADDRESS_INFO = 5,
+        WORK_INFO = 6,
+        FATCA_FIRST = 7,
+        FATCA_SECOND = 8,
+        ACCOUNT_INFO = 9,
+        ESIGN_TERM = 10,
+        ESIGN_TERM_NCB = 11,
+        ESIGN_ND_1 = 12,
+        ESIGN_ND_2 = 13,
+        ESIGN_ND_3 = 14,
+        ESIGN_ND_4 = 15,
+        ESIGN_ND_5 = 16,
+        ESIGN_STATUS = 17,
+        ESIGN_STATUS_WAIT_ID_CARD = 18,
+        ESIGN_WAIT_PROCESS_PAGE = 19,
+        ESIGN_DOWNLOAD_CONTRACT_NCB = 20,
+        ESIGN_CHECK_JOB_NCB = 21,
+        ESIGN_CHECK_IS_JOB_SUCCESS_NCB = 22,
+        DGL_LOAN_STATUS = 24,
+        DGL_LOAN_STATUS_WAIT_BANK_APPROVE = 25,
+        AIS_CTM = 26,
+        AIS_CTM_WAIT_BANK_APPROVE = 27,
+        IFIN_CONFIRM_LOAN_SERVICE = 101,
+        IFIN_CONFIRM_LOAN_SERVICE_GUARANTOR = 102
+    }
+}
+
+namespace BrasaRex.Views.DigitalLending.IFin
+{
+    /// <summary>
+    /// Code values of the iFin lists; ProfessionType holds the job-category descriptions the
+    /// loan calculator switches on.
+    /// </summary>
+    public static class IfinCode
+    {
+        public static class ProfessionType
+        {
+            public const string Individual = "Individual";
+            public const string Juristic = "Juristic";
+        }
+    }
+}
+
+namespace BrasaRex.Views.DigitalLending.IFin
+{
+    /// <summary>
+    /// Stack index passed to PushAndRemoveNavigationStack: pages from this index up are removed
+    /// once the new page is on top.
+    /// </summary>
+    public static class PageCount
+    {
+        public const int EightPage = 8;
+    }
+}

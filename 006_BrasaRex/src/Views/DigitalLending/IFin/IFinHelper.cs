@@ -55,7 +55,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
         /// The page is named by its Title, or by its class when it has none; flowTag, when given,
         /// replaces the current flow tag.
         /// </summary>
-        public static void TagPostPageView(Page page, string flowTag = null)
+        public static void TagPostPageView(this Page page, string flowTag = null)
         {
             string pageName = IsNoValue(page?.Title) ? page?.GetType().Name : page.Title;
             _ = PrinoMex.Current.PostPageViewIFin(pageName, flowTag ?? GetCurrentFlowTag());
@@ -352,10 +352,10 @@ namespace BrasaRex.Views.DigitalLending.IFin
         public static bool IFin_ValidateMobileNumber(DglEntryLineColor entry) => Mark(c => entry.ModeLineColor = c, IsMobileNumber(entry.Text));
         public static bool IFin_ValidateBothPhoneNumber(SyrorelEntryLineColor entry) => ValidatePhoneNumber(entry);
         public static bool IFin_ValidateBothPhoneNumber(DglEntryLineColor entry) => ValidatePhoneNumber(entry);
-        public static bool ValidateBothPhoneNumber_FixDefect(SyrorelEntryLineColor entry) => ValidatePhoneNumber(entry);
-        public static bool ValidateBothPhoneNumber_FixDefect(DglEntryLineColor entry) => ValidatePhoneNumber(entry);
-        public static bool ValidateHomeNumber_FixDefect(SyrorelEntryLineColor entry) => Mark(c => entry.ModeLineColor = c, IsHomeNumber(entry.Text));
-        public static bool ValidateHomeNumber_FixDefect(DglEntryLineColor entry) => Mark(c => entry.ModeLineColor = c, IsHomeNumber(entry.Text));
+        public static bool ValidateBothPhoneNumber_FixDefect(this SyrorelEntryLineColor entry) => ValidatePhoneNumber(entry);
+        public static bool ValidateBothPhoneNumber_FixDefect(this DglEntryLineColor entry) => ValidatePhoneNumber(entry);
+        public static bool ValidateHomeNumber_FixDefect(this SyrorelEntryLineColor entry) => Mark(c => entry.ModeLineColor = c, IsHomeNumber(entry.Text));
+        public static bool ValidateHomeNumber_FixDefect(this DglEntryLineColor entry) => Mark(c => entry.ModeLineColor = c, IsHomeNumber(entry.Text));
 
         private static bool IsLengthBetween(string text, int maxLength, int minLength)
         {
@@ -377,7 +377,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
         #endregion
 
         #region Alerts
-        public static async Task ShowErrorDisplayAlert(Page page, BaseEntity result, bool logErr = true)
+        public static async Task ShowErrorDisplayAlert(this Page page, BaseEntity result, bool logErr = true)
         {
             if (logErr)
             {

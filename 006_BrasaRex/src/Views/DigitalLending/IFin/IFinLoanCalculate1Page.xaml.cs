@@ -98,7 +98,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
                     // returns, so the picker below is only filled after the list of values has
                     // arrived; a failure inside surfaces as an AggregateException caught below.
                     Task.Run(async () => {
-                        if (IFinModel.Instance.EsigFlow == ESignatureFlow.New)
+                        if (IFinModel.Instance.EsigFlow == ESignatureFlow.NewCustomer)
                         {
                             lovResult = await PrinoMex.Current.Connection.NewESignatureListOfValue();
                         }
@@ -451,7 +451,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
             Task.Run(async () => {
                 FullWaitingSign.ShowWaitingSign(this);
 
-                if (IFinModel.Instance.EsigFlow == ESignatureFlow.New)
+                if (IFinModel.Instance.EsigFlow == ESignatureFlow.NewCustomer)
                 {
                     loanCalResult = await PrinoMex.Current.Connection.NewESignatureLoanCalculation(jobCategoryDescription, income);
                 }
@@ -469,7 +469,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
                     Device.BeginInvokeOnMainThread(async () =>
                     {
                         FullWaitingSign.RemoveWaitingSign(this);
-                        if (IFinModel.Instance.EsigFlow == ESignatureFlow.New)
+                        if (IFinModel.Instance.EsigFlow == ESignatureFlow.NewCustomer)
                         {
                             await NavigationUtils.PushPageWithoutTabBar(this, new LoanCalculate2Page(loanCalResult));
                         }
@@ -500,17 +500,17 @@ namespace BrasaRex.Views.DigitalLending.IFin
                 string jobCategoryDescription = "";
 
                 jobCategoryDescription = GetJobCategoryDescriptionFlowNew();
-                if (IFinModel.Instance.EsigFlow == ESignatureFlow.New && jobCategoryDescription == IfinCode.ProfessionType.Juristic)
+                if (IFinModel.Instance.EsigFlow == ESignatureFlow.NewCustomer && jobCategoryDescription == IfinCode.ProfessionType.Juristic)
                 {
                     ShowDisplayAlert();
                 }
 
-                if (IFinModel.Instance.EsigFlow == ESignatureFlow.New && jobCategoryDescription != IfinCode.ProfessionType.Juristic)
+                if (IFinModel.Instance.EsigFlow == ESignatureFlow.NewCustomer && jobCategoryDescription != IfinCode.ProfessionType.Juristic)
                 {
                     DoNextProcess(jobCategoryDescription);
                 }
 
-                if (IFinModel.Instance.EsigFlow != ESignatureFlow.New)
+                if (IFinModel.Instance.EsigFlow != ESignatureFlow.NewCustomer)
                 {
                     DoNextProcess(jobCategoryDescription);
                 }

@@ -6,6 +6,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
 {
     public partial class IFinLoanCalculate2Page : ContentPage
     {
+        private IFinLoanCalculate2Page _page;
         private Button ApplyButton;
         private CustomFrame CFCalculateLoanInfo;
         private CustomFrame CFCalculateLoanPrice;

@@ -195,8 +195,8 @@ namespace BrasaRex.Views.DigitalLending.IFin
                                     new IFinSuccessPage(IFinSuccessPage.Mode.Unsuccess,
                                         resultCheckDopa.ErrorMessage,
                                         IFinResources.ifinsuccesspage_systemerror_message,
-                                        showSubFooter: false,
-                                        needDropLead: true,
+                                        showLeftButton: false,
+                                        showRightButton: true,
                                         false,
                                         IFinDropLeadType.DOPA_ERROR)
                                     , 1);
@@ -212,8 +212,8 @@ namespace BrasaRex.Views.DigitalLending.IFin
                                     new IFinSuccessPage(IFinSuccessPage.Mode.Unsuccess,
                                         IFinResources.ifin_laser_success1,
                                         IFinResources.ifinsuccesspage_applyunsuccess_title,
-                                        showSubFooter: true,
-                                        needDropLead: true,
+                                        showLeftButton: true,
+                                        showRightButton: true,
                                         false,
                                         IFinDropLeadType.DOPA_ABNORMAL)
                                     , 1);
@@ -237,11 +237,10 @@ namespace BrasaRex.Views.DigitalLending.IFin
                                 new IFinSuccessPage(IFinSuccessPage.Mode.Unsuccess,
                                     IFinResources.ifin_laser_success2,
                                     IFinResources.ifinsuccesspage_incorrectinfo_title,
-                                    showSubFooter: false,
-                                    needDropLead: true,
-                                    dropleadName: IFinResources.ifin_calculation2_callback,
-                                    isDropLead: true,
-                                    nextPage: new IFinDropLeadPage(IFinDropLeadType.DOPA_LASER)));
+                                    true,
+                                    true,
+                                    false,
+                                    IFinDropLeadType.DOPA_LASER));
 
                             });
                         }
@@ -255,8 +254,8 @@ namespace BrasaRex.Views.DigitalLending.IFin
                                     new IFinSuccessPage(IFinSuccessPage.Mode.Unsuccess,
                                         IFinResources.ifin_laser_success3,
                                         IFinResources.ifinsuccesspage_applyunsuccess_title,
-                                        showSubFooter: true,
-                                        needDropLead: true,
+                                        showLeftButton: true,
+                                        showRightButton: true,
                                         false,
                                         IFinDropLeadType.DOPA_LASER)
                                     , 1);

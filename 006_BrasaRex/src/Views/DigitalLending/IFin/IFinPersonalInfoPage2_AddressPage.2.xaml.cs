@@ -24,7 +24,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
             // The option shows when the selected item matches either the English code (case
             // ignored) or the Thai label (exact match), so either form of the picker list enables
             // it.
-            StackLayoutInstallmentOption.IsVisible = "HOME_PERSONAL".Equals(Helper.Helper.ObjToStr(PickerRegisterAddressStatus.SelectedItem), StringComparison.OrdinalIgnoreCase) || "บ้านตนเอง".Equals(Helper.Helper.ObjToStr(PickerRegisterAddressStatus.SelectedItem));
+            StackLayoutInstallmentOption.IsVisible = "HOME_PERSONAL".Equals(Helper.ObjToStr(PickerRegisterAddressStatus.SelectedItem), StringComparison.OrdinalIgnoreCase) || "บ้านตนเอง".Equals(Helper.ObjToStr(PickerRegisterAddressStatus.SelectedItem));
 
 
             // Clearing both boxes while the option is hidden keeps SaveData from writing a
@@ -43,7 +43,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
         {
             // The LOV id is stored here right away, not in SaveData, which only stores the
             // description text for the office title.
-            IFinSaveDraftModel.Instance.saveAllPageDataModel.Office_Title = IFinHelper.GetLovId(Helper.Helper.ObjToStr(PickerOfficeAddressStatus.ctrPicker.SelectedItem), "OFFICE_TITLE");
+            IFinSaveDraftModel.Instance.saveAllPageDataModel.Office_Title = IFinHelper.GetLovId(Helper.ObjToStr(PickerOfficeAddressStatus.ctrPicker.SelectedItem), "OFFICE_TITLE");
 
             ValidateData();
         }
@@ -158,7 +158,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
         {
             try
             {
-                IFinSaveDraftModel.Instance.saveAllPageDataModel.Address_Status_Des = PickerRegisterAddressStatus.ValidateNotNullWithoutRedLine() ? Helper.Helper.ObjToStr(PickerRegisterAddressStatus.ctrPicker.SelectedItem) : "";
+                IFinSaveDraftModel.Instance.saveAllPageDataModel.Address_Status_Des = PickerRegisterAddressStatus.ValidateNotNullWithoutRedLine() ? Helper.ObjToStr(PickerRegisterAddressStatus.ctrPicker.SelectedItem) : "";
                 // This must follow the line above, because GetLovId reads the description just
                 // written.
                 IFinSaveDraftModel.Instance.saveAllPageDataModel.Address_Status = IFinHelper.GetLovId(IFinSaveDraftModel.Instance.saveAllPageDataModel.Address_Status_Des, "ADDRESS_STATUS");
@@ -176,10 +176,10 @@ namespace BrasaRex.Views.DigitalLending.IFin
                     IFinSaveDraftModel.Instance.saveAllPageDataModel.Home_Personal_Status = "BETWEEN_INSTALLMENT";
                 }
 
-                IFinSaveDraftModel.Instance.saveAllPageDataModel.Province_Des = PickerRegisterProvince.ValidateNotNullWithoutRedLine() ? Helper.Helper.ObjToStr(PickerRegisterProvince.ctrPicker.SelectedItem) : "";
-                IFinSaveDraftModel.Instance.saveAllPageDataModel.District_Des = PickerRegisterDistrict.ValidateNotNullWithoutRedLine() ? Helper.Helper.ObjToStr(PickerRegisterDistrict.ctrPicker.SelectedItem) : "";
-                IFinSaveDraftModel.Instance.saveAllPageDataModel.Sub_District_Des = PickerRegisterSubDistrict.ValidateNotNullWithoutRedLine() ? Helper.Helper.ObjToStr(PickerRegisterSubDistrict.ctrPicker.SelectedItem) : "";
-                IFinSaveDraftModel.Instance.saveAllPageDataModel.Zipcode_Des = PickerRegisterZipCode.ValidateNotNullWithoutRedLine() ? Helper.Helper.ObjToStr(PickerRegisterZipCode.ctrPicker.SelectedItem) : "";
+                IFinSaveDraftModel.Instance.saveAllPageDataModel.Province_Des = PickerRegisterProvince.ValidateNotNullWithoutRedLine() ? Helper.ObjToStr(PickerRegisterProvince.ctrPicker.SelectedItem) : "";
+                IFinSaveDraftModel.Instance.saveAllPageDataModel.District_Des = PickerRegisterDistrict.ValidateNotNullWithoutRedLine() ? Helper.ObjToStr(PickerRegisterDistrict.ctrPicker.SelectedItem) : "";
+                IFinSaveDraftModel.Instance.saveAllPageDataModel.Sub_District_Des = PickerRegisterSubDistrict.ValidateNotNullWithoutRedLine() ? Helper.ObjToStr(PickerRegisterSubDistrict.ctrPicker.SelectedItem) : "";
+                IFinSaveDraftModel.Instance.saveAllPageDataModel.Zipcode_Des = PickerRegisterZipCode.ValidateNotNullWithoutRedLine() ? Helper.ObjToStr(PickerRegisterZipCode.ctrPicker.SelectedItem) : "";
 
                 #region get FK province, distric,zipcode
 
@@ -211,20 +211,20 @@ namespace BrasaRex.Views.DigitalLending.IFin
                 #endregion
 
                 // This writes the same value as the first assignment in the method.
-                IFinSaveDraftModel.Instance.saveAllPageDataModel.Address_Status_Des = PickerRegisterAddressStatus.ValidateNotNullWithoutRedLine() ? Helper.Helper.ObjToStr(PickerRegisterAddressStatus.ctrPicker.SelectedItem) : "";
+                IFinSaveDraftModel.Instance.saveAllPageDataModel.Address_Status_Des = PickerRegisterAddressStatus.ValidateNotNullWithoutRedLine() ? Helper.ObjToStr(PickerRegisterAddressStatus.ctrPicker.SelectedItem) : "";
                 IFinSaveDraftModel.Instance.saveAllPageDataModel.Address = EntryRegisterNewAddress.ValidateNotNullWithoutRedLine() ? EntryRegisterNewAddress.Text : "";
 
                 IFinSaveDraftModel.Instance.saveAllPageDataModel.Phone = EntryMobile.ValidateNotNullWithoutRedLine() ? EntryMobile.Text : "";
                 IFinSaveDraftModel.Instance.saveAllPageDataModel.Phone_Other = EntryAddPhone.ValidateNotNullWithoutRedLine() ? EntryAddPhone.Text : "";
                 IFinSaveDraftModel.Instance.saveAllPageDataModel.Email = EntryEmail.ValidateNotNullWithoutRedLine() ? EntryEmail.Text : "";
 
-                IFinSaveDraftModel.Instance.saveAllPageDataModel.Office_Title_Des = PickerOfficeAddressStatus.ValidateNotNullWithoutRedLine() ? Helper.Helper.ObjToStr(PickerOfficeAddressStatus.ctrPicker.SelectedItem) : "";
+                IFinSaveDraftModel.Instance.saveAllPageDataModel.Office_Title_Des = PickerOfficeAddressStatus.ValidateNotNullWithoutRedLine() ? Helper.ObjToStr(PickerOfficeAddressStatus.ctrPicker.SelectedItem) : "";
                 IFinSaveDraftModel.Instance.saveAllPageDataModel.Office_Name = EntryOfficeName.ValidateNotNullWithoutRedLine() ? EntryOfficeName.Text : "";
                 IFinSaveDraftModel.Instance.saveAllPageDataModel.Office_Address = EntryOfficeAddress.ValidateNotNullWithoutRedLine() ? EntryOfficeAddress.Text : "";
-                IFinSaveDraftModel.Instance.saveAllPageDataModel.Office_Province_Des = PickerOfficeProvince.ValidateNotNullWithoutRedLine() ? Helper.Helper.ObjToStr(PickerOfficeProvince.ctrPicker.SelectedItem) : "";
-                IFinSaveDraftModel.Instance.saveAllPageDataModel.Office_District_Des = PickerOfficeDistrict.ValidateNotNullWithoutRedLine() ? Helper.Helper.ObjToStr(PickerOfficeDistrict.ctrPicker.SelectedItem) : "";
-                IFinSaveDraftModel.Instance.saveAllPageDataModel.Office_Sub_District_Des = PickerOfficeSubDistrict.ValidateNotNullWithoutRedLine() ? Helper.Helper.ObjToStr(PickerOfficeSubDistrict.ctrPicker.SelectedItem) : "";
-                IFinSaveDraftModel.Instance.saveAllPageDataModel.Office_Zipcode_Des = PickerOfficeZipCode.ValidateNotNullWithoutRedLine() ? Helper.Helper.ObjToStr(PickerOfficeZipCode.ctrPicker.SelectedItem) : "";
+                IFinSaveDraftModel.Instance.saveAllPageDataModel.Office_Province_Des = PickerOfficeProvince.ValidateNotNullWithoutRedLine() ? Helper.ObjToStr(PickerOfficeProvince.ctrPicker.SelectedItem) : "";
+                IFinSaveDraftModel.Instance.saveAllPageDataModel.Office_District_Des = PickerOfficeDistrict.ValidateNotNullWithoutRedLine() ? Helper.ObjToStr(PickerOfficeDistrict.ctrPicker.SelectedItem) : "";
+                IFinSaveDraftModel.Instance.saveAllPageDataModel.Office_Sub_District_Des = PickerOfficeSubDistrict.ValidateNotNullWithoutRedLine() ? Helper.ObjToStr(PickerOfficeSubDistrict.ctrPicker.SelectedItem) : "";
+                IFinSaveDraftModel.Instance.saveAllPageDataModel.Office_Zipcode_Des = PickerOfficeZipCode.ValidateNotNullWithoutRedLine() ? Helper.ObjToStr(PickerOfficeZipCode.ctrPicker.SelectedItem) : "";
 
                 #region get FK OfficeProvince, OfficeDistric, OfficeSubDistric
                 // The office address uses the same chained lookup as the registered address, keyed
@@ -248,8 +248,8 @@ namespace BrasaRex.Views.DigitalLending.IFin
                 #endregion
 
                 // Phone1_To holds the office extension number.
-                IFinSaveDraftModel.Instance.saveAllPageDataModel.Phone1 = EntryOfficeAddPhone.ValidateNotNullWithoutRedLine() ? Helper.Helper.ObjToStr(EntryOfficeAddPhone.Text) : "";
-                IFinSaveDraftModel.Instance.saveAllPageDataModel.Phone1_To = EntryOfficeExtensionPhone.ValidateNotNullWithoutRedLine() ? Helper.Helper.ObjToStr(EntryOfficeExtensionPhone.Text) : "";
+                IFinSaveDraftModel.Instance.saveAllPageDataModel.Phone1 = EntryOfficeAddPhone.ValidateNotNullWithoutRedLine() ? Helper.ObjToStr(EntryOfficeAddPhone.Text) : "";
+                IFinSaveDraftModel.Instance.saveAllPageDataModel.Phone1_To = EntryOfficeExtensionPhone.ValidateNotNullWithoutRedLine() ? Helper.ObjToStr(EntryOfficeExtensionPhone.Text) : "";
                 // The mailing values come from the radio handlers, not from the controls
                 // themselves, so they are only set once a mailing button has fired.
                 IFinSaveDraftModel.Instance.saveAllPageDataModel.Mailing_Address = mailingAddress;

@@ -77,7 +77,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
                 correct = ImageSource.FromResource(PathCorrect);
                 pathlink = ImageSource.FromResource(PathPathLink);
 
-                StatusBar = new CustomStatusBar(4, IFinModel.Instance.StatusBarText);
+                StatusBar = new CustomStatusBar(4, IFinModel.Instance.StatusBarText, 1);
                 InitializeComponent();
 
                 picker_dalviroAccount.PickerFocused += (sender, e) =>

@@ -287,7 +287,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
             {
                 IsActivityIndicatorRunning = true;
                 SystemConfigList systemConfigResult;
-                if (IFinModel.Instance.EsigFlow == ESigFlow.NORMAL)
+                if (IFinModel.Instance.EsigFlow == ESignatureFlow.NewCustomer)
                 {
                     systemConfigResult = await PrinoMex.Current.Connection.NewESignatureSystemConfig();
                 }
@@ -435,7 +435,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
             {
                 IFinHelper.SetESignSaveAllDataModelGUID();
                 ResultEntity result;
-                if (IFinModel.Instance.EsigFlow == ESigFlow.NORMAL)
+                if (IFinModel.Instance.EsigFlow == ESignatureFlow.NewCustomer)
                 {
                     result = await PrinoMex.Current.Connection.NewESignatureGetTransactionID();
                 }
@@ -597,7 +597,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
             try
             {
                 ResultEntity result;
-                if (IFinModel.Instance.EsigFlow == ESigFlow.NORMAL)
+                if (IFinModel.Instance.EsigFlow == ESignatureFlow.NewCustomer)
                 {
                     result = await PrinoMex.Current.Connection.NewESignatureInsertLogSummary(IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Transaction_ID, "EIFIN001", "Y");
                 }
@@ -766,7 +766,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
                 }
                 // In the NORMAL flow the root is reset to overview or login, and the page is
                 // popped as well.
-                if (IFinModel.Instance.EsigFlow == ESigFlow.NORMAL)
+                if (IFinModel.Instance.EsigFlow == ESignatureFlow.NewCustomer)
                 {
                     NavigationUtils.GoToOverviewPageOrLoginPage();
                 }
@@ -806,7 +806,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
                     // In the NORMAL flow the applicant is not checked and no customer type is set,
                     // so only a transaction ID and the log summary are needed. Other flows first
                     // load the applicant through GetValidationUser.
-                    if (IFinModel.Instance.EsigFlow == ESigFlow.NORMAL)
+                    if (IFinModel.Instance.EsigFlow == ESignatureFlow.NewCustomer)
                     {
 						// The action is chosen by comparing ButtonText with the resource strings
 						// that ChangeButtonName set. If the two texts diverge, the tap does

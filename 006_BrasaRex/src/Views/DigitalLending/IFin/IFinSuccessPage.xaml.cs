@@ -313,10 +313,10 @@ namespace BrasaRex.Views.DigitalLending.IFin
         /// </summary>
         void Button_Clicked(object sender, EventArgs e)
         {
-            PrinoMex.Current.PostEvent(SyrorelUnitConstant.DigitalLending.Name, "ClickIFinSuccess", _wordingButton);
+            PrinoMex.Current.PostEvent("ApplyIFin", "ClickIFinSuccess", _wordingButton);
             // The comparison ignores case. The button's text must equal the back-contact resource
             // for this branch to be taken.
-            if (Helper.EqualsIgnoreCase(_wordingButton, IFinResources.backcontacttext))
+            if (string.Equals(_wordingButton, IFinResources.backcontacttext, StringComparison.OrdinalIgnoreCase))
             {
                 if (_nextPage == null)
                 {

@@ -114,7 +114,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
 				STStatusBar.IsVisible = isShowProgressBar;
 				if (isShowProgressBar)
 				{
-					STStatusBar.Children.Add(new CustomStatusBar(4, IFinModel.Instance.StatusBarText));
+					STStatusBar.Children.Add(new CustomStatusBar(4, IFinModel.Instance.StatusBarText, 2));
 				}
 				NavigationPage.SetHasNavigationBar(this, false);
 			    // SubmitApp builds the list from documents requested on an existing application;
@@ -607,7 +607,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
                                 {
                                     if (response.IsUnsuccessPage.Value)
                                     {
-                                        await NavigationUtils.PushPageWithoutTabBar(this, new IFinSuccessPage(IFinSuccessPage.Mode.Unsuccess, response.ErrorMessage));
+                                        await NavigationUtils.PushPageWithoutTabBar(this, new IFinSuccessPage(IFinSuccessPage.Mode.Unsuccess, response.ErrorMessage, useMode: false));
                                         FullWaitingSign.RemoveWaitingSign(this);
                                         return;
                                     }
@@ -616,12 +616,12 @@ namespace BrasaRex.Views.DigitalLending.IFin
                             
 			                if (response.IsError())
 			                {
-				                await NavigationUtils.PushPageWithoutTabBar(this, new IFinSuccessPage(IFinSuccessPage.Mode.RedError, response.ErrorMessage));
+				                await NavigationUtils.PushPageWithoutTabBar(this, new IFinSuccessPage(IFinSuccessPage.Mode.RedError, response.ErrorMessage, useMode: false));
 				                FullWaitingSign.RemoveWaitingSign(this);
 			                }
 			                else
 							{
-								await NavigationUtils.PushPageWithoutTabBar(this, new IFinSuccessPage(IFinSuccessPage.Mode.ReSubmitSuccess));
+								await NavigationUtils.PushPageWithoutTabBar(this, new IFinSuccessPage(IFinSuccessPage.Mode.ReSubmitSuccess, null, useMode: true));
 								FullWaitingSign.RemoveWaitingSign(this);
 							}
 		                });
@@ -709,7 +709,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
 		/// Posts a per-document element view, then one page view or event for each flag set; codes
 		/// that share a case report under one name, and unknown codes report under the raw code.
 		/// </summary>
-		public static void PostAnalyticsTag(string docCode,bool isPage, bool isClickUpload, bool isClickImage,  bool isRetake, bool isRetakeFromList, bool isAddMore, bool isSave, bool isDelete, bool isDone)
+		public static void PostAnalyticsTag(string docCode, bool isPage = false, bool isClickUpload = false, bool isClickImage = false, bool isRetake = false, bool isRetakeFromList = false, bool isAddMore = false, bool isSave = false, bool isDelete = false, bool isDone = false)
 		{
 			try
 			{

@@ -129,7 +129,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
             try
             {
                 base.OnAppearing();
-                IFinTakePhotoDocList.PostAnalyticsTag(_DocCode, page_view: true);
+                IFinTakePhotoDocList.PostAnalyticsTag(_DocCode, isPage: true);
                 Task.Run(Loading);
             }
             catch (Exception e)
@@ -239,7 +239,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
         {
             try
             {
-                IFinTakePhotoDocList.PostAnalyticsTag(_DocCode, photo_add_head_btn: true);
+                IFinTakePhotoDocList.PostAnalyticsTag(_DocCode, isAddMore: true);
                 if (DocumentModel != null)
                 {
                     // The limit is checked against the draft's copy of this document, looked up by
@@ -301,13 +301,13 @@ namespace BrasaRex.Views.DigitalLending.IFin
             try
             {
                 FullWaitingSign.ShowWaitingSign(this);
-                IFinTakePhotoDocList.PostAnalyticsTag(_DocCode, next_btn: true);
+                IFinTakePhotoDocList.PostAnalyticsTag(_DocCode, isDone: true);
 
                 // Only SaveDraft sends the draft to the server; SubmitApp just removes the photo
                 // pages to return into the submission flow.
                 switch( IFinSaveDraftModel.Instance.appRoute )
                 {
-                    case IFinRoute.SaveDraft:
+                    case IFinRoute.NewApp:
                         {
                             var date = DateTime.Now;
 
@@ -393,7 +393,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
         {
             try
             {
-                IFinTakePhotoDocList.PostAnalyticsTag(_DocCode, menufile_delete_btn: true);
+                IFinTakePhotoDocList.PostAnalyticsTag(_DocCode, isDelete: true);
                 // Only the destructive menu item leads to deletion, so the edit item routed here
                 // by mistake does nothing.
                 if ((sender as MenuItem)?.IsDestructive == true)
@@ -440,7 +440,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
         {
             try
             {
-                IFinTakePhotoDocList.PostAnalyticsTag(_DocCode, camera_retake_btn:true);
+                IFinTakePhotoDocList.PostAnalyticsTag(_DocCode, isRetake: true);
                 if ((sender as MenuItem)?.CommandParameter is DataModel model)
                 {
                     // Retake reuses the selected image's model and sets _retake so the save page
@@ -461,7 +461,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
         {
             try
             {
-                IFinTakePhotoDocList.PostAnalyticsTag(_DocCode, camera_gallery_btn: true);
+                IFinTakePhotoDocList.PostAnalyticsTag(_DocCode, isClickUpload: true);
                 DataModel model = e.SelectedItem as DataModel;
 
                 if (model != null)

@@ -263,7 +263,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
             {
                 base.OnAppearing();
                 //Analytics
-                IFinTakePhotoDocList.PostAnalyticsTag(_DocCode, appearing: true);
+                IFinTakePhotoDocList.PostAnalyticsTag(_DocCode, isPage: true);
             }
             catch(Exception ex)
             {
@@ -289,7 +289,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
             try
             {
                 //Analytics
-                IFinTakePhotoDocList.PostAnalyticsTag(_DocCode, clickStart: true);
+                IFinTakePhotoDocList.PostAnalyticsTag(_DocCode, isClickUpload: true);
 
                 await this.TakePhoto();
             }

@@ -279,7 +279,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
             var result = new ResultEntity();
             // For any route other than Normal and SubmitApp no upload is made, and the empty
             // ResultEntity decides the outcome.
-            if( IFinSaveDraftModel.Instance.appRoute == IFinRoute.Normal )
+            if( IFinSaveDraftModel.Instance.appRoute == IFinRoute.NewApp )
             {
                 result = await TryUploadDocToDestination(IFinModel.Instance.DraftId, sequence, fileBytes, docCode, IFinSaveDraftModel.Instance.saveAllPageDataModel.CIF_NO,ImageModel.Filename);
             }

@@ -720,9 +720,8 @@ namespace BrasaRex.Views.DigitalLending.IFin
                             new IFinSuccessPage(IFinSuccessPage.Mode.Unsuccess,
                                 createAppResult.ErrorMessage,
                                 IFinResources.errorsystem, false,
-                                isUnsucessPage: true,
-                                btnTextResult: IFinResources.ifin_alertcancel,
-                                detailPageVisible: false)
+                                showButton: true,
+                                wordingButton: IFinResources.ifin_alertcancel)
                             , 1);
                         }
 
@@ -736,9 +735,8 @@ namespace BrasaRex.Views.DigitalLending.IFin
                             new IFinSuccessPage(IFinSuccessPage.Mode.Unsuccess,
                                 createAppResult.ErrorMessage,
                                 IFinResources.errorsystem, false,
-                                isUnsucessPage: true,
-                                btnTextResult: IFinResources.ifin_alertcancel,
-                                detailPageVisible: false)
+                                showButton: true,
+                                wordingButton: IFinResources.ifin_alertcancel)
                             , 1);
                         }
 

@@ -75,10 +75,7 @@ namespace BrasaRex.Views.DigitalLending.PersonalLoan
             if (control.Date.HasValue)
             {
                 control.DateTimeDisplay = control.Date
-                    .ToDateTimeStringFormat(
-                    useDateTimeForm: true,
-                    addDayOfWeek: false,
-                    expectedLength: 0);
+                    .ToDateTimeStringFormat();
             }
         }
         private static void OnStatusTextChanged(BindableObject bindable, object oldvalue, object newvalue)

@@ -61,7 +61,7 @@ namespace BrasaRex.Views.DigitalLending.Utility
         /// If the input is null the result is null. Bytes that decode to no bitmap give null from
         /// the bitmap overload, not the original bytes.
         /// </summary>
-        public static byte[] Capture(byte[] fileBytesIn, SKEncodedImageFormat imageFormat = SKEncodedImageFormat.Jpeg, int quality = 100)
+        public static byte[] Capture(this byte[] fileBytesIn, SKEncodedImageFormat imageFormat = SKEncodedImageFormat.Jpeg, int quality = 100)
         {
             byte[] arrImageReturn = fileBytesIn;
             if (fileBytesIn != null)

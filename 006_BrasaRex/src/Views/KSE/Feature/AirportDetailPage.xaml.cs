@@ -1,9 +1,10 @@
+using BrasaRex.Views.RENVILIA.Feature.Component;
 using BrasaRex.Resources;
 using BrasaRex.SAL;
 using BrasaRex.Services;
 using BrasaRex.Views.Custom;
 using BrasaRex.Views.KSE.Feature.Component;
-using BrasaRex.Views.KSE.Feature.Model;
+using BrasaRex.Views.RENVILIA.Feature.Model;
 using System;
 using System.Threading.Tasks;
 using Xamarin.Forms;
@@ -17,7 +18,7 @@ namespace BrasaRex.Views.KSE.Feature
         private bool _isFirstLoad = true;
 
         private int ContentID;
-        private KSEContent _airport;
+        private RENVILIAContent _airport;
 
         private bool _exceptionFlag = false;
 
@@ -52,7 +53,7 @@ namespace BrasaRex.Views.KSE.Feature
 
                 FullWaitingSign.ShowWaitingSign(this);
 
-                KSEContentModel airportResult = await PrinoMex.Current.Connection.GetAirportLoungeDetailsByIdAsync(ContentID);
+                RENVILIAContentModel airportResult = await PrinoMex.Current.Connection.GetAirportLoungeDetailsByIdAsync(ContentID);
                 if (airportResult != null)
                 {
                     // Any language setting other than "en" falls back to the Thai content, so a

@@ -1,3 +1,4 @@
+using BrasaRex.Views.RENVILIA.Feature.Model;
 using BrasaRex.Resources;
 using BrasaRex.Services;
 using BrasaRex.SAL;

@@ -1,3 +1,4 @@
+using BrasaRex.Views.RENVILIA.Feature.Component;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -8,7 +9,7 @@ using BrasaRex.Services;
 using BrasaRex.Views.Custom;
 using BrasaRex.Views.KSE.Feature.Component;
 using BrasaRex.Views.KSE.Feature.Component.GroupList;
-using BrasaRex.Views.KSE.Feature.Model;
+using BrasaRex.Views.RENVILIA.Feature.Model;
 using BrasaRex.Views.KSE.Feature.Privileges.Annual;
 using BrasaRex.Views.KSE.Feature.Service;
 using Rg.Plugins.Popup.Extensions;
@@ -303,7 +304,7 @@ namespace BrasaRex.Views.KSE.Feature
                 ConfirmRedeemDialog.ExtraDetail =
                     (contentDetails.RedeemType.Equals("code")) ?
                         KSEResources.kse_annualDetailPage_confirm_redeem_none_address_condition :
-                        KSECustomerInformation.Current.CustomerDetail.Address + " " + KSECustomerInformation.Current.CustomerDetail.Postcode;
+                        RENVILIACustomerInformation.Current.CustomerDetail.Address + " " + RENVILIACustomerInformation.Current.CustomerDetail.Postcode;
                 // Each term is added to Remark followed by a newline, onto whatever Remark already
                 // holds.
                 if (contentDetails.TermCondition != null && contentDetails.TermCondition.Count > 0)
@@ -374,7 +375,7 @@ namespace BrasaRex.Views.KSE.Feature
                     PrinoMex.Current.SendFbAnalyticsEvent("KSEAnnualPrivilegesRedeem", "ClickKSEAnnualPrivilegesRedeemSuccess", "KSE");
                     // The cached redemption history is replaced so stale data is not shown after
                     // this redemption.
-                    KSECustomerInformation.Current.RedemptionList = new HistoryRedemptionList();
+                    RENVILIACustomerInformation.Current.RedemptionList = new HistoryRedemptionList();
 
                     // The success screen depends on the page's RedeemType, not on the response
                     // Type. The code is shown as valid until 31 December of the current year.
@@ -392,12 +393,12 @@ namespace BrasaRex.Views.KSE.Feature
                     {
                         // For delivery, the new history holds only a local entry for this
                         // redemption.
-                        KSECustomerInformation.Current.RedemptionList.HistoryRedemptions = new List<HistoryRedemption>
+                        RENVILIACustomerInformation.Current.RedemptionList.HistoryRedemptions = new List<HistoryRedemption>
                         {
                             new HistoryRedemption()
                             {
                                 HistoryCreatedDate = DateTime.Now,
-                                Tier = KSECustomerInformation.Current.CustomerDetail.AnnualTier,
+                                Tier = RENVILIACustomerInformation.Current.CustomerDetail.AnnualTier,
                                 PromotionDetail = contentDetails.Header
                             }
                         };

@@ -1,3 +1,4 @@
+using BrasaRex.Views.RENVILIA.Feature.Model;
 using System;
 using System.Collections.Generic;
 using System.Linq;

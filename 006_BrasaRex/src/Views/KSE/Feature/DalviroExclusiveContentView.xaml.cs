@@ -4,7 +4,7 @@ using System.Threading.Tasks;
 using Xamarin.Forms;
 using BrasaRex.Services;
 using BrasaRex.Views.Custom;
-using BrasaRex.Views.Overview.MainPage;
+using static BrasaRex.Views.Overview.MainPage;
 using BrasaRex.Resources;
 using BrasaRex.SAL;
 using BrasaRex.DTO;

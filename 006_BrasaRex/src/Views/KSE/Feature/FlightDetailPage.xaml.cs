@@ -1,3 +1,4 @@
+using BrasaRex.Views.RENVILIA.Feature.Component;
 using BrasaRex.Custom;
 using BrasaRex.Domain;
 using BrasaRex.Resources;
@@ -5,7 +6,7 @@ using BrasaRex.Services;
 using BrasaRex.ViewModels.Exam;
 using BrasaRex.Views.Custom;
 using BrasaRex.Views.KSE.Feature.Component;
-using BrasaRex.Views.KSE.Feature.Model;
+using BrasaRex.Views.RENVILIA.Feature.Model;
 using BrasaRex.Views.KSE.Feature.Service;
 using System;
 using System.Threading.Tasks;
@@ -25,7 +26,7 @@ namespace BrasaRex.Views.KSE.Feature
         private bool _isFirstLoad = true;
         private Uri bannerImg;
         private KSEApi service;
-        private KSEContent flight;
+        private RENVILIAContent flight;
         private readonly Thickness LABEL_STRING_MARGIN = new Thickness(5, 0, 1, -1);
         private bool expand1, expand2;
         /// <summary>
@@ -63,7 +64,7 @@ namespace BrasaRex.Views.KSE.Feature
             {
                 FullWaitingSign.ShowWaitingSign(this);
 
-                KSEContentModel get_flight = await PrinoMex.Current.Connection.GetFlightUpgradeDetailByTierAsync();
+                RENVILIAContentModel get_flight = await PrinoMex.Current.Connection.GetFlightUpgradeDetailByTierAsync();
 
                 // Any language other than "en" falls back to the Thai content.
                 flight = PrinoMex.Current.Language == "en" ? get_flight.English : get_flight.Thai;

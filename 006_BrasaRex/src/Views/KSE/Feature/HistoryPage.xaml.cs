@@ -1,6 +1,6 @@
 using BrasaRex.SAL;
 using BrasaRex.Views.Custom;
-using BrasaRex.Views.KSE.Feature.Model;
+using BrasaRex.Views.RENVILIA.Feature.Model;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -5,7 +5,7 @@ using BrasaRex.Resources;
 using BrasaRex.SAL;
 using BrasaRex.Services;
 using BrasaRex.Views.Custom;
-using BrasaRex.Views.KSE.Feature.Model;
+using BrasaRex.Views.RENVILIA.Feature.Model;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

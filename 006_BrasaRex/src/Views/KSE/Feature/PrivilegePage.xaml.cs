@@ -6,7 +6,7 @@ using BrasaRex.Resources;
 using BrasaRex.SAL;
 using BrasaRex.Views.Custom;
 using BrasaRex.Views.KSE.Feature.Component;
-using BrasaRex.Views.KSE.Feature.Model;
+using BrasaRex.Views.RENVILIA.Feature.Model;
 using BrasaRex.Views.KSE.Feature.Privileges;
 using BrasaRex.Views.KSE.Feature.Privileges.Quarterly;
 using Rg.Plugins.Popup.Extensions;
@@ -24,12 +24,12 @@ namespace BrasaRex.Views.KSE.Feature
 		
 		private bool _exceptionFlag = false;
 		private List<PrivilegeBanner> _airportItems { get; set; }
-		private KSEContentModel _flight { get; set; }
-		private KSEPrivilegeMenu _privilegeMenu { get; set; }
-		private KseAllCustomerPrivilegeTierDetails _allDetail { get; set; }
-		private KSEPrivilegeMenuNew _privilegeMenuNew { get; set; }
-		private KseAllCustomerDetailNew _allDetailNew { get; set; }
-		private KSEQuaterly _quaterly { get; set; }
+		private RENVILIAContentModel _flight { get; set; }
+		private RENVILIAPrivilegeMenu _privilegeMenu { get; set; }
+		private RenviliaAllCustomerPrivilegeTierDetails _allDetail { get; set; }
+		private RENVILIAPrivilegeMenuNew _privilegeMenuNew { get; set; }
+		private RenviliaAllCustomerDetailNew _allDetailNew { get; set; }
+		private RENVILIAQuaterly _quaterly { get; set; }
 		private bool _isFirstLoad = true;
 
 		#region InitPage
@@ -74,7 +74,7 @@ namespace BrasaRex.Views.KSE.Feature
 					throw new Exception("Error: customerInformation id == 0");
 				}
 				
-				KSECustomerInformation.Current.CustomerDetail = _allDetailNew.customerInfo;
+				RENVILIACustomerInformation.Current.CustomerDetail = _allDetailNew.customerInfo;
 
 				_flight = _allDetailNew.flightPrivilege;
 				_airportItems = _allDetailNew.airportList;

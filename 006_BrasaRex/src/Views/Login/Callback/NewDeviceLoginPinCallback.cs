@@ -101,7 +101,7 @@ namespace BrasaRex.Views.Login.Callback
                 LoginResources.ok,
                 StringResources.button_Cancel))
             {
-                await LoginHelper.HandleForgotPinOrPinLocked(page, registerType);
+                await LoginHelper.HandleForgotPinOrPinLocked(page, registerType, true);
             }
         }
     }

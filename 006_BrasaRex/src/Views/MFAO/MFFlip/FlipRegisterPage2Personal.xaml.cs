@@ -17,6 +17,237 @@ namespace BrasaRex.Views.MFAO.MFFlip
 {
     public partial class FlipRegisterPage2Personal : ContentPage
     {
+        #region Page state
+        public CustInfoBusEntity CustInfo;
+        public AccountList AccountList;
+        public MasterDataList LOVData;
+        public MFAOFullAddress FullAddress = new MFAOFullAddress();
+        public ResultEntity statusTransactionState;
+        public FlipInfoEntity MFAOInfo;
+        private int transactionID = 4;
+
+        // ListOfValueID of the "other" entry in each master data list; choosing it opens the
+        // matching free-text field or country picker.
+        private const string OccupationOtherCode = "99";
+        private const string BusinessTypeOtherCode = "99";
+        private const string SourceOfIncomeOtherCode = "99";
+        private const string CountryOfIncomeOtherCode = "99";
+
+        public ObservableCollection<string> StatusOptionList { get; set; }
+        public ObservableCollection<string> OccupationOptionList { get; set; }
+        public ObservableCollection<string> PositionNameOptionList { get; set; }
+        public ObservableCollection<string> TypeOfBizOptionList { get; set; }
+        public ObservableCollection<string> GroupOfWorkPlaceBusinessOptionList { get; set; }
+        public ObservableCollection<string> WorkPlaceBusinessOptionList { get; set; }
+        public ObservableCollection<string> IncomeOptionList { get; set; }
+        public ObservableCollection<string> CountryOfIncomeOptionList { get; set; }
+        public ObservableCollection<string> SourceOfIncomeOptionList { get; set; }
+        public ObservableCollection<string> TxtPersonalCountryOfIncomeOther { get; set; }
+
+        private string _txtPositionName;
+        public string TxtPositionName
+        {
+            get { return _txtPositionName; }
+            set
+            {
+                _txtPositionName = value;
+                OnPropertyChanged("TxtPositionName");
+            }
+        }
+        private string _txtPersonalWorkPlaceName;
+        public string TxtPersonalWorkPlaceName
+        {
+            get { return _txtPersonalWorkPlaceName; }
+            set
+            {
+                _txtPersonalWorkPlaceName = value;
+                OnPropertyChanged("TxtPersonalWorkPlaceName");
+            }
+        }
+        private string _txtPersonalOccupationOther;
+        public string TxtPersonalOccupationOther
+        {
+            get { return _txtPersonalOccupationOther; }
+            set
+            {
+                _txtPersonalOccupationOther = value;
+                OnPropertyChanged("TxtPersonalOccupationOther");
+            }
+        }
+        private string _txtPersonalTypeOfBizOther;
+        public string TxtPersonalTypeOfBizOther
+        {
+            get { return _txtPersonalTypeOfBizOther; }
+            set
+            {
+                _txtPersonalTypeOfBizOther = value;
+                OnPropertyChanged("TxtPersonalTypeOfBizOther");
+            }
+        }
+        private string _txtPersonalSourceOfIncomeOther;
+        public string TxtPersonalSourceOfIncomeOther
+        {
+            get { return _txtPersonalSourceOfIncomeOther; }
+            set
+            {
+                _txtPersonalSourceOfIncomeOther = value;
+                OnPropertyChanged("TxtPersonalSourceOfIncomeOther");
+            }
+        }
+        private string _txtPersonalIncome;
+        public string TxtPersonalIncome
+        {
+            get { return _txtPersonalIncome; }
+            set
+            {
+                _txtPersonalIncome = value;
+                OnPropertyChanged("TxtPersonalIncome");
+            }
+        }
+        private string _txtPersonalIncome2;
+        public string TxtPersonalIncome2
+        {
+            get { return _txtPersonalIncome2; }
+            set
+            {
+                _txtPersonalIncome2 = value;
+                OnPropertyChanged("TxtPersonalIncome2");
+            }
+        }
+        private int? _txtPersonalOccupationFlagType;
+        public int? TxtPersonalOccupationFlagType
+        {
+            get { return _txtPersonalOccupationFlagType; }
+            set
+            {
+                _txtPersonalOccupationFlagType = value;
+                OnPropertyChanged("TxtPersonalOccupationFlagType");
+            }
+        }
+        private int? _txtPersonalOccupationFlagAddress;
+        public int? TxtPersonalOccupationFlagAddress
+        {
+            get { return _txtPersonalOccupationFlagAddress; }
+            set
+            {
+                _txtPersonalOccupationFlagAddress = value;
+                OnPropertyChanged("TxtPersonalOccupationFlagAddress");
+            }
+        }
+        private bool _positionDepartmentName;
+        public bool PositionDepartmentName
+        {
+            get { return _positionDepartmentName; }
+            set
+            {
+                _positionDepartmentName = value;
+                OnPropertyChanged("PositionDepartmentName");
+            }
+        }
+        private string _txtPersonalStatus;
+        public string TxtPersonalStatus
+        {
+            get { return _txtPersonalStatus; }
+            set
+            {
+                _txtPersonalStatus = value;
+                OnPropertyChanged("TxtPersonalStatus");
+            }
+        }
+        private string _txtPersonalOccupation;
+        public string TxtPersonalOccupation
+        {
+            get { return _txtPersonalOccupation; }
+            set
+            {
+                _txtPersonalOccupation = value;
+                OnPropertyChanged("TxtPersonalOccupation");
+            }
+        }
+        private string _txtPersonalTypeOfBiz;
+        public string TxtPersonalTypeOfBiz
+        {
+            get { return _txtPersonalTypeOfBiz; }
+            set
+            {
+                _txtPersonalTypeOfBiz = value;
+                OnPropertyChanged("TxtPersonalTypeOfBiz");
+            }
+        }
+        private string _txtPersonalGroupOfWorkPlaceBusiness;
+        public string TxtPersonalGroupOfWorkPlaceBusiness
+        {
+            get { return _txtPersonalGroupOfWorkPlaceBusiness; }
+            set
+            {
+                _txtPersonalGroupOfWorkPlaceBusiness = value;
+                OnPropertyChanged("TxtPersonalGroupOfWorkPlaceBusiness");
+            }
+        }
+        private string _txtPersonalWorkPlaceBusiness;
+        public string TxtPersonalWorkPlaceBusiness
+        {
+            get { return _txtPersonalWorkPlaceBusiness; }
+            set
+            {
+                _txtPersonalWorkPlaceBusiness = value;
+                OnPropertyChanged("TxtPersonalWorkPlaceBusiness");
+            }
+        }
+        private string _txtPersonalCountryOfIncome;
+        public string TxtPersonalCountryOfIncome
+        {
+            get { return _txtPersonalCountryOfIncome; }
+            set
+            {
+                _txtPersonalCountryOfIncome = value;
+                OnPropertyChanged("TxtPersonalCountryOfIncome");
+            }
+        }
+        private string _txtPersonalSourceOfIncome;
+        public string TxtPersonalSourceOfIncome
+        {
+            get { return _txtPersonalSourceOfIncome; }
+            set
+            {
+                _txtPersonalSourceOfIncome = value;
+                OnPropertyChanged("TxtPersonalSourceOfIncome");
+            }
+        }
+        private string _txTPleaseSpecify;
+        public string TxTPleaseSpecify
+        {
+            get { return _txTPleaseSpecify; }
+            set
+            {
+                _txTPleaseSpecify = value;
+                OnPropertyChanged("TxTPleaseSpecify");
+            }
+        }
+        private string _categoryOcc;
+        public string CategoryOcc
+        {
+            get { return _categoryOcc; }
+            set
+            {
+                _categoryOcc = value;
+                OnPropertyChanged("CategoryOcc");
+            }
+        }
+        #endregion
+
+        public FlipRegisterPage2Personal(CustInfoBusEntity CustInfo, FlipInfoEntity MFAOInfo, MasterDataList LOVData, AccountList AccountList)
+        {
+            InitializeComponent();
+            NavigationPage.SetHasNavigationBar(this, false);
+            BindingContext = this;
+            this.CustInfo = CustInfo;
+            this.MFAOInfo = MFAOInfo;
+            this.LOVData = LOVData;
+            this.AccountList = AccountList;
+            SetDropdownList();
+        }
+
         /// <summary>
         /// Builds every picker from the cached master data, then preselects previously saved
         /// answers. Each list gets a placeholder at index 0. Lists are matched by MasterDataID, and

@@ -1,4 +1,5 @@
 using System;
+using BrasaRex.DTO;
 using BrasaRex.Models.Entities;
 using BrasaRex.Models.Responses;
 using BrasaRex.Resources;

@@ -2,7 +2,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using BrasaRex.Views.Alert;
 using BrasaRex.ViewModels.OpenAccOnline;
-using BrasaRex.Service.OpenAccOnline;
 using BrasaRex.Resources;
 
 namespace BrasaRex.Views.OpenAccOnline.ApplyDebitCard

@@ -85,23 +85,23 @@ namespace BrasaRex.Views.OpenAccOnline.ApplyDebitCard
         /// </summary>
         public void ChangeFlowName()
         {
-            if (PrinoMex.Current.JHWFlow == (int)JHWFlow.newCustomer || PrinoMex.Current.JHWFlow == (int)JHWFlow.newCustomerCase)
+            if (PrinoMex.Current.JHWFlow == (int)JHWFlowEnum.JHApplyAccount_NewCust || PrinoMex.Current.JHWFlow == (int)JHWFlowEnum.NewCustomer)
             {
-                PrinoMex.Current.JHWFlow = (int)JHWFlow.newCustomerCase;
+                PrinoMex.Current.JHWFlow = (int)JHWFlowEnum.NewCustomer;
             }
             else
             {
-                PrinoMex.Current.JHWFlow = (int)JHWFlow.existCustomerCase;
+                PrinoMex.Current.JHWFlow = (int)JHWFlowEnum.ExistingCustomer;
             }
         }
 
         private void Track()
         {
-            if (PrinoMex.Current.JHWFlow == (int)JHWFlow.existCustomerCase)
+            if (PrinoMex.Current.JHWFlow == (int)JHWFlowEnum.ExistingCustomer)
             {
                 PrinoMex.Current.PostPageViewJadhai("JHDebitInfo", "JHApplyDebit_ExistCust");
             }
-            else if(PrinoMex.Current.JHWFlow == (int)JHWFlow.newCustomerCase)
+            else if(PrinoMex.Current.JHWFlow == (int)JHWFlowEnum.NewCustomer)
             {
                 PrinoMex.Current.PostPageViewJadhai("JHDebitInfo", "JHApplyDebit_NewCust");
             }          

@@ -1,3 +1,4 @@
+using BrasaRex.DTO.OpenAccOnline;
 using BrasaRex.Models;
 using BrasaRex.Resources;
 using BrasaRex.SAL;
@@ -63,11 +64,11 @@ namespace BrasaRex.Views.OpenAccOnline.ApplyDebitCard
         private void Track()
         {
             // Flows other than these two send no page view.
-            if (PrinoMex.Current.JHWFlow == (int)JHWFlow.complicated_customer)
+            if (PrinoMex.Current.JHWFlow == (int)JHWFlowEnum.ExistingCustomer)
             {
                 PrinoMex.Current.PostPageViewJadhai("JHDebitFee_CopyAcct", "JHApplyDebit_ExistCust");
             }
-            else if (PrinoMex.Current.JHWFlow == (int)JHWFlow.new_customer)
+            else if (PrinoMex.Current.JHWFlow == (int)JHWFlowEnum.NewCustomer)
             {
                 PrinoMex.Current.PostPageViewJadhai("JHDebitFee_CopyAcct", "JHApplyDebit_NewCust");
             }

@@ -3,7 +3,6 @@ using BrasaRex.DTO.OpenAccOnline;
 using BrasaRex.Resources;
 using BrasaRex.SAL;
 using BrasaRex.Services;
-using BrasaRex.Views.Account;
 using BrasaRex.Views.Custom;
 using BrasaRex.Views.OpenAccOnline.DebitcardDetail;
 using System;

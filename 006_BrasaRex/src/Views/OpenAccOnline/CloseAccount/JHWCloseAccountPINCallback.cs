@@ -62,7 +62,7 @@ namespace BrasaRex.Views.OpenAccOnline.CloseAccount
                 Device.BeginInvokeOnMainThread(async () =>
                 {
                     // Ref5 of the transaction is handed to the selfie page.
-                    await NavigationUtils.PushAndRemoveNavigationStack(page, new JHWCloseAccountSelfiePage(_transaction.Ref5,displayFromAccountImage,displayToAccountImage), 1);
+                    await NavigationUtils.PushAndRemoveNavigationStack(page, new ZENDEREXCloseAccountSelfiePage(_transaction.Ref5,displayFromAccountImage,displayToAccountImage), 1);
                 });
            
                 return true;

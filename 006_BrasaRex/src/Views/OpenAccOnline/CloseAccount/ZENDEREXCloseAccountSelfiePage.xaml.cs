@@ -110,7 +110,7 @@ namespace BrasaRex.Views.OpenAccOnline.CloseAccount
                             // the user stays here.
                             if (resultReq.IsUnsuccessPage.HasValue && resultReq.IsUnsuccessPage.Value == true)
                             {
-                                await NavigationUtils.PushAndRemoveNavigationStack(this, new ZENDEREXCloseAccountUnsuccessPage(resultReq.ErrorMessage));
+                                await NavigationUtils.PushAndRemoveNavigationStack(this, new JHWCloseAccountUnsuccessPage(resultReq.ErrorMessage));
                             }
                             else
                             {
@@ -145,7 +145,7 @@ namespace BrasaRex.Views.OpenAccOnline.CloseAccount
 
                                 if (result.IsUnsuccessPage.HasValue && result.IsUnsuccessPage.Value == true)
                                 {
-                                    await NavigationUtils.PushAndRemoveNavigationStack(this, new ZENDEREXCloseAccountUnsuccessPage(result.ErrorMessage));
+                                    await NavigationUtils.PushAndRemoveNavigationStack(this, new JHWCloseAccountUnsuccessPage(result.ErrorMessage));
                                 }
                                 else
                                 {

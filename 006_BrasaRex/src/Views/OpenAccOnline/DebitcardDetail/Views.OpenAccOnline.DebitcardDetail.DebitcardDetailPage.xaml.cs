@@ -88,7 +88,7 @@ namespace BrasaRex.Views.OpenAccOnline.DebitcardDetail
             // Clearing first lets this run again after a status change without doubling the tiles,
             // since the tap binding depends on vm.CardStatus.
             MenuGrid.Children.Clear();
-            var CustomMenuDict = new Dictionary<JHWDebitcardMenu, JHWDebitcardCustomMenu>();
+            var CustomMenuDict = new Dictionary<JHWDebitcardMenu, ZENDEREXDebitcardCustomMenu>();
             int idx = 0;
             for (int i = 0; i < menus.Count; i++)
             {
@@ -99,7 +99,7 @@ namespace BrasaRex.Views.OpenAccOnline.DebitcardDetail
                 var allmenu = menus[i];
 
                 var isSecondRow = Row == 1;
-                var frameDesign = new JHWDebitcardCustomMenu(allmenu, vm.CardStatus, 16, isSecondRow);
+                var frameDesign = new ZENDEREXDebitcardCustomMenu(allmenu, vm.CardStatus, 16, isSecondRow);
                 // For TRACKING and NEW_CARD, only the Card_Replace tile gets the Clicked command;
                 // the other tiles are added but do nothing when tapped.
                 if (vm.CardStatus != JHWCardStatus.TRACKING && vm.CardStatus != JHWCardStatus.NEW_CARD)

@@ -1016,7 +1016,7 @@ namespace BrasaRex.Views.OpenAccOnline.New
                                 else
                                 {
                                     subscribed = false;
-                                    await Navigation.PushAsync(new JHWConfirmALTTSStepPage(provider, url));
+                                    await Navigation.PushAsync(new ZENDEREXConfirmALTTSStepPage(provider, url));
                                 }
                             });
 

@@ -15,6 +15,7 @@ using BrasaRex.Services;
 using Newtonsoft.Json;
 using System.Runtime.CompilerServices;
 using BrasaRex.Views.NDID;
+using BrasaRex.Views.Walkthrough;
 
 namespace BrasaRex.Views.OpenAccOnline.New
 {

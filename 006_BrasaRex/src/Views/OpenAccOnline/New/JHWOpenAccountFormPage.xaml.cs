@@ -11,6 +11,7 @@ using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
+using ListOfValueEntity = BrasaRex.DTO.NDID.ListOfValueEntity;
 using Xamarin.Forms.Xaml;
 
 namespace BrasaRex.Views.OpenAccOnline.New

@@ -3,7 +3,6 @@ using BrasaRex.Restful.Entities;
 using BrasaRex.SAL;
 using BrasaRex.DTO.OpenAccOnline;
 using BrasaRex.Services;
-using BrasaRex.Services.OpenAccOnline;
 using BrasaRex.Resources;
 using BrasaRex.Resources.Helpers;
 using BrasaRex.Views.Custom;
@@ -18,7 +17,6 @@ using SkiaSharp;
 using SkiaSharp.Views.Forms;
 using BrasaRex.Restful;
 using BrasaRex.Helpers;
-using BrasaRex.Enum;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 

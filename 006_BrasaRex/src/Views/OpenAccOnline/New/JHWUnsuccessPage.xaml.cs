@@ -1,4 +1,5 @@
 using BrasaRex.Resources;
+using BrasaRex.DTO;
 using BrasaRex.SAL;
 using BrasaRex.Services;
 using BrasaRex.Views.Login;

@@ -112,7 +112,7 @@ namespace BrasaRex.Views.OpenAccOnline.New
 
                     // Runs on a worker thread via Task.Run, so every UI change after the call is
                     // marshalled with Device.BeginInvokeOnMainThread.
-                    var barcodeResult = await PrinoMex.Current.Connection.GetAlttsQRAndBarcode(BrasaRex.SAL.PrinoMex.Current.ZENDEREXTransactionID, BrasaRex.SAL.PrinoMex.Current.ZENDEREXGuidTransactionID);
+                    var barcodeResult = await PrinoMex.Current.Connection.GetAlttsQRAndBarcode(BrasaRex.SAL.PrinoMex.Current.JHWTransactionID, BrasaRex.SAL.PrinoMex.Current.JHWGuidTransactionID);
                     FullWaitingSign.RemoveWaitingSign(this);
                     if (barcodeResult.IsError())
                     {
@@ -127,7 +127,7 @@ namespace BrasaRex.Views.OpenAccOnline.New
                                 // Remote results outside the expected identity flow go to the
                                 // unsuccess page, replacing stack entries instead of stacking on
                                 // top.
-                                await NavigationUtils.PushAndRemoveNavigationStack(this, new ZENDEREXUnsuccessPage(barcodeResult), 1);
+                                await NavigationUtils.PushAndRemoveNavigationStack(this, new JHWUnsuccessPage(barcodeResult), 1);
                             }
                             else
                             {
@@ -140,22 +140,22 @@ namespace BrasaRex.Views.OpenAccOnline.New
                         Device.BeginInvokeOnMainThread(async () =>
                         {
                             PrinoMex.Current.JHWRPReferenceNumber = barcodeResult.refNo;
-                            PrinoMex.Current.ZENDEREXAltTrustSource = true;
+                            PrinoMex.Current.JHWAltTrustSource = true;
 
-                            PrinoMex.Current.ZENDEREXStartDateTime = now;
+                            PrinoMex.Current.JHWStartDateTime = now;
                             // Convert.ToDateTime throws on a malformed ExpireDate, and a null
                             // value gives DateTime.MinValue, so the stored expiry depends on the
                             // server's format.
-                            PrinoMex.Current.ZENDEREXExpireDateTime = Convert.ToDateTime(barcodeResult.ExpireDate);
+                            PrinoMex.Current.JHWExpireDateTime = Convert.ToDateTime(barcodeResult.ExpireDate);
 
-                            PrinoMex.Current.ZENDEREXSelectedIDP = _provider.CompanyCode;
+                            PrinoMex.Current.JHWSelectedIDP = _provider.CompanyCode;
                             // Same fallback as displayName: the proxy or subsidiary name wins when
                             // non-empty, otherwise the marketing name; both languages are stored
                             // whatever the current language.
-                            PrinoMex.Current.ZENDEREXSelectedIDPNameEN = !String.IsNullOrEmpty(_provider.ProxyOrSubsidiaryNameEN) ? _provider.ProxyOrSubsidiaryNameEN : _provider.MarketingNameEN;
-                            PrinoMex.Current.ZENDEREXSelectedIDPNameTH = !String.IsNullOrEmpty(_provider.ProxyOrSubsidiaryNameTH) ? _provider.ProxyOrSubsidiaryNameTH : _provider.MarketingNameTH;
+                            PrinoMex.Current.JHWSelectedIDPNameEN = !String.IsNullOrEmpty(_provider.ProxyOrSubsidiaryNameEN) ? _provider.ProxyOrSubsidiaryNameEN : _provider.MarketingNameEN;
+                            PrinoMex.Current.JHWSelectedIDPNameTH = !String.IsNullOrEmpty(_provider.ProxyOrSubsidiaryNameTH) ? _provider.ProxyOrSubsidiaryNameTH : _provider.MarketingNameTH;
 
-                            var pg = new ZENDEREXConfirmIdentityBarcodePage(barcodeResult, displayName, null);
+                            var pg = new JHWConfirmIdentityBarcodePage(barcodeResult, displayName, null);
                             await Navigation.PushAsync(pg);
                         });
                         

@@ -11,7 +11,6 @@ using Xamarin.Forms.Xaml;
 
 namespace BrasaRex.Views.Prime.ActivityBooking
 {
-    [XamlFilePath("Views/Prime/ActivityBooking/ActivityDetailPage.xaml")]
     public partial class ActivityDetailPage : ContentPage
     {
         private readonly ActivityDetailPageViewModel _vm;

@@ -66,7 +66,7 @@ namespace BrasaRex.Views.Prime.ActivityBooking
                         // being pushed over it.
                         if (!String.IsNullOrEmpty(result.ActivityDetailData.ErrorMessage) || !String.IsNullOrEmpty(result.ErrorMessage) || String.IsNullOrEmpty(result.ActivityDetailData.PrivilegeCode))
                         {
-                            await NavigationUtils.PushAndRemoveNavigationStack(this, new PrimeFinalScreen(Custom.Mode.RED, PrimeResources.handle_error_title_prime,
+                            await NavigationUtils.PushAndRemoveNavigationStack(this, new PrimeFinalScreen(Mode.RED, PrimeResources.handle_error_title_prime,
                              PrimeResources.handle_error_message_prime, null, PrimeResources.done, this), 1);
                         }
                         else
@@ -111,7 +111,7 @@ namespace BrasaRex.Views.Prime.ActivityBooking
                             // an error message from either response level.
                             if (!String.IsNullOrEmpty(result.ActivityResponseDetail.ErrorMessage) || !String.IsNullOrEmpty(result.ErrorMessage) || String.IsNullOrEmpty(result.ActivityResponseDetail.PrivilegeNameTH))
                             {
-                                await NavigationUtils.PushAndRemoveNavigationStack(this, new PrimeFinalScreen(Custom.Mode.RED, PrimeResources.handle_error_title_prime,
+                                await NavigationUtils.PushAndRemoveNavigationStack(this, new PrimeFinalScreen(Mode.RED, PrimeResources.handle_error_title_prime,
                                  PrimeResources.handle_error_message_prime, null, PrimeResources.done, this), 1);
                             }
                             else

@@ -68,7 +68,7 @@ namespace BrasaRex.Views.Prime.RedemptionFlow
                     {
                         // The error screen still gets a privilege list page built from the
                         // returned results as its next destination.
-                        await NavigationUtils.PushAndRemoveNavigationStack(this, new PrimeFinalScreen(DTO.Prime.Mode.RED, BrasaRex.Resources.PrimeResources.handle_error_title_prime, BrasaRex.Resources.PrimeResources.handle_error_message_prime, null, BrasaRex.Resources.PrimeResources.done, new PrimePrivilegeListPage(_menuItem, resultPrivilege, historyResult)), 2);
+                        await NavigationUtils.PushAndRemoveNavigationStack(this, new PrimeFinalScreen(Mode.RED, BrasaRex.Resources.PrimeResources.handle_error_title_prime, BrasaRex.Resources.PrimeResources.handle_error_message_prime, null, BrasaRex.Resources.PrimeResources.done, new PrimePrivilegeListPage(_menuItem, resultPrivilege, historyResult)), 2);
                     }
                     else
                     {

@@ -112,7 +112,7 @@ namespace BrasaRex.Views.Statement.FSS
 
         private async void NextButton_Clicked(object sender, EventArgs e)
         {
-            Custom.FullWaitingSign.ShowWaitingSign(this);
+            BrasaRex.Views.Custom.FullWaitingSign.ShowWaitingSign(this);
             // The request carries no arguments, so the confirmation relies on state the connection
             // kept from the earlier step; this page only supplies the fee account to the result
             // page.
@@ -131,7 +131,7 @@ namespace BrasaRex.Views.Statement.FSS
             }
             // Runs after both branches, but an exception from the request or navigation would
             // leave the waiting sign on screen.
-            Custom.FullWaitingSign.RemoveWaitingSign(this);
+            BrasaRex.Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
         }
     }
 }

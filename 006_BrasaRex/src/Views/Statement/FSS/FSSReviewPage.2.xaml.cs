@@ -188,7 +188,7 @@ namespace BrasaRex.Views.Statement.FSS
             return Task.FromResult(false);
         }
 
-        public void OnPreviewConfirmed(TransferPage page, object fromAccount, object toAccount, string amount, RecurringType recurringType, DateTime startDate, DateTime endDate, string note)
+        public void OnPreviewConfirmed(TransferPage page, object fromAccount, object toAccount, string amount, BrasaRex.DTO.RecurringType recurringType, DateTime startDate, DateTime endDate, string note)
         {
         }
     }

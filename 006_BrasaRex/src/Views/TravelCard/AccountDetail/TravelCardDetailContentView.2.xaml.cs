@@ -315,14 +315,8 @@ namespace BrasaRex.Views.TravelCard.AccountDetail
 			// Uneven rows let item cells decide their own height; RowHeight 65 still serves as the
 			// default.
 			listView.HasUnevenRows = true;
-			var currencyTemplate = new DataTemplate ();
-			var currencyTemplateLoader = new CurrencyTemplateLoader ();
-			// The template loader receives the parent chain from template up to this view, so
-			// names and resources inside each item resolve against this view's scope.
-			currencyTemplateLoader.parentValues = new object[] { currencyTemplate, listView, contentGrid, MainScrollView, mainLayout, this };
-			currencyTemplateLoader.root = this;
-			((global::Xamarin.Forms.Internals.IDataTemplate)currencyTemplate).LoadTemplate = currencyTemplateLoader.LoadDataTemplate;
-			listView.ItemTemplate = currencyTemplate;
+			// Each row is built by CreateCurrencyCell (TravelCardDetailContentView.3).
+			listView.ItemTemplate = new DataTemplate (CreateCurrencyCell);
 			contentGrid.Children.Add (listView);
 
 			// Local currency section

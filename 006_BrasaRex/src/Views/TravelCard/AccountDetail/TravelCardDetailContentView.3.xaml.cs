@@ -1,4 +1,3 @@
-using BrasaRex.Services.TravelCard.Account;
 using BrasaRex.Views.Custom;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -10,7 +10,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using Xamarin.Forms;
-using DTO = BrasaRex.DTO.TravelCard;
+using TCDTO = BrasaRex.DTO.TravelCard;
 
 namespace BrasaRex.Views.TravelCard.AccountDetail
 {
@@ -26,10 +26,10 @@ namespace BrasaRex.Views.TravelCard.AccountDetail
     /// <summary>
     /// These actions are never shown in the menu grid.
     /// </summary>
-    DTO.TravelCardMenu[] FilterMenus = { DTO.TravelCardMenu.Apply_Card,
-                                          DTO.TravelCardMenu.Activate_Card,
-                                          DTO.TravelCardMenu.Buy_Fx,
-                                          DTO.TravelCardMenu.Sell_Fx };
+    TCDTO.TravelCardMenu[] FilterMenus = { TCDTO.TravelCardMenu.Apply_Card,
+                                          TCDTO.TravelCardMenu.Activate_Card,
+                                          TCDTO.TravelCardMenu.Buy_Fx,
+                                          TCDTO.TravelCardMenu.Sell_Fx };
 
     public TravelCardDetailContentView(AccountDetailPageViewModel viewModel)
     {
@@ -69,14 +69,14 @@ namespace BrasaRex.Views.TravelCard.AccountDetail
         // The layout is rebuilt only when the status was undefined before this refresh (first load
         // after ClearStatus) or the status or on/off flag changed; otherwise the existing children
         // are kept to avoid flicker on timer refreshes.
-        bool clearLayout = !Enum.IsDefined(typeof(DTO.CardStatus), oldStatus) || oldStatus != vm.CardStatus || oldOnOffFlag != vm.OnOffFlag;
+        bool clearLayout = !Enum.IsDefined(typeof(TCDTO.CardStatus), oldStatus) || oldStatus != vm.CardStatus || oldOnOffFlag != vm.OnOffFlag;
 
         if (clearLayout)
         {
           CardStatusLayout.Children.Clear();
         }
 
-        if (vm.CardStatus == DTO.CardStatus.NEW_CARD || vm.CardStatus == DTO.CardStatus.LOST_CARD)
+        if (vm.CardStatus == TCDTO.CardStatus.NEW_CARD || vm.CardStatus == TCDTO.CardStatus.LOST_CARD)
         {
           CardStatusLayout.IsVisible = true;
 
@@ -84,7 +84,7 @@ namespace BrasaRex.Views.TravelCard.AccountDetail
           {
             CardStatusLayout.HeightRequest = 77;
 
-            if (vm.CardStatus == DTO.CardStatus.NEW_CARD)
+            if (vm.CardStatus == TCDTO.CardStatus.NEW_CARD)
             {
               _textDetail = TravelCardResources.account_detail_status_waiting;
             }
@@ -105,7 +105,7 @@ namespace BrasaRex.Views.TravelCard.AccountDetail
             });
           }
         }
-        else if (vm.CardStatus == DTO.CardStatus.TRACKING)
+        else if (vm.CardStatus == TCDTO.CardStatus.TRACKING)
         {
           CardStatusLayout.IsVisible = true;
 
@@ -149,7 +149,7 @@ namespace BrasaRex.Views.TravelCard.AccountDetail
             CardStatusLayout.Children.Add(activateButton);
           }
         }
-        else if (vm.CardStatus == DTO.CardStatus.OPEN_CARD || vm.CardStatus == DTO.CardStatus.HOT_CARD)
+        else if (vm.CardStatus == TCDTO.CardStatus.OPEN_CARD || vm.CardStatus == TCDTO.CardStatus.HOT_CARD)
         {
           if (!PrinoMex.Current.HasShownCoachmarks("TravelCard"))
           {
@@ -223,7 +223,7 @@ namespace BrasaRex.Views.TravelCard.AccountDetail
 
           vm.IsCardNumberVisible(true);
         }
-        else if (vm.CardStatus == DTO.CardStatus.REPLACED_CARD)
+        else if (vm.CardStatus == TCDTO.CardStatus.REPLACED_CARD)
         {
           CardStatusLayout.IsVisible = true;
 
@@ -264,11 +264,11 @@ namespace BrasaRex.Views.TravelCard.AccountDetail
     private void UpdateMenu()
     {
       // All menu values are taken in enum order, minus FilterMenus, and laid out four per row.
-      List<DTO.TravelCardMenu> menus = Enum.GetValues(typeof(DTO.TravelCardMenu)).OfType<DTO.TravelCardMenu>().ToList();
+      List<TCDTO.TravelCardMenu> menus = Enum.GetValues(typeof(TCDTO.TravelCardMenu)).OfType<TCDTO.TravelCardMenu>().ToList();
       FilterMenu(ref menus);
 
       MenuGrid.Children.Clear();
-      Dictionary<DTO.TravelCardMenu, TravelCardCustomMenu> dictionary = new Dictionary<DTO.TravelCardMenu, TravelCardCustomMenu>();
+      Dictionary<TCDTO.TravelCardMenu, TravelCardCustomMenu> dictionary = new Dictionary<TCDTO.TravelCardMenu, TravelCardCustomMenu>();
 
       int index = 0;
       for (int i = 0; i < menus.Count; i++)
@@ -290,7 +290,7 @@ namespace BrasaRex.Views.TravelCard.AccountDetail
       }
     }
 
-    private void FilterMenu(ref List<DTO.TravelCardMenu> menus)
+    private void FilterMenu(ref List<TCDTO.TravelCardMenu> menus)
     {
       foreach (var item in FilterMenus)
       {

@@ -240,14 +240,8 @@ namespace BrasaRex.Views.TravelCard.FxAlert
             currencyList.ItemTapped += Handle_ItemTapped;
             currencyList.SetBinding(ListView.ItemsSourceProperty, "Ccy");
             currencyList.SetBinding(VisualElement.IsVisibleProperty, "isShowListCurrency");
-            var currencyTemplate = new DataTemplate();
-            var currencyTemplateLoader = new CurrencyItemTemplate
-            {
-                parentValues = new object[] { currencyTemplate, currencyList, contentStack, scrollView, scrollHost, bodyStack, rootGrid, rootLayout, this },
-                root = this
-            };
-            ((Xamarin.Forms.Internals.IDataTemplate)currencyTemplate).LoadTemplate = currencyTemplateLoader.LoadDataTemplate;
-            currencyList.ItemTemplate = currencyTemplate;
+            // Each row is built by CreateCurrencyItemTemplate (FxAlertMainPage.2).
+            currencyList.ItemTemplate = CreateCurrencyItemTemplate();
             contentStack.Children.Add(currencyList);
 
             var autoBuyStack = new StackLayout

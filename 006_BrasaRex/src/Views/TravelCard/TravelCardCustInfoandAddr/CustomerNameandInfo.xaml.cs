@@ -9,14 +9,16 @@ namespace BrasaRex.Views.TravelCard.TravelCardCustInfoandAddr
     public partial class CustomerNameandInfo : ContentPage
     {
         bool allowBack = false;
-        public CustomerNameandInfo()
+        /// <summary>
+        /// The page binds to the view model; the view model starts with the first name case
+        /// selected and sets the card image. (The earlier parameterless body called
+        /// ToggleFirstItem and Switches.currentSource, which exist nowhere; both callers pass a
+        /// view model.)
+        /// </summary>
+        public CustomerNameandInfo(global::BrasaRex.ViewModels.TravelCard.TravelCardCustInfoandAddr.CustomerNameAndInfoViewModel viewModel)
         {
-
             InitializeComponent();
-            ToggleFirstItem(true, false);
-            // Must follow InitializeComponent, which creates CardImage; this direct assignment
-            // replaces the page's ImageSource binding.
-            CardImage.Source = Switches.currentSource;
+            BindingContext = viewModel;
         }
     }
 }

@@ -5,6 +5,7 @@ using BrasaRex.Views.DigitalLending.IFin;
 using System;
 using System.Threading.Tasks;
 using Xamarin.Forms;
+using static BrasaRex.SAL.SyrorelConsts;
 using Xamarin.Forms.Xaml;
 using BrasaRex.DTO.DigitalLending.ESignature;
 using BrasaRex.Views.DigitalLending.Custom;
@@ -298,11 +299,11 @@ namespace BrasaRex.Views.DigitalLending.ESignature.IConfirm
                 okButtonText = IFinResources.ok;
                 height = 300;
                 var custom = new DglDisplayAlert(
-                              title: titleText,
-                              message: message,
-                              cancelButtonText: cancelButtonText,
-                              okButtonText: okButtonText,
-                              height: height);
+                              titleText,
+                              message,
+                              cancelButtonText,
+                              okButtonText,
+                              height);
                 DglDisplayAlert.Show(this, custom);
                 // The handler is attached to this alert instance only, so each alert starts at
                 // most one retry.

@@ -13,6 +13,7 @@ using Xamarin.Forms.Xaml;
 
 namespace BrasaRex.Views.DigitalLending.ESignature.IConfirm {
     public partial class ESignatureIConfirmPage : ContentPage {
+        private ESignatureIConfirmPage _page;
         private CustomFrame FrameDalviroIConfirm;
         private StackLayout StackStatusBar;
         private StackLayout stackPhone;

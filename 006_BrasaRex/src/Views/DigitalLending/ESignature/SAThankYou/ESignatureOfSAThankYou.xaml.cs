@@ -108,7 +108,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature.SAThankYou
 
                 // Only the root of the stack is checked: if it is already MainPage the shared
                 // helper handles navigation, otherwise a new main page replaces the whole stack.
-                if (Navigation.NavigationStack[0] is Views.Overview.MainPage)
+                if (Navigation.NavigationStack[0] is BrasaRex.Views.Overview.MainPage)
                 {
                     Services.NavigationUtils.GoToOverviewPageOrLoginPage();
                 }

@@ -829,7 +829,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature.TakePhoto
                             {
                                 var title = BrasaRex.Resources.IFinResources.ifinsuccesspage_resubmit_title;
                                 var message = BrasaRex.Resources.IFinResources.ifinsuccesspage_resubmit_message;
-                                await NavigationUtilsExtension.PushPageWithoutTabBar(this, new IFinSuccessPage(IFinSuccessPage.Mode.ESigReSubmitSuccess, message: message, headerMessage: title, isBackToRoot: false, autoReturnHome: true, popDuplicateFilter: null));
+                                await NavigationUtilsExtension.PushPageWithoutTabBar(this, new IFinSuccessPage(IFinSuccessPage.Mode.ESigReSubmitSuccess, message, title, useMode: false));
                             }
                         });
                     }

@@ -102,7 +102,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.NCB
 
                 string selOccupation = string.Empty;
                 string selOccupationName = string.Empty;
-                if (IFinModel.Instance.EsigFlow == ESigFlow.NewCustomer)
+                if (IFinModel.Instance.EsigFlow == ESignatureFlow.NewCustomer)
                 {
                     var itemOccupation = IFinHelper.GetLov(Helper.ObjToStr(IFinSaveDraftModel.Instance.saveAllPageDataModel.Customer_Type_Des), "OCCUPATION_TYPE");
                     if (itemOccupation != null)

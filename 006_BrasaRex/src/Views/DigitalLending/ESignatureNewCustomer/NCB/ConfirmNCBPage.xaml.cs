@@ -107,7 +107,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.NCB
                         {
                             StackLayoutX.Children.Clear();
 
-                            StackLayoutX.Children.Add(new ConfirmNCBView(IsHideSubmit: false));
+                            StackLayoutX.Children.Add(new ConfirmNCBView(isScreenShot: false));
                             // Adds a 30-unit gap so the last text does not sit against the bottom
                             // of the scroll view.
                             StackLayoutX.Children.Add(new BoxView() { HeightRequest = 30 });

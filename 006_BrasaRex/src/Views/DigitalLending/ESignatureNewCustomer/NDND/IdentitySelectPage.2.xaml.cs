@@ -212,8 +212,8 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.NDND
             }
 
             DglDisplayAlert displayAlert = new DglDisplayAlert(
-                headerText: headerText, bodyText: bodyText, btnLeftText: IFinResources.ifin_canceltext, btnRightText: IFinResources.ifinconfirminformation_disclosure_accept, 
-                mainLayoutMaxHeight: 256);
+                headerText, bodyText, IFinResources.ifin_canceltext, IFinResources.ifinconfirminformation_disclosure_accept,
+                256);
             DglDisplayAlert.Show(this, displayAlert);
             // The handlers are attached after Show, so they must be in place before the user can
             // tap either button.

@@ -11,6 +11,36 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.NDND
 {
     public partial class IdentitySelectPage : ContentPage
     {
+        private IdentitySelectPage _page;
+        /// <summary>
+        /// Row of the identity-provider list: the provider's circle logo and name, bound to a
+        /// BankEntity built from the provider.
+        /// </summary>
+        private sealed class BankItemTemplate
+        {
+            public IdentitySelectPage root;
+            public object[] parentValues;
+
+            public object LoadDataTemplate()
+            {
+                var logo = new Image { WidthRequest = 30, HeightRequest = 30, VerticalOptions = LayoutOptions.Center };
+                logo.SetBinding(Image.SourceProperty, "CircleImageSource");
+                var name = new Label { VerticalOptions = LayoutOptions.Center, HorizontalOptions = LayoutOptions.FillAndExpand };
+                name.SetBinding(Label.TextProperty, "BankName");
+                name.SetDynamicResource(VisualElement.StyleProperty, "Style-Label-MainBody");
+                return new ViewCell
+                {
+                    View = new StackLayout
+                    {
+                        Orientation = StackOrientation.Horizontal,
+                        Padding = new Thickness(20, 0, 20, 0),
+                        Spacing = 15,
+                        Children = { logo, name }
+                    }
+                };
+            }
+        }
+
         private SyrorelEntryLineColor BankEntry;
         private ListView BankListView;
         private SyrorelCheckBox CheckBoxConsent;
@@ -167,7 +197,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.NDND
                 Margin = new Thickness(7, 0, 0, 0)
             };
             BankListView.ItemSelected += Bank_Selected;
-            var bankTemplateLoader = new ics
+            var bankTemplateLoader = new BankItemTemplate
             {
                 root = this,
                 parentValues = new object[] { BankListView, dataview, ScrollViewPage, rootGrid, rootLayout, this }
@@ -314,7 +344,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.NDND
             rootLayout.Children.Add(rootGrid);
 
             _page = this;
-            var nameScope = new NameScope();
+            INameScope nameScope = new NameScope();
             NameScope.SetNameScope(this, nameScope);
             nameScope.RegisterName("_page", this);
             nameScope.RegisterName("StackStatusBar", StackStatusBar);

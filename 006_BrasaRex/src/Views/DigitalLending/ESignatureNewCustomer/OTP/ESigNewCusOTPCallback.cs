@@ -171,9 +171,9 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.OTP
                             PrinoMex.Current.Connection.CustomerID = custId;
                             var responseTransferData = await PrinoMex.Current.Connection.NewESignatureTransferDataNewUserToExisting(
                                 draftId: IFinModel.Instance.DraftId,
-                                savepoint: lastSavePointExistingFlow,
+                                lastSavePoint: lastSavePointExistingFlow,
                                 cifNo: IFinSaveDraftModel.Instance.ESignSaveAllDataModel.CIF_NO,
-                                customerID: PrinoMex.Current.Connection.CustomerID);
+                                custId: PrinoMex.Current.Connection.CustomerID);
 
                             if (responseTransferData.IsError())
                             {

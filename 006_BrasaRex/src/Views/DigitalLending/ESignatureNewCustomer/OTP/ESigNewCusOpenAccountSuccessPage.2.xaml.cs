@@ -7,6 +7,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.OTP
 {
     public partial class ESigNewCusOpenAccountSuccessPage : ContentPage
     {
+        private ESigNewCusOpenAccountSuccessPage _page;
         /// <summary>
         /// Builds the page in code: an off-screen copy of the account details sits under a white
         /// cover box, so it can be captured as an image while only the main grid shows.

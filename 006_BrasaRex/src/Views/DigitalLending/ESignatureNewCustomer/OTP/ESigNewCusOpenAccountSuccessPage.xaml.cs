@@ -266,7 +266,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.OTP
                         {
                             // The waiting sign is removed only after the push finishes so that it
                             // covers the navigation.
-                            await NavigationUtils.PushPageWithoutTabBar(this, new ESignatureTakePhotoDocList(isESignNewCustomer:true, isShowTransferCoverPageOnExistingProcess:true));
+                            await NavigationUtils.PushPageWithoutTabBar(this, new ESignatureTakePhotoDocList(isShowProgressBar: true, isNewApp: true));
                             FullWaitingSign.RemoveWaitingSign(this);
                         });
                     }

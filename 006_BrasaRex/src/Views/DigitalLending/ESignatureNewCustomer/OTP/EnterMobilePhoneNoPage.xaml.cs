@@ -310,7 +310,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.OTP
                     try
                     {
                         FullWaitingSign.ShowWaitingSign(this);
-                        await PrinoMex.Current.Connection.NewESignatureDeleteDraft(IFinModel.Instance?.DraftId);
+                        await PrinoMex.Current.Connection.NewESignatureDeleteDraft(IFinModel.Instance?.DraftId, IFinModel.Instance.LatestSavePoint);
                         IFinHelper.DeleteAllDraft();
                         IFinModel.Instance.DraftId = "";
                         IFinHelper.SetESignSaveAllDataModelGUID();

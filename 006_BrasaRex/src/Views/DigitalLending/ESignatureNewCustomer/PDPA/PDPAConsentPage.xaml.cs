@@ -370,9 +370,8 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.PDPA
                         case ESignatureFlow.ExistingCustomer:
                             await NavigationUtils.PushPageWithoutTabBar(this, new ESignatureTermPage());
                             break;
-                        // With no flow set, the page stays where it is after saving, and only the
-                        // waiting sign is removed.
-                        case ESignatureFlow.None:
+                        // Any other flow value leaves the page where it is after saving, and only
+                        // the waiting sign is removed.
                         default:
                             break;
                     }

@@ -90,7 +90,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.PDPA
                 GetPrivacyNoticeHeader(),
                 PDPAHelper.SpanFontType.Dalviro,
                 new Thickness(22, 0, 22, 6),
-                lblAutomationId: "lblPrivacyNoticeHeader"
+                automationIdPrefix: "lblPrivacyNoticeHeader"
             );
 
             PDPAHelper.AddContentWithCustomTag(
@@ -98,7 +98,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.PDPA
                 GetPrivacyNoticeBody(),
                 PDPAHelper.SpanFontType.ThongTerm,
                 new Thickness(22, 0, 22, 20),
-                lblAutomationId: "lblPrivacyNoticeBody"
+                automationIdPrefix: "lblPrivacyNoticeBody"
             );
         }
 

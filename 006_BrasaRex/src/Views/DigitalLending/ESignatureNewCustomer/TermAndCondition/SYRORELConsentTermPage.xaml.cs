@@ -166,7 +166,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.TermAndCondition {
 				long? Transaction_ID = IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Transaction_ID;
 				string GUID = IFinSaveDraftModel.Instance.ESignSaveAllDataModel.GUID;
 				bool? syrorelTerm = true;
-                var submitConsentTermResult = await PrinoMex.Current.Connection.NewESignatureSubmitConsent(Transaction_ID, GUID, syrorelTerm: syrorelTerm);
+                var submitConsentTermResult = await PrinoMex.Current.Connection.NewESignatureSubmitConsent(Transaction_ID, GUID, SYRORELTerm: syrorelTerm);
                 if (submitConsentTermResult.IsError()) {
                     // IsUnsuccessPage is read with .Value, so every error result must carry this
                     // value.

@@ -488,9 +488,31 @@ namespace BrasaRex.Views.DigitalLending.IFin.Sign
                 Task.Run(async () => {
                     // The barcode verified in step 0 is sent with the signed document photo.
                     var result = await PrinoMex.Current.Connection.IFinApplicationSign_Signing(attachment, this._application.DGLAppId, this.barcode);
-                    this.OnUploadSignedDocumentForApplicationComplete(result);
+                    this.OnUploadSignedDocumentForApplicationComplete(page, result);
                 });
             }
+        }
+
+        /// <summary>
+        /// After the signed document is uploaded: an error is shown on the preview page; success
+        /// closes the preview and moves to the next step.
+        /// </summary>
+        private void OnUploadSignedDocumentForApplicationComplete(ContentPage page, BaseEntity result)
+        {
+            Device.BeginInvokeOnMainThread(async () =>
+            {
+                FullWaitingSign.RemoveWaitingSign(page);
+                if (result == null || result.IsError())
+                {
+                    await ErrorUtils.ShowErrorDialog(page, result);
+                }
+                else
+                {
+                    await page.Navigation.PopAsync(false);
+                    this.stepsCompleted++;
+                    this.SetTitle();
+                }
+            });
         }
 
         public void OnBarcodeDetected(string text)

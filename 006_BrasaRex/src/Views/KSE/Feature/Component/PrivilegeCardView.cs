@@ -1,3 +1,4 @@
+using BrasaRex.Views.RENVILIA.Feature.Model;
 using Rg.Plugins.Popup.Extensions;
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using BrasaRex.Views.KSE.Feature.Model;
+using BrasaRex.Views.RENVILIA.Feature.Model;
 using System.Threading.Tasks;
 
 namespace BrasaRex.Views.KSE.Feature.Service

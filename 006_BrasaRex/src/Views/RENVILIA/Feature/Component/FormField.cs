@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using BrasaRex.Views.Custom;
+using BrasaRex.Views.KSE.Feature.Component;
 using Xamarin.Forms;
 using Xamarin.Forms.Shapes;
 using Color = Xamarin.Forms.Color;

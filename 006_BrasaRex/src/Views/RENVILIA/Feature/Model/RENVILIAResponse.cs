@@ -1,4 +1,5 @@
 using Newtonsoft.Json;
+using BrasaRex.DTO;
 namespace BrasaRex.Views.RENVILIA.Feature.Model
 {
 	/// <summary>

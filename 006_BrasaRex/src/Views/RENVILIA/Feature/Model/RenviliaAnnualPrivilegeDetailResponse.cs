@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Newtonsoft.Json;
+using BrasaRex.DTO;
 namespace BrasaRex.Views.RENVILIA.Feature.Model
 {
 	/// <summary>

@@ -471,11 +471,11 @@ namespace BrasaRex.Views.Statement.FSS.BindingModel
         private List<string> titleList;
         private int titleIndex;
         private string title;
-        private Custom.ColorLineEntry titleLineColor;
+        private BrasaRex.Views.Custom.ColorLineEntry titleLineColor;
         private string firstName;
-        private Custom.ColorLineEntry firstNameLineColor;
+        private BrasaRex.Views.Custom.ColorLineEntry firstNameLineColor;
         private string lastName;
-        private Custom.ColorLineEntry tlastNameLineColor;
+        private BrasaRex.Views.Custom.ColorLineEntry tlastNameLineColor;
         private bool showDelete = true;
 
         public List<string> TitleList
@@ -508,7 +508,7 @@ namespace BrasaRex.Views.Statement.FSS.BindingModel
             }
         }
 
-        public Custom.ColorLineEntry TitleLineColor
+        public BrasaRex.Views.Custom.ColorLineEntry TitleLineColor
         {
             get { return titleLineColor; }
             set
@@ -528,7 +528,7 @@ namespace BrasaRex.Views.Statement.FSS.BindingModel
             }
         }
 
-        public Custom.ColorLineEntry FirstNameLineColor
+        public BrasaRex.Views.Custom.ColorLineEntry FirstNameLineColor
         {
             get { return firstNameLineColor; }
             set
@@ -548,7 +548,7 @@ namespace BrasaRex.Views.Statement.FSS.BindingModel
             }
         }
 
-        public Custom.ColorLineEntry LastNameLineColor
+        public BrasaRex.Views.Custom.ColorLineEntry LastNameLineColor
         {
             get { return tlastNameLineColor; }
             set
@@ -594,7 +594,7 @@ namespace BrasaRex.Views.Statement.FSS.BindingModel
 
             if (TitleIndex < 0)
             {
-                this.TitleLineColor = Custom.ColorLineEntry.Red;
+                this.TitleLineColor = BrasaRex.Views.Custom.ColorLineEntry.Red;
                 errorMsgs.Add(FSSResources.please_select_title);
             }
 
@@ -602,7 +602,7 @@ namespace BrasaRex.Views.Statement.FSS.BindingModel
             // valid, so fixing a name clears its red line.
             if (String.IsNullOrWhiteSpace(this.FirstName))
             {
-                this.FirstNameLineColor = Custom.ColorLineEntry.Red;
+                this.FirstNameLineColor = BrasaRex.Views.Custom.ColorLineEntry.Red;
                 errorMsgs.Add(FSSResources.please_input_first_name);
             }
             else
@@ -611,18 +611,18 @@ namespace BrasaRex.Views.Statement.FSS.BindingModel
                 // both reports only the special-letter message.
                 if (IsContainsSpecialLetter(this.FirstName))
                 {
-                    this.FirstNameLineColor = Custom.ColorLineEntry.Red;
+                    this.FirstNameLineColor = BrasaRex.Views.Custom.ColorLineEntry.Red;
                     errorMsgs.Add(FSSResources.invalid_first_name);
                 }
                 else
                 {
                     if (IsValidNameLanguage(this.FirstName, nameLanguage))
                     {
-                        this.FirstNameLineColor = Custom.ColorLineEntry.Gray;
+                        this.FirstNameLineColor = BrasaRex.Views.Custom.ColorLineEntry.Gray;
                     }
                     else
                     {
-                        this.FirstNameLineColor = Custom.ColorLineEntry.Red;
+                        this.FirstNameLineColor = BrasaRex.Views.Custom.ColorLineEntry.Red;
                         errorMsgs.Add(FSSResources.invalid_first_name_language);
                     }
                 }
@@ -630,25 +630,25 @@ namespace BrasaRex.Views.Statement.FSS.BindingModel
 
             if (String.IsNullOrWhiteSpace(this.LastName))
             {
-                this.LastNameLineColor = Custom.ColorLineEntry.Red;
+                this.LastNameLineColor = BrasaRex.Views.Custom.ColorLineEntry.Red;
                 errorMsgs.Add(FSSResources.please_input_last_name);
             }
             else
             {
                 if (IsContainsSpecialLetter(this.LastName))
                 {
-                    this.LastNameLineColor = Custom.ColorLineEntry.Red;
+                    this.LastNameLineColor = BrasaRex.Views.Custom.ColorLineEntry.Red;
                     errorMsgs.Add(FSSResources.invalid_last_name);
                 }
                 else
                 {
                     if (IsValidNameLanguage(this.LastName, nameLanguage))
                     {
-                        this.LastNameLineColor = Custom.ColorLineEntry.Gray;
+                        this.LastNameLineColor = BrasaRex.Views.Custom.ColorLineEntry.Gray;
                     }
                     else
                     {
-                        this.LastNameLineColor = Custom.ColorLineEntry.Red;
+                        this.LastNameLineColor = BrasaRex.Views.Custom.ColorLineEntry.Red;
                         errorMsgs.Add(FSSResources.invalid_last_name_language);
                     }
                 }

@@ -4,7 +4,7 @@ using BrasaRex.Resources;
 using BrasaRex.SAL;
 using BrasaRex.Services;
 using BrasaRex.Views.Custom;
-using BrasaRex.Views.KSE.Feature.Model;
+using BrasaRex.Views.RENVILIA.Feature.Model;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -81,7 +81,7 @@ namespace BrasaRex.Views.KSE.Feature.Privileges.Annual
                     NavigationBar.IsHomeSignVisible = true;
                 }
 
-                AddressLabel.Text = KSECustomerInformation.Current.CustomerDetail.Address + " " + KSECustomerInformation.Current.CustomerDetail.Postcode;
+                AddressLabel.Text = RENVILIACustomerInformation.Current.CustomerDetail.Address + " " + RENVILIACustomerInformation.Current.CustomerDetail.Postcode;
                 var year = _redeemDate.Year;
                 // The Thai display uses the Buddhist-era year, 543 ahead of the Gregorian year, so
                 // 2024 is shown as 2567; other languages keep the Gregorian year.
