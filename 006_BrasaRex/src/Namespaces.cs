@@ -1138,7 +1138,6 @@ namespace BrasaRex.Views.Rate { }
 namespace BrasaRex.Views.RealTimeBalance { }
 namespace BrasaRex.Views.Register.RealTimeRegister { }
 namespace BrasaRex.Views.Register.Step2 { }
-namespace BrasaRex.Views.RegisterPage { }
 namespace BrasaRex.Views.RegisterTransfer { }
 namespace BrasaRex.Views.Registration.Edits { }
 namespace BrasaRex.Views.RequestMoney { }

@@ -2427,7 +2427,7 @@ namespace BrasaRex.SAL
 			previousPageView = NavigationUtils.GetCurrentPage();
 		}
 
-		public void PostEvent(string flowId, string eventName, string result)
+		public void PostEvent(string flowId, string eventName, string result = null)
 		{
 			PostTag(new
 			{
@@ -2442,7 +2442,7 @@ namespace BrasaRex.SAL
 			});
 		}
 
-		public void PostElement(string flowId, string elementId, string result)
+		public void PostElement(string flowId, string elementId, string result = null)
 		{
 			PostTag(new
 			{

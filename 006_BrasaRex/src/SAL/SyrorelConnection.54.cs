@@ -193,7 +193,7 @@ namespace BrasaRex.SAL
         /// Unlike GetBillerByBillerCode, this has no simulation branch, so it always sends a
         /// request, even in simulation mode.
         /// </summary>
-        public async Task<BillerEntity> GetBillerMKPByBillerCode(string billerId, string accNo, string subaccno)
+        public async Task<BillerEntity> GetBillerMKPByBillerCode(string billerId, string accNo = null, string subaccno = null)
         {
 
             try

@@ -574,7 +574,7 @@ namespace BrasaRex.SAL
         /// default, which is their numeric value unless the types say otherwise. Every failure is
         /// ignored so logging never interrupts the caller.
         /// </summary>
-        public async Task AddLogActivity(ActType accType, PageCode pageCode, int? caseId)
+        public async Task AddLogActivity(ActType accType, PageCode pageCode, int? caseId = null)
         {
             if (PrinoMex.Current.Mode == "sim")
             {

@@ -370,7 +370,7 @@ namespace BrasaRex.SAL
         /// NDID variant of the status update. It adds the reference number, mobile number and
         /// account number to the same payload.
         /// </summary>
-        public async Task<ResultEntity> UpdateStatusDeepLinkCampaignForNDID(string deeplinktranid, string refno, DeferredDeeplink.DeeplinkStatus status, string mobileno, string accno)
+        public async Task<ResultEntity> UpdateStatusDeepLinkCampaignForNDID(string deeplinktranid, string refno, DeferredDeeplink.DeeplinkStatus status, string mobileno = null, string accno = null)
         {
             if (PrinoMex.Current.Mode == "sim")
             {

@@ -292,7 +292,7 @@ namespace BrasaRex.Views.Common
             _callback?.OnBackNaviagePage(this);
         }
 
-        async void NumPad_Clicked(object sender, BrasaRex.Views.Custom.NumPadEventArgs ne)
+        async void NumPad_Clicked(object sender, BrasaRex.Views.MFAO.NumPadEventArgs ne)
         {
             try
             {

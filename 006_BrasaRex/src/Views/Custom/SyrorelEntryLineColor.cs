@@ -178,6 +178,122 @@ namespace BrasaRex.Views.Custom
 
         #region Property
 
+        /// <summary>
+        /// Placeholder under the spelling Xamarin's Entry uses; sets the same entry placeholder as
+        /// PlaceHolder.
+        /// </summary>
+        public static readonly BindableProperty PlaceholderProperty = BindableProperty.Create("Placeholder", typeof(string), typeof(SyrorelEntryLineColor), null,
+            propertyChanged: (b, o, n) => ((SyrorelEntryLineColor)b).PlaceHolder = (string)n);
+        public string Placeholder
+        {
+            get { return (string)GetValue(PlaceholderProperty); }
+            set { SetValue(PlaceholderProperty, value); }
+        }
+
+        /// <summary>
+        /// Caption shown above the field. The caption row is added the first time a caption is
+        /// set, so controls without one keep their two-row layout.
+        /// </summary>
+        public static readonly BindableProperty LabelTextProperty = BindableProperty.Create("LabelText", typeof(string), typeof(SyrorelEntryLineColor), null,
+            propertyChanged: (b, o, n) => ((SyrorelEntryLineColor)b).Caption.Text = (string)n);
+        public string LabelText
+        {
+            get { return (string)GetValue(LabelTextProperty); }
+            set { SetValue(LabelTextProperty, value); }
+        }
+
+        public static readonly BindableProperty TextColorLabelProperty = BindableProperty.Create("TextColorLabel", typeof(Color), typeof(SyrorelEntryLineColor), Color.Default,
+            propertyChanged: (b, o, n) => ((SyrorelEntryLineColor)b).Caption.TextColor = (Color)n);
+        public Color TextColorLabel
+        {
+            get { return (Color)GetValue(TextColorLabelProperty); }
+            set { SetValue(TextColorLabelProperty, value); }
+        }
+
+        public static readonly BindableProperty FontSizeLabelProperty = BindableProperty.Create("FontSizeLabel", typeof(double), typeof(SyrorelEntryLineColor), -1d,
+            propertyChanged: (b, o, n) => ((SyrorelEntryLineColor)b).Caption.FontSize = (double)n);
+        public double FontSizeLabel
+        {
+            get { return (double)GetValue(FontSizeLabelProperty); }
+            set { SetValue(FontSizeLabelProperty, value); }
+        }
+
+        /// <summary>
+        /// Style of the caption; a style made for another view type is not applied.
+        /// </summary>
+        public static readonly BindableProperty StyleLabelProperty = BindableProperty.Create("StyleLabel", typeof(Style), typeof(SyrorelEntryLineColor), null,
+            propertyChanged: (b, o, n) =>
+            {
+                var style = n as Style;
+                if (style == null || style.TargetType.IsAssignableFrom(typeof(Label)))
+                {
+                    ((SyrorelEntryLineColor)b).Caption.Style = style;
+                }
+            });
+        public Style StyleLabel
+        {
+            get { return (Style)GetValue(StyleLabelProperty); }
+            set { SetValue(StyleLabelProperty, value); }
+        }
+
+        /// <summary>
+        /// Colour of the underline in its normal state.
+        /// </summary>
+        public static readonly BindableProperty ColorLineProperty = BindableProperty.Create("ColorLine", typeof(Color), typeof(SyrorelEntryLineColor), Color.Default,
+            propertyChanged: (b, o, n) => ((SyrorelEntryLineColor)b).lineColorEntry.Color = (Color)n);
+        public Color ColorLine
+        {
+            get { return (Color)GetValue(ColorLineProperty); }
+            set { SetValue(ColorLineProperty, value); }
+        }
+
+        /// <summary>
+        /// Text colour of both the entry and the read-only label.
+        /// </summary>
+        public static readonly BindableProperty TextColorProperty = BindableProperty.Create("TextColor", typeof(Color), typeof(SyrorelEntryLineColor), Color.Default,
+            propertyChanged: (b, o, n) =>
+            {
+                var control = (SyrorelEntryLineColor)b;
+                control.txtBoxData.TextColor = (Color)n;
+                control.lblData.TextColor = (Color)n;
+            });
+        public Color TextColor
+        {
+            get { return (Color)GetValue(TextColorProperty); }
+            set { SetValue(TextColorProperty, value); }
+        }
+
+        public static readonly BindableProperty IsReadOnlyProperty = BindableProperty.Create("IsReadOnly", typeof(bool), typeof(SyrorelEntryLineColor), false,
+            propertyChanged: (b, o, n) => ((SyrorelEntryLineColor)b).txtBoxData.IsReadOnly = (bool)n);
+        public bool IsReadOnly
+        {
+            get { return (bool)GetValue(IsReadOnlyProperty); }
+            set { SetValue(IsReadOnlyProperty, value); }
+        }
+
+        private Label _caption;
+        /// <summary>
+        /// The caption label, created with its own top row on first use.
+        /// </summary>
+        private Label Caption
+        {
+            get
+            {
+                if (_caption == null)
+                {
+                    _caption = new Label { VerticalTextAlignment = TextAlignment.End };
+                    foreach (var child in Children)
+                    {
+                        SetRow(child, GetRow(child) + 1);
+                    }
+                    RowDefinitions.Insert(0, new RowDefinition { Height = GridLength.Auto });
+                    Children.Add(_caption, 0, 0);
+                    SetColumnSpan(_caption, 2);
+                }
+                return _caption;
+            }
+        }
+
         public string PlaceHolder
         {
             get { return (string)GetValue(PlaceHolderProperty); }
@@ -598,6 +714,7 @@ namespace BrasaRex.Views.Custom
             var height = (double)newValue;
 
             line.RowDefinitions.Clear();
+            if (line._caption != null) line.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
             line.RowDefinitions.Add(new RowDefinition { Height = height });
             line.RowDefinitions.Add(new RowDefinition { Height = 1 + line.LineTopMargin });
 
@@ -636,6 +753,7 @@ namespace BrasaRex.Views.Custom
             var lineTopMargin = (double)newValue;
 
             entryLine.RowDefinitions.Clear();
+            if (entryLine._caption != null) entryLine.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
             entryLine.RowDefinitions.Add(new RowDefinition { Height = entryLine.HeightRequestEntry });
             entryLine.RowDefinitions.Add(new RowDefinition { Height = 1 + lineTopMargin });
             entryLine.lineColorEntry.Margin = new Thickness(0, lineTopMargin, 0, 0);

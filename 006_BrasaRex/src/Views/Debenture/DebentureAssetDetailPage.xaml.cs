@@ -300,5 +300,13 @@ namespace BrasaRex.Views.Debenture
 
             await view.FadeTo(1, 200u);
         }
+
+        /// <summary>
+        /// Background taps in the XAML call this. This page shows no search frame (unlike the
+        /// asset pages that have one), so a tap outside the quick action bar changes nothing.
+        /// </summary>
+        private void HideSearchFrame(object sender, EventArgs e)
+        {
+        }
     }
 }

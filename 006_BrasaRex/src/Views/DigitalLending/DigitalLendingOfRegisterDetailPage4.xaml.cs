@@ -423,7 +423,7 @@ namespace BrasaRex.Views.DigitalLending
                 {
                     // Layout setup runs before IsFristLoad is cleared, so a crash inside it leaves
                     // the page to load again.
-                    SetLayoutInitial();
+                    OnPageLoadingAsync();
 
                     IsFristLoad = false;
                     IsIndicatorRunning = false;

@@ -394,7 +394,7 @@ namespace BrasaRex.Views.DigitalLending
                 {
                     DataNameTh = custObj.Extra_FullNameTH,
                     DataNameEn = custObj.Extra_FullNameEN,
-                    DataBirthDate = dob.HasValue ? dob.Value.ToDateStringFormat(DateOfBirthFormat.Full, Current?.IsThaiOnly) : "",
+                    DataBirthDate = dob.HasValue ? dob.Value.ToDateStringFormat((int)DateFormatType.Normal, Current?.IsThaiOnly) : "",
                     DataIdNumber = idNo,
                     DataGender = custObj.Extra_Gender?.NameDisplay,
                     DataNationality = custObj.Extra_Nationality?.NameDisplay,
@@ -468,13 +468,13 @@ namespace BrasaRex.Views.DigitalLending
                         {
                             Current.CustomerProfile.CustInfoBus.DOB = Helper.ParseTimestamp("1990-12-12");
                             profile.Extra_BirthDate = Current.CustomerProfile.CustInfoBus.DOB;
-                            profile.DataBirthDate = profile.Extra_BirthDate.Value.ToDateStringFormat(DateOfBirthFormat.Full, Current?.IsThaiOnly);
+                            profile.DataBirthDate = profile.Extra_BirthDate.Value.ToDateStringFormat((int)DateFormatType.Normal, Current?.IsThaiOnly);
                         }
                         else
                         {
                             Current.CustomerProfile.CustInfoBus.DOB = custObj.CustInfoBus.DOB;
                             profile.Extra_BirthDate = Current.CustomerProfile.CustInfoBus.DOB;
-                            profile.DataBirthDate = profile.Extra_BirthDate.Value.ToDateStringFormat(DateOfBirthFormat.Full, Current?.IsThaiOnly);
+                            profile.DataBirthDate = profile.Extra_BirthDate.Value.ToDateStringFormat((int)DateFormatType.Normal, Current?.IsThaiOnly);
                         }
                         // Prefix and first name are joined without a space. Only the last name is
                         // separated by a space.

@@ -17,7 +17,6 @@ using System.Threading.Tasks;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static BrasaRex.Constants.TextConstants;
 
 namespace BrasaRex.Views.Favorite
 {
@@ -98,7 +97,7 @@ namespace BrasaRex.Views.Favorite
                 OnPropertyChanged(nameof(Data_BillerNickname));
             }
         }
-        private ColorLineEntry _lineColorBillerNickname = null;
+        private ColorLineEntry _lineColorBillerNickname;
         public ColorLineEntry LineColor_BillerNickname
         {
             get => _lineColorBillerNickname;
@@ -166,7 +165,7 @@ namespace BrasaRex.Views.Favorite
             }
         }
 
-        private ColorLineEntry _lineColorReference1 = null;
+        private ColorLineEntry _lineColorReference1;
         public ColorLineEntry LineColor_Reference1
         {
             get => _lineColorReference1;
@@ -187,7 +186,7 @@ namespace BrasaRex.Views.Favorite
                 OnPropertyChanged(nameof(Data_Reference2));
             }
         }
-        private ColorLineEntry _lineColorReference2 = null;
+        private ColorLineEntry _lineColorReference2;
         public ColorLineEntry LineColor_Reference2
         {
             get => _lineColorReference2;
@@ -209,7 +208,7 @@ namespace BrasaRex.Views.Favorite
             }
         }
 
-        private ColorLineEntry _lineColorReference3 = null;
+        private ColorLineEntry _lineColorReference3;
         public ColorLineEntry LineColor_Reference3
         {
             get => _lineColorReference3;
@@ -521,7 +520,7 @@ namespace BrasaRex.Views.Favorite
                 // non-blank selection list.
                 txtBillerRef1_new.ReferenceMode =
                 (BillerData.Ref1SelectionList.IsNullOrEmptyOrWhiteSpace()
-                ? ReferenceControl.ReferenceType.Normal : ReferenceControl.ReferenceType.SelectionList);
+                ? ReferenceControl.ReferenceType.TextEntry : ReferenceControl.ReferenceType.SelectionList);
             }
 
             txtBillerRef1_new.SelectionList = Custom.PickerChoice.FromRefSelectionList(BillerData.Ref1SelectionList);
@@ -572,7 +571,7 @@ namespace BrasaRex.Views.Favorite
             // list.
             txtBillerRef2_new.ReferenceMode =
                 (BillerData.Ref2ValidateType ?? 1) is 1
-                ? ReferenceControl.ReferenceType.Normal : ReferenceControl.ReferenceType.SelectionList;
+                ? ReferenceControl.ReferenceType.TextEntry : ReferenceControl.ReferenceType.SelectionList;
 
             txtBillerRef2_new.SelectionList = Custom.PickerChoice.FromRefSelectionList(BillerData.Ref2SelectionList);
 
@@ -611,7 +610,7 @@ namespace BrasaRex.Views.Favorite
             txtBillerRef3_new.IsVisible = this._isShowReference3;
             txtBillerRef3_new.ReferenceMode =
                 (BillerData.Ref3ValidateType ?? 1) is 1
-                ? ReferenceControl.ReferenceType.Normal : ReferenceControl.ReferenceType.SelectionList;
+                ? ReferenceControl.ReferenceType.TextEntry : ReferenceControl.ReferenceType.SelectionList;
 
             txtBillerRef3_new.SelectionList = Custom.PickerChoice.FromRefSelectionList(BillerData.Ref3SelectionList);
 

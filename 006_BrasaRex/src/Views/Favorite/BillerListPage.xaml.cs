@@ -386,7 +386,7 @@ namespace BrasaRex.Views.Favorite
                                 this, true, "BILLPAY"))
                             {
                                 #region - Is Normal Payment -                         
-                                await this.Navigation.PushAsync(new Transfer.AddBillerPage(item, currentMode, Transfer.BillPaymentTransferPageCallback.PaymentModes.Normal));
+                                await this.Navigation.PushAsync(new AddBillerPage(item, currentMode, Transfer.BillPaymentTransferPageCallback.PaymentModes.Normal));
                                 #endregion
                             }                            
                         }

@@ -1017,7 +1017,7 @@ namespace BrasaRex.Views.Favorite
                                 var callback = new BillPaymentTransferPageCallback();
                                 callback.ListV2Mode = true;
 
-                                TransferPage trans = new TransferPage(TransferResources.transfer_pay_a_bill, FavoriteResources.BackPage_To_Favorite, fromAccount, toAccount, callback: callback, state: TransferPage.TransferPageState.EnterAmount, backState: TransferPage.TransferPageState.EnterAmount);
+                                TransferPage trans = new TransferPage(TransferResources.transfer_pay_a_bill, FavoriteResources.BackPage_To_Favorite, fromAccount, toAccount, amount: null, callback: callback, initialState: TransferPage.TransferPageState.EnterAmount, minimumState: TransferPage.TransferPageState.EnterAmount);
                                 trans.ForceAllowChangeFromAccount = true;
 
                                 Device.BeginInvokeOnMainThread(async () =>
@@ -1195,7 +1195,7 @@ namespace BrasaRex.Views.Favorite
                                 // useSelectedAccount decides where Back goes on the transfer page.
                                 // A known source account returns to amount entry; otherwise Back
                                 // returns to source-account selection.
-                                trans = new TransferPage(TransferResources.transfer_promptpay, StringResources.button_back, fromAccount, toAccount, callback: new TransferPromptPay(), state: TransferPage.TransferPageState.EnterAmount, backState: (useSelectedAccount ? TransferPage.TransferPageState.EnterAmount : TransferPage.TransferPageState.SelectFromAccount), isPromptPay: true);
+                                trans = new TransferPage(TransferResources.transfer_promptpay, StringResources.button_back, fromAccount, toAccount, amount: null, callback: new TransferPromptPay(), initialState: TransferPage.TransferPageState.EnterAmount, minimumState: (useSelectedAccount ? TransferPage.TransferPageState.EnterAmount : TransferPage.TransferPageState.SelectFromAccount));
                             }
                             else
                             {
@@ -1204,7 +1204,7 @@ namespace BrasaRex.Views.Favorite
                                 // transfers.
                                 var callback = new OtherAccountTransferPageCallback();
                                 callback.SelectedFixedDepType = _selectedFixedDepType;
-                                trans = new TransferPage(TransferResources.transfer_transfer_to_other_account, StringResources.button_back, fromAccount, toAccount, callback: callback, state: TransferPage.TransferPageState.EnterAmount, backState: (useSelectedAccount ? TransferPage.TransferPageState.EnterAmount : TransferPage.TransferPageState.SelectFromAccount), isPromptPay: true);
+                                trans = new TransferPage(TransferResources.transfer_transfer_to_other_account, StringResources.button_back, fromAccount, toAccount, amount: null, callback: callback, initialState: TransferPage.TransferPageState.EnterAmount, minimumState: (useSelectedAccount ? TransferPage.TransferPageState.EnterAmount : TransferPage.TransferPageState.SelectFromAccount));
                             }
                             trans.ForceAllowChangeFromAccount = true;
 

@@ -223,7 +223,7 @@ namespace BrasaRex.Views.History
                         account_number_str = HistoryData.ToAccNo.GetDisplayAccountNo();
 
                     // The receiver name comes from ToAccName, then from the biller name, then "".
-                    var customConfirmToView2 = new SYRORELConfirmView(defaultbillerImage, defaultShopImage, TransferResources.history_detail_to, HistoryData.ToAccName.GetValueOrDefault(billerTo?.BillerName.GetValueOrDefault("")).GetValueOrDefault("").Trim(), new[] { account_number_str }, showCheckIcon: true);
+                    var customConfirmToView2 = new SYRORELConfirmView(defaultbillerImage, defaultShopImage, TransferResources.history_detail_to, HistoryData.ToAccName.GetValueOrDefault(billerTo?.BillerName.GetValueOrDefault("")).GetValueOrDefault("").Trim(), new[] { account_number_str });
                     var customConfirmArrow2 = new Custom.SYRORELConfirmArrow(syrorelConfirmView1, customConfirmToView2);
                     this.MainContent.Children.Add(customConfirmArrow2);
 
@@ -939,15 +939,15 @@ namespace BrasaRex.Views.History
                     // secondary date or dates.
                     if (HistoryData.TransactionType == TransactionType.BuyFund)
                     {
-                        customConfirmViewDateTime = new SYRORELConfirmView(ImageSource.FromResource("BrasaRex.Images.Common.transfer_confdate.png"), TransferResources.history_detail_transaction_dete, $"{HistoryData.TranDateTime.ToDateTimeStringFormat(true)}", null, TransferResources.history_detail_nav_date, $"{HistoryData.EffectiveDate.ToDateStringFormat()}");
+                        customConfirmViewDateTime = new SYRORELConfirmView(ImageSource.FromResource("BrasaRex.Images.Common.transfer_confdate.png"), TransferResources.history_detail_transaction_dete, $"{HistoryData.TranDateTime.ToDateTimeStringFormat(true)}", null, TransferResources.history_detail_nav_date, $"{HistoryData.EffectiveDate.ToDateStringFormat()}", null, null, null, null);
                     }
                     if (HistoryData.TransactionType == TransactionType.SellFund)
                     {
-                        customConfirmViewDateTime = new SYRORELConfirmView(ImageSource.FromResource("BrasaRex.Images.Common.transfer_confdate.png"), TransferResources.history_detail_transaction_dete, $"{HistoryData.TranDateTime.ToDateTimeStringFormat(true)}", null, TransferResources.history_detail_payment_date, $"{HistoryData.DebitDate.ToDateStringFormat()}");
+                        customConfirmViewDateTime = new SYRORELConfirmView(ImageSource.FromResource("BrasaRex.Images.Common.transfer_confdate.png"), TransferResources.history_detail_transaction_dete, $"{HistoryData.TranDateTime.ToDateTimeStringFormat(true)}", null, TransferResources.history_detail_payment_date, $"{HistoryData.DebitDate.ToDateStringFormat()}", null, null, null, null);
                     }
                     if (HistoryData.TransactionType == TransactionType.SwitchFund)
                     {
-                        customConfirmViewDateTime = new SYRORELConfirmView(ImageSource.FromResource("BrasaRex.Images.Common.transfer_confdate.png"), TransferResources.history_detail_transaction_dete, $"{HistoryData.TranDateTime.ToDateTimeStringFormat(true)}", null, TransferResources.history_detail_switch_out_date, $"{HistoryData.DebitDate.ToDateStringFormat()}", null, TransferResources.history_detail_switch_in_date, $"{HistoryData.EffectiveDate.ToDateStringFormat()}");
+                        customConfirmViewDateTime = new SYRORELConfirmView(ImageSource.FromResource("BrasaRex.Images.Common.transfer_confdate.png"), TransferResources.history_detail_transaction_dete, $"{HistoryData.TranDateTime.ToDateTimeStringFormat(true)}", null, TransferResources.history_detail_switch_out_date, $"{HistoryData.DebitDate.ToDateStringFormat()}", null, TransferResources.history_detail_switch_in_date, $"{HistoryData.EffectiveDate.ToDateStringFormat()}", null);
                     }
 
                     // The unit-holder number is zero-padded to 10 characters. Example: "12345"
@@ -1005,7 +1005,7 @@ namespace BrasaRex.Views.History
                         var customConfirmViewTAFromView = new SYRORELConfirmView(this.HistoryData.FrAccType == AccountType.CreditCard ? AccountUtils.GetCircleAccountImage(new AccountEntity { AccNo = this.HistoryData.FrAccNo, AccType = this.HistoryData.FrAccType }) : HistoryData.FrBankCode.GetValueOrDefault("025").GetImageFromBankCode(), TransferResources.history_detail_from, HistoryData.FrAccNickName.GetValueOrDefault(HistoryData.FrAccName.GetValueOrDefault(HistoryData.FrAccNo.GetValueOrDefault(""))).Trim(), new[] { HistoryData.FrAccNo });
                         var taImage = ImageSource.FromResource("BrasaRex.Images.TA.default_TA_Bill.png");
                         var txt1 = BrasaRex.Views.DigitalLending.Helper.IsEngLanguage ? iHistory.ProductNameEng : iHistory.ProductName;
-                        var customConfirmViewTAToView = new SYRORELConfirmView(taImage, taImage, TransferResources.history_detail_to, TAResources.Insurance, new[] { txt1 }, showCheckIcon: true);
+                        var customConfirmViewTAToView = new SYRORELConfirmView(taImage, taImage, TransferResources.history_detail_to, TAResources.Insurance, new[] { txt1 });
                         var customConfirmViewTAArrow = new Custom.SYRORELConfirmArrow(customConfirmViewTAFromView, customConfirmViewTAToView);
                         this.MainContent.Children.Add(customConfirmViewTAArrow);
 

@@ -540,7 +540,7 @@ namespace BrasaRex.Views.History
                         TransferResources.transfer_transfer_to_own_account, StringResources.button_back,
                         fromAccount, toAccount,
                         HistoryData.Amount.GetValueOrDefault().ToString("0.00"),
-                        new OwnAccountTransferPageCallback(isCircuitBreaker: true, doNotSaveFav: true),
+                        new OwnAccountTransferPageCallback(),
                         TransferPage.TransferPageState.EnterAmount,
                         TransferPage.TransferPageState.EnterAmount);
                     transPage.ForceAllowChangeFromAccount = true;

@@ -247,7 +247,7 @@ namespace BrasaRex.Views.History
             int serviceChannelId = 1;
             try
             {
-                int width = DeviceInfo.Current.ScreenWidth;
+                int width = (int)DeviceInfo.Current.ScreenWidth;
 
                 switch (currentMode)
                 {

@@ -7,6 +7,10 @@ namespace BrasaRex.Views.IPO
 {
     public partial class IPOAssetDetailPage : ContentPage
     {
+        private SyrorelBackNavigationBar btnBack;
+        private AbsoluteLayout QuickActionBarLayout;
+        private Grid gridWhiteGray;
+
         /// <summary>
         /// Builds the page in code; rows shown and their fixed row indexes must stay in step with
         /// the row definitions.

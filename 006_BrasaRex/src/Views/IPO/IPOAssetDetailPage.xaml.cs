@@ -11,7 +11,6 @@ namespace BrasaRex.Views.IPO
     using BrasaRex.Views.MutualFund;
     using BrasaRex.Views.Overview;
     using BrasaRex.Views.ProgressOfInterest.YieldPage;
-    using React.Views;
     using System;
     using System.Collections.Generic;
     using System.Globalization;
@@ -21,7 +20,6 @@ namespace BrasaRex.Views.IPO
     using Xamarin.Essentials;
     using Xamarin.Forms;
     using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
-    using EventSetHelper = EventSetHelper;
 
     public partial class IPOAssetDetailPage : ContentPage
     {

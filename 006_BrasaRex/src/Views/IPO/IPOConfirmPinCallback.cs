@@ -135,7 +135,7 @@ namespace BrasaRex.Views.IPO
                             default:
                                 await NavigationUtils.PushAndRemoveNavigationStack(page, new SubMenuPage(
                                 ProcessMode.UserProfile_UnlockPin,
-                                new UnlockPINMenuCallBack(0), functionUnavailable: false), 1);
+                                new UnlockPINMenuCallBack(0), false), 1);
                                 break;
                         }
                     }

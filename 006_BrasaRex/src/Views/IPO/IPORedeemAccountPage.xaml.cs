@@ -11,7 +11,6 @@ using BrasaRex.DTO;
 using BrasaRex.Resources;
 using BrasaRex.SAL;
 using BrasaRex.Services;
-using BrasaRex.Services.Exception;
 using BrasaRex.Views.Custom;
 using BrasaRex.Views.Debenture;
 using BrasaRex.Views.IPO;

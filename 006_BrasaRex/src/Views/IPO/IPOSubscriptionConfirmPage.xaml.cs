@@ -95,8 +95,8 @@ namespace BrasaRex.Views.IPO
                                                                             !string.IsNullOrWhiteSpace(transactionAsset.FrAccNameEN) ? transactionAsset.FrAccNameEN : transactionAsset.FrAccNameTH;
                 var frAccNo = transactionAsset.FrAccNo;
 
-                var custontview = new SYRORELConfirmView(image: bankImage, title: TransferResources.confirm_label_from, detail: bankFrAccNameTitle, subDetails: new string[] { frAccNo }, setPaddingTop: 20, imageSize: 30
-                    , autoamationIds: new SYRORELConfirmViewAutomationId()
+                var custontview = new SYRORELConfirmView(imgPath: bankImage, txtHeaderData: TransferResources.confirm_label_from, txtData: bankFrAccNameTitle, detail: new string[] { frAccNo }, marginTop: 20, WidthRequestIcon: 30, HeightRequestIcon: 30
+                    , automationId: new SYRORELConfirmViewAutomationId()
                     {
                         LabelHeaderAutomationId = "lblFrom_ipo"
                         ,
@@ -114,8 +114,8 @@ namespace BrasaRex.Views.IPO
                 var desc = transactionAsset.ToSetDesc;
 
                 var custontview = new SYRORELConfirmView(Xamarin.Forms.ImageSource.FromResource("BrasaRex.Images.Transfer.circle_mf_border.png")
-                    , title: IPOResources.IPO_name, detail: code, subDetails: new[] { desc }, autoSizeName: true
-                    , autoamationIds: new SYRORELConfirmViewAutomationId()
+                    , txtHeaderData: IPOResources.IPO_name, txtData: code, detail: new[] { desc }
+                    , automationId: new SYRORELConfirmViewAutomationId()
                     {
                         LabelHeaderAutomationId = "lblDebenture_ipo"
                         ,
@@ -156,16 +156,15 @@ namespace BrasaRex.Views.IPO
 
             
             var customview = new SYRORELConfirmView(
-                image: Xamarin.Forms.ImageSource.FromResource("BrasaRex.Images.Common.transfer_confamount.png"),
-                title: DebentureResources.debenture_money_amount,
-                detail: amount,
-                subDetails: new[] { feeText },
-                setPaddingTop: 13,
-                setPaddingBottom: 0,
-                highlightText: true,
-                highlightSubText: feeColor,
-                imageSize: 30,
-                autoamationIds: new SYRORELConfirmViewAutomationId()
+                imgPath: Xamarin.Forms.ImageSource.FromResource("BrasaRex.Images.Common.transfer_confamount.png"),
+                txtHeaderData: DebentureResources.debenture_money_amount,
+                txtData: amount,
+                detail: new[] { feeText },
+                marginTop: 13,
+                marginBotton: 0,
+                detailTextColor: feeColor,
+                WidthRequestIcon: 30, HeightRequestIcon: 30,
+                automationId: new SYRORELConfirmViewAutomationId()
                 {
                     LabelHeaderAutomationId = "lblAmountHeader_ipo",
                     LabelDataAutomationId = "lblAmount_ipo"
@@ -184,13 +183,12 @@ namespace BrasaRex.Views.IPO
             string amountStr = transactionAsset.Unit.GetValueOrDefault().ToString("#,###") + " " + MutualFundResources.Unit;
             
 
-            var customview = new SYRORELConfirmView(
-                title: DebentureResources.debenture_unit,
-                detail: amountStr,
-                setPaddingTop: 13,
-                setPaddingBottom: 0,
-                highlightText: true
-                , autoamationIds: new SYRORELConfirmViewAutomationId()
+            var customview = new SYRORELConfirmView(imgPath: null,
+                txtHeaderData: DebentureResources.debenture_unit,
+                txtData: amountStr,
+                marginTop: 13,
+                marginBotton: 0
+                , automationId: new SYRORELConfirmViewAutomationId()
                 {
                     LabelHeaderAutomationId = "lblUnitHeader_ipo",
                     LabelDataAutomationId = "lblUnit_ipo"
@@ -205,13 +203,12 @@ namespace BrasaRex.Views.IPO
             var amount = transactionAsset.RedeemAccNo;
 
             var customview = new SYRORELConfirmView(
-                image: Xamarin.Forms.ImageSource.FromResource("BrasaRex.Images.MutualFund.passbook.png"),
-                title: IPOResources.account_for_receiving_interest,
-                detail: amount,
-                setPaddingTop: 13,
-                setPaddingBottom: 0,
-                highlightText: true
-                , autoamationIds: new SYRORELConfirmViewAutomationId()
+                imgPath: Xamarin.Forms.ImageSource.FromResource("BrasaRex.Images.MutualFund.passbook.png"),
+                txtHeaderData: IPOResources.account_for_receiving_interest,
+                txtData: amount,
+                marginTop: 13,
+                marginBotton: 0
+                , automationId: new SYRORELConfirmViewAutomationId()
                 {
                     LabelHeaderAutomationId = "lblRedeemAccountHeader_ipo",
                     LabelDataAutomationId = "lblRedeemAccount_ipo"
@@ -226,13 +223,12 @@ namespace BrasaRex.Views.IPO
             var amount = transactionAsset.ReserveNo;
 
             var customview = new SYRORELConfirmView(
-                image: Xamarin.Forms.ImageSource.FromResource("BrasaRex.Images.MutualFund.collateralDepositForSecurities.png"),
-                title: IPOResources.subscription_no_IPO,
-                detail: amount,
-                setPaddingTop: 13,
-                setPaddingBottom: 0,
-                highlightText: true
-                , autoamationIds: new SYRORELConfirmViewAutomationId()
+                imgPath: Xamarin.Forms.ImageSource.FromResource("BrasaRex.Images.MutualFund.collateralDepositForSecurities.png"),
+                txtHeaderData: IPOResources.subscription_no_IPO,
+                txtData: amount,
+                marginTop: 13,
+                marginBotton: 0
+                , automationId: new SYRORELConfirmViewAutomationId()
                 {
                     LabelHeaderAutomationId = "lblReserveNoHeader_ipo",
                     LabelDataAutomationId = "lblReserveNo_ipo"
@@ -247,13 +243,12 @@ namespace BrasaRex.Views.IPO
             var refNo = transactionAsset.RefNo;
 
             var customview = new SYRORELConfirmView(
-                image: Xamarin.Forms.ImageSource.FromResource("BrasaRex.Images.Common.transfer_confrefno.png"),
-                title: TransferResources.confirm_label_refno,
-                detail: refNo,
-                setPaddingTop: 13,
-                setPaddingBottom: 0,
-                highlightText: true
-                , autoamationIds: new SYRORELConfirmViewAutomationId()
+                imgPath: Xamarin.Forms.ImageSource.FromResource("BrasaRex.Images.Common.transfer_confrefno.png"),
+                txtHeaderData: TransferResources.confirm_label_refno,
+                txtData: refNo,
+                marginTop: 13,
+                marginBotton: 0
+                , automationId: new SYRORELConfirmViewAutomationId()
                 {
                     LabelHeaderAutomationId = "lblRefNoHeader_ipo",
                     LabelDataAutomationId = "lblRefNo_ipo"
@@ -282,13 +277,12 @@ namespace BrasaRex.Views.IPO
             // This section carries the bottom padding of 20 that closes the list of detail rows;
             // the memo row added after it has no padding set.
             var customview = new SYRORELConfirmView(
-                image: Xamarin.Forms.ImageSource.FromResource("BrasaRex.Images.Common.transfer_confdate.png"),
-                title: TransferResources.confirm_label_transaction_date,
-                detail: tranDateTimeStr,
-                setPaddingTop: 13,
-                setPaddingBottom: 20,
-                highlightText: true
-                , autoamationIds: new SYRORELConfirmViewAutomationId()
+                imgPath: Xamarin.Forms.ImageSource.FromResource("BrasaRex.Images.Common.transfer_confdate.png"),
+                txtHeaderData: TransferResources.confirm_label_transaction_date,
+                txtData: tranDateTimeStr,
+                marginTop: 13,
+                marginBotton: 20
+                , automationId: new SYRORELConfirmViewAutomationId()
                 {
                     LabelHeaderAutomationId = "lblTransDateHeader_ipo",
                     LabelDataAutomationId = "lblTransDate_ipo"
@@ -311,10 +305,10 @@ namespace BrasaRex.Views.IPO
             if (transactionAsset.Memo.IsNullOrEmpty() == false)
             {
                 layoutMain.Children.Add(new SYRORELConfirmView(
-                image: ImageSource.FromResource("BrasaRex.Images.Common.transfer_ConfNote.png"),
-                title: TransferResources.confirm_label_note,
-                detail: transactionAsset.Memo
-                , autoamationIds: autoamationIds
+                imgPath: ImageSource.FromResource("BrasaRex.Images.Common.transfer_ConfNote.png"),
+                txtHeaderData: TransferResources.confirm_label_note,
+                txtData: transactionAsset.Memo
+                , automationId: autoamationIds
                 ));
             }
 

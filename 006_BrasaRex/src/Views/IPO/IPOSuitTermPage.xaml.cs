@@ -14,7 +14,6 @@ using BrasaRex.Services;
 using BrasaRex.Func;
 using Xamarin.Essentials;
 using BrasaRex.Model;
-using BrasaRex.View;
 using BrasaRex.Views.RoboFund.SelectRecurringRoboFund;
 using BrasaRex.Views.Transaction.Transfer;
 

@@ -135,7 +135,7 @@ namespace BrasaRex.Views.IPO
                     var contentDatetime = new Views.Custom.SYRORELConfirmView(Xamarin.Forms.ImageSource.FromResource("BrasaRex.Images.Common.transfer_confdate.png"),
                                                                    BrasaRex.Resources.TransferResources.history_detail_transaction_dete,
                                                                    this.HistoryData.CreatedDateTimeDisplay, null,
-                                                                   0, 0, false, null, false, automation_id: headIconTransdt, iconWidthRequest: 30, iconHeightRequest: 30);
+                                                                   0, 0, false, null, false, automationId: headIconTransdt, WidthRequestIcon: 30, HeightRequestIcon: 30);
 
                     var headIconRefNo = new Custom.SYRORELConfirmViewAutomationId
                     {
@@ -146,7 +146,7 @@ namespace BrasaRex.Views.IPO
 
                     var contentRefNo = new Views.Custom.SYRORELConfirmView(Xamarin.Forms.ImageSource.FromResource("BrasaRex.Images.Common.transfer_confrefno.png"),
                                                                            BrasaRex.Resources.TransferResources.history_detail_ref_no,
-                                                                           this.HistoryData.RefNo, null, 0, 0, false, automation_id: headIconRefNo, iconWidthRequest: 30, iconHeightRequest: 30);
+                                                                           this.HistoryData.RefNo, null, 0, 0, false, automationId: headIconRefNo, WidthRequestIcon: 30, HeightRequestIcon: 30);
 
 
                     // If FrBankCode has no value, the icon falls back to bank code "025".
@@ -164,7 +164,7 @@ namespace BrasaRex.Views.IPO
                                                                     BrasaRex.Resources.DebentureHistoryResources.From,    
                                                                     this.HistoryData.FromAccName, 
                                                                     new[] { this.HistoryData.FromAccNoDisplay },
-                                                                    0, 0, false, automation_id: headFrom, iconWidthRequest: 30, iconHeightRequest: 30);
+                                                                    0, 0, false, automationId: headFrom, WidthRequestIcon: 30, HeightRequestIcon: 30);
 
                     // A blank ToBankCode uses the generic offering icon; otherwise the partner's
                     // bank logo is shown.
@@ -183,7 +183,7 @@ namespace BrasaRex.Views.IPO
                                                                     BrasaRex.Resources.IPOResources.IPO,
                                                                     this.HistoryData.SetCodeDisplay,
                                                                     new[] { this.HistoryData.AssetNameDisplay },
-                                                                    0, 0, false, automation_id: headTo, iconWidthRequest: 30, iconHeightRequest: 30);
+                                                                    0, 0, false, automationId: headTo, WidthRequestIcon: 30, HeightRequestIcon: 30);
 
                     var arrowHeight = 15;
                     var arrowStrock = 0;
@@ -222,7 +222,7 @@ namespace BrasaRex.Views.IPO
                                                                             BrasaRex.Resources.DebentureHistoryResources.Amount,
                                                                             this.HistoryData.AmountDisplay,
                                                                             detailAmount.ToArray(),
-                                                                            0, 0, false, automation_id: headAmount, iconWidthRequest: 30, iconHeightRequest: 30);
+                                                                            0, 0, false, automationId: headAmount, WidthRequestIcon: 30, HeightRequestIcon: 30);
 
                     //Unit
                     var headUnit = new Custom.SYRORELConfirmViewAutomationId
@@ -238,7 +238,7 @@ namespace BrasaRex.Views.IPO
                                                                             BrasaRex.Resources.DebentureHistoryResources.Unit,
                                                                             this.HistoryData.UnitDisplayIPO,
                                                                             null,
-                                                                            0, 0, false, automation_id: headUnit, iconWidthRequest: 30, iconHeightRequest: 30);
+                                                                            0, 0, false, automationId: headUnit, WidthRequestIcon: 30, HeightRequestIcon: 30);
 
                     //Account for receving 
                     var headRecAcc = new Custom.SYRORELConfirmViewAutomationId
@@ -252,7 +252,7 @@ namespace BrasaRex.Views.IPO
                                                                         BrasaRex.Resources.IPOResources.account_for_receiving_interest,
                                                                         this.HistoryData.RefundAccNoDisplay,
                                                                             null,
-                                                                            0, 0, false, automation_id: headRecAcc, iconWidthRequest: 30, iconHeightRequest: 30);
+                                                                            0, 0, false, automationId: headRecAcc, WidthRequestIcon: 30, HeightRequestIcon: 30);
 
                     //Subscription no
                     var headSubscriptionNo = new Custom.SYRORELConfirmViewAutomationId
@@ -266,7 +266,7 @@ namespace BrasaRex.Views.IPO
                                                                         BrasaRex.Resources.IPOResources.subscription_no_IPO,
                                                                         this.HistoryData.ReserveNo,
                                                                             null,
-                                                                            0, 0, false, automation_id: headSubscriptionNo, iconWidthRequest: 30, iconHeightRequest: 30);
+                                                                            0, 0, false, automationId: headSubscriptionNo, WidthRequestIcon: 30, HeightRequestIcon: 30);
 
                     // The order of these Add calls sets the on-screen order, top to bottom:
                     // from/to arrow, amount, units, refund account, subscription number,
@@ -293,7 +293,7 @@ namespace BrasaRex.Views.IPO
                                                                                 BrasaRex.Resources.TransferResources.confirm_label_note,
                                                                                 this.HistoryData.Memo,
                                                                                 null,
-                                                                                0, 0, false, automation_id: headMeMo, iconWidthRequest: 30, iconHeightRequest: 30);
+                                                                                0, 0, false, automationId: headMeMo, WidthRequestIcon: 30, HeightRequestIcon: 30);
 
                         MainContent.Children.Add(contentMeMo);
                     }

@@ -16,6 +16,8 @@ using BrasaRex.DTO;
 using BrasaRex.Views.Custom;
 using BrasaRex.SAL;
 using BrasaRex.Services;
+using ScrollView = Xamarin.Forms.ScrollView;
+using NavigationPage = Xamarin.Forms.NavigationPage;
 
 namespace BrasaRex.Views.Insurance
 {

@@ -13,7 +13,6 @@ using BrasaRex.Popup;
 using BrasaRex.Views.Custom;
 using Xamarin.Essentials;
 using Xamarin.RangeSlider.Forms;
-using static BrasaRex.DTO.IgnoreDTO;
 namespace BrasaRex.Views.Locate
 {
     public partial class LocateUsPage : ContentPage

@@ -281,7 +281,7 @@ namespace BrasaRex.Views.Locate
 
 		public bool IsPageActive = true;
 
-		SQLite.SQLiteConnection database = DependencyService.Get<ISQLite>().GetConnection();
+		global::SQLite.SQLiteConnection database = DependencyService.Get<ISQLite>().GetConnection();
 
 		public LocateUsPage()
 		{

@@ -20,7 +20,6 @@ using BrasaRex.ServicesChart;
 using Rg.Plugins.Popup.Services;
 using BrasaRex.Views.Notification.Break;
 using Newtonsoft.Json;
-using context = BrasaRex.DTO.context;
 using Permissions = Xamarin.Essentials.Permissions;
 using BrasaRex.Helpers;
 using BrasaRex.DTO;

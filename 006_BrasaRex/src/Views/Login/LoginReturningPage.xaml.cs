@@ -22,7 +22,6 @@ using System.Threading.Tasks;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using ZXing.Net.Mobile.Forms;
-using static BrasaRex.DataStorage.DataSAL;
 using PermissionStatus = Xamarin.Essentials.PermissionStatus;
 using DeviceInfo = BrasaRex.SAL.DeviceInfo;
 
@@ -62,7 +61,7 @@ namespace BrasaRex.Views.Login
 
         private const string QUERY_SELETED_STRING = "select * from BannerCampaignEntity";
         private BannerCampaignList _bannerResult = new BannerCampaignList();
-        private SQLite.SQLiteConnection database = Xamarin.Forms.DependencyService.Get<ISQLite>().GetConnection();
+        private global::SQLite.SQLiteConnection database = Xamarin.Forms.DependencyService.Get<ISQLite>().GetConnection();
         public LoginReturningPage()
         {
 

@@ -7,7 +7,6 @@ using BrasaRex.Services;
 using BrasaRex.SAL;
 using BrasaRex.DTO.OTP;
 using BrasaRex.webservice;
-using BrasaRex.Enum;
 using BrasaRex.DTO;
 using BrasaRex.Views.DigitalLending;
 

@@ -7,8 +7,6 @@ using BrasaRex.Resources;
 
 using Rg.Plugins.Popup.Services;
 using BrasaRex.Services;
-using static BrasaRex.Views.Custom.ExtendedGrid;
-using static BrasaRex.Views.Liabilities.CheckPOPUP.LiabilitiesPopupPage;
 using BrasaRex.Views.MFAO.NewSuit;
 using Xamarin.Forms.Internals;
 
@@ -16,7 +14,8 @@ namespace BrasaRex.Views.MFAO
 {
     /// <summary>
     /// A question row laid out as a grid that holds its own radio choices and reports pass state
-    /// back to the page it was built for, whose type must match the question style.
+    /// back to the page it was built for: an MFAOFatca or FlipRegisterPage9Fatca for the Fatca
+    /// style, an MFAORiskAssessment for the risk styles.
     /// </summary>
     public class QuestionRow : Grid, INotifyPropertyChanged
     {
@@ -49,13 +48,13 @@ namespace BrasaRex.Views.MFAO
 
 
         /// <summary>
-        /// Builds a yes/no tax-status row; the page passed in must be an MFAOFatca because a tap
-        /// casts to it.
+        /// Builds a yes/no tax-status row; the page passed in must be an MFAOFatca or a
+        /// FlipRegisterPage9Fatca because a tap casts to it.
         /// </summary>
-        public QuestionRow(QuestionFATCAEntity entity, Page page, bool IsLastQuestion)
+        public QuestionRow(Page page, QuestionStyle style, QuestionFATCAEntity entity)
         {
             this.page = page;
-            type = QuestionStyle.Fatca;
+            type = style;
 
             QuestionSet = entity;
             // Rows are text, text, a 10-unit gap, then the 1-unit underline; the underline goes
@@ -68,24 +67,14 @@ namespace BrasaRex.Views.MFAO
             ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
             ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(40) });
 
-            Choice1 = new ChoiceRadioButton();
-            Choice1.DataContext = new MultiChoice()
-            {
-                Text = NewSuitMainPage.RESOURCE.ModuleText.Yes
+            Choice1 = new ChoiceRadioButton(StringResources.button_yes, false);
+            Choice1.AutomationId = "rdo_yes_mutualfund";
+            Choice1.OnTapped += Ontap;
 
-            };
-            Choice1.Texter.AutomationId = "rdo_yes_mutualfund";
-            Choice1.Tapped += Ontap;
+            Choice2 = new ChoiceRadioButton(StringResources.button_no, false);
 
-            Choice2 = new ChoiceRadioButton();
-
-            Choice2.DataContext = new MultiChoice()
-            {
-                Text = NewSuitMainPage.RESOURCE.ModuleText.No
-            };
-
-            Choice2.Texter.AutomationId = "rdo_no_mutualfund";
-            Choice2.Tapped += Ontap;
+            Choice2.AutomationId = "rdo_no_mutualfund";
+            Choice2.OnTapped += Ontap;
 
             // Choice[1] is the "No" button, and the pass check below reads it by index, so keep
             // this add order.
@@ -118,7 +107,7 @@ namespace BrasaRex.Views.MFAO
             this.AddChild(Choice2, 0, 2, 1, 1);
             this.AddChild(Choice1, 1, 2, 1, 1);
             this.AddChild(UnderLine, 3, 0, 1, 3);
-            this.HorizontalOptions = new LayoutOptions(LayoutAlignment.FillAndExpand, false);
+            this.HorizontalOptions = new LayoutOptions(LayoutAlignment.Fill, false);
             this.VerticalOptions = new LayoutOptions(LayoutAlignment.Start, false);
 
             var tgr = new TapGestureRecognizer { NumberOfTapsRequired = 1 };
@@ -148,6 +137,69 @@ namespace BrasaRex.Views.MFAO
         }
 
         /// <summary>
+        /// Builds a risk question row: the question text on top, then the choices laid out as the
+        /// style names them (2 choices on one row, 4 choices on 2 rows of two, or one per row),
+        /// then a 1-unit underline. The page must be an MFAORiskAssessment because a tap casts to
+        /// it.
+        /// </summary>
+        public QuestionRow(Page page, QuestionStyle style, QuestionRiskEntity set)
+        {
+            this.page = page;
+            type = style;
+            QuestionChoiceSet = set;
+            bool th = BrasaRex.SAL.PrinoMex.Current.Language == "th";
+
+            Choice1 = new ChoiceRadioButton(th ? set.Choice1TH : set.Choice1EN, false);
+            Choice2 = new ChoiceRadioButton(th ? set.Choice2TH : set.Choice2EN, false);
+            Choice = new List<ChoiceRadioButton> { Choice1, Choice2 };
+            if (style != QuestionStyle.Risk_with_2_Choice_1_row)
+            {
+                Choice3 = new ChoiceRadioButton(th ? set.Choice3TH : set.Choice3EN, false);
+                Choice4 = new ChoiceRadioButton(th ? set.Choice4TH : set.Choice4EN, false);
+                Choice.Add(Choice3);
+                Choice.Add(Choice4);
+            }
+            for (int i = 0; i < Choice.Count; i++)
+            {
+                Choice[i].AutomationId = "rdo_choice" + (i + 1) + "_" + set.QuestionNo + "_mutualfund";
+                Choice[i].Margin = new Thickness(0, 10, 0, 0);
+                Choice[i].OnTapped += Ontap;
+            }
+
+            Question = new Label()
+            {
+                Text = th ? set.QuestionTH : set.QuestionEN,
+                HorizontalOptions = new LayoutOptions(LayoutAlignment.Start, false),
+                VerticalOptions = new LayoutOptions(LayoutAlignment.Start, false),
+                Style = (Style)Application.Current.Resources["Style-Label-MainBody"]
+            };
+            Question.AutomationId = "lbl_question_" + set.QuestionNo + "_mutualfund";
+
+            UnderLine = new BoxView()
+            {
+                HeightRequest = 1,
+                Color = (Color)Application.Current.Resources["WhiteLineColor"]
+            };
+
+            // Two columns for the side-by-side layouts, one for a choice per row.
+            int columns = style == QuestionStyle.Risk_with_4_Choice_4_row ? 1 : 2;
+            int choiceRows = (Choice.Count + columns - 1) / columns;
+            for (int i = 0; i < columns; i++)
+                ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
+            for (int i = 0; i < choiceRows + 1; i++)
+                RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+            RowDefinitions.Add(new RowDefinition { Height = new GridLength(10) });
+            RowDefinitions.Add(new RowDefinition { Height = new GridLength(1) });
+
+            this.AddChild(Question, 0, 0, 1, columns);
+            for (int i = 0; i < Choice.Count; i++)
+                this.AddChild(Choice[i], 1 + i / columns, i % columns, 1, 1);
+            this.AddChild(UnderLine, choiceRows + 2, 0, 1, columns);
+            this.HorizontalOptions = new LayoutOptions(LayoutAlignment.Fill, false);
+            this.VerticalOptions = new LayoutOptions(LayoutAlignment.Start, false);
+        }
+
+        /// <summary>
         /// Makes the tapped choice the only checked one, then recomputes pass state and asks the
         /// page to recheck all rows.
         /// </summary>
@@ -168,7 +220,6 @@ namespace BrasaRex.Views.MFAO
 
             if (type == QuestionStyle.Fatca)
             {
-                MFAOFatca page = (MFAOFatca)this.page;
                 // Only "No" (index 1) passes; choosing "Yes" after a pass shows the tax-status
                 // alert once and clears the pass.
                 if (Choice[1].syrorelRadioButton.Checked == true)
@@ -185,7 +236,7 @@ namespace BrasaRex.Views.MFAO
                     IsFatcaPass = false;
                 }
 
-                page.CheckPass();
+                CheckFatcaPage();
             }
             else
             {
@@ -225,7 +276,6 @@ namespace BrasaRex.Views.MFAO
 
             if (type == QuestionStyle.Fatca)
             {
-                MFAOFatca page = (MFAOFatca)this.page;
                 if (Choice[1].syrorelRadioButton.Checked == true)
                 {
                     IsFatcaPass = true;
@@ -239,7 +289,7 @@ namespace BrasaRex.Views.MFAO
                     IsFatcaPass = false;
                 }
 
-                page.CheckPass();
+                CheckFatcaPage();
             }
             else
             {
@@ -257,6 +307,14 @@ namespace BrasaRex.Views.MFAO
             }
 
 
+        }
+
+        void CheckFatcaPage()
+        {
+            if (this.page is MFFlip.FlipRegisterPage9Fatca flipPage)
+                flipPage.CheckPass();
+            else
+                ((MFAOFatca)this.page).CheckPass();
         }
 
         /// <summary>

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using Xamarin.Forms;
 using BrasaRex.DTO;
-using static BrasaRex.DTO.RegisterEntity;
 using BrasaRex.Views.Register;
 using BrasaRex.Resources;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
@@ -13,10 +12,9 @@ using BrasaRex.SAL;
 using BrasaRex.Views.Custom;
 
 using BrasaRex.Views.MutualFund;
-using static BrasaRex.Views.Custom.ExtendedGrid;
-using static BrasaRex.Views.Liabilities.CheckPOPUP.LiabilitiesPopupPage;
 using BrasaRex.Views.MFAO.NewSuit;
 using BrasaRex.Views.FixedIncomeFund;
+using Application = Xamarin.Forms.Application;
 
 namespace BrasaRex.Views.MFAO
 {

@@ -113,7 +113,7 @@ namespace BrasaRex.Views.MakeAPay
             string transactionDateTimeString, dueDateTimeString, scheduleDateTimeString;
             if (transaction.TranDateTime != null)
             {
-                transactionDateTimeString = ((DateTime)transaction.TranDateTime).ToDateTimeStringFormat(dateFormatType: 0, timeFormatFull: false);
+                transactionDateTimeString = ((DateTime)transaction.TranDateTime).ToDateTimeStringFormat(isShowSecond: false, flagFormat: 0);
             }
             else
             {
@@ -121,7 +121,7 @@ namespace BrasaRex.Views.MakeAPay
             }
             if (transaction.DueDate != null)
             {
-                dueDateTimeString = ((DateTime)transaction.DueDate).ToDateTimeStringFormat(dateFormatType: 0, timeFormatFull: false);
+                dueDateTimeString = ((DateTime)transaction.DueDate).ToDateTimeStringFormat(isShowSecond: false, flagFormat: 0);
             }
             else
             {

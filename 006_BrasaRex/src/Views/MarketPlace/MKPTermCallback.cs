@@ -51,7 +51,7 @@ namespace BrasaRex.Views.MarketPlace
                 // the consent page.
                 agreed = false;
                 PrinoMex.Current.PostEvent("MarketPlaceMainStore", "MarketPlaceTermAndConAccept", "Y");
-                await NavigationUtils.PushPageWithoutTabBar(page, new TermandConditionsPage(SubTypeTermandConditions.ConsentMKP, new MKPTermCallback(null, _url, true), NavBarMode: NavigationBarMode.Close, hideBackButton: false));
+                await NavigationUtils.PushPageWithoutTabBar(page, new TermandConditionsPage(SubTypeTermandConditions.ConsentMKP, new MKPTermCallback(null, _url, true), navimode: NavigationBarMode.Close));
             }            
         }
 

@@ -90,14 +90,11 @@ namespace BrasaRex.Views.MarketPlace
                         Device.BeginInvokeOnMainThread(async () =>
                         {
                             // The chosen banner url goes to the callback, presumably for use after
-                            // the terms are accepted. Close mode and the hidden "No" radio button
-                            // leave only accept or close.
+                            // the terms are accepted. The page opens in close mode.
                             var pageTermsAndCondition = new TermandConditionsPage(
                                 SubTypeTermandConditions.MKP,
                                  callback: new MKPTermCallback(null, url, false),
-                                 isDirect: false,
-                                 navigationBarMode: TermandConditionsPage.NavigationBarMode.Close,
-                                 isHideNoRadioBtn: true
+                                 navimode: TermandConditionsPage.NavigationBarMode.Close
                             );
                             // Pushed on the main thread because this method may resume on a worker
                             // thread after the awaits.

@@ -9,6 +9,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using Xamarin.Forms.Xaml;
+using VisualElement = Xamarin.Forms.VisualElement;
 
 namespace BrasaRex.Views.MutualFund
 {

@@ -7,7 +7,6 @@ using BrasaRex.DTO;
 using BrasaRex.Resources;
 using BrasaRex.SAL;
 using BrasaRex.Services;
-using BrasaRex.Views.Account;
 using BrasaRex.Views.Custom;
 using BrasaRex.Views.Schedule;
 using Xamarin.Forms;

@@ -284,13 +284,13 @@ namespace BrasaRex.Views.MutualFund
 				if (isSMA)
 				{
 					page = new TransferPage(MutualFundResources.TitleTransfer_Subscribe, MutualFundResources.MFBack
-					, _accEntity, _funEntity, amount, new MutualFundTransferPageCallback(_funEntity), TransferPage.TransferPageState.SelectFromAccount, TransferPage.TransferPageState.NewWealthEnterAmount, isFixedAmount: true, fundInfoData: fundInfo);
+					, _accEntity, _funEntity, amount, new MutualFundTransferPageCallback(_funEntity), TransferPage.TransferPageState.SelectFromAccount, TransferPage.TransferPageState.NewWealthEnterAmount, fundinfoSMA: fundInfo) { FixedAmount = true };
 				}
 				else
 				{
 
 					page = new TransferPage(MutualFundResources.TitleTransfer_Subscribe, MutualFundResources.MFBack
-					, _accEntity, _funEntity, amount, new MutualFundTransferPageCallback(_funEntity), TransferPage.TransferPageState.SelectFromAccount, TransferPage.TransferPageState.NewWealthEnterAmount, isFixedAmount: true);
+					, _accEntity, _funEntity, amount, new MutualFundTransferPageCallback(_funEntity), TransferPage.TransferPageState.SelectFromAccount, TransferPage.TransferPageState.NewWealthEnterAmount, ) { FixedAmount = true };
 				}
 
 				// The subscription is owned by the pushed page, so that page removes itself when
@@ -324,7 +324,7 @@ namespace BrasaRex.Views.MutualFund
 				// Here the page opens on amount entry, and account selection comes second, which
 				// is the reverse of the source-account tap handler.
 				page = new TransferPage(MutualFundResources.TitleTransfer_Subscribe, MutualFundResources.MFBack
-				, _accEntity, _funEntity, amount, new MutualFundTransferPageCallback(_funEntity,fundInfo), TransferPage.TransferPageState.NewWealthEnterAmount, TransferPage.TransferPageState.SelectFromAccount, isFixedAmount: true,fundInfoData:fundInfo);
+				, _accEntity, _funEntity, amount, new MutualFundTransferPageCallback(_funEntity,fundInfo), TransferPage.TransferPageState.NewWealthEnterAmount, TransferPage.TransferPageState.SelectFromAccount, fundinfoSMA:fundInfo) { FixedAmount = true };
 				page.FixedFromAccount = false;
 				MessagingCenter.Subscribe<object>(page, MutualFundTransfer.MSG_Close, (s) => {
 					page.Navigation.RemovePage(page);

@@ -4,7 +4,6 @@ using BrasaRex.DTO;
 using BrasaRex.Resources;
 using BrasaRex.SAL;
 using BrasaRex.Views.Custom;
-using BrasaRex.Views.Maps.Account;
 using System;
 using System.Collections.Generic;
 using System.Globalization;

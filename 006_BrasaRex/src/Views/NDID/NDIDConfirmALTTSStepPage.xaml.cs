@@ -162,9 +162,8 @@ namespace BrasaRex.Views.NDID
                             PrinoMex.Current.NDIDSelectedIDPNameEN = (!string.IsNullOrEmpty(_provider.ProxyOrSubsidiaryNameEN) ? _provider.ProxyOrSubsidiaryNameEN : _provider.MarketingNameEN);
                             PrinoMex.Current.NDIDSelectedIDPNameTH = (!string.IsNullOrEmpty(_provider.ProxyOrSubsidiaryNameTH) ? _provider.ProxyOrSubsidiaryNameTH : _provider.MarketingNameTH);
                             await Navigation.PushAsync(new NDIDConfirmIdentityBarcodePage(
-                                    alttsEntity: barcodeResult,
-                                    displayName: displayName ,
-                                    identityProvider:null
+                                    barcodeResult: barcodeResult,
+                                    displayname: displayName
                                     ));
                         });
                     }

@@ -456,7 +456,7 @@ namespace BrasaRex.Views.NDID
                     };
 
                     NDIDSelectChannelFrameHelper.AddChild(grid, iConfirmRadiobutton, 0, 0, 1, 1);
-                    NDIDSelectChannelFrameHelper.AddChild(grid, iconfirmImage, 0, 1, 1, 1);
+                    NDIDSelectChannelFrameHelper.AddChild(grid, iConfirmImage, 0, 1, 1, 1);
                     NDIDSelectChannelFrameHelper.AddChild(grid, iconfirmStack, 0, 2, 1, 1);
                     NDIDSelectChannelFrameHelper.AddChild(grid, boxViewTop, 1, 0, 1, 3);
 

@@ -35,11 +35,11 @@ namespace BrasaRex.Views.NDID
 
         protected override void OnAppearing()
         {
-            if (SAL.PrinoMex.Current.CurrentFlowName == SAL.FlowName.ApplyNewAccountWithNDID)
+            if (SAL.PrinoMex.Current.CurrentFlowName == SAL.PrinoMex.CFName.ApplyMoreAcc)
             {
                 SAL.PrinoMex.Current.PostPageView("ApplyNewAccountWithNdidIntroductionWalkThrough", "ApplyNewAccountWithNdid");
             }
-            else if (SAL.PrinoMex.Current.CurrentFlowName == SAL.FlowName.ApplyNewUser)
+            else if (SAL.PrinoMex.Current.CurrentFlowName == SAL.PrinoMex.CFName.NewUser)
             {
                 SAL.PrinoMex.Current.PostPageView("ApplyNewUserIntroductionWalkThrough", "ApplyNewUser");
             }

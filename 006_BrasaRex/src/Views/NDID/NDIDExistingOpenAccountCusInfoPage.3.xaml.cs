@@ -9,7 +9,6 @@ using BrasaRex.ViewModel;
 using BrasaRex.Views.Common;
 using BrasaRex.Views.Custom;
 using BrasaRex.Views.NDIDExistingCasa;
-using BrasaRex.Views.RegisterPage;
 using System;
 using System.Net.Http;
 using System.Threading.Tasks;

@@ -78,7 +78,7 @@ namespace BrasaRex.Views.NDID
                         }
                         else
                         {
-                            await (page as NavigableElement).Navigation.PushAsync(new MockSelfie(isSupport2Fa: true));
+                            await (page as NavigableElement).Navigation.PushAsync(new MockSelfie(true));
                         }
                     }
                     // The spinner is removed and the OTP page taken out of the stack only after

@@ -2,6 +2,7 @@ using Newtonsoft.Json;
 using BrasaRex.DAL;
 using BrasaRex.DTO;
 using BrasaRex.DTO.NDID;
+using ListOfValueEntity = BrasaRex.DTO.NDID.ListOfValueEntity;
 using BrasaRex.Resources;
 using BrasaRex.SAL;
 using BrasaRex.Utility;

@@ -14,9 +14,9 @@ namespace BrasaRex.Views.NDID
         {
             // Only the NDID apply and new-user flows log a page view; any other flow opens these
             // terms without analytics.
-            if(PrinoMex.Current.CurrentFlowName == SYRORELFlowName.ApplyWithNdid)
+            if(PrinoMex.Current.CurrentFlowName == PrinoMex.CFName.ApplyMoreAcc)
                 PrinoMex.Current.PostPageView("ApplyWithNdidPdPaTerm", "ApplyNewAccountWithNdid");
-            else if(PrinoMex.Current.CurrentFlowName == SYRORELFlowName.ApplyNewUSer)
+            else if(PrinoMex.Current.CurrentFlowName == PrinoMex.CFName.NewUser)
                 PrinoMex.Current.PostPageView("ApplyNewUserPdPaTerm", "ApplyNewUser");
         }
 

@@ -567,7 +567,7 @@ namespace BrasaRex.Views.NDID
                     DTO.ResultEntity result = new DTO.ResultEntity();
 
                     //Gen Consent
-                    if (NDIDPDPAHelper.NDIDFlow == NDIDPDPAHelper.NDIDFlowName.General)
+                    if (NDIDPDPAHelper.NDIDFlow == NDIDPDPAHelper.NDIDFlowName.NewCustomer)
                     {
                         result = await PrinoMex.Current.Connection.NDIDNewSaveConsentPDPA(PrinoMex.Current.NDIDTransactionID, PrinoMex.Current.NDIDGuidTransactionID, string.Empty, NDIDPDPAHelper.NDIDFlow, allConsentValue);
                     }

@@ -6,6 +6,7 @@ namespace BrasaRex.Views.NDID
 {
 	public partial class NDIDPersonalInfoPage : ContentPage
 	{
+		private NDIDPersonalInfoPage _page;
 		private SyrorelBindablePicker PrefixPicker;
 		private SyrorelEntryLineColor FirstNameEntry;
 		private SyrorelEntryLineColor LastNameEntry;

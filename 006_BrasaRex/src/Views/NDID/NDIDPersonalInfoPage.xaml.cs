@@ -488,7 +488,7 @@ namespace BrasaRex.Views.NDID
 										PrinoMex.Current.PostEvent("ApplyNewUserWithExistingDipChip", "ApplyNewUserUseExistingDipChip", "Y");
 									}
 									PrinoMex.Current.NDIDAltTrustSource = true;
-									PrinoMex.Current.CurrentFlowNameALTTS = (int)TrustSourceType.AltTrustSource;
+									PrinoMex.Current.CurrentFlowNameALTTS = (int)DTO.FlowName.ExistingDipChip;
 									var altts = await PrinoMex.Current.Connection.UpdateApproveStatusByrefNo(
 											PrinoMex.Current.NDIDTransactionID, PrinoMex.Current.NDIDGuidTransactionID);
 
@@ -512,7 +512,7 @@ namespace BrasaRex.Views.NDID
 										PrinoMex.Current.PostEvent("ApplyNewUserWithExistingNDID", "ApplyNewUserUseExistingNDID", "Y");
 									}
 									PrinoMex.Current.NDIDAltTrustSource = false;
-									PrinoMex.Current.CurrentFlowNameALTTS = (int)TrustSourceType.AppSource;
+									PrinoMex.Current.CurrentFlowNameALTTS = (int)DTO.FlowName.ExistingNDID;
 									await Navigation.PushAsync(new NDIDOpenAccountFormPage());
 								}
 							}

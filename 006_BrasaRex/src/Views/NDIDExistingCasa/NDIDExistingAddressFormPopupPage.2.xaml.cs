@@ -1,7 +1,6 @@
 using BrasaRex.ControlManager;
 using BrasaRex.DTO.DigitalLending;
 using BrasaRex.DTO.NDID;
-using BrasaRex.Enum;
 using BrasaRex.Models.DigitalLending.CreditCard;
 using BrasaRex.Resources;
 using BrasaRex.Service.CreditCard;

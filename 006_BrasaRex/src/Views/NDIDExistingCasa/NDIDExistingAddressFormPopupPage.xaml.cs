@@ -172,7 +172,7 @@ namespace BrasaRex.Views.NDIDExistingCasa
                 SelectObjProvince = null;
                 // SelectObjProvince is cleared before the province list is loaded, so the first
                 // district load receives null.
-                Helper.LoadPickerOfProvince(ProvincePicker.ctrPicker, RegisterDetailModel.Current.ResponseDataAddressList.Provinces, SelectMode: true);
+                Helper.LoadPickerOfProvince(ProvincePicker.ctrPicker, RegisterDetailModel.Current.ResponseDataAddressList.Provinces, isAddPleaseSelect: true);
                 this.ProvincePicker.ctrPicker.SelectedIndexChanged += (sender, e) =>
                 {
                     if (_initializing) return;
@@ -196,11 +196,11 @@ namespace BrasaRex.Views.NDIDExistingCasa
                         // Changing the province reloads every list below it and moves each to
                         // index 0. Setting SelectedIndex fires that picker's own handler when the
                         // index changes, which updates the next level down.
-                        Helper.LoadPickerOfDistrict(DistrictPicker.ctrPicker, SelectObjProvince, SelectMode: true);
+                        Helper.LoadPickerOfDistrict(DistrictPicker.ctrPicker, SelectObjProvince, isAddPleaseSelect: true);
                         DistrictPicker.ctrPicker.SelectedIndex = 0;
-                        Helper.LoadPickerOfSubDistrict(SubdistrictPicker.ctrPicker, SelectObjDistrict, SelectMode: true);
+                        Helper.LoadPickerOfSubDistrict(SubdistrictPicker.ctrPicker, SelectObjDistrict, isAddPleaseSelect: true);
                         SubdistrictPicker.ctrPicker.SelectedIndex = 0;
-                        Helper.LoadPickerOfZipCode(ZipcodePicker.ctrPicker, SelectObjSubDistrict, SelectMode: true);
+                        Helper.LoadPickerOfZipCode(ZipcodePicker.ctrPicker, SelectObjSubDistrict, isAddPleaseSelect: true);
                         ZipcodePicker.ctrPicker.SelectedIndex = 0;
 
                         DistrictPicker.IsEnabled = SelectObjProvince != null;
@@ -212,7 +212,7 @@ namespace BrasaRex.Views.NDIDExistingCasa
 
                 // District
                 SelectObjDistrict = null;
-                Helper.LoadPickerOfDistrict(DistrictPicker.ctrPicker, SelectObjProvince, SelectMode: true);
+                Helper.LoadPickerOfDistrict(DistrictPicker.ctrPicker, SelectObjProvince, isAddPleaseSelect: true);
                 this.DistrictPicker.ctrPicker.SelectedIndexChanged += (sender, e) =>
                 {
                     if (_initializing) return;
@@ -229,9 +229,9 @@ namespace BrasaRex.Views.NDIDExistingCasa
                     {
                         DistrictPicker.lblDisplayData.Text = districtName;
 
-                        Helper.LoadPickerOfSubDistrict(SubdistrictPicker.ctrPicker, SelectObjDistrict, SelectMode: true);
+                        Helper.LoadPickerOfSubDistrict(SubdistrictPicker.ctrPicker, SelectObjDistrict, isAddPleaseSelect: true);
                         SubdistrictPicker.ctrPicker.SelectedIndex = 0;
-                        Helper.LoadPickerOfZipCode(ZipcodePicker.ctrPicker, SelectObjSubDistrict, SelectMode: true);
+                        Helper.LoadPickerOfZipCode(ZipcodePicker.ctrPicker, SelectObjSubDistrict, isAddPleaseSelect: true);
                         ZipcodePicker.ctrPicker.SelectedIndex = 0;
 
                         DistrictPicker.IsEnabled = SelectObjProvince != null;
@@ -243,7 +243,7 @@ namespace BrasaRex.Views.NDIDExistingCasa
 
                 //Sub District
                 SelectObjSubDistrict = null;
-                Helper.LoadPickerOfSubDistrict(SubdistrictPicker.ctrPicker, SelectObjDistrict, SelectMode: true);
+                Helper.LoadPickerOfSubDistrict(SubdistrictPicker.ctrPicker, SelectObjDistrict, isAddPleaseSelect: true);
                 this.SubdistrictPicker.ctrPicker.SelectedIndexChanged += (sender, e) =>
                 {
                     if (_initializing) return;
@@ -260,7 +260,7 @@ namespace BrasaRex.Views.NDIDExistingCasa
                     {
                         SubdistrictPicker.lblDisplayData.Text = subDistrictName;
 
-                        Helper.LoadPickerOfZipCode(ZipcodePicker.ctrPicker, SelectObjSubDistrict, SelectMode: true);
+                        Helper.LoadPickerOfZipCode(ZipcodePicker.ctrPicker, SelectObjSubDistrict, isAddPleaseSelect: true);
                         ZipcodePicker.ctrPicker.SelectedIndex = 0;
 
                         DistrictPicker.IsEnabled = SelectObjProvince != null;
@@ -272,7 +272,7 @@ namespace BrasaRex.Views.NDIDExistingCasa
 
                 // Zipcode
                 SelectObjZipCode = null;
-                Helper.LoadPickerOfZipCode(ZipcodePicker.ctrPicker, SelectObjSubDistrict, SelectMode: true);
+                Helper.LoadPickerOfZipCode(ZipcodePicker.ctrPicker, SelectObjSubDistrict, isAddPleaseSelect: true);
                 this.ZipcodePicker.ctrPicker.SelectedIndexChanged += (sender, e) =>
                 {
                     if (_initializing) return;
@@ -336,7 +336,7 @@ namespace BrasaRex.Views.NDIDExistingCasa
                             // The district list is loaded only after the province is known, so
                             // that the district lookup below runs against the right items. The
                             // same order applies to subdistrict and zip code.
-                            Helper.LoadPickerOfDistrict(DistrictPicker.ctrPicker, SelectObjProvince, SelectMode: true);
+                            Helper.LoadPickerOfDistrict(DistrictPicker.ctrPicker, SelectObjProvince, isAddPleaseSelect: true);
 
                             ProvincePicker.lblDisplayData.Text = ProvincePicker.ctrPicker.SelectedItem as string;
 
@@ -346,7 +346,7 @@ namespace BrasaRex.Views.NDIDExistingCasa
                             {
                                 DistrictPicker.ctrPicker.SelectedItem = PrinoMex.Current.Language == "th" ? SelectObjDistrict.NameTh : SelectObjDistrict.NameEn;
 
-                                Helper.LoadPickerOfSubDistrict(SubdistrictPicker.ctrPicker, SelectObjDistrict, SelectMode: true);
+                                Helper.LoadPickerOfSubDistrict(SubdistrictPicker.ctrPicker, SelectObjDistrict, isAddPleaseSelect: true);
 
                                 DistrictPicker.lblDisplayData.Text = DistrictPicker.ctrPicker.SelectedItem as string;
 
@@ -354,7 +354,7 @@ namespace BrasaRex.Views.NDIDExistingCasa
                                 if (SelectObjSubDistrict != null)
                                 {
                                     SubdistrictPicker.ctrPicker.SelectedItem = PrinoMex.Current.Language == "th" ? SelectObjSubDistrict.NameTh : SelectObjSubDistrict.NameEn;
-                                    Helper.LoadPickerOfZipCode(ZipcodePicker.ctrPicker, SelectObjSubDistrict, SelectMode: true);
+                                    Helper.LoadPickerOfZipCode(ZipcodePicker.ctrPicker, SelectObjSubDistrict, isAddPleaseSelect: true);
 
                                     SubdistrictPicker.lblDisplayData.Text = SubdistrictPicker.ctrPicker.SelectedItem as string;
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using BrasaRex.DTO;
 using BrasaRex.Resources;
+using BrasaRex.SAL;
 using BrasaRex.Services;
 using Xamarin.Forms;
 using static BrasaRex.Views.Overview.MainPage;

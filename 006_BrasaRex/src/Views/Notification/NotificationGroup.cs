@@ -857,10 +857,9 @@ namespace BrasaRex.Views.Notification
                                             fromAccount,
                                             amountStr,
                                             callback,
-                                            state: pageState,
-                                            systemState: systemState,
-                                            isBillAlert: true,
-                                            transInfo: transaction
+                                            initialState: pageState,
+                                            minimumState: systemState,
+                                            tranentity: transaction
                                             );
                                         // The page locks both accounts and hides scheduling. The
                                         // amount is locked only for a fixed-amount bill, and the

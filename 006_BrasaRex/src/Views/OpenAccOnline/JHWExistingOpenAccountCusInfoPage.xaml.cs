@@ -50,7 +50,7 @@ namespace BrasaRex.Views.OpenAccOnline
             // scrolling, so selection handlers see one final value per choice.
             Xamarin.Forms.PlatformConfiguration.iOSSpecific.Picker.SetUpdateMode(pickerJob.ctrPicker.On<Xamarin.Forms.PlatformConfiguration.iOS>(), Xamarin.Forms.PlatformConfiguration.iOSSpecific.UpdateMode.WhenFinished);
 
-            NavigationPage.SetHasNavigationBar(this, false);
+            Xamarin.Forms.NavigationPage.SetHasNavigationBar(this, false);
 
             entry_Address.IconImage2Tapped += Entry_Address_IconImage2Tapped;
 

@@ -163,7 +163,7 @@ namespace BrasaRex.Views.Overview
                             {
                                 Device.BeginInvokeOnMainThread(async () =>
                                 {
-                                    SuitExpire = await PrinoMex.Current.Connection.CheckNewSuitExpire(needShowRetry: true);
+                                    SuitExpire = await PrinoMex.Current.Connection.CheckNewSuitExpire(bypass: true);
 
                                     // A null reply and any other error code both show the same
                                     // generic session-state error and keep the user on this
@@ -229,7 +229,7 @@ namespace BrasaRex.Views.Overview
                             {
                                 Device.BeginInvokeOnMainThread(async () =>
                                 {
-                                    SuitExpire = await PrinoMex.Current.Connection.CheckNewSuitExpire(needShowRetry: true);
+                                    SuitExpire = await PrinoMex.Current.Connection.CheckNewSuitExpire(bypass: true);
 
                                     if (SuitExpire != null)
                                     {

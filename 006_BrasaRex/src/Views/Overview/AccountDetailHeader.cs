@@ -938,7 +938,7 @@ namespace BrasaRex.Views.Overview
             // instance decides the picture.
             if (accountImageDefault.Source == null)
             {
-                accountImageDefault.Source = AccountUtils.GetBigAccountImage(Account, isDefaultImage: true, isUriImage: false);
+                accountImageDefault.Source = AccountUtils.GetBigAccountImage(Account, isDefaultImage: true, loadImageURL: false);
             }
 
             // Outside "sim" mode, credit cards layer a second image and a URI image over the
@@ -947,13 +947,13 @@ namespace BrasaRex.Views.Overview
             {
                 if (accountImage.Source == null)
                 {
-                    accountImage.Source = AccountUtils.GetBigAccountImage(Account, isDefaultImage: false, isUriImage: false);
+                    accountImage.Source = AccountUtils.GetBigAccountImage(Account, isDefaultImage: false, loadImageURL: false);
                 }
                 // This add runs on every credit card refresh.
                 Children.Add(accountImage, new Rectangle(20, 6, 75, 60));
                 if (accountImageUri.Source == null)
                 {
-                    accountImageUri.Source = AccountUtils.GetBigAccountImage(Account, isDefaultImage: false, isUriImage: true);
+                    accountImageUri.Source = AccountUtils.GetBigAccountImage(Account, isDefaultImage: false, loadImageURL: true);
                 }
                 Children.Add(accountImageUri, new Rectangle(20, 6, 75, 60));
             }

@@ -252,7 +252,7 @@ namespace BrasaRex.Views.Overview
 
         public async void MFMoreActionButton_Clicked(object sender, EventArgs e)
         {
-            await Services.NavigationUtilsExtension.PushPageWithoutTabBar(this, new Common.SubMenuPage(Common.ProcessMode.MoreActions_FromTxn, this.Account));
+            await Services.NavigationUtilsExtension.PushPageWithoutTabBar(this, new Common.SubMenuPage(Common.ProcessMode.MoreActions_FromTxn, this.Account, null));
         }
 
         public void FilterButton_Clicked(object sender, EventArgs e)

@@ -163,7 +163,7 @@ namespace BrasaRex.Views.Overview
                 HeightRequest = 80,
                 AutomationId = "lblStatementDescription"
             };
-            descriptionLable.SetDynamicResource(Style.StyleProperty, "Style-Label-MainBody");
+            descriptionLable.SetDynamicResource(VisualElement.StyleProperty, "Style-Label-MainBody");
             this.Children.Add(descriptionLable);
 
             if (postingDate != null)
@@ -176,7 +176,7 @@ namespace BrasaRex.Views.Overview
                     Margin = new Thickness(20, 6, 20, 6),
                     HeightRequest = 20,
                 };
-                postingDateLabel.SetDynamicResource(Style.StyleProperty, "Style-Label-SubBody");
+                postingDateLabel.SetDynamicResource(VisualElement.StyleProperty, "Style-Label-SubBody");
                 this.Children.Add(postingDateLabel);
             }
 

@@ -1074,7 +1074,7 @@ namespace BrasaRex.Views.Overview
         //GetSubMenu
         public async void MFMoreActionButton_Clicked(object sender, EventArgs e)
         {
-            await NavigationUtilsExtension.PushPageWithoutTabBar(this, new SubMenuPage(ProcessMode.MoreActions_FromTxn, Account));
+            await NavigationUtilsExtension.PushPageWithoutTabBar(this, new SubMenuPage(ProcessMode.MoreActions_FromTxn, Account, null));
         }
 
         public void FilterButton_Clicked(object sender, EventArgs e)

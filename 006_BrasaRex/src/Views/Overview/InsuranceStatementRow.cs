@@ -1138,7 +1138,7 @@ namespace BrasaRex.Views.Overview
         {
             if (!string.IsNullOrEmpty(value.ToString()))
             {
-                return value.ToDateStringFormat(ExtentionStaticClass.DateFormat.FULL_MONTH_YEAR);
+                return value.ToDateString_FullMonthFormat();
             }
             return "-";
         }

@@ -225,7 +225,7 @@ namespace BrasaRex.Views.Overview
                 if (MenuUtils.IsRemoved(menu))
                     continue;
 
-                var customMenu = new CustomMenu(menu, textSize: 26);
+                var customMenu = new CustomMenu(menu);
                 // Only first-row cells get the vertical margin. Later rows rely on their own
                 // height for spacing.
                 if (yPos == 0)
@@ -570,7 +570,7 @@ namespace BrasaRex.Views.Overview
                                     // list opens.
                                     if (result.IsError() & !result.Result)
                                     {
-                                        await NavigationUtils.PushPageWithoutTabBar(this, new TermandConditionsPage(SubTypeTermandConditions.MKP, new MKPTermCallback(null, causeUrl), false, closeMode: TermandConditionsPage.NavigationBarMode.Close, isInTouchID: true));
+                                        await NavigationUtils.PushPageWithoutTabBar(this, new TermandConditionsPage(SubTypeTermandConditions.MKP, new MKPTermCallback(null, causeUrl), false, navimode: TermandConditionsPage.NavigationBarMode.Close));
                                     }
 
                                     else

@@ -62,7 +62,7 @@ namespace BrasaRex.Views.Overview
             // published-content service; each branch uses its own view type and tap handler.
             if (PrinoMex.Current.isCircuitBreaker("47", this))
             {
-                var result = await PrinoMex.Current.Connection.ListBannerCampaignPublishGenericAndPersonal(3);
+                var result = await PrinoMex.Current.Connection.ListBannerCampaignPublishGenericAndPersonal(3, BrasaRex.SAL.SyrorelIdentity.Current.CustIdMd5, BrasaRex.SAL.DeviceInfo.Current.DeviceID);
 
                 // Kept in a field so the impression log below can use the same banner list that
                 // was rendered.

@@ -661,7 +661,7 @@ namespace BrasaRex.Views.Overview
                         }
                         else
                         {
-                            var resultPage = new ResultPage(await PrinoMex.Current.Connection.RegisterAnyID(null), checkOne, frame.IsMobileChecked, frame.IsCitizenChecked);
+                            var resultPage = new BrasaRex.Views.RegisterPromptPay.ResultPage(await PrinoMex.Current.Connection.RegisterAnyID(null), checkOne, frame.IsMobileChecked, frame.IsCitizenChecked);
                             await NavigationUtils.PushPageWithoutTabBar(this, resultPage);
                         }
 

@@ -118,7 +118,7 @@ namespace BrasaRex.Views.Prime
                 _isCilck = true;
                 // With no next page given, the button leads to the exclusive page instead.
                 if (_nextPage != null)
-                    await NavigationUtils.PushAndRemoveNavigationStack(this, _nextPage, depth: 1);
+                    await NavigationUtils.PushAndRemoveNavigationStack(this, _nextPage, fromIndex: 1);
                 else
                     NavigationUtils.GotoDalviroExclusivePage();
                 // The flag is cleared so the button works again if this page stays on screen.

@@ -403,7 +403,7 @@ namespace BrasaRex.Views.Robo
                 }
 
 
-                double fac = PrinoMex.Current.EnlargeFont;
+                double fac = PrinoMex.Current.EnlargeFont ? 1.1 : 1; // (EnlargeFont is a flag; 1.1 is the enlarge ratio used elsewhere, e.g. 14.3 / 13)
 
                 var heightAnimation = new Animation(d => stack.HeightRequest = d, 0, height, Easing.Linear);
 

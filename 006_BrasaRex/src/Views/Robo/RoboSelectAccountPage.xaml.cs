@@ -72,7 +72,7 @@ namespace BrasaRex.Views.Robo
                     {
                         // Copied into a local so each tap handler keeps its own account.
                         AccountEntity account = item;
-                        var row = new AccountRow(account, redColor: true, padding: 20);
+                        var row = new AccountRow(account, showBottomLine: true, marginLeftImg: 20);
                         var tap = new TapGestureRecognizer();
 
                         tap.Tapped += (object sender, EventArgs e) =>

@@ -51,6 +51,13 @@ namespace BrasaRex.Views.Robo
 
         private bool _showGraphOption;
 
+        // Views named by the code below. The page has no XAML and no constructor in the project
+        // and is never created (only PopToPage<RoboSmartAdvisor_New> names it), so they are plain
+        // fields here.
+        private Label Lbl_SolutionRecommend = new Label();
+        private StackLayout stOptionDetal = new StackLayout();
+        private WebView WebView = new WebView();
+
         /// <summary>
         /// Opens the holdings page only when the customer has at least one recommended-fund entry.
         /// Otherwise the tap does nothing. The activity log is awaited off the UI thread, and

@@ -9,6 +9,27 @@ namespace BrasaRex.Views.Robo
 {
     public partial class SMAGraphRecommed : ContentPage
     {
+        // Views created by the InitializeComponent below (this hand-written layout is the one
+        // built; SMAGraphRecommed.xaml is a version whose tap handlers exist nowhere).
+        Grid mainLayout;
+        SyrorelWhiteBackNavigationBar CloseNavigationBar;
+        Frame PieGraph;
+        Frame PieGraph2;
+        CustomWebView WebView;
+        CustomWebView WebView2;
+        Label lblYourInvestment;
+        Label lblYourInvestmentGray;
+        Image nextArrowMF;
+        Image nextArrowMFGray;
+        Label DateFund;
+        Image nextRecommendation;
+        StackLayout stPercentCompare;
+        CustomFrame MainFrame;
+        StackLayout MainData;
+        StackLayout MainContent;
+        Image MainImageTransaction;
+        Button btnNext;
+
         private void InitializeComponent()
         {
             mainLayout = new Grid

@@ -184,7 +184,7 @@ namespace BrasaRex.Views.Robo
                         this,
                         new RoboSelectAccountPage(
                             _roboFund,
-                            isBuy: false,
+                            isInvestingSup: false,
                             (decimal)0.00,
                             _robo.Investor.IsTransaction,
                             ModuleCode.None

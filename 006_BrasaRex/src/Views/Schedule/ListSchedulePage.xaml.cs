@@ -90,7 +90,7 @@ namespace BrasaRex.Views.Schedule
             ScheduleList = new SchedulerReminderBusinessList();
             ScheduleList.SchedulerReminder = new List<SchedulerReminderBusinessEntity>();
 
-            SchedulerReminderBusinessList result = await connection.ListSchedulerReminderByCustomerID(PrinoMex.Current.Connection.CustomerID.ToCustMD5());
+            SchedulerReminderBusinessList result = await connection.ListSchedulerReminderByCustomerID(PrinoMex.Current.Connection.CustomerID.ToCustMD5(), null);
 
             ScheduleList = result;
 

@@ -458,7 +458,7 @@ namespace BrasaRex.Views.Schedule
                 // StartDate must be exactly yyyyMMdd, for example "20240105". When parsing fails,
                 // the entity's existing ScheduleDisplay is returned unchanged.
                 if (DateTime.TryParseExact(rspentity.StartDate, "yyyyMMdd", this.theCultureInfo, DateTimeStyles.None, out var datetime))
-                    rspentity.ScheduleDisplay = TransferResources.schedule_recurring_one_time + ", " + datetime.ToDateStringFormat(result_type: 0, no_time: false);
+                    rspentity.ScheduleDisplay = TransferResources.schedule_recurring_one_time + ", " + datetime.ToDateStringFormat(flagFormat: 0);
                 return rspentity.ScheduleDisplay;
             }
         }

@@ -187,8 +187,8 @@ namespace BrasaRex.Views.Schedule
 
             var acc_from = new SYRORELConfirmView(acc_service_from, TransferResources.confirm_label_from, transaction.FromAccountNickNameDetail, new string[] { AccountUtils.GetTypeMaskAccount(transaction.FromAccountNo) }, 0);
 
-            var acc_service_to = new SYRORELConfirmView(savedCardImg, TransferResources.confirm_label_to, AccountToDetail, new string[] { accnotype }, 0, isPromptPay: _isPromptPay);
-            var amount = new SYRORELConfirmView(ImageSource.FromResource("BrasaRex.Images.Common.transfer_confamount.png"), TransferResources.confirm_label_amount, amountTransfer, arrProMsg: amountServiceFee.ToArray());
+            var acc_service_to = new SYRORELConfirmView(savedCardImg, TransferResources.confirm_label_to, AccountToDetail, new string[] { accnotype }, 0);
+            var amount = new SYRORELConfirmView(ImageSource.FromResource("BrasaRex.Images.Common.transfer_confamount.png"), TransferResources.confirm_label_amount, amountTransfer, detail: amountServiceFee.ToArray());
             var scheduleView = new SYRORELConfirmView(ImageSource.FromResource("BrasaRex.Images.Common.transfer_confdate.png"), ScheduleListResource.schedule_msg_NextTran, nextTrDateforDisplay);
             SYRORELConfirmView scheduleView1 = null;
             if (scheduleForDisplay != null)
@@ -494,17 +494,17 @@ namespace BrasaRex.Views.Schedule
                     RecurringType = RecurringType.OneTimeSchedule
                 };
             }
-            MainLayout.Children.Add(new SYRORELConfirmView(ImageSource.FromResource("BrasaRex.Images.Common.amounttransfer_unit.png"), ScheduleListResource.schedule_UNH, AccountUtils.GetTypeMaskAccount(schedule.MFAccountNo), null, imagesize: 40, imgHeight: 40, fullRound: true));
+            MainLayout.Children.Add(new SYRORELConfirmView(ImageSource.FromResource("BrasaRex.Images.Common.amounttransfer_unit.png"), ScheduleListResource.schedule_UNH, AccountUtils.GetTypeMaskAccount(schedule.MFAccountNo), null, WidthRequestIcon: 40, HeightRequestIcon: 40, circleIcon: true));
             MainLayout.Children.Add(new BrasaRex.Views.RSPMutualFund.SYRORELConfirmArrowNoToAcc(
-                new SYRORELConfirmView(displayFromAccountImage, from, fromacc, new string[] { fromaccname }, 20, imagesize: 40, imgHeight: 40, fullRound: true, imgdefault: displayFromAccountImageDefault),
-                new SYRORELConfirmView(displayToAccountImage, to, toacc, new string[] { toaccname }, 20, imagesize: 40, imgHeight: 40, fullRound: true, imgdefault: displayToAccountImageDefault),
+                new SYRORELConfirmView(displayFromAccountImage, from, fromacc, new string[] { fromaccname }, 20, WidthRequestIcon: 40, HeightRequestIcon: 40, circleIcon: true, imgPathDefault: displayFromAccountImageDefault),
+                new SYRORELConfirmView(displayToAccountImage, to, toacc, new string[] { toaccname }, 20, WidthRequestIcon: 40, HeightRequestIcon: 40, circleIcon: true, imgPathDefault: displayToAccountImageDefault),
                 schedule.TranCode,
                 schedule.AddChannel,
                 schedule.WithdrawBank,
                 0,
                 0,
                 10));
-            MainLayout.Children.Add(new SYRORELConfirmView(ImageSource.FromResource("BrasaRex.Images.Common.amount_rsp.png"), displayamount, displayAmount, null, 20, imagesize: 40, imgHeight: 40, fullRound: true));
+            MainLayout.Children.Add(new SYRORELConfirmView(ImageSource.FromResource("BrasaRex.Images.Common.amount_rsp.png"), displayamount, displayAmount, null, 20, WidthRequestIcon: 40, HeightRequestIcon: 40, circleIcon: true));
             // Start and end dates arrive as "yyyyMMdd" text, for example "20240131"; values that
             // do not parse leave the display text null and the row shows an empty date.
             if (DateTime.TryParseExact(schedule.StartDate, "yyyyMMdd", theCultureInfo, DateTimeStyles.None, out DateTime sd))
@@ -550,9 +550,9 @@ namespace BrasaRex.Views.Schedule
                             $"{MutualFundResources.RSP_Start} : {displayStart}",
                             $"{MutualFundResources.RSP_End} : {displayEnd}"},
                         20,
-                        imagesize: 40,
-                        imgHeight: 40,
-                        fullRound: true));
+                        WidthRequestIcon: 40,
+                        HeightRequestIcon: 40,
+                        circleIcon: true));
                 }
                 else if (schedule.ScheduleType.ToUpper() == "O")
                 {
@@ -564,9 +564,9 @@ namespace BrasaRex.Views.Schedule
                         schedule_detail,
                         new string[1],
                         20,
-                        imagesize: 40,
-                        imgHeight: 40,
-                        fullRound: true));
+                        WidthRequestIcon: 40,
+                        HeightRequestIcon: 40,
+                        circleIcon: true));
                 }
             }
             else if (schedule.TranCode == RSPTranCode.Redeem)
@@ -599,9 +599,9 @@ namespace BrasaRex.Views.Schedule
                             $"{MutualFundResources.RSP_Start} : {displayStart}",
                             $"{MutualFundResources.RSP_End} : {displayEnd}"},
                         20,
-                        imagesize: 40,
-                        imgHeight: 40,
-                        fullRound: true));
+                        WidthRequestIcon: 40,
+                        HeightRequestIcon: 40,
+                        circleIcon: true));
                 }
                 else if (schedule.ScheduleType.ToUpper() == "O")
                 {
@@ -611,9 +611,9 @@ namespace BrasaRex.Views.Schedule
                         schedule_detail,
                         new string[1],
                         20,
-                        imagesize: 40,
-                        imgHeight: 40,
-                        fullRound: true));
+                        WidthRequestIcon: 40,
+                        HeightRequestIcon: 40,
+                        circleIcon: true));
                 }
             }
             else if (schedule.TranCode == RSPTranCode.Switch)
@@ -649,9 +649,9 @@ namespace BrasaRex.Views.Schedule
                             $"{MutualFundResources.RSP_Start} : {displayStart}",
                             $"{MutualFundResources.RSP_End} : {displayEnd}"},
                         20,
-                        imagesize: 40,
-                        imgHeight: 40,
-                        fullRound: true));
+                        WidthRequestIcon: 40,
+                        HeightRequestIcon: 40,
+                        circleIcon: true));
                 }
                 else if (schedule.ScheduleType.ToUpper() == "O")
                 {
@@ -661,9 +661,9 @@ namespace BrasaRex.Views.Schedule
                         schedule_detail,
                         new string[1],
                         20,
-                        imagesize: 40,
-                        imgHeight: 40,
-                        fullRound: true));
+                        WidthRequestIcon: 40,
+                        HeightRequestIcon: 40,
+                        circleIcon: true));
                 }
             }
 
@@ -673,9 +673,9 @@ namespace BrasaRex.Views.Schedule
                 schedule.AddChannel,
                 null,
                 20,
-                imagesize: 40,
-                imgHeight: 40,
-                fullRound: true));
+                WidthRequestIcon: 40,
+                HeightRequestIcon: 40,
+                circleIcon: true));
         }
         /// <summary>
         /// Clears any waiting sign left by the page that opened this one.

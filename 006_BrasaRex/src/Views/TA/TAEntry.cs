@@ -38,7 +38,7 @@ namespace BrasaRex.Views.TA
                 TextColor = (Color)Application.Current.Resources["WarmGrayColor"]
             };
 
-            label.AddChild(this, 0, 0);
+            this.AddChild(label, 0, 0);
             var customEntryNoBorder = new Label
             {
                 Style = labelStyle,
@@ -48,11 +48,11 @@ namespace BrasaRex.Views.TA
                 HorizontalOptions = LayoutOptions.End,
                 Margin = new Thickness(0, 10, 20, 15)
             };
-            customEntryNoBorder.AddChild(this, 0, 1);
+            this.AddChild(customEntryNoBorder, 0, 1);
             var line = new BoxView { Color = passedLineColor, HeightRequest = 1, IsVisible = isEnable_Line };
             // The divider sits in row 1 and spans both columns; with isEnable_Line false it is
             // hidden but its 1-unit row remains.
-            line.AddChild(this, 1, 0, 1, 2);
+            this.AddChild(line, 1, 0, 1, 2);
         }
 
     }

@@ -89,8 +89,8 @@ namespace BrasaRex.Views.TA
             // Transaction date
             if (transaction.TranDateTime != null)
             {
-                TransactionDateLabel.Text = transaction.TranDateTime.Value.ToDateTimeStringFormat(true, syastemdateformate: false);
-                ReceiptTransactionDateLabel.Text = transaction.TranDateTime.Value.ToDateTimeStringFormat(true, syastemdateformate: false);
+                TransactionDateLabel.Text = transaction.TranDateTime.Value.ToDateTimeStringFormat(true);
+                ReceiptTransactionDateLabel.Text = transaction.TranDateTime.Value.ToDateTimeStringFormat(true);
             }
 
             // Account Name
@@ -253,7 +253,7 @@ namespace BrasaRex.Views.TA
             {
                 toFieldLabel = TransferResources.transfer_cash_withdrawal_To_detail;
             }
-            AddDataRow(toFieldLabel, toAccountName, new[] { toAccountNo }, new[] { toAccountNomask }, null, null, imageSource: toAccountImageSource);
+            AddDataRow(toFieldLabel, toAccountName, new[] { toAccountNo }, new[] { toAccountNomask }, null, null, imgSourceHeader: toAccountImageSource);
 
             SetToAccountData(toFieldLabel, toAccountName, toAccountNo, toAccountImageSource);
             if (transaction.TransactionType == TransactionType.BillPayment || transaction.TransactionType == TransactionType.BillPaymentQUAVARIA || transaction.TransactionType == TransactionType.ApplyAutoDebit || transaction.TransactionType == TransactionType.MobileTopup || transaction.TransactionType == TransactionType.TopupeWallet)
@@ -482,13 +482,11 @@ namespace BrasaRex.Views.TA
             // only when both the amount and the local amount exist.
             if (amount != null && localAmount != null)
             {
-                AddDataRow(amountLabel, amount, feeValues.ToArray(), null, amountLabelColor, localAmount,
-                           feeLabel: true, valueLabel: true, captionList: feeLabels.ToArray());
+                AddDataRow(amountLabel, amount, feeValues.ToArray(), null, amountLabelColor, localAmount, detailHeader: feeLabels.ToArray());
             }
             else if (amount != null)
             {
-                AddDataRow(amountLabel, amount, feeValues.ToArray(), null, amountLabelColor, null,
-                           feeLabel: true, valueLabel: true, captionList: feeLabels.ToArray());
+                AddDataRow(amountLabel, amount, feeValues.ToArray(), null, amountLabelColor, null, detailHeader: feeLabels.ToArray());
             }
 
             // Loan breakdown rows appear only for immediate payments. Missing figures display as
@@ -555,10 +553,10 @@ namespace BrasaRex.Views.TA
                     scheduleText = transaction.RecurringType.ToString();
                 }
 
-                var scheduleValue = transaction.StartDate.Value.ToDateStringFormat(systemdateformate: false);
+                var scheduleValue = transaction.StartDate.Value.ToDateStringFormat();
                 if (transaction.RecurringType != RecurringType.OneTimeSchedule)
                 {
-                    scheduleValue = $"{scheduleValue} - {transaction.EndDate.Value.ToDateStringFormat(systemdateformate: false)}";
+                    scheduleValue = $"{scheduleValue} - {transaction.EndDate.Value.ToDateStringFormat()}";
                 }
 
                 AddDataRow(TransferResources.result_label_schedule, scheduleText, new[] { scheduleValue }, null, null, null, true, true, null);
@@ -589,8 +587,8 @@ namespace BrasaRex.Views.TA
             // FormatException if a string cannot be parsed.
             DateTime effectiveDate = DateTime.Parse(TADetailModel.Current.alvavikEntity.Contract.EffectiveDate);
             DateTime expirationDate = DateTime.Parse(TADetailModel.Current.alvavikEntity.Contract.ExpirationDate);
-            string startDateString = ExtentionStaticClass.ToDateStringFormat(DateTime.Parse(TADetailModel.Current.alvavikEntity.Contract.EffectiveDate), systemdateformate: false);
-            string endDateString = ExtentionStaticClass.ToDateStringFormat(DateTime.Parse(TADetailModel.Current.alvavikEntity.Contract.ExpirationDate), systemdateformate: false);
+            string startDateString = ExtentionStaticClass.ToDateStringFormat(DateTime.Parse(TADetailModel.Current.alvavikEntity.Contract.EffectiveDate));
+            string endDateString = ExtentionStaticClass.ToDateStringFormat(DateTime.Parse(TADetailModel.Current.alvavikEntity.Contract.ExpirationDate));
 
             // The duration counts both the first and the last day. For example, effective on the
             // 1st and expiring on the 5th gives 4 days apart, plus 1, which is 5 days. Both policy

@@ -19,6 +19,7 @@ namespace BrasaRex.Views.TA
     {
         public TransactionEntity _transaction;
         public BillerEntity _biller;
+        private bool _isFavorite;
 
         bool _isPromptpay = false;
 

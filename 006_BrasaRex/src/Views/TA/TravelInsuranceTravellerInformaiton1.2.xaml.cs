@@ -392,7 +392,7 @@ namespace BrasaRex.Views.TA
 
 				// The ID must be present and pass ValidateCitizenID. The alert is shown without
 				// being awaited, and false is returned at once.
-				if (TxtPersonalCitizenId.IsNullOrEmpty() || !TxtPersonalCitizenId.GetValueOrDefault("").ValidateCitizenID())
+				if (TxtPersonalCitizenId.IsNullOrEmpty() || !BrasaRex.Views.DigitalLending.Helper.ValidateCitizenID(TxtPersonalCitizenId.GetValueOrDefault("")))
 				{
 					DisplayAlert("", TAResources.error_citizen_id, RegisterResources.OK);
 					return false;
@@ -400,13 +400,13 @@ namespace BrasaRex.Views.TA
 				else
 				{
 					if (!TxtPersonalCitizenId.IsNullOrEmpty())
-						TxtPersonalCitizenId.GetValueOrDefault("").ValidateCitizenID();
+						BrasaRex.Views.DigitalLending.Helper.ValidateCitizenID(TxtPersonalCitizenId.GetValueOrDefault(""));
 				}
 				if (TaxAddress)
 				{
 					// With a separate tax invoice, the tax number must pass the same ID rule as
 					// the traveller's citizen ID.
-					if (TaxNumber.IsNullOrEmpty() || !TaxNumber.GetValueOrDefault("").ValidateCitizenID())
+					if (TaxNumber.IsNullOrEmpty() || !BrasaRex.Views.DigitalLending.Helper.ValidateCitizenID(TaxNumber.GetValueOrDefault("")))
 					{
 						DisplayAlert("", TAResources.error_tax_id, RegisterResources.OK);
 						return false;

@@ -820,12 +820,12 @@ namespace BrasaRex.Views.TA
             // The tax-address chain mirrors the personal address chain above, but it checks
             // against TxtPleaseSelectID rather than the Thai placeholder text. Also,
             // PickerAddressProvince2 receives no ItemsSource in this method.
-            if (TADetailModel.Current.TaxTraverller1.Province2 != null && !TADetailModel.Current.TaxTraverller1.Province2.ToLower().Contains(TxtPleaseSelectID))
+            if (TADetailModel.Current.TaxTraverller1.Province != null && !TADetailModel.Current.TaxTraverller1.Province.ToLower().Contains(TxtPleaseSelectID))
             {
-                PickerAddressProvince2.SelectedItem = TADetailModel.Current.TaxTraverller1.Province2;
+                PickerAddressProvince2.SelectedItem = TADetailModel.Current.TaxTraverller1.Province;
                 var selectProvinceList = MasterAddress.Provinces.Where(x => x.Name == PickerAddressProvince2.SelectedItem.ToString()).FirstOrDefault();
                 SelectObjProvince2 = selectProvinceList;
-                if (TADetailModel.Current.TaxTraverller1.District2 != null && !TADetailModel.Current.TaxTraverller1.District2.ToLower().Contains(TxtPleaseSelectID))
+                if (TADetailModel.Current.TaxTraverller1.District != null && !TADetailModel.Current.TaxTraverller1.District.ToLower().Contains(TxtPleaseSelectID))
                 {
                     var Amphur = new List<DistrictAlvavikEntity>();
                     DistrictAlvavikEntity b = new DistrictAlvavikEntity();
@@ -836,10 +836,10 @@ namespace BrasaRex.Views.TA
 
                     PickerAddressAmphur2.ItemsSource = Amphur;
 
-                    PickerAddressAmphur2.SelectedItem = TADetailModel.Current.TaxTraverller1.District2;
+                    PickerAddressAmphur2.SelectedItem = TADetailModel.Current.TaxTraverller1.District;
                     var selectAmphurList = Amphurs.Where(x => x.Name == PickerAddressAmphur2.SelectedItem.ToString()).FirstOrDefault();
                     SelectObjAmphur2 = selectAmphurList;
-                    if (TADetailModel.Current.TaxTraverller1.SubDistrict2 != null && !TADetailModel.Current.TaxTraverller1.SubDistrict2.ToLower().Contains(TxtPleaseSelectID))
+                    if (TADetailModel.Current.TaxTraverller1.SubDistrict != null && !TADetailModel.Current.TaxTraverller1.SubDistrict.ToLower().Contains(TxtPleaseSelectID))
                     {
                         var District = new List<TumbolAlvavikEntity>();
                         TumbolAlvavikEntity c = new TumbolAlvavikEntity();
@@ -850,20 +850,20 @@ namespace BrasaRex.Views.TA
 
                         PickerAddressDistrict2.ItemsSource = District;
 
-                        PickerAddressDistrict2.SelectedItem = TADetailModel.Current.TaxTraverller1.SubDistrict2;
+                        PickerAddressDistrict2.SelectedItem = TADetailModel.Current.TaxTraverller1.SubDistrict;
                         var selectDistrictList = Districts.Where(x => x.Name == PickerAddressDistrict2.SelectedItem.ToString()).FirstOrDefault();
                         SelectObjDistrict2 = selectDistrictList;
-                        if (TADetailModel.Current.TaxTraverller1.ZipCode2 != null && !TADetailModel.Current.TaxTraverller1.ZipCode2.ToLower().Contains(TxtPleaseSelectID))
+                        if (TADetailModel.Current.TaxTraverller1.ZipCode != null && !TADetailModel.Current.TaxTraverller1.ZipCode.ToLower().Contains(TxtPleaseSelectID))
                         {
                             // As above, this replaces the shared sub-district's postcode list with
                             // only the saved tax postcode.
                             SelectObjDistrict2.PostCodes = new List<string>();
-                            SelectObjDistrict2.PostCodes.Add(TADetailModel.Current.TaxTraverller1.ZipCode2);
+                            SelectObjDistrict2.PostCodes.Add(TADetailModel.Current.TaxTraverller1.ZipCode);
 
                             PickerAddressZipcode2.ItemsSource = SelectObjDistrict2.PostCodes;
 
-                            PickerAddressZipcode2.SelectedItem = TADetailModel.Current.TaxTraverller1.ZipCode2;
-                            TaxZipCode = TADetailModel.Current.TaxTraverller1.ZipCode2;
+                            PickerAddressZipcode2.SelectedItem = TADetailModel.Current.TaxTraverller1.ZipCode;
+                            TaxZipCode = TADetailModel.Current.TaxTraverller1.ZipCode;
                             SelectObjZipCode2 = true;
                         }
                     }

@@ -24,7 +24,7 @@ namespace BrasaRex.Views.TA
             TxtPersonalBirthdate = obj.Date;
             // The display text and the label use different formatters from the same date.
             TxtPersonalBirthdateDisplay = TxtPersonalBirthdate.ToDateStringFormatDisplayOnlyAD();
-            BOD.lblDateDisplay.Text = TxtPersonalBirthdate.ToDateStringFormat(LabelDateFormat.Default);
+            BOD.lblDateDisplay.Text = TxtPersonalBirthdate.ToDateStringFormat(0);
             ChangeColorButton();
         }
         private void SelectProvince_Tapped(object sender, EventArgs e)

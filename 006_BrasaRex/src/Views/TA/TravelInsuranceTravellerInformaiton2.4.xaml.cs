@@ -27,7 +27,7 @@ namespace BrasaRex.Views.TA
                 local = (sender as Picker) is Picker picker ? picker.SelectedIndex > -1 && picker.SelectedIndex < picker.Items.Count ? Helper.Trim(picker.Items[picker.SelectedIndex]) : "" : "";
                 // The lookup runs by the trimmed display text, so the list items must match the
                 // province names in MasterAddress.Provinces.
-                this.SelectObjProvince = this.GetProvince(this.MasterAddress.Provinces, local, false);
+                this.SelectObjProvince = GetProvince(this.MasterAddress.Provinces, local, false);
             }
             catch (Exception)
             {
@@ -40,14 +40,14 @@ namespace BrasaRex.Views.TA
                 this.PickerAddressProvince.lblDisplayData.Text = local;
                 // The district list must be reloaded before its index is set, or index 0 would
                 // point into the previous province's items.
-                this.LoadPickerOfDistrict(this.PickerAddressAmphur.ctrPicker, this.SelectObjProvince, true);
+                LoadPickerOfDistrict(this.PickerAddressAmphur.ctrPicker, this.SelectObjProvince, true);
                 // Moving to the first item resets the district choice for the new province. If
                 // this changes the index, the district picker's own handler also runs and reloads
                 // the levels below it.
                 this.PickerAddressAmphur.ctrPicker.SelectedIndex = 0;
                 // This loads from SelectObjAmphur as it stands at this point, which is the value
                 // left by the district handler if the step above raised it.
-                this.LoadPickerOfSubDistrict(this.PickerAddressDistrict.ctrPicker, this.SelectObjAmphur, true);
+                LoadPickerOfSubDistrict(this.PickerAddressDistrict.ctrPicker, this.SelectObjAmphur, true);
                 this.PickerAddressDistrict.ctrPicker.SelectedIndex = 0;
                 // The postal code is reset here as well, so no code from the old province stays
                 // shown under a new one.
@@ -72,7 +72,7 @@ namespace BrasaRex.Views.TA
                 local = (sender as Picker) is Picker picker ? picker.SelectedIndex > -1 && picker.SelectedIndex < picker.Items.Count ? Helper.Trim(picker.Items[picker.SelectedIndex]) : "" : "";
                 // If no province has been resolved, this lookup has nothing to search, so
                 // SelectObjAmphur follows from whatever GetDistrict returns for that input.
-                this.SelectObjAmphur = this.GetDistrict(this.SelectObjProvince, local, false);
+                this.SelectObjAmphur = GetDistrict(this.SelectObjProvince, local, false);
             }
             catch (Exception)
             {
@@ -82,7 +82,7 @@ namespace BrasaRex.Views.TA
                 this.PickerAddressAmphur.lblDisplayData.Text = local;
                 // The same reload-then-select order as in the province handler. It keeps the
                 // sub-district items consistent with the newly chosen district.
-                this.LoadPickerOfSubDistrict(this.PickerAddressDistrict.ctrPicker, this.SelectObjAmphur, true);
+                LoadPickerOfSubDistrict(this.PickerAddressDistrict.ctrPicker, this.SelectObjAmphur, true);
                 this.PickerAddressDistrict.ctrPicker.SelectedIndex = 0;
                 this.PickerAddressZipCode.ctrPicker.SelectedIndex = 0;
                 ((VisualElement)this.PickerAddressAmphur).IsEnabled = this.SelectObjProvince != null;
@@ -100,7 +100,7 @@ namespace BrasaRex.Views.TA
             try
             {
                 local = (sender as Picker) is Picker picker ? picker.SelectedIndex > -1 && picker.SelectedIndex < picker.Items.Count ? Helper.Trim(picker.Items[picker.SelectedIndex]) : "" : "";
-                this.SelectObjDistrict = this.GetSubDistrict(this.SelectObjAmphur, local, false);
+                this.SelectObjDistrict = GetSubDistrict(this.SelectObjAmphur, local, false);
             }
             catch (Exception)
             {
@@ -110,7 +110,7 @@ namespace BrasaRex.Views.TA
                 this.PickerAddressDistrict.lblDisplayData.Text = local;
                 // The postal codes come from the resolved sub-district. The zip picker stays
                 // disabled while that sub-district is null.
-                this.LoadPickerOfZipCode(this.PickerAddressZipCode.ctrPicker, this.SelectObjDistrict, true);
+                LoadPickerOfZipCode(this.PickerAddressZipCode.ctrPicker, this.SelectObjDistrict, true);
                 this.PickerAddressZipCode.ctrPicker.SelectedIndex = 0;
                 ((VisualElement)this.PickerAddressAmphur).IsEnabled = this.SelectObjProvince != null;
                 ((VisualElement)this.PickerAddressDistrict).IsEnabled = this.SelectObjAmphur != null;
@@ -155,7 +155,7 @@ namespace BrasaRex.Views.TA
             try
             {
                 local = (sender as Picker) is Picker picker ? picker.SelectedIndex > -1 && picker.SelectedIndex < picker.Items.Count ? Helper.Trim(picker.Items[picker.SelectedIndex]) : "" : "";
-                this.SelectObjProvince2 = this.GetProvince(this.MasterAddress.Provinces, local, false);
+                this.SelectObjProvince2 = GetProvince(this.MasterAddress.Provinces, local, false);
             }
             catch (Exception)
             {
@@ -165,9 +165,9 @@ namespace BrasaRex.Views.TA
                 this.PickerAddressProvince2.lblDisplayData.Text = local;
                 // The same order applies: load the list, then select index 0, then reload the
                 // level below.
-                this.LoadPickerOfDistrict(this.PickerAddressAmphur2.ctrPicker, this.SelectObjProvince2, true);
+                LoadPickerOfDistrict(this.PickerAddressAmphur2.ctrPicker, this.SelectObjProvince2, true);
                 this.PickerAddressAmphur2.ctrPicker.SelectedIndex = 0;
-                this.LoadPickerOfSubDistrict(this.PickerAddressDistrict2.ctrPicker, this.SelectObjAmphur2, true);
+                LoadPickerOfSubDistrict(this.PickerAddressDistrict2.ctrPicker, this.SelectObjAmphur2, true);
                 this.PickerAddressDistrict2.ctrPicker.SelectedIndex = 0;
                 this.PickerAddressZipcode2.ctrPicker.SelectedIndex = 0;
                 ((VisualElement)this.PickerAddressAmphur2).IsEnabled = this.SelectObjProvince2 != null;
@@ -182,7 +182,7 @@ namespace BrasaRex.Views.TA
             try
             {
                 local = (sender as Picker) is Picker picker ? picker.SelectedIndex > -1 && picker.SelectedIndex < picker.Items.Count ? Helper.Trim(picker.Items[picker.SelectedIndex]) : "" : "";
-                this.SelectObjAmphur2 = this.GetDistrict(this.SelectObjProvince2, local, false);
+                this.SelectObjAmphur2 = GetDistrict(this.SelectObjProvince2, local, false);
             }
             catch (Exception)
             {
@@ -190,7 +190,7 @@ namespace BrasaRex.Views.TA
             finally
             {
                 this.PickerAddressAmphur2.lblDisplayData.Text = local;
-                this.LoadPickerOfSubDistrict(this.PickerAddressDistrict2.ctrPicker, this.SelectObjAmphur2, true);
+                LoadPickerOfSubDistrict(this.PickerAddressDistrict2.ctrPicker, this.SelectObjAmphur2, true);
                 this.PickerAddressDistrict2.ctrPicker.SelectedIndex = 0;
                 this.PickerAddressZipcode2.ctrPicker.SelectedIndex = 0;
                 ((VisualElement)this.PickerAddressAmphur2).IsEnabled = this.SelectObjProvince2 != null;
@@ -205,7 +205,7 @@ namespace BrasaRex.Views.TA
             try
             {
                 local = (sender as Picker) is Picker picker ? picker.SelectedIndex > -1 && picker.SelectedIndex < picker.Items.Count ? Helper.Trim(picker.Items[picker.SelectedIndex]) : "" : "";
-                this.SelectObjDistrict2 = this.GetSubDistrict(this.SelectObjAmphur2, local, false);
+                this.SelectObjDistrict2 = GetSubDistrict(this.SelectObjAmphur2, local, false);
             }
             catch (Exception)
             {
@@ -213,7 +213,7 @@ namespace BrasaRex.Views.TA
             finally
             {
                 this.PickerAddressDistrict2.lblDisplayData.Text = local;
-                this.LoadPickerOfZipCode(this.PickerAddressZipcode2.ctrPicker, this.SelectObjDistrict2, true);
+                LoadPickerOfZipCode(this.PickerAddressZipcode2.ctrPicker, this.SelectObjDistrict2, true);
                 this.PickerAddressZipcode2.ctrPicker.SelectedIndex = 0;
                 ((VisualElement)this.PickerAddressAmphur2).IsEnabled = this.SelectObjProvince2 != null;
                 ((VisualElement)this.PickerAddressDistrict2).IsEnabled = this.SelectObjAmphur2 != null;

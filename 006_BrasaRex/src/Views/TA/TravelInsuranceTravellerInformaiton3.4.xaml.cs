@@ -34,7 +34,7 @@ namespace BrasaRex.Views.TA
 
                 // The lookup uses the trimmed display text. If the text has no match, the province
                 // stays null and every list below it stays disabled.
-                SelectObjProvince = GetProvince(MasterAddress.Provinces, PickerString);
+                SelectObjProvince = GetProvince(MasterAddress.Provinces, PickerString, false);
 
                
             }
@@ -47,7 +47,7 @@ namespace BrasaRex.Views.TA
                 // update when the lookup throws. In that case PickerString keeps "" or the last
                 // value read.
                 PickerAddressProvince.lblDisplayData.Text = PickerString;
-                LoadPickerOfDistrict(PickerAddressAmphur.ctrPicker, SelectObjProvince);
+                LoadPickerOfDistrict(PickerAddressAmphur.ctrPicker, SelectObjProvince, true);
 
                 // Changing SelectedIndex raises the district picker's own SelectedIndexChanged,
                 // which sets SelectObjAmphur before the next line uses it. If the index was
@@ -55,7 +55,7 @@ namespace BrasaRex.Views.TA
                 PickerAddressAmphur.ctrPicker.SelectedIndex = 0; //Always goto bof
                 // This must follow the line above so the sub-district list is built from the
                 // district just chosen by the cascaded event.
-                LoadPickerOfSubDistrict(PickerAddressDistrict.ctrPicker, SelectObjAmphur);
+                LoadPickerOfSubDistrict(PickerAddressDistrict.ctrPicker, SelectObjAmphur, true);
 
                 // Resetting to the first entry raises the sub-district handler when the index
                 // changes. That handler refills the postcode list for the new selection.
@@ -85,7 +85,7 @@ namespace BrasaRex.Views.TA
 
                 // The lookup is scoped to the current province, so a district name shared by two
                 // provinces resolves within the one already chosen.
-                SelectObjAmphur = GetDistrict(SelectObjProvince, PickerString);
+                SelectObjAmphur = GetDistrict(SelectObjProvince, PickerString, false);
 
                 
             }
@@ -98,7 +98,7 @@ namespace BrasaRex.Views.TA
 
                 // The province is not touched here. Only the levels below the district are
                 // rebuilt.
-                LoadPickerOfSubDistrict(PickerAddressDistrict.ctrPicker, SelectObjAmphur);
+                LoadPickerOfSubDistrict(PickerAddressDistrict.ctrPicker, SelectObjAmphur, true);
                 PickerAddressDistrict.ctrPicker.SelectedIndex = 0; //Always goto bof
                 PickerAddressZipCode.ctrPicker.SelectedIndex = 0; //Always goto bof
 
@@ -122,7 +122,7 @@ namespace BrasaRex.Views.TA
 
                 // If no district is selected, SelectObjAmphur is null and this lookup depends on
                 // GetSubDistrict handling that. The finally block still runs either way.
-                SelectObjDistrict = GetSubDistrict(SelectObjAmphur, PickerString);
+                SelectObjDistrict = GetSubDistrict(SelectObjAmphur, PickerString, false);
 
                 
             }
@@ -133,7 +133,7 @@ namespace BrasaRex.Views.TA
             {
                 PickerAddressDistrict.lblDisplayData.Text = PickerString;
 
-                LoadPickerOfZipCode(PickerAddressZipCode.ctrPicker, SelectObjDistrict);
+                LoadPickerOfZipCode(PickerAddressZipCode.ctrPicker, SelectObjDistrict, true);
                 PickerAddressZipCode.ctrPicker.SelectedIndex = 0; //Always goto bof
 
                 PickerAddressAmphur.IsEnabled = SelectObjProvince != null;
@@ -188,7 +188,7 @@ namespace BrasaRex.Views.TA
 
                 PickerString = (SelectPicker.SelectedIndex > -1 && SelectPicker.SelectedIndex < SelectPicker.Items.Count) ? DigitalLending.Helper.Trim(SelectPicker.Items[SelectPicker.SelectedIndex]) : "";
 
-                SelectObjProvince2 = GetProvince(MasterAddress.Provinces, PickerString);
+                SelectObjProvince2 = GetProvince(MasterAddress.Provinces, PickerString, false);
 
 
             }
@@ -198,12 +198,12 @@ namespace BrasaRex.Views.TA
             finally
             {
                 PickerAddressProvince2.lblDisplayData.Text = PickerString;
-                LoadPickerOfDistrict(PickerAddressAmphur2.ctrPicker, SelectObjProvince2);
+                LoadPickerOfDistrict(PickerAddressAmphur2.ctrPicker, SelectObjProvince2, true);
 
                 // As with the home address, this reset raises the tax district handler, which sets
                 // SelectObjAmphur2 before the next line reads it.
                 PickerAddressAmphur2.ctrPicker.SelectedIndex = 0; //Always goto bof
-                LoadPickerOfSubDistrict(PickerAddressDistrict2.ctrPicker, SelectObjAmphur2);
+                LoadPickerOfSubDistrict(PickerAddressDistrict2.ctrPicker, SelectObjAmphur2, true);
 
                 PickerAddressDistrict2.ctrPicker.SelectedIndex = 0; //Always goto bof
                 PickerAddressZipcode2.ctrPicker.SelectedIndex = 0; //Always goto bof
@@ -223,7 +223,7 @@ namespace BrasaRex.Views.TA
 
                 PickerString = (SelectPicker.SelectedIndex > -1 && SelectPicker.SelectedIndex < SelectPicker.Items.Count) ? DigitalLending.Helper.Trim(SelectPicker.Items[SelectPicker.SelectedIndex]) : "";
 
-                SelectObjAmphur2 = GetDistrict(SelectObjProvince2, PickerString);
+                SelectObjAmphur2 = GetDistrict(SelectObjProvince2, PickerString, false);
 
 
             }
@@ -234,7 +234,7 @@ namespace BrasaRex.Views.TA
             {
                 PickerAddressAmphur2.lblDisplayData.Text = PickerString;
 
-                LoadPickerOfSubDistrict(PickerAddressDistrict2.ctrPicker, SelectObjAmphur2);
+                LoadPickerOfSubDistrict(PickerAddressDistrict2.ctrPicker, SelectObjAmphur2, true);
                 PickerAddressDistrict2.ctrPicker.SelectedIndex = 0; //Always goto bof
                 PickerAddressZipcode2.ctrPicker.SelectedIndex = 0; //Always goto bof
 
@@ -252,7 +252,7 @@ namespace BrasaRex.Views.TA
                 Picker SelectPicker = sender as Picker;
                 PickerString = (SelectPicker.SelectedIndex > -1 && SelectPicker.SelectedIndex < SelectPicker.Items.Count) ? DigitalLending.Helper.Trim(SelectPicker.Items[SelectPicker.SelectedIndex]) : "";
 
-                SelectObjDistrict2 = GetSubDistrict(SelectObjAmphur2, PickerString);
+                SelectObjDistrict2 = GetSubDistrict(SelectObjAmphur2, PickerString, false);
 
 
             }
@@ -263,7 +263,7 @@ namespace BrasaRex.Views.TA
             {
                 PickerAddressDistrict2.lblDisplayData.Text = PickerString;
 
-                LoadPickerOfZipCode(PickerAddressZipcode2.ctrPicker, SelectObjDistrict2);
+                LoadPickerOfZipCode(PickerAddressZipcode2.ctrPicker, SelectObjDistrict2, true);
                 PickerAddressZipcode2.ctrPicker.SelectedIndex = 0; //Always goto bof
 
                 PickerAddressAmphur2.IsEnabled = SelectObjProvince2 != null;

@@ -72,7 +72,7 @@ namespace BrasaRex.Views.TA
 					// The selection is cleared before the province list is reloaded, so the
 					// district load below starts with no province.
 					SelectObjProvince = null;
-					LoadPickerOfProvince(PickerAddressProvince.ctrPicker, MasterAddress.Provinces, isClear: true);
+					LoadPickerOfProvince(PickerAddressProvince.ctrPicker, MasterAddress.Provinces, isAddPleaseSelect: true);
 					PickerAddressProvince.ctrPicker.SelectedIndexChanged += delegate (object sender, EventArgs e)
 					{
 						string text = "";
@@ -82,7 +82,7 @@ namespace BrasaRex.Views.TA
 							// An out-of-range index, including -1 when nothing is selected, gives
 							// "" instead of throwing.
 							text = ((picker4.SelectedIndex <= -1 || picker4.SelectedIndex >= picker4.Items.Count) ? "" : Helper.Trim(picker4.Items[picker4.SelectedIndex]));
-							SelectObjProvince = GetProvince(MasterAddress.Provinces, text);
+							SelectObjProvince = GetProvince(MasterAddress.Provinces, text, false);
 						}
 						catch (Exception)
 						{
@@ -119,7 +119,7 @@ namespace BrasaRex.Views.TA
 						{
 							Picker picker3 = sender as Picker;
 							text3 = ((picker3.SelectedIndex <= -1 || picker3.SelectedIndex >= picker3.Items.Count) ? "" : Helper.Trim(picker3.Items[picker3.SelectedIndex]));
-							SelectObjAmphur = GetDistrict(SelectObjProvince, text3);
+							SelectObjAmphur = GetDistrict(SelectObjProvince, text3, false);
 						}
 						catch (Exception)
 						{
@@ -145,7 +145,7 @@ namespace BrasaRex.Views.TA
 						{
 							Picker picker2 = sender as Picker;
 							selectedText3 = ((picker2.SelectedIndex <= -1 || picker2.SelectedIndex >= picker2.Items.Count) ? "" : Helper.Trim(picker2.Items[picker2.SelectedIndex]));
-							SelectObjDistrict = GetSubDistrict(SelectObjAmphur, selectedText3);
+							SelectObjDistrict = GetSubDistrict(SelectObjAmphur, selectedText3, false);
 						}
 						catch (Exception)
 						{
@@ -200,7 +200,7 @@ namespace BrasaRex.Views.TA
 					// The tax address (suffix 2) repeats the home-address cascade on its own
 					// pickers and selection objects. The two addresses never share state.
 					SelectObjProvince2 = null;
-					LoadPickerOfProvince(PickerAddressProvince2.ctrPicker, MasterAddress.Provinces, isClear: true);
+					LoadPickerOfProvince(PickerAddressProvince2.ctrPicker, MasterAddress.Provinces, isAddPleaseSelect: true);
 					PickerAddressProvince2.ctrPicker.SelectedIndexChanged += delegate (object sender, EventArgs e)
 					{
 						string text2 = "";
@@ -208,7 +208,7 @@ namespace BrasaRex.Views.TA
 						{
 							Picker picker6 = sender as Picker;
 							text2 = ((picker6.SelectedIndex <= -1 || picker6.SelectedIndex >= picker6.Items.Count) ? "" : Helper.Trim(picker6.Items[picker6.SelectedIndex]));
-							SelectObjProvince2 = GetProvince(MasterAddress.Provinces, text2);
+							SelectObjProvince2 = GetProvince(MasterAddress.Provinces, text2, false);
 						}
 						catch (Exception)
 						{
@@ -236,7 +236,7 @@ namespace BrasaRex.Views.TA
 						{
 							Picker picker5 = sender as Picker;
 							selectedText2 = ((picker5.SelectedIndex <= -1 || picker5.SelectedIndex >= picker5.Items.Count) ? "" : Helper.Trim(picker5.Items[picker5.SelectedIndex]));
-							SelectObjAmphur2 = GetDistrict(SelectObjProvince2, selectedText2);
+							SelectObjAmphur2 = GetDistrict(SelectObjProvince2, selectedText2, false);
 						}
 						catch (Exception)
 						{
@@ -262,7 +262,7 @@ namespace BrasaRex.Views.TA
 						{
 							Picker picker4 = sender as Picker;
 							selectedText = ((picker4.SelectedIndex <= -1 || picker4.SelectedIndex >= picker4.Items.Count) ? "" : Helper.Trim(picker4.Items[picker4.SelectedIndex]));
-							SelectObjDistrict2 = GetSubDistrict(SelectObjAmphur2, selectedText);
+							SelectObjDistrict2 = GetSubDistrict(SelectObjAmphur2, selectedText, false);
 						}
 						catch (Exception)
 						{

@@ -105,11 +105,11 @@ namespace BrasaRex.Views.TermandConditions
             // confirm checkbox is used, and WebView1 otherwise.
             if (isUseRemaskConfirm)
             {
-                _ = callback.OnLoadPage(this, WebView2);
+                callback.OnLoadPage(this, WebView2);
             }
             else
             {
-                _ = callback.OnLoadPage(this, WebView1);
+                callback.OnLoadPage(this, WebView1);
             }
 
             // With the remark checkbox, this starts false so Agree stays disabled until it is

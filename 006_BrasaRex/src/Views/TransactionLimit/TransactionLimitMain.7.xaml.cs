@@ -89,7 +89,7 @@ namespace BrasaRex.Views.TransactionLimit
                             {
                                 Device.BeginInvokeOnMainThread(async () =>
                                 {
-                                    await ErrorUtils.ShowErrorDialog(this, (Page)this, otp);
+                                    await ErrorUtils.ShowErrorDialog(this, otp);
                                 });
 
                                 
@@ -181,7 +181,7 @@ namespace BrasaRex.Views.TransactionLimit
                             {
                                 Device.BeginInvokeOnMainThread(async () =>
                                 {
-                                    await ErrorUtils.ShowErrorDialog(this, (Page)this, otp);
+                                    await ErrorUtils.ShowErrorDialog(this, otp);
                                 });
 
                                 
@@ -265,7 +265,7 @@ namespace BrasaRex.Views.TransactionLimit
                             {
                                 Device.BeginInvokeOnMainThread(async () =>
                                 {
-                                    await ErrorUtils.ShowErrorDialog(this, (Page)this, otp);
+                                    await ErrorUtils.ShowErrorDialog(this, otp);
                                 });
 
                                 
@@ -350,7 +350,7 @@ namespace BrasaRex.Views.TransactionLimit
                             {
                                 Device.BeginInvokeOnMainThread(async () =>
                                 {
-                                    await ErrorUtils.ShowErrorDialog(this, (Page)this, otp);
+                                    await ErrorUtils.ShowErrorDialog(this, otp);
                                 });
 
                                 

@@ -94,7 +94,7 @@ namespace BrasaRex.Views.TransactionLimit
                                          var confirmLogout = await DisplayAlert(StringResources.UserProfileResources_MainPage_confirm_logout_return_user_title_subMenu, StringResources.UserProfileResources_MainPage_confirm_logout_return_user_desc_subMenu, StringResources.button_ok, StringResources.button_Cancel);
                                          if (confirmLogout)
                                          {
-                                             await NavigationUtils.PushPageWithoutTabBar(this, new SubMenuPage(ProcessMode.UserProfile_UnlockOTP, true, null, true));
+                                             await NavigationUtils.PushPageWithoutTabBar(this, new SubMenuPage(ProcessMode.UserProfile_UnlockOTP, new UserProfile.UnlockOTPMenuCallBack(1)));
                                          }
                                      }, null,
                                     StringResources.UserProfileResources_MainPage_confirm_logout_return_user_confirm_button);
@@ -176,7 +176,7 @@ namespace BrasaRex.Views.TransactionLimit
                                           var result = await DisplayAlert(StringResources.UserProfileResources_MainPage_confirm_logout_return_user_title_subMenu, StringResources.UserProfileResources_MainPage_confirm_logout_return_user_desc_subMenu, StringResources.button_ok, StringResources.button_Cancel);
                                           if (result)
                                           {
-                                              await NavigationUtils.PushPageWithoutTabBar(this, new SubMenuPage(ProcessMode.UserProfile_UnlockOTP, true, null, true));
+                                              await NavigationUtils.PushPageWithoutTabBar(this, new SubMenuPage(ProcessMode.UserProfile_UnlockOTP, new UserProfile.UnlockOTPMenuCallBack(1)));
                                           }
                                       }, null,
                                     StringResources.UserProfileResources_MainPage_confirm_logout_return_user_confirm_button);
@@ -257,7 +257,7 @@ namespace BrasaRex.Views.TransactionLimit
                                          var confirmLogout = await DisplayAlert(StringResources.UserProfileResources_MainPage_confirm_logout_return_user_title_subMenu, StringResources.UserProfileResources_MainPage_confirm_logout_return_user_desc_subMenu, StringResources.button_ok, StringResources.button_Cancel);
                                          if (confirmLogout)
                                          {
-                                             await NavigationUtils.PushPageWithoutTabBar(this, new SubMenuPage(ProcessMode.UserProfile_UnlockOTP, true, null, true));
+                                             await NavigationUtils.PushPageWithoutTabBar(this, new SubMenuPage(ProcessMode.UserProfile_UnlockOTP, new UserProfile.UnlockOTPMenuCallBack(1)));
                                          }
                                      }, null,
                                     StringResources.UserProfileResources_MainPage_confirm_logout_return_user_confirm_button);
@@ -329,7 +329,7 @@ namespace BrasaRex.Views.TransactionLimit
                                           var result = await DisplayAlert(StringResources.UserProfileResources_MainPage_confirm_logout_return_user_title_subMenu, StringResources.UserProfileResources_MainPage_confirm_logout_return_user_desc_subMenu, StringResources.button_ok, StringResources.button_Cancel);
                                           if (result)
                                           {
-                                              await NavigationUtils.PushPageWithoutTabBar(this, new SubMenuPage(ProcessMode.UserProfile_UnlockOTP, true, null, true));
+                                              await NavigationUtils.PushPageWithoutTabBar(this, new SubMenuPage(ProcessMode.UserProfile_UnlockOTP, new UserProfile.UnlockOTPMenuCallBack(1)));
                                           }
                                       }, null,
                                     StringResources.UserProfileResources_MainPage_confirm_logout_return_user_confirm_button);

@@ -48,7 +48,7 @@ namespace BrasaRex.Views.Transfer
         public View CreateToAccountSelectionView(IAccountSelectionViewCallback callback, object selectedAccount = null)
         {
 			// The view is kept in a field as well as returned. selectedAccount is ignored.
-			ownAccountSelectionView = new OwnAccountSelectionView(callback, VALNETIXAccounts: false, ToAccounts: true, ToVALNETIXAccount: false, ToVALNETIXNominee: false);
+			ownAccountSelectionView = new OwnAccountSelectionView(callback, onlyCasa: false, onlySaving: true, ignoreEmpty: false, listV2: false);
 			return ownAccountSelectionView;
 		}
 
@@ -110,7 +110,7 @@ namespace BrasaRex.Views.Transfer
 			Task.Run(async () =>
 			{
 				TransactionEntity response = await PrinoMex.Current.Connection.PreTransfer(TransactionType.LoanWithDraw, recurringType, startDate, endDate,
-					SourceAccount.AccNo, TargetAccount.BankCode, TargetAccount.AccNo, "", Convert.ToDecimal(amount), note, Convert.ToDecimal(0),Convert.ToDecimal(0));
+					SourceAccount.AccNo, TargetAccount.BankCode, TargetAccount.AccNo, "", Convert.ToDecimal(amount), note, 0, 0);
 				
 
 				// UI work goes back to the main thread. The waiting sign is removed before the

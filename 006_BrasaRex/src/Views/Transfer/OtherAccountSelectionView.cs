@@ -48,7 +48,7 @@ namespace BrasaRex.Views.Transfer
                 SeparatorVisibility = SeparatorVisibility.None,
                 ItemTemplate = new DataTemplate(() =>
                 {
-                    return new AccountSelectionRowViewCell(showAccType: false);
+                    return new AccountSelectionRowViewCell(isMaskAccount: false);
                 }),
             };
             // The payee list fills the layout. The form lives in its header, so the form scrolls

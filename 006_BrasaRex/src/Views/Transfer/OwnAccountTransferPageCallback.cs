@@ -45,9 +45,9 @@ namespace BrasaRex.Views.Transfer {
         public View CreateToAccountSelectionView(IAccountSelectionViewCallback callback, object selectedAccount = null) {
             ownAccountSelectionView = new OwnAccountSelectionView(
                 callback: callback,
-                transferOwn: false,
-                showBillPayment: false,
-                includingEWallet: false,
+                onlyCasa: false,
+                onlySaving: false,
+                ignoreEmpty: false,
                 listV2: _listV2Mode);
             // The target list is told the current source, which is null when no source has been
             // picked yet.

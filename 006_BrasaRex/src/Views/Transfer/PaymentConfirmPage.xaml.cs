@@ -530,7 +530,7 @@ namespace BrasaRex.Views.Transfer
             // destination name with a fixed label, whatever the biller.
             ToAccNoMask = (transaction.TransactionType == TransactionType.ApplyTravelInsurance) ? TADetailModel.Current.Planname : ToAccNoMask;
             toAccountName = (transaction.TransactionType == TransactionType.ApplyTravelInsurance) ? TAResources.Insurance : toAccountName;
-            var customField2 = new SYRORELConfirmView(toAccountImageSource, TransferResources.confirm_label_to, toAccountName, new string[] { ToAccNoMask }, 0, bottomDivider: true);
+            var customField2 = new SYRORELConfirmView(toAccountImageSource, TransferResources.confirm_label_to, toAccountName, new string[] { ToAccNoMask }, 0);
 
             // The from and to rows are wrapped in one arrow control, so they always form the first
             // entry in the list.
@@ -540,7 +540,7 @@ namespace BrasaRex.Views.Transfer
             // other flows show references, then special fields, then amount.
             if (_transaction.IsEasyPass == true)
             {
-                MainLayout.Children.Add(new SYRORELConfirmView(ImageSource.FromResource("BrasaRex.Images.Common.transfer_confamount.png"), TransferResources.confirm_label_amount, amountConfirm, transferFeeConfirms.ToArray(), textColor: amountConfirmTextColor));
+                MainLayout.Children.Add(new SYRORELConfirmView(ImageSource.FromResource("BrasaRex.Images.Common.transfer_confamount.png"), TransferResources.confirm_label_amount, amountConfirm, transferFeeConfirms.ToArray(), detailTextColor: amountConfirmTextColor));
                 CreateSYRORELConfirmViewSpecialField(null, specialField2LabelResult, specialField2DataResult);
                 CreateSYRORELConfirmViewSpecialField(ImageSource.FromResource("BrasaRex.Images.Common.transfer_confref.png"), specialField3LabelResult, specialField3DataResult);
                 CreateSYRORELConfirmViewSpecialField(ImageSource.FromResource("BrasaRex.Images.Common.transfer_confref.png"), specialField4LabelResult, specialField4DataResult);
@@ -613,7 +613,7 @@ namespace BrasaRex.Views.Transfer
                     MainLayout.Children.Add(new SYRORELConfirmView(null, specialField5LabelResult, specialField5DataResult));
                 }
 
-                MainLayout.Children.Add(new SYRORELConfirmView(ImageSource.FromResource("BrasaRex.Images.Common.transfer_confamount.png"), TransferResources.confirm_label_amount, amountConfirm, transferFeeConfirms.ToArray(), textColor: amountConfirmTextColor));
+                MainLayout.Children.Add(new SYRORELConfirmView(ImageSource.FromResource("BrasaRex.Images.Common.transfer_confamount.png"), TransferResources.confirm_label_amount, amountConfirm, transferFeeConfirms.ToArray(), detailTextColor: amountConfirmTextColor));
             }
 
             // All

@@ -138,13 +138,13 @@ namespace BrasaRex.Views.Transfer
                         // non-empty Ref2 is shown.
                         if (this.tranEntity.EDonation != true || this.tranEntity.Ref2 != "0")
                         {
-                            ConfirmLayout.Children.Add(new Custom.SYRORELConfirmView(null, TransferResources.scantopay_ref2, this.tranEntity.Ref2, desiredHeight: 5));
+                            ConfirmLayout.Children.Add(new Custom.SYRORELConfirmView(null, TransferResources.scantopay_ref2, this.tranEntity.Ref2, marginTop: 5));
                         }
                     }
 
                     // The fee row always appears, formatted to two decimals with a leading plus
                     // sign and the THB unit.
-                    ConfirmLayout.Children.Add(new Custom.SYRORELConfirmView(ImageSource.FromResource("BrasaRex.Images.Common.transfer_confamount.png"), TransferResources.scantopay_Fee, $"+{String.Format("{0:N2}", this.tranEntity.TransferFee)} THB", desiredHeight: 10));
+                    ConfirmLayout.Children.Add(new Custom.SYRORELConfirmView(ImageSource.FromResource("BrasaRex.Images.Common.transfer_confamount.png"), TransferResources.scantopay_Fee, $"+{String.Format("{0:N2}", this.tranEntity.TransferFee)} THB", marginTop: 10));
 
                     UpdateFromAccountDisplay();
                     UpdateToAccountDisplay();

@@ -9,7 +9,7 @@ namespace BrasaRex.Views.Transfer
     /// </summary>
     public partial class TransferResultPage : ContentPage
     {
-        private object _sourceData;
+        internal object _sourceData;
         internal TransactionEntity _transaction;
         private BillerEntity _biller;
         private bool _isFavorite;
@@ -22,7 +22,7 @@ namespace BrasaRex.Views.Transfer
         private bool isLoadAppearing;
 
         private bool saving;
-        private bool saved;
+        internal bool saved;
         private bool manualSaved;
         private string savedPath;
 

@@ -449,7 +449,7 @@ namespace BrasaRex.Views.Transfer
                 else
                 {
                     string name = _transaction.ToAccNameEN.IsNullOrEmpty() ? _transaction.ToAccNameTH : _transaction.ToAccNameEN;
-                    favTransfer = await PrinoMex.Current.Connection.AddFavoriteTransfer(_transaction.ToBankCode, _transaction.ToAccNo, name);
+                    favTransfer = await PrinoMex.Current.Connection.AddFavoriteTransfer(_transaction.ToBankCode, _transaction.ToAccNo, name, null, null, false);
                 }
 
 				// The PromptPay branch may leave favTransfer null when the call returns null, so

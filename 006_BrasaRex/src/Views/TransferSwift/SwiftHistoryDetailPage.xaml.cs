@@ -44,14 +44,14 @@ namespace BrasaRex.Views.TransferSwift
                 NavigationPage.SetHasNavigationBar(this, false);
                 // The sender line shows the account nickname and falls back to SenderName when the
                 // nickname is null, empty or whitespace.
-                SYRORELConfirmView FromView = new SYRORELConfirmView(
+                BrasaRex.Views.Custom.SYRORELConfirmView FromView = new BrasaRex.Views.Custom.SYRORELConfirmView(
                                         "025".GetImageFromBankCode(),
                                         TransferResources.history_detail_from,
                                         vm.Info.FrAccNickName.IsNullOrEmptyOrWhiteSpace() ? vm.Info.SenderName : vm.Info.FrAccNickName,
                                         new string[] { vm.Info.SenderAccNo.GetTypeMaskAccount() });
                 ImageSource ConfirmArrow = ImageSource.FromResource(TransferSwiftResources.swift_beneficiary_icon);
                 string toBankAccNoDisplay = vm.Info.BeneficiaryAccNo;
-                SYRORELConfirmView ToView = new SYRORELConfirmView(
+                BrasaRex.Views.Custom.SYRORELConfirmView ToView = new BrasaRex.Views.Custom.SYRORELConfirmView(
                                     ConfirmArrow,
                                     TransferResources.history_detail_to,
                                     vm.Info.ToBankName == "Others" && !vm.Info.SpecifyOtherToBankName.IsNullOrEmptyOrWhiteSpace() ? vm.Info.SpecifyOtherToBankName : vm.Info.ToBankName,
@@ -104,13 +104,13 @@ namespace BrasaRex.Views.TransferSwift
                     });
                 this.MainContent.Children.Add(senderInfo);
 
-                SYRORELConfirmView ConfRefNoView = new SYRORELConfirmView(
+                BrasaRex.Views.Custom.SYRORELConfirmView ConfRefNoView = new BrasaRex.Views.Custom.SYRORELConfirmView(
                                         ImageSource.FromResource("BrasaRex.Images.Common.transfer_confrefno.png"),
                                         TransferResources.history_detail_ref_no,
                                         vm.Info.TransferRefNo);
                 this.MainContent.Children.Add(ConfRefNoView);
 
-                SYRORELConfirmView ConfTxnDateView = new SYRORELConfirmView(
+                BrasaRex.Views.Custom.SYRORELConfirmView ConfTxnDateView = new BrasaRex.Views.Custom.SYRORELConfirmView(
                                         ImageSource.FromResource("BrasaRex.Images.Common.transfer_confdate.png"),
                                         TransferResources.history_detail_transaction_dete,
                                         vm.Info.TransactionDateTime.ToDateTimeStringFormat(true, false));
@@ -120,7 +120,7 @@ namespace BrasaRex.Views.TransferSwift
                 // is none.
                 if (!ExtentionStaticClass.IsNullOrEmpty(vm.Info.TransferMemo))
                 {
-                    SYRORELConfirmView ConfMemoView = new SYRORELConfirmView(
+                    BrasaRex.Views.Custom.SYRORELConfirmView ConfMemoView = new BrasaRex.Views.Custom.SYRORELConfirmView(
                                             ImageSource.FromResource("BrasaRex.Images.Common.transfer_ConfNote.png"),
                                             TransferResources.history_detail_note,
                                             vm.Info.TransferMemo);
@@ -128,7 +128,7 @@ namespace BrasaRex.Views.TransferSwift
                 }
 
 				
-				SYRORELConfirmView ConfChannelView = new SYRORELConfirmView(
+				BrasaRex.Views.Custom.SYRORELConfirmView ConfChannelView = new BrasaRex.Views.Custom.SYRORELConfirmView(
                                         ImageSource.FromResource("BrasaRex.Images.Common.transfer_confchannel.png"),
                                         TransferResources.history_detail_channel,
                                         vm.Info.ChannelDisplay,

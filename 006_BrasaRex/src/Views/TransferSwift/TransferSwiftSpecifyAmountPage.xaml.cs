@@ -482,7 +482,7 @@ namespace BrasaRex.Views.TransferSwift
                     {
                         if (ExtentionStaticClass.IsNullOrEmptyOrWhiteSpace(vm.Info.ToBankName) && !VostroBankView.IsVisible)
                         {
-                            ToBankNameEntry.ModeLineColor = redColor;
+                            ToBankNameEntry.ModeLineColor = BrasaRex.Views.Custom.ColorLineEntry.Red;
                         }
                         else if (ExtentionStaticClass.IsNullOrEmptyOrWhiteSpace(vm.Info.ToBankName) && VostroBankView.IsVisible)
                         {
@@ -490,20 +490,20 @@ namespace BrasaRex.Views.TransferSwift
                         }
                         else if (VostroBankView.IsVisible && vm.Info.ToBankName == "Others" && ExtentionStaticClass.IsNullOrEmptyOrWhiteSpace(vm.Info.SpecifyOtherToBankName))
                         {
-                            OtherBankNameEntry.ModeLineColor = redColor;
+                            OtherBankNameEntry.ModeLineColor = BrasaRex.Views.Custom.ColorLineEntry.Red;
                         }
 
                             if (ExtentionStaticClass.IsNullOrEmptyOrWhiteSpace(vm.Info.BeneficiaryAccNo))
                         {
-                            ToBankNoEntry.ModeLineColor = redColor;
+                            ToBankNoEntry.ModeLineColor = BrasaRex.Views.Custom.ColorLineEntry.Red;
                         }
                         if (ExtentionStaticClass.IsNullOrEmptyOrWhiteSpace(vm.Info.ToBankCode))
                         {
-                            ToBankCodeEntry.ModeLineColor = redColor;
+                            ToBankCodeEntry.ModeLineColor = BrasaRex.Views.Custom.ColorLineEntry.Red;
                         }
                         if (ExtentionStaticClass.IsNullOrEmptyOrWhiteSpace(vm.Info.ToBankAddress))
                         {
-                            ToBankAddressEntry.ModeLineColor = redColor;
+                            ToBankAddressEntry.ModeLineColor = BrasaRex.Views.Custom.ColorLineEntry.Red;
                         }
 
                         if (ExtentionStaticClass.IsNullOrEmptyOrWhiteSpace(vm.Info.ToBankCountry) || ExtentionStaticClass.IsNullOrEmptyOrWhiteSpace(vm.Info.BankCountryCode))

@@ -86,7 +86,7 @@ namespace BrasaRex.Views.TravelCard
             // "1,234.50 THB".
             string value = $"{transaction.Amount:N2}" + " THB";
             string title = TransferResources.confirm_label_amount;
-            MainLayout.Children.Add(new SYRORELConfirmView(ImageSource.FromResource("BrasaRex.Images.Common.transfer_confamount.png"), title, value, extraNote.ToArray(), titleColor: color));
+            MainLayout.Children.Add(new SYRORELConfirmView(ImageSource.FromResource("BrasaRex.Images.Common.transfer_confamount.png"), title, value, extraNote.ToArray(), detailTextColor: color));
         }
         private void AddExtraNote(decimal? transferFee)
         {
@@ -127,8 +127,8 @@ namespace BrasaRex.Views.TravelCard
             {
                 MyOTPCallback myOTPCallback = new MyOTPCallback(_transaction, _customerInfo, _fromAccount);
 
-                var page = new ConfirmOTPNewPage(ButtonName: StringResources.button_back, HeaderList: StringResources.OTPPage_header_page, ReferenceNo: otpResult.ResultValue,
-                OTPCallbackNew: myOTPCallback, OTPFlow: SyrorelOTPBox.OTPFlow.Normal);
+                var page = new ConfirmOTPNewPage(backButtonLabel: StringResources.button_back, titlePageHeader: StringResources.OTPPage_header_page, otpReference: otpResult.ResultValue,
+                callback: myOTPCallback, mode: SyrorelOTPBox.OTPFlow.Normal);
                 await NavigationUtils.PushPageWithTabBar(this, page);
             }
             else

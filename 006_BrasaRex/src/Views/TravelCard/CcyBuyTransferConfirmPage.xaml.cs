@@ -58,14 +58,14 @@ namespace BrasaRex.Views.TravelCard
 
             var fromAccLabel = TransferResources.confirm_label_from;
             var viewFrom = new SYRORELConfirmView(AccountUtils.GetCircleAccountImage(fromAccount), fromAccLabel
-                                    , fromAccountName, new string[] { AccountUtils.GetTypeMaskAccount(fromAccount.AccNo) }, verticalOptions: 0, isAccount: true);
+                                    , fromAccountName, new string[] { AccountUtils.GetTypeMaskAccount(fromAccount.AccNo) }, marginTop: 0);
 
             var toAccLabel = BrasaRex.Resources.TransferResources.confirm_label_transfer_to;
 
             var viewTo = new SYRORELConfirmView(arrowImgSrc, toAccLabel, AccountUtils.GetTypeMaskAccount(toAccountName),
                                             new string[] { !PrinoMex.Current.IsEntryNo
                                                 ? AccountUtils.GetTypeMaskAccount(cardNo, cardNo.GetValueOrDefault("").Length == 15)
-                                                : AccountUtils.GetDisplayAccountNo(cardNo, cardNo.GetValueOrDefault("").Length == 15)}, verticalOptions: 0, offsetY: -10, isAccount: true);
+                                                : AccountUtils.GetDisplayAccountNo(cardNo, cardNo.GetValueOrDefault("").Length == 15)}, marginTop: 0);
 
             this.MainLayout.Children.Add(new SYRORELConfirmArrow(viewFrom, viewTo, 0, 15));
         }
@@ -148,7 +148,7 @@ namespace BrasaRex.Views.TravelCard
                 var callback = new BuyPINCallback(_response, _fromAccount);
                 string brasaRexRef = _response.SyrorelRefCode;
  
-                if (response.ConfirmFlow == ConfirmFlows.NoPin)
+                if (response.ConfirmFlow == -1)
                 {
                     // NoPin flow: the purchase is completed with an empty first argument, since no
                     // PIN or OTP was collected.
@@ -188,7 +188,7 @@ namespace BrasaRex.Views.TravelCard
 
                     // Any flow other than NoPin and Pin falls through to the normal OTP mode and
                     // header.
-                    if (response.ConfirmFlow == ConfirmFlows.Pin)
+                    if (response.ConfirmFlow == 1)
                     {
                         otpMode = Views.Custom.SyrorelOTPBox.OTPFlow.PIN;
                         headerText = StringResources.OTPBox_Pin;

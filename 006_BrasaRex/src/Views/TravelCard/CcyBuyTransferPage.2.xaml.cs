@@ -286,8 +286,9 @@ namespace BrasaRex.Views.TravelCard
 
                 if (ToAccountSelectionView != null)
                 {
+                    // ClearValue empties the amount entries (SelectionAmountView has no
+                    // AmountTextBox).
                     ((SelectionAmountView)ToAccountSelectionView).ClearValue();
-                    ((SelectionAmountView)ToAccountSelectionView).AmountTextBox.Text = "";
                 }
 
                 if (_currentState == TransferPageState.SelectToAccount)

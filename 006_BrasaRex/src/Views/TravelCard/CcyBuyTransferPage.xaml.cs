@@ -555,17 +555,12 @@ namespace BrasaRex.Views.TravelCard
                         ConfirmLayout.Children.Add(
                             new SYRORELConfirmView
                             (
-                                backgroundImage: ImageSource.FromResource("BrasaRex.Images.Common.transfer_confref.png"),
-                                title: TransferResources.scantopay_ref1,
-                                value: tranEntity.Ref1,
-                                badges: null,
-                                titleMarginTop: 15,
-                                valueMarginTop: 0,
-                                valueIsBold: false,
-                                customValueColor: null,
-                                canTapValue: false,
-                                imageOffset: 3
-                            )
+                                imgPath: ImageSource.FromResource("BrasaRex.Images.Common.transfer_confref.png"),
+                                txtHeaderData: TransferResources.scantopay_ref1,
+                                txtData: tranEntity.Ref1,
+                                detail: null,
+                                marginTop: 15,
+                                detailTextColor: null)
                         );
                     }
 
@@ -578,17 +573,12 @@ namespace BrasaRex.Views.TravelCard
                             ConfirmLayout.Children.Add(
                                 new SYRORELConfirmView
                                 (
-                                    backgroundImage: null,
-                                    title: TransferResources.scantopay_ref2,
-                                    value: tranEntity.Ref2,
-                                    badges: null,
-                                    titleMarginTop: 5,
-                                    valueMarginTop: 0,
-                                    valueIsBold: false,
-                                    customValueColor: null,
-                                    canTapValue: false,
-                                    imageOffset: 3
-                                )
+                                    imgPath: null,
+                                    txtHeaderData: TransferResources.scantopay_ref2,
+                                    txtData: tranEntity.Ref2,
+                                    detail: null,
+                                    marginTop: 5,
+                                    detailTextColor: null)
                             );
                         }
                     }                    
@@ -597,17 +587,12 @@ namespace BrasaRex.Views.TravelCard
                     ConfirmLayout.Children.Add(
                             new SYRORELConfirmView
                             (                            
-                                backgroundImage: ImageSource.FromResource("BrasaRex.Images.Common.transfer_confamount.png"),
-                                title: TransferResources.scantopay_Fee,
-                                value: String.Format("+{0} THB", String.Format("{0:N2}", tranEntity.TransferFee)),
-                                badges: null,                               
-                                titleMarginTop: 10,
-                                valueMarginTop: 0,
-                                valueIsBold: false,
-                                customValueColor: null,
-                                canTapValue: false,
-                                imageOffset: 3
-                            )
+                                imgPath: ImageSource.FromResource("BrasaRex.Images.Common.transfer_confamount.png"),
+                                txtHeaderData: TransferResources.scantopay_Fee,
+                                txtData: String.Format("+{0} THB", String.Format("{0:N2}", tranEntity.TransferFee)),
+                                detail: null,                               
+                                marginTop: 10,
+                                detailTextColor: null)
                         );                                    
 
                     UpdateFromAccountDisplay();

@@ -178,7 +178,7 @@ namespace BrasaRex.Views.TravelCard
         public void AddAmountRow(string txtHeaderData , string txtData, string[] detail = null, Color? detailTextColor = null)
         {
             MainContent.Children.Add(new ResultAmountView(txtHeaderData , txtData, detail, detailTextColor : detailTextColor ));
-            ReceiptMainContent.Children.Add(new ReceiptAmountView(txtHeaderData, txtData, detail, detailTextColor: detailTextColor, addScreen : false));
+            ReceiptMainContent.Children.Add(new ReceiptAmountView(txtHeaderData, txtData, detail, detailTextColor: detailTextColor));
         }
 
         public void SetFromAccountData(string label, string accName, string accNo, ImageSource imageSource)
@@ -228,7 +228,7 @@ namespace BrasaRex.Views.TravelCard
             {
                 // Single-value receipt rows are built with addScreen and addReceipt both false.
                 if (addReceipt)
-                    ReceiptMainContent.Children.Add(new SyrorelReceiptView(txtHeaderData, txtData, detailMask, addScreen : false, addReceipt : false));
+                    ReceiptMainContent.Children.Add(new SyrorelReceiptView(txtHeaderData, txtData, detailMask));
             }
         }
 

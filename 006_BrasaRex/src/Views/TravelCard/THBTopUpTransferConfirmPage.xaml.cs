@@ -109,7 +109,7 @@ namespace BrasaRex.Views.TravelCard
 				ImageSource.FromResource("BrasaRex.Images.Common.transfer_confamount.png"),
 				TransferResources.confirm_label_amount,
 				amount, serviceFeeList.ToArray(),
-				serviceFeeColor: serviceFeeLabelColor
+				detailTextColor: serviceFeeLabelColor
 			));
 		}
 

@@ -37,23 +37,23 @@ namespace BrasaRex.Views.TravelCard
 			AddFeeDetail(response);
 
 			MainLayout.Children.Add(new SYRORELConfirmView(
-				image: ImageSource.FromResource("BrasaRex.Images.Common.transfer_confrefno.png"),
-				header: TransferResources.confirm_label_refno,
-				body: response.SyrorelRefCode));
+				imgPath: ImageSource.FromResource("BrasaRex.Images.Common.transfer_confrefno.png"),
+				txtHeaderData: TransferResources.confirm_label_refno,
+				txtData: response.SyrorelRefCode));
 
 			string transDateTime = response.TransactionDateTime.ToDateTimeStringFormat(true, false, 0, false);
 			MainLayout.Children.Add(new SYRORELConfirmView(
-				image: ImageSource.FromResource("BrasaRex.Images.Common.transfer_confdate.png"),
-				header: TransferResources.confirm_label_transaction_date,
-				body: transDateTime));
+				imgPath: ImageSource.FromResource("BrasaRex.Images.Common.transfer_confdate.png"),
+				txtHeaderData: TransferResources.confirm_label_transaction_date,
+				txtData: transDateTime));
 
 			// The note row is added only when the note is non-empty.
 			if (!string.IsNullOrEmpty(response.Note))
 			{
 				MainLayout.Children.Add(new SYRORELConfirmView(
-					image: ImageSource.FromResource("BrasaRex.Images.Common.transfer_ConfNote.png"),
-					header: TransferResources.confirm_label_note,
-					body: response.Note));
+					imgPath: ImageSource.FromResource("BrasaRex.Images.Common.transfer_ConfNote.png"),
+					txtHeaderData: TransferResources.confirm_label_note,
+					txtData: response.Note));
 			}
 		}
 
@@ -113,11 +113,11 @@ namespace BrasaRex.Views.TravelCard
 				additionalFreeColor = (Color)Application.Current.Resources["StrawberryColor"];
 
 			MainLayout.Children.Add(new SYRORELConfirmView(
-					image: ImageSource.FromResource("BrasaRex.Images.Common.transfer_confamount.png"),
-					header: label,
-					body: amountText,
-					bodyAdditional: bodyAdditional.ToArray(),
-					bodyAdditionalColor: additionalFreeColor));
+					imgPath: ImageSource.FromResource("BrasaRex.Images.Common.transfer_confamount.png"),
+					txtHeaderData: label,
+					txtData: amountText,
+					detail: bodyAdditional.ToArray(),
+					detailTextColor: additionalFreeColor));
 		}
 
 		private bool isProcessing = false;
@@ -187,11 +187,11 @@ namespace BrasaRex.Views.TravelCard
 					}
 
 					var confirmOTPNewPage = new ConfirmOTPNewPage(
-						backButtonText: StringResources.button_back,
-						headerText: headerText,
-						refcode: refcode,
-						pinCallback: pinCallback,
-						otpFlow: flowType);
+						backButtonLabel: StringResources.button_back,
+						titlePageHeader: headerText,
+						otpReference: refcode,
+						callback: pinCallback,
+						mode: flowType);
 
 					await NavigationUtils.PushPageWithTabBar(this, confirmOTPNewPage);
 				}

@@ -53,7 +53,7 @@ namespace BrasaRex.Views.TravelCard
 
 			//Label ConsentBody
 			var consentBody = isThaiLanguage ? consentResult.ConsentBodyTH : consentResult.ConsentBodyEN;
-			AddContentWithCustomTag(contentLayout, consentBody, defaultMargin: new Thickness(20, 7, 20, 7), automationIdPrefix: "lblConsentBody");
+			AddContentWithCustomTag(contentLayout, consentBody, fontType: SpanFontType.ThongTerm, labelGroupMargin: new Thickness(20, 7, 20, 7), automationIdPrefix: "lblConsentBody");
 
 			// ConsentGroup
 			if (consentResult.ConsentGroup != null)
@@ -65,12 +65,12 @@ namespace BrasaRex.Views.TravelCard
 				{
 					//Label Group Header
 					string groupHeader = !isThaiLanguage ? group?.GroupHeaderEN : group?.GroupHeaderTH;
-					AddContentWithCustomTag(contentLayout, groupHeader, defaultMargin: new Thickness(20, 7, 20, 7),
+					AddContentWithCustomTag(contentLayout, groupHeader, fontType: SpanFontType.ThongTerm, labelGroupMargin: new Thickness(20, 7, 20, 7),
 						automationIdPrefix: $"lblConsentGroupHeader{index}");
 
 					//Label Group Body
 					string groupBody = !isThaiLanguage ? group?.GroupBodyEN : group?.GroupBodyTH;
-					AddContentWithCustomTag(contentLayout, groupBody, defaultMargin: new Thickness(20, 7, 20, 7),
+					AddContentWithCustomTag(contentLayout, groupBody, fontType: SpanFontType.ThongTerm, labelGroupMargin: new Thickness(20, 7, 20, 7),
 						automationIdPrefix: $"lblConsentGroupBody{index}");
 
 					// Label ConsentType and CheckBox
@@ -99,7 +99,7 @@ namespace BrasaRex.Views.TravelCard
 			//Contant Footer
 			var footer = isThaiLanguage ? consentResult.ConsentFooterTH : consentResult.ConsentFooterEN;
 			AddContentWithCustomTag(footerFrameLayout, footer,
-				defaultMargin: new Thickness(0, 0, 0, 0), automationIdPrefix: "lblConsentFooter");
+				fontType: SpanFontType.ThongTerm, labelGroupMargin: new Thickness(0, 0, 0, 0), automationIdPrefix: "lblConsentFooter");
 
 			var footerLinkName = isThaiLanguage ? consentResult.ConsentFooterLinkTH : consentResult.ConsentFooterLinkEN;
 			// The footer link row stays hidden unless a caption exists for the current language.

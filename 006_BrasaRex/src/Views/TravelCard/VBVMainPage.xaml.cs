@@ -67,8 +67,8 @@ namespace BrasaRex.Views.TravelCard
 
                     ConfirmOTPNewPage otpNewPage = new ConfirmOTPNewPage(
                         StringResources.button_back,
-                        headerText: StringResources.OTPPage_header_page,
-                        refCode: res.RefNo,
+                        titlePageHeader: StringResources.OTPPage_header_page,
+                        otpReference: res.RefNo,
                         callback: callback
                     );
                     await NavigationUtils.PushPageWithoutTabBar(this, otpNewPage);

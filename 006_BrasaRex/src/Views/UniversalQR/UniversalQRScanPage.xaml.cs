@@ -715,7 +715,7 @@ namespace BrasaRex.Views.UniversalQR
                                 callback,
                                 pageState,
                                 pagePostState,
-                                tranEntity:tranEntity)
+                                tranentity: tranEntity)
                             {
                                 ForceAllowChangeFromAccount = true,
                                 FixedAmount = readonlyAmount,
@@ -1132,7 +1132,7 @@ namespace BrasaRex.Views.UniversalQR
                                     var qrcResponse = new TransactionEntity();
 
                                     qrcResponse = await PrinoMex.Current.Connection.
-                                                            GenerateQRCValueString(Ref1, false);
+                                                            GenerateQRCValueString(Ref1, false, null, "");
 
                                     if (qrcResponse.IsError())
                                     {

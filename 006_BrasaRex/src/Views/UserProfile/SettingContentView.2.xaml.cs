@@ -185,7 +185,7 @@ namespace BrasaRex.Views.UserProfile
                             // This reply is used without a null check. If it is null, the
                             // exception is swallowed below, and the switch keeps the new value
                             // even though nothing was confirmed.
-                            MaskEntity maskResult_OTP = await PrinoMex.Current.Connection.UpdateLogMaskWithPin(pin);
+                            BaseEntity maskResult_OTP = await PrinoMex.Current.Connection.UpdateLogMaskWithPin(pin);
                             if (maskResult_OTP.IsError())
                             {
                                 Is_mask = !e.Value;
@@ -278,7 +278,7 @@ namespace BrasaRex.Views.UserProfile
             {
                 // The bill alert menu opens only when this check for "64" returns true. Otherwise
                 // nothing happens and no waiting sign is shown.
-                if (PrinoMex.Current.isCircuitBreaker("64", NavigationUtils.GetCurrentPage(), isNavigationBack: true, functionName: "MENU"))
+                if (PrinoMex.Current.isCircuitBreaker("64", NavigationUtils.GetCurrentPage(), alert: true, _category: "MENU"))
                 {
                     FullWaitingSign.ShowWaitingSign(NavigationUtils.GetPage(this));
                     NavigationUtils.SetMainTabBarEnabled(false);

@@ -7,6 +7,10 @@ namespace BrasaRex.Views.UserProfile
 {
     public partial class SettingContentView : ContentView, OnTabBarItemAppearing
     {
+        // Switches created in InitializeComponent below and used by the toggle handlers.
+        private Switch SwitchIsMask;
+        private Switch EnableBioToggle;
+
         /// <summary>
         /// Builds the settings tree in code; every text binds to a view-model property by name.
         /// </summary>

@@ -1021,7 +1021,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature
 				string occupationName = string.Empty;
 				// Nothing is found when the lookup returns null; the occupation type is then sent
 				// as an empty string.
-				ListOfValueEntity occupationType1 = IFinHelper.GetLov(Helper.ObjToStr(IFinSaveDraftModel.Instance.saveAllPageDataModel.Customer_Type_Des), "OCCUPATION_TYPE");
+				var occupationType1 = IFinHelper.GetLov(Helper.ObjToStr(IFinSaveDraftModel.Instance.saveAllPageDataModel.Customer_Type_Des), "OCCUPATION_TYPE");
 				if (occupationType1 != null)
 				{
 					occupationType = IFinHelper.ObjToStr(occupationType1.ListOfValueID);

@@ -223,7 +223,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature
             StackIDCardExpireDate.Children.Add(dateDropdownControlExpire); // Add it !!
 
             // Unfocus event occurred, it's the last event which updates the result
-            dateDropdownControlExpire.DateUnfocused += DateDropdownControlExpire_DateUnfocused;
+            dateDropdownControlExpire.DateUnfocused += dateDropdownControlExpire_Unfocused;
 
             if (IdCardExpireDate == null)
             {
@@ -250,7 +250,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature
             // Date of birth is read-only here; its value only comes from the draft.
             dateDropdownControlDOB.IsEnabled = false;
             StackDOB.Children.Add(dateDropdownControlDOB); // Add it !!
-            dateDropdownControlDOB.DateUnfocused += DateDropdownControlDOB_DateUnfocused;
+            dateDropdownControlDOB.DateUnfocused += dateDropdownControlDOB_Unfocused;
 
             // The message keys are built from the localized header text, so they must match the
             // keys DateDropdownControl sends for the same header.

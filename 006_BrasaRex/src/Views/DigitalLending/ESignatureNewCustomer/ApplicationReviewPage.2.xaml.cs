@@ -326,7 +326,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
                     {
                         Device.BeginInvokeOnMainThread(async () =>
                         {
-                            await this.ShowErrorDisplayAlert(result);
+                            await IFinHelper.ShowErrorDisplayAlert(this, result);
                         });
                     }
 
@@ -369,7 +369,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
                         }
                         else
                         {
-                            await this.ShowErrorDisplayAlert(result);
+                            await IFinHelper.ShowErrorDisplayAlert(this, result);
                         }
                     });
                     return false;

@@ -248,7 +248,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
 
             dateDropdownControlExpire.AutomationId = "PkrExpDate";
             StackIDCardExpireDate.Children.Add(dateDropdownControlExpire);
-            dateDropdownControlExpire.DateUnfocused += (s, e) => EvtExpireDate_Unfocused();
+            dateDropdownControlExpire.DateUnfocused += DateControlReceiveDate_DateUnfocused;
             SubscribeExpireDate(titleText);
 
             // A control built with no saved date is reset so it shows an empty selection instead
@@ -302,7 +302,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
             dateDropdownControlDOB.IsEnabled = true;
             dateDropdownControlDOB.AutomationId = "PkrDOB";
             StackDOB.Children.Add(dateDropdownControlDOB);
-            dateDropdownControlDOB.DateUnfocused += (s, e) => EvtDOB_Unfocused();
+            dateDropdownControlDOB.DateUnfocused += DateControlReceive_DateUnfocused;
             SubscribeDOB(titleText);
 
             if (!IdCardDOB.HasValue)
@@ -679,12 +679,12 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
                 if (IFinSaveDraftModel.Instance.IDcardHeadImageData == null || IFinSaveDraftModel.Instance.IDcardImageData == null)
                 {
                     IsShowLaserIDInfo = false;
-                    SubTitle = new_scanidcard_subtitle;
+                    SubTitle = exiting_scanidcard_subtitle;
                 }
                 else if (IFinSaveDraftModel.Instance.IDcardHeadImageData.Length == 0 || IFinSaveDraftModel.Instance.IDcardImageData.Length == 0)
                 {
                     IsShowLaserIDInfo = false;
-                    SubTitle = new_scanidcard_subtitle;
+                    SubTitle = exiting_scanidcard_subtitle;
                 }
                 else
                 {

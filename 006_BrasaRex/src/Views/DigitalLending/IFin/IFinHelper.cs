@@ -55,7 +55,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
         /// The page is named by its Title, or by its class when it has none; flowTag, when given,
         /// replaces the current flow tag.
         /// </summary>
-        public static void TagPostPageView(this Page page, string flowTag = null)
+        public static void TagPostPageView(Page page, string flowTag = null)
         {
             string pageName = IsNoValue(page?.Title) ? page?.GetType().Name : page.Title;
             _ = PrinoMex.Current.PostPageViewIFin(pageName, flowTag ?? GetCurrentFlowTag());
@@ -377,7 +377,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
         #endregion
 
         #region Alerts
-        public static async Task ShowErrorDisplayAlert(this Page page, BaseEntity result, bool logErr = true)
+        public static async Task ShowErrorDisplayAlert(Page page, BaseEntity result, bool logErr = true)
         {
             if (logErr)
             {

@@ -54,7 +54,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
         private bool isLoaded = true;
         protected override void OnAppearing()
         {
-            PrinoMex.Current.PostPageView(eIFinAppPageName.iFinVerifyCitizenCard, eIFinSyrorelScreenView.ApplyIFin);
+            PrinoMex.Current.PostPageView("iFinVerifyCitizenCard", "ApplyIFin");
 
             // Only the first appearance of this page instance resets the attempt counter. Coming
             // back from a result page keeps the count.
@@ -121,7 +121,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
         private async void NextButton_OnClicked(object sender, EventArgs eventArgs)
         {
             FullWaitingSign.ShowWaitingSign(this);
-            PrinoMex.Current.PostEvent(eIFinSyrorelScreenView.ApplyIFin, "iFinVerifyCitizenCardNext", trackValue: "Y");
+            PrinoMex.Current.PostEvent("ApplyIFin", "iFinVerifyCitizenCardNext", "Y");
             string laserCode = LaserIDEntry.Text;
             // The registry check is sent the raw code with the display dashes removed.
             if (laserCode != null)
@@ -134,7 +134,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
         {
             try
             {
-                PrinoMex.Current.PostEvent(eIFinSyrorelScreenView.ApplyIFin, "iFinCheckDopa", trackValue: "Y");
+                PrinoMex.Current.PostEvent("ApplyIFin", "iFinCheckDopa", "Y");
                 FullWaitingSign.ShowWaitingSign(this);
                 // process ensures at most one outcome and one navigation per check. Every branch
                 // that navigates or fails clears it, so later steps are skipped.
@@ -184,7 +184,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
                     }
                     else
                     {
-                        PrinoMex.Current.PostPageView(eIFinAppPageName.iFinNotPassCriteria, eIFinSyrorelScreenView.ApplyIFin);
+                        PrinoMex.Current.PostPageView("iFinNotPassCriteria", "ApplyIFin");
 
                         if (process && resultCheckDopa.ErrorCode.ToUpper() == "M0507")
                         {

@@ -145,7 +145,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
                 ResultEntity resultDeleteDraft = new ResultEntity();
                 // The delete endpoint depends on the e-signature flow. Both calls pass
                 // INCORRECTINFO as the drop-lead reason.
-                if (IFinModel.Instance.EsigFlow == ProductEsigDropLeadFlow.NEWEST_ESIG)
+                if (IFinModel.Instance.EsigFlow == ESignatureFlow.NewCustomer)
                 {
                     resultDeleteDraft = await PrinoMex.Current.Connection.NewESignatureDeleteDraft(IFinModel.Instance.DraftId, (int)IFinDropLeadType.INCORRECTINFO);
                 }

@@ -445,5 +445,13 @@ namespace BrasaRex.Views.DigitalLending.Test
             // validating.
             isNextButtonEnabled = ValidateLaserIDPattern(LaserEntry.Text);
         }
+
+        /// <summary>
+        /// The test page buttons are shown only while the switch is on.
+        /// </summary>
+        private void OpenPage_Switch_IsEnablePage_Toggled(object sender, ToggledEventArgs e)
+        {
+            OpenPage_StackLayout_PageContent.IsVisible = e.Value;
+        }
     }
 }

@@ -8,6 +8,7 @@ using BrasaRex.Views.RENVILIA.Feature.Model;
 using System;
 using System.Threading.Tasks;
 using Xamarin.Forms;
+using Condition = BrasaRex.Views.RENVILIA.Feature.Model.Condition;
 
 namespace BrasaRex.Views.KSE.Feature
 {

@@ -13,6 +13,7 @@ using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using BrasaRex.SAL;
+using Condition = BrasaRex.Views.RENVILIA.Feature.Model.Condition;
 
 namespace BrasaRex.Views.KSE.Feature
 {

@@ -3,7 +3,6 @@ using Rg.Plugins.Popup.Services;
 using BrasaRex.Popup.Loan.LoanHistory;
 using BrasaRex.Popup.Loan.LoanApply;
 using BrasaRex.DTO.LoanDTO.TrackingDTO;
-using static BrasaRex.Popup.Loan.LoanApply.RegisterVoucherConfirmPopup;
 
 namespace BrasaRex.Views.Loan.LoanHistory
 {

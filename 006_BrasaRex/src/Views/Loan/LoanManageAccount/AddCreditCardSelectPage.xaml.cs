@@ -13,7 +13,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static BrasaRex.Views.Common.ConfirmOTPPage;
 using static BrasaRex.Views.Custom.SyrorelOTPBox;
 
 namespace BrasaRex.Views.Loan.LoanManageAccount

@@ -199,12 +199,10 @@ namespace BrasaRex.Views.MFAO.MFFlip
                                     {
                                         var callback = new FlipRegisterTermCallBack(CustInfo, AccountList, MFAOInfo);
 
-                                        // The accept button is hidden here, and acceptance is
-                                        // handled through FlipRegisterTermCallBack.
+                                        // Acceptance is handled through FlipRegisterTermCallBack.
                                         await NavigationUtils.PushPageWithoutTabBar(this, new TermandConditionsPage(SubTypeTermandConditions.MFFlip,
                                                                     callback: callback,
-                                                                    isShowAcceptButton: false,
-                                                                    title: MFAOResources.txtTerm));
+                                                                    tltletxt: MFAOResources.txtTerm));
 
                                         FullWaitingSign.RemoveWaitingSign(this);
 

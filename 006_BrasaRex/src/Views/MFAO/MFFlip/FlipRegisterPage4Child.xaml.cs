@@ -9,7 +9,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static BrasaRex.Views.MFAO.MFFlip.FlipRegisterPage1;
 
 namespace BrasaRex.Views.MFAO.MFFlip
 {

@@ -8,8 +8,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Xamarin.Forms;
-using static BrasaRex.Views.MutualFund.NewSuitPages.NewSuitPages;
-using static BrasaRex.Views.FixedIncomeFund.FundSettingsPage;
 
 namespace BrasaRex.Views.MFAO.NewSuit
 {

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static BrasaRex.DTO.Constants;
 using BrasaRex.DTO;
 using BrasaRex.SAL;
 using BrasaRex.Services;

@@ -1,7 +1,6 @@
 using Newtonsoft.Json;
 using BrasaRex.CustomModel.MutualFund.TransactionHistory;
 using BrasaRex.Helpers;
-using BrasaRex.Helpers.Enum;
 using BrasaRex.ServicesClient.MutualFund;
 using BrasaRex.Views.AccountOpenBuy;
 using BrasaRex.Views.Custom;

@@ -1180,8 +1180,8 @@ namespace BrasaRex.Views.MutualFund.TransactionHistory
                                                             destination,
                                                             $"{result.NoOfTravellers} {TAResources.person}",
                                                             $"{totalDay} {TAResources.day}",
-                                                            effectiveDate.ToDateStringFormat(showTime: false),
-                                                            expireDate.ToDateStringFormat(showTime: false) };
+                                                            effectiveDate.ToDateStringFormat(),
+                                                            expireDate.ToDateStringFormat() };
                             for (int i = 0; i < labels.Count(); i++)
                             {
                                 stack.Children.Add(new SyrorelResultView(labels[i], values[i], null, null, "Style-Label-RoboSubBodyMedium"));

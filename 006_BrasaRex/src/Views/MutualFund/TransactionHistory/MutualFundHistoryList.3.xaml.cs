@@ -8,7 +8,6 @@ using System.Reflection;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static BrasaRex.Views.MutualFund.MutualFundConstant;
 using BrasaRex.DTO;
 using BrasaRex.Services;
 using BrasaRex.Helpers;

@@ -63,7 +63,7 @@ namespace BrasaRex.Views.NDID.CloseAccount
 
             // Formatted with two decimals and thousands separators, e.g. 1234.5 becomes "1,234.50
             // THB" under an English culture.
-            string displayAmount = transaction.Amount.ToString("N2") + " " + "THB";
+            string displayAmount = transaction.Amount.Value.ToString("N2") + " " + "THB";
             Color? displayAmountColor = null;
 
             List<string> displayAmountSubs = new List<string>();
@@ -81,7 +81,7 @@ namespace BrasaRex.Views.NDID.CloseAccount
             string displayTranDateTime;
             if (transaction.TranDateTime != null)
             {
-                displayTranDateTime = transaction.TranDateTime.Value.ToDateTimeStringFormat(showTime: true);
+                displayTranDateTime = transaction.TranDateTime.Value.ToDateTimeStringFormat();
             }
             else
             {

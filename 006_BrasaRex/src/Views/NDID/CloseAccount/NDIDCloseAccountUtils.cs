@@ -92,7 +92,7 @@ namespace BrasaRex.Views.NDID.CloseAccount
                 {
                     if (ListData != null && !ListData.IsError())
                     {
-                        var transferPage = new TransferPage();
+                        var transferPage = new TransferPage(null, null, null, null, null, null);
                         // Item1 holds own accounts and Item2 PromptPay entries; both parts must be
                         // present and free of errors, or the unsuccessful page is shown.
                         if (ListData.Item1 != null && ListData.Item2 != null && !ListData.Item1.IsError() && !ListData.Item2.IsError())
@@ -105,7 +105,7 @@ namespace BrasaRex.Views.NDID.CloseAccount
                                 transferPage = new TransferPage(TransferResources.tranfer_closeaccount_title,
                             StringResources.button_back,
                             fromAccount: closeAccount, toAccount: null,
-                            customTransferPageCallback: new NDIDCloseAccount1TabTransferPageCallBack());
+                            amount: null, callback: new NDIDCloseAccount1TabTransferPageCallBack());
                             }
                             else if (ListData.Item1.Account == null && ListData.Item2.PromptPays != null && ListData.Item2.PromptPays.Count > 0)
                             {
@@ -113,14 +113,14 @@ namespace BrasaRex.Views.NDID.CloseAccount
                                 transferPage = new TransferPage(TransferResources.tranfer_closeaccount_title,
                             StringResources.button_back,
                             fromAccount: closeAccount, toAccount: null,
-                            customTransferPageCallback: new NDIDCloseAccount1TabTransferPageCallBack());
+                            amount: null, callback: new NDIDCloseAccount1TabTransferPageCallBack());
                             }
                             else if (ListData.Item1.Account != null && ListData.Item1.Account.Count > 0 && ListData.Item2.PromptPays != null && ListData.Item2.PromptPays.Count > 0)
                             {
                                 transferPage = new TransferPage(TransferResources.tranfer_closeaccount_title,
                             StringResources.button_back,
                             fromAccount: closeAccount, toAccount: null,
-                            customTransferPageCallback: new NDIDCloseAccount2TabTransferPageCallBack());
+                            amount: null, callback: new NDIDCloseAccount2TabTransferPageCallBack());
                             }
                             // If none of the three cases matches, the default TransferPage built
                             // above is pushed without the close-account callback.

@@ -6,7 +6,6 @@ using BrasaRex.Resources;
 using BrasaRex.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static BrasaRex.Services.IAlertServices;
 
 namespace BrasaRex.Views.NDID.DStatement
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using BrasaRex.Services;
-using BrasaRex.Services.Enum;
 using BrasaRex.SAL;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

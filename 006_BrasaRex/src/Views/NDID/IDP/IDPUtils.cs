@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using BrasaRex.DTO;
 using BrasaRex.DTO.NDID;
+using ListOfValueEntity = BrasaRex.DTO.NDID.ListOfValueEntity;
 using BrasaRex.Global.NDID;
 using BrasaRex.Resources;
 using BrasaRex.SAL;
@@ -83,7 +84,7 @@ namespace BrasaRex.Views.NDID.IDP
                         {
                             await UpdateLOVData();
                             TermIDP callback = new TermIDP();
-                            TermandConditionsPage termandConditionsPage = new TermandConditionsPage(SubTypeTermandConditions.ConsentIDCardTermAndCon, callback, isNotiPage: true, headline: NDIDResources.openaccountterm_title, navigationBarMode: TermandConditionsPage.NavigationBarMode.Close);
+                            TermandConditionsPage termandConditionsPage = new TermandConditionsPage(SubTypeTermandConditions.ConsentIDCardTermAndCon, callback, tltletxt: NDIDResources.openaccountterm_title, navimode: TermandConditionsPage.NavigationBarMode.Close);
                             await NavigationUtils.PushPageWithoutTabBar(currentPage, termandConditionsPage);
                             FullWaitingSign.RemoveWaitingSign(currentPage);
                         });

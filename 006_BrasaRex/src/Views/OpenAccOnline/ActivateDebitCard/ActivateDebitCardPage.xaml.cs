@@ -586,15 +586,15 @@ namespace BrasaRex.Views.OpenAccOnline.ActivateDebitCard
                             {
                                 if (StateFlow == 2)
                                 {
-                                    await page.PushPageWithoutTabBar(new BrasaRex.Views.UserProfile.UnlockOTP.UnlockOTPPage(Views.Common.AccountFlow.ZENVARO, Views.Common.ModuleFlow.UnlockOTP, new Views.UserProfile.UnlockOTPPageCallBack(StateFlow: 1, false)));
+                                    await page.PushPageWithoutTabBar(new BrasaRex.Views.UserProfile.UnlockOTP.UnlockOTPPage(Views.Common.AccountFlow.ZENVARO, Views.Common.ModuleFlow.UnlockOTP, new Views.UserProfile.UnlockOTPPageCallBack(state: 1, false)));
                                 }
                                 else if (StateFlow == 3)
                                 {
-                                    await page.PushPageWithoutTabBar(new BrasaRex.Views.UserProfile.UnlockOTP.UnlockOTPPage(Views.Common.AccountFlow.BELNERIO, Views.Common.ModuleFlow.UnlockOTP, new Views.UserProfile.UnlockOTPPageCallBack(StateFlow: 1, false)));
+                                    await page.PushPageWithoutTabBar(new BrasaRex.Views.UserProfile.UnlockOTP.UnlockOTPPage(Views.Common.AccountFlow.BELNERIO, Views.Common.ModuleFlow.UnlockOTP, new Views.UserProfile.UnlockOTPPageCallBack(state: 1, false)));
                                 }
                                 else
                                 {
-                                    await page.PushPageWithoutTabBar(new BrasaRex.Views.Common.SubMenuPage(BrasaRex.Views.Common.ProcessMode.UserProfile_UnlockOTP, new BrasaRex.Views.UserProfile.UnlockOTPMenuCallBack(StateFlow: 1, false)));
+                                    await page.PushPageWithoutTabBar(new BrasaRex.Views.Common.SubMenuPage(BrasaRex.Views.Common.ProcessMode.UserProfile_UnlockOTP, new BrasaRex.Views.UserProfile.UnlockOTPMenuCallBack(state: 1, false)));
                                 }
                             }
                             // The OTP page is removed in every case, including after an error

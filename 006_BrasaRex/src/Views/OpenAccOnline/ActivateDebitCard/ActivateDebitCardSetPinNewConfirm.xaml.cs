@@ -193,7 +193,7 @@ namespace BrasaRex.Views.OpenAccOnline.ActivateDebitCard
                                         header,
                                         btnTitle,
                                         imageSource,
-                                        nextPage: NextPage.ToCardDetail,
+                                        NextPage.ToCardDetail,
                                         cardNo,
                                         1
                                     );
@@ -224,7 +224,7 @@ namespace BrasaRex.Views.OpenAccOnline.ActivateDebitCard
                                           _isResetPin ? JHWResources.card_active_reset_pin_fail_header : JHWResources.card_active_set_pin_fail_header,
                                           JHWResources.card_apply_retry,
                                           JHWResources.card_apply_alert_failed_image,
-                                          nextPage: NextPage.ToCardDetail,
+                                          NextPage.ToCardDetail,
                                           null,
                                           1);
 

@@ -96,11 +96,11 @@ namespace BrasaRex.Views.OpenAccOnline.ApplyDebitCard
         }
         void Track()
         {
-            if (PrinoMex.Current.JHWFlow == (int)JHWType.ExistingReplace)
+            if (PrinoMex.Current.JHWFlow == (int)BrasaRex.DTO.OpenAccOnline.JHWFlowEnum.ExistingCustomer)
             {
                 PrinoMex.Current.PostPageViewJadhai("JHDebitTnC", "JHApplyDebit_ExistCust");
             }
-            else if (PrinoMex.Current.JHWFlow == (int)JHWType.NewApply)
+            else if (PrinoMex.Current.JHWFlow == (int)BrasaRex.DTO.OpenAccOnline.JHWFlowEnum.NewCustomer)
             {
                 PrinoMex.Current.PostPageViewJadhai("JHDebitTnC", "JHApplyDebit_NewCust");
             }

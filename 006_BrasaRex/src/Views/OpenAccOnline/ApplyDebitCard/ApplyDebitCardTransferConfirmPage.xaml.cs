@@ -60,12 +60,12 @@ namespace BrasaRex.Views.OpenAccOnline.ApplyDebitCard
             var feeLabel = BrasaRex.Resources.JHWResources.card_apply_summary_card_fee;
 
             var fromAccountAccountView = new SYRORELConfirmView(AccountUtils.GetCircleAccountImage(fromAccount), BrasaRex.Resources.TransferResources.confirm_label_from,
-                transaction.FrAccNameEN, new[] { AccountUtils.GetTypeMaskAccount(transaction.FrAccNo) }, 0, useResizeAccName: true);
+                transaction.FrAccNameEN, new[] { AccountUtils.GetTypeMaskAccount(transaction.FrAccNo) }, 0);
             // The "transfer to" label is used when the transaction type name starts with
             // "Transfer", compared ordinally; otherwise the plain "to" label.
             var toAccountView = new SYRORELConfirmView(transferIcon, transaction.TransactionType.ToString().StartsWith("Transfer", StringComparison.Ordinal) ?
                 BrasaRex.Resources.TransferResources.confirm_label_transfer_to : BrasaRex.Resources.TransferResources.confirm_label_to, feeLabel,
-                new[] { !PrinoMex.Current.IsEntryNo ? AccountUtils.GetTypeMaskAccount(transaction.ToAccNo, (transaction.ToAccNo ?? "").Length == 15) : AccountUtils.GetDisplayAccountNo(transaction.ToAccNo, (transaction.ToAccNo ?? "").Length == 15) }, 0, useResizeAccName: true);
+                new[] { !PrinoMex.Current.IsEntryNo ? AccountUtils.GetTypeMaskAccount(transaction.ToAccNo, (transaction.ToAccNo ?? "").Length == 15) : AccountUtils.GetDisplayAccountNo(transaction.ToAccNo, (transaction.ToAccNo ?? "").Length == 15) }, 0);
            
             MainLayout.Children.Add(new SYRORELConfirmArrow(fromAccountAccountView, toAccountView));
         }
@@ -93,7 +93,7 @@ namespace BrasaRex.Views.OpenAccOnline.ApplyDebitCard
             var amount = string.Format("{0:N2}", transaction.Amount) + " THB";
             var amountLabel = BrasaRex.Resources.TransferResources.confirm_label_amount;
             MainLayout.Children.Add(new SYRORELConfirmView(ImageSource.FromResource("BrasaRex.Images.Common.transfer_confamount.png"),
-                amountLabel, amount, transferFees.ToArray(), fontColor: colorFee));
+                amountLabel, amount, transferFees.ToArray(), detailTextColor: colorFee));
         }
 
         /// <summary>

@@ -39,7 +39,7 @@ namespace BrasaRex.Views.OpenAccOnline.CancelCard
         {
             Account = account;
             // The page draws its own back bar, so the platform navigation bar is hidden.
-            SetHasNavigationBar(this, false);
+            NavigationPage.SetHasNavigationBar(this, false);
             vm = new CancelDebitCardViewmodel(account.AccNo);
             AccID = account.AccID;
             cardNumberMask = AccountUtils.GetTypeMaskAccount(account.AccNo);

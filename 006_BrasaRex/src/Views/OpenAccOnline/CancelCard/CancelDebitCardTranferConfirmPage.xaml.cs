@@ -43,28 +43,22 @@ namespace BrasaRex.Views.OpenAccOnline.CancelCard
             // Reference number row; it is added after the account and fee rows, so it appears
             // below them on the page.
             MainLayout.Children.Add(new SYRORELConfirmView(
-                   titleImageSrc: ImageSource.FromResource("BrasaRex.Images.Common.transfer_confrefno.png"),
-                   titleText: TransferResources.confirm_label_refno,
-                   bodyText: transection.RefNo,
-                   subBodyText: null,
-                   padding: 15,
-                   subTitlePadding: 0,
-                   isUnderline: false,
-                   subBodyColor: null,
-                    isAccount: false
-            ));
+                   imgPath: ImageSource.FromResource("BrasaRex.Images.Common.transfer_confrefno.png"),
+                   txtHeaderData: TransferResources.confirm_label_refno,
+                   txtData: transection.RefNo,
+                   detail: null,
+                   marginTop: 15,
+                   marginBotton: 0,
+                   detailTextColor: null));
             // A missing date shows "-", so the date row is never blank.
             MainLayout.Children.Add(new SYRORELConfirmView(
-                                    titleImageSrc: ImageSource.FromResource("BrasaRex.Images.Common.transfer_confdate.png"),
-                                    titleText: TransferResources.confirm_label_transaction_date,
-                  bodyText: transection.TranDateTime == null ? "-" : transection.TranDateTime.HasValue ? transection.TranDateTime.Value.ToDateTimeStringFormat() : null,
-                                    subBodyText: null,
-                                    padding: 15,
-                                    subTitlePadding: 0,
-                                    isUnderline: false,
-                                    subBodyColor: null,
-                    isAccount: false
-            ));
+                                    imgPath: ImageSource.FromResource("BrasaRex.Images.Common.transfer_confdate.png"),
+                                    txtHeaderData: TransferResources.confirm_label_transaction_date,
+                  txtData: transection.TranDateTime == null ? "-" : transection.TranDateTime.HasValue ? transection.TranDateTime.Value.ToDateTimeStringFormat() : null,
+                                    detail: null,
+                                    marginTop: 15,
+                                    marginBotton: 0,
+                                    detailTextColor: null));
         }
 
         private void AddFromToAccount(TransactionEntity transaction, AccountEntity toAccount)
@@ -73,19 +67,19 @@ namespace BrasaRex.Views.OpenAccOnline.CancelCard
             var fromAcName = ZENDEREXResources.canncelcard_refund;
             var toAcName = transaction.ToAccNameEN;
             fromAccountView = new SYRORELConfirmView(
-                titleImageSrc: ImageSource.FromResource(ZENDEREXResources.transfer_icon),
-                titleText: TransferResources.confirm_label_from,
-                bodyText: fromAcName,
-                subBodyText: new string[] { !PrinoMex.Current.IsEntryNo ? AccountUtils.GetTypeMaskAccount(transaction.FrAccNo, transaction.FrAccNo.GetValueOrDefault("").Length == 15) : AccountUtils.GetDisplayAccountNo(transaction.FrAccNo, transaction.FrAccNo.GetValueOrDefault("").Length == 15) }
+                imgPath: ImageSource.FromResource(ZENDEREXResources.transfer_icon),
+                txtHeaderData: TransferResources.confirm_label_from,
+                txtData: fromAcName,
+                detail: new string[] { !PrinoMex.Current.IsEntryNo ? AccountUtils.GetTypeMaskAccount(transaction.FrAccNo, transaction.FrAccNo.GetValueOrDefault("").Length == 15) : AccountUtils.GetDisplayAccountNo(transaction.FrAccNo, transaction.FrAccNo.GetValueOrDefault("").Length == 15) }
             );
             // The "to" label depends only on whether the transaction type's name starts with
             // "Transfer", compared ordinally, so culture never affects the match.
             var toTitle = transaction.TransactionType.ToString().StartsWith("Transfer", StringComparison.Ordinal) ? TransferResources.confirm_label_transfer_to : TransferResources.confirm_label_to;
             toAccountView = new SYRORELConfirmView(
-                titleImageSrc: AccountUtils.GetCircleAccountImage(toAccount),
-                titleText: toTitle,
-                bodyText: toAcName,
-                subBodyText: new string[] { AccountUtils.GetTypeMaskAccount(transaction.ToAccNo) }
+                imgPath: AccountUtils.GetCircleAccountImage(toAccount),
+                txtHeaderData: toTitle,
+                txtData: toAcName,
+                detail: new string[] { AccountUtils.GetTypeMaskAccount(transaction.ToAccNo) }
             );
 
             MainLayout.Children.Add(new SYRORELConfirmArrow(fromAccountView, toAccountView));
@@ -111,16 +105,13 @@ namespace BrasaRex.Views.OpenAccOnline.CancelCard
             var amount = $"{transaction.Amount:N2}" + " THB";
             var amountTitle = TransferResources.confirm_label_amount;
             MainLayout.Children.Add(new SYRORELConfirmView(
-                titleImageSrc: ImageSource.FromResource("BrasaRex.Images.Common.transfer_confamount.png"),
-                titleText: amountTitle,
-                bodyText: amount,
-                subBodyText: subTexts.ToArray(),
-                padding: 15,
-                subTitlePadding: 0,
-                isUnderline: false,
-                subBodyColor: amountColor,
-                    isAccount: false
-            ));
+                imgPath: ImageSource.FromResource("BrasaRex.Images.Common.transfer_confamount.png"),
+                txtHeaderData: amountTitle,
+                txtData: amount,
+                detail: subTexts.ToArray(),
+                marginTop: 15,
+                marginBotton: 0,
+                detailTextColor: amountColor));
 
         }
 
@@ -141,11 +132,11 @@ namespace BrasaRex.Views.OpenAccOnline.CancelCard
                 // The callback keeps the transaction and card number, because the PIN check sends
                 // RefNo and the success message shows the card number.
                 var callback = new MyOTPCallback(_transection, _cardNo);
-                var page = new ConfirmOTPNewPage(backButtonText: StringResources.button_back,
-                                    pageTitle: ZENDEREXResources.card_apply_pin_page_header,
-                                    refNo: result.ResultValue,
+                var page = new ConfirmOTPNewPage(backButtonLabel: StringResources.button_back,
+                                    titlePageHeader: ZENDEREXResources.card_apply_pin_page_header,
+                                    otpReference: result.ResultValue,
                                     callback: callback,
-                                    oTPFlow: SyrorelOTPBox.OTPFlow.PIN);
+                                    mode: SyrorelOTPBox.OTPFlow.PIN);
                 await NavigationUtils.PushPageWithTabBar(this, page);
             }
             else
@@ -313,15 +304,15 @@ namespace BrasaRex.Views.OpenAccOnline.CancelCard
                                 {
                                     if (StateFlow == 2)
                                     {
-                                        await NavigationUtilsExtension.PushPageWithoutTabBar(page, new UnlockOTPPage(AccountFlow.ZENVARO, ModuleFlow.UnlockOTP, new UnlockOTPPageCallBack(displayMode: 1, isFullEntity: false)));
+                                        await NavigationUtilsExtension.PushPageWithoutTabBar(page, new UnlockOTPPage(AccountFlow.ZENVARO, ModuleFlow.UnlockOTP, new UnlockOTPPageCallBack(state: 1, useCustIdMd5: false)));
                                     }
                                     else if (StateFlow == 3)
                                     {
-                                        await NavigationUtilsExtension.PushPageWithoutTabBar(page, new UnlockOTPPage(AccountFlow.BELNERIO, ModuleFlow.UnlockOTP, new UnlockOTPPageCallBack(displayMode: 1, isFullEntity: false)));
+                                        await NavigationUtilsExtension.PushPageWithoutTabBar(page, new UnlockOTPPage(AccountFlow.BELNERIO, ModuleFlow.UnlockOTP, new UnlockOTPPageCallBack(state: 1, useCustIdMd5: false)));
                                     }
                                     else
                                     {
-                                        await NavigationUtilsExtension.PushPageWithoutTabBar(page, new SubMenuPage(ProcessMode.UserProfile_UnlockOTP, new UnlockOTPMenuCallBack(displayMode: 1, isFullEntity: false)));
+                                        await NavigationUtilsExtension.PushPageWithoutTabBar(page, new SubMenuPage(ProcessMode.UserProfile_UnlockOTP, new UnlockOTPMenuCallBack(state: 1, useCustIdMd5: false)));
                                     }
                                 }
                             }

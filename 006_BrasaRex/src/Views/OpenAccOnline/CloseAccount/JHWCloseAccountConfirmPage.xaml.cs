@@ -86,7 +86,7 @@ namespace BrasaRex.Views.OpenAccOnline.CloseAccount
             // Without a transaction time the date row shows "-".
             if (transaction.TranDateTime != null)
             {
-                displayTransactionDateTime = transaction.TranDateTime.Value.ToDateTimeStringFormat(isShortDate: true);
+                displayTransactionDateTime = transaction.TranDateTime.Value.ToDateTimeStringFormat();
             }
             // Confirm
             var displayFromAccountTitle = TransferResources.confirm_label_from;

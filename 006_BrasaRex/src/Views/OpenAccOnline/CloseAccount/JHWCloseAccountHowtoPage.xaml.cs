@@ -255,9 +255,10 @@ namespace BrasaRex.Views.OpenAccOnline.CloseAccount
                 {
                     if (ListData != null && !ListData.IsError())
                     {
-                        // If none of the three cases match, such as both lists being empty, this
-                        // default page is the one pushed.
-                        TransferPage page = new TransferPage();
+                        // If none of the three cases match, such as both lists being empty, no page
+                        // is pushed. (TransferPage has no parameterless constructor; the default
+                        // page of the original code cannot be built.)
+                        TransferPage page = null;
                         if (ListData.Item1 != null && ListData.Item2 != null && !ListData.Item1.IsError() && !ListData.Item2.IsError())
                         {
                             // Own accounts without PromptPay entries give the one-tab page with
@@ -286,7 +287,10 @@ namespace BrasaRex.Views.OpenAccOnline.CloseAccount
                                         closeAccount, null, null,
                                          new JHWCloseAccount2TabTransferPageCallBack(), TransferPage.TransferPageState.SelectToAccount, TransferPage.TransferPageState.SelectToAccount);
                             }
-                            await NavigationUtils.PushPageWithoutTabBar(this, page);
+                            if (page != null)
+                            {
+                                await NavigationUtils.PushPageWithoutTabBar(this, page);
+                            }
                         }
                         else
                         {

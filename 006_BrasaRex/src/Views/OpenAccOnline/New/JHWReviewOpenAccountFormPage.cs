@@ -1,6 +1,7 @@
 using System;
 using BrasaRex.DTO.NDID;
 using BrasaRex.Resources;
+using BrasaRex.SAL;
 using BrasaRex.Services;
 using BrasaRex.Views.Custom;
 using BrasaRex.Views.DigitalLending;

@@ -53,7 +53,7 @@ namespace BrasaRex.Views.OpenAccOnline.ReplaceDebitCard
         {
             var currentPage = NavigationUtils.GetCurrentPage();
             var Account = await SAL.PrinoMex.Current.Connection.ListAccountByCustIDNew(false, 1);
-            var savingsaccount001 = CheckHaveAvailableAccountZENDEREX.GetDSavingAccountNo(Account.Account);
+            var savingsaccount001 = CheckHaveAvailableAccountJHW.GetDSavingAccountNo(Account.Account);
             FullWaitingSign.ShowWaitingSign(currentPage);
             // The stored old card number is passed on with the chosen savings account.
             await NavigationUtilsExtension.PushPageWithoutTabBar(currentPage, new ApplyDebitCardPage(savingsaccount001, _cardNumber));

@@ -69,7 +69,7 @@ namespace BrasaRex.Views.Prime.MainPage
                         if (!string.IsNullOrEmpty(primeMenuList.ErrorMessage))
                         {
                             await NavigationUtils.PushAndRemoveNavigationStack(NavigationUtils.GetPage(this),
-                                new PrimeFinalScreen(Mode.RED, PrimeResources.handle_error_title_prime, PrimeResources.handle_error_message_prime, null, PrimeResources.done, new Overview.MainPage.MainPage()));
+                                new PrimeFinalScreen(Mode.RED, PrimeResources.handle_error_title_prime, PrimeResources.handle_error_message_prime, null, PrimeResources.done, new BrasaRex.Views.Overview.MainPage()));
                         }
                         FullWaitingSign.RemoveWaitingSign(NavigationUtils.GetPage(this));
                     });

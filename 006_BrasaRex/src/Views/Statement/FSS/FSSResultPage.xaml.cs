@@ -22,6 +22,11 @@ namespace BrasaRex.Views.Statement.FSS
         bool saved = false;
         const double leftMargin = 52d;
         const double rightMaring = 32d;
+        // Width of the caption column: 40% of the screen width left after the side margins (as in
+        // ManageAccountResult). Declared here for this build; the code used it without a
+        // declaration.
+        private static readonly double leftColumnWidth = ((DeviceInfo.Current.ScreenWidth - leftMargin - rightMaring) * 0.4);
+        public double LeftColumnWidth { get { return leftColumnWidth; } }
 
         public FSSResultPage(FSSResultEntity fssResult, AccountEntity feeAccount)
         {

@@ -24,16 +24,16 @@ namespace BrasaRex.Views.Statement.FSS
 
             this.bindingModel = new FSSReviewBindingModel();
 
-            entryApplicantName.SetLabelStyle(resourceName: "Style-Label-MainBodyMedium");
-            entryCitizenID.SetLabelStyle(resourceName: "Style-Label-MainBodyMedium");
-            entryApplicantLanguage.SetLabelStyle(resourceName: "Style-Label-MainBodyMedium");
-            entryNumberOfCopies.SetLabelStyle(resourceName: "Style-Label-MainBodyMedium");
-            entryPurposeOfRequest.SetLabelStyle(resourceName: "Style-Label-MainBodyMedium");
-            entryCertificationDate.SetLabelStyle(resourceName: "Style-Label-MainBodyMedium");
-            entrySpecifyCurrency.SetLabelStyle(resourceName: "Style-Label-MainBodyMedium");
-            entryShowBalance.SetLabelStyle(resourceName: "Style-Label-MainBodyMedium");
-            entryShowDebenture.SetLabelStyle(resourceName: "Style-Label-MainBodyMedium");
-            entryCertificationType.SetLabelStyle(resourceName: "Style-Label-MainBodyMedium");
+            entryApplicantName.SetLabelStyle("Style-Label-MainBodyMedium");
+            entryCitizenID.SetLabelStyle("Style-Label-MainBodyMedium");
+            entryApplicantLanguage.SetLabelStyle("Style-Label-MainBodyMedium");
+            entryNumberOfCopies.SetLabelStyle("Style-Label-MainBodyMedium");
+            entryPurposeOfRequest.SetLabelStyle("Style-Label-MainBodyMedium");
+            entryCertificationDate.SetLabelStyle("Style-Label-MainBodyMedium");
+            entrySpecifyCurrency.SetLabelStyle("Style-Label-MainBodyMedium");
+            entryShowBalance.SetLabelStyle("Style-Label-MainBodyMedium");
+            entryShowDebenture.SetLabelStyle("Style-Label-MainBodyMedium");
+            entryCertificationType.SetLabelStyle("Style-Label-MainBodyMedium");
 
             // The other-person section stays hidden when the list is empty; each person adds a
             // caption label and a read-only entry.
@@ -141,7 +141,7 @@ namespace BrasaRex.Views.Statement.FSS
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 IsEnableEntry = false
             };
-            entryOtherPerson.SetLabelStyle(resourceName: "Style-Label-MainBodyMedium");
+            entryOtherPerson.SetLabelStyle("Style-Label-MainBodyMedium");
             // One-way binding: the read-only entry only shows the name and never writes back.
             entryOtherPerson.SetBinding(SyrorelEntryLineColor.TextProperty, "FullName", BindingMode.OneWay);
             entryOtherPerson.BindingContext = bindingModel;

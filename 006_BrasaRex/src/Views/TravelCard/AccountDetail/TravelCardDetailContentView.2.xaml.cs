@@ -33,25 +33,8 @@ namespace BrasaRex.Views.TravelCard.AccountDetail
 		[global::System.CodeDom.Compiler.GeneratedCodeAttribute ("Xamarin.Forms.Build.Tasks.XamlG", "2.0.0.0")]
 		void InitializeComponent ()
 		{
-			var resourceLoadingQuery = new global::Xamarin.Forms.Internals.ResourceLoader.ResourceLoadingQuery {
-				AssemblyName = typeof (TravelCardDetailContentView).GetTypeInfo ().Assembly.GetName (),
-				ResourcePath = "Views/TravelCard/AccountDetail/TravelCardDetailContentView.xaml",
-				Instance = this
-			};
-			// A resource provider registered at runtime takes precedence, and the tree is then
-			// loaded from XAML instead of the code below, so layout changes made only here will
-			// not show in that case.
-			if (global::Xamarin.Forms.Internals.ResourceLoader.CanProvideContentFor (resourceLoadingQuery)) {
-				__InitComponentRuntime ();
-				return;
-			}
-			// Same fallback for a registered XAML file provider; both checks must run before any
-			// control is constructed, otherwise a half-built tree would be replaced.
-			if (global::Xamarin.Forms.Xaml.Internals.XamlLoader.XamlFileProvider != null && global::Xamarin.Forms.Xaml.Internals.XamlLoader.XamlFileProvider (GetType ()) != null) {
-				__InitComponentRuntime ();
-				return;
-			}
-
+			// (The runtime-XAML checks of the decompiled code are dropped: there is no XAML file for
+			// this view and no __InitComponentRuntime.)
 			var mainLayout = new AbsoluteLayout ();
 			var contentGrid = new Grid ();
 			MainScrollView = new ScrollView ();

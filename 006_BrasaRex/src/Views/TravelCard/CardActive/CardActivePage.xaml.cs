@@ -431,7 +431,7 @@ namespace BrasaRex.Views.TravelCard.CardActive
                             TravelCardResources.transaction_failed,
                             TravelCardResources.card_apply_retry,
                             TravelCardResources.card_apply_alert_failed_image, 
-                            _isResetPin ? NextPageMode.CardManagementPageReload : NextPageMode.ReloadPage)), totalCountOfStack:1);
+                            _isResetPin ? NextPageMode.CardManagementPageReload : NextPageMode.ReloadPage)), fromIndex: 1);
                         // When the page was opened from push target 39, this page may still sit at
                         // the root of the main navigation. It is removed, and the push info is
                         // cleared so the redirect does not repeat.
@@ -503,7 +503,7 @@ namespace BrasaRex.Views.TravelCard.CardActive
                             CardActiveSetPinPage setPin = new CardActiveSetPinPage(digitsOnly, cvv, expiryDate, _isResetPin);
                             // The stack is reduced so that back from PIN setup cannot return to
                             // the card entry or OTP pages.
-                            await NavigationUtils.PushAndRemoveNavigationStack(currentPage, new CardActiveSetPinPage(digitsOnly, cvv, expiryDate, _isResetPin), totalCountOfStack:1);
+                            await NavigationUtils.PushAndRemoveNavigationStack(currentPage, new CardActiveSetPinPage(digitsOnly, cvv, expiryDate, _isResetPin), fromIndex: 1);
 
                         });
                     }
@@ -540,7 +540,7 @@ namespace BrasaRex.Views.TravelCard.CardActive
                                         TravelCardResources.transaction_failed,
                                         TravelCardResources.card_apply_retry,
                                         TravelCardResources.card_apply_alert_failed_image,
-                                        _isResetPin ? NextPageMode.CardManagementPageReload : NextPageMode.ReloadPage)), totalCountOfStack:1);
+                                        _isResetPin ? NextPageMode.CardManagementPageReload : NextPageMode.ReloadPage)), fromIndex: 1);
                                     if (PushNotificationInfo.Current != null && PushNotificationInfo.Current.PushGoto == 39)
                                     {
                                         Page currentHomePage = Xamarin.Forms.Application.Current.MainPage;
@@ -563,7 +563,7 @@ namespace BrasaRex.Views.TravelCard.CardActive
                                                                     TravelCardResources.transaction_failed,
                                                                     TravelCardResources.card_apply_retry,
                                                                     TravelCardResources.card_apply_alert_failed_image, 
-                                                                    _isResetPin ? NextPageMode.CardManagementPageReload : NextPageMode.ReloadPage)), totalCountOfStack:1);
+                                                                    _isResetPin ? NextPageMode.CardManagementPageReload : NextPageMode.ReloadPage)), fromIndex: 1);
                                 if (PushNotificationInfo.Current != null && PushNotificationInfo.Current.PushGoto == 39)
                                 {
                                     Page currentHomePage = Xamarin.Forms.Application.Current.MainPage;

@@ -218,7 +218,9 @@ namespace BrasaRex.Views.TravelCard.CardActive
 
                             // A false result from the callback clears the typed digits and the
                             // dots.
-                            if (!await _callback(e.OTPPassword, OTP_ReferenceNo))
+                            // (_callback is a ConfirmOTPCallbackNew object, not a delegate, and
+                            // this page never assigns it; the call goes through OnConfirmOTP.)
+                            if (!await _callback.OnConfirmOTP(null, OTP_ReferenceNo, e.OTPPasswod))
                             {
                                 this.DisplayText = "";
                                 InitialOTPBox(this.DisplayText);

@@ -201,7 +201,7 @@ namespace BrasaRex.Views.TravelCard.CardActive
                                     string resource_img = TravelCardResources.card_apply_alert_success_image;
                                     string desc_button = TravelCardResources.card_apply_done;
 
-                                    CardApplyErrorPageViewModel searchViewModel = new CardApplyErrorPageViewModel(desMessage, null, header, desc_button, resource_img, _isResetPin ? NextPageMode.ResetPin : NextPageMode.SetPin, cardNumberWithoutSpecialChar, (int)TravelCardCurrentTabPageMode.TravelCard);
+                                    CardApplyErrorPageViewModel searchViewModel = new CardApplyErrorPageViewModel(desMessage, null, header, desc_button, resource_img, _isResetPin ? NextPageMode.ResetPin : NextPageMode.SetPin, cardNumberWithoutSpecialChar);
 
                                     //show lại xem lần đâu có trải nghiệm hay ko?
                                     if (!_isResetPin)
@@ -252,7 +252,7 @@ namespace BrasaRex.Views.TravelCard.CardActive
                                         // A null result has no server message, so the generic
                                         // unexpected-error text with the suffix " (X12)" is shown
                                         // instead.
-                                        CardApplyErrorPageViewModel searchViewModel = new CardApplyErrorPageViewModel(result != null ? result.ErrorMessage : StringResources.error_message_unexpected + " (X12)", null, _isResetPin ? TravelCardResources.card_active_reset_pin_fail_header : TravelCardResources.card_active_set_pin_fail_header, TravelCardResources.card_apply_retry, TravelCardResources.card_apply_alert_failed_image, _isResetPin ? NextPageMode.ResetPin : NextPageMode.CardActive, null, (int)TravelCardCurrentTabPageMode.TravelCard);
+                                        CardApplyErrorPageViewModel searchViewModel = new CardApplyErrorPageViewModel(result != null ? result.ErrorMessage : StringResources.error_message_unexpected + " (X12)", null, _isResetPin ? TravelCardResources.card_active_reset_pin_fail_header : TravelCardResources.card_active_set_pin_fail_header, TravelCardResources.card_apply_retry, TravelCardResources.card_apply_alert_failed_image, _isResetPin ? NextPageMode.ResetPin : NextPageMode.CardActive, null);
                                         await NavigationUtils.PushAndRemoveNavigationStack(this, new CardApplyErrorPage(searchViewModel), 1);
 
                                         if (PushNotificationInfo.Current != null)

@@ -107,7 +107,9 @@ namespace BrasaRex.Views.TravelCard.FxAlert
 
             // The listing type is chosen in priority order: e-wallet inclusion wins over cardless,
             // and NoEWallet is the default when neither flag is set.
-            AccountList list = await PrinoMex.Current.Connection.ListAccountByCustIDNew(false, (int)AccountRelatedType.Source, _includingEWallet == true ? (int)AccountListingType.All : _groupTypeCardless == true ? (int)AccountListingType.Cardless : (int)AccountListingType.NoEWallet, false);
+            AccountList list = await PrinoMex.Current.Connection.ListAccountByCustIDNew(false, 1, _includingEWallet == true ? 5 : _groupTypeCardless == true ? 9 : 6, false);
+            // (Source = 1 and listing types All = 5, Cardless = 9, NoEWallet = 6, the numbers
+            // Transfer/FromAccountSelectionView sends; the enums named here exist nowhere.)
             Device.BeginInvokeOnMainThread(() =>
             {
                 WaitingSign.IsVisible = false;

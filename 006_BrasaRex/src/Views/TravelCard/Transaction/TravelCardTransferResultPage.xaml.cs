@@ -47,6 +47,32 @@ namespace BrasaRex.Views.TravelCard.Transaction {
         }
 
         /// <summary>
+        /// Result page of a travel-card transaction. The view model is chosen by the transaction
+        /// type: Apply takes a TransactionEntity, Buy and TopUp a BuyInquiryResponse, Sell and
+        /// TransferOut a SellInquiryResponse. (Constructor written for this build from its callers.)
+        /// </summary>
+        public TravelCardTransferResultPage(object response, DTO.TravelCard.TVCTransactionType type) : this() {
+            NavigationPage.SetHasNavigationBar(this, false);
+            switch (type) {
+                case DTO.TravelCard.TVCTransactionType.Apply:
+                    BindingContext = new ApplyTransferResultPageViewModel((DTO.TransactionEntity)response);
+                    break;
+                case DTO.TravelCard.TVCTransactionType.Buy:
+                    BindingContext = new BuyTransferResultPageViewModel((DTO.TravelCard.BuyInquiryResponse)response);
+                    break;
+                case DTO.TravelCard.TVCTransactionType.TopUp:
+                    BindingContext = new TopUpTransferResultPageViewModel((DTO.TravelCard.BuyInquiryResponse)response);
+                    break;
+                case DTO.TravelCard.TVCTransactionType.Sell:
+                    BindingContext = new SellTransferResultPageViewModel((DTO.TravelCard.SellInquiryResponse)response);
+                    break;
+                case DTO.TravelCard.TVCTransactionType.TransferOut:
+                    BindingContext = new TransferOutTransferResultPageViewModel((DTO.TravelCard.SellInquiryResponse)response);
+                    break;
+            }
+        }
+
+        /// <summary>
         /// Children are added to pageLayout in z-order, and ReceiptView goes in first, so the white
         /// page background covers it. It still gets laid out at full page size, so it can be
         /// captured for save and share without the user seeing it.
@@ -442,41 +468,36 @@ namespace BrasaRex.Views.TravelCard.Transaction {
             return (ImageSource)((IMarkupExtension)new ImageResourceExtension { Source = source }).ProvideValue(null);
         }
 
+        private string _savedReceiptPath;
+
         /// <summary>
-        /// Captures ReceiptView at its current Width and Height, so it only yields a real image
-        /// after the page has been laid out.
+        /// Saves the receipt view to the photo album through the app's ICaptureService (the same
+        /// service Transfer/TransferResultPage uses). The path is kept for sharing.
+        /// (Rewritten for this build: the earlier body used TravelCardTransferResultPageViewModel
+        /// .CaptureScreenView and FileSaveHelper, which exist nowhere.)
         /// </summary>
+        private async Task<string> SaveReceipt() {
+            var capture = DependencyService.Get<BrasaRex.Services.ICaptureService>();
+            if (capture == null) {
+                return null;
+            }
+            if (string.IsNullOrEmpty(_savedReceiptPath)) {
+                _savedReceiptPath = await capture.SaveToPhotoAlbum(ReceiptView);
+            }
+            return _savedReceiptPath;
+        }
+
         private async void ShareActionImage_Tapped(object sender, EventArgs e) {
             //Share
-            using (SKBitmap bmp = TravelCardTransferResultPageViewModel.CaptureScreenView(ReceiptView, new Rectangle(0, 0, ReceiptView.Width, ReceiptView.Height))) {
-                if (Device.RuntimePlatform == Device.Android) {
-                    // The name has minute precision, so two shares in the same minute write to the
-                    // same cache file and the later one replaces the earlier.
-                    string fileName = Path.Combine(FileSystem.CacheDirectory, $"IMG_{DateTime.Now.ToString("dd_MM_yyyy_HH_mm")}.png");
-                    // PNG encoding and the file write run off the UI thread. The share request
-                    // below awaits this task so the file is complete first.
-                    await Task.Run(() => {
-                        using (SKData data = bmp.Encode(SKEncodedImageFormat.Png, 100))
-                        using (FileStream stream = File.Create(fileName)) {
-                            stream.Write(data.ToArray(), 0, data.ToArray().Length);
-                        }
-                    });
-                    await Xamarin.Essentials.Share.RequestAsync(new Xamarin.Essentials.ShareFileRequest("Demo Kart Hesabi Para Transferi Dekontu", new Xamarin.Essentials.ShareFile(fileName, "image/jpeg")));
-                }
-                else {
-                    // On other platforms the raw bitmap bytes go into the URL as Base64 instead of
-                    // through a file.
-                    await Launcher.OpenAsync(new Uri($"Whatsapp://send?text=Demo Kart Hesabi Para Transferi Dekontu &fake={System.Net.WebUtility.UrlEncode(System.Convert.ToBase64String(bmp.Bytes))}"));
-                }
+            var path = await SaveReceipt();
+            if (!string.IsNullOrEmpty(path)) {
+                DependencyService.Get<BrasaRex.Services.ICaptureService>()?.Share(ReceiptView, path);
             }
         }
 
         private async void SaveActionImage_Tapped(object sender, EventArgs e) {
             //Save Photo
-            using (SKBitmap bmp = TravelCardTransferResultPageViewModel.CaptureScreenView(ReceiptView, new Rectangle(0, 0, ReceiptView.Width, ReceiptView.Height))) {
-                // The bitmap stays alive until Save finishes, then the using block disposes it.
-                await FileSaveHelper.Save(bmp);
-            }
+            await SaveReceipt();
         }
     }
 }

@@ -139,7 +139,9 @@ namespace BrasaRex.Views.UserProfile.ChangeMobile
                     await Login.LoginHelper.HandleOtpLockedUnauthenOtpPage(page, registerType, ticketRefno, otpCallback);
                 }
 			}
-			else if (flow == EditMobilePage.ChangeMobileFlow.CASADebitCardGenerateOTP || flow == EditMobilePage.ChangeMobileFlow.NoExisitingMobile)
+			// (EditMobilePage.ChangeMobileFlow has no CASADebitCardGenerateOTP member, so only
+			// NoExisitingMobile is tested.)
+			else if (flow == EditMobilePage.ChangeMobileFlow.NoExisitingMobile)
 			{
 				if (isBeforeEnterOtpPage)
 				{
@@ -156,7 +158,7 @@ namespace BrasaRex.Views.UserProfile.ChangeMobile
                 var detail = result.ErrorMessage;
                 var image = ImageSource.FromResource("BrasaRex.Images.UserProfile.display_BigFialed.png");
                 var callback = new ChangeMobileResultAppFromCallback();
-                var completedPage = new ResultAppFromPage(result, title, detail, image, onCustomPageCallback: callback, showTicket: true);
+                var completedPage = new ResultAppFromPage(result, title, detail, image, null, ticketRefno, callback); // (showTicket: the ticket number is passed as ticketNo)
                 await ExtentionStaticClass.SafePushAsync(page, completedPage);
 			}
 		}

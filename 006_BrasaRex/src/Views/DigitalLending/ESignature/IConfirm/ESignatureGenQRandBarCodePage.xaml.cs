@@ -240,11 +240,11 @@ namespace BrasaRex.Views.DigitalLending.ESignature.IConfirm
                     if (string.IsNullOrEmpty(result.IdentificationStatus)) result.IdentificationStatus = string.Empty;
                     switch (result.IdentificationStatus.ToLower())
                     {
-                        case IFinUtillityStatus.Waiting:
+                        case "waiting":
                             this.completed = false;
                             IFinHelper.TagPostEvent("FailGetValueFromiConfirm", "FAIL");
                             break;
-                        case IFinUtillityStatus.Accept:
+                        case "accept":
                             // Setting completed before the queued save stops the loop after this
                             // pass, so the accept branch does not run a second time.
                             this.completed = true;
@@ -332,7 +332,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature.IConfirm
             try
             {
 
-                this.Title = CrashlyticScreen.iConfirmCountdownQR;
+                this.Title = "iConfirmCountdownQR";
                 IFinHelper.TagPostPageView(this);
                 UpdateDisplay();
 

@@ -387,6 +387,14 @@ namespace BrasaRex.Views.DigitalLending.ESignature.IConfirm
         /// Opens the unsuccess page with a locally built M0672 result. The finally block closes the
         /// popup even when building the result or queuing the navigation throws.
         /// </summary>
+        /// <summary>
+        /// OK on the error alert only closes it.
+        /// </summary>
+        private void Okie_BtnRightClicked(object sender, EventArgs e)
+        {
+            DglDisplayAlert.Close(this);
+        }
+
         private void CancelApplication_BtnLeftClicked(object sender, EventArgs e)
         {
             try

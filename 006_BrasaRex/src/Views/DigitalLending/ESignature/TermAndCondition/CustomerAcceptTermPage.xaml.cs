@@ -459,7 +459,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature.TermAndCondition
 
                     if (next)
                     {
-                        next = await InsertLogSummary(eCapactiyCode.EIFIN012.ToString());
+                        next = await InsertLogSummary("EIFIN012");
                     }
 
                     if (next)

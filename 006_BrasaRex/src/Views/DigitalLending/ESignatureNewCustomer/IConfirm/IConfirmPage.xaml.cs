@@ -375,6 +375,14 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.IConfirm
             }
         }
 
+        /// <summary>
+        /// OK on the error alert only closes it.
+        /// </summary>
+        private void Okie_BtnRightClicked(object sender, EventArgs e)
+        {
+            DglDisplayAlert.Close(this);
+        }
+
         private void CancelApplication_BtnLeftClicked(object sender, EventArgs e)
         {
             try

@@ -8,6 +8,9 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.OTP
     public partial class ESigNewCusOpenAccountSuccessPage : ContentPage
     {
         private ESigNewCusOpenAccountSuccessPage _page;
+        private StackLayout StackSaveAccount;
+        private StackLayout StackStatusBar;
+        private CustomFrame CFCalculateLoanInfo;
         /// <summary>
         /// Builds the page in code: an off-screen copy of the account details sits under a white
         /// cover box, so it can be captured as an image while only the main grid shows.

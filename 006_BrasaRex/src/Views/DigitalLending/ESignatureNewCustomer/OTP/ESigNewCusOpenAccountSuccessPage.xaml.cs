@@ -253,7 +253,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.OTP
                                 Password = loginPin,
                                 LoginBy = LoginBy.Automatic,
                                 LoginType = LoginType.PIN,
-                                LoginForm = LoginForm.Register.ToString(),
+                                LoginForm = BrasaRex.SAL.SyrorelConsts.LoginFrom.Register,
                                 IsNextPage = false,
                                 UseWaitingSign = false
                             });

@@ -45,7 +45,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.PDPA
         protected override void OnAppearing()
         {
             Title = "ConsentRemark";
-            this.TagPostPageView();
+            IFinHelper.TagPostPageView(this);
         }
     }
 

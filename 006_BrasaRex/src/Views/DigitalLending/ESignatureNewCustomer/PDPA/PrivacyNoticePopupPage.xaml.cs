@@ -166,7 +166,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.PDPA
         protected override void OnAppearing()
         {
             Title = "PrivacyNoticePopup";
-            this.TagPostPageView();
+            IFinHelper.TagPostPageView(this);
         }
     }
 }

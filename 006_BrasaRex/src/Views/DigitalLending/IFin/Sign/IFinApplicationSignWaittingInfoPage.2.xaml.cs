@@ -6,6 +6,7 @@ namespace BrasaRex.Views.DigitalLending.IFin.Sign
 {
     public partial class IFinApplicationSignWaittingInfoPage : ContentPage, IFinApplicationSignPreviewFormPageCallback, IFinApplicationScanBarcodePageCallback
     {
+        private StackLayout LayoutContent;
         /// <summary>
         /// Builds the page in code; tick visibility and texts bind to BindingContext properties.
         /// </summary>

@@ -36,6 +36,92 @@ namespace BrasaRex.Views.MFAO.NewSuit.CustomNewSuit
         private BoxView UnderLine;
         NewSuitQuestionStyle type;
         Page page;
+
+        /// <summary>
+        /// Builds one risk row: the subject and topic headers when they differ from the previous
+        /// question in the list, the question text, the choices laid out as the style names them
+        /// (2 or 4 choices, one per row or two per row; the Multi styles allow several checked),
+        /// then an underline. The page must be a NewSuitRiskAssessment because a tap casts to it.
+        /// </summary>
+        public NewSuitQuestionRow(Page page, NewSuitQuestionStyle style, QuestionRiskEntity set, List<QuestionRiskEntity> setList, int index)
+        {
+            this.page = page;
+            type = style;
+            QuestionChoiceSet = set;
+            QuestionList = setList;
+            multiChoose = style == NewSuitQuestionStyle.MultiRisk_with_2_Choice_1_row || style == NewSuitQuestionStyle.MultiRisk_with_4_Choice_4_row
+                || style == NewSuitQuestionStyle.MultiRisk_with_4_Choice_2_row || style == NewSuitQuestionStyle.MultiRisk_with_2_Choice_2_row;
+            bool th = BrasaRex.SAL.PrinoMex.Current.Language == "th";
+            bool twoChoices = style == NewSuitQuestionStyle.Risk_with_2_Choice_1_row || style == NewSuitQuestionStyle.Risk_with_2_Choice_2_row
+                || style == NewSuitQuestionStyle.MultiRisk_with_2_Choice_1_row || style == NewSuitQuestionStyle.MultiRisk_with_2_Choice_2_row;
+            int columns = style == NewSuitQuestionStyle.Risk_with_2_Choice_1_row || style == NewSuitQuestionStyle.MultiRisk_with_2_Choice_1_row
+                || style == NewSuitQuestionStyle.Risk_with_4_Choice_2_row || style == NewSuitQuestionStyle.MultiRisk_with_4_Choice_2_row ? 2 : 1;
+
+            string[] texts = th ? new[] { set.Choice1TH, set.Choice2TH, set.Choice3TH, set.Choice4TH } : new[] { set.Choice1EN, set.Choice2EN, set.Choice3EN, set.Choice4EN };
+            Choice = new List<NewSuitChoiceRadioButton>();
+            for (int i = 0; i < (twoChoices ? 2 : 4); i++)
+            {
+                var choice = new NewSuitChoiceRadioButton(texts[i], false, "rdo_choice" + (i + 1) + "_" + set.QuestionNo + "_newsuit", "lbl_choice" + (i + 1) + "_" + set.QuestionNo + "_newsuit", multiChoose);
+                choice.Margin = new Thickness(0, 10, 0, 0);
+                choice.OnTapped += Ontap;
+                choice.OnTappedRadio += OnTappedRadio;
+                Choice.Add(choice);
+            }
+            Choice1 = Choice[0];
+            Choice2 = Choice[1];
+            if (!twoChoices)
+            {
+                Choice3 = Choice[2];
+                Choice4 = Choice[3];
+            }
+
+            for (int i = 0; i < columns; i++)
+                ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
+
+            int row = 0;
+            QuestionRiskEntity previous = index > 0 && setList != null && index - 1 < setList.Count ? setList[index - 1] : null;
+            string subject = th ? set.SubjectTH : set.SubjectEN;
+            if (!string.IsNullOrEmpty(subject) && (previous == null || previous.SubjectNo != set.SubjectNo))
+            {
+                Subject = new Label { Text = subject, Style = (Style)Application.Current.Resources["Style-Label-MainBodyBold"] };
+                RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+                this.AddChild(Subject, row++, 0, 1, columns);
+            }
+            string topic = th ? set.TopicTH : set.TopicEN;
+            if (!string.IsNullOrEmpty(topic) && (previous == null || previous.SubjectNo != set.SubjectNo || previous.TopicNo != set.TopicNo))
+            {
+                Topic = new Label { Text = topic, Style = (Style)Application.Current.Resources["Style-Label-MainBody"] };
+                RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+                this.AddChild(Topic, row++, 0, 1, columns);
+            }
+
+            Question = new Label
+            {
+                Text = th ? set.QuestionTH : set.QuestionEN,
+                AutomationId = "lbl_question_" + set.QuestionNo + "_newsuit",
+                HorizontalOptions = new LayoutOptions(LayoutAlignment.Start, false),
+                VerticalOptions = new LayoutOptions(LayoutAlignment.Start, false),
+                Style = (Style)Application.Current.Resources["Style-Label-MainBody"]
+            };
+            RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+            this.AddChild(Question, row++, 0, 1, columns);
+
+            for (int i = 0; i < Choice.Count; i += columns)
+            {
+                RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+                for (int c = 0; c < columns && i + c < Choice.Count; c++)
+                    this.AddChild(Choice[i + c], row, c, 1, 1);
+                row++;
+            }
+
+            UnderLine = new BoxView { HeightRequest = 1, Color = (Color)Application.Current.Resources["WhiteLineColor"] };
+            RowDefinitions.Add(new RowDefinition { Height = new GridLength(10) });
+            RowDefinitions.Add(new RowDefinition { Height = new GridLength(1) });
+            this.AddChild(UnderLine, row + 1, 0, 1, columns);
+            this.HorizontalOptions = LayoutOptions.FillAndExpand;
+            this.VerticalOptions = new LayoutOptions(LayoutAlignment.Start, false);
+        }
+
         private void Ontap(object sender, EventArgs e)
         {
             for (int i = 0; i < Choice.Count; i++)

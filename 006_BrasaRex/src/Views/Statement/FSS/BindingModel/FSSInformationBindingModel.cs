@@ -942,7 +942,7 @@ namespace BrasaRex.Views.Statement.FSS.BindingModel
 
             // Formatted with the Gregorian year (isBE false), and the same formatting is used for
             // ReceiptTransactionDate below.
-            this.TransDateDisplay = transactionDateDate.ToDateTimeStringFormat(isTH: true, isHaveSpaceBetweenDateAndTime: false, isBE: false, showZHTime: false);
+            this.TransDateDisplay = transactionDateDate.ToDateTimeStringFormat(thaiOnly: true);
 
             From = TransferResources.confirm_label_from;
 
@@ -995,7 +995,7 @@ namespace BrasaRex.Views.Statement.FSS.BindingModel
 
             ReceiptHeaderLine1 = FSSResources.request_successfully_line_1;
             ReceiptHeaderLine2 = FSSResources.request_successfully_line_2;
-            ReceiptTransactionDate = transactionDateDate.ToDateTimeStringFormat(isTH: true, isHaveSpaceBetweenDateAndTime: false, isBE: false, showZHTime: false);
+            ReceiptTransactionDate = transactionDateDate.ToDateTimeStringFormat(thaiOnly: true);
             this.LeftColumnWidth = leftColumnWidth;
         }
     }
