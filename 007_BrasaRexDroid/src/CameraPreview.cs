@@ -132,7 +132,7 @@ namespace BrasaRex.Droid
                     switch (barcode.Format)
                     {
                         case BarcodeFormat.Aztec:
-                            if (!this.element.SelectedTypes.HasFlag(BarcodeTypes.Aztec))
+                            if (!this.element.SelectedTypes.HasFlag(BarcodeTypes.AZTEC))
                                 continue;
                             break;
                         case BarcodeFormat.Codabar:
@@ -156,19 +156,19 @@ namespace BrasaRex.Droid
                                 continue;
                             break;
                         case BarcodeFormat.Ean13:
-                            if (!this.element.SelectedTypes.HasFlag(BarcodeTypes.Ean13))
+                            if (!this.element.SelectedTypes.HasFlag(BarcodeTypes.EAN13))
                                 continue;
                             break;
                         case BarcodeFormat.Ean8:
-                            if (!this.element.SelectedTypes.HasFlag(BarcodeTypes.Ean8))
+                            if (!this.element.SelectedTypes.HasFlag(BarcodeTypes.EAN8))
                                 continue;
                             break;
                         case BarcodeFormat.Itf:
-                            if (!this.element.SelectedTypes.HasFlag(BarcodeTypes.Itf))
+                            if (!this.element.SelectedTypes.HasFlag(BarcodeTypes.ITF))
                                 continue;
                             break;
                         case BarcodeFormat.Pdf417:
-                            if (!this.element.SelectedTypes.HasFlag(BarcodeTypes.Pdf417))
+                            if (!this.element.SelectedTypes.HasFlag(BarcodeTypes.PDF417))
                                 continue;
                             break;
                         case BarcodeFormat.QrCode:
@@ -176,11 +176,11 @@ namespace BrasaRex.Droid
                                 continue;
                             break;
                         case BarcodeFormat.UpcA:
-                            if (!this.element.SelectedTypes.HasFlag(BarcodeTypes.Upca))
+                            if (!this.element.SelectedTypes.HasFlag(BarcodeTypes.UPCA))
                                 continue;
                             break;
                         case BarcodeFormat.UpcE:
-                            if (!this.element.SelectedTypes.HasFlag(BarcodeTypes.Upce))
+                            if (!this.element.SelectedTypes.HasFlag(BarcodeTypes.UPCE))
                                 continue;
                             break;
                         default:

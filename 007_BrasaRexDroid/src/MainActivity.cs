@@ -474,7 +474,7 @@ namespace BrasaRex.Droid
                             if(checkOpenDeepLink.ResultValue == "Y")
                             {
                                 PrinoMex.Current.IsNewOverviewGridPage = true;
-                                BrasaRex.Views.OpenAccOnline.New.ZENDEREXUtils.SetLanguage();
+                                BrasaRex.Views.OpenAccOnline.New.JHWUtils.SetLanguage();
                                 Xamarin.Forms.Application.Current.MainPage.Navigation.PushAsync(new BrasaRex.Views.Content.ContentDetailPage(436), false);
                                 BrasaRex.Views.Custom.FullWaitingSign.RemoveWaitingSign(Xamarin.Forms.Application.Current.MainPage);
                             }

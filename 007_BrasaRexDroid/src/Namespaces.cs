@@ -5,3 +5,5 @@ namespace AndroidX.Core.Content { }
 namespace Javax.Crypto.Spec { }
 namespace Javax.Security.Cert { }
 namespace Android.Preferences { }
+namespace BrasaRex.Helpers { }
+namespace BrasaRex.Repository { }

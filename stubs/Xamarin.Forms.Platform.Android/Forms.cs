@@ -17,11 +17,17 @@ namespace Xamarin.Forms
 
 		public static bool IsInitialized { get; private set; }
 
+		static bool flagsSet;
+
+		/// <summary>Once only: an activity made again (OnCreate runs again) keeps the flags of the first.</summary>
 		public static void SetFlags (params string [] flags)
 		{
+			if (flagsSet)
+				return;
 			if (IsInitialized)
 				throw new InvalidOperationException ("Forms.SetFlags must be called before Forms.Init");
 			Device.SetFlags (flags);
+			flagsSet = true;
 		}
 
 		public static void Init (Context activity, Bundle bundle)

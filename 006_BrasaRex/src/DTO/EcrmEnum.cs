@@ -318,14 +318,18 @@ namespace BrasaRex.DTO
     {
         NONE = 0,
         BillPayment = 1, 
-        CreditTransfer = 2
+        CreditTransfer = 2,
+        RequestToPay = 3,
+        InformationOnly = 4
     }
 
     public enum RTPTxnType
     {
         NONE = 0,
         REQUESTER = 1,
-        RECEIVER = 2
+        RECEIVER = 2,
+        Scan = 3,
+        GenQR = 4
     }
 
     public enum RefNoType

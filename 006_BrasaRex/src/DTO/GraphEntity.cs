@@ -12,6 +12,10 @@ namespace BrasaRex.DTO
         public PieGraphEntity PieGraph { get; set; }
         public List<LineGraphEntity> LineGraph { get; set; }
         public MyPortfolioList MyPortfolioList { get; set; }
+        /// <summary>
+        /// Unit holder accounts the chart can be filtered by, with the "all accounts" entry first.
+        /// </summary>
+        public AccountList AccNo { get; set; }
         public GraphEntity()
         {
             this.PieGraph = new PieGraphEntity();

@@ -66,6 +66,21 @@ namespace BrasaRex.SAL
         }
 
         /// <summary>
+        /// The fund account opening consent form of the customer in consentRequest (MFAO flows).
+        /// </summary>
+        public Task<MFAOConsentResultEntity> GetRegisterConsent(MFAOConsentRequestGetEntity consentRequest)
+        {
+            return PostJsonAsync<MFAOConsentResultEntity>(URL_AO_AccountOpening, "GetRegisterConsent",
+                new Dictionary<string, object> { { "consentRequest", consentRequest } });
+        }
+
+        public Task<ResultEntity> SaveRegisterConsent(MFAOConsentRequestSaveEntity consentRequest)
+        {
+            return PostJsonAsync<ResultEntity>(URL_AO_AccountOpening, "SaveRegisterConsent",
+                new Dictionary<string, object> { { "consentRequest", consentRequest } });
+        }
+
+        /// <summary>
         /// Scores the new suitability answers held in info.
         /// </summary>
         public Task<TransactionsEntity> CalNewSuit(MFAOInfoEntity info)

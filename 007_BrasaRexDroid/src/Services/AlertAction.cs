@@ -16,7 +16,7 @@ namespace BrasaRex.Droid.Services
         /// The task completes from the button that is tapped or from cancellation. A null accept
         /// leaves only the negative button.
         /// </summary>
-        public Task<bool> CustomDisplayAlert(string title, string message, string accept, string cancel, bool isDestruction = false, DestructionPosition destructionPosition = DestructionPosition.Bottom, bool canceledOnTouchOutside = true, bool canceledOnPressBackButton = true)
+        public Task<bool> CustomDisplayAlert(string title, string message, string accept, string cancel, bool isDestruction = false, DestructionPosition destructionPosition = DestructionPosition.Right, bool canceledOnTouchOutside = true, bool canceledOnPressBackButton = true)
         {
             Activity oContext = CrossCurrentActivity.Current.Activity;
             var result = new TaskCompletionSource<bool>();

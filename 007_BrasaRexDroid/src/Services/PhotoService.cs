@@ -14,7 +14,7 @@ using Plugin.CurrentActivity;
 using Plugin.Permissions;
 using Plugin.Permissions.Abstractions;
 
-[assembly: Xamarin.Forms.Dependency(typeof(PhotoService))]
+[assembly: Xamarin.Forms.Dependency(typeof(BrasaRex.Droid.Services.PhotoService))]
 namespace BrasaRex.Droid.Services
 {
     /// <summary>

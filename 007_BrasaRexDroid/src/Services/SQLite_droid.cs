@@ -22,8 +22,8 @@ namespace BrasaRex.Droid.Services
         public SQLiteConnection GetConnection()
         {
             var sqliteFilename = "LocateUs.db3";
-            // On Android, Personal maps to the app's private files directory.
-            string documentsPath = Environment.GetFolderPath(Environment.SpecialFolder.Personal); // Documents folder
+            // The app's private files directory (what Personal maps to under Xamarin.Android, but not under .NET).
+            string documentsPath = Android.App.Application.Context.FilesDir.AbsolutePath;
             var path = System.IO.Path.Combine(documentsPath, sqliteFilename);
             // Create the connection
             var conn = new SQLiteConnection(path, true);

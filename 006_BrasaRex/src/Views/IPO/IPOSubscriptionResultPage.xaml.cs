@@ -20,6 +20,7 @@ namespace BrasaRex.Views.IPO
         #region Position Attributes
         private const double leftMargin = 52;
         private const double rightMaring = 32;
+        private static readonly double leftColumnWidth = ((SAL.DeviceInfo.Current.ScreenWidth - leftMargin - rightMaring) * 0.4);
 
         public double LeftColumnWidth
         {

@@ -222,7 +222,7 @@ namespace BrasaRex.Views.IPO
             // Parses with DebentureHelper.EngCultureInfo, so the decimal separator does not depend
             // on the device culture. IsValidAmount uses the current culture instead, so the two
             // checks can read the same text differently.
-            return decimal.Compare(Convert.ToDecimal(amount, DebentureHelper.EngCultureInfo), assetInfo.MinimumValue) >= 0;
+            return decimal.Compare(Convert.ToDecimal(amount, DebentureHelper.EngCultureInfo), (decimal)assetInfo.MinimumValue) >= 0;
         }
 
         private bool IsValidAssetDoubleValue(string amount)
@@ -232,7 +232,7 @@ namespace BrasaRex.Views.IPO
                 return decimal.Compare(value, decimal.Zero) == 0;
             }
 
-            decimal doubleValue = assetInfo.DoubleValue;
+            decimal doubleValue = (decimal)assetInfo.DoubleValue;
             // A zero step size means there is no increment rule, and it also keeps the modulo
             // below from dividing by zero.
             if (IsEqualZero(doubleValue))
@@ -243,7 +243,7 @@ namespace BrasaRex.Views.IPO
             // Amounts above the minimum must be a whole number of DoubleValue steps. With
             // MinimumValue 1000 and DoubleValue 500, 2500 leaves 1500, and 1500 % 500 = 0, so it
             // passes. 2600 leaves 1600 with remainder 100, so it fails.
-            decimal remaining = Convert.ToDecimal(amount, DebentureHelper.EngCultureInfo) - assetInfo.MinimumValue;
+            decimal remaining = Convert.ToDecimal(amount, DebentureHelper.EngCultureInfo) - (decimal)assetInfo.MinimumValue;
             return decimal.Compare(remaining, decimal.Zero) >= 0 && IsEqualZero(remaining % doubleValue);
         }
     }

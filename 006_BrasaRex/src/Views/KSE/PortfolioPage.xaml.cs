@@ -294,7 +294,7 @@ namespace BrasaRex.Views.KSE
             // null or in error.
             this.PieGraph.BindingGraph(true, _assetsGraphData, null, !this._isAssetNullOrError);
             this.PieGraph2.BindingGraph(false, _liabilitiesGraphData, null, !this._isLiabilityNullOrError);
-            this.InsurancePieGraph.BindingGraph(false, _insurancesGraphData, null, !_isInsuranceNullOrError, isInsurance: true);
+            this.InsurancePieGraph.BindingGraph(false, _insurancesGraphData, null, !_isInsuranceNullOrError, IsInsurance: true);
 
             // If more than one flag is true, the last matching assignment wins, so insurance beats
             // liability and liability beats asset.

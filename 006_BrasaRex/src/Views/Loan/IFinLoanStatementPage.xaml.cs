@@ -616,7 +616,7 @@ namespace BrasaRex.Views.Loan
 
                                     if (sampleGroupInt_ == selectedGroup_)
                                     {
-                                        total_revolving = total_revolving + statements.TranAmount.Value;
+                                        total_revolving = total_revolving + statements.TranAmount;
                                     }
                                 }
                             }
@@ -769,14 +769,14 @@ namespace BrasaRex.Views.Loan
                     byte[] data = null;
                     // The file is named after today's date, so downloads made on the same day
                     // share one name.
-                    string filename = ExtentionStaticClass.GetDateTimeNoThai(DateTime.Now.Date) + ".pdf";
+                    string filename = DateTime.Now.Date.ToDateTimeStringCustomFormat("yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture) + ".pdf";
                     Stream filecontent = new MemoryStream();
                     Stream filefound = ((Stream)response.GetResponseStream());
                     filefound.CopyTo(filecontent);
-                    data = filecontent.ReadAllBytes();
+                    data = ((MemoryStream)filecontent).ToArray();
                     Device.InvokeOnMainThreadAsync(() =>
                     {
-                        DependencyService.Get<ISave>().SaveAndView(filename, "application/pdf", data);
+                        DependencyService.Get<ISaveFile>().SaveFiles(filename, data);
                         DownloadButton.IsLoading = false;
                     });
                 }

@@ -333,18 +333,18 @@ namespace BrasaRex.Views.Locate
 
 				// On error, ErrorHandler decides whether to retry. A successful retry calls
 				// PutLocate for the rows already stored, but does not replace the table.
-				if (Locate.IsError)
+				if (Locate.IsError())
 				{
 					try
 					{
 						if (await connection.ErrorHandler(Locate))
 						{
 							var newLocate = await connection.GetNearBy();
-							if (!newLocate.IsError)
+							if (!newLocate.IsError())
 							{
 								foreach (var item in database.Table<LocateEntity>())
 								{
-									await connection.PutLocate(item.LocateID, item.LocationType);
+									await connection.PutLocate(item.ID, item.LocationType);
 								}
 							}
 						}
@@ -355,11 +355,11 @@ namespace BrasaRex.Views.Locate
 						if (ex is UnauthorizedAccessException)
 						{
 							var newLocate = await connection.GetNearBy();
-							if (!newLocate.IsError)
+							if (!newLocate.IsError())
 							{
 								foreach (var item in database.Table<LocateEntity>())
 								{
-									await connection.PutLocate(item.LocateID, item.LocationType);
+									await connection.PutLocate(item.ID, item.LocationType);
 								}
 							}
 						}
@@ -369,7 +369,7 @@ namespace BrasaRex.Views.Locate
 				}
 
 
-				var newLocateEntity = Locate.Result;
+				var newLocateEntity = Locate.Location;
 
 				var locationRemoveLists = database.Table<LocateEntity>().ToList();
 
@@ -378,7 +378,7 @@ namespace BrasaRex.Views.Locate
 
 				foreach (var item in newLocateEntity)
 				{
-					await connection.PutLocate(item.LocateID, item.LocationType);
+					await connection.PutLocate(item.ID, item.LocationType);
 				}
 
 				IsMapDataLoaded = true;

@@ -268,11 +268,8 @@ namespace BrasaRex.Views.Login
                 verifyResult.ErrorMessage,
                 LoginResources.want_to_change_mobile,
                 LoginResources.dont_want_to_change_mobile,
-                isDestructionOnRight: false,
-                destruction: DestructionPosition.Right,
-                useCancelButton: false,
-                useAcceptButton: false,
-                useCustomPopUp: true);
+                isDestruction: false,
+                destructionPosition: DestructionPosition.Right);
 
             // The user's choice is sent either way; the yes/no answer only changes the flag passed
             // to the service.
@@ -360,7 +357,7 @@ namespace BrasaRex.Views.Login
             await TaskUtils.SafeInvoke(async () =>
             {
                 ResultEntity casaResult = await checkCasaTask;
-                await NavigationUtils.GoToUnlockOTPPage(page, casaResult, isShowWaitingSign:false, isPostAnalyticHaveOpendOTP:true, isPostAnalyticNotChooseCustClosed: true);
+                await NavigationUtils.GoToUnlockOTPPage(page, casaResult);
             });
         }
 

@@ -232,7 +232,7 @@ namespace BrasaRex.Views.Login
                 // "50"; the banner action below runs either way.
                 if (PrinoMex.Current.isCircuitBreaker("50", this))
                 {
-                    await CampaignLogHelper.AddLogBannerCampaignBannerCRM(13, 1, 3, "Click Button", button, campaignName);
+                    await CampaignLogHelper.AddLogBannerCampaignBannerCRM(13, 1, 3, "Click Button", button, campaignName, SyrorelIdentity.Current.CustIdMd5);
                 }
                 await ContentUtils.AdsClickedNew(this, 1, content);
             }

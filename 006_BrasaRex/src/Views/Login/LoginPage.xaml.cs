@@ -600,7 +600,7 @@ namespace BrasaRex.Views.Login
             // (page 1, size 8). Each path builds its own view type and tap handler.
             if (PrinoMex.Current.isCircuitBreaker("47", this,false, "MENU"))
             {
-                var result = await PrinoMex.Current.Connection.ListBannerCampaignPublishGenericAndPersonal(channel: 1);
+                var result = await PrinoMex.Current.Connection.ListBannerCampaignPublishGenericAndPersonal(1, SyrorelIdentity.Current.CustIdMd5, DeviceInfo.Current.DeviceID);
 
                 // The result is kept so the view log below can report the same banners that were
                 // shown.
@@ -659,11 +659,7 @@ namespace BrasaRex.Views.Login
                 {
                     if (result != null)
                     {
-                        await CampaignLogHelper.AddLogBannerCampaignBannerCRM(
-                            CampaignTemplateType: (int?)CampaignTemplateTypeIdList.CampaignLandingPage,
-                            sentWay: 1,
-                            sentCase: null,
-                            bannerResult: _bannerResult);
+                        await CampaignLogHelper.AddLogBannerCampaignBannerCRM(11, 1, null, null, null, _bannerResult, SyrorelIdentity.Current.CustIdMd5);
                     }
                 }
             }

@@ -427,7 +427,7 @@ namespace BrasaRex.Views.Login
                 List<BannerCampaignEntity> List = new List<BannerCampaignEntity>() { content };
                 var BannerCampaignListObj = new BannerCampaignList(List);
                 string buttonname = PrinoMex.Current.Language == "th" ? content.ButtonNameTH1 : content.ButtonNameEN1;
-                if (PrinoMex.Current.isCircuitBreaker(CircuitBreakers.Circuitbreaker50, this, false, "MENU"))
+                if (PrinoMex.Current.isCircuitBreaker("50", this, false, "MENU"))
                 {
                     await Services.CampaignBanner.CampaignLogHelper.AddLogBannerCampaignBannerCRM(13, 2, 3, "Click Button", buttonname, BannerCampaignListObj, SyrorelIdentity.Current.CustIdMd5);
                 }

@@ -347,7 +347,7 @@ namespace BrasaRex.Views.MFAO
         {
             try
             {//------------------------KMASDK------------------------
-                _ = PrinoMex.Current.PostEvent("ApplyMf", "ClickApplyMfConfirmAddressSubmit", "Y");
+                PrinoMex.Current.PostEvent("ApplyMf", "ClickApplyMfConfirmAddressSubmit", "Y");
                 //------------------------KMASDK------------------------
 
                 EntryAddressCurrentAddress.ResetColor();
@@ -645,7 +645,7 @@ namespace BrasaRex.Views.MFAO
         {
             try
             {//------------------------KMASDK------------------------
-                _ = PrinoMex.Current.PostElement("ApplyMf", "ApplyMfAddressEdit", "Y");
+                PrinoMex.Current.PostElement("ApplyMf", "ApplyMfAddressEdit", "Y");
                 //------------------------KMASDK------------------------
                 code = 3;
                 await NavigationUtils.PushPageWithoutTabBar(this, new MFAOEditAddress(code));
@@ -664,7 +664,7 @@ namespace BrasaRex.Views.MFAO
         {
             try
             {//------------------------KMASDK------------------------
-                _ = PrinoMex.Current.PostElement("ApplyMf", "ApplyMfAddressAsHomeRegistration", "Y");
+                PrinoMex.Current.PostElement("ApplyMf", "ApplyMfAddressAsHomeRegistration", "Y");
                 //------------------------KMASDK------------------------
 
                 IsCorrect = false;

@@ -168,7 +168,7 @@ namespace BrasaRex.Views.MFAO
                     System.Threading.Tasks.Task.Run(async () =>
                     {
                         FullWaitingSign.ShowWaitingSign(this);
-                        resultMobile = await PrinoMex.Current.Connection.CheckMobileNoThaiFormat(TxtBenefitMobileTel, _defaultThaiCountryCode, int.Parse(ExtentionStaticClass.GetValueOrDefault<string>(_defaultThaiCountryID, "0")));
+                        resultMobile = await PrinoMex.Current.Connection.CheckMobileNoThaiFormat(TxtBenefitMobileTel, _defaultThaiCountryCode, int.Parse(ExtentionStaticClass.GetValueOrDefault(_defaultThaiCountryID, "0")));
                         FullWaitingSign.RemoveWaitingSign(this);
 
                         try

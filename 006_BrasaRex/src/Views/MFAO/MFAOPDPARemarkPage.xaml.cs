@@ -17,8 +17,8 @@ namespace BrasaRex.Views.MFAO
             // bar is hidden to avoid showing two.
             NavigationPage.SetHasNavigationBar(this, false);
 
-            MFAOPDPAHelper.AddContentWithCustomTag(headerLayout,header, MFAOPDPAHelper.SpanFontType.Dalviro, new Thickness(20, 9, 20, 15), automationID: "lblHeader");
-            MFAOPDPAHelper.AddContentWithCustomTag(bodyLayout, body, MFAOPDPAHelper.SpanFontType.Dalviro, new Thickness(20, 0, 20, 15), automationID: "lblBody");
+            MFAOPDPAHelper.AddContentWithCustomTag(headerLayout,header, MFAOPDPAHelper.SpanFontType.Dalviro, new Thickness(20, 9, 20, 15), automationIdPrefix: "lblHeader");
+            MFAOPDPAHelper.AddContentWithCustomTag(bodyLayout, body, MFAOPDPAHelper.SpanFontType.Dalviro, new Thickness(20, 0, 20, 15), automationIdPrefix: "lblBody");
         }
     }
 }

@@ -191,8 +191,8 @@ namespace BrasaRex.Views.MakeAPay
             displayFromAccountImage = AccountUtils.GetCircleAccountImage(fromAccount);
 
 
-            var fromAccountView = new SYRORELConfirmView(displayFromAccountImage, TransferResources.confirm_label_from, fromAccountName, new string[] { AccountUtils.GetTypeMaskAccount(fromAccountMask) }, marginTop: 0, marginBottom: 0);
-            var toAccountView = new SYRORELConfirmView(displayToAccountImages, displayToAccountImage, TransferResources.confirm_label_to, toAccountName, new string[] { AccountUtils.GetTypeMaskAccount(transaction.ToAccNo) }, marginTop: 15, marginBottom: 0, isNewAccountUI: true);
+            var fromAccountView = new SYRORELConfirmView(displayFromAccountImage, TransferResources.confirm_label_from, fromAccountName, new string[] { AccountUtils.GetTypeMaskAccount(fromAccountMask) }, marginTop: 0, marginBotton: 0);
+            var toAccountView = new SYRORELConfirmView(displayToAccountImages, displayToAccountImage, TransferResources.confirm_label_to, toAccountName, new string[] { AccountUtils.GetTypeMaskAccount(transaction.ToAccNo) }, marginTop: 15, marginBotton: 0);
 
             // The arrow joins the payer and shop views and must be the first child, so the account
             // pair always heads the list.
@@ -273,7 +273,7 @@ namespace BrasaRex.Views.MakeAPay
                     TransferResources.confirm_label_amount,
                     amountString,
                     notationList.ToArray(),
-                    boldContentTextColor: boldTextColor
+                    detailTextColor: boldTextColor
                 )
 
             );
@@ -405,7 +405,7 @@ namespace BrasaRex.Views.MakeAPay
 
         private async System.Threading.Tasks.Task<AccountEntity> GetMainAccountTurning()
         {
-            var accountList = await PrinoMex.Current.Connection.ListAccountInquiryByAccType(20, forceInquiry: true);
+            var accountList = await PrinoMex.Current.Connection.ListAccountInquiryByAccType(20, true);
             AccountEntity main = new AccountEntity();
             // On an error reply this returns an empty AccountEntity rather than null, so the
             // caller reads an empty AccNo and AccName.

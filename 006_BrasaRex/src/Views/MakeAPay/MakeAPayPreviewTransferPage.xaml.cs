@@ -91,7 +91,7 @@ namespace BrasaRex.Views.MakeAPay
             // so that this pre-check is skipped.
             if (!_isInitPage)
             {
-                var result = await _vm.PreBillPayment(_vm.FromAccount, _vm.Note, null, true, true, true);
+                var result = await _vm.PreBillPayment((AccountEntity)_vm.FromAccount, _vm.Note, null, true, true, true);
             }
 
             // Accounts load once for the page's lifetime; later appearances reuse the list already

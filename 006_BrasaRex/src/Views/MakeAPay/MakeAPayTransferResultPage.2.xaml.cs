@@ -60,11 +60,11 @@ namespace BrasaRex.Views.MakeAPay
                 }
                 else if (txtData2 != null)
                 {
-                    this.ReceiptMainContent.Children.Add(new SyrorelReceiptView(txtHeaderData, txtData,txtData2: txtData2, isAddBottomLine: isAddBottomLine ,detailMask2: detailMask ,isIncreaseDatFontSize: false));
+                    this.ReceiptMainContent.Children.Add(new SyrorelReceiptView(txtHeaderData, txtData,txtData2: txtData2, isAddBottomLine: isAddBottomLine, detail: detailMask, isIncreaseDatFontSize: false));
                 }
                 else
                 {
-                    this.ReceiptMainContent.Children.Add(new SyrorelReceiptView(txtHeaderData, txtData, isAddBottomLine: isAddBottomLine, detailMask2: detailMask, isIncreaseDatFontSize: false));
+                    this.ReceiptMainContent.Children.Add(new SyrorelReceiptView(txtHeaderData, txtData, isAddBottomLine: isAddBottomLine, detail: detailMask, isIncreaseDatFontSize: false));
                 }
                 
             }
@@ -95,7 +95,7 @@ namespace BrasaRex.Views.MakeAPay
         {
             if(!String.IsNullOrEmpty(QRCImageValue))
             {
-                this.ReceiptMainContent.Children.Add(new SyrorelMiniQRView(txtHeaderData, txtRef, QRCImageValue, txtQRCDesc, isAddBottomLine, isAddTextLargest: false));
+                this.ReceiptMainContent.Children.Add(new SyrorelMiniQRView(txtHeaderData, txtRef, QRCImageValue, txtQRCDesc, isAddBottomLine));
                 if(isAddResultScreen)
                     this.MainContent.Children.Add(new SyrorelResultView(txtHeaderData, txtRef));
             }
@@ -224,7 +224,7 @@ namespace BrasaRex.Views.MakeAPay
                 else
                 {
                     string accName = _transaction.ToAccNameEN.IsNullOrEmpty() ? _transaction.ToAccNameTH : _transaction.ToAccNameEN;
-                    favTransfer = await PrinoMex.Current.Connection.AddFavoriteTransfer(_transaction.ToBankCode, _transaction.ToAccNo, accName, null, null);
+                    favTransfer = await PrinoMex.Current.Connection.AddFavoriteTransfer(_transaction.ToBankCode, _transaction.ToAccNo, accName, null, null, false);
                 }
                 
                 if (favTransfer.IsError())
@@ -287,11 +287,11 @@ namespace BrasaRex.Views.MakeAPay
                                 _angonnymize = 1;
                             }
                             data.ImageFavorite = FavoriteExtention.DefaultImage_FavoriteTransfer(
-                                isPromptpay: true,
-                                type: _angonnymize,
-                                data: item.AccNo,
-                                statusFormPath: (int)ModeTransferPromptpay.Favorite,
-                                favoriteID: data.FavoriteID.ToString());
+                                isPromptPay: true,
+                                cid_Or_MOB: _angonnymize,
+                                accno: item.AccNo,
+                                mode: (int)ModeTransferPromptpay.Favorite,
+                                favID: data.FavoriteID.ToString());
                             // The first line falls back from nickname to account name to account
                             // number.
                             data.FavoriteLine_1 = item.AccNickName.GetValueOrDefault(item.AccName.GetValueOrDefault(item.AccNo));

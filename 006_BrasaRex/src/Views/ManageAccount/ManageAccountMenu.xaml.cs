@@ -107,7 +107,7 @@ namespace BrasaRex.Views.ManageAccount
 
         private readonly DTO.AccountEntity account;
 
-        public ManageAccountMenu(DTO.AccountEntity account, bool isShowHoldAcc, bool isShowHoldCard)
+        public ManageAccountMenu(DTO.AccountEntity account, bool isShowHoldAcc = false, bool isShowHoldCard = false)
         {
             InitializeComponent();
             NavigationPage.SetHasNavigationBar(this, false);

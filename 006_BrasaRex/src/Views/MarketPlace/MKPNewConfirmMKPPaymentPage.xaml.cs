@@ -171,7 +171,7 @@ namespace BrasaRex.Views.MarketPlace
 
                         // The notification task is not awaited, so the save returns without
                         // waiting. The banner hides itself after 5000 ms.
-                        var _ = TopNotificationView.ShowTopNotification(this, TransferResources.result_message_saved_receipt)
+                        TopNotificationView.ShowTopNotification(this, TransferResources.result_message_saved_receipt)
                             .AutoHide(5000);
                     }
                     else if(!quietMode) await DisplayAlert(null, TransferResources.receipt_message_cannot_save_receipt, StringResources.button_ok);

@@ -63,7 +63,7 @@ namespace BrasaRex.Views.MarketPlace
 
                     #region To
                     String toAccount = AccountUtils.GetTypeMaskAccount(_transaction.ToAccNo);
-                    SYRORELConfirmView toSource = new SYRORELConfirmView(displayToAccountImage, TransferResources.confirm_label_to, PrinoMex.Current.Language == "en" ? _transaction.ToAccNameEN : _transaction.ToAccNameTH, new string[] { toAccount }, hasFixedBottom: true);
+                    SYRORELConfirmView toSource = new SYRORELConfirmView(displayToAccountImage, TransferResources.confirm_label_to, PrinoMex.Current.Language == "en" ? _transaction.ToAccNameEN : _transaction.ToAccNameTH, new string[] { toAccount });
                     #endregion
 
                     MainLayout.Children.Add(new SYRORELConfirmArrow(fromSource, toSource));

@@ -5,7 +5,22 @@ namespace BrasaRex.Views.MarketPlace
 {
     public partial class MKPPrePaymentResultPage : ContentPage
     {
-        private static ViewCell LoadDataTemplate()
+        /// <summary>
+        /// Account row template of the account list built in InitializeComponent; the converters
+        /// it binds with are the page's resources set there.
+        /// </summary>
+        private sealed class AccountItemTemplate
+        {
+            internal object[] parentValues;
+            internal MKPPrePaymentResultPage root;
+
+            internal object LoadDataTemplate()
+            {
+                return MKPPrePaymentResultPage.LoadDataTemplate(root.Resources);
+            }
+        }
+
+        private static ViewCell LoadDataTemplate(ResourceDictionary pageResources)
         {
             AbsoluteLayout absoluteLayout = new AbsoluteLayout();
 
@@ -54,7 +69,7 @@ namespace BrasaRex.Views.MarketPlace
             Grid.SetColumn(lblBalance, 1);
             lblBalance.SetBinding(Label.TextProperty, new Binding
             {
-                Converter = (IValueConverter)Application.Current.Resources["BalanceConverter"],
+                Converter = (IValueConverter)pageResources["BalanceConverter"],
                 Path = "."
             });
             grid.Children.Add(lblBalance);
@@ -68,7 +83,7 @@ namespace BrasaRex.Views.MarketPlace
             Grid.SetColumn(lblCurrency, 2);
             lblCurrency.SetBinding(Label.TextProperty, new Binding
             {
-                Converter = (IValueConverter)Application.Current.Resources["CurrencyConverter"],
+                Converter = (IValueConverter)pageResources["CurrencyConverter"],
                 Path = "."
             });
             grid.Children.Add(lblCurrency);
@@ -89,7 +104,7 @@ namespace BrasaRex.Views.MarketPlace
             AbsoluteLayout.SetLayoutFlags(lblAccountNo, AbsoluteLayoutFlags.WidthProportional);
             lblAccountNo.SetBinding(Label.TextProperty, new Binding
             {
-                Converter = (IValueConverter)Application.Current.Resources["MKPAccNoConverter"],
+                Converter = (IValueConverter)pageResources["MKPAccNoConverter"],
                 Path = "."
             });
             absoluteLayout.Children.Add(lblAccountNo);
@@ -105,7 +120,7 @@ namespace BrasaRex.Views.MarketPlace
             AbsoluteLayout.SetLayoutFlags(boxView, AbsoluteLayoutFlags.WidthProportional);
             absoluteLayout.Children.Add(boxView);
 
-            var accountImageConverter = Application.Current.Resources["AccountImageConverter"];
+            var accountImageConverter = pageResources["AccountImageConverter"];
             CircleImage transferImage = new CircleImage
             {
                 WidthRequest = 40,

@@ -281,7 +281,7 @@ namespace BrasaRex.Views.MutualFund
                         //  Cardlink ON
 
                         FullWaitingSign.ShowWaitingSign(this);
-                        CardlinkEntity carlink = new CardlinkEntity();
+                        CardlinkEntity cardlink = new CardlinkEntity();
                         // Unlike the standard path, no RefNo is passed and the recipient names are
                         // not kept.
                         _tranfunEntity = await PrinoMex.Current.Connection.ConfirmMutualFund(_accept);

@@ -420,7 +420,7 @@ namespace BrasaRex.Views.MutualFund
             {
                 // The transaction type is set to switch before the statement page is opened.
                 fundEntity.tranType = TransactionType.SwitchFund;
-                await Navigation.PushAsync(new MutualFundStatement(MFAccount, FundCode, FundName));
+                await Navigation.PushAsync(new MutualFundStatement(MFAccount, FundCode, FundName, null, null, false));
 
             }
             catch (Exception)

@@ -112,7 +112,7 @@ namespace BrasaRex.Views.MutualFund
                                 {
                                     // Passes the string "FALSE", not a bool.
                                     string IsChecked = false.ToString().ToUpper();
-                                    await Navigation.PushAsync(new MutualFundConfirm(_funEntity, tranfund, IsChecked, checkSuit: false));
+                                    await Navigation.PushAsync(new MutualFundConfirm(_funEntity, tranfund, IsChecked));
                                 }
                             }
                             i++;
@@ -136,7 +136,7 @@ namespace BrasaRex.Views.MutualFund
 
                         // A switch checks suitability expiry before any rule or transaction call.
                         // A null result shows the session-state error and sends nothing.
-                        SuitExpire = await PrinoMex.Current.Connection.CheckNewSuitExpire();
+                        SuitExpire = await PrinoMex.Current.Connection.CheckNewSuitExpire(false);
                         if (SuitExpire != null)
                         {
                             if (SuitExpire.ErrorCode == "M0144")
@@ -252,7 +252,7 @@ namespace BrasaRex.Views.MutualFund
                                                 else
                                                 {
                                                     string IsChecked = false.ToString().ToUpper();
-                                                    await Navigation.PushAsync(new MutualFundConfirm(_funEntity, transError, IsChecked, checkSuit: false));
+                                                    await Navigation.PushAsync(new MutualFundConfirm(_funEntity, transError, IsChecked));
                                                 }
                                             }
                                         }
@@ -284,15 +284,14 @@ namespace BrasaRex.Views.MutualFund
 
                     #region Checker
                     FullWaitingSign.ShowWaitingSign(this);
-                    // Fields shared with CheckRSPButton_Clicked and CheckTransaction are reset
-                    // here, so nothing from an earlier tap carries over.
+                    // Fresh values for this tap, so nothing from an earlier tap carries over.
                     var newSet = new MutualFundInfoEntity();
-                    fund = new MutualFundInfoEntity();
-                    resultList = new ResultList();
-                    tranfund = new TransactionFundEntity();
-                    chkResult = new MutualFundRuleEntity();
-                    transError = new TransactionEntity();
-                    checkSuit = false;
+                    var fund = new MutualFundInfoEntity();
+                    var resultList = new ResultList();
+                    var tranfund = new TransactionFundEntity();
+                    var chkResult = new MutualFundRuleEntity();
+                    var transError = new TransactionEntity();
+                    var checkSuit = false;
                     // An edit of an existing recurring plan switches the function to Update.
                     // Otherwise RSPFunction keeps its current value.
                     if (isUpdate)
@@ -309,9 +308,8 @@ namespace BrasaRex.Views.MutualFund
                             fund = _funEntity;
                             fund.accEntity = new AccountEntity();
 
-                            // amount is a field read by CheckTransaction, so it must be set before
-                            // that call.
-                            amount = null;
+                            // amount is passed on to RequestRspTransaction below.
+                            string amount = null;
                             if (selected.Type == TypeMutualFundRedemptionBy.AllOfUnits)
                             {
                                 amount = string.Format("{0:N4}", _funEntity.UnitBAL);
@@ -326,14 +324,14 @@ namespace BrasaRex.Views.MutualFund
                                 // A sale carries the account entity. A switch gets the target fund
                                 // instead.
                                 fund.accEntity = _accEntity;
-                                CheckTransaction();
+                                RequestRspTransaction(fund, amount, checkSuit);
                             } //end sell fund
                             else if (fund.tranType.Equals(TransactionType.SwitchFund))
                             {
                                 MutualFundInfoEntity tofund = _funEntity.mutualFundInfoEntityTo;
                                 fund.mutualFundInfoEntityTo = tofund;
 
-                                SuitExpire = await PrinoMex.Current.Connection.CheckNewSuitExpire();
+                                SuitExpire = await PrinoMex.Current.Connection.CheckNewSuitExpire(false);
                                 if (SuitExpire != null)
                                 {
                                     if (SuitExpire.ErrorCode == "M0144")
@@ -363,9 +361,9 @@ namespace BrasaRex.Views.MutualFund
                                     else
                                     {
                                         // Only a switch whose suitability check raised no blocking
-                                        // code marks checkSuit for CheckTransaction.
+                                        // code marks checkSuit for RequestRspTransaction.
                                         checkSuit = true;
-                                        CheckTransaction();
+                                        RequestRspTransaction(fund, amount, checkSuit);
                                     }
                                 }
                                 else

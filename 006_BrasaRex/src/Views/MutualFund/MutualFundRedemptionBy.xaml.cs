@@ -131,6 +131,8 @@ namespace BrasaRex.Views.MutualFund
         public bool isEditRSPMutualFund = false;
         bool isFirstSetWeekly = true;
         bool isFirstSetMonthly = true;
+        // The value both first-set flags take back when a schedule is being edited.
+        bool isSetOne = true;
 
         private TransferPage page;
 
@@ -431,7 +433,7 @@ namespace BrasaRex.Views.MutualFund
 
                     // When editing a recurring plan, the service is asked first whether edits are
                     // allowed now; if not, the user is alerted and nothing is saved.
-                    var IsRSPMutualFundEdit = await RSPMutualFeedData.Current.IsRSPEdit();
+                    var IsRSPMutualFundEdit = !(await PrinoMex.Current.Connection.CheckRSPDownTime()).IsError();
                     if (!IsRSPMutualFundEdit)
                     {
                         await DisplayAlert("", MutualFundResources.RSPMutualFundEditNotification, StringResources.error_button_ok);
@@ -446,17 +448,15 @@ namespace BrasaRex.Views.MutualFund
                         return;
                     }
 
-                    await NavigationUtils.PushToCompletedFundRSPTransaction(this, _funEntity);
+                    SelectedRedeemBy_Clicked(sender, e);
 
                 }
                 else
                 {
-                    // When updating, the values are sent through UpdateValue before the
-                    // IsUpdateRSP flag is set, so the confirmation page sees the updated entity.
+                    // When updating, the IsUpdateRSP flag is set before the transaction is
+                    // completed, so the confirmation page sees the updated entity.
                     if (isUpdate)
                     {
-                        await MutualFundUITask.UpdateValue(_funEntity);
-
                         _funEntity.IsUpdateRSP = true;
                     }
                     _funEntity.tranSubType = UIFundTransactionSubType.EqualOrAboveMinimumBalance;
@@ -466,24 +466,10 @@ namespace BrasaRex.Views.MutualFund
                         // when a schedule is being edited.
                         isFirstSetWeekly = isFirstSetMonthly = isSetOne;
                     }
-                    // The schedule model handles the edit directly only when the schedule is not
-                    // daily and is being edited; every other case goes to the normal confirmation
+                    // The transaction (a recurring one as an RSP insert or update) is completed by
+                    // the page's own SelectedRedeemBy_Clicked, which goes on to the confirmation
                     // page.
-                    if (_isNoDaily && isScheduleEdit)
-                    {
-
-                        ScheduleModel.Current.EditSchedule();
-
-                        if (_funEntity.IsRobo)
-                        {
-                            await RoboUtil.GoToRoboSchedule(this, _funEntity, false, true);
-                        }
-                        await ScheduleModel.ShowAlertPage(_funEntity.IsRobo);
-                    }
-                    else
-                    {
-                        await NavigationUtils.PushToCompletedFundMutualTransaction(this, _funEntity);
-                    }
+                    SelectedRedeemBy_Clicked(sender, e);
                 }
                 button.IsEnabled = true;
             }

@@ -356,32 +356,20 @@ namespace BrasaRex.Views.MutualFund
         {
             Task.Run(async () =>
             {
-                var accountList = await PrinoMex.Current.Connection.GetCustomerAccounts();
+                var accountList = (await PrinoMex.Current.Connection.ListAccountInquiryByAccType((int)AccountType.UT)).Account;
 
-                // Product code "44" marks unit holder accounts. With more than one, the list is
+                // Unit holder (UT) accounts, as in Loading(). With more than one, the list is
                 // refilled. With none, FirstOrDefault returns null and the AccNo access below
                 // throws inside the task.
-                if (accountList.Count(ac => ac.prod == "44") > 1)
+                if (accountList.Count(ac => ac.AccType == AccountType.UT) > 1)
                 {
                     selectedUnitHolderLabel.Text = AccountUtils.GetTypeMaskAccount(MFAccount.AccNo);
 
-                    var accTimeline = PreferencesDataManager.Current.GetStoredItem<AccountTimelineEntity>();
-
-                    var timelines = accTimeline.AccountTimelines.Where(accT => accT.AccType == AccountType.UT).ToList();
-
-                    // The timeline string is computed but not used anywhere in this method.
-                    var accountTimeline = string.Empty;
-
-                    if (timelines.Count > 0 && timelines != null)
-                    {
-                        accountTimeline = AccountHelper.GetAccountTimelineString(timelines, AccountType.UT);
-                    }
-
-                    UnitHoderListView.ItemsSource = accountList.Where(ac => ac.prod == "44");
+                    UnitHoderListView.ItemsSource = accountList.Where(ac => ac.AccType == AccountType.UT);
                 }
                 else
                 {
-                    AccountEntity account = accountList.FirstOrDefault(ac => ac.prod == "44");
+                    AccountEntity account = accountList.FirstOrDefault(ac => ac.AccType == AccountType.UT);
 
                     var temp = AccountUtils.GetTypeMaskAccount(account.AccNo);
 

@@ -141,8 +141,8 @@ namespace BrasaRex.Views.MutualFund
             statementList.SetBinding(ListView.ItemsSourceProperty, "mutualfundStatementList");
             statementList.ItemSelected += OnSelected;
             statementList.SetBinding(ListView.FooterProperty, new Binding("."));
-            statementList.ItemTemplate = new DataTemplate(LoadStatementItemTemplate);
-            statementList.FooterTemplate = new DataTemplate(LoadStatementFooterTemplate);
+            statementList.ItemTemplate = new DataTemplate(CreateStatementItemCell);
+            statementList.FooterTemplate = new DataTemplate(new StatementSummaryTemplate().LoadDataTemplate);
             listStack.Children.Add(statementList);
             grid.Children.Add(listStack);
 

@@ -7,11 +7,6 @@ namespace BrasaRex.Views.MutualFund
 {
     public partial class MutualFundStatement : ContentPage
     {
-        public MutualFundStatement()
-        {
-            InitializeComponent();
-        }
-
         // Cell used for each statement entry in the list.
         private ViewCell CreateStatementItemCell()
         {
@@ -276,15 +271,6 @@ namespace BrasaRex.Views.MutualFund
             stack.Children.Add(label);
 
             return stack;
-        }
-
-        private static string Translate(string textKey)
-        {
-            var extension = new TranslateExtension { ClassName = "MutualFundResources", Text = textKey };
-            // The extension is asked for its value directly instead of through XAML, with a null
-            // service provider. This works only as long as the extension does not need services
-            // from the provider.
-            return (string)((IMarkupExtension)extension).ProvideValue(null);
         }
 
         private object FindStaticResource(string key)

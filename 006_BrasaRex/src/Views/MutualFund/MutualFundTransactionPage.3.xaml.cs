@@ -341,14 +341,14 @@ namespace BrasaRex.Views.MutualFund
                             {
                                 try
                                 {
-                                    fundByName = await connection.ListFundInfoByFundName();
+                                    fundByName = await connection.ListFundInfoByFundName(null, false);
                                     mfList = fundByName;
                                 } catch (Exception)
                                 {
                                 }
                             } else if (mfList.FundInfo.Count == 0)
                             {
-                                fundByName = await connection.ListFundInfoByFundName();
+                                fundByName = await connection.ListFundInfoByFundName(null, false);
                                 mfList = fundByName;
                             }  else
                             {

@@ -439,7 +439,7 @@ namespace BrasaRex.Views.MutualFund
         public string rspToFundName;
         public string rspFundCode;
         public ObservableCollection<ScheduleRowItem> rspList { get; set; }
-        public RSPMutualFund.RSPMutualFundList RSPMutualFundList { get; set; }
+        public DTO.RSPMutualFund.RSPMutualFundList RSPMutualFundList { get; set; }
 
         bool isFundLoaded;
 
@@ -461,7 +461,7 @@ namespace BrasaRex.Views.MutualFund
             isFundLoaded = true;
         }
 
-        ObservableCollection<ScheduleRowItem> ConvertScheduleListToScheduleRowItem(RSPMutualFund.RSPMutualFundList list)
+        ObservableCollection<ScheduleRowItem> ConvertScheduleListToScheduleRowItem(DTO.RSPMutualFund.RSPMutualFundList list)
         {
             var rows = new ObservableCollection<ScheduleRowItem>();
             foreach (var record in list.RSPMutualFund)

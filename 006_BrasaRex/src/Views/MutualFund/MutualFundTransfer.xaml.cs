@@ -290,7 +290,7 @@ namespace BrasaRex.Views.MutualFund
 				{
 
 					page = new TransferPage(MutualFundResources.TitleTransfer_Subscribe, MutualFundResources.MFBack
-					, _accEntity, _funEntity, amount, new MutualFundTransferPageCallback(_funEntity), TransferPage.TransferPageState.SelectFromAccount, TransferPage.TransferPageState.NewWealthEnterAmount, ) { FixedAmount = true };
+					, _accEntity, _funEntity, amount, new MutualFundTransferPageCallback(_funEntity), TransferPage.TransferPageState.SelectFromAccount, TransferPage.TransferPageState.NewWealthEnterAmount) { FixedAmount = true };
 				}
 
 				// The subscription is owned by the pushed page, so that page removes itself when

@@ -48,6 +48,16 @@ namespace BrasaRex.Views.MutualFund
             isLoading = true;
             BindingContext = this;
         }
+
+        /// <summary>
+        /// Runs Init on the main thread, as MutualFundSSFRMFLTFPage does with its own loading, since
+        /// OnAppearing starts this from a worker task.
+        /// </summary>
+        private Task Loading()
+        {
+            Device.BeginInvokeOnMainThread(Init);
+            return Task.CompletedTask;
+        }
         private void UnitHoderListView_ItemSelected(object sender, SelectedItemChangedEventArgs e)
         {
             if (UnitHoderListView.SelectedItem != null)

@@ -575,7 +575,7 @@ namespace BrasaRex.Views.MutualFund
                 // The account list is fetched only when none was passed to the constructor.
                 if (_accountFund == null)
                 {
-                    _accountFund = await SAL.PrinoMex.Current.Connection.ListAccountInquiryByAccType(AccountType.MutualFund);
+                    _accountFund = await SAL.PrinoMex.Current.Connection.ListAccountInquiryByAccType((int)AccountType.MutualFund);
                 }
                 Views.Custom.FullWaitingSign.RemoveWaitingSign(Services.NavigationUtils.GetPage(this));
 
@@ -686,7 +686,7 @@ namespace BrasaRex.Views.MutualFund
                     // no list exists.
                     if (_accountFund == null)
                     {
-                        _accountFund = await SAL.PrinoMex.Current.Connection.ListAccountInquiryByAccType(AccountType.MutualFund, true);
+                        _accountFund = await SAL.PrinoMex.Current.Connection.ListAccountInquiryByAccType((int)AccountType.MutualFund, true);
                     }
                     Views.Custom.FullWaitingSign.RemoveWaitingSign(Services.NavigationUtils.GetPage(this));
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using WalkthroughStep = BrasaRex.Views.DigitalLending.ESignature.WalkthroughStep;
 
 namespace BrasaRex.Views.NDID
 {

@@ -6,6 +6,7 @@ using BrasaRex.Services;
 using BrasaRex.Views.NDID;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using WalkthroughStep = BrasaRex.Views.DigitalLending.ESignature.WalkthroughStep;
 
 namespace BrasaRex.Views.NDID
 {

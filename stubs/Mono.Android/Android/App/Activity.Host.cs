@@ -96,11 +96,3 @@ namespace Android.App
 		}
 	}
 }
-
-namespace Android.Views
-{
-	public partial class ContextThemeWrapper
-	{
-		public virtual void SetTheme (int resid) { }
-	}
-}

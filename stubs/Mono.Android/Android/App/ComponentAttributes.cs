@@ -57,32 +57,3 @@ namespace Android.App
 		public string Value { get; set; }
 	}
 }
-
-namespace Android.Content
-{
-	[AttributeUsage (AttributeTargets.Class, AllowMultiple = false, Inherited = false)]
-	public sealed class BroadcastReceiverAttribute : Attribute
-	{
-		public string Name { get; set; }
-		public bool Enabled { get; set; }
-		public bool Exported { get; set; }
-	}
-}
-
-namespace Android.Content.PM
-{
-	public enum ScreenOrientation
-	{
-		Unspecified = -1,
-		Landscape = 0,
-		Portrait = 1,
-	}
-
-	[Flags]
-	public enum ConfigChanges
-	{
-		Orientation = 128,
-		ScreenLayout = 256,
-		ScreenSize = 1024,
-	}
-}

@@ -52,14 +52,3 @@ namespace Android.App
 		}
 	}
 }
-
-namespace Android.OS
-{
-	public interface IBinder
-	{
-	}
-
-	public sealed class Message : Java.Lang.Object
-	{
-	}
-}

@@ -72,16 +72,3 @@ namespace Android.Content
 		public ClipData PrimaryClip { get; set; }
 	}
 }
-
-namespace Android.Database
-{
-	public interface ICursor : IDisposable
-	{
-		bool MoveToFirst ();
-		bool MoveToNext ();
-		int GetColumnIndex (string columnName);
-		string GetString (int columnIndex);
-		long GetLong (int columnIndex);
-		void Close ();
-	}
-}

@@ -1,6 +1,6 @@
-// Stand-in for the Android host (Mono.Android): android.content.Intent, ComponentName and
-// android.os.Bundle as plain data: what an intent asks for (action, data, type, flags, extras, the
-// component it names) travels between the app and the host as it does on a phone.
+// Stand-in for the Android host (Mono.Android): android.content.Intent and ComponentName as plain data:
+// what an intent asks for (action, data, type, flags, extras, the component it names) travels between
+// the app and the host as it does on a phone.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -126,23 +126,5 @@ namespace Android.Content
 		public string PackageName { get; }
 
 		public string ClassName { get; }
-	}
-}
-
-namespace Android.OS
-{
-	public sealed partial class Bundle
-	{
-		readonly Dictionary<string, object> values = new Dictionary<string, object> ();
-
-		internal void Put (string key, object value) => values [key] = value;
-
-		public ICollection<string> KeySet () => values.Keys;
-
-		public bool ContainsKey (string key) => values.ContainsKey (key);
-
-		public string GetString (string key) => values.TryGetValue (key, out var value) ? value as string : null;
-
-		public void PutString (string key, string value) => values [key] = value;
 	}
 }

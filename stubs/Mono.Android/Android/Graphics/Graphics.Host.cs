@@ -1,5 +1,5 @@
-// Stand-in for the Android host (Mono.Android): android.graphics. Colors, rectangles, matrices, paths,
-// paints and drawables are plain data; this host has no graphics stack (Skia behind android.graphics on
+// Stand-in for the Android host (Mono.Android): android.graphics. Colors, rectangles, matrices, paths
+// and paints are plain data; this host has no graphics stack (Skia behind android.graphics on
 // a phone), so decoding, encoding, making or drawing a bitmap throws JavaNotPresentException.
 using System;
 using System.IO;
@@ -251,78 +251,5 @@ namespace Android.Graphics
 		public static BitmapRegionDecoder NewInstance (byte [] data, int offset, int length, bool isShareable) => throw Absent;
 		public static BitmapRegionDecoder NewInstance (Stream stream, bool isShareable) => throw Absent;
 		public Bitmap DecodeRegion (Rect rect, BitmapFactory.Options options) => throw Absent;
-	}
-}
-
-namespace Android.Graphics.Drawables
-{
-	public class ColorDrawable : Drawable
-	{
-		public ColorDrawable (Color color)
-		{
-			Color = color;
-		}
-
-		public Color Color { get; }
-	}
-
-	public class GradientDrawable : Drawable
-	{
-		public float CornerRadius { get; private set; }
-		public int StrokeWidth { get; private set; }
-		public Color StrokeColor { get; private set; }
-		public int Color { get; private set; }
-
-		public void SetCornerRadius (float radius) => CornerRadius = radius;
-
-		public void SetStroke (int width, Color color)
-		{
-			StrokeWidth = width;
-			StrokeColor = color;
-		}
-
-		public void SetColor (int argb) => Color = argb;
-	}
-
-	public class PaintDrawable : Drawable
-	{
-		public PaintDrawable (Color color)
-		{
-			Color = color;
-		}
-
-		public Color Color { get; }
-
-		public float CornerRadius { get; private set; }
-
-		public void SetCornerRadius (float radius) => CornerRadius = radius;
-	}
-
-	public class RippleDrawable : Drawable
-	{
-		public RippleDrawable (Android.Content.Res.ColorStateList color, Drawable content, Drawable mask)
-		{
-			RippleColor = color;
-			Content = content;
-			Mask = mask;
-		}
-
-		public Android.Content.Res.ColorStateList RippleColor { get; }
-		public Drawable Content { get; }
-		public Drawable Mask { get; }
-	}
-}
-
-namespace Java.Nio
-{
-	public abstract class Buffer : Java.Lang.Object
-	{
-	}
-
-	public abstract class ByteBuffer : Buffer
-	{
-		public static ByteBuffer AllocateDirect (int capacity) => throw new JavaNotPresentException ("java.nio.ByteBuffer.allocateDirect (no JVM memory here)");
-
-		public IntPtr GetDirectBufferAddress () => throw new JavaNotPresentException ("java.nio.Buffer.address");
 	}
 }

@@ -1,6 +1,5 @@
-// Stand-in for the Android host (Mono.Android): android.hardware's sensors, camera and fingerprint
-// types, and android.nfc. This headless host has no sensor, camera, fingerprint reader or NFC
-// controller: the managers answer as Android does on a device without them.
+// Stand-in for the Android host (Mono.Android): android.hardware's sensors and camera. This headless
+// host has neither: the sensor manager answers as Android does on a device without sensors.
 using System;
 using System.Collections.Generic;
 using Android.Runtime;
@@ -71,62 +70,6 @@ namespace Android.Hardware
 			Parameters () { }
 
 			public string FlashMode { get; set; }
-		}
-	}
-}
-
-namespace Android.Hardware.Fingerprints
-{
-	public enum FingerprintState
-	{
-		AcquiredGood = 0,
-		ErrorHwUnavailable = 1,
-		ErrorUnableToProcess = 2,
-		ErrorTimeout = 3,
-		ErrorNoSpace = 4,
-		ErrorCanceled = 5,
-		ErrorLockout = 7,
-		ErrorVendor = 8,
-		ErrorLockoutPermanent = 9,
-	}
-
-	public sealed class FingerprintManager : Java.Lang.Object
-	{
-		FingerprintManager () { }
-	}
-}
-
-namespace Android.Nfc
-{
-	public sealed class NfcAdapter : Java.Lang.Object
-	{
-		NfcAdapter () { }
-
-		/// <summary>No NFC controller on this host: null, as on a device without one.</summary>
-		public static NfcAdapter GetDefaultAdapter (Android.Content.Context context) => null;
-
-		public bool IsEnabled => false;
-
-		public void EnableForegroundDispatch (Android.App.Activity activity, Android.App.PendingIntent intent, Android.Content.IntentFilter [] filters, string [][] techLists) { }
-
-		public void DisableForegroundDispatch (Android.App.Activity activity) { }
-	}
-}
-
-namespace Android.Content
-{
-	public class IntentFilter : Java.Lang.Object
-	{
-	}
-}
-
-namespace Android
-{
-	public sealed partial class Manifest
-	{
-		public static class Permission
-		{
-			public const string UseFingerprint = "android.permission.USE_FINGERPRINT";
 		}
 	}
 }

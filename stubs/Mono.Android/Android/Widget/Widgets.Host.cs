@@ -166,32 +166,3 @@ namespace Android.Widget
 		public void SetHeaderDividersEnabled (bool headerDividersEnabled) => HeaderDividersEnabled = headerDividersEnabled;
 	}
 }
-
-namespace Android.Text
-{
-	public class AfterTextChangedEventArgs : EventArgs
-	{
-	}
-
-	public static class TextUtils
-	{
-		public enum TruncateAt
-		{
-			Start,
-			Middle,
-			End,
-			Marquee,
-		}
-	}
-
-	public class TextPaint : Paint
-	{
-	}
-}
-
-namespace Android.Text.Method
-{
-	public interface IKeyListener : IJavaObject
-	{
-	}
-}

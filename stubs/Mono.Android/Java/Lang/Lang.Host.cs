@@ -73,15 +73,3 @@ namespace Java.Lang
 		public int AvailableProcessors () => System.Environment.ProcessorCount;
 	}
 }
-
-namespace Java.Lang.Reflect
-{
-	public sealed class Field : Java.Lang.Object
-	{
-		Field () { }
-
-		public Class Type => null;
-		public bool Accessible { get; set; }
-		public Java.Lang.Object Get (Java.Lang.Object @object) => null;
-	}
-}

@@ -41,21 +41,3 @@ namespace Java.Net
 	{
 	}
 }
-
-namespace Java.Interop
-{
-	[AttributeUsage (AttributeTargets.Method | AttributeTargets.Constructor)]
-	public sealed class ExportAttribute : Attribute
-	{
-		public ExportAttribute ()
-		{
-		}
-
-		public ExportAttribute (string name)
-		{
-			Name = name;
-		}
-
-		public string Name { get; }
-	}
-}

@@ -1,5 +1,5 @@
-// Stand-in for the Android host (Mono.Android): java.util's Locale, TimeZone, ArrayList and
-// java.util.regex.Pattern, answering from this machine's culture, clock and time zone.
+// Stand-in for the Android host (Mono.Android): java.util's Locale, TimeZone and ArrayList, answering
+// from this machine's culture, clock and time zone.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -68,16 +68,5 @@ namespace Java.Util
 			items.Add (item);
 			return true;
 		}
-	}
-}
-
-namespace Java.Util.Regex
-{
-	public sealed class Pattern : Java.Lang.Object
-	{
-		Pattern () { }
-
-		/// <summary>Whether the whole of <paramref name="input"/> matches <paramref name="regex"/>.</summary>
-		public static bool Matches (string regex, string input) => System.Text.RegularExpressions.Regex.IsMatch (input, "^(?:" + regex + ")$");
 	}
 }

@@ -54,11 +54,3 @@ namespace Google.ZXing
 		public Result Decode (BinaryBitmap image, IDictionary<DecodeHintType, object> hints) => null;
 	}
 }
-
-namespace Google.ZXing.Common
-{
-	public sealed class HybridBinarizer : Binarizer
-	{
-		public HybridBinarizer (LuminanceSource source) => throw new JavaNotPresentException ("com.google.zxing.common.HybridBinarizer");
-	}
-}

@@ -217,8 +217,8 @@ namespace BrasaRex.Views.KSE.Feature
         async void ConfirmButtonTapped(object sender, EventArgs e)
         {
             // The same event names go to both analytics sinks before the form opens.
-            PrinoMex.Current.SendAnalyticsEvent(AnalyticsEvent.KSEFlightUpgradeDetail.ToString(), AnalyticsEvent.ClickKSEFlightUpgradeDropLead.ToString(), AnalyticsParameter.KSE.ToString());
-            PrinoMex.Current.SendFbAnalyticsEvent(AnalyticsEvent.KSEFlightUpgradeDetail.ToString(), AnalyticsEvent.ClickKSEFlightUpgradeDropLead.ToString(), AnalyticsParameter.KSE.ToString());
+            PrinoMex.Current.SendAnalyticsEvent("KSEFlightUpgradeDetail", "ClickKSEFlightUpgradeDropLead", "KSE");
+            PrinoMex.Current.SendFbAnalyticsEvent("KSEFlightUpgradeDetail", "ClickKSEFlightUpgradeDropLead", "KSE");
             await NavigationUtils.PushPageWithoutTabBar(this, new FlightUpgradeForm());
         }
 

@@ -69,7 +69,7 @@ namespace BrasaRex.Views.Loan.LoanHistory
                 Channel = "1",
                 ReceiptNo = "AB98743900",
                 ErrDesc = "Insufficient Funds",
-                TransactionType = TransactionType.LoanWithDraw,
+                TransactionType = DTO.TransactionType.LoanWithDraw,
                 TranStatus = 3
             });
 
@@ -88,7 +88,7 @@ namespace BrasaRex.Views.Loan.LoanHistory
                 Channel = "1",
                 ReceiptNo = "AB98743900",
                 ErrDesc = "Success",
-                TransactionType = TransactionType.LoanOwner,
+                TransactionType = DTO.TransactionType.LoanOwner,
                 TranStatus = 4
             });
 
@@ -107,7 +107,7 @@ namespace BrasaRex.Views.Loan.LoanHistory
                 Channel = "1",
                 ReceiptNo = "AB98743900",
                 ErrDesc = "Insufficient Funds",
-                TransactionType = TransactionType.LoanOther,
+                TransactionType = DTO.TransactionType.LoanOther,
                 TranStatus = 3
             });
 
@@ -126,7 +126,7 @@ namespace BrasaRex.Views.Loan.LoanHistory
                 Channel = "2",
                 ReceiptNo = "AB98743900",
                 ErrDesc = "Success",
-                TransactionType = TransactionType.LoanWithDraw,
+                TransactionType = DTO.TransactionType.LoanWithDraw,
                 TranStatus = 4
             });
             Contents.Add(new TransactionHistoryEntity()
@@ -144,7 +144,7 @@ namespace BrasaRex.Views.Loan.LoanHistory
                 Channel = "2",
                 ReceiptNo = "AB98743900",
                 ErrDesc = "Insufficient Funds",
-                TransactionType = TransactionType.LoanOwner,
+                TransactionType = DTO.TransactionType.LoanOwner,
                 TranStatus = 3
             });
 
@@ -163,7 +163,7 @@ namespace BrasaRex.Views.Loan.LoanHistory
                 Channel = "2",
                 ReceiptNo = "AB98743900",
                 ErrDesc = "Success",
-                TransactionType = TransactionType.LoanOther,
+                TransactionType = DTO.TransactionType.LoanOther,
                 TranStatus = 4
             });
         }
@@ -202,7 +202,7 @@ namespace BrasaRex.Views.Loan.LoanHistory
                 {
                     // Rows are added in the order the service returns them. This page does no
                     // sorting of its own.
-                    foreach (var item in result.TransactionLog)
+                    foreach (var item in Newtonsoft.Json.JsonConvert.DeserializeObject<System.Collections.Generic.List<TransactionHistoryEntity>>(Newtonsoft.Json.JsonConvert.SerializeObject(result.TransactionLog)))
                     {
                         Contents.Add(item);
                     }

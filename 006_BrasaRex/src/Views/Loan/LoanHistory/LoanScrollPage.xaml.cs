@@ -131,7 +131,7 @@ namespace BrasaRex.Views.Loan.LoanHistory
         {
             if (!response.IsError())
             {
-                foreach (var transaction in response.TransactionLog)
+                foreach (var transaction in Newtonsoft.Json.JsonConvert.DeserializeObject<System.Collections.Generic.List<TransactionHistoryEntity>>(Newtonsoft.Json.JsonConvert.SerializeObject(response.TransactionLog)))
                 {
                     var mainGrid = GridGenerate(transaction);
 

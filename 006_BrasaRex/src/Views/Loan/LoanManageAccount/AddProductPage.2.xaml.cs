@@ -37,7 +37,7 @@ namespace BrasaRex.Views.Loan.LoanManageAccount
                 MessagingCenter.Unsubscribe<ResultPage>(this, LOAN_MANAGE_ACCOUNT_STATE.ADD_ACCOUNT.ToString());
             });
 
-            if (PrinoMex.Current.IsRENVILIA)
+            if (PrinoMex.Current.IsKSE)
             {
                 PassbookImage.Source = ImageSource.FromResource("BrasaRex.Images.More.passbook_serial_renvilia.png");
             }

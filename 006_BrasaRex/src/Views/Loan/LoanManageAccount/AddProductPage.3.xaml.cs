@@ -132,8 +132,8 @@ namespace BrasaRex.Views.Loan.LoanManageAccount
                                                 // The company and policy number are copied here only
                                                 // after a match. The later OTP step in
                                                 // CONFIRMINSURANCE relies on them being set.
-                                                this.CompanyCode = this.SelectCompany.companyCode;
-                                                this.PolicyNo = this.TxtPolicyNo;
+                                                CompanyCode = this.SelectCompany.companyCode;
+                                                PolicyNo = this.TxtPolicyNo;
                                                 this.IsInsuranceGridDetailVisible = true;
                                                 if (result.policyNo != null)
                                                     this.TxtConfirmPolicyNo = result.policyNo;

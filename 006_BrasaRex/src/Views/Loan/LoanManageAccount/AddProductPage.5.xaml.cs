@@ -25,7 +25,8 @@ namespace BrasaRex.Views.Loan.LoanManageAccount
         {
             ADD,
             CONFIRM,
-            CONFIRMINSURANCE
+            CONFIRMINSURANCE,
+            CHECK
         }
 
         enum VERIFY_ACCOUNT_STATE

@@ -186,7 +186,7 @@ namespace BrasaRex.Views.Loan.LoanManageAccount
 
                             if (response != null && response.Account != null && response.Account.Count > 0)
                             {
-                                string enableDisplay = result.Result;
+                                bool enableDisplay = result.Result;
                                 if (ListAccountPiority.IsChangeDisplayAccount)
                                 {
                                     imgChange.IsVisible = true;

@@ -14,7 +14,6 @@ using BrasaRex.Services.MFAO;
 using BrasaRex.Views.Custom;
 using SkiaSharp;
 using SkiaSharp.Views.Forms;
-using static BrasaRex.Services.MFAO.MFAOService;
 using BrasaRex.Views.DigitalLending;
 
 namespace BrasaRex.Views.MFAO.MFFlip

@@ -597,9 +597,9 @@ namespace BrasaRex.Views.MFAO.MFFlip
                         {
                             SetDataBenefitInfo();
                         }
-                        // KeepInfoToEntity must run before GoNextPage so the next step sees the
+                        // SaveBenefitInfo must run before GoNextPage so the next step sees the
                         // values entered here.
-                        KeepInfoToEntity();
+                        SaveBenefitInfo();
                         GoNextPage();
 
                     }
@@ -612,7 +612,7 @@ namespace BrasaRex.Views.MFAO.MFFlip
                         {
                             if (tempNextBenefitInfo == true)
                             {
-                                KeepInfoToEntity();
+                                SaveBenefitInfo();
                                 GoNextPage();
                             }
                         }

@@ -127,7 +127,7 @@ namespace BrasaRex.Views.MFAO.NewSuit
                     PrivateSectorBonds = riskProfile.privateSectorBonds;
                     Equity = riskProfile.equity;
                     Alternative = riskProfile.alternativeInvestment;
-                    DateResultSuit = riskProfile.CreatedDate.ToDateStringFormat(FormatType.ShortDate);
+                    DateResultSuit = riskProfile.CreatedDate.ToDateStringFormat((int)DateFormatType.Normal);
                     AccNoDisplay = riskProfile.UpdatedBy;
                     // RiskDate is left unset when CreatedDate has no value, so the date label
                     // stays empty in that case.

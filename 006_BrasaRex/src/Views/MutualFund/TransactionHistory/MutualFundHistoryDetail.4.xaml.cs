@@ -276,8 +276,7 @@ namespace BrasaRex.Views.MutualFund.TransactionHistory
                         SYRORELConfirmView confirmToAccount = new SYRORELConfirmView(imgDefaultTo, imgByBankCodeTo, TransferResources.history_detail_to
                             , HistoryData.ToAccName.GetValueOrDefault(billerTo?.BillerName.GetValueOrDefault("")).GetValueOrDefault("").Trim()
                             , new string[] { billerCode }
-                            , paddingTop: 0
-                            , isShow: true);
+                            , marginTop: 0);
 
 
 
@@ -988,7 +987,7 @@ namespace BrasaRex.Views.MutualFund.TransactionHistory
                         new string[] { HistoryData.FromAccountNoFormatMask }, null, null, null, null, null, null, 0, 0, false, true);
 
                         SYRORELConfirmView confirmAccountTo = new SYRORELConfirmView(ImageSource.FromResource("BrasaRex.Images.Transfer.circle_mf_border.png"), TransferResources.history_detail_to,
-                                HistoryData.ToAccNo, new string[] { HistoryData.ToAccName }, paddingTop: -9);
+                                HistoryData.ToAccNo, new string[] { HistoryData.ToAccName }, marginTop: -9);
 
                         if (HistoryData.TransactionType == TransactionType.SellFund)
                         {
@@ -1019,7 +1018,7 @@ namespace BrasaRex.Views.MutualFund.TransactionHistory
                             }
 
                             confirmAccountTo = new SYRORELConfirmView(ImageSource.FromResource(ToAccountImg), TransferResources.history_detail_to,
-                                ToAccountTh, new string[] { ToAccountNoFormatMask }, paddingTop: -9);
+                                ToAccountTh, new string[] { ToAccountNoFormatMask }, marginTop: -9);
                         }
                         else if (HistoryData.TransactionType == TransactionType.SwitchFund)
                         {
@@ -1073,7 +1072,7 @@ namespace BrasaRex.Views.MutualFund.TransactionHistory
                             var imgByBankCodeTo = ImageSource.FromResource("BrasaRex.Images.TA.default_TA_Bill.png");
 
                             var productNameDescription = (DigitalLending.Helper.IsEngLanguage) ? result.ProductNameEng : result.ProductName;
-                            SYRORELConfirmView confirmToAccount = new SYRORELConfirmView(imgByBankCodeTo, imgByBankCodeTo, TransferResources.history_detail_to, TAResources.Insurance, new string[] { productNameDescription }, paddingTop: 0, isShow: true);
+                            SYRORELConfirmView confirmToAccount = new SYRORELConfirmView(imgByBankCodeTo, imgByBankCodeTo, TransferResources.history_detail_to, TAResources.Insurance, new string[] { productNameDescription }, marginTop: 0);
 
                             SYRORELConfirmArrow confirmArrowView = new SYRORELConfirmArrow(confirmFromAccount, confirmToAccount);
 

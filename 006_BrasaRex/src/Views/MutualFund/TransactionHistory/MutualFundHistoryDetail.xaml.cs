@@ -114,6 +114,14 @@ namespace BrasaRex.Views.MutualFund.TransactionHistory
                 Text_BackNavigation = backText;
         }
 
+        /// <summary>
+        /// The receipt is built on every appearance (MutualFundHistoryDetail_Appearing).
+        /// </summary>
+        private void AfterInitialForms()
+        {
+            this.Appearing += MutualFundHistoryDetail_Appearing;
+        }
+
         private void BeforeInitialForms(HistoryFlow mode, TransactionHisEntity item)
         {
             try
@@ -582,7 +590,7 @@ namespace BrasaRex.Views.MutualFund.TransactionHistory
             {
                 // The waiting sign is removed on every exit path, including the early returns for
                 // an invalid biller.
-                this.RemoveWaitingSign();
+                Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
             }
         }
         #endregion Repeat Functions

@@ -227,7 +227,7 @@ namespace BrasaRex.Views.MutualFund.TransactionHistory
             // The waiting sign covers the account inquiry, which is filtered to the mutual fund
             // account type.
             Custom.FullWaitingSign.ShowWaitingSign(this);
-            _unitholderList = await SAL.PrinoMex.Current.Connection.ListAccountInquiryByAccType((int)DTO.AccountTypeId.MUTUALFUND, true);
+            _unitholderList = await SAL.PrinoMex.Current.Connection.ListAccountInquiryByAccType((int)DTO.AccountType.MutualFund, true);
             Custom.FullWaitingSign.RemoveWaitingSign(this);
 
             // With one account the entry shows no drop-down icon and displays that account.

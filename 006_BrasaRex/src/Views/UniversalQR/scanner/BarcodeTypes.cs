@@ -23,5 +23,8 @@ namespace BrasaRex.Views.UniversalQR.scanner
         DataMatrix = 128,
         PDF417 = 256,
         AZTEC = 512,
+        Codabar = 1024,
+        ITF = 2048,
+        UPCA = 4096,
     }
 }

@@ -12,6 +12,6 @@ namespace BrasaRex.Views.KSE.Feature.Component
     /// </summary>
     public enum PrivilegeCardViewMode
     {
-        PRIVILEGE_PAGE, INSIDE_PAGE, QUATERLY_PAGE
+        PRIVILEGE_PAGE, INSIDE_PAGE, QUATERLY_PAGE, INHOME_PAGE
     }
 }

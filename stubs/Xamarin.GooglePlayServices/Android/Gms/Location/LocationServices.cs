@@ -1,5 +1,5 @@
 // Stand-in for Xamarin.GooglePlayServices.Location (com.google.android.gms.location): the location
-// settings request is plain data; checking it needs Google Play services (see Common.cs).
+// settings request is plain data; checking it needs Google Play services (see GoogleApiClient).
 using Android.Gms.Common.Apis;
 using Android.Runtime;
 

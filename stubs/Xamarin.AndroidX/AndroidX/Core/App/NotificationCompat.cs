@@ -1,7 +1,5 @@
-// Stand-in for Xamarin.AndroidX.Core (androidx.core): NotificationCompat, FingerprintManagerCompat and
-// CancellationSignal, on the Mono.Android stand-in host. A notification is built as plain data for the
-// host's NotificationManager. The host has no fingerprint reader: FingerprintManagerCompat answers as
-// on a device without one, and authenticating throws JavaNotPresentException.
+// Stand-in for Xamarin.AndroidX.Core (androidx.core.app.NotificationCompat): a notification is built as
+// plain data for the host's NotificationManager.
 using System;
 using Android.App;
 using Android.Content;
@@ -68,62 +66,6 @@ namespace AndroidX.Core.App
 				style?.Apply (n);
 				return n;
 			}
-		}
-	}
-}
-
-namespace AndroidX.Core.OS
-{
-	public sealed class CancellationSignal : Java.Lang.Object
-	{
-		public bool IsCanceled { get; private set; }
-
-		public void Cancel () => IsCanceled = true;
-	}
-}
-
-namespace AndroidX.Core.Hardware.Fingerprint
-{
-	public sealed class FingerprintManagerCompat : Java.Lang.Object
-	{
-		FingerprintManagerCompat () { }
-
-		public static FingerprintManagerCompat From (Context context) => new FingerprintManagerCompat ();
-
-		/// <summary>No fingerprint reader on this host.</summary>
-		public bool IsHardwareDetected => false;
-
-		public bool HasEnrolledFingerprints => false;
-
-		public void Authenticate (CryptoObject crypto, int flags, AndroidX.Core.OS.CancellationSignal cancel, AuthenticationCallback callback, Android.OS.Handler handler)
-			=> throw new JavaNotPresentException ("androidx.core.hardware.fingerprint.FingerprintManagerCompat.authenticate (no fingerprint reader on this host)");
-
-		public class CryptoObject : Java.Lang.Object
-		{
-			public CryptoObject (Javax.Crypto.Cipher cipher)
-			{
-				Cipher = cipher;
-			}
-
-			public Javax.Crypto.Cipher Cipher { get; }
-		}
-
-		public sealed class AuthenticationResult : Java.Lang.Object
-		{
-			public AuthenticationResult (CryptoObject crypto)
-			{
-				CryptoObject = crypto;
-			}
-
-			public CryptoObject CryptoObject { get; }
-		}
-
-		public abstract class AuthenticationCallback : Java.Lang.Object
-		{
-			public virtual void OnAuthenticationError (int errMsgId, Java.Lang.ICharSequence errString) { }
-			public virtual void OnAuthenticationFailed () { }
-			public virtual void OnAuthenticationHelp (int helpMsgId, Java.Lang.ICharSequence helpString) { }
-			public virtual void OnAuthenticationSucceeded (AuthenticationResult result) { }
 		}
 	}
 }
