@@ -23,7 +23,7 @@ namespace BrasaRex.Launcher
 {
     public sealed class Host
     {
-        const int QuietMs = 300, StableMs = 2000, RenderEveryMs = 250;
+        const int QuietMs = 300, StableMs = 1000, RenderEveryMs = 100;
 
         readonly Handler main;
         readonly Stopwatch clock = Stopwatch.StartNew();
@@ -141,7 +141,7 @@ namespace BrasaRex.Launcher
         }
 
         /// <summary>Runs the main loop until the app has settled: nothing due on the main thread and no
-        /// background work for a short while (or the screen unchanged for 2 s), at most <paramref name="boundMs"/>.</summary>
+        /// background work for a short while (or the screen unchanged for 1 s), at most <paramref name="boundMs"/>.</summary>
         public void RunUntilIdle(int boundMs = 30000)
         {
             quietSince = stableSince = clock.ElapsedMilliseconds;
@@ -158,7 +158,7 @@ namespace BrasaRex.Launcher
             return idle && (now - quietSince >= QuietMs || now - stableSince >= StableMs);
         }
 
-        /// <summary>True when the screen's text differs from <paramref name="text"/> (checked every 250 ms).</summary>
+        /// <summary>True when the screen's text differs from <paramref name="text"/> (checked every 100 ms).</summary>
         public bool ScreenDiffers(string text) => lastRender != null && lastRender != text;
 
         /// <summary>What the screen shows now: the pages shown get Appearing/Disappearing and are enabled for
@@ -201,6 +201,14 @@ namespace BrasaRex.Launcher
 
         /// <summary>Picks an item of the picker with this x:Name or title.</summary>
         public void Pick(string pickerName, string item) => Screen.Pick(pickerName, item);
+
+        /// <summary>The user grants a permission group (Camera, Location, Storage, ...) in the phone's settings:
+        /// it goes into the granted-permissions store that the permission stand-ins read.</summary>
+        public void Grant(string permission)
+        {
+            string store = Path.Combine(Android.App.Application.Context.FilesDir.AbsolutePath, "granted-permissions");
+            File.AppendAllLines(store, new[] { permission });
+        }
 
         /// <summary>The back button: an open dialog is canceled, else the activity's OnBackPressed runs; when
         /// the activity finishes, the app leaves the screen (OnPause, OnStop, OnDestroy).</summary>

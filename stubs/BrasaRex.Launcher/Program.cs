@@ -1,6 +1,7 @@
 // The launcher's program: starts the app on the stand-in Android host and lets the user work its screen.
 //   dotnet run --project stubs/BrasaRex.Launcher -- [--data <folder>] [deep link]
 // Commands (one a line): tap <text or x:Name> | type <entry> <text> | pick <picker> <item> | back | show | quit
+//   | grant <permission> (the user grants a permission group, e.g. Camera or Location, as in the phone's settings)
 // An entry, picker or target with spaces in its name is written in double quotes.
 using System;
 using System.Collections.Generic;
@@ -89,7 +90,7 @@ namespace BrasaRex.Launcher
         static string Show(Host host)
         {
             string text = host.Screen.Render();
-            Console.Write("\n" + text);
+            Console.Write("\n" + text + (Console.IsInputRedirected ? "" : "> "));
             Console.Out.Flush();
             return text;
         }
@@ -109,10 +110,11 @@ namespace BrasaRex.Launcher
                     case "type" when words.Count > 1: host.Type(words [1], rest(2)); break;
                     case "pick" when words.Count > 2: host.Pick(words [1], rest(2)); break;
                     case "back": host.Back(); break;
+                    case "grant" when words.Count > 1: host.Grant(words [1]); break;
                     case "show": break;
                     case "quit": case "exit": return false;
                     default:
-                        Console.WriteLine("Commands: tap <text or name> | type <entry> <text> | pick <picker> <item> | back | show | quit");
+                        Console.WriteLine("Commands: tap <text or name> | type <entry> <text> | pick <picker> <item> | back | grant <permission> | show | quit");
                         break;
                 }
             }

@@ -56,7 +56,7 @@ namespace BrasaRex.Launcher
         readonly List<object> alerts = new List<object>();   // AlertArguments, ActionSheetArguments, PromptArguments
         readonly Dictionary<PromptArguments, string> promptTexts = new Dictionary<PromptArguments, string>();
         readonly ConditionalWeakTable<ItemsView, Dictionary<object, View>> itemViews = new ConditionalWeakTable<ItemsView, Dictionary<object, View>>();
-        Dictionary<Element, string> names;
+        Dictionary<Element, (string name, Element owner)> names;
         StringBuilder text;
         Layer layer;
 
@@ -97,7 +97,7 @@ namespace BrasaRex.Launcher
         public string Render()
         {
             text = new StringBuilder();
-            names = new Dictionary<Element, string>();
+            names = new Dictionary<Element, (string, Element)>();
             layers = new List<Layer>();
             var app = Xamarin.Forms.Application.Current;
             if (app?.MainPage == null)
@@ -212,10 +212,12 @@ namespace BrasaRex.Launcher
                 var tap = v.GestureRecognizers.OfType<TapGestureRecognizer>().OrderBy(t => t.NumberOfTapsRequired).FirstOrDefault();
                 if (tap != null)
                 {
-                    string label = e is Image img ? ImageName(img.Source) : Clean(string.Join(" ", Texts(e)));
-                    AddTap(indent, "tap", label, name, v.IsEnabled, () => tap.SendTapped(v), Texts(e).ToArray());
+                    // A view around other controls is a tappable area; else it reads as its texts, as a button.
+                    bool area = Controls(e).Skip(1).Any();
+                    string label = e is Image img ? ImageName(img.Source) : area ? "" : Clean(string.Join(" ", Texts(e)));
+                    AddTap(indent, "tap", label.Length == 0 ? "(area)" : label, name, v.IsEnabled, () => tap.SendTapped(v), area ? null : Texts(e).ToArray());
                     foreach (var child in ((IElementController)e).LogicalChildren)
-                        Walk(child, indent + "  ", true);
+                        Walk(child, indent + "  ", !area);
                     return;
                 }
             }
@@ -223,13 +225,13 @@ namespace BrasaRex.Launcher
             {
                 case Label l:
                     var spanTaps = l.FormattedText?.Spans.Where(s => s.GestureRecognizers.OfType<TapGestureRecognizer>().Any()).ToList();
-                    if (!inTappable && (spanTaps == null || spanTaps.Count < l.FormattedText.Spans.Count))
+                    if (!inTappable && !string.IsNullOrWhiteSpace(LabelText(l)) && (spanTaps == null || spanTaps.Count < l.FormattedText.Spans.Count))
                         Line(indent, "label: " + Clean(LabelText(l)), name);
                     foreach (var span in spanTaps ?? new List<Span>())
                         AddTap(indent, "tap", span.Text, null, l.IsEnabled, () => span.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(l));
                     return;
                 case Button b:
-                    AddTap(indent, "button", b.Text, name, b.IsEnabled, () => { b.SendPressed(); b.SendReleased(); b.SendClicked(); });
+                    AddTap(indent, "button", !string.IsNullOrEmpty(b.Text) ? b.Text : b.ImageSource != null ? ImageName(b.ImageSource) : "(button)", name, b.IsEnabled, () => { b.SendPressed(); b.SendReleased(); b.SendClicked(); });
                     return;
                 case ImageButton ib:
                     AddTap(indent, "button", ImageName(ib.Source), name, ib.IsEnabled, () => { ib.SendPressed(); ib.SendReleased(); ib.SendClicked(); });
@@ -284,7 +286,7 @@ namespace BrasaRex.Launcher
 
         void ShowList(ListView lv, string indent, string name)
         {
-            Line(indent, "list:", name);
+            Line(indent, "list:" + (((IEnumerable)lv.ItemsSource ?? new object [0]).Cast<object>().Any() ? "" : " (empty)"), name);
             if (lv.Header is View header)
                 Walk(header, indent + "  ", false);
             var items = ((ITemplatedItemsView<Cell>)lv).TemplatedItems;
@@ -432,12 +434,24 @@ namespace BrasaRex.Launcher
             {
                 case Label l: yield return LabelText(l); yield break;
                 case Button b: yield return b.Text; yield break;
-                case Entry en: yield return en.IsPassword ? null : en.Text ?? en.Placeholder; yield break;
             }
             foreach (var child in ((IElementController)e).LogicalChildren)
                 foreach (var t in Texts(child))
                     if (!string.IsNullOrWhiteSpace(t))
                         yield return t;
+        }
+
+        /// <summary>The controls in a view (itself included): buttons, entries, lists, tappable views.</summary>
+        static IEnumerable<Element> Controls(Element e)
+        {
+            if (e is VisualElement ve && !ve.IsVisible)
+                yield break;
+            if (e is Button || e is ImageButton || e is InputView || e is Picker || e is ListView || e is ItemsView
+                || e is View v && v.GestureRecognizers.OfType<TapGestureRecognizer>().Any())
+                yield return e;
+            foreach (var child in ((IElementController)e).LogicalChildren)
+                foreach (var c in Controls(child))
+                    yield return c;
         }
 
         static string LabelText(Label l) => l.FormattedText != null ? string.Concat(l.FormattedText.Spans.Select(s => s.Text)) : l.Text;
@@ -454,7 +468,7 @@ namespace BrasaRex.Launcher
 
         void AddTap(string indent, string kind, string label, string name, bool enabled, Action act, string [] more = null)
         {
-            var target = new Target { Kind = kind, Text = Clean(label), Name = name, Act = act, Keys = new [] { name, label }.Concat(more ?? new string [0]).ToArray() };
+            var target = new Target { Kind = kind, Text = Clean(label), Name = name, Act = act, Keys = new [] { name, label }.Concat(Parts(name)).Concat(more ?? new string [0]).ToArray() };
             if (enabled)
                 layer.Taps.Add(target);
             Line(indent, kind + ": " + target.Text + (enabled ? "" : " (disabled)"), name);
@@ -462,7 +476,7 @@ namespace BrasaRex.Launcher
 
         void AddInput(string indent, string kind, string placeholder, string value, bool password, Action<string> typeInto, string name = null, bool enabled = true)
         {
-            var target = new Target { Kind = kind, Text = placeholder, Name = name, Keys = new [] { name, placeholder, kind } };
+            var target = new Target { Kind = kind, Text = placeholder, Name = name, Keys = new [] { name, placeholder, kind }.Concat(Parts(name)).ToArray() };
             if (enabled)
             {
                 layer.Inputs.Add(target);
@@ -480,22 +494,33 @@ namespace BrasaRex.Launcher
             text.Append('\n');
         }
 
-        string Name(Element e) => names.TryGetValue(e, out var n) ? n : null;
+        string Name(Element e)
+        {
+            if (!names.TryGetValue(e, out var n))
+                return string.IsNullOrEmpty(e.AutomationId) ? null : e.AutomationId;
+            // A name inside a view of the app's (a XAML control) is shown after the control's own name.
+            string owner = n.owner is Page ? null : Name(n.owner);
+            return owner == null ? n.name : owner + "." + n.name;
+        }
 
-        /// <summary>x:Name: the fields that XamlG generates in the page (and in XAML views) name their elements.</summary>
+        /// <summary>x:Name: the fields that XamlG generates in the page (and in XAML views) name their elements;
+        /// pages built in code name them by their fields too; else the AutomationId names an element.</summary>
         void Scan(Element e)
         {
             for (var type = e.GetType(); type != null && type.Assembly != forms && type != typeof(object); type = type.BaseType)
             {
                 if (!xamlFields.TryGetValue(type, out var fields))
                     xamlFields [type] = fields = type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                        .Where(f => typeof(Element).IsAssignableFrom(f.FieldType) && f.GetCustomAttribute<GeneratedCodeAttribute>()?.Tool?.Contains("XamlG") == true)
+                        .Where(f => typeof(Element).IsAssignableFrom(f.FieldType) && !f.Name.Contains("<"))
+                        .OrderBy(f => f.GetCustomAttribute<GeneratedCodeAttribute>()?.Tool?.Contains("XamlG") == true ? 0 : 1)
                         .ToArray();
                 foreach (var f in fields)
-                    if (f.GetValue(e) is Element named && !names.ContainsKey(named))
-                        names [named] = f.Name;
+                    if (f.GetValue(e) is Element named && named != e && !names.ContainsKey(named))
+                        names [named] = (f.Name, e);
             }
         }
+
+        static string [] Parts(string name) => name?.Split('.') ?? new string [0];
 
         static string Quote(string s) => string.IsNullOrEmpty(s) ? "" : " \"" + Clean(s) + "\"";
 

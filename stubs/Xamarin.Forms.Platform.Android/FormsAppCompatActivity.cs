@@ -5,6 +5,7 @@
 // host shows the Forms pages themselves (see the launcher).
 using System;
 using System.ComponentModel;
+using System.Linq;
 using Android.OS;
 
 namespace Xamarin.Forms.Platform.Android
@@ -89,7 +90,9 @@ namespace Xamarin.Forms.Platform.Android
 		/// <summary>The page on top takes the back button first (a NavigationPage pops); else the activity finishes.</summary>
 		public override void OnBackPressed ()
 		{
-			if (application?.MainPage?.SendBackButtonPressed () == true)
+			// The top modal page gets the back button first, as on a phone; else the main page.
+			var top = application?.MainPage?.Navigation.ModalStack.LastOrDefault () ?? application?.MainPage;
+			if (top?.SendBackButtonPressed () == true)
 				return;
 			base.OnBackPressed ();
 		}

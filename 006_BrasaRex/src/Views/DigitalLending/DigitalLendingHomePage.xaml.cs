@@ -21,6 +21,7 @@ using BrasaRex.Views.DigitalLending.ESignatureNewCustomer.DialogMessage;
 using BrasaRex.Views.DigitalLending.ESignatureNewCustomer.TermAndCondition;
 using BrasaRex.Views.DigitalLending.IFin;
 using BrasaRex.Views.DigitalLending.Migrations;
+using BrasaRex.Views.DigitalLending.Test;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -500,8 +501,11 @@ namespace BrasaRex.Views.DigitalLending
                     switch (menuID)
                     {
                         case 1:
-                            // Menu 1 opened the QA page TestCustomControlPage, which is left out of
-                            // the build (its XAML targets controls this app does not have).
+                            Device.BeginInvokeOnMainThread(async () => {
+                                FullWaitingSign.ShowWaitingSign(this);
+                                await NavigationUtilsExtension.PushPageWithoutTabBar(this, new TestCustomControlPage());
+                                FullWaitingSign.RemoveWaitingSign(this);
+                            });                            
                             break;
                         case 2:
                             Device.BeginInvokeOnMainThread(async () => {

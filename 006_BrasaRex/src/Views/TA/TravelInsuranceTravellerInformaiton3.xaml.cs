@@ -724,6 +724,10 @@ namespace BrasaRex.Views.TA
         {
 
         }
+        private void EntryPersonal_Unfocused(object sender, FocusEventArgs e)
+        {
+            ChangeColorButton();
+        }
 
         private async void btnNext_Clicked(object sender, EventArgs e)
         {

@@ -1,6 +1,7 @@
 using BrasaRex.Views;
 using BrasaRex.Views.Custom;
 using System;
+using System.Windows.Input;
 using Xamarin.Forms;
 
 namespace BrasaRex.Views.DigitalLending.Custom
@@ -229,6 +230,25 @@ namespace BrasaRex.Views.DigitalLending.Custom
         {
             get { return (Keyboard)GetValue(EntryKeyboardProperty); }
             set { SetValue(EntryKeyboardProperty, value); }
+        }
+
+        /// <summary>Run, besides IconImageClicked, when the icon is tapped.</summary>
+        public static readonly BindableProperty CommandProperty =
+        BindableProperty.Create(nameof(Command), typeof(ICommand), typeof(DglEntryLineColor), null);
+
+        /// <summary>Template the caller gives the entry; kept on the control.</summary>
+        public static readonly BindableProperty ControlTemplateProperty =
+        BindableProperty.Create(nameof(ControlTemplate), typeof(ControlTemplate), typeof(DglEntryLineColor), null);
+
+        public ICommand Command
+        {
+            get { return (ICommand)GetValue(CommandProperty); }
+            set { SetValue(CommandProperty, value); }
+        }
+        public ControlTemplate ControlTemplate
+        {
+            get { return (ControlTemplate)GetValue(ControlTemplateProperty); }
+            set { SetValue(ControlTemplateProperty, value); }
         }
         #region Event
         public event EventHandler<TextChangedEventArgs> TextChanged;
@@ -709,6 +729,7 @@ namespace BrasaRex.Views.DigitalLending.Custom
         {
 
             IconImageClicked?.Invoke(this, new EventArgs());
+            Command?.Execute(null);
 
         }
         private static void AutomationIDInsideEntryChanged(BindableObject bindable, object oldValue, object newValue)

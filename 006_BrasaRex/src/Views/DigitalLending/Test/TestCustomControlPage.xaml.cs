@@ -15,6 +15,7 @@ using DataModel = BrasaRex.Views.DigitalLending.Custom.DglAppReview.DataModel;
 
 namespace BrasaRex.Views.DigitalLending.Test
 {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class TestCustomControlPage : ContentPage
     {
         #region ... Parameters ...

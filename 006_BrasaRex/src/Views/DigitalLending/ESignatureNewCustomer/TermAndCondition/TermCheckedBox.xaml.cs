@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.Threading.Tasks;
+using System.Windows.Input;
 using BrasaRex.DTO;
 
 using Xamarin.Forms;
@@ -71,6 +72,12 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.TermAndCondition
             }
 
 
+            // The second link and the text after it look like the first link and the text after it.
+            TermTextBold2.FontSize = TermTextBold.FontSize;
+            TermTextBold2.FontFamily = TermTextBold.FontFamily;
+            TermTextNormal3.FontSize = TermTextNormal2.FontSize;
+            TermTextNormal3.FontFamily = TermTextNormal2.FontFamily;
+
             // This pushes the initial empty strings into the spans and the joined label, so both
             // start empty.
             UpdateContent();
@@ -78,7 +85,9 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.TermAndCondition
 
         private void UpdateContent()
         {
-            TermTextNormal.Text = _TermTextNormal;
+            TermTextNormal.Text = (string.IsNullOrEmpty(ItemNo) ? "" : ItemNo + " ") + _TermTextNormal;
+            TermTextBold2.Text = ItemTextHyperlinkValue2;
+            TermTextNormal3.Text = ItemDetailTextDetail2;
             TermTextNormal2.Text = _TermTextNormal2;
             TermTextBold.Text = _TermTextBold;
             // The single-label form joins the three parts with spaces. The spans are used without
@@ -156,6 +165,56 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.TermAndCondition
                     this.TermChecked.Source = ImageSource.FromResource("BrasaRex.Images.Common.checkbox_black.png");
                 }
             }
+        }
+
+        public static readonly BindableProperty ItemNoProperty = BindableProperty.Create(nameof(ItemNo), typeof(string), typeof(TermCheckedBox), "", propertyChanged: OnTextPartChanged);
+        public static readonly BindableProperty ItemDetailTypeProperty = BindableProperty.Create(nameof(ItemDetailType), typeof(string), typeof(TermCheckedBox), "");
+        public static readonly BindableProperty ItemTextHyperlinkCommandProperty = BindableProperty.Create(nameof(ItemTextHyperlinkCommand), typeof(ICommand), typeof(TermCheckedBox), null, propertyChanged: OnHyperlinkChanged);
+        public static readonly BindableProperty ItemTextHyperlinkCommandParameterProperty = BindableProperty.Create(nameof(ItemTextHyperlinkCommandParameter), typeof(object), typeof(TermCheckedBox), null, propertyChanged: OnHyperlinkChanged);
+        public static readonly BindableProperty ItemTextHyperlinkValue2Property = BindableProperty.Create(nameof(ItemTextHyperlinkValue2), typeof(string), typeof(TermCheckedBox), "", propertyChanged: OnTextPartChanged);
+        public static readonly BindableProperty ItemTextHyperlinkCommand2Property = BindableProperty.Create(nameof(ItemTextHyperlinkCommand2), typeof(ICommand), typeof(TermCheckedBox), null, propertyChanged: OnHyperlinkChanged);
+        public static readonly BindableProperty ItemTextHyperlinkCommandParameter2Property = BindableProperty.Create(nameof(ItemTextHyperlinkCommandParameter2), typeof(object), typeof(TermCheckedBox), null, propertyChanged: OnHyperlinkChanged);
+        public static readonly BindableProperty ItemDetailTextDetail2Property = BindableProperty.Create(nameof(ItemDetailTextDetail2), typeof(string), typeof(TermCheckedBox), "", propertyChanged: OnTextPartChanged);
+        public static readonly BindableProperty ItemDetailTextDetailLinkSizeProperty = BindableProperty.Create(nameof(ItemDetailTextDetailLinkSize), typeof(double), typeof(TermCheckedBox), 0.0, propertyChanged: OnLinkSizeChanged);
+
+        /// <summary>Number shown before the text, e.g. "3.".</summary>
+        public string ItemNo { get { return (string)GetValue(ItemNoProperty); } set { SetValue(ItemNoProperty, value); } }
+        /// <summary>Kind of the item's detail (e.g. TEXT); kept for the caller.</summary>
+        public string ItemDetailType { get { return (string)GetValue(ItemDetailTypeProperty); } set { SetValue(ItemDetailTypeProperty, value); } }
+        /// <summary>Run with its parameter when the bold (link) part is tapped.</summary>
+        public ICommand ItemTextHyperlinkCommand { get { return (ICommand)GetValue(ItemTextHyperlinkCommandProperty); } set { SetValue(ItemTextHyperlinkCommandProperty, value); } }
+        public object ItemTextHyperlinkCommandParameter { get { return GetValue(ItemTextHyperlinkCommandParameterProperty); } set { SetValue(ItemTextHyperlinkCommandParameterProperty, value); } }
+        /// <summary>Second link, shown after TextAfterBold, and the text after it.</summary>
+        public string ItemTextHyperlinkValue2 { get { return (string)GetValue(ItemTextHyperlinkValue2Property); } set { SetValue(ItemTextHyperlinkValue2Property, value); } }
+        public ICommand ItemTextHyperlinkCommand2 { get { return (ICommand)GetValue(ItemTextHyperlinkCommand2Property); } set { SetValue(ItemTextHyperlinkCommand2Property, value); } }
+        public object ItemTextHyperlinkCommandParameter2 { get { return GetValue(ItemTextHyperlinkCommandParameter2Property); } set { SetValue(ItemTextHyperlinkCommandParameter2Property, value); } }
+        public string ItemDetailTextDetail2 { get { return (string)GetValue(ItemDetailTextDetail2Property); } set { SetValue(ItemDetailTextDetail2Property, value); } }
+        /// <summary>Font size of the two links.</summary>
+        public double ItemDetailTextDetailLinkSize { get { return (double)GetValue(ItemDetailTextDetailLinkSizeProperty); } set { SetValue(ItemDetailTextDetailLinkSizeProperty, value); } }
+
+        static void OnTextPartChanged(BindableObject bindable, object oldValue, object newValue)
+        {
+            ((TermCheckedBox)bindable).UpdateContent();
+        }
+
+        static void OnLinkSizeChanged(BindableObject bindable, object oldValue, object newValue)
+        {
+            var box = (TermCheckedBox)bindable;
+            box.TermTextBold.FontSize = (double)newValue;
+            box.TermTextBold2.FontSize = (double)newValue;
+        }
+
+        static void OnHyperlinkChanged(BindableObject bindable, object oldValue, object newValue)
+        {
+            var box = (TermCheckedBox)bindable;
+            SetHyperlink(box.TermTextBold, box.ItemTextHyperlinkCommand, box.ItemTextHyperlinkCommandParameter);
+            SetHyperlink(box.TermTextBold2, box.ItemTextHyperlinkCommand2, box.ItemTextHyperlinkCommandParameter2);
+        }
+
+        static void SetHyperlink(Span span, ICommand command, object parameter)
+        {
+            span.GestureRecognizers.Clear();
+            if (command != null) span.GestureRecognizers.Add(new TapGestureRecognizer { Command = command, CommandParameter = parameter });
         }
 
         #endregion

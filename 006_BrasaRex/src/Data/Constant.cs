@@ -1,0 +1,5 @@
+// Named by `using static BrasaRex.Data.Constant` in TransferSwiftSpecifyAmountPage.3.xaml.cs; the code reads no member of it.
+namespace BrasaRex.Data
+{
+    public static class Constant { }
+}
