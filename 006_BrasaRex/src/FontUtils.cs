@@ -27,6 +27,9 @@ namespace BrasaRex
 
         static readonly (string Key, Type Target, string Family, double Size, string Color, string Background)[] Styles =
         {
+            ("Label_SizeM_HeaderBold", typeof(Label), Bold, 17, "BlackColor", null),
+            ("LabelBold", typeof(Label), Bold, 15, "BlackColor", null),
+            ("LabelMedium", typeof(Label), Medium, 15, "BlackColor", null),
             ("Style-Button", typeof(Button), Medium, 17, "BlackColor", "TransparentColor"),
             ("Style-Button-Action", typeof(Button), Medium, 17, "AzureColor", "TransparentColor"),
             ("Style-Button-Action-10", typeof(Button), Medium, 10, "AzureColor", "TransparentColor"),
@@ -164,7 +167,7 @@ namespace BrasaRex
             ("Style-Label-small-red-bscanc", typeof(Label), Regular, 11, "StrawberryColor", null),
             ("Style-Medium-17-Label", typeof(Label), Medium, 17, "BlackColor", null),
             ("Style-Number-Countdown", typeof(Label), Regular, 28, "BlackColor", null),
-            ("Style-StandardButton-Primary", typeof(Button), Medium, 17, "BlackColor", "SunflowerYellowColor"),
+            ("Style-StandardButton-Primary", typeof(Views.Custom.StandardButton), Medium, 17, "BlackColor", null),
             ("Style-detail-recfund-14", typeof(Label), Regular, 14, "BlackColor", null),
             ("Style-header-sma-10", typeof(Label), Bold, 10, "BlackColor", null),
             ("Style-header-sma-17", typeof(Label), Bold, 17, "BlackColor", null),
@@ -207,12 +210,15 @@ namespace BrasaRex
                 else
                 {
                     var fontFamily = entry.Target == typeof(Button) ? Button.FontFamilyProperty
+                        : entry.Target == typeof(Views.Custom.StandardButton) ? Views.Custom.StandardButton.FontFamilyProperty
                         : entry.Target == typeof(Entry) ? Entry.FontFamilyProperty
                         : entry.Target == typeof(Editor) ? Editor.FontFamilyProperty : Label.FontFamilyProperty;
                     var fontSize = entry.Target == typeof(Button) ? Button.FontSizeProperty
+                        : entry.Target == typeof(Views.Custom.StandardButton) ? Views.Custom.StandardButton.FontSizeProperty
                         : entry.Target == typeof(Entry) ? Entry.FontSizeProperty
                         : entry.Target == typeof(Editor) ? Editor.FontSizeProperty : Label.FontSizeProperty;
                     var textColor = entry.Target == typeof(Button) ? Button.TextColorProperty
+                        : entry.Target == typeof(Views.Custom.StandardButton) ? Views.Custom.StandardButton.TextColorProperty
                         : entry.Target == typeof(Entry) ? Entry.TextColorProperty
                         : entry.Target == typeof(Editor) ? Editor.TextColorProperty : Label.TextColorProperty;
                     style.Setters.Add(new Setter { Property = fontFamily, Value = entry.Family });

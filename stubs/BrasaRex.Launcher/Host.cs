@@ -59,6 +59,7 @@ namespace BrasaRex.Launcher
             dataDir = Path.GetFullPath(dataDir);
             Directory.CreateDirectory(dataDir);
             Environment.SetEnvironmentVariable("BRASAREX_DATA_DIR", dataDir);
+            Looper.MainLooper?.Quit();   // a second start in one process (the tests): the last app's loop ends
             Looper.PrepareMainLooper();
             SynchronizationContext.SetSynchronizationContext(new MainThreadContext(new Handler(Looper.MainLooper)));
 

@@ -11,9 +11,27 @@ namespace BrasaRex.Views.MakeAPay
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MakeAPayPreviewTransferPage : ContentPage
     {
-        public MakeAPayPreviewTransferPage()
+        // The views that InitializeComponent builds and the other parts of the page use.
+        NavigationBar closeButton;
+        AbsoluteLayout AccountSelectionPanel, fromCircleImage, bottomLayout, accountListContent, NoteIconImageWrapper;
+        CustomLabel FromAccountLabel, FromAccountSmallLabel, ToAccountLabel, ToAccountSmallLabel;
+        Image ArrowImage, NoteIconImage, Pointer;
+        ListView accountListView;
+        ActivityIndicator accountListWaitingSign;
+        Grid previewContent;
+        Label AmountHeaderLabel, AmountLabel, NoteIconLabel, NoteDetailLabel;
+
+        // The cells of the account list and of the result list.
+        sealed class AccountItemTemplateLoader
         {
-            InitializeComponent();
+            public MakeAPayPreviewTransferPage root;
+            public object LoadDataTemplate() => new AccountSelectionRowViewCell();
+        }
+
+        sealed class ResultItemTemplateLoader
+        {
+            public MakeAPayPreviewTransferPage root;
+            public object LoadDataTemplate() => new TransferSummaryView();
         }
 
         private void InitializeComponent()
@@ -264,7 +282,7 @@ namespace BrasaRex.Views.MakeAPay
             SyrorelResultListView resultListView = new SyrorelResultListView();
             Grid.SetRow(resultListView, 2);
             resultListView.SetValue(Grid.RowSpacingProperty, 14d);
-            resultListView.SetValue(Layout.PaddingProperty, new Thickness(40, 20, 20, 20));
+            resultListView.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(40, 20, 20, 20));
             resultListView.SetBinding(SyrorelResultListView.ItemsSourceProperty, "ResultRowItems");
             resultListView.SetValue(SyrorelResultListView.ItemTemplateProperty, new DataTemplate(new ResultItemTemplateLoader { root = this }.LoadDataTemplate));
             previewGrid.Children.Add(resultListView);
@@ -357,90 +375,6 @@ namespace BrasaRex.Views.MakeAPay
             rootLayout.Children.Add(busyLayout);
 
             Content = new ContentView { Content = rootLayout };
-        }
-
-        /// <summary>
-        /// Shows the account list and disables the account panel only while the 150 ms fade runs,
-        /// so a second tap cannot start another fade mid-animation.
-        /// </summary>
-        public async void Handle_Tapped(object sender, EventArgs args)
-        {
-            accountListContent.IsVisible = true;
-            AccountSelectionPanel.IsEnabled = false;
-            await accountListContent.FadeTo(1.0, 150u, null);
-            AccountSelectionPanel.IsEnabled = true;
-        }
-
-        public void Handle_ItemTapped(object sender, ItemTappedEventArgs e)
-        {
-            if (e == null)
-            {
-                return;
-            }
-            TransferPageModel bindingContext = (TransferPageModel)BindingContext;
-            int transferFromAccountId = bindingContext.SelectedTransferInfo.TransferFromAccountId;
-            TransferUserBalance transferUserBalance = (TransferUserBalance)e.Item;
-            bindingContext.SelectedTransferInfo.TransferFromAccountId = transferUserBalance.AccountID;
-            bindingContext.SelectedTransferInfo.From = transferUserBalance;
-            // Compares the previous source account with the destination; if they were the same,
-            // the destination is cleared so the transfer never keeps one account on both sides.
-            if (transferFromAccountId == bindingContext.SelectedTransferInfo.TransferToAccountId)
-            {
-                bindingContext.SelectedTransferInfo.TransferToAccountId = 0;
-                // To.TransferUserBalance may be null, so its AccountID is reset only when present.
-                if (bindingContext.SelectedTransferInfo.To.TransferUserBalance != null)
-                {
-                    bindingContext.SelectedTransferInfo.To.TransferUserBalance.AccountID = 0;
-                }
-            }
-            accountListContent.IsVisible = false;
-        }
-
-        private void Handle_ItemSelected(object sender, SelectedItemChangedEventArgs e)
-        {
-            if (e == null || e.SelectedItem == null)
-            {
-                return;
-            }
-            // Only the first account flagged as selected is cleared and scrolled to, then the loop
-            // stops.
-            foreach (TransferUserBalance account in ((TransferPageModel)BindingContext).DualTransferUserBalances.Accounts)
-            {
-                if (account.IsSelected == true)
-                {
-                    account.IsSelected = false;
-                    // ScrollTo can throw here; the animated scroll is tried first, then a
-                    // non-animated one, and both failures are only logged.
-                    try
-                    {
-                        ((ListView)sender).ScrollTo(account, ScrollToPosition.MakeVisible, animated: true);
-                    }
-                    catch (Exception ex)
-                    {
-                        Console.WriteLine("Info after ItemSelected:" + ex);
-                        try
-                        {
-                            accountListView.ScrollTo(account, ScrollToPosition.MakeVisible, animated: false);
-                        }
-                        catch (Exception ex2)
-                        {
-                            Console.WriteLine("Info after ItemSelected non animated:" + ex2);
-                        }
-                    }
-                    break;
-                }
-            }
-            // The new item is flagged after the old flag is cleared, so the same account tapped
-            // again stays selected.
-            if (e.SelectedItem is TransferUserBalance transferUserBalance)
-            {
-                transferUserBalance.IsSelected = true;
-            }
-        }
-
-        public async void Note_Tapped(object sender, EventArgs args)
-        {
-            await Shell.Current.GoToAsync("TransferNoteModalPage");
         }
     }
 }

@@ -40,6 +40,7 @@ namespace BrasaRex.Views.MutualFund
         private bool _isEditRSPMutualFund;
         private bool loading;
         private bool saving;
+        private const String imgPathMutualFund = "BrasaRex.Images.MutualFund.MF_MockIcondalviro.png";
         private bool saved;
         private bool manualSaved;
         private bool isShare;

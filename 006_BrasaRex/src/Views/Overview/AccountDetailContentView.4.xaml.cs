@@ -44,28 +44,6 @@ namespace BrasaRex.Views.Overview
         AndroidBlurImage StickyBackgroundImage;
         AccountDetailHeader StickyAccountDetailHeader;
 
-        public AccountDetailContentView()
-        {
-            InitializeComponent();
-        }
-
-        public AccountDetailContentView(ResultLessONLab.MyKeTanResult myKeTanResult, RequestStatement.MaxLogDate maxLogDate, int stateTypeKeTan, string stateKeTanDes)
-        {
-            InitializeComponent();
-
-            // Header bindings use BindingContext = this and bind "Account", so they resolve
-            // against this view, not the view model set here.
-            _page.BindingContext = new ResultLessONViewModel(myKeTanResult, maxLogDate, stateTypeKeTan, stateKeTanDes);
-
-            FilterDescription.IsVisible = false;
-
-            // Subtitle shows only for state type 2; any other value hides it.
-            if (stateTypeKeTan == 2)
-                FilterSubtitle.IsVisible = true;
-            else
-                FilterSubtitle.IsVisible = false;
-        }
-
         private void InitializeComponent()
         {
             _page = this;
@@ -243,56 +221,6 @@ namespace BrasaRex.Views.Overview
             rootLayout.Children.Add(backBar, new Rectangle(0, 0, 1, 44), AbsoluteLayoutFlags.WidthProportional);
 
             Content = rootLayout;
-        }
-
-        private void RequestStatementButton_Clicked(object sender, EventArgs e)
-        {
-            _page.Navigation.PushModalAsync(new RequestStatementPage());
-        }
-
-        private void BackButtonTapped(object sender, EventArgs e)
-        {
-            _page.Navigation.PopModalAsync(true);
-        }
-
-        private void FilterButton_Clicked(object sender, EventArgs e)
-        {
-            _page.Navigation.PushModalAsync(new FilterPage(this));
-        }
-
-        /// <summary>
-        /// Threshold 48: at 48 or more the sticky header appears, below it the header hides.
-        /// </summary>
-        public void MainScrollView_Scrolled(object sender, ScrolledEventArgs e)
-        {
-            //scroll lên
-            if (e.ScrollY >= 48)
-            {
-                StickyHeader.IsVisible = true;
-                if (!IsStickHeaderVisibile)
-                {
-                    // Both animations share the name "ShowHeader", so starting one replaces a
-                    // running one instead of letting the two fight over Opacity.
-                    StickyHeader.Animate("ShowHeader", _ =>
-                    {
-                        StickyHeader.Opacity = _;
-                    }, 0, 1, 16, 300, Easing.CubicOut);
-                    IsStickHeaderVisibile = true;
-                }
-            }
-            if (e.ScrollY < 48)
-            {
-                // Hidden at once, so the fade to 0 runs on an invisible view and is not seen.
-                StickyHeader.IsVisible = false;
-                if (IsStickHeaderVisibile)
-                {
-                    StickyHeader.Animate("ShowHeader", _ =>
-                    {
-                        StickyHeader.Opacity = _;
-                    }, 1, 0, 16, 300, Easing.CubicOut);
-                    IsStickHeaderVisibile = false;
-                }
-            }
         }
     }
 }

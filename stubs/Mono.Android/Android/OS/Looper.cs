@@ -34,7 +34,8 @@ namespace Android.OS
 
 		public static void PrepareMainLooper ()
 		{
-			if (main != null)
+			// A main Looper that has quit (a host started again in one process) may be replaced.
+			if (main != null && !main.quitting)
 				throw new InvalidOperationException ("The main Looper has already been prepared.");
 			current = main = new Looper ();
 		}

@@ -189,7 +189,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
             SliderCarPrice.SetDynamicResource(Slider.MinimumTrackColorProperty, "SunflowerYellowTwoColor");
             SliderCarPrice.SetDynamicResource(Slider.MaximumTrackColorProperty, "LightGrayColor");
             SliderCarPrice.SetDynamicResource(Slider.ThumbColorProperty, "WhiteColor");
-            SliderCarPrice.ThumbImage = (FileImageSource)ImageResource("BrasaRex.Images.DigitalLending.Car4Cash.sliderknob.png");
+            SliderCarPrice.ThumbImageSource = ImageResource("BrasaRex.Images.DigitalLending.Car4Cash.sliderknob.png");
             SliderCarPrice.ValueChanged += SliderCarPrice_ValueChanged;
 
             var minimumValueLabel = new Label

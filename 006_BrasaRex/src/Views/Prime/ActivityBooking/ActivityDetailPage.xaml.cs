@@ -45,14 +45,6 @@ namespace BrasaRex.Views.Prime.ActivityBooking
         private Button A;
         private Button B;
 
-        public ActivityDetailPage()
-        {
-            // The view model is set before the controls are built so their bindings resolve
-            // against it as soon as they are created.
-            BindingContext = new PrimeDetailViewModel(this);
-            InitializeComponent();
-        }
-
         private void InitializeComponent()
         {
             var backNavigationBar = new SyrorelBackNavigationBar
@@ -284,88 +276,6 @@ namespace BrasaRex.Views.Prime.ActivityBooking
             // Texts come from the PrimeResources class through the same extension XAML uses.
             var extension = new TranslateExtension { ClassName = "PrimeResources", Text = text };
             return (string)((IMarkupExtension)extension).ProvideValue(null);
-        }
-
-        [Obsolete]
-        async void OnBookingClicked(object sender, EventArgs e)
-        {
-            // The token is refreshed before any booking step so the redirect URL is built from a
-            // valid JWT.
-            if (!LocalBookingService.PrimeJwt.IsValid)
-                LocalBookingService.PrimeJwt = await PrimeAuthenticationHTTPService.PrimeAuthenticate
-                    (LocalBookingService.PrimeActivityValidationId, LocalBookingService.PrimeUserGroupConceptId);
-
-            ParticipantsCustom participants = ParticipantsCouter;
-
-            // Zero participants shows an alert but does not return; the following check on Number
-            // > 0 is what stops booking from continuing.
-            if (participants.Number == 0)
-                await DisplayAlert
-                    (
-                    (string)Application.Current.Resources["registration_error_message_title"],
-                    (string)Application.Current.Resources["text_number_of_person"],
-                    (string)Application.Current.Resources["okay"]
-                    );
-
-            if (participants.Number > 0)
-            {
-                // Reads the quota cached in application properties; the cast yields null if the
-                // stored value is missing or of another type.
-                QuotaResponse quota = Application.Current.Properties["PrimeActivityQuota"] as QuotaResponse;
-
-                LocalBookingService.NumberOfParticipants = participants.Number;
-                int tempQuota = quota.Quota;
-                int primeRegistrationType = (int)Application.Current.Resources["PrimeRegistrationType"];
-
-                if (primeRegistrationType == (int)Views.Prime.PrimeClass.PrimeRegistrationMethod.ExternalRedirection)
-                {
-                    // Only the external redirection path subtracts the chosen headcount, so the
-                    // popup receives the quota left after booking, e.g. quota 5 and 2 participants
-                    // gives 3.
-                    tempQuota -= participants.Number;
-
-                    string urlRedirect = (string)Application.Current.Resources["EXTERNAL_REDIRECTION_BASE_URL"];
-
-                    // The configured base URL is a format string whose placeholders take, in
-                    // order, the JWT secure token, the session id and the user group concept id.
-                    urlRedirect = string.Format(urlRedirect, KSEEXAMApp.LocalServices.LocalBookingService.PrimeJwt.SecureToken, LocalBookingService.PrimeSessionId, LocalBookingService.PrimeUserGroupConceptId);
-
-                    await PopupNavigation.Instance.PushAndRemovePreviousPopupAndPage(new RedeemPopupPage(urlRedirect, tempQuota), this);
-
-                }
-                else if (primeRegistrationType == (int)Views.Prime.PrimeClass.PrimeRegistrationMethod.ExternalForm)
-                {
-                    await PopupNavigation.Instance.PushAndRemovePreviousPopupAndPage(new PrimeRegisterPage(), this);
-                }
-            }
-        }
-
-        [Obsolete]
-        async void OnBookedClicked(object sender, EventArgs e)
-        {
-            // The booked card view model takes an array whose single entry is the announcer code.
-            string[] param = new string[1];
-            param[0] = KSEEXAMApp.LocalServices.LocalBookingService.AnnouncementModel.AnnouncerCode;
-            BookedPrimeUserCard primeCard = new BookedPrimeUserCard();
-            primeCard.BindingContext = new BookedPrimeUserCardViewModel(param);
-            await Navigation.PushAsync(primeCard);
-        }
-
-        [Obsolete]
-        async void OnCancelClicked(object sender, EventArgs e)
-        {
-            var answer = await DisplayAlert(
-                (string)Application.Current.Resources["redemption_cancellation_dialog_title"],
-                (string)Application.Current.Resources["redemption_cancellation_dialog_text"],
-                (string)Application.Current.Resources["redemption_cancellation_dialog_cancel_button"],
-                (string)Application.Current.Resources["redemption_cancellation_dialog_okay_button"]);
-
-            // DisplayAlert returns true for the accept button, which here is the dialog's
-            // cancel-button text; cancellation runs only when the second button is chosen.
-            if (!answer)
-            {
-                await PrimeCancelBookingHTTPService.CancelBook(BookingEntry.Id);
-            }
         }
     }
 }

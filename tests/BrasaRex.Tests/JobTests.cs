@@ -1,0 +1,79 @@
+// One short test a job, each from the program's real start (Host) on a data folder of its own.
+using System;
+using System.Linq;
+using BrasaRex.SAL;
+using Xamarin.Forms;
+using Xunit;
+
+namespace BrasaRex.Tests
+{
+    public class JobTests : IDisposable
+    {
+        readonly Phone phone = new Phone();
+
+        public void Dispose() => phone.Dispose();
+
+        [Fact]
+        public void FirstStart_ShowsWalkthrough_AndItsStartButtonLeadsToLogin()
+        {
+            phone.Start();
+            Assert.Equal("WalkthroughPage", phone.Top.GetType().Name);
+            phone.Tap(Phone.Res("WalkthroughResources", "walkthrough_button_start"));
+            Assert.Equal("LoginPage", phone.Top.GetType().Name);
+        }
+
+        [Fact]
+        public void SecondStart_OnTheSameData_GoesStraightToLogin()
+        {
+            phone.Start().Tap(Phone.Res("WalkthroughResources", "walkthrough_button_start"));
+            phone.Start();
+            Assert.Equal("LoginPage", phone.Top.GetType().Name);
+        }
+
+        // Each button has its own handler; a name without a LoginResources key is the view's x:Name.
+        [Theory]
+        [InlineData("NewRegisterButtonFrame", "TermandConditionsPage")]
+        [InlineData("LoginFrame", "LoginCustIdPage")]
+        [InlineData("RequestAndLoginTempPasswordLabelButton", "RequestAndLoginTempPasswordPage")]
+        [InlineData("HelpsButton", "HelpsPage")]
+        [InlineData("login_button_contact", "ContactUsPage")]
+        [InlineData("login_button_location", "LocateUsPage")]
+        [InlineData("login_button_privileges", "PrivilegePage")]
+        [InlineData("login_button_fxrates", "ExchangeRatePage")]
+        [InlineData("LanguageButton", "login_language_select_language")]
+        public void LoginPage_ButtonsOpenTheirPages(string button, string opens)
+        {
+            phone.Start().Tap(Phone.Res("WalkthroughResources", "walkthrough_button_start"));
+            phone.Tap(LoginText(button) ?? button);
+            var sheet = phone.Alerts.OfType<ActionSheetArguments>().LastOrDefault();
+            Assert.Equal(LoginText(opens) ?? opens, sheet?.Title ?? phone.Top.GetType().Name);
+        }
+
+        static string LoginText(string key) => Phone.Res("LoginResources", key);
+
+        [Fact]
+        public void SignIn_WithNoServerAnswering_EndsInTheNetworkErrorAlert()
+        {
+            phone.Start().Tap(Phone.Res("WalkthroughResources", "walkthrough_button_start"));
+            phone.Tap("LoginFrame");
+            phone.Host.Type(Phone.Res("LoginResources", "login_entry_username_placeholder"), "1234567890");
+            phone.Host.Type(Phone.Res("LoginResources", "login_entry_password_placeholder"), "Passw0rd1");
+            phone.Host.Tap("btnLogin");
+            phone.Host.RunUntil(() => phone.Alerts.Count > 0, 20000);
+
+            var alert = Assert.IsType<AlertArguments>(Assert.Single(phone.Alerts));
+            Assert.Equal(Phone.Res("StringResources", "error_title"), alert.Title);
+            Assert.StartsWith(Phone.Res("StringResources", "error_message_network"), alert.Message);
+            Assert.Equal("LoginCustIdPage", phone.Top.GetType().Name);
+        }
+
+        [Fact]
+        public void DeepLink_MakeAPay_OpensTheMakeAPayWaitingPageWithItsToken()
+        {
+            phone.Start("dalviro-syrorel://map.payment?tokenId=abc");
+            Assert.Equal("MakeAPayWaitingPage", phone.Top.GetType().Name);
+            Assert.True(PrinoMex.Current.IsMakeAPayMode);
+            Assert.Equal("abc", PrinoMex.Current.MakeAPayTokenId);
+        }
+    }
+}
