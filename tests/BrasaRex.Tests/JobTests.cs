@@ -3,6 +3,7 @@ using System;
 using System.Linq;
 using BrasaRex.SAL;
 using Xamarin.Forms;
+using Xamarin.Forms.Internals;
 using Xunit;
 
 namespace BrasaRex.Tests
@@ -54,11 +55,13 @@ namespace BrasaRex.Tests
         [Fact]
         public void SignIn_WithNoServerAnswering_EndsInTheNetworkErrorAlert()
         {
+            // From a start on the login page: after the walkthrough in the same run the app's own start-up
+            // requests (each retried 5 x 5 times while no key comes) hold the key lock for half a minute.
             phone.Start().Tap(Phone.Res("WalkthroughResources", "walkthrough_button_start"));
-            phone.Tap("LoginFrame");
-            phone.Host.Type(Phone.Res("LoginResources", "login_entry_username_placeholder"), "1234567890");
-            phone.Host.Type(Phone.Res("LoginResources", "login_entry_password_placeholder"), "Passw0rd1");
-            phone.Host.Tap("btnLogin");
+            phone.Start().Tap("LoginFrame");
+            phone.Type(Phone.Res("LoginResources", "login_entry_username_placeholder"), "1234567890");
+            phone.Type(Phone.Res("LoginResources", "login_entry_password_placeholder"), "Passw0rd1");
+            phone.Tap("btnLogin");
             phone.Host.RunUntil(() => phone.Alerts.Count > 0, 20000);
 
             var alert = Assert.IsType<AlertArguments>(Assert.Single(phone.Alerts));

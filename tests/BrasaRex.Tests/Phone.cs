@@ -57,6 +57,12 @@ namespace BrasaRex.Tests
             Host.RunUntilIdle();
         }
 
+        public void Type(string entry, string text)
+        {
+            Host.Type(entry, text);
+            Host.RunUntilIdle();
+        }
+
         public void Leave()
         {
             if (Host == null)

@@ -9,6 +9,7 @@ using BrasaRex.DTO;
 using BrasaRex.SAL;
 using BrasaRex.ViewModels.AccountInfo;
 using Xamarin.Forms;
+using Xamarin.Forms.Internals;
 using Xunit;
 
 namespace BrasaRex.Tests
@@ -26,7 +27,7 @@ namespace BrasaRex.Tests
                 {
                     string value;
                     try { value = (string)prop.GetValue(null); }
-                    catch (TargetInvocationException e) { value = null; missing.Add(type.Name + "." + prop.Name + " (" + e.InnerException.GetType().Name + ")"); continue; }
+                    catch (TargetInvocationException e) { missing.Add(type.Name + "." + prop.Name + " (" + e.InnerException.GetType().Name + ")"); continue; }
                     if (value == null)
                         missing.Add(type.Name + "." + prop.Name);
                 }
@@ -77,6 +78,18 @@ namespace BrasaRex.Tests
             {
                 MessagingCenter.Unsubscribe<Page, AlertArguments>(this, Page.AlertSignalName);
             }
+        }
+
+        [Fact]
+        public void EveryServiceThat007Implements_ResolvesAfterStart()
+        {
+            using var phone = new Phone();
+            phone.Start();
+            var get = typeof(DependencyService).GetMethods().Single(m => m.Name == "Get" && m.GetParameters().Length == 1);
+            var missing = Assembly.Load("BrasaRex.Droid").GetTypes().Where(t => t.IsClass && !t.IsAbstract)
+                .SelectMany(t => t.GetInterfaces()).Where(i => i.Assembly == typeof(App).Assembly && !i.IsGenericType).Distinct()
+                .Where(i => get.MakeGenericMethod(i).Invoke(null, new object[] { DependencyFetchTarget.GlobalInstance }) == null);
+            Assert.Empty(missing.Select(i => i.Name));
         }
 
         [Theory]

@@ -9,6 +9,7 @@ using Xamarin.Forms;
 using BrasaRex.DTO.DigitalLending;
 using Xamarin.Forms.Xaml;
 using BrasaRex.Services;
+using BrasaRex.SAL;
 using BrasaRex.Views.Custom;
 
 namespace BrasaRex.Views.DigitalLending
@@ -121,36 +122,6 @@ namespace BrasaRex.Views.DigitalLending
 				IsFristLoad = false;
 				FullWaitingSign.RemoveWaitingSign(this);
 			}
-		}
-
-		async void event_ListView_ItemSelected(object sender, SelectedItemChangedEventArgs e)
-		{
-			try
-			{
-				FullWaitingSign.ShowWaitingSign(this);
-				var row = e.SelectedItem as DigitalLendingOfRequestDocumentPage.DataList;
-				var doc = RegisterDetailModel.Current.Page0.RequestDocumentList.FirstOrDefault(o => o.RequireDocument != null && o.RequireDocument.DocMapId == row.Doc.DocMapId);
-				// The picker opens only when both FileUri and LocalPath are present and blank. If
-				// either is null, the ?. chain gives null, the test fails and the viewer page
-				// opens instead.
-				if (doc?.FileUri?.Trim()?.Length == 0 && doc?.LocalPath?.Trim()?.Length == 0)
-					await D_SelectImageOption(row);
-				else
-					await Navigation.PushAsync(new ViewRequestDocumentPage(doc));
-				Device.BeginInvokeOnMainThread(() =>
-				{
-					// Clearing the selection lets the same row be tapped again. This also raises
-					// ItemSelected with a null item.
-					ReqDocListView.SelectedItem = null;
-				});
-			}
-			catch (Exception ex)
-			{
-				Helper.DebugError(this, ex);
-				await ErrorUtils.ShowErrorDialog(this, ex);
-			}
-			finally { FullWaitingSign.RemoveWaitingSign(this); }
-
 		}
 		private async void show_list_document()
 		{

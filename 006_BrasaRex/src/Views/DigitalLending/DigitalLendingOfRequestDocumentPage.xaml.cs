@@ -202,13 +202,6 @@ namespace BrasaRex.Views.DigitalLending
         private DGLRequireDocumentList ResponseDataRequireDocumentList { get; set; } = new DGLRequireDocumentList();
         private List<DGLRequireDocumentEntity> DocumentsOfEmployee { get; set; } = new List<DGLRequireDocumentEntity>();
 
-        public class DataList
-        {
-            public DGLRequireDocumentEntity Doc { get; set; }
-            public string Title { get; set; }
-            public ImageSource ImageShowInitial { get; set; } = ImageSource.FromResource("BrasaRex.Images.DigitalLending.utility_dropdown_right.png");
-        }
-
         private ObservableCollection<DataList> ReqDocList { get; set; } = new ObservableCollection<DataList>();
 
         /// <summary>

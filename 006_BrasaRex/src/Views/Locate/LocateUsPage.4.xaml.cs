@@ -6,15 +6,8 @@ using Xamarin.Forms.Xaml;
 
 namespace BrasaRex.Views.Locate
 {
-    [XamlFilePath("Views/Locate/LocateUsPage.xaml")]
     public partial class LocateUsPage : ContentPage
     {
-        public LocateUsPage()
-        {
-            InitializeComponent();
-            CustomNavigationView.HideNavigationBar(this);
-        }
-
         /// <summary>
         /// The factory runs once for each cell it builds, so every cell gets its own grid, label
         /// and divider.

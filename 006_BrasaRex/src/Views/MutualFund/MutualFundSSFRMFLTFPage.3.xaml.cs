@@ -203,15 +203,6 @@ namespace BrasaRex.Views.MutualFund
             BindingContext = this;
         }
 
-        private async Task Loading()
-        {
-            try
-            {
-                Device.BeginInvokeOnMainThread(SetViewModel);
-            }
-            catch (Exception ex) { }
-        }
-
         private async void __ShowDialog()
         {
             await ErrorUtils.ShowErrorDialog(Application.Current.MainPage, _unitholderList);

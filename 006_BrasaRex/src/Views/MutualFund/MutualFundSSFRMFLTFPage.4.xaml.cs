@@ -9,15 +9,8 @@ using BrasaRex.ViewModels;
 
 namespace BrasaRex.Views.MutualFund
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class MutualFundSSFRMFLTFPage : ContentPage, IViewModelCallback
     {
-        public MutualFundSSFRMFLTFPage()
-        {
-            InitializeComponent();
-            BindingContext = new MutualFundSSFRMFLTFViewModel(this);
-        }
-
         /// <summary>
         /// Each row is a fixed 55-unit line with fund code, balance and redeem button, followed by
         /// a divider row.

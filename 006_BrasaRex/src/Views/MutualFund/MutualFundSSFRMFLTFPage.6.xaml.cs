@@ -5,14 +5,8 @@ using Xamarin.Forms.Xaml;
 
 namespace BrasaRex.Views.MutualFund
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class MutualFundSSFRMFLTFPage : ContentPage, IViewModelCallback
 	{
-		public MutualFundSSFRMFLTFPage()
-		{
-			InitializeComponent();
-		}
-
 		private sealed partial class StatementItemTemplate
 		{
 			internal object LoadDataTemplate()

@@ -47,7 +47,7 @@ namespace BrasaRex.Views.MutualFund
                     LineBreakMode = LineBreakMode.TailTruncation,
                     Margin = new Thickness(20d, 3d, 20d, 0d)
                 };
-                nameScope.RegisterName("txtFundDisplayName", txtFundDisplayName);
+                ((INameScope)nameScope).RegisterName("txtFundDisplayName", txtFundDisplayName);
                 // The top at y 35 leaves room for the fund code above, which starts at a margin of
                 // 15.
                 AbsoluteLayout.SetLayoutBounds(txtFundDisplayName,

@@ -12,6 +12,9 @@ namespace BrasaRex.Views.MutualFund
     {
         private sealed partial class FundItemTemplate
         {
+            // The elements whose resources FindStaticResource searches before the application's.
+            internal object[] parentValues;
+
             internal object LoadDataTemplate()
             {
                 var __top = new ViewCell();

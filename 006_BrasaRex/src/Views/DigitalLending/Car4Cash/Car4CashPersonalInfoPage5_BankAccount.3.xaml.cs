@@ -11,19 +11,13 @@ using BrasaRex.Views.Custom;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using Dev = BrasaRex.Services.Helper;
+using Dev = BrasaRex.Views.DigitalLending.Helper;
 
 
 namespace BrasaRex.Views.DigitalLending.Car4Cash
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Car4CashPersonalInfoPage5_BankAccount : ContentPage
     {
-
-        public Car4CashPersonalInfoPage5_BankAccount()
-        {
-            InitializeComponent();
-        }
 
         async Task LoadBankAndAccountList()
         {
@@ -135,7 +129,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
             }
             catch (Exception ex)
             {
-                BrasaRex.Services.Helper.DebugError(this, ex);
+                BrasaRex.Views.DigitalLending.Helper.DebugError(this, ex);
                 await ErrorUtils.ShowErrorDialog(this, ex);
             }
             finally
@@ -251,8 +245,25 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
             }
             catch (Exception ex)
             {
-                BrasaRex.Services.Helper.DebugError(this, ex);
+                BrasaRex.Views.DigitalLending.Helper.DebugError(this, ex);
                 await ErrorUtils.ShowErrorDialog(this, ex);
+            }
+        }
+
+        /// <summary>
+        /// Runs once the draft is saved: shows the error, or keeps the draft on the device and goes
+        /// on to the document photos, as NextButton_Clicked does.
+        /// </summary>
+        private async void ShowNextPage(BrasaRex.DTO.ResultEntity result)
+        {
+            if (result.IsError())
+            {
+                await ErrorUtils.ShowErrorDialog(this, result);
+            }
+            else
+            {
+                Car4CashDraftHelper.SaveDraftList(Car4CashDraftModel.Current);
+                await NavigationUtils.PushPageWithoutTabBar(this, new Car4CashTakePhotoDocList(true));
             }
         }
 
@@ -319,7 +330,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
             }
             catch (Exception ex)
             {
-                BrasaRex.Services.Helper.DebugError(this, ex);
+                BrasaRex.Views.DigitalLending.Helper.DebugError(this, ex);
                 await ErrorUtils.ShowErrorDialog(this, ex);
             }
         }

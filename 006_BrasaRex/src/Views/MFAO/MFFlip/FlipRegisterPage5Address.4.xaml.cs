@@ -8,7 +8,6 @@ using Xamarin.Forms.Xaml;
 
 namespace BrasaRex.Views.MFAO.MFFlip
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class FlipRegisterPage5Address : ContentPage
     {
         private SyrorelEntryLineColor EntryAddressInIDcard;
@@ -22,26 +21,6 @@ namespace BrasaRex.Views.MFAO.MFFlip
         private StackLayout STAddressOther;
         private CustomFrame CFAddressOther;
         private Button btnNext;
-
-        public FlipRegisterPage5Address()
-        {
-            // Must run first: the fields read below stay null until this method builds the
-            // controls.
-            InitializeComponent();
-
-            
-            // Replaces the titles that CreateRadioSelection set through TranslateText, so these
-            // four show MFFlipAndroid.Translate text.
-            RSAddressIDcard.TitleText = MFFlipAndroid.Translate("txtAddressIDcard");
-            RSAddressCurrentAddress.TitleText = MFFlipAndroid.Translate("txtAddressCurrentAddress");
-            RSAddressWorkingAddress.TitleText = MFFlipAndroid.Translate("txtAddressWorkingAddress");
-            RSAddressOther.TitleText = MFFlipAndroid.Translate("txtAddressOther");
-
-
-            // Set after the tree is built, so the bindings on "TxtAddress..." paths resolve once
-            // this context is assigned. The view model gets the page itself.
-            this.BindingContext = new FlipRegisterPage5AddressVM(this);
-        }
 
         private void InitializeComponent()
         {
@@ -324,120 +303,6 @@ namespace BrasaRex.Views.MFAO.MFFlip
             selection.Margin = new Thickness(0, 10, 0, 0);
             selection.SelectChanged += selectChanged;
             return selection;
-        }
-
-        /// <summary>
-        /// Every handler casts BindingContext and throws InvalidCastException if it is replaced by
-        /// another type.
-        /// </summary>
-        private void btnBack_Clicked(object sender, EventArgs e)
-        {
-            ((FlipRegisterPage5AddressVM)BindingContext).BackPage();
-        }
-
-        /// <summary>
-        /// The four radios are made exclusive here by hand. SelectedIndex 0 marks a radio as
-        /// chosen, and choosing one clears the other three.
-        /// </summary>
-        private void RSAddressIDcard_SelectChanged(object sender, EventArgs e)
-        {
-            if (((SyrorelRadioSelection)sender).SelectedIndex == 0)
-            {
-                RSAddressCurrentAddress.UnSelect();
-                RSAddressWorkingAddress.UnSelect();
-                RSAddressOther.UnSelect();
-
-                // A shorter "other" frame is used while a fixed address is chosen; 110 is restored
-                // only when "other" is picked.
-                CFAddressOther.HeightRequest = 80;
-            }
-        }
-
-        private void RSAddressCurrentAddress_SelectChanged(object sender, EventArgs e)
-        {
-            if (((SyrorelRadioSelection)sender).SelectedIndex == 0)
-            {
-                RSAddressIDcard.UnSelect();
-                RSAddressWorkingAddress.UnSelect();
-                RSAddressOther.UnSelect();
-
-                CFAddressOther.HeightRequest = 80;
-            }
-        }
-
-        private void RSAddressWorkingAddress_SelectChanged(object sender, EventArgs e)
-        {
-            if (((SyrorelRadioSelection)sender).SelectedIndex == 0)
-            {
-                RSAddressIDcard.UnSelect();
-                RSAddressCurrentAddress.UnSelect();
-                RSAddressOther.UnSelect();
-
-                CFAddressOther.HeightRequest = 80;
-            }
-        }
-
-        /// <summary>
-        /// Unlike the other three handlers, this one sets the frame back to its full 110 height.
-        /// </summary>
-        private void RSAddressOther_SelectChanged(object sender, EventArgs e)
-        {
-            if (((SyrorelRadioSelection)sender).SelectedIndex == 0)
-            {
-                RSAddressIDcard.UnSelect();
-                RSAddressCurrentAddress.UnSelect();
-                RSAddressWorkingAddress.UnSelect();
-
-                CFAddressOther.HeightRequest = 110;
-            }
-        }
-
-        private void editCurrentAddress_Tapped(object sender, EventArgs e)
-        {
-            ((FlipRegisterPage5AddressVM)BindingContext).EditAddressCurrentAddress();
-        }
-
-        private void editWorkingAddress_Tapped(object sender, EventArgs e)
-        {
-            ((FlipRegisterPage5AddressVM)BindingContext).EditAddressWorkingAddress();
-        }
-
-        private void editOtherAddress_Tapped(object sender, EventArgs e)
-        {
-            ((FlipRegisterPage5AddressVM)BindingContext).EditAddressOtherAddress();
-        }
-
-        private void btnNext_Clicked(object sender, EventArgs e)
-        {
-            // Equals is an instance call, so a null CreditLevelAction throws
-            // NullReferenceException here. Only the exact, case-sensitive "UpdateCreditLevel"
-            // takes the update path.
-            if (MFFlip.CreditLevelAction.Equals("UpdateCreditLevel"))
-            {
-                // Both branches run the same radio check and differ only in the final call:
-                // UpdateCreditLevel here, NextPage below.
-                if (RSAddressIDcard.SelectedIndex == 0 || RSAddressCurrentAddress.SelectedIndex == 0 || 
-                    RSAddressWorkingAddress.SelectedIndex == 0 || RSAddressOther.SelectedIndex == 0)
-                {
-                    ((FlipRegisterPage5AddressVM)BindingContext).ValidateRadioSelection();
-                }
-                else
-                {
-                    ((FlipRegisterPage5AddressVM)BindingContext).UpdateCreditLevel();
-                }
-            }
-            else
-            {
-                if (RSAddressIDcard.SelectedIndex == 0 || RSAddressCurrentAddress.SelectedIndex == 0 ||
-                    RSAddressWorkingAddress.SelectedIndex == 0 || RSAddressOther.SelectedIndex == 0)
-                {
-                    ((FlipRegisterPage5AddressVM)BindingContext).ValidateRadioSelection();
-                }
-                else
-                {
-                    ((FlipRegisterPage5AddressVM)BindingContext).NextPage();
-                }
-            }
         }
     }
 }

@@ -10,17 +10,13 @@ using System.Net.Http;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using static BrasaRex.Views.DigitalLending.ESignature.IConfirm.ESignatureIConfirmPage;
-using static BrasaRex.Views.DigitalLending.IFin.IFinConstant;
+using static BrasaRex.Views.DigitalLending.IFin.IFinConstants;
 using static BrasaRex.Views.DigitalLending.IFin.IFinSaveDraftModel;
 
 namespace BrasaRex.Views.DigitalLending.ESignature.IConfirm
 {
     public partial class ESignatureIConfirmPage : ContentPage
     {
-        public ESignatureIConfirmPage()
-        {
-            InitializeComponent();
-        }
         private async void BtnConfirm_Tapped(object sender, EventArgs e)
         {
             try
