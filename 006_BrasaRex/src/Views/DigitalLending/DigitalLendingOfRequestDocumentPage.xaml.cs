@@ -113,7 +113,7 @@ namespace BrasaRex.Views.DigitalLending
         private bool _isNextButtonEnabled;
 
         /// <summary>
-        /// Starts true and is never changed on this page.
+        /// Starts true; load_data clears it, so its bank setup runs only on the first load.
         /// </summary>
         private bool IsFristLoad { get; set; } = true;
 
@@ -221,6 +221,8 @@ namespace BrasaRex.Views.DigitalLending
         {
             try
             {
+                await load_data();
+                Device.BeginInvokeOnMainThread(show_list_document);
                 await LoadAccountList();
             }
             catch (Exception ex)

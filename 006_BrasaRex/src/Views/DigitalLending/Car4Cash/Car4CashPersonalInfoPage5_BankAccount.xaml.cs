@@ -142,7 +142,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
             {
                 BrasaRex.Views.Custom.FullWaitingSign.ShowWaitingSign(this);
             });
-            await LoadAccountList();
+            await LoadBankAndAccountList();
             Device.BeginInvokeOnMainThread(() =>
             {
                 BrasaRex.Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
