@@ -1,7 +1,11 @@
 // One short test a job, each from the program's real start (Host) on a data folder of its own.
 using System;
+using System.IO;
 using System.Linq;
+using System.Net;
+using System.Threading.Tasks;
 using BrasaRex.SAL;
+using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xunit;
@@ -68,6 +72,36 @@ namespace BrasaRex.Tests
             Assert.Equal(Phone.Res("StringResources", "error_title"), alert.Title);
             Assert.StartsWith(Phone.Res("StringResources", "error_message_network"), alert.Message);
             Assert.Equal("LoginCustIdPage", phone.Top.GetType().Name);
+        }
+
+        [Fact]
+        public void LoginPage_ShowsTheServersAnnouncementInAPopup()
+        {
+            // The bank's landing-page service, played on the host the app was built with (an http:// one).
+            using var server = new HttpListener();
+            server.Prefixes.Add(new Uri(Phone.Res("ServerResources", "ServerURL")).GetLeftPart(UriPartial.Authority) + "/");
+            server.Start();
+            _ = Task.Run(async () =>
+            {
+                while (server.IsListening)
+                {
+                    var call = await server.GetContextAsync();
+                    string service = WebUtility.UrlDecode(new StreamReader(call.Request.InputStream).ReadToEnd().Split('&')
+                        .FirstOrDefault(p => p.StartsWith("servicename="))?.Substring(12) ?? "");
+                    string answer = service == "getversionandroid" ? "{\"ResultID\":\"" + PrinoMex.Version + "\"}"
+                        : service == "getannouncementmessagenew" ? "{\"AnnounceID\":7,\"AnnounceType\":1,\"AnnounceHeaderEN\":\"Maintenance\",\"AnnounceHeaderTH\":\"Maintenance\"}"
+                        : "{}";
+                    using (var body = new StreamWriter(call.Response.OutputStream))
+                        body.Write(answer);
+                }
+            });
+
+            phone.Start().Tap(Phone.Res("WalkthroughResources", "walkthrough_button_start"));
+            phone.Host.RunUntil(() => PopupNavigation.Instance.PopupStack.Count > 0, 20000);
+
+            var popup = Assert.Single(PopupNavigation.Instance.PopupStack);
+            Assert.Equal("SystemAnnouncementPopup", popup.GetType().Name);
+            Assert.Equal("Maintenance", popup.FindByName<Label>("lblTitle").Text);
         }
 
         [Fact]

@@ -67,6 +67,7 @@ namespace BrasaRex.Tests
         {
             if (Host == null)
                 return;
+            Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAllAsync(false);
             Host.Leave();
             Host.RunUntilIdle(3000);
             Host = null;

@@ -268,6 +268,9 @@ namespace BrasaRex.Views.Login
             });
             _ = GetUriDetechLoginPrivilege();
             _ = GetDefaultTimeCheck();
+            MessagingCenter.Unsubscribe<object>(this, "Set_IsShowAnnoucement_Login");
+            MessagingCenter.Subscribe<object>(this, "Set_IsShowAnnoucement_Login", OnAnnouncementRequested);
+            _ = ShowJailBreakAndAnnouncement();
         }
 
         async Task GetDefaultTimeCheck()
