@@ -48,8 +48,6 @@ namespace BrasaRex.Launcher
         /// <summary>Lines the host tells the user besides the screen (another app opened, ...).</summary>
         public event Action<string> Notice;
 
-        internal Handler Main => main;
-
         /// <summary>
         /// Starts the app as Android does: the calling thread becomes the main thread; its lifecycle runs there
         /// at the first <see cref="RunUntilIdle"/>. The app keeps its data under <paramref name="dataDir"/>.

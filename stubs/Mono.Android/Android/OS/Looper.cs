@@ -15,12 +15,11 @@ namespace Android.OS
 
 		readonly object gate = new object ();
 		readonly List<Entry> queue = new List<Entry> ();
-		long sequence;
 		bool quitting;
 
 		struct Entry
 		{
-			public long Due, Seq;
+			public long Due;
 			public Action Action;
 		}
 
@@ -79,7 +78,7 @@ namespace Android.OS
 			lock (gate) {
 				if (quitting)
 					return false;
-				var entry = new Entry { Due = clock.ElapsedMilliseconds + Math.Max (0, delayMillis), Seq = sequence++, Action = action };
+				var entry = new Entry { Due = clock.ElapsedMilliseconds + Math.Max (0, delayMillis), Action = action };
 				int i = queue.Count;
 				while (i > 0 && queue [i - 1].Due > entry.Due)
 					i--;
