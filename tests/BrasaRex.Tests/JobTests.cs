@@ -1,9 +1,6 @@
 // One short test a job, each from the program's real start (Host) on a data folder of its own.
 using System;
-using System.IO;
 using System.Linq;
-using System.Net;
-using System.Threading.Tasks;
 using BrasaRex.SAL;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
@@ -77,25 +74,8 @@ namespace BrasaRex.Tests
         [Fact]
         public void LoginPage_ShowsTheServersAnnouncementInAPopup()
         {
-            // The bank's landing-page service, played on the host the app was built with (an http:// one).
-            using var server = new HttpListener();
-            server.Prefixes.Add(new Uri(Phone.Res("ServerResources", "ServerURL")).GetLeftPart(UriPartial.Authority) + "/");
-            server.Start();
-            _ = Task.Run(async () =>
-            {
-                while (server.IsListening)
-                {
-                    var call = await server.GetContextAsync();
-                    string service = WebUtility.UrlDecode(new StreamReader(call.Request.InputStream).ReadToEnd().Split('&')
-                        .FirstOrDefault(p => p.StartsWith("servicename="))?.Substring(12) ?? "");
-                    string answer = service == "getversionandroid" ? "{\"ResultID\":\"" + PrinoMex.Version + "\"}"
-                        : service == "getannouncementmessagenew" ? "{\"AnnounceID\":7,\"AnnounceType\":1,\"AnnounceHeaderEN\":\"Maintenance\",\"AnnounceHeaderTH\":\"Maintenance\"}"
-                        : "{}";
-                    using (var body = new StreamWriter(call.Response.OutputStream))
-                        body.Write(answer);
-                }
-            });
-
+            // The bank's store holds an announcement; the landing-page service hands it to the login page.
+            phone.WithBank().Bank.Bank.Data["announcement"] = new Newtonsoft.Json.Linq.JObject { ["AnnounceID"] = 7, ["AnnounceType"] = 1, ["AnnounceHeaderEN"] = "Maintenance", ["AnnounceHeaderTH"] = "Maintenance" };
             phone.Start().Tap(Phone.Res("WalkthroughResources", "walkthrough_button_start"));
             phone.Host.RunUntil(() => PopupNavigation.Instance.PopupStack.Count > 0, 20000);
 

@@ -20,6 +20,14 @@ namespace BrasaRex.Tests
         public readonly string Data = Path.Combine(Path.GetTempPath(), "brasarex-test-" + Guid.NewGuid().ToString("N"));
         public readonly List<object> Alerts = new List<object>();   // AlertArguments, ActionSheetArguments
         public Host Host;
+        public Gateway.Gateway Bank;   // the bank's servers' stand-in, when the test starts it
+
+        /// <summary>Starts the bank's servers' stand-in (stubs/BrasaRex.Gateway) on a store of this phone's own.</summary>
+        public Phone WithBank()
+        {
+            Bank = Gateway.Gateway.Start(Path.Combine(Data, "bank"));
+            return this;
+        }
 
         public Phone()
         {
@@ -76,6 +84,7 @@ namespace BrasaRex.Tests
         public void Dispose()
         {
             Leave();
+            Bank?.Dispose();
             MessagingCenter.Unsubscribe<Page, AlertArguments>(this, Page.AlertSignalName);
             MessagingCenter.Unsubscribe<Page, ActionSheetArguments>(this, Page.ActionSheetSignalName);
             try { Directory.Delete(Data, true); } catch (IOException) { }
