@@ -67,5 +67,18 @@ namespace BrasaRex.Gateway
             });
             return balance;
         }
+
+        /// <summary>
+        /// Keeps a money-moving job's record in "transactions" (the history lists read it back): the fields
+        /// the job gives (CustomerID, Type, FromAccountNo, ToAccountNo, Amount, Fee, ...) with its reference
+        /// and date. The record is returned.
+        /// </summary>
+        public JObject Record(JObject transaction)
+        {
+            transaction["TransactionID"] ??= DateTime.Now.ToString("yyMMddHHmmss") + Gateway.RandomText(4).ToUpperInvariant();
+            transaction["Date"] ??= DateTime.Now.ToString("s");
+            List("transactions").Add(transaction);
+            return transaction;
+        }
     }
 }
