@@ -48,6 +48,7 @@ namespace BrasaRex.Gateway
         public static Gateway Start(string dataDir)
         {
             var gateway = new Gateway(dataDir);
+            Routes.Check();
             gateway.listener.Prefixes.Add(Address);
             gateway.listener.Start();
             Task.Run(gateway.Listen);
@@ -133,6 +134,8 @@ namespace BrasaRex.Gateway
                     call.Session = session;
                     encrypted = true;
                     body = Decrypt(session.Key, (string)data);
+                    if (body == null)
+                        return "KEY_EXPIRED";
                     json = body.Length == 0 ? new JObject() : JObject.Parse(body);
                 }
                 call.Body = json;
@@ -147,7 +150,10 @@ namespace BrasaRex.Gateway
                         return "KEY_EXPIRED";
                     encrypted = true;
                     call.Form.Remove("encrypt");
-                    foreach (var (key, value) in ParseForm(Decrypt(session.Key, sealedForm)))
+                    string form = Decrypt(session.Key, sealedForm);
+                    if (form == null)
+                        return "KEY_EXPIRED";
+                    foreach (var (key, value) in ParseForm(form))
                         call.Form[key] = value;
                 }
             }
@@ -161,7 +167,9 @@ namespace BrasaRex.Gateway
                     sessions[session.Id] = session;
                 }
                 response.SetCookie(new Cookie(SessionCookie, session.Id, "/"));
-                session.Key = Encoding.UTF8.GetBytes(RandomText(32));
+                // The session keeps its key (the app's concurrent calls may each ask for it); resetkey makes a new one.
+                if (session.Key == null || call.Service.Equals("resetkey", StringComparison.OrdinalIgnoreCase))
+                    session.Key = Encoding.UTF8.GetBytes(RandomText(32));
                 Print($"{Endpoint(path)} {call.Service} -> key");
                 return Encoding.UTF8.GetString(session.Key);
             }
@@ -198,11 +206,19 @@ namespace BrasaRex.Gateway
             return Convert.ToBase64String(aes.EncryptCbc(Encoding.UTF8.GetBytes(text), InitialVector, PaddingMode.PKCS7));
         }
 
+        /// <summary>The text sealed with the key, or null when it was sealed with another (an expired key).</summary>
         static string Decrypt(byte[] key, string base64)
         {
             using var aes = Aes.Create();
             aes.Key = key;
-            return Encoding.UTF8.GetString(aes.DecryptCbc(Convert.FromBase64String(base64), InitialVector, PaddingMode.PKCS7));
+            try
+            {
+                return Encoding.UTF8.GetString(aes.DecryptCbc(Convert.FromBase64String(base64), InitialVector, PaddingMode.PKCS7));
+            }
+            catch (CryptographicException)
+            {
+                return null;
+            }
         }
     }
 

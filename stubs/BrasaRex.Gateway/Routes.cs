@@ -48,9 +48,17 @@ namespace BrasaRex.Gateway
             var table = new Dictionary<(string, string), Func<Call, object>>();
             foreach (var method in typeof(Routes).Assembly.GetTypes().SelectMany(t => t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)))
                 foreach (var route in method.GetCustomAttributes<RouteAttribute>())
-                    table.Add((route.Endpoint.TrimEnd('/').ToLowerInvariant(), route.Service.ToLowerInvariant()), method.CreateDelegate<Func<Call, object>>());
+                {
+                    var key = (route.Endpoint.TrimEnd('/').ToLowerInvariant(), route.Service.ToLowerInvariant());
+                    if (table.ContainsKey(key))
+                        throw new InvalidOperationException($"route {route.Endpoint} {route.Service} has two handlers; {method.DeclaringType.Name}.{method.Name} is the second");
+                    table.Add(key, method.CreateDelegate<Func<Call, object>>());
+                }
             return table;
         }
+
+        /// <summary>Builds the table now (a route with two handlers stops the start).</summary>
+        public static void Check() => _ = Table.Count;
 
         /// <summary>Runs the call's handler (one at a time, as the store is one) and gives its reply as text.</summary>
         public static string Run(Call call, object handlerLock, out bool plain)

@@ -46,6 +46,53 @@ namespace BrasaRex.Tests
             return this;
         }
 
+        /// <summary>
+        /// Signs a store customer in on this phone as a new device does, from the start: customer id and password,
+        /// the new-device terms, an account and the citizen id, the OTP the bank's SMS sends, the customer's PIN;
+        /// it ends on the overview (MainPage) with the device bound. Needs <see cref="WithBank"/>.
+        /// </summary>
+        public Phone SignIn(string customerId = "1000000001")
+        {
+            var customer = Bank.Bank.Customer(customerId);
+            string account = (string)Bank.Bank.AccountsOf(customerId).First()["AccountNo"];
+            Start().Tap(Res("WalkthroughResources", "walkthrough_button_start"));
+            Tap("LoginFrame");
+            Type(Res("LoginResources", "login_entry_username_placeholder"), customerId);
+            Type(Res("LoginResources", "login_entry_password_placeholder"), (string)customer["Password"]);
+            Tap("btnLogin");
+            Until(() => Top.GetType().Name == "TermandConditionsPage");
+            Tap("AgreeButton");
+            Until(() => Top.GetType().Name == "VerifyNewDevicePage");
+            Type(Res("LoginResources", "account_no_card_no_placeholder"), account);
+            Type(Res("RegisterResources", "PHD_Citizen_New"), (string)customer["CitizenID"]);
+            int sms = Bank.Lines.Count;
+            Tap("btnNext");
+            Until(() => Bank.Lines.Skip(sms).Any(l => l.StartsWith("SMS to")));
+            Until(() => OnScreen("NumpadNewOTP.Button1"));
+            foreach (char digit in Otp())
+                Tap("NumpadNewOTP.Button" + digit);
+            Until(() => OnScreen("OTPBox1.numPad.Button1"));
+            foreach (char digit in (string)customer["PIN"])
+                Tap("OTPBox1.numPad.Button" + digit);
+            Until(() => Top.GetType().Name == "MainPage", 30000);
+            return this;
+        }
+
+        /// <summary>True when the screen shows a view of that text or name.</summary>
+        public bool OnScreen(string textOrName) => Host.Screen.Render().Contains(textOrName);
+
+        /// <summary>The code of the last OTP the bank's SMS gateway sent.</summary>
+        public string Otp() =>
+            System.Text.RegularExpressions.Regex.Match(Bank.Lines.Last(l => l.StartsWith("SMS to")), "OTP (\\d+)").Groups[1].Value;
+
+        /// <summary>Runs the app until <paramref name="done"/> holds; fails the test if it doesn't within the bound.</summary>
+        public void Until(Func<bool> done, int boundMs = 20000)
+        {
+            Host.RunUntil(done, boundMs);
+            Assert.True(done(), "the app did not get there; on top: " + Top.GetType().Name);
+            Host.RunUntilIdle();
+        }
+
         /// <summary>The page on top of the navigation and modal stacks.</summary>
         public Page Top
         {

@@ -70,8 +70,8 @@ namespace BrasaRex.SAL
             URL_HOST_EXTEND = serverExtendUrl;
             var uri = new Uri(URL_HOST);
             string path = ServicePath;
-            URL_LOGIN = uri.Scheme + "://" + uri.Host + "/pkmslogin.form";
-            URL_LOGOUT = uri.Scheme + "://" + uri.Host + "/pkmslogout";
+            URL_LOGIN = uri.Scheme + "://" + uri.Authority + "/pkmslogin.form";
+            URL_LOGOUT = uri.Scheme + "://" + uri.Authority + "/pkmslogout";
             URL_LOGIN_SERVICE = URL_HOST + path + "/resource/Login.aspx";
             URL_MOBILE_SERVICE = URL_HOST + path + "/MobileService.aspx";
             URL_MOBILE_TOPUP_SERVICE = URL_HOST + path + "/TopupService.aspx";

@@ -6,9 +6,10 @@ using BrasaRex.ViewModels.Base;
 namespace BrasaRex.ViewModels.Login
 {
     /// <summary>
-    /// Sign-in on LoginCustIdPage with customer id and password. As in the DirectPay login, the
-    /// customer id goes to the server as it was typed, with LoginType.PASS; a successful sign-in
-    /// goes on through LoginLogoutUtils.LogIn like the PIN logins.
+    /// Sign-in on a new device (LoginCustIdPage) with customer id and password. As in the DirectPay
+    /// login, the customer id goes to the server as it was typed, with LoginType.PASS, through
+    /// LoginLogoutUtils.LogIn; a successful sign-in goes on to the new-device steps (terms, identity
+    /// check, OTP, PIN set-up) that bind this device, and from there to the overview.
     /// </summary>
     public class LoginByCustIdViewModel : ViewModelBase
     {
@@ -55,6 +56,8 @@ namespace BrasaRex.ViewModels.Login
                     LoginBy = LoginBy.Button,
                     LoginType = LoginType.PASS,
                     LoginForm = "CustId-Button",
+                    IsNextPage = false,
+                    ForceNextPage = Views.Login.LoginPage.CreateNewDeviceTermsPage(),
                     IsRemovePageAfterLogin = true
                 });
             }
