@@ -515,9 +515,18 @@ namespace BrasaRex.Launcher
                         .OrderBy(f => f.GetCustomAttribute<GeneratedCodeAttribute>()?.Tool?.Contains("XamlG") == true ? 0 : 1)
                         .ToArray();
                 foreach (var f in fields)
-                    if (f.GetValue(e) is Element named && named != e && !names.ContainsKey(named))
+                    if (f.GetValue(e) is Element named && named != e && !names.ContainsKey(named) && !IsAncestor(named, e))
                         names [named] = (f.Name, e);
             }
+        }
+
+        // A view's field that holds a view around it (a back reference) names nothing: names go from outer to inner.
+        static bool IsAncestor(Element a, Element e)
+        {
+            for (var p = e.Parent; p != null; p = p.Parent)
+                if (p == a)
+                    return true;
+            return false;
         }
 
         static string [] Parts(string name) => name?.Split('.') ?? new string [0];
