@@ -62,10 +62,73 @@ namespace BrasaRex.Gateway
 
         // The overview's account list: every open account with its balance.
         [Route("MobileService.aspx", "listportfoliosingleaccbycustid")]
+        [Route("MobileService.aspx", "ListAccountByCustIDNew")]
         static object AccountList(Call call)
         {
             var accounts = Own(call).Select((a, i) => { var e = Entity(call, a); e["PrimaryAcc"] = i == 0; return e; }).ToList();
             return new { Account = accounts, TotalRecord = accounts.Count };
+        }
+
+        /// <summary>The signed-in customer's account of that number; another's or an unknown one is refused.</summary>
+        internal static JObject OwnAccount(Call call, string accountNo)
+        {
+            var account = call.Bank.Account(accountNo);
+            if (account == null || (string)account["CustomerID"] != (string)call.Customer["CustomerID"])
+                throw new BankError("M0030", "The account number is not one of yours.");
+            return account;
+        }
+
+        [Route("MobileService.aspx", "getaccinfobyaccno")]
+        static object AccountInfo(Call call) => Entity(call, OwnAccount(call, call["accno"]));
+
+        // An account's statement lines in the dates asked, newest first, a page at a time: the statement service
+        // (dates yyyyMMdd) and the mobile service's ListStatement (dates dd/MM/yyyy).
+        [Route("/Statement.Service/api/Statement/ListAPIFactoryStatement")]
+        static object ApiFactoryStatement(Call call) =>
+            Statement(call, call["ReqAccountNo"], Day(call["InquiryDateFrom"], "yyyyMMdd"), Day(call["InquiryDateTo"], "yyyyMMdd"), call["PageIndex"], call["PageSize"]);
+
+        [Route("MobileService.aspx", "ListStatement")]
+        static object ListStatement(Call call) =>
+            Statement(call, call["accno"], Day(call["startdate"], "dd/MM/yyyy"), Day(call["enddate"], "dd/MM/yyyy"), call["pageindex"], call["pagesize"]);
+
+        static DateTime? Day(string text, string format) =>
+            DateTime.TryParseExact(text, format, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out var day) ? day : null;
+
+        static object Statement(Call call, string accountNo, DateTime? from, DateTime? to, string pageIndex, string pageSize)
+        {
+            var account = OwnAccount(call, accountNo);
+            var lines = (account["Statement"] as JArray ?? new JArray()).OfType<JObject>()
+                .Select(l => (line: l, time: DateTime.Parse((string)l["Date"])))
+                .Where(l => (from == null || l.time.Date >= from) && (to == null || l.time.Date <= to))
+                .Reverse().ToList();
+            int size = int.TryParse(pageSize, out int s) && s > 0 ? s : 20;
+            int page = int.TryParse(pageIndex, out int p) && p > 0 ? p : 1;
+            var shown = lines.Skip((page - 1) * size).Take(size).ToList();
+            return new
+            {
+                AccNo = (string)account["AccountNo"],
+                LedgerBal = (decimal)account["Balance"],
+                AvailBal = (decimal)account["Balance"] - ((decimal?)account["Held"] ?? 0),
+                Statement = shown.Select(l =>
+                {
+                    decimal amount = (decimal)l.line["Amount"];
+                    return new
+                    {
+                        TranDateTime = l.time,
+                        PostDateTime = l.time,
+                        TranDetailEN = (string)l.line["Description"],
+                        TranDetailTH = (string)l.line["Description"],
+                        TranChannel = (string)l.line["Channel"],
+                        TranAmount = Math.Abs(amount),
+                        AmountType = amount < 0 ? "DR" : "CR",
+                        Debit = amount < 0 ? -amount : 0,
+                        Credit = amount > 0 ? amount : 0,
+                        AvialBal = (decimal)l.line["Balance"]
+                    };
+                }),
+                TotalCount = lines.Count,
+                CheckFinalData = page * size >= lines.Count
+            };
         }
 
         // Balance masking and the notification switches, as the customer last set them.

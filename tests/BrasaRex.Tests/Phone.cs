@@ -69,13 +69,31 @@ namespace BrasaRex.Tests
             Tap("btnNext");
             Until(() => Bank.Lines.Skip(sms).Any(l => l.StartsWith("SMS to")));
             Until(() => OnScreen("NumpadNewOTP.Button1"));
-            foreach (char digit in Otp())
-                Tap("NumpadNewOTP.Button" + digit);
+            Keys("NumpadNewOTP.Button", Otp());
             Until(() => OnScreen("OTPBox1.numPad.Button1"));
-            foreach (char digit in (string)customer["PIN"])
-                Tap("OTPBox1.numPad.Button" + digit);
+            Keys("OTPBox1.numPad.Button", (string)customer["PIN"]);
             Until(() => Top.GetType().Name == "MainPage", 30000);
+            CloseCoachmarks();
             return this;
+        }
+
+        /// <summary>Closes the coach marks that the app shows over a page the first time (as a user taps them away).</summary>
+        public void CloseCoachmarks()
+        {
+            Host.RunUntilIdle();
+            while (Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.LastOrDefault() is Page popup && popup.GetType().Name.Contains("Coachmarks"))
+            {
+                Tap(OnScreen("coach_button_close") ? "coach_button_close" : "button_ok");
+                Host.RunUntilIdle();
+            }
+        }
+
+        /// <summary>Taps a number pad's keys (named <paramref name="pad"/> and the digit) one after another, as a thumb does.</summary>
+        public void Keys(string pad, string digits)
+        {
+            foreach (char digit in digits)
+                Host.Tap(pad + digit);
+            Host.RunUntilIdle();
         }
 
         /// <summary>True when the screen shows a view of that text or name.</summary>

@@ -1,7 +1,8 @@
 // Issue 14's jobs, from the real start through the bank's servers' stand-in: sign-in on a new device, the
-// returning PIN sign-in, the overview and an account's detail and statement.
+// returning PIN sign-in, the overview, an account's detail and statement, and sign-out.
 using System.Linq;
 using Xamarin.Forms;
+using Xamarin.Forms.Internals;
 using Xunit;
 
 namespace BrasaRex.Tests
@@ -21,6 +22,64 @@ namespace BrasaRex.Tests
             Assert.True(phone.OnScreen("50,000.00"), phone.Host.Screen.Render());
             var device = Assert.Single(phone.Bank.Bank.Customer("1000000001")["Devices"]);
             Assert.Equal((string)device["Guid"], BrasaRex.SAL.SyrorelIdentity.Current.MyDeviceGuid);
+        }
+
+        [Fact]
+        public void CustomerIdSignIn_WithAWrongPassword_ShowsTheBanksMessage_AndStaysOnThePage()
+        {
+            phone.Start().Tap(Phone.Res("WalkthroughResources", "walkthrough_button_start"));
+            phone.Tap("LoginFrame");
+            phone.Type(Phone.Res("LoginResources", "login_entry_username_placeholder"), "1000000001");
+            phone.Type(Phone.Res("LoginResources", "login_entry_password_placeholder"), "wrong");
+            phone.Tap("btnLogin");
+            phone.Until(() => phone.Alerts.Count > 0);
+
+            Assert.Equal("The customer ID or password is incorrect.", Assert.IsType<AlertArguments>(phone.Alerts.Last()).Message);
+            Assert.Equal("LoginCustIdPage", phone.Top.GetType().Name);
+        }
+
+        [Fact]
+        public void ReturningStart_SignsInWithThePin_AfterAWrongPinIsRefused()
+        {
+            phone.SignIn();
+            phone.Start();
+            Assert.Equal("LoginReturningPage", phone.Top.GetType().Name);
+
+            phone.Tap("LoginViaPINButton");
+            phone.Until(() => phone.OnScreen("OTPBox1.numPad.Button1"));
+            phone.Keys("OTPBox1.numPad.Button", "111111");
+            phone.Until(() => phone.Alerts.Count > 0);
+            Assert.Equal("The PIN is incorrect (2 tries left).", Assert.IsType<AlertArguments>(phone.Alerts.Last()).Message);
+            phone.Tap(Phone.Res("StringResources", "error_button_ok"));
+
+            phone.Keys("OTPBox1.numPad.Button", "135790");
+            phone.Until(() => phone.Top.GetType().Name == "MainPage", 30000);
+            Assert.Equal(0, (int)phone.Bank.Bank.Customer("1000000001")["PinErrors"]);
+        }
+
+        [Fact]
+        public void MyAccounts_ListsEveryAccount_AndAnAccountsDetailShowsItsStatementFromTheStore()
+        {
+            phone.SignIn();
+            phone.Tap("tabbar_my_accounts");
+            phone.Until(() => phone.OnScreen("123-0-00001-2"));
+            Assert.True(phone.OnScreen("370,000.00"), phone.Host.Screen.Render());   // the deposits' total
+
+            phone.Tap("Current 120,000.00 THB 123-0-00001-2");
+            phone.CloseCoachmarks();
+            phone.Until(() => phone.OnScreen("Cheque deposit"));
+            Assert.True(phone.OnScreen("+120,000.00"), phone.Host.Screen.Render());
+        }
+
+        [Fact]
+        public void SignOut_EndsTheSessionAtTheBank_AndLeavesTheOverview()
+        {
+            phone.SignIn();
+            var session = phone.Bank.Lines.Count;
+            phone.Tap("LogOutButton");
+            phone.Until(() => phone.Top.GetType().Name != "MainPage");
+
+            Assert.Contains(phone.Bank.Lines.Skip(session), l => l.StartsWith("LandingPageService.aspx logout"));
         }
     }
 }

@@ -462,7 +462,7 @@ namespace BrasaRex.Views.Overview
                         mainStackLayout.Children.Add(insuranceCards);
                     }
                 }
-                if (NewOverviewGridContentView.hasNewCardFace && (NewOverviewGridContentView.cardFaceListForDB != null) && (NewOverviewGridContentView.cardFaceListForDB.CardFaceListResult.Count > 0))
+                if (NewOverviewGridContentView.hasNewCardFace && (NewOverviewGridContentView.cardFaceListForDB != null) && (NewOverviewGridContentView.cardFaceListForDB.CardFaceListResult?.Count > 0))
                 {
                     Task.Run(NewOverviewGridContentView.LoadCardFaceToSQLite);
                 }
