@@ -16,6 +16,8 @@ using Android.OS;
 using Environment = System.Environment;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
+using ZXing.Net.Mobile.Forms;
+using BarcodeScannerView = BrasaRex.Views.UniversalQR.scanner.BarcodeScannerView;
 using Activity = Android.App.Activity;
 using Page = Xamarin.Forms.Page;
 
@@ -200,6 +202,32 @@ namespace BrasaRex.Launcher
 
         /// <summary>Picks an item of the picker with this x:Name or title.</summary>
         public void Pick(string pickerName, string item) => Screen.Pick(pickerName, item);
+
+        /// <summary>
+        /// The camera sees a code with this text: the scanner view on top of the screen gets it as its platform
+        /// side hands on a decoded frame. ZXing's view raises OnScanResult on the camera's worker thread (as
+        /// ZXing.Net.Mobile's renderer does); the app's BarcodeScannerView is told on the main thread
+        /// (NotifyBarcode, as 007's CameraPreview does). A scanner that the page has stopped sees nothing.
+        /// </summary>
+        public void Scan(string text)
+        {
+            switch (Screen.Scanner())
+            {
+                case ZXingScannerView z when z.IsScanning && z.IsAnalyzing:
+                    var formats = z.Options?.PossibleFormats;
+                    var format = formats == null || formats.Count == 0 || formats.Contains(ZXing.BarcodeFormat.QR_CODE) ? ZXing.BarcodeFormat.QR_CODE : formats [0];
+                    var result = new ZXing.Result(text, System.Text.Encoding.UTF8.GetBytes(text), new ZXing.ResultPoint [0], format);
+                    ThreadPool.QueueUserWorkItem(_ => z.RaiseScanResult(result));
+                    break;
+                case BarcodeScannerView b when b.IsAnalyzing:
+                    main.Post(() => b.NotifyBarcode(text));
+                    break;
+                case null:
+                    throw new NotOnScreenException("No camera scanner on top of the screen.");
+                default:
+                    throw new NotOnScreenException("The scanner on the page is not scanning now.");
+            }
+        }
 
         /// <summary>The user grants a permission group (Camera, Location, Storage, ...) in the phone's settings:
         /// it goes into the granted-permissions store that the permission stand-ins read.</summary>

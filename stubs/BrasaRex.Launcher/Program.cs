@@ -2,6 +2,7 @@
 //   dotnet run --project stubs/BrasaRex.Launcher -- [--data <folder>] [deep link]
 // Commands (one a line): tap <text or x:Name> | type <entry> <text> | pick <picker> <item> | back | show | quit
 //   | grant <permission> (the user grants a permission group, e.g. Camera or Location, as in the phone's settings)
+//   | scan <text> (the camera sees a QR code or barcode with this text; \r \n \t \\ in it stand for those characters)
 // An entry, picker or target with spaces in its name is written in double quotes.
 using System;
 using System.Collections.Generic;
@@ -111,10 +112,11 @@ namespace BrasaRex.Launcher
                     case "pick" when words.Count > 2: host.Pick(words [1], rest(2)); break;
                     case "back": host.Back(); break;
                     case "grant" when words.Count > 1: host.Grant(words [1]); break;
+                    case "scan" when words.Count > 1: host.Scan(Unescape(Regex.Replace(line, @"^\s*\S+\s", ""))); break;
                     case "show": break;
                     case "quit": case "exit": return false;
                     default:
-                        Console.WriteLine("Commands: tap <text or name> | type <entry> <text> | pick <picker> <item> | back | grant <permission> | show | quit");
+                        Console.WriteLine("Commands: tap <text or name> | type <entry> <text> | pick <picker> <item> | back | grant <permission> | scan <text> | show | quit");
                         break;
                 }
             }
@@ -124,5 +126,8 @@ namespace BrasaRex.Launcher
             }
             return true;
         }
+
+        /// <summary>A scanned text as typed on one line: \r, \n, \t and \\ stand for those characters.</summary>
+        static string Unescape(string s) => Regex.Replace(s, @"\\([rnt\\])", m => m.Groups [1].Value switch { "r" => "\r", "n" => "\n", "t" => "\t", _ => "\\" });
     }
 }

@@ -15,6 +15,8 @@ using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
+using ZXing.Net.Mobile.Forms;
+using BarcodeScannerView = BrasaRex.Views.UniversalQR.scanner.BarcodeScannerView;
 using AndroidDialog = Android.App.Dialog;
 using AndroidAlert = Android.App.AlertDialog;
 using Page = Xamarin.Forms.Page;
@@ -271,6 +273,12 @@ namespace BrasaRex.Launcher
                     return;
                 case WebView wv:
                     Line(indent, "web: " + (wv.Source as UrlWebViewSource)?.Url, name);
+                    return;
+                case ZXingScannerView z:
+                    Line(indent, "scanner: camera" + (z.IsScanning && z.IsAnalyzing ? "" : " (not scanning)"), name);
+                    return;
+                case BarcodeScannerView bs:
+                    Line(indent, "scanner: camera" + (bs.IsAnalyzing ? "" : " (not scanning)"), name);
                     return;
                 case ListView lv:
                     ShowList(lv, indent, name);
@@ -546,6 +554,29 @@ namespace BrasaRex.Launcher
             if (near.Count > 1)
                 throw new NotOnScreenException("'" + what + "' fits several " + kind + "s: " + string.Join(", ", near.Select(t => t.Name ?? t.Text)));
             throw new NotOnScreenException("No " + kind + " '" + what + "' on top of the screen.");
+        }
+
+        /// <summary>The camera scanner view that the top popup, else the page on top, shows (visible, in its
+        /// shown part); null when none.</summary>
+        internal View Scanner()
+        {
+            var app = Xamarin.Forms.Application.Current;
+            if (app?.MainPage == null)
+                return null;
+            var pages = Popups().Reverse().Cast<Page>().Concat(new [] { ShownChain(app).Last() });
+            return pages.Select(p => Scanners(p).LastOrDefault()).FirstOrDefault(v => v != null);
+        }
+
+        static IEnumerable<View> Scanners(Element e)
+        {
+            if (e is VisualElement ve && !ve.IsVisible)
+                yield break;
+            if (e is ZXingScannerView || e is BarcodeScannerView)
+                yield return (View)e;
+            foreach (var child in ((IElementController)e).LogicalChildren)
+                if (!(child is Page))
+                    foreach (var v in Scanners(child))
+                        yield return v;
         }
 
         internal void Tap(string what)

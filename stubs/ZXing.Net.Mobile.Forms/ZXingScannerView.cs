@@ -1,6 +1,7 @@
 // Stand-in for ZXing.Net.Mobile.Forms' ZXingScannerView: the camera barcode scanner view. This host has no
-// camera, so no frame is ever analysed and OnScanResult is never raised; the view keeps the scanner's
-// state (scanning, analysing, torch) as the page sets it.
+// camera, so no frame is ever analysed; the view keeps the scanner's state (scanning, analysing, torch) as
+// the page sets it, and RaiseScanResult hands on a decoded result, as the platform renderer does (the
+// launcher's scan command plays the camera through it).
 using Xamarin.Forms;
 using ZXing.Mobile;
 
@@ -40,6 +41,9 @@ namespace ZXing.Net.Mobile.Forms
         }
 
         public MobileBarcodeScanningOptions Options { get; set; }
+
+        /// <summary>The platform side found a barcode: OnScanResult gets it.</summary>
+        public void RaiseScanResult(Result result) => OnScanResult?.Invoke(result);
 
         /// <summary>Asks the camera to focus; there is no camera here.</summary>
         public void AutoFocus()
