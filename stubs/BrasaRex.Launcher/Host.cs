@@ -70,20 +70,20 @@ namespace BrasaRex.Launcher
             return host;
         }
 
-        static Type FindMainActivity()
+        static Type FindMainActivity() => AppTypes().FirstOrDefault(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true)
+            ?? throw new InvalidOperationException("BrasaRex.Droid has no activity marked MainLauncher = true.");
+
+        static Type[] AppTypes()
         {
             var app = Assembly.Load("BrasaRex.Droid");
-            Type[] types;
             try
             {
-                types = app.GetTypes();
+                return app.GetTypes();
             }
             catch (ReflectionTypeLoadException e)
             {
-                types = e.Types.Where(t => t != null).ToArray();
+                return e.Types.Where(t => t != null).ToArray();
             }
-            return types.FirstOrDefault(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true)
-                ?? throw new InvalidOperationException("BrasaRex.Droid has no activity marked MainLauncher = true.");
         }
 
         void Launch(Type type, string deepLink)
@@ -226,6 +226,79 @@ namespace BrasaRex.Launcher
                     throw new NotOnScreenException("No camera scanner on top of the screen.");
                 default:
                     throw new NotOnScreenException("The scanner on the page is not scanning now.");
+            }
+        }
+
+        const string MessagingEvent = "com.google.firebase.MESSAGING_EVENT";
+        readonly HashSet<PendingIntent> usedOneShot = new HashSet<PendingIntent>();
+
+        /// <summary>
+        /// Firebase delivers a cloud message with this data: as on a phone, the app's service whose intent
+        /// filter takes com.google.firebase.MESSAGING_EVENT is started with the message (its data as extras),
+        /// and Firebase's side of the service hands it to OnMessageReceived.
+        /// </summary>
+        public void Push(IDictionary<string, string> data)
+        {
+            var type = AppTypes().FirstOrDefault(t => typeof(Service).IsAssignableFrom(t)
+                && t.GetCustomAttributes<IntentFilterAttribute>().Any(f => f.Actions.Contains(MessagingEvent)))
+                ?? throw new InvalidOperationException("BrasaRex.Droid has no service for " + MessagingEvent + ".");
+            var context = Android.App.Application.Context;
+            var intent = new Intent(context, type).SetAction(MessagingEvent);
+            foreach (var item in data)
+                intent.PutExtra(item.Key, item.Value);
+            context.StartService(intent);
+        }
+
+        /// <summary>The notifications that the app has posted and not cancelled, newest first.</summary>
+        public IList<KeyValuePair<int, Notification>> Notifications =>
+            NotificationManager.FromContext(Android.App.Application.Context).Posted.OrderByDescending(p => p.Key).ToList();
+
+        /// <summary>
+        /// The user taps a notification in the notification shade: the newest one, or the one with this title;
+        /// or one of its action buttons by its title. Its PendingIntent is sent as Android sends it: a broadcast
+        /// goes to the app's receiver; an activity intent for the running activity with SINGLE_TOP pauses it,
+        /// hands it the intent (OnNewIntent) and resumes it; any other activity intent is started. A tapped
+        /// notification that cancels itself (auto-cancel) goes away.
+        /// </summary>
+        public void TapNotification(string titleOrAction = null)
+        {
+            var posted = Notifications;
+            if (posted.Count == 0)
+                throw new NotOnScreenException("No notification is showing.");
+            string what = titleOrAction?.Trim() ?? "";
+            var shown = posted.FirstOrDefault(p => what.Length > 0 && string.Equals(p.Value.Title?.Trim(), what, StringComparison.OrdinalIgnoreCase));
+            PendingIntent pending;
+            if (shown.Value != null || what.Length == 0)
+            {
+                if (shown.Value == null)
+                    shown = posted [0];
+                pending = shown.Value.ContentIntent;
+                if (shown.Value.AutoCancel)
+                    NotificationManager.FromContext(Android.App.Application.Context).Cancel(shown.Key);
+            }
+            else
+            {
+                var action = posted.SelectMany(p => p.Value.Actions).FirstOrDefault(a => string.Equals(a.Key?.Trim(), what, StringComparison.OrdinalIgnoreCase));
+                pending = action.Value ?? throw new NotOnScreenException("No notification or notification button '" + what + "'.");
+            }
+            if (pending == null)
+                return;   // a notification without a content intent: the tap only closes the shade
+            if (pending.Flags.HasFlag(PendingIntentFlags.OneShot) && !usedOneShot.Add(pending))
+                throw new NotOnScreenException("The notification's intent was sent already (one-shot).");
+            var intent = pending.Intent;
+            if (pending.IsBroadcast)
+            {
+                pending.Context.SendBroadcast(intent);
+            }
+            else if (!Finished && intent.ComponentType == Activity.GetType() && intent.Flags.HasFlag(ActivityFlags.SingleTop))
+            {
+                Activity.PerformPause();
+                Activity.PerformNewIntent(intent);
+                Activity.PerformResume();
+            }
+            else
+            {
+                pending.Context.StartActivity(intent);
             }
         }
 

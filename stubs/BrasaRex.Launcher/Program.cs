@@ -3,6 +3,8 @@
 // Commands (one a line): tap <text or x:Name> | type <entry> <text> | pick <picker> <item> | back | show | quit
 //   | grant <permission> (the user grants a permission group, e.g. Camera or Location, as in the phone's settings)
 //   | scan <text> (the camera sees a QR code or barcode with this text; \r \n \t \\ in it stand for those characters)
+//   | push key=value ... (Firebase delivers a message with this data; a value with spaces in "..." or '...')
+//   | tap notification [title or button] (the user taps a notification that the app posted)
 // An entry, picker or target with spaces in its name is written in double quotes.
 using System;
 using System.Collections.Generic;
@@ -107,16 +109,20 @@ namespace BrasaRex.Launcher
             {
                 switch (words [0].ToLowerInvariant())
                 {
+                    case "tap" when words.Count > 1 && words [1].Equals("notification", StringComparison.OrdinalIgnoreCase) && host.Notifications.Count > 0:
+                        host.TapNotification(rest(2));
+                        break;
                     case "tap" when words.Count > 1: host.Tap(rest(1)); break;
                     case "type" when words.Count > 1: host.Type(words [1], rest(2)); break;
                     case "pick" when words.Count > 2: host.Pick(words [1], rest(2)); break;
                     case "back": host.Back(); break;
                     case "grant" when words.Count > 1: host.Grant(words [1]); break;
                     case "scan" when words.Count > 1: host.Scan(Unescape(Regex.Replace(line, @"^\s*\S+\s", ""))); break;
+                    case "push": host.Push(PushData(Regex.Replace(line, @"^\s*\S+", ""))); break;
                     case "show": break;
                     case "quit": case "exit": return false;
                     default:
-                        Console.WriteLine("Commands: tap <text or name> | type <entry> <text> | pick <picker> <item> | back | grant <permission> | scan <text> | show | quit");
+                        Console.WriteLine("Commands: tap <text or name> | type <entry> <text> | pick <picker> <item> | back | grant <permission> | scan <text> | push key=value ... | tap notification [title or button] | show | quit");
                         break;
                 }
             }
@@ -125,6 +131,15 @@ namespace BrasaRex.Launcher
                 Console.WriteLine(e.Message);
             }
             return true;
+        }
+
+        /// <summary>A message's data as typed: key=value pairs; a value with spaces in "..." or '...'.</summary>
+        static Dictionary<string, string> PushData(string s)
+        {
+            var data = new Dictionary<string, string>();
+            foreach (Match m in Regex.Matches(s, "(\\S+?)=(?:\"([^\"]*)\"|'([^']*)'|(\\S*))"))
+                data [m.Groups [1].Value] = m.Groups [2].Success ? m.Groups [2].Value : m.Groups [3].Success ? m.Groups [3].Value : m.Groups [4].Value;
+            return data;
         }
 
         /// <summary>A scanned text as typed on one line: \r, \n, \t and \\ stand for those characters.</summary>

@@ -121,6 +121,7 @@ namespace BrasaRex.Launcher
             foreach (var popup in Popups())
                 ShowPage(popup, null, "popup ");
             ShowAlerts();
+            ShowNotifications();
             return text.ToString();
         }
 
@@ -178,6 +179,22 @@ namespace BrasaRex.Launcher
                         AddTap("  ", "button", p.Cancel, null, true, () => Answer(p, () => p.SetResult(null)));
                         break;
                 }
+            }
+        }
+
+        /// <summary>The notification shade: the notifications the app has posted, newest first (the launcher's
+        /// tap notification command reaches them, not tap).</summary>
+        void ShowNotifications()
+        {
+            foreach (var n in Android.App.NotificationManager.FromContext(Android.App.Application.Context).Posted.OrderByDescending(p => p.Key).Select(p => p.Value))
+            {
+                Line("", "== notification" + Quote(n.Title) + " ==");
+                if (!string.IsNullOrWhiteSpace(n.Text))
+                    Line("  ", "text: " + Clean(n.Text));
+                if (!string.IsNullOrWhiteSpace(n.SubText))
+                    Line("  ", "subtext: " + Clean(n.SubText));
+                foreach (var action in n.Actions)
+                    Line("  ", "action: " + Clean(action.Key));
             }
         }
 
