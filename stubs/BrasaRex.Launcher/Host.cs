@@ -9,10 +9,12 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Threading;
 using Android.App;
 using Android.Content;
 using Android.OS;
+using Android.Runtime;
 using Environment = System.Environment;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
@@ -63,7 +65,7 @@ namespace BrasaRex.Launcher
             Looper.PrepareMainLooper();
             SynchronizationContext.SetSynchronizationContext(new MainThreadContext(new Handler(Looper.MainLooper)));
 
-            var host = new Host();
+            var host = current = new Host();
             Context.ActivityStarter = host.StartOtherActivity;
             var type = FindMainActivity();
             host.main.Post(() => host.Launch(type, deepLink));
@@ -132,13 +134,59 @@ namespace BrasaRex.Launcher
                 main.PostDelayed(Check, 20);
             }
             main.Post(Check);
-            try
+            while (true)
             {
-                Looper.Loop();
+                try
+                {
+                    Looper.Loop();
+                    return;
+                }
+                catch (StopLoop)
+                {
+                    return;
+                }
+                catch (JavaNotPresentException e)
+                {
+                    // What the app called is absent from this host and its code did not catch that: the host
+                    // says so (a binding's JNI call has been told already, see JavaCalled), and the app goes on
+                    // from the step it reached.
+                    if (!seen.TryGetValue(e, out _))
+                        Tell("(the phone: " + e.Message + ")");
+                }
             }
-            catch (StopLoop)
-            {
-            }
+        }
+
+        static Host current;
+        readonly HashSet<string> told = new HashSet<string>();
+        static readonly ConditionalWeakTable<Exception, object> seen = new ConditionalWeakTable<Exception, object>();
+
+        static Host()
+        {
+            AppDomain.CurrentDomain.FirstChanceException += (s, e) => current?.JavaCalled(e.Exception);
+        }
+
+        /// <summary>A binding part reached its Java SDK through JNI (the Java.Interop and JNIEnv plumbing of Mono.Android),
+        /// which this host has not: the host tells the user, naming the binding member that called, whether the app's
+        /// code catches the exception or not (each such stop once a run).</summary>
+        void JavaCalled(Exception e)
+        {
+            var thrower = e.TargetSite?.DeclaringType;
+            if (!(e is JavaNotPresentException) || thrower == null || !(thrower.FullName.StartsWith("Java.Interop.") || thrower == typeof(JNIEnv))
+                || !seen.TryAdd(e, null))
+                return;
+            var host = typeof(JNIEnv).Assembly;
+            var caller = new StackTrace(1, false).GetFrames().Select(f => f.GetMethod())
+                .FirstOrDefault(m => m?.DeclaringType != null && m.DeclaringType.Assembly != host && m.DeclaringType.Assembly != typeof(Host).Assembly
+                    && m.DeclaringType.Assembly != typeof(object).Assembly);
+            Tell("(the phone: " + e.Message + (caller == null ? "" : " Called from " + caller.DeclaringType.FullName + "." + caller.Name + ".") + ")");
+        }
+
+        void Tell(string text)
+        {
+            lock (told)
+                if (!told.Add(text))
+                    return;
+            Notice?.Invoke(text);
         }
 
         /// <summary>Runs the main loop until the app has settled: nothing due on the main thread and no
