@@ -482,12 +482,12 @@ namespace BrasaRex.Views.Locate
 			{
 				MoveMapToCurrentLocation();
             }
-            // UpdateLocateDetailToSQLite is async void, so this await finishes as soon as that
+            // FirstLoadDataAsync is async void, so this await finishes as soon as that
             // method reaches its first await, not when the table has been refreshed.
             await Task.Run(() =>
             {
                 if (!IsMapDataLoaded)
-                    UpdateLocateDetailToSQLite();
+                    FirstLoadDataAsync();
             });
 
 
