@@ -537,6 +537,11 @@ namespace BrasaRex.Launcher
         {
             string w = Clean(what);
             var list = targets.ToList();
+            // "<text> #<n>": the n-th of the views that read so, in the screen's order (rows' look-alike areas).
+            var nth = Regex.Match(w, @"^(.*\S)\s+#(\d+)$");
+            if (nth.Success && !list.Any(t => t.Keys.Any(k => string.Equals(Clean(k), w, StringComparison.OrdinalIgnoreCase))))
+                return list.Where(t => t.Keys.Any(k => string.Equals(Clean(k), nth.Groups [1].Value, StringComparison.OrdinalIgnoreCase)))
+                    .ElementAtOrDefault(int.Parse(nth.Groups [2].Value) - 1) ?? throw new NotOnScreenException("No " + kind + " '" + what + "' on top of the screen.");
             var exact = list.FirstOrDefault(t => t.Keys.Any(k => string.Equals(Clean(k), w, StringComparison.OrdinalIgnoreCase)));
             if (exact != null)
                 return exact;
