@@ -74,20 +74,6 @@ namespace BrasaRex.Gateway
             return new JObject { ["ContactList"] = list, ["TotalRecords"] = list.Count };
         }
 
-        // The bank's system settings ("systemConfig": ModuleCode, ConfigName, ConfigValue): one setting
-        // (SystemConfigEntity, empty when the bank has none of that name), or every setting of the module
-        // (SystemConfigList) when the app names no setting.
-        [Route("CommonThreadService.aspx", "getsystemconfigbyname")]
-        static object SystemConfig(Call call)
-        {
-            var module = call.Bank.List("systemConfig").OfType<JObject>()
-                .Where(c => string.Equals((string)c["ModuleCode"], call["modulecode"], StringComparison.OrdinalIgnoreCase));
-            if (string.IsNullOrEmpty(call["configname"]))
-                return new JObject { ["Configs"] = new JArray(module.Select(c => c.DeepClone())) };
-            return module.FirstOrDefault(c => string.Equals((string)c["ConfigName"], call["configname"], StringComparison.OrdinalIgnoreCase))?.DeepClone()
-                ?? new JObject { ["ModuleCode"] = call["modulecode"], ["ConfigName"] = call["configname"] };
-        }
-
         static DateTime ServiceDate(string text, string field) =>
             DateTime.TryParseExact(text, "dd/MM/yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out var date)
                 ? date : throw new BankError("FX02", "Invalid " + field + ": " + text);
