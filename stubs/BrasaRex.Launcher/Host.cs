@@ -201,6 +201,9 @@ namespace BrasaRex.Launcher
         /// <summary>Picks an item of the picker with this x:Name or title.</summary>
         public void Pick(string pickerName, string item) => Screen.Pick(pickerName, item);
 
+        /// <summary>Scrolls the page's scroll view (or the one with this x:Name) to its end, as a swipe does.</summary>
+        public void Scroll(string name = null) => Screen.Scroll(name);
+
         /// <summary>The user grants a permission group (Camera, Location, Storage, ...) in the phone's settings:
         /// it goes into the granted-permissions store that the permission stand-ins read.</summary>
         public void Grant(string permission)

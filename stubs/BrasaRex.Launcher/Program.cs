@@ -1,6 +1,6 @@
 // The launcher's program: starts the app on the stand-in Android host and lets the user work its screen.
 //   dotnet run --project stubs/BrasaRex.Launcher -- [--data <folder>] [deep link]
-// Commands (one a line): tap <text or x:Name> | type <entry> <text> | pick <picker> <item> | back | show | quit
+// Commands (one a line): tap <text or x:Name> | type <entry> <text> | pick <picker> <item> | scroll [<name>] | back | show | quit
 //   | grant <permission> (the user grants a permission group, e.g. Camera or Location, as in the phone's settings)
 // An entry, picker or target with spaces in its name is written in double quotes.
 using System;
@@ -109,12 +109,13 @@ namespace BrasaRex.Launcher
                     case "tap" when words.Count > 1: host.Tap(rest(1)); break;
                     case "type" when words.Count > 1: host.Type(words [1], rest(2)); break;
                     case "pick" when words.Count > 2: host.Pick(words [1], rest(2)); break;
+                    case "scroll": host.Scroll(words.Count > 1 ? words [1] : null); break;
                     case "back": host.Back(); break;
                     case "grant" when words.Count > 1: host.Grant(words [1]); break;
                     case "show": break;
                     case "quit": case "exit": return false;
                     default:
-                        Console.WriteLine("Commands: tap <text or name> | type <entry> <text> | pick <picker> <item> | back | grant <permission> | show | quit");
+                        Console.WriteLine("Commands: tap <text or name> | type <entry> <text> | pick <picker> <item> | scroll [<name>] | back | grant <permission> | show | quit");
                         break;
                 }
             }

@@ -566,6 +566,18 @@ namespace BrasaRex.Launcher
             top.TypeInto [Find(top.Inputs, what, "entry")] (value);
         }
 
+        /// <summary>A swipe that scrolls the page's (or the named) scroll view to its end.</summary>
+        internal void Scroll(string what)
+        {
+            Render();
+            var app = Xamarin.Forms.Application.Current;
+            Page page = Popups().LastOrDefault() ?? (Page)ShownChain(app).Last();
+            IEnumerable<Element> all(Element e) => new [] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(all));
+            var view = all(page).OfType<ScrollView>().FirstOrDefault(v => v.IsVisible && (what == null || Parts(Name(v)).Contains(what)))
+                ?? throw new NotOnScreenException("No scroll view" + (what == null ? "" : " '" + what + "'") + " on top of the screen.");
+            ((IScrollViewController)view).SetScrolledPosition(view.ScrollX, Math.Max(0, view.ContentSize.Height - view.Height));
+        }
+
         internal void Pick(string what, string item)
         {
             Render();
