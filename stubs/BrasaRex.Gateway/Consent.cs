@@ -90,5 +90,86 @@ namespace BrasaRex.Gateway
             call.Bank.Save();
             return new JObject { ["Result"] = true };
         }
+
+        const string WithdrawService = "/WithdrawConsent.Service/api/WithdrawConsent/";
+
+        static JObject Withdrawal(Call call) => call.Bank.Data["withdrawConsent"] as JObject ?? throw new BankError("WC01", "Withdrawing a consent is not open.");
+
+        /// <summary>The withdrawable consents of a group: those the customer gave (Y) or asked to withdraw (P, pending).</summary>
+        static JArray Withdrawable(JObject group, JObject record) =>
+            new JArray(group["WithdrawList"].OfType<JObject>()
+                .Select(w => (w, value: (string)record?["Consents"]?[(string)w["ConsentTypeCode"]]))
+                .Where(x => x.value == "Y" || x.value == "P")
+                .Select(x => { var w = (JObject)x.w.DeepClone(); w["ConsentValue"] = x.value; return w; }));
+
+        // WithdrawResultEntity: the groups the customer may withdraw a consent from.
+        [Route(WithdrawService + "GetWithdrawConsentMenu")]
+        static object WithdrawMenu(Call call)
+        {
+            _ = call.Customer;
+            var form = Withdrawal(call);
+            call.Session.Pending.Remove("withdraw");
+            var reply = new JObject { ["WithdrawResult"] = true };
+            foreach (string field in new[] { "ConsentHeader", "ConsentFooter", "ConsentFooterLink", "ConsentFooterLinkUrl" })
+                reply[field] = form[field];
+            reply["WithdrawGroup"] = new JArray(form["WithdrawGroup"].Select(g => new JObject { ["GroupOrder"] = g["GroupOrder"], ["GroupID"] = g["GroupID"], ["GroupHeader"] = g["GroupHeader"] }));
+            return reply;
+        }
+
+        // WithdrawResultEntity: one group's consents that the customer gave, with their state.
+        [Route(WithdrawService + "GetWithdrawConsent")]
+        static object WithdrawGroup(Call call)
+        {
+            var form = Withdrawal(call);
+            var group = form["WithdrawGroup"].OfType<JObject>().FirstOrDefault(g => (string)g["GroupID"] == call["GroupID"])
+                ?? throw new BankError("WC02", "Unknown consent group " + call["GroupID"]);
+            var list = Withdrawable(group, Record(call, false));
+            if (list.Count == 0)
+                throw new BankError("WC03", "You have given no consent of this group to withdraw.");
+            return new JObject
+            {
+                ["WithdrawResult"] = true,
+                ["ConsentHeader"] = $"<middle><b><size=18>{group["GroupHeader"]}</size></b></middle>",
+                ["ConsentBody"] = group["GroupBody"],
+                ["ConsentFooter"] = form["ConsentFooter"],
+                ["Version"] = form["Version"],
+                ["WithdrawGroup"] = new JArray(new JObject { ["GroupID"] = group["GroupID"], ["GroupHeader"] = group["GroupHeader"], ["WithdrawList"] = list })
+            };
+        }
+
+        // The consents chosen to withdraw (each one the customer gave and not yet asked to withdraw); the bank asks
+        // for the PIN next (ConfirmFlow 1).
+        [Route(WithdrawService + "PreConfirmWithdrawConsent")]
+        static object PreConfirmWithdraw(Call call)
+        {
+            var chosen = (call.Body["WithdrawList"] as JArray ?? new JArray()).Select(w => (string)w["ConsentTypeCode"]).Distinct().ToList();
+            if (chosen.Count == 0)
+                throw new BankError("WC04", "Please choose a consent to withdraw.");
+            var record = Record(call, false);
+            foreach (string code in chosen)
+            {
+                if ((string)record?["Consents"]?[code] != "Y")
+                    throw new BankError("WC05", "Consent " + code + " cannot be withdrawn.");
+            }
+            call.Session.Pending["withdraw"] = chosen;
+            return new JObject { ["Result"] = true, ["ConfirmFlow"] = 1 };
+        }
+
+        // The customer's PIN confirms the withdrawal: the consents chosen become pending (P) until the bank acts.
+        [Route(WithdrawService + "ConfirmWithdrawConsent")]
+        static object ConfirmWithdraw(Call call)
+        {
+            if (!call.Session.Pending.TryGetValue("withdraw", out var pending))
+                throw new BankError("WC06", "Please choose the consents to withdraw first.");
+            WebLogin.CheckPin(call, call.Customer, call["PIN"]);
+            var record = Record(call, true);
+            foreach (string code in (System.Collections.Generic.List<string>)pending)
+                record["Consents"][code] = "P";
+            record["WithdrawnAt"] = DateTime.Now.ToString("s");
+            call.Session.Pending.Remove("withdraw");
+            call.Bank.Save();
+            var form = Withdrawal(call);
+            return new JObject { ["WithdrawResult"] = true, ["ConsentBody"] = form["ResultBody"], ["LinkCaption"] = form["ResultLinkCaption"], ["LinkUrl"] = form["ResultLinkUrl"] };
+        }
     }
 }
