@@ -562,6 +562,11 @@ namespace BrasaRex.Launcher
         {
             string w = Clean(what);
             var list = targets.ToList();
+            // "<text> #<n>": the n-th of the views that read so, in the screen's order (rows' look-alike areas).
+            var nth = Regex.Match(w, @"^(.*\S)\s+#(\d+)$");
+            if (nth.Success && !list.Any(t => t.Keys.Any(k => string.Equals(Clean(k), w, StringComparison.OrdinalIgnoreCase))))
+                return list.Where(t => t.Keys.Any(k => string.Equals(Clean(k), nth.Groups [1].Value, StringComparison.OrdinalIgnoreCase)))
+                    .ElementAtOrDefault(int.Parse(nth.Groups [2].Value) - 1) ?? throw new NotOnScreenException("No " + kind + " '" + what + "' on top of the screen.");
             var exact = list.FirstOrDefault(t => t.Keys.Any(k => string.Equals(Clean(k), w, StringComparison.OrdinalIgnoreCase)));
             if (exact != null)
                 return exact;
@@ -607,6 +612,18 @@ namespace BrasaRex.Launcher
             Render();
             var top = Top();
             top.TypeInto [Find(top.Inputs, what, "entry")] (value);
+        }
+
+        /// <summary>A swipe that scrolls the page's (or the named) scroll view to its end.</summary>
+        internal void Scroll(string what)
+        {
+            Render();
+            var app = Xamarin.Forms.Application.Current;
+            Page page = Popups().LastOrDefault() ?? (Page)ShownChain(app).Last();
+            IEnumerable<Element> all(Element e) => new [] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(all));
+            var view = all(page).OfType<ScrollView>().FirstOrDefault(v => v.IsVisible && (what == null || Parts(Name(v)).Contains(what)))
+                ?? throw new NotOnScreenException("No scroll view" + (what == null ? "" : " '" + what + "'") + " on top of the screen.");
+            ((IScrollViewController)view).SetScrolledPosition(view.ScrollX, Math.Max(0, view.ContentSize.Height - view.Height));
         }
 
         internal void Pick(string what, string item)
