@@ -384,11 +384,11 @@ namespace BrasaRex.Gateway
             return new JObject { ["Result"] = true };
         }
 
-        /// <summary>One of the customer's accounts by the AccID that the account lists gave it.</summary>
+        /// <summary>One of the customer's accounts by the AccID that the account lists gave it (Accounts.Entity: its place in the store).</summary>
         static JObject AccountById(Call call, string accId)
         {
-            var mine = call.Bank.AccountsOf((string)call.Customer["CustomerID"]).ToList();
-            return mine.FirstOrDefault(a => (string)a["AccID"] == accId) ?? mine.FirstOrDefault(a => (string)a["AccountNo"] == accId)
+            var mine = Accounts.Own(call).ToList();
+            return mine.FirstOrDefault(a => (call.Bank.List("accounts").IndexOf(a) + 1).ToString() == accId) ?? mine.FirstOrDefault(a => (string)a["AccountNo"] == accId)
                 ?? throw new BankError("M0202", "Account " + accId + " is not one of your accounts.");
         }
 

@@ -3,6 +3,7 @@
 // with the fee each charges, and "otherBankAccounts" for the name look-up) and by PromptPay (the store's "promptPay"
 // registry); the bank list and the fixed-deposit types (LandingPageService.aspx ListBank, listfixeddeptype).
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using Newtonsoft.Json.Linq;
@@ -27,6 +28,31 @@ namespace BrasaRex.Gateway
             {
                 ["BankCode"] = b["BankCode"], ["BankABBR"] = b["BankABBR"], ["BankNameEN"] = b["BankNameEN"], ["BankNameTH"] = b["BankNameTH"], ["SeqNo"] = b["SeqNo"]
             })) };
+
+        // The accounts that the transfer and payment pages offer (the pages filter them by type): the customer's own
+        // open accounts with their balances; the favourite third-party accounts (isfav) are another list's.
+        [Route("MobileService.aspx", "ListAccountByCustIDNew")]
+        [Route("MobileService.aspx", "ListAccountByCustIDNewV2")]
+        static object ListAccounts(Call call)
+        {
+            var accounts = call["isfav"] == "True" ? new List<JObject>() : Accounts.Own(call).Select(a => Accounts.Entity(call, a)).ToList();
+            return new JObject { ["Account"] = new JArray(accounts), ["TotalRecord"] = accounts.Count };
+        }
+
+        // The accounts a payment may come from (acctype 20, as the QR pages ask: savings and current), or those of
+        // one type, or all; the first is the primary one.
+        [Route("MobileService.aspx", "listmyaccountV2")]
+        static object ListMyAccounts(Call call)
+        {
+            string type = call["acctype"];
+            var accounts = Accounts.Own(call).Where(a => type == "all" || (type == "20" ? (string)a["AccountType"] is "Saving" or "Current"
+                : ((int)Enum.Parse<AccountTypeNumber>((string)a["AccountType"])).ToString() == type))
+                .Select((a, i) => { var e = Accounts.Entity(call, a); e["PrimaryAcc"] = i == 0; return e; }).ToList();
+            return new JObject { ["Account"] = new JArray(accounts), ["TotalRecord"] = accounts.Count };
+        }
+
+        // 006 DTO/AccountType.cs, for the types the store's accounts have.
+        enum AccountTypeNumber { Saving = 1, Current = 2, Fixed = 3, CreditCard = 4, PersonalLoan = 5, HomeLoan = 6, MutualFund = 7 }
 
         // ListOfValueList is itself a list: the reply is the array.
         [Route("LandingPageService.aspx", "listfixeddeptype")]

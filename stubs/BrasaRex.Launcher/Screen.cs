@@ -203,7 +203,8 @@ namespace BrasaRex.Launcher
 
         void Walk(Element e, string indent, bool inTappable)
         {
-            if (e is VisualElement ve && !ve.IsVisible)
+            // A view moved a screen's width aside (a panel that slides in) is off the screen.
+            if (e is VisualElement ve && (!ve.IsVisible || Device.Info != null && Math.Abs(ve.TranslationX) >= Device.Info.ScaledScreenSize.Width))
                 return;
             Scan(e);
             string name = Name(e);
@@ -537,7 +538,8 @@ namespace BrasaRex.Launcher
         {
             string w = Clean(what);
             var list = targets.ToList();
-            var exact = list.FirstOrDefault(t => t.Keys.Any(k => string.Equals(Clean(k), w, StringComparison.OrdinalIgnoreCase)));
+            // Of two views with the same text, the later one is drawn over the earlier (a page's panels overlap).
+            var exact = list.LastOrDefault(t => t.Keys.Any(k => string.Equals(Clean(k), w, StringComparison.OrdinalIgnoreCase)));
             if (exact != null)
                 return exact;
             var near = list.Where(t => t.Keys.Any(k => !string.IsNullOrEmpty(k) && Clean(k).IndexOf(w, StringComparison.OrdinalIgnoreCase) >= 0)).ToList();
