@@ -204,6 +204,20 @@ namespace BrasaRex.Gateway
             return reply;
         }
 
+        // A PromptPay id as typed: a mobile number (10 digits from 0) or a citizen id (13 digits).
+        [Route("MobileService.aspx", "checkpromptpayformat")]
+        static object CheckPromptPayFormat(Call call)
+        {
+            _ = call.Customer;
+            string id = call["promptpayId"] ?? "";
+            bool digits = id.All(char.IsDigit);
+            bool mobile = digits && id.Length == 10 && id[0] == '0';
+            bool citizen = digits && id.Length == 13;
+            if (!mobile && !citizen)
+                throw new BankError("M0208", "PromptPay " + id + " is neither a mobile number nor a citizen id.");
+            return new JObject { ["Result"] = true };
+        }
+
         // ---------------------------------------------------------------- shared by the money-moving handlers
 
         /// <summary>
