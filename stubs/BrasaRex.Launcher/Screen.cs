@@ -222,7 +222,8 @@ namespace BrasaRex.Launcher
 
         void Walk(Element e, string indent, bool inTappable)
         {
-            if (e is VisualElement ve && !ve.IsVisible)
+            // A view moved a screen's width aside (a panel that slides in) is off the screen.
+            if (e is VisualElement ve && (!ve.IsVisible || Device.Info != null && Math.Abs(ve.TranslationX) >= Device.Info.ScaledScreenSize.Width))
                 return;
             Scan(e);
             string name = Name(e);
@@ -567,7 +568,8 @@ namespace BrasaRex.Launcher
             if (nth.Success && !list.Any(t => t.Keys.Any(k => string.Equals(Clean(k), w, StringComparison.OrdinalIgnoreCase))))
                 return list.Where(t => t.Keys.Any(k => string.Equals(Clean(k), nth.Groups [1].Value, StringComparison.OrdinalIgnoreCase)))
                     .ElementAtOrDefault(int.Parse(nth.Groups [2].Value) - 1) ?? throw new NotOnScreenException("No " + kind + " '" + what + "' on top of the screen.");
-            var exact = list.FirstOrDefault(t => t.Keys.Any(k => string.Equals(Clean(k), w, StringComparison.OrdinalIgnoreCase)));
+            // Of two views with the same text, the later one is drawn over the earlier (a page's panels overlap).
+            var exact = list.LastOrDefault(t => t.Keys.Any(k => string.Equals(Clean(k), w, StringComparison.OrdinalIgnoreCase)));
             if (exact != null)
                 return exact;
             var near = list.Where(t => t.Keys.Any(k => !string.IsNullOrEmpty(k) && Clean(k).IndexOf(w, StringComparison.OrdinalIgnoreCase) >= 0)).ToList();
