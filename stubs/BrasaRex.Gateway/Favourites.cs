@@ -154,14 +154,14 @@ namespace BrasaRex.Gateway
             var list = call.Bank.List("favouriteBillers");
             if (list.OfType<JObject>().Any(f => (string)f["CustomerID"] == customerId && (string)f["BillerCode"] == code && (string)f["Ref1"] == call["ref1"]))
                 throw new BankError("M0613", "The bill is already in your favourites.");
-            var biller = call.Bank.Find("billers", "BillerCode", code);
+            var biller = Biller(call.Bank, code);
             var favourite = new JObject
             {
                 ["FavoriteID"] = NextId(list, "FavoriteID"),
                 ["CustomerID"] = customerId,
                 ["BillerType"] = call["billertype"],
                 ["BillerCode"] = code,
-                ["BillerName"] = (string)biller?["BillerNameEN"] ?? call["billername"],
+                ["BillerName"] = (string)biller?["NameEN"] ?? call["billername"],
                 ["NickName"] = call["billernickname"],
                 ["Ref1"] = call["ref1"], ["Ref2"] = call["ref2"], ["Ref3"] = call["ref3"]
             };
@@ -200,11 +200,14 @@ namespace BrasaRex.Gateway
                    ?? throw new BankError("M0605", "The favourite is not found.");
         }
 
+        /// <summary>A biller of the store's "billers" (by its BillerID, the code the app sends), or null.</summary>
+        static JObject Biller(Bank bank, string code) => code == null ? null : bank.Find("billers", "BillerID", code);
+
         /// <summary>A biller favourite in the shape of 006's CustFavBillerEntity (names from the store's "billers").</summary>
         static JObject BillerEntity(Bank bank, JObject f)
         {
-            var biller = bank.Find("billers", "BillerCode", (string)f["BillerCode"]);
-            string nameEN = (string)biller?["BillerNameEN"] ?? (string)f["BillerName"];
+            var biller = Biller(bank, (string)f["BillerCode"]);
+            string nameEN = (string)biller?["NameEN"] ?? (string)f["BillerName"];
             string code = (string)f["BillerCode"];
             return new JObject
             {
@@ -214,13 +217,13 @@ namespace BrasaRex.Gateway
                 ["BillerCode"] = code,
                 ["BillerName"] = nameEN,
                 ["BillerNameEN"] = nameEN,
-                ["BillerNameTH"] = (string)biller?["BillerNameTH"] ?? nameEN,
+                ["BillerNameTH"] = (string)biller?["NameTH"] ?? nameEN,
                 ["BillerNickName"] = f["NickName"],
                 ["Ref1"] = f["Ref1"], ["Ref2"] = f["Ref2"], ["Ref3"] = f["Ref3"],
                 ["Status"] = 1,
-                ["BRABEDEXBillerId"] = (int?)biller?["BRABEDEXBillerID"] ?? (int.TryParse(code, out int n) ? n : (int?)null),
-                ["CategoryNameEN"] = biller?["CategoryNameEN"] ?? f["BillerType"],
-                ["CategoryNameTH"] = biller?["CategoryNameTH"] ?? f["BillerType"]
+                ["BRABEDEXBillerId"] = int.TryParse(code, out int n) ? n : (int?)null,
+                ["CategoryNameEN"] = biller?["BillerCateE"] ?? f["BillerType"],
+                ["CategoryNameTH"] = biller?["BillerCateT"] ?? f["BillerType"]
             };
         }
     }

@@ -3,7 +3,6 @@
 // the count of e-slips saved for a transaction.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 
@@ -33,6 +32,9 @@ namespace BrasaRex.Gateway
             [6] = new[] { 101, 147 },
             [11] = new[] { 122 }
         };
+
+        /// <summary>True when the history menu's channel lists transactions of that type.</summary>
+        public static bool InChannel(int transactionType, int channel) => Channels.TryGetValue(channel, out var types) && types.Contains(transactionType);
 
         /// <summary>The TransactionType number of a record's Type (a name of the table above, or a number).</summary>
         public static int TypeOf(JObject record)
@@ -103,7 +105,7 @@ namespace BrasaRex.Gateway
                 ["ToBankCode"] = t["ToBankCode"] ?? (to != null ? own["BankCode"] : null),
                 ["ToAccType"] = AccountTypes.TryGetValue((string)to?["AccountType"] ?? "", out int tt) ? tt : 0,
                 ["ToAccNo"] = t["ToAccountNo"],
-                ["ToAccName"] = t["ToAccountName"] ?? (to != null ? PromptPay.FullName(bank.Customer((string)to["CustomerID"])) : null),
+                ["ToAccName"] = t["ToAccountName"] ?? t["ToName"] ?? (to != null ? PromptPay.FullName(bank.Customer((string)to["CustomerID"])) : null),
                 ["BillerCode"] = t["BillerCode"],
                 ["Ref1"] = t["Ref1"], ["Ref2"] = t["Ref2"], ["Ref3"] = t["Ref3"],
                 ["Fee"] = t["Fee"] ?? 0,

@@ -27,6 +27,18 @@ namespace BrasaRex.Gateway
                 throw new BankError("M0520", $"The amount is above your daily {(kind == BillPay ? "bill payment" : "transfer")} limit of {limit.ToString("N2", CultureInfo.InvariantCulture)}. Change the limit?:{needed.ToString("N2", CultureInfo.InvariantCulture)}");
         }
 
+        /// <summary>
+        /// The same check for a transaction of 006's TransactionType <paramref name="transactionType"/>: transfers to
+        /// someone else count against the transfer limit, bill payments and top-ups against the bill payment limit;
+        /// a transfer between the customer's own accounts against neither.
+        /// </summary>
+        public static void Check(Call call, string customerId, decimal amount, int transactionType)
+        {
+            string kind = KindOf(transactionType);
+            if (kind == Transfer || kind == BillPay)
+                Check(call, customerId, amount, kind);
+        }
+
         /// <summary>The customer's daily limit of that kind (the store's "limits", else "limitDefaults").</summary>
         public static decimal Of(Bank bank, string customerId, string kind)
         {
@@ -36,8 +48,8 @@ namespace BrasaRex.Gateway
 
         /// <summary>
         /// What the customer has moved today that counts against the limit of that kind: the records of
-        /// "transactions" that say their LimitKind, else bill payments and top-ups as bill payment, and money sent
-        /// to an account that is not the customer's own as transfer.
+        /// "transactions" that say their LimitKind, else by their type (bill payments and top-ups, transfers to an
+        /// account that is not the customer's own).
         /// </summary>
         public static decimal UsedToday(Bank bank, string customerId, string kind) =>
             bank.List("transactions").OfType<JObject>()
@@ -49,12 +61,14 @@ namespace BrasaRex.Gateway
         {
             if (t["LimitKind"] != null)
                 return (string)t["LimitKind"];
-            string type = ((string)t["Type"] ?? "").ToLowerInvariant();
-            if (type.Contains("bill") || type.Contains("topup") || type.Contains("payment"))
-                return BillPay;
             var to = bank.Account((string)t["ToAccountNo"]);
-            return to != null && (string)to["CustomerID"] == (string)t["CustomerID"] ? "own" : Transfer;
+            return to != null && (string)to["CustomerID"] == (string)t["CustomerID"] ? "own" : KindOf(History.TypeOf(t));
         }
+
+        static string KindOf(int transactionType) =>
+            transactionType == 1 || transactionType == 46 ? "own"
+            : History.InChannel(transactionType, 1) ? Transfer
+            : History.InChannel(transactionType, 2) ? BillPay : "other";
 
         static JObject Entry(Bank bank, string customerId) => bank.Find("limits", "CustomerID", customerId);
 

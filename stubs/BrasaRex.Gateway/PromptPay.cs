@@ -53,8 +53,8 @@ namespace BrasaRex.Gateway
             };
         }
 
-        /// <summary>This bank's code and short name (the store's "promptPayBank").</summary>
-        public static JObject OwnBank(Bank bank) => bank.Data["promptPayBank"] as JObject ?? new JObject { ["BankCode"] = "025", ["BankABBR"] = "BRASAREX" };
+        /// <summary>This bank's code (006 takes "025" as its own) and its names from the store's "banks".</summary>
+        public static JObject OwnBank(Bank bank) => bank.Find("banks", "BankCode", "025") ?? new JObject { ["BankCode"] = "025" };
 
         /// <summary>The customer's savings and current accounts (those an id or a transfer can go to).</summary>
         public static IEnumerable<JObject> DepositAccounts(Bank bank, string customerId) =>

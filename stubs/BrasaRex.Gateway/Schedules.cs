@@ -1,6 +1,6 @@
 // The stand-in for the bank's servers: scheduled payments: a transfer or bill payment dated in the future is
-// stored as a schedule (Schedules.Add, called by the transfer's confirm), listed and deleted. The store keeps
-// them in "schedules".
+// stored as a schedule (Schedules.Dates on its preview, Schedules.Store on its confirm), listed and deleted. The
+// store keeps them in "schedules".
 using System;
 using System.Globalization;
 using System.Linq;
@@ -13,48 +13,65 @@ namespace BrasaRex.Gateway
         /// <summary>006's SchedulerType: a transfer, a bill payment.</summary>
         public const int Transfer = 1, BillPayment = 2;
 
-        /// <summary>True when the app's recurringtype (006 RecurringType: 0 none, 1 now) asks for a schedule.</summary>
-        public static bool IsScheduled(string recurringType) => int.TryParse(recurringType, out int r) && r > 1;
-
         /// <summary>
-        /// Stores a confirmed transfer (<paramref name="scheduleType"/> Transfer) or bill payment dated in the future
-        /// as a schedule instead of moving the money now, and returns it. <paramref name="type"/> is the 006
-        /// TransactionType name ("TransferOwner", "BillPayment", ...), <paramref name="recurringType"/> the app's
-        /// recurringtype, the dates as the app sends them (dd/MM/yyyy). The first run must not be before tomorrow.
+        /// For the preview of a transfer or payment (PreTransfer, PreBillPayment): when the app's recurringtype asks
+        /// for a schedule (006 RecurringType above Now), checks its dates (startdate, enddate: dd/MM/yyyy) and puts
+        /// RecurringType, StartDate and EndDate on the reply, so the confirm can store it with Schedules.Store.
         /// </summary>
-        public static JObject Add(Call call, string customerId, int scheduleType, string type, string recurringType, string startDate, string endDate,
-            string fromAccNo, string toBankCode, string toAccNo, decimal amount, decimal fee, string memo,
-            string billerCode = null, string ref1 = null, string ref2 = null, string ref3 = null)
+        public static void Dates(Call call, JObject reply)
         {
-            var start = Date(startDate) ?? throw new BankError("M0701", "Please choose the date of the payment.");
-            var end = Date(endDate) ?? start;
+            if (!int.TryParse(call["recurringtype"], out int recurring) || recurring <= 1)
+                return;
+            var start = Date(call["startdate"]) ?? throw new BankError("M0701", "Please choose the date of the payment.");
+            var end = Date(call["enddate"]) ?? start;
             if (start <= DateTime.Today)
                 throw new BankError("M0702", "A scheduled payment must start after today.");
             if (end < start)
                 throw new BankError("M0703", "The end date is before the start date.");
+            reply["RecurringType"] = recurring;
+            reply["StartDate"] = start.ToString("s");
+            reply["EndDate"] = end.ToString("s");
+            reply["ScheduledDate"] = start.ToString("s");
+        }
+
+        /// <summary>
+        /// For the confirm of a transfer or payment (FundTransfer, BillPayment), after its OTP: when the previewed
+        /// <paramref name="reply"/> (006 TransactionEntity) is dated in the future, stores it in "schedules" instead
+        /// of moving the money, ends the session's <paramref name="job"/> and returns true (the reply then carries its
+        /// ScheduledID); else false, and the confirm goes on.
+        /// </summary>
+        public static bool Store(Call call, JObject reply, string job)
+        {
+            if (((int?)reply["RecurringType"] ?? 0) <= 1 || reply["StartDate"] == null)
+                return false;
+            int type = (int?)reply["TransactionType"] ?? 0;
             var list = call.Bank.List("schedules");
             var schedule = new JObject
             {
                 ["ScheduleID"] = list.OfType<JObject>().Select(s => (int?)s["ScheduleID"] ?? 0).DefaultIfEmpty(0).Max() + 1,
-                ["CustomerID"] = customerId,
-                ["ScheduleType"] = scheduleType,
+                ["CustomerID"] = call.Customer["CustomerID"],
+                ["ScheduleType"] = History.InChannel(type, 2) ? BillPayment : Transfer,
                 ["Type"] = type,
-                ["RecurringType"] = int.TryParse(recurringType, out int r) ? r : 2,
-                ["StartDate"] = start.ToString("s"),
-                ["EndDate"] = end.ToString("s"),
-                ["FromAccountNo"] = fromAccNo?.Replace("-", ""),
-                ["ToBankCode"] = toBankCode,
-                ["ToAccountNo"] = toAccNo?.Replace("-", ""),
-                ["Amount"] = amount,
-                ["Fee"] = fee,
-                ["Memo"] = memo,
-                ["BillerCode"] = billerCode,
-                ["Ref1"] = ref1, ["Ref2"] = ref2, ["Ref3"] = ref3,
+                ["RecurringType"] = reply["RecurringType"],
+                ["StartDate"] = reply["StartDate"],
+                ["EndDate"] = reply["EndDate"],
+                ["FromAccountNo"] = ((string)reply["FrAccNo"])?.Replace("-", ""),
+                ["ToBankCode"] = reply["ToBankCode"],
+                ["ToAccountNo"] = ((string)reply["ToAccNo"])?.Replace("-", ""),
+                ["ToAccountName"] = reply["ToAccNameEN"],
+                ["Amount"] = reply["Amount"],
+                ["Fee"] = reply["TransferFee"] ?? 0,
+                ["Memo"] = reply["Memo"],
+                ["BillerCode"] = reply["BillerCode"],
+                ["Ref1"] = reply["Ref1"], ["Ref2"] = reply["Ref2"], ["Ref3"] = reply["Ref3"],
                 ["CreatedDate"] = DateTime.Now.ToString("s")
             };
             list.Add(schedule);
+            call.Session.Pending.Remove(job);
             call.Bank.Save();
-            return schedule;
+            reply["ScheduledID"] = schedule["ScheduleID"];
+            reply["ErrorCode"] = "0000";
+            return true;
         }
 
         static DateTime? Date(string text) =>
@@ -102,12 +119,12 @@ namespace BrasaRex.Gateway
             var fromEntity = from != null ? PromptPay.AccountEntity(bank, from) : null;
             var toEntity = to != null ? PromptPay.AccountEntity(bank, to) : null;
             var proxy = to == null ? PromptPay.FindAny(bank, (string)s["ToAccountNo"]) : null;
-            var biller = s["BillerCode"] != null ? bank.Find("billers", "BillerCode", (string)s["BillerCode"]) : null;
+            var biller = s["BillerCode"] != null ? bank.Find("billers", "BillerID", (string)s["BillerCode"]) : null;
             return new JObject
             {
                 ["ScheduleID"] = s["ScheduleID"],
                 ["ScheduleType"] = s["ScheduleType"],
-                ["TransactionType"] = History.Types.TryGetValue((string)s["Type"] ?? "", out int t) ? t : 0,
+                ["TransactionType"] = History.TypeOf(s),
                 ["CustomerID"] = s["CustomerID"],
                 ["MobileNo"] = customer?["MobileNo"],
                 ["FromBankCode"] = PromptPay.OwnBank(bank)["BankCode"],
@@ -119,7 +136,7 @@ namespace BrasaRex.Gateway
                 ["ToAccountType"] = toEntity?["AccType"],
                 ["ToAccountNo"] = s["ToAccountNo"],
                 ["ToAccountName"] = to != null ? PromptPay.FullName(bank.Customer((string)to["CustomerID"]))
-                    : proxy != null ? PromptPay.FullName(bank.Customer((string)proxy["CustomerID"])) : (string)biller?["BillerNameEN"],
+                    : proxy != null ? PromptPay.FullName(bank.Customer((string)proxy["CustomerID"])) : (string)s["ToAccountName"] ?? (string)biller?["NameEN"],
                 ["BillerCode"] = s["BillerCode"],
                 ["Reference1"] = s["Ref1"], ["Reference2"] = s["Ref2"], ["Reference3"] = s["Ref3"],
                 ["TransferFee"] = s["Fee"],
