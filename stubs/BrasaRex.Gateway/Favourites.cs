@@ -112,7 +112,7 @@ namespace BrasaRex.Gateway
             {
                 ["AccID"] = f["FavoriteID"],
                 ["FavType"] = promptPay ? P2P : onUs ? OnUs : Orft,
-                ["AccType"] = promptPay ? 0 : account != null ? (int)PromptPay.AccountEntity(bank, account)["AccType"] : 1,
+                ["AccType"] = promptPay ? 0 : account != null ? PromptPay.AccTypeOf(account) : 1,
                 ["BankCode"] = f["BankCode"],
                 ["BankNameEN"] = (string)(otherBank?["BankNameEN"] ?? ownBank["BankNameEN"] ?? ownBank["BankABBR"]),
                 ["BankNameTH"] = (string)(otherBank?["BankNameTH"] ?? ownBank["BankNameTH"] ?? ownBank["BankABBR"]),

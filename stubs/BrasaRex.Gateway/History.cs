@@ -81,8 +81,6 @@ namespace BrasaRex.Gateway
             return new { Result = true, ResultValue = record["ESlipCount"].ToString() };
         }
 
-        static readonly Dictionary<string, int> AccountTypes = new Dictionary<string, int> { ["Saving"] = 1, ["Current"] = 2, ["Fixed"] = 3 };
-
         /// <summary>A record in the shape of 006's TransactionHisEntity.</summary>
         public static JObject Entity(Bank bank, JObject t)
         {
@@ -98,12 +96,12 @@ namespace BrasaRex.Gateway
                 ["TranDateTime"] = t["Date"],
                 ["CustID"] = t["CustomerID"],
                 ["FrBankCode"] = own["BankCode"],
-                ["FrAccType"] = AccountTypes.TryGetValue((string)from?["AccountType"] ?? "", out int ft) ? ft : 0,
+                ["FrAccType"] = PromptPay.AccTypeOf(from),
                 ["FrAccName"] = t["FromAccountName"] ?? PromptPay.FullName(bank.Customer((string)from?["CustomerID"])),
                 ["FrAccNo"] = t["FromAccountNo"],
                 ["FrAccNickName"] = from?["ProductName"],
                 ["ToBankCode"] = t["ToBankCode"] ?? (to != null ? own["BankCode"] : null),
-                ["ToAccType"] = AccountTypes.TryGetValue((string)to?["AccountType"] ?? "", out int tt) ? tt : 0,
+                ["ToAccType"] = PromptPay.AccTypeOf(to),
                 ["ToAccNo"] = t["ToAccountNo"],
                 ["ToAccName"] = t["ToAccountName"] ?? t["ToName"] ?? (to != null ? PromptPay.FullName(bank.Customer((string)to["CustomerID"])) : null),
                 ["BillerCode"] = t["BillerCode"],

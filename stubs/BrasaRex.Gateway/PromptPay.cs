@@ -33,25 +33,9 @@ namespace BrasaRex.Gateway
 
         static readonly Dictionary<string, int> AccountTypes = new Dictionary<string, int> { ["Saving"] = 1, ["Current"] = 2, ["Fixed"] = 3 };
 
-        /// <summary>A store account in the shape of 006's AccountEntity.</summary>
-        public static JObject AccountEntity(Bank bank, JObject account)
-        {
-            var customer = bank.Customer((string)account["CustomerID"]);
-            return new JObject
-            {
-                ["AccID"] = bank.List("accounts").IndexOf(account) + 1,
-                ["CustID"] = account["CustomerID"],
-                ["AccGroup"] = 1,
-                ["BankCode"] = OwnBank(bank)["BankCode"],
-                ["AccNo"] = account["AccountNo"],
-                ["AccType"] = AccountTypes.TryGetValue((string)account["AccountType"] ?? "", out int type) ? type : 0,
-                ["AccNickName"] = account["ProductName"],
-                ["AccName"] = FullName(customer),
-                ["LedgerBal"] = account["Balance"],
-                ["AvailBal"] = account["Balance"],
-                ["AccStatus"] = 1
-            };
-        }
+        /// <summary>006's AccountType number of a store account (0 when there is none).</summary>
+        public static int AccTypeOf(JObject account) =>
+            account != null && AccountTypes.TryGetValue((string)account["AccountType"] ?? "", out int type) ? type : 0;
 
         /// <summary>This bank's code (006 takes "025" as its own) and its names from the store's "banks".</summary>
         public static JObject OwnBank(Bank bank) => bank.Find("banks", "BankCode", "025") ?? new JObject { ["BankCode"] = "025" };
@@ -73,8 +57,8 @@ namespace BrasaRex.Gateway
         }
 
         [Route("CustomerService.aspx", "listaccountanyid")]
-        static object Accounts(Call call) =>
-            new { Account = DepositAccounts(call.Bank, (string)call.Customer["CustomerID"]).Select(a => AccountEntity(call.Bank, a)).ToList() };
+        static object AnyIdAccounts(Call call) =>
+            new { Account = DepositAccounts(call.Bank, (string)call.Customer["CustomerID"]).Select(a => Accounts.Entity(call, a)).ToList() };
 
         // The ids to register and the account: checked, kept in the session until the OTP confirms them.
         [Route("CustomerService.aspx", "preregisanyid")]

@@ -116,8 +116,6 @@ namespace BrasaRex.Gateway
             var customer = bank.Customer((string)s["CustomerID"]);
             var from = bank.Account((string)s["FromAccountNo"]);
             var to = bank.Account((string)s["ToAccountNo"]);
-            var fromEntity = from != null ? PromptPay.AccountEntity(bank, from) : null;
-            var toEntity = to != null ? PromptPay.AccountEntity(bank, to) : null;
             var proxy = to == null ? PromptPay.FindAny(bank, (string)s["ToAccountNo"]) : null;
             var biller = s["BillerCode"] != null ? bank.Find("billers", "BillerID", (string)s["BillerCode"]) : null;
             return new JObject
@@ -128,12 +126,12 @@ namespace BrasaRex.Gateway
                 ["CustomerID"] = s["CustomerID"],
                 ["MobileNo"] = customer?["MobileNo"],
                 ["FromBankCode"] = PromptPay.OwnBank(bank)["BankCode"],
-                ["FromAccountType"] = fromEntity?["AccType"],
+                ["FromAccountType"] = PromptPay.AccTypeOf(from),
                 ["FromAccountNo"] = s["FromAccountNo"],
                 ["FromAccountNickName"] = from?["ProductName"],
                 ["FromAccountName"] = PromptPay.FullName(customer),
                 ["ToBankCode"] = s["ToBankCode"],
-                ["ToAccountType"] = toEntity?["AccType"],
+                ["ToAccountType"] = PromptPay.AccTypeOf(to),
                 ["ToAccountNo"] = s["ToAccountNo"],
                 ["ToAccountName"] = to != null ? PromptPay.FullName(bank.Customer((string)to["CustomerID"]))
                     : proxy != null ? PromptPay.FullName(bank.Customer((string)proxy["CustomerID"])) : (string)s["ToAccountName"] ?? (string)biller?["NameEN"],
