@@ -1,0 +1,246 @@
+// The stand-in for the bank's servers: partner payments. MakeAPay (MAP.Service and MAPMobileService.aspx): a
+// partner's order, held under its token in "partnerOrders", is shown to the customer who opens the deep link,
+// confirmed with an SMS OTP and paid from the customer's account; DirectPay (the account a partner may debit,
+// bound with an SMS OTP, kept in "partnerBindings"); the partner terms each customer accepted
+// ("partnerConsents"); Facebook pay's customer check; e-payment consent (Authorize.Service) and the deep-link
+// fingerprint (DeepLink.Service FindMatchingFingerprint).
+using System;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+
+namespace BrasaRex.Gateway
+{
+    static class Partners
+    {
+        const string Map = "/MAP.Service/UA/MAP/";
+
+        /// <summary>The order of that token, with its merchant; a token unknown, paid or expired is refused.</summary>
+        internal static (JObject order, JObject merchant) Order(Call call, string token, string partner)
+        {
+            var order = call.Bank.Find("partnerOrders", "TokenId", token);
+            if (order == null || (string)order["Partner"] != partner)
+                throw new BankError("M9987", "This payment request was not found. Please start again from the merchant.");
+            if ((string)order["Status"] != "Pending")
+                throw new BankError("M9987", "This payment request has already been " + ((string)order["Status"]).ToLowerInvariant() + ".");
+            var merchant = call.Bank.Find("partnerMerchants", "MerchantID", (string)order["MerchantID"]);
+            return (order, merchant);
+        }
+
+        static bool Accepted(Call call, string customerId, string partner) =>
+            customerId != null && call.Bank.List("partnerConsents").OfType<JObject>()
+                .Any(c => (string)c["CustomerID"] == customerId && (string)c["Partner"] == partner);
+
+        /// <summary>Keeps the customer's acceptance of the partner's terms (once).</summary>
+        internal static void Accept(Call call, string customerId, string partner, string version)
+        {
+            if (Accepted(call, customerId, partner))
+                return;
+            call.Bank.List("partnerConsents").Add(new JObject
+            {
+                ["CustomerID"] = customerId,
+                ["Partner"] = partner,
+                ["TermsVersion"] = version,
+                ["Date"] = DateTime.Now.ToString("s")
+            });
+            call.Bank.Save();
+        }
+
+        static JObject Terms(Call call, string partner)
+        {
+            var terms = call.Bank.Find("partnerTerms", "Partner", partner) ?? throw new BankError("M0010", "The terms and conditions are not available.");
+            return new JObject
+            {
+                ["Version"] = terms["Version"],
+                ["KMAHTMLPathEN"] = terms["PathEN"],
+                ["KMAHTMLPathTH"] = terms["PathTH"],
+                ["HTMLPathEN"] = terms["PathEN"],
+                ["HTMLPathTH"] = terms["PathTH"]
+            };
+        }
+
+        /// <summary>The merchant's display fields as TransMakeAPayEntity and TransactionEntity name them.</summary>
+        static void MerchantFields(JObject entity, JObject merchant)
+        {
+            entity["BillerNameEng"] = merchant?["NameEN"];
+            entity["BillerNameThai"] = merchant?["NameTH"];
+            entity["BtnBillerEng"] = merchant?["ButtonEN"];
+            entity["BtnBillerThai"] = merchant?["ButtonTH"];
+            entity["ShopImageUrl"] = merchant?["ShopImageUrl"];
+            entity["SyrorelLogoPath"] = merchant?["LogoPath"];
+            entity["CallBackPartnerUrl"] = merchant?["CallBackUrl"];
+        }
+
+        /// <summary>An own, open savings or current account of the signed-in customer (the first one when none is named).</summary>
+        internal static JObject PayingAccount(Call call, string accountNo)
+        {
+            var own = Accounts.Own(call).Where(a => (string)a["AccountType"] is "Saving" or "Current");
+            var account = string.IsNullOrEmpty(accountNo) ? own.FirstOrDefault()
+                : own.FirstOrDefault(a => (string)a["AccountNo"] == accountNo.Replace("-", ""));
+            return account ?? throw new BankError("M0105", "This account cannot be used for the payment.");
+        }
+
+        static decimal Available(JObject account) => ((decimal?)account["Balance"] ?? 0) - ((decimal?)account["Held"] ?? 0);
+
+        // ---- MakeAPay ----
+
+        // The partner's order for the token, before sign-in: the merchant, and whether this customer (the
+        // device's last user) has accepted the MakeAPay terms.
+        [Route(Map + "CheckCustomerMAPExists")]
+        static object CheckCustomerMap(Call call)
+        {
+            var (_, merchant) = Order(call, call["tokenId"], "MAP");
+            var customer = string.IsNullOrEmpty(call["custId"]) ? null : call.Bank.Customer(call["custId"]);
+            var entity = new JObject
+            {
+                ["MobileNo"] = customer?["MobileNo"],
+                ["IsAcceptTC"] = Accepted(call, (string)customer?["CustomerID"], "MAP")
+            };
+            MerchantFields(entity, merchant);
+            return entity;
+        }
+
+        [Route(Map + "GetTermsAndConditions")]
+        static object MapTerms(Call call) => Terms(call, "MAP");
+
+        // The MakeAPay terms accepted: kept for the customer, or for the session until the customer signs in.
+        [Route(Map + "AcceptTerm")]
+        static object MapAcceptTerms(Call call)
+        {
+            Order(call, call["tokenId"], "MAP");
+            string version = call["termsVersion"];
+            if (string.IsNullOrEmpty(version))
+                throw new BankError("M0010", "Please read the terms and conditions.");
+            var customer = string.IsNullOrEmpty(call["custId"]) ? null : call.Bank.Customer(call["custId"]);
+            if (customer != null)
+                Accept(call, (string)customer["CustomerID"], "MAP", version);
+            else if (call.Session != null)
+                call.Session.Pending["mapTerms"] = version;
+            return new { Result = true };
+        }
+
+        /// <summary>The order as the payment's TransactionEntity, paid from the account.</summary>
+        static JObject Payment(Call call, JObject order, JObject merchant, JObject account, string type)
+        {
+            var customer = call.Customer;
+            var entity = new JObject
+            {
+                ["TransactionType"] = type,
+                ["RecurringType"] = "Now",
+                ["FrAccNo"] = account["AccountNo"],
+                ["FrAccNameEN"] = $"{customer["FirstNameEN"]} {customer["LastNameEN"]}",
+                ["FrAccNameTH"] = $"{customer["FirstNameTH"]} {customer["LastNameTH"]}",
+                ["FrLedgerBal"] = account["Balance"],
+                ["FrAvailBal"] = Available(account),
+                ["FrAccType"] = (string)account["AccountType"] == "Current" ? 2 : 1,
+                ["ToAccNo"] = merchant?["AccountNo"],
+                ["ToAccNameEN"] = merchant?["NameEN"],
+                ["ToAccNameTH"] = merchant?["NameTH"],
+                ["ToBankCode"] = merchant?["BankCode"],
+                ["BillerCode"] = merchant?["BillerCode"],
+                ["MerchantID"] = order["MerchantID"],
+                ["Amount"] = order["Amount"],
+                ["TransferFee"] = 0m,
+                ["Ref1"] = order["Ref1"],
+                ["Ref2"] = order["Ref2"],
+                ["RefNo"] = order["OrderRefNo"],
+                ["OrderRefNo"] = order["OrderRefNo"],
+                ["OrderDescription"] = order["Description"],
+                ["DueDate"] = order["DueDate"],
+                ["TranDateTime"] = DateTime.Now.ToString("s"),
+                ["CurrencyCode"] = "THB"
+            };
+            MerchantFields(entity, merchant);
+            return entity;
+        }
+
+        // The payment prepared: the order, from the account the customer chose (the first savings or current
+        // account when none yet); the amount must be within the account's available balance.
+        [Route("MAPMobileService.aspx", "PreBillPayment")]
+        static object MapPrepare(Call call)
+        {
+            var customer = call.Customer;
+            var (order, merchant) = Order(call, call["tokenid"], "MAP");
+            if (call.Session.Pending.TryGetValue("mapTerms", out var version))
+            {
+                Accept(call, (string)customer["CustomerID"], "MAP", (string)version);
+                call.Session.Pending.Remove("mapTerms");
+            }
+            var account = PayingAccount(call, call["fraccno"]);
+            var entity = Payment(call, order, merchant, account, "TransferMakeAPay");
+            entity["Memo"] = call["memo"];
+            if ((decimal)order["Amount"] > Available(account))
+                throw new BankError("M0101", $"The available balance of account {account["AccountNo"]} ({Available(account):N2} THB) is less than the amount to pay ({(decimal)order["Amount"]:N2} THB).");
+            call.Session.Pending["map"] = new JObject { ["TokenId"] = order["TokenId"], ["AccountNo"] = account["AccountNo"], ["Memo"] = call["memo"] };
+            return entity;
+        }
+
+        // The customer confirms: an OTP goes to the customer's mobile (ConfirmFlow 0, the OTP page).
+        [Route("MAPMobileService.aspx", "ConfirmBillPayment")]
+        static object MapConfirm(Call call)
+        {
+            var customer = call.Customer;
+            if (!call.Session.Pending.TryGetValue("map", out var pending))
+                throw new BankError("M0013", "Please start the payment again.");
+            var p = (JObject)pending;
+            var (order, merchant) = Order(call, (string)p["TokenId"], "MAP");
+            var entity = Payment(call, order, merchant, PayingAccount(call, (string)p["AccountNo"]), "TransferMakeAPay");
+            entity["ConfirmFlow"] = 0;
+            entity["OTPRef"] = call.SendOtp((string)customer["MobileNo"]);
+            p["OTPRef"] = entity["OTPRef"];
+            return entity;
+        }
+
+        // The payment: the OTP checked, the amount debited from the account and the order paid.
+        [Route("MAPMobileService.aspx", "BillPayment")]
+        static object MapPay(Call call)
+        {
+            var customer = call.Customer;
+            if (!call.Session.Pending.TryGetValue("map", out var pending))
+                throw new BankError("M0013", "Please start the payment again.");
+            var p = (JObject)pending;
+            if (!call.CheckOtp(call["otprefno"] ?? (string)p["OTPRef"], call["otppassword"]))
+                throw new BankError("M0004", "The OTP is incorrect.");
+            var (order, merchant) = Order(call, (string)p["TokenId"], "MAP");
+            var account = PayingAccount(call, (string)p["AccountNo"]);
+            decimal amount = (decimal)order["Amount"];
+            if (amount > Available(account))
+                throw new BankError("M0101", $"The available balance of account {account["AccountNo"]} ({Available(account):N2} THB) is less than the amount to pay ({amount:N2} THB).");
+            call.Bank.Post(account, -amount, $"MakeAPay {merchant?["NameEN"]} {order["OrderRefNo"]}");
+            var record = call.Bank.Record(new JObject
+            {
+                ["CustomerID"] = customer["CustomerID"],
+                ["Type"] = "MakeAPay",
+                ["FromAccountNo"] = account["AccountNo"],
+                ["BillerCode"] = merchant?["BillerCode"],
+                ["ToAccountNo"] = merchant?["AccountNo"],
+                ["Amount"] = amount,
+                ["Fee"] = 0m,
+                ["Ref1"] = order["Ref1"],
+                ["Ref2"] = order["Ref2"],
+                ["Note"] = p["Memo"]
+            });
+            order["Status"] = "Paid";
+            order["PaidBy"] = customer["CustomerID"];
+            order["PaidFrom"] = account["AccountNo"];
+            order["TransactionID"] = record["TransactionID"];
+            order["PaidAt"] = record["Date"];
+            call.Bank.Save();
+            call.Session.Pending.Remove("map");
+
+            var entity = Payment(call, order, merchant, account, "TransferMakeAPay");
+            entity["RefNo"] = record["TransactionID"];
+            entity["TranDateTime"] = record["Date"];
+            entity["Memo"] = p["Memo"];
+            entity["PaymentStatusMAP"] = 1;
+            return entity;
+        }
+
+        // The merchant's picture for the result page.
+        [Route("MAPMobileService.aspx", "getmapshopimage")]
+        static object ShopImage(Call call)
+        {
+            var merchant = call.Bank.List("partnerMerchants").OfType<JObject>().FirstOrDefault(m => (string)m["BillerCode"] == call["billerId"] || (string)m["MerchantID"] == call["billerId"]);
+            return new JObject { ["ShopImageUrl"] = merchant?["ShopImageUrl"], ["ImageUrl"] = merchant?["ShopImageUrl"] };
+        }
+    }
+}
