@@ -81,6 +81,14 @@ namespace BrasaRex.Gateway
 
         static decimal Available(JObject account) => ((decimal?)account["Balance"] ?? 0) - ((decimal?)account["Held"] ?? 0);
 
+        internal static void CheckBalance(JObject account, decimal amount)
+        {
+            if (amount <= 0)
+                throw new BankError("M0102", "Please enter an amount greater than zero.");
+            if (amount > Available(account))
+                throw new BankError("M0101", $"The available balance of account {account["AccountNo"]} ({Available(account):N2} THB) is less than the amount ({amount:N2} THB).");
+        }
+
         // ---- MakeAPay ----
 
         // The partner's order for the token, before sign-in: the merchant, and whether this customer (the
@@ -168,8 +176,9 @@ namespace BrasaRex.Gateway
             var account = PayingAccount(call, call["fraccno"]);
             var entity = Payment(call, order, merchant, account, "TransferMakeAPay");
             entity["Memo"] = call["memo"];
-            if ((decimal)order["Amount"] > Available(account))
-                throw new BankError("M0101", $"The available balance of account {account["AccountNo"]} ({Available(account):N2} THB) is less than the amount to pay ({(decimal)order["Amount"]:N2} THB).");
+            // The first call (no account chosen yet) shows the order; the check comes when the customer pays.
+            if (!string.IsNullOrEmpty(call["fraccno"]))
+                CheckBalance(account, (decimal)order["Amount"]);
             call.Session.Pending["map"] = new JObject { ["TokenId"] = order["TokenId"], ["AccountNo"] = account["AccountNo"], ["Memo"] = call["memo"] };
             return entity;
         }
@@ -203,8 +212,7 @@ namespace BrasaRex.Gateway
             var (order, merchant) = Order(call, (string)p["TokenId"], "MAP");
             var account = PayingAccount(call, (string)p["AccountNo"]);
             decimal amount = (decimal)order["Amount"];
-            if (amount > Available(account))
-                throw new BankError("M0101", $"The available balance of account {account["AccountNo"]} ({Available(account):N2} THB) is less than the amount to pay ({amount:N2} THB).");
+            CheckBalance(account, amount);
             call.Bank.Post(account, -amount, $"MakeAPay {merchant?["NameEN"]} {order["OrderRefNo"]}");
             var record = call.Bank.Record(new JObject
             {
