@@ -327,6 +327,8 @@ namespace BrasaRex.Launcher
         {
             var texts = CellTexts(cell).ToArray();
             AddTap(indent, "row", Clean(string.Join(" ", texts)), null, lv.IsEnabled && cell.IsEnabled, tapped, texts);
+            foreach (var item in cell.ContextActions)   // a row's swipe or long-press actions, one tap each
+                AddTap(indent + "  ", "action", item.Text + " " + Clean(string.Join(" ", texts)), null, lv.IsEnabled && item.IsEnabled, () => ((IMenuItemController)item).Activate());
             if (cell is ViewCell vc && vc.View != null)
             {
                 Scan(vc.View);
