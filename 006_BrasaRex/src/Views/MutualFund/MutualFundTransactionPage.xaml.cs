@@ -73,6 +73,8 @@ namespace BrasaRex.Views.MutualFund
             group = new ObservableCollection<MutualFundGroupName>();
             groupList = new List<MutualFundGroupEntity>();
             InitializeComponent();
+            listDataFund.ItemTemplate = CreateFundItemTemplate();
+            listDataFundRSP.ItemTemplate = CreateTransactionItemTemplate();
 
             NavigationPage.SetHasNavigationBar(this, false);
 

@@ -1,0 +1,587 @@
+// The stand-in for the bank's servers: the mutual fund services (MutualFundService.aspx, the NewWealth, NewSuit,
+// AccountOpening and RSPMutualFund JSON services): the store's funds and NAVs, the customer's unit holder
+// account (an "accounts" item of AccountType MutualFund) and its holdings, buy/sell/switch orders, regular
+// savings plans (RSP), and the fund account opening with its suitability test.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+
+namespace BrasaRex.Gateway
+{
+    static class Funds
+    {
+        // ---- the store ----------------------------------------------------------------------------------------
+
+        internal static JObject Fund(Call call, string code) =>
+            call.Bank.Find("funds", "FundCode", code?.Trim()) ?? throw new BankError("M0101", "Unknown fund: " + code);
+
+        /// <summary>The customer's unit holder account (the first, when there are several), or null.</summary>
+        internal static JObject UnitHolder(Call call) =>
+            call.Bank.AccountsOf((string)call.Customer["CustomerID"]).FirstOrDefault(a => (string)a["AccountType"] == "MutualFund");
+
+        internal static JObject OwnUnitHolder(Call call, string accountNo)
+        {
+            var account = call.Bank.Account(accountNo?.Trim());
+            if (account == null || (string)account["AccountType"] != "MutualFund" || (string)account["CustomerID"] != (string)call.Customer["CustomerID"])
+                throw new BankError("M0102", "Unknown unit holder account: " + accountNo);
+            return account;
+        }
+
+        /// <summary>A bank account of the signed-in customer (not a fund account), or the bank's error.</summary>
+        internal static JObject OwnBankAccount(Call call, string accountNo)
+        {
+            var account = call.Bank.Account(accountNo?.Trim());
+            if (account == null || (string)account["CustomerID"] != (string)call.Customer["CustomerID"] || (string)account["AccountType"] == "MutualFund")
+                throw new BankError("M0103", "Unknown account: " + accountNo);
+            return account;
+        }
+
+        internal static IEnumerable<JObject> Holdings(Call call, string unitHolderNo) =>
+            call.Bank.List("fundHoldings").OfType<JObject>().Where(h => (string)h["AccountNo"] == unitHolderNo && (decimal)h["Units"] > 0);
+
+        internal static decimal Nav(JObject fund) => (decimal)fund["NAV"];
+
+        internal static decimal Value(Call call, JObject holding) => Math.Round((decimal)holding["Units"] * Nav(Fund(call, (string)holding["FundCode"])), 2);
+
+        /// <summary>The unit holder account's balance in the store follows its holdings' value at the NAV.</summary>
+        internal static void Revalue(Call call, JObject unitHolder)
+        {
+            unitHolder["Balance"] = Holdings(call, (string)unitHolder["AccountNo"]).Sum(h => Value(call, h));
+        }
+
+        internal static decimal Amount(string text)
+        {
+            if (!decimal.TryParse((text ?? "").Replace(",", ""), NumberStyles.Number, CultureInfo.InvariantCulture, out decimal amount) || amount <= 0)
+                throw new BankError("M0104", "Invalid amount");
+            return amount;
+        }
+
+        static string Ref(string prefix) => prefix + DateTime.Now.ToString("yyMMddHHmmss") + Gateway.RandomText(3).ToUpperInvariant();
+
+        internal static string Name(JObject customer) => (string)customer["FirstNameEN"] + " " + (string)customer["LastNameEN"];
+
+        /// <summary>An "accounts" item as the app's AccountEntity.</summary>
+        internal static JObject AccountEntity(JObject a, int id)
+        {
+            string type = (string)a["AccountType"];
+            int accType = type switch { "Saving" => 1, "Current" => 2, "Fixed" => 3, "CreditCard" => 4, "MutualFund" => 7, _ => 0 };
+            return new JObject
+            {
+                ["AccID"] = id,
+                ["CustID"] = a["CustomerID"],
+                ["AccGroup"] = 1,
+                ["PrimaryAcc"] = id == 1,
+                ["BankCode"] = "025",
+                ["AccNo"] = a["AccountNo"],
+                ["AccType"] = accType,
+                ["AccNickName"] = a["NickName"] ?? a["ProductName"],
+                ["AccName"] = a["ProductName"],
+                ["LedgerBal"] = a["Balance"],
+                ["AvailBal"] = a["Balance"],
+                ["AccStatus"] = (string)a["Status"] == "Active" ? 1 : 0,
+                ["DisplayAccountNo"] = a["AccountNo"],
+                ["DisplayAccountType"] = a["ProductName"],
+            };
+        }
+
+        // ---- fund info ----------------------------------------------------------------------------------------
+
+        internal static JObject FundInfo(Call call, JObject fund, JObject unitHolder = null)
+        {
+            var holding = unitHolder == null ? null : Holdings(call, (string)unitHolder["AccountNo"]).FirstOrDefault(h => (string)h["FundCode"] == (string)fund["FundCode"]);
+            return new JObject
+            {
+                ["AssetCompany"] = fund["AssetCompany"],
+                ["FundCode"] = fund["FundCode"],
+                ["FundNameTH"] = fund["FundNameTH"],
+                ["FundNameEN"] = fund["FundNameEN"],
+                ["FundAccount"] = unitHolder?["AccountNo"],
+                ["MFAccountNo"] = unitHolder?["AccountNo"],
+                ["MinSub"] = fund["MinSub"],
+                ["InfoDate"] = fund["NAVDate"],
+                ["FundDate"] = fund["NAVDate"],
+                ["FundDateStr"] = fund["NAVDate"],
+                ["RiskLevel"] = fund["RiskLevel"],
+                ["NAV"] = fund["NAV"],
+                ["BID"] = fund["NAV"],
+                ["Offer"] = fund["NAV"],
+                ["SwitchIn"] = fund["NAV"],
+                ["SwitchOut"] = fund["NAV"],
+                ["FundGroupCode"] = fund["FundGroupCode"],
+                ["FundGroupNameEN"] = fund["FundGroupNameEN"],
+                ["FundGroupNameTH"] = fund["FundGroupNameTH"],
+                ["NAVChange"] = fund["NAVChange"],
+                ["Dec"] = fund["NAVChange"],
+                ["Percen"] = fund["NAVChangePercent"],
+                ["HasFund"] = holding != null,
+                ["UnitBAL"] = holding?["Units"] ?? 0m,
+                ["PortfolioVal"] = holding == null ? 0m : Value(call, holding),
+                ["AboutEN"] = fund["AboutEN"],
+                ["AboutTH"] = fund["AboutEN"],
+                ["SortOrder"] = fund["SortOrder"],
+                ["IsEnableTransfer"] = true,
+                ["ErrorCode"] = "0000",
+            };
+        }
+
+        // ---- version checks: the store's app is current -------------------------------------------------------
+
+        [Route("MutualFundService.aspx", "CheckVersionMF")]
+        [Route("MutualFundService.aspx", "getToggle")]
+        static object CheckVersion(Call call) { _ = call.Customer; return new { Result = true }; }
+
+        [Route("CheckVersionMFNewWeal")]
+        static object CheckVersionNewWealth(Call call) { _ = call.Customer; return new { Result = true }; }
+
+        // ---- the portfolio graph ------------------------------------------------------------------------------
+
+        static readonly string[] AssetClasses = { "Cash_equivalent", "FixedIncome", "Multi_asset", "Equity", "Alternative", "Other" };
+
+        /// <summary>The pie of the holdings (all unit holder accounts, or one) by asset class, in percent of their value.</summary>
+        internal static JObject Graph(Call call, IEnumerable<JObject> unitHolders)
+        {
+            var holdings = unitHolders.SelectMany(u => Holdings(call, (string)u["AccountNo"])).ToList();
+            decimal total = holdings.Sum(h => Value(call, h));
+            decimal cost = holdings.Sum(h => (decimal)h["Cost"]);
+            var pie = new JObject();
+            foreach (string asset in AssetClasses)
+            {
+                decimal part = holdings.Where(h => (string)Fund(call, (string)h["FundCode"])["AssetClass"] == asset).Sum(h => Value(call, h));
+                pie[asset] = total == 0 ? 0m : Math.Round(part * 100 / total, 2);
+            }
+            pie["Amount"] = total;
+            pie["GainorLoss"] = total - cost;
+            pie["PercentGainorLoss"] = cost == 0 ? 0d : (double)Math.Round((total - cost) * 100 / cost, 2);
+            pie["DateGraph"] = DateTime.Now.ToString("dd MMM yyyy", CultureInfo.InvariantCulture);
+            pie["UrlPieGraph"] = "?token=" + string.Join("|", AssetClasses.Select(a => ((decimal)pie[a]).ToString(CultureInfo.InvariantCulture)));
+            return new JObject { ["Result"] = true, ["PieGraph"] = pie, ["LineGraph"] = new JArray() };
+        }
+
+        [Route("MutualFundService.aspx", "getgraphlandingdata")]
+        static object GraphLanding(Call call) =>
+            Graph(call, call.Bank.AccountsOf((string)call.Customer["CustomerID"]).Where(a => (string)a["AccountType"] == "MutualFund"));
+
+        [Route("MutualFundService.aspx", "getgraphbyunitholder")]
+        static object GraphOfUnitHolder(Call call) => Graph(call, new[] { OwnUnitHolder(call, call["unitHolder"]) });
+
+        // ---- accounts -----------------------------------------------------------------------------------------
+
+        /// <summary>The customer's accounts of one type (the app's AccountType number), or all ("all").</summary>
+        [Route("MobileService.aspx", "listmyaccount")]
+        static object ListMyAccount(Call call)
+        {
+            string wanted = call["acctype"];
+            var list = new JArray();
+            int id = 0;
+            foreach (var a in call.Bank.AccountsOf((string)call.Customer["CustomerID"]))
+            {
+                if ((string)a["AccountType"] == "MutualFund")
+                    Revalue(call, a);
+                var entity = AccountEntity(a, ++id);
+                if (wanted == null || wanted == "all" || (string)entity["AccType"] == wanted)
+                    list.Add(entity);
+            }
+            return new JObject { ["Account"] = list, ["TotalRecord"] = list.Count };
+        }
+
+        /// <summary>The bank account a sell pays into: the customer's first savings or current account.</summary>
+        [Route("MutualFundService.aspx", "getsellaccnobymfaccno")]
+        static object SellAccount(Call call)
+        {
+            var unitHolder = OwnUnitHolder(call, call["mfaccno"]);
+            var account = PayoutAccount(call, unitHolder);
+            return AccountEntity(account, 1);
+        }
+
+        internal static JObject PayoutAccount(Call call, JObject unitHolder) =>
+            call.Bank.Account((string)unitHolder["PayoutAccountNo"])
+            ?? call.Bank.AccountsOf((string)unitHolder["CustomerID"]).First(a => (string)a["AccountType"] == "Saving" || (string)a["AccountType"] == "Current");
+
+        // ---- funds and holdings -------------------------------------------------------------------------------
+
+        /// <summary>The holdings of a unit holder account, valued at the store's NAVs.</summary>
+        [Route("MutualFundService.aspx", "listfundcustomerbyaccno")]
+        static object ListHoldings(Call call)
+        {
+            var unitHolder = OwnUnitHolder(call, call["accountno"] ?? call["accno"]);
+            var list = new JArray();
+            foreach (var h in Holdings(call, (string)unitHolder["AccountNo"]))
+                list.Add(HoldingEntity(call, unitHolder, Fund(call, (string)h["FundCode"]), h));
+            return new JObject { ["Fund"] = list, ["TotalRecord"] = list.Count };
+        }
+
+        internal static JObject HoldingEntity(Call call, JObject unitHolder, JObject fund, JObject h)
+        {
+            decimal value = h == null ? 0m : Value(call, h);
+            return new JObject
+            {
+                ["AssetCompany"] = fund["AssetCompany"],
+                ["MFAccountNo"] = unitHolder["AccountNo"],
+                ["MFAccName"] = Name(call.Customer),
+                ["FundCode"] = fund["FundCode"],
+                ["FundName"] = fund["FundNameEN"],
+                ["FundNameEN"] = fund["FundNameEN"],
+                ["FundNameTH"] = fund["FundNameTH"],
+                ["FundGroupCode"] = fund["FundGroupCode"],
+                ["FundGroupNameEN"] = fund["FundGroupNameEN"],
+                ["FundGroupNameTH"] = fund["FundGroupNameTH"],
+                ["FundType"] = fund["FundGroupCode"],
+                ["FundTypeNameEN"] = fund["FundGroupNameEN"],
+                ["FundTypeNameTH"] = fund["FundGroupNameTH"],
+                ["AssetClass"] = fund["AssetClass"],
+                ["RiskLevel"] = fund["RiskLevel"],
+                ["UnitPrice"] = fund["NAV"],
+                ["NAV"] = fund["NAV"],
+                ["UnitBAL"] = h?["Units"] ?? 0m,
+                ["PortfolioVal"] = value,
+                ["GainLoss"] = h == null ? 0m : value - (decimal)h["Cost"],
+                ["INQDate"] = fund["NAVDate"],
+                ["SellAccNo"] = PayoutAccount(call, unitHolder)["AccountNo"],
+                ["HasFund"] = h != null,
+                ["ReadyToRedeem"] = h != null,
+                ["Percen"] = fund["NAVChangePercent"],
+                ["Dec"] = fund["NAVChange"],
+            };
+        }
+
+        /// <summary>One fund of a unit holder account (no units when the account holds none of it).</summary>
+        [Route("MutualFundService.aspx", "getfundcustomerbyaccno")]
+        static object Holding(Call call)
+        {
+            var unitHolder = OwnUnitHolder(call, call["accno"]);
+            var fund = Fund(call, call["fundcode"]);
+            return HoldingEntity(call, unitHolder, fund, Holdings(call, (string)unitHolder["AccountNo"]).FirstOrDefault(h => (string)h["FundCode"] == (string)fund["FundCode"]));
+        }
+
+        /// <summary>
+        /// The funds a flow offers: buy, RSP and switch-in offer every fund; sell and switch-out the funds that the
+        /// unit holder account holds.
+        /// </summary>
+        [Route("MutualFundService.aspx", "listmfbymfflowtype")]
+        static object ListByFlow(Call call)
+        {
+            var unitHolder = string.IsNullOrEmpty(call["accno"]) ? UnitHolder(call) : OwnUnitHolder(call, call["accno"]);
+            int flow = int.TryParse(call["flowtype"], out int f) ? f : 1;
+            var held = unitHolder == null ? new HashSet<string>() : Holdings(call, (string)unitHolder["AccountNo"]).Select(h => (string)h["FundCode"]).ToHashSet();
+            var list = new JArray();
+            foreach (var fund in call.Bank.List("funds").OfType<JObject>().OrderBy(x => (int)x["SortOrder"]))
+                if (!(flow == 2 || flow == 3 || flow == 9 || flow == 10) || held.Contains((string)fund["FundCode"]))
+                    list.Add(FundInfo(call, fund, unitHolder));
+            return new JObject { ["FundInfo"] = list, ["TotalRecord"] = list.Count };
+        }
+
+        [Route("MutualFundService.aspx", "listfundinfobyfundname")]
+        static object SearchFunds(Call call)
+        {
+            string text = (call["fundcode"] ?? "").Trim();
+            var unitHolder = UnitHolder(call);
+            var list = new JArray();
+            foreach (var fund in call.Bank.List("funds").OfType<JObject>().OrderBy(x => (int)x["SortOrder"]))
+                if (text.Length == 0 || ((string)fund["FundCode"]).Contains(text, StringComparison.OrdinalIgnoreCase) || ((string)fund["FundNameEN"]).Contains(text, StringComparison.OrdinalIgnoreCase) || ((string)fund["FundNameTH"]).Contains(text))
+                    list.Add(FundInfo(call, fund, unitHolder));
+            return new JObject { ["FundInfo"] = list, ["TotalRecord"] = list.Count };
+        }
+
+        [Route("MutualFundService.aspx", "getfundinfobyfundcode")]
+        static object FundByCode(Call call) => FundInfo(call, Fund(call, call["fundcode"]), UnitHolder(call));
+
+        /// <summary>Whether the unit holder account may buy (or switch into) the fund: it must be the customer's own.</summary>
+        [Route("MutualFundService.aspx", "CheckFlipOA")]
+        static object CheckFlip(Call call)
+        {
+            OwnUnitHolder(call, call["mfaccno"]);
+            Fund(call, call["fundcode"]);
+            return new JObject { ["Result"] = true };
+        }
+
+        [Route("MutualFundService.aspx", "listfavoritefundbycustid")]
+        static object Favourites(Call call) { _ = call.Customer; return new JObject { ["Fevorite"] = new JArray() }; }
+
+        /// <summary>
+        /// The order's rule check (trans code 1 buy, 2 sell, 3 switch): the fund's risk against the customer's
+        /// suitability level ("os25_risk_conf_flag" Y when the fund is riskier), and the unit holder's own account.
+        /// </summary>
+        [Route("MutualFundService.aspx", "checkaccountandfundrule")]
+        static object FundRule(Call call)
+        {
+            var unitHolder = OwnUnitHolder(call, call["os25_account_no"]);
+            var fund = Fund(call, call["os25_fund_code"]);
+            var to = string.IsNullOrEmpty(call["os25_to_fund_code"]) ? null : Fund(call, call["os25_to_fund_code"]);
+            int level = SuitLevel(call);
+            int risk = int.Parse((string)(to ?? fund)["RiskLevel"]);
+            return new JObject
+            {
+                ["os25_return_code"] = "0000",
+                ["os25_cust_name"] = Name(call.Customer),
+                ["os25_risk_conf_flag"] = risk > level ? "Y" : "N",
+                ["os25_suitability_result_flag"] = level > 0 ? "Y" : "N",
+                ["os25_allow_baht_redemption"] = "Y",
+                ["os25_allow_baht_switch"] = "Y",
+                ["os25_fx_risk"] = "N",
+                ["os25_unrated"] = "N",
+                ["os25_derivative"] = "N",
+                ["os25_ai_fund"] = "N",
+                ["os25_account_suspend"] = "N",
+                ["os25_account_no"] = unitHolder["AccountNo"],
+            };
+        }
+
+        // ---- orders: buy, sell, switch ------------------------------------------------------------------------
+
+        /// <summary>
+        /// Places an order (txntype 9 buy, 10 sell, 11 switch) and keeps it pending until it is confirmed. A buy
+        /// debits the bank account at confirmation; a sell's amount is baht (unittype 1) or units.
+        /// </summary>
+        [Route("MutualFundService.aspx", "transactionmutualfund")]
+        static object PlaceOrder(Call call)
+        {
+            var customer = call.Customer;
+            var unitHolder = OwnUnitHolder(call, call["fundholderaccno"] ?? call["mfaccount"]);
+            int type = int.Parse(call["txntype"] ?? "9");
+            decimal amount = Amount(call["amount"]);
+            bool inUnits = call["unittype"] != null && call["unittype"] != "1";
+            var order = new JObject
+            {
+                ["RefNo"] = Ref("MF"),
+                ["CustomerID"] = customer["CustomerID"],
+                ["MFAccountNo"] = unitHolder["AccountNo"],
+                ["Type"] = type == 9 ? "Buy" : type == 10 ? "Sell" : type == 11 ? "Switch" : throw new BankError("M0105", "Unknown order type"),
+                ["Status"] = "Pending",
+                ["Date"] = DateTime.Now.ToString("s"),
+            };
+            JObject fund, toFund = null, bankAccount;
+            decimal units, baht;
+            if (type == 9)
+            {
+                bankAccount = OwnBankAccount(call, call["fromaccountno"]);
+                fund = Fund(call, call["toaccountno"]);
+                if (amount < decimal.Parse((string)fund["MinSub"], CultureInfo.InvariantCulture))
+                    throw new BankError("M0106", $"The minimum subscription of {fund["FundCode"]} is {fund["MinSub"]} THB");
+                if (amount > (decimal)bankAccount["Balance"])
+                    throw new BankError("M0107", "Insufficient balance in account " + bankAccount["AccountNo"]);
+                baht = amount;
+                units = Math.Round(amount / Nav(fund), 4);
+            }
+            else
+            {
+                fund = Fund(call, call["fromaccountno"]);
+                if (type == 11)
+                    toFund = Fund(call, call["toaccountno"]);
+                bankAccount = type == 10 ? PayoutAccount(call, unitHolder) : null;
+                var holding = Holdings(call, (string)unitHolder["AccountNo"]).FirstOrDefault(h => (string)h["FundCode"] == (string)fund["FundCode"])
+                    ?? throw new BankError("M0108", "No units of " + fund["FundCode"] + " in account " + unitHolder["AccountNo"]);
+                units = inUnits ? amount : Math.Round(amount / Nav(fund), 4);
+                if (units > (decimal)holding["Units"])
+                    throw new BankError("M0109", $"The amount is above the {holding["Units"]} units held of {fund["FundCode"]}");
+                baht = inUnits ? Math.Round(units * Nav(fund), 2) : amount;
+            }
+            order["FundCode"] = fund["FundCode"];
+            order["ToFundCode"] = toFund?["FundCode"];
+            order["BankAccountNo"] = bankAccount?["AccountNo"];
+            order["Amount"] = baht;
+            order["Units"] = units;
+            order["NAV"] = fund["NAV"];
+            call.Bank.List("fundOrders").Add(order);
+            call.Bank.Save();
+            return OrderEntity(call, order);
+        }
+
+        internal static JObject OrderEntity(Call call, JObject order)
+        {
+            var fund = Fund(call, (string)order["FundCode"]);
+            var toFund = order["ToFundCode"]?.Type == JTokenType.String ? Fund(call, (string)order["ToFundCode"]) : null;
+            var bank = order["BankAccountNo"]?.Type == JTokenType.String ? call.Bank.Account((string)order["BankAccountNo"]) : null;
+            string type = (string)order["Type"];
+            var e = new JObject
+            {
+                ["RefNo"] = order["RefNo"],
+                ["TransactionType"] = type == "Buy" ? 9 : type == "Sell" ? 10 : 11,
+                ["Amount"] = order["Amount"],
+                ["UnitAmount"] = order["Units"],
+                ["UnitBAL"] = order["Units"],
+                ["TransferFee"] = 0m,
+                ["TrasactionFee"] = 0m,
+                ["CommissionFee"] = 0m,
+                ["FundHolderAccNo"] = order["MFAccountNo"],
+                ["FundHolderAccName"] = Name(call.Customer),
+                ["TranDateTime"] = order["Date"],
+                ["ConfirmDateTime"] = order["ConfirmDate"],
+                ["DateOut"] = order["Date"],
+                ["DateReceive"] = order["Date"],
+                ["RiskHigher"] = int.Parse((string)(toFund ?? fund)["RiskLevel"]) > SuitLevel(call),
+            };
+            if (type == "Buy")
+            {
+                e["FrAccNo"] = bank["AccountNo"]; e["FrAccNameEN"] = bank["ProductName"]; e["FrAccNameTH"] = bank["ProductName"]; e["FrAvailBal"] = bank["Balance"];
+                e["ToAccNo"] = fund["FundCode"]; e["ToAccNameEN"] = fund["FundNameEN"]; e["ToAccNameTH"] = fund["FundNameTH"];
+                e["ToFundAccNo"] = fund["FundCode"]; e["ToFundAccNameEN"] = fund["FundNameEN"]; e["ToFundAccNameTH"] = fund["FundNameTH"]; e["ToFundValue"] = order["Amount"];
+            }
+            else
+            {
+                e["FrAccNo"] = fund["FundCode"]; e["FrAccNameEN"] = fund["FundNameEN"]; e["FrAccNameTH"] = fund["FundNameTH"];
+                e["FrFundAccNo"] = fund["FundCode"]; e["FrFundAccNameEN"] = fund["FundNameEN"]; e["FrFundAccNameTH"] = fund["FundNameTH"]; e["FrFundValue"] = order["Amount"];
+                var to = toFund ?? null;
+                e["ToAccNo"] = to != null ? to["FundCode"] : bank["AccountNo"];
+                e["ToAccNameEN"] = to != null ? to["FundNameEN"] : bank["ProductName"];
+                e["ToAccNameTH"] = to != null ? to["FundNameTH"] : bank["ProductName"];
+                if (to != null) { e["ToFundAccNo"] = to["FundCode"]; e["ToFundAccNameEN"] = to["FundNameEN"]; e["ToFundAccNameTH"] = to["FundNameTH"]; e["ToFundValue"] = order["Amount"]; }
+            }
+            return e;
+        }
+
+        /// <summary>Confirms the session's pending order: the money and the units move at the order's NAV.</summary>
+        [Route("MutualFundService.aspx", "confirmmutualfund")]
+        static object ConfirmOrder(Call call)
+        {
+            var customer = call.Customer;
+            var order = (string.IsNullOrEmpty(call["refno"])
+                    ? call.Bank.List("fundOrders").OfType<JObject>().LastOrDefault(o => (string)o["CustomerID"] == (string)customer["CustomerID"] && (string)o["Status"] == "Pending")
+                    : call.Bank.Find("fundOrders", "RefNo", call["refno"]))
+                ?? throw new BankError("M0110", "No order waits for confirmation");
+            if ((string)order["Status"] != "Pending" || (string)order["CustomerID"] != (string)customer["CustomerID"])
+                throw new BankError("M0110", "No order waits for confirmation");
+            Execute(call, order);
+            return OrderEntity(call, order);
+        }
+
+        internal static void Execute(Call call, JObject order)
+        {
+            var unitHolder = call.Bank.Account((string)order["MFAccountNo"]);
+            var fund = Fund(call, (string)order["FundCode"]);
+            decimal units = (decimal)order["Units"], baht = (decimal)order["Amount"];
+            var holdings = call.Bank.List("fundHoldings");
+            JObject Holding(string code)
+            {
+                var h = holdings.OfType<JObject>().FirstOrDefault(x => (string)x["AccountNo"] == (string)unitHolder["AccountNo"] && (string)x["FundCode"] == code);
+                if (h == null)
+                    holdings.Add(h = new JObject { ["AccountNo"] = unitHolder["AccountNo"], ["FundCode"] = code, ["Units"] = 0m, ["Cost"] = 0m });
+                return h;
+            }
+            switch ((string)order["Type"])
+            {
+                case "Buy":
+                {
+                    var bank = call.Bank.Account((string)order["BankAccountNo"]);
+                    if (baht > (decimal)bank["Balance"])
+                        throw new BankError("M0107", "Insufficient balance in account " + bank["AccountNo"]);
+                    call.Bank.Post(bank, -baht, "Buy " + fund["FundCode"]);
+                    var h = Holding((string)fund["FundCode"]);
+                    h["Units"] = (decimal)h["Units"] + units;
+                    h["Cost"] = (decimal)h["Cost"] + baht;
+                    break;
+                }
+                default:
+                {
+                    var h = Holding((string)fund["FundCode"]);
+                    decimal held = (decimal)h["Units"];
+                    if (units > held)
+                        throw new BankError("M0109", $"The amount is above the {held} units held of {fund["FundCode"]}");
+                    decimal cost = held == 0 ? 0 : Math.Round((decimal)h["Cost"] * units / held, 2);
+                    h["Units"] = held - units;
+                    h["Cost"] = (decimal)h["Cost"] - cost;
+                    if ((string)order["Type"] == "Sell")
+                    {
+                        call.Bank.Post(call.Bank.Account((string)order["BankAccountNo"]), baht, "Sell " + fund["FundCode"]);
+                    }
+                    else
+                    {
+                        var to = Fund(call, (string)order["ToFundCode"]);
+                        var t = Holding((string)to["FundCode"]);
+                        t["Units"] = (decimal)t["Units"] + Math.Round(baht / Nav(to), 4);
+                        t["Cost"] = (decimal)t["Cost"] + cost;
+                    }
+                    break;
+                }
+            }
+            order["Status"] = "Confirmed";
+            order["ConfirmDate"] = DateTime.Now.ToString("s");
+            Revalue(call, unitHolder);
+            call.Bank.Record(new JObject
+            {
+                ["CustomerID"] = order["CustomerID"], ["Type"] = "Fund" + order["Type"], ["TransactionID"] = order["RefNo"],
+                ["FromAccountNo"] = (string)order["Type"] == "Buy" ? order["BankAccountNo"] : order["MFAccountNo"],
+                ["ToAccountNo"] = (string)order["Type"] == "Sell" ? order["BankAccountNo"] : order["MFAccountNo"],
+                ["Amount"] = baht, ["Fee"] = 0m, ["FundCode"] = order["FundCode"], ["ToFundCode"] = order["ToFundCode"], ["Units"] = units,
+            });
+            call.Bank.Save();
+        }
+
+        // ---- suitability (the risk test) ----------------------------------------------------------------------
+
+        /// <summary>The customer's suitability profile, or null when none was ever made.</summary>
+        internal static JObject Profile(Call call) => call.Bank.Find("fundRiskProfiles", "CustomerID", (string)call.Customer["CustomerID"]);
+
+        internal static bool Expired(JObject profile) =>
+            profile != null && DateTime.Parse((string)profile["ExpiryDate"], CultureInfo.InvariantCulture) < DateTime.Today;
+
+        /// <summary>The risk level (1..8) the customer may invest up to; 0 without a valid profile.</summary>
+        internal static int SuitLevel(Call call)
+        {
+            var profile = Profile(call);
+            return profile == null || Expired(profile) ? 0 : (int)profile["RiskLevel"];
+        }
+
+        /// <summary>M0144 (with the customer's names) when the suitability test has expired, else ok.</summary>
+        [Route("/MF.Service/service/NewSuit/CheckNewSuitExpire")]
+        static object CheckSuitExpiry(Call call)
+        {
+            var customer = call.Customer;
+            var profile = Profile(call);
+            if (profile != null && Expired(profile))
+                return new JObject { ["Result"] = false, ["ErrorCode"] = "M0144", ["ErrorMessage"] = "Your suitability test has expired", ["ResultID"] = customer["FirstNameEN"], ["ResultValue"] = customer["LastNameEN"] };
+            return new JObject { ["Result"] = true };
+        }
+
+        // ---- regular savings plans (RSP) ----------------------------------------------------------------------
+
+        /// <summary>The RSP window the store sets: "hh:mm:ss-hh:mm:ss" when plans can't be made, "" for none.</summary>
+        static string DownTime(Call call) => (string)call.Bank.Data["rspSettings"]?["DownTime"] ?? "";
+
+        static bool InDownTime(Call call)
+        {
+            var parts = DownTime(call).Split('-');
+            if (parts.Length != 2)
+                return false;
+            var now = DateTime.Now.TimeOfDay;
+            var start = TimeSpan.Parse(parts[0], CultureInfo.InvariantCulture);
+            var end = TimeSpan.Parse(parts[1], CultureInfo.InvariantCulture);
+            return start <= end ? now >= start && now <= end : now >= start || now <= end;
+        }
+
+        static readonly string[] WeekDays = { "Monday", "Tuesday", "Wednesday", "Thursday", "Friday" };
+
+        /// <summary>The RSP master data: days of the month (m), days of the week (w), credit card payment (c), downtime (d).</summary>
+        [Route("/MF.Service/service/RSPMutualFund/GetMasterData")]
+        static object RspMasterData(Call call)
+        {
+            _ = call.Customer;
+            var month = new JArray(Enumerable.Range(1, 28).Select(d => new JObject { ["ListOfValueID"] = d.ToString(), ["Order"] = d, ["ValueNameEN"] = d.ToString(), ["ValueNameTH"] = d.ToString() }));
+            var week = new JArray(WeekDays.Select((d, i) => new JObject { ["ListOfValueID"] = (i + 1).ToString(), ["Order"] = i + 1, ["ValueNameEN"] = d, ["ValueNameTH"] = d }));
+            string allowCard = (string)call.Bank.Data["rspSettings"]?["AllowCreditCard"] ?? "N";
+            return new JObject
+            {
+                ["Result"] = new JArray
+                {
+                    new JObject { ["ResultID"] = "m", ["ResultValue"] = new JObject { ["ListOfValues"] = month }.ToString() },
+                    new JObject { ["ResultID"] = "w", ["ResultValue"] = new JObject { ["ListOfValues"] = week }.ToString() },
+                    new JObject { ["ResultID"] = "c", ["ResultValue"] = new JObject { ["ConfigName"] = "RSP_ALLOW_CREDITCARD", ["ConfigValue"] = allowCard }.ToString() },
+                    new JObject { ["ResultID"] = "d", ["ResultValue"] = new JObject { ["ConfigName"] = "RSP_DOWNTIME", ["ConfigValue"] = DownTime(call) }.ToString() },
+                },
+            };
+        }
+
+        [Route("/MF.Service/service/RSPMutualFund/CheckRSPDownTime")]
+        static object RspDownTime(Call call)
+        {
+            _ = call.Customer;
+            if (InDownTime(call))
+                throw new BankError("M0120", "Regular savings plans can't be set between " + DownTime(call).Replace("-", " and "));
+            return new JObject { ["Result"] = true };
+        }
+
+        [Route("/MF.Service/service/RSPMutualFund/GetRSPDownTime")]
+        static object RspDownTimeConfig(Call call) { _ = call.Customer; return new JObject { ["ConfigName"] = "RSP_DOWNTIME", ["ConfigValue"] = DownTime(call) }; }
+    }
+}
