@@ -328,6 +328,69 @@ namespace BrasaRex.Gateway
             };
         }
 
+        internal static DateTime? ParseDate(string text)
+        {
+            foreach (var culture in new[] { CultureInfo.GetCultureInfo("en-US"), CultureInfo.InvariantCulture, CultureInfo.GetCultureInfo("th-TH") })
+                if (DateTime.TryParse(text, culture, DateTimeStyles.None, out var date))
+                    return date;
+            return null;
+        }
+
+        /// <summary>
+        /// The statement of one fund in a unit holder account over the dates: its confirmed orders (subscriptions,
+        /// redemptions, switches out and in) with the units after each, and the holding now.
+        /// </summary>
+        [Route("MutualFundService.aspx", "listfundstatementbyaccountno")]
+        static object FundStatement(Call call)
+        {
+            var unitHolder = OwnUnitHolder(call, call["mfaccno"]);
+            var fund = Fund(call, call["fundcode"]);
+            string code = (string)fund["FundCode"], account = (string)unitHolder["AccountNo"];
+            var from = ParseDate(call["startdate"])?.Date ?? DateTime.MinValue;
+            var to = (ParseDate(call["enddate"])?.Date ?? DateTime.MaxValue.Date).AddDays(1).AddTicks(-1);
+            var lines = new JArray();
+            decimal units = 0, total = 0;
+            foreach (var o in call.Bank.List("fundOrders").OfType<JObject>().Where(o => (string)o["MFAccountNo"] == account && (string)o["Status"] == "Confirmed"))
+            {
+                string type = (string)o["Type"];
+                bool outOf = (string)o["FundCode"] == code, into = (string)o["ToFundCode"] == code;
+                if (!outOf && !into)
+                    continue;
+                decimal change = type == "Buy" ? (decimal)o["Units"] : outOf ? -(decimal)o["Units"] : Math.Round((decimal)o["Amount"] / (decimal)o["ToNAV"], 4);
+                units += change;
+                var date = DateTime.Parse((string)o["ConfirmDate"], CultureInfo.InvariantCulture);
+                if (date < from || date > to)
+                    continue;
+                total += (decimal)o["Amount"];
+                lines.Add(new JObject
+                {
+                    ["MfAccountNo"] = account,
+                    ["FundCode"] = code,
+                    ["FundGroupCode"] = fund["FundGroupCode"],
+                    ["FundNameEN"] = fund["FundNameEN"],
+                    ["FundNameTH"] = fund["FundNameTH"],
+                    ["MNE"] = type == "Buy" ? "SUB" : type == "Sell" ? "RED" : outOf ? "SWO" : "SWI",
+                    ["MNECode"] = type == "Buy" ? "Subscription" : type == "Sell" ? "Redemption" : outOf ? "Switch out" : "Switch in",
+                    ["StatusFlag"] = "A",
+                    ["Amount"] = ((decimal)o["Amount"]).ToString(CultureInfo.InvariantCulture),
+                    ["UnitPrice"] = ((decimal)(into && !outOf ? o["ToNAV"] : o["NAV"])).ToString(CultureInfo.InvariantCulture),
+                    ["UnitIncDec"] = change.ToString(CultureInfo.InvariantCulture),
+                    ["UnitBal"] = units.ToString(CultureInfo.InvariantCulture),
+                    ["StatementDate"] = o["ConfirmDate"],
+                });
+            }
+            var holding = Holdings(call, account).FirstOrDefault(h => (string)h["FundCode"] == code);
+            return new JObject
+            {
+                ["FundStatement"] = lines,
+                ["TotalRecord"] = lines.Count,
+                ["TotalAmount"] = total.ToString(CultureInfo.InvariantCulture),
+                ["TotalUnitPrice"] = ((decimal)fund["NAV"]).ToString(CultureInfo.InvariantCulture),
+                ["TotalUnitBal"] = ((decimal?)holding?["Units"] ?? 0m).ToString(CultureInfo.InvariantCulture),
+                ["TotalStatementDate"] = fund["NAVDate"],
+            };
+        }
+
         // ---- orders: buy, sell, switch ------------------------------------------------------------------------
 
         /// <summary>
@@ -383,6 +446,7 @@ namespace BrasaRex.Gateway
             order["Amount"] = baht;
             order["Units"] = units;
             order["NAV"] = fund["NAV"];
+            order["ToNAV"] = toFund?["NAV"];
             call.Bank.List("fundOrders").Add(order);
             call.Bank.Save();
             return OrderEntity(call, order);

@@ -537,7 +537,9 @@ namespace BrasaRex.Launcher
         {
             string w = Clean(what);
             var list = targets.ToList();
-            var exact = list.FirstOrDefault(t => t.Keys.Any(k => string.Equals(Clean(k), w, StringComparison.OrdinalIgnoreCase)));
+            // A view whose whole text is the word wins over a list row that merely holds a label of that text.
+            var exact = list.FirstOrDefault(t => string.Equals(Clean(t.Text), w, StringComparison.OrdinalIgnoreCase))
+                ?? list.FirstOrDefault(t => t.Keys.Any(k => string.Equals(Clean(k), w, StringComparison.OrdinalIgnoreCase)));
             if (exact != null)
                 return exact;
             var near = list.Where(t => t.Keys.Any(k => !string.IsNullOrEmpty(k) && Clean(k).IndexOf(w, StringComparison.OrdinalIgnoreCase) >= 0)).ToList();

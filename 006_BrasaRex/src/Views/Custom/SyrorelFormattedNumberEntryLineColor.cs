@@ -240,6 +240,8 @@ namespace BrasaRex.Views.Custom
 
             // Forwards the entry's Value changes into this control's Text and Value.
             txtBoxData.PropertyChanged += FormattedEntry_PropertyChanged;
+            // What the user types becomes this control's Text and raises its TextChanged.
+            txtBoxData.TextChanged += (s, e) => { Text = e.NewTextValue; TextChanged?.Invoke(this, e); };
             lblData.SetDynamicResource(Label.StyleProperty, "Style-Label-MainBody");
             lblData.TextColor = BlackColor;
             // Style is set before TextColor so the explicit black overrides any colour from the

@@ -206,7 +206,6 @@ namespace BrasaRex.Views.MutualFund
                     // isShowNull is not changed in this handler. It is raised so the empty-state
                     // view is re-read before the reload.
                     OnPropertyChanged("isShowNull");
-                    await BindData();
                 });
                 InitialMessaging = true;
             }
