@@ -570,8 +570,10 @@ namespace BrasaRex.Launcher
             if (nth.Success && !list.Any(t => t.Keys.Any(k => string.Equals(Clean(k), w, StringComparison.OrdinalIgnoreCase))))
                 return list.Where(t => t.Keys.Any(k => string.Equals(Clean(k), nth.Groups [1].Value, StringComparison.OrdinalIgnoreCase)))
                     .ElementAtOrDefault(int.Parse(nth.Groups [2].Value) - 1) ?? throw new NotOnScreenException("No " + kind + " '" + what + "' on top of the screen.");
-            // Of two views with the same text, the later one is drawn over the earlier (a page's panels overlap).
-            var exact = list.LastOrDefault(t => t.Keys.Any(k => string.Equals(Clean(k), w, StringComparison.OrdinalIgnoreCase)));
+            // A view whose whole text is the word wins over a list row that merely holds a label of that text; of two
+            // views with the same text, the later one is drawn over the earlier (a page's panels overlap).
+            var exact = list.LastOrDefault(t => string.Equals(Clean(t.Text), w, StringComparison.OrdinalIgnoreCase))
+                ?? list.LastOrDefault(t => t.Keys.Any(k => string.Equals(Clean(k), w, StringComparison.OrdinalIgnoreCase)));
             if (exact != null)
                 return exact;
             var near = list.Where(t => t.Keys.Any(k => !string.IsNullOrEmpty(k) && Clean(k).IndexOf(w, StringComparison.OrdinalIgnoreCase) >= 0)).ToList();
