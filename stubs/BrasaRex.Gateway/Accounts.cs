@@ -51,6 +51,22 @@ namespace BrasaRex.Gateway
             entity["CurrencyCode"] = account["Currency"] ?? "THB";
             entity["AccStatus"] = "Active";
             entity["BankCode"] = call.Bank.Data["settings"]?["BankCode"];
+            if (account["SubAccounts"] is JArray subAccounts)
+            {
+                entity.Remove("SubAccounts");
+                entity["SecuritiesList"] = new JObject
+                {
+                    ["Securities"] = new JArray(subAccounts.OfType<JObject>().Select(sub => new JObject
+                    {
+                        ["SubAccNo"] = sub["SubAccNo"],
+                        ["CreditLine"] = sub["CreditLine"],
+                        ["PowerPurchasing"] = (decimal)sub["CreditLine"] + (decimal)sub["CashBalance"],
+                        ["MarketValue"] = Holdings(sub).Sum(h => h.value),
+                        ["Realized"] = sub["Realized"],
+                        ["IsViewPort"] = true
+                    }))
+                };
+            }
             return entity;
         }
 
@@ -128,6 +144,38 @@ namespace BrasaRex.Gateway
                 }),
                 TotalCount = lines.Count,
                 CheckFinalData = page * size >= lines.Count
+            };
+        }
+
+        /// <summary>A securities sub-account's holdings with their market value and unrealized profit.</summary>
+        static System.Collections.Generic.IEnumerable<(JObject holding, decimal value, decimal unrealized)> Holdings(JObject sub) =>
+            (sub["Holdings"] as JArray ?? new JArray()).OfType<JObject>().Select(h =>
+                (h, (decimal)h["Volume"] * (decimal)h["MarketPrice"], (decimal)h["Volume"] * ((decimal)h["MarketPrice"] - (decimal)h["AvgPrice"])));
+
+        // A securities sub-account's portfolio: each symbol with its unrealized profit and share of the value.
+        [Route("MobileService.aspx", "listportfolio")]
+        static object Portfolio(Call call)
+        {
+            var account = OwnAccount(call, call["accno"]);
+            var sub = (account["SubAccounts"] as JArray)?.OfType<JObject>().FirstOrDefault(s => (string)s["SubAccNo"] == call["subaccno"])
+                ?? throw new BankError("M0031", "The sub-account is not in this securities account.");
+            var holdings = Holdings(sub).ToList();
+            decimal total = holdings.Sum(h => h.value);
+            return new
+            {
+                SubAccNo = (string)sub["SubAccNo"],
+                SubAccName = (string)sub["Name"],
+                LineAvailable = (decimal)sub["CreditLine"],
+                CashBalance = (decimal)sub["CashBalance"],
+                SecuritiesPort = holdings.Select(h => new
+                {
+                    Symbol = (string)h.holding["Symbol"],
+                    AvailVol = (decimal)h.holding["Volume"],
+                    AvgPrice = (decimal)h.holding["AvgPrice"],
+                    MarketPrice = (decimal)h.holding["MarketPrice"],
+                    Unrealized = h.unrealized,
+                    GraphPercentage = total == 0 ? 0 : Math.Round(h.value * 100 / total, 2)
+                })
             };
         }
 

@@ -168,9 +168,9 @@ namespace BrasaRex.Gateway
 
         // ---- accounts -----------------------------------------------------------------------------------------
 
-        /// <summary>The customer's accounts of one type (the app's AccountType number), or all ("all").</summary>
-        [Route("MobileService.aspx", "listmyaccount")]
-        static object ListMyAccount(Call call)
+        /// <summary>The customer's accounts of one type (the app's AccountType number), or all ("all"): listmyaccount
+        /// with an acctype (ManageAccounts.ListMyAccount hands it here).</summary>
+        internal static object ListMyAccount(Call call)
         {
             string wanted = call["acctype"];
             var list = new JArray();

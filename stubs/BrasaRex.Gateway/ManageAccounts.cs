@@ -81,6 +81,8 @@ namespace BrasaRex.Gateway
         [Route("MobileService.aspx", "listmyaccount")]
         static object ListMyAccount(Call call)
         {
+            if (call["acctype"] != null)
+                return Funds.ListMyAccount(call);
             var shown = Ordered(call).Where(a => !(bool?)a["Hidden"] ?? true).ToList();
             var list = new JArray(shown.Select(a => Entity(call, a)));
             if (list.Count > 0 && shown.Any(a => a["Order"] != null))
