@@ -76,9 +76,8 @@ namespace BrasaRex.Gateway
                 .Where(a => (string)a["Status"] != "Closed")
                 .OrderBy(a => (int?)a["Order"] ?? int.MaxValue);
 
-        // The overview's account list: every open account with its balance.
+        // The overview's account list: every open account with its balance (ListAccountByCustIDNew: Transfer.cs).
         [Route("MobileService.aspx", "listportfoliosingleaccbycustid")]
-        [Route("MobileService.aspx", "ListAccountByCustIDNew")]
         static object AccountList(Call call)
         {
             var accounts = Own(call).Select((a, i) => { var e = Entity(call, a); e["PrimaryAcc"] = i == 0; return e; }).ToList();

@@ -15,7 +15,8 @@ namespace BrasaRex.Gateway
         /// <summary>A bank of the store's "banks" list (the other banks a transfer may go to), or null.</summary>
         public static JObject BankOf(Bank bank, string bankCode) => bankCode == null ? null : bank.Find("banks", "BankCode", bankCode);
 
-        static int NextId(JArray list, string field) => list.OfType<JObject>().Select(f => (int?)f[field] ?? 0).DefaultIfEmpty(0).Max() + 1;
+        // A favourite is a customer account at the bank too: its id follows the bank's own accounts' (1 to 1000).
+        static int NextId(JArray list, string field) => list.OfType<JObject>().Select(f => (int?)f[field] ?? 0).DefaultIfEmpty(1000).Max() + 1;
 
         static string CustomerId(Call call) => (string)call.Customer["CustomerID"];
 
@@ -66,8 +67,8 @@ namespace BrasaRex.Gateway
         }
 
         // The app keeps a favourite as a customer account: updatetype 2 is a favourite's nickname and notices.
-        [Route("MobileService.aspx", "updatecustaccount")]
-        static object UpdateTransfer(Call call)
+        // (ManageAccounts.UpdateNickname hands updatetype 2 here.)
+        internal static object UpdateTransfer(Call call)
         {
             if (call["updatetype"] != "2")
                 throw new BankError("9999", "not served by the stand-in: updatecustaccount updatetype " + call["updatetype"]);
@@ -81,8 +82,8 @@ namespace BrasaRex.Gateway
             return new { Result = true, ResultID = favourite["FavoriteID"].ToString() };
         }
 
-        [Route("MobileService.aspx", "deletecustaccount")]
-        static object DeleteTransfer(Call call)
+        // (ManageAccounts.Hide hands a favourite's id here.)
+        internal static object DeleteTransfer(Call call)
         {
             var favourite = Transfer(call, call["accid"]);
             call.Bank.List("favouriteTransfers").Remove(favourite);

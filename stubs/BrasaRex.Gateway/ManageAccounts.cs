@@ -118,6 +118,8 @@ namespace BrasaRex.Gateway
         [Route("MobileService.aspx", "UpdateCustAccount")]
         static object UpdateNickname(Call call)
         {
+            if (call["updatetype"] == "2")
+                return Favourites.UpdateTransfer(call);
             var account = ByAccId(call, call["accid"]);
             string nickname = (call["nickname"] ?? "").Trim();
             if (nickname.Length > 32)
@@ -134,6 +136,8 @@ namespace BrasaRex.Gateway
         [Route("MobileService.aspx", "DeleteCustAccount")]
         static object Hide(Call call)
         {
+            if (int.TryParse(call["accid"], out int id) && id > 1000)
+                return Favourites.DeleteTransfer(call);
             var account = ByAccId(call, call["accid"]);
             account["Hidden"] = true;
             call.Bank.Save();

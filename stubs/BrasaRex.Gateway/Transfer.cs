@@ -35,7 +35,7 @@ namespace BrasaRex.Gateway
         [Route("MobileService.aspx", "ListAccountByCustIDNewV2")]
         static object ListAccounts(Call call)
         {
-            var accounts = call["isfav"] == "True" ? new List<JObject>() : Accounts.Own(call).Select(a => Accounts.Entity(call, a)).ToList();
+            var accounts = call["isfav"] == "True" ? new List<JObject>() : Accounts.Own(call).Select((a, i) => { var e = Accounts.Entity(call, a); e["PrimaryAcc"] = i == 0; return e; }).ToList();
             return new JObject { ["Account"] = new JArray(accounts), ["TotalRecord"] = accounts.Count };
         }
 
