@@ -111,6 +111,14 @@ namespace BrasaRex.Gateway
 
         string Answer(HttpListenerRequest request, HttpListenerResponse response)
         {
+            string reply = AnswerCall(request, response);
+            if (reply == "KEY_EXPIRED")
+                Print($"{Endpoint(request.Url.AbsolutePath.TrimEnd('/'))} -> KEY_EXPIRED (a key this session does not hold)");
+            return reply;
+        }
+
+        string AnswerCall(HttpListenerRequest request, HttpListenerResponse response)
+        {
             string path = request.Url.AbsolutePath.TrimEnd('/');
             string body;
             using (var reader = new StreamReader(request.InputStream, Encoding.UTF8))

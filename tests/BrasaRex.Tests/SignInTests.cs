@@ -38,6 +38,29 @@ namespace BrasaRex.Tests
             Assert.Equal("LoginCustIdPage", phone.Top.GetType().Name);
         }
 
+        // A bank that has forgotten the session's key (restarted) answers KEY_EXPIRED: the app asks for a new key
+        // and sends the sign-in again, sealed with it.
+        [Fact]
+        public void SignIn_AfterTheBankForgotTheSessionKey_RenewsTheKeyAndGoesOn()
+        {
+            phone.Start().Tap(Phone.Res("WalkthroughResources", "walkthrough_button_start"));
+            phone.Until(() => phone.Bank.Lines.Any(l => l.EndsWith("RequestKey -> key")));
+            phone.Bank.Dispose();
+            phone.Bank = Gateway.Gateway.Start(System.IO.Path.Combine(phone.Data, "bank"));
+
+            phone.Tap("LoginFrame");
+            phone.Type(Phone.Res("LoginResources", "login_entry_username_placeholder"), "1000000001");
+            phone.Type(Phone.Res("LoginResources", "login_entry_password_placeholder"), "Passw0rd1");
+            phone.Tap("btnLogin");
+            phone.Until(() => phone.Top.GetType().Name == "TermandConditionsPage");
+
+            var lines = phone.Bank.Lines;
+            int expired = lines.FindIndex(l => l.Contains("KEY_EXPIRED"));
+            int renewed = lines.FindIndex(expired + 1, l => l.EndsWith("RequestKey -> key"));
+            Assert.True(expired >= 0 && renewed > expired, string.Join("\n", lines));
+            Assert.Contains("Login.aspx AuthenUserNew -> 0000", lines.Skip(renewed));
+        }
+
         [Fact]
         public void ReturningStart_SignsInWithThePin_AfterAWrongPinIsRefused()
         {
