@@ -46,6 +46,8 @@ namespace BrasaRex.Gateway
             entity["AccNickName"] = account["Nickname"] ?? account["ProductName"];
             entity["AccName"] = $"{owner?["FirstNameEN"]} {owner?["LastNameEN"]}";
             entity["AccNameEN"] = entity["AccName"];
+            if (account["SubAccounts"] is JArray subs)
+                balance = subs.OfType<JObject>().Sum(sub => Holdings(sub).Sum(h => h.value));   // a securities account: its market value
             entity["LedgerBal"] = balance;
             entity["AvailBal"] = balance - held;
             entity["CurrencyCode"] = account["Currency"] ?? "THB";
@@ -169,11 +171,12 @@ namespace BrasaRex.Gateway
                 SecuritiesPort = holdings.Select(h => new
                 {
                     Symbol = (string)h.holding["Symbol"],
-                    AvailVol = (decimal)h.holding["Volume"],
+                    AvailVol = (int)h.holding["Volume"],
                     AvgPrice = (decimal)h.holding["AvgPrice"],
                     MarketPrice = (decimal)h.holding["MarketPrice"],
                     Unrealized = h.unrealized,
-                    GraphPercentage = total == 0 ? 0 : Math.Round(h.value * 100 / total, 2)
+                    GraphPercentage = total == 0 ? 0 : Math.Round(h.value * 100 / total, 2),
+                    AvaiVol_X_MarketPrice = h.value
                 })
             };
         }

@@ -81,6 +81,18 @@ namespace BrasaRex.Tests
         }
 
         [Fact]
+        public void Overview_GreetsFromTheStore_ShowsItsBanners_AndOpensAllMenus()
+        {
+            phone.SignIn();
+            var greetings = phone.Bank.Bank.List("greetings").Select(g => (string)g["EN"]);
+            Assert.Contains(greetings, g => phone.OnScreen(g));
+            Assert.True(phone.OnScreen("Apply") && phone.OnScreen("Invest"), phone.Host.Screen.Render());   // the overview's banners' buttons
+
+            phone.Tap("grid_menu_all");
+            phone.Until(() => phone.Top.GetType().Name == "AllMenuPage");
+        }
+
+        [Fact]
         public void MyAccounts_ListsEveryAccount_AndAnAccountsDetailShowsItsStatementFromTheStore()
         {
             phone.SignIn();
@@ -92,6 +104,14 @@ namespace BrasaRex.Tests
             phone.CloseCoachmarks();
             phone.Until(() => phone.OnScreen("Cheque deposit"));
             Assert.True(phone.OnScreen("+120,000.00"), phone.Host.Screen.Render());
+
+            // A securities account: its market value, and a sub-account's portfolio with each symbol's unrealized profit.
+            phone.Tap("tabbar_my_accounts");
+            phone.Tap("Securities trading 42,225.00 THB 8011000014");
+            phone.CloseCoachmarks();
+            phone.Tap("Securities trading quavaria_credit_line 500,000.00 quavaria_market_value 42,225.00 quavaria_power_purchasing 520,000.00 quavaria_realized_pl +3500.00");
+            phone.Until(() => phone.Top.GetType().Name == "SecuritiesGraphPage" && phone.OnScreen("BRMX"));
+            Assert.True(phone.OnScreen("quavaria_pu_pl +2600.00") && phone.OnScreen("quavaria_pu_pl -1375.00"), phone.Host.Screen.Render());
         }
 
         [Fact]
