@@ -222,7 +222,8 @@ namespace BrasaRex.Launcher
 
         void Walk(Element e, string indent, bool inTappable)
         {
-            if (e is VisualElement ve && !ve.IsVisible)
+            // A view moved a screen's width aside (a panel that slides in) is off the screen.
+            if (e is VisualElement ve && (!ve.IsVisible || Device.Info != null && Math.Abs(ve.TranslationX) >= Device.Info.ScaledScreenSize.Width))
                 return;
             Scan(e);
             string name = Name(e);
@@ -352,6 +353,8 @@ namespace BrasaRex.Launcher
         {
             var texts = CellTexts(cell).ToArray();
             AddTap(indent, "row", Clean(string.Join(" ", texts)), null, lv.IsEnabled && cell.IsEnabled, tapped, texts);
+            foreach (var item in cell.ContextActions)   // a row's swipe or long-press actions, one tap each
+                AddTap(indent + "  ", "action", item.Text + " " + Clean(string.Join(" ", texts)), null, lv.IsEnabled && item.IsEnabled, () => ((IMenuItemController)item).Activate());
             if (cell is ViewCell vc && vc.View != null)
             {
                 Scan(vc.View);
@@ -562,7 +565,15 @@ namespace BrasaRex.Launcher
         {
             string w = Clean(what);
             var list = targets.ToList();
-            var exact = list.FirstOrDefault(t => t.Keys.Any(k => string.Equals(Clean(k), w, StringComparison.OrdinalIgnoreCase)));
+            // "<text> #<n>": the n-th of the views that read so, in the screen's order (rows' look-alike areas).
+            var nth = Regex.Match(w, @"^(.*\S)\s+#(\d+)$");
+            if (nth.Success && !list.Any(t => t.Keys.Any(k => string.Equals(Clean(k), w, StringComparison.OrdinalIgnoreCase))))
+                return list.Where(t => t.Keys.Any(k => string.Equals(Clean(k), nth.Groups [1].Value, StringComparison.OrdinalIgnoreCase)))
+                    .ElementAtOrDefault(int.Parse(nth.Groups [2].Value) - 1) ?? throw new NotOnScreenException("No " + kind + " '" + what + "' on top of the screen.");
+            // A view whose whole text is the word wins over a list row that merely holds a label of that text; of two
+            // views with the same text, the later one is drawn over the earlier (a page's panels overlap).
+            var exact = list.LastOrDefault(t => string.Equals(Clean(t.Text), w, StringComparison.OrdinalIgnoreCase))
+                ?? list.LastOrDefault(t => t.Keys.Any(k => string.Equals(Clean(k), w, StringComparison.OrdinalIgnoreCase)));
             if (exact != null)
                 return exact;
             var near = list.Where(t => t.Keys.Any(k => !string.IsNullOrEmpty(k) && Clean(k).IndexOf(w, StringComparison.OrdinalIgnoreCase) >= 0)).ToList();
@@ -607,6 +618,18 @@ namespace BrasaRex.Launcher
             Render();
             var top = Top();
             top.TypeInto [Find(top.Inputs, what, "entry")] (value);
+        }
+
+        /// <summary>A swipe that scrolls the page's (or the named) scroll view to its end.</summary>
+        internal void Scroll(string what)
+        {
+            Render();
+            var app = Xamarin.Forms.Application.Current;
+            Page page = Popups().LastOrDefault() ?? (Page)ShownChain(app).Last();
+            IEnumerable<Element> all(Element e) => new [] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(all));
+            var view = all(page).OfType<ScrollView>().FirstOrDefault(v => v.IsVisible && (what == null || Parts(Name(v)).Contains(what)))
+                ?? throw new NotOnScreenException("No scroll view" + (what == null ? "" : " '" + what + "'") + " on top of the screen.");
+            ((IScrollViewController)view).SetScrolledPosition(view.ScrollX, Math.Max(0, view.ContentSize.Height - view.Height));
         }
 
         internal void Pick(string what, string item)
