@@ -114,7 +114,7 @@ namespace BrasaRex.Tests
         }
 
         [Fact]
-        public void IdCardOcr_Steps_StopsAtTheOcrSdksJavaCall_AndBackLeavesThePage()
+        public void IdCardOcr_Steps_StopsAtTheOcrSdksJavaCall_AndThePagesCancelStillAsks()
         {
             AtOpenAccountPage(() => new JHWStepsPage());
             phone.Tap("NextButton");
