@@ -165,13 +165,13 @@ namespace BrasaRex.Launcher
             AppDomain.CurrentDomain.FirstChanceException += (s, e) => current?.JavaCalled(e.Exception);
         }
 
-        /// <summary>A binding part reached its Java SDK through JNI (the Java.Interop and JNIEnv plumbing of Mono.Android),
+        /// <summary>A binding part reached its Java SDK through JNI (the Java.Interop and Android.Runtime plumbing of Mono.Android),
         /// which this host has not: the host tells the user, naming the binding member that called, whether the app's
         /// code catches the exception or not (each such stop once a run).</summary>
         void JavaCalled(Exception e)
         {
             var thrower = e.TargetSite?.DeclaringType;
-            if (!(e is JavaNotPresentException) || thrower == null || !(thrower.FullName.StartsWith("Java.Interop.") || thrower == typeof(JNIEnv))
+            if (!(e is JavaNotPresentException) || thrower == null || !(thrower.Namespace == "Java.Interop" || thrower.Namespace == "Android.Runtime")
                 || !seen.TryAdd(e, null))
                 return;
             var host = typeof(JNIEnv).Assembly;
