@@ -103,6 +103,8 @@ namespace BrasaRex.Gateway
             string ref1 = call["ref1"], ref2 = call["ref2"];
             if (string.IsNullOrWhiteSpace(ref1))
                 throw new BankError("M0302", "The " + ((string)biller["Ref1Eng"] ?? "reference 1") + " is missing.");
+            if ((bool?)biller["Ref1UseMobileFormat"] == true && !System.Text.RegularExpressions.Regex.IsMatch(ref1 = ref1.Replace("-", ""), "^0[0-9]{9}$"))
+                throw new BankError("M0302", "The " + (string)biller["Ref1Eng"] + " " + ref1 + " is not a mobile number.");
             if (biller["Ref2Eng"] != null && !string.IsNullOrEmpty((string)biller["Ref2Eng"]) && string.IsNullOrWhiteSpace(ref2))
                 throw new BankError("M0302", "The " + (string)biller["Ref2Eng"] + " is missing.");
             if (biller["AmtMin"] != null && amount < (decimal)biller["AmtMin"] || biller["AmtMax"] != null && amount > (decimal)biller["AmtMax"])

@@ -136,13 +136,13 @@ namespace BrasaRex.Views.Transfer
         public string[] AvailableAmounts
         {
             get { return _availableAmounts; }
-            set { _availableAmounts = value; }
+            set { _availableAmounts = value; UpdateAmountSelectionView(); }
         }
 
         public bool ShowEnterAmountButton
         {
             get { return _showEnterAmountButton; }
-            set { _showEnterAmountButton = value; }
+            set { _showEnterAmountButton = value; UpdateAmountSelectionView(); }
         }
 
         /// <summary>
