@@ -233,8 +233,15 @@ namespace BrasaRex.Gateway
         {
             var customer = call.Customer;
             var request = (JObject)call.Body["checkPinRequest"];
-            if ((string)request?["OtpPassword"] != (string)customer["PIN"])
-                throw new BankError("M0043", "The PIN is not correct.");
+            try
+            {
+                Login.CheckPin(call, customer, (string)request?["otpPass"]);
+            }
+            catch (BankError e) when (e.Code == "M0002")
+            {
+                // the code the SWIFT PIN page answers by clearing the PIN and showing the message
+                throw new BankError("M0043", e.Message);
+            }
             if (call.Session.Pending.TryGetValue("swift", out var pending))
                 ((JObject)pending)["PinChecked"] = true;
             return new { Result = true };
