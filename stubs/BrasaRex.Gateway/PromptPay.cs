@@ -42,7 +42,7 @@ namespace BrasaRex.Gateway
 
         /// <summary>The customer's savings and current accounts (those an id or a transfer can go to).</summary>
         public static IEnumerable<JObject> DepositAccounts(Bank bank, string customerId) =>
-            bank.AccountsOf(customerId).Where(a => (string)a["AccountType"] != "Fixed" && (string)a["Status"] == "Active");
+            bank.AccountsOf(customerId).Where(a => ((string)a["AccountType"] == "Saving" || (string)a["AccountType"] == "Current") && (string)a["Status"] == "Active");
 
         // Which ids the customer may register: "1" mobile and citizen id, "2" citizen id (the mobile is taken), "3"
         // mobile (the citizen id is taken), "4" neither is free (the page asks for another mobile).
