@@ -250,5 +250,166 @@ namespace BrasaRex.Gateway
             var merchant = call.Bank.List("partnerMerchants").OfType<JObject>().FirstOrDefault(m => (string)m["BillerCode"] == call["billerId"] || (string)m["MerchantID"] == call["billerId"]);
             return new JObject { ["ShopImageUrl"] = merchant?["ShopImageUrl"], ["ImageUrl"] = merchant?["ShopImageUrl"] };
         }
+
+        // ---- DirectPay: the account a partner may debit, bound with an SMS OTP ----
+
+        static bool Bound(Call call, string customerId, string merchantId, string accountNo) =>
+            call.Bank.List("partnerBindings").OfType<JObject>().Any(b => (string)b["CustomerID"] == customerId
+                && (string)b["Partner"] == "DirectPay" && (string)b["MerchantID"] == merchantId && (accountNo == null || (string)b["AccountNo"] == accountNo));
+
+        // The partner's registration request (signed in): the merchant, and whether the customer accepted the
+        // DirectPay terms.
+        [Route(Map + "CheckCustomerDRPExists")]
+        static object CheckCustomerDirectPay(Call call)
+        {
+            var customer = call.Customer;
+            var (_, merchant) = Order(call, call["tokenId"], "DirectPay");
+            var entity = new JObject
+            {
+                ["MobileNo"] = customer["MobileNo"],
+                ["IsAcceptTC"] = Accepted(call, (string)customer["CustomerID"], "DirectPay")
+            };
+            MerchantFields(entity, merchant);
+            return entity;
+        }
+
+        [Route(Map + "GetTermsAndConditionsDirectPay")]
+        static object DirectPayTerms(Call call) => Terms(call, "DirectPay");
+
+        [Route(Map + "AcceptTermDirectPay")]
+        static object DirectPayAcceptTerms(Call call)
+        {
+            var customer = call.Customer;
+            Order(call, call["tokenId"], "DirectPay");
+            if (string.IsNullOrEmpty(call["termsVersion"]))
+                throw new BankError("M0010", "Please read the terms and conditions.");
+            Accept(call, (string)customer["CustomerID"], "DirectPay", call["termsVersion"]);
+            return new { Result = true };
+        }
+
+        // The customer's savings and current accounts, each marked when it is already bound to this partner.
+        [Route("MAPMobileService.aspx", "listaccountregisterdirectpay")]
+        static object DirectPayAccounts(Call call)
+        {
+            var customer = call.Customer;
+            var (order, _) = Order(call, call["tokenid"], "DirectPay");
+            var accounts = Accounts.Own(call).Where(a => (string)a["AccountType"] is "Saving" or "Current").Select(a =>
+            {
+                var e = Accounts.Entity(call, a);
+                e["IsRegistered"] = Bound(call, (string)customer["CustomerID"], (string)order["MerchantID"], (string)a["AccountNo"]);
+                return e;
+            }).ToList();
+            return new JObject { ["Account"] = new JArray(accounts), ["TotalRecord"] = accounts.Count };
+        }
+
+        // An OTP for the signed-in customer (the DirectPay registration asks for one); its reference comes back.
+        [Route("MAPMobileService.aspx", "getotprefbyusername")]
+        static object OtpByUser(Call call) =>
+            new { Result = true, ResultValue = call.SendOtp((string)call.Customer["MobileNo"]) };
+
+        [Route("MAPMobileService.aspx", "checkotpbyusername")]
+        static object CheckOtpByUser(Call call)
+        {
+            _ = call.Customer;
+            if (!call.CheckOtp(call["refno"], call["otppassword"]))
+                throw new BankError("M0004", "The OTP is incorrect.");
+            return new { Result = true };
+        }
+
+        // The registration: the OTP checked, the account bound to the partner's merchant, the request done.
+        [Route("MAPMobileService.aspx", "RegisterDirectPay")]
+        static object RegisterDirectPay(Call call)
+        {
+            var customer = call.Customer;
+            var (order, merchant) = Order(call, call["tokenid"], "DirectPay");
+            var account = PayingAccount(call, call["AccountNo"]);
+            if (!call.CheckOtp(null, call["otpPassword"]))
+                throw new BankError("M0004", "The OTP is incorrect.");
+            if (Bound(call, (string)customer["CustomerID"], (string)order["MerchantID"], (string)account["AccountNo"]))
+                throw new BankError("M0106", $"Account {account["AccountNo"]} is already registered with {merchant?["NameEN"]}.");
+            call.Bank.List("partnerBindings").Add(new JObject
+            {
+                ["CustomerID"] = customer["CustomerID"],
+                ["Partner"] = "DirectPay",
+                ["MerchantID"] = order["MerchantID"],
+                ["AccountNo"] = account["AccountNo"],
+                ["TokenId"] = order["TokenId"],
+                ["Date"] = DateTime.Now.ToString("s")
+            });
+            order["Status"] = "Registered";
+            order["CustomerID"] = customer["CustomerID"];
+            order["AccountNo"] = account["AccountNo"];
+            call.Bank.Save();
+            return new { Result = true };
+        }
+
+        // ---- e-payment consent (Authorize.Service): a partner's request that the customer authorizes with the PIN ----
+
+        const string EPay = "/Authorize.Service/api/";
+
+        // The partner's request of that reference and type (from the deep link, a push or a QR), kept for the
+        // session's next steps.
+        [Route(EPay + "preepayautherize")]
+        static object EPayPrepare(Call call)
+        {
+            _ = call.Customer;
+            var request = call.Body?["RequestEPayment"] as JObject;
+            var stored = call.Bank.Find("ePaymentRequests", "RefKey", (string)request?["RefKey"]);
+            if (stored == null || (int?)stored["RefType"] != (int?)request?["RefType"])
+                throw new BankError("M0701", "This e-payment request was not found. Please start again from the partner's website.");
+            if ((string)stored["Status"] != "Pending")
+                throw new BankError("M0702", "This e-payment request has already been " + ((string)stored["Status"]).ToLowerInvariant() + ".");
+            call.Session.Pending["epay"] = (string)stored["RefKey"];
+            return new { Result = true, ResultValue = (string)stored["RefKey"] };
+        }
+
+        static JObject PendingEPay(Call call)
+        {
+            if (!call.Session.Pending.TryGetValue("epay", out var refKey))
+                throw new BankError("M0013", "Please start the e-payment request again.");
+            return call.Bank.Find("ePaymentRequests", "RefKey", (string)refKey);
+        }
+
+        // The customer's answer to the terms: agreeing asks for the PIN (Result false); disagreeing or closing
+        // ends the request.
+        [Route(EPay + "confirmepayautherize")]
+        static object EPayConfirm(Call call)
+        {
+            _ = call.Customer;
+            var request = PendingEPay(call);
+            string action = call["ActionType"];
+            if (action == "agree")
+                return new { Result = false };
+            request["Status"] = action == "disagree" ? "Declined" : "Cancelled";
+            request["Date"] = DateTime.Now.ToString("s");
+            call.Bank.Save();
+            call.Session.Pending.Remove("epay");
+            return new { Result = true };
+        }
+
+        // The PIN authorizes the request: the consent is kept for the customer.
+        [Route(EPay + "submitepayautherize")]
+        static object EPaySubmit(Call call)
+        {
+            var customer = call.Customer;
+            var request = PendingEPay(call);
+            if (call["ActionType"] != "agree")
+                throw new BankError("M0703", "The e-payment request was not agreed to.");
+            Login.CheckPin(call, customer, call["OTPPassword"]);
+            request["Status"] = "Authorized";
+            request["CustomerID"] = customer["CustomerID"];
+            request["Date"] = DateTime.Now.ToString("s");
+            call.Bank.List("ePaymentConsents").Add(new JObject
+            {
+                ["CustomerID"] = customer["CustomerID"],
+                ["RefKey"] = request["RefKey"],
+                ["RefType"] = request["RefType"],
+                ["MerchantID"] = request["MerchantID"],
+                ["Date"] = request["Date"]
+            });
+            call.Bank.Save();
+            call.Session.Pending.Remove("epay");
+            return new { Result = true };
+        }
     }
 }
