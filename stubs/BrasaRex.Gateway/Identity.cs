@@ -198,5 +198,146 @@ namespace BrasaRex.Gateway
             Status(call, request, accepted ? "Sent" : "Rejected");
             return new { Result = true, ResultID = accepted ? "0010" : "0020", ResultValue = (string)partner?["CallBackUrl"] };
         }
+
+        // ---- NDID identity provider: relying parties' requests for the customer (menu 35, push types 7/37) ----
+
+        const string Ndid = "/NDID.Service/services/NDIDService/";
+
+        /// <summary>The customer's NDID identity at the bank (IAL and its level), or M0612 when not enrolled.</summary>
+        static JObject NdidIdentity(Call call)
+        {
+            var identity = call.Bank.Find("ndidIdentities", "CustomerID", (string)call.Customer["CustomerID"]);
+            return identity ?? throw new BankError("M0612", "You have not verified your identity with the bank for NDID yet. Please visit a branch.");
+        }
+
+        static System.Collections.Generic.IEnumerable<JObject> IdpRequests(Call call, string status) =>
+            call.Bank.List("idpRequests").OfType<JObject>().Where(r => (string)r["CustomerID"] == (string)call.Customer["CustomerID"]
+                && (status == null || (string)r["Status"] == status));
+
+        static JObject IdpRequest(Call call, string referenceNo)
+        {
+            var request = IdpRequests(call, null).FirstOrDefault(r => (string)r["ReferenceNo"] == referenceNo);
+            if (request == null)
+                throw new BankError("M0751", "This identity request was not found.");
+            if ((string)request["Status"] != "pending")
+                throw new BankError("M0752", "This identity request has already been " + ((string)request["Status"] == "completed" ? "approved." : "refused or has expired."));
+            return request;
+        }
+
+        // The customer's NDID level (ResultValue 1-4 for the menu's wording).
+        [Route(Ndid + "CheckIALLevel")]
+        static object IalLevel(Call call) => new { Result = true, ResultValue = (string)NdidIdentity(call)["Level"] };
+
+        [Route(Ndid + "RequestStatusCount")]
+        static object IdpCount(Call call) => new { Result = true, ResultValue = IdpRequests(call, "pending").Count().ToString() };
+
+        // The pending list may be opened when the customer's IAL is at least 2.3 (else the uplift page).
+        [Route(Ndid + "CheckApproveIDPMenu")]
+        static object IdpMenu(Call call) => new { Result = (double)NdidIdentity(call)["IAL"] >= 2.3 };
+
+        [Route(Ndid + "RequestStatusListV5")]
+        static object IdpList(Call call)
+        {
+            var customer = call.Customer;
+            double ial = (double)NdidIdentity(call)["IAL"];
+            var list = IdpRequests(call, call["status"]).OrderByDescending(r => (string)r["RequestedAt"]).Select(r => new JObject
+            {
+                ["BankCode"] = r["RPCode"],
+                ["BankName"] = r["RPName"],
+                ["request_identifier"] = customer["CitizenID"],
+                ["customer_ial"] = ial,
+                ["request_name"] = $"{customer["TitleEN"]} {customer["FirstNameEN"]} {customer["LastNameEN"]}",
+                ["request_message"] = r["Message"],
+                ["request_ial"] = r["IAL"],
+                ["request_aAl"] = r["AAL"],
+                ["reference_number"] = r["ReferenceNo"],
+                ["Objective"] = r["Objective"],
+                ["RequestDate"] = r["RequestedAt"],
+                ["ServiceMessageList"] = r["Services"]?.DeepClone() ?? new JArray(),
+                ["DataCustInfo"] = new JObject
+                {
+                    ["TitleEN"] = customer["TitleEN"], ["FirstNameEN"] = customer["FirstNameEN"], ["LastNameEN"] = customer["LastNameEN"],
+                    ["TitleTH"] = customer["TitleTH"], ["FirstNameTH"] = customer["FirstNameTH"], ["LastNameTH"] = customer["LastNameTH"],
+                    ["CitizenID"] = customer["CitizenID"], ["DOB"] = customer["DOB"], ["MobileNo"] = customer["MobileNo"],
+                    ["Nationality"] = customer["Nationality"] ?? "THAI", ["IDCardAddressFull"] = customer["Address"], ["ContactAddressFull"] = customer["Address"]
+                }
+            });
+            return new JObject { ["Result"] = new JArray(list) };
+        }
+
+        /// <summary>Whether the customer may answer the request: Result false with ResultValue 1 when the request
+        /// asks for a higher IAL than the customer has (the uplift suggestion).</summary>
+        static object IdpCheck(Call call, string referenceNo)
+        {
+            double ial = (double)NdidIdentity(call)["IAL"];
+            var request = IdpRequest(call, referenceNo);
+            return (double)request["IAL"] > ial ? new { Result = false, ResultValue = "1" } : (object)new { Result = false, ResultValue = "0" };
+        }
+
+        [Route(Ndid + "SelectApproveIDP")]
+        static object IdpSelect(Call call) => IdpCheck(call, call["idpRefNo"]);
+
+        [Route(Ndid + "CheckAcceptTermPushNotiV5")]
+        static object IdpFromPush(Call call) => IdpCheck(call, call["idpRefNo"]);
+
+        // The privacy notice and the consent the IdP flow shows first: none outstanding for the customer.
+        [Route(Ndid + "GetPrivacyNoticePDPA")]
+        static object IdpPrivacyNotice(Call call) { _ = call.Customer; return new { ShowStatus = false }; }
+
+        [Route(Ndid + "GetConsentPDPA")]
+        static object IdpConsent(Call call) { _ = call.Customer; return new { ConsentResult = false }; }
+
+        // The customer's answer (accept or denied) to the request, kept until it is confirmed with the PIN.
+        [Route(Ndid + "AcceptConsentIDPV5")]
+        static object IdpAnswer(Call call)
+        {
+            var request = IdpRequest(call, call["termsVersion"]);
+            if (call["status"] is not ("accept" or "denied"))
+                throw new BankError("M0753", "Please accept or refuse the request.");
+            request["Answer"] = call["status"];
+            call.Bank.Save();
+            return new { Result = true };
+        }
+
+        // The answer is confirmed with the customer's PIN (ConfirmFlow 1).
+        [Route(Ndid + "IDPRequestOTPV5")]
+        static object IdpConfirmStep(Call call)
+        {
+            var request = IdpRequest(call, call["idpReferenceNo"]);
+            if (request["Answer"] == null)
+                throw new BankError("M0753", "Please accept or refuse the request.");
+            return new { Result = true, ConfirmFlow = 1, ResultID = (string)request["ReferenceNo"] };
+        }
+
+        [Route(Ndid + "CheckLogin")]
+        static object IdpLoginCheck(Call call) { _ = call.Customer; return new { Result = true, ConfirmFlow = 1 }; }
+
+        [Route(Ndid + "IDPVerifyOTPV5")]
+        static object IdpPin(Call call)
+        {
+            var customer = call.Customer;
+            var request = IdpRequest(call, call["idpReferenceNo"]);
+            Login.CheckPin(call, customer, call["otpPassword"]);
+            request["PinVerified"] = true;
+            call.Bank.Save();
+            return new { Result = true };
+        }
+
+        // The answer goes to NDID: approved (completed) or refused (rejected). An approval at AAL 2.2 needs the
+        // face check (CompareImageV5, the phone's camera) besides the PIN.
+        [Route(Ndid + "UpdateStatus")]
+        static object IdpUpdate(Call call)
+        {
+            var request = IdpRequest(call, call["refNo"]);
+            string answer = call["statusPage"];
+            if (answer != (string)request["Answer"])
+                throw new BankError("M0753", "Please accept or refuse the request.");
+            if (request["PinVerified"]?.Value<bool>() != true || (answer == "accept" && (double)request["AAL"] >= 2.2 && request["FaceVerified"]?.Value<bool>() != true))
+                throw new BankError("M0755", "Please confirm your identity first.");
+            request["Status"] = answer == "accept" ? "completed" : "rejected";
+            request["AnsweredAt"] = DateTime.Now.ToString("s");
+            call.Bank.Save();
+            return new { Result = true };
+        }
     }
 }
