@@ -73,15 +73,48 @@ namespace BrasaRex.Gateway
             };
             foreach (var field in account.Properties().Where(p => !StoreFields.Contains(p.Name)))
                 entity[field.Name] = field.Value.DeepClone();
+            if (IsOwed(account))
+            {
+                // A card's or loan's Balance is what the customer owes, negative (a payment in raises it to 0);
+                // the app shows the amount owed as the balance, the card's use and the loan's principal.
+                decimal owed = -balance;
+                entity["LedgerBal"] = entity["AvailBal"] = entity["OutstandingBalance"] = owed;
+                if ((string)account["AccountType"] == "CreditCard")
+                {
+                    entity["CreditUse"] = owed;
+                    entity["AvailCreditLimit"] = (decimal?)account["CreditLimit"] - owed;
+                }
+                else
+                {
+                    entity["OutstandingPrincipal"] = owed;
+                    if (account["CreditLimit"] != null)
+                        entity["AvailCreditLimit"] = (decimal?)account["CreditLimit"] - owed;
+                }
+            }
             return entity;
         }
+
+        /// <summary>Cards and loans: their Balance is the amount owed, as a negative number.</summary>
+        internal static bool IsOwed(JObject account) =>
+            new[] { "CreditCard", "PersonalLoan", "HomeLoan", "AutoLoan", "iFinLoan", "KPCLoan", "SMELoan", "LoanOther" }.Contains((string)account["AccountType"]);
+
+        // The app's AccountType enum values (006 DTO/AccountType.cs), for the calls that name a type by number.
+        static readonly string[] TypeNames =
+        {
+            "None", "Saving", "Current", "Fixed", "CreditCard", "PersonalLoan", "HomeLoan", "MutualFund", "Securities", "AutoLoan",
+            "SmileCashLine2", "eSaving", "EWallet", "iFinLoan", "KPCLoan", "PrepaidCard", "DSaving", "DSavingDebitCard"
+        };
+
+        internal static string TypeName(string number) => int.TryParse(number, out int n) && n >= 0 && n < TypeNames.Length ? TypeNames[n] : number;
 
         // The accounts that manage-accounts lists: all the customer's open accounts that are not hidden, the
         // first in order as the main one.
         [Route("MobileService.aspx", "listmyaccount")]
         static object ListMyAccount(Call call)
         {
-            var shown = Ordered(call).Where(a => !(bool?)a["Hidden"] ?? true).ToList();
+            // ListAccountInquiryByAccType names one type by its number ("all" or none: every type).
+            string type = call["acctype"] is string t && t != "all" ? TypeName(t) : null;
+            var shown = Ordered(call).Where(a => !((bool?)a["Hidden"] ?? false) && (type == null || (string)a["AccountType"] == type)).ToList();
             var list = new JArray(shown.Select(a => Entity(call, a)));
             if (list.Count > 0 && shown.Any(a => a["Order"] != null))
                 list[0]["PrimaryAcc"] = true;
