@@ -60,6 +60,129 @@ namespace BrasaRex.Gateway
             };
         }
 
+        static JToken Rule(Call call, string name) => call.Bank.Data["cardRules"]?[name];
+
+        // A cash advance from the card into the customer's own account, kept in the session from the first step
+        // to the last: the card, the account paid into, the amount, the rate.
+        static JObject CashAdvance(Call call, bool started = true)
+        {
+            if (call.Session.Pending.TryGetValue("cashAdvance", out var pending))
+                return (JObject)pending;
+            if (started)
+                throw new BankError("M0012", "Start the cash advance again.");
+            return null;
+        }
+
+        static JObject CashEntity(Call call, JObject cash)
+        {
+            var card = CreditCard(call, (string)cash["CardNo"]);
+            var to = ManageAccounts.Own(call, (string)cash["ToAccNo"]);
+            var customer = call.Customer;
+            return new JObject
+            {
+                ["FrCardNo"] = card["AccountNo"],
+                ["FrAccNo"] = card["AccountNo"],
+                ["FrAccNameEN"] = card["CardNameEN"],
+                ["FrAccNameTH"] = card["CardNameTH"],
+                ["FrBankCode"] = "025",
+                ["FixedDepType"] = 1,
+                ["CashTotal"] = AvailableCash(card),
+                ["CardTotal"] = ((decimal?)card["CreditLimit"] ?? 0m) + (decimal)card["Balance"],
+                ["ToAccNo"] = to["AccountNo"],
+                ["ToAccNameEN"] = customer["FirstNameEN"] + " " + customer["LastNameEN"],
+                ["ToAccNameTH"] = customer["FirstNameTH"] + " " + customer["LastNameTH"],
+                ["ToBankCode"] = "025",
+                ["ToBankName"] = call.Bank.Data["cardRules"]?["BankName"],
+                ["Amount"] = cash["Amount"],
+                ["ToInterest"] = cash["Interest"],
+                ["TransactionType"] = 20,
+            };
+        }
+
+        // What the card can still give in cash: its cash limit, no more than the credit left.
+        static decimal AvailableCash(JObject card)
+        {
+            decimal owed = -(decimal)card["Balance"];
+            return Math.Max(0m, Math.Min((decimal?)card["CashLimit"] ?? 0m, ((decimal?)card["CreditLimit"] ?? 0m) - owed));
+        }
+
+        // The cash goes into the customer's first open savings or current account (the book bank on file).
+        [Route("MobileService.aspx", "checkbookbankandconsent")]
+        static object CashStart(Call call)
+        {
+            var card = CreditCard(call, call["accno"]);
+            var to = ManageAccounts.Ordered(call).FirstOrDefault(a => ((string)a["AccountType"] == "Saving" || (string)a["AccountType"] == "Current") && (string)a["Status"] == "Active")
+                ?? throw new BankError("M0013", "You have no account to receive the cash.");
+            var cash = new JObject { ["CardNo"] = card["AccountNo"], ["ToAccNo"] = to["AccountNo"], ["Interest"] = Rule(call, "CashAdvanceInterestPercent") };
+            call.Session.Pending["cashAdvance"] = cash;
+            return CashEntity(call, cash);
+        }
+
+        [Route("MobileService.aspx", "selectgetcash")]
+        static object CashAmount(Call call)
+        {
+            var cash = CashAdvance(call);
+            var card = CreditCard(call, (string)cash["CardNo"]);
+            if (!decimal.TryParse(call["amount"], System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture, out decimal amount) || amount <= 0)
+                throw new BankError("M0014", "Enter the amount of cash.");
+            decimal step = (decimal?)Rule(call, "CashAdvanceMultiple") ?? 1m;
+            if (amount % step != 0)
+                throw new BankError("M0015", $"The amount must be a multiple of {step:N0} THB.");
+            if (amount > AvailableCash(card))
+                throw new BankError("M0016", $"The amount is above the cash you can get ({AvailableCash(card):N2} THB).");
+            cash["Amount"] = amount;
+            return CashEntity(call, cash);
+        }
+
+        [Route("MobileService.aspx", "accepttermsgetcash")]
+        static object CashTerms(Call call)
+        {
+            var entity = CashEntity(call, CashAdvance(call));
+            entity["ListInterest"] = new JArray(new JArray("12 months", "12"), new JArray("24 months", "24"));
+            return entity;
+        }
+
+        [Route("MobileService.aspx", "pregetcash")]
+        static object CashPreview(Call call) => CashEntity(call, CashAdvance(call));
+
+        [Route("MobileService.aspx", "confirmgetcash")]
+        static object CashConfirm(Call call)
+        {
+            var entity = CashEntity(call, CashAdvance(call));
+            entity["OTPRef"] = call.SendOtp((string)call.Customer["MobileNo"]);
+            entity["ConfirmFlow"] = 0;
+            return entity;
+        }
+
+        // The OTP checked, the cash leaves the card (it is owed) and arrives in the account.
+        [Route("MobileService.aspx", "getcash")]
+        static object Cash(Call call)
+        {
+            var cash = CashAdvance(call);
+            if (!call.CheckOtp(null, call["otppassword"]))
+                throw new BankError("M0006", "The OTP is not correct.");
+            var card = CreditCard(call, (string)cash["CardNo"]);
+            var to = ManageAccounts.Own(call, (string)cash["ToAccNo"]);
+            decimal amount = (decimal?)cash["Amount"] ?? throw new BankError("M0014", "Enter the amount of cash.");
+            if (amount > AvailableCash(card))
+                throw new BankError("M0016", $"The amount is above the cash you can get ({AvailableCash(card):N2} THB).");
+            call.Bank.Post(card, -amount, "CASH ADVANCE");
+            call.Bank.Post(to, amount, "Cash advance from card " + card["AccountNo"]);
+            var record = call.Bank.Record(new JObject
+            {
+                ["CustomerID"] = call.Customer["CustomerID"], ["Type"] = "CashAdvance", ["FromAccountNo"] = card["AccountNo"],
+                ["ToAccountNo"] = to["AccountNo"], ["Amount"] = amount, ["Fee"] = 0m,
+            });
+            call.Session.Pending.Remove("cashAdvance");
+            call.Bank.Save();
+            var entity = CashEntity(call, cash);
+            entity["TranDateTime"] = entity["StartDate"] = record["Date"];
+            entity["DueDate"] = card["DueDate"];
+            entity["RefNo"] = record["TransactionID"];
+            entity["TranID"] = call.Bank.List("transactions").Count;
+            return entity;
+        }
+
         /// <summary>The debit card of the account (the latest issued), or null.</summary>
         internal static JObject DebitCardOf(Bank bank, string accountNo) =>
             bank.List("debitCards").OfType<JObject>().LastOrDefault(c => (string)c["AccountNo"] == accountNo.Replace("-", ""));
