@@ -183,6 +183,119 @@ namespace BrasaRex.Gateway
             return entity;
         }
 
+        // ---- Points redemption: the card's CardPoint for the gifts of "redeemCatalogues" ----
+
+        static System.Collections.Generic.IEnumerable<JObject> Catalogues(Call call) => call.Bank.List("redeemCatalogues").OfType<JObject>();
+
+        static JObject Product(Call call, string code) =>
+            Catalogues(call).SelectMany(c => c["Products"].OfType<JObject>()).FirstOrDefault(p => (string)p["ProductCode"] == code)
+            ?? throw new BankError("M0020", "The gift " + code + " is not in the catalogue.");
+
+        [Route("RedeemService.aspx", "getcardpointbyaccno")]
+        static object CardPoints(Call call)
+        {
+            var card = CreditCard(call, call["accno"]);
+            return new JObject { ["AccNo"] = card["AccountNo"], ["AccType"] = "CreditCard", ["CardPoint"] = card["CardPoint"] ?? 0 };
+        }
+
+        [Route("RedeemService.aspx", "listcataloguesredemption")]
+        static object CatalogueList(Call call)
+        {
+            CreditCard(call, call["accno"]);
+            return new JObject { ["Catalogues"] = new JArray(Catalogues(call).Select(c => new JObject { ["CatalogueID"] = c["CatalogueID"], ["CatalogueName"] = c["CatalogueName"], ["ProductType"] = c["ProductType"] })) };
+        }
+
+        [Route("RedeemService.aspx", "listproductredemption")]
+        static object ProductList(Call call)
+        {
+            CreditCard(call, call["accno"]);
+            int.TryParse(call["frompoint"], out int from);
+            if (!int.TryParse(call["topoint"], out int to)) to = int.MaxValue;
+            var catalogue = Catalogues(call).FirstOrDefault(c => (string)c["CatalogueID"] == call["catalogueid"]) ?? throw new BankError("M0021", "There is no such catalogue.");
+            var products = catalogue["Products"].OfType<JObject>().Where(p => (int?)p["PointOnly"] >= from && (int?)p["PointOnly"] <= to
+                && (string.IsNullOrEmpty(call["keyword"]) || ((string)p["ProductName"]).IndexOf(call["keyword"], StringComparison.OrdinalIgnoreCase) >= 0));
+            return new JObject { ["RedeemProduct"] = new JArray(products.Select(p => (JObject)p.DeepClone())) };
+        }
+
+        static JObject Redemption(Call call) =>
+            call.Session.Pending.TryGetValue("redemption", out var r) ? (JObject)r : throw new BankError("M0022", "Choose the gift again.");
+
+        static JObject RedemptionEntity(Call call, JObject r, bool done = false)
+        {
+            var card = CreditCard(call, (string)r["CardNo"]);
+            var product = Product(call, (string)r["ProductCode"]);
+            return new JObject
+            {
+                ["FrAccNo"] = card["AccountNo"], ["FrCardNo"] = card["AccountNo"], ["FrAccNameEN"] = card["CardNameEN"], ["FrAccNameTH"] = card["CardNameTH"],
+                ["ProductCode"] = product["ProductCode"], ["OrderDescription"] = product["ProductName"], ["Amount"] = r["Units"],
+                ["PointUsed"] = r["Points"], ["Point"] = r["Points"], ["CashTotal"] = r["Cash"],
+                ["PointTotal"] = ((int?)card["CardPoint"] ?? 0) - (done ? 0 : (int)r["Points"]),   // the points left after the redemption
+                ["CardPoint"] = card["CardPoint"], ["UserReceive"] = r["UserReceive"], ["Address"] = r["Address"], ["ToMobileNo"] = r["Mobile"],
+                ["Ref2"] = r["UserReceive"], ["Ref3"] = r["Address"], ["Ref5"] = r["Mobile"], ["TranDateTime"] = DateTime.Now.ToString("s"),
+            };
+        }
+
+        // The gift and how many: the points (and cash, for a points-and-cash gift) are what the catalogue asks, times
+        // the units; the card must hold the points and the catalogue the units.
+        [Route("RedeemService.aspx", "preaycapredemption")]
+        static object RedeemPreview(Call call)
+        {
+            var card = CreditCard(call, call["accno"]);
+            var product = Product(call, call["productcode"]);
+            if (!int.TryParse(call["amount"], out int units) || units <= 0)
+                throw new BankError("M0023", "Enter how many to redeem.");
+            bool withCash = call["paymenttype"] == "2";
+            int points = units * ((int?)(withCash ? product["PointRequired"] : product["PointOnly"]) ?? 0);
+            decimal cash = withCash ? units * ((decimal?)product["CashRequired"] ?? 0m) : 0m;
+            if ((int?)product["RemainQuantity"] is int left && units > left)
+                throw new BankError("M0024", $"Only {left} of this gift are left.");
+            if (points > ((int?)card["CardPoint"] ?? 0))
+                throw new BankError("M0025", $"Your card has {(int?)card["CardPoint"] ?? 0:N0} points; this needs {points:N0}.");
+            var r = new JObject { ["CardNo"] = card["AccountNo"], ["ProductCode"] = product["ProductCode"], ["Units"] = units, ["Points"] = points, ["Cash"] = cash };
+            call.Session.Pending["redemption"] = r;
+            return RedemptionEntity(call, r);
+        }
+
+        [Route("RedeemService.aspx", "confirmaycapredemption")]
+        static object RedeemDelivery(Call call)
+        {
+            var r = Redemption(call);
+            if (string.IsNullOrWhiteSpace(call["userreceive"]) || string.IsNullOrWhiteSpace(call["address"]))
+                throw new BankError("M0026", "Give the name and the address to send the gift to.");
+            r["UserReceive"] = call["userreceive"];
+            r["Address"] = call["address"];
+            r["Mobile"] = call["contactmobileno"];
+            return RedemptionEntity(call, r);
+        }
+
+        // The customer accepted the terms: the points leave the card and the gift is ordered.
+        [Route("RedeemService.aspx", "accepttermsaycapredemption")]
+        static object Redeem(Call call)
+        {
+            var r = Redemption(call);
+            var card = CreditCard(call, (string)r["CardNo"]);
+            var product = Product(call, (string)r["ProductCode"]);
+            int points = (int)r["Points"];
+            if (points > ((int?)card["CardPoint"] ?? 0))
+                throw new BankError("M0025", $"Your card has {(int?)card["CardPoint"] ?? 0:N0} points; this needs {points:N0}.");
+            card["CardPoint"] = ((int?)card["CardPoint"] ?? 0) - points;
+            if (product["RemainQuantity"] != null)
+                product["RemainQuantity"] = (int)product["RemainQuantity"] - (int)r["Units"];
+            if ((decimal)r["Cash"] > 0)
+                call.Bank.Post(card, -(decimal)r["Cash"], "REDEEM " + product["ProductName"]);
+            var record = call.Bank.Record(new JObject
+            {
+                ["CustomerID"] = call.Customer["CustomerID"], ["Type"] = "Redemption", ["FromAccountNo"] = card["AccountNo"], ["ProductCode"] = product["ProductCode"],
+                ["Units"] = r["Units"], ["Points"] = points, ["Amount"] = r["Cash"], ["UserReceive"] = r["UserReceive"], ["Address"] = r["Address"],
+            });
+            call.Session.Pending.Remove("redemption");
+            call.Bank.Save();
+            var entity = RedemptionEntity(call, r, true);
+            entity["RewardRefCode"] = entity["RefNo"] = record["TransactionID"];
+            entity["TranDateTime"] = record["Date"];
+            return entity;
+        }
+
         /// <summary>The debit card of the account (the latest issued), or null.</summary>
         internal static JObject DebitCardOf(Bank bank, string accountNo) =>
             bank.List("debitCards").OfType<JObject>().LastOrDefault(c => (string)c["AccountNo"] == accountNo.Replace("-", ""));
