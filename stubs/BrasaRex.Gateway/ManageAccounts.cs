@@ -87,8 +87,12 @@ namespace BrasaRex.Gateway
                 else
                 {
                     entity["OutstandingPrincipal"] = owed;
-                    if (account["CreditLimit"] != null)
-                        entity["AvailCreditLimit"] = (decimal?)account["CreditLimit"] - owed;
+                    if (account["LoanLimit"] != null && (string)account["AccountType"] == "iFinLoan")
+                    {
+                        // A revolving loan line: what is left of it to draw.
+                        entity["Reserve2"] = account["LoanLimit"];
+                        entity["AvailBal"] = (decimal)account["LoanLimit"] - owed;
+                    }
                 }
             }
             return entity;
