@@ -35,6 +35,36 @@ namespace BrasaRex.Gateway
             return card;
         }
 
+        // The card's items not billed yet: its statement lines after the latest bill's date.
+        [Route("MobileService.aspx", "ListUnBillStatement")]
+        static object Unbilled(Call call)
+        {
+            var card = CreditCard(call, call["accno"]);
+            string billed = call.Bank.List("creditCardBills").OfType<JObject>().Where(b => (string)b["AccountNo"] == (string)card["AccountNo"])
+                .Select(b => (string)b["StmDate"]).DefaultIfEmpty("").Max();
+            var lines = (card["Statement"] as JArray ?? new JArray()).OfType<JObject>().Where(l => string.CompareOrdinal((string)l["Date"], billed) > 0).Reverse();
+            return new JObject
+            {
+                ["AccNo"] = card["AccountNo"],
+                ["CreditLimit"] = card["CreditLimit"],
+                ["Total"] = -(decimal)card["Balance"],
+                ["Statement"] = new JArray(lines.Select(Line)),
+            };
+        }
+
+        // The customer accepts a version of a service's terms (the card's cash advance or redemption, the debit or
+        // travel card's application, ...): kept in "termsAccepted".
+        [Route("RegisterService.aspx", "accepttempandcond")]
+        static object AcceptTerms(Call call)
+        {
+            call.Bank.List("termsAccepted").Add(new JObject
+            {
+                ["CustomerID"] = call.Customer["CustomerID"], ["Version"] = call["tempversion"], ["Flow"] = call["stateflow"], ["Date"] = DateTime.Now.ToString("s"),
+            });
+            call.Bank.Save();
+            return new { Result = true };
+        }
+
         // A billed statement of the card: index 0 the latest cycle, then older ones ("creditCardBills").
         [Route("MobileService.aspx", "listbillstatement")]
         static object BillStatement(Call call)
