@@ -614,7 +614,8 @@ namespace BrasaRex.Gateway
             return start <= end ? now >= start && now <= end : now >= start || now <= end;
         }
 
-        static readonly string[] WeekDays = { "Monday", "Tuesday", "Wednesday", "Thursday", "Friday" };
+        // In the order of .NET's DayOfWeek, whose number the app reads as the list item's Order.
+        static readonly string[] WeekDays = { "Sunday", "Monday", "Tuesday", "Wednesday", "Thursday", "Friday", "Saturday" };
 
         /// <summary>The RSP master data: days of the month (m), days of the week (w), credit card payment (c), downtime (d).</summary>
         [Route("/MF.Service/service/RSPMutualFund/GetMasterData")]
@@ -622,7 +623,7 @@ namespace BrasaRex.Gateway
         {
             _ = call.Customer;
             var month = new JArray(Enumerable.Range(1, 28).Select(d => new JObject { ["ListOfValueID"] = d.ToString(), ["Order"] = d, ["ValueNameEN"] = d.ToString(), ["ValueNameTH"] = d.ToString() }));
-            var week = new JArray(WeekDays.Select((d, i) => new JObject { ["ListOfValueID"] = (i + 1).ToString(), ["Order"] = i + 1, ["ValueNameEN"] = d, ["ValueNameTH"] = d }));
+            var week = new JArray(WeekDays.Select((d, i) => new JObject { ["ListOfValueID"] = i.ToString(), ["Order"] = i, ["ValueNameEN"] = d, ["ValueNameTH"] = d }));
             string allowCard = (string)call.Bank.Data["rspSettings"]?["AllowCreditCard"] ?? "N";
             return new JObject
             {
@@ -647,5 +648,175 @@ namespace BrasaRex.Gateway
 
         [Route("/MF.Service/service/RSPMutualFund/GetRSPDownTime")]
         static object RspDownTimeConfig(Call call) { _ = call.Customer; return new JObject { ["ConfigName"] = "RSP_DOWNTIME", ["ConfigValue"] = DownTime(call) }; }
+
+        static JObject PlanEntity(Call call, JObject plan)
+        {
+            var fund = Fund(call, (string)plan["FundCode"]);
+            var to = plan["ToFundCode"]?.Type == JTokenType.String ? Fund(call, (string)plan["ToFundCode"]) : null;
+            return new JObject
+            {
+                ["MainCisNo"] = plan["CustomerID"],
+                ["MFAccountNo"] = plan["MFAccountNo"],
+                ["RSPRefNo"] = plan["RSPRefNo"],
+                ["TranCode"] = plan["TranCode"],
+                ["RSPState"] = (string)plan["Status"] == "Active" ? 2 : 1,
+                ["WithdrawAcct"] = plan["WithdrawAcct"],
+                ["Amount"] = plan["Amount"],
+                ["Unit"] = plan["Unit"],
+                ["FundCode"] = fund["FundCode"],
+                ["FundNameEN"] = fund["FundNameEN"],
+                ["FundNameTH"] = fund["FundNameTH"],
+                ["AMCCode"] = fund["AssetCompany"],
+                ["ToFundCode"] = to?["FundCode"],
+                ["ToFundNameEN"] = to?["FundNameEN"],
+                ["ToFundNameTH"] = to?["FundNameTH"],
+                ["ScheduleType"] = plan["ScheduleType"],
+                ["DayOfMonth"] = plan["DayOfMonth"],
+                ["DayOfWeek"] = plan["DayOfWeek"],
+                ["PaymentType"] = plan["PaymentType"],
+                ["RedeemSwitchType"] = plan["RedeemSwitchType"],
+                ["StartDate"] = plan["StartDate"],
+                ["EndDate"] = plan["EndDate"],
+                ["EffectiveDate"] = plan["StartDate"],
+                ["AddDate"] = plan["AddDate"],
+            };
+        }
+
+        /// <summary>The unit holder account's active regular savings plans.</summary>
+        [Route("/MF.Service/service/RSPMutualFund/GetRSPTransaction")]
+        static object ListPlans(Call call)
+        {
+            var unitHolder = OwnUnitHolder(call, call["accountno"]);
+            var list = new JArray(call.Bank.List("rspPlans").OfType<JObject>()
+                .Where(p => (string)p["MFAccountNo"] == (string)unitHolder["AccountNo"] && (string)p["Status"] == "Active")
+                .Select(p => PlanEntity(call, p)));
+            return new JObject { ["RSPMutualFund"] = list, ["TotalRecord"] = list.Count, ["MFAccountReturn"] = unitHolder["AccountNo"] };
+        }
+
+        /// <summary>
+        /// Checks a new (or changed) plan and keeps it pending: the unit holder and the paying account are the
+        /// customer's own, the amount is at least the fund's minimum, the schedule has its day and its dates.
+        /// Replies with the plan's transaction (RT) and the fund rule check (CF).
+        /// </summary>
+        [Route("/MF.Service/service/RSPMutualFund/RequestRSPMutualFundTransaction")]
+        static object RequestPlan(Call call)
+        {
+            var customer = call.Customer;
+            var info = JObject.Parse(call["rspinfo"] ?? "{}");
+            var unitHolder = OwnUnitHolder(call, (string)info["MFAccountNo"]);
+            var fund = Fund(call, (string)info["FundCode"]);
+            int tranCode = (int?)info["TranCode"] ?? 2;
+            JObject bank = null;
+            if (tranCode != 72)
+                bank = OwnBankAccount(call, (string)info["WithdrawAcct"]);
+            var to = string.IsNullOrEmpty((string)info["ToFundCode"]) ? null : Fund(call, (string)info["ToFundCode"]);
+            string scheduleType = (string)info["ScheduleType"];
+            if (scheduleType == "M" && !int.TryParse((string)info["DayOfMonth"], out _) || scheduleType == "W" && !int.TryParse((string)info["DayOfWeek"], out _) || scheduleType == null)
+                throw new BankError("M0121", "Choose when the plan runs");
+            string start = (string)info["StartDate"], end = (string)info["EndDate"];
+            if (string.IsNullOrEmpty(start) || string.IsNullOrEmpty(end) || string.CompareOrdinal(end, start) < 0)
+                throw new BankError("M0122", "The plan's end date is before its start date");
+            decimal amount = tranCode == 2 || tranCode == 6 || (string)info["RedeemSwitchType"] == "B" ? Amount((string)info["Amount"]) : 0m;
+            if (tranCode == 2 && amount < decimal.Parse((string)fund["MinSub"], CultureInfo.InvariantCulture))
+                throw new BankError("M0106", $"The minimum subscription of {fund["FundCode"]} is {fund["MinSub"]} THB");
+            string function = (string)info["Function"] ?? "1";
+            var plans = call.Bank.List("rspPlans");
+            var plan = function == "1" ? null : call.Bank.Find("rspPlans", "RSPRefNo", (string)info["RSPRefNo"]);
+            var pending = new JObject
+            {
+                ["RefNo"] = Ref("RT"),
+                ["RSPRefNo"] = plan?["RSPRefNo"] ?? Ref("RSP"),
+                ["CustomerID"] = customer["CustomerID"],
+                ["MFAccountNo"] = unitHolder["AccountNo"],
+                ["Function"] = function,
+                ["TranCode"] = tranCode,
+                ["FundCode"] = fund["FundCode"],
+                ["ToFundCode"] = to?["FundCode"],
+                ["WithdrawAcct"] = bank?["AccountNo"],
+                ["PaymentType"] = info["PaymentType"],
+                ["RedeemSwitchType"] = info["RedeemSwitchType"],
+                ["Amount"] = tranCode == 2 ? amount.ToString(CultureInfo.InvariantCulture) : (string)info["Amount"],
+                ["Unit"] = info["Unit"],
+                ["ScheduleType"] = scheduleType,
+                ["DayOfMonth"] = info["DayOfMonth"],
+                ["DayOfWeek"] = info["DayOfWeek"],
+                ["StartDate"] = start,
+                ["EndDate"] = end,
+                ["AddDate"] = DateTime.Now.ToString("yyyyMMdd"),
+                ["Status"] = "Pending",
+            };
+            plans.Add(pending);
+            call.Bank.Save();
+            var transaction = new JObject
+            {
+                ["RefNo"] = pending["RefNo"],
+                ["RSPRefNo"] = pending["RSPRefNo"],
+                ["TransactionType"] = tranCode == 51 ? 10 : tranCode == 72 ? 11 : 9,
+                ["Amount"] = amount,
+                ["TransferFee"] = 0m,
+                ["FrAccNo"] = tranCode == 2 ? bank["AccountNo"] : fund["FundCode"],
+                ["FrAccNameEN"] = tranCode == 2 ? bank["ProductName"] : fund["FundNameEN"],
+                ["FrAccNameTH"] = tranCode == 2 ? bank["ProductName"] : fund["FundNameTH"],
+                ["ToAccNo"] = tranCode == 2 ? fund["FundCode"] : to != null ? to["FundCode"] : bank["AccountNo"],
+                ["ToAccNameEN"] = tranCode == 2 ? fund["FundNameEN"] : to != null ? to["FundNameEN"] : bank["ProductName"],
+                ["ToAccNameTH"] = tranCode == 2 ? fund["FundNameTH"] : to != null ? to["FundNameTH"] : bank["ProductName"],
+                ["FundHolderAccNo"] = unitHolder["AccountNo"],
+                ["FundHolderAccName"] = Name(customer),
+                ["TranDateTime"] = DateTime.Now.ToString("s"),
+                ["FirstEffectiveDate"] = start,
+                ["ErrorCode"] = "0000",
+            };
+            int level = SuitLevel(call);
+            var rule = new JObject
+            {
+                ["os25_return_code"] = "0", ["os25_suitability_result_flag"] = level > 0 ? "Y" : "X",
+                ["os25_risk_conf_flag"] = int.Parse((string)(to ?? fund)["RiskLevel"]) > level ? "Y" : "N",
+                ["os25_unrated"] = "N", ["os25_fx_risk"] = "N", ["os25_ai_fund"] = "N", ["os25_derivative"] = "N", ["ErrorCode"] = "0000",
+            };
+            return new JObject
+            {
+                ["Result"] = new JArray
+                {
+                    new JObject { ["ResultID"] = "RT", ["ResultValue"] = transaction.ToString(Newtonsoft.Json.Formatting.None) },
+                    new JObject { ["ResultID"] = "CF", ["ResultValue"] = rule.ToString(Newtonsoft.Json.Formatting.None) },
+                },
+            };
+        }
+
+        /// <summary>Confirms the pending plan: an insert or update becomes the account's active plan, a delete ends it.</summary>
+        [Route("/MF.Service/service/RSPMutualFund/ConfirmRSPMutualFundTransaction")]
+        static object ConfirmPlan(Call call)
+        {
+            var customer = call.Customer;
+            var pending = call.Bank.Find("rspPlans", "RefNo", call["refno"]);
+            if (pending == null || (string)pending["Status"] != "Pending" || (string)pending["CustomerID"] != (string)customer["CustomerID"])
+                throw new BankError("M0110", "No plan waits for confirmation");
+            foreach (var old in call.Bank.List("rspPlans").OfType<JObject>().Where(p => p != pending && (string)p["RSPRefNo"] == (string)pending["RSPRefNo"] && (string)p["Status"] == "Active"))
+                old["Status"] = "Replaced";
+            pending["Status"] = (string)pending["Function"] == "3" ? "Deleted" : "Active";
+            pending["ConfirmDate"] = DateTime.Now.ToString("s");
+            call.Bank.Save();
+            var fund = Fund(call, (string)pending["FundCode"]);
+            var bank = pending["WithdrawAcct"]?.Type == JTokenType.String ? call.Bank.Account((string)pending["WithdrawAcct"]) : null;
+            return new JObject
+            {
+                ["RefNo"] = pending["RefNo"],
+                ["RSPRefNo"] = pending["RSPRefNo"],
+                ["TransactionType"] = (int)pending["TranCode"] == 51 ? 10 : (int)pending["TranCode"] == 72 ? 11 : 9,
+                ["Amount"] = decimal.TryParse((string)pending["Amount"], NumberStyles.Number, CultureInfo.InvariantCulture, out var a) ? a : 0m,
+                ["TransferFee"] = 0m,
+                ["FrAccNo"] = bank?["AccountNo"] ?? fund["FundCode"],
+                ["FrAccNameEN"] = bank?["ProductName"] ?? fund["FundNameEN"],
+                ["ToAccNo"] = fund["FundCode"],
+                ["ToAccNameEN"] = fund["FundNameEN"],
+                ["ToAccNameTH"] = fund["FundNameTH"],
+                ["FundHolderAccNo"] = pending["MFAccountNo"],
+                ["TranDateTime"] = pending["ConfirmDate"],
+                ["ConfirmDateTime"] = pending["ConfirmDate"],
+                ["FirstEffectiveDate"] = pending["StartDate"],
+                ["StartDate"] = DateTime.ParseExact((string)pending["StartDate"], "yyyyMMdd", CultureInfo.InvariantCulture).ToString("s"),
+                ["EndDate"] = DateTime.ParseExact((string)pending["EndDate"], "yyyyMMdd", CultureInfo.InvariantCulture).ToString("s"),
+            };
+        }
     }
 }

@@ -258,9 +258,9 @@ namespace BrasaRex.Views.MutualFund
                 return rspentity.ScheduleDisplay;
             }
 
-            // The monthly text is built only when DayOfWeek, StartDate and EndDate are all
+            // The monthly text is built only when DayOfMonth, StartDate and EndDate are all
             // present. Otherwise the entity falls through to the one-time check below.
-            if (rspentity.ScheduleType == "M" && rspentity.DayOfWeek != null && rspentity.StartDate != null && rspentity.EndDate != null)
+            if (rspentity.ScheduleType == "M" && rspentity.DayOfMonth != null && rspentity.StartDate != null && rspentity.EndDate != null)
             {
                 // The last-day markers are not numbers, so they are shown as stored rather than
                 // parsed.

@@ -72,6 +72,7 @@ namespace BrasaRex.Views.MutualFund
             temp = new ObservableCollection<MutualFundInfoEntity>();
             group = new ObservableCollection<MutualFundGroupName>();
             groupList = new List<MutualFundGroupEntity>();
+            rspList = new ObservableCollection<ScheduleRowItem>();
             InitializeComponent();
             listDataFund.ItemTemplate = CreateFundItemTemplate();
             listDataFundRSP.ItemTemplate = CreateTransactionItemTemplate();
@@ -107,7 +108,6 @@ namespace BrasaRex.Views.MutualFund
             groupFund.BackgroundColor = Color.FromRgb(255, 213, 0);
             CurrentGroupFolwType = MFFlowType.groupFund_Fund;
 
-            rspList = new ObservableCollection<ScheduleRowItem>();
             AfterInitialForms(true);
 
         }

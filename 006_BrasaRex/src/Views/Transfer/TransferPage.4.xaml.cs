@@ -251,7 +251,8 @@ namespace BrasaRex.Views.Transfer
                             // The schedule reaches the caller through MessagingCenter under the
                             // "Schedule" key, and then the modal page closes.
                             MessagingCenter.Send<TransferPage, TransferScheduleModel>(this, "Schedule", this.Schedule);
-                            await Navigation.PopModalAsync();
+                            if (Navigation.ModalStack.Count > 0)
+                                await Navigation.PopModalAsync();
                         }
                         else
                         {
@@ -274,7 +275,8 @@ namespace BrasaRex.Views.Transfer
                     else
                     {
                         MessagingCenter.Send<TransferPage, TransferScheduleModel>(this, "Schedule", this.Schedule);
-                        await Navigation.PopModalAsync();
+                        if (Navigation.ModalStack.Count > 0)
+                            await Navigation.PopModalAsync();
                     }
 
                 }
