@@ -580,11 +580,126 @@ namespace BrasaRex.Gateway
         internal static bool Expired(JObject profile) =>
             profile != null && DateTime.Parse((string)profile["ExpiryDate"], CultureInfo.InvariantCulture) < DateTime.Today;
 
-        /// <summary>The risk level (1..8) the customer may invest up to; 0 without a valid profile.</summary>
+        /// <summary>The fund risk level (1..8) that the customer's suitability level allows; 0 without a valid profile.</summary>
         internal static int SuitLevel(Call call)
         {
             var profile = Profile(call);
-            return profile == null || Expired(profile) ? 0 : (int)profile["RiskLevel"];
+            return profile == null || Expired(profile) ? 0 : (int)LevelOf(call, (int)profile["Score"])["MaxFundRisk"];
+        }
+
+        /// <summary>The store's suitability level for a score: the last whose MinScore the score reaches.</summary>
+        internal static JObject LevelOf(Call call, int score) =>
+            call.Bank.List("suitLevels").OfType<JObject>().OrderBy(l => (int)l["MinScore"]).Last(l => score >= (int)l["MinScore"]);
+
+        const string AO = "/MF.Service/service/AccountOpening/";
+        const string NewSuit = "/MF.Service/service/NewSuit/";
+
+        static string[] Answers(JObject info) =>
+            Enumerable.Range(1, 16).Select(i => (string)info?["RiskAnsText" + i]).ToArray();
+
+        /// <summary>
+        /// Scores the answers ("NNYN" per question, Y on the chosen choices): each of the first ten questions
+        /// counts the number of its (highest) chosen choice; the last six are not scored. Every question needs an answer.
+        /// </summary>
+        internal static int Score(Call call, string[] answers)
+        {
+            var questions = call.Bank.List("suitQuestions").OfType<JObject>().OrderBy(q => (int)q["QuestionNo"]).ToList();
+            if (answers.Length < questions.Count || answers.Take(questions.Count).Any(a => string.IsNullOrEmpty(a) || !a.Contains('Y')))
+                throw new BankError("M0130", "Please answer every question");
+            return answers.Take(10).Sum(a => a.LastIndexOf('Y') + 1);
+        }
+
+        [Route(AO + "GetNewSuitInfo")]
+        static object SuitInfo(Call call)
+        {
+            var customer = call.Customer;
+            var profile = Profile(call);
+            if (profile == null)
+                return new JObject { ["ErrorCode"] = "20000", ["ErrorMessage"] = "No suitability test yet", ["firstName"] = customer["FirstNameEN"], ["lastName"] = customer["LastNameEN"] };
+            var level = LevelOf(call, (int)profile["Score"]);
+            return new JObject
+            {
+                ["firstName"] = customer["FirstNameEN"],
+                ["lastName"] = customer["LastNameEN"],
+                ["custName"] = Name(customer),
+                ["score"] = profile["Score"].ToString(),
+                ["RiskScore"] = profile["Score"].ToString(),
+                ["riskLevel"] = level["RiskLevel"].ToString(),
+                ["riskLevelHi"] = level["MaxFundRisk"].ToString(),
+                ["investorTypeEN"] = level["InvestorTypeEN"],
+                ["investorTypeTH"] = level["InvestorTypeTH"],
+                ["riskExpireDate"] = Expired(profile) ? "0" : DateTime.Parse((string)profile["ExpiryDate"], CultureInfo.InvariantCulture).ToString("dd/MM/yyyy", CultureInfo.InvariantCulture),
+                ["AccountNo"] = UnitHolder(call)?["AccountNo"],
+                ["Result"] = true,
+            };
+        }
+
+        /// <summary>The test's questions, with the customer's last answers.</summary>
+        [Route(AO + "NewSuitQuestionRisk")]
+        static object SuitQuestions(Call call)
+        {
+            _ = call.Customer;
+            var answers = new JObject();
+            var last = Profile(call)?["Answers"] as JArray;
+            for (int i = 0; last != null && i < last.Count; i++)
+                answers["RiskAnsText" + (i + 1)] = last[i];
+            var questions = call.Bank.List("suitQuestions");
+            return new JObject { ["Questions"] = questions.DeepClone(), ["TotalRecord"] = questions.Count, ["Answers"] = answers };
+        }
+
+        /// <summary>What the app keeps between the steps of a form (its MFAOInfo), for the session.</summary>
+        [Route(AO + "KeepInfoToTemp")]
+        static object KeepInfo(Call call)
+        {
+            _ = call.Customer;
+            if (JToken.Parse(call["MFAOInfo"] ?? "{}") is JObject info)
+                call.Session.Pending["MFAOInfo"] = info;
+            return new JObject { ["Result"] = true, ["ResultValue"] = call["TranStateID"] };
+        }
+
+        /// <summary>Scores the answers into a level: Ref1 the score, Ref2 the level, Ref3/Ref4 the investor type, IPAddress the documents.</summary>
+        [Route(NewSuit + "CalNewSuit")]
+        static object CalculateSuit(Call call)
+        {
+            _ = call.Customer;
+            var info = JObject.Parse(call["MFAOInfo"] ?? "{}");
+            int score = Score(call, Answers(info));
+            var level = LevelOf(call, score);
+            call.Session.Pending["SuitScore"] = score;
+            return new JObject
+            {
+                ["Ref1"] = score.ToString(),
+                ["Ref2"] = level["RiskLevel"].ToString(),
+                ["Ref3"] = level["InvestorTypeEN"],
+                ["Ref4"] = level["InvestorTypeTH"],
+                ["TranDateTime"] = DateTime.Now.ToString("s"),
+                ["IPAddress"] = $"/Suitability/risk_level_{level["RiskLevel"]}_en.pdf|/Suitability/risk_level_{level["RiskLevel"]}_th.pdf",
+            };
+        }
+
+        /// <summary>Saves the scored test as the customer's suitability profile, valid for two years.</summary>
+        [Route(NewSuit + "UpdateNewSuit")]
+        static object UpdateSuit(Call call)
+        {
+            SaveProfile(call, JObject.Parse(call["MFAOInfo"] ?? "{}"));
+            call.Bank.Save();
+            return new JObject { ["Result"] = true };
+        }
+
+        internal static JObject SaveProfile(Call call, JObject info)
+        {
+            var customer = call.Customer;
+            var answers = Answers(info);
+            int score = Score(call, answers);
+            var profile = Profile(call);
+            if (profile == null)
+                call.Bank.List("fundRiskProfiles").Add(profile = new JObject { ["CustomerID"] = customer["CustomerID"] });
+            profile["Score"] = score;
+            profile["RiskLevel"] = LevelOf(call, score)["RiskLevel"];
+            profile["AssessedDate"] = DateTime.Today.ToString("yyyy-MM-dd");
+            profile["ExpiryDate"] = DateTime.Today.AddYears(2).ToString("yyyy-MM-dd");
+            profile["Answers"] = new JArray(answers);
+            return profile;
         }
 
         /// <summary>M0144 (with the customer's names) when the suitability test has expired, else ok.</summary>
