@@ -9,13 +9,17 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Threading;
 using Android.App;
 using Android.Content;
 using Android.OS;
+using Android.Runtime;
 using Environment = System.Environment;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
+using ZXing.Net.Mobile.Forms;
+using BarcodeScannerView = BrasaRex.Views.UniversalQR.scanner.BarcodeScannerView;
 using Activity = Android.App.Activity;
 using Page = Xamarin.Forms.Page;
 
@@ -61,27 +65,27 @@ namespace BrasaRex.Launcher
             Looper.PrepareMainLooper();
             SynchronizationContext.SetSynchronizationContext(new MainThreadContext(new Handler(Looper.MainLooper)));
 
-            var host = new Host();
+            var host = current = new Host();
             Context.ActivityStarter = host.StartOtherActivity;
             var type = FindMainActivity();
             host.main.Post(() => host.Launch(type, deepLink));
             return host;
         }
 
-        static Type FindMainActivity()
+        static Type FindMainActivity() => AppTypes().FirstOrDefault(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true)
+            ?? throw new InvalidOperationException("BrasaRex.Droid has no activity marked MainLauncher = true.");
+
+        static Type[] AppTypes()
         {
             var app = Assembly.Load("BrasaRex.Droid");
-            Type[] types;
             try
             {
-                types = app.GetTypes();
+                return app.GetTypes();
             }
             catch (ReflectionTypeLoadException e)
             {
-                types = e.Types.Where(t => t != null).ToArray();
+                return e.Types.Where(t => t != null).ToArray();
             }
-            return types.FirstOrDefault(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true)
-                ?? throw new InvalidOperationException("BrasaRex.Droid has no activity marked MainLauncher = true.");
         }
 
         void Launch(Type type, string deepLink)
@@ -130,13 +134,59 @@ namespace BrasaRex.Launcher
                 main.PostDelayed(Check, 20);
             }
             main.Post(Check);
-            try
+            while (true)
             {
-                Looper.Loop();
+                try
+                {
+                    Looper.Loop();
+                    return;
+                }
+                catch (StopLoop)
+                {
+                    return;
+                }
+                catch (JavaNotPresentException e)
+                {
+                    // What the app called is absent from this host and its code did not catch that: the host
+                    // says so (a binding's JNI call has been told already, see JavaCalled), and the app goes on
+                    // from the step it reached.
+                    if (!seen.TryGetValue(e, out _))
+                        Tell("(the phone: " + e.Message + ")");
+                }
             }
-            catch (StopLoop)
-            {
-            }
+        }
+
+        static Host current;
+        readonly HashSet<string> told = new HashSet<string>();
+        static readonly ConditionalWeakTable<Exception, object> seen = new ConditionalWeakTable<Exception, object>();
+
+        static Host()
+        {
+            AppDomain.CurrentDomain.FirstChanceException += (s, e) => current?.JavaCalled(e.Exception);
+        }
+
+        /// <summary>A binding part reached its Java SDK through JNI (the Java.Interop and JNIEnv plumbing of Mono.Android),
+        /// which this host has not: the host tells the user, naming the binding member that called, whether the app's
+        /// code catches the exception or not (each such stop once a run).</summary>
+        void JavaCalled(Exception e)
+        {
+            var thrower = e.TargetSite?.DeclaringType;
+            if (!(e is JavaNotPresentException) || thrower == null || !(thrower.FullName.StartsWith("Java.Interop.") || thrower == typeof(JNIEnv))
+                || !seen.TryAdd(e, null))
+                return;
+            var host = typeof(JNIEnv).Assembly;
+            var caller = new StackTrace(1, false).GetFrames().Select(f => f.GetMethod())
+                .FirstOrDefault(m => m?.DeclaringType != null && m.DeclaringType.Assembly != host && m.DeclaringType.Assembly != typeof(Host).Assembly
+                    && m.DeclaringType.Assembly != typeof(object).Assembly);
+            Tell("(the phone: " + e.Message + (caller == null ? "" : " Called from " + caller.DeclaringType.FullName + "." + caller.Name + ".") + ")");
+        }
+
+        void Tell(string text)
+        {
+            lock (told)
+                if (!told.Add(text))
+                    return;
+            Notice?.Invoke(text);
         }
 
         /// <summary>Runs the main loop until the app has settled: nothing due on the main thread and no
@@ -200,6 +250,108 @@ namespace BrasaRex.Launcher
 
         /// <summary>Picks an item of the picker with this x:Name or title.</summary>
         public void Pick(string pickerName, string item) => Screen.Pick(pickerName, item);
+
+        /// <summary>
+        /// The camera sees a code with this text: the scanner view on top of the screen gets it as its platform
+        /// side hands on a decoded frame. ZXing's view raises OnScanResult on the camera's worker thread (as
+        /// ZXing.Net.Mobile's renderer does); the app's BarcodeScannerView is told on the main thread
+        /// (NotifyBarcode, as 007's CameraPreview does). A scanner that the page has stopped sees nothing.
+        /// </summary>
+        public void Scan(string text)
+        {
+            switch (Screen.Scanner())
+            {
+                case ZXingScannerView z when z.IsScanning && z.IsAnalyzing:
+                    var formats = z.Options?.PossibleFormats;
+                    var format = formats == null || formats.Count == 0 || formats.Contains(ZXing.BarcodeFormat.QR_CODE) ? ZXing.BarcodeFormat.QR_CODE : formats [0];
+                    var result = new ZXing.Result(text, System.Text.Encoding.UTF8.GetBytes(text), new ZXing.ResultPoint [0], format);
+                    ThreadPool.QueueUserWorkItem(_ => z.RaiseScanResult(result));
+                    break;
+                case BarcodeScannerView b when b.IsAnalyzing:
+                    main.Post(() => b.NotifyBarcode(text));
+                    break;
+                case null:
+                    throw new NotOnScreenException("No camera scanner on top of the screen.");
+                default:
+                    throw new NotOnScreenException("The scanner on the page is not scanning now.");
+            }
+        }
+
+        const string MessagingEvent = "com.google.firebase.MESSAGING_EVENT";
+        readonly HashSet<PendingIntent> usedOneShot = new HashSet<PendingIntent>();
+
+        /// <summary>
+        /// Firebase delivers a cloud message with this data: as on a phone, the app's service whose intent
+        /// filter takes com.google.firebase.MESSAGING_EVENT is started with the message (its data as extras),
+        /// and Firebase's side of the service hands it to OnMessageReceived.
+        /// </summary>
+        public void Push(IDictionary<string, string> data)
+        {
+            var type = AppTypes().FirstOrDefault(t => typeof(Service).IsAssignableFrom(t)
+                && t.GetCustomAttributes<IntentFilterAttribute>().Any(f => f.Actions.Contains(MessagingEvent)))
+                ?? throw new InvalidOperationException("BrasaRex.Droid has no service for " + MessagingEvent + ".");
+            var context = Android.App.Application.Context;
+            var intent = new Intent(context, type).SetAction(MessagingEvent);
+            foreach (var item in data)
+                intent.PutExtra(item.Key, item.Value);
+            context.StartService(intent);
+        }
+
+        /// <summary>The notifications that the app has posted and not cancelled, newest first.</summary>
+        public IList<KeyValuePair<int, Notification>> Notifications =>
+            NotificationManager.FromContext(Android.App.Application.Context).Posted.OrderByDescending(p => p.Key).ToList();
+
+        /// <summary>
+        /// The user taps a notification in the notification shade: the newest one, or the one with this title;
+        /// or one of its action buttons by its title. Its PendingIntent is sent as Android sends it: a broadcast
+        /// goes to the app's receiver; an activity intent for the running activity with SINGLE_TOP pauses it,
+        /// hands it the intent (OnNewIntent) and resumes it; any other activity intent is started. A tapped
+        /// notification that cancels itself (auto-cancel) goes away.
+        /// </summary>
+        public void TapNotification(string titleOrAction = null)
+        {
+            var posted = Notifications;
+            if (posted.Count == 0)
+                throw new NotOnScreenException("No notification is showing.");
+            string what = titleOrAction?.Trim() ?? "";
+            var shown = posted.FirstOrDefault(p => what.Length > 0 && string.Equals(p.Value.Title?.Trim(), what, StringComparison.OrdinalIgnoreCase));
+            PendingIntent pending;
+            if (shown.Value != null || what.Length == 0)
+            {
+                if (shown.Value == null)
+                    shown = posted [0];
+                pending = shown.Value.ContentIntent;
+                if (shown.Value.AutoCancel)
+                    NotificationManager.FromContext(Android.App.Application.Context).Cancel(shown.Key);
+            }
+            else
+            {
+                var action = posted.SelectMany(p => p.Value.Actions).FirstOrDefault(a => string.Equals(a.Key?.Trim(), what, StringComparison.OrdinalIgnoreCase));
+                pending = action.Value ?? throw new NotOnScreenException("No notification or notification button '" + what + "'.");
+            }
+            if (pending == null)
+                return;   // a notification without a content intent: the tap only closes the shade
+            if (pending.Flags.HasFlag(PendingIntentFlags.OneShot) && !usedOneShot.Add(pending))
+                throw new NotOnScreenException("The notification's intent was sent already (one-shot).");
+            var intent = pending.Intent;
+            if (pending.IsBroadcast)
+            {
+                pending.Context.SendBroadcast(intent);
+            }
+            else if (!Finished && intent.ComponentType == Activity.GetType() && intent.Flags.HasFlag(ActivityFlags.SingleTop))
+            {
+                Activity.PerformPause();
+                Activity.PerformNewIntent(intent);
+                Activity.PerformResume();
+            }
+            else
+            {
+                pending.Context.StartActivity(intent);
+            }
+        }
+
+        /// <summary>Scrolls the page's scroll view (or the one with this x:Name) to its end, as a swipe does.</summary>
+        public void Scroll(string name = null) => Screen.Scroll(name);
 
         /// <summary>The user grants a permission group (Camera, Location, Storage, ...) in the phone's settings:
         /// it goes into the granted-permissions store that the permission stand-ins read.</summary>

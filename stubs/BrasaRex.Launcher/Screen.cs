@@ -15,6 +15,8 @@ using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
+using ZXing.Net.Mobile.Forms;
+using BarcodeScannerView = BrasaRex.Views.UniversalQR.scanner.BarcodeScannerView;
 using AndroidDialog = Android.App.Dialog;
 using AndroidAlert = Android.App.AlertDialog;
 using Page = Xamarin.Forms.Page;
@@ -119,6 +121,7 @@ namespace BrasaRex.Launcher
             foreach (var popup in Popups())
                 ShowPage(popup, null, "popup ");
             ShowAlerts();
+            ShowNotifications();
             return text.ToString();
         }
 
@@ -179,6 +182,22 @@ namespace BrasaRex.Launcher
             }
         }
 
+        /// <summary>The notification shade: the notifications the app has posted, newest first (the launcher's
+        /// tap notification command reaches them, not tap).</summary>
+        void ShowNotifications()
+        {
+            foreach (var n in Android.App.NotificationManager.FromContext(Android.App.Application.Context).Posted.OrderByDescending(p => p.Key).Select(p => p.Value))
+            {
+                Line("", "== notification" + Quote(n.Title) + " ==");
+                if (!string.IsNullOrWhiteSpace(n.Text))
+                    Line("  ", "text: " + Clean(n.Text));
+                if (!string.IsNullOrWhiteSpace(n.SubText))
+                    Line("  ", "subtext: " + Clean(n.SubText));
+                foreach (var action in n.Actions)
+                    Line("  ", "action: " + Clean(action.Key));
+            }
+        }
+
         void Answer(object args, Action setResult)
         {
             alerts.Remove(args);
@@ -203,7 +222,8 @@ namespace BrasaRex.Launcher
 
         void Walk(Element e, string indent, bool inTappable)
         {
-            if (e is VisualElement ve && !ve.IsVisible)
+            // A view moved a screen's width aside (a panel that slides in) is off the screen.
+            if (e is VisualElement ve && (!ve.IsVisible || Device.Info != null && Math.Abs(ve.TranslationX) >= Device.Info.ScaledScreenSize.Width))
                 return;
             Scan(e);
             string name = Name(e);
@@ -272,6 +292,12 @@ namespace BrasaRex.Launcher
                 case WebView wv:
                     Line(indent, "web: " + (wv.Source as UrlWebViewSource)?.Url, name);
                     return;
+                case ZXingScannerView z:
+                    Line(indent, "scanner: camera" + (z.IsScanning && z.IsAnalyzing ? "" : " (not scanning)"), name);
+                    return;
+                case BarcodeScannerView bs:
+                    Line(indent, "scanner: camera" + (bs.IsAnalyzing ? "" : " (not scanning)"), name);
+                    return;
                 case ListView lv:
                     ShowList(lv, indent, name);
                     return;
@@ -327,6 +353,8 @@ namespace BrasaRex.Launcher
         {
             var texts = CellTexts(cell).ToArray();
             AddTap(indent, "row", Clean(string.Join(" ", texts)), null, lv.IsEnabled && cell.IsEnabled, tapped, texts);
+            foreach (var item in cell.ContextActions)   // a row's swipe or long-press actions, one tap each
+                AddTap(indent + "  ", "action", item.Text + " " + Clean(string.Join(" ", texts)), null, lv.IsEnabled && item.IsEnabled, () => ((IMenuItemController)item).Activate());
             if (cell is ViewCell vc && vc.View != null)
             {
                 Scan(vc.View);
@@ -537,9 +565,15 @@ namespace BrasaRex.Launcher
         {
             string w = Clean(what);
             var list = targets.ToList();
-            // A view whose whole text is the word wins over a list row that merely holds a label of that text.
-            var exact = list.FirstOrDefault(t => string.Equals(Clean(t.Text), w, StringComparison.OrdinalIgnoreCase))
-                ?? list.FirstOrDefault(t => t.Keys.Any(k => string.Equals(Clean(k), w, StringComparison.OrdinalIgnoreCase)));
+            // "<text> #<n>": the n-th of the views that read so, in the screen's order (rows' look-alike areas).
+            var nth = Regex.Match(w, @"^(.*\S)\s+#(\d+)$");
+            if (nth.Success && !list.Any(t => t.Keys.Any(k => string.Equals(Clean(k), w, StringComparison.OrdinalIgnoreCase))))
+                return list.Where(t => t.Keys.Any(k => string.Equals(Clean(k), nth.Groups [1].Value, StringComparison.OrdinalIgnoreCase)))
+                    .ElementAtOrDefault(int.Parse(nth.Groups [2].Value) - 1) ?? throw new NotOnScreenException("No " + kind + " '" + what + "' on top of the screen.");
+            // A view whose whole text is the word wins over a list row that merely holds a label of that text; of two
+            // views with the same text, the later one is drawn over the earlier (a page's panels overlap).
+            var exact = list.LastOrDefault(t => string.Equals(Clean(t.Text), w, StringComparison.OrdinalIgnoreCase))
+                ?? list.LastOrDefault(t => t.Keys.Any(k => string.Equals(Clean(k), w, StringComparison.OrdinalIgnoreCase)));
             if (exact != null)
                 return exact;
             var near = list.Where(t => t.Keys.Any(k => !string.IsNullOrEmpty(k) && Clean(k).IndexOf(w, StringComparison.OrdinalIgnoreCase) >= 0)).ToList();
@@ -548,6 +582,29 @@ namespace BrasaRex.Launcher
             if (near.Count > 1)
                 throw new NotOnScreenException("'" + what + "' fits several " + kind + "s: " + string.Join(", ", near.Select(t => t.Name ?? t.Text)));
             throw new NotOnScreenException("No " + kind + " '" + what + "' on top of the screen.");
+        }
+
+        /// <summary>The camera scanner view that the top popup, else the page on top, shows (visible, in its
+        /// shown part); null when none.</summary>
+        internal View Scanner()
+        {
+            var app = Xamarin.Forms.Application.Current;
+            if (app?.MainPage == null)
+                return null;
+            var pages = Popups().Reverse().Cast<Page>().Concat(new [] { ShownChain(app).Last() });
+            return pages.Select(p => Scanners(p).LastOrDefault()).FirstOrDefault(v => v != null);
+        }
+
+        static IEnumerable<View> Scanners(Element e)
+        {
+            if (e is VisualElement ve && !ve.IsVisible)
+                yield break;
+            if (e is ZXingScannerView || e is BarcodeScannerView)
+                yield return (View)e;
+            foreach (var child in ((IElementController)e).LogicalChildren)
+                if (!(child is Page))
+                    foreach (var v in Scanners(child))
+                        yield return v;
         }
 
         internal void Tap(string what)
@@ -561,6 +618,18 @@ namespace BrasaRex.Launcher
             Render();
             var top = Top();
             top.TypeInto [Find(top.Inputs, what, "entry")] (value);
+        }
+
+        /// <summary>A swipe that scrolls the page's (or the named) scroll view to its end.</summary>
+        internal void Scroll(string what)
+        {
+            Render();
+            var app = Xamarin.Forms.Application.Current;
+            Page page = Popups().LastOrDefault() ?? (Page)ShownChain(app).Last();
+            IEnumerable<Element> all(Element e) => new [] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(all));
+            var view = all(page).OfType<ScrollView>().FirstOrDefault(v => v.IsVisible && (what == null || Parts(Name(v)).Contains(what)))
+                ?? throw new NotOnScreenException("No scroll view" + (what == null ? "" : " '" + what + "'") + " on top of the screen.");
+            ((IScrollViewController)view).SetScrolledPosition(view.ScrollX, Math.Max(0, view.ContentSize.Height - view.Height));
         }
 
         internal void Pick(string what, string item)
