@@ -627,8 +627,17 @@ namespace BrasaRex.Launcher
             var app = Xamarin.Forms.Application.Current;
             Page page = Popups().LastOrDefault() ?? (Page)ShownChain(app).Last();
             IEnumerable<Element> all(Element e) => new [] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(all));
-            var view = all(page).OfType<ScrollView>().FirstOrDefault(v => v.IsVisible && (what == null || Parts(Name(v)).Contains(what)))
-                ?? throw new NotOnScreenException("No scroll view" + (what == null ? "" : " '" + what + "'") + " on top of the screen.");
+            var view = all(page).OfType<ScrollView>().FirstOrDefault(v => v.IsVisible && (what == null || Parts(Name(v)).Contains(what)));
+            if (view == null)
+            {
+                // A page's own web view (HybridWebView) learns from its platform renderer that the user read to its end.
+                var web = all(page).OfType<View>().Where(v => v.IsVisible && (what == null || Parts(Name(v)).Contains(what)))
+                    .Select(v => (v, m: v.GetType().GetMethod("OnScrolledToBottom", new [] { typeof(object), typeof(EventArgs) }))).FirstOrDefault(x => x.m != null);
+                if (web.m == null)
+                    throw new NotOnScreenException("No scroll view" + (what == null ? "" : " '" + what + "'") + " on top of the screen.");
+                web.m.Invoke(web.v, new object [] { web.v, EventArgs.Empty });
+                return;
+            }
             ((IScrollViewController)view).SetScrolledPosition(view.ScrollX, Math.Max(0, view.ContentSize.Height - view.Height));
         }
 
