@@ -609,6 +609,44 @@ namespace BrasaRex.Gateway
             return answers.Take(10).Sum(a => a.LastIndexOf('Y') + 1);
         }
 
+        /// <summary>
+        /// Whether the customer may open a fund account: Thai nationality (1), 20 or older (2), a savings or current
+        /// account to pay from (3, with the accounts), no suspicion (4), and the customer's details (5). A customer who
+        /// already holds a unit holder account is told so.
+        /// </summary>
+        [Route(AO + "CheckAccountOpening")]
+        static object CheckOpening(Call call)
+        {
+            var customer = call.Customer;
+            var existing = UnitHolder(call);
+            if (existing != null)
+                return new JObject { ["ErrorCode"] = "M0140", ["ErrorMessage"] = "You already have the fund account " + existing["AccountNo"] };
+            var dob = DateTime.Parse((string)customer["DOB"], CultureInfo.InvariantCulture);
+            int age = DateTime.Today.Year - dob.Year - (DateTime.Today.DayOfYear < dob.DayOfYear ? 1 : 0);
+            var deposits = call.Bank.AccountsOf((string)customer["CustomerID"]).Where(a => (string)a["AccountType"] == "Saving" || (string)a["AccountType"] == "Current").ToList();
+            int id = 0;
+            var accounts = new JObject { ["Account"] = new JArray(deposits.Select(a => AccountEntity(a, ++id))) };
+            var info = new JObject
+            {
+                ["CustomerID"] = customer["CustomerID"], ["CIFID"] = customer["CustomerID"], ["CitizenID"] = customer["CitizenID"],
+                ["FirstName"] = customer["FirstNameEN"], ["LastName"] = customer["LastNameEN"], ["FirstNameEN"] = customer["FirstNameEN"], ["LastNameEN"] = customer["LastNameEN"],
+                ["FirstNameTH"] = customer["FirstNameTH"], ["LastNameTH"] = customer["LastNameTH"], ["Prefix"] = customer["TitleEN"],
+                ["Email"] = customer["Email"], ["MobileNoOTP"] = customer["MobileNo"], ["Address"] = customer["Address"], ["DOB"] = customer["DOB"],
+            };
+            JObject Check(string id, bool ok, string value = null) => new JObject { ["ResultID"] = id, ["Result"] = ok, ["ResultValue"] = value };
+            return new JObject
+            {
+                ["Result"] = new JArray
+                {
+                    Check("1", true),
+                    Check("2", age >= 20),
+                    Check("3", deposits.Count > 0, accounts.ToString(Newtonsoft.Json.Formatting.None)),
+                    Check("4", true),
+                    Check("5", true, info.ToString(Newtonsoft.Json.Formatting.None)),
+                },
+            };
+        }
+
         [Route(AO + "GetNewSuitInfo")]
         static object SuitInfo(Call call)
         {
@@ -648,7 +686,7 @@ namespace BrasaRex.Gateway
         }
 
         /// <summary>What the app keeps between the steps of a form (its MFAOInfo), for the session.</summary>
-        [Route(AO + "KeepInfoToTemp")]
+        [Route(AO + "MFAOTranSessState")]
         static object KeepInfo(Call call)
         {
             _ = call.Customer;
