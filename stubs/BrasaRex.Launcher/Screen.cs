@@ -235,7 +235,8 @@ namespace BrasaRex.Launcher
                     // A view around other controls is a tappable area; else it reads as its texts, as a button.
                     bool area = Controls(e).Skip(1).Any();
                     string label = e is Image img ? ImageName(img.Source) : area ? "" : Clean(string.Join(" ", Texts(e)));
-                    AddTap(indent, "tap", label.Length == 0 ? "(area)" : label, name, v.IsEnabled, () => tap.SendTapped(v), area ? null : Texts(e).ToArray());
+                    // A touch on a text inside an area lands on the area: its texts name it too.
+                    AddTap(indent, "tap", label.Length == 0 ? "(area)" : label, name, v.IsEnabled, () => tap.SendTapped(v), Texts(e).ToArray());
                     foreach (var child in ((IElementController)e).LogicalChildren)
                         Walk(child, indent + "  ", !area);
                     return;
