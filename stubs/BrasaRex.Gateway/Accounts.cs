@@ -46,11 +46,29 @@ namespace BrasaRex.Gateway
             entity["AccNickName"] = account["Nickname"] ?? account["ProductName"];
             entity["AccName"] = $"{owner?["FirstNameEN"]} {owner?["LastNameEN"]}";
             entity["AccNameEN"] = entity["AccName"];
+            if (account["SubAccounts"] is JArray subs)
+                balance = subs.OfType<JObject>().Sum(sub => Holdings(sub).Sum(h => h.value));   // a securities account: its market value
             entity["LedgerBal"] = balance;
             entity["AvailBal"] = balance - held;
             entity["CurrencyCode"] = account["Currency"] ?? "THB";
             entity["AccStatus"] = "Active";
             entity["BankCode"] = call.Bank.Data["settings"]?["BankCode"];
+            if (account["SubAccounts"] is JArray subAccounts)
+            {
+                entity.Remove("SubAccounts");
+                entity["SecuritiesList"] = new JObject
+                {
+                    ["Securities"] = new JArray(subAccounts.OfType<JObject>().Select(sub => new JObject
+                    {
+                        ["SubAccNo"] = sub["SubAccNo"],
+                        ["CreditLine"] = sub["CreditLine"],
+                        ["PowerPurchasing"] = (decimal)sub["CreditLine"] + (decimal)sub["CashBalance"],
+                        ["MarketValue"] = Holdings(sub).Sum(h => h.value),
+                        ["Realized"] = sub["Realized"],
+                        ["IsViewPort"] = true
+                    }))
+                };
+            }
             return entity;
         }
 
@@ -60,12 +78,107 @@ namespace BrasaRex.Gateway
                 .Where(a => (string)a["Status"] != "Closed")
                 .OrderBy(a => (int?)a["Order"] ?? int.MaxValue);
 
-        // The overview's account list: every open account with its balance.
+        // The overview's account list: every open account with its balance (ListAccountByCustIDNew: Transfer.cs).
         [Route("MobileService.aspx", "listportfoliosingleaccbycustid")]
         static object AccountList(Call call)
         {
             var accounts = Own(call).Select((a, i) => { var e = Entity(call, a); e["PrimaryAcc"] = i == 0; return e; }).ToList();
             return new { Account = accounts, TotalRecord = accounts.Count };
+        }
+
+        /// <summary>The signed-in customer's account of that number; another's or an unknown one is refused.</summary>
+        internal static JObject OwnAccount(Call call, string accountNo)
+        {
+            var account = call.Bank.Account(accountNo);
+            if (account == null || (string)account["CustomerID"] != (string)call.Customer["CustomerID"])
+                throw new BankError("M0030", "The account number is not one of yours.");
+            return account;
+        }
+
+        [Route("MobileService.aspx", "getaccinfobyaccno")]
+        static object AccountInfo(Call call) => Entity(call, OwnAccount(call, call["accno"]));
+
+        // An account's statement lines in the dates asked, newest first, a page at a time: the statement service
+        // (dates yyyyMMdd) and the mobile service's ListStatement (dates dd/MM/yyyy).
+        [Route("/Statement.Service/api/Statement/ListAPIFactoryStatement")]
+        static object ApiFactoryStatement(Call call) =>
+            Statement(call, call["ReqAccountNo"], Day(call["InquiryDateFrom"], "yyyyMMdd"), Day(call["InquiryDateTo"], "yyyyMMdd"), call["PageIndex"], call["PageSize"]);
+
+        [Route("MobileService.aspx", "ListStatement")]
+        static object ListStatement(Call call) =>
+            Statement(call, call["accno"], Day(call["startdate"], "dd/MM/yyyy"), Day(call["enddate"], "dd/MM/yyyy"), call["pageindex"], call["pagesize"]);
+
+        static DateTime? Day(string text, string format) =>
+            DateTime.TryParseExact(text, format, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out var day) ? day : null;
+
+        static object Statement(Call call, string accountNo, DateTime? from, DateTime? to, string pageIndex, string pageSize)
+        {
+            var account = OwnAccount(call, accountNo);
+            var lines = (account["Statement"] as JArray ?? new JArray()).OfType<JObject>()
+                .Select(l => (line: l, time: DateTime.Parse((string)l["Date"])))
+                .Where(l => (from == null || l.time.Date >= from) && (to == null || l.time.Date <= to))
+                .Reverse().ToList();
+            int size = int.TryParse(pageSize, out int s) && s > 0 ? s : 20;
+            int page = int.TryParse(pageIndex, out int p) && p > 0 ? p : 1;
+            var shown = lines.Skip((page - 1) * size).Take(size).ToList();
+            return new
+            {
+                AccNo = (string)account["AccountNo"],
+                LedgerBal = (decimal)account["Balance"],
+                AvailBal = (decimal)account["Balance"] - ((decimal?)account["Held"] ?? 0),
+                Statement = shown.Select(l =>
+                {
+                    decimal amount = (decimal)l.line["Amount"];
+                    return new
+                    {
+                        TranDateTime = l.time,
+                        PostDateTime = l.time,
+                        TranDetailEN = (string)l.line["Description"],
+                        TranDetailTH = (string)l.line["Description"],
+                        TranChannel = (string)l.line["Channel"],
+                        TranAmount = Math.Abs(amount),
+                        AmountType = amount < 0 ? "DR" : "CR",
+                        Debit = amount < 0 ? -amount : 0,
+                        Credit = amount > 0 ? amount : 0,
+                        AvialBal = (decimal)l.line["Balance"]
+                    };
+                }),
+                TotalCount = lines.Count,
+                CheckFinalData = page * size >= lines.Count
+            };
+        }
+
+        /// <summary>A securities sub-account's holdings with their market value and unrealized profit.</summary>
+        static System.Collections.Generic.IEnumerable<(JObject holding, decimal value, decimal unrealized)> Holdings(JObject sub) =>
+            (sub["Holdings"] as JArray ?? new JArray()).OfType<JObject>().Select(h =>
+                (h, (decimal)h["Volume"] * (decimal)h["MarketPrice"], (decimal)h["Volume"] * ((decimal)h["MarketPrice"] - (decimal)h["AvgPrice"])));
+
+        // A securities sub-account's portfolio: each symbol with its unrealized profit and share of the value.
+        [Route("MobileService.aspx", "listportfolio")]
+        static object Portfolio(Call call)
+        {
+            var account = OwnAccount(call, call["accno"]);
+            var sub = (account["SubAccounts"] as JArray)?.OfType<JObject>().FirstOrDefault(s => (string)s["SubAccNo"] == call["subaccno"])
+                ?? throw new BankError("M0031", "The sub-account is not in this securities account.");
+            var holdings = Holdings(sub).ToList();
+            decimal total = holdings.Sum(h => h.value);
+            return new
+            {
+                SubAccNo = (string)sub["SubAccNo"],
+                SubAccName = (string)sub["Name"],
+                LineAvailable = (decimal)sub["CreditLine"],
+                CashBalance = (decimal)sub["CashBalance"],
+                SecuritiesPort = holdings.Select(h => new
+                {
+                    Symbol = (string)h.holding["Symbol"],
+                    AvailVol = (int)h.holding["Volume"],
+                    AvgPrice = (decimal)h.holding["AvgPrice"],
+                    MarketPrice = (decimal)h.holding["MarketPrice"],
+                    Unrealized = h.unrealized,
+                    GraphPercentage = total == 0 ? 0 : Math.Round(h.value * 100 / total, 2),
+                    AvaiVol_X_MarketPrice = h.value
+                })
+            };
         }
 
         // Balance masking and the notification switches, as the customer last set them.
