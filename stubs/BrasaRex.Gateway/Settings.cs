@@ -106,7 +106,7 @@ namespace BrasaRex.Gateway
         {
             var customer = call.Customer;
             string id = (string)customer["CustomerID"];
-            var card = call.Bank.Find("atmCards", "CardNo", call["cardno"]);
+            var card = call.Bank.Find("debitCards", "CardNo", call["cardno"]);
             if (card == null || (string)card["CustomerID"] != id || (string)card["ATMPIN"] != call["atmpin"])
                 throw new BankError("M0015", "The ATM card number or its PIN is incorrect.");
             var account = call.Bank.Account(call["accno"]);

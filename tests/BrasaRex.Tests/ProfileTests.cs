@@ -228,8 +228,8 @@ namespace BrasaRex.Tests
             phone.Until(() => phone.OnScreen(Res("UnlockOTP_submenu_1")));
             phone.Tap(Res("UnlockOTP_submenu_1"));
             var unlock = Next(null, "UnlockOTPPage");
-            phone.Type(Res("UnlockOTP_place_ATMCardNo"), "4123450000000011");
-            phone.Type(Res("UnlockOTP_place_ATMPin"), "1111");
+            phone.Type(Res("UnlockOTP_place_ATMCardNo"), "4265790011110011");
+            phone.Type(Res("UnlockOTP_place_ATMPin"), "246810");
             phone.Type(Res("UnlockOTP_place_AccountNo"), "1231000011");
             phone.Type(Res("UnlockOTP_place_CitizenID"), "1100700000011");
             phone.Type(Res("UnlockOTP_place_Passbook"), "0001234599");
