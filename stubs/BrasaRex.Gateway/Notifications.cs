@@ -69,6 +69,20 @@ namespace BrasaRex.Gateway
                 + $"<h3>{Text("Subject")}</h3><p>{Text("PageDetail")}</p></body></html>";
         }
 
+        // A promotion notification seen, opened or its button used (kept in the store's "logs").
+        [Route("CommonThreadService.aspx", "pushnoti_addlogcampaignbanner")]
+        [Route("SessionThreadService.aspx", "goto_addlogcampaignbanner")]
+        [Route("SessionThreadService.aspx", "callback_addlogcampaignbanner")]
+        static object CampaignLog(Call call)
+        {
+            var logs = call.Bank.List("logs");
+            logs.Add(new JObject { ["Service"] = call.Service, ["Date"] = DateTime.Now.ToString("s"), ["CustomerID"] = call.Session?.CustomerId, ["Data"] = $"noti {call["notiid"]} product {call["productcode"]}" });
+            while (logs.Count > 200)
+                logs.RemoveAt(0);
+            call.Bank.Save();
+            return new { Result = true };
+        }
+
         // A product's published content (the content page of a What's-new menu or a product).
         [Route("CommonThreadService.aspx", "getcontentpublishedbyproductcode")]
         static object Content(Call call) =>
