@@ -32,8 +32,8 @@ namespace BrasaRex.Services
         static object resultNDID, resultNDIDJHW;
         /// <summary>
         /// This is async void, so the caller cannot await it, and exceptions that escape it are not
-        /// returned to the caller. Menus "1", "21" and "40" are handled here; every other code goes
-        /// to ProcessMenu.
+        /// returned to the caller. Menus "1" and "21" are handled here; every other code goes to
+        /// ProcessMenu.
         /// </summary>
         public static async void ExecuteMenu(Page currentPage, string menu, CancellationToken cancelThead = default)
         {
@@ -75,14 +75,6 @@ namespace BrasaRex.Services
                 case "21":
 
                     TransactionUtil.ExecuteTaxCertificate(currentPage);
-
-                    break;
-                #endregion
-
-                #region Apply Car4Cash
-
-                case "40":
-                    await GotoCar4CashPage(currentPage, menu);
 
                     break;
                 #endregion
