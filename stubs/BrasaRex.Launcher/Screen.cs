@@ -235,7 +235,8 @@ namespace BrasaRex.Launcher
                     // A view around other controls is a tappable area; else it reads as its texts, as a button.
                     bool area = Controls(e).Skip(1).Any();
                     string label = e is Image img ? ImageName(img.Source) : area ? "" : Clean(string.Join(" ", Texts(e)));
-                    AddTap(indent, "tap", label.Length == 0 ? "(area)" : label, name, v.IsEnabled, () => tap.SendTapped(v), area ? null : Texts(e).ToArray());
+                    // A touch on a text inside an area lands on the area: its texts name it too.
+                    AddTap(indent, "tap", label.Length == 0 ? "(area)" : label, name, v.IsEnabled, () => tap.SendTapped(v), Texts(e).ToArray());
                     foreach (var child in ((IElementController)e).LogicalChildren)
                         Walk(child, indent + "  ", !area);
                     return;
@@ -543,9 +544,18 @@ namespace BrasaRex.Launcher
                         .OrderBy(f => f.GetCustomAttribute<GeneratedCodeAttribute>()?.Tool?.Contains("XamlG") == true ? 0 : 1)
                         .ToArray();
                 foreach (var f in fields)
-                    if (f.GetValue(e) is Element named && named != e && !names.ContainsKey(named))
+                    if (f.GetValue(e) is Element named && named != e && !names.ContainsKey(named) && !IsAncestor(named, e))
                         names [named] = (f.Name, e);
             }
+        }
+
+        // A view's field that holds a view around it (a back reference) names nothing: names go from outer to inner.
+        static bool IsAncestor(Element a, Element e)
+        {
+            for (var p = e.Parent; p != null; p = p.Parent)
+                if (p == a)
+                    return true;
+            return false;
         }
 
         static string [] Parts(string name) => name?.Split('.') ?? new string [0];
@@ -627,8 +637,17 @@ namespace BrasaRex.Launcher
             var app = Xamarin.Forms.Application.Current;
             Page page = Popups().LastOrDefault() ?? (Page)ShownChain(app).Last();
             IEnumerable<Element> all(Element e) => new [] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(all));
-            var view = all(page).OfType<ScrollView>().FirstOrDefault(v => v.IsVisible && (what == null || Parts(Name(v)).Contains(what)))
-                ?? throw new NotOnScreenException("No scroll view" + (what == null ? "" : " '" + what + "'") + " on top of the screen.");
+            var view = all(page).OfType<ScrollView>().FirstOrDefault(v => v.IsVisible && (what == null || Parts(Name(v)).Contains(what)));
+            if (view == null)
+            {
+                // A page's own web view (HybridWebView) learns from its platform renderer that the user read to its end.
+                var web = all(page).OfType<View>().Where(v => v.IsVisible && (what == null || Parts(Name(v)).Contains(what)))
+                    .Select(v => (v, m: v.GetType().GetMethod("OnScrolledToBottom", new [] { typeof(object), typeof(EventArgs) }))).FirstOrDefault(x => x.m != null);
+                if (web.m == null)
+                    throw new NotOnScreenException("No scroll view" + (what == null ? "" : " '" + what + "'") + " on top of the screen.");
+                web.m.Invoke(web.v, new object [] { web.v, EventArgs.Empty });
+                return;
+            }
             ((IScrollViewController)view).SetScrolledPosition(view.ScrollX, Math.Max(0, view.ContentSize.Height - view.Height));
         }
 
