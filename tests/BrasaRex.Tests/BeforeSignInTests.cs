@@ -1,5 +1,7 @@
-// The jobs a customer does before (or besides) signing in, each from the program's real start against the
-// bank's servers' stand-in: exchange rates, branches and ATMs, contacts; then the rules they rest on.
+// Issue 15's jobs, each from the program's real start against the bank's servers' stand-in: exchange rates,
+// branches and ATMs, contacts; the PDPA notice, consent and its withdrawal; forgot PIN and the temporary PIN;
+// registering for mobile banking; approving a web sign-in by QR; an e-statement and a certificate. Then the
+// rules they rest on.
 using System;
 using System.Collections;
 using System.Linq;
@@ -122,6 +124,227 @@ namespace BrasaRex.Tests
             Assert.Equal("02-100-0200", Assert.Single(groups[0]).TelNO);
         }
 
+        // ---- Signed-in and sign-up jobs ----------------------------------------------------------------
+
+        const string Pin = "OTPBox1.numPad.Button", OtpPad = "NumpadNewOTP.Button";
+
+        /// <summary>The app started again on this device (bound by an earlier sign-in), signed in with the PIN.</summary>
+        void ReturningSignIn(string pin)
+        {
+            phone.Start().Tap("LoginViaPINButton");
+            phone.Until(() => phone.OnScreen(Pin + "1"));
+            phone.Keys(Pin, pin);
+        }
+
+        void EnterOtp()
+        {
+            phone.Until(() => phone.OnScreen(OtpPad + "1"));
+            phone.Keys(OtpPad, phone.Otp());
+        }
+
+        /// <summary>A new PIN set on the PIN instruction page, typed twice.</summary>
+        void SetNewPin(string pin)
+        {
+            phone.Until(() => phone.Top.GetType().Name == "SetPinIntroPage");
+            phone.Tap("btnSetPin");
+            phone.Keys(Pin, pin);
+            phone.Until(() => phone.OnScreen("OTPBox_ConfirmPin"));
+            phone.Keys(Pin, pin);
+        }
+
+        JObject Consents(string customerId) => phone.Bank.Bank.Find("customerConsents", "CustomerID", customerId);
+
+        [Fact]
+        public void Pdpa_ReturningSignIn_ShowsTheNewPrivacyNotice_ThenTheConsentForm_WhoseAnswersTheBankKeeps()
+        {
+            phone.WithBank().SignIn("1000000002");
+            ReturningSignIn("246801");
+            phone.Until(() => phone.Top.GetType().Name == "PrivacyNoticePage", 30000);
+            Assert.True(phone.OnScreen("The bank collects, uses and discloses your personal data"));
+            Assert.Equal("1.0", (string)Consents("1000000002")["PrivacyNoticeVersion"]);
+            phone.Tap("btnOk");
+            phone.Until(() => phone.Top.GetType().Name == "MainPage");
+
+            ReturningSignIn("246801");
+            phone.Until(() => phone.Top.GetType().Name == "ReconsentPage", 30000);
+            phone.Tap("uncheckbox #1");          // the marketing group's "all"
+            phone.Host.Scroll();
+            phone.Tap("btnOK");
+            phone.Until(() => phone.Top.GetType().Name == "MainPage");
+            var record = Consents("1000000002");
+            Assert.Equal("2.0", (string)record["ConsentVersion"]);
+            Assert.Equal(new[] { "Y", "Y", "N" }, new[] { "101", "102", "107" }.Select(c => (string)record["Consents"][c]));
+        }
+
+        [Fact]
+        public void Pdpa_WithdrawingAGivenConsent_AfterAWrongPin_LeavesItPending()
+        {
+            phone.WithBank().SignIn();
+            phone.Tap("tabbar_more");
+            phone.Tap("Setting_menu_WithdrawConsent");
+            phone.Until(() => phone.Top.GetType().Name == "WithdrawConsentMenuPage");
+            phone.Tap("Data for marketing");
+            phone.Until(() => phone.Top.GetType().Name == "WithdrawConsentPage");
+            phone.Tap("uncheckbox #2");          // offers from the bank's partners (102)
+            phone.Tap("btnOK");
+            phone.Until(() => phone.OnScreen(Pin + "1"));
+
+            phone.Keys(Pin, "111111");
+            phone.Until(() => phone.Alerts.Count > 0);
+            Assert.Equal("The PIN is incorrect (2 tries left).", Assert.IsType<AlertArguments>(phone.Alerts.Last()).Message);
+            Assert.Equal("Y", (string)Consents("1000000001")["Consents"]["102"]);
+            phone.Tap(Phone.Res("StringResources", "error_button_ok"));
+
+            phone.Keys(Pin, "135790");
+            phone.Until(() => phone.Top.GetType().Name == "WithdrawConsentSuccessPage");
+            Assert.Contains((string)Store["withdrawConsent"]["ResultBody"], Texts(phone.Top));
+            var consents = Consents("1000000001")["Consents"];
+            Assert.Equal(new[] { "Y", "P", "N" }, new[] { "101", "102", "107" }.Select(c => (string)consents[c]));
+        }
+
+        [Fact]
+        public void ForgotPin_IdentityByCitizenIdThenDebitCard_Otp_NewPinSignsIn()
+        {
+            phone.WithBank().SignIn();
+            phone.Start().Tap("LoginViaPINButton");
+            phone.Until(() => phone.OnScreen("OTPBox1.lblAction"));
+            phone.Tap("OTPBox1.lblAction");
+            phone.Until(() => phone.Top.GetType().Name == "ForgotPinPage");
+            phone.Type(Phone.Res("LoginResources", "citizen_id_passport_no"), "1100700000011");
+            phone.Type(Phone.Res("LoginResources", "date_of_birth_ad"), "01/04/1985");
+            phone.Tap("btnNext");
+            phone.Until(() => phone.Top.GetType().Name == "ForgotPinDetailPage");
+            phone.Type(Phone.Res("LoginResources", "debit_card_no"), "4265790011110011");
+            phone.Type(Phone.Res("LoginResources", "atm_pin"), "246810");
+            phone.Type(Phone.Res("LoginResources", "debit_account_no"), "1231000011");
+            phone.Tap("btnNext");
+            EnterOtp();
+            SetNewPin("246813");
+            phone.Until(() => phone.Top.GetType().Name == "MainPage", 30000);
+
+            var customer = phone.Bank.Bank.Customer("1000000001");
+            Assert.Equal("246813", (string)customer["PIN"]);
+            Assert.Equal((string)Assert.Single(customer["Devices"])["Guid"], SyrorelIdentity.Current.MyDeviceGuid);
+        }
+
+        [Fact]
+        public void Register_ByDebitCard_Otp_NewPin_GivesMobileBankingAndSignsIn()
+        {
+            StartOnLoginPage();
+            phone.Tap("NewRegisterButtonFrame");
+            phone.Until(() => phone.Top.GetType().Name == "TermandConditionsPage");
+            phone.Tap("AgreeButton");
+            phone.Until(() => phone.Top.GetType().Name == "PrivacyNoticePage");
+            phone.Tap("btnOk");
+            phone.Until(() => phone.Top.GetType().Name == "RegisterConsentPage");
+            phone.Tap("uncheckbox #1");
+            phone.Host.Scroll();
+            phone.Tap("btnOK");
+            phone.Until(() => phone.Top.GetType().Name == "RegisterPage");
+
+            phone.Type(Phone.Res("LoginResources", "account_no_card_no_placeholder"), "4265790011110031");
+            phone.Type(Phone.Res("LoginResources", "atm_pin"), "975310");
+            phone.Type(Phone.Res("LoginResources", "debit_account_no"), "1231000031");
+            phone.Type(Phone.Res("LoginResources", "date_of_birth_ad"), "20/02/1992");
+            phone.Type(Phone.Res("LoginResources", "citizen_id_passport_no"), "1100700000033");
+            phone.Tap("btnNext");
+            phone.Until(() => phone.Top.GetType().Name == "RegisterPersonalPage");
+            Assert.Contains("ANAN RAKDEE", Texts(phone.Top));
+            phone.Type(Phone.Res("RegisterResources", "PHD_Email_New"), "anan.r@mail.example");
+            phone.Tap("btnNext");
+            EnterOtp();
+            phone.Until(() => phone.Top.GetType().Name == "ConfirmAccountRegister");
+            phone.Tap("btnNext");
+            SetNewPin("864207");
+            phone.Until(() => phone.Top.GetType().Name == "RegisterResultPage", 30000);
+
+            var customer = phone.Bank.Bank.Customer("1000000003");
+            Assert.True((bool)customer["MobileBanking"]);
+            Assert.Equal("864207", (string)customer["PIN"]);
+            Assert.Equal("anan.r@mail.example", (string)customer["Email"]);
+            Assert.Equal((string)Assert.Single(customer["Devices"])["Guid"], SyrorelIdentity.Current.MyDeviceGuid);
+            Assert.Equal("Y", (string)Consents("1000000003")["Consents"]["101"]);
+        }
+
+        [Fact]
+        public void WebLoginByQr_ScannedConfirmedAndApprovedWithThePin()
+        {
+            phone.WithBank().SignIn();
+            phone.Host.Grant("Camera");
+            phone.Tap("overview_menu_top_qrpay");
+            phone.Until(() => phone.Top.GetType().Name == "UniversalQRScanPage");
+            phone.Host.Scan("999999999WEB7F3K2Q");
+            phone.Until(() => phone.Top.GetType().Name == "LoginBRABEDEXIntroPage");
+            phone.Tap("btnOk");
+            phone.Until(() => phone.OnScreen(Pin + "1"));
+            phone.Keys(Pin, "135790");
+            phone.Until(() => phone.Top.GetType().Name == "LoginBRABEDEXResultPage");
+
+            var web = phone.Bank.Bank.Find("webLogins", "QRValue", "999999999WEB7F3K2Q");
+            Assert.Equal("Approved", (string)web["Status"]);
+            Assert.Equal("1000000001", (string)web["CustomerID"]);
+        }
+
+        [Fact]
+        public void EStatement_LastThreeMonths_IsRequestedToTheTypedEmail()
+        {
+            phone.WithBank().SignIn();
+            phone.Tap("tabbar_my_accounts");
+            phone.Tap("Savings 50,000.00");
+            phone.CloseCoachmarks();
+            phone.Tap("_accountDetailContentView.btnRequestStatement");
+            phone.Until(() => phone.Top.GetType().Name == "RequestStatementPage" && phone.OnScreen("radioBtn"));
+            phone.Tap("radioBtn #2");            // the last 3 months
+            phone.Type("entryEmail.txtBoxData", "somchai.j@mail.example");
+            phone.Tap("btnSubmit");
+            phone.Until(() => phone.Top.GetType().Name == "RequestStatementResultPage");
+
+            var request = (JObject)Store["statementRequests"].Last();
+            Assert.Equal("somchai.j@mail.example", (string)request["Email"]);
+            // The page's 3 months end yesterday (the bank's statements do not include today).
+            var from = DateTime.Today.AddMonths(-3);
+            Assert.Equal(from.ToString("yyyy-MM-dd"), (string)request["DateFrom"]);
+            int inPeriod = Store["accounts"].Single(a => (string)a["AccountNo"] == "1231000011")["Statement"]
+                .Count(l => DateTime.Parse((string)l["Date"]).Date >= from && DateTime.Parse((string)l["Date"]).Date < DateTime.Today);
+            Assert.Equal(inPeriod, (int)request["Lines"]);
+            Assert.Contains("somchai.j@mail.example", Texts(phone.Top));
+        }
+
+        [Fact]
+        public void Certificate_TwoCopies_CoveringTwoAccounts_ChargesTheFeeToTheChosenAccount()
+        {
+            phone.WithBank().SignIn();
+            phone.Tap("grid_menu_all");
+            phone.CloseCoachmarks();
+            phone.Tap("grid_menu_40");
+            phone.Until(() => phone.Top.GetType().Name == "FSSProductDetailPage");
+            phone.Tap("next");
+            phone.Until(() => phone.Top.GetType().Name == "FSSInformationPage");
+            phone.Tap("btnNext");                // nobody chosen to certify: the page's own message
+            Assert.Equal(Phone.Res("FSSResources", "please_select_name_of_certify_person"), Assert.IsType<AlertArguments>(phone.Alerts.Last()).Message);
+            phone.Tap(Phone.Res("FSSResources", "ok"));
+            phone.Host.Pick("pickerNumberOfCopies.ctrPicker", "2");
+            phone.Tap("selectRowCertificateForMySelf #1");
+            phone.Tap("btnNext");
+            phone.Until(() => phone.Top.GetType().Name == "FSSAccountPage");
+            phone.Tap("(area) #2");
+            phone.Tap("(area) #3");
+            phone.Tap("next");
+            phone.Until(() => phone.Top.GetType().Name == "FSSReviewPage");
+            phone.Tap("uncheckbox");
+            phone.Tap("submit");
+            phone.Until(() => phone.Top.GetType().Name == "TransferPage" && phone.OnScreen("Current 120,000.00"));
+            phone.Tap("Current 120,000.00");
+            phone.Until(() => phone.Top.GetType().Name == "FSSConfirmPage");
+            Assert.Contains("200.00 THB", Texts(phone.Top));
+            phone.Tap("confirm");
+            phone.Until(() => phone.Top.GetType().Name == "FSSResultPage");
+
+            Assert.Equal(120000m - 2 * (decimal)Store["fssSettings"]["FeePerCopy"], (decimal)phone.Bank.Bank.Account("1230000012")["Balance"]);
+            var request = (JObject)Store["fssRequests"].Last();
+            Assert.Equal(new[] { "1231000011", "1230000012" }, request["Accounts"].Select(a => (string)a));
+        }
+
         // A zero rate is shown as UNQ. and the calculator refuses it with the page's own message.
         [Fact]
         public void ExchangeRates_AZeroRate_IsNotCalculated()
@@ -175,6 +398,95 @@ namespace BrasaRex.Tests
             phone.Type("SearchEntry", "Chiang Mai");
             var found = Items<DTO.LocateEntity>(phone.Top.FindByName<ListView>("listViewFilter"));
             Assert.Equal(new[] { "CHIANG MAI AIRPORT ATM", "MAYA CHIANG MAI ATM" }, found.Select(l => l.CustomName).OrderBy(n => n));
+        }
+        T Call<T>(System.Threading.Tasks.Task<T> task)
+        {
+            Until(() => task.IsCompleted, "the bank's answer");
+            return task.Result;
+        }
+
+        // The web sign-in code must be one the bank's page shows and still waits: an expired one is refused.
+        [Fact]
+        public void WebLoginByQr_AnExpiredCode_IsRefusedWithTheBanksMessage()
+        {
+            phone.WithBank().SignIn();
+            phone.Host.Grant("Camera");
+            phone.Tap("overview_menu_top_qrpay");
+            phone.Until(() => phone.Top.GetType().Name == "UniversalQRScanPage");
+            phone.Host.Scan("999999999WEB0OLD01");
+            phone.Until(() => phone.Alerts.Count > 0);
+
+            Assert.StartsWith("This sign-in QR code has been used or has expired", Assert.IsType<AlertArguments>(phone.Alerts.Last()).Message);
+            Assert.Equal("UniversalQRScanPage", phone.Top.GetType().Name);
+            Assert.Equal("Expired", (string)phone.Bank.Bank.Find("webLogins", "QRValue", "999999999WEB0OLD01")["Status"]);
+        }
+
+        // Registration proves the customer by the card's ATM PIN, and is for customers without mobile banking.
+        [Fact]
+        public void Register_TheBanksIdentityChecks()
+        {
+            StartOnLoginPage();
+            var connection = PrinoMex.Current.Connection;
+            DTO.RegisterInfoEntity Info(string card, string atmPin, string account, string citizen, string dob) =>
+                new DTO.RegisterInfoEntity { RegisterType = 7, CardNo = card, ATMPIN = atmPin, AccountNo = account, CitizenID = citizen, DateOfBirth = dob };
+
+            var wrongPin = Call(connection.VerifyInfoRegister(Info("4265790011110031", "111111", "1231000031", "1100700000033", "19920220")));
+            Assert.Equal("M0022", wrongPin.ErrorCode);
+            var registered = Call(connection.VerifyInfoRegister(Info("4265790011110011", "246810", "1231000011", "1100700000011", "19850401")));
+            Assert.Equal("M0027", registered.ErrorCode);
+            var noOtp = Call(connection.RegisterPin("123456"));
+            Assert.True(noOtp.IsError());
+            Assert.False((bool)phone.Bank.Bank.Customer("1000000003")["MobileBanking"]);
+        }
+
+        // The temporary PIN goes by SMS to the customer whose account, citizen id and birth date were given; only
+        // that PIN with that account starts the OTP step.
+        [Fact]
+        public void TemporaryPin_OnlyTheOneSent_WithItsAccount_LeadsToTheOtp()
+        {
+            StartOnLoginPage();
+            var connection = PrinoMex.Current.Connection;
+            Assert.Equal("M0031", Call(connection.RequestNewTempPassword(null, "1231000021", "1100700000022", "16/09/1990")).ErrorCode);
+            Assert.False(Call(connection.RequestNewTempPassword(null, "1231000021", "1100700000022", "15/09/1990")).IsError());
+            string sent = System.Text.RegularExpressions.Regex.Match(phone.Bank.Lines.Last(l => l.Contains("temporary PIN")), "PIN (\\d{6})").Groups[1].Value;
+
+            Assert.Equal("M0032", Call(connection.VerifyTempPIN("1231000011", sent)).ErrorCode);
+            Assert.Equal("M0032", Call(connection.VerifyTempPIN("1231000021", sent == "000000" ? "111111" : "000000")).ErrorCode);
+            var otp = Call(connection.VerifyTempPIN("1231000021", sent));
+            Assert.False(otp.IsError());
+            Assert.Equal(7, otp.UserType);
+            Assert.EndsWith($"(ref {otp.OTPRefNo})", phone.Bank.Lines.Last(l => l.StartsWith("SMS to 0822222222")));
+        }
+
+        // A withdrawal needs a consent that was given, then the PIN; three wrong PINs lock it with the code the
+        // withdrawal page knows for a locked PIN (it then offers to unlock it).
+        [Fact]
+        public void ConsentWithdrawal_NeedsAGivenConsent_AndLocksAfterThreeWrongPins()
+        {
+            phone.WithBank().SignIn();
+            var connection = PrinoMex.Current.Connection;
+            DTO.PDPA.WithdrawEntity Consent(string code) => new DTO.PDPA.WithdrawEntity { ConsentTypeCode = code };
+
+            Assert.Equal("WC05", Call(connection.PreConfirmWithdrawConsent(new System.Collections.Generic.List<DTO.PDPA.WithdrawEntity> { Consent("107") })).ErrorCode);
+            Assert.Equal(1, Call(connection.PreConfirmWithdrawConsent(new System.Collections.Generic.List<DTO.PDPA.WithdrawEntity> { Consent("101") })).ConfirmFlow);
+            Assert.Equal("M0002", Call(connection.ConfirmWithdrawConsent("000000")).ErrorCode);
+            Assert.Equal("M0002", Call(connection.ConfirmWithdrawConsent("000000")).ErrorCode);
+            Assert.Equal("M0293", Call(connection.ConfirmWithdrawConsent("000000")).ErrorCode);
+            Assert.Equal("M0293", Call(connection.ConfirmWithdrawConsent("135790")).ErrorCode);
+            Assert.Equal("Y", (string)Consents("1000000001")["Consents"]["101"]);
+        }
+
+        // A statement is for the months the bank keeps, up to yesterday, of the customer's own account.
+        [Fact]
+        public void EStatement_ThePeriodAndAccountTheBankAllows()
+        {
+            phone.WithBank().SignIn();
+            var connection = PrinoMex.Current.Connection;
+            var yesterday = DateTime.Today.AddDays(-1);
+            Assert.Equal("ST04", Call(connection.SubmitRequestStatement("1231000011", DateTime.Today.AddMonths(-7), yesterday, "en", "a@b.example")).ErrorCode);
+            Assert.Equal("ST04", Call(connection.SubmitRequestStatement("1231000011", yesterday, DateTime.Today, "en", "a@b.example")).ErrorCode);
+            Assert.Equal("ST01", Call(connection.SubmitRequestStatement("1231000021", yesterday, yesterday, "en", "a@b.example")).ErrorCode);
+            Assert.False(Call(connection.SubmitRequestStatement("1231000011", DateTime.Today.AddMonths(-6), yesterday, "en", "a@b.example")).IsError());
         }
     }
 }
