@@ -582,7 +582,9 @@ namespace BrasaRex.Launcher
                     .ElementAtOrDefault(int.Parse(nth.Groups [2].Value) - 1) ?? throw new NotOnScreenException("No " + kind + " '" + what + "' on top of the screen.");
             // A view whose whole text is the word wins over a list row that merely holds a label of that text; of two
             // views with the same text, the later one is drawn over the earlier (a page's panels overlap).
-            var exact = list.LastOrDefault(t => string.Equals(Clean(t.Text), w, StringComparison.OrdinalIgnoreCase))
+            // A view's own x:Name comes first (a named view's children carry its name as a part of theirs).
+            var exact = list.LastOrDefault(t => string.Equals(t.Name, w, StringComparison.OrdinalIgnoreCase))
+                ?? list.LastOrDefault(t => string.Equals(Clean(t.Text), w, StringComparison.OrdinalIgnoreCase))
                 ?? list.LastOrDefault(t => t.Keys.Any(k => string.Equals(Clean(k), w, StringComparison.OrdinalIgnoreCase)));
             if (exact != null)
                 return exact;
