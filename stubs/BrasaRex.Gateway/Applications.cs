@@ -86,7 +86,7 @@ namespace BrasaRex.Gateway
                 ["MobileNo"] = call["recipientmobileno"], ["Memo"] = call["memo"],
             };
             var t = Transaction(account, fee, 0m);
-            t["ToAccNameEN"] = package["NameEN"]; t["ToAccNameTH"] = package["NameTH"]; t["Ref1"] = package["NCBID"].ToString(); t["Memo"] = call["memo"];
+            t["TransactionType"] = "RequestCreditBureau"; t["ToAccNameEN"] = package["NameEN"]; t["ToAccNameTH"] = package["NameTH"]; t["Ref1"] = package["NCBID"].ToString(); t["Memo"] = call["memo"];
             return t;
         }
 
@@ -114,7 +114,7 @@ namespace BrasaRex.Gateway
             call.Session.Pending.Remove("NCB");
             call.Bank.Save();
             var t = Transaction(account, fee, 0m);
-            t["RefNo"] = application["ApplicationID"]; t["Ref1"] = pending["Package"].ToString(); t["Memo"] = pending["Memo"];
+            t["TransactionType"] = "RequestCreditBureau"; t["RefNo"] = application["ApplicationID"]; t["Ref1"] = pending["Package"].ToString(); t["Memo"] = pending["Memo"];
             return t;
         }
 
@@ -136,7 +136,7 @@ namespace BrasaRex.Gateway
                 ["Ref1"] = call["ref1"], ["Ref2"] = call["ref2"], ["Ref3"] = call["ref3"], ["Limit"] = decimal.TryParse(call["amount"], NumberStyles.Number, CultureInfo.InvariantCulture, out var l) ? l : (decimal?)null,
             };
             var t = Transaction(account, l, 0m);
-            t["BillerCode"] = biller["BillerID"]; t["ToAccNameEN"] = biller["NameEN"]; t["ToAccNameTH"] = biller["NameTH"]; t["BillerNameEng"] = biller["NameEN"]; t["BillerNameThai"] = biller["NameTH"];
+            t["TransactionType"] = "ApplyAutoDebit"; t["BillerCode"] = biller["BillerID"]; t["ToAccNo"] = biller["AccountNo"]; t["ToAccNameEN"] = biller["NameEN"]; t["ToAccNameTH"] = biller["NameTH"]; t["BillerNameEng"] = biller["NameEN"]; t["BillerNameThai"] = biller["NameTH"];
             t["Ref1"] = call["ref1"]; t["Ref2"] = call["ref2"]; t["Ref3"] = call["ref3"];
             return t;
         }
@@ -159,7 +159,9 @@ namespace BrasaRex.Gateway
             call.Session.Pending.Remove("AutoDebit");
             call.Bank.Save();
             var t = Transaction(account, (decimal?)pending["Limit"] ?? 0m, 0m);
-            t["RefNo"] = application["ApplicationID"]; t["BillerCode"] = pending["BillerID"]; t["ToAccNameEN"] = pending["BillerName"];
+            var biller = call.Bank.Find("billers", "BillerID", (string)pending["BillerID"]);
+            t["TransactionType"] = "ApplyAutoDebit"; t["RefNo"] = application["ApplicationID"]; t["BillerCode"] = pending["BillerID"];
+            t["ToAccNo"] = biller["AccountNo"]; t["ToAccNameEN"] = biller["NameEN"]; t["ToAccNameTH"] = biller["NameTH"]; t["BillerNameEng"] = biller["NameEN"]; t["BillerNameThai"] = biller["NameTH"];
             t["Ref1"] = pending["Ref1"]; t["Ref2"] = pending["Ref2"]; t["Ref3"] = pending["Ref3"];
             return t;
         }
