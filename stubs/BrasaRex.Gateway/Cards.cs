@@ -10,6 +10,322 @@ namespace BrasaRex.Gateway
 {
     static class Cards
     {
+        /// <summary>A statement line (Date, Description, Amount: positive in, negative out) as the app's StatementEntity.</summary>
+        internal static JObject Line(JObject line) => new JObject
+        {
+            ["TranDateTime"] = line["Date"],
+            ["PostDateTime"] = line["PostDate"] ?? line["Date"],
+            ["TranDetailEN"] = line["Description"],
+            ["TranDetailTH"] = line["Description"],
+            ["LongDescriptionEN"] = line["Description"],
+            ["LongDescriptionTH"] = line["Description"],
+            ["TranChannel"] = line["Channel"],
+            ["AmountType"] = (decimal)line["Amount"] < 0 ? "DR" : "CR",
+            ["TranAmount"] = Math.Abs((decimal)line["Amount"]),
+            ["AvialBal"] = line["Balance"] ?? 0m,
+        };
+
+        // ---- Credit cards ----
+
+        static JObject CreditCard(Call call, string number)
+        {
+            var card = ManageAccounts.Own(call, number);
+            if ((string)card["AccountType"] != "CreditCard")
+                throw new BankError("M0010", "The account " + number + " is not a credit card.");
+            return card;
+        }
+
+        // The card's items not billed yet: its statement lines after the latest bill's date.
+        [Route("MobileService.aspx", "ListUnBillStatement")]
+        static object Unbilled(Call call)
+        {
+            var card = CreditCard(call, call["accno"]);
+            string billed = call.Bank.List("creditCardBills").OfType<JObject>().Where(b => (string)b["AccountNo"] == (string)card["AccountNo"])
+                .Select(b => (string)b["StmDate"]).DefaultIfEmpty("").Max();
+            var lines = (card["Statement"] as JArray ?? new JArray()).OfType<JObject>().Where(l => string.CompareOrdinal((string)l["Date"], billed) > 0).Reverse();
+            return new JObject
+            {
+                ["AccNo"] = card["AccountNo"],
+                ["CreditLimit"] = card["CreditLimit"],
+                ["Total"] = -(decimal)card["Balance"],
+                ["Statement"] = new JArray(lines.Select(Line)),
+            };
+        }
+
+        // The customer accepts a version of a service's terms (the card's cash advance or redemption, the debit or
+        // travel card's application, ...): kept in "termsAccepted".
+        [Route("RegisterService.aspx", "accepttempandcond")]
+        static object AcceptTerms(Call call)
+        {
+            call.Bank.List("termsAccepted").Add(new JObject
+            {
+                ["CustomerID"] = call.Customer["CustomerID"], ["Version"] = call["tempversion"], ["Flow"] = call["stateflow"], ["Date"] = DateTime.Now.ToString("s"),
+            });
+            call.Bank.Save();
+            return new { Result = true };
+        }
+
+        // A billed statement of the card: index 0 the latest cycle, then older ones ("creditCardBills").
+        [Route("MobileService.aspx", "listbillstatement")]
+        static object BillStatement(Call call)
+        {
+            var card = CreditCard(call, call["accno"]);
+            var bills = call.Bank.List("creditCardBills").OfType<JObject>().Where(b => (string)b["AccountNo"] == (string)card["AccountNo"])
+                .OrderByDescending(b => (string)b["StmDate"]).ToList();
+            int.TryParse(call["index"], out int index);
+            if (index >= bills.Count)
+                throw new BankError("M0011", "There is no statement for that month.");
+            var bill = bills[index];
+            return new JObject
+            {
+                ["AccNo"] = card["AccountNo"],
+                ["StmDate"] = bill["StmDate"],
+                ["PaymentDueDate"] = bill["DueDate"],
+                ["MinimumPayment"] = bill["MinimumPayment"],
+                ["Total"] = bill["Total"],
+                ["CreditLimit"] = card["CreditLimit"],
+                ["HistoryDate"] = new JArray(bills.Select(b => b["StmDate"])),
+                ["IsViewPDF"] = false,
+                ["Statement"] = new JArray(((JArray)bill["Items"]).OfType<JObject>().Select(Line)),
+            };
+        }
+
+        static JToken Rule(Call call, string name) => call.Bank.Data["cardRules"]?[name];
+
+        // A cash advance from the card into the customer's own account, kept in the session from the first step
+        // to the last: the card, the account paid into, the amount, the rate.
+        static JObject CashAdvance(Call call, bool started = true)
+        {
+            if (call.Session.Pending.TryGetValue("cashAdvance", out var pending))
+                return (JObject)pending;
+            if (started)
+                throw new BankError("M0012", "Start the cash advance again.");
+            return null;
+        }
+
+        static JObject CashEntity(Call call, JObject cash)
+        {
+            var card = CreditCard(call, (string)cash["CardNo"]);
+            var to = ManageAccounts.Own(call, (string)cash["ToAccNo"]);
+            var customer = call.Customer;
+            return new JObject
+            {
+                ["FrCardNo"] = card["AccountNo"],
+                ["FrAccNo"] = card["AccountNo"],
+                ["FrAccNameEN"] = card["CardNameEN"],
+                ["FrAccNameTH"] = card["CardNameTH"],
+                ["FrBankCode"] = "025",
+                ["FixedDepType"] = 1,
+                ["CashTotal"] = AvailableCash(card),
+                ["CardTotal"] = ((decimal?)card["CreditLimit"] ?? 0m) + (decimal)card["Balance"],
+                ["ToAccNo"] = to["AccountNo"],
+                ["ToAccNameEN"] = customer["FirstNameEN"] + " " + customer["LastNameEN"],
+                ["ToAccNameTH"] = customer["FirstNameTH"] + " " + customer["LastNameTH"],
+                ["ToBankCode"] = "025",
+                ["ToBankName"] = call.Bank.Data["cardRules"]?["BankName"],
+                ["Amount"] = cash["Amount"],
+                ["ToInterest"] = cash["Interest"],
+                ["TransactionType"] = 20,
+            };
+        }
+
+        // What the card can still give in cash: its cash limit, no more than the credit left.
+        static decimal AvailableCash(JObject card)
+        {
+            decimal owed = -(decimal)card["Balance"];
+            return Math.Max(0m, Math.Min((decimal?)card["CashLimit"] ?? 0m, ((decimal?)card["CreditLimit"] ?? 0m) - owed));
+        }
+
+        // The cash goes into the customer's first open savings or current account (the book bank on file).
+        [Route("MobileService.aspx", "checkbookbankandconsent")]
+        static object CashStart(Call call)
+        {
+            var card = CreditCard(call, call["accno"]);
+            var to = ManageAccounts.Ordered(call).FirstOrDefault(a => ((string)a["AccountType"] == "Saving" || (string)a["AccountType"] == "Current") && (string)a["Status"] == "Active")
+                ?? throw new BankError("M0013", "You have no account to receive the cash.");
+            var cash = new JObject { ["CardNo"] = card["AccountNo"], ["ToAccNo"] = to["AccountNo"], ["Interest"] = Rule(call, "CashAdvanceInterestPercent") };
+            call.Session.Pending["cashAdvance"] = cash;
+            return CashEntity(call, cash);
+        }
+
+        [Route("MobileService.aspx", "selectgetcash")]
+        static object CashAmount(Call call)
+        {
+            var cash = CashAdvance(call);
+            var card = CreditCard(call, (string)cash["CardNo"]);
+            if (!decimal.TryParse(call["amount"], System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture, out decimal amount) || amount <= 0)
+                throw new BankError("M0014", "Enter the amount of cash.");
+            decimal step = (decimal?)Rule(call, "CashAdvanceMultiple") ?? 1m;
+            if (amount % step != 0)
+                throw new BankError("M0015", $"The amount must be a multiple of {step:N0} THB.");
+            if (amount > AvailableCash(card))
+                throw new BankError("M0016", $"The amount is above the cash you can get ({AvailableCash(card):N2} THB).");
+            cash["Amount"] = amount;
+            return CashEntity(call, cash);
+        }
+
+        [Route("MobileService.aspx", "accepttermsgetcash")]
+        static object CashTerms(Call call)
+        {
+            var entity = CashEntity(call, CashAdvance(call));
+            entity["ListInterest"] = new JArray(new JArray("12 months", "12"), new JArray("24 months", "24"));
+            return entity;
+        }
+
+        [Route("MobileService.aspx", "pregetcash")]
+        static object CashPreview(Call call) => CashEntity(call, CashAdvance(call));
+
+        [Route("MobileService.aspx", "confirmgetcash")]
+        static object CashConfirm(Call call)
+        {
+            var entity = CashEntity(call, CashAdvance(call));
+            entity["OTPRef"] = call.SendOtp((string)call.Customer["MobileNo"]);
+            entity["ConfirmFlow"] = 0;
+            return entity;
+        }
+
+        // The OTP checked, the cash leaves the card (it is owed) and arrives in the account.
+        [Route("MobileService.aspx", "getcash")]
+        static object Cash(Call call)
+        {
+            var cash = CashAdvance(call);
+            if (!call.CheckOtp(null, call["otppassword"]))
+                throw new BankError("M0006", "The OTP is not correct.");
+            var card = CreditCard(call, (string)cash["CardNo"]);
+            var to = ManageAccounts.Own(call, (string)cash["ToAccNo"]);
+            decimal amount = (decimal?)cash["Amount"] ?? throw new BankError("M0014", "Enter the amount of cash.");
+            if (amount > AvailableCash(card))
+                throw new BankError("M0016", $"The amount is above the cash you can get ({AvailableCash(card):N2} THB).");
+            call.Bank.Post(card, -amount, "CASH ADVANCE");
+            call.Bank.Post(to, amount, "Cash advance from card " + card["AccountNo"]);
+            var record = call.Bank.Record(new JObject
+            {
+                ["CustomerID"] = call.Customer["CustomerID"], ["Type"] = "CashAdvance", ["FromAccountNo"] = card["AccountNo"],
+                ["ToAccountNo"] = to["AccountNo"], ["Amount"] = amount, ["Fee"] = 0m,
+            });
+            call.Session.Pending.Remove("cashAdvance");
+            call.Bank.Save();
+            var entity = CashEntity(call, cash);
+            entity["TranDateTime"] = entity["StartDate"] = record["Date"];
+            entity["DueDate"] = card["DueDate"];
+            entity["RefNo"] = record["TransactionID"];
+            entity["TranID"] = call.Bank.List("transactions").Count;
+            return entity;
+        }
+
+        // ---- Points redemption: the card's CardPoint for the gifts of "redeemCatalogues" ----
+
+        static System.Collections.Generic.IEnumerable<JObject> Catalogues(Call call) => call.Bank.List("redeemCatalogues").OfType<JObject>();
+
+        static JObject Product(Call call, string code) =>
+            Catalogues(call).SelectMany(c => c["Products"].OfType<JObject>()).FirstOrDefault(p => (string)p["ProductCode"] == code)
+            ?? throw new BankError("M0020", "The gift " + code + " is not in the catalogue.");
+
+        [Route("RedeemService.aspx", "getcardpointbyaccno")]
+        static object CardPoints(Call call)
+        {
+            var card = CreditCard(call, call["accno"]);
+            return new JObject { ["AccNo"] = card["AccountNo"], ["AccType"] = "CreditCard", ["CardPoint"] = card["CardPoint"] ?? 0 };
+        }
+
+        [Route("RedeemService.aspx", "listcataloguesredemption")]
+        static object CatalogueList(Call call)
+        {
+            CreditCard(call, call["accno"]);
+            return new JObject { ["Catalogues"] = new JArray(Catalogues(call).Select(c => new JObject { ["CatalogueID"] = c["CatalogueID"], ["CatalogueName"] = c["CatalogueName"], ["ProductType"] = c["ProductType"] })) };
+        }
+
+        [Route("RedeemService.aspx", "listproductredemption")]
+        static object ProductList(Call call)
+        {
+            CreditCard(call, call["accno"]);
+            int.TryParse(call["frompoint"], out int from);
+            if (!int.TryParse(call["topoint"], out int to)) to = int.MaxValue;
+            var catalogue = Catalogues(call).FirstOrDefault(c => (string)c["CatalogueID"] == call["catalogueid"]) ?? throw new BankError("M0021", "There is no such catalogue.");
+            var products = catalogue["Products"].OfType<JObject>().Where(p => (int?)p["PointOnly"] >= from && (int?)p["PointOnly"] <= to
+                && (string.IsNullOrEmpty(call["keyword"]) || ((string)p["ProductName"]).IndexOf(call["keyword"], StringComparison.OrdinalIgnoreCase) >= 0));
+            return new JObject { ["RedeemProduct"] = new JArray(products.Select(p => (JObject)p.DeepClone())) };
+        }
+
+        static JObject Redemption(Call call) =>
+            call.Session.Pending.TryGetValue("redemption", out var r) ? (JObject)r : throw new BankError("M0022", "Choose the gift again.");
+
+        static JObject RedemptionEntity(Call call, JObject r, bool done = false)
+        {
+            var card = CreditCard(call, (string)r["CardNo"]);
+            var product = Product(call, (string)r["ProductCode"]);
+            return new JObject
+            {
+                ["FrAccNo"] = card["AccountNo"], ["FrCardNo"] = card["AccountNo"], ["FrAccNameEN"] = card["CardNameEN"], ["FrAccNameTH"] = card["CardNameTH"],
+                ["ProductCode"] = product["ProductCode"], ["OrderDescription"] = product["ProductName"], ["Amount"] = r["Units"],
+                ["PointUsed"] = r["Points"], ["Point"] = r["Points"], ["CashTotal"] = r["Cash"],
+                ["PointTotal"] = ((int?)card["CardPoint"] ?? 0) - (done ? 0 : (int)r["Points"]),   // the points left after the redemption
+                ["CardPoint"] = card["CardPoint"], ["UserReceive"] = r["UserReceive"], ["Address"] = r["Address"], ["ToMobileNo"] = r["Mobile"],
+                ["Ref2"] = r["UserReceive"], ["Ref3"] = r["Address"], ["Ref5"] = r["Mobile"], ["TranDateTime"] = DateTime.Now.ToString("s"),
+            };
+        }
+
+        // The gift and how many: the points (and cash, for a points-and-cash gift) are what the catalogue asks, times
+        // the units; the card must hold the points and the catalogue the units.
+        [Route("RedeemService.aspx", "preaycapredemption")]
+        static object RedeemPreview(Call call)
+        {
+            var card = CreditCard(call, call["accno"]);
+            var product = Product(call, call["productcode"]);
+            if (!int.TryParse(call["amount"], out int units) || units <= 0)
+                throw new BankError("M0023", "Enter how many to redeem.");
+            bool withCash = call["paymenttype"] == "2";
+            int points = units * ((int?)(withCash ? product["PointRequired"] : product["PointOnly"]) ?? 0);
+            decimal cash = withCash ? units * ((decimal?)product["CashRequired"] ?? 0m) : 0m;
+            if ((int?)product["RemainQuantity"] is int left && units > left)
+                throw new BankError("M0024", $"Only {left} of this gift are left.");
+            if (points > ((int?)card["CardPoint"] ?? 0))
+                throw new BankError("M0025", $"Your card has {(int?)card["CardPoint"] ?? 0:N0} points; this needs {points:N0}.");
+            var r = new JObject { ["CardNo"] = card["AccountNo"], ["ProductCode"] = product["ProductCode"], ["Units"] = units, ["Points"] = points, ["Cash"] = cash };
+            call.Session.Pending["redemption"] = r;
+            return RedemptionEntity(call, r);
+        }
+
+        [Route("RedeemService.aspx", "confirmaycapredemption")]
+        static object RedeemDelivery(Call call)
+        {
+            var r = Redemption(call);
+            if (string.IsNullOrWhiteSpace(call["userreceive"]) || string.IsNullOrWhiteSpace(call["address"]))
+                throw new BankError("M0026", "Give the name and the address to send the gift to.");
+            r["UserReceive"] = call["userreceive"];
+            r["Address"] = call["address"];
+            r["Mobile"] = call["contactmobileno"];
+            return RedemptionEntity(call, r);
+        }
+
+        // The customer accepted the terms: the points leave the card and the gift is ordered.
+        [Route("RedeemService.aspx", "accepttermsaycapredemption")]
+        static object Redeem(Call call)
+        {
+            var r = Redemption(call);
+            var card = CreditCard(call, (string)r["CardNo"]);
+            var product = Product(call, (string)r["ProductCode"]);
+            int points = (int)r["Points"];
+            if (points > ((int?)card["CardPoint"] ?? 0))
+                throw new BankError("M0025", $"Your card has {(int?)card["CardPoint"] ?? 0:N0} points; this needs {points:N0}.");
+            card["CardPoint"] = ((int?)card["CardPoint"] ?? 0) - points;
+            if (product["RemainQuantity"] != null)
+                product["RemainQuantity"] = (int)product["RemainQuantity"] - (int)r["Units"];
+            if ((decimal)r["Cash"] > 0)
+                call.Bank.Post(card, -(decimal)r["Cash"], "REDEEM " + product["ProductName"]);
+            var record = call.Bank.Record(new JObject
+            {
+                ["CustomerID"] = call.Customer["CustomerID"], ["Type"] = "Redemption", ["FromAccountNo"] = card["AccountNo"], ["ProductCode"] = product["ProductCode"],
+                ["Units"] = r["Units"], ["Points"] = points, ["Amount"] = r["Cash"], ["UserReceive"] = r["UserReceive"], ["Address"] = r["Address"],
+            });
+            call.Session.Pending.Remove("redemption");
+            call.Bank.Save();
+            var entity = RedemptionEntity(call, r, true);
+            entity["RewardRefCode"] = entity["RefNo"] = record["TransactionID"];
+            entity["TranDateTime"] = record["Date"];
+            return entity;
+        }
+
         /// <summary>The debit card of the account (the latest issued), or null.</summary>
         internal static JObject DebitCardOf(Bank bank, string accountNo) =>
             bank.List("debitCards").OfType<JObject>().LastOrDefault(c => (string)c["AccountNo"] == accountNo.Replace("-", ""));

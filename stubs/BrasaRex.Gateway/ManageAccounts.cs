@@ -14,14 +14,6 @@ namespace BrasaRex.Gateway
     {
         const string ManageAcc = "/ManageAcc.Service/api/ManageAcc/";
 
-        // Store fields that are the store's own; every other field of an account item has the name of the app's
-        // AccountEntity property it fills (CreditLimit, DueDate, CardPoint, ...) and is handed on as it is.
-        static readonly HashSet<string> StoreFields = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
-        {
-            "AccountNo", "CustomerID", "AccountType", "ProductName", "Currency", "Balance", "Status", "OpenDate",
-            "Statement", "Nickname", "Hidden", "Order", "MaturityDate", "InterestRate", "ClosedDate"
-        };
-
         /// <summary>The account's AccID: its place in the store's "accounts" list, from 1 (items are only ever appended).</summary>
         internal static int AccId(Bank bank, JObject account) => bank.List("accounts").IndexOf(account) + 1;
 
@@ -50,31 +42,46 @@ namespace BrasaRex.Gateway
             call.Bank.AccountsOf((string)call.Customer["CustomerID"]).Where(a => !IsClosed(a))
                 .Select((a, i) => (a, i)).OrderBy(t => (int?)t.a["Order"] ?? int.MaxValue).ThenBy(t => t.i).Select(t => t.a).ToList();
 
-        /// <summary>The store's account as the app's AccountEntity.</summary>
+        /// <summary>The store's account as the app's AccountEntity: as the overview gives it, with a card's or loan's figures.</summary>
         internal static JObject Entity(Call call, JObject account)
         {
-            var customer = call.Bank.Customer((string)account["CustomerID"]);
-            decimal balance = (decimal?)account["Balance"] ?? 0m;
-            var entity = new JObject
-            {
-                ["AccID"] = AccId(call.Bank, account),
-                ["CustID"] = account["CustomerID"],
-                ["AccGroup"] = 1,
-                ["AccNo"] = account["AccountNo"],
-                ["AccType"] = account["AccountType"],
-                ["AccNickName"] = account["Nickname"],
-                ["AccName"] = customer == null ? null : customer["FirstNameEN"] + " " + customer["LastNameEN"],
-                ["AccNameEN"] = customer == null ? null : customer["FirstNameEN"] + " " + customer["LastNameEN"],
-                ["LedgerBal"] = balance,
-                ["AvailBal"] = balance,
-                ["CurrencyCode"] = account["Currency"],
-                ["AccStatus"] = IsClosed(account) ? 0 : 1,
-                ["BankCode"] = "025",
-            };
-            foreach (var field in account.Properties().Where(p => !StoreFields.Contains(p.Name)))
-                entity[field.Name] = field.Value.DeepClone();
+            var entity = Accounts.Entity(call, account);
+            OwedFigures(entity, account);
             return entity;
         }
+
+        /// <summary>
+        /// A card's or loan's figures on its AccountEntity. Their Balance is what the customer owes, negative (a payment
+        /// in raises it toward 0); the app shows the amount owed as the balance, as the card's use and as the loan's
+        /// principal, and what is left of the card's limit or the revolving loan's line. (The overview's entity wants
+        /// these too: Accounts.Entity can call this.)
+        /// </summary>
+        internal static void OwedFigures(JObject entity, JObject account)
+        {
+            if (!IsOwed(account))
+                return;
+            decimal owed = -((decimal?)account["Balance"] ?? 0m);
+            entity["LedgerBal"] = entity["AvailBal"] = entity["OutstandingBalance"] = owed;
+            if ((string)account["AccountType"] == "CreditCard")
+            {
+                entity["CreditUse"] = owed;
+                entity["AvailCreditLimit"] = (decimal?)account["CreditLimit"] - owed;
+            }
+            else
+            {
+                entity["OutstandingPrincipal"] = owed;
+                if (account["LoanLimit"] != null && (string)account["AccountType"] == "iFinLoan")
+                {
+                    entity["Reserve2"] = account["LoanLimit"];
+                    entity["AvailBal"] = (decimal)account["LoanLimit"] - owed;
+                }
+            }
+        }
+
+        /// <summary>Cards and loans: their Balance is the amount owed, as a negative number.</summary>
+        internal static bool IsOwed(JObject account) =>
+            new[] { "CreditCard", "PersonalLoan", "HomeLoan", "AutoLoan", "iFinLoan", "KPCLoan", "SMELoan", "LoanOther" }.Contains((string)account["AccountType"]);
+
 
         // The accounts that manage-accounts lists: all the customer's open accounts that are not hidden, the
         // first in order as the main one.
@@ -83,7 +90,7 @@ namespace BrasaRex.Gateway
         {
             if (call["acctype"] != null)
                 return Funds.ListMyAccount(call);
-            var shown = Ordered(call).Where(a => !(bool?)a["Hidden"] ?? true).ToList();
+            var shown = Ordered(call).Where(a => !((bool?)a["Hidden"] ?? false)).ToList();
             var list = new JArray(shown.Select(a => Entity(call, a)));
             if (list.Count > 0 && shown.Any(a => a["Order"] != null))
                 list[0]["PrimaryAcc"] = true;

@@ -38,6 +38,29 @@ namespace BrasaRex.Tests
             Assert.Equal("LoginCustIdPage", phone.Top.GetType().Name);
         }
 
+        // A bank that has forgotten the session's key (restarted) answers KEY_EXPIRED: the app asks for a new key
+        // and sends the sign-in again, sealed with it.
+        [Fact]
+        public void SignIn_AfterTheBankForgotTheSessionKey_RenewsTheKeyAndGoesOn()
+        {
+            phone.Start().Tap(Phone.Res("WalkthroughResources", "walkthrough_button_start"));
+            phone.Until(() => phone.Bank.Lines.Any(l => l.EndsWith("RequestKey -> key")));
+            phone.Bank.Dispose();
+            phone.Bank = Gateway.Gateway.Start(System.IO.Path.Combine(phone.Data, "bank"));
+
+            phone.Tap("LoginFrame");
+            phone.Type(Phone.Res("LoginResources", "login_entry_username_placeholder"), "1000000001");
+            phone.Type(Phone.Res("LoginResources", "login_entry_password_placeholder"), "Passw0rd1");
+            phone.Tap("btnLogin");
+            phone.Until(() => phone.Top.GetType().Name == "TermandConditionsPage");
+
+            var lines = phone.Bank.Lines;
+            int expired = lines.FindIndex(l => l.Contains("KEY_EXPIRED"));
+            int renewed = lines.FindIndex(expired + 1, l => l.EndsWith("RequestKey -> key"));
+            Assert.True(expired >= 0 && renewed > expired, string.Join("\n", lines));
+            Assert.Contains("Login.aspx AuthenUserNew -> 0000", lines.Skip(renewed));
+        }
+
         [Fact]
         public void ReturningStart_SignsInWithThePin_AfterAWrongPinIsRefused()
         {
@@ -58,6 +81,18 @@ namespace BrasaRex.Tests
         }
 
         [Fact]
+        public void Overview_GreetsFromTheStore_ShowsItsBanners_AndOpensAllMenus()
+        {
+            phone.SignIn();
+            var greetings = phone.Bank.Bank.List("greetings").Select(g => (string)g["EN"]);
+            Assert.Contains(greetings, g => phone.OnScreen(g));
+            Assert.True(phone.OnScreen("Apply") && phone.OnScreen("Invest"), phone.Host.Screen.Render());   // the overview's banners' buttons
+
+            phone.Tap("grid_menu_all");
+            phone.Until(() => phone.Top.GetType().Name == "AllMenuPage");
+        }
+
+        [Fact]
         public void MyAccounts_ListsEveryAccount_AndAnAccountsDetailShowsItsStatementFromTheStore()
         {
             phone.SignIn();
@@ -69,6 +104,14 @@ namespace BrasaRex.Tests
             phone.CloseCoachmarks();
             phone.Until(() => phone.OnScreen("Cheque deposit"));
             Assert.True(phone.OnScreen("+120,000.00"), phone.Host.Screen.Render());
+
+            // A securities account: its market value, and a sub-account's portfolio with each symbol's unrealized profit.
+            phone.Tap("tabbar_my_accounts");
+            phone.Tap("Securities trading 42,225.00 THB 8011000014");
+            phone.CloseCoachmarks();
+            phone.Tap("Securities trading quavaria_credit_line 500,000.00 quavaria_market_value 42,225.00 quavaria_power_purchasing 520,000.00 quavaria_realized_pl +3500.00");
+            phone.Until(() => phone.Top.GetType().Name == "SecuritiesGraphPage" && phone.OnScreen("BRMX"));
+            Assert.True(phone.OnScreen("quavaria_pu_pl +2600.00") && phone.OnScreen("quavaria_pu_pl -1375.00"), phone.Host.Screen.Render());
         }
 
         [Fact]
