@@ -194,6 +194,10 @@ namespace BrasaRex.Gateway
             };
         }
 
+        /// <summary>The investor type's solution of that id (SF one fund, MF several), or null.</summary>
+        static JObject Solution(Call call, JObject type, string id) =>
+            call.Bank.List("roboSolutions").OfType<JObject>().FirstOrDefault(x => (string)x["InvestortypeID"] == (string)type["InvestortypeID"] && (string)x["SolutionID"] == id);
+
         static JObject SolutionEntity(Call call, JObject solution, JObject type) => new JObject
         {
             ["SolutionID"] = solution["SolutionID"],
@@ -203,6 +207,7 @@ namespace BrasaRex.Gateway
             ["SolutionRecommendTH"] = type["InvestorTypeRecommendTH"],
             ["ExpectReturnDescEN"] = type["ExpectReturnDescEN"],
             ["ExpectReturnDescTH"] = type["ExpectReturnDescTH"],
+            ["IsExpand"] = solution["IsExpand"],
             ["FundList"] = new JArray(((JArray)solution["Funds"]).OfType<JObject>().Select(f => FundEntity(call, f, type))),
             ["PastPerformance1YList"] = new JArray(),
         };
@@ -234,7 +239,7 @@ namespace BrasaRex.Gateway
             if (robo == null)
                 return entity;
             var type = InvestorType(call, (string)robo["InvestortypeID"]);
-            var solution = call.Bank.Find("roboSolutions", "SolutionID", (string)robo["SolutionID"]);
+            var solution = Solution(call, type, (string)robo["SolutionID"]);
             entity["INVESTOR_TYPE_ID"] = robo["InvestortypeID"];
             entity["SOLUTION_ID"] = robo["SolutionID"];
             entity["FIRST_SMA_USED_DATE"] = robo["Date"];
@@ -281,9 +286,7 @@ namespace BrasaRex.Gateway
             var request = Request(call);
             var customer = Customer(call, request);
             var type = InvestorType(call, (string)request["investorType"]);
-            var solution = call.Bank.Find("roboSolutions", "SolutionID", (string)request["solutionID"]);
-            if (solution == null || (string)solution["InvestortypeID"] != (string)type["InvestortypeID"])
-                throw new BankError("R0004", "That solution is not offered for your investor type");
+            var solution = Solution(call, type, (string)request["solutionID"]) ?? throw new BankError("R0004", "Please choose one of the solutions offered");
             var draft = call.Bank.Find("roboDrafts", "CustomerID", (string)customer["CustomerID"]);
             var robo = RoboCustomer(call, customer);
             if (robo == null)

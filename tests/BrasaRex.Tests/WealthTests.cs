@@ -1,0 +1,282 @@
+// Issue 20's jobs, from the real start through the bank's servers' stand-in: mutual funds, the suitability test,
+// the robo advisor, debentures, and the applications (NCB report, SMS banking, auto-debit); then the bank's checks
+// that these jobs rest on.
+using System;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+using Xunit;
+
+namespace BrasaRex.Tests
+{
+    public class WealthTests : IDisposable
+    {
+        readonly Phone phone = new Phone().WithBank();
+
+        public void Dispose() => phone.Dispose();
+
+        JObject Store => phone.Bank.Bank.Data;
+
+        decimal Balance(string accountNo) => (decimal)phone.Bank.Bank.Account(accountNo)["Balance"];
+
+        /// <summary>Signs the customer in; the overview's prompt to verify an unverified email is put off.</summary>
+        void SignIn(string customer)
+        {
+            phone.SignIn(customer);
+            phone.Until(() => phone.OnScreen("grid_menu_all"));
+            if (phone.OnScreen("MSG_Please_Verify_Email"))
+                phone.Tap("button_Cancel");
+        }
+
+        /// <summary>Signs the customer in and opens a menu of the overview's all-menu page.</summary>
+        void OpenMenu(string customer, string menu)
+        {
+            SignIn(customer);
+            phone.Tap("grid_menu_all");
+            phone.CloseCoachmarks();
+            phone.Tap(menu);
+        }
+
+        void Wait(string pageName, int ms = 20000) => phone.Until(() => phone.Top.GetType().Name == pageName, ms);
+
+        string LastAlert => phone.Alerts.OfType<AlertArguments>().LastOrDefault()?.Message;
+
+        /// <summary>From the overview to the amount step of buying a fund (the mutual fund menu, its transaction page).</summary>
+        void BuyFund(string fund, string amount)
+        {
+            SignIn("1000000001");
+            phone.Tap("grid_menu_26");
+            Wait("MutualFundNewOverviewMenu");
+            phone.Tap("grid_menu_mf80");
+            phone.Until(() => phone.OnScreen(fund));
+            phone.Tap(fund);
+            phone.Tap("btn");
+            Wait("WebViewPage");
+            phone.Tap("disclaimerCheckBox.uncheckbox");
+            phone.Tap("AgreeButton");
+            Wait("MutualFundTransfer");
+            phone.Tap("Next");
+            Wait("TransferPage");
+            phone.Type("entAmount", amount);
+            phone.Tap("NewWealthNextButton");
+        }
+
+        [Fact]
+        public void MutualFund_Buy_DebitsTheAccount_AndAddsUnitsAtTheNav()
+        {
+            BuyFund("BRX-MM", "5000");
+            Wait("MutualFundConfirm");
+            Assert.True(phone.OnScreen("5,000.00 THB"));
+            phone.Tap("btnConfirm");
+            Wait("MutualFundResult");
+
+            Assert.Equal(45000m, Balance("1231000011"));
+            var holding = Store["fundHoldings"].OfType<JObject>().Single(h => (string)h["AccountNo"] == "7000000011" && (string)h["FundCode"] == "BRX-MM");
+            Assert.Equal(400m, (decimal)holding["Units"]);   // 5,000 THB at the NAV of 12.5000
+            Assert.Equal(31537.50m, (decimal)phone.Bank.Bank.Account("7000000011")["Balance"]);
+        }
+
+        [Fact]
+        public void MutualFund_BuyAboveTheBalance_ShowsTheBanksMessage_AndMovesNothing()
+        {
+            BuyFund("BRX-FI", "60000");
+            phone.Until(() => LastAlert != null);
+
+            Assert.Equal("Insufficient balance in account 1231000011", LastAlert);
+            Assert.Equal("TransferPage", phone.Top.GetType().Name);
+            Assert.Equal(50000m, Balance("1231000011"));
+        }
+
+        [Fact]
+        public void SuitabilityTest_ScoresTheAnswers_IntoARiskLevel_ThatThePageShows_AndKeepsIt()
+        {
+            OpenMenu("1000000002", "grid_menu_26");
+            Wait("MutualFundNewOverviewMenu");
+            phone.Tap("grid_menu_mf83");
+            Wait("NewSuitRiskAssessment");
+            phone.Until(() => phone.OnScreen("rdo_choice3_1_newsuit"));
+            // Choice 3 of the ten scored questions (question 4, several choices, counts its highest: 4): 31 points.
+            foreach (int q in new[] { 1, 2, 3, 4, 5, 6, 7, 8, 9, 10 })
+                phone.Tap($"rdo_choice3_{q}_newsuit");
+            phone.Tap("rdo_choice4_4_newsuit");
+            foreach (int q in new[] { 11, 12, 13, 14, 15, 16 })
+                phone.Tap($"rdo_choice1_{q}_newsuit");
+            phone.Tap("SyrorelCheckBox.uncheckbox");
+            phone.Tap("AgreeButton");
+            Wait("NewSuitRiskAssessmentResultCal");
+
+            Assert.True(phone.OnScreen("31 [4]"));
+            Assert.True(phone.OnScreen("High risk"));
+            phone.Tap("btnNext");
+            Wait("NewSuitRiskDoc");
+            phone.Host.Scroll();
+            phone.Tap("btnNext");
+            Wait("MutualFundNewOverviewMenu");
+            var profile = Store["fundRiskProfiles"].OfType<JObject>().Single(p => (string)p["CustomerID"] == "1000000002");
+            Assert.Equal(4, (int)profile["RiskLevel"]);
+            Assert.Equal(31, (int)profile["Score"]);
+        }
+
+        [Fact]
+        public void RoboAdvisor_Answers_GiveTheInvestorType_AndTheChosenRecommendationIsKept()
+        {
+            OpenMenu("1000000002", "grid_menu_33");
+            Wait("RoboWalkthroughPage");
+            phone.Tap("btnNext");
+            Wait("RoboQuestionPage");
+            foreach (string choice in new[] { "5 to 10 years", "Balanced growth", "Hold on" })
+            {
+                phone.Until(() => phone.OnScreen(choice));
+                phone.Tap(choice);
+                phone.Tap("btnNext");
+            }
+            Wait("RoboDisclaimerPage");
+            phone.Tap("Robo_Confirm_Disclaimer");
+            Wait("RoboInvestorTypePage");
+            Assert.True(phone.OnScreen("Balanced"));   // 3 + 3 + 3 points
+            phone.Tap("btnNext");
+            Wait("RoboRecommendSolutionPage_New");
+            phone.Tap("btnNext");
+            Wait("SMAGraphRecommed");
+
+            var chosen = Store["roboCustomers"].OfType<JObject>().Single(c => (string)c["CustomerID"] == "1000000002");
+            Assert.Equal("2", (string)chosen["InvestortypeID"]);
+            Assert.Equal("MF", (string)chosen["SolutionID"]);   // the mix the page opens with
+        }
+
+        /// <summary>From the debenture menu to the amount step of the offering.</summary>
+        void SubscribeDebenture(string amount)
+        {
+            OpenMenu("1000000001", "grid_menu_49");
+            Wait("DebentureMenuPage");
+            phone.Tap("reserve_debenture_bond");
+            phone.Until(() => phone.OnScreen("BRX29DA"));
+            phone.Tap("BRX29DA");
+            Wait("DebentureAssetDetailPage");
+            phone.Tap("subscribe");
+            Wait("DebentureFactsheetWarningPage");
+            phone.Tap("uncheckbox");
+            phone.Tap("uncheckbox");
+            phone.Tap("uncheckbox");
+            phone.Tap("btnAgree");
+            Wait("TransferPage");
+            phone.Keys("NumPad.Button", amount);
+            phone.Tap("NextButton");
+        }
+
+        [Fact]
+        public void Debenture_Subscription_PaidWithThePin_DebitsTheAccount_AndIsListed()
+        {
+            SubscribeDebenture("12000");
+            phone.Tap("NextButton");
+            Wait("DebentureRedeemAccountPage");
+            phone.Tap("1231000011");
+            phone.Tap("btnNext_debenture");
+            Wait("DebentureDeliveryMethodPage");
+            phone.Tap("delivery_by_registered_mail");
+            phone.Tap("nextButton");
+            Wait("DebentureSubscriptionConfirmPage");
+            Assert.True(phone.OnScreen("12.0000 Unit"));   // 12,000 THB at the par value of 1,000
+            phone.Tap("btnNext_debenture");
+            Wait("ConfirmOTPNewPage");
+            phone.Keys("OTPBox1.numPad.Button", "135790");
+            Wait("DebentureSubscriptionResultPage");
+
+            Assert.Equal(38000m, Balance("1231000011"));
+            var subscription = Assert.Single(Store["debentureSubscriptions"].OfType<JObject>());
+            Assert.Equal("BRX29DA", (string)subscription["SetCode"]);
+        }
+
+        [Fact]
+        public void Debenture_AmountBelowTheMinimum_ShowsThePagesMessage()
+        {
+            SubscribeDebenture("5000");
+            phone.Until(() => LastAlert != null);
+
+            Assert.Equal(string.Format(Phone.Res("DebentureResources", "error_minimum_value"), "10,000.00"), LastAlert);
+            Assert.Empty(Store["debentureSubscriptions"]);
+        }
+
+        /// <summary>From the NCB menu to the OTP page of a request for the package, with a typed document address.</summary>
+        void RequestNcb(string package)
+        {
+            OpenMenu("1000000001", "grid_menu_11");
+            Wait("TermandConditionsPage");
+            phone.Host.Scroll();
+            phone.Tap("AgreeButton");
+            Wait("TransferPage");
+            phone.Tap("Savings");
+            phone.Until(() => phone.OnScreen(package));
+            phone.Tap(package);
+            Wait("ApplyNcbInfoPage");
+            phone.Tap("apply_ncb_info_button_edit");
+            Wait("ApplyNcbAddressEditPage");
+            phone.Type("StreetEntry.txtBoxData", "99/1 Moo 2");
+            phone.Type("RoadEntry.txtBoxData", "Silom");
+            phone.Type("SubDistrictEntry.txtBoxData", "Suriyawong");
+            phone.Type("DistrictEntry.txtBoxData", "Bang Rak");
+            phone.Host.Pick("ProvincePicker", "Bangkok");
+            phone.Type("PostalCodeEntry.txtBoxData", "10500");
+            phone.Tap("button_DONE");
+            Wait("ApplyNcbInfoPage");
+            phone.Tap("NextButton");
+            phone.Until(() => phone.OnScreen("transfer_label_note"));
+            phone.Tap("NextButton");
+            Wait("ApplyNcbConfirmPage");
+            phone.Tap("button_CONFIRM");
+            Wait("ConfirmOTPNewPage");
+        }
+
+        [Fact]
+        public void NcbReport_ConfirmedWithTheOtp_DebitsThePackagesFee()
+        {
+            RequestNcb("2 reports");
+            phone.Keys("NumpadNewOTP.Button", phone.Otp());
+            Wait("ApplyNcbResultPage");
+
+            Assert.Equal(49750m, Balance("1231000011"));
+            var application = Assert.Single(Store["applications"].OfType<JObject>());
+            Assert.Equal("NCB", (string)application["Type"]);
+            Assert.Equal(250m, (decimal)application["Fee"]);
+        }
+
+        [Fact]
+        public void NcbReport_WithAWrongOtp_ShowsTheBanksMessage_AndDebitsNothing()
+        {
+            RequestNcb("1 report");
+            string wrong = phone.Otp() == "000000" ? "111111" : "000000";
+            phone.Keys("NumpadNewOTP.Button", wrong);
+            phone.Until(() => LastAlert != null);
+
+            Assert.Equal("The OTP is incorrect", LastAlert);
+            Assert.Equal(50000m, Balance("1231000011"));
+            Assert.Empty(Store["applications"]);
+        }
+
+        [Fact]
+        public void SmsBanking_Apply_ConfirmedWithTheOtp_DebitsTheMonthsFee()
+        {
+            OpenMenu("1000000001", "grid_menu_20");
+            Wait("SubMenuPage");
+            phone.Tap("apply_sms_submenu_apply");
+            Wait("TermandConditionsPage");
+            phone.Host.Scroll();
+            phone.Tap("AgreeButton");
+            Wait("SmsBankingSelectAccountPage");
+            phone.Tap("Savings");
+            Wait("ApplySmsBankingMobileEntryPage");
+            phone.Type("MobileNoEntry.txtBoxData", "0811111111");
+            phone.Tap("btnNext");
+            Wait("ApplySmsBankingConfirmPage");
+            phone.Tap("button_CONFIRM");
+            Wait("ConfirmOTPNewPage");
+            phone.Keys("NumpadNewOTP.Button", phone.Otp());
+            Wait("ApplySmsBankingResultPage");
+
+            Assert.Equal(49980m, Balance("1231000011"));
+            var application = Assert.Single(Store["applications"].OfType<JObject>());
+            Assert.Equal("0811111111", (string)application["MobileNo"]);
+        }
+    }
+}
