@@ -854,6 +854,13 @@ namespace BrasaRex.Gateway
         [Route("/MF.Service/service/RSPMutualFund/RequestRSPMutualFundTransaction")]
         static object RequestPlan(Call call)
         {
+            // The reply is a ResultList (its Result a list): a refusal carries only the code and message.
+            try { return CheckPlan(call); }
+            catch (BankError e) { return new JObject { ["ErrorCode"] = e.Code, ["ErrorMessage"] = e.Message }; }
+        }
+
+        static object CheckPlan(Call call)
+        {
             var customer = call.Customer;
             var info = JObject.Parse(call["rspinfo"] ?? "{}");
             var unitHolder = OwnUnitHolder(call, (string)info["MFAccountNo"]);
