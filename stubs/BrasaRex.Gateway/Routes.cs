@@ -90,8 +90,9 @@ namespace BrasaRex.Gateway
             return Reply(call, result);
         }
 
+        // Only the error fields: a reply type's own Result may be a list (a false there would not read).
         static JObject Error(string code, string message) =>
-            new JObject { ["Result"] = false, ["ErrorCode"] = code, ["ErrorMessage"] = message };
+            new JObject { ["ErrorCode"] = code, ["ErrorMessage"] = message };
 
         static string Reply(Call call, object result)
         {
