@@ -136,8 +136,14 @@ namespace BrasaRex.Tests
             Assert.Equal("975310", (string)Customer()["PIN"]);
 
             phone.Tap("DoneButton");   // signs out
-            var login = Next(result, "LoginReturningPage");
-            phone.Until(() => phone.OnScreen("LoginViaPINButton"));
+            Next(result, "LoginReturningPage");
+            // A background call of the overview that the sign-out overtook may end in the app's session time-out alert.
+            string timeout = Phone.Res("StringResources", "message_session_timeout");
+            phone.Host.RunUntil(() => phone.Alerts.OfType<AlertArguments>().Any(a => a.Message == timeout), 3000);
+            if (phone.Alerts.OfType<AlertArguments>().Any(a => a.Message == timeout))
+                phone.Tap(Phone.Res("StringResources", "button_ok"));
+            phone.Until(() => phone.Top.GetType().Name == "LoginReturningPage" && phone.OnScreen("LoginViaPINButton"));
+            var login = phone.Top;
             phone.Tap("LoginViaPINButton");
             var pinPage = Next(login, "ConfirmOTPNewPage");
             Digits("OTPBox1.numPad", "135790");
