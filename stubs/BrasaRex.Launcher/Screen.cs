@@ -281,7 +281,11 @@ namespace BrasaRex.Launcher
                     AddTap(indent, "radio", (rb.IsChecked ? "(o) " : "( ) ") + rb.Content, name, rb.IsEnabled, () => rb.IsChecked = true, new [] { rb.Content?.ToString() });
                     return;
                 case DatePicker dp:
-                    Line(indent, "date: " + dp.Date.ToString(dp.Format ?? "d"), name);
+                    // The user picks a date in the picker's dialog: `type <name> <yyyy-MM-dd or dd/MM/yyyy>`.
+                    AddInput(indent, "date", null, dp.Date.ToString(string.IsNullOrEmpty(dp.Format) ? "d" : dp.Format), false,
+                        t => dp.Date = DateTime.TryParseExact(t.Trim(), new [] { "yyyy-MM-dd", "dd/MM/yyyy" }, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out var day)
+                            ? day : throw new NotOnScreenException("A date is typed as yyyy-MM-dd or dd/MM/yyyy."),
+                        name, dp.IsEnabled);
                     return;
                 case TimePicker tp:
                     Line(indent, "time: " + tp.Time, name);

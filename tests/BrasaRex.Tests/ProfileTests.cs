@@ -196,7 +196,6 @@ namespace BrasaRex.Tests
         public void Inbox_ListsTheStoresNotices_ReadingOneClearsItsUnreadMark_AndItsPageShowsTheStoredText()
         {
             // A What's-new menu of the overview that opens a product's published content (the store's content page).
-            phone.Bank.Bank.List("contents").Add(new JObject { ["ContentType"] = 9, ["MenuID1"] = 39, ["ProductCode1"] = "TRAVEL01" });
             SignIn();
             string tab = Phone.Res("OverviewResources", "tabbar_notifications");
             phone.Tap("img_iconNotiOverView");
