@@ -1,0 +1,308 @@
+// Issue 16's jobs, the ones that move money, each from the real start, signed in, through the bank's servers'
+// stand-in: transfers (own account, another bank with its fee, PromptPay), top-up, bill payment, the customer's
+// own QR that a shop's POS scans, cardless ATM withdrawal; then the refusals the bank's checks give.
+using System;
+using System.Linq;
+using System.Net.Http;
+using Newtonsoft.Json.Linq;
+using Rg.Plugins.Popup.Services;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+using Xunit;
+
+namespace BrasaRex.Tests
+{
+    public class MoneyTests : IDisposable
+    {
+        readonly Phone phone = new Phone().WithBank();
+
+        public void Dispose() => phone.Dispose();
+
+        Gateway.Bank Store => phone.Bank.Bank;
+
+        decimal Balance(string accountNo) => (decimal)Store.Account(accountNo)["Balance"];
+
+        JObject LastRecord => (JObject)Store.List("transactions").Last();
+
+        /// <summary>Signs customer 1 in, closes the overview's first-run hints, and opens a menu of the overview.</summary>
+        void Open(string menu)
+        {
+            phone.SignIn();
+            phone.Host.Grant("Camera");   // the user allowed the camera in the phone's settings (the QR pages ask)
+            while (PopupNavigation.Instance.PopupStack.Count > 0)
+                phone.Tap(Phone.Res("StringResources", "button_ok"));
+            phone.Tap(menu);
+            Wait(() => phone.Top.GetType().Name == "TransferPage" || phone.Top.GetType().Name == "UniversalQRScanPage");
+        }
+
+        /// <summary>Runs the app until the condition holds (the page's own timers may keep it from ever settling).</summary>
+        void Wait(Func<bool> done, int boundMs = 20000)
+        {
+            phone.Host.RunUntil(done, boundMs);
+            Assert.True(done(), "the app did not get there; on top: " + phone.Top.GetType().Name + "\n" + phone.Host.Screen.Render());
+        }
+
+        /// <summary>Taps a row (or button) once it is on the screen; the pages load their lists in the background.</summary>
+        void Pick(string text)
+        {
+            Wait(() => phone.OnScreen(text));
+            phone.Tap(text);
+            while (PopupNavigation.Instance.PopupStack.Count > 0)
+                phone.Tap(Phone.Res("StringResources", "button_ok"));
+        }
+
+        /// <summary>Taps the keys one after the other (as fast as a thumb, without waiting for the app between them).</summary>
+        void Keys(string pad, string keys)
+        {
+            foreach (char c in keys)
+                phone.Host.Tap(pad + ".Button" + (c == '.' ? "Dot" : c.ToString()));
+            phone.Host.RunUntilIdle();
+        }
+
+        void Amount(string digits) => Keys("NumPad", digits);
+
+        /// <summary>The amount's step and the preview's: the second Next sends the preview to the bank.</summary>
+        void NextToConfirm(string confirmPage)
+        {
+            int alerts = phone.Alerts.Count;
+            phone.Tap("NextButton");
+            phone.Tap("NextButton");
+            Wait(() => phone.Top.GetType().Name == confirmPage || phone.Alerts.Count > alerts);
+        }
+
+        /// <summary>Closes the error alerts on the screen (a list that no handler of the stand-in serves yet).</summary>
+        void CloseErrors()
+        {
+            while (phone.Host.Screen.Render().Contains("== alert =="))
+                phone.Tap(Phone.Res("StringResources", "error_button_ok"));
+        }
+
+        void Back()
+        {
+            phone.Host.Back();
+            phone.Host.RunUntilIdle();
+        }
+
+        /// <summary>Confirms, types the code of the SMS the bank sends (or the code given), and waits for the result.</summary>
+        void ConfirmWithOtp(string code = null)
+        {
+            int sms = phone.Bank.Lines.Count, alerts = phone.Alerts.Count;
+            phone.Tap("ConfirmButton");
+            Wait(() => phone.Bank.Lines.Skip(sms).Any(l => l.StartsWith("SMS to")) && phone.OnScreen("NumpadNewOTP.Button1"));
+            Keys("NumpadNewOTP", code ?? phone.Otp());
+            Wait(() => phone.Top.GetType().Name != "ConfirmOTPNewPage" || phone.Alerts.Count > alerts);
+        }
+
+        /// <summary>The text of the QR code that an image view shows.</summary>
+        static string ReadQr(Image view)
+        {
+            using var bitmap = SkiaSharp.SKBitmap.Decode(((StreamImageSource)view.Source).Stream(default).Result);
+            var grey = new byte[bitmap.Width * bitmap.Height];
+            for (int y = 0; y < bitmap.Height; y++)
+                for (int x = 0; x < bitmap.Width; x++)
+                    grey[y * bitmap.Width + x] = bitmap.GetPixel(x, y).Red;
+            var source = new ZXing.RGBLuminanceSource(grey, bitmap.Width, bitmap.Height, ZXing.RGBLuminanceSource.BitmapFormat.Gray8);
+            return new ZXing.QrCode.QRCodeReader().decode(new ZXing.BinaryBitmap(new ZXing.Common.HybridBinarizer(source)))?.Text;
+        }
+
+        /// <summary>
+        /// From the result page back to the overview, which shows the balance again. The page first tries to keep
+        /// the receipt as an image, which this host cannot capture: its alert says so and is closed first.
+        /// </summary>
+        void DoneShows(string balance)
+        {
+            Wait(() => phone.Host.Screen.Render().Contains("receipt_message_cannot_save_receipt"), 30000);
+            phone.Tap(Phone.Res("StringResources", "button_ok"));
+            phone.Tap("DoneButton");
+            Wait(() => phone.Top.GetType().Name == "MainPage" && phone.OnScreen(balance));
+        }
+
+        string LastAlert => phone.Alerts.OfType<AlertArguments>().LastOrDefault()?.Message;
+
+        [Fact]
+        public void OwnAccountTransfer_DebitsTheOneAccount_CreditsTheOther_AndTheOverviewShowsIt()
+        {
+            Open("overview_menu_top_transfer");
+            Pick("Savings 50,000.00 THB 123-1-00001-1");
+            Pick("Current 120,000.00 THB 123-0-00001-2");
+            Amount("1250");
+            NextToConfirm("TransferConfirmPage");
+            phone.Tap("ConfirmButton");
+            Wait(() => phone.Top.GetType().Name == "TransferResultPage");
+
+            Assert.Equal(48750m, Balance("1231000011"));
+            Assert.Equal(121250m, Balance("1230000012"));
+            Assert.Equal("Transfer from 1231000011", (string)Store.Account("1230000012")["Statement"].Last()["Description"]);
+            Assert.Equal(1, (int)LastRecord["Type"]);
+            DoneShows("123-1-00001-1 48,750.00 THB");
+        }
+
+        [Fact]
+        public void OtherBankTransfer_ChargesThatBanksFee_AfterTheSmsOtp()
+        {
+            Open("overview_menu_top_transfer");
+            Pick("Current 120,000.00 THB 123-0-00001-2");
+            phone.Tap("newtransfer_other");
+            Wait(() => phone.OnScreen("BankEntry"));
+            CloseErrors();
+            phone.Tap("BankEntry");
+            Pick("Bangkok Bank");
+            phone.Type("payee_placeholder_enter_account_no", "2001234567");
+            phone.Tap("NextYellowButton");
+            Amount("5000");
+            NextToConfirm("TransferConfirmPage");
+            Assert.True(phone.OnScreen("PRASERT WONGSA") && phone.OnScreen("+25.00"), phone.Host.Screen.Render());
+
+            ConfirmWithOtp();
+            Assert.Equal("TransferResultPage", phone.Top.GetType().Name);
+            Assert.Equal(120000m - 5000m - 25m, Balance("1230000012"));
+            Assert.Equal(25m, (decimal)LastRecord["Fee"]);
+            Assert.Equal("002", (string)LastRecord["ToBankCode"]);
+            DoneShows("123-1-00001-1 50,000.00 THB");
+        }
+
+        [Fact]
+        public void PromptPayTransfer_ToARegisteredMobile_CreditsTheAccountItIsRegisteredTo()
+        {
+            Open("overview_menu_top_transfer");
+            Pick("Savings 50,000.00 THB 123-1-00001-1");
+            phone.Tap("newtransfer_promptpay");
+            Wait(() => phone.OnScreen("transfer_promptpay_input_transfer"));
+            phone.Type("transfer_promptpay_input_transfer", "0822222222");
+            phone.Tap("NextYellowButton");
+            Wait(() => phone.OnScreen("082-222-2222"));
+            Amount("200");
+            NextToConfirm("TransferConfirmPage");
+            ConfirmWithOtp();
+
+            Assert.Equal("TransferResultPage", phone.Top.GetType().Name);
+            Assert.Equal(49800m, Balance("1231000011"));
+            Assert.Equal(25200m, Balance("1231000021"));
+            Assert.Equal(78, (int)LastRecord["Type"]);
+            DoneShows("123-1-00001-1 49,800.00 THB");
+        }
+
+        [Fact]
+        public void TopUp_OfAMobileNumber_WithAnAmountOfTheOperatorsSteps()
+        {
+            Open("overview_menu_top_topup");
+            Pick("Savings 50,000.00 THB 123-1-00001-1");
+            Pick("Zeta Mobile Top-up");
+            Wait(() => phone.Top.GetType().Name == "AddBillerPage");
+            phone.Type("txtBillerRef1_new", "0899999999");
+            phone.Tap("UserProfile_button_next");
+            Pick("300");
+            NextToConfirm("PaymentConfirmPage");
+            ConfirmWithOtp();
+
+            Assert.Equal("TransferResultPage", phone.Top.GetType().Name);
+            Assert.Equal(49700m, Balance("1231000011"));
+            Assert.Equal("0899999999", (string)LastRecord["Ref1"]);
+            Assert.Equal(300m, (decimal)Store.Find("billers", "BillerID", "201")["Collected"]);
+            DoneShows("123-1-00001-1 49,700.00 THB");
+        }
+
+        [Fact]
+        public void BillPayment_WithTypedReferences_PaysTheBillAndItsFee()
+        {
+            Open("overview_menu_top_paybills");
+            Wait(() => phone.OnScreen("123-1-00001-1"));
+            CloseErrors();
+            Pick("Savings 50,000.00 THB 123-1-00001-1");
+            phone.Tap("payment_action_add_a_new_biller");
+            Pick("Utilities");
+            Pick("Metropolitan Electricity 900-1-00010-1");
+            phone.Type("txtBillerRef1_new", "0123456789");
+            phone.Type("txtBillerRef2_new", "2612001");
+            phone.Tap("UserProfile_button_next");
+            Wait(() => phone.Top.GetType().Name == "TransferPage");
+            Amount("1250.5");
+            NextToConfirm("PaymentConfirmPage");
+            Assert.True(phone.OnScreen("+10.00"), phone.Host.Screen.Render());
+            ConfirmWithOtp();
+
+            Assert.Equal("TransferResultPage", phone.Top.GetType().Name);
+            Assert.Equal(50000m - 1250.50m - 10m, Balance("1231000011"));
+            Assert.Equal("101", (string)LastRecord["BillerCode"]);
+            DoneShows("123-1-00001-1 48,739.50 THB");
+        }
+
+        [Fact]
+        public void CardlessWithdrawal_HoldsTheAmount_SendsTheCodeBySms_AndShowsTheReference()
+        {
+            Open("grid_menu_9");
+            Wait(() => phone.OnScreen("123-1-00001-1"));
+            CloseErrors();
+            Pick("Savings 50,000.00 THB 123-1-00001-1");
+            Pick("2,000");
+            NextToConfirm("TransferConfirmPage");
+            phone.Tap("ConfirmButton");
+            Wait(() => phone.Top.GetType().Name == "MobileAtATMResult");
+
+            var held = (JObject)Store.List("cardlessWithdrawals").Single();
+            Assert.True(phone.OnScreen((string)held["Reference"]));
+            Assert.Contains(phone.Bank.Lines, l => l.Contains("cardless withdrawal code " + held["Code"]));
+            Assert.Equal(48000m, Balance("1231000011"));
+        }
+
+        [Fact]
+        public void OwnQrForAShop_TheShopsPosScansIt_AndTheCustomerConfirmsWithTheOtp()
+        {
+            Open("overview_menu_top_qrpay");
+            phone.Tap("PaymentActionImage");
+            Wait(() => phone.Top.GetType().Name == "TermandConditionsPage");
+            phone.Tap("AgreeButton");
+            Wait(() => phone.OnScreen("1231000011"));
+            phone.Host.Tap("1231000011");   // the code's page counts down every second: the app never settles there
+            Wait(() => phone.Top.GetType().Name == "BScanCQRGeneratePage" && phone.Top.FindByName<Image>("QRCView").Source != null);
+            string token = (string)Store.List("bscancTokens").Single()["TokenID"];
+            Assert.Equal(token, ReadQr(phone.Top.FindByName<Image>("QRCView")));
+
+            using (var pos = new HttpClient())
+                pos.GetStringAsync(Gateway.Gateway.Address + "MerchantPOS/ScanCustomerQR?token=" + token + "&billerid=010556000030100&amount=185&ref1=ORD-77").Wait();
+            Wait(() => phone.Top.GetType().Name == "TransferPage" && phone.OnScreen("Baan Kafe"));
+            phone.Tap("NextButton");
+            Wait(() => phone.OnScreen("NumpadNewOTP.Button1"));
+            Keys("NumpadNewOTP", phone.Otp());
+            Wait(() => phone.Top.GetType().Name == "TransferResultPage");
+            Assert.Equal(50000m - 185m, Balance("1231000011"));
+            Assert.Equal(3, (int)Store.List("bscancTokens").Single()["PaymentStatus"]);
+            DoneShows("123-1-00001-1 49,815.00 THB");
+        }
+
+        // The bank's checks on a transfer answer with their message, which the page shows; nothing moves.
+        [Fact]
+        public void Transfer_Refusals_UnregisteredPromptPay_AmountAboveTheBalance_WrongOtp()
+        {
+            Open("overview_menu_top_transfer");
+            Pick("Savings 50,000.00 THB 123-1-00001-1");
+            phone.Tap("newtransfer_promptpay");
+            Wait(() => phone.OnScreen("transfer_promptpay_input_transfer"));
+            phone.Type("transfer_promptpay_input_transfer", "0912345678");
+            phone.Tap("NextYellowButton");
+            Amount("100");
+            NextToConfirm("TransferConfirmPage");
+            Assert.Equal("PromptPay 0912345678 is not registered.", LastAlert);
+
+            phone.Tap(Phone.Res("StringResources", "error_button_ok"));
+            Back();
+            Back();
+            phone.Type("transfer_promptpay_input_transfer", "0822222222");
+            phone.Tap("NextYellowButton");
+            Amount("000");   // 100000 THB, more than the 50000 THB the account holds
+            NextToConfirm("TransferConfirmPage");
+            Assert.StartsWith("The amount and fee (100,000.00 THB) are more than the balance", LastAlert);
+
+            phone.Tap(Phone.Res("StringResources", "error_button_ok"));
+            Back();
+            foreach (int _ in Enumerable.Range(0, 3))
+                phone.Host.Tap("NumPad.ButtonDelete");
+            NextToConfirm("TransferConfirmPage");
+            ConfirmWithOtp("000000");
+            Assert.Equal("The OTP is not correct.", LastAlert);
+            Assert.Equal("ConfirmOTPNewPage", phone.Top.GetType().Name);
+            Assert.Equal(50000m, Balance("1231000011"));
+            Assert.Empty(Store.List("transactions"));
+        }
+    }
+}
