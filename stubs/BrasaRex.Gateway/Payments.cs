@@ -140,6 +140,7 @@ namespace BrasaRex.Gateway
                 ["Ref1Text"] = biller["Ref1Eng"],
                 ["Ref2Text"] = biller["Ref2Eng"],
                 ["TaxID"] = biller["TaxId"],
+                ["EAIBillerServiceType"] = biller["EAIBillerServiceType"],
                 ["TranDateTime"] = DateTime.Now.ToString("s"),
                 ["RecurringType"] = 1,
                 ["Memo"] = memo,
