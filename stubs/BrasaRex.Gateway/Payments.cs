@@ -408,9 +408,9 @@ namespace BrasaRex.Gateway
         static readonly string[] AlertStatuses = { "Pending", "Success", "Cancelled", "Expire" };
 
         /// <summary>
-        /// A bill alert: first (no amount) its bill, as the app reads it (the biller on the From side, the customer's
-        /// account on the To side); then, with the amount the customer pays, the preview kept for the OTP and payment.
-        /// A paid, cancelled or expired alert answers with its status.
+        /// A bill alert: first (no amount) its bill, as the app reads it (the customer's account that pays on the From
+        /// side, the biller on the To side); then, with the amount the customer pays, the preview kept for the OTP and
+        /// the payment. A paid, cancelled or expired alert answers with its status.
         /// </summary>
         [Route("BillAlertService.aspx", "prepaymentbillalert")]
         static object PrePaymentBillAlert(Call call)
@@ -424,9 +424,9 @@ namespace BrasaRex.Gateway
             var bill = new JObject
             {
                 ["TransactionType"] = Transfer.BillAlertPayment, ["RTPReferenceID"] = alert["RTPReferenceID"], ["BillAlertStatus"] = status,
-                ["FrAccNo"] = biller["AccountNo"], ["FrAccNameEN"] = biller["NameEN"], ["FrAccNameTH"] = biller["NameTH"],
-                ["ToAccNo"] = account["AccountNo"], ["ToAccNameEN"] = nameEN, ["ToAccNameTH"] = nameTH, ["FrLedgerBal"] = account["Balance"],
-                ["Amount"] = alert["PaidAmount"] ?? requested, ["RequestAmount"] = requested, ["IsFixAmount"] = (bool?)alert["IsFixAmount"] ?? true,
+                ["FrAccNo"] = account["AccountNo"], ["FrAccNameEN"] = nameEN, ["FrAccNameTH"] = nameTH, ["FrLedgerBal"] = account["Balance"],
+                ["ToAccNo"] = biller["AccountNo"], ["ToAccNameEN"] = biller["NameEN"], ["ToAccNameTH"] = biller["NameTH"],
+                ["Amount"] = alert["PaidAmount"] ?? requested, ["RequestAmount"] = requested, ["TransferFee"] = (decimal?)biller["Fee"] ?? 0, ["IsFixAmount"] = (bool?)alert["IsFixAmount"] ?? true,
                 ["DueDate"] = alert["DueDate"], ["Ref1"] = alert["Ref1"], ["Ref2"] = alert["Ref2"], ["RefNo"] = alert["RefNo"],
                 ["BillerCode"] = biller["BillerID"], ["TranDateTime"] = alert["PaidDate"] ?? DateTime.Now.ToString("s"), ["RecurringType"] = 1,
             };
@@ -443,8 +443,8 @@ namespace BrasaRex.Gateway
                 throw new BankError("M0603", "This bill is paid in full: " + requested.ToString("N2", CultureInfo.InvariantCulture) + " THB.");
             var reply = Prepare(call, Transfer.BillAlertPayment, account, biller, amount, (string)alert["Ref1"], (string)alert["Ref2"], null, call["memo"],
                 new JObject { ["Alert"] = alert["RTPReferenceID"] });
-            foreach (var p in bill.Properties().Where(p => p.Name.StartsWith("Fr") || p.Name.StartsWith("To") || p.Name == "RTPReferenceID" || p.Name == "RequestAmount" || p.Name == "DueDate"))
-                reply[p.Name] = p.Value;
+            foreach (string name in new[] { "RTPReferenceID", "RequestAmount", "DueDate", "IsFixAmount" })
+                reply[name] = bill[name];
             reply["BillAlertStatus"] = 0;
             return reply;
         }

@@ -1430,7 +1430,8 @@ namespace BrasaRex.Services
                                     pageCallback,
                                     fromAccountState,
                                     toAccountState,
-                                    isNewConfirm: true)
+                                    isNewConfirm: true,
+                                    tranentity: preBillPayResult)
                                 {
                                     ForceAllowChangeFromAccount = true,
                                     FixedFromAccount = true,
