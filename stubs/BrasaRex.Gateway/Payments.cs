@@ -13,7 +13,7 @@ using Newtonsoft.Json.Linq;
 
 namespace BrasaRex.Gateway
 {
-    static class Payments
+    public static class Payments
     {
         // ---------------------------------------------------------------- billers
 
@@ -433,7 +433,7 @@ namespace BrasaRex.Gateway
             if (status != 0)
             {
                 bill["ErrorCode"] = "M0602";
-                bill["ErrorMessage"] = "This bill alert is " + ((string)alert["Status"]).ToLowerInvariant() + ".";
+                bill["ErrorMessage"] = "This bill alert is " + new[] { "", "paid", "cancelled", "expired" }[status] + ".";
                 return bill;
             }
             if (string.IsNullOrEmpty(call["amount"]))
@@ -568,7 +568,7 @@ namespace BrasaRex.Gateway
             : throw new BankError("M0207", "There is no QR code to draw.");
 
         /// <summary>A PromptPay transfer QR (tag 29) to a mobile number or citizen id, with the amount when one is given.</summary>
-        internal static string PromptPayQr(string proxyId, decimal? amount)
+        public static string PromptPayQr(string proxyId, decimal? amount)
         {
             string proxy = proxyId.Length == 10 ? Tag("01", "0066" + proxyId.Substring(1)) : Tag("02", proxyId);
             string qr = Tag("00", "01") + Tag("01", amount == null ? "11" : "12") + Tag("29", Tag("00", "A000000677010111") + proxy)
@@ -577,7 +577,7 @@ namespace BrasaRex.Gateway
         }
 
         /// <summary>A merchant's bill-payment QR (tag 30) with its tax id and suffix, a reference and the amount.</summary>
-        internal static string MerchantQr(string billerId, string ref1, decimal? amount)
+        public static string MerchantQr(string billerId, string ref1, decimal? amount)
         {
             string qr = Tag("00", "01") + Tag("01", amount == null ? "11" : "12") + Tag("30", Tag("00", "A000000677010112") + Tag("01", billerId) + Tag("02", ref1))
                 + Tag("53", "764") + (amount == null ? "" : Tag("54", amount.Value.ToString("0.00", CultureInfo.InvariantCulture))) + Tag("58", "TH") + "6304";

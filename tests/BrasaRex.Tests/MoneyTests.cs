@@ -270,6 +270,113 @@ namespace BrasaRex.Tests
             DoneShows("123-1-00001-1 49,815.00 THB");
         }
 
+        // A bill's barcode (|<tax id><suffix> CR <ref 1> CR <ref 2> CR <satang>) names the biller, the references and
+        // the amount; one of a tax id that no biller has is refused with the bank's message, and the camera goes on.
+        [Fact]
+        public void BillPayment_ByTheBillsBarcode_PaysTheBarcodesAmount()
+        {
+            Open("overview_menu_top_paybills");
+            Wait(() => phone.OnScreen("123-1-00001-1"));
+            CloseErrors();
+            Pick("Savings 50,000.00 THB 123-1-00001-1");
+            phone.Tap("payment_action_scan_barcode");
+            Wait(() => phone.OnScreen("scanner: camera  [zxing]"));
+            phone.Host.Scan("|099999999999901\r11111\r22222\r10000");
+            Wait(() => LastAlert != null);
+            Assert.Equal("No biller has the tax id 0999999999999 and suffix 01.", LastAlert);
+            phone.Tap(Phone.Res("StringResources", "error_button_ok"));
+
+            phone.Host.Scan("|099400016550101\r0123456789\r2612002\r98075");
+            Wait(() => phone.Top.GetType().Name == "TransferPage" && phone.OnScreen("980.75 THB"));
+            phone.Tap("NextButton");
+            Wait(() => phone.Top.GetType().Name == "PaymentConfirmPage");
+            ConfirmWithOtp();
+            Assert.Equal(50000m - 980.75m - 10m, Balance("1231000011"));
+            Assert.Equal("2612002", (string)LastRecord["Ref2"]);
+            DoneShows("123-1-00001-1 49,009.25 THB");
+        }
+
+        // A shop's Thai QR (tag 30: its tax id and suffix, the order, the amount): a damaged one (its CRC does not
+        // fit) is refused; the shop's is paid with the OTP.
+        [Fact]
+        public void ScanAShopsQr_PaysTheShop()
+        {
+            string qr = Gateway.Payments.MerchantQr("010556000030100", "ORD1001", 120m);
+            Open("overview_menu_top_qrpay");
+            Wait(() => phone.OnScreen("scanner: camera  [zxing]"));
+            phone.Host.Scan(qr.Substring(0, qr.Length - 1) + (qr.EndsWith("0") ? "1" : "0"));
+            Wait(() => LastAlert != null);
+            Assert.Equal("This QR code is not a Thai QR payment code.", LastAlert);
+            phone.Tap(Phone.Res("StringResources", "error_button_ok"));
+
+            phone.Host.Scan(qr);
+            Wait(() => phone.Top.GetType().Name == "TransferPage" && phone.OnScreen("Baan Kafe") && phone.OnScreen("120.00 THB"));
+            phone.Tap("NextButton");
+            Wait(() => phone.OnScreen("NumpadNewOTP.Button1"));
+            Keys("NumpadNewOTP", phone.Otp());
+            Wait(() => phone.Top.GetType().Name == "TransferResultPage");
+            Assert.Equal(49880m, Balance("1231000011"));
+            Assert.Equal("ORD1001", (string)LastRecord["Ref1"]);
+            DoneShows("123-1-00001-1 49,880.00 THB");
+        }
+
+        // The customer's own PromptPay QR to be paid: the image the page shows reads as the PromptPay QR of the id.
+        [Fact]
+        public void MyQr_ShowsThePromptPayQrOfTheCustomersId()
+        {
+            phone.SignIn("1000000002");
+            while (PopupNavigation.Instance.PopupStack.Count > 0)
+                phone.Tap(Phone.Res("StringResources", "button_ok"));
+            phone.Host.Grant("Camera");
+            phone.Tap("overview_menu_top_qrpay");
+            Wait(() => phone.Top.GetType().Name == "UniversalQRScanPage");
+            phone.Tap("MyQRCodeActionImage");
+            Wait(() => phone.Top.GetType().Name == "GenerateQRCPage" && phone.Top.FindByName<Image>("QRCView").Source != null);
+
+            Assert.Equal(Gateway.Payments.PromptPayQr("0822222222", null), ReadQr(phone.Top.FindByName<Image>("QRCView")));
+            Assert.True(phone.OnScreen("MALEE SUKSAN"));
+        }
+
+        // A bill alert that the bank pushes: tapped before the sign-in, it opens the bill once signed in; paid with
+        // the OTP, the alert is paid, and pushed again it shows as paid.
+        [Fact]
+        public void BillAlert_Pushed_IsPaidOnceSignedIn()
+        {
+            phone.SignIn();
+            phone.Start();
+            var push = new System.Collections.Generic.Dictionary<string, string>
+            {
+                ["title"] = "Bill alert", ["body"] = "Metropolitan Electricity", ["noti-type"] = "26", ["blt-service"] = "{\"blt-rtpreferenceid\":\"BA26120001\"}"
+            };
+            phone.Host.Push(push);
+            Wait(() => phone.Host.Notifications.Count > 0);
+            phone.Host.TapNotification();
+            phone.Host.RunUntilIdle();
+            phone.Tap("LoginViaPINButton");
+            Wait(() => phone.OnScreen("OTPBox1.numPad.Button1"));
+            Keys("OTPBox1.numPad", "135790");
+            Wait(() => phone.Top.GetType().Name == "TransferPage" && phone.OnScreen("1,250.50 THB"), 30000);
+            phone.Tap("NextButton");
+            Wait(() => phone.OnScreen("NumpadNewOTP.Button1"));
+            Keys("NumpadNewOTP", phone.Otp());
+            Wait(() => phone.Top.GetType().Name == "TransferResultPage");
+            Assert.Equal(50000m - 1250.50m - 10m, Balance("1231000011"));
+            Assert.Equal("Success", (string)Store.Find("billAlerts", "RTPReferenceID", "BA26120001")["Status"]);
+            Wait(() => phone.Host.Screen.Render().Contains("receipt_message_cannot_save_receipt"), 30000);
+            phone.Tap(Phone.Res("StringResources", "button_ok"));
+
+            phone.Start();
+            phone.Host.Push(push);
+            Wait(() => phone.Host.Notifications.Count > 0);
+            phone.Host.TapNotification();
+            phone.Host.RunUntilIdle();
+            phone.Tap("LoginViaPINButton");
+            Wait(() => phone.OnScreen("OTPBox1.numPad.Button1"));
+            Keys("OTPBox1.numPad", "135790");
+            Wait(() => phone.Top.GetType().Name == "BillAlertDetailPage", 30000);
+            Assert.True(phone.OnScreen("history_page_status_success"));
+        }
+
         // The bank's checks on a transfer answer with their message, which the page shows; nothing moves.
         [Fact]
         public void Transfer_Refusals_UnregisteredPromptPay_AmountAboveTheBalance_WrongOtp()
