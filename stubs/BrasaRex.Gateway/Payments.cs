@@ -145,6 +145,7 @@ namespace BrasaRex.Gateway
                 ["RecurringType"] = 1,
                 ["Memo"] = memo,
             };
+            Schedules.Dates(call, reply);
             var pending = new JObject { ["Reply"] = reply, ["From"] = from["AccountNo"], ["Biller"] = biller["BillerID"] };
             if (pendingExtra != null)
                 pending.Merge(pendingExtra);
@@ -174,6 +175,8 @@ namespace BrasaRex.Gateway
             if (!call.CheckOtp(call["otprefno"], call["otppassword"]))
                 throw new BankError("M0105", "The OTP is not correct.");
             var reply = (JObject)pending["Reply"].DeepClone();
+            if (Schedules.Store(call, reply, job))
+                return reply;
             var from = call.Bank.Account((string)pending["From"]);
             var biller = Biller(call, (string)pending["Biller"]);
             decimal amount = (decimal)reply["Amount"], fee = (decimal)reply["TransferFee"];

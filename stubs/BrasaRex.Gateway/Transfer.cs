@@ -159,6 +159,7 @@ namespace BrasaRex.Gateway
             };
             if (!string.IsNullOrEmpty(call["fixeddeptype"]))
                 reply["Ref1"] = call["fixeddeptype"];
+            Schedules.Dates(call, reply);
             call.Session.Pending["transfer"] = new JObject
             {
                 ["Reply"] = reply,
@@ -187,6 +188,8 @@ namespace BrasaRex.Gateway
             if ((bool)pending["OtpNeeded"] && !call.CheckOtp(call["otprefno"], call["otppassword"]))
                 throw new BankError("M0105", "The OTP is not correct.");
             var reply = (JObject)pending["Reply"].DeepClone();
+            if (Schedules.Store(call, reply, "transfer"))
+                return reply;
             var from = call.Bank.Account((string)pending["From"]);
             var to = (string)pending["To"] == null ? null : call.Bank.Account((string)pending["To"]);
             decimal amount = (decimal)reply["Amount"], fee = (decimal)reply["TransferFee"];
@@ -199,7 +202,7 @@ namespace BrasaRex.Gateway
                 call.Bank.Post(from, -fee, "Transfer fee");
             if (to != null)
                 call.Bank.Post(to, amount, "Transfer from " + (string)from["AccountNo"], "TRANSFER");
-            Finish(call, reply, from, type, toNo, amount, fee, note, new JObject { ["ToBankCode"] = reply["ToBankCode"], ["ToName"] = reply["ToAccNameEN"] });
+            Finish(call, reply, from, type, toNo, amount, fee, note, new JObject { ["ToBankCode"] = reply["ToBankCode"], ["ToName"] = reply["ToAccNameEN"], ["FixedDepType"] = reply["Ref1"] });
             call.Session.Pending.Remove("transfer");
             return reply;
         }
