@@ -114,6 +114,9 @@ namespace BrasaRex.Tests
             Wait(() => phone.Host.Screen.Render().Contains("receipt_message_cannot_save_receipt"), 30000);
             phone.Tap(Phone.Res("StringResources", "button_ok"));
             phone.Tap("DoneButton");
+            Wait(() => phone.Top.GetType().Name == "MainPage" || phone.Top.GetType().Name == "KYCReviewLandingPage");
+            if (phone.Top.GetType().Name == "KYCReviewLandingPage")   // the bank asks for the yearly review of the customer's data after a transfer
+                Back();
             Wait(() => phone.Top.GetType().Name == "MainPage" && phone.OnScreen(balance));
         }
 
@@ -410,6 +413,7 @@ namespace BrasaRex.Tests
             Assert.Equal("ConfirmOTPNewPage", phone.Top.GetType().Name);
             Assert.Equal(50000m, Balance("1231000011"));
             Assert.Empty(Store.List("transactions"));
+            phone.Tap(Phone.Res("StringResources", "error_button_ok"));
         }
     }
 }
