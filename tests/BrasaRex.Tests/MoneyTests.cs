@@ -111,8 +111,14 @@ namespace BrasaRex.Tests
         /// </summary>
         void DoneShows(string balance)
         {
-            Wait(() => phone.Host.Screen.Render().Contains("receipt_message_cannot_save_receipt"), 30000);
-            phone.Tap(Phone.Res("StringResources", "button_ok"));
+            bool DoneEnabled() => phone.Host.Screen.Render().Contains(Phone.Res("TransferResources", "result_button_done") + "  [DoneButton]");
+            bool Alert() => phone.Host.Screen.Render().Contains("== alert ==");
+            for (int i = 0; i < 3 && !DoneEnabled(); i++)
+            {
+                Wait(() => Alert() || DoneEnabled(), 30000);
+                if (Alert())
+                    phone.Tap(Phone.Res("StringResources", "button_ok"));
+            }
             phone.Tap("DoneButton");
             Wait(() => phone.Top.GetType().Name == "MainPage" || phone.Top.GetType().Name == "KYCReviewLandingPage");
             if (phone.Top.GetType().Name == "KYCReviewLandingPage")   // the bank asks for the yearly review of the customer's data after a transfer
