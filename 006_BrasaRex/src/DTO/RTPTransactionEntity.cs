@@ -187,6 +187,7 @@ namespace BrasaRex.DTO
         /// The image starts as the success icon, so any status not listed keeps it. OVERDUE and the
         /// ITMX states share the fail icon.
         /// </summary>
+        [Newtonsoft.Json.JsonIgnore]
         public ImageSource imgStatus
         {
             get
@@ -227,6 +228,7 @@ namespace BrasaRex.DTO
         /// For the detail view, the ITMX failures reuse the expire image rather than a separate
         /// failure image. An unlisted status keeps the success image.
         /// </summary>
+        [Newtonsoft.Json.JsonIgnore]
         public ImageSource imgStatusDetail
         {
             get

@@ -256,7 +256,8 @@ namespace BrasaRex.Views.RTP
                                             Device.BeginInvokeOnMainThread(async () =>
                                             {
                                                 FullWaitingSign.RemoveWaitingSign(this);
-                                                var page = new TransferPage(RTPResources.RequestToTransfer_page_title, StringResources.button_back, entity ,null, null, new RequestTransferPageCallback());
+                                                var page = new TransferPage(RTPResources.RequestToTransfer_page_title, StringResources.button_back, entity ,null, null, new RequestTransferPageCallback(),
+                                                    TransferPage.TransferPageState.SelectToAccount, TransferPage.TransferPageState.SelectToAccount);
                                                 // Set after construction and before the push, so the
                                                 // note limit applies once the page appears.
                                                 page.MaxLengthNote = 50;
