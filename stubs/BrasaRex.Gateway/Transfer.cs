@@ -134,6 +134,7 @@ namespace BrasaRex.Gateway
             toBankName = toBankCode == OwnBankCode ? null : (string)OtherBank(call, toBankCode)["BankNameEN"];
 
             CheckAmount(call, from, amount, fee, type);
+            Limits.Check(call, (string)customer["CustomerID"], amount, type);
 
             var (fromNameEN, fromNameTH) = Names(customer);
             var reply = new JObject
@@ -159,6 +160,7 @@ namespace BrasaRex.Gateway
             };
             if (!string.IsNullOrEmpty(call["fixeddeptype"]))
                 reply["Ref1"] = call["fixeddeptype"];
+            Schedules.Dates(call, reply);
             call.Session.Pending["transfer"] = new JObject
             {
                 ["Reply"] = reply,
@@ -187,6 +189,7 @@ namespace BrasaRex.Gateway
             if ((bool)pending["OtpNeeded"] && !call.CheckOtp(call["otprefno"], call["otppassword"]))
                 throw new BankError("M0105", "The OTP is not correct.");
             var reply = (JObject)pending["Reply"].DeepClone();
+            if (Schedules.Store(call, reply, "transfer")) return reply;
             var from = call.Bank.Account((string)pending["From"]);
             var to = (string)pending["To"] == null ? null : call.Bank.Account((string)pending["To"]);
             decimal amount = (decimal)reply["Amount"], fee = (decimal)reply["TransferFee"];
