@@ -134,6 +134,7 @@ namespace BrasaRex.Gateway
             toBankName = toBankCode == OwnBankCode ? null : (string)OtherBank(call, toBankCode)["BankNameEN"];
 
             CheckAmount(call, from, amount, fee, type);
+            Limits.Check(call, (string)customer["CustomerID"], amount, type);
 
             var (fromNameEN, fromNameTH) = Names(customer);
             var reply = new JObject
