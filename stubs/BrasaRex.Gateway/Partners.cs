@@ -217,7 +217,7 @@ namespace BrasaRex.Gateway
             var record = call.Bank.Record(new JObject
             {
                 ["CustomerID"] = customer["CustomerID"],
-                ["Type"] = "MakeAPay",
+                ["Type"] = "128",   // TransactionType.TransferMakeAPay
                 ["FromAccountNo"] = account["AccountNo"],
                 ["BillerCode"] = merchant?["BillerCode"],
                 ["ToAccountNo"] = merchant?["AccountNo"],
@@ -409,6 +409,41 @@ namespace BrasaRex.Gateway
             });
             call.Bank.Save();
             call.Session.Pending.Remove("epay");
+            return new { Result = true };
+        }
+
+        // ---- Deferred deep links (DeepLink.Service): a campaign link clicked on the web, found again when the app opens ----
+
+        const string DeepLink = "/DeepLink.Service/UA/DeepLinkService/";
+
+        // The click that this device made on a campaign link before the app opened (openpage-landing): the page it
+        // leads to (a menu code) and its transaction id. The bank matches the click by the device's fingerprint,
+        // which comes in the request's deviceInfo; the stand-in's handlers see only the request's fields, so it
+        // takes the newest click not opened yet. No click: Result false.
+        [Route(DeepLink + "FindMatchingFingerprint")]
+        static object FindMatchingFingerprint(Call call)
+        {
+            var click = call.Bank.List("deepLinkClicks").OfType<JObject>().Where(c => (string)c["Status"] == "Clicked")
+                .OrderByDescending(c => (string)c["ClickedAt"], StringComparer.Ordinal).FirstOrDefault();
+            if (click == null)
+                return new { Result = false };
+            click["Status"] = "OpenDeeplink";
+            click["OpenedAt"] = DateTime.Now.ToString("s");
+            call.Bank.Save();
+            return new { Result = true, TransId = (int)click["TransId"], SyrorelPage = (string)click["SyrorelPage"], UtmTrackId = (string)click["UtmTrackId"], Deeplinked = true };
+        }
+
+        // The campaign's progress for a click (OpenDeeplink, Apply, OpenAccount, ... as DeeplinkStatus names them).
+        [Route(DeepLink + "UpdateStatusDeepLinkCampaign")]
+        [Route(DeepLink + "UpdateStatusDeepLinkCampaignForNDID")]
+        static object DeepLinkStatus(Call call)
+        {
+            var click = call.Bank.Find("deepLinkClicks", "TransId", call["deeplinktranid"]) ?? throw new BankError("M0950", "The campaign link was not found.");
+            click["Status"] = call["status"];
+            if (call["refno"] != null)
+                click["RefNo"] = call["refno"];
+            click["UpdatedAt"] = DateTime.Now.ToString("s");
+            call.Bank.Save();
             return new { Result = true };
         }
     }
