@@ -229,6 +229,7 @@ namespace BrasaRex.Gateway
                 ["Type"] = ((int)pending["TranType"]).ToString(),
                 ["FromAccountNo"] = from["AccountNo"],
                 ["ToAccountNo"] = pending["ToAccountNo"],
+                ["ToAccountName"] = coop?["NameEN"],
                 ["BillerCode"] = coop?["BillerCode"],
                 ["Amount"] = amount,
                 ["Fee"] = 0m,
@@ -244,6 +245,24 @@ namespace BrasaRex.Gateway
             entity["FrAvailBal"] = from["Balance"];
             entity["ToAvailBal"] = deposit ? member["DepositBalance"] : member["LoanOutstanding"];
             return entity;
+        }
+
+        // The coop transactions of one type (deposit, loan payment, ...), newest first, a page at a time.
+        [Route(Api + "coophistorylist")]
+        static object HistoryList(Call call)
+        {
+            string customerId = (string)call.Customer["CustomerID"];
+            var request = call.Body?["RequestHistoryModel"] as JObject;
+            int type = (int?)request?["TranType"] ?? 0, pageIndex = (int?)request?["PageIndex"] ?? 0;
+            int pageSize = (int?)request?["PageSize"] is int n && n > 0 ? n : 15;
+            var records = call.Bank.List("transactions").OfType<JObject>()
+                .Where(t => (string)t["CustomerID"] == customerId && History.TypeOf(t) == type)
+                .OrderByDescending(t => (string)t["Date"], StringComparer.Ordinal).ToList();
+            return new
+            {
+                TotalRecord = records.Count,
+                TransactionLog = records.Skip(pageIndex * pageSize).Take(pageSize).Select(t => History.Entity(call.Bank, t)).ToList()
+            };
         }
     }
 }

@@ -221,6 +221,7 @@ namespace BrasaRex.Gateway
                 ["FromAccountNo"] = account["AccountNo"],
                 ["BillerCode"] = merchant?["BillerCode"],
                 ["ToAccountNo"] = merchant?["AccountNo"],
+                ["ToAccountName"] = merchant?["NameEN"],
                 ["Amount"] = amount,
                 ["Fee"] = 0m,
                 ["Ref1"] = order["Ref1"],
