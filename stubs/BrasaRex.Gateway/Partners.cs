@@ -434,6 +434,21 @@ namespace BrasaRex.Gateway
             return new { Result = true, TransId = (int)click["TransId"], SyrorelPage = (string)click["SyrorelPage"], UtmTrackId = (string)click["UtmTrackId"], Deeplinked = true };
         }
 
+        // A campaign link tapped in the phone's browser (GET ...DeepLinkService/Click?page=<menu code>&utm=<id>): the
+        // click is kept until the app, opened next, finds it. The answer is the page the browser shows.
+        [Route(DeepLink + "Click")]
+        static object Click(Call call)
+        {
+            string page = call["page"];
+            if (string.IsNullOrEmpty(page))
+                throw new BankError("M0951", "The campaign link has no page.");
+            var clicks = call.Bank.List("deepLinkClicks");
+            int id = 9101 + clicks.Count;
+            clicks.Add(new JObject { ["TransId"] = id, ["SyrorelPage"] = page, ["UtmTrackId"] = call["utm"], ["ClickedAt"] = DateTime.Now.ToString("s"), ["Status"] = "Clicked" });
+            call.Bank.Save();
+            return $"Campaign link {id} kept: open the app (dalviro-syrorel://openpage-landing) to continue to page {page}.";
+        }
+
         // The campaign's progress for a click (OpenDeeplink, Apply, OpenAccount, ... as DeeplinkStatus names them).
         [Route(DeepLink + "UpdateStatusDeepLinkCampaign")]
         [Route(DeepLink + "UpdateStatusDeepLinkCampaignForNDID")]
@@ -447,5 +462,10 @@ namespace BrasaRex.Gateway
             call.Bank.Save();
             return new { Result = true };
         }
+
+        // Whether the bank lets a deep link open its page in the app now (the D-saving links ask): Y or N.
+        [Route("/NDID.Service/UA/Register/CheckFlagOpenDeeplink")]
+        static object DeepLinkOpenFlag(Call call) =>
+            new { Result = true, ResultValue = (string)call.Bank.Data["deepLinkSettings"]?["OpenDeeplink"] ?? "N" };
     }
 }
