@@ -252,6 +252,32 @@ namespace BrasaRex.Gateway
             return new JObject { ["ShopImageUrl"] = merchant?["ShopImageUrl"], ["ImageUrl"] = merchant?["ShopImageUrl"] };
         }
 
+        // ---- Facebook pay: the order behind a token from the Facebook app (the deep link is taken only from a caller
+        // signed with Facebook's certificate; see MainActivity) ----
+
+        // The order, and whether the device's customer (by the id hash the app keeps) has accepted the terms.
+        [Route("CommonThreadService.aspx", "checkcustomerfbexists")]
+        static object CheckCustomerFacebook(Call call)
+        {
+            var (order, merchant) = Order(call, call["tokenid"], "FacebookPay");
+            var customer = string.IsNullOrEmpty(call["custidmd5"]) ? null
+                : call.Bank.List("customers").OfType<JObject>().FirstOrDefault(c => Login.CustMd5((string)c["CustomerID"]) == call["custidmd5"]);
+            return new JObject
+            {
+                ["TokenID"] = order["TokenId"],
+                ["CustID"] = customer?["CustomerID"],
+                ["MobileNo"] = customer?["MobileNo"],
+                ["IsAcceptTC"] = Accepted(call, (string)customer?["CustomerID"], "FacebookPay"),
+                ["OrderID"] = order["OrderRefNo"],
+                ["Reference1"] = order["Ref1"],
+                ["TotalAmount"] = order["Amount"],
+                ["CurrencyCode"] = "THB",
+                ["ShopName"] = merchant?["NameEN"],
+                ["ShopImageUrl"] = merchant?["ShopImageUrl"],
+                ["CallBackAppUrl"] = merchant?["CallBackUrl"]
+            };
+        }
+
         // ---- DirectPay: the account a partner may debit, bound with an SMS OTP ----
 
         static bool Bound(Call call, string customerId, string merchantId, string accountNo) =>
