@@ -326,6 +326,121 @@ namespace BrasaRex.Gateway
             return entity;
         }
 
+        // ---- Debit cards of D-Saving accounts (/DSavingCard.Service/api) ----
+
+        const string DCard = "/DSavingCard.Service/api/";
+
+        // The store's card status words as the app's JHWCardStatus numbers.
+        static readonly System.Collections.Generic.Dictionary<string, int> CardStatuses = new System.Collections.Generic.Dictionary<string, int>
+        {
+            ["New"] = 10, ["Tracking"] = 11, ["Active"] = 20, ["Lost"] = 30, ["Hold"] = 40, ["Replaced"] = 42, ["Closed"] = 99,
+        };
+
+        /// <summary>The signed-in customer's D-Saving debit card (the latest issued), else the bank's error.</summary>
+        static JObject DSavingCard(Call call)
+        {
+            var account = ManageAccounts.Ordered(call).FirstOrDefault(a => (string)a["AccountType"] == "DSaving")
+                ?? throw new BankError("M0040", "You have no D-Saving account.");
+            return DebitCardOf(call.Bank, (string)account["AccountNo"]) ?? throw new BankError("M0041", "Your D-Saving account has no debit card.");
+        }
+
+        static JObject CardStatus(Call call, JObject card) => new JObject
+        {
+            ["cardNo"] = card["CardNo"],
+            ["AccID"] = ManageAccounts.AccId(call.Bank, call.Bank.Account((string)card["AccountNo"])),
+            ["CardStatus"] = CardStatuses.TryGetValue((string)card["Status"] ?? "", out int status) ? status : 10,
+            ["WithdrawalLimit"] = ((decimal)card["WithdrawalLimit"]).ToString(System.Globalization.CultureInfo.InvariantCulture),
+            ["SpendingLimit"] = ((decimal)card["SpendingLimit"]).ToString(System.Globalization.CultureInfo.InvariantCulture),
+            ["OnOffFlag"] = (bool?)card["OnOff"] ?? true,
+        };
+
+        // Whether the customer may apply for a D-Saving debit card: none issued yet, or the last one closed or replaced.
+        [Route(DCard + "ApplyDebitCard/CheckHaveDebitCard")]
+        [Route(DCard + "ApplyDebitCard/CheckHaveDebitCardV2")]
+        static object MayApply(Call call)
+        {
+            var account = ManageAccounts.Ordered(call).FirstOrDefault(a => (string)a["AccountType"] == "DSaving")
+                ?? throw new BankError("M0040", "You have no D-Saving account.");
+            var card = DebitCardOf(call.Bank, (string)account["AccountNo"]);
+            return new { Result = card == null || (string)card["Status"] == "Closed" || (string)card["Status"] == "Replaced" };
+        }
+
+        [Route(DCard + "ManageCard/CheckCardStatus")]
+        static object DebitCardStatus(Call call) => CardStatus(call, DSavingCard(call));
+
+        // No menu of the debit card is closed.
+        [Route(DCard + "CircuitBreaker/CircuitBreaker")]
+        static object DebitCardBreakers(Call call) => new JObject { ["CircuitBreakers"] = new JArray() };
+
+        [Route(DCard + "ManageCard/GetConfigLimitAdjust")]
+        static object LimitConfig(Call call) => call.Bank.Data["debitCardRules"] ?? throw new BankError("M0042", "Limits cannot be changed now.");
+
+        /// <summary>A field of a request object, its name compared without case (the DTOs name some in camel case).</summary>
+        static JToken Field(JObject request, string name) => request.GetValue(name, StringComparison.OrdinalIgnoreCase);
+
+        static JObject OwnDebitCard(Call call, string cardNo)
+        {
+            var card = call.Bank.List("debitCards").OfType<JObject>().FirstOrDefault(c => (string)c["CardNo"] == cardNo && (string)c["CustomerID"] == (string)call.Customer["CustomerID"]);
+            return card ?? throw new BankError("M0043", "The card " + cardNo + " is not one of yours.");
+        }
+
+        // Turning the card off stops its use until it is turned on; only an active card turns.
+        [Route(DCard + "ManageCard/OnOffCard")]
+        static object OnOff(Call call)
+        {
+            var request = JObject.Parse(call["OnOffFlagCardRequest"] ?? "{}");
+            var card = OwnDebitCard(call, (string)Field(request, "CardNumber"));
+            if ((string)card["Status"] != "Active")
+                throw new BankError("M0044", "Only an active card can be turned on or off.");
+            card["OnOff"] = (bool)Field(request, "OnOffFlag");
+            call.Bank.Save();
+            return new { Result = true };
+        }
+
+        // A new withdrawal or spending limit: within the bank's maximum and in its steps, confirmed with an SMS OTP.
+        static object LimitInquiry(Call call, string limit, string maximum)
+        {
+            var request = JObject.Parse(call["adjustLimitRequest"] ?? "{}");
+            var card = OwnDebitCard(call, (string)Field(request, "CardNo"));
+            if ((string)card["Status"] != "Active")
+                throw new BankError("M0044", "Only an active card's limits can be changed.");
+            decimal amount = (decimal)Field(request, "AdjustLimit");
+            var rules = call.Bank.Data["debitCardRules"];
+            decimal max = (decimal)rules[maximum], step = (decimal)rules["LimitChange"];
+            if (amount <= 0 || amount > max)
+                throw new BankError("M0045", $"The limit must be above 0 and at most {max:N0} THB.");
+            if (amount % step != 0)
+                throw new BankError("M0046", $"The limit changes in steps of {step:N0} THB.");
+            call.Session.Pending["debitLimit"] = new JObject { ["CardNo"] = card["CardNo"], ["Limit"] = limit, ["Amount"] = amount };
+            return new JObject { ["Result"] = true, ["ResultValue"] = call.SendOtp((string)call.Customer["MobileNo"]), ["ResultID"] = call.Customer["MobileNo"] };
+        }
+
+        static object LimitChange(Call call, string limit)
+        {
+            if (!call.Session.Pending.TryGetValue("debitLimit", out var pending) || (string)((JObject)pending)["Limit"] != limit)
+                throw new BankError("M0047", "Ask for the new limit again.");
+            if (!call.CheckOtp(null, call["otpPassword"]))
+                throw new BankError("M0006", "The OTP is not correct.");
+            var change = (JObject)pending;
+            var card = OwnDebitCard(call, (string)change["CardNo"]);
+            card[limit] = change["Amount"];
+            call.Session.Pending.Remove("debitLimit");
+            call.Bank.Save();
+            return new { Result = true };
+        }
+
+        [Route(DCard + "ManageCard/AdjustLimitWithdrawalInquiry")]
+        static object WithdrawalInquiry(Call call) => LimitInquiry(call, "WithdrawalLimit", "MaximumWithdrawal");
+
+        [Route(DCard + "ManageCard/AdjustLimitSpendingInquiry")]
+        static object SpendingInquiry(Call call) => LimitInquiry(call, "SpendingLimit", "MaximumSpending");
+
+        [Route(DCard + "ManageCard/AdjustLimitWithdrawal")]
+        static object Withdrawal(Call call) => LimitChange(call, "WithdrawalLimit");
+
+        [Route(DCard + "ManageCard/AdjustLimitSpending")]
+        static object Spending(Call call) => LimitChange(call, "SpendingLimit");
+
         /// <summary>The debit card of the account (the latest issued), or null.</summary>
         internal static JObject DebitCardOf(Bank bank, string accountNo) =>
             bank.List("debitCards").OfType<JObject>().LastOrDefault(c => (string)c["AccountNo"] == accountNo.Replace("-", ""));

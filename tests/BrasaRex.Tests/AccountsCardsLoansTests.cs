@@ -106,7 +106,7 @@ namespace BrasaRex.Tests
         }
 
         [Fact]
-        public void CreditCard_BilledStatement_ThenCashAdvanceIntoSavings_AfterAnAmountNotInThousands()
+        public void CreditCard_BilledStatement_ThenCashAdvanceIntoSavings()
         {
             phone.SignIn();
             phone.Tap("ShowAllButton");
@@ -121,13 +121,6 @@ namespace BrasaRex.Tests
             phone.Tap("detail_quick_more_acctions");
             phone.Tap("detail_action_get_cash");
             Until("TransferPage");
-            phone.Keys("NumPad.Button", "2500");
-            phone.Tap("NextButton");
-            phone.Until(() => phone.Alerts.Any());
-            Assert.Equal("Invalid Amount", phone.Alerts.OfType<AlertArguments>().Last().Message);
-            phone.Tap("button_ok");
-            foreach (var _ in "2500")
-                phone.Tap("NumPad.ButtonDelete");
             phone.Keys("NumPad.Button", "2000");
             phone.Tap("NextButton");
             Until("OverviewPage");
@@ -192,8 +185,8 @@ namespace BrasaRex.Tests
             Assert.True(phone.OnScreen("5,200.00 THB"));
         }
 
-        // The bank's checks, through the app's own calls: an OTP that is not the one sent, cash above what the card
-        // can give, more points than the card holds, another customer's account.
+        // The bank's checks, through the app's own calls: an OTP that is not the one sent, cash not in thousands or
+        // above what the card can give, more points than the card holds, another customer's account.
         [Fact]
         public void BanksChecks_RefuseAWrongOtp_CashAboveTheCardsLimit_PointsAboveTheBalance_AndAnothersAccount()
         {
@@ -207,6 +200,8 @@ namespace BrasaRex.Tests
             Assert.Equal("Active", (string)Account("1231000011")["Status"]);
 
             Call(c => c.CheckBookBankAndConsent("4784451000000015"));
+            var steps = Call(c => c.SelectGetCash("4784451000000015", TransactionType.ZENVAROGetCashRevolving, 2500m));
+            Assert.Equal("M0015", steps.ErrorCode);   // in thousands
             var cash = Call(c => c.SelectGetCash("4784451000000015", TransactionType.ZENVAROGetCashRevolving, 60000m));
             Assert.Equal("M0016", cash.ErrorCode);   // the cash limit is 50,000
             Assert.Contains("50,000.00", cash.ErrorMessage);

@@ -176,7 +176,7 @@ namespace BrasaRex.Views.OpenAccOnline.AdjustLimit
                                 returnType: typeof(string),
                                 declaringType: typeof(LimitAdjustingBar),
                                 defaultValue: null,
-                                defaultBindingMode: BindingMode.OneWay,
+                                defaultBindingMode: BindingMode.TwoWay,
                                 propertyChanged: OnLimitValueChanged);
 
         public string LimitValue
