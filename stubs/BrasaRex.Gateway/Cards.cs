@@ -441,6 +441,46 @@ namespace BrasaRex.Gateway
         [Route(DCard + "ManageCard/AdjustLimitSpending")]
         static object Spending(Call call) => LimitChange(call, "SpendingLimit");
 
+        // Activating a card that reached the customer: an SMS OTP, the card's number, CVV and expiry checked, then a PIN.
+        [Route(DCard + "ActivateDebitCard/GetOTPRefActivateDSaving")]
+        static object ActivationOtp(Call call) =>
+            new JObject { ["Result"] = true, ["ResultValue"] = call.SendOtp((string)call.Customer["MobileNo"]), ["ResultID"] = call.Customer["MobileNo"] };
+
+        [Route(DCard + "ActivateDebitCard/VerifyDSavingCardCheckOTP")]
+        static object VerifyCard(Call call)
+        {
+            if (!call.CheckOtp(call["otpRefNo"], call["otpPassword"]))
+                throw new BankError("M0006", "The OTP is not correct.");
+            var typed = JObject.Parse(call["verifyDSavingsCardEntity"] ?? "{}");
+            var card = OwnDebitCard(call, ((string)Field(typed, "cardNumber") ?? "").Replace("-", ""));
+            string expiry = (string)card["ExpiryDate"] ?? "";   // MM/YY
+            if ((string)Field(typed, "cvv") != (string)card["CVV"] || expiry.Length != 5
+                || (string)Field(typed, "expiryDateMM") != expiry.Substring(0, 2) || (string)Field(typed, "expiryDateYY") != expiry.Substring(3, 2))
+                throw new BankError("M0048", "The card number, CVV or expiry date does not match the card.");
+            if ((string)card["Status"] != "Tracking" && (string)card["Status"] != "New" && (string)card["Status"] != "Active")
+                throw new BankError("M0049", "This card cannot be activated.");
+            call.Session.Pending["cardPin"] = (string)card["CardNo"];
+            return new JObject { ["cardNumber"] = card["CardNo"], ["cardStatus"] = card["Status"] };
+        }
+
+        [Route(DCard + "ActivateDebitCard/SetPin")]
+        [Route(DCard + "ManageCard/ResetPin")]
+        static object SetPin(Call call)
+        {
+            var request = JObject.Parse(call["setResetPinRequest"] ?? "{}");
+            if (!call.Session.Pending.TryGetValue("cardPin", out var verified) || (string)verified != ((string)Field(request, "cardNumber") ?? "").Replace("-", ""))
+                throw new BankError("M0050", "Verify the card first.");
+            string pin = (string)Field(request, "pin") ?? "";
+            if (pin.Length != 6 || !pin.All(char.IsDigit))
+                throw new BankError("M0051", "The PIN must be 6 digits.");
+            var card = OwnDebitCard(call, (string)verified);
+            card["PIN"] = pin;
+            card["Status"] = "Active";
+            call.Session.Pending.Remove("cardPin");
+            call.Bank.Save();
+            return new { Result = true };
+        }
+
         /// <summary>The debit card of the account (the latest issued), or null.</summary>
         internal static JObject DebitCardOf(Bank bank, string accountNo) =>
             bank.List("debitCards").OfType<JObject>().LastOrDefault(c => (string)c["AccountNo"] == accountNo.Replace("-", ""));
