@@ -481,6 +481,203 @@ namespace BrasaRex.Gateway
             return new { Result = true };
         }
 
+        // ---- The travel card (/TVC.Service/services): foreign-currency wallets bought and sold at the store's rates ----
+
+        const string Tvc = "/TVC.Service/services/";
+
+        static JObject TravelCard(Call call, string cardNo = null)
+        {
+            if (string.IsNullOrWhiteSpace(cardNo))
+                cardNo = null;   // the app leaves it to the bank to know the customer's card
+            var card = call.Bank.List("travelCards").OfType<JObject>().LastOrDefault(c => (string)c["CustomerID"] == (string)call.Customer["CustomerID"]
+                && (cardNo == null || (string)c["CardNo"] == cardNo.Replace("-", "")));
+            return card ?? throw new BankError("M0060", "You have no travel card" + (cardNo == null ? "." : " " + cardNo + "."));
+        }
+
+        /// <summary>The latest rate of each currency the travel card holds (exchangeRates): the bank sells at XrateSell
+        /// and buys back at XrateBuyTT, in baht for RateDenom units.</summary>
+        static System.Collections.Generic.List<JObject> Rates(Call call)
+        {
+            var currencies = (call.Bank.Data["travelCardRules"]?["Currencies"] as JArray ?? new JArray()).Select(c => (string)c).ToList();
+            return call.Bank.List("exchangeRates").OfType<JObject>().Where(r => currencies.Contains((string)r["CurrencyCode"]))
+                .GroupBy(r => (string)r["CurrencyCode"]).Select(g => g.OrderBy(r => (string)r["XrateDate"]).Last()).ToList();
+        }
+
+        static JObject Rate(Call call, string ccy) =>
+            Rates(call).FirstOrDefault(r => (string)r["CurrencyCode"] == ccy) ?? throw new BankError("M0061", "The card does not hold " + ccy + ".");
+
+        static decimal Ask(JObject rate) => (decimal)rate["XrateSell"] / ((decimal?)rate["RateDenom"] ?? 1m);
+        static decimal Bid(JObject rate) => ((decimal?)rate["XrateBuyTT"] ?? (decimal)rate["XrateBuy"]) / ((decimal?)rate["RateDenom"] ?? 1m);
+
+        [Route(Tvc + "CircuitBreaker/CircuitBreaker")]
+        static object TravelBreakers(Call call) => new JObject { ["circuitBreakers"] = new JArray() };
+
+        [Route(Tvc + "CardApply/GetBalanceAndStatusNew")]
+        static object TravelBalances(Call call)
+        {
+            var card = TravelCard(call);
+            var wallets = card["Wallets"] as JObject ?? new JObject();
+            var balances = new JArray(new JObject { ["ccy"] = "THB", ["ccyPair"] = "THBTHB", ["balance"] = (decimal?)wallets["THB"] ?? 0m });
+            foreach (var rate in Rates(call))
+                balances.Add(new JObject { ["ccy"] = rate["CurrencyCode"], ["ccyPair"] = rate["CurrencyCode"] + "THB", ["balance"] = (decimal?)wallets[(string)rate["CurrencyCode"]] ?? 0m });
+            return new JObject
+            {
+                ["onOffFlag"] = (bool?)card["OnOff"] ?? true,
+                ["inactiveCardFlag"] = false,
+                ["cardExpireFlag"] = false,
+                ["withdrawalLimit"] = card["WithdrawalLimit"],
+                ["spendingLimit"] = card["SpendingLimit"],
+                ["cardStatus"] = CardStatuses.TryGetValue((string)card["Status"] ?? "", out int status) ? status : 10,
+                ["ccyBalances"] = balances,
+            };
+        }
+
+        [Route(Tvc + "CardApply/GetRateAll")]
+        static object TravelRates(Call call)
+        {
+            var rates = Rates(call).Select(r => new JObject
+            {
+                ["ccy"] = r["CurrencyCode"], ["ccyPair"] = r["CurrencyCode"] + "THB",
+                ["bidRate"] = Bid(r), ["askRate"] = Ask(r), ["rateDPS"] = 4, ["amountDPS"] = (string)r["CurrencyCode"] == "JPY" ? 0 : 2,
+            });
+            string refNo = "R" + DateTime.Now.ToString("yyMMddHHmmss");
+            call.Session.Pending["rateRef"] = refNo;
+            return new JObject { ["getRateTime"] = DateTime.Now.ToString("s"), ["refNo"] = refNo, ["fxRates"] = new JArray(rates) };
+        }
+
+        // The card's settings the app reads (refresh time, limits' maximums and step, the most a card may hold).
+        [Route(Tvc + "CardApply/GetSystemTVCConfig")]
+        static object TravelConfig(Call call)
+        {
+            var rules = call.Bank.Data["travelCardRules"];
+            string value = call["configname"] switch
+            {
+                "DEFAULT_REFRESH_RATE" => (string)rules?["RefreshRateSeconds"],
+                "DEFAULT_WITHDRAWAL_LIMIT" => (string)rules?["MaximumWithdrawal"],
+                "DEFAULT_SPENDING_LIMIT" => (string)rules?["MaximumSpending"],
+                "DEFAULT_LIMIT_CHANGE_PER_CLICK" => (string)rules?["LimitChange"],
+                "DEFAULT_CARD_BALANCE_LIMIT" => (string)rules?["CardBalanceLimit"],
+                _ => null,
+            };
+            if (value == null)
+                throw new BankError("M0062", "The setting " + call["configname"] + " is not kept.");
+            return new JObject { ["Configs"] = new JArray(new JObject { ["ModuleCode"] = call["modulecode"], ["ConfigName"] = call["configname"], ["ConfigValue"] = value }) };
+        }
+
+        // The rate the page shows must still be the bank's rate when the customer starts to buy or sell.
+        static object CheckRate(Call call, Func<JObject, decimal> side)
+        {
+            var rate = Rate(call, call["ccy"]);
+            decimal shown = decimal.Parse(call["rate"], System.Globalization.CultureInfo.InvariantCulture);
+            if (Math.Round(side(rate), 4) != Math.Round(shown, 4))
+                throw new BankError("M0063", "The rate has changed; look at the new rate.");
+            return new JObject { ["refNo"] = "L" + DateTime.Now.ToString("yyMMddHHmmssfff") };
+        }
+
+        [Route(Tvc + "CardApply/CheckBuyRate")]
+        static object CheckBuyRate(Call call) => CheckRate(call, Ask);
+
+        [Route(Tvc + "CardApply/CheckSellRate")]
+        static object CheckSellRate(Call call) => CheckRate(call, Bid);
+
+        // Buying a currency onto the card from the customer's baht account: the baht is the amount at the bank's
+        // selling rate, taken from the account once the card's PIN is given.
+        [Route(Tvc + "CardApply/BuyInquiry")]
+        static object BuyInquiry(Call call)
+        {
+            var request = JObject.Parse(call["buyInquiryRequest"] ?? "{}");
+            var card = TravelCard(call, (string)Field(request, "cardNumber"));
+            string ccy = (string)Field(request, "buyCcy");
+            decimal amount = (decimal)Field(request, "buyCcyAmount");
+            var from = ManageAccounts.Own(call, (string)Field(request, "casaAccount"));
+            if (amount <= 0)
+                throw new BankError("M0064", "Enter the amount to buy.");
+            decimal baht = Math.Round(amount * Ask(Rate(call, ccy)), 2);
+            if (baht > (decimal)from["Balance"])
+                throw new BankError("M0065", $"The amount {baht:N2} THB is above the account's balance.");
+            string refNo = "TB" + DateTime.Now.ToString("yyMMddHHmmss");
+            call.Session.Pending["fx"] = new JObject { ["Side"] = "Buy", ["CardNo"] = card["CardNo"], ["Ccy"] = ccy, ["Amount"] = amount, ["Baht"] = baht, ["Account"] = from["AccountNo"], ["RefNo"] = refNo, ["Note"] = Field(request, "note") };
+            return new JObject
+            {
+                ["ccy"] = ccy, ["rateDPS"] = 4, ["cardNumber"] = card["CardNo"], ["syrorelRefCode"] = refNo, ["note"] = Field(request, "note"),
+                ["penaltyFee"] = 0m, ["transactionDateTime"] = DateTime.Now.ToString("s"), ["totalTHBAmount"] = baht, ["totalCcyAmount"] = amount,
+                ["frAccName"] = from["Nickname"] ?? from["ProductName"], ["FromAccNo"] = from["AccountNo"], ["AmountDPS"] = ccy == "JPY" ? 0 : 2,
+            };
+        }
+
+        // Selling a currency from the card back into the baht account at the bank's buying rate.
+        [Route(Tvc + "CardApply/SellInquiry")]
+        static object SellInquiry(Call call)
+        {
+            var request = JObject.Parse(call["sellInquiryRequest"] ?? "{}");
+            var card = TravelCard(call, (string)Field(request, "cardNumber"));
+            string ccy = (string)Field(request, "sellCcy");
+            decimal amount = (decimal)Field(request, "sellCcyAmount");
+            var to = ManageAccounts.Own(call, (string)Field(request, "casaAccount"));
+            decimal held = (decimal?)card["Wallets"]?[ccy] ?? 0m;
+            if (amount <= 0)
+                throw new BankError("M0064", "Enter the amount to sell.");
+            if (amount > held)
+                throw new BankError("M0066", $"The card holds {held:N2} {ccy}.");
+            decimal baht = Math.Round(amount * Bid(Rate(call, ccy)), 2);
+            string refNo = "TS" + DateTime.Now.ToString("yyMMddHHmmss");
+            call.Session.Pending["fx"] = new JObject { ["Side"] = "Sell", ["CardNo"] = card["CardNo"], ["Ccy"] = ccy, ["Amount"] = amount, ["Baht"] = baht, ["Account"] = to["AccountNo"], ["RefNo"] = refNo, ["Note"] = Field(request, "note") };
+            return new JObject
+            {
+                ["ccy"] = ccy, ["RateDPS"] = 4, ["cardNumber"] = card["CardNo"], ["AmountDPS"] = ccy == "JPY" ? 0 : 2, ["ToAccNo"] = to["AccountNo"],
+                ["syrorelRefCode"] = refNo, ["note"] = Field(request, "note"), ["transactionFeeCcy"] = 0m, ["transactionFeeTHB"] = 0m,
+                ["transactionDateTime"] = DateTime.Now.ToString("s"), ["totalTHBAmount"] = baht, ["totalCcyAmount"] = amount,
+                ["totalNetTHBAmount"] = baht, ["totalNetCcyAmount"] = amount, ["frAccName"] = "Travel card",
+            };
+        }
+
+        // The app asks how the customer confirms a buy or sell: with the mobile banking PIN (ConfirmFlow 1).
+        [Route(Tvc + "CardApply/BuySellCheckPinStatus")]
+        static object PinStatus(Call call) => new { Result = true, ConfirmFlow = 1 };
+
+        static object FxTransfer(Call call, string side)
+        {
+            if (!call.Session.Pending.TryGetValue("fx", out var pending) || (string)((JObject)pending)["Side"] != side)
+                throw new BankError("M0067", "Start the " + side.ToLowerInvariant() + " again.");
+            var fx = (JObject)pending;
+            var card = TravelCard(call, (string)fx["CardNo"]);
+            if (call["pin"] != (string)call.Customer["PIN"])
+                throw new BankError("M0068", "The PIN is not correct.");
+            var account = ManageAccounts.Own(call, (string)fx["Account"]);
+            string ccy = (string)fx["Ccy"];
+            decimal amount = (decimal)fx["Amount"], baht = (decimal)fx["Baht"];
+            var wallets = card["Wallets"] as JObject ?? (JObject)(card["Wallets"] = new JObject());
+            decimal held = (decimal?)wallets[ccy] ?? 0m;
+            if (side == "Buy")
+            {
+                if (baht > (decimal)account["Balance"])
+                    throw new BankError("M0065", $"The amount {baht:N2} THB is above the account's balance.");
+                call.Bank.Post(account, -baht, $"Buy {amount:N2} {ccy} for travel card");
+                wallets[ccy] = held + amount;
+            }
+            else
+            {
+                if (amount > held)
+                    throw new BankError("M0066", $"The card holds {held:N2} {ccy}.");
+                call.Bank.Post(account, baht, $"Sell {amount:N2} {ccy} from travel card");
+                wallets[ccy] = held - amount;
+            }
+            call.Bank.Record(new JObject
+            {
+                ["CustomerID"] = call.Customer["CustomerID"], ["Type"] = "TravelCard" + side, ["FromAccountNo"] = side == "Buy" ? account["AccountNo"] : card["CardNo"],
+                ["ToAccountNo"] = side == "Buy" ? card["CardNo"] : account["AccountNo"], ["Amount"] = baht, ["Currency"] = ccy, ["CurrencyAmount"] = amount, ["TransactionID"] = fx["RefNo"],
+            });
+            call.Session.Pending.Remove("fx");
+            call.Bank.Save();
+            return new { Result = true, ResultValue = (string)fx["RefNo"] };
+        }
+
+        [Route(Tvc + "CardApply/BuyTransfer")]
+        static object BuyTransfer(Call call) => FxTransfer(call, "Buy");
+
+        [Route(Tvc + "CardApply/SellTransfer")]
+        static object SellTransfer(Call call) => FxTransfer(call, "Sell");
+
         /// <summary>The debit card of the account (the latest issued), or null.</summary>
         internal static JObject DebitCardOf(Bank bank, string accountNo) =>
             bank.List("debitCards").OfType<JObject>().LastOrDefault(c => (string)c["AccountNo"] == accountNo.Replace("-", ""));

@@ -38,7 +38,7 @@ namespace BrasaRex.Views.TravelCard
                 typeof(string),
                 typeof(SyrorelEntryDiffPlaceHolderFont),
                 null,
-                BindingMode.OneWay,
+                BindingMode.TwoWay,
                 null,
                 new BindableProperty.BindingPropertyChangedDelegate(OnTextChanged));
 
@@ -72,7 +72,7 @@ namespace BrasaRex.Views.TravelCard
                 typeof(bool),
                 typeof(SyrorelEntryDiffPlaceHolderFont),
                 false,
-                BindingMode.OneWay);
+                BindingMode.TwoWay);
 
         public static readonly BindableProperty HeightRequestEntryProperty =
                 BindableProperty.Create("HeightRequestEntry",
