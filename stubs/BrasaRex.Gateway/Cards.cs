@@ -627,7 +627,7 @@ namespace BrasaRex.Gateway
                 ["ccy"] = ccy, ["RateDPS"] = 4, ["cardNumber"] = card["CardNo"], ["AmountDPS"] = ccy == "JPY" ? 0 : 2, ["ToAccNo"] = to["AccountNo"],
                 ["syrorelRefCode"] = refNo, ["note"] = Field(request, "note"), ["transactionFeeCcy"] = 0m, ["transactionFeeTHB"] = 0m,
                 ["transactionDateTime"] = DateTime.Now.ToString("s"), ["totalTHBAmount"] = baht, ["totalCcyAmount"] = amount,
-                ["totalNetTHBAmount"] = baht, ["totalNetCcyAmount"] = amount, ["frAccName"] = "Travel card",
+                ["totalNetTHBAmount"] = baht, ["totalNetCcyAmount"] = amount, ["frAccName"] = to["Nickname"] ?? to["ProductName"],
             };
         }
 
