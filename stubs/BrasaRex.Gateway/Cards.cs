@@ -678,6 +678,89 @@ namespace BrasaRex.Gateway
         [Route(Tvc + "CardApply/SellTransfer")]
         static object SellTransfer(Call call) => FxTransfer(call, "Sell");
 
+        // ---- Rate alerts and advance buying orders of the travel card ("fxRateAlerts") ----
+
+        static JObject AlertEntity(JObject alert) => new JObject
+        {
+            ["AdvanceFxId"] = alert["AdvanceFxId"], ["CustId"] = alert["CustomerID"], ["CardNumber"] = alert["CardNo"], ["CasaAccount"] = alert["CasaAccount"],
+            ["Ccy"] = alert["Ccy"], ["BuyAmount"] = alert["BuyAmount"] ?? 0m, ["BuyRate"] = alert["BuyRate"], ["IsAutoBuy"] = alert["IsAutoBuy"] ?? false,
+            ["IsDel"] = false, ["Status"] = alert["Status"] ?? 10,
+        };
+
+        [Route(Tvc + "CardApply/GetListAdvance")]
+        static object Alerts(Call call)
+        {
+            var card = TravelCard(call, call["cardNo"]);
+            var alerts = call.Bank.List("fxRateAlerts").OfType<JObject>().Where(a => (string)a["CardNo"] == (string)card["CardNo"]);
+            return new JObject { ["FxRateList"] = new JArray(alerts.Select(AlertEntity)) };
+        }
+
+        // A rate alert (the bank tells the customer when its selling rate reaches the rate asked) or an advance
+        // buying order (it then buys the amount from the account): checked, then confirmed with an SMS OTP.
+        static object PreSetAlert(Call call, bool autoBuy)
+        {
+            var request = JObject.Parse(call["fxRateAdvanceBuyEntity"] ?? "{}");
+            var card = TravelCard(call, (string)Field(request, "CardNumber"));
+            string ccy = (string)Field(request, "Ccy");
+            decimal rate = (decimal?)Field(request, "BuyRate") ?? 0m;
+            decimal now = Ask(Rate(call, ccy));
+            if (rate <= 0)
+                throw new BankError("M0069", "Enter the rate for the alert.");
+            if (rate >= now)
+                throw new BankError("M0070", $"The rate must be below today's rate of {now:N4} THB per {ccy}.");
+            decimal amount = (decimal?)Field(request, "BuyAmount") ?? 0m;
+            string casa = (string)Field(request, "CasaAccount");
+            if (autoBuy)
+            {
+                if (amount <= 0)
+                    throw new BankError("M0064", "Enter the amount to buy.");
+                ManageAccounts.Own(call, casa);
+            }
+            var alert = new JObject
+            {
+                ["AdvanceFxId"] = call.Bank.List("fxRateAlerts").OfType<JObject>().Select(a => (int)a["AdvanceFxId"]).DefaultIfEmpty(0).Max() + 1,
+                ["CustomerID"] = call.Customer["CustomerID"], ["CardNo"] = card["CardNo"], ["Ccy"] = ccy, ["BuyRate"] = rate,
+                ["IsAutoBuy"] = autoBuy, ["BuyAmount"] = autoBuy ? amount : 0m, ["CasaAccount"] = autoBuy ? casa : null, ["Status"] = 10,
+                ["Date"] = DateTime.Now.ToString("s"),
+            };
+            call.Session.Pending["fxAlert"] = alert;
+            return new JObject { ["Result"] = true, ["ResultValue"] = call.SendOtp((string)call.Customer["MobileNo"]), ["ResultID"] = call.Customer["MobileNo"] };
+        }
+
+        static object ConfirmAlert(Call call)
+        {
+            if (!call.Session.Pending.TryGetValue("fxAlert", out var pending))
+                throw new BankError("M0071", "Set the alert again.");
+            if (!call.CheckOtp(call["otpRefNo"], call["otpPassword"]))
+                throw new BankError("M0006", "The OTP is not correct.");
+            call.Bank.List("fxRateAlerts").Add((JObject)pending);
+            call.Session.Pending.Remove("fxAlert");
+            call.Bank.Save();
+            return new { Result = true };
+        }
+
+        [Route(Tvc + "CardApply/PreSetAlertFxRate")]
+        static object PreSetRateAlert(Call call) => PreSetAlert(call, false);
+
+        [Route(Tvc + "CardApply/PreSetAdvanceBuy")]
+        static object PreSetAdvanceBuy(Call call) => PreSetAlert(call, true);
+
+        [Route(Tvc + "CardApply/ConfirmSetAlertFxRate")]
+        [Route(Tvc + "CardApply/ConfirmSetAdvanceBuy")]
+        static object ConfirmSetAlert(Call call) => ConfirmAlert(call);
+
+        [Route(Tvc + "CardApply/DeleteFxRate")]
+        static object DeleteAlert(Call call)
+        {
+            var request = JObject.Parse(call["fxRateAdvanceBuyEntity"] ?? "{}");
+            int id = (int?)Field(request, "AdvanceFxId") ?? 0;
+            var alert = call.Bank.List("fxRateAlerts").OfType<JObject>().FirstOrDefault(a => (int)a["AdvanceFxId"] == id && (string)a["CustomerID"] == (string)call.Customer["CustomerID"])
+                ?? throw new BankError("M0072", "There is no such alert.");
+            alert.Remove();
+            call.Bank.Save();
+            return new { Result = true };
+        }
+
         /// <summary>The debit card of the account (the latest issued), or null.</summary>
         internal static JObject DebitCardOf(Bank bank, string accountNo) =>
             bank.List("debitCards").OfType<JObject>().LastOrDefault(c => (string)c["AccountNo"] == accountNo.Replace("-", ""));
