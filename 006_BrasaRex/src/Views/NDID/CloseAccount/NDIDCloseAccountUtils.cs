@@ -92,7 +92,7 @@ namespace BrasaRex.Views.NDID.CloseAccount
                 {
                     if (ListData != null && !ListData.IsError())
                     {
-                        var transferPage = new TransferPage(null, null, null, null, null, null);
+                        TransferPage transferPage = null;
                         // Item1 holds own accounts and Item2 PromptPay entries; both parts must be
                         // present and free of errors, or the unsuccessful page is shown.
                         if (ListData.Item1 != null && ListData.Item2 != null && !ListData.Item1.IsError() && !ListData.Item2.IsError())
