@@ -353,7 +353,8 @@ namespace BrasaRex.Launcher
         void ShowCell(ListView lv, Cell cell, string indent, Action tapped)
         {
             var texts = CellTexts(cell).ToArray();
-            AddTap(indent, "row", Clean(string.Join(" ", texts)), null, lv.IsEnabled && cell.IsEnabled, tapped, texts);
+            string row = Clean(string.Join(" ", texts));   // a row of images alone reads "(row)": `tap (row) #<n>`
+            AddTap(indent, "row", row.Length > 0 ? row : "(row)", null, lv.IsEnabled && cell.IsEnabled, tapped, texts);
             foreach (var item in cell.ContextActions)   // a row's swipe or long-press actions, one tap each
                 AddTap(indent + "  ", "action", item.Text + " " + Clean(string.Join(" ", texts)), null, lv.IsEnabled && item.IsEnabled, () => ((IMenuItemController)item).Activate());
             if (cell is ViewCell vc && vc.View != null)
