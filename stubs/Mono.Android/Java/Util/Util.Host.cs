@@ -14,7 +14,8 @@ namespace Java.Util
 			Country = culture.Name.Contains ("-") ? culture.Name.Substring (culture.Name.LastIndexOf ('-') + 1) : "";
 		}
 
-		public static Locale Default => new Locale (CultureInfo.CurrentCulture);
+		// The phone's own locale: that of this machine, whatever culture the app sets for its .NET threads.
+		public static Locale Default => new Locale (CultureInfo.InstalledUICulture);
 
 		public string Language { get; }
 
