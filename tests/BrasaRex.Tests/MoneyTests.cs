@@ -113,11 +113,11 @@ namespace BrasaRex.Tests
         {
             bool DoneEnabled() => phone.Host.Screen.Render().Contains(Phone.Res("TransferResources", "result_button_done") + "  [DoneButton]");
             bool Alert() => phone.Host.Screen.Render().Contains("== alert ==");
-            for (int i = 0; i < 3 && !DoneEnabled(); i++)
+            for (int i = 0; i < 3 && !(DoneEnabled() && !Alert()); i++)
             {
                 Wait(() => Alert() || DoneEnabled(), 30000);
                 if (Alert())
-                    phone.Tap(Phone.Res("StringResources", "button_ok"));
+                    phone.Tap(phone.Host.Screen.Render().Contains("error_button_ok") ? Phone.Res("StringResources", "error_button_ok") : Phone.Res("StringResources", "button_ok"));
             }
             phone.Tap("DoneButton");
             Wait(() => phone.Top.GetType().Name == "MainPage" || phone.Top.GetType().Name == "KYCReviewLandingPage");
