@@ -116,8 +116,8 @@ namespace BrasaRex.Tests
             for (int i = 0; i < 3 && !(DoneEnabled() && !Alert()); i++)
             {
                 Wait(() => Alert() || DoneEnabled(), 30000);
-                if (Alert())
-                    phone.Tap(phone.Host.Screen.Render().Contains("error_button_ok") ? Phone.Res("StringResources", "error_button_ok") : Phone.Res("StringResources", "button_ok"));
+                if (Alert())   // its (first) button, whichever alert it is
+                    phone.Tap(phone.Host.Screen.Render().Split('\n').SkipWhile(l => l != "== alert ==").First(l => l.StartsWith("  button: ")).Substring(10));
             }
             phone.Tap("DoneButton");
             Wait(() => phone.Top.GetType().Name == "MainPage" || phone.Top.GetType().Name == "KYCReviewLandingPage");
