@@ -113,11 +113,11 @@ namespace BrasaRex.Tests
         {
             bool DoneEnabled() => phone.Host.Screen.Render().Contains(Phone.Res("TransferResources", "result_button_done") + "  [DoneButton]");
             bool Alert() => phone.Host.Screen.Render().Contains("== alert ==");
-            for (int i = 0; i < 3 && !DoneEnabled(); i++)
+            for (int i = 0; i < 3 && !(DoneEnabled() && !Alert()); i++)
             {
                 Wait(() => Alert() || DoneEnabled(), 30000);
-                if (Alert())
-                    phone.Tap(Phone.Res("StringResources", "button_ok"));
+                if (Alert())   // its (first) button, whichever alert it is
+                    phone.Tap(phone.Host.Screen.Render().Split('\n').SkipWhile(l => l != "== alert ==").First(l => l.StartsWith("  button: ")).Substring(10));
             }
             phone.Tap("DoneButton");
             Wait(() => phone.Top.GetType().Name == "MainPage" || phone.Top.GetType().Name == "KYCReviewLandingPage");
