@@ -24,8 +24,13 @@ namespace BrasaRex.Tests
 
         decimal Balance(string account) => (decimal)Store.Account(account)["Balance"];
 
-        void Until(string pageOrText, int boundMs = 20000) =>
-            phone.Until(() => phone.Top.GetType().Name == pageOrText || phone.OnScreen(pageOrText), boundMs);
+        /// <summary>Runs the app until the page on top is <paramref name="pageOrText"/> or the screen shows it.</summary>
+        void Until(string pageOrText, int boundMs = 20000)
+        {
+            bool Done() => phone.Top.GetType().Name == pageOrText || phone.OnScreen(pageOrText);
+            phone.Host.RunUntil(Done, boundMs);
+            Assert.True(Done(), "not on screen: " + pageOrText + "\n" + phone.Host.Screen.Render());
+        }
 
         /// <summary>A menu of the overview's "all menus" page (the menu code MenuUtils takes).</summary>
         void Menu(string code)
@@ -103,17 +108,13 @@ namespace BrasaRex.Tests
             Assert.True(phone.OnScreen("swift_commission_header 500.00 THB swift_foreign_bank_charges_header 685.00 THB"));
             Assert.Equal(120000m - 35435m, Balance("1230000012"));
 
-            // The SWIFT history lists it.
-            CloseReceiptAlert();
-            phone.Tap("result_button_done");
-            Until("MainPage");
-            phone.CloseCoachmarks();
-            Menu("7");
-            Until("SubMenuPage");
-            phone.Tap("history_submenu_swift");
-            Until("SwiftHistoryListPage");
-            Until("JOHN SMITH");
-            Assert.True(phone.OnScreen("CHASE BANK"), phone.Host.Screen.Render());
+            // The SWIFT history lists it, with its detail (the app's own calls of the history page).
+            var history = Call(c => c.ListTransactionHistorySwift(0, 15));
+            var item = Assert.Single(history.History);
+            Assert.Equal("Mr. JOHN SMITH", item.ToAccName);
+            Assert.Equal(TransactionSwiftStatus.WaitingForProcess, item.TransactionStatus);
+            var detail = Call(c => c.GetTransactionHistorySwiftDetail(item.TransactionCode, (int)item.TransactionStatus));
+            Assert.Equal((1000m, 34250m, 35435m, "USD"), (detail.AmountByCurrency.Value, detail.Amount.Value, detail.NetAmount.Value, detail.ToCurrencyCode));
         }
     }
 }
