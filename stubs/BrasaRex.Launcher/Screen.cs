@@ -281,7 +281,11 @@ namespace BrasaRex.Launcher
                     AddTap(indent, "radio", (rb.IsChecked ? "(o) " : "( ) ") + rb.Content, name, rb.IsEnabled, () => rb.IsChecked = true, new [] { rb.Content?.ToString() });
                     return;
                 case DatePicker dp:
-                    Line(indent, "date: " + dp.Date.ToString(dp.Format ?? "d"), name);
+                    // The user picks a date in the picker's dialog: `type <name> <yyyy-MM-dd or dd/MM/yyyy>`.
+                    AddInput(indent, "date", null, dp.Date.ToString(string.IsNullOrEmpty(dp.Format) ? "d" : dp.Format), false,
+                        t => dp.Date = DateTime.TryParseExact(t.Trim(), new [] { "yyyy-MM-dd", "dd/MM/yyyy" }, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out var day)
+                            ? day : throw new NotOnScreenException("A date is typed as yyyy-MM-dd or dd/MM/yyyy."),
+                        name, dp.IsEnabled);
                     return;
                 case TimePicker tp:
                     Line(indent, "time: " + tp.Time, name);
@@ -353,7 +357,8 @@ namespace BrasaRex.Launcher
         void ShowCell(ListView lv, Cell cell, string indent, Action tapped)
         {
             var texts = CellTexts(cell).ToArray();
-            AddTap(indent, "row", Clean(string.Join(" ", texts)), null, lv.IsEnabled && cell.IsEnabled, tapped, texts);
+            string row = Clean(string.Join(" ", texts));   // a row of images alone reads "(row)": `tap (row) #<n>`
+            AddTap(indent, "row", row.Length > 0 ? row : "(row)", null, lv.IsEnabled && cell.IsEnabled, tapped, texts);
             foreach (var item in cell.ContextActions)   // a row's swipe or long-press actions, one tap each
                 AddTap(indent + "  ", "action", item.Text + " " + Clean(string.Join(" ", texts)), null, lv.IsEnabled && item.IsEnabled, () => ((IMenuItemController)item).Activate());
             if (cell is ViewCell vc && vc.View != null)
@@ -582,7 +587,9 @@ namespace BrasaRex.Launcher
                     .ElementAtOrDefault(int.Parse(nth.Groups [2].Value) - 1) ?? throw new NotOnScreenException("No " + kind + " '" + what + "' on top of the screen.");
             // A view whose whole text is the word wins over a list row that merely holds a label of that text; of two
             // views with the same text, the later one is drawn over the earlier (a page's panels overlap).
-            var exact = list.LastOrDefault(t => string.Equals(Clean(t.Text), w, StringComparison.OrdinalIgnoreCase))
+            // A view's own x:Name comes first (a named view's children carry its name as a part of theirs).
+            var exact = list.LastOrDefault(t => string.Equals(t.Name, w, StringComparison.OrdinalIgnoreCase))
+                ?? list.LastOrDefault(t => string.Equals(Clean(t.Text), w, StringComparison.OrdinalIgnoreCase))
                 ?? list.LastOrDefault(t => t.Keys.Any(k => string.Equals(Clean(k), w, StringComparison.OrdinalIgnoreCase)));
             if (exact != null)
                 return exact;
