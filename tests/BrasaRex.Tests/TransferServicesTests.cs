@@ -58,6 +58,54 @@ namespace BrasaRex.Tests
             return task.Result;
         }
 
+        /// <summary>From the overview, a transfer from the current account to another customer's account of this
+        /// bank, up to its preview (the PreTransfer that the bank checks).</summary>
+        void TransferToOtherAccount(string amount)
+        {
+            phone.Tap("overview_menu_top_transfer");
+            Until("123-0-00001-2");
+            phone.Tap("Current 120,000.00 THB 123-0-00001-2");
+            Until("newtransfer_other");
+            phone.CloseCoachmarks();
+            phone.Tap("newtransfer_other");
+            phone.Tap("ToAccountSelectionView.otherAccountSelectionView.BankEntry");
+            phone.Tap("Dalviro Bank");
+            phone.Type("payee_placeholder_enter_account_no", "1231000021");
+            phone.Tap("ToAccountSelectionView.otherAccountSelectionView.NextYellowButton");
+            Until("NumPad.Button1");
+            phone.Keys("NumPad.Button", amount);
+            phone.Tap("NextButton");
+            phone.Tap("NextButton");
+        }
+
+        [Fact]
+        public void Limit_TransferAboveIt_IsRefused_ThenTheNewLimitSetWithTheSmsOtp_LetsItThrough()
+        {
+            phone.SignIn();
+            TransferToOtherAccount("60000");
+            Until("The amount is above your daily transfer limit of 50,000.00. Change the limit?");
+
+            // The limit page opens on the bank's limits; the new one is confirmed with the OTP the bank sends.
+            phone.Tap("button_ok");
+            Until("TransactionLimitMain");
+            Until("TransferLimitEntry.txtBoxData");
+            Assert.True(phone.OnScreen("30,000.00"), phone.Host.Screen.Render());   // the bill payment limit
+            phone.Type("TransferLimitEntry.txtBoxData", "100000");
+            phone.Tap("buttonTransferSave");
+            Until("NumpadNewOTP.Button1");
+            phone.Keys("NumpadNewOTP.Button", phone.Otp());
+            Until("TransactionCorrectPage");
+            Assert.Equal(100000m, (decimal)Store.Find("limits", "CustomerID", "1000000001")["TransferLimit"]);
+
+            // Back on the transfer, the same amount now passes the bank's check to the confirmation.
+            phone.Tap("button_DONE");
+            Until("TransferPage");
+            phone.Tap("NextButton");
+            phone.Tap("NextButton");
+            Until("TransferConfirmPage");
+            Assert.True(phone.OnScreen("60,000.00 THB"), phone.Host.Screen.Render());
+        }
+
         [Fact]
         public void Swift_TransferAbroad_DebitsTheConvertedAmountAndFees_AndIsInTheSwiftHistory()
         {
