@@ -107,6 +107,39 @@ namespace BrasaRex.Tests
         }
 
         [Fact]
+        public void PromptPay_RegistersTheMobileAndCitizenId_ToSavings_AndTheCheckPageListsThem()
+        {
+            phone.SignIn();
+            Menu("14");
+            Until("AgreeButton");
+            phone.Tap("AgreeButton");
+            Until("Savings 50,000.00 THB 123-1-00001-1");
+            Assert.False(phone.OnScreen("123-4-00001-3"));   // a fixed account takes no PromptPay id
+            phone.Tap("Savings 50,000.00 THB 123-1-00001-1");
+            Until("RegisterWithPage");
+            Assert.True(phone.OnScreen("0811111111") && phone.OnScreen("1100700000011"), phone.Host.Screen.Render());
+            phone.Tap("MobileNoEntry.radioButton");
+            phone.Tap("CitizenNoEntry.radioButton");
+            phone.Tap("button_NEXT");
+            Until("ConfirmationPage");
+            phone.Tap("NextButton");
+            Until("OTPBox.numPad.Button1");
+            phone.Keys("OTPBox.numPad.Button", phone.Otp());
+            Until("regpp_register_successful");
+            Assert.Equal(new[] { "NATID 1100700000011 1231000011", "MSISDN 0811111111 1231000011" },
+                Store.List("promptPay").OfType<JObject>().Where(p => (string)p["CustomerID"] == "1000000001")
+                    .Select(p => $"{p["ProxyType"]} {p["ProxyID"]} {p["AccountNo"]}"));
+
+            phone.Tap("loan_done");
+            Until("MainPage");
+            Menu("23");
+            Until("PromptPayInqPage");
+            Until("XXX-XXX-1111");
+            Assert.True(phone.OnScreen("PromptPayInq_page_promptpay_id X-XXXX-XXXX0-01-1"), phone.Host.Screen.Render());
+            Assert.True(phone.OnScreen("PromptPayInq_page_account_no 123-1-00001-1"));
+        }
+
+        [Fact]
         public void Swift_TransferAbroad_DebitsTheConvertedAmountAndFees_AndIsInTheSwiftHistory()
         {
             phone.SignIn();
