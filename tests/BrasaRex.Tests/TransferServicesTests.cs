@@ -140,6 +140,37 @@ namespace BrasaRex.Tests
         }
 
         [Fact]
+        public void History_ListsTheTransfersAndPaymentsRecorded_AndOpensATransfersDetail()
+        {
+            // Two transfers and a bill payment as the money-moving jobs record them (Bank.Record).
+            Store.Record(new JObject { ["CustomerID"] = "1000000001", ["Type"] = 2, ["FromAccountNo"] = "1231000011", ["ToAccountNo"] = "1231000021", ["Amount"] = 1200m, ["Fee"] = 0m, ["Note"] = "rent", ["Date"] = "2026-12-10T09:00:00" });
+            Store.Record(new JObject { ["CustomerID"] = "1000000001", ["Type"] = 3, ["FromAccountNo"] = "1230000012", ["ToAccountNo"] = "2001234567", ["ToBankCode"] = "002", ["ToName"] = "PRASERT WONGSA", ["Amount"] = 800m, ["Fee"] = 25m, ["Date"] = "2026-12-11T10:00:00" });
+            Store.Record(new JObject { ["CustomerID"] = "1000000001", ["Type"] = 4, ["FromAccountNo"] = "1231000011", ["BillerCode"] = "101", ["ToName"] = "Metropolitan Electricity", ["Ref1"] = "0123456789", ["Amount"] = 1250.50m, ["Fee"] = 10m, ["Date"] = "2026-12-12T11:00:00" });
+            Store.Save();
+            phone.SignIn();
+            Menu("7");
+            Until("SubMenuPage");
+            phone.Tap("history_submenu_transfer");
+            Until("HistoryListPage");
+            Until("800.00");
+            Assert.True(phone.OnScreen("row: 123-1-00002-1 1,200.00 THB MS. MALEE SUKSAN 10 Dec 2026 09:00"), phone.Host.Screen.Render());
+            Assert.False(phone.OnScreen("1,250.50"));   // a bill payment is in the bill payment history
+
+            phone.Tap("200-1-23456-7 800.00 THB PRASERT WONGSA");
+            Until("HistoryDetailPage");
+            Until("+25.00 THB history_detail_service_fee");
+            Assert.True(phone.OnScreen("label: 800.00 THB") && phone.OnScreen("label: 200-1-23456-7"), phone.Host.Screen.Render());
+
+            // The bill payment history has the payment.
+            phone.Host.Back();
+            Until("HistoryListPage");
+            phone.Host.Back();
+            Until("SubMenuPage");
+            phone.Tap("history_submenu_billpay");
+            Until("1,250.50");
+        }
+
+        [Fact]
         public void Swift_TransferAbroad_DebitsTheConvertedAmountAndFees_AndIsInTheSwiftHistory()
         {
             phone.SignIn();

@@ -253,11 +253,12 @@ namespace BrasaRex.Views.History
         }
 
         /// <summary>
-        /// Empty, but the constructor calls it after InitializeComponent; anything added here runs
-        /// once the XAML controls exist.
+        /// The constructor calls it after InitializeComponent: the detail is built once the XAML
+        /// controls exist.
         /// </summary>
         private async void AfterInitialForms()
         {
+            InitHistoryDetail();
         }
 
         private Task<Page> LogOutAndClose()
