@@ -48,6 +48,14 @@ namespace BrasaRex.Tests
             phone.Tap("button_ok");
         }
 
+        /// <summary>The store's customers have no KYC review due (the app asks for one after a transfer when it is).</summary>
+        void NoKycReviewDue()
+        {
+            foreach (var kyc in Store.List("kyc").OfType<JObject>())
+                kyc["ReviewDue"] = false;
+            Store.Save();
+        }
+
         string LastAlert() => phone.Alerts.OfType<AlertArguments>().LastOrDefault()?.Message;
 
         /// <summary>The app's own call, as its pages make it, waited for on the main loop.</summary>
@@ -168,6 +176,58 @@ namespace BrasaRex.Tests
             Until("SubMenuPage");
             phone.Tap("history_submenu_billpay");
             Until("1,250.50");
+        }
+
+        [Fact]
+        public void Schedule_TransferDatedAhead_IsListed_ThenDeleted()
+        {
+            NoKycReviewDue();
+            phone.SignIn();
+            phone.Tap("overview_menu_top_transfer");
+            Until("123-0-00001-2");
+            phone.Tap("Current 120,000.00 THB 123-0-00001-2");
+            Until("newtransfer_other");
+            phone.CloseCoachmarks();
+            phone.Tap("newtransfer_other");
+            phone.Tap("ToAccountSelectionView.otherAccountSelectionView.BankEntry");
+            phone.Tap("Dalviro Bank");
+            phone.Type("payee_placeholder_enter_account_no", "1231000021");
+            phone.Tap("ToAccountSelectionView.otherAccountSelectionView.NextYellowButton");
+            Until("NumPad.Button1");
+            phone.Keys("NumPad.Button", "2500");
+            phone.Tap("NextButton");
+            phone.Tap("transfer_label_schedule");
+            Until("TransferSchedulePage");
+            phone.Host.Pick("RecurringPicker", "schedule_recurring_one_time");
+            phone.Host.RunUntilIdle();
+            Assert.True(phone.OnScreen("14 December 2026"), phone.Host.Screen.Render());
+            phone.Tap("schedule_button_save");
+            Until("TransferPage");
+            phone.Tap("NextButton");
+            Until("TransferConfirmPage");
+            Assert.True(phone.OnScreen("schedule_recurring_one_time, 14 Dec 2026"), phone.Host.Screen.Render());
+            phone.Tap("ConfirmButton");
+            Until("NumpadNewOTP.Button1");
+            phone.Keys("NumpadNewOTP.Button", phone.Otp());
+            Until("result_transfer_schedule_successful");
+            Assert.Equal(120000m, Balance("1230000012"));   // nothing moves before its date
+            var stored = Assert.Single(Store.List("schedules").OfType<JObject>());
+            Assert.Equal(("1230000012", "1231000021", 2500m, "2026-12-14T00:00:00"), ((string)stored["FromAccountNo"], (string)stored["ToAccountNo"], (decimal)stored["Amount"], (string)stored["StartDate"]));
+
+            CloseReceiptAlert();
+            phone.Tap("result_button_done");
+            Until("MainPage");
+            phone.CloseCoachmarks();
+            phone.Tap("grid_menu_10");
+            Until("ListSchedulePage");
+            Until("MS. MALEE SUKSAN 2,500.00 THB schedule_msg_Next 14 Dec 2026 schedule_msg_from Current");
+
+            // The row's remove action, confirmed, deletes it at the bank.
+            phone.Tap("REMOVE MS. MALEE SUKSAN 2,500.00 THB schedule_msg_Next 14 Dec 2026 schedule_msg_from Current");
+            Until("schedule_msg_AConfirm");
+            phone.Tap("schedule_msg_AConfirm");
+            phone.Until(() => !phone.OnScreen("2,500.00"));
+            Assert.Empty(Store.List("schedules"));
         }
 
         [Fact]
