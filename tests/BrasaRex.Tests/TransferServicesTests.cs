@@ -24,8 +24,13 @@ namespace BrasaRex.Tests
 
         decimal Balance(string account) => (decimal)Store.Account(account)["Balance"];
 
-        void Until(string pageOrText, int boundMs = 20000) =>
-            phone.Until(() => phone.Top.GetType().Name == pageOrText || phone.OnScreen(pageOrText), boundMs);
+        /// <summary>Runs the app until the page on top is <paramref name="pageOrText"/> or the screen shows it.</summary>
+        void Until(string pageOrText, int boundMs = 20000)
+        {
+            bool Done() => phone.Top.GetType().Name == pageOrText || phone.OnScreen(pageOrText);
+            phone.Host.RunUntil(Done, boundMs);
+            Assert.True(Done(), "not on screen: " + pageOrText + "\n" + phone.Host.Screen.Render());
+        }
 
         /// <summary>A menu of the overview's "all menus" page (the menu code MenuUtils takes).</summary>
         void Menu(string code)
@@ -43,6 +48,14 @@ namespace BrasaRex.Tests
             phone.Tap("button_ok");
         }
 
+        /// <summary>The store's customers have no KYC review due (the app asks for one after a transfer when it is).</summary>
+        void NoKycReviewDue()
+        {
+            foreach (var kyc in Store.List("kyc").OfType<JObject>())
+                kyc["ReviewDue"] = false;
+            Store.Save();
+        }
+
         string LastAlert() => phone.Alerts.OfType<AlertArguments>().LastOrDefault()?.Message;
 
         /// <summary>The app's own call, as its pages make it, waited for on the main loop.</summary>
@@ -51,6 +64,170 @@ namespace BrasaRex.Tests
             var task = call(PrinoMex.Current.Connection);
             phone.Host.RunUntil(() => task.IsCompleted, 20000);
             return task.Result;
+        }
+
+        /// <summary>From the overview, a transfer from the current account to another customer's account of this
+        /// bank, up to its preview (the PreTransfer that the bank checks).</summary>
+        void TransferToOtherAccount(string amount)
+        {
+            phone.Tap("overview_menu_top_transfer");
+            Until("123-0-00001-2");
+            phone.Tap("Current 120,000.00 THB 123-0-00001-2");
+            Until("newtransfer_other");
+            phone.CloseCoachmarks();
+            phone.Tap("newtransfer_other");
+            phone.Tap("ToAccountSelectionView.otherAccountSelectionView.BankEntry");
+            phone.Tap("Dalviro Bank");
+            phone.Type("payee_placeholder_enter_account_no", "1231000021");
+            phone.Tap("ToAccountSelectionView.otherAccountSelectionView.NextYellowButton");
+            Until("NumPad.Button1");
+            phone.Keys("NumPad.Button", amount);
+            phone.Tap("NextButton");
+            phone.Tap("NextButton");
+        }
+
+        [Fact]
+        public void Limit_TransferAboveIt_IsRefused_ThenTheNewLimitSetWithTheSmsOtp_LetsItThrough()
+        {
+            phone.SignIn();
+            TransferToOtherAccount("60000");
+            Until("The amount is above your daily transfer limit of 50,000.00. Change the limit?");
+
+            // The limit page opens on the bank's limits; the new one is confirmed with the OTP the bank sends.
+            phone.Tap("button_ok");
+            Until("TransactionLimitMain");
+            Until("TransferLimitEntry.txtBoxData");
+            Assert.True(phone.OnScreen("30,000.00"), phone.Host.Screen.Render());   // the bill payment limit
+            phone.Type("TransferLimitEntry.txtBoxData", "100000");
+            phone.Tap("buttonTransferSave");
+            Until("NumpadNewOTP.Button1");
+            phone.Keys("NumpadNewOTP.Button", phone.Otp());
+            Until("TransactionCorrectPage");
+            Assert.Equal(100000m, (decimal)Store.Find("limits", "CustomerID", "1000000001")["TransferLimit"]);
+
+            // Back on the transfer, the same amount now passes the bank's check to the confirmation.
+            phone.Tap("button_DONE");
+            Until("TransferPage");
+            phone.Tap("NextButton");
+            phone.Tap("NextButton");
+            Until("TransferConfirmPage");
+            Assert.True(phone.OnScreen("60,000.00 THB"), phone.Host.Screen.Render());
+        }
+
+        [Fact]
+        public void PromptPay_RegistersTheMobileAndCitizenId_ToSavings_AndTheCheckPageListsThem()
+        {
+            phone.SignIn();
+            Menu("14");
+            Until("AgreeButton");
+            phone.Tap("AgreeButton");
+            Until("Savings 50,000.00 THB 123-1-00001-1");
+            Assert.False(phone.OnScreen("123-4-00001-3"));   // a fixed account takes no PromptPay id
+            phone.Tap("Savings 50,000.00 THB 123-1-00001-1");
+            Until("RegisterWithPage");
+            Assert.True(phone.OnScreen("0811111111") && phone.OnScreen("1100700000011"), phone.Host.Screen.Render());
+            phone.Tap("MobileNoEntry.radioButton");
+            phone.Tap("CitizenNoEntry.radioButton");
+            phone.Tap("button_NEXT");
+            Until("ConfirmationPage");
+            phone.Tap("NextButton");
+            Until("OTPBox.numPad.Button1");
+            phone.Keys("OTPBox.numPad.Button", phone.Otp());
+            Until("regpp_register_successful");
+            Assert.Equal(new[] { "NATID 1100700000011 1231000011", "MSISDN 0811111111 1231000011" },
+                Store.List("promptPay").OfType<JObject>().Where(p => (string)p["CustomerID"] == "1000000001")
+                    .Select(p => $"{p["ProxyType"]} {p["ProxyID"]} {p["AccountNo"]}"));
+
+            phone.Tap("loan_done");
+            Until("MainPage");
+            Menu("23");
+            Until("PromptPayInqPage");
+            Until("XXX-XXX-1111");
+            Assert.True(phone.OnScreen("PromptPayInq_page_promptpay_id X-XXXX-XXXX0-01-1"), phone.Host.Screen.Render());
+            Assert.True(phone.OnScreen("PromptPayInq_page_account_no 123-1-00001-1"));
+        }
+
+        [Fact]
+        public void History_ListsTheTransfersAndPaymentsRecorded_AndOpensATransfersDetail()
+        {
+            // Two transfers and a bill payment as the money-moving jobs record them (Bank.Record).
+            Store.Record(new JObject { ["CustomerID"] = "1000000001", ["Type"] = 2, ["FromAccountNo"] = "1231000011", ["ToAccountNo"] = "1231000021", ["Amount"] = 1200m, ["Fee"] = 0m, ["Note"] = "rent", ["Date"] = "2026-12-10T09:00:00" });
+            Store.Record(new JObject { ["CustomerID"] = "1000000001", ["Type"] = 3, ["FromAccountNo"] = "1230000012", ["ToAccountNo"] = "2001234567", ["ToBankCode"] = "002", ["ToName"] = "PRASERT WONGSA", ["Amount"] = 800m, ["Fee"] = 25m, ["Date"] = "2026-12-11T10:00:00" });
+            Store.Record(new JObject { ["CustomerID"] = "1000000001", ["Type"] = 4, ["FromAccountNo"] = "1231000011", ["BillerCode"] = "101", ["ToName"] = "Metropolitan Electricity", ["Ref1"] = "0123456789", ["Amount"] = 1250.50m, ["Fee"] = 10m, ["Date"] = "2026-12-12T11:00:00" });
+            Store.Save();
+            phone.SignIn();
+            Menu("7");
+            Until("SubMenuPage");
+            phone.Tap("history_submenu_transfer");
+            Until("HistoryListPage");
+            Until("800.00");
+            Assert.True(phone.OnScreen("row: 123-1-00002-1 1,200.00 THB MS. MALEE SUKSAN 10 Dec 2026 09:00"), phone.Host.Screen.Render());
+            Assert.False(phone.OnScreen("1,250.50"));   // a bill payment is in the bill payment history
+
+            phone.Tap("200-1-23456-7 800.00 THB PRASERT WONGSA");
+            Until("HistoryDetailPage");
+            Until("+25.00 THB history_detail_service_fee");
+            Assert.True(phone.OnScreen("label: 800.00 THB") && phone.OnScreen("label: 200-1-23456-7"), phone.Host.Screen.Render());
+
+            // The bill payment history has the payment.
+            phone.Host.Back();
+            Until("HistoryListPage");
+            phone.Host.Back();
+            Until("SubMenuPage");
+            phone.Tap("history_submenu_billpay");
+            Until("1,250.50");
+        }
+
+        [Fact]
+        public void Schedule_TransferDatedAhead_IsListed_ThenDeleted()
+        {
+            NoKycReviewDue();
+            phone.SignIn();
+            phone.Tap("overview_menu_top_transfer");
+            Until("123-0-00001-2");
+            phone.Tap("Current 120,000.00 THB 123-0-00001-2");
+            Until("newtransfer_other");
+            phone.CloseCoachmarks();
+            phone.Tap("newtransfer_other");
+            phone.Tap("ToAccountSelectionView.otherAccountSelectionView.BankEntry");
+            phone.Tap("Dalviro Bank");
+            phone.Type("payee_placeholder_enter_account_no", "1231000021");
+            phone.Tap("ToAccountSelectionView.otherAccountSelectionView.NextYellowButton");
+            Until("NumPad.Button1");
+            phone.Keys("NumPad.Button", "2500");
+            phone.Tap("NextButton");
+            phone.Tap("transfer_label_schedule");
+            Until("TransferSchedulePage");
+            phone.Host.Pick("RecurringPicker", "schedule_recurring_one_time");
+            phone.Host.RunUntilIdle();
+            Assert.True(phone.OnScreen("14 December 2026"), phone.Host.Screen.Render());
+            phone.Tap("schedule_button_save");
+            Until("TransferPage");
+            phone.Tap("NextButton");
+            Until("TransferConfirmPage");
+            Assert.True(phone.OnScreen("schedule_recurring_one_time, 14 Dec 2026"), phone.Host.Screen.Render());
+            phone.Tap("ConfirmButton");
+            Until("NumpadNewOTP.Button1");
+            phone.Keys("NumpadNewOTP.Button", phone.Otp());
+            Until("result_transfer_schedule_successful");
+            Assert.Equal(120000m, Balance("1230000012"));   // nothing moves before its date
+            var stored = Assert.Single(Store.List("schedules").OfType<JObject>());
+            Assert.Equal(("1230000012", "1231000021", 2500m, "2026-12-14T00:00:00"), ((string)stored["FromAccountNo"], (string)stored["ToAccountNo"], (decimal)stored["Amount"], (string)stored["StartDate"]));
+
+            CloseReceiptAlert();
+            phone.Tap("result_button_done");
+            Until("MainPage");
+            phone.CloseCoachmarks();
+            phone.Tap("grid_menu_10");
+            Until("ListSchedulePage");
+            Until("MS. MALEE SUKSAN 2,500.00 THB schedule_msg_Next 14 Dec 2026 schedule_msg_from Current");
+
+            // The row's remove action, confirmed, deletes it at the bank.
+            phone.Tap("REMOVE MS. MALEE SUKSAN 2,500.00 THB schedule_msg_Next 14 Dec 2026 schedule_msg_from Current");
+            Until("schedule_msg_AConfirm");
+            phone.Tap("schedule_msg_AConfirm");
+            phone.Until(() => !phone.OnScreen("2,500.00"));
+            Assert.Empty(Store.List("schedules"));
         }
 
         [Fact]
@@ -103,17 +280,13 @@ namespace BrasaRex.Tests
             Assert.True(phone.OnScreen("swift_commission_header 500.00 THB swift_foreign_bank_charges_header 685.00 THB"));
             Assert.Equal(120000m - 35435m, Balance("1230000012"));
 
-            // The SWIFT history lists it.
-            CloseReceiptAlert();
-            phone.Tap("result_button_done");
-            Until("MainPage");
-            phone.CloseCoachmarks();
-            Menu("7");
-            Until("SubMenuPage");
-            phone.Tap("history_submenu_swift");
-            Until("SwiftHistoryListPage");
-            Until("JOHN SMITH");
-            Assert.True(phone.OnScreen("CHASE BANK"), phone.Host.Screen.Render());
+            // The SWIFT history lists it, with its detail (the app's own calls of the history page).
+            var history = Call(c => c.ListTransactionHistorySwift(0, 15));
+            var item = Assert.Single(history.History);
+            Assert.Equal("Mr. JOHN SMITH", item.ToAccName);
+            Assert.Equal(TransactionSwiftStatus.WaitingForProcess, item.TransactionStatus);
+            var detail = Call(c => c.GetTransactionHistorySwiftDetail(item.TransactionCode, (int)item.TransactionStatus));
+            Assert.Equal((1000m, 34250m, 35435m, "USD"), (detail.AmountByCurrency.Value, detail.Amount.Value, detail.NetAmount.Value, detail.ToCurrencyCode));
         }
     }
 }
