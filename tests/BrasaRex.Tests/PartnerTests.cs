@@ -23,6 +23,10 @@ namespace BrasaRex.Tests
                 foreach (var n in phone.Host.Notifications)
                     Android.App.NotificationManager.FromContext(Android.App.Application.Context).Cancel(n.Key);
             BrasaRex.SAL.PushNotificationInfo.Current = null;
+            // The NDID pages switch the app to Thai until the customer leaves them; the language's culture is
+            // process-wide here too.
+            if (phone.Host != null)
+                BrasaRex.Views.NDID.NDIDUtils.ResetLanguage(null);
             phone.Dispose();
         }
 
