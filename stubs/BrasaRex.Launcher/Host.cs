@@ -277,6 +277,18 @@ namespace BrasaRex.Launcher
             }
         }
 
+        /// <summary>
+        /// The web page in the app's web view goes to this address (a link the user taps in it, or its script's own
+        /// navigation): the app hears of it as on a phone, where the page's script calls window.syrorel.onUrlChange
+        /// and 007's renderer hands the address to the NativeWebView (SendOnUrlChanged). There is no browser engine
+        /// here: the page itself is neither loaded nor shown.
+        /// </summary>
+        public void Web(string url)
+        {
+            var view = Screen.WebPage() ?? throw new NotOnScreenException("No web view on top of the screen.");
+            view.SendOnUrlChanged(url);
+        }
+
         const string MessagingEvent = "com.google.firebase.MESSAGING_EVENT";
         readonly HashSet<PendingIntent> usedOneShot = new HashSet<PendingIntent>();
 

@@ -3,6 +3,7 @@
 // Commands (one a line): tap <text or x:Name> | type <entry> <text> | pick <picker> <item> | scroll [<name>] | back | show | quit
 //   | grant <permission> (the user grants a permission group, e.g. Camera or Location, as in the phone's settings)
 //   | scan <text> (the camera sees a QR code or barcode with this text; \r \n \t \\ in it stand for those characters)
+//   | web <address> (the page in the app's web view goes to this address, as a link tapped in it)
 //   | push key=value ... (Firebase delivers a message with this data; a value with spaces in "..." or '...')
 //   | tap notification [title or button] (the user taps a notification that the app posted)
 // An entry, picker or target with spaces in its name is written in double quotes.
@@ -116,6 +117,7 @@ namespace BrasaRex.Launcher
                     case "type" when words.Count > 1: host.Type(words [1], rest(2)); break;
                     case "pick" when words.Count > 2: host.Pick(words [1], rest(2)); break;
                     case "scroll": host.Scroll(words.Count > 1 ? words [1] : null); break;
+                    case "web" when words.Count > 1: host.Web(rest(1)); break;
                     case "back": host.Back(); break;
                     case "grant" when words.Count > 1: host.Grant(words [1]); break;
                     case "scan" when words.Count > 1: host.Scan(Unescape(Regex.Replace(line, @"^\s*\S+\s", ""))); break;
@@ -123,7 +125,7 @@ namespace BrasaRex.Launcher
                     case "show": break;
                     case "quit": case "exit": return false;
                     default:
-                        Console.WriteLine("Commands: tap <text or name> | type <entry> <text> | pick <picker> <item> | scroll [<name>] | back | grant <permission> | scan <text> | push key=value ... | tap notification [title or button] | show | quit");
+                        Console.WriteLine("Commands: tap <text or name> | type <entry> <text> | pick <picker> <item> | scroll [<name>] | back | grant <permission> | scan <text> | web <address> | push key=value ... | tap notification [title or button] | show | quit");
                         break;
                 }
             }

@@ -21,6 +21,8 @@ using AndroidDialog = Android.App.Dialog;
 using AndroidAlert = Android.App.AlertDialog;
 using Page = Xamarin.Forms.Page;
 
+using NativeWebView = BrasaRex.Views.Custom.NativeWebView;
+
 namespace BrasaRex.Launcher
 {
     /// <summary>A command that names nothing on the screen (not an error of the app).</summary>
@@ -488,8 +490,8 @@ namespace BrasaRex.Launcher
         {
             switch (source)
             {
-                case FileImageSource f: return f.File;
-                case UriImageSource u: return u.Uri?.ToString();
+                case FileImageSource f when f.File != null: return f.File;
+                case UriImageSource u when u.Uri != null: return u.Uri.ToString();
             }
             return "(image)";
         }
@@ -586,6 +588,17 @@ namespace BrasaRex.Launcher
 
         /// <summary>The camera scanner view that the top popup, else the page on top, shows (visible, in its
         /// shown part); null when none.</summary>
+        /// <summary>The app's web view (NativeWebView) on top of the screen, or null.</summary>
+        internal NativeWebView WebPage()
+        {
+            var app = Xamarin.Forms.Application.Current;
+            if (app?.MainPage == null)
+                return null;
+            IEnumerable<Element> all(Element e) => new [] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(all));
+            var pages = Popups().Reverse().Cast<Page>().Concat(new [] { ShownChain(app).Last() });
+            return pages.Select(p => all(p).OfType<NativeWebView>().LastOrDefault(v => v.IsVisible)).FirstOrDefault(v => v != null);
+        }
+
         internal View Scanner()
         {
             var app = Xamarin.Forms.Application.Current;

@@ -1,0 +1,165 @@
+// The stand-in for the bank's servers: the marketplace (Main.Service SessionThreadService.aspx and
+// PaymentService.aspx, the MKP settings). Its shops ("mkpShops") are the overview's marketplace banners; the
+// marketplace itself is a web page in the app's web view, which gets a token for the customer; an order that the
+// customer placed there ("mkpOrders", under its token) comes back to the app to be paid: the preview, the SMS OTP
+// (the payments' ConfirmBillPayment), and the payment from the customer's account.
+using System;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+
+namespace BrasaRex.Gateway
+{
+    static class Marketplace
+    {
+        const string Session = "/Main.Service/SessionThreadService.aspx", Payment = "/Main.Service/PaymentService.aspx";
+
+        // The shops shown on the overview (newest first within the sort order the app applies).
+        [Route(Session, "ListPublishBanner")]
+        static object Banners(Call call)
+        {
+            var shops = call.Bank.List("mkpShops").OfType<JObject>().Where(s => s["IsActive"]?.Value<bool>() != false).Select((s, i) => new JObject
+            {
+                ["ContentId"] = s["ShopID"],
+                ["ContentType"] = 1,
+                ["ContentName"] = s["NameEN"],
+                ["PartnerId"] = s["ShopID"],
+                ["CategoryCode"] = s["Category"],
+                ["CategoryName"] = s["Category"],
+                ["DisplayType"] = 1,
+                ["BannerPathEN"] = s["BannerPath"],
+                ["BannerPathTH"] = s["BannerPath"],
+                ["LinkToPageEN"] = s["Page"],
+                ["LinkToPageTH"] = s["Page"],
+                ["PublishDate"] = s["PublishedAt"],
+                ["SortOrder"] = i + 1,
+                ["IsActive"] = true
+            }).ToList();
+            return new JObject { ["result"] = true, ["banner_List"] = new JArray(shops) };   // MKPBannerList's JSON names
+        }
+
+        // Whether the customer accepted the marketplace terms and consent (else an error with Result false, and
+        // the app shows them).
+        [Route("RegisterService.aspx", "checktermandcondmkp")]
+        static object CheckTerms(Call call)
+        {
+            string customerId = (string)call.Customer["CustomerID"];
+            if (!call.Bank.List("partnerConsents").OfType<JObject>().Any(c => (string)c["CustomerID"] == customerId && (string)c["Partner"] == "MKP"))
+                throw new BankError("M0480", "Please accept the marketplace's terms and conditions.");
+            return new { Result = true };
+        }
+
+        // Terms accepted for an activity (ActivityType: 4 the marketplace).
+        [Route("RegisterService.aspx", "accepttempandcond")]
+        static object AcceptTerms(Call call)
+        {
+            var customer = call.Customer;
+            if (!string.Equals(call["custidmd5"], Login.CustMd5((string)customer["CustomerID"]), StringComparison.OrdinalIgnoreCase))
+                throw new BankError("M0481", "The terms were accepted for another customer.");
+            Partners.Accept(call, (string)customer["CustomerID"], call["stateflow"] == "4" ? "MKP" : "Activity" + call["stateflow"], call["tempversion"]);
+            return new { Result = true };
+        }
+
+        // The token the marketplace's web page knows the signed-in customer by.
+        [Route(Session, "generatetokenbycustid")]
+        [Route(Session, "renewtoken")]
+        static object Token(Call call)
+        {
+            var customer = call.Customer;
+            string token = "MKS" + Gateway.RandomText(16);
+            call.Bank.List("mkpSessions").Add(new JObject { ["Token"] = token, ["CustomerID"] = customer["CustomerID"], ["IssuedAt"] = DateTime.Now.ToString("s") });
+            call.Bank.Save();
+            return new { Result = true, ResultValue = token };
+        }
+
+        static JObject Entity(Call call, JObject order, JObject from)
+        {
+            var customer = call.Customer;
+            var shop = call.Bank.Find("mkpShops", "ShopID", (string)order["ShopID"]);
+            return new JObject
+            {
+                ["TransactionType"] = History.Types["MKP"],
+                ["RecurringType"] = "Now",
+                ["FrAccNo"] = from["AccountNo"],
+                ["FrAccNameEN"] = $"{customer["FirstNameEN"]} {customer["LastNameEN"]}",
+                ["FrAccNameTH"] = $"{customer["FirstNameTH"]} {customer["LastNameTH"]}",
+                ["FrLedgerBal"] = from["Balance"],
+                ["FrAvailBal"] = from["Balance"],
+                ["ToAccNo"] = shop?["AccountNo"],
+                ["ToAccNameEN"] = shop?["NameEN"],
+                ["ToAccNameTH"] = shop?["NameTH"],
+                ["SYROREL_LOGO_PATH"] = shop?["BannerPath"],
+                ["Amount"] = order["Amount"],
+                ["TransferFee"] = 0m,
+                ["MKPTokenId"] = order["TokenId"],
+                ["MKPOrderId"] = order["OrderId"],
+                ["MKPMerchantId"] = shop?["MerchantId"],
+                ["RefNo"] = order["RefNo"],
+                ["Ref1"] = order["OrderId"],
+                ["Ref2"] = order["Description"],
+                ["OrderDescription"] = order["Description"],
+                ["TranDateTime"] = DateTime.Now.ToString("s")
+            };
+        }
+
+        // The order that the marketplace's page hands back to the app (#syrorel-payment-order_<token>), from the
+        // account chosen (the first savings or current account when none yet). It waits, as a payment does, for the
+        // payments' ConfirmBillPayment (the SMS OTP).
+        [Route(Payment, "premarketplacepayment")]
+        static object Prepare(Call call)
+        {
+            var customer = call.Customer;
+            var order = call.Bank.Find("mkpOrders", "TokenId", call["TokenID"]);
+            if (order == null || (string)order["CustomerID"] != (string)customer["CustomerID"])
+                throw new BankError("M0490", "This order was not found. Please order again in the marketplace.");
+            if ((string)order["Status"] != "Pending")
+                throw new BankError("M0475", "This order has already been paid.");
+            var from = Partners.PayingAccount(call, call["fraccno"]);
+            order["RefNo"] ??= "MKP" + DateTime.Now.ToString("yyMMddHHmmss");
+            var reply = Entity(call, order, from);
+            call.Session.Pending["payment"] = new JObject { ["Reply"] = reply, ["From"] = from["AccountNo"], ["MKPToken"] = order["TokenId"] };
+            return reply;
+        }
+
+        // The OTP checked, the order paid from the account: the shop is paid, the order closed and recorded.
+        [Route(Payment, "confirmmarketplacepayment")]
+        static object Pay(Call call)
+        {
+            var customer = call.Customer;
+            if (!call.Session.Pending.TryGetValue("payment", out var p) || ((JObject)p)["MKPToken"] == null)
+                throw new BankError("M0207", "There is no order waiting to be paid.");
+            var pending = (JObject)p;
+            if (!call.CheckOtp(null, call["otppassword"]))
+                throw new BankError("M0004", "The OTP is incorrect.");
+            var order = call.Bank.Find("mkpOrders", "TokenId", (string)pending["MKPToken"]);
+            if ((string)order["Status"] != "Pending")
+                throw new BankError("M0475", "This order has already been paid.");
+            var from = Partners.PayingAccount(call, (string)pending["From"]);
+            decimal amount = (decimal)order["Amount"];
+            Partners.CheckBalance(from, amount);
+            var shop = call.Bank.Find("mkpShops", "ShopID", (string)order["ShopID"]);
+            call.Bank.Post(from, -amount, $"Marketplace {shop?["NameEN"]} {order["OrderId"]}");
+            var record = call.Bank.Record(new JObject
+            {
+                ["TransactionID"] = order["RefNo"],
+                ["CustomerID"] = customer["CustomerID"],
+                ["Type"] = "MKP",
+                ["FromAccountNo"] = from["AccountNo"],
+                ["ToAccountNo"] = shop?["AccountNo"],
+                ["ToAccountName"] = shop?["NameEN"],
+                ["Amount"] = amount,
+                ["Fee"] = 0m,
+                ["Ref1"] = order["OrderId"],
+                ["Note"] = call["note"]
+            });
+            order["Status"] = "Paid";
+            order["PaidFrom"] = from["AccountNo"];
+            order["PaidAt"] = record["Date"];
+            call.Bank.Save();
+            call.Session.Pending.Remove("payment");
+            var reply = Entity(call, order, from);
+            reply["TranDateTime"] = record["Date"];
+            reply["Memo"] = call["note"];
+            return reply;
+        }
+    }
+}
