@@ -229,6 +229,32 @@ namespace BrasaRex.Tests
             Assert.False(phone.Bank.Lines.Any(l => l.StartsWith("SendData")));
         }
 
+        // ---- job 32: marketplace ----
+
+        [Fact]
+        public void Marketplace_AnOrderFromTheMarketplacePage_IsPaidFromTheAccount_WithTheSmsOtp()
+        {
+            SignInToOverview();
+            phone.Tap("MarketPlaceViewAllButton");
+            Page("TermandConditionsPage");
+            phone.Tap("AgreeButton");
+            phone.Until(() => phone.Top.GetType().Name == "TermandConditionsPage" && phone.OnScreen("AgreeButton"));
+            phone.Tap("AgreeButton");
+            Page("MKPViewAllPage");
+
+            // The marketplace's page (a web page the stand-in does not show) hands the customer's order back.
+            phone.Host.Web("/Main.Service/resource/mkp/index.html#syrorel-payment-order_MKP9001");
+            Page("CommonPreviewTransferPage");
+            Assert.True(phone.OnScreen("890.00") && phone.OnScreen("Doi Chang beans 1 kg"));
+            phone.Tap(Res("TransferResources", "marketplace_PreTransfer_Button_payment"));
+            Otp("NumpadNewOTP.Button");
+            Page("CommonNewTransferResultPage");
+
+            Assert.Equal(50000m - 890m, Balance("1231000011"));
+            Assert.Equal("Paid", (string)Store.Find("mkpOrders", "TokenId", "MKP9001")["Status"]);
+            Assert.Equal("MKP", (string)Store.List("transactions").Last()["Type"]);
+        }
+
         // ---- job 33: e-wallet ----
 
         [Fact]

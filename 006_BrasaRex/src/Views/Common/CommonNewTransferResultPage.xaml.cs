@@ -45,6 +45,11 @@ namespace BrasaRex.Views.Common
         private Image ShareActionImage;
         private Button DoneButton;
 
+        public CommonNewTransferResultPage()
+        {
+            InitializeComponent();
+        }
+
         /// <summary>
         /// Children are added in z-order, each over the last. ReceiptView is added first and then
         /// covered by a white BoxView, so it keeps a full-size layout while staying hidden. It is
