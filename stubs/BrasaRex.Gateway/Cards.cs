@@ -10,6 +10,757 @@ namespace BrasaRex.Gateway
 {
     static class Cards
     {
+        /// <summary>A statement line (Date, Description, Amount: positive in, negative out) as the app's StatementEntity.</summary>
+        internal static JObject Line(JObject line) => new JObject
+        {
+            ["TranDateTime"] = line["Date"],
+            ["PostDateTime"] = line["PostDate"] ?? line["Date"],
+            ["TranDetailEN"] = line["Description"],
+            ["TranDetailTH"] = line["Description"],
+            ["LongDescriptionEN"] = line["Description"],
+            ["LongDescriptionTH"] = line["Description"],
+            ["TranChannel"] = line["Channel"],
+            ["AmountType"] = (decimal)line["Amount"] < 0 ? "DR" : "CR",
+            ["TranAmount"] = Math.Abs((decimal)line["Amount"]),
+            ["AvialBal"] = line["Balance"] ?? 0m,
+        };
+
+        // ---- Credit cards ----
+
+        static JObject CreditCard(Call call, string number)
+        {
+            var card = ManageAccounts.Own(call, number);
+            if ((string)card["AccountType"] != "CreditCard")
+                throw new BankError("M0010", "The account " + number + " is not a credit card.");
+            return card;
+        }
+
+        // The card's items not billed yet: its statement lines after the latest bill's date.
+        [Route("MobileService.aspx", "ListUnBillStatement")]
+        static object Unbilled(Call call)
+        {
+            var card = CreditCard(call, call["accno"]);
+            string billed = call.Bank.List("creditCardBills").OfType<JObject>().Where(b => (string)b["AccountNo"] == (string)card["AccountNo"])
+                .Select(b => (string)b["StmDate"]).DefaultIfEmpty("").Max();
+            var lines = (card["Statement"] as JArray ?? new JArray()).OfType<JObject>().Where(l => string.CompareOrdinal((string)l["Date"], billed) > 0).Reverse();
+            return new JObject
+            {
+                ["AccNo"] = card["AccountNo"],
+                ["CreditLimit"] = card["CreditLimit"],
+                ["Total"] = -(decimal)card["Balance"],
+                ["Statement"] = new JArray(lines.Select(Line)),
+            };
+        }
+
+        // The customer accepts a version of a service's terms (the card's cash advance or redemption, the debit or
+        // travel card's application, ...): kept in "termsAccepted".
+        [Route("RegisterService.aspx", "accepttempandcond")]
+        static object AcceptTerms(Call call)
+        {
+            call.Bank.List("termsAccepted").Add(new JObject
+            {
+                ["CustomerID"] = call.Customer["CustomerID"], ["Version"] = call["tempversion"], ["Flow"] = call["stateflow"], ["Date"] = DateTime.Now.ToString("s"),
+            });
+            call.Bank.Save();
+            return new { Result = true };
+        }
+
+        // A billed statement of the card: index 0 the latest cycle, then older ones ("creditCardBills").
+        [Route("MobileService.aspx", "listbillstatement")]
+        static object BillStatement(Call call)
+        {
+            var card = CreditCard(call, call["accno"]);
+            var bills = call.Bank.List("creditCardBills").OfType<JObject>().Where(b => (string)b["AccountNo"] == (string)card["AccountNo"])
+                .OrderByDescending(b => (string)b["StmDate"]).ToList();
+            int.TryParse(call["index"], out int index);
+            if (index >= bills.Count)
+                throw new BankError("M0011", "There is no statement for that month.");
+            var bill = bills[index];
+            return new JObject
+            {
+                ["AccNo"] = card["AccountNo"],
+                ["StmDate"] = bill["StmDate"],
+                ["PaymentDueDate"] = bill["DueDate"],
+                ["MinimumPayment"] = bill["MinimumPayment"],
+                ["Total"] = bill["Total"],
+                ["CreditLimit"] = card["CreditLimit"],
+                ["HistoryDate"] = new JArray(bills.Select(b => b["StmDate"])),
+                ["IsViewPDF"] = false,
+                ["Statement"] = new JArray(((JArray)bill["Items"]).OfType<JObject>().Select(Line)),
+            };
+        }
+
+        static JToken Rule(Call call, string name) => call.Bank.Data["cardRules"]?[name];
+
+        // A cash advance from the card into the customer's own account, kept in the session from the first step
+        // to the last: the card, the account paid into, the amount, the rate.
+        static JObject CashAdvance(Call call, bool started = true)
+        {
+            if (call.Session.Pending.TryGetValue("cashAdvance", out var pending))
+                return (JObject)pending;
+            if (started)
+                throw new BankError("M0012", "Start the cash advance again.");
+            return null;
+        }
+
+        static JObject CashEntity(Call call, JObject cash)
+        {
+            var card = CreditCard(call, (string)cash["CardNo"]);
+            var to = ManageAccounts.Own(call, (string)cash["ToAccNo"]);
+            var customer = call.Customer;
+            return new JObject
+            {
+                ["FrCardNo"] = card["AccountNo"],
+                ["FrAccNo"] = card["AccountNo"],
+                ["FrAccNameEN"] = card["CardNameEN"],
+                ["FrAccNameTH"] = card["CardNameTH"],
+                ["FrBankCode"] = "025",
+                ["FixedDepType"] = 1,
+                ["CashTotal"] = AvailableCash(card),
+                ["CardTotal"] = ((decimal?)card["CreditLimit"] ?? 0m) + (decimal)card["Balance"],
+                ["ToAccNo"] = to["AccountNo"],
+                ["ToAccNameEN"] = customer["FirstNameEN"] + " " + customer["LastNameEN"],
+                ["ToAccNameTH"] = customer["FirstNameTH"] + " " + customer["LastNameTH"],
+                ["ToBankCode"] = "025",
+                ["ToBankName"] = call.Bank.Data["cardRules"]?["BankName"],
+                ["Amount"] = cash["Amount"],
+                ["ToInterest"] = cash["Interest"],
+                ["TransactionType"] = 20,
+            };
+        }
+
+        // What the card can still give in cash: its cash limit, no more than the credit left.
+        static decimal AvailableCash(JObject card)
+        {
+            decimal owed = -(decimal)card["Balance"];
+            return Math.Max(0m, Math.Min((decimal?)card["CashLimit"] ?? 0m, ((decimal?)card["CreditLimit"] ?? 0m) - owed));
+        }
+
+        // The cash goes into the customer's first open savings or current account (the book bank on file).
+        [Route("MobileService.aspx", "checkbookbankandconsent")]
+        static object CashStart(Call call)
+        {
+            var card = CreditCard(call, call["accno"]);
+            var to = ManageAccounts.Ordered(call).FirstOrDefault(a => ((string)a["AccountType"] == "Saving" || (string)a["AccountType"] == "Current") && (string)a["Status"] == "Active")
+                ?? throw new BankError("M0013", "You have no account to receive the cash.");
+            var cash = new JObject { ["CardNo"] = card["AccountNo"], ["ToAccNo"] = to["AccountNo"], ["Interest"] = Rule(call, "CashAdvanceInterestPercent") };
+            call.Session.Pending["cashAdvance"] = cash;
+            return CashEntity(call, cash);
+        }
+
+        [Route("MobileService.aspx", "selectgetcash")]
+        static object CashAmount(Call call)
+        {
+            var cash = CashAdvance(call);
+            var card = CreditCard(call, (string)cash["CardNo"]);
+            if (!decimal.TryParse(call["amount"], System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture, out decimal amount) || amount <= 0)
+                throw new BankError("M0014", "Enter the amount of cash.");
+            decimal step = (decimal?)Rule(call, "CashAdvanceMultiple") ?? 1m;
+            if (amount % step != 0)
+                throw new BankError("M0015", $"The amount must be a multiple of {step:N0} THB.");
+            if (amount > AvailableCash(card))
+                throw new BankError("M0016", $"The amount is above the cash you can get ({AvailableCash(card):N2} THB).");
+            cash["Amount"] = amount;
+            return CashEntity(call, cash);
+        }
+
+        [Route("MobileService.aspx", "accepttermsgetcash")]
+        static object CashTerms(Call call)
+        {
+            var entity = CashEntity(call, CashAdvance(call));
+            entity["ListInterest"] = new JArray(new JArray("12 months", "12"), new JArray("24 months", "24"));
+            return entity;
+        }
+
+        [Route("MobileService.aspx", "pregetcash")]
+        static object CashPreview(Call call) => CashEntity(call, CashAdvance(call));
+
+        [Route("MobileService.aspx", "confirmgetcash")]
+        static object CashConfirm(Call call)
+        {
+            var entity = CashEntity(call, CashAdvance(call));
+            entity["OTPRef"] = call.SendOtp((string)call.Customer["MobileNo"]);
+            entity["ConfirmFlow"] = 0;
+            return entity;
+        }
+
+        // The OTP checked, the cash leaves the card (it is owed) and arrives in the account.
+        [Route("MobileService.aspx", "getcash")]
+        static object Cash(Call call)
+        {
+            var cash = CashAdvance(call);
+            if (!call.CheckOtp(null, call["otppassword"]))
+                throw new BankError("M0006", "The OTP is not correct.");
+            var card = CreditCard(call, (string)cash["CardNo"]);
+            var to = ManageAccounts.Own(call, (string)cash["ToAccNo"]);
+            decimal amount = (decimal?)cash["Amount"] ?? throw new BankError("M0014", "Enter the amount of cash.");
+            if (amount > AvailableCash(card))
+                throw new BankError("M0016", $"The amount is above the cash you can get ({AvailableCash(card):N2} THB).");
+            call.Bank.Post(card, -amount, "CASH ADVANCE");
+            call.Bank.Post(to, amount, "Cash advance from card " + card["AccountNo"]);
+            var record = call.Bank.Record(new JObject
+            {
+                ["CustomerID"] = call.Customer["CustomerID"], ["Type"] = "CashAdvance", ["FromAccountNo"] = card["AccountNo"],
+                ["ToAccountNo"] = to["AccountNo"], ["Amount"] = amount, ["Fee"] = 0m,
+            });
+            call.Session.Pending.Remove("cashAdvance");
+            call.Bank.Save();
+            var entity = CashEntity(call, cash);
+            entity["TranDateTime"] = entity["StartDate"] = record["Date"];
+            entity["DueDate"] = card["DueDate"];
+            entity["RefNo"] = record["TransactionID"];
+            entity["TranID"] = call.Bank.List("transactions").Count;
+            return entity;
+        }
+
+        // ---- Points redemption: the card's CardPoint for the gifts of "redeemCatalogues" ----
+
+        static System.Collections.Generic.IEnumerable<JObject> Catalogues(Call call) => call.Bank.List("redeemCatalogues").OfType<JObject>();
+
+        static JObject Product(Call call, string code) =>
+            Catalogues(call).SelectMany(c => c["Products"].OfType<JObject>()).FirstOrDefault(p => (string)p["ProductCode"] == code)
+            ?? throw new BankError("M0020", "The gift " + code + " is not in the catalogue.");
+
+        [Route("RedeemService.aspx", "getcardpointbyaccno")]
+        static object CardPoints(Call call)
+        {
+            var card = CreditCard(call, call["accno"]);
+            return new JObject { ["AccNo"] = card["AccountNo"], ["AccType"] = "CreditCard", ["CardPoint"] = card["CardPoint"] ?? 0 };
+        }
+
+        [Route("RedeemService.aspx", "listcataloguesredemption")]
+        static object CatalogueList(Call call)
+        {
+            CreditCard(call, call["accno"]);
+            return new JObject { ["Catalogues"] = new JArray(Catalogues(call).Select(c => new JObject { ["CatalogueID"] = c["CatalogueID"], ["CatalogueName"] = c["CatalogueName"], ["ProductType"] = c["ProductType"] })) };
+        }
+
+        [Route("RedeemService.aspx", "listproductredemption")]
+        static object ProductList(Call call)
+        {
+            CreditCard(call, call["accno"]);
+            int.TryParse(call["frompoint"], out int from);
+            if (!int.TryParse(call["topoint"], out int to)) to = int.MaxValue;
+            var catalogue = Catalogues(call).FirstOrDefault(c => (string)c["CatalogueID"] == call["catalogueid"]) ?? throw new BankError("M0021", "There is no such catalogue.");
+            var products = catalogue["Products"].OfType<JObject>().Where(p => (int?)p["PointOnly"] >= from && (int?)p["PointOnly"] <= to
+                && (string.IsNullOrEmpty(call["keyword"]) || ((string)p["ProductName"]).IndexOf(call["keyword"], StringComparison.OrdinalIgnoreCase) >= 0));
+            return new JObject { ["RedeemProduct"] = new JArray(products.Select(p => (JObject)p.DeepClone())) };
+        }
+
+        static JObject Redemption(Call call) =>
+            call.Session.Pending.TryGetValue("redemption", out var r) ? (JObject)r : throw new BankError("M0022", "Choose the gift again.");
+
+        static JObject RedemptionEntity(Call call, JObject r, bool done = false)
+        {
+            var card = CreditCard(call, (string)r["CardNo"]);
+            var product = Product(call, (string)r["ProductCode"]);
+            return new JObject
+            {
+                ["FrAccNo"] = card["AccountNo"], ["FrCardNo"] = card["AccountNo"], ["FrAccNameEN"] = card["CardNameEN"], ["FrAccNameTH"] = card["CardNameTH"],
+                ["ProductCode"] = product["ProductCode"], ["OrderDescription"] = product["ProductName"], ["Amount"] = r["Units"],
+                ["PointUsed"] = r["Points"], ["Point"] = r["Points"], ["CashTotal"] = r["Cash"],
+                ["PointTotal"] = ((int?)card["CardPoint"] ?? 0) - (done ? 0 : (int)r["Points"]),   // the points left after the redemption
+                ["CardPoint"] = card["CardPoint"], ["UserReceive"] = r["UserReceive"], ["Address"] = r["Address"], ["ToMobileNo"] = r["Mobile"],
+                ["Ref2"] = r["UserReceive"], ["Ref3"] = r["Address"], ["Ref5"] = r["Mobile"], ["TranDateTime"] = DateTime.Now.ToString("s"),
+            };
+        }
+
+        // The gift and how many: the points (and cash, for a points-and-cash gift) are what the catalogue asks, times
+        // the units; the card must hold the points and the catalogue the units.
+        [Route("RedeemService.aspx", "preaycapredemption")]
+        static object RedeemPreview(Call call)
+        {
+            var card = CreditCard(call, call["accno"]);
+            var product = Product(call, call["productcode"]);
+            if (!int.TryParse(call["amount"], out int units) || units <= 0)
+                throw new BankError("M0023", "Enter how many to redeem.");
+            bool withCash = call["paymenttype"] == "2";
+            int points = units * ((int?)(withCash ? product["PointRequired"] : product["PointOnly"]) ?? 0);
+            decimal cash = withCash ? units * ((decimal?)product["CashRequired"] ?? 0m) : 0m;
+            if ((int?)product["RemainQuantity"] is int left && units > left)
+                throw new BankError("M0024", $"Only {left} of this gift are left.");
+            if (points > ((int?)card["CardPoint"] ?? 0))
+                throw new BankError("M0025", $"Your card has {(int?)card["CardPoint"] ?? 0:N0} points; this needs {points:N0}.");
+            var r = new JObject { ["CardNo"] = card["AccountNo"], ["ProductCode"] = product["ProductCode"], ["Units"] = units, ["Points"] = points, ["Cash"] = cash };
+            call.Session.Pending["redemption"] = r;
+            return RedemptionEntity(call, r);
+        }
+
+        [Route("RedeemService.aspx", "confirmaycapredemption")]
+        static object RedeemDelivery(Call call)
+        {
+            var r = Redemption(call);
+            if (string.IsNullOrWhiteSpace(call["userreceive"]) || string.IsNullOrWhiteSpace(call["address"]))
+                throw new BankError("M0026", "Give the name and the address to send the gift to.");
+            r["UserReceive"] = call["userreceive"];
+            r["Address"] = call["address"];
+            r["Mobile"] = call["contactmobileno"];
+            return RedemptionEntity(call, r);
+        }
+
+        // The customer accepted the terms: the points leave the card and the gift is ordered.
+        [Route("RedeemService.aspx", "accepttermsaycapredemption")]
+        static object Redeem(Call call)
+        {
+            var r = Redemption(call);
+            var card = CreditCard(call, (string)r["CardNo"]);
+            var product = Product(call, (string)r["ProductCode"]);
+            int points = (int)r["Points"];
+            if (points > ((int?)card["CardPoint"] ?? 0))
+                throw new BankError("M0025", $"Your card has {(int?)card["CardPoint"] ?? 0:N0} points; this needs {points:N0}.");
+            card["CardPoint"] = ((int?)card["CardPoint"] ?? 0) - points;
+            if (product["RemainQuantity"] != null)
+                product["RemainQuantity"] = (int)product["RemainQuantity"] - (int)r["Units"];
+            if ((decimal)r["Cash"] > 0)
+                call.Bank.Post(card, -(decimal)r["Cash"], "REDEEM " + product["ProductName"]);
+            var record = call.Bank.Record(new JObject
+            {
+                ["CustomerID"] = call.Customer["CustomerID"], ["Type"] = "Redemption", ["FromAccountNo"] = card["AccountNo"], ["ProductCode"] = product["ProductCode"],
+                ["Units"] = r["Units"], ["Points"] = points, ["Amount"] = r["Cash"], ["UserReceive"] = r["UserReceive"], ["Address"] = r["Address"],
+            });
+            call.Session.Pending.Remove("redemption");
+            call.Bank.Save();
+            var entity = RedemptionEntity(call, r, true);
+            entity["RewardRefCode"] = entity["RefNo"] = record["TransactionID"];
+            entity["TranDateTime"] = record["Date"];
+            return entity;
+        }
+
+        // ---- Debit cards of D-Saving accounts (/DSavingCard.Service/api) ----
+
+        const string DCard = "/DSavingCard.Service/api/";
+
+        // The store's card status words as the app's JHWCardStatus numbers.
+        static readonly System.Collections.Generic.Dictionary<string, int> CardStatuses = new System.Collections.Generic.Dictionary<string, int>
+        {
+            ["New"] = 10, ["Tracking"] = 11, ["Active"] = 20, ["Lost"] = 30, ["Hold"] = 40, ["Replaced"] = 42, ["Closed"] = 99,
+        };
+
+        /// <summary>The signed-in customer's D-Saving debit card (the latest issued), else the bank's error.</summary>
+        static JObject DSavingCard(Call call)
+        {
+            var account = ManageAccounts.Ordered(call).FirstOrDefault(a => (string)a["AccountType"] == "DSaving")
+                ?? throw new BankError("M0040", "You have no D-Saving account.");
+            return DebitCardOf(call.Bank, (string)account["AccountNo"]) ?? throw new BankError("M0041", "Your D-Saving account has no debit card.");
+        }
+
+        static JObject CardStatus(Call call, JObject card) => new JObject
+        {
+            ["cardNo"] = card["CardNo"],
+            ["AccID"] = ManageAccounts.AccId(call.Bank, call.Bank.Account((string)card["AccountNo"])),
+            ["CardStatus"] = CardStatuses.TryGetValue((string)card["Status"] ?? "", out int status) ? status : 10,
+            ["WithdrawalLimit"] = ((decimal)card["WithdrawalLimit"]).ToString(System.Globalization.CultureInfo.InvariantCulture),
+            ["SpendingLimit"] = ((decimal)card["SpendingLimit"]).ToString(System.Globalization.CultureInfo.InvariantCulture),
+            ["OnOffFlag"] = (bool?)card["OnOff"] ?? true,
+        };
+
+        // Whether the customer may apply for a D-Saving debit card: none issued yet, or the last one closed or replaced.
+        [Route(DCard + "ApplyDebitCard/CheckHaveDebitCard")]
+        [Route(DCard + "ApplyDebitCard/CheckHaveDebitCardV2")]
+        static object MayApply(Call call)
+        {
+            var account = ManageAccounts.Ordered(call).FirstOrDefault(a => (string)a["AccountType"] == "DSaving")
+                ?? throw new BankError("M0040", "You have no D-Saving account.");
+            var card = DebitCardOf(call.Bank, (string)account["AccountNo"]);
+            return new { Result = card == null || (string)card["Status"] == "Closed" || (string)card["Status"] == "Replaced" };
+        }
+
+        [Route(DCard + "ManageCard/CheckCardStatus")]
+        static object DebitCardStatus(Call call) => CardStatus(call, DSavingCard(call));
+
+        // No menu of the debit card is closed.
+        [Route(DCard + "CircuitBreaker/CircuitBreaker")]
+        static object DebitCardBreakers(Call call) => new JObject { ["CircuitBreakers"] = new JArray() };
+
+        [Route(DCard + "ManageCard/GetConfigLimitAdjust")]
+        static object LimitConfig(Call call) => call.Bank.Data["debitCardRules"] ?? throw new BankError("M0042", "Limits cannot be changed now.");
+
+        /// <summary>A field of a request object, its name compared without case (the DTOs name some in camel case).</summary>
+        static JToken Field(JObject request, string name) => request.GetValue(name, StringComparison.OrdinalIgnoreCase);
+
+        static JObject OwnDebitCard(Call call, string cardNo)
+        {
+            var card = call.Bank.List("debitCards").OfType<JObject>().FirstOrDefault(c => (string)c["CardNo"] == cardNo && (string)c["CustomerID"] == (string)call.Customer["CustomerID"]);
+            return card ?? throw new BankError("M0043", "The card " + cardNo + " is not one of yours.");
+        }
+
+        // Turning the card off stops its use until it is turned on; only an active card turns.
+        [Route(DCard + "ManageCard/OnOffCard")]
+        static object OnOff(Call call)
+        {
+            var request = JObject.Parse(call["OnOffFlagCardRequest"] ?? "{}");
+            var card = OwnDebitCard(call, (string)Field(request, "CardNumber"));
+            if ((string)card["Status"] != "Active")
+                throw new BankError("M0044", "Only an active card can be turned on or off.");
+            card["OnOff"] = (bool)Field(request, "OnOffFlag");
+            call.Bank.Save();
+            return new { Result = true };
+        }
+
+        // A new withdrawal or spending limit: within the bank's maximum and in its steps, confirmed with an SMS OTP.
+        static object LimitInquiry(Call call, string limit, string maximum)
+        {
+            var request = JObject.Parse(call["adjustLimitRequest"] ?? "{}");
+            var card = OwnDebitCard(call, (string)Field(request, "CardNo"));
+            if ((string)card["Status"] != "Active")
+                throw new BankError("M0044", "Only an active card's limits can be changed.");
+            decimal amount = (decimal)Field(request, "AdjustLimit");
+            var rules = call.Bank.Data["debitCardRules"];
+            decimal max = (decimal)rules[maximum], step = (decimal)rules["LimitChange"];
+            if (amount <= 0 || amount > max)
+                throw new BankError("M0045", $"The limit must be above 0 and at most {max:N0} THB.");
+            if (amount % step != 0)
+                throw new BankError("M0046", $"The limit changes in steps of {step:N0} THB.");
+            call.Session.Pending["debitLimit"] = new JObject { ["CardNo"] = card["CardNo"], ["Limit"] = limit, ["Amount"] = amount };
+            return new JObject { ["Result"] = true, ["ResultValue"] = call.SendOtp((string)call.Customer["MobileNo"]), ["ResultID"] = call.Customer["MobileNo"] };
+        }
+
+        static object LimitChange(Call call, string limit)
+        {
+            if (!call.Session.Pending.TryGetValue("debitLimit", out var pending) || (string)((JObject)pending)["Limit"] != limit)
+                throw new BankError("M0047", "Ask for the new limit again.");
+            if (!call.CheckOtp(null, call["otpPassword"]))
+                throw new BankError("M0006", "The OTP is not correct.");
+            var change = (JObject)pending;
+            var card = OwnDebitCard(call, (string)change["CardNo"]);
+            card[limit] = change["Amount"];
+            call.Session.Pending.Remove("debitLimit");
+            call.Bank.Save();
+            return new { Result = true };
+        }
+
+        [Route(DCard + "ManageCard/AdjustLimitWithdrawalInquiry")]
+        static object WithdrawalInquiry(Call call) => LimitInquiry(call, "WithdrawalLimit", "MaximumWithdrawal");
+
+        [Route(DCard + "ManageCard/AdjustLimitSpendingInquiry")]
+        static object SpendingInquiry(Call call) => LimitInquiry(call, "SpendingLimit", "MaximumSpending");
+
+        [Route(DCard + "ManageCard/AdjustLimitWithdrawal")]
+        static object Withdrawal(Call call) => LimitChange(call, "WithdrawalLimit");
+
+        [Route(DCard + "ManageCard/AdjustLimitSpending")]
+        static object Spending(Call call) => LimitChange(call, "SpendingLimit");
+
+        // Activating a card that reached the customer: an SMS OTP, the card's number, CVV and expiry checked, then a PIN.
+        [Route(DCard + "ActivateDebitCard/GetOTPRefActivateDSaving")]
+        static object ActivationOtp(Call call) =>
+            new JObject { ["Result"] = true, ["ResultValue"] = call.SendOtp((string)call.Customer["MobileNo"]), ["ResultID"] = call.Customer["MobileNo"] };
+
+        [Route(DCard + "ActivateDebitCard/VerifyDSavingCardCheckOTP")]
+        static object VerifyCard(Call call)
+        {
+            if (!call.CheckOtp(call["otpRefNo"], call["otpPassword"]))
+                throw new BankError("M0006", "The OTP is not correct.");
+            var typed = JObject.Parse(call["verifyDSavingsCardEntity"] ?? "{}");
+            var card = OwnDebitCard(call, ((string)Field(typed, "cardNumber") ?? "").Replace("-", ""));
+            string expiry = (string)card["ExpiryDate"] ?? "";   // MM/YY
+            if ((string)Field(typed, "cvv") != (string)card["CVV"] || expiry.Length != 5
+                || (string)Field(typed, "expiryDateMM") != expiry.Substring(0, 2) || (string)Field(typed, "expiryDateYY") != expiry.Substring(3, 2))
+                throw new BankError("M0048", "The card number, CVV or expiry date does not match the card.");
+            if ((string)card["Status"] != "Tracking" && (string)card["Status"] != "New" && (string)card["Status"] != "Active")
+                throw new BankError("M0049", "This card cannot be activated.");
+            call.Session.Pending["cardPin"] = (string)card["CardNo"];
+            return new JObject { ["cardNumber"] = card["CardNo"], ["cardStatus"] = card["Status"] };
+        }
+
+        [Route(DCard + "ActivateDebitCard/SetPin")]
+        [Route(DCard + "ManageCard/ResetPin")]
+        static object SetPin(Call call)
+        {
+            var request = JObject.Parse(call["setResetPinRequest"] ?? "{}");
+            if (!call.Session.Pending.TryGetValue("cardPin", out var verified) || (string)verified != ((string)Field(request, "cardNumber") ?? "").Replace("-", ""))
+                throw new BankError("M0050", "Verify the card first.");
+            string pin = (string)Field(request, "pin") ?? "";
+            if (pin.Length != 6 || !pin.All(char.IsDigit))
+                throw new BankError("M0051", "The PIN must be 6 digits.");
+            var card = OwnDebitCard(call, (string)verified);
+            card["PIN"] = pin;
+            card["Status"] = "Active";
+            call.Session.Pending.Remove("cardPin");
+            call.Bank.Save();
+            return new { Result = true };
+        }
+
+        // ---- The travel card (/TVC.Service/services): foreign-currency wallets bought and sold at the store's rates ----
+
+        const string Tvc = "/TVC.Service/services/";
+
+        static JObject TravelCard(Call call, string cardNo = null)
+        {
+            if (string.IsNullOrWhiteSpace(cardNo))
+                cardNo = null;   // the app leaves it to the bank to know the customer's card
+            var card = call.Bank.List("travelCards").OfType<JObject>().LastOrDefault(c => (string)c["CustomerID"] == (string)call.Customer["CustomerID"]
+                && (cardNo == null || (string)c["CardNo"] == cardNo.Replace("-", "")));
+            return card ?? throw new BankError("M0060", "You have no travel card" + (cardNo == null ? "." : " " + cardNo + "."));
+        }
+
+        /// <summary>The latest rate of each currency the travel card holds (exchangeRates): the bank sells at XrateSell
+        /// and buys back at XrateBuyTT, in baht for RateDenom units.</summary>
+        static System.Collections.Generic.List<JObject> Rates(Call call)
+        {
+            var currencies = (call.Bank.Data["travelCardRules"]?["Currencies"] as JArray ?? new JArray()).Select(c => (string)c).ToList();
+            return call.Bank.List("exchangeRates").OfType<JObject>().Where(r => currencies.Contains((string)r["CurrencyCode"]))
+                .GroupBy(r => (string)r["CurrencyCode"]).Select(g => g.OrderBy(r => (string)r["XrateDate"]).Last()).ToList();
+        }
+
+        static JObject Rate(Call call, string ccy) =>
+            Rates(call).FirstOrDefault(r => (string)r["CurrencyCode"] == ccy) ?? throw new BankError("M0061", "The card does not hold " + ccy + ".");
+
+        static decimal Ask(JObject rate) => (decimal)rate["XrateSell"] / ((decimal?)rate["RateDenom"] ?? 1m);
+        static decimal Bid(JObject rate) => ((decimal?)rate["XrateBuyTT"] ?? (decimal)rate["XrateBuy"]) / ((decimal?)rate["RateDenom"] ?? 1m);
+
+        [Route(Tvc + "CircuitBreaker/CircuitBreaker")]
+        static object TravelBreakers(Call call) => new JObject { ["circuitBreakers"] = new JArray() };
+
+        [Route(Tvc + "CardApply/GetBalanceAndStatusNew")]
+        static object TravelBalances(Call call)
+        {
+            var card = TravelCard(call);
+            var wallets = card["Wallets"] as JObject ?? new JObject();
+            var balances = new JArray(new JObject { ["ccy"] = "THB", ["ccyPair"] = "THBTHB", ["balance"] = (decimal?)wallets["THB"] ?? 0m });
+            foreach (var rate in Rates(call))
+                balances.Add(new JObject { ["ccy"] = rate["CurrencyCode"], ["ccyPair"] = rate["CurrencyCode"] + "THB", ["balance"] = (decimal?)wallets[(string)rate["CurrencyCode"]] ?? 0m });
+            return new JObject
+            {
+                ["onOffFlag"] = (bool?)card["OnOff"] ?? true,
+                ["inactiveCardFlag"] = false,
+                ["cardExpireFlag"] = false,
+                ["withdrawalLimit"] = card["WithdrawalLimit"],
+                ["spendingLimit"] = card["SpendingLimit"],
+                ["cardStatus"] = CardStatuses.TryGetValue((string)card["Status"] ?? "", out int status) ? status : 10,
+                ["ccyBalances"] = balances,
+            };
+        }
+
+        [Route(Tvc + "CardApply/GetRateAll")]
+        static object TravelRates(Call call)
+        {
+            var rates = Rates(call).Select(r => new JObject
+            {
+                ["ccy"] = r["CurrencyCode"], ["ccyPair"] = r["CurrencyCode"] + "THB",
+                ["bidRate"] = Bid(r), ["askRate"] = Ask(r), ["rateDPS"] = 4, ["amountDPS"] = (string)r["CurrencyCode"] == "JPY" ? 0 : 2,
+            });
+            string refNo = "R" + DateTime.Now.ToString("yyMMddHHmmss");
+            call.Session.Pending["rateRef"] = refNo;
+            return new JObject { ["getRateTime"] = DateTime.Now.ToString("s"), ["refNo"] = refNo, ["fxRates"] = new JArray(rates) };
+        }
+
+        // The card's settings the app reads (refresh time, limits' maximums and step, the most a card may hold).
+        [Route(Tvc + "CardApply/GetSystemTVCConfig")]
+        static object TravelConfig(Call call)
+        {
+            var rules = call.Bank.Data["travelCardRules"];
+            string value = call["configname"] switch
+            {
+                "DEFAULT_REFRESH_RATE" => (string)rules?["RefreshRateSeconds"],
+                "DEFAULT_WITHDRAWAL_LIMIT" => (string)rules?["MaximumWithdrawal"],
+                "DEFAULT_SPENDING_LIMIT" => (string)rules?["MaximumSpending"],
+                "DEFAULT_LIMIT_CHANGE_PER_CLICK" => (string)rules?["LimitChange"],
+                "DEFAULT_CARD_BALANCE_LIMIT" => (string)rules?["CardBalanceLimit"],
+                _ => null,
+            };
+            if (value == null)
+                throw new BankError("M0062", "The setting " + call["configname"] + " is not kept.");
+            return new JObject { ["Configs"] = new JArray(new JObject { ["ModuleCode"] = call["modulecode"], ["ConfigName"] = call["configname"], ["ConfigValue"] = value }) };
+        }
+
+        // The rate the page shows must still be the bank's rate when the customer starts to buy or sell.
+        static object CheckRate(Call call, Func<JObject, decimal> side)
+        {
+            var rate = Rate(call, call["ccy"]);
+            decimal shown = decimal.Parse(call["rate"], System.Globalization.CultureInfo.InvariantCulture);
+            if (Math.Round(side(rate), 4) != Math.Round(shown, 4))
+                throw new BankError("M0063", "The rate has changed; look at the new rate.");
+            return new JObject { ["refNo"] = "L" + DateTime.Now.ToString("yyMMddHHmmssfff") };
+        }
+
+        [Route(Tvc + "CardApply/CheckBuyRate")]
+        static object CheckBuyRate(Call call) => CheckRate(call, Ask);
+
+        [Route(Tvc + "CardApply/CheckSellRate")]
+        static object CheckSellRate(Call call) => CheckRate(call, Bid);
+
+        // Buying a currency onto the card from the customer's baht account: the baht is the amount at the bank's
+        // selling rate, taken from the account once the card's PIN is given.
+        [Route(Tvc + "CardApply/BuyInquiry")]
+        static object BuyInquiry(Call call)
+        {
+            var request = JObject.Parse(call["buyInquiryRequest"] ?? "{}");
+            var card = TravelCard(call, (string)Field(request, "cardNumber"));
+            string ccy = (string)Field(request, "buyCcy");
+            decimal amount = (decimal)Field(request, "buyCcyAmount");
+            var from = ManageAccounts.Own(call, (string)Field(request, "casaAccount"));
+            if (amount <= 0)
+                throw new BankError("M0064", "Enter the amount to buy.");
+            decimal baht = Math.Round(amount * Ask(Rate(call, ccy)), 2);
+            if (baht > (decimal)from["Balance"])
+                throw new BankError("M0065", $"The amount {baht:N2} THB is above the account's balance.");
+            string refNo = "TB" + DateTime.Now.ToString("yyMMddHHmmss");
+            call.Session.Pending["fx"] = new JObject { ["Side"] = "Buy", ["CardNo"] = card["CardNo"], ["Ccy"] = ccy, ["Amount"] = amount, ["Baht"] = baht, ["Account"] = from["AccountNo"], ["RefNo"] = refNo, ["Note"] = Field(request, "note") };
+            return new JObject
+            {
+                ["ccy"] = ccy, ["rateDPS"] = 4, ["cardNumber"] = card["CardNo"], ["syrorelRefCode"] = refNo, ["note"] = Field(request, "note"),
+                ["penaltyFee"] = 0m, ["transactionDateTime"] = DateTime.Now.ToString("s"), ["totalTHBAmount"] = baht, ["totalCcyAmount"] = amount,
+                ["frAccName"] = from["Nickname"] ?? from["ProductName"], ["FromAccNo"] = from["AccountNo"], ["AmountDPS"] = ccy == "JPY" ? 0 : 2,
+            };
+        }
+
+        // Selling a currency from the card back into the baht account at the bank's buying rate.
+        [Route(Tvc + "CardApply/SellInquiry")]
+        static object SellInquiry(Call call)
+        {
+            var request = JObject.Parse(call["sellInquiryRequest"] ?? "{}");
+            var card = TravelCard(call, (string)Field(request, "cardNumber"));
+            string ccy = (string)Field(request, "sellCcy");
+            decimal amount = (decimal)Field(request, "sellCcyAmount");
+            var to = ManageAccounts.Own(call, (string)Field(request, "casaAccount"));
+            decimal held = (decimal?)card["Wallets"]?[ccy] ?? 0m;
+            if (amount <= 0)
+                throw new BankError("M0064", "Enter the amount to sell.");
+            if (amount > held)
+                throw new BankError("M0066", $"The card holds {held:N2} {ccy}.");
+            decimal baht = Math.Round(amount * Bid(Rate(call, ccy)), 2);
+            string refNo = "TS" + DateTime.Now.ToString("yyMMddHHmmss");
+            call.Session.Pending["fx"] = new JObject { ["Side"] = "Sell", ["CardNo"] = card["CardNo"], ["Ccy"] = ccy, ["Amount"] = amount, ["Baht"] = baht, ["Account"] = to["AccountNo"], ["RefNo"] = refNo, ["Note"] = Field(request, "note") };
+            return new JObject
+            {
+                ["ccy"] = ccy, ["RateDPS"] = 4, ["cardNumber"] = card["CardNo"], ["AmountDPS"] = ccy == "JPY" ? 0 : 2, ["ToAccNo"] = to["AccountNo"],
+                ["syrorelRefCode"] = refNo, ["note"] = Field(request, "note"), ["transactionFeeCcy"] = 0m, ["transactionFeeTHB"] = 0m,
+                ["transactionDateTime"] = DateTime.Now.ToString("s"), ["totalTHBAmount"] = baht, ["totalCcyAmount"] = amount,
+                ["totalNetTHBAmount"] = baht, ["totalNetCcyAmount"] = amount, ["frAccName"] = to["Nickname"] ?? to["ProductName"],
+            };
+        }
+
+        // The app asks how the customer confirms a buy or sell: with the mobile banking PIN (ConfirmFlow 1).
+        [Route(Tvc + "CardApply/BuySellCheckPinStatus")]
+        static object PinStatus(Call call) => new { Result = true, ConfirmFlow = 1 };
+
+        static object FxTransfer(Call call, string side)
+        {
+            if (!call.Session.Pending.TryGetValue("fx", out var pending) || (string)((JObject)pending)["Side"] != side)
+                throw new BankError("M0067", "Start the " + side.ToLowerInvariant() + " again.");
+            var fx = (JObject)pending;
+            var card = TravelCard(call, (string)fx["CardNo"]);
+            if (call["pin"] != (string)call.Customer["PIN"])
+                throw new BankError("M0068", "The PIN is not correct.");
+            var account = ManageAccounts.Own(call, (string)fx["Account"]);
+            string ccy = (string)fx["Ccy"];
+            decimal amount = (decimal)fx["Amount"], baht = (decimal)fx["Baht"];
+            var wallets = card["Wallets"] as JObject ?? (JObject)(card["Wallets"] = new JObject());
+            decimal held = (decimal?)wallets[ccy] ?? 0m;
+            if (side == "Buy")
+            {
+                if (baht > (decimal)account["Balance"])
+                    throw new BankError("M0065", $"The amount {baht:N2} THB is above the account's balance.");
+                call.Bank.Post(account, -baht, $"Buy {amount:N2} {ccy} for travel card");
+                wallets[ccy] = held + amount;
+            }
+            else
+            {
+                if (amount > held)
+                    throw new BankError("M0066", $"The card holds {held:N2} {ccy}.");
+                call.Bank.Post(account, baht, $"Sell {amount:N2} {ccy} from travel card");
+                wallets[ccy] = held - amount;
+            }
+            call.Bank.Record(new JObject
+            {
+                ["CustomerID"] = call.Customer["CustomerID"], ["Type"] = "TravelCard" + side, ["FromAccountNo"] = side == "Buy" ? account["AccountNo"] : card["CardNo"],
+                ["ToAccountNo"] = side == "Buy" ? card["CardNo"] : account["AccountNo"], ["Amount"] = baht, ["Currency"] = ccy, ["CurrencyAmount"] = amount, ["TransactionID"] = fx["RefNo"],
+            });
+            call.Session.Pending.Remove("fx");
+            call.Bank.Save();
+            return new { Result = true, ResultValue = (string)fx["RefNo"] };
+        }
+
+        [Route(Tvc + "CardApply/BuyTransfer")]
+        static object BuyTransfer(Call call) => FxTransfer(call, "Buy");
+
+        [Route(Tvc + "CardApply/SellTransfer")]
+        static object SellTransfer(Call call) => FxTransfer(call, "Sell");
+
+        // ---- Rate alerts and advance buying orders of the travel card ("fxRateAlerts") ----
+
+        static JObject AlertEntity(JObject alert) => new JObject
+        {
+            ["AdvanceFxId"] = alert["AdvanceFxId"], ["CustId"] = alert["CustomerID"], ["CardNumber"] = alert["CardNo"], ["CasaAccount"] = alert["CasaAccount"],
+            ["Ccy"] = alert["Ccy"], ["BuyAmount"] = alert["BuyAmount"] ?? 0m, ["BuyRate"] = alert["BuyRate"], ["IsAutoBuy"] = alert["IsAutoBuy"] ?? false,
+            ["IsDel"] = false, ["Status"] = alert["Status"] ?? 10,
+        };
+
+        [Route(Tvc + "CardApply/GetListAdvance")]
+        static object Alerts(Call call)
+        {
+            var card = TravelCard(call, call["cardNo"]);
+            var alerts = call.Bank.List("fxRateAlerts").OfType<JObject>().Where(a => (string)a["CardNo"] == (string)card["CardNo"]);
+            return new JObject { ["FxRateList"] = new JArray(alerts.Select(AlertEntity)) };
+        }
+
+        // A rate alert (the bank tells the customer when its selling rate reaches the rate asked) or an advance
+        // buying order (it then buys the amount from the account): checked, then confirmed with an SMS OTP.
+        static object PreSetAlert(Call call, bool autoBuy)
+        {
+            var request = JObject.Parse(call["fxRateAdvanceBuyEntity"] ?? "{}");
+            var card = TravelCard(call, (string)Field(request, "CardNumber"));
+            string ccy = (string)Field(request, "Ccy");
+            decimal rate = (decimal?)Field(request, "BuyRate") ?? 0m;
+            decimal now = Ask(Rate(call, ccy));
+            if (rate <= 0)
+                throw new BankError("M0069", "Enter the rate for the alert.");
+            if (rate >= now)
+                throw new BankError("M0070", $"The rate must be below today's rate of {now:N4} THB per {ccy}.");
+            decimal amount = (decimal?)Field(request, "BuyAmount") ?? 0m;
+            string casa = (string)Field(request, "CasaAccount");
+            if (autoBuy)
+            {
+                if (amount <= 0)
+                    throw new BankError("M0064", "Enter the amount to buy.");
+                ManageAccounts.Own(call, casa);
+            }
+            var alert = new JObject
+            {
+                ["AdvanceFxId"] = call.Bank.List("fxRateAlerts").OfType<JObject>().Select(a => (int)a["AdvanceFxId"]).DefaultIfEmpty(0).Max() + 1,
+                ["CustomerID"] = call.Customer["CustomerID"], ["CardNo"] = card["CardNo"], ["Ccy"] = ccy, ["BuyRate"] = rate,
+                ["IsAutoBuy"] = autoBuy, ["BuyAmount"] = autoBuy ? amount : 0m, ["CasaAccount"] = autoBuy ? casa : null, ["Status"] = 10,
+                ["Date"] = DateTime.Now.ToString("s"),
+            };
+            call.Session.Pending["fxAlert"] = alert;
+            return new JObject { ["Result"] = true, ["ResultValue"] = call.SendOtp((string)call.Customer["MobileNo"]), ["ResultID"] = call.Customer["MobileNo"] };
+        }
+
+        static object ConfirmAlert(Call call)
+        {
+            if (!call.Session.Pending.TryGetValue("fxAlert", out var pending))
+                throw new BankError("M0071", "Set the alert again.");
+            if (!call.CheckOtp(call["otpRefNo"], call["otpPassword"]))
+                throw new BankError("M0006", "The OTP is not correct.");
+            call.Bank.List("fxRateAlerts").Add((JObject)pending);
+            call.Session.Pending.Remove("fxAlert");
+            call.Bank.Save();
+            return new { Result = true };
+        }
+
+        [Route(Tvc + "CardApply/PreSetAlertFxRate")]
+        static object PreSetRateAlert(Call call) => PreSetAlert(call, false);
+
+        [Route(Tvc + "CardApply/PreSetAdvanceBuy")]
+        static object PreSetAdvanceBuy(Call call) => PreSetAlert(call, true);
+
+        [Route(Tvc + "CardApply/ConfirmSetAlertFxRate")]
+        [Route(Tvc + "CardApply/ConfirmSetAdvanceBuy")]
+        static object ConfirmSetAlert(Call call) => ConfirmAlert(call);
+
+        [Route(Tvc + "CardApply/DeleteFxRate")]
+        static object DeleteAlert(Call call)
+        {
+            var request = JObject.Parse(call["fxRateAdvanceBuyEntity"] ?? "{}");
+            int id = (int?)Field(request, "AdvanceFxId") ?? 0;
+            var alert = call.Bank.List("fxRateAlerts").OfType<JObject>().FirstOrDefault(a => (int)a["AdvanceFxId"] == id && (string)a["CustomerID"] == (string)call.Customer["CustomerID"])
+                ?? throw new BankError("M0072", "There is no such alert.");
+            alert.Remove();
+            call.Bank.Save();
+            return new { Result = true };
+        }
+
         /// <summary>The debit card of the account (the latest issued), or null.</summary>
         internal static JObject DebitCardOf(Bank bank, string accountNo) =>
             bank.List("debitCards").OfType<JObject>().LastOrDefault(c => (string)c["AccountNo"] == accountNo.Replace("-", ""));

@@ -13,7 +13,7 @@ using Newtonsoft.Json.Linq;
 
 namespace BrasaRex.Gateway
 {
-    static class Payments
+    public static class Payments
     {
         // ---------------------------------------------------------------- billers
 
@@ -103,6 +103,8 @@ namespace BrasaRex.Gateway
             string ref1 = call["ref1"], ref2 = call["ref2"];
             if (string.IsNullOrWhiteSpace(ref1))
                 throw new BankError("M0302", "The " + ((string)biller["Ref1Eng"] ?? "reference 1") + " is missing.");
+            if ((bool?)biller["Ref1UseMobileFormat"] == true && !System.Text.RegularExpressions.Regex.IsMatch(ref1 = ref1.Replace("-", ""), "^0[0-9]{9}$"))
+                throw new BankError("M0302", "The " + (string)biller["Ref1Eng"] + " " + ref1 + " is not a mobile number.");
             if (biller["Ref2Eng"] != null && !string.IsNullOrEmpty((string)biller["Ref2Eng"]) && string.IsNullOrWhiteSpace(ref2))
                 throw new BankError("M0302", "The " + (string)biller["Ref2Eng"] + " is missing.");
             if (biller["AmtMin"] != null && amount < (decimal)biller["AmtMin"] || biller["AmtMax"] != null && amount > (decimal)biller["AmtMax"])
@@ -138,10 +140,12 @@ namespace BrasaRex.Gateway
                 ["Ref1Text"] = biller["Ref1Eng"],
                 ["Ref2Text"] = biller["Ref2Eng"],
                 ["TaxID"] = biller["TaxId"],
+                ["EAIBillerServiceType"] = biller["EAIBillerServiceType"],
                 ["TranDateTime"] = DateTime.Now.ToString("s"),
                 ["RecurringType"] = 1,
                 ["Memo"] = memo,
             };
+            Schedules.Dates(call, reply);
             var pending = new JObject { ["Reply"] = reply, ["From"] = from["AccountNo"], ["Biller"] = biller["BillerID"] };
             if (pendingExtra != null)
                 pending.Merge(pendingExtra);
@@ -171,6 +175,8 @@ namespace BrasaRex.Gateway
             if (!call.CheckOtp(call["otprefno"], call["otppassword"]))
                 throw new BankError("M0105", "The OTP is not correct.");
             var reply = (JObject)pending["Reply"].DeepClone();
+            if (Schedules.Store(call, reply, job))
+                return reply;
             var from = call.Bank.Account((string)pending["From"]);
             var biller = Biller(call, (string)pending["Biller"]);
             decimal amount = (decimal)reply["Amount"], fee = (decimal)reply["TransferFee"];
@@ -405,9 +411,9 @@ namespace BrasaRex.Gateway
         static readonly string[] AlertStatuses = { "Pending", "Success", "Cancelled", "Expire" };
 
         /// <summary>
-        /// A bill alert: first (no amount) its bill, as the app reads it (the biller on the From side, the customer's
-        /// account on the To side); then, with the amount the customer pays, the preview kept for the OTP and payment.
-        /// A paid, cancelled or expired alert answers with its status.
+        /// A bill alert: first (no amount) its bill, as the app reads it (the customer's account that pays on the From
+        /// side, the biller on the To side); then, with the amount the customer pays, the preview kept for the OTP and
+        /// the payment. A paid, cancelled or expired alert answers with its status.
         /// </summary>
         [Route("BillAlertService.aspx", "prepaymentbillalert")]
         static object PrePaymentBillAlert(Call call)
@@ -421,16 +427,16 @@ namespace BrasaRex.Gateway
             var bill = new JObject
             {
                 ["TransactionType"] = Transfer.BillAlertPayment, ["RTPReferenceID"] = alert["RTPReferenceID"], ["BillAlertStatus"] = status,
-                ["FrAccNo"] = biller["AccountNo"], ["FrAccNameEN"] = biller["NameEN"], ["FrAccNameTH"] = biller["NameTH"],
-                ["ToAccNo"] = account["AccountNo"], ["ToAccNameEN"] = nameEN, ["ToAccNameTH"] = nameTH, ["FrLedgerBal"] = account["Balance"],
-                ["Amount"] = alert["PaidAmount"] ?? requested, ["RequestAmount"] = requested, ["IsFixAmount"] = (bool?)alert["IsFixAmount"] ?? true,
+                ["FrAccNo"] = account["AccountNo"], ["FrAccNameEN"] = nameEN, ["FrAccNameTH"] = nameTH, ["FrLedgerBal"] = account["Balance"],
+                ["ToAccNo"] = biller["AccountNo"], ["ToAccNameEN"] = biller["NameEN"], ["ToAccNameTH"] = biller["NameTH"],
+                ["Amount"] = alert["PaidAmount"] ?? requested, ["RequestAmount"] = requested, ["TransferFee"] = (decimal?)biller["Fee"] ?? 0, ["IsFixAmount"] = (bool?)alert["IsFixAmount"] ?? true,
                 ["DueDate"] = alert["DueDate"], ["Ref1"] = alert["Ref1"], ["Ref2"] = alert["Ref2"], ["RefNo"] = alert["RefNo"],
                 ["BillerCode"] = biller["BillerID"], ["TranDateTime"] = alert["PaidDate"] ?? DateTime.Now.ToString("s"), ["RecurringType"] = 1,
             };
             if (status != 0)
             {
                 bill["ErrorCode"] = "M0602";
-                bill["ErrorMessage"] = "This bill alert is " + ((string)alert["Status"]).ToLowerInvariant() + ".";
+                bill["ErrorMessage"] = "This bill alert is " + new[] { "", "paid", "cancelled", "expired" }[status] + ".";
                 return bill;
             }
             if (string.IsNullOrEmpty(call["amount"]))
@@ -440,8 +446,8 @@ namespace BrasaRex.Gateway
                 throw new BankError("M0603", "This bill is paid in full: " + requested.ToString("N2", CultureInfo.InvariantCulture) + " THB.");
             var reply = Prepare(call, Transfer.BillAlertPayment, account, biller, amount, (string)alert["Ref1"], (string)alert["Ref2"], null, call["memo"],
                 new JObject { ["Alert"] = alert["RTPReferenceID"] });
-            foreach (var p in bill.Properties().Where(p => p.Name.StartsWith("Fr") || p.Name.StartsWith("To") || p.Name == "RTPReferenceID" || p.Name == "RequestAmount" || p.Name == "DueDate"))
-                reply[p.Name] = p.Value;
+            foreach (string name in new[] { "RTPReferenceID", "RequestAmount", "DueDate", "IsFixAmount" })
+                reply[name] = bill[name];
             reply["BillAlertStatus"] = 0;
             return reply;
         }
@@ -565,7 +571,7 @@ namespace BrasaRex.Gateway
             : throw new BankError("M0207", "There is no QR code to draw.");
 
         /// <summary>A PromptPay transfer QR (tag 29) to a mobile number or citizen id, with the amount when one is given.</summary>
-        internal static string PromptPayQr(string proxyId, decimal? amount)
+        public static string PromptPayQr(string proxyId, decimal? amount)
         {
             string proxy = proxyId.Length == 10 ? Tag("01", "0066" + proxyId.Substring(1)) : Tag("02", proxyId);
             string qr = Tag("00", "01") + Tag("01", amount == null ? "11" : "12") + Tag("29", Tag("00", "A000000677010111") + proxy)
@@ -574,7 +580,7 @@ namespace BrasaRex.Gateway
         }
 
         /// <summary>A merchant's bill-payment QR (tag 30) with its tax id and suffix, a reference and the amount.</summary>
-        internal static string MerchantQr(string billerId, string ref1, decimal? amount)
+        public static string MerchantQr(string billerId, string ref1, decimal? amount)
         {
             string qr = Tag("00", "01") + Tag("01", amount == null ? "11" : "12") + Tag("30", Tag("00", "A000000677010112") + Tag("01", billerId) + Tag("02", ref1))
                 + Tag("53", "764") + (amount == null ? "" : Tag("54", amount.Value.ToString("0.00", CultureInfo.InvariantCulture))) + Tag("58", "TH") + "6304";

@@ -237,7 +237,8 @@ namespace BrasaRex.Launcher
                     // A view around other controls is a tappable area; else it reads as its texts, as a button.
                     bool area = Controls(e).Skip(1).Any();
                     string label = e is Image img ? ImageName(img.Source) : area ? "" : Clean(string.Join(" ", Texts(e)));
-                    AddTap(indent, "tap", label.Length == 0 ? "(area)" : label, name, v.IsEnabled, () => tap.SendTapped(v), area ? null : Texts(e).ToArray());
+                    // A touch on a text inside an area lands on the area: its texts name it too.
+                    AddTap(indent, "tap", label.Length == 0 ? "(area)" : label, name, v.IsEnabled, () => tap.SendTapped(v), Texts(e).ToArray());
                     foreach (var child in ((IElementController)e).LogicalChildren)
                         Walk(child, indent + "  ", !area);
                     return;
@@ -282,7 +283,11 @@ namespace BrasaRex.Launcher
                     AddTap(indent, "radio", (rb.IsChecked ? "(o) " : "( ) ") + rb.Content, name, rb.IsEnabled, () => rb.IsChecked = true, new [] { rb.Content?.ToString() });
                     return;
                 case DatePicker dp:
-                    Line(indent, "date: " + dp.Date.ToString(dp.Format ?? "d"), name);
+                    // The user picks a date in the picker's dialog: `type <name> <yyyy-MM-dd or dd/MM/yyyy>`.
+                    AddInput(indent, "date", null, dp.Date.ToString(string.IsNullOrEmpty(dp.Format) ? "d" : dp.Format), false,
+                        t => dp.Date = DateTime.TryParseExact(t.Trim(), new [] { "yyyy-MM-dd", "dd/MM/yyyy" }, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out var day)
+                            ? day : throw new NotOnScreenException("A date is typed as yyyy-MM-dd or dd/MM/yyyy."),
+                        name, dp.IsEnabled);
                     return;
                 case TimePicker tp:
                     Line(indent, "time: " + tp.Time, name);
@@ -354,7 +359,8 @@ namespace BrasaRex.Launcher
         void ShowCell(ListView lv, Cell cell, string indent, Action tapped)
         {
             var texts = CellTexts(cell).ToArray();
-            AddTap(indent, "row", Clean(string.Join(" ", texts)), null, lv.IsEnabled && cell.IsEnabled, tapped, texts);
+            string row = Clean(string.Join(" ", texts));   // a row of images alone reads "(row)": `tap (row) #<n>`
+            AddTap(indent, "row", row.Length > 0 ? row : "(row)", null, lv.IsEnabled && cell.IsEnabled, tapped, texts);
             foreach (var item in cell.ContextActions)   // a row's swipe or long-press actions, one tap each
                 AddTap(indent + "  ", "action", item.Text + " " + Clean(string.Join(" ", texts)), null, lv.IsEnabled && item.IsEnabled, () => ((IMenuItemController)item).Activate());
             if (cell is ViewCell vc && vc.View != null)
@@ -545,9 +551,18 @@ namespace BrasaRex.Launcher
                         .OrderBy(f => f.GetCustomAttribute<GeneratedCodeAttribute>()?.Tool?.Contains("XamlG") == true ? 0 : 1)
                         .ToArray();
                 foreach (var f in fields)
-                    if (f.GetValue(e) is Element named && named != e && !names.ContainsKey(named))
+                    if (f.GetValue(e) is Element named && named != e && !names.ContainsKey(named) && !IsAncestor(named, e))
                         names [named] = (f.Name, e);
             }
+        }
+
+        // A view's field that holds a view around it (a back reference) names nothing: names go from outer to inner.
+        static bool IsAncestor(Element a, Element e)
+        {
+            for (var p = e.Parent; p != null; p = p.Parent)
+                if (p == a)
+                    return true;
+            return false;
         }
 
         static string [] Parts(string name) => name?.Split('.') ?? new string [0];
@@ -574,7 +589,9 @@ namespace BrasaRex.Launcher
                     .ElementAtOrDefault(int.Parse(nth.Groups [2].Value) - 1) ?? throw new NotOnScreenException("No " + kind + " '" + what + "' on top of the screen.");
             // A view whose whole text is the word wins over a list row that merely holds a label of that text; of two
             // views with the same text, the later one is drawn over the earlier (a page's panels overlap).
-            var exact = list.LastOrDefault(t => string.Equals(Clean(t.Text), w, StringComparison.OrdinalIgnoreCase))
+            // A view's own x:Name comes first (a named view's children carry its name as a part of theirs).
+            var exact = list.LastOrDefault(t => string.Equals(t.Name, w, StringComparison.OrdinalIgnoreCase))
+                ?? list.LastOrDefault(t => string.Equals(Clean(t.Text), w, StringComparison.OrdinalIgnoreCase))
                 ?? list.LastOrDefault(t => t.Keys.Any(k => string.Equals(Clean(k), w, StringComparison.OrdinalIgnoreCase)));
             if (exact != null)
                 return exact;
@@ -640,8 +657,17 @@ namespace BrasaRex.Launcher
             var app = Xamarin.Forms.Application.Current;
             Page page = Popups().LastOrDefault() ?? (Page)ShownChain(app).Last();
             IEnumerable<Element> all(Element e) => new [] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(all));
-            var view = all(page).OfType<ScrollView>().FirstOrDefault(v => v.IsVisible && (what == null || Parts(Name(v)).Contains(what)))
-                ?? throw new NotOnScreenException("No scroll view" + (what == null ? "" : " '" + what + "'") + " on top of the screen.");
+            var view = all(page).OfType<ScrollView>().FirstOrDefault(v => v.IsVisible && (what == null || Parts(Name(v)).Contains(what)));
+            if (view == null)
+            {
+                // A page's own web view (HybridWebView) learns from its platform renderer that the user read to its end.
+                var web = all(page).OfType<View>().Where(v => v.IsVisible && (what == null || Parts(Name(v)).Contains(what)))
+                    .Select(v => (v, m: v.GetType().GetMethod("OnScrolledToBottom", new [] { typeof(object), typeof(EventArgs) }))).FirstOrDefault(x => x.m != null);
+                if (web.m == null)
+                    throw new NotOnScreenException("No scroll view" + (what == null ? "" : " '" + what + "'") + " on top of the screen.");
+                web.m.Invoke(web.v, new object [] { web.v, EventArgs.Empty });
+                return;
+            }
             ((IScrollViewController)view).SetScrolledPosition(view.ScrollX, Math.Max(0, view.ContentSize.Height - view.Height));
         }
 
