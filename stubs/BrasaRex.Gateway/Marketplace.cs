@@ -37,25 +37,14 @@ namespace BrasaRex.Gateway
             return new JObject { ["result"] = true, ["banner_List"] = new JArray(shops) };   // MKPBannerList's JSON names
         }
 
-        // Whether the customer accepted the marketplace terms and consent (else an error with Result false, and
-        // the app shows them).
+        // Whether the customer accepted the marketplace terms and consent (else an error, and the app shows them;
+        // the consent page's acceptance, accepttempandcond with ActivityType 4, is kept in "termsAccepted").
         [Route("RegisterService.aspx", "checktermandcondmkp")]
         static object CheckTerms(Call call)
         {
             string customerId = (string)call.Customer["CustomerID"];
-            if (!call.Bank.List("partnerConsents").OfType<JObject>().Any(c => (string)c["CustomerID"] == customerId && (string)c["Partner"] == "MKP"))
+            if (!call.Bank.List("termsAccepted").OfType<JObject>().Any(t => (string)t["CustomerID"] == customerId && (string)t["Flow"] == "4"))
                 throw new BankError("M0480", "Please accept the marketplace's terms and conditions.");
-            return new { Result = true };
-        }
-
-        // Terms accepted for an activity (ActivityType: 4 the marketplace).
-        [Route("RegisterService.aspx", "accepttempandcond")]
-        static object AcceptTerms(Call call)
-        {
-            var customer = call.Customer;
-            if (!string.Equals(call["custidmd5"], Login.CustMd5((string)customer["CustomerID"]), StringComparison.OrdinalIgnoreCase))
-                throw new BankError("M0481", "The terms were accepted for another customer.");
-            Partners.Accept(call, (string)customer["CustomerID"], call["stateflow"] == "4" ? "MKP" : "Activity" + call["stateflow"], call["tempversion"]);
             return new { Result = true };
         }
 
