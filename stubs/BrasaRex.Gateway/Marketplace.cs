@@ -99,9 +99,9 @@ namespace BrasaRex.Gateway
             var customer = call.Customer;
             var order = call.Bank.Find("mkpOrders", "TokenId", call["TokenID"]);
             if (order == null || (string)order["CustomerID"] != (string)customer["CustomerID"])
-                throw new BankError("M0490", "This order was not found. Please order again in the marketplace.");
+                throw new BankError("M0491", "This order was not found. Please order again in the marketplace.");
             if ((string)order["Status"] != "Pending")
-                throw new BankError("M0475", "This order has already been paid.");
+                throw new BankError("M0476", "This order has already been paid.");
             var from = Partners.PayingAccount(call, call["fraccno"]);
             order["RefNo"] ??= "MKP" + DateTime.Now.ToString("yyMMddHHmmss");
             var reply = Entity(call, order, from);
@@ -121,7 +121,7 @@ namespace BrasaRex.Gateway
                 throw new BankError("M0004", "The OTP is incorrect.");
             var order = call.Bank.Find("mkpOrders", "TokenId", (string)pending["MKPToken"]);
             if ((string)order["Status"] != "Pending")
-                throw new BankError("M0475", "This order has already been paid.");
+                throw new BankError("M0476", "This order has already been paid.");
             var from = Partners.PayingAccount(call, (string)pending["From"]);
             decimal amount = (decimal)order["Amount"];
             Partners.CheckBalance(from, amount);
