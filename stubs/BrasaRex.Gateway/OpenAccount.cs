@@ -13,6 +13,7 @@ namespace BrasaRex.Gateway
     {
         const string NdidRegister = "/NDID.Service/UA/Register/";
         const string DSaving = "/DSavingCard.Service/api/";
+        const string Ndid = "/NDID.Service/services/NDIDService/";
 
         static JObject Application(Call call) =>
             call.Bank.List("accountApplications").OfType<JObject>().LastOrDefault(a => (string)a["CustomerID"] == (string)call.Customer["CustomerID"] && (string)a["Status"] == "Pending");
@@ -27,6 +28,158 @@ namespace BrasaRex.Gateway
         {
             bool pending = call.Session?.CustomerId != null && Application(call) != null;
             return new { Result = pending, ResultValue = pending ? "true" : "false" };
+        }
+
+        // An existing customer applies for an e-Saving account: the application starts (its id and guid), unless
+        // one is already in progress.
+        [Route(Ndid + "SaveApplyExistingCASA")]
+        static object Apply(Call call)
+        {
+            var application = Application(call);
+            if (application == null)
+            {
+                var product = call.Bank.Find("openAccountProducts", "AccountType", "eSaving") ?? throw new BankError("M0090", "The product is not offered now.");
+                var list = call.Bank.List("accountApplications");
+                application = new JObject
+                {
+                    ["TransactionID"] = list.Count + 1, ["GuidTransactionID"] = Guid.NewGuid().ToString(), ["CustomerID"] = call.Customer["CustomerID"],
+                    ["ProductCode"] = product["ProductCode"], ["Status"] = "Pending", ["Step"] = "Applied", ["Date"] = DateTime.Now.ToString("s"),
+                };
+                list.Add(application);
+                call.Bank.Save();
+            }
+            return new { Result = true, ResultID = (string)application["TransactionID"], ResultValue = (string)application["GuidTransactionID"] };
+        }
+
+        /// <summary>The application the call names (transactionID and guid), the customer's own and in progress.</summary>
+        static JObject Named(Call call)
+        {
+            var application = Application(call);
+            if (application == null || (call["transactionID"] != null && call["transactionID"] != (string)application["TransactionID"])
+                || (call["guidTransactionID"] != null && call["guidTransactionID"] != (string)application["GuidTransactionID"]))
+                throw new BankError("M0091", "The application is not found; start again.");
+            return application;
+        }
+
+        static object Step(Call call, string step)
+        {
+            var application = Named(call);
+            application["Step"] = step;
+            call.Bank.Save();
+            return new { Result = true, ResultID = (string)application["TransactionID"], ResultValue = (string)application["GuidTransactionID"] };
+        }
+
+        // The terms and consents the customer gave; the e-signature and the opening terms must be accepted.
+        [Route(Ndid + "SubmitConsent")]
+        static object Consents(Call call)
+        {
+            var application = Named(call);
+            bool Flag(string name) => bool.TryParse(call[name], out bool yes) && yes;
+            if (!Flag("consentEsignature") || !Flag("consentOpenTerm"))
+                throw new BankError("M0092", "Accept the terms to open the account.");
+            application["Consents"] = new JObject
+            {
+                ["CrossSell"] = Flag("consentCrossSell"), ["NDID"] = Flag("consentNDID"), ["Privacy"] = Flag("consentPrivacy"),
+            };
+            return Step(call, "Consented");
+        }
+
+        // (GetPrivacyNoticePDPA and GetConsentPDPA: Identity.cs, none outstanding.)
+        [Route(Ndid + "ConfirmDisplayPrivacyNoticePDPA")]
+        static object PrivacyNoticeSeen(Call call) => new { Result = true };
+
+        [Route(Ndid + "VerifyPINExistingCasaForm")]
+        static object Pin(Call call)
+        {
+            Named(call);
+            if (call["pinPassword"] != (string)call.Customer["PIN"])
+                throw new BankError("M0093", "The PIN is not correct.");
+            return Step(call, "PinVerified");
+        }
+
+        // The laser code on the back of the ID card, checked with the civil registry (the store's "idCards").
+        [Route(Ndid + "SaveLaserIDAndCheckDOPA")]
+        static object LaserId(Call call)
+        {
+            Named(call);
+            var card = call.Bank.Find("idCards", "CitizenID", (string)call.Customer["CitizenID"]);
+            string typed = (call["laserID"] ?? "").Replace("-", "").ToUpperInvariant();
+            if (card == null || typed != ((string)card["LaserID"]).Replace("-", "").ToUpperInvariant())
+                throw new BankError("M0094", "The laser code does not match your ID card.");
+            return Step(call, "LaserChecked");
+        }
+
+        // The FATCA questions (the store's "fatcaQuestions"), answered no by default.
+        [Route(Ndid + "GetFatcaExistingCASA")]
+        static object Fatca(Call call)
+        {
+            var application = Named(call);
+            return new JObject
+            {
+                ["KycID"] = application["TransactionID"],
+                ["Fatcas"] = new JArray(call.Bank.List("fatcaQuestions").OfType<JObject>().Select(q => new JObject
+                {
+                    ["FatcaID"] = q["QuestionID"], ["KycID"] = application["TransactionID"], ["QuestionID"] = q["QuestionID"],
+                    ["QuestionDesc"] = q["QuestionEN"], ["QuestionType"] = "1", ["Answer"] = false,
+                })),
+            };
+        }
+
+        // A US person opens no account online.
+        [Route(Ndid + "SaveFatcaExistingCASA")]
+        static object FatcaAnswers(Call call)
+        {
+            var application = Named(call);
+            var answers = JToken.Parse(call["fatcaData"] ?? "{}")["Fatcas"] as JArray ?? new JArray();
+            if (answers.Any(a => (bool?)a["Answer"] == true))
+                throw new BankError("M0095", "A US person cannot open this account online; please visit a branch.");
+            application["Fatca"] = "No";
+            return Step(call, "FatcaSaved");
+        }
+
+        // The ID card's picture from the ID-card camera.
+        [Route(Ndid + "SaveRequestIDCardExisting")]
+        static object IdCard(Call call)
+        {
+            Named(call);
+            if (call["citizenID"] != (string)call.Customer["CitizenID"])
+                throw new BankError("M0096", "The ID card is not yours.");
+            return Step(call, "IdCardSaved");
+        }
+
+        // The selfie from the face-liveness camera.
+        [Route(Ndid + "SaveRequestSelfieExisting")]
+        static object Selfie(Call call)
+        {
+            Named(call);
+            if (string.IsNullOrEmpty(call["selfieFaceImage2"]))
+                throw new BankError("M0086", "Take the selfie again.");
+            return Step(call, "SelfieSaved");
+        }
+
+        // Every step done: the account is opened and added to the customer's accounts (the overview lists it).
+        [Route(Ndid + "CheckKYCLevelAndOpenAccount")]
+        static object Open(Call call)
+        {
+            var application = Named(call);
+            if ((string)application["Step"] != "SelfieSaved")
+                throw new BankError("M0097", "The application is not complete.");
+            var product = call.Bank.Find("openAccountProducts", "ProductCode", (string)application["ProductCode"]);
+            string number;
+            do
+                number = "123" + "3" + System.Security.Cryptography.RandomNumberGenerator.GetInt32(100000, 999999);
+            while (call.Bank.Account(number) != null);
+            var account = new JObject
+            {
+                ["AccountNo"] = number, ["CustomerID"] = call.Customer["CustomerID"], ["AccountType"] = product["AccountType"],
+                ["ProductName"] = product["NameEN"], ["Currency"] = "THB", ["Balance"] = 0m, ["Status"] = "Active",
+                ["OpenDate"] = DateTime.Now.ToString("yyyy-MM-dd"), ["InterestRate"] = product["InterestRate"], ["Statement"] = new JArray(),
+            };
+            call.Bank.List("accounts").Add(account);
+            application["Status"] = "Opened";
+            application["AccountNo"] = number;
+            call.Bank.Save();
+            return ManageAccounts.Entity(call, account);
         }
     }
 }
