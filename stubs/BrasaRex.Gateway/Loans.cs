@@ -113,5 +113,47 @@ namespace BrasaRex.Gateway
             BigEndian(b, 0, ~crc);
             png.Write(b);
         }
+
+        // ---- Lending products and applications (DigitallendingService.aspx) ----
+
+        [Route("DigitallendingService.aspx", "listsystemconfigbymodulecodedgl")]
+        static object LendingSettings(Call call) =>
+            new JObject { ["Configs"] = new JArray((call.Bank.Data["lendingSettings"] as JArray ?? new JArray()).Select(c => c.DeepClone())) };
+
+        // The lending products offered (loans apply type 1, credit cards 2), each opening its menu.
+        [Route("DigitallendingService.aspx", "dgl_listproductgroup")]
+        static object ProductGroups(Call call)
+        {
+            _ = call.Customer;
+            return new JObject { ["ProductGroup"] = new JArray(call.Bank.List("lendingProducts").OfType<JObject>().Select(p => new JObject
+            {
+                ["dglCompanyCode"] = p["CompanyCode"], ["displayNameEN"] = p["NameEN"], ["displayNameTH"] = p["NameTH"],
+                ["companyImage"] = p["Image"], ["applyType"] = p["ApplyType"], ["menuID"] = p["MenuID"],
+            })) };
+        }
+
+        static JObject ApplicationEntity(JObject a) => new JObject
+        {
+            ["DGLAppId"] = a["AppID"], ["ApplyType"] = a["ApplyType"], ["AppStatus"] = a["Status"], ["AppStatusDescEN"] = a["StatusEN"], ["AppStatusDescTH"] = a["StatusTH"],
+            ["FenlarexRefNo"] = a["RefNo"], ["ApplyDate"] = a["ApplyDate"], ["CreatedDate"] = a["ApplyDate"], ["UpdatedDate"] = a["UpdatedDate"] ?? a["ApplyDate"],
+            ["ProductNameEN"] = a["ProductNameEN"], ["ProductNameTH"] = a["ProductNameTH"], ["IsRequireDoc"] = false,
+        };
+
+        // The customer's lending applications and their status (one of them when its id is given).
+        [Route("DigitallendingService.aspx", "listuserapplication")]
+        static object Applications(Call call)
+        {
+            string id = (string)call.Customer["CustomerID"];
+            var apps = call.Bank.List("loanApplications").OfType<JObject>().Where(a => (string)a["CustomerID"] == id
+                && (string.IsNullOrEmpty(call["dglappid"]) || (string)a["AppID"] == call["dglappid"]));
+            return new JObject { ["Application"] = new JArray(apps.Select(ApplicationEntity)) };
+        }
+
+        // The app is ready for the credit-card application (no update needed) and the bank sends no partner link.
+        [Route("DigitallendingService.aspx", "checkappreadypdpacreditcard")]
+        static object CardAppReady(Call call) => new { Result = true };
+
+        [Route("DigitallendingService.aspx", "checkflagdeeplinkuchoose")]
+        static object PartnerLink(Call call) => new { Result = false };
     }
 }
