@@ -282,6 +282,12 @@ namespace BrasaRex.Launcher
                     return;
                 case DatePicker dp:
                     Line(indent, "date: " + dp.Date.ToString(dp.Format ?? "d"), name);
+                    if (dp.IsEnabled)   // `type <date> dd/MM/yyyy`: the date chosen in the picker's dialog
+                    {
+                        var date = new Target { Kind = "date", Name = name, Keys = new [] { name, "date" }.Concat(Parts(name)).ToArray() };
+                        layer.Inputs.Add(date);
+                        layer.TypeInto [date] = t => dp.Date = DateTime.ParseExact(t.Trim(), new [] { "dd/MM/yyyy", "yyyy-MM-dd" }, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None);
+                    }
                     return;
                 case TimePicker tp:
                     Line(indent, "time: " + tp.Time, name);
@@ -660,7 +666,12 @@ namespace BrasaRex.Launcher
             var picker = Top().Pickers [Find(Top().Pickers.Keys, what, "picker")];
             var near = picker.Items.Where(i => Clean(i).IndexOf(Clean(item), StringComparison.OrdinalIgnoreCase) >= 0).ToList();
             string found = picker.Items.FirstOrDefault(i => string.Equals(Clean(i), Clean(item), StringComparison.OrdinalIgnoreCase)) ?? (near.Count == 1 ? near [0] : null);
-            picker.SelectedIndex = picker.Items.IndexOf(found ?? throw new NotOnScreenException("The picker has no single item '" + item + "'."));
+            int index = picker.Items.IndexOf(found ?? throw new NotOnScreenException("The picker has no single item '" + item + "'."));
+            // As the phone's picker dialog does: the picker has the focus while its dialog is open, and loses it when the item is chosen.
+            var controller = (IElementController)picker;
+            controller.SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, true);
+            picker.SelectedIndex = index;
+            controller.SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, false);
         }
     }
 }

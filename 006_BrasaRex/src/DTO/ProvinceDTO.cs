@@ -60,6 +60,9 @@ namespace BrasaRex.DTO
         public string Name { get { return ProvinceName; } set { ProvinceName = value; } }
         [JsonIgnore]
         public List<DistrictAlvavikEntity> Districts => District?.Districts;
+
+        /// <summary>The address pickers show an item's text (its Name), and the code finds the item by that text.</summary>
+        public override string ToString() => Name;
     }
 
     public class DistrictAlvavikList : TotalRecords
@@ -92,6 +95,8 @@ namespace BrasaRex.DTO
         public string Name { get { return DistrictName; } set { DistrictName = value; } }
         [JsonIgnore]
         public List<TumbolAlvavikEntity> Tumbols => SubDistrict?.SubDistricts;
+
+        public override string ToString() => Name;
     }
 
     public class TumbolAlvavikList : TotalRecords
@@ -127,5 +132,7 @@ namespace BrasaRex.DTO
             get { return _postCodes ?? (_postCodes = Postal_Code == null ? new List<string>() : new List<string> { Postal_Code }); }
             set { _postCodes = value; }
         }
+
+        public override string ToString() => Name;
     }
 }

@@ -730,6 +730,13 @@ namespace BrasaRex.Views.TA
                 //ป้องกันการเลือก picker แล้ว error
                 if (IsFirstLoad) TitleOptionList.RemoveAt(0);
             }
+            // The pickers read a list when it is set: the filled lists are set anew for their bindings.
+            TitleOptionList = new ObservableCollection<string>(TitleOptionList);
+            BenefitTitleOptionList = new ObservableCollection<string>(BenefitTitleOptionList);
+            TaxAddressOptionList = new ObservableCollection<string>(TaxAddressOptionList);
+            OnPropertyChanged(nameof(TitleOptionList));
+            OnPropertyChanged(nameof(BenefitTitleOptionList));
+            OnPropertyChanged(nameof(TaxAddressOptionList));
 
             //set source picker address
             var Province = new List<ProvinceAlvavikEntity>();

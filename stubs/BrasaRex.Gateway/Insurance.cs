@@ -1,0 +1,287 @@
+// The stand-in for the bank's servers: insurance. The insurance proxy (InsuranceProxy: whether the terms are due, the
+// customer's policies, the product banners), the partner products' watch-list check, and travel insurance
+// (InsuranceOnline): the customer's data for the application, the reference lists, the plans with the premium quoted
+// for the trip's continent and days, the traveller watch-list check, the application kept step by step, the consents,
+// the check before payment, and the premium paid from the customer's account as a bill to the insurer (PreBillPayment,
+// ConfirmBillPayment, BillPayment of transaction type 126), which makes the policy that the customer's list then shows.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Text;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+namespace BrasaRex.Gateway
+{
+    static class Insurance
+    {
+        const string Proxy = "InsuranceProxy";
+        const string Online = "/services/InsuranceOnline/";
+        /// <summary>The app's transaction type of a travel insurance payment.</summary>
+        internal const int TravelInsurance = 126;
+
+        static JObject Travel(Call call) => call.Bank.Data["travelInsurance"] as JObject ?? new JObject();
+
+        static string Name(JObject o, string en, string th, Call call) => (string)o[en];
+
+        /// <summary>A reply that the app reads through DGL_GZipDecompress: the JSON, gzip-compressed, in base64.</summary>
+        static string Gzip(object reply)
+        {
+            var token = reply as JToken ?? JToken.FromObject(reply);
+            if (token is JObject o && o["ErrorCode"] == null)
+                o["ErrorCode"] = "0000";
+            using var output = new MemoryStream();
+            using (var gzip = new GZipStream(output, CompressionLevel.Optimal))
+            {
+                byte[] bytes = Encoding.UTF8.GetBytes(token.ToString(Formatting.None));
+                gzip.Write(bytes, 0, bytes.Length);
+            }
+            return Convert.ToBase64String(output.ToArray());
+        }
+
+        static JObject Results(params (string id, object value)[] results) => new JObject
+        {
+            ["Result"] = new JArray(results.Select(r => new JObject
+            {
+                ["Result"] = true,
+                ["ResultID"] = r.id,
+                ["ResultValue"] = r.value is string s ? s : JToken.FromObject(r.value).ToString(Formatting.None)
+            }))
+        };
+
+        // ---------------------------------------------------------------- the insurance proxy
+
+        static JArray TermsAccepted(Call call) => call.Bank.List("insuranceTerms");
+
+        // The insurance terms are shown until the customer accepts them (UpdateTC).
+        [Route(Proxy, "ShouldDisplayTC")]
+        static object ShouldDisplayTerms(Call call)
+        {
+            string id = (string)call.Customer["CustomerID"];
+            return new { shouldDisplayTC = TermsAccepted(call).Any(t => (string)t["CustomerID"] == id) ? "No" : "Yes" };
+        }
+
+        [Route(Proxy, "UpdateTC")]
+        [Route(Proxy, "NotShowAgain")]
+        static object AcceptTerms(Call call)
+        {
+            string id = (string)call.Customer["CustomerID"];
+            if (!TermsAccepted(call).Any(t => (string)t["CustomerID"] == id))
+                TermsAccepted(call).Add(new JObject { ["CustomerID"] = id, ["Date"] = DateTime.Now.ToString("s"), ["Consent"] = call["consentStatus"] });
+            call.Bank.Save();
+            return new { Result = true };
+        }
+
+        /// <summary>The customer's policies as the overview's insurance cards show them.</summary>
+        [Route(Proxy, "InsuranceList")]
+        static object PolicyList(Call call)
+        {
+            string id = (string)call.Customer["CustomerID"];
+            var policies = call.Bank.List("insurancePolicies").OfType<JObject>().Where(p => (string)p["CustomerID"] == id).Select(Policy).ToList();
+            return new JObject { ["count"] = policies.Count, ["InsuranceList"] = new JArray(policies) };
+        }
+
+        static JObject Policy(JObject p) => new JObject
+        {
+            ["policyNo"] = p["PolicyNo"], ["policyNameEN"] = p["NameEN"], ["policyNameTH"] = p["NameTH"], ["coverage"] = p["Coverage"],
+            ["companyNameEN"] = p["CompanyEN"], ["companyNameTH"] = p["CompanyTH"], ["companyCode"] = p["CompanyCode"],
+            ["startDate"] = p["StartDate"], ["endDate"] = p["EndDate"], ["premium"] = p["Premium"],
+            ["category"] = "NONLIFE", ["categoryEN"] = "Non-life insurance", ["categoryTH"] = "ประกันวินาศภัย", ["hasPolicy"] = true
+        };
+
+        // The product banners of the insurance page, in their order.
+        [Route(Proxy, "ListInsuranceBanner")]
+        static object Banners(Call call) =>
+            new JObject { ["InsuranceBannerList"] = new JArray(call.Bank.List("insuranceBanners").OfType<JObject>().Where(b => (bool?)b["activeStatus"] != false)) };
+
+        // The partner products' check before the marketplace opens: a customer on the insurers' watch list is refused.
+        [Route("SessionThreadService.aspx", "checkblacklist")]
+        static object CheckBlackList(Call call)
+        {
+            if (OnWatchList(call, call["firstname"], call["lastname"], call["citizenid"]))
+                throw new BankError("T0101", "The insurer cannot offer this product to you. Please contact the bank.");
+            return new { Result = true };
+        }
+
+        static bool OnWatchList(Call call, string firstName, string lastName, string citizenId) =>
+            (Travel(call)["WatchList"] as JArray ?? new JArray()).OfType<JObject>().Any(w =>
+                string.Equals((string)w["FirstName"], firstName?.Trim(), StringComparison.OrdinalIgnoreCase) && string.Equals((string)w["LastName"], lastName?.Trim(), StringComparison.OrdinalIgnoreCase)
+                || !string.IsNullOrEmpty(citizenId) && (string)w["CitizenID"] == citizenId);
+    
+        // ---------------------------------------------------------------- travel insurance
+
+        const string Ta = "/TA.Service" + Online;
+
+        /// <summary>The travel application of this session (what the steps kept), made at CheckAccount.</summary>
+        static JObject Application(Call call) =>
+            call.Session.Pending.TryGetValue("travelInsurance", out var a) ? (JObject)a : throw new BankError("T0001", "The application has timed out. Please start again.");
+
+        // The customer's data for the application (2), the accounts that may pay (1) and the application's reference (4).
+        [Route(Ta + "CheckAccount")]
+        static object CheckAccount(Call call)
+        {
+            var c = call.Customer;
+            string refNo = "TA" + DateTime.Now.ToString("yyMMddHHmmss") + Gateway.RandomText(3).ToUpperInvariant();
+            call.Session.Pending["travelInsurance"] = new JObject { ["RefNo"] = refNo, ["CustomerID"] = c["CustomerID"] };
+            var profile = new JObject
+            {
+                ["CustomerID"] = c["CustomerID"], ["CitizenID"] = c["CitizenID"], ["PrefixEN"] = c["TitleEN"], ["PrefixTH"] = c["TitleTH"],
+                ["FirstNameEN"] = c["FirstNameEN"], ["LastNameEN"] = c["LastNameEN"], ["FirstNameTH"] = c["FirstNameTH"], ["LastNameTH"] = c["LastNameTH"],
+                ["DOB"] = c["DOB"], ["Nationality"] = "THAI", ["Email"] = c["Email"], ["MobileNoOTP"] = c["MobileNo"], ["SepAddr"] = c["Address"]
+            };
+            var accounts = new JObject { ["Account"] = new JArray(Accounts.Own(call).Where(a => (string)a["AccountType"] != "FD").Select(a => Accounts.Entity(call, a))) };
+            return Results(("1", accounts), ("2", profile), ("4", refNo));
+        }
+
+        static JObject Lov(JObject v) => new JObject
+        {
+            ["ListOfValueID"] = v["ListOfValueID"], ["ListOfValueType"] = v["ListOfValueType"], ["ListOfValueName"] = v["ListOfValueName"],
+            ["ValueNameEN"] = v["ValueNameEN"], ["ValueNameTH"] = v["ValueNameTH"], ["Order"] = v["Order"]
+        };
+
+        // The reference lists of the application (titles, trip types, travellers, beneficiary, tax address) and the countries.
+        [Route(Ta + "MasterData")]
+        static object MasterData(Call call)
+        {
+            var travel = Travel(call);
+            var master = new JObject
+            {
+                ["title"] = travel["Titles"],
+                ["MasterData"] = new JArray((travel["MasterData"] as JArray ?? new JArray()).OfType<JObject>().Select(m => new JObject
+                {
+                    ["MasterDataID"] = m["MasterDataID"], ["MasterDataName"] = m["MasterDataName"],
+                    ["MasterDataValue"] = new JObject { ["ListOfValues"] = new JArray(m["Values"].OfType<JObject>().Select(Lov)) }
+                }))
+            };
+            var countries = new JObject
+            {
+                ["Countrys"] = new JArray((travel["Countries"] as JArray ?? new JArray()).OfType<JObject>().Select((c, i) => new JObject
+                {
+                    ["CountryCode"] = c["CountryCode"], ["CountryNameEN"] = c["CountryNameEN"], ["CountryNameTH"] = c["CountryNameTH"],
+                    ["CountryOrderEN"] = (i + 1).ToString("D3"), ["CountryOrderTH"] = (i + 1).ToString("D3"), ["Continent"] = c["Continent"],
+                    ["FlagImgPath"] = Gateway.Address + "TA.Service/flags/" + ((string)c["CountryCode"]).ToLowerInvariant() + ".png"
+                }))
+            };
+            return Gzip(Results(("1", master), ("2", countries)));
+        }
+
+        // Each step of the application keeps what was typed so far (the trip, the plan, each traveller, the consents).
+        [Route(Ta + "TATranSessState")]
+        static object KeepStep(Call call)
+        {
+            var application = Application(call);
+            var info = call.Body["TAInfoEntity"] as JObject ?? throw new BankError("T0002", "The application is empty.");
+            application["Info"] = info;
+            application["Step"] = call["TranStateID"];
+            return new { Result = true };
+        }
+
+        /// <summary>The days of the trip, first and last day included.</summary>
+        static int Days(DateTime from, DateTime to) => (int)(to.Date - from.Date).TotalDays + 1;
+
+        /// <summary>
+        /// A plan's premium for one traveller on a trip of these days to this continent: the plan's base and its rate a
+        /// day, times the continent's factor, is the net premium; the stamp duty is 0.4% of it (rounded up to the baht)
+        /// and the VAT 7% of the net and the stamp; the gross is what the traveller pays.
+        /// </summary>
+        internal static (decimal net, decimal stamp, decimal vat, decimal gross) Premium(JObject plan, decimal factor, int days)
+        {
+            decimal net = Math.Round(((decimal)plan["Base"] + (decimal)plan["PerDay"] * days) * factor, 2);
+            decimal stamp = Math.Ceiling(net * 0.004m);
+            decimal vat = Math.Round((net + stamp) * 0.07m, 2);
+            return (net, stamp, vat, net + stamp + vat);
+        }
+
+        static decimal Factor(Call call, string continent) =>
+            (decimal?)Travel(call)["ContinentFactor"]?[(continent ?? "").ToUpperInvariant()] ?? throw new BankError("T0003", "Travel insurance does not cover " + continent + ".");
+
+        // The plans with their premium for the trip asked (the continent and the days typed).
+        [Route(Ta + "ListPackage")]
+        static object ListPackage(Call call)
+        {
+            decimal factor = Factor(call, call["continent"]);
+            if (!int.TryParse(call["travelDays"], out int days) || days < 1 || days > 365)
+                throw new BankError("T0004", "A trip is 1 to 365 days.");
+            if (call.Session.Pending.TryGetValue("travelInsurance", out var a))
+                ((JObject)a)["Quote"] = new JObject { ["Continent"] = call["continent"], ["Days"] = days };
+            return new JObject
+            {
+                ["Plans"] = new JArray((Travel(call)["Plans"] as JArray ?? new JArray()).OfType<JObject>().Select(p =>
+                {
+                    var (net, stamp, vat, gross) = Premium(p, factor, days);
+                    return new JObject
+                    {
+                        ["PlanCode"] = p["PlanCode"], ["PlanName"] = p["PlanName"], ["PlanNameEng"] = p["PlanNameEng"],
+                        ["Net"] = net, ["Stamp"] = stamp, ["Vat"] = vat, ["Gross"] = gross,
+                        ["Coverages"] = new JArray(p["Coverages"].OfType<JObject>().Select((c, i) => new JObject
+                        {
+                            ["CoverageNo"] = i + 1, ["CoverageName"] = c["Name"], ["CoverageNameEng"] = c["NameEng"],
+                            ["CoverageDetails"] = new JArray(new JObject
+                            {
+                                ["No"] = i + 1, ["Description"] = c["Name"], ["DescriptionEng"] = c["NameEng"], ["Benefit"] = c["Benefit"], ["Unit"] = "THB", ["checkedFlag"] = true
+                            })
+                        }))
+                    };
+                }))
+            };
+        }
+
+        // The provinces, districts and sub-districts of the travellers' addresses.
+        [Route(Ta + "ListAlvavikAddressValue")]
+        static object AddressValues(Call call) =>
+            Gzip(new JObject
+            {
+                ["Provinces"] = new JArray((Travel(call)["Provinces"] as JArray ?? new JArray()).OfType<JObject>().Select(p => new JObject
+                {
+                    ["ProvinceCode"] = p["ProvinceCode"], ["ProvinceName"] = p["ProvinceName"], ["ProvinceNameEng"] = p["ProvinceNameEng"],
+                    ["NameDisplay"] = p["ProvinceName"], ["ProvinceCodeRM"] = p["ProvinceCode"],
+                    ["District"] = new JObject
+                    {
+                        ["TotalRecord"] = p["Districts"].Count(),
+                        ["Districts"] = new JArray(p["Districts"].OfType<JObject>().Select(d => new JObject
+                        {
+                            ["ProvinceCode"] = p["ProvinceCode"], ["DistrictCode"] = d["DistrictCode"], ["DistrictName"] = d["DistrictName"], ["DistrictNameEng"] = d["DistrictNameEng"], ["NameDisplay"] = d["DistrictName"],
+                            ["SubDistrict"] = new JObject
+                            {
+                                ["TotalRecord"] = d["SubDistricts"].Count(),
+                                ["SubDistricts"] = new JArray(d["SubDistricts"].OfType<JObject>().Select(sd => new JObject
+                                {
+                                    ["ProvinceCode"] = p["ProvinceCode"], ["DistrictCode"] = d["DistrictCode"], ["TumbolCode"] = sd["Code"], ["TumbolName"] = sd["Name"], ["TumbolNameEng"] = sd["NameEng"],
+                                    ["NameDisplay"] = sd["Name"], ["Postal_Code"] = sd["ZipCode"]
+                                }))
+                            }
+                        }))
+                    }
+                }))
+            });
+
+        // A traveller (or beneficiary) on the insurer's watch list cannot be insured: Result false.
+        [Route(Ta + "CheckWatchList")]
+        static object CheckWatchList(Call call)
+        {
+            bool listed = OnWatchList(call, call["FirstName"], call["LastName"], call["CitizenID"]);
+            var reply = new JObject { ["Result"] = new JArray(new JObject { ["Result"] = !listed, ["ResultID"] = "1", ["ErrorMessage"] = listed ? "The insurer cannot cover this person." : null }) };
+            return Gzip(reply);
+        }
+
+        // The application forms' check of a mobile number: a Thai mobile number is 10 digits from 06, 08 or 09 (the
+        // country code 66, when sent, is Thailand's).
+        [Route("RegisterService.aspx", "checkmobilenothaiformat")]
+        static object CheckMobileNumber(Call call)
+        {
+            string number = (call["mobileno"] ?? "").Replace("-", "").Trim();
+            bool thai = string.IsNullOrEmpty(call["mobilecountrycode"]) || call["mobilecountrycode"] == "66";
+            if (!thai || !System.Text.RegularExpressions.Regex.IsMatch(number, "^0[689][0-9]{8}$"))
+                throw new BankError("M0401", "The mobile number " + number + " is not a Thai mobile number.");
+            return new { Result = true };
+        }
+
+        // A product banner's detail.
+        [Route("/Insurance.Service/GetInsuranceBannerDetail")]
+        static object BannerDetail(Call call) =>
+            call.Bank.Find("insuranceBanners", "insuranceID", call["id"]) ?? throw new BankError("T0005", "The product was not found.");
+    }
+}
