@@ -283,5 +283,204 @@ namespace BrasaRex.Gateway
         [Route("/Insurance.Service/GetInsuranceBannerDetail")]
         static object BannerDetail(Call call) =>
             call.Bank.Find("insuranceBanners", "insuranceID", call["id"]) ?? throw new BankError("T0005", "The product was not found.");
+    
+        // ---------------------------------------------------------------- consents, the check before payment, the payment
+
+        static JArray Consents(Call call) => call.Bank.List("insuranceConsents");
+
+        // The bank's consent form (the store's "consentForm", the one the returning sign-in asks), shown in the application
+        // until the customer has answered it once for travel insurance.
+        [Route(Ta + "GetConsentPDPA")]
+        static object GetConsent(Call call)
+        {
+            string id = (string)call.Customer["CustomerID"];
+            var form = call.Bank.Data["consentForm"] as JObject;
+            if (form == null || Consents(call).Any(c => (string)c["CustomerID"] == id))
+                return new JObject { ["ConsentResult"] = false };
+            return new JObject
+            {
+                ["ConsentResult"] = true,
+                ["ConsentHeaderEN"] = form["ConsentHeader"], ["ConsentHeaderTH"] = form["ConsentHeader"],
+                ["ConsentBodyEN"] = form["ConsentBody"], ["ConsentBodyTH"] = form["ConsentBody"],
+                ["ConsentFooterEN"] = form["ConsentFooter"], ["ConsentFooterTH"] = form["ConsentFooter"],
+                ["ConsentFooterLinkEN"] = form["ConsentFooterLink"], ["ConsentFooterLinkTH"] = form["ConsentFooterLink"],
+                ["ConsentFooterLinkUrlEN"] = form["ConsentFooterLinkUrl"], ["ConsentFooterLinkUrlTH"] = form["ConsentFooterLinkUrl"],
+                ["VersionEN"] = form["Version"], ["VersionTH"] = form["Version"],
+                ["ConsentGroup"] = form["ConsentGroup"]?.DeepClone(),
+                ["RequireConsent"] = new JArray()
+            };
+        }
+
+        // The answers are kept with the application and stored when the premium is paid (SubmitConsentPDPA).
+        [Route(Ta + "PreSubmitConsentPDPA")]
+        static object PreSubmitConsent(Call call)
+        {
+            var answers = call.Body["ConsentList"] as JArray;
+            if (answers == null || answers.Count == 0)
+                throw new BankError("T0006", "No consent was answered.");
+            Application(call)["Consents"] = new JObject(answers.OfType<JObject>().Select(a => new JProperty((string)a["ConsentTypeCode"], (string)a["Action"])));
+            return new { Result = true };
+        }
+
+        [Route(Ta + "SubmitConsentPDPA")]
+        static object SubmitConsent(Call call)
+        {
+            string id = (string)call.Customer["CustomerID"];
+            if (call.Session.Pending.TryGetValue("travelInsurance", out var a) && ((JObject)a)["Consents"] is JObject answers
+                && !Consents(call).Any(c => (string)c["CustomerID"] == id))
+            {
+                Consents(call).Add(new JObject { ["CustomerID"] = id, ["Date"] = DateTime.Now.ToString("s"), ["Consents"] = answers });
+                call.Bank.Save();
+            }
+            return new { Result = true };
+        }
+
+        static JObject Plan(Call call, string planCode) =>
+            (Travel(call)["Plans"] as JArray ?? new JArray()).OfType<JObject>().FirstOrDefault(p => (string)p["PlanCode"] == planCode)
+            ?? throw new BankError("T0007", "The plan " + planCode + " is not offered.");
+
+        /// <summary>
+        /// The premium the bank computes for the application: the plan's gross for the quoted continent and the trip's days
+        /// (from the dates the application keeps), times the travellers.
+        /// </summary>
+        static (decimal each, int travellers, decimal total) Quote(Call call, string planCode)
+        {
+            var application = Application(call);
+            var info = application["Info"] as JObject ?? throw new BankError("T0002", "The application is empty.");
+            var quote = application["Quote"] as JObject ?? throw new BankError("T0002", "The trip has not been quoted.");
+            var from = DateTime.Parse((string)info["EffectiveTravelDate"], CultureInfo.InvariantCulture);
+            var to = DateTime.Parse((string)info["ExpirationTravelDate"], CultureInfo.InvariantCulture);
+            int travellers = int.TryParse((string)info["NumOfTraveler"], out int n) ? n : 0;
+            if (travellers < 1 || travellers > 5)
+                throw new BankError("T0008", "An application covers 1 to 5 travellers.");
+            decimal each = Premium(Plan(call, planCode), Factor(call, (string)quote["Continent"]), Days(from, to)).gross;
+            return (each, travellers, each * travellers);
+        }
+
+        /// <summary>A traveller's age in whole years on the first day of the trip.</summary>
+        static int Age(DateTime birth, DateTime on) => on.Year - birth.Year - (on.DayOfYear < birth.DayOfYear ? 1 : 0);
+
+        // The insurer's check before payment: one result for the application (ResultID "") and one for each traveller
+        // (ResultID 1..5): the premium the app shows must be the plan's for this trip, and each traveller 1 to 75 years old
+        // on departure and not on the watch list.
+        [Route(Ta + "PreValidation")]
+        static object PreValidation(Call call)
+        {
+            var application = Application(call);
+            var alvavik = call.Body["alvavik"] as JObject ?? new JObject();
+            string planCode = call["planCode"];
+            var (each, travellers, _) = Quote(call, planCode);
+            var insured = (alvavik["Insured"] as JArray ?? new JArray()).OfType<JObject>().ToList();
+            var results = new JArray();
+            decimal shown = decimal.TryParse((string)insured.FirstOrDefault()?["Total"], NumberStyles.Number, CultureInfo.InvariantCulture, out decimal t) ? t : -1;
+            bool premiumRight = Math.Round(shown, 2) == Math.Round(each, 2);
+            results.Add(new JObject { ["Result"] = premiumRight, ["ResultID"] = "", ["ErrorCode"] = premiumRight ? "0000" : "T0009", ["ErrorMessage"] = premiumRight ? null : "The premium has changed. Please quote the trip again." });
+            var departure = DateTime.Parse((string)((JObject)application["Info"])["EffectiveTravelDate"], CultureInfo.InvariantCulture);
+            for (int i = 0; i < travellers; i++)
+            {
+                var person = i < insured.Count ? insured[i] : new JObject();
+                string error = null;
+                if (!DateTime.TryParse((string)person["BirthDate"], CultureInfo.InvariantCulture, DateTimeStyles.None, out var birth) || Age(birth, departure) < 1 || Age(birth, departure) > 75)
+                    error = "Traveller " + (i + 1) + " must be 1 to 75 years old on departure.";
+                else if (OnWatchList(call, ((string)person["Name"] ?? "").Split(' ').FirstOrDefault(), ((string)person["Name"] ?? "").Split(' ').LastOrDefault(), (string)person["IdCardNo"]))
+                    error = "The insurer cannot cover traveller " + (i + 1) + ".";
+                results.Add(new JObject { ["Result"] = error == null, ["ResultID"] = (i + 1).ToString(), ["ErrorCode"] = error == null ? "0000" : "T0010", ["ErrorMessage"] = error });
+            }
+            application["Plan"] = planCode;
+            application["Insured"] = new JArray(insured);
+            application["Alvavik"] = alvavik;
+            return new JObject { ["Result"] = results };
+        }
+
+        /// <summary>
+        /// The payment of the premium, as a bill to the insurer (PreBillPayment of transaction type 126, which
+        /// Payments.PreBillPayment hands on): the amount must be the bank's quote for the application's plan, trip and
+        /// travellers, from one of the customer's accounts with the balance for it. The pending payment is the one that
+        /// ConfirmBillPayment sends the OTP for, and BillPayment (handed on to <see cref="Pay"/>) completes.
+        /// </summary>
+        internal static object PreBillPayment(Call call)
+        {
+            var application = Application(call);
+            if (call["RefNoTA"] != (string)application["RefNo"])
+                throw new BankError("T0011", "The application " + call["RefNoTA"] + " is not the one in progress.");
+            var (each, travellers, total) = Quote(call, call["plan"]);
+            decimal amount = Transfer.Amount(call["amount"]);
+            if (amount != Math.Round(total, 2))
+                throw new BankError("T0012", "The premium for this trip is " + total.ToString("N2", CultureInfo.InvariantCulture) + " THB (" + travellers + " x " + each.ToString("N2", CultureInfo.InvariantCulture) + ").");
+            var from = Transfer.OwnAccount(call, call["fraccno"]);
+            Transfer.CheckAmount(call, from, amount, 0, TravelInsurance);
+            var insurer = Travel(call)["Insurer"] as JObject;
+            var (nameEN, nameTH) = Transfer.Names(call.Customer);
+            var reply = new JObject
+            {
+                ["TransactionType"] = TravelInsurance,
+                ["RefNo"] = application["RefNo"],
+                ["Amount"] = amount,
+                ["TransferFee"] = 0m,
+                ["FrAccNo"] = from["AccountNo"],
+                ["FrAccNameEN"] = nameEN,
+                ["FrAccNameTH"] = nameTH,
+                ["FrLedgerBal"] = from["Balance"],
+                ["ToAccNo"] = insurer?["AccountNo"],
+                ["ToAccNameEN"] = insurer?["NameEN"],
+                ["ToAccNameTH"] = insurer?["NameTH"],
+                ["BillerNameEng"] = insurer?["NameEN"],
+                ["BillerNameThai"] = insurer?["NameTH"],
+                ["Ref1"] = application["RefNo"],
+                ["Ref2"] = call["plan"],
+                ["TranDateTime"] = DateTime.Now.ToString("s"),
+                ["RecurringType"] = 1,
+                ["Memo"] = call["memo"],
+            };
+            call.Session.Pending["payment"] = new JObject { ["Reply"] = reply, ["From"] = from["AccountNo"], ["TravelInsurance"] = true };
+            return reply;
+        }
+
+        /// <summary>
+        /// The premium paid (BillPayment of a pending travel insurance payment, handed on by Payments.BillPayment): the
+        /// OTP is checked, the account debited, the payment recorded, and the policy made for the customer, which the
+        /// insurance list then shows.
+        /// </summary>
+        internal static object Pay(Call call)
+        {
+            var pending = Transfer.Pending(call, "payment", call["refno"]);
+            if (!call.CheckOtp(call["otprefno"], call["otppassword"]))
+                throw new BankError("M0105", "The OTP is not correct.");
+            var application = Application(call);
+            var reply = (JObject)pending["Reply"].DeepClone();
+            var from = call.Bank.Account((string)pending["From"]);
+            decimal amount = (decimal)reply["Amount"];
+            Transfer.CheckAmount(call, from, amount, 0, TravelInsurance);
+            var insurer = Travel(call)["Insurer"] as JObject ?? new JObject();
+            call.Bank.Post(from, -amount, "Travel insurance premium " + (string)application["RefNo"]);
+            var info = (JObject)application["Info"];
+            var plan = Plan(call, (string)application["Plan"]);
+            string policyNo = "TA" + DateTime.Now.ToString("yyMMdd") + (call.Bank.List("insurancePolicies").Count + 1).ToString("D4");
+            call.Bank.List("insurancePolicies").Add(new JObject
+            {
+                ["PolicyNo"] = policyNo,
+                ["CustomerID"] = call.Customer["CustomerID"],
+                ["RefNo"] = application["RefNo"],
+                ["NameEN"] = "Travel insurance " + plan["PlanNameEng"] + ", " + info["Arrival"],
+                ["NameTH"] = "ประกันการเดินทาง " + plan["PlanName"] + ", " + info["Arrival"],
+                ["CompanyEN"] = insurer["NameEN"], ["CompanyTH"] = insurer["NameTH"], ["CompanyCode"] = insurer["CompanyCode"],
+                ["Plan"] = plan["PlanCode"],
+                ["Travellers"] = int.Parse((string)info["NumOfTraveler"]),
+                ["Coverage"] = decimal.Parse(((string)plan["Coverages"][0]["Benefit"]).Replace(",", ""), CultureInfo.InvariantCulture),
+                ["StartDate"] = DateTime.Parse((string)info["EffectiveTravelDate"], CultureInfo.InvariantCulture).ToString("s"),
+                ["EndDate"] = DateTime.Parse((string)info["ExpirationTravelDate"], CultureInfo.InvariantCulture).ToString("s"),
+                ["Premium"] = amount,
+                ["FromAccountNo"] = from["AccountNo"],
+                ["Insured"] = application["Insured"]
+            });
+            reply["ReceiptNo"] = policyNo;
+            reply["Ref3"] = policyNo;
+            Transfer.Finish(call, reply, from, TravelInsurance, (string)insurer["AccountNo"], amount, 0, (string)reply["Memo"], new JObject
+            {
+                ["ToName"] = insurer["NameEN"], ["Ref1"] = reply["Ref1"], ["PolicyNo"] = policyNo
+            });
+            call.Session.Pending.Remove("payment");
+            return reply;
+        }
     }
 }

@@ -94,6 +94,8 @@ namespace BrasaRex.Gateway
         [Route("MobileService.aspx", "PreBillPayment")]
         static object PreBillPayment(Call call)
         {
+            if (Transfer.Int(call["transactiontype"]) == Insurance.TravelInsurance)
+                return Insurance.PreBillPayment(call);   // a travel insurance premium, paid to the insurer
             if (!string.IsNullOrEmpty(call["tokenid"]))
                 throw new BankError("9999", "A payment by token is not served by the stand-in.");
             var biller = Biller(call, call["billercode"]);
@@ -164,7 +166,8 @@ namespace BrasaRex.Gateway
         }
 
         [Route("MobileService.aspx", "BillPayment")]
-        static object BillPayment(Call call) => Pay(call, "payment", call["refno"]);
+        static object BillPayment(Call call) =>
+            call.Session != null && call.Session.Pending.TryGetValue("payment", out var p) && ((JObject)p)["TravelInsurance"] != null ? Insurance.Pay(call) : Pay(call, "payment", call["refno"]);
 
         /// <summary>Checks the OTP, debits the amount and the fee, credits the biller and records the payment.</summary>
         static JObject Pay(Call call, string job, string refNo)
