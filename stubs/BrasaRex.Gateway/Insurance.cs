@@ -54,32 +54,57 @@ namespace BrasaRex.Gateway
 
         // ---------------------------------------------------------------- the insurance proxy
 
-        static JArray TermsAccepted(Call call) => call.Bank.List("insuranceTerms");
+        static JObject Terms(Call call) => call.Bank.Find("insuranceTerms", "CustomerID", (string)call.Customer["CustomerID"]);
 
-        // The insurance terms are shown until the customer accepts them (UpdateTC).
+        // The terms of showing the customer's policies in the app are asked until the customer accepts them (with an
+        // OTP) or declines them for good (NotShowAgain).
         [Route(Proxy, "ShouldDisplayTC")]
-        static object ShouldDisplayTerms(Call call)
+        static object ShouldDisplayTerms(Call call) => new { shouldDisplayTC = Terms(call) == null ? "Yes" : "No" };
+
+        static void AnswerTerms(Call call, bool accepted)
         {
-            string id = (string)call.Customer["CustomerID"];
-            return new { shouldDisplayTC = TermsAccepted(call).Any(t => (string)t["CustomerID"] == id) ? "No" : "Yes" };
+            var terms = Terms(call);
+            if (terms == null)
+                call.Bank.List("insuranceTerms").Add(terms = new JObject { ["CustomerID"] = call.Customer["CustomerID"] });
+            terms["Accepted"] = accepted;
+            terms["Date"] = DateTime.Now.ToString("s");
+            call.Bank.Save();
         }
 
-        [Route(Proxy, "UpdateTC")]
         [Route(Proxy, "NotShowAgain")]
-        static object AcceptTerms(Call call)
+        static object DeclineTerms(Call call)
         {
-            string id = (string)call.Customer["CustomerID"];
-            if (!TermsAccepted(call).Any(t => (string)t["CustomerID"] == id))
-                TermsAccepted(call).Add(new JObject { ["CustomerID"] = id, ["Date"] = DateTime.Now.ToString("s"), ["Consent"] = call["consentStatus"] });
-            call.Bank.Save();
+            AnswerTerms(call, false);
             return new { Result = true };
         }
 
-        /// <summary>The customer's policies as the overview's insurance cards show them.</summary>
+        [Route(Proxy, "UpdateTC")]
+        static object UpdateTerms(Call call)
+        {
+            AnswerTerms(call, call["consentStatus"] == "Y" || call["consentStatus"] == "1" || string.Equals(call["consentStatus"], "true", StringComparison.OrdinalIgnoreCase));
+            return new { Result = true };
+        }
+
+        // Accepting the terms: an OTP to the customer's mobile (its reference is the ResultValue), then the code.
+        [Route("InsuranceService.aspx", "GetOtpDisplayInsurance")]
+        static object TermsOtp(Call call) => new { Result = true, ResultValue = call.SendOtp((string)call.Customer["MobileNo"]) };
+
+        [Route("InsuranceService.aspx", "confirmotpdisplayinsurance")]
+        static object ConfirmTermsOtp(Call call)
+        {
+            if (!call.CheckOtp(null, call["otpPassword"]))
+                throw new BankError("M0105", "The OTP is not correct.");
+            AnswerTerms(call, true);
+            return new { Result = true };
+        }
+
+        /// <summary>The customer's policies as the overview's insurance cards show them (once the terms are accepted).</summary>
         [Route(Proxy, "InsuranceList")]
         static object PolicyList(Call call)
         {
             string id = (string)call.Customer["CustomerID"];
+            if ((bool?)Terms(call)?["Accepted"] != true)
+                return new JObject { ["count"] = 0, ["InsuranceList"] = new JArray() };
             var policies = call.Bank.List("insurancePolicies").OfType<JObject>().Where(p => (string)p["CustomerID"] == id).Select(Policy).ToList();
             return new JObject { ["count"] = policies.Count, ["InsuranceList"] = new JArray(policies) };
         }
@@ -91,6 +116,32 @@ namespace BrasaRex.Gateway
             ["startDate"] = p["StartDate"], ["endDate"] = p["EndDate"], ["premium"] = p["Premium"],
             ["category"] = "NONLIFE", ["categoryEN"] = "Non-life insurance", ["categoryTH"] = "ประกันวินาศภัย", ["hasPolicy"] = true
         };
+
+        // A policy's detail: its cover, dates and the premium paid, as the policy card's detail shows them.
+        [Route(Proxy, "PolicyDetail")]
+        static object PolicyDetail(Call call)
+        {
+            string id = (string)call.Customer["CustomerID"];
+            var p = call.Bank.List("insurancePolicies").OfType<JObject>().FirstOrDefault(x => (string)x["PolicyNo"] == call["policyNo"] && (string)x["CustomerID"] == id)
+                ?? throw new BankError("T0013", "The policy " + call["policyNo"] + " was not found.");
+            var start = DateTime.Parse((string)p["StartDate"], CultureInfo.InvariantCulture);
+            var end = DateTime.Parse((string)p["EndDate"], CultureInfo.InvariantCulture);
+            bool active = end.Date >= DateTime.Today;
+            string Day(DateTime d) => d.ToString("dd MMM yyyy", CultureInfo.InvariantCulture);
+            string Money(JToken v) => ((decimal)v).ToString("0.00", CultureInfo.InvariantCulture);
+            return new JObject
+            {
+                ["companyCode"] = p["CompanyCode"], ["companyNameEN"] = p["CompanyEN"], ["companyNameTH"] = p["CompanyTH"],
+                ["policyNo"] = p["PolicyNo"], ["policyNameEn"] = p["NameEN"], ["policyNameTh"] = p["NameTH"],
+                ["policyStatusEn"] = active ? "Active" : "Expired", ["policyStatusTh"] = active ? "คุ้มครอง" : "หมดอายุ",
+                ["asOfDateEN"] = Day(DateTime.Today), ["asOfDateTH"] = Day(DateTime.Today),
+                ["startDateEN"] = Day(start), ["startDateTH"] = Day(start), ["endDateEN"] = Day(end), ["endDateTH"] = Day(end),
+                ["coverage"] = Money(p["Coverage"]), ["premium"] = Money(p["Premium"]), ["lastTotalPremium"] = Money(p["Premium"]),
+                ["paymentModeEN"] = "Single premium", ["paymentModeTH"] = "ชำระครั้งเดียว",
+                ["paymentMethodDescEN"] = "Account " + p["FromAccountNo"], ["paymentMethodDescTH"] = "บัญชี " + p["FromAccountNo"],
+                ["riderList"] = new JArray()
+            };
+        }
 
         // The product banners of the insurance page, in their order.
         [Route(Proxy, "ListInsuranceBanner")]
