@@ -1,0 +1,196 @@
+// Issue 20's jobs, more of them, from the real start through the bank's servers' stand-in: travel insurance bought
+// and paid from an account, the PRIME benefits (a redemption, a booking); then the bank's checks these jobs rest on.
+using System;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+using Xunit;
+
+namespace BrasaRex.Tests
+{
+    public class WealthMoreTests : IDisposable
+    {
+        readonly Phone phone = new Phone().WithBank();
+
+        public void Dispose() => phone.Dispose();
+
+        JObject Store => phone.Bank.Bank.Data;
+
+        decimal Balance(string accountNo) => (decimal)phone.Bank.Bank.Account(accountNo)["Balance"];
+
+        void Wait(string pageName, int ms = 20000) => phone.Until(() => phone.Top.GetType().Name == pageName, ms);
+
+        string LastAlert => phone.Alerts.OfType<AlertArguments>().LastOrDefault()?.Message;
+
+        /// <summary>Signs the customer in; the overview's prompt to verify an unverified email is put off.</summary>
+        void SignIn(string customer)
+        {
+            phone.SignIn(customer);
+            phone.Until(() => phone.OnScreen("grid_menu_all"));
+            if (phone.OnScreen("MSG_Please_Verify_Email"))
+                phone.Tap("button_Cancel");
+        }
+
+        // ---------------------------------------------------------------- travel insurance (menu 38)
+
+        /// <summary>From the overview to the first traveller's page of a single trip to Japan, 10 to 16 January 2027, on the Gold plan.</summary>
+        void TravelInsuranceToTraveller()
+        {
+            SignIn("1000000002");
+            phone.Tap("grid_menu_all");
+            phone.CloseCoachmarks();
+            phone.Tap("grid_menu_38");
+            Wait("InsuranceSelectionPage");
+            phone.Tap("(image) #2");   // the travel insurance banner
+            Wait("TravelInsuranceProductDetail");
+            phone.Tap("btnApply");
+            Wait("TravelInsuranceProductTravelDetail");
+            phone.Until(() => phone.OnScreen("Japan"));
+            phone.Type("DateStart.DateDialog", "10/01/2027");
+            phone.Type("DateEnd.DateDialog", "16/01/2027");
+            phone.Tap("btnNext");
+            Wait("TravelInsuranceSelectPlan");
+            phone.Tap("Gold 720 THB");   // (250 + 60 a day x 7 days) x 1.0 for Asia, with 0.4% stamp and 7% VAT
+            phone.Tap("btnNext");
+            Wait("TravelInsuranceTravellerInformaiton1");
+            phone.Until(() => phone.OnScreen("เชียงใหม่"));
+            phone.Host.Pick("Title.ctrPicker", "MISS");
+            phone.Host.Pick("PickerAddressProvince.ctrPicker", "เชียงใหม่");
+            phone.Host.Pick("PickerAddressAmphur.ctrPicker", "Mueang Chiang Mai");
+            phone.Host.Pick("PickerAddressDistrict.ctrPicker", "Si Phum");
+            phone.Host.Pick("PickerAddressZipCode.ctrPicker", "50200");
+            phone.Type("EntryBenefitName", "SOMSAK");
+            phone.Type("EntryBenefitLastName", "SUKSAN");
+            phone.Type("EntryBenefitRelation", "Father");
+            phone.Type("EntryCitizenId", "1100700000027");
+        }
+
+        [Fact]
+        public void TravelInsurance_PremiumQuotedForTheTrip_PaidFromTheAccount_MakesThePolicyTheCustomerHolds()
+        {
+            TravelInsuranceToTraveller();
+            phone.Tap("btnNext");
+            Wait("TravelInsuranceApplyConfirmation");
+            Assert.True(phone.OnScreen("720.11 THB"));
+            phone.Tap("btnNext");
+            Wait("TravelInsuranceApplyTermAndCon");
+            phone.Tap("Condition1.uncheckbox");
+            phone.Tap("AgreeButton");
+            Wait("JHWPDPAConsentPage");
+            phone.Host.Scroll();
+            phone.Tap("SubmitButton");
+            Wait("TransferPage");
+            phone.Tap("Savings 25,000.00 THB 123-1-00002-1");
+            phone.Tap("NextButton");
+            Wait("PaymentConfirmPage");
+            phone.Tap("ConfirmButton");
+            Wait("ConfirmOTPNewPage");
+            phone.Keys("NumpadNewOTP.Button", phone.Otp());
+            Wait("TAResult");
+
+            Assert.Equal(24279.89m, Balance("1231000021"));
+            var policy = Assert.Single(Store["insurancePolicies"].OfType<JObject>());
+            Assert.Equal("1000000002", (string)policy["CustomerID"]);
+            Assert.Equal("TA2", (string)policy["Plan"]);
+            Assert.Equal(720.11m, (decimal)policy["Premium"]);
+            Assert.Single(Store["insuranceConsents"]);
+        }
+
+        [Fact]
+        public void TravelInsurance_ATravellerOnTheInsurersWatchList_IsRefused_WithThePagesMessage()
+        {
+            TravelInsuranceToTraveller();
+            phone.Type("EntryName", "SOMCHAI");
+            phone.Type("EntryLastName", "BLOCKED");
+            phone.Tap("btnNext");
+            phone.Until(() => LastAlert != null);
+
+            Assert.Equal(Phone.Res("TAResources", "error_travel_condition"), LastAlert);
+            Assert.Equal("TravelInsuranceTravellerInformaiton1", phone.Top.GetType().Name);
+        }
+
+        // ---------------------------------------------------------------- PRIME benefits (the prime tab, menus 72-77)
+
+        [Fact]
+        public void Prime_Redemption_GivesACouponCode_TakesOneFromTheStock_AndIsInTheHistory()
+        {
+            SignIn("1000000002");
+            phone.Tap("tabbar_prime");
+            phone.Until(() => phone.OnScreen("Special for you"));
+            phone.Tap("Special for you");
+            Wait("PrimePrivilegeListPage");
+            phone.Tap("(row) #1");   // the birthday cake, once a month
+            Wait("RedemptionDetailpage");
+            phone.Tap("DoneButton");
+            phone.Tap("confirm_popup");
+            Wait("RedeemPage");
+
+            var redemption = Assert.Single(Store["primeRedemptions"].OfType<JObject>());
+            Assert.Equal(201, (int)redemption["PrivilegeId"]);
+            Assert.True(phone.OnScreen((string)redemption["CouponCode"]));
+            Assert.Equal(39, (int)Store["primePrivileges"].First(p => (int)p["PrivilegeId"] == 201)["Stock"]);
+            phone.Tap("DoneButton");
+            Wait("PrimePrivilegeListPage");
+            phone.Tap("privilege_history_tab");
+            Assert.True(phone.OnScreen("Birthday cake Special for you"));
+        }
+
+        [Fact]
+        public void Prime_Booking_TakesTheSeatsAskedFor_AndTheActivityShowsBooked()
+        {
+            SignIn("1000000002");
+            phone.Tap("tabbar_prime");
+            phone.Until(() => phone.OnScreen("Activities"));
+            phone.Tap("Activities");
+            Wait("ActivityListPage");
+            phone.Tap("Wealth planning seminar");
+            Wait("ActivityDetailPage");
+            phone.Tap("ParticipantsCouter.increaseImageButton");
+            phone.Tap("BookButton");
+            Wait("ActivityComfirmPage");
+            phone.Tap("ConfirmButton");
+            Wait("ActivityBookingSuccessPage");
+
+            var booking = Assert.Single(Store["primeBookings"].OfType<JObject>());
+            Assert.Equal(2, (int)booking["NumOfBook"]);
+            Assert.True(phone.OnScreen((string)booking["CouponCode"]));
+            phone.Tap("DoneButton");
+            Wait("ActivityListPage");
+            Assert.True(phone.OnScreen("Wealth planning seminar Dr. Anan Chaiyo Thursday 14 Mar 2030 13:30 - 16:00 BrasaRex Tower, 20th floor activity_status Booked"));
+        }
+
+        [Fact]
+        public void Prime_APrivilegeUsedThisMonth_CannotBeRedeemedAgain_AndAnActivityWithFewSeatsOffersNoMore()
+        {
+            // The birthday cake was redeemed this month; two of the online seminar's three seats are booked.
+            Store["primeRedemptions"] = new JArray(new JObject
+            {
+                ["HistId"] = 1, ["CustomerID"] = "1000000002", ["PrivilegeId"] = 201, ["MenuId"] = 1, ["CouponCode"] = "BDAY000001",
+                ["RedeemDate"] = DateTime.Now.ToString("s"), ["ExpireDate"] = DateTime.Now.AddMinutes(15).ToString("s")
+            });
+            Store["primeBookings"] = new JArray(new JObject
+            {
+                ["HistId"] = 1, ["CustomerID"] = "1000000001", ["PrivilegeId"] = 602, ["NumOfBook"] = 2, ["CouponCode"] = "WEB02-X", ["Date"] = DateTime.Now.ToString("s"), ["Status"] = "BOOKED"
+            });
+            SignIn("1000000002");
+            phone.Tap("tabbar_prime");
+            phone.Until(() => phone.OnScreen("Special for you"));
+            phone.Tap("Special for you");
+            Wait("PrimePrivilegeListPage");
+            phone.Tap("redemption_out_of_stock");   // the list marks the cake as out of the customer's quota
+            Wait("RedemptionDetailpage");
+            Assert.True(phone.OnScreen("privilege_used (disabled)"));
+
+            phone.Tap("buttonLayout");
+            Wait("PrimePrivilegeListPage");
+            phone.Tap("buttonLayout");
+            phone.Until(() => phone.OnScreen("Activities"));
+            phone.Tap("Activities");
+            Wait("ActivityListPage");
+            phone.Tap("Online market outlook");
+            Wait("ActivityDetailPage");
+            Assert.True(phone.OnScreen("activity_max 1 "));   // 3 seats, 2 booked: one left of the 4 a customer may book
+        }
+    }
+}
