@@ -3,12 +3,15 @@
 // store offers (those the points reach marked redeemable); and the PRIME customers' benefits (DalviroPrime.Service):
 // the menus, the privileges of a menu with the customer's quota, a redemption (a coupon code, the privilege's stock and
 // the customer's quota for the day or month used), the redemption history, and the activities (seminars) with their
-// seats, a booking, its cancellation and the booking history.
+// seats, a booking, its cancellation and the booking history; and the exclusive (VIP, UserCustType 2) customers'
+// privileges (HNW.Service): the version check, the customer's tiers and menus, the flight upgrade (its content, the
+// routes, a request kept within the customer's trips a year), the airport lounges, the redemption history.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Text;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 namespace BrasaRex.Gateway
@@ -350,6 +353,154 @@ namespace BrasaRex.Gateway
             b["Status"] = "CANCELLED";
             call.Bank.Save();
             return Ok(true);
+        }
+    
+        // ---------------------------------------------------------------- exclusive (KSE) customers' privileges
+
+        const string Kse = "/HNW.Service/api/v1/";
+
+        /// <summary>The signed-in exclusive customer's privilege record (tiers, menus); a customer who is not one is refused.</summary>
+        static JObject KseCustomer(Call call)
+        {
+            var customer = call.Customer;
+            if ((int?)customer["UserCustType"] != 2)
+                throw new BankError("K0001", "The exclusive privileges are for BrasaRex Exclusive customers.");
+            return call.Bank.Find("kseCustomers", "CustomerID", (string)customer["CustomerID"]) ?? throw new BankError("K0002", "Your privileges are not ready yet.");
+        }
+
+        static string KseImage(string file) => Gateway.Address + "HNW.Service/images/" + file;
+
+        // The app's version against the lowest the service takes (the bank's settings' AppVersion).
+        [Route(Kse + "checkversion")]
+        static object KseCheckVersion(Call call)
+        {
+            KseCustomer(call);
+            static Version V(string v) => Version.TryParse(v, out var x) ? x : new Version(0, 0);
+            return new JObject { ["Data"] = V(call["CurrentVersion"]) >= V((string)call.Bank.Data["settings"]?["AppVersion"]) };
+        }
+
+        static JObject FlightContent(Call call)
+        {
+            var flight = (JObject)call.Bank.Data["kseFlight"].DeepClone();
+            foreach (string lang in new[] { "en", "th" })
+                flight[lang]["banner"] = KseImage((string)flight["Image"]);
+            flight.Remove("Image");
+            return flight;
+        }
+
+        static JArray Airports(Call call) => new JArray(call.Bank.List("kseAirports").OfType<JObject>().Select(a => new JObject
+        {
+            ["id"] = a["id"], ["name"] = a["name"], ["detail"] = a["detail"], ["image_url"] = KseImage((string)a["Image"]), ["has_sub_content"] = a["has_sub_content"]
+        }));
+
+        // The privilege page: the customer's tiers, the flight upgrade's content, the lounges and the menus the tier opens.
+        [Route(Kse + "customer/detailAll-v2")]
+        static object KseDetailAll(Call call)
+        {
+            var kse = KseCustomer(call);
+            var customer = call.Customer;
+            return new JObject
+            {
+                ["CustomerInfo"] = new JObject
+                {
+                    ["id"] = kse["Id"], ["nationality"] = kse["Nationality"], ["address"] = customer["Address"], ["annual_tier"] = kse["AnnualTier"],
+                    ["flight_tier"] = kse["FlightTier"], ["airport_tier"] = kse["AirportTier"], ["Last4digit"] = kse["Last4digit"]
+                },
+                ["FlightPrivilege"] = FlightContent(call),
+                ["AirportList"] = Airports(call),
+                ["PrivilegeMenu"] = new JObject
+                {
+                    ["id"] = kse["Id"], ["cif_no"] = customer["CustomerID"], ["last4digit"] = kse["Last4digit"],
+                    ["airportlounge"] = kse["AirportLounge"], ["flightupgrade"] = kse["FlightUpgrade"], ["Quaterly"] = kse["Quarterly"]
+                },
+                ["IdentifyCustomerResponse"] = new JObject()
+            };
+        }
+
+        [Route(Kse + "flight")]
+        static object KseFlight(Call call)
+        {
+            KseCustomer(call);
+            return FlightContent(call);
+        }
+
+        [Route(Kse + "flight/country")]
+        static object KseFlightRoutes(Call call)
+        {
+            KseCustomer(call);
+            return call.Bank.List("kseFlightCountries");
+        }
+
+        static IEnumerable<JObject> Upgrades(Call call, JObject customer) =>
+            call.Bank.List("kseFlightUpgrades").OfType<JObject>().Where(u => (string)u["CustomerID"] == (string)customer["CustomerID"]);
+
+        // A flight upgrade request: a route the airline flies, departure at least 7 days ahead and return after it, and
+        // within the customer's upgrades a calendar year; the reply is the request's reference.
+        [Route(Kse + "flights/submit")]
+        static object KseFlightUpgrade(Call call)
+        {
+            var kse = KseCustomer(call);
+            var customer = call.Customer;
+            var routes = call.Bank.List("kseFlightCountries").OfType<JObject>().Where(c => string.Equals((string)c["airline"], call["airline"], StringComparison.OrdinalIgnoreCase)).ToList();
+            bool Flies(string place, string type) => routes.Any(c => (string)c["type"] == type && place != null && place.EndsWith("-" + (string)c["code"]));
+            if (routes.Count == 0 || !Flies(call["from"], "FROM") || !Flies(call["to"], "TO"))
+                throw new BankError("K0003", "The airline does not upgrade this route.");
+            if (!DateTime.TryParse(call["departureDate"], System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out var departure)
+                || !DateTime.TryParse(call["returnDate"], System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out var back))
+                throw new BankError("K0004", "The travel dates are missing.");
+            if (departure.Date < DateTime.Today.AddDays(7))
+                throw new BankError("K0005", "Please request the upgrade at least 7 days before departure.");
+            if (back.Date < departure.Date)
+                throw new BankError("K0006", "The return is before the departure.");
+            int perYear = (int?)kse["FlightUpgradesPerYear"] ?? 1;
+            if (Upgrades(call, customer).Count(u => DateTime.Parse((string)u["Date"]).Year == DateTime.Today.Year) >= perYear)
+                throw new BankError("K0007", $"You have used your {perYear} flight upgrades of this year.");
+            string reference = "FU" + DateTime.Now.ToString("yyMMdd") + (call.Bank.List("kseFlightUpgrades").Count + 1).ToString("D4");
+            call.Bank.List("kseFlightUpgrades").Add(new JObject
+            {
+                ["Reference"] = reference, ["CustomerID"] = customer["CustomerID"], ["Date"] = DateTime.Now.ToString("s"), ["Airline"] = call["airline"],
+                ["From"] = call["from"], ["To"] = call["to"], ["Departure"] = departure.ToString("yyyy-MM-dd"), ["Return"] = back.ToString("yyyy-MM-dd"),
+                ["ContactPerson"] = call["contactPerson"], ["ContactNumber"] = call["contactNumber"], ["Name"] = call["name"]
+            });
+            call.Bank.Save();
+            return JsonConvert.SerializeObject(reference);
+        }
+
+        [Route(Kse + "airports")]
+        static object KseAirports(Call call)
+        {
+            KseCustomer(call);
+            return Airports(call);
+        }
+
+        [Route(Kse + "airports/detail")]
+        static object KseAirport(Call call)
+        {
+            KseCustomer(call);
+            var a = call.Bank.Find("kseAirports", "id", call["id"]) ?? throw new BankError("K0008", "The lounge was not found.");
+            JObject Content(string info) => new JObject
+            {
+                ["banner"] = KseImage((string)a["Image"]), ["detail_subject"] = a["name"],
+                ["details"] = new JArray(new JObject { ["header"] = a["detail"], ["info"] = info }),
+                ["con_subject"] = a["name"], ["conditions"] = new JArray(new JObject { ["header"] = null, ["info"] = a["detail"] })
+            };
+            return new JObject { ["en"] = Content((string)a["InfoEN"]), ["th"] = Content((string)a["InfoTH"]) };
+        }
+
+        // The customer's privilege requests (the flight upgrades), newest first.
+        [Route(Kse + "history")]
+        static object KseHistory(Call call)
+        {
+            var kse = KseCustomer(call);
+            return new JObject
+            {
+                ["items"] = new JArray(Upgrades(call, call.Customer).Reverse().Select(u => new JObject
+                {
+                    ["created_date"] = u["Date"], ["tier"] = kse["FlightTier"], ["promotion_partner"] = u["Airline"], ["promotion_code"] = u["Reference"],
+                    ["nationality"] = kse["Nationality"], ["address"] = call.Customer["Address"],
+                    ["promotion_detail"] = $"{u["From"]} - {u["To"]}, {u["Departure"]} to {u["Return"]}", ["redeem_description"] = "Flight upgrade"
+                }))
+            };
         }
     }
 }
