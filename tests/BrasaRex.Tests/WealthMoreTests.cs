@@ -192,5 +192,62 @@ namespace BrasaRex.Tests
             Wait("ActivityDetailPage");
             Assert.True(phone.OnScreen("activity_max 1 "));   // 3 seats, 2 booked: one left of the 4 a customer may book
         }
+
+        // ---------------------------------------------------------------- exclusive privileges (menu 50: the exclusive tab)
+
+        /// <summary>Signs customer 1000000001 in as an exclusive (VIP) customer and opens the flight upgrade form.</summary>
+        void FlightUpgradeForm()
+        {
+            Store["customers"].OfType<JObject>().First(c => (string)c["CustomerID"] == "1000000001")["UserCustType"] = 2;
+            SignIn("1000000001");
+            phone.Tap("tabbar_exclusive");
+            phone.Until(() => phone.OnScreen("kse_privilegePage_privilege"));
+            phone.Tap("kse_privilegePage_privilege");
+            Wait("PrivilegePage");
+            phone.Until(() => phone.OnScreen("Flight upgrade"));
+            phone.Tap("Flight");
+            Wait("FlightDetailPage");
+            phone.Tap("kse_flightupgrade_fill_data");
+            Wait("FlightUpgradeForm");
+            phone.Until(() => phone.OnScreen("Tokyo Narita-NRT"));
+            phone.Host.Pick("To.picker.ctrPicker", "London Heathrow-LHR");
+            phone.Type("Return.datePicker.DateDialog", "02/04/2027");
+            phone.Type("Contact.entry", "Somchai Jaidee");
+            phone.Type("Number.entry", "0811111111");
+        }
+
+        [Fact]
+        public void ExclusivePrivileges_FlightUpgrade_RequestForTheChosenRouteAndDates_IsKept()
+        {
+            FlightUpgradeForm();
+            phone.Type("Departure.datePicker.DateDialog", "20/03/2027");
+            phone.Tap("ConfirmButton");
+            Wait("KSEFinalScreen");
+
+            Assert.True(phone.OnScreen("kse_flightupgradesuccesspage_success_header"));
+            var request = Assert.Single(Store["kseFlightUpgrades"].OfType<JObject>());
+            Assert.Equal("London Heathrow-LHR", (string)request["To"]);
+            Assert.Equal("2027-03-20", (string)request["Departure"]);
+        }
+
+        [Fact]
+        public void ExclusivePrivileges_FlightUpgrade_AShortPhoneNumberIsNotSent_AndBeyondTheYearsUpgradesIsRefused()
+        {
+            // The customer has used the two flight upgrades of this year.
+            Store["kseFlightUpgrades"] = new JArray(
+                new JObject { ["Reference"] = "FU1", ["CustomerID"] = "1000000001", ["Date"] = DateTime.Now.ToString("s"), ["Airline"] = "Thai" },
+                new JObject { ["Reference"] = "FU2", ["CustomerID"] = "1000000001", ["Date"] = DateTime.Now.ToString("s"), ["Airline"] = "Cathay" });
+            FlightUpgradeForm();
+            phone.Type("Departure.datePicker.DateDialog", "20/03/2027");
+            phone.Type("Number.entry", "08111");
+            Assert.True(phone.OnScreen("kse_confirm_information (disabled)"));   // the page wants a 10-digit number from 0
+
+            phone.Type("Number.entry", "0811111111");
+            phone.Tap("ConfirmButton");
+            Wait("KSEFinalScreen");
+            Assert.True(phone.OnScreen("kse_finalpage_information_not_ready_header"));
+            Assert.Contains(phone.Bank.Lines, l => l.Contains("K0007"));
+            Assert.Equal(2, Store["kseFlightUpgrades"].Count());
+        }
     }
 }
