@@ -326,6 +326,441 @@ namespace BrasaRex.Gateway
             return entity;
         }
 
+        // ---- Debit cards of D-Saving accounts (/DSavingCard.Service/api) ----
+
+        const string DCard = "/DSavingCard.Service/api/";
+
+        // The store's card status words as the app's JHWCardStatus numbers.
+        static readonly System.Collections.Generic.Dictionary<string, int> CardStatuses = new System.Collections.Generic.Dictionary<string, int>
+        {
+            ["New"] = 10, ["Tracking"] = 11, ["Active"] = 20, ["Lost"] = 30, ["Hold"] = 40, ["Replaced"] = 42, ["Closed"] = 99,
+        };
+
+        /// <summary>The signed-in customer's D-Saving debit card (the latest issued), else the bank's error.</summary>
+        static JObject DSavingCard(Call call)
+        {
+            var account = ManageAccounts.Ordered(call).FirstOrDefault(a => (string)a["AccountType"] == "DSaving")
+                ?? throw new BankError("M0040", "You have no D-Saving account.");
+            return DebitCardOf(call.Bank, (string)account["AccountNo"]) ?? throw new BankError("M0041", "Your D-Saving account has no debit card.");
+        }
+
+        static JObject CardStatus(Call call, JObject card) => new JObject
+        {
+            ["cardNo"] = card["CardNo"],
+            ["AccID"] = ManageAccounts.AccId(call.Bank, call.Bank.Account((string)card["AccountNo"])),
+            ["CardStatus"] = CardStatuses.TryGetValue((string)card["Status"] ?? "", out int status) ? status : 10,
+            ["WithdrawalLimit"] = ((decimal)card["WithdrawalLimit"]).ToString(System.Globalization.CultureInfo.InvariantCulture),
+            ["SpendingLimit"] = ((decimal)card["SpendingLimit"]).ToString(System.Globalization.CultureInfo.InvariantCulture),
+            ["OnOffFlag"] = (bool?)card["OnOff"] ?? true,
+        };
+
+        // Whether the customer may apply for a D-Saving debit card: none issued yet, or the last one closed or replaced.
+        [Route(DCard + "ApplyDebitCard/CheckHaveDebitCard")]
+        [Route(DCard + "ApplyDebitCard/CheckHaveDebitCardV2")]
+        static object MayApply(Call call)
+        {
+            var account = ManageAccounts.Ordered(call).FirstOrDefault(a => (string)a["AccountType"] == "DSaving")
+                ?? throw new BankError("M0040", "You have no D-Saving account.");
+            var card = DebitCardOf(call.Bank, (string)account["AccountNo"]);
+            return new { Result = card == null || (string)card["Status"] == "Closed" || (string)card["Status"] == "Replaced" };
+        }
+
+        [Route(DCard + "ManageCard/CheckCardStatus")]
+        static object DebitCardStatus(Call call) => CardStatus(call, DSavingCard(call));
+
+        // No menu of the debit card is closed.
+        [Route(DCard + "CircuitBreaker/CircuitBreaker")]
+        static object DebitCardBreakers(Call call) => new JObject { ["CircuitBreakers"] = new JArray() };
+
+        [Route(DCard + "ManageCard/GetConfigLimitAdjust")]
+        static object LimitConfig(Call call) => call.Bank.Data["debitCardRules"] ?? throw new BankError("M0042", "Limits cannot be changed now.");
+
+        /// <summary>A field of a request object, its name compared without case (the DTOs name some in camel case).</summary>
+        static JToken Field(JObject request, string name) => request.GetValue(name, StringComparison.OrdinalIgnoreCase);
+
+        static JObject OwnDebitCard(Call call, string cardNo)
+        {
+            var card = call.Bank.List("debitCards").OfType<JObject>().FirstOrDefault(c => (string)c["CardNo"] == cardNo && (string)c["CustomerID"] == (string)call.Customer["CustomerID"]);
+            return card ?? throw new BankError("M0043", "The card " + cardNo + " is not one of yours.");
+        }
+
+        // Turning the card off stops its use until it is turned on; only an active card turns.
+        [Route(DCard + "ManageCard/OnOffCard")]
+        static object OnOff(Call call)
+        {
+            var request = JObject.Parse(call["OnOffFlagCardRequest"] ?? "{}");
+            var card = OwnDebitCard(call, (string)Field(request, "CardNumber"));
+            if ((string)card["Status"] != "Active")
+                throw new BankError("M0044", "Only an active card can be turned on or off.");
+            card["OnOff"] = (bool)Field(request, "OnOffFlag");
+            call.Bank.Save();
+            return new { Result = true };
+        }
+
+        // A new withdrawal or spending limit: within the bank's maximum and in its steps, confirmed with an SMS OTP.
+        static object LimitInquiry(Call call, string limit, string maximum)
+        {
+            var request = JObject.Parse(call["adjustLimitRequest"] ?? "{}");
+            var card = OwnDebitCard(call, (string)Field(request, "CardNo"));
+            if ((string)card["Status"] != "Active")
+                throw new BankError("M0044", "Only an active card's limits can be changed.");
+            decimal amount = (decimal)Field(request, "AdjustLimit");
+            var rules = call.Bank.Data["debitCardRules"];
+            decimal max = (decimal)rules[maximum], step = (decimal)rules["LimitChange"];
+            if (amount <= 0 || amount > max)
+                throw new BankError("M0045", $"The limit must be above 0 and at most {max:N0} THB.");
+            if (amount % step != 0)
+                throw new BankError("M0046", $"The limit changes in steps of {step:N0} THB.");
+            call.Session.Pending["debitLimit"] = new JObject { ["CardNo"] = card["CardNo"], ["Limit"] = limit, ["Amount"] = amount };
+            return new JObject { ["Result"] = true, ["ResultValue"] = call.SendOtp((string)call.Customer["MobileNo"]), ["ResultID"] = call.Customer["MobileNo"] };
+        }
+
+        static object LimitChange(Call call, string limit)
+        {
+            if (!call.Session.Pending.TryGetValue("debitLimit", out var pending) || (string)((JObject)pending)["Limit"] != limit)
+                throw new BankError("M0047", "Ask for the new limit again.");
+            if (!call.CheckOtp(null, call["otpPassword"]))
+                throw new BankError("M0006", "The OTP is not correct.");
+            var change = (JObject)pending;
+            var card = OwnDebitCard(call, (string)change["CardNo"]);
+            card[limit] = change["Amount"];
+            call.Session.Pending.Remove("debitLimit");
+            call.Bank.Save();
+            return new { Result = true };
+        }
+
+        [Route(DCard + "ManageCard/AdjustLimitWithdrawalInquiry")]
+        static object WithdrawalInquiry(Call call) => LimitInquiry(call, "WithdrawalLimit", "MaximumWithdrawal");
+
+        [Route(DCard + "ManageCard/AdjustLimitSpendingInquiry")]
+        static object SpendingInquiry(Call call) => LimitInquiry(call, "SpendingLimit", "MaximumSpending");
+
+        [Route(DCard + "ManageCard/AdjustLimitWithdrawal")]
+        static object Withdrawal(Call call) => LimitChange(call, "WithdrawalLimit");
+
+        [Route(DCard + "ManageCard/AdjustLimitSpending")]
+        static object Spending(Call call) => LimitChange(call, "SpendingLimit");
+
+        // Activating a card that reached the customer: an SMS OTP, the card's number, CVV and expiry checked, then a PIN.
+        [Route(DCard + "ActivateDebitCard/GetOTPRefActivateDSaving")]
+        static object ActivationOtp(Call call) =>
+            new JObject { ["Result"] = true, ["ResultValue"] = call.SendOtp((string)call.Customer["MobileNo"]), ["ResultID"] = call.Customer["MobileNo"] };
+
+        [Route(DCard + "ActivateDebitCard/VerifyDSavingCardCheckOTP")]
+        static object VerifyCard(Call call)
+        {
+            if (!call.CheckOtp(call["otpRefNo"], call["otpPassword"]))
+                throw new BankError("M0006", "The OTP is not correct.");
+            var typed = JObject.Parse(call["verifyDSavingsCardEntity"] ?? "{}");
+            var card = OwnDebitCard(call, ((string)Field(typed, "cardNumber") ?? "").Replace("-", ""));
+            string expiry = (string)card["ExpiryDate"] ?? "";   // MM/YY
+            if ((string)Field(typed, "cvv") != (string)card["CVV"] || expiry.Length != 5
+                || (string)Field(typed, "expiryDateMM") != expiry.Substring(0, 2) || (string)Field(typed, "expiryDateYY") != expiry.Substring(3, 2))
+                throw new BankError("M0048", "The card number, CVV or expiry date does not match the card.");
+            if ((string)card["Status"] != "Tracking" && (string)card["Status"] != "New" && (string)card["Status"] != "Active")
+                throw new BankError("M0049", "This card cannot be activated.");
+            call.Session.Pending["cardPin"] = (string)card["CardNo"];
+            return new JObject { ["cardNumber"] = card["CardNo"], ["cardStatus"] = card["Status"] };
+        }
+
+        [Route(DCard + "ActivateDebitCard/SetPin")]
+        [Route(DCard + "ManageCard/ResetPin")]
+        static object SetPin(Call call)
+        {
+            var request = JObject.Parse(call["setResetPinRequest"] ?? "{}");
+            if (!call.Session.Pending.TryGetValue("cardPin", out var verified) || (string)verified != ((string)Field(request, "cardNumber") ?? "").Replace("-", ""))
+                throw new BankError("M0050", "Verify the card first.");
+            string pin = (string)Field(request, "pin") ?? "";
+            if (pin.Length != 6 || !pin.All(char.IsDigit))
+                throw new BankError("M0051", "The PIN must be 6 digits.");
+            var card = OwnDebitCard(call, (string)verified);
+            card["PIN"] = pin;
+            card["Status"] = "Active";
+            call.Session.Pending.Remove("cardPin");
+            call.Bank.Save();
+            return new { Result = true };
+        }
+
+        // ---- The travel card (/TVC.Service/services): foreign-currency wallets bought and sold at the store's rates ----
+
+        const string Tvc = "/TVC.Service/services/";
+
+        static JObject TravelCard(Call call, string cardNo = null)
+        {
+            if (string.IsNullOrWhiteSpace(cardNo))
+                cardNo = null;   // the app leaves it to the bank to know the customer's card
+            var card = call.Bank.List("travelCards").OfType<JObject>().LastOrDefault(c => (string)c["CustomerID"] == (string)call.Customer["CustomerID"]
+                && (cardNo == null || (string)c["CardNo"] == cardNo.Replace("-", "")));
+            return card ?? throw new BankError("M0060", "You have no travel card" + (cardNo == null ? "." : " " + cardNo + "."));
+        }
+
+        /// <summary>The latest rate of each currency the travel card holds (exchangeRates): the bank sells at XrateSell
+        /// and buys back at XrateBuyTT, in baht for RateDenom units.</summary>
+        static System.Collections.Generic.List<JObject> Rates(Call call)
+        {
+            var currencies = (call.Bank.Data["travelCardRules"]?["Currencies"] as JArray ?? new JArray()).Select(c => (string)c).ToList();
+            return call.Bank.List("exchangeRates").OfType<JObject>().Where(r => currencies.Contains((string)r["CurrencyCode"]))
+                .GroupBy(r => (string)r["CurrencyCode"]).Select(g => g.OrderBy(r => (string)r["XrateDate"]).Last()).ToList();
+        }
+
+        static JObject Rate(Call call, string ccy) =>
+            Rates(call).FirstOrDefault(r => (string)r["CurrencyCode"] == ccy) ?? throw new BankError("M0061", "The card does not hold " + ccy + ".");
+
+        static decimal Ask(JObject rate) => (decimal)rate["XrateSell"] / ((decimal?)rate["RateDenom"] ?? 1m);
+        static decimal Bid(JObject rate) => ((decimal?)rate["XrateBuyTT"] ?? (decimal)rate["XrateBuy"]) / ((decimal?)rate["RateDenom"] ?? 1m);
+
+        [Route(Tvc + "CircuitBreaker/CircuitBreaker")]
+        static object TravelBreakers(Call call) => new JObject { ["circuitBreakers"] = new JArray() };
+
+        [Route(Tvc + "CardApply/GetBalanceAndStatusNew")]
+        static object TravelBalances(Call call)
+        {
+            var card = TravelCard(call);
+            var wallets = card["Wallets"] as JObject ?? new JObject();
+            var balances = new JArray(new JObject { ["ccy"] = "THB", ["ccyPair"] = "THBTHB", ["balance"] = (decimal?)wallets["THB"] ?? 0m });
+            foreach (var rate in Rates(call))
+                balances.Add(new JObject { ["ccy"] = rate["CurrencyCode"], ["ccyPair"] = rate["CurrencyCode"] + "THB", ["balance"] = (decimal?)wallets[(string)rate["CurrencyCode"]] ?? 0m });
+            return new JObject
+            {
+                ["onOffFlag"] = (bool?)card["OnOff"] ?? true,
+                ["inactiveCardFlag"] = false,
+                ["cardExpireFlag"] = false,
+                ["withdrawalLimit"] = card["WithdrawalLimit"],
+                ["spendingLimit"] = card["SpendingLimit"],
+                ["cardStatus"] = CardStatuses.TryGetValue((string)card["Status"] ?? "", out int status) ? status : 10,
+                ["ccyBalances"] = balances,
+            };
+        }
+
+        [Route(Tvc + "CardApply/GetRateAll")]
+        static object TravelRates(Call call)
+        {
+            var rates = Rates(call).Select(r => new JObject
+            {
+                ["ccy"] = r["CurrencyCode"], ["ccyPair"] = r["CurrencyCode"] + "THB",
+                ["bidRate"] = Bid(r), ["askRate"] = Ask(r), ["rateDPS"] = 4, ["amountDPS"] = (string)r["CurrencyCode"] == "JPY" ? 0 : 2,
+            });
+            string refNo = "R" + DateTime.Now.ToString("yyMMddHHmmss");
+            call.Session.Pending["rateRef"] = refNo;
+            return new JObject { ["getRateTime"] = DateTime.Now.ToString("s"), ["refNo"] = refNo, ["fxRates"] = new JArray(rates) };
+        }
+
+        // The card's settings the app reads (refresh time, limits' maximums and step, the most a card may hold).
+        [Route(Tvc + "CardApply/GetSystemTVCConfig")]
+        static object TravelConfig(Call call)
+        {
+            var rules = call.Bank.Data["travelCardRules"];
+            string value = call["configname"] switch
+            {
+                "DEFAULT_REFRESH_RATE" => (string)rules?["RefreshRateSeconds"],
+                "DEFAULT_WITHDRAWAL_LIMIT" => (string)rules?["MaximumWithdrawal"],
+                "DEFAULT_SPENDING_LIMIT" => (string)rules?["MaximumSpending"],
+                "DEFAULT_LIMIT_CHANGE_PER_CLICK" => (string)rules?["LimitChange"],
+                "DEFAULT_CARD_BALANCE_LIMIT" => (string)rules?["CardBalanceLimit"],
+                _ => null,
+            };
+            if (value == null)
+                throw new BankError("M0062", "The setting " + call["configname"] + " is not kept.");
+            return new JObject { ["Configs"] = new JArray(new JObject { ["ModuleCode"] = call["modulecode"], ["ConfigName"] = call["configname"], ["ConfigValue"] = value }) };
+        }
+
+        // The rate the page shows must still be the bank's rate when the customer starts to buy or sell.
+        static object CheckRate(Call call, Func<JObject, decimal> side)
+        {
+            var rate = Rate(call, call["ccy"]);
+            decimal shown = decimal.Parse(call["rate"], System.Globalization.CultureInfo.InvariantCulture);
+            if (Math.Round(side(rate), 4) != Math.Round(shown, 4))
+                throw new BankError("M0063", "The rate has changed; look at the new rate.");
+            return new JObject { ["refNo"] = "L" + DateTime.Now.ToString("yyMMddHHmmssfff") };
+        }
+
+        [Route(Tvc + "CardApply/CheckBuyRate")]
+        static object CheckBuyRate(Call call) => CheckRate(call, Ask);
+
+        [Route(Tvc + "CardApply/CheckSellRate")]
+        static object CheckSellRate(Call call) => CheckRate(call, Bid);
+
+        // Buying a currency onto the card from the customer's baht account: the baht is the amount at the bank's
+        // selling rate, taken from the account once the card's PIN is given.
+        [Route(Tvc + "CardApply/BuyInquiry")]
+        static object BuyInquiry(Call call)
+        {
+            var request = JObject.Parse(call["buyInquiryRequest"] ?? "{}");
+            var card = TravelCard(call, (string)Field(request, "cardNumber"));
+            string ccy = (string)Field(request, "buyCcy");
+            decimal amount = (decimal)Field(request, "buyCcyAmount");
+            var from = ManageAccounts.Own(call, (string)Field(request, "casaAccount"));
+            if (amount <= 0)
+                throw new BankError("M0064", "Enter the amount to buy.");
+            decimal baht = Math.Round(amount * Ask(Rate(call, ccy)), 2);
+            if (baht > (decimal)from["Balance"])
+                throw new BankError("M0065", $"The amount {baht:N2} THB is above the account's balance.");
+            string refNo = "TB" + DateTime.Now.ToString("yyMMddHHmmss");
+            call.Session.Pending["fx"] = new JObject { ["Side"] = "Buy", ["CardNo"] = card["CardNo"], ["Ccy"] = ccy, ["Amount"] = amount, ["Baht"] = baht, ["Account"] = from["AccountNo"], ["RefNo"] = refNo, ["Note"] = Field(request, "note") };
+            return new JObject
+            {
+                ["ccy"] = ccy, ["rateDPS"] = 4, ["cardNumber"] = card["CardNo"], ["syrorelRefCode"] = refNo, ["note"] = Field(request, "note"),
+                ["penaltyFee"] = 0m, ["transactionDateTime"] = DateTime.Now.ToString("s"), ["totalTHBAmount"] = baht, ["totalCcyAmount"] = amount,
+                ["frAccName"] = from["Nickname"] ?? from["ProductName"], ["FromAccNo"] = from["AccountNo"], ["AmountDPS"] = ccy == "JPY" ? 0 : 2,
+            };
+        }
+
+        // Selling a currency from the card back into the baht account at the bank's buying rate.
+        [Route(Tvc + "CardApply/SellInquiry")]
+        static object SellInquiry(Call call)
+        {
+            var request = JObject.Parse(call["sellInquiryRequest"] ?? "{}");
+            var card = TravelCard(call, (string)Field(request, "cardNumber"));
+            string ccy = (string)Field(request, "sellCcy");
+            decimal amount = (decimal)Field(request, "sellCcyAmount");
+            var to = ManageAccounts.Own(call, (string)Field(request, "casaAccount"));
+            decimal held = (decimal?)card["Wallets"]?[ccy] ?? 0m;
+            if (amount <= 0)
+                throw new BankError("M0064", "Enter the amount to sell.");
+            if (amount > held)
+                throw new BankError("M0066", $"The card holds {held:N2} {ccy}.");
+            decimal baht = Math.Round(amount * Bid(Rate(call, ccy)), 2);
+            string refNo = "TS" + DateTime.Now.ToString("yyMMddHHmmss");
+            call.Session.Pending["fx"] = new JObject { ["Side"] = "Sell", ["CardNo"] = card["CardNo"], ["Ccy"] = ccy, ["Amount"] = amount, ["Baht"] = baht, ["Account"] = to["AccountNo"], ["RefNo"] = refNo, ["Note"] = Field(request, "note") };
+            return new JObject
+            {
+                ["ccy"] = ccy, ["RateDPS"] = 4, ["cardNumber"] = card["CardNo"], ["AmountDPS"] = ccy == "JPY" ? 0 : 2, ["ToAccNo"] = to["AccountNo"],
+                ["syrorelRefCode"] = refNo, ["note"] = Field(request, "note"), ["transactionFeeCcy"] = 0m, ["transactionFeeTHB"] = 0m,
+                ["transactionDateTime"] = DateTime.Now.ToString("s"), ["totalTHBAmount"] = baht, ["totalCcyAmount"] = amount,
+                ["totalNetTHBAmount"] = baht, ["totalNetCcyAmount"] = amount, ["frAccName"] = to["Nickname"] ?? to["ProductName"],
+            };
+        }
+
+        // The app asks how the customer confirms a buy or sell: with the mobile banking PIN (ConfirmFlow 1).
+        [Route(Tvc + "CardApply/BuySellCheckPinStatus")]
+        static object PinStatus(Call call) => new { Result = true, ConfirmFlow = 1 };
+
+        static object FxTransfer(Call call, string side)
+        {
+            if (!call.Session.Pending.TryGetValue("fx", out var pending) || (string)((JObject)pending)["Side"] != side)
+                throw new BankError("M0067", "Start the " + side.ToLowerInvariant() + " again.");
+            var fx = (JObject)pending;
+            var card = TravelCard(call, (string)fx["CardNo"]);
+            if (call["pin"] != (string)call.Customer["PIN"])
+                throw new BankError("M0068", "The PIN is not correct.");
+            var account = ManageAccounts.Own(call, (string)fx["Account"]);
+            string ccy = (string)fx["Ccy"];
+            decimal amount = (decimal)fx["Amount"], baht = (decimal)fx["Baht"];
+            var wallets = card["Wallets"] as JObject ?? (JObject)(card["Wallets"] = new JObject());
+            decimal held = (decimal?)wallets[ccy] ?? 0m;
+            if (side == "Buy")
+            {
+                if (baht > (decimal)account["Balance"])
+                    throw new BankError("M0065", $"The amount {baht:N2} THB is above the account's balance.");
+                call.Bank.Post(account, -baht, $"Buy {amount:N2} {ccy} for travel card");
+                wallets[ccy] = held + amount;
+            }
+            else
+            {
+                if (amount > held)
+                    throw new BankError("M0066", $"The card holds {held:N2} {ccy}.");
+                call.Bank.Post(account, baht, $"Sell {amount:N2} {ccy} from travel card");
+                wallets[ccy] = held - amount;
+            }
+            call.Bank.Record(new JObject
+            {
+                ["CustomerID"] = call.Customer["CustomerID"], ["Type"] = "TravelCard" + side, ["FromAccountNo"] = side == "Buy" ? account["AccountNo"] : card["CardNo"],
+                ["ToAccountNo"] = side == "Buy" ? card["CardNo"] : account["AccountNo"], ["Amount"] = baht, ["Currency"] = ccy, ["CurrencyAmount"] = amount, ["TransactionID"] = fx["RefNo"],
+            });
+            call.Session.Pending.Remove("fx");
+            call.Bank.Save();
+            return new { Result = true, ResultValue = (string)fx["RefNo"] };
+        }
+
+        [Route(Tvc + "CardApply/BuyTransfer")]
+        static object BuyTransfer(Call call) => FxTransfer(call, "Buy");
+
+        [Route(Tvc + "CardApply/SellTransfer")]
+        static object SellTransfer(Call call) => FxTransfer(call, "Sell");
+
+        // ---- Rate alerts and advance buying orders of the travel card ("fxRateAlerts") ----
+
+        static JObject AlertEntity(JObject alert) => new JObject
+        {
+            ["AdvanceFxId"] = alert["AdvanceFxId"], ["CustId"] = alert["CustomerID"], ["CardNumber"] = alert["CardNo"], ["CasaAccount"] = alert["CasaAccount"],
+            ["Ccy"] = alert["Ccy"], ["BuyAmount"] = alert["BuyAmount"] ?? 0m, ["BuyRate"] = alert["BuyRate"], ["IsAutoBuy"] = alert["IsAutoBuy"] ?? false,
+            ["IsDel"] = false, ["Status"] = alert["Status"] ?? 10,
+        };
+
+        [Route(Tvc + "CardApply/GetListAdvance")]
+        static object Alerts(Call call)
+        {
+            var card = TravelCard(call, call["cardNo"]);
+            var alerts = call.Bank.List("fxRateAlerts").OfType<JObject>().Where(a => (string)a["CardNo"] == (string)card["CardNo"]);
+            return new JObject { ["FxRateList"] = new JArray(alerts.Select(AlertEntity)) };
+        }
+
+        // A rate alert (the bank tells the customer when its selling rate reaches the rate asked) or an advance
+        // buying order (it then buys the amount from the account): checked, then confirmed with an SMS OTP.
+        static object PreSetAlert(Call call, bool autoBuy)
+        {
+            var request = JObject.Parse(call["fxRateAdvanceBuyEntity"] ?? "{}");
+            var card = TravelCard(call, (string)Field(request, "CardNumber"));
+            string ccy = (string)Field(request, "Ccy");
+            decimal rate = (decimal?)Field(request, "BuyRate") ?? 0m;
+            decimal now = Ask(Rate(call, ccy));
+            if (rate <= 0)
+                throw new BankError("M0069", "Enter the rate for the alert.");
+            if (rate >= now)
+                throw new BankError("M0070", $"The rate must be below today's rate of {now:N4} THB per {ccy}.");
+            decimal amount = (decimal?)Field(request, "BuyAmount") ?? 0m;
+            string casa = (string)Field(request, "CasaAccount");
+            if (autoBuy)
+            {
+                if (amount <= 0)
+                    throw new BankError("M0064", "Enter the amount to buy.");
+                ManageAccounts.Own(call, casa);
+            }
+            var alert = new JObject
+            {
+                ["AdvanceFxId"] = call.Bank.List("fxRateAlerts").OfType<JObject>().Select(a => (int)a["AdvanceFxId"]).DefaultIfEmpty(0).Max() + 1,
+                ["CustomerID"] = call.Customer["CustomerID"], ["CardNo"] = card["CardNo"], ["Ccy"] = ccy, ["BuyRate"] = rate,
+                ["IsAutoBuy"] = autoBuy, ["BuyAmount"] = autoBuy ? amount : 0m, ["CasaAccount"] = autoBuy ? casa : null, ["Status"] = 10,
+                ["Date"] = DateTime.Now.ToString("s"),
+            };
+            call.Session.Pending["fxAlert"] = alert;
+            return new JObject { ["Result"] = true, ["ResultValue"] = call.SendOtp((string)call.Customer["MobileNo"]), ["ResultID"] = call.Customer["MobileNo"] };
+        }
+
+        static object ConfirmAlert(Call call)
+        {
+            if (!call.Session.Pending.TryGetValue("fxAlert", out var pending))
+                throw new BankError("M0071", "Set the alert again.");
+            if (!call.CheckOtp(call["otpRefNo"], call["otpPassword"]))
+                throw new BankError("M0006", "The OTP is not correct.");
+            call.Bank.List("fxRateAlerts").Add((JObject)pending);
+            call.Session.Pending.Remove("fxAlert");
+            call.Bank.Save();
+            return new { Result = true };
+        }
+
+        [Route(Tvc + "CardApply/PreSetAlertFxRate")]
+        static object PreSetRateAlert(Call call) => PreSetAlert(call, false);
+
+        [Route(Tvc + "CardApply/PreSetAdvanceBuy")]
+        static object PreSetAdvanceBuy(Call call) => PreSetAlert(call, true);
+
+        [Route(Tvc + "CardApply/ConfirmSetAlertFxRate")]
+        [Route(Tvc + "CardApply/ConfirmSetAdvanceBuy")]
+        static object ConfirmSetAlert(Call call) => ConfirmAlert(call);
+
+        [Route(Tvc + "CardApply/DeleteFxRate")]
+        static object DeleteAlert(Call call)
+        {
+            var request = JObject.Parse(call["fxRateAdvanceBuyEntity"] ?? "{}");
+            int id = (int?)Field(request, "AdvanceFxId") ?? 0;
+            var alert = call.Bank.List("fxRateAlerts").OfType<JObject>().FirstOrDefault(a => (int)a["AdvanceFxId"] == id && (string)a["CustomerID"] == (string)call.Customer["CustomerID"])
+                ?? throw new BankError("M0072", "There is no such alert.");
+            alert.Remove();
+            call.Bank.Save();
+            return new { Result = true };
+        }
+
         /// <summary>The debit card of the account (the latest issued), or null.</summary>
         internal static JObject DebitCardOf(Bank bank, string accountNo) =>
             bank.List("debitCards").OfType<JObject>().LastOrDefault(c => (string)c["AccountNo"] == accountNo.Replace("-", ""));

@@ -217,10 +217,11 @@ namespace BrasaRex.Gateway
             var record = call.Bank.Record(new JObject
             {
                 ["CustomerID"] = customer["CustomerID"],
-                ["Type"] = "MakeAPay",
+                ["Type"] = "128",   // TransactionType.TransferMakeAPay
                 ["FromAccountNo"] = account["AccountNo"],
                 ["BillerCode"] = merchant?["BillerCode"],
                 ["ToAccountNo"] = merchant?["AccountNo"],
+                ["ToAccountName"] = merchant?["NameEN"],
                 ["Amount"] = amount,
                 ["Fee"] = 0m,
                 ["Ref1"] = order["Ref1"],
@@ -249,6 +250,32 @@ namespace BrasaRex.Gateway
         {
             var merchant = call.Bank.List("partnerMerchants").OfType<JObject>().FirstOrDefault(m => (string)m["BillerCode"] == call["billerId"] || (string)m["MerchantID"] == call["billerId"]);
             return new JObject { ["ShopImageUrl"] = merchant?["ShopImageUrl"], ["ImageUrl"] = merchant?["ShopImageUrl"] };
+        }
+
+        // ---- Facebook pay: the order behind a token from the Facebook app (the deep link is taken only from a caller
+        // signed with Facebook's certificate; see MainActivity) ----
+
+        // The order, and whether the device's customer (by the id hash the app keeps) has accepted the terms.
+        [Route("CommonThreadService.aspx", "checkcustomerfbexists")]
+        static object CheckCustomerFacebook(Call call)
+        {
+            var (order, merchant) = Order(call, call["tokenid"], "FacebookPay");
+            var customer = string.IsNullOrEmpty(call["custidmd5"]) ? null
+                : call.Bank.List("customers").OfType<JObject>().FirstOrDefault(c => Login.CustMd5((string)c["CustomerID"]) == call["custidmd5"]);
+            return new JObject
+            {
+                ["TokenID"] = order["TokenId"],
+                ["CustID"] = customer?["CustomerID"],
+                ["MobileNo"] = customer?["MobileNo"],
+                ["IsAcceptTC"] = Accepted(call, (string)customer?["CustomerID"], "FacebookPay"),
+                ["OrderID"] = order["OrderRefNo"],
+                ["Reference1"] = order["Ref1"],
+                ["TotalAmount"] = order["Amount"],
+                ["CurrencyCode"] = "THB",
+                ["ShopName"] = merchant?["NameEN"],
+                ["ShopImageUrl"] = merchant?["ShopImageUrl"],
+                ["CallBackAppUrl"] = merchant?["CallBackUrl"]
+            };
         }
 
         // ---- DirectPay: the account a partner may debit, bound with an SMS OTP ----
@@ -411,5 +438,60 @@ namespace BrasaRex.Gateway
             call.Session.Pending.Remove("epay");
             return new { Result = true };
         }
+
+        // ---- Deferred deep links (DeepLink.Service): a campaign link clicked on the web, found again when the app opens ----
+
+        const string DeepLink = "/DeepLink.Service/UA/DeepLinkService/";
+
+        // The click that this device made on a campaign link before the app opened (openpage-landing): the page it
+        // leads to (a menu code) and its transaction id. The bank matches the click by the device's fingerprint,
+        // which comes in the request's deviceInfo; the stand-in's handlers see only the request's fields, so it
+        // takes the newest click not opened yet. No click: Result false.
+        [Route(DeepLink + "FindMatchingFingerprint")]
+        static object FindMatchingFingerprint(Call call)
+        {
+            var click = call.Bank.List("deepLinkClicks").OfType<JObject>().Where(c => (string)c["Status"] == "Clicked")
+                .OrderByDescending(c => (string)c["ClickedAt"], StringComparer.Ordinal).FirstOrDefault();
+            if (click == null)
+                return new { Result = false };
+            click["Status"] = "OpenDeeplink";
+            click["OpenedAt"] = DateTime.Now.ToString("s");
+            call.Bank.Save();
+            return new { Result = true, TransId = (int)click["TransId"], SyrorelPage = (string)click["SyrorelPage"], UtmTrackId = (string)click["UtmTrackId"], Deeplinked = true };
+        }
+
+        // A campaign link tapped in the phone's browser (GET ...DeepLinkService/Click?page=<menu code>&utm=<id>): the
+        // click is kept until the app, opened next, finds it. The answer is the page the browser shows.
+        [Route(DeepLink + "Click")]
+        static object Click(Call call)
+        {
+            string page = call["page"];
+            if (string.IsNullOrEmpty(page))
+                throw new BankError("M0951", "The campaign link has no page.");
+            var clicks = call.Bank.List("deepLinkClicks");
+            int id = 9101 + clicks.Count;
+            clicks.Add(new JObject { ["TransId"] = id, ["SyrorelPage"] = page, ["UtmTrackId"] = call["utm"], ["ClickedAt"] = DateTime.Now.ToString("s"), ["Status"] = "Clicked" });
+            call.Bank.Save();
+            return $"Campaign link {id} kept: open the app (dalviro-syrorel://openpage-landing) to continue to page {page}.";
+        }
+
+        // The campaign's progress for a click (OpenDeeplink, Apply, OpenAccount, ... as DeeplinkStatus names them).
+        [Route(DeepLink + "UpdateStatusDeepLinkCampaign")]
+        [Route(DeepLink + "UpdateStatusDeepLinkCampaignForNDID")]
+        static object DeepLinkStatus(Call call)
+        {
+            var click = call.Bank.Find("deepLinkClicks", "TransId", call["deeplinktranid"]) ?? throw new BankError("M0950", "The campaign link was not found.");
+            click["Status"] = call["status"];
+            if (call["refno"] != null)
+                click["RefNo"] = call["refno"];
+            click["UpdatedAt"] = DateTime.Now.ToString("s");
+            call.Bank.Save();
+            return new { Result = true };
+        }
+
+        // Whether the bank lets a deep link open its page in the app now (the D-saving links ask): Y or N.
+        [Route("/NDID.Service/UA/Register/CheckFlagOpenDeeplink")]
+        static object DeepLinkOpenFlag(Call call) =>
+            new { Result = true, ResultValue = (string)call.Bank.Data["deepLinkSettings"]?["OpenDeeplink"] ?? "N" };
     }
 }
