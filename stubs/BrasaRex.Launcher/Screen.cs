@@ -677,7 +677,12 @@ namespace BrasaRex.Launcher
             var picker = Top().Pickers [Find(Top().Pickers.Keys, what, "picker")];
             var near = picker.Items.Where(i => Clean(i).IndexOf(Clean(item), StringComparison.OrdinalIgnoreCase) >= 0).ToList();
             string found = picker.Items.FirstOrDefault(i => string.Equals(Clean(i), Clean(item), StringComparison.OrdinalIgnoreCase)) ?? (near.Count == 1 ? near [0] : null);
-            picker.SelectedIndex = picker.Items.IndexOf(found ?? throw new NotOnScreenException("The picker has no single item '" + item + "'."));
+            int index = picker.Items.IndexOf(found ?? throw new NotOnScreenException("The picker has no single item '" + item + "'."));
+            // As the phone's picker dialog does: the picker has the focus while its dialog is open, and loses it when the item is chosen.
+            var controller = (IElementController)picker;
+            controller.SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, true);
+            picker.SelectedIndex = index;
+            controller.SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, false);
         }
     }
 }
