@@ -29,10 +29,12 @@ namespace BrasaRex.Launcher
     {
         const int QuietMs = 300, StableMs = 1000, RenderEveryMs = 100;
 
+        static readonly Stopwatch clock = Stopwatch.StartNew();
+        static int httpOpen;
+        static long httpAt = -QuietMs;   // when the app last sent a request or had its reply
         readonly Handler main;
-        readonly Stopwatch clock = Stopwatch.StartNew();
         List<Page> shownChain = new List<Page>();
-        long lastCompleted, quietSince, stableSince, renderedAt = -RenderEveryMs;
+        long checkDue, busyAt, quietSince, stableSince, renderedAt = -RenderEveryMs;
         string lastRender;
 
         Host()
@@ -128,11 +130,15 @@ namespace BrasaRex.Launcher
             long end = boundMs == Timeout.Infinite ? long.MaxValue : clock.ElapsedMilliseconds + boundMs;
             void Check()
             {
+                if (clock.ElapsedMilliseconds > checkDue + 30)
+                    busyAt = clock.ElapsedMilliseconds;   // a late check: the main thread ran the app's work meanwhile
                 Refresh();
                 if (done() || clock.ElapsedMilliseconds >= end)
                     throw new StopLoop();
+                checkDue = clock.ElapsedMilliseconds + 20;
                 main.PostDelayed(Check, 20);
             }
+            checkDue = clock.ElapsedMilliseconds;
             main.Post(Check);
             while (true)
             {
@@ -163,6 +169,37 @@ namespace BrasaRex.Launcher
         static Host()
         {
             AppDomain.CurrentDomain.FirstChanceException += (s, e) => current?.JavaCalled(e.Exception);
+            // The app's HTTP requests (HttpClient's diagnostics: a Request event when one is sent, a Response
+            // event when its reply or failure is in), so that a step waits for the server's replies it started.
+            DiagnosticListener.AllListeners.Subscribe(new Observer<DiagnosticListener>(listener =>
+            {
+                if (listener.Name == "HttpHandlerDiagnosticListener")
+                    listener.Subscribe(new Observer<KeyValuePair<string, object>>(e =>
+                    {
+                        Interlocked.Add(ref httpOpen, e.Key == "System.Net.Http.Request" ? 1 : -1);
+                        Interlocked.Exchange(ref httpAt, clock.ElapsedMilliseconds);
+                    }), (name, a, b) => name == "System.Net.Http.Request" || name == "System.Net.Http.Response");
+            }));
+        }
+
+        sealed class Observer<T> : IObserver<T>
+        {
+            readonly Action<T> next;
+
+            public Observer(Action<T> next)
+            {
+                this.next = next;
+            }
+
+            public void OnNext(T value) => next(value);
+
+            public void OnError(Exception error)
+            {
+            }
+
+            public void OnCompleted()
+            {
+            }
         }
 
         /// <summary>A binding part reached its Java SDK through JNI (the Java.Interop and Android.Runtime plumbing of Mono.Android),
@@ -189,8 +226,10 @@ namespace BrasaRex.Launcher
             Notice?.Invoke(text);
         }
 
-        /// <summary>Runs the main loop until the app has settled: nothing due on the main thread and no
-        /// background work for a short while (or the screen unchanged for 1 s), at most <paramref name="boundMs"/>.</summary>
+        /// <summary>Runs the main loop until the app has settled: for a short while nothing due or run on the
+        /// main thread, no work queued for the thread pool and no request to the server open or answered (or,
+        /// with no request open, the screen unchanged for 1 s), at most <paramref name="boundMs"/>. Timers that
+        /// only wait (the app's own delays and polls, the test runner's) are not work.</summary>
         public void RunUntilIdle(int boundMs = 30000)
         {
             quietSince = stableSince = clock.ElapsedMilliseconds;
@@ -199,12 +238,12 @@ namespace BrasaRex.Launcher
 
         bool Settled()
         {
-            long now = clock.ElapsedMilliseconds, completed = ThreadPool.CompletedWorkItemCount;
-            bool idle = Looper.MainLooper.Queue.IsIdle;
-            if (!idle || ThreadPool.PendingWorkItemCount > 0 || completed != lastCompleted)
+            long now = clock.ElapsedMilliseconds;
+            bool idle = Looper.MainLooper.Queue.IsIdle, open = Volatile.Read(ref httpOpen) > 0;
+            if (!idle || ThreadPool.PendingWorkItemCount > 0 || open)
                 quietSince = now;
-            lastCompleted = completed;
-            return idle && (now - quietSince >= QuietMs || now - stableSince >= StableMs);
+            quietSince = Math.Max(quietSince, Math.Max(busyAt, Interlocked.Read(ref httpAt)));
+            return idle && (now - quietSince >= QuietMs || !open && now - stableSince >= StableMs);
         }
 
         /// <summary>True when the screen's text differs from <paramref name="text"/> (checked every 100 ms).</summary>
@@ -220,13 +259,19 @@ namespace BrasaRex.Launcher
             var chain = Screen.ShownChain(app);
             foreach (var page in shownChain.AsEnumerable().Reverse())
                 if (!chain.Contains(page))
+                {
                     page.SendDisappearing();
+                    busyAt = clock.ElapsedMilliseconds;
+                }
             foreach (var page in chain.Concat(Screen.Popups()))
                 if (!page.IsPlatformEnabled)
                     page.IsPlatformEnabled = true;
             foreach (var page in chain)
                 if (!shownChain.Contains(page))
+                {
                     page.SendAppearing();
+                    busyAt = clock.ElapsedMilliseconds;
+                }
             shownChain = chain;
 
             long now = clock.ElapsedMilliseconds;
