@@ -288,13 +288,32 @@ namespace BrasaRex.Launcher
         }
 
         /// <summary>Taps the button, row, tappable view or dialog button with this text or x:Name.</summary>
-        public void Tap(string textOrName) => Screen.Tap(textOrName);
+        public void Tap(string textOrName) => WhenShown(() => Screen.Tap(textOrName));
 
         /// <summary>Types text into the entry (or editor, search bar, prompt) with this x:Name or placeholder.</summary>
-        public void Type(string nameOrPlaceholder, string text) => Screen.Type(nameOrPlaceholder, text);
+        public void Type(string nameOrPlaceholder, string text) => WhenShown(() => Screen.Type(nameOrPlaceholder, text));
 
         /// <summary>Picks an item of the picker with this x:Name or title.</summary>
-        public void Pick(string pickerName, string item) => Screen.Pick(pickerName, item);
+        public void Pick(string pickerName, string item) => WhenShown(() => Screen.Pick(pickerName, item));
+
+        /// <summary>Does <paramref name="step"/> on the screen; while what it looks for is not shown yet (a page
+        /// still drawing what it loads after a delay), the app runs on, as a user waits, at most 8 s.</summary>
+        void WhenShown(Action step)
+        {
+            long end = clock.ElapsedMilliseconds + 8000;
+            while (true)
+            {
+                try
+                {
+                    step();
+                    return;
+                }
+                catch (NotOnScreenException) when (clock.ElapsedMilliseconds < end)
+                {
+                    RunUntil(() => false, 200);
+                }
+            }
+        }
 
         /// <summary>
         /// The camera sees a code with this text: the scanner view on top of the screen gets it as its platform

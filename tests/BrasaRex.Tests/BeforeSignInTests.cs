@@ -289,7 +289,7 @@ namespace BrasaRex.Tests
         public void EStatement_LastThreeMonths_IsRequestedToTheTypedEmail()
         {
             phone.WithBank().SignIn();
-            phone.Tap("tabbar_my_accounts");
+            phone.MyAccounts();
             phone.Tap("Savings 50,000.00");
             phone.CloseCoachmarks();
             phone.Tap("_accountDetailContentView.btnRequestStatement");

@@ -77,6 +77,18 @@ namespace BrasaRex.Tests
             return this;
         }
 
+        /// <summary>Opens the overview's accounts tab; the first time, with the insurer's terms not yet answered, the
+        /// app shows those terms instead: they are closed and the tab chosen again.</summary>
+        public void MyAccounts()
+        {
+            Tap("tabbar_my_accounts");
+            if (Top.GetType().Name != "TermandConditionsNotShowAgainPage")
+                return;
+            Tap("CloseNavigationBar");
+            Until(() => Top.GetType().Name == "MainPage");
+            Tap("tabbar_my_accounts");
+        }
+
         /// <summary>Closes the coach marks that the app shows over a page the first time (as a user taps them away).</summary>
         public void CloseCoachmarks()
         {

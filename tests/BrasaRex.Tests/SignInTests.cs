@@ -96,9 +96,9 @@ namespace BrasaRex.Tests
         public void MyAccounts_ListsEveryAccount_AndAnAccountsDetailShowsItsStatementFromTheStore()
         {
             phone.SignIn();
-            phone.Tap("tabbar_my_accounts");
+            phone.MyAccounts();
             phone.Until(() => phone.OnScreen("123-0-00001-2"));
-            Assert.True(phone.OnScreen("370,000.00"), phone.Host.Screen.Render());   // the deposits' total
+            Assert.True(phone.OnScreen("392,500.00"), phone.Host.Screen.Render());   // the deposits' total (savings, current, fixed, D-Saving, e-Savings)
 
             phone.Tap("Current 120,000.00 THB 123-0-00001-2");
             phone.CloseCoachmarks();
@@ -106,7 +106,7 @@ namespace BrasaRex.Tests
             Assert.True(phone.OnScreen("+120,000.00"), phone.Host.Screen.Render());
 
             // A securities account: its market value, and a sub-account's portfolio with each symbol's unrealized profit.
-            phone.Tap("tabbar_my_accounts");
+            phone.MyAccounts();
             phone.Tap("Securities trading 42,225.00 THB 8011000014");
             phone.CloseCoachmarks();
             phone.Tap("Securities trading quavaria_credit_line 500,000.00 quavaria_market_value 42,225.00 quavaria_power_purchasing 520,000.00 quavaria_realized_pl +3500.00");
