@@ -61,6 +61,8 @@ namespace BrasaRex.Tests
 
         void Amount(string digits) => Keys("NumPad", digits);
 
+        bool NextEnabled() => phone.Top.FindByName<Button>("NextButton")?.IsEnabled == true;
+
         /// <summary>The amount's step and the preview's: the second Next sends the preview to the bank.</summary>
         void NextToConfirm(string confirmPage)
         {
@@ -200,7 +202,10 @@ namespace BrasaRex.Tests
             Wait(() => phone.Top.GetType().Name == "AddBillerPage");
             phone.Type("txtBillerRef1_new", "0899999999");
             phone.Tap("UserProfile_button_next");
+            Wait(() => phone.Top.GetType().Name == "TransferPage" && phone.OnScreen("button: 300") && phone.OnScreen("[NextButton]"));
+            phone.Host.RunUntilIdle();   // the biller's step is done (it clears the amount) before one is picked
             Pick("300");
+            Wait(() => phone.OnScreen("300.00 THB") && NextEnabled());
             NextToConfirm("PaymentConfirmPage");
             ConfirmWithOtp();
 
@@ -269,7 +274,7 @@ namespace BrasaRex.Tests
 
             using (var pos = new HttpClient())
                 pos.GetStringAsync(Gateway.Gateway.Address + "MerchantPOS/ScanCustomerQR?token=" + token + "&billerid=010556000030100&amount=185&ref1=ORD-77").Wait();
-            Wait(() => phone.Top.GetType().Name == "TransferPage" && phone.OnScreen("Baan Kafe"));
+            Wait(() => phone.Top.GetType().Name == "TransferPage" && phone.OnScreen("Baan Kafe") && phone.OnScreen("185.00 THB") && NextEnabled());
             phone.Tap("NextButton");
             Wait(() => phone.OnScreen("NumpadNewOTP.Button1"));
             Keys("NumpadNewOTP", phone.Otp());
@@ -340,10 +345,9 @@ namespace BrasaRex.Tests
             phone.Tap("overview_menu_top_qrpay");
             Wait(() => phone.Top.GetType().Name == "UniversalQRScanPage");
             phone.Tap("MyQRCodeActionImage");
-            Wait(() => phone.Top.GetType().Name == "GenerateQRCPage" && phone.Top.FindByName<Image>("QRCView").Source != null);
+            Wait(() => phone.Top.GetType().Name == "GenerateQRCPage" && phone.Top.FindByName<Image>("QRCView").Source != null && phone.OnScreen("MALEE SUKSAN"));
 
             Assert.Equal(Gateway.Payments.PromptPayQr("0822222222", null), ReadQr(phone.Top.FindByName<Image>("QRCView")));
-            Assert.True(phone.OnScreen("MALEE SUKSAN"));
         }
 
         // A bill alert that the bank pushes: tapped before the sign-in, it opens the bill once signed in; paid with
