@@ -83,6 +83,7 @@ namespace BrasaRex.Tests
             Until("NumPad.Button1");
             phone.Keys("NumPad.Button", amount);
             phone.Tap("NextButton");
+            Until("transfer_label_note");
             phone.Tap("NextButton");
         }
 
@@ -196,6 +197,7 @@ namespace BrasaRex.Tests
             Until("NumPad.Button1");
             phone.Keys("NumPad.Button", "2500");
             phone.Tap("NextButton");
+            Until("transfer_label_schedule");
             phone.Tap("transfer_label_schedule");
             Until("TransferSchedulePage");
             phone.Host.Pick("RecurringPicker", "schedule_recurring_one_time");
@@ -228,6 +230,61 @@ namespace BrasaRex.Tests
             phone.Tap("schedule_msg_AConfirm");
             phone.Until(() => !phone.OnScreen("2,500.00"));
             Assert.Empty(Store.List("schedules"));
+        }
+
+        [Fact]
+        public void Favourites_BillerAdded_Listed_Renamed_Deleted_AndATransferStartedFromAPayee()
+        {
+            // A payee kept earlier: customer 1000000002's savings.
+            Store.List("favouriteTransfers").Add(new JObject { ["FavoriteID"] = 1001, ["CustomerID"] = "1000000001", ["BankCode"] = "025", ["AccountNo"] = "1231000021", ["NickName"] = "Malee", ["PromptPay"] = false });
+            Store.Save();
+            phone.SignIn();
+            phone.Tap("grid_menu_6");
+            Until("SubMenuPage");
+            phone.Tap("Favorite_FavoriteList_Submenu_2");
+            Until("FavoriteListPage");
+            phone.Tap("(area) #2");   // the list's add (+) image
+            Until("SearchAddFavBillPage");
+            Until("Utilities");
+            phone.Tap("Utilities");
+            Until("Metropolitan Electricity");
+            phone.Tap("Metropolitan Electricity");
+            Until("AddBillerPage");
+            phone.Type("Addbiller_placeholder_biller_nickname", "Home power");
+            phone.Type("txtBillerRef1_new.entry1.txtBoxData", "0123456789");
+            phone.Type("txtBillerRef2_new.entry1.txtBoxData", "555");
+            phone.Tap("UserProfile_button_next");
+            Until("Home power Metropolitan Electricity 0123456789");
+            phone.Tap("button_EDIT Home power Metropolitan Electricity 0123456789");
+            Until("FavoriteEditPage");
+            phone.Type("Favorite_EditFavorite_Biller_Nickname", "Condo power");
+            phone.Tap("button_SAVE");
+            Until("Condo power Metropolitan Electricity 0123456789");
+            Assert.Equal("Condo power", (string)Store.Find("favouriteBillers", "Ref1", "0123456789")["NickName"]);
+
+            phone.Tap("button_REMOVE Condo power Metropolitan Electricity 0123456789");
+            Until("button_Yes_I_m_sure");
+            phone.Tap("button_Yes_I_m_sure");
+            phone.Until(() => !phone.OnScreen("Condo power"));
+            Assert.False(phone.OnScreen("Condo power"), phone.Host.Screen.Render());
+            Assert.Empty(Store.List("favouriteBillers"));
+
+            phone.Host.Back();
+            Until("SubMenuPage");
+            phone.Tap("Favorite_FavoriteList_Submenu_1");
+            Until("FavoriteListPage");
+            Until("Malee 123-1-00002-1");
+            phone.Tap("Malee 123-1-00002-1");
+            Until("TransferPage");
+            Until("NumPad.Button1");
+            Assert.True(phone.OnScreen("Malee") && phone.OnScreen("123-1-00002-1"), phone.Host.Screen.Render());
+            phone.Keys("NumPad.Button", "1500");
+            phone.Tap("NextButton");
+            Until("transfer_label_note");
+            phone.Tap("NextButton");
+            Until("TransferConfirmPage");
+            Until("1,500.00 THB");
+            Assert.True(phone.OnScreen("123-1-00002-1"), phone.Host.Screen.Render());
         }
 
         [Fact]
