@@ -3,6 +3,7 @@
 // history, scheduled payments and the transaction limit; then the bank's checks these jobs rest on.
 using System;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using BrasaRex.DTO;
 using BrasaRex.DTO.TransferSwift;
@@ -32,20 +33,47 @@ namespace BrasaRex.Tests
             Assert.True(Done(), "not on screen: " + pageOrText + "\n" + phone.Host.Screen.Render());
         }
 
+        /// <summary>Taps <paramref name="target"/> once the screen shows it enabled (a slow phone draws it late).</summary>
+        void Tap(string target)
+        {
+            var nth = Regex.Match(target, "^(.*) #(\\d+)$");   // "<text> #<n>": the n-th view showing it
+            string shown = nth.Success ? nth.Groups[1].Value : target;
+            int count = nth.Success ? int.Parse(nth.Groups[2].Value) : 1;
+            bool Ready() => phone.Host.Screen.Render().Split('\n').Count(l => l.Contains(shown) && !l.Contains("(disabled)")) >= count;
+            phone.Host.RunUntil(Ready, 20000);
+            Assert.True(Ready(), "not on screen: " + target + "\n" + phone.Host.Screen.Render());
+            phone.Tap(target);
+        }
+
+        void Type(string entry, string text)
+        {
+            Until(entry);
+            phone.Type(entry, text);
+        }
+
+        int Sms() { lock (phone.Bank.Lines) return phone.Bank.Lines.Count(l => l.StartsWith("SMS to")); }
+
+        /// <summary>The code of the SMS sent after <paramref name="smsBefore"/> SMS, once the bank has sent it.</summary>
+        string OtpAfter(int smsBefore)
+        {
+            phone.Until(() => Sms() > smsBefore);
+            return phone.Otp();
+        }
+
         /// <summary>A menu of the overview's "all menus" page (the menu code MenuUtils takes).</summary>
         void Menu(string code)
         {
-            phone.Tap("grid_menu_all");
+            Tap("grid_menu_all");
             Until("AllMenuPage");
             phone.CloseCoachmarks();
-            phone.Tap("grid_menu_" + code);
+            Tap("grid_menu_" + code);
         }
 
         /// <summary>A result page saves its receipt as it opens; this host has no screen capture, and the page says so.</summary>
         void CloseReceiptAlert()
         {
             phone.Until(() => phone.OnScreen("receipt_message_cannot_save_receipt"));
-            phone.Tap("button_ok");
+            Tap("button_ok");
         }
 
         /// <summary>The store's customers have no KYC review due (the app asks for one after a transfer when it is).</summary>
@@ -70,21 +98,21 @@ namespace BrasaRex.Tests
         /// bank, up to its preview (the PreTransfer that the bank checks).</summary>
         void TransferToOtherAccount(string amount)
         {
-            phone.Tap("overview_menu_top_transfer");
+            Tap("overview_menu_top_transfer");
             Until("123-0-00001-2");
-            phone.Tap("Current 120,000.00 THB 123-0-00001-2");
+            Tap("Current 120,000.00 THB 123-0-00001-2");
             Until("newtransfer_other");
             phone.CloseCoachmarks();
-            phone.Tap("newtransfer_other");
-            phone.Tap("ToAccountSelectionView.otherAccountSelectionView.BankEntry");
-            phone.Tap("Dalviro Bank");
-            phone.Type("payee_placeholder_enter_account_no", "1231000021");
-            phone.Tap("ToAccountSelectionView.otherAccountSelectionView.NextYellowButton");
-            Until("NumPad.Button1");
+            Tap("newtransfer_other");
+            Tap("ToAccountSelectionView.otherAccountSelectionView.BankEntry");
+            Tap("Dalviro Bank");
+            Type("payee_placeholder_enter_account_no", "1231000021");
+            Tap("ToAccountSelectionView.otherAccountSelectionView.NextYellowButton");
+            Until("123-1-00002-1");   // the payee chosen, the amount is next
             phone.Keys("NumPad.Button", amount);
-            phone.Tap("NextButton");
+            Tap("NextButton");
             Until("transfer_label_note");
-            phone.Tap("NextButton");
+            Tap("NextButton");
         }
 
         [Fact]
@@ -95,24 +123,25 @@ namespace BrasaRex.Tests
             Until("The amount is above your daily transfer limit of 50,000.00. Change the limit?");
 
             // The limit page opens on the bank's limits; the new one is confirmed with the OTP the bank sends.
-            phone.Tap("button_ok");
+            Tap("button_ok");
             Until("TransactionLimitMain");
-            Until("TransferLimitEntry.txtBoxData");
-            Assert.True(phone.OnScreen("30,000.00"), phone.Host.Screen.Render());   // the bill payment limit
-            phone.Type("TransferLimitEntry.txtBoxData", "100000");
-            phone.Tap("buttonTransferSave");
+            Until("30,000.00");   // the bill payment limit
+            Type("TransferLimitEntry.txtBoxData", "100000");
+            int sms = Sms();
+            Tap("buttonTransferSave");
             Until("NumpadNewOTP.Button1");
-            phone.Keys("NumpadNewOTP.Button", phone.Otp());
+            phone.Keys("NumpadNewOTP.Button", OtpAfter(sms));
             Until("TransactionCorrectPage");
             Assert.Equal(100000m, (decimal)Store.Find("limits", "CustomerID", "1000000001")["TransferLimit"]);
 
             // Back on the transfer, the same amount now passes the bank's check to the confirmation.
-            phone.Tap("button_DONE");
+            Tap("button_DONE");
             Until("TransferPage");
-            phone.Tap("NextButton");
-            phone.Tap("NextButton");
+            Tap("NextButton");
+            Until("transfer_label_note");
+            Tap("NextButton");
             Until("TransferConfirmPage");
-            Assert.True(phone.OnScreen("60,000.00 THB"), phone.Host.Screen.Render());
+            Until("60,000.00 THB");
         }
 
         [Fact]
@@ -121,30 +150,32 @@ namespace BrasaRex.Tests
             phone.SignIn();
             Menu("14");
             Until("AgreeButton");
-            phone.Tap("AgreeButton");
+            Tap("AgreeButton");
             Until("Savings 50,000.00 THB 123-1-00001-1");
             Assert.False(phone.OnScreen("123-4-00001-3"));   // a fixed account takes no PromptPay id
-            phone.Tap("Savings 50,000.00 THB 123-1-00001-1");
+            Tap("Savings 50,000.00 THB 123-1-00001-1");
             Until("RegisterWithPage");
+            Until("1100700000011");
             Assert.True(phone.OnScreen("0811111111") && phone.OnScreen("1100700000011"), phone.Host.Screen.Render());
-            phone.Tap("MobileNoEntry.radioButton");
-            phone.Tap("CitizenNoEntry.radioButton");
-            phone.Tap("button_NEXT");
+            Tap("MobileNoEntry.radioButton");
+            Tap("CitizenNoEntry.radioButton");
+            Tap("button_NEXT");
             Until("ConfirmationPage");
-            phone.Tap("NextButton");
+            int sms = Sms();
+            Tap("NextButton");
             Until("OTPBox.numPad.Button1");
-            phone.Keys("OTPBox.numPad.Button", phone.Otp());
+            phone.Keys("OTPBox.numPad.Button", OtpAfter(sms));
             Until("regpp_register_successful");
             Assert.Equal(new[] { "NATID 1100700000011 1231000011", "MSISDN 0811111111 1231000011" },
                 Store.List("promptPay").OfType<JObject>().Where(p => (string)p["CustomerID"] == "1000000001")
                     .Select(p => $"{p["ProxyType"]} {p["ProxyID"]} {p["AccountNo"]}"));
 
-            phone.Tap("loan_done");
+            Tap("loan_done");
             Until("MainPage");
             Menu("23");
             Until("PromptPayInqPage");
             Until("XXX-XXX-1111");
-            Assert.True(phone.OnScreen("PromptPayInq_page_promptpay_id X-XXXX-XXXX0-01-1"), phone.Host.Screen.Render());
+            Until("PromptPayInq_page_promptpay_id X-XXXX-XXXX0-01-1");
             Assert.True(phone.OnScreen("PromptPayInq_page_account_no 123-1-00001-1"));
         }
 
@@ -159,13 +190,13 @@ namespace BrasaRex.Tests
             phone.SignIn();
             Menu("7");
             Until("SubMenuPage");
-            phone.Tap("history_submenu_transfer");
+            Tap("history_submenu_transfer");
             Until("HistoryListPage");
             Until("800.00");
-            Assert.True(phone.OnScreen("row: 123-1-00002-1 1,200.00 THB MS. MALEE SUKSAN 10 Dec 2026 09:00"), phone.Host.Screen.Render());
+            Until("row: 123-1-00002-1 1,200.00 THB MS. MALEE SUKSAN 10 Dec 2026 09:00");
             Assert.False(phone.OnScreen("1,250.50"));   // a bill payment is in the bill payment history
 
-            phone.Tap("200-1-23456-7 800.00 THB PRASERT WONGSA");
+            Tap("200-1-23456-7 800.00 THB PRASERT WONGSA");
             Until("HistoryDetailPage");
             Until("+25.00 THB history_detail_service_fee");
             Assert.True(phone.OnScreen("label: 800.00 THB") && phone.OnScreen("label: 200-1-23456-7"), phone.Host.Screen.Render());
@@ -175,7 +206,7 @@ namespace BrasaRex.Tests
             Until("HistoryListPage");
             phone.Host.Back();
             Until("SubMenuPage");
-            phone.Tap("history_submenu_billpay");
+            Tap("history_submenu_billpay");
             Until("1,250.50");
         }
 
@@ -184,50 +215,50 @@ namespace BrasaRex.Tests
         {
             NoKycReviewDue();
             phone.SignIn();
-            phone.Tap("overview_menu_top_transfer");
+            Tap("overview_menu_top_transfer");
             Until("123-0-00001-2");
-            phone.Tap("Current 120,000.00 THB 123-0-00001-2");
+            Tap("Current 120,000.00 THB 123-0-00001-2");
             Until("newtransfer_other");
             phone.CloseCoachmarks();
-            phone.Tap("newtransfer_other");
-            phone.Tap("ToAccountSelectionView.otherAccountSelectionView.BankEntry");
-            phone.Tap("Dalviro Bank");
-            phone.Type("payee_placeholder_enter_account_no", "1231000021");
-            phone.Tap("ToAccountSelectionView.otherAccountSelectionView.NextYellowButton");
-            Until("NumPad.Button1");
+            Tap("newtransfer_other");
+            Tap("ToAccountSelectionView.otherAccountSelectionView.BankEntry");
+            Tap("Dalviro Bank");
+            Type("payee_placeholder_enter_account_no", "1231000021");
+            Tap("ToAccountSelectionView.otherAccountSelectionView.NextYellowButton");
+            Until("123-1-00002-1");   // the payee chosen, the amount is next
             phone.Keys("NumPad.Button", "2500");
-            phone.Tap("NextButton");
+            Tap("NextButton");
             Until("transfer_label_schedule");
-            phone.Tap("transfer_label_schedule");
+            Tap("transfer_label_schedule");
             Until("TransferSchedulePage");
             phone.Host.Pick("RecurringPicker", "schedule_recurring_one_time");
-            phone.Host.RunUntilIdle();
-            Assert.True(phone.OnScreen("14 December 2026"), phone.Host.Screen.Render());
-            phone.Tap("schedule_button_save");
+            Until("14 December 2026");
+            Tap("schedule_button_save");
             Until("TransferPage");
-            phone.Tap("NextButton");
+            Tap("NextButton");
             Until("TransferConfirmPage");
-            Assert.True(phone.OnScreen("schedule_recurring_one_time, 14 Dec 2026"), phone.Host.Screen.Render());
-            phone.Tap("ConfirmButton");
+            Until("schedule_recurring_one_time, 14 Dec 2026");
+            int sms = Sms();
+            Tap("ConfirmButton");
             Until("NumpadNewOTP.Button1");
-            phone.Keys("NumpadNewOTP.Button", phone.Otp());
+            phone.Keys("NumpadNewOTP.Button", OtpAfter(sms));
             Until("result_transfer_schedule_successful");
             Assert.Equal(120000m, Balance("1230000012"));   // nothing moves before its date
             var stored = Assert.Single(Store.List("schedules").OfType<JObject>());
             Assert.Equal(("1230000012", "1231000021", 2500m, "2026-12-14T00:00:00"), ((string)stored["FromAccountNo"], (string)stored["ToAccountNo"], (decimal)stored["Amount"], (string)stored["StartDate"]));
 
             CloseReceiptAlert();
-            phone.Tap("result_button_done");
+            Tap("result_button_done");
             Until("MainPage");
             phone.CloseCoachmarks();
-            phone.Tap("grid_menu_10");
+            Tap("grid_menu_10");
             Until("ListSchedulePage");
             Until("MS. MALEE SUKSAN 2,500.00 THB schedule_msg_Next 14 Dec 2026 schedule_msg_from Current");
 
             // The row's remove action, confirmed, deletes it at the bank.
-            phone.Tap("REMOVE MS. MALEE SUKSAN 2,500.00 THB schedule_msg_Next 14 Dec 2026 schedule_msg_from Current");
+            Tap("REMOVE MS. MALEE SUKSAN 2,500.00 THB schedule_msg_Next 14 Dec 2026 schedule_msg_from Current");
             Until("schedule_msg_AConfirm");
-            phone.Tap("schedule_msg_AConfirm");
+            Tap("schedule_msg_AConfirm");
             phone.Until(() => !phone.OnScreen("2,500.00"));
             Assert.Empty(Store.List("schedules"));
         }
@@ -239,49 +270,48 @@ namespace BrasaRex.Tests
             Store.List("favouriteTransfers").Add(new JObject { ["FavoriteID"] = 1001, ["CustomerID"] = "1000000001", ["BankCode"] = "025", ["AccountNo"] = "1231000021", ["NickName"] = "Malee", ["PromptPay"] = false });
             Store.Save();
             phone.SignIn();
-            phone.Tap("grid_menu_6");
+            Tap("grid_menu_6");
             Until("SubMenuPage");
-            phone.Tap("Favorite_FavoriteList_Submenu_2");
+            Tap("Favorite_FavoriteList_Submenu_2");
             Until("FavoriteListPage");
-            phone.Tap("(area) #2");   // the list's add (+) image
+            Tap("(area) #2");   // the list's add (+) image
             Until("SearchAddFavBillPage");
             Until("Utilities");
-            phone.Tap("Utilities");
+            Tap("Utilities");
             Until("Metropolitan Electricity");
-            phone.Tap("Metropolitan Electricity");
+            Tap("Metropolitan Electricity");
             Until("AddBillerPage");
-            phone.Type("Addbiller_placeholder_biller_nickname", "Home power");
-            phone.Type("txtBillerRef1_new.entry1.txtBoxData", "0123456789");
-            phone.Type("txtBillerRef2_new.entry1.txtBoxData", "555");
-            phone.Tap("UserProfile_button_next");
+            Type("Addbiller_placeholder_biller_nickname", "Home power");
+            Type("txtBillerRef1_new.entry1.txtBoxData", "0123456789");
+            Type("txtBillerRef2_new.entry1.txtBoxData", "555");
+            Tap("UserProfile_button_next");
             Until("Home power Metropolitan Electricity 0123456789");
-            phone.Tap("button_EDIT Home power Metropolitan Electricity 0123456789");
+            Tap("button_EDIT Home power Metropolitan Electricity 0123456789");
             Until("FavoriteEditPage");
-            phone.Type("Favorite_EditFavorite_Biller_Nickname", "Condo power");
-            phone.Tap("button_SAVE");
+            Type("Favorite_EditFavorite_Biller_Nickname", "Condo power");
+            Tap("button_SAVE");
             Until("Condo power Metropolitan Electricity 0123456789");
             Assert.Equal("Condo power", (string)Store.Find("favouriteBillers", "Ref1", "0123456789")["NickName"]);
 
-            phone.Tap("button_REMOVE Condo power Metropolitan Electricity 0123456789");
+            Tap("button_REMOVE Condo power Metropolitan Electricity 0123456789");
             Until("button_Yes_I_m_sure");
-            phone.Tap("button_Yes_I_m_sure");
+            Tap("button_Yes_I_m_sure");
             phone.Until(() => !phone.OnScreen("Condo power"));
-            Assert.False(phone.OnScreen("Condo power"), phone.Host.Screen.Render());
             Assert.Empty(Store.List("favouriteBillers"));
 
             phone.Host.Back();
             Until("SubMenuPage");
-            phone.Tap("Favorite_FavoriteList_Submenu_1");
+            Tap("Favorite_FavoriteList_Submenu_1");
             Until("FavoriteListPage");
             Until("Malee 123-1-00002-1");
-            phone.Tap("Malee 123-1-00002-1");
+            Tap("Malee 123-1-00002-1");
             Until("TransferPage");
-            Until("NumPad.Button1");
+            Until("123-1-00002-1");
             Assert.True(phone.OnScreen("Malee") && phone.OnScreen("123-1-00002-1"), phone.Host.Screen.Render());
             phone.Keys("NumPad.Button", "1500");
-            phone.Tap("NextButton");
+            Tap("NextButton");
             Until("transfer_label_note");
-            phone.Tap("NextButton");
+            Tap("NextButton");
             Until("TransferConfirmPage");
             Until("1,500.00 THB");
             Assert.True(phone.OnScreen("123-1-00002-1"), phone.Host.Screen.Render());
@@ -293,47 +323,46 @@ namespace BrasaRex.Tests
             phone.SignIn();
             Menu("51");
             Until("TransferSwiftLandingPage");
-            phone.Tap("NextButton");
+            Tap("NextButton");
             Until("swift_country_search");
 
             // USD 1,000 at 34.25 (the store's selling rate) = 34,250 THB; the sender pays the commission (500) and
             // the foreign bank's charge (0.05 % of the amount, at least USD 20 = 685 THB).
-            phone.Type("swift_specify_amount", "1000");
-            phone.Tap("swift_country_search");
+            Type("swift_specify_amount", "1000");
+            Tap("swift_country_search");
             Until("TransferSwiftSelectCountryPage");
-            phone.Tap("UNITED STATES");
+            Tap("UNITED STATES");
             Until("TransferSwiftSpecifyAmountPage");
-            phone.Type("ToBankNameEntry.txtBoxData", "CHASE BANK");
-            phone.Type("ToBankNoEntry.txtBoxData", "7788990011");
-            phone.Type("ToBankCodeEntry.txtBoxData", "CHASUS33");
-            phone.Type("ToBankAddressEntry.txtBoxData", "270 Park Ave New York");
-            phone.Tap("btnNext");
+            Type("ToBankNameEntry.txtBoxData", "CHASE BANK");
+            Type("ToBankNoEntry.txtBoxData", "7788990011");
+            Type("ToBankCodeEntry.txtBoxData", "CHASUS33");
+            Type("ToBankAddressEntry.txtBoxData", "270 Park Ave New York");
+            Tap("btnNext");
             Until("TransferInfoPage");
 
-            phone.Type("BeneficiaryNameEntry.txtBoxData", "JOHN SMITH");
-            phone.Tap("swift_transfer_info_beneficiary_bank_country swift_country_search");
+            Type("BeneficiaryNameEntry.txtBoxData", "JOHN SMITH");
+            Tap("swift_transfer_info_beneficiary_bank_country swift_country_search");
             Until("TransferSwiftSelectCountryPage");
-            phone.Tap("UNITED STATES");
+            Tap("UNITED STATES");
             Until("TransferInfoPage");
-            phone.Tap("EntryCity");
-            phone.Type("EntryCity.textField", "New York");
-            phone.Tap("EntryBeneficiaryAddress");
-            phone.Type("EntryBeneficiaryAddress.textField", "5 Wall Street");
-            phone.Tap("swift_transfer_result_purpose swift_transfer_info_please_select_purpose");
+            Tap("EntryCity");
+            Type("EntryCity.textField", "New York");
+            Tap("EntryBeneficiaryAddress");
+            Type("EntryBeneficiaryAddress.textField", "5 Wall Street");
+            Tap("swift_transfer_result_purpose swift_transfer_info_please_select_purpose");
             Until("TransferSwiftSelectPurposePage");
-            phone.Tap("Family support");
+            Tap("Family support");
             Until("TransferInfoPage");
-            phone.Tap("NextButton");
+            Tap("NextButton");
             Until("SwiftTransferPage");
             Until("123-0-00001-2");
-            phone.Tap("Current 120,000.00 THB 123-0-00001-2");
+            Tap("Current 120,000.00 THB 123-0-00001-2");
             Until("35,435.00");
-            phone.Tap("button_CONFIRM");
+            Tap("button_CONFIRM");
             Until("OTPBox1.numPad.Button1");
             phone.Keys("OTPBox1.numPad.Button", "135790");
             Until("TransferResultPage");
-
-            Assert.True(phone.OnScreen("35,435.000 THB"), phone.Host.Screen.Render());
+            Until("35,435.000 THB");
             Assert.True(phone.OnScreen("swift_commission_header 500.00 THB swift_foreign_bank_charges_header 685.00 THB"));
             Assert.Equal(120000m - 35435m, Balance("1230000012"));
 
