@@ -71,17 +71,33 @@ namespace BrasaRex.Tests
 
         void Page(string name, int boundMs = 20000) => phone.Until(() => phone.Top.GetType().Name == name, boundMs);
 
+        /// <summary>Taps the terms page's agree button once the page has loaded its terms and enabled it.</summary>
+        void Agree()
+        {
+            phone.Until(() => phone.Host.Screen.Render().Split('\n').Any(l => l.Contains("AgreeButton") && !l.Contains("(disabled)")));
+            phone.Tap("AgreeButton");
+        }
+
+        /// <summary>Waits for a partner's terms page and for its terms to show (the page loads them after a pause
+        /// and agrees to the version it loaded), as a customer reads them before tapping agree.</summary>
+        void Terms(string name)
+        {
+            Page(name);
+            System.Collections.Generic.IEnumerable<Element> all(Element e) => new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(all));
+            phone.Until(() => all(phone.Top).OfType<BrasaRex.Views.Custom.HybridWebView>().Any(w => !string.IsNullOrEmpty(w.Uri)));
+        }
+
         // ---- job 29: a partner's payment by deep link ----
 
         [Fact]
         public void MakeAPay_DeepLink_ShowsTheOrder_AndPaysItFromTheAccount_WithTheSmsOtp()
         {
             SignInThenOpen("dalviro-syrorel://map.payment?tokenId=MAP1001");
-            Page("MakeAPayTermAndConditionsPage");
+            Terms("MakeAPayTermAndConditionsPage");
             phone.Tap("btnAgree");
             PinSignIn();
             Page("MakeAPayPreviewTransferPage");
-            Assert.True(phone.OnScreen("1,250.00") && phone.OnScreen("ORD1001"), phone.Host.Screen.Render());
+            phone.Until(() => phone.OnScreen("1,250.00") && phone.OnScreen("ORD1001"));
 
             phone.Tap(Res("MakeAPayResources", "MakeAPay_Paynow_Button"));
             Otp("loginNormal._pinNumPadCtrl.setPinBtn");
@@ -92,7 +108,7 @@ namespace BrasaRex.Tests
             Assert.Equal("Paid", (string)order["Status"]);
             var record = Store.List("transactions").OfType<JObject>().Single(t => (string)t["TransactionID"] == (string)order["TransactionID"]);
             Assert.Equal(1250m, (decimal)record["Amount"]);
-            Assert.True(phone.OnScreen((string)record["TransactionID"]));
+            phone.Until(() => phone.OnScreen((string)record["TransactionID"]));
         }
 
         [Fact]
@@ -105,7 +121,7 @@ namespace BrasaRex.Tests
             Page("MakeAPayPreviewTransferPage");
             phone.Tap(Res("MakeAPayResources", "MakeAPay_Paynow_Button"));
             Page("MakeAPayUnsuccessPage");
-            Assert.True(phone.OnScreen("is less than the amount (75,000.00 THB)"), phone.Host.Screen.Render());
+            phone.Until(() => phone.OnScreen("is less than the amount (75,000.00 THB)"));
 
             // MAP1002 from the savings account: a wrong OTP is refused with the bank's message and nothing moves.
             phone.Start("dalviro-syrorel://map.payment?tokenId=MAP1002");
@@ -122,7 +138,7 @@ namespace BrasaRex.Tests
             Store.Find("partnerOrders", "TokenId", "MAP1002")["Status"] = "Paid";
             phone.Start("dalviro-syrorel://map.payment?tokenId=MAP1002");
             Page("MakeAPayUnsuccessPage");
-            Assert.True(phone.OnScreen("This payment request has already been paid."));
+            phone.Until(() => phone.OnScreen("This payment request has already been paid."));
         }
 
         // ---- job 30: DirectPay registration and e-payment consent ----
@@ -132,7 +148,7 @@ namespace BrasaRex.Tests
         {
             SignInThenOpen("dalviro-syrorel://map.register?tokenId=DRP2001");
             PinSignIn();
-            Page("DirectPayTermAndConditionsPage");
+            Terms("DirectPayTermAndConditionsPage");
             phone.Tap("btnAgree");
             Page("DirectPayRegisterAccount");
             phone.Until(() => phone.OnScreen("123-0-00001-2"));
@@ -153,8 +169,8 @@ namespace BrasaRex.Tests
             phone.Start("dalviro-syrorel://epayment.service?type=1&refid=EP5001");
             phone.Tap("LoginViaPINButton");
             Digits("OTPBox1.numPad.Button", "135790");
-            phone.Until(() => phone.OnScreen("AgreeButton") && phone.Top.GetType().Name == "TermandConditionsPage", 30000);
-            phone.Tap("AgreeButton");
+            Page("TermandConditionsPage", 30000);
+            Agree();
             Digits("OTPBox1.numPad.Button", "135790");
             Page("MainPage");
 
@@ -169,7 +185,7 @@ namespace BrasaRex.Tests
         {
             SignInThenOpen("dalviro-syrorel://d4v.verify?tokenId=D4V6001");
             Page("D4VConfirmPage");
-            Assert.True(phone.OnScreen("Nara Shop"));
+            phone.Until(() => phone.OnScreen("Nara Shop"));
             phone.Tap(Res("Deeplink4VerifyResources", "D4V_Confirm_Accept"));
             PinSignIn();
             Page("D4VResultPage");
@@ -180,7 +196,7 @@ namespace BrasaRex.Tests
             phone.Tap(Res("Deeplink4VerifyResources", "D4V_Confirm_Accept"));
             PinSignIn();
             Page("D4VUnsuccessPage");
-            Assert.True(phone.OnScreen("This verification request was made for another customer."));
+            phone.Until(() => phone.OnScreen("This verification request was made for another customer."));
         }
 
         [Fact]
@@ -237,15 +253,16 @@ namespace BrasaRex.Tests
             SignInToOverview();
             phone.Tap("MarketPlaceViewAllButton");
             Page("TermandConditionsPage");
-            phone.Tap("AgreeButton");
-            phone.Until(() => phone.Top.GetType().Name == "TermandConditionsPage" && phone.OnScreen("AgreeButton"));
-            phone.Tap("AgreeButton");
+            var first = phone.Top;
+            Agree();
+            phone.Until(() => phone.Top != first && phone.Top.GetType().Name == "TermandConditionsPage");
+            Agree();
             Page("MKPViewAllPage");
 
             // The marketplace's page (a web page the stand-in does not show) hands the customer's order back.
             phone.Host.Web("/Main.Service/resource/mkp/index.html#syrorel-payment-order_MKP9001");
             Page("CommonPreviewTransferPage");
-            Assert.True(phone.OnScreen("890.00") && phone.OnScreen("Doi Chang beans 1 kg"));
+            phone.Until(() => phone.OnScreen("890.00") && phone.OnScreen("Doi Chang beans 1 kg"));
             phone.Tap(Res("TransferResources", "marketplace_PreTransfer_Button_payment"));
             Otp("NumpadNewOTP.Button");
             Page("CommonNewTransferResultPage");
@@ -266,8 +283,8 @@ namespace BrasaRex.Tests
             phone.Start("dalviro-syrorel://openpage-landing");
             phone.Tap("LoginViaPINButton");
             Digits("OTPBox1.numPad.Button", "135790");
-            phone.Until(() => phone.Top.GetType().Name == "TermandConditionsPage", 30000);
-            phone.Tap("AgreeButton");
+            Page("TermandConditionsPage", 30000);
+            Agree();
             Page("ConfirmApplyEWalletPage");
 
             phone.Type("EntryEmail.txtBoxData", "somchai.mail.example");
@@ -282,7 +299,7 @@ namespace BrasaRex.Tests
 
             var wallet = Store.List("eWallets").OfType<JObject>().Single(w => (string)w["Channel"] == "MOBILE");
             Assert.Equal("somchai.j@mail.example", (string)wallet["Email"]);
-            Assert.True(phone.OnScreen((string)wallet["Reference"]));
+            phone.Until(() => phone.OnScreen((string)wallet["Reference"]));
         }
 
         // ---- job 34: cooperative ----
@@ -292,14 +309,14 @@ namespace BrasaRex.Tests
         {
             SignInToOverview();
             phone.Tap("grid_menu_all");
-            if (phone.OnScreen("button_ok"))
-                phone.Tap("button_ok");
+            phone.CloseCoachmarks();
             phone.Tap("grid_menu_46");
             Page("TermandConditionsPage");
-            phone.Tap("AgreeButton");
+            Agree();
             Page("CoopMainPage");
             phone.Tap("Deposit");
             Page("TransferPage");
+            phone.Until(() => phone.OnScreen("Savings 50,000.00 THB 123-1-00001-1"));
             phone.Tap("Savings 50,000.00 THB 123-1-00001-1");
             phone.Until(() => phone.OnScreen("Teachers' Savings Cooperative"));
             phone.Tap("Teachers' Savings Cooperative");
@@ -325,13 +342,13 @@ namespace BrasaRex.Tests
         {
             SignInToOverview();
             phone.Tap("grid_menu_all");
-            if (phone.OnScreen("button_ok"))
-                phone.Tap("button_ok");
+            phone.CloseCoachmarks();
             Store.List("partnerConsents").Add(new JObject { ["CustomerID"] = "1000000001", ["Partner"] = "COOP", ["TermsVersion"] = "1.0" });
             phone.Tap("grid_menu_46");
             Page("CoopMainPage");
             phone.Tap("BorrowPayment");
             Page("TransferPage");
+            phone.Until(() => phone.OnScreen("Current 120,000.00 THB 123-0-00001-2"));
             phone.Tap("Current 120,000.00 THB 123-0-00001-2");
             phone.Until(() => phone.OnScreen("Teachers' Savings Cooperative"));
             phone.Tap("Teachers' Savings Cooperative");
