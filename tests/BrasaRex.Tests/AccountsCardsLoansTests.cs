@@ -1,6 +1,6 @@
 // Issue 19's jobs, from the real start through the bank's servers' stand-in: managing accounts, the KYC review,
-// the credit card's statement, cash advance and points, the loan's payment barcode; then the bank's checks
-// these jobs rest on.
+// the credit card's statement, cash advance and points, the loan's payment barcode, the debit card's activation,
+// closing an account and opening one (each up to the absent camera SDK); then the bank's checks these jobs rest on.
 using System;
 using System.Linq;
 using System.Threading.Tasks;
@@ -21,8 +21,27 @@ namespace BrasaRex.Tests
 
         JObject Account(string number) => phone.Bank.Bank.Account(number);
 
+        /// <summary>Signs in and answers "later" to the e-mail verification the overview may ask for.</summary>
+        void SignIn(string customerId = "1000000001")
+        {
+            phone.SignIn(customerId);
+            string verify = Phone.Res("EmailVerificationResources", "MSG_Please_Verify_Email");
+            phone.Host.RunUntil(() => phone.OnScreen(verify), 3000);
+            if (phone.OnScreen(verify))
+                phone.Tap(Phone.Res("StringResources", "button_Cancel"));
+        }
+
         void Until(string pageOrText, int boundMs = 20000) =>
             phone.Until(() => phone.Top.GetType().Name == pageOrText || phone.OnScreen(pageOrText), boundMs);
+
+        /// <summary>The account's detail from the overview's list of all accounts (its coach marks closed).</summary>
+        void Detail(string accountNo)
+        {
+            phone.Tap("ShowAllButton");
+            phone.Tap(accountNo);
+            phone.Host.RunUntil(() => Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.Any(), 3000);
+            phone.CloseCoachmarks();
+        }
 
         /// <summary>The app's own call, as its pages make it, waited for on the main loop.</summary>
         T Call<T>(Func<SyrorelConnection, Task<T>> call)
@@ -35,7 +54,7 @@ namespace BrasaRex.Tests
         [Fact]
         public void ManageAccounts_Nickname_ThenHoldWithTheSmsOtp_AfterAWrongOneIsRefused()
         {
-            phone.SignIn();
+            SignIn();
             phone.Tap("tabbar_more");
             phone.Tap("Setting_menu_manage_accounts");
             Until("ManageAccountPage");
@@ -71,7 +90,7 @@ namespace BrasaRex.Tests
         [Fact]
         public void KycReview_DueAfterATransfer_StoresTheReviewedWorkplaceAndOccupation()
         {
-            phone.SignIn();
+            SignIn();
             phone.Tap("overview_menu_top_transfer");
             phone.Tap("Savings 50,000.00 THB 123-1-00001-1");
             phone.CloseCoachmarks();
@@ -108,10 +127,8 @@ namespace BrasaRex.Tests
         [Fact]
         public void CreditCard_BilledStatement_ThenCashAdvanceIntoSavings()
         {
-            phone.SignIn();
-            phone.Tap("ShowAllButton");
-            phone.Tap("4784-4510-0000-0015");
-            phone.CloseCoachmarks();
+            SignIn();
+            Detail("4784-4510-0000-0015");
             phone.Tap("detail_quick_billed_statement");
             Until("BillStatementPage");
             Assert.True(phone.OnScreen("15,000.00") && phone.OnScreen("SIAM PARAGON"), phone.Host.Screen.Render());
@@ -142,10 +159,8 @@ namespace BrasaRex.Tests
         [Fact]
         public void CreditCard_RedeemsPointsForAGift_AndTheCardKeepsTheRest()
         {
-            phone.SignIn("1000000002");
-            phone.Tap("ShowAllButton");
-            phone.Tap("4784-4520-0000-0026");
-            phone.CloseCoachmarks();
+            SignIn("1000000002");
+            Detail("4784-4520-0000-0026");
             phone.Tap("detail_quick_more_acctions");
             phone.Tap("detail_action_point_redeem");
             phone.Until(() => phone.OnScreen("Vouchers"));
@@ -172,10 +187,8 @@ namespace BrasaRex.Tests
         [Fact]
         public void Loan_OtherChannelPayment_ShowsTheBarcodeOfTheInstallmentDue()
         {
-            phone.SignIn();
-            phone.Tap("ShowAllButton");
-            phone.Tap("557-1-00001-7");
-            phone.CloseCoachmarks();
+            SignIn();
+            Detail("557-1-00001-7");
             phone.Tap("detail_quick_payment");
             phone.Tap("LoanPayment_menu_other_payment_channel");
             Until("IFinLoanPaymentBarcodePage");
@@ -185,12 +198,110 @@ namespace BrasaRex.Tests
             Assert.True(phone.OnScreen("5,200.00 THB"));
         }
 
+        [Fact]
+        public void DebitCard_TheCardThatArrived_IsActivatedWithItsCvvExpiryAndANewPin()
+        {
+            SignIn("1000000002");
+            Detail("123-9-00002-7");
+            phone.Tap("manage_debitcard");
+            Until("DCardDetailPage");
+            phone.Tap("card_active_button_new");
+            Until("ActivateDebitCardPage");
+            phone.Tap("EntryCardNumber");
+            phone.Type("EntryCardNumber.textField", "5123450027000027");
+            phone.Tap("EntryCvv");
+            phone.Type("EntryCvv.textField", "527");
+            phone.Tap("EntryExpireDate");
+            phone.Type("EntryExpireDate.textField", "11/31");
+            phone.Tap("btnNext");
+            Until("ConfirmOTPNewPage");
+            phone.Keys("NumpadNewOTP.Button", phone.Otp());
+            Until("ActivateDebitCardSetPinPage");
+            phone.Tap("btnGotoSetpin");
+            Until("ActivateDebitCardSetPinNew");
+            phone.Keys("NumpadNewOTP.Button", "482915");
+            Until("ActivateDebitCardSetPinNewConfirm");
+            phone.Keys("NumpadNewOTP.Button", "482915");
+            Until("card_active_success");
+
+            var card = phone.Bank.Bank.Find("debitCards", "CardNo", "5123450027000027");
+            Assert.Equal("Active", (string)card["Status"]);
+            Assert.Equal("482915", (string)card["PIN"]);
+        }
+
+        [Fact]
+        public void CloseAccount_RunsToTheSelfie_WhereTheFaceCameraIsAbsent_AndTheSelfieThenMovesTheBalanceAndCloses()
+        {
+            SignIn();
+            phone.Tap("tabbar_more");
+            phone.Tap("Setting_menu_manage_accounts");
+            Until("ManageAccountPage");
+            phone.Tap("123-3-00001-8");
+            Until("ManageAccountMenu");
+            phone.Tap("loan_closeaccount");
+            Until("NDIDCloseAccountHowtoPage");
+            phone.Tap("btnNext");
+            Until("TransferPage");
+            phone.Tap("e-Savings 7,500.00 THB 123-3-00001-8");
+            phone.Tap("Savings 50,000.00 THB 123-1-00001-1");
+            Until("TransferConfirmPage");
+            phone.Tap("ConfirmButton");
+            phone.Tap("Confirm_btn_popup");
+            Until("OTPBox1.numPad.Button1");
+            phone.Keys("OTPBox1.numPad.Button", "135790");
+            Until("NDIDCloseAccountSelfiePage");
+            var notices = new System.Collections.Generic.List<string>();
+            phone.Host.Notice += notices.Add;
+            phone.Host.Grant("Camera");
+            phone.Tap("closeaccountselfie_button_next");
+            Assert.Contains(notices, n => n.Contains("Java SDK is not present"));
+            Assert.Equal("Active", (string)Account("1233000018")["Status"]);
+
+            // What the face-liveness SDK hands the page on a phone: a live face and its picture.
+            var selfie = phone.Top;
+            selfie.GetType().GetMethod("HandleFaceLivenessServiceDelegate", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(selfie, new object[] { true, new byte[] { 1, 2, 3 } });
+            Until("TransferResultPage");
+            Assert.Equal("Closed", (string)Account("1233000018")["Status"]);
+            Assert.Equal(0m, (decimal)Account("1233000018")["Balance"]);
+            Assert.Equal(57500m, (decimal)Account("1231000011")["Balance"]);
+        }
+
+        [Fact]
+        public void OpenAccount_ExistingCustomer_AppliesForESavings_UpToTheIdCardCamera()
+        {
+            SignIn();
+            phone.Tap("grid_menu_all");
+            phone.CloseCoachmarks();
+            phone.Tap("grid_menu_52");
+            Until("OpenAccProductListPage");
+            phone.Tap("(image) #2");                  // e-Savings
+            Until("ContentDetailPage");
+            phone.Tap("สมัคร");
+            Until("NDIDExistingOpenAccountTermAndAgreePage_new");
+            phone.Tap("AllCheckBox");
+            phone.Tap("NextButton");
+            phone.Tap("existingopenaccountcusinfopage_alert_accept");
+            Until("NDIDExistingStepsPage");
+            var application = Assert.Single(phone.Bank.Bank.List("accountApplications"));
+            Assert.Equal("Consented", (string)application["Step"]);
+
+            phone.Tap("NextButton");                  // the ID-card camera, not granted yet: the page's own message
+            Assert.True(phone.OnScreen(Phone.Res("StringResources", "permission_camera_disabled")), phone.Host.Screen.Render());
+            phone.Tap(Phone.Res("StringResources", "button_Cancel"));
+            var notices = new System.Collections.Generic.List<string>();
+            phone.Host.Notice += notices.Add;
+            phone.Host.Grant("Camera");
+            phone.Tap("NextButton");
+            Assert.Contains(notices, n => n.Contains("Java SDK is not present") && n.Contains("OCRClient"));
+        }
+
         // The bank's checks, through the app's own calls: an OTP that is not the one sent, cash not in thousands or
         // above what the card can give, more points than the card holds, another customer's account.
         [Fact]
         public void BanksChecks_RefuseAWrongOtp_CashAboveTheCardsLimit_PointsAboveTheBalance_AndAnothersAccount()
         {
-            phone.SignIn();
+            SignIn();
 
             Call(c => c.MngAccCheckAccStatus("1231000011"));
             Call(c => c.MngAccHoldAccountOTP());
