@@ -1,6 +1,6 @@
 // Issue 19's jobs, from the real start through the bank's servers' stand-in: managing accounts, the KYC review,
 // the credit card's statement, cash advance and points, the loan's payment barcode, the debit card's activation,
-// closing an account and opening one (each up to the absent camera SDK); then the bank's checks these jobs rest on.
+// buying a currency onto the travel card, closing an account and opening one (each up to the absent camera SDK); then the bank's checks these jobs rest on.
 using System;
 using System.Linq;
 using System.Threading.Tasks;
@@ -34,10 +34,17 @@ namespace BrasaRex.Tests
         void Until(string pageOrText, int boundMs = 20000) =>
             phone.Until(() => phone.Top.GetType().Name == pageOrText || phone.OnScreen(pageOrText), boundMs);
 
-        /// <summary>The account's detail from the overview's list of all accounts (its coach marks closed).</summary>
+        /// <summary>The account's detail from the overview's list of all accounts (its coach marks closed); the
+        /// insurance terms the accounts tab opens first, for a customer who has not answered them, are closed.</summary>
         void Detail(string accountNo)
         {
+            phone.Until(() => PrinoMex.Current.CheckTermInsuranceInfo != null);
             phone.Tap("ShowAllButton");
+            if (phone.Top.GetType().Name == "TermandConditionsNotShowAgainPage")
+            {
+                phone.Tap("CloseNavigationBar.closeImage");   // back on the overview, its accounts tab
+                Until(accountNo);
+            }
             phone.Tap(accountNo);
             phone.Host.RunUntil(() => Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.Any(), 3000);
             phone.CloseCoachmarks();
@@ -227,6 +234,37 @@ namespace BrasaRex.Tests
             var card = phone.Bank.Bank.Find("debitCards", "CardNo", "5123450027000027");
             Assert.Equal("Active", (string)card["Status"]);
             Assert.Equal("482915", (string)card["PIN"]);
+        }
+
+        void OpenTravelCard()
+        {
+            SignIn();
+            Detail("4890-1234-0001-0017");
+            Until("34.8500");                         // the card's wallets and the store's rates
+            // The travel card's own coach marks, page after page, once the rates are in.
+            phone.Until(() => Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.Any(p => p.GetType().Name == "CoachMarksPopupPage"));
+            while (Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.Any(p => p.GetType().Name == "CoachMarksPopupPage"))
+                phone.Tap(phone.OnScreen("account_detail_ok") ? "account_detail_ok" : "card_apply_next");
+        }
+
+        [Fact]
+        public void TravelCard_BuysUsdAtTheStoresRate_FromSavings()
+        {
+            OpenTravelCard();
+            phone.Tap("34.8500");                     // USD, the bank's selling rate
+            Until("CcyBuyTransferPage");
+            phone.Tap("Savings 50,000.00 THB 123-1-00001-1");
+            phone.Type("txtBoxData", "3485");         // baht: 100 USD at 34.85
+            Assert.True(phone.OnScreen("= \"100.00\""), phone.Host.Screen.Render());
+            phone.Tap("ToAccountSelectionView.NextButton");
+            phone.Tap("NextButton");
+            Until("CcyBuyTransferConfirmPage");
+            phone.Tap("confirm_button_confirm");
+            Until("OTPBox1.numPad.Button1");
+            phone.Keys("OTPBox1.numPad.Button", "135790");
+            Until("TravelCardTransferResultPage");
+            Assert.Equal(46515m, (decimal)Account("1231000011")["Balance"]);
+            Assert.Equal(250m, (decimal)phone.Bank.Bank.List("travelCards")[0]["Wallets"]["USD"]);
         }
 
         [Fact]
