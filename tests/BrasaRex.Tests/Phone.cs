@@ -138,7 +138,14 @@ namespace BrasaRex.Tests
 
         public void Tap(string textOrName)
         {
-            Host.Tap(textOrName);
+            try
+            {
+                Host.Tap(textOrName);
+            }
+            catch (NotOnScreenException e)
+            {
+                throw new NotOnScreenException(e.Message + "\n" + Host.Screen.Render());
+            }
             Host.RunUntilIdle();
         }
 
