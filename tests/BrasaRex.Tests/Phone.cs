@@ -41,6 +41,7 @@ namespace BrasaRex.Tests
             Leave();
             foreach (var (type, field) in new[] { ("BrasaRex.SAL.PrinoMex", "_current"), ("BrasaRex.SAL.SyrorelIdentity", "current") })
                 typeof(App).Assembly.GetType(type, true).GetField(field, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+            BrasaRex.SAL.PushNotificationInfo.Current = null;
             Host = Host.Start(Data, deepLink);
             Host.RunUntilIdle();
             return this;
