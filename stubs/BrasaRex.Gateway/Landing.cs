@@ -1,5 +1,6 @@
 // The stand-in for the bank's servers: the landing-page service (LandingPageService.aspx), which the app calls
-// before sign-in: the latest app version, the rooted-device notice and the announcement.
+// before sign-in: the latest app version, the rooted-device notice, the announcement, the auto-approve settings,
+// the profile picture; and the menus switched off for now.
 using Newtonsoft.Json.Linq;
 
 namespace BrasaRex.Gateway
@@ -20,5 +21,17 @@ namespace BrasaRex.Gateway
 
         [Route("LandingPageService.aspx", "updatelogannouncement")]
         static object AnnouncementSeen(Call call) => new { Result = true };
+
+        // An auto-approve setting by its key (e.g. TURNONLIGHT), from the store's settings (none: empty).
+        [Route("LandingPageService.aspx", "getautoapprovever3bykey")]
+        static object AutoApprove(Call call) => new { ResultValue = (string)call.Bank.Data["settings"]?["AutoApprove"]?[call["key"] ?? ""] ?? "" };
+
+        // The signed-in customer's profile picture address, if the store holds one (none before sign-in).
+        [Route("LandingPageService.aspx", "geturlimageprofile")]
+        static object ProfileImage(Call call) => new { ResultValue = call.Session?.CustomerId == null ? "" : (string)call.Customer["ProfileImageUrl"] ?? "" };
+
+        // The menus that the bank has switched off for now (the store's "breakerMenus"; none: every menu works).
+        [Route("CommonThreadService.aspx", "getbreakermenulist")]
+        static object BreakerMenus(Call call) => new { BreakerMenus = call.Bank.Data["breakerMenus"] ?? new JArray() };
     }
 }
