@@ -978,5 +978,82 @@ namespace BrasaRex.Gateway
                 ["EndDate"] = DateTime.ParseExact((string)pending["EndDate"], "yyyyMMdd", CultureInfo.InvariantCulture).ToString("s"),
             };
         }
+    
+        // ---- opening a fund account: the form's lists, the address areas, the consents (as far as the app's pages go) ----
+
+        /// <summary>The form's reference lists (marital status, occupation, incomes, titles, ...), by MasterDataID.</summary>
+        [Route(AO + "GetMFAOListOfValue")]
+        static object OpeningLists(Call call)
+        {
+            _ = call.Customer;
+            return new JObject
+            {
+                ["MasterData"] = new JArray(call.Bank.List("fundOpeningLists").OfType<JObject>().Select(m => new JObject
+                {
+                    ["MasterDataID"] = m["MasterDataID"], ["MasterDataName"] = m["MasterDataName"],
+                    ["MasterDataValue"] = new JObject { ["ListOfValues"] = new JArray(m["Values"].OfType<JObject>().Select(v => { var x = (JObject)v.DeepClone(); x["ListOfValueType"] = m["MasterDataName"]; return x; })) }
+                }))
+            };
+        }
+
+        // The address forms' provinces, districts, sub-districts and post codes (the store's address areas), gzip-compressed.
+        [Route("/NDID.Service/UA/CommonService/ListAddressValue")]
+        static object AddressValues(Call call)
+        {
+            var areas = call.Bank.List("addressAreas").OfType<JObject>().ToList();
+            return Insurance.Gzip(new JObject { ["Provinces"] = new JArray(areas.GroupBy(a => (string)a["ProvinceId"]).Select(p => new JObject
+            {
+                ["ProvinceId"] = p.Key, ["ProvinceDescEn"] = p.First()["ProvinceEN"], ["ProvinceDescTh"] = p.First()["ProvinceTH"], ["ActiveStatus"] = 1,
+                ["District"] = new JObject { ["Districts"] = new JArray(p.GroupBy(a => (string)a["DistrictId"]).Select(d => new JObject
+                {
+                    ["DistrictId"] = d.Key, ["ProvinceId"] = p.Key, ["DistrictDescEn"] = d.First()["DistrictEN"], ["DistrictDescTh"] = d.First()["DistrictTH"], ["ActiveStatus"] = 1,
+                    ["SubDistrict"] = new JObject { ["SubDistricts"] = new JArray(d.Select(s => new JObject
+                    {
+                        ["SubDistrictId"] = s["SubDistrictId"], ["DistrictId"] = d.Key, ["SubDistrictDescEn"] = s["SubDistrictEN"], ["SubDistrictDescTh"] = s["SubDistrictTH"], ["ActiveStatus"] = 1,
+                        ["ZipCode"] = new JObject { ["ZipCode"] = new JArray(new JObject
+                        {
+                            ["ZipcodeId"] = s["PostCode"], ["Zipcode"] = s["PostCode"], ["ProvinceId"] = p.Key, ["DistrictId"] = d.Key, ["SubDistrictId"] = s["SubDistrictId"], ["ActiveStatus"] = 1,
+                        }) }
+                    })) }
+                })) }
+            })) });
+        }
+
+        /// <summary>The customer's consents to the bank's form (the store's "consentForm"), given once for fund accounts.</summary>
+        static JObject OpeningConsent(Call call) => call.Bank.Find("fundOpeningConsents", "CustomerID", (string)call.Customer["CustomerID"]);
+
+        // The consent form of the opening, until the customer has answered it (C003: answered, not asked again).
+        [Route(AO + "GetRegisterConsent")]
+        static object OpeningConsentForm(Call call)
+        {
+            var form = call.Bank.Data["consentForm"] as JObject;
+            if (form == null || OpeningConsent(call) != null)
+                return new JObject { ["ConsentResult"] = false, ["ErrorCode"] = "C003", ["ErrorMessage"] = "The consents are given." };
+            var reply = new JObject { ["ConsentResult"] = true, ["ErrorCode"] = "0000", ["ErrorMessage"] = "" };
+            foreach (var (name, field) in new[] { ("ConsentHeader", "ConsentHeader"), ("ConsentBody", "ConsentBody"), ("ConsentFooter", "ConsentFooter") })
+            {
+                reply[name + "EN"] = form[field];
+                reply[name + "TH"] = form[field];
+            }
+            reply["ConsentFooterLinkUrlEN"] = reply["ConsentFooterLinkUrlTH"] = form["ConsentFooterLinkUrl"];
+            reply["ConsentGroup"] = form["ConsentGroup"]?.DeepClone();
+            return reply;
+        }
+
+        // The answers, kept for the customer until the account is opened: the form is not asked again (C003).
+        [Route(AO + "SaveTempRegisterConsent")]
+        static object KeepOpeningConsent(Call call)
+        {
+            var actions = (call.Body["consentRequest"] as JObject)?["ConsentAction"] as JArray;
+            if (actions == null || actions.Count == 0)
+                throw new BankError("M0141", "No consent was answered.");
+            var kept = OpeningConsent(call);
+            if (kept == null)
+                call.Bank.List("fundOpeningConsents").Add(kept = new JObject { ["CustomerID"] = call.Customer["CustomerID"] });
+            kept["Consents"] = new JArray(actions.OfType<JObject>().Select(a => new JObject { ["ConsentTypeCode"] = a["ConsentTypeCode"], ["Action"] = a["Action"] }));
+            kept["Date"] = DateTime.Now.ToString("s");
+            call.Bank.Save();
+            return new JObject { ["Result"] = true };
+        }
     }
 }

@@ -28,7 +28,7 @@ namespace BrasaRex.Gateway
         static string Name(JObject o, string en, string th, Call call) => (string)o[en];
 
         /// <summary>A reply that the app reads through DGL_GZipDecompress: the JSON, gzip-compressed, in base64.</summary>
-        static string Gzip(object reply)
+        internal static string Gzip(object reply)
         {
             var token = reply as JToken ?? JToken.FromObject(reply);
             if (token is JObject o && o["ErrorCode"] == null)

@@ -119,6 +119,24 @@ namespace BrasaRex.Tests
         }
 
         [Fact]
+        public void FundAccountOpening_ForACustomerWithNone_KeepsTheConsentsAnswered_AndGoesOnToThePersonalDetails()
+        {
+            OpenMenu("1000000002", "grid_menu_31");
+            Wait("TermandConditionsPage");
+            phone.Until(() => phone.OnScreen("AgreeButton"));
+            phone.Host.Scroll();
+            phone.Tap("AgreeButton");
+            Wait("MFAOPDPA");
+            phone.Tap("uncheckbox #1");
+            phone.Host.Scroll();
+            phone.Tap("btnOK");
+            Wait("MFAOInfo1Personal");
+
+            var kept = Store["fundOpeningConsents"].OfType<JObject>().Single(c => (string)c["CustomerID"] == "1000000002");
+            Assert.Equal(new[] { "Y", "N", "N" }, kept["Consents"].Select(c => (string)c["Action"]));
+        }
+
+        [Fact]
         public void RoboAdvisor_Answers_GiveTheInvestorType_AndTheChosenRecommendationIsKept()
         {
             OpenMenu("1000000002", "grid_menu_33");

@@ -184,7 +184,7 @@ namespace BrasaRex.Views.MFAO
             // date is fetched from the server; CheckPersonalInfo rejects 0.
             MFAOInfo.isCheckCID = 0;
 			PickerGender.IconImage.AutomationId = "ddl_gender_mutualfund";
-            EntryPersonalDopha.IconImage.AutomationId = "img_laseridwarning_mutualfund";
+            EntryPersonalDopha.IconImageAutomationId = "img_laseridwarning_mutualfund";
         }
 		#endregion
 
