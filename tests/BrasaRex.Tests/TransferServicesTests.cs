@@ -145,6 +145,61 @@ namespace BrasaRex.Tests
         }
 
         [Fact]
+        public void RequestToPay_Customer2AsksCustomer1sPromptPayId_Customer1SeesItAfterSigningIn_AndPaysIt()
+        {
+            // Customer 1's mobile is its PromptPay id and receives requests to pay (as PromptPay and request-to-pay
+            // registration leave it).
+            Store.List("promptPay").Add(new JObject { ["ProxyType"] = "MSISDN", ["ProxyID"] = "0811111111", ["CustomerID"] = "1000000001", ["AccountNo"] = "1231000011" });
+            Store.List("rtpRegistrations").Add(new JObject { ["CustomerID"] = "1000000001", ["ProxyType"] = 1, ["ProxyID"] = "0811111111", ["Requester"] = false, ["Receiver"] = true });
+            Store.Save();
+
+            // Customer 2 asks 081-111-1111 for 1,500 from its own id.
+            phone.SignIn("1000000002");
+            phone.Host.RunUntil(() => phone.OnScreen("MSG_Please_Verify_Email"), 3000);
+            if (phone.OnScreen("MSG_Please_Verify_Email"))
+                Tap("button_Cancel");
+            Menu("25");
+            Tap("Menu2");
+            Tap("082-222-2222");
+            Type("ToAccountSelectionView.AccountNoEntry.txtBoxData", "0811111111");
+            Tap("ToAccountSelectionView.NextYellowButton");
+            Until("0811111111  [ToAccountSmallLabel]");
+            phone.Keys("NumPad.Button", "1500");
+            Tap("NextButton");
+            Tap("SelectedExpire_Default_2");
+            Tap("btnSubmit");
+            Until("transfer_label_note");
+            Tap("NextButton");
+            Until("RequestConfirmPage");
+            int sms = Sms();
+            Tap("confirm_button_confirm");
+            Until("NumpadNewOTP.Button1");
+            phone.Keys("NumpadNewOTP.Button", OtpAfter(sms));
+            Until("transaction_Request_Successful");
+
+            // Customer 1 signs in on its own phone, finds the request and pays it from the id's account.
+            var requester = phone;
+            requester.Leave();
+            phone = new Phone { Bank = requester.Bank };
+            requester.Bank = null;   // the store stays in the requester's folder until the end
+            phone.SignIn();
+            Menu("25");
+            Tap("Menu4");
+            Tap("RTP_From MS. MALEE SUKSAN 1,500.00 THB");
+            Until("RTP_Waiting");
+            Tap("RTP_TransferBtn");
+            Until("RTPTransferConfirmPage");
+            sms = Sms();
+            Tap("RTP_ConfirmBtn");
+            Until("NumpadNewOTP.Button1");
+            phone.Keys("NumpadNewOTP.Button", OtpAfter(sms));
+            Until("result_transfer_successful");
+            Assert.Equal(48500m, Balance("1231000011"));
+            Assert.Equal(26500m, Balance("1231000021"));
+            requester.Dispose();
+        }
+
+        [Fact]
         public void PromptPay_RegistersTheMobileAndCitizenId_ToSavings_AndTheCheckPageListsThem()
         {
             phone.SignIn();
