@@ -168,7 +168,8 @@ namespace BrasaRex.Gateway
 
         // ---- accounts -----------------------------------------------------------------------------------------
 
-        /// <summary>The customer's accounts of one type (the app's AccountType number), or all ("all"): listmyaccount
+        /// <summary>The customer's accounts of one type (the app's AccountType number), those a payment may come from (20:
+        /// savings and current, as listmyaccountV2 takes it), or all ("all"): listmyaccount
         /// with an acctype (ManageAccounts.ListMyAccount hands it here).</summary>
         internal static object ListMyAccount(Call call)
         {
@@ -180,7 +181,7 @@ namespace BrasaRex.Gateway
                 if ((string)a["AccountType"] == "MutualFund")
                     Revalue(call, a);
                 var entity = AccountEntity(a, ++id);
-                if (wanted == null || wanted == "all" || (string)entity["AccType"] == wanted)
+                if (wanted == null || wanted == "all" || (string)entity["AccType"] == wanted || wanted == "20" && (int)entity["AccType"] is 1 or 2)
                     list.Add(entity);
             }
             return new JObject { ["Account"] = list, ["TotalRecord"] = list.Count };
