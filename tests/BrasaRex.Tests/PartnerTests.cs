@@ -1,6 +1,7 @@
 // Issue 18's jobs, from the real start through the bank's servers' stand-in: a partner's payment by deep link
-// (MakeAPay), DirectPay registration and e-payment consent, identity for partners (D4V deep link, NDID identity
-// provider by push, DVP), the e-wallet application from a campaign link, and a cooperative deposit.
+// (MakeAPay; Facebook pay's link refused from a caller that is not Facebook), DirectPay registration and e-payment
+// consent, identity for partners (D4V deep link, NDID identity provider by push, DVP), the e-wallet application
+// from a campaign link, and a cooperative deposit and loan payment.
 using System.Linq;
 using System.Net.Http;
 using Newtonsoft.Json.Linq;
@@ -87,6 +88,14 @@ namespace BrasaRex.Tests
             phone.Until(() => all(phone.Top).OfType<BrasaRex.Views.Custom.HybridWebView>().Any(w => !string.IsNullOrEmpty(w.Uri)));
         }
 
+        /// <summary>A result page saves its receipt by itself, three tries over some 3 s; on this phone the storage
+        /// permission is not granted, so the last try's alert is answered (else it comes up over the next test's app).</summary>
+        void ReceiptNotSaved()
+        {
+            phone.Until(() => phone.Alerts.OfType<AlertArguments>().Any(a => a.Message == Res("TransferResources", "receipt_message_cannot_save_receipt")));
+            phone.Tap(Res("StringResources", "button_ok"));
+        }
+
         // ---- job 29: a partner's payment by deep link ----
 
         [Fact]
@@ -139,6 +148,18 @@ namespace BrasaRex.Tests
             phone.Start("dalviro-syrorel://map.payment?tokenId=MAP1002");
             Page("MakeAPayUnsuccessPage");
             phone.Until(() => phone.OnScreen("This payment request has already been paid."));
+        }
+
+        [Fact]
+        public void FacebookPay_DeepLink_FromACallerNotSignedByFacebook_IsRefused_BeforeTheOrderIsAsked()
+        {
+            // The link is taken only from the Facebook app (MainActivity checks the caller's signature); started
+            // from the launcher, no app called.
+            phone.Start("dalviro-syrorel://facebook.payment?tokenId=FB3001");
+            Page("UnsuccessPage");
+            phone.Until(() => phone.OnScreen("Url wrong format"));
+            Assert.DoesNotContain(phone.Bank.Lines, l => l.Contains("checkcustomerfbexists"));
+            Assert.Equal("Pending", (string)Store.Find("partnerOrders", "TokenId", "FB3001")["Status"]);
         }
 
         // ---- job 30: DirectPay registration and e-payment consent ----
@@ -296,6 +317,7 @@ namespace BrasaRex.Tests
             phone.Tap("btnNext");
             Otp("NumpadNewOTP.Button");
             Page("ResultAppFromPage");
+            ReceiptNotSaved();
 
             var wallet = Store.List("eWallets").OfType<JObject>().Single(w => (string)w["Channel"] == "MOBILE");
             Assert.Equal("somchai.j@mail.example", (string)wallet["Email"]);
@@ -331,21 +353,17 @@ namespace BrasaRex.Tests
             phone.Tap("ConfirmButton");
             Digits("OTPBox1.numPad.Button", "135790");
             Page("TransferResultPage");
+            ReceiptNotSaved();
 
             Assert.Equal(47500m, Balance("1231000011"));
             var member = Store.List("coopMembers").OfType<JObject>().First(m => (string)m["MemberNo"] == "T012345");
             Assert.Equal(22500m, (decimal)member["DepositBalance"]);
         }
 
-        [Fact]
-        public void Coop_APaymentToAnAccountNotTheMembers_IsRefused_AndNothingMoves()
+        /// <summary>From the cooperative's menu, a loan payment of 12,000 from the current account to that
+        /// cooperative account number, up to the confirmation.</summary>
+        void CoopLoanPayment(string coopAccountNo)
         {
-            SignInToOverview();
-            phone.Tap("grid_menu_all");
-            phone.CloseCoachmarks();
-            Store.List("partnerConsents").Add(new JObject { ["CustomerID"] = "1000000001", ["Partner"] = "COOP", ["TermsVersion"] = "1.0" });
-            phone.Tap("grid_menu_46");
-            Page("CoopMainPage");
             phone.Tap("BorrowPayment");
             Page("TransferPage");
             phone.Until(() => phone.OnScreen("Current 120,000.00 THB 123-0-00001-2"));
@@ -353,16 +371,38 @@ namespace BrasaRex.Tests
             phone.Until(() => phone.OnScreen("Teachers' Savings Cooperative"));
             phone.Tap("Teachers' Savings Cooperative");
             Page("AddRefCoopPage");
-            phone.Type("txtBillerRef1_new.entry1.txtBoxData", "39L0099999");
+            phone.Type("txtBillerRef1_new.entry1.txtBoxData", coopAccountNo);
             phone.Tap(Res("UserProfileResources", "UserProfile_button_next"));
             Page("TransferPage");
             Digits("NumPad.Button", "12000");
             phone.Tap("NextButton");
             phone.Tap("NextButton");
-            phone.Until(() => phone.Alerts.OfType<AlertArguments>().Any(a => a.Message == "The cooperative account number is not yours."));
+        }
 
+        [Fact]
+        public void Coop_ALoanPaymentToAnAccountNotTheMembers_IsRefused_ToTheMembersLoan_IsPaidWithThePin()
+        {
+            SignInToOverview();
+            phone.Tap("grid_menu_all");
+            phone.CloseCoachmarks();
+            Store.List("partnerConsents").Add(new JObject { ["CustomerID"] = "1000000001", ["Partner"] = "COOP", ["TermsVersion"] = "1.0" });
+            phone.Tap("grid_menu_46");
+            Page("CoopMainPage");
+            CoopLoanPayment("39L0099999");
+            phone.Until(() => phone.Alerts.OfType<AlertArguments>().Any(a => a.Message == "The cooperative account number is not yours."));
             Assert.Equal(120000m, Balance("1230000012"));
-            Assert.Equal(150000m, (decimal)Store.List("coopMembers").OfType<JObject>().First(m => (string)m["MemberNo"] == "T012345")["LoanOutstanding"]);
+
+            while (phone.Top.GetType().Name != "CoopMainPage")
+                phone.Host.Back();
+            CoopLoanPayment("39L0012345");
+            Page("CoopTransferConfirmPage");
+            phone.Tap("ConfirmButton");
+            Digits("OTPBox1.numPad.Button", "135790");
+            Page("TransferResultPage");
+            ReceiptNotSaved();
+
+            Assert.Equal(108000m, Balance("1230000012"));
+            Assert.Equal(138000m, (decimal)Store.List("coopMembers").OfType<JObject>().First(m => (string)m["MemberNo"] == "T012345")["LoanOutstanding"]);
         }
     }
 }
