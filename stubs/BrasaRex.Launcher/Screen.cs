@@ -67,9 +67,18 @@ namespace BrasaRex.Launcher
         internal Screen()
         {
             // As the Android platform does, the screen shows the alerts that pages send.
-            MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (page, args) => alerts.Add(args));
-            MessagingCenter.Subscribe<Page, ActionSheetArguments>(this, Page.ActionSheetSignalName, (page, args) => alerts.Add(args));
-            MessagingCenter.Subscribe<Page, PromptArguments>(this, Page.PromptSignalName, (page, args) => alerts.Add(args));
+            MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (page, args) => { if (!OfAnEndedApp(page)) alerts.Add(args); });
+            MessagingCenter.Subscribe<Page, ActionSheetArguments>(this, Page.ActionSheetSignalName, (page, args) => { if (!OfAnEndedApp(page)) alerts.Add(args); });
+            MessagingCenter.Subscribe<Page, PromptArguments>(this, Page.PromptSignalName, (page, args) => { if (!OfAnEndedApp(page)) alerts.Add(args); });
+        }
+
+        /// <summary>True for a page of an app that an earlier start in this process ran: its activity is gone, so
+        /// an alert that its late work sends shows nowhere.</summary>
+        public static bool OfAnEndedApp(Element page)
+        {
+            while (page.Parent != null)
+                page = page.Parent;
+            return page is Xamarin.Forms.Application app && app != Xamarin.Forms.Application.Current;
         }
 
         /// <summary>The pages shown, from the root (MainPage or the top modal page) to the page on top.</summary>

@@ -31,8 +31,8 @@ namespace BrasaRex.Tests
 
         public Phone()
         {
-            MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (p, a) => Alerts.Add(a));
-            MessagingCenter.Subscribe<Page, ActionSheetArguments>(this, Page.ActionSheetSignalName, (p, a) => Alerts.Add(a));
+            MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (p, a) => { if (!Screen.OfAnEndedApp(p)) Alerts.Add(a); });
+            MessagingCenter.Subscribe<Page, ActionSheetArguments>(this, Page.ActionSheetSignalName, (p, a) => { if (!Screen.OfAnEndedApp(p)) Alerts.Add(a); });
         }
 
         /// <summary>Starts the app as a new process would: the app's own singletons are not there yet.</summary>
@@ -75,6 +75,14 @@ namespace BrasaRex.Tests
             Keys("OTPBox1.numPad.Button", (string)customer["PIN"]);
             Until(() => Top.GetType().Name == "MainPage", 30000);
             CloseCoachmarks();
+            // The overview asks a customer whose e-mail is not verified to verify it: "later".
+            if (Bank.Bank.Find("profiles", "CustomerID", customerId)?["VerEmail"]?.ToObject<bool>() == false)
+            {
+                string verify = Res("EmailVerificationResources", "MSG_Please_Verify_Email");
+                Host.RunUntil(() => OnScreen(verify), 5000);
+                if (OnScreen(verify))
+                    Tap(Res("StringResources", "button_Cancel"));
+            }
             return this;
         }
 
