@@ -67,18 +67,21 @@ namespace BrasaRex.Launcher
         internal Screen()
         {
             // As the Android platform does, the screen shows the alerts that pages send.
-            MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (page, args) => { if (!OfAnEndedApp(page)) alerts.Add(args); });
-            MessagingCenter.Subscribe<Page, ActionSheetArguments>(this, Page.ActionSheetSignalName, (page, args) => { if (!OfAnEndedApp(page)) alerts.Add(args); });
-            MessagingCenter.Subscribe<Page, PromptArguments>(this, Page.PromptSignalName, (page, args) => { if (!OfAnEndedApp(page)) alerts.Add(args); });
+            MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (page, args) => { if (OnThisAppsScreen(page)) alerts.Add(args); });
+            MessagingCenter.Subscribe<Page, ActionSheetArguments>(this, Page.ActionSheetSignalName, (page, args) => { if (OnThisAppsScreen(page)) alerts.Add(args); });
+            MessagingCenter.Subscribe<Page, PromptArguments>(this, Page.PromptSignalName, (page, args) => { if (OnThisAppsScreen(page)) alerts.Add(args); });
         }
 
-        /// <summary>True for a page of an app that an earlier start in this process ran: its activity is gone, so
-        /// an alert that its late work sends shows nowhere.</summary>
-        public static bool OfAnEndedApp(Element page)
+        /// <summary>True for a page that this app shows: on its navigation, modal or popup stack. As Android's
+        /// platform does, an alert from any other page (a page taken off the stacks, or one of an app that an
+        /// earlier start in this process ran) shows nowhere.</summary>
+        public static bool OnThisAppsScreen(Element page)
         {
             while (page.Parent != null)
                 page = page.Parent;
-            return page is Xamarin.Forms.Application app && app != Xamarin.Forms.Application.Current;
+            var app = Xamarin.Forms.Application.Current;
+            return page == app || app?.MainPage != null && app.MainPage.Navigation.ModalStack.Contains(page)
+                || Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.Contains(page);
         }
 
         /// <summary>The pages shown, from the root (MainPage or the top modal page) to the page on top.</summary>

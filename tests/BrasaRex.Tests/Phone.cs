@@ -29,19 +29,17 @@ namespace BrasaRex.Tests
             return this;
         }
 
-        public Phone()
-        {
-            MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (p, a) => { if (!Screen.OfAnEndedApp(p)) Alerts.Add(a); });
-            MessagingCenter.Subscribe<Page, ActionSheetArguments>(this, Page.ActionSheetSignalName, (p, a) => { if (!Screen.OfAnEndedApp(p)) Alerts.Add(a); });
-        }
-
-        /// <summary>Starts the app as a new process would: the app's own singletons are not there yet.</summary>
+        /// <summary>Starts the app as a new process would: the app's own singletons are not there yet, and no
+        /// page of an earlier app listens to the app's messages.</summary>
         public Phone Start(string deepLink = null)
         {
             Leave();
             foreach (var (type, field) in new[] { ("BrasaRex.SAL.PrinoMex", "_current"), ("BrasaRex.SAL.SyrorelIdentity", "current") })
                 typeof(App).Assembly.GetType(type, true).GetField(field, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
             BrasaRex.SAL.PushNotificationInfo.Current = null;
+            typeof(MessagingCenter).GetMethod("ClearSubscribers", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
+            MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (p, a) => { if (Screen.OnThisAppsScreen(p)) Alerts.Add(a); });
+            MessagingCenter.Subscribe<Page, ActionSheetArguments>(this, Page.ActionSheetSignalName, (p, a) => { if (Screen.OnThisAppsScreen(p)) Alerts.Add(a); });
             Host = Host.Start(Data, deepLink);
             Host.RunUntilIdle();
             return this;

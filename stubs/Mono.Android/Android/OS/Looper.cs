@@ -27,7 +27,11 @@ namespace Android.OS
 		{
 		}
 
-		public static Looper MainLooper => main;
+		// A host that starts the app again in one process plays a new process each time: the work of an earlier
+		// start (its threads and awaits) keeps seeing that start's main Looper, which has quit.
+		static readonly AsyncLocal<Looper> processMain = new AsyncLocal<Looper> ();
+
+		public static Looper MainLooper => processMain.Value ?? main;
 
 		public static Looper MyLooper () => current;
 
@@ -36,7 +40,7 @@ namespace Android.OS
 			// A main Looper that has quit (a host started again in one process) may be replaced.
 			if (main != null && !main.quitting)
 				throw new InvalidOperationException ("The main Looper has already been prepared.");
-			current = main = new Looper ();
+			current = main = processMain.Value = new Looper ();
 		}
 
 		public static void Loop ()
