@@ -615,8 +615,6 @@ namespace BrasaRex.Launcher
             throw new NotOnScreenException("No " + kind + " '" + what + "' on top of the screen.");
         }
 
-        /// <summary>The camera scanner view that the top popup, else the page on top, shows (visible, in its
-        /// shown part); null when none.</summary>
         /// <summary>The app's web view (NativeWebView) on top of the screen, or null.</summary>
         internal NativeWebView WebPage()
         {
@@ -628,6 +626,8 @@ namespace BrasaRex.Launcher
             return pages.Select(p => all(p).OfType<NativeWebView>().LastOrDefault(v => v.IsVisible)).FirstOrDefault(v => v != null);
         }
 
+        /// <summary>The camera scanner view that the top popup, else the page on top, shows (visible, in its
+        /// shown part); null when none.</summary>
         internal View Scanner()
         {
             var app = Xamarin.Forms.Application.Current;

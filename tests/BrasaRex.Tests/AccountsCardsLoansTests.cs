@@ -21,15 +21,7 @@ namespace BrasaRex.Tests
 
         JObject Account(string number) => phone.Bank.Bank.Account(number);
 
-        /// <summary>Signs in and answers "later" to the e-mail verification the overview may ask for.</summary>
-        void SignIn(string customerId = "1000000001")
-        {
-            phone.SignIn(customerId);
-            string verify = Phone.Res("EmailVerificationResources", "MSG_Please_Verify_Email");
-            phone.Host.RunUntil(() => phone.OnScreen(verify), 3000);
-            if (phone.OnScreen(verify))
-                phone.Tap(Phone.Res("StringResources", "button_Cancel"));
-        }
+        void SignIn(string customerId = "1000000001") => phone.SignIn(customerId);
 
         void Until(string pageOrText, int boundMs = 20000) =>
             phone.Until(() => phone.Top.GetType().Name == pageOrText || phone.OnScreen(pageOrText), boundMs);

@@ -88,6 +88,7 @@ namespace BrasaRex.Tests
         /// app shows those terms instead: they are closed and the tab chosen again.</summary>
         public void MyAccounts()
         {
+            Until(() => BrasaRex.SAL.PrinoMex.Current.CheckTermInsuranceInfo != null);   // the overview's check of those terms is answered
             Tap("tabbar_my_accounts");
             if (Top.GetType().Name != "TermandConditionsNotShowAgainPage")
                 return;

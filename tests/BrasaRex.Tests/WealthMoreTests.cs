@@ -23,13 +23,11 @@ namespace BrasaRex.Tests
 
         string LastAlert => phone.Alerts.OfType<AlertArguments>().LastOrDefault()?.Message;
 
-        /// <summary>Signs the customer in; the overview's prompt to verify an unverified email is put off.</summary>
+        /// <summary>Signs the customer in (Phone.SignIn puts off the overview's prompt to verify an unverified email).</summary>
         void SignIn(string customer)
         {
             phone.SignIn(customer);
             phone.Until(() => phone.OnScreen("grid_menu_all"));
-            if (phone.OnScreen("MSG_Please_Verify_Email"))
-                phone.Tap("button_Cancel");
         }
 
         // ---------------------------------------------------------------- travel insurance (menu 38)

@@ -20,13 +20,11 @@ namespace BrasaRex.Tests
 
         decimal Balance(string accountNo) => (decimal)phone.Bank.Bank.Account(accountNo)["Balance"];
 
-        /// <summary>Signs the customer in; the overview's prompt to verify an unverified email is put off.</summary>
+        /// <summary>Signs the customer in (Phone.SignIn puts off the overview's prompt to verify an unverified email).</summary>
         void SignIn(string customer)
         {
             phone.SignIn(customer);
             phone.Until(() => phone.OnScreen("grid_menu_all"));
-            if (phone.OnScreen("MSG_Please_Verify_Email"))
-                phone.Tap("button_Cancel");
         }
 
         /// <summary>Signs the customer in and opens a menu of the overview's all-menu page.</summary>
