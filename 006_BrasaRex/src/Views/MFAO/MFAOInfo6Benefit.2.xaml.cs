@@ -277,7 +277,7 @@ namespace BrasaRex.Views.MFAO
 
         private async void KeepInfoToEntity()
         {
-            SetDataBenefitInfo();
+            SetMFAOInfo2();
         }
         
         /// <summary>
