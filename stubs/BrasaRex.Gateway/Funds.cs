@@ -1056,5 +1056,171 @@ namespace BrasaRex.Gateway
             call.Bank.Save();
             return new JObject { ["Result"] = true };
         }
+
+        // ---- opening a fund account: the form's checks, the FATCA form, the OTP and the opening itself ----------
+
+        /// <summary>The ID card's expiry as the civil registry has it (the store's "idCardExpiry"; none: a lifetime card).</summary>
+        [Route(AO + "CheckCIDExpire")]
+        static object CheckIdCardExpiry(Call call)
+        {
+            var card = call.Bank.Find("idCardExpiry", "CitizenID", (string)call.Customer["CitizenID"]);
+            if (card == null)
+                return new JObject { ["ScheduledDate"] = null };
+            var expiry = DateTime.Parse((string)card["ExpiryDate"], CultureInfo.InvariantCulture);
+            if (expiry < DateTime.Today)
+                throw new BankError("M0145", "Your ID card expired on " + expiry.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture) + "; please renew it first.");
+            return new JObject { ["ScheduledDate"] = expiry.ToString("s") };
+        }
+
+        /// <summary>The laser code on the back of the ID card against the civil registry's (the store's "idCards").</summary>
+        [Route(AO + "CheckDOPA")]
+        static object CheckLaserCode(Call call)
+        {
+            var card = call.Bank.Find("idCards", "CitizenID", (string)call.Customer["CitizenID"]);
+            string typed = (call["laserCode"] ?? "").Replace("-", "").Trim().ToUpperInvariant();
+            if (card == null || typed != ((string)card["LaserID"]).Replace("-", "").ToUpperInvariant())
+                throw new BankError("M0146", "The laser code does not match your ID card.");
+            return new JObject { ["Result"] = true };
+        }
+
+        static JObject FatcaDeclaration(Call call) => call.Bank.Find("fundFatca", "CustomerID", (string)call.Customer["CustomerID"]);
+
+        /// <summary>"0": no FATCA declaration on file yet (the form asks it), "1": declared (the form skips it).</summary>
+        [Route(AO + "FATCAStatus")]
+        static object FatcaStatus(Call call) =>
+            new JObject { ["Result"] = true, ["ResultValue"] = FatcaDeclaration(call) == null ? "0" : "1" };
+
+        /// <summary>The FATCA questions of the fund account form (the store's "fundFatcaQuestions").</summary>
+        [Route(AO + "QuestionFATCA")]
+        static object FatcaQuestions(Call call)
+        {
+            _ = call.Customer;
+            var questions = call.Bank.List("fundFatcaQuestions");
+            return new JObject { ["QuestionsFATCA"] = questions.DeepClone(), ["TotalRecord"] = questions.Count };
+        }
+
+        /// <summary>The account the fund account pays into: the customer's own open savings or current account; its holder's name.</summary>
+        [Route(AO + "CheckActiveAccount")]
+        static object CheckPayoutAccount(Call call)
+        {
+            CheckPayout(call, call["AccountNo"]);
+            return new JObject { ["Result"] = true, ["ResultValue"] = Name(call.Customer) };
+        }
+
+        /// <summary>The form is complete: it is kept (as MFAOTranSessState does) and an OTP goes to the customer's mobile.</summary>
+        [Route(AO + "GetOTPRefByUsername")]
+        static object OpeningOtp(Call call)
+        {
+            var customer = call.Customer;
+            if (JToken.Parse(call["MFAOInfo"] ?? "null") is JObject info)
+                call.Session.Pending["MFAOInfo"] = info;
+            if (!call.Session.Pending.ContainsKey("MFAOInfo"))
+                throw new BankError("M0148", "The application form was not found; please start again.");
+            return new JObject { ["Result"] = true, ["ResultValue"] = call.SendOtp((string)customer["MobileNo"]) };
+        }
+
+        /// <summary>
+        /// The OTP checked (entry 1; a wrong one is that entry alone, false, with the message), then the fund account
+        /// opened from the kept form: FATCA (4: a U.S. indication stops it, else the declaration is kept), the account (2:
+        /// a new unit holder account paying into the chosen account, its number), the suitability (3: the form's answers
+        /// saved as the profile, or the valid one on file).
+        /// </summary>
+        [Route(AO + "CheckOTPByUsername")]
+        static object OpenFundAccount(Call call)
+        {
+            var customer = call.Customer;
+            JObject Entry(string id, bool ok, string value = null, string code = null, string message = null) =>
+                new JObject { ["ResultID"] = id, ["Result"] = ok, ["ResultValue"] = value, ["ErrorCode"] = code ?? "0000", ["ErrorMessage"] = message };
+            if (!call.CheckOtp(call["otpRefNo"], call["otpPassword"]))
+                return new JObject { ["Result"] = new JArray(Entry("1", false, null, "M0004", "The OTP is incorrect.")) };
+            var results = new JArray(Entry("1", true));
+            JObject Done(JObject failed) { results.Add(failed); return new JObject { ["Result"] = results }; }
+
+            if (!call.Session.Pending.TryGetValue("MFAOInfo", out var kept) || kept is not JObject info)
+                return Done(Entry("2", false, null, "M0148", "The application form was not found; please start again."));
+            string[] fatcaFields = { "FatcaAnsA1", "FatcaAnsA2", "FatcaAnsA3", "FatcaAnsB1", "FatcaAnsB2", "FatcaAnsB3", "FatcaAnsB4", "FatcaAnsB5", "FatcaAnsB6" };
+            var declared = FatcaDeclaration(call);
+            if (declared == null && fatcaFields.Any(f => info[f] == null || info[f].Type == JTokenType.Null))
+                return Done(Entry("4", false, null, "M0149", "Please answer the FATCA questions."));
+            if (fatcaFields.Any(f => (int?)info[f] == 1))
+                return Done(Entry("4", false, null, "M0150", "A U.S. person cannot open a fund account online; please visit a branch."));
+            results.Add(Entry("4", true));
+
+            var existing = UnitHolder(call);
+            if (existing != null)
+                return Done(Entry("2", false, null, "M0140", "You already have the fund account " + existing["AccountNo"]));
+            JObject payout;
+            var answers = Answers(info);
+            var profile = Profile(call);
+            bool answered = answers.Any(a => !string.IsNullOrEmpty(a));
+            try
+            {
+                payout = CheckPayout(call, (string)info["RedemptAccNo"]);
+                if (answered)
+                    Score(call, answers);
+                else if (profile == null || Expired(profile))
+                    throw new BankError("M0130", "Please take the suitability test first.");
+            }
+            catch (BankError e) { return Done(Entry("2", false, null, e.Code, e.Message)); }
+
+            if (declared == null)
+                call.Bank.List("fundFatca").Add(declared = new JObject { ["CustomerID"] = customer["CustomerID"] });
+            if (fatcaFields.All(f => info[f] != null && info[f].Type != JTokenType.Null))
+            {
+                declared["Answers"] = new JArray(fatcaFields.Select(f => (int)info[f]));
+                declared["Date"] = DateTime.Now.ToString("s");
+            }
+            string number = (call.Bank.List("accounts").OfType<JObject>().Where(a => (string)a["AccountType"] == "MutualFund")
+                .Select(a => long.TryParse((string)a["AccountNo"], out long n) ? n : 0).DefaultIfEmpty(7000000000).Max() + 1).ToString();
+            var account = new JObject
+            {
+                ["AccountNo"] = number, ["CustomerID"] = customer["CustomerID"], ["AccountType"] = "MutualFund", ["ProductName"] = "Mutual fund",
+                ["Currency"] = "THB", ["Balance"] = 0m, ["Status"] = "Active", ["OpenDate"] = DateTime.Today.ToString("yyyy-MM-dd"),
+                ["PayoutAccountNo"] = payout["AccountNo"], ["Statement"] = new JArray(),
+            };
+            call.Bank.List("accounts").Add(account);
+            call.Bank.List("fundOpenings").Add(new JObject
+            {
+                ["CustomerID"] = customer["CustomerID"], ["AccountNo"] = number, ["Date"] = DateTime.Now.ToString("s"), ["Form"] = info.DeepClone(),
+            });
+            results.Add(Entry("2", true, number));
+
+            if (answered)
+                profile = SaveProfile(call, info);
+            var level = LevelOf(call, (int)profile["Score"]);
+            var risk = new JObject
+            {
+                ["Ref1"] = profile["Score"].ToString(), ["Ref2"] = level["RiskLevel"].ToString(), ["Ref3"] = level["InvestorTypeEN"], ["Ref4"] = level["InvestorTypeTH"],
+                ["TranDateTime"] = DateTime.Now.ToString("s"), ["ErrorCode"] = "0000",
+            };
+            results.Add(Entry("3", true, risk.ToString(Newtonsoft.Json.Formatting.None)));
+            call.Session.Pending.Remove("MFAOInfo");
+            call.Session.Pending.Remove("SuitScore");
+            call.Bank.Save();
+            return new JObject { ["Result"] = results };
+        }
+
+        static JObject CheckPayout(Call call, string accountNo)
+        {
+            var account = OwnBankAccount(call, accountNo);
+            if ((string)account["AccountType"] != "Saving" && (string)account["AccountType"] != "Current" || (string)account["Status"] != "Active")
+                throw new BankError("M0147", "The account " + account["AccountNo"] + " is not an open savings or current account.");
+            return account;
+        }
+
+        /// <summary>The consents kept during the opening (SaveTempRegisterConsent) become the customer's given consents.</summary>
+        [Route(AO + "SaveRegisterConsent")]
+        static object SaveOpeningConsent(Call call)
+        {
+            var customer = call.Customer;
+            var request = call.Body?["consentRequest"] as JObject;
+            string citizenId = (string)request?["CitizenId"];
+            if (!string.IsNullOrEmpty(citizenId) && citizenId != (string)customer["CitizenID"])
+                throw new BankError("M0142", "The consents are not this customer's.");
+            var kept = OpeningConsent(call) ?? throw new BankError("M0141", "No consent was answered.");
+            kept["Saved"] = request?["ActionDateTime"] ?? DateTime.Now.ToString("s");
+            call.Bank.Save();
+            return new JObject { ["Result"] = true };
+        }
     }
 }
