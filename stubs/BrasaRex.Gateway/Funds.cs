@@ -632,6 +632,7 @@ namespace BrasaRex.Gateway
                 ["CustomerID"] = customer["CustomerID"], ["CIFID"] = customer["CustomerID"], ["CitizenID"] = customer["CitizenID"],
                 ["FirstName"] = customer["FirstNameEN"], ["LastName"] = customer["LastNameEN"], ["FirstNameEN"] = customer["FirstNameEN"], ["LastNameEN"] = customer["LastNameEN"],
                 ["FirstNameTH"] = customer["FirstNameTH"], ["LastNameTH"] = customer["LastNameTH"], ["Prefix"] = customer["TitleEN"],
+                ["PrefixEN"] = customer["TitleEN"], ["PrefixTH"] = customer["TitleTH"], ["Nationality"] = customer["Nationality"],
                 ["Email"] = customer["Email"], ["MobileNoOTP"] = customer["MobileNo"], ["Address"] = customer["Address"], ["DOB"] = customer["DOB"],
             };
             JObject Check(string id, bool ok, string value = null) => new JObject { ["ResultID"] = id, ["Result"] = ok, ["ResultValue"] = value };
@@ -639,7 +640,7 @@ namespace BrasaRex.Gateway
             {
                 ["Result"] = new JArray
                 {
-                    Check("1", true),
+                    Check("1", (string)customer["Nationality"] == "Thai"),
                     Check("2", age >= 20),
                     Check("3", deposits.Count > 0, accounts.ToString(Newtonsoft.Json.Formatting.None)),
                     Check("4", true),

@@ -107,7 +107,7 @@ namespace BrasaRex.Tests
 
             phone.Tap("kyc_ok");
             Until("KYCReviewPersonalInfoPage");
-            Assert.True(phone.OnScreen("1-1007-00000-01-1"));
+            Assert.True(phone.OnScreen("1-1007-00000-01-9"));
             phone.Tap("NextButton");
             Until("KYCReviewAddressInfoPage");
             phone.Type("WorkPlace.textField", "Chao Phraya Logistics");

@@ -210,7 +210,7 @@ namespace BrasaRex.Tests
             phone.Until(() => phone.OnScreen("OTPBox1.lblAction"));
             phone.Tap("OTPBox1.lblAction");
             phone.Until(() => phone.Top.GetType().Name == "ForgotPinPage");
-            phone.Type(Phone.Res("LoginResources", "citizen_id_passport_no"), "1100700000011");
+            phone.Type(Phone.Res("LoginResources", "citizen_id_passport_no"), "1100700000019");
             phone.Type(Phone.Res("LoginResources", "date_of_birth_ad"), "01/04/1985");
             phone.Tap("btnNext");
             phone.Until(() => phone.Top.GetType().Name == "ForgotPinDetailPage");
@@ -246,7 +246,7 @@ namespace BrasaRex.Tests
             phone.Type(Phone.Res("LoginResources", "atm_pin"), "975310");
             phone.Type(Phone.Res("LoginResources", "debit_account_no"), "1231000031");
             phone.Type(Phone.Res("LoginResources", "date_of_birth_ad"), "20/02/1992");
-            phone.Type(Phone.Res("LoginResources", "citizen_id_passport_no"), "1100700000033");
+            phone.Type(Phone.Res("LoginResources", "citizen_id_passport_no"), "1100700000035");
             phone.Tap("btnNext");
             phone.Until(() => phone.Top.GetType().Name == "RegisterPersonalPage");
             Assert.Contains("ANAN RAKDEE", Texts(phone.Top));
@@ -430,9 +430,9 @@ namespace BrasaRex.Tests
             DTO.RegisterInfoEntity Info(string card, string atmPin, string account, string citizen, string dob) =>
                 new DTO.RegisterInfoEntity { RegisterType = 7, CardNo = card, ATMPIN = atmPin, AccountNo = account, CitizenID = citizen, DateOfBirth = dob };
 
-            var wrongPin = Call(connection.VerifyInfoRegister(Info("4265790011110031", "111111", "1231000031", "1100700000033", "19920220")));
+            var wrongPin = Call(connection.VerifyInfoRegister(Info("4265790011110031", "111111", "1231000031", "1100700000035", "19920220")));
             Assert.Equal("M0022", wrongPin.ErrorCode);
-            var registered = Call(connection.VerifyInfoRegister(Info("4265790011110011", "246810", "1231000011", "1100700000011", "19850401")));
+            var registered = Call(connection.VerifyInfoRegister(Info("4265790011110011", "246810", "1231000011", "1100700000019", "19850401")));
             Assert.Equal("M0027", registered.ErrorCode);
             var noOtp = Call(connection.RegisterPin("123456"));
             Assert.True(noOtp.IsError());
@@ -446,8 +446,8 @@ namespace BrasaRex.Tests
         {
             StartOnLoginPage();
             var connection = PrinoMex.Current.Connection;
-            Assert.Equal("M0031", Call(connection.RequestNewTempPassword(null, "1231000021", "1100700000022", "16/09/1990")).ErrorCode);
-            Assert.False(Call(connection.RequestNewTempPassword(null, "1231000021", "1100700000022", "15/09/1990")).IsError());
+            Assert.Equal("M0031", Call(connection.RequestNewTempPassword(null, "1231000021", "1100700000027", "16/09/1990")).ErrorCode);
+            Assert.False(Call(connection.RequestNewTempPassword(null, "1231000021", "1100700000027", "15/09/1990")).IsError());
             string sent = System.Text.RegularExpressions.Regex.Match(phone.Bank.Lines.Last(l => l.Contains("temporary PIN")), "PIN (\\d{6})").Groups[1].Value;
 
             Assert.Equal("M0032", Call(connection.VerifyTempPIN("1231000011", sent)).ErrorCode);

@@ -236,7 +236,7 @@ namespace BrasaRex.Tests
             phone.Type(Res("UnlockOTP_place_ATMCardNo"), "4265790011110011");
             phone.Type(Res("UnlockOTP_place_ATMPin"), "246810");
             phone.Type(Res("UnlockOTP_place_AccountNo"), "1231000011");
-            phone.Type(Res("UnlockOTP_place_CitizenID"), "1100700000011");
+            phone.Type(Res("UnlockOTP_place_CitizenID"), "1100700000019");
             phone.Type(Res("UnlockOTP_place_Passbook"), "0001234599");
             Find<DatePicker>(unlock).Date = new DateTime(1985, 4, 1);
             phone.Host.RunUntilIdle();

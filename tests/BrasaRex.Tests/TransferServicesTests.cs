@@ -210,8 +210,8 @@ namespace BrasaRex.Tests
             Assert.False(phone.OnScreen("123-4-00001-3"));   // a fixed account takes no PromptPay id
             Tap("Savings 50,000.00 THB 123-1-00001-1");
             Until("RegisterWithPage");
-            Until("1100700000011");
-            Assert.True(phone.OnScreen("0811111111") && phone.OnScreen("1100700000011"), phone.Host.Screen.Render());
+            Until("1100700000019");
+            Assert.True(phone.OnScreen("0811111111") && phone.OnScreen("1100700000019"), phone.Host.Screen.Render());
             Tap("MobileNoEntry.radioButton");
             Tap("CitizenNoEntry.radioButton");
             Tap("button_NEXT");
@@ -221,7 +221,7 @@ namespace BrasaRex.Tests
             Until("OTPBox.numPad.Button1");
             phone.Keys("OTPBox.numPad.Button", OtpAfter(sms));
             Until("regpp_register_successful");
-            Assert.Equal(new[] { "NATID 1100700000011 1231000011", "MSISDN 0811111111 1231000011" },
+            Assert.Equal(new[] { "NATID 1100700000019 1231000011", "MSISDN 0811111111 1231000011" },
                 Store.List("promptPay").OfType<JObject>().Where(p => (string)p["CustomerID"] == "1000000001")
                     .Select(p => $"{p["ProxyType"]} {p["ProxyID"]} {p["AccountNo"]}"));
 
