@@ -612,7 +612,7 @@ namespace BrasaRex.Gateway
 
         /// <summary>
         /// Whether the customer may open a fund account: Thai nationality (1), 20 or older (2), a savings or current
-        /// account to pay from (3, with the accounts), no suspicion (4), and the customer's details (5). A customer who
+        /// account to pay from (3, with the accounts), no suspicion (4), and the customer's details with the ID-card address (5). A customer who
         /// already holds a unit holder account is told so.
         /// </summary>
         [Route(AO + "CheckAccountOpening")]
@@ -635,6 +635,8 @@ namespace BrasaRex.Gateway
                 ["PrefixEN"] = customer["TitleEN"], ["PrefixTH"] = customer["TitleTH"], ["Nationality"] = customer["Nationality"],
                 ["Email"] = customer["Email"], ["MobileNoOTP"] = customer["MobileNo"], ["Address"] = customer["Address"], ["DOB"] = customer["DOB"],
             };
+            foreach (var part in (customer["IdCardAddress"] as JObject)?.Properties() ?? Enumerable.Empty<JProperty>())
+                info[part.Name] = part.Value;
             JObject Check(string id, bool ok, string value = null) => new JObject { ["ResultID"] = id, ["Result"] = ok, ["ResultValue"] = value };
             return new JObject
             {
@@ -1003,16 +1005,16 @@ namespace BrasaRex.Gateway
         static object AddressValues(Call call)
         {
             var areas = call.Bank.List("addressAreas").OfType<JObject>().ToList();
-            return Insurance.Gzip(new JObject { ["Provinces"] = new JArray(areas.GroupBy(a => (string)a["ProvinceId"]).Select(p => new JObject
+            return Insurance.Gzip(new JObject { ["TotalRecord"] = areas.Select(a => a["ProvinceId"]).Distinct().Count(), ["Provinces"] = new JArray(areas.GroupBy(a => (string)a["ProvinceId"]).Select(p => new JObject
             {
                 ["ProvinceId"] = p.Key, ["ProvinceDescEn"] = p.First()["ProvinceEN"], ["ProvinceDescTh"] = p.First()["ProvinceTH"], ["ActiveStatus"] = 1,
-                ["District"] = new JObject { ["Districts"] = new JArray(p.GroupBy(a => (string)a["DistrictId"]).Select(d => new JObject
+                ["District"] = new JObject { ["TotalRecord"] = p.Select(a => a["DistrictId"]).Distinct().Count(), ["Districts"] = new JArray(p.GroupBy(a => (string)a["DistrictId"]).Select(d => new JObject
                 {
                     ["DistrictId"] = d.Key, ["ProvinceId"] = p.Key, ["DistrictDescEn"] = d.First()["DistrictEN"], ["DistrictDescTh"] = d.First()["DistrictTH"], ["ActiveStatus"] = 1,
-                    ["SubDistrict"] = new JObject { ["SubDistricts"] = new JArray(d.Select(s => new JObject
+                    ["SubDistrict"] = new JObject { ["TotalRecord"] = d.Count(), ["SubDistricts"] = new JArray(d.Select(s => new JObject
                     {
                         ["SubDistrictId"] = s["SubDistrictId"], ["DistrictId"] = d.Key, ["SubDistrictDescEn"] = s["SubDistrictEN"], ["SubDistrictDescTh"] = s["SubDistrictTH"], ["ActiveStatus"] = 1,
-                        ["ZipCode"] = new JObject { ["ZipCode"] = new JArray(new JObject
+                        ["ZipCode"] = new JObject { ["TotalRecord"] = 1, ["ZipCode"] = new JArray(new JObject
                         {
                             ["ZipcodeId"] = s["PostCode"], ["Zipcode"] = s["PostCode"], ["ProvinceId"] = p.Key, ["DistrictId"] = d.Key, ["SubDistrictId"] = s["SubDistrictId"], ["ActiveStatus"] = 1,
                         }) }
