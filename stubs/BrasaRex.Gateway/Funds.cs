@@ -622,6 +622,8 @@ namespace BrasaRex.Gateway
             var existing = UnitHolder(call);
             if (existing != null)
                 return new JObject { ["ErrorCode"] = "M0140", ["ErrorMessage"] = "You already have the fund account " + existing["AccountNo"] };
+            // The nationality the bank's KYC record holds for the customer (Thai where it has none).
+            string nationality = (string)call.Bank.Find("kyc", "CustomerID", (string)customer["CustomerID"])?["Nationality"] ?? "THAI";
             var dob = DateTime.Parse((string)customer["DOB"], CultureInfo.InvariantCulture);
             int age = DateTime.Today.Year - dob.Year - (DateTime.Today.DayOfYear < dob.DayOfYear ? 1 : 0);
             var deposits = call.Bank.AccountsOf((string)customer["CustomerID"]).Where(a => (string)a["AccountType"] == "Saving" || (string)a["AccountType"] == "Current").ToList();
@@ -632,6 +634,7 @@ namespace BrasaRex.Gateway
                 ["CustomerID"] = customer["CustomerID"], ["CIFID"] = customer["CustomerID"], ["CitizenID"] = customer["CitizenID"],
                 ["FirstName"] = customer["FirstNameEN"], ["LastName"] = customer["LastNameEN"], ["FirstNameEN"] = customer["FirstNameEN"], ["LastNameEN"] = customer["LastNameEN"],
                 ["FirstNameTH"] = customer["FirstNameTH"], ["LastNameTH"] = customer["LastNameTH"], ["Prefix"] = customer["TitleEN"],
+                ["PrefixEN"] = customer["TitleEN"], ["PrefixTH"] = customer["TitleTH"], ["Nationality"] = nationality,
                 ["Email"] = customer["Email"], ["MobileNoOTP"] = customer["MobileNo"], ["Address"] = customer["Address"], ["DOB"] = customer["DOB"],
             };
             JObject Check(string id, bool ok, string value = null) => new JObject { ["ResultID"] = id, ["Result"] = ok, ["ResultValue"] = value };
@@ -639,7 +642,7 @@ namespace BrasaRex.Gateway
             {
                 ["Result"] = new JArray
                 {
-                    Check("1", true),
+                    Check("1", nationality.Equals("THAI", StringComparison.OrdinalIgnoreCase)),
                     Check("2", age >= 20),
                     Check("3", deposits.Count > 0, accounts.ToString(Newtonsoft.Json.Formatting.None)),
                     Check("4", true),
