@@ -622,8 +622,10 @@ namespace BrasaRex.Gateway
             var existing = UnitHolder(call);
             if (existing != null)
                 return new JObject { ["ErrorCode"] = "M0140", ["ErrorMessage"] = "You already have the fund account " + existing["AccountNo"] };
-            // The nationality the bank's KYC record holds for the customer (Thai where it has none).
-            string nationality = (string)call.Bank.Find("kyc", "CustomerID", (string)customer["CustomerID"])?["Nationality"] ?? "THAI";
+            // The nationality and the ID-card address the bank's KYC record holds for the customer (Thai where it has none).
+            var kyc = call.Bank.Find("kyc", "CustomerID", (string)customer["CustomerID"]);
+            string nationality = (string)kyc?["Nationality"] ?? "THAI";
+            var address = kyc?["Address"] as JObject ?? new JObject();
             var dob = DateTime.Parse((string)customer["DOB"], CultureInfo.InvariantCulture);
             int age = DateTime.Today.Year - dob.Year - (DateTime.Today.DayOfYear < dob.DayOfYear ? 1 : 0);
             var deposits = call.Bank.AccountsOf((string)customer["CustomerID"]).Where(a => (string)a["AccountType"] == "Saving" || (string)a["AccountType"] == "Current").ToList();
@@ -635,6 +637,8 @@ namespace BrasaRex.Gateway
                 ["FirstName"] = customer["FirstNameEN"], ["LastName"] = customer["LastNameEN"], ["FirstNameEN"] = customer["FirstNameEN"], ["LastNameEN"] = customer["LastNameEN"],
                 ["FirstNameTH"] = customer["FirstNameTH"], ["LastNameTH"] = customer["LastNameTH"], ["Prefix"] = customer["TitleEN"],
                 ["PrefixEN"] = customer["TitleEN"], ["PrefixTH"] = customer["TitleTH"], ["Nationality"] = nationality,
+                ["SepAddr"] = address["addressNo"], ["Group"] = address["moo"], ["Building"] = address["building"], ["Soi"] = address["soi"], ["Road"] = address["road"],
+                ["District"] = address["subDistrict"], ["Amphur"] = address["district"], ["ProvinceName"] = address["province"], ["ZipCode"] = address["postCode"],
                 ["Email"] = customer["Email"], ["MobileNoOTP"] = customer["MobileNo"], ["Address"] = customer["Address"], ["DOB"] = customer["DOB"],
             };
             JObject Check(string id, bool ok, string value = null) => new JObject { ["ResultID"] = id, ["Result"] = ok, ["ResultValue"] = value };
