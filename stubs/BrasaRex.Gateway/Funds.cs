@@ -1009,22 +1009,24 @@ namespace BrasaRex.Gateway
         static object AddressValues(Call call)
         {
             var areas = call.Bank.List("addressAreas").OfType<JObject>().ToList();
-            return Insurance.Gzip(new JObject { ["Provinces"] = new JArray(areas.GroupBy(a => (string)a["ProvinceId"]).Select(p => new JObject
+            // Each list carries its TotalRecord: the app's address lookups read no entries from a list that counts none.
+            JObject List(string name, IEnumerable<JObject> items) { var a = new JArray(items); return new JObject { [name] = a, ["TotalRecord"] = a.Count }; }
+            return Insurance.Gzip(List("Provinces", areas.GroupBy(a => (string)a["ProvinceId"]).Select(p => new JObject
             {
                 ["ProvinceId"] = p.Key, ["ProvinceDescEn"] = p.First()["ProvinceEN"], ["ProvinceDescTh"] = p.First()["ProvinceTH"], ["ActiveStatus"] = 1,
-                ["District"] = new JObject { ["Districts"] = new JArray(p.GroupBy(a => (string)a["DistrictId"]).Select(d => new JObject
+                ["District"] = List("Districts", p.GroupBy(a => (string)a["DistrictId"]).Select(d => new JObject
                 {
                     ["DistrictId"] = d.Key, ["ProvinceId"] = p.Key, ["DistrictDescEn"] = d.First()["DistrictEN"], ["DistrictDescTh"] = d.First()["DistrictTH"], ["ActiveStatus"] = 1,
-                    ["SubDistrict"] = new JObject { ["SubDistricts"] = new JArray(d.Select(s => new JObject
+                    ["SubDistrict"] = List("SubDistricts", d.Select(s => new JObject
                     {
                         ["SubDistrictId"] = s["SubDistrictId"], ["DistrictId"] = d.Key, ["SubDistrictDescEn"] = s["SubDistrictEN"], ["SubDistrictDescTh"] = s["SubDistrictTH"], ["ActiveStatus"] = 1,
-                        ["ZipCode"] = new JObject { ["ZipCode"] = new JArray(new JObject
+                        ["ZipCode"] = List("ZipCode", new[] { new JObject
                         {
                             ["ZipcodeId"] = s["PostCode"], ["Zipcode"] = s["PostCode"], ["ProvinceId"] = p.Key, ["DistrictId"] = d.Key, ["SubDistrictId"] = s["SubDistrictId"], ["ActiveStatus"] = 1,
-                        }) }
-                    })) }
-                })) }
-            })) });
+                        } })
+                    }))
+                }))
+            })));
         }
 
         /// <summary>The customer's consents to the bank's form (the store's "consentForm"), given once for fund accounts.</summary>
