@@ -117,8 +117,13 @@ namespace BrasaRex.Tests
         }
 
         [Fact]
-        public void FundAccountOpening_ForACustomerWithNone_KeepsTheConsentsAnswered_AndGoesOnToThePersonalDetails()
+        public void FundAccountOpening_ForACustomerWithNone_OpensTheAccount_AfterTheForm_TheSuitabilityTest_AndTheOtp()
         {
+            // The store's citizen ids fail the check digit that the personal page applies (Helper.ValidateCitizenID):
+            // this customer's is made a valid one here.
+            foreach (var list in new[] { "customers", "idCards", "idCardExpiry" })
+                foreach (var item in Store[list].OfType<JObject>().Where(o => (string)o["CitizenID"] == "1100700000022"))
+                    item["CitizenID"] = "1100700000027";
             OpenMenu("1000000002", "grid_menu_31");
             Wait("TermandConditionsPage");
             phone.Until(() => phone.OnScreen("AgreeButton"));
@@ -129,9 +134,61 @@ namespace BrasaRex.Tests
             phone.Host.Scroll();
             phone.Tap("btnOK");
             Wait("MFAOInfo1Personal");
+            phone.Host.Pick("PickerGender.ctrPicker", "Female");
+            phone.Type("EntryPersonalDopha.txtBoxData", "ME1-7654321-09");   // the laser code of the store's ID card
+            phone.Tap("ChooseDate2");                                         // a lifetime card: the bank gives its date
+            phone.Tap("btnNext");
+            Wait("MFAOInfo1Personal_2");
+            foreach (var (picker, item) in new[] { ("Status", "Single"), ("Occupation", "Student"), ("GroupOfWorkPlaceBusiness", "Public"),
+                ("WorkPlaceBusiness", "Government agency"), ("Income", "15,000 - 29,999 Baht"), ("CountryOfIncome", "Domestic"), ("SourceOfIncome", "Savings") })
+                phone.Host.Pick($"Picker{picker}.ctrPicker", item);
+            phone.Type("EntryPersonalWorkPlaceName.txtBoxData", "Chiang Mai University");
+            phone.Tap("btnNext");
+            Wait("MFAOInfo3Address");
+            phone.Tap("RSAddressIDcard.radioBtn");
+            phone.Tap("btnNext");
+            Wait("MFAOInfo4Contact");
+            phone.Tap("btnNext");
+            Wait("MFAOInfo5Investment");
+            phone.Tap("rdo_obj0_mutualfund");
+            phone.Tap("RSInvestmentDontHavePosition.radioBtn");
+            phone.Tap("btnNext");
+            Wait("MFAOInfo6Benefit");
+            phone.Tap("RSBenefitOwner.radioBtn");
+            phone.Tap("btnNext");
+            Wait("MFAOFatca");                         // no FATCA declaration on file yet
+            phone.Tap("AgreeButton");
+            Wait("MFAOSelectAccount");
+            phone.Tap("rdo_account1_mutualfund");      // savings 1231000021
+            phone.Tap("btnNext_Click");
+            Wait("MFAOSummaryAccountOpening");
+            phone.Host.Scroll();
+            phone.Tap("btnNext");
+            Wait("NewSuitRiskAssessment");             // no suitability test yet: 31 points, as in the suitability test above
+            phone.Until(() => phone.OnScreen("rdo_choice3_1_newsuit"));
+            foreach (int q in new[] { 1, 2, 3, 4, 5, 6, 7, 8, 9, 10 })
+                phone.Tap($"rdo_choice3_{q}_newsuit");
+            phone.Tap("rdo_choice4_4_newsuit");
+            foreach (int q in new[] { 11, 12, 13, 14, 15, 16 })
+                phone.Tap($"rdo_choice1_{q}_newsuit");
+            phone.Tap("SyrorelCheckBox.uncheckbox");
+            phone.Tap("AgreeButton");
+            Wait("NewSuitRiskAssessmentResultCal");
+            phone.Tap("btnNext");
+            Wait("NewSuitRiskDoc");
+            phone.Host.Scroll();
+            phone.Tap("btnNext");
+            Wait("MFConfirmOTPNewPage");
+            phone.Keys("NumpadNewOTP.Button", "000000");
+            phone.Until(() => LastAlert == "The OTP is incorrect.");
+            phone.Tap("OK");
+            phone.Keys("NumpadNewOTP.Button", phone.Otp());
+            Wait("MFAOOpeningSuccess");
 
-            var kept = Store["fundOpeningConsents"].OfType<JObject>().Single(c => (string)c["CustomerID"] == "1000000002");
-            Assert.Equal(new[] { "Y", "N", "N" }, kept["Consents"].Select(c => (string)c["Action"]));
+            var opened = phone.Bank.Bank.AccountsOf("1000000002").Single(a => (string)a["AccountType"] == "MutualFund");
+            Assert.Equal("1231000021", (string)opened["PayoutAccountNo"]);
+            Assert.Equal(31, (int)Store["fundRiskProfiles"].OfType<JObject>().Single(p => (string)p["CustomerID"] == "1000000002")["Score"]);
+            Assert.Equal(new int[9], Store["fundFatca"].OfType<JObject>().Single(f => (string)f["CustomerID"] == "1000000002")["Answers"].Select(a => (int)a));
         }
 
         [Fact]
