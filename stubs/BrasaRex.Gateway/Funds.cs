@@ -612,7 +612,7 @@ namespace BrasaRex.Gateway
 
         /// <summary>
         /// Whether the customer may open a fund account: Thai nationality (1), 20 or older (2), a savings or current
-        /// account to pay from (3, with the accounts), no suspicion (4), and the customer's details with the ID-card address (5). A customer who
+        /// account to pay from (3, with the accounts), no suspicion (4), and the customer's details (5). A customer who
         /// already holds a unit holder account is told so.
         /// </summary>
         [Route(AO + "CheckAccountOpening")]
@@ -622,6 +622,10 @@ namespace BrasaRex.Gateway
             var existing = UnitHolder(call);
             if (existing != null)
                 return new JObject { ["ErrorCode"] = "M0140", ["ErrorMessage"] = "You already have the fund account " + existing["AccountNo"] };
+            // The nationality and the ID-card address the bank's KYC record holds for the customer (Thai where it has none).
+            var kyc = call.Bank.Find("kyc", "CustomerID", (string)customer["CustomerID"]);
+            string nationality = (string)kyc?["Nationality"] ?? "THAI";
+            var address = kyc?["Address"] as JObject ?? new JObject();
             var dob = DateTime.Parse((string)customer["DOB"], CultureInfo.InvariantCulture);
             int age = DateTime.Today.Year - dob.Year - (DateTime.Today.DayOfYear < dob.DayOfYear ? 1 : 0);
             var deposits = call.Bank.AccountsOf((string)customer["CustomerID"]).Where(a => (string)a["AccountType"] == "Saving" || (string)a["AccountType"] == "Current").ToList();
@@ -632,17 +636,17 @@ namespace BrasaRex.Gateway
                 ["CustomerID"] = customer["CustomerID"], ["CIFID"] = customer["CustomerID"], ["CitizenID"] = customer["CitizenID"],
                 ["FirstName"] = customer["FirstNameEN"], ["LastName"] = customer["LastNameEN"], ["FirstNameEN"] = customer["FirstNameEN"], ["LastNameEN"] = customer["LastNameEN"],
                 ["FirstNameTH"] = customer["FirstNameTH"], ["LastNameTH"] = customer["LastNameTH"], ["Prefix"] = customer["TitleEN"],
-                ["PrefixEN"] = customer["TitleEN"], ["PrefixTH"] = customer["TitleTH"], ["Nationality"] = customer["Nationality"],
+                ["PrefixEN"] = customer["TitleEN"], ["PrefixTH"] = customer["TitleTH"], ["Nationality"] = nationality,
+                ["SepAddr"] = address["addressNo"], ["Group"] = address["moo"], ["Building"] = address["building"], ["Soi"] = address["soi"], ["Road"] = address["road"],
+                ["District"] = address["subDistrict"], ["Amphur"] = address["district"], ["ProvinceName"] = address["province"], ["ZipCode"] = address["postCode"],
                 ["Email"] = customer["Email"], ["MobileNoOTP"] = customer["MobileNo"], ["Address"] = customer["Address"], ["DOB"] = customer["DOB"],
             };
-            foreach (var part in (customer["IdCardAddress"] as JObject)?.Properties() ?? Enumerable.Empty<JProperty>())
-                info[part.Name] = part.Value;
             JObject Check(string id, bool ok, string value = null) => new JObject { ["ResultID"] = id, ["Result"] = ok, ["ResultValue"] = value };
             return new JObject
             {
                 ["Result"] = new JArray
                 {
-                    Check("1", (string)customer["Nationality"] == "Thai"),
+                    Check("1", nationality.Equals("THAI", StringComparison.OrdinalIgnoreCase)),
                     Check("2", age >= 20),
                     Check("3", deposits.Count > 0, accounts.ToString(Newtonsoft.Json.Formatting.None)),
                     Check("4", true),
@@ -1005,22 +1009,24 @@ namespace BrasaRex.Gateway
         static object AddressValues(Call call)
         {
             var areas = call.Bank.List("addressAreas").OfType<JObject>().ToList();
-            return Insurance.Gzip(new JObject { ["TotalRecord"] = areas.Select(a => a["ProvinceId"]).Distinct().Count(), ["Provinces"] = new JArray(areas.GroupBy(a => (string)a["ProvinceId"]).Select(p => new JObject
+            // Each list carries its TotalRecord: the app's address lookups read no entries from a list that counts none.
+            JObject List(string name, IEnumerable<JObject> items) { var a = new JArray(items); return new JObject { [name] = a, ["TotalRecord"] = a.Count }; }
+            return Insurance.Gzip(List("Provinces", areas.GroupBy(a => (string)a["ProvinceId"]).Select(p => new JObject
             {
                 ["ProvinceId"] = p.Key, ["ProvinceDescEn"] = p.First()["ProvinceEN"], ["ProvinceDescTh"] = p.First()["ProvinceTH"], ["ActiveStatus"] = 1,
-                ["District"] = new JObject { ["TotalRecord"] = p.Select(a => a["DistrictId"]).Distinct().Count(), ["Districts"] = new JArray(p.GroupBy(a => (string)a["DistrictId"]).Select(d => new JObject
+                ["District"] = List("Districts", p.GroupBy(a => (string)a["DistrictId"]).Select(d => new JObject
                 {
                     ["DistrictId"] = d.Key, ["ProvinceId"] = p.Key, ["DistrictDescEn"] = d.First()["DistrictEN"], ["DistrictDescTh"] = d.First()["DistrictTH"], ["ActiveStatus"] = 1,
-                    ["SubDistrict"] = new JObject { ["TotalRecord"] = d.Count(), ["SubDistricts"] = new JArray(d.Select(s => new JObject
+                    ["SubDistrict"] = List("SubDistricts", d.Select(s => new JObject
                     {
                         ["SubDistrictId"] = s["SubDistrictId"], ["DistrictId"] = d.Key, ["SubDistrictDescEn"] = s["SubDistrictEN"], ["SubDistrictDescTh"] = s["SubDistrictTH"], ["ActiveStatus"] = 1,
-                        ["ZipCode"] = new JObject { ["TotalRecord"] = 1, ["ZipCode"] = new JArray(new JObject
+                        ["ZipCode"] = List("ZipCode", new[] { new JObject
                         {
                             ["ZipcodeId"] = s["PostCode"], ["Zipcode"] = s["PostCode"], ["ProvinceId"] = p.Key, ["DistrictId"] = d.Key, ["SubDistrictId"] = s["SubDistrictId"], ["ActiveStatus"] = 1,
-                        }) }
-                    })) }
-                })) }
-            })) });
+                        } })
+                    }))
+                }))
+            })));
         }
 
         /// <summary>The customer's consents to the bank's form (the store's "consentForm"), given once for fund accounts.</summary>
