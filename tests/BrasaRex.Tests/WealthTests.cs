@@ -119,11 +119,6 @@ namespace BrasaRex.Tests
         [Fact]
         public void FundAccountOpening_ForACustomerWithNone_OpensTheAccount_AfterTheForm_TheSuitabilityTest_AndTheOtp()
         {
-            // The store's citizen ids fail the check digit that the personal page applies (Helper.ValidateCitizenID):
-            // this customer's is made a valid one here.
-            foreach (var list in new[] { "customers", "idCards", "idCardExpiry" })
-                foreach (var item in Store[list].OfType<JObject>().Where(o => (string)o["CitizenID"] == "1100700000022"))
-                    item["CitizenID"] = "1100700000027";
             OpenMenu("1000000002", "grid_menu_31");
             Wait("TermandConditionsPage");
             phone.Until(() => phone.OnScreen("AgreeButton"));
