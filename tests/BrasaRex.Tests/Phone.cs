@@ -29,8 +29,8 @@ namespace BrasaRex.Tests
             return this;
         }
 
-        /// <summary>Starts the app as a new process would: the app's own singletons are not there yet, and no
-        /// page of an earlier app listens to the app's messages.</summary>
+        /// <summary>Starts the app as a new process would: the app's own singletons are not there yet, no popup of an
+        /// earlier app is shown, and no page of an earlier app listens to the app's messages.</summary>
         public Phone Start(string deepLink = null)
         {
             Leave();
@@ -41,6 +41,9 @@ namespace BrasaRex.Tests
             MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (p, a) => { if (Screen.OnThisAppsScreen(p)) Alerts.Add(a); });
             MessagingCenter.Subscribe<Page, ActionSheetArguments>(this, Page.ActionSheetSignalName, (p, a) => { if (Screen.OnThisAppsScreen(p)) Alerts.Add(a); });
             Host = Host.Start(Data, deepLink);
+            // An earlier app that stopped on a failure may have left its popups (e.g. the overview's coachmarks):
+            // they go on the new main thread, before the new app's first work runs.
+            Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAllAsync(false);
             Host.RunUntilIdle();
             return this;
         }
