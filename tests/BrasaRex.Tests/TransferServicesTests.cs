@@ -230,7 +230,7 @@ namespace BrasaRex.Tests
             Menu("23");
             Until("PromptPayInqPage");
             Until("XXX-XXX-1111");
-            Until("PromptPayInq_page_promptpay_id X-XXXX-XXXX0-01-1");
+            Until("PromptPayInq_page_promptpay_id X-XXXX-XXXX0-01-9");
             Assert.True(phone.OnScreen("PromptPayInq_page_account_no 123-1-00001-1"));
         }
 
