@@ -1149,7 +1149,8 @@ namespace BrasaRex.Gateway
                 return Done(Entry("2", false, null, "M0148", "The application form was not found; please start again."));
             string[] fatcaFields = { "FatcaAnsA1", "FatcaAnsA2", "FatcaAnsA3", "FatcaAnsB1", "FatcaAnsB2", "FatcaAnsB3", "FatcaAnsB4", "FatcaAnsB5", "FatcaAnsB6" };
             var declared = FatcaDeclaration(call);
-            if (declared == null && fatcaFields.Any(f => info[f] == null || info[f].Type == JTokenType.Null))
+            bool fatcaAnswered = fatcaFields.All(f => info[f] != null && info[f].Type != JTokenType.Null);
+            if (declared == null && !fatcaAnswered)
                 return Done(Entry("4", false, null, "M0149", "Please answer the FATCA questions."));
             if (fatcaFields.Any(f => (int?)info[f] == 1))
                 return Done(Entry("4", false, null, "M0150", "A U.S. person cannot open a fund account online; please visit a branch."));
@@ -1174,7 +1175,7 @@ namespace BrasaRex.Gateway
 
             if (declared == null)
                 call.Bank.List("fundFatca").Add(declared = new JObject { ["CustomerID"] = customer["CustomerID"] });
-            if (fatcaFields.All(f => info[f] != null && info[f].Type != JTokenType.Null))
+            if (fatcaAnswered)
             {
                 declared["Answers"] = new JArray(fatcaFields.Select(f => (int)info[f]));
                 declared["Date"] = DateTime.Now.ToString("s");
