@@ -2,6 +2,7 @@
 // request to pay between the two customers, PromptPay registration and its check page, favourites, transaction
 // history, scheduled payments and the transaction limit; then the bank's checks these jobs rest on.
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
@@ -287,12 +288,14 @@ namespace BrasaRex.Tests
             Tap("transfer_label_schedule");
             Until("TransferSchedulePage");
             phone.Host.Pick("RecurringPicker", "schedule_recurring_one_time");
-            Until("14 December 2026");
+            var tomorrow = DateTime.Today.AddDays(1);   // the page's first date
+            string day = tomorrow.ToString("d MMM yyyy", CultureInfo.InvariantCulture);
+            Until(tomorrow.ToString("d MMMM yyyy", CultureInfo.InvariantCulture));
             Tap("schedule_button_save");
             Until("TransferPage");
             Tap("NextButton");
             Until("TransferConfirmPage");
-            Until("schedule_recurring_one_time, 14 Dec 2026");
+            Until("schedule_recurring_one_time, " + day);
             int sms = Sms();
             Tap("ConfirmButton");
             Until("NumpadNewOTP.Button1");
@@ -300,7 +303,7 @@ namespace BrasaRex.Tests
             Until("result_transfer_schedule_successful");
             Assert.Equal(120000m, Balance("1230000012"));   // nothing moves before its date
             var stored = Assert.Single(Store.List("schedules").OfType<JObject>());
-            Assert.Equal(("1230000012", "1231000021", 2500m, "2026-12-14T00:00:00"), ((string)stored["FromAccountNo"], (string)stored["ToAccountNo"], (decimal)stored["Amount"], (string)stored["StartDate"]));
+            Assert.Equal(("1230000012", "1231000021", 2500m, tomorrow.ToString("s")), ((string)stored["FromAccountNo"], (string)stored["ToAccountNo"], (decimal)stored["Amount"], (string)stored["StartDate"]));
 
             CloseReceiptAlert();
             Tap("result_button_done");
@@ -308,10 +311,10 @@ namespace BrasaRex.Tests
             phone.CloseCoachmarks();
             Tap("grid_menu_10");
             Until("ListSchedulePage");
-            Until("MS. MALEE SUKSAN 2,500.00 THB schedule_msg_Next 14 Dec 2026 schedule_msg_from Current");
+            Until("MS. MALEE SUKSAN 2,500.00 THB schedule_msg_Next " + day + " schedule_msg_from Current");
 
             // The row's remove action, confirmed, deletes it at the bank.
-            Tap("REMOVE MS. MALEE SUKSAN 2,500.00 THB schedule_msg_Next 14 Dec 2026 schedule_msg_from Current");
+            Tap("REMOVE MS. MALEE SUKSAN 2,500.00 THB schedule_msg_Next " + day + " schedule_msg_from Current");
             Until("schedule_msg_AConfirm");
             Tap("schedule_msg_AConfirm");
             phone.Until(() => !phone.OnScreen("2,500.00"));
