@@ -55,6 +55,7 @@ namespace BrasaRex.Gateway
         // ConsentResultEntity: the consent form, when the customer has not answered its version (ConsentResult false
         // otherwise); each consent carries the customer's answer so far (Y, N, P pending withdrawal, or none).
         [Route("ConsentService.aspx", "getreturningconsent")]
+        [Route("/DGLLoan.Service/service/ESignature/ESignatureGetConsent")]
         static object GetReturningConsent(Call call)
         {
             var form = Form(call);

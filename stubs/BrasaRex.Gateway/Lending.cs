@@ -1,0 +1,313 @@
+// The stand-in for the bank's servers: applying for a loan or a credit card (menu 8, DigitalLendingHomePage).
+// The Cash Plus loan (the store's "lendingProducts" item of company IFIN) runs on /DGLLoan.Service: its checks, the
+// loan calculator, the e-signature steps (the customer's details, address, work, accounts, FATCA, review, the NCB
+// consent) and its identity steps; the application is kept in "loanApplications" from its start (a transaction of
+// the e-signature service) and each step is recorded on it. A credit card (company ZENVARO) runs on
+// DigitallendingService.aspx: the products, the customer's profile checks, the form's lists, the NCB consent with
+// its OTP, and the application itself, kept in "loanApplications" too. Both are listed back in the applications.
+using System;
+using System.Globalization;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+
+namespace BrasaRex.Gateway
+{
+    static class Lending
+    {
+        const string Loan = "/DGLLoan.Service/service/DGLLoan/";
+        const string ESign = "/DGLLoan.Service/service/ESignature/";
+        const string NewESign = "/DGLLoan.Service/UA/service/NewESignature/";
+        const string Dgl = "DigitallendingService.aspx";
+
+        static JObject Product(Call call, string company) =>
+            call.Bank.Find("lendingProducts", "CompanyCode", company) ?? throw new BankError("M0700", "The product is not offered now.");
+
+        static string Id(Call call) => (string)call.Customer["CustomerID"];
+
+        static JObject Kyc(Call call) => call.Bank.Find("kyc", "CustomerID", Id(call)) ?? new JObject();
+
+        static JArray Settings(Call call) => call.Bank.Data["lendingSettings"] as JArray ?? new JArray();
+
+        static string Setting(Call call, string name) =>
+            (string)Settings(call).OfType<JObject>().FirstOrDefault(c => (string)c["ConfigName"] == name)?["ConfigValue"];
+
+        /// <summary>The customer's loan applications of a company (IFIN: the store's older ones of apply type 1 too).</summary>
+        static System.Collections.Generic.IEnumerable<JObject> Applications(Call call, string company) =>
+            call.Bank.List("loanApplications").OfType<JObject>().Where(a => (string)a["CustomerID"] == Id(call)
+                && ((string)a["CompanyCode"] ?? ((int?)a["ApplyType"] == 1 ? "IFIN" : "ZENVARO")) == company);
+
+        /// <summary>A new application of the product, kept in "loanApplications" as being filled in.</summary>
+        static JObject Start(Call call, JObject product)
+        {
+            var list = call.Bank.List("loanApplications");
+            int next = list.OfType<JObject>().Select(a => int.TryParse((string)a["AppID"], out int n) ? n : 0).DefaultIfEmpty(5000).Max() + 1;
+            var application = new JObject
+            {
+                ["AppID"] = next.ToString(CultureInfo.InvariantCulture), ["CustomerID"] = Id(call), ["CompanyCode"] = product["CompanyCode"],
+                ["ApplyType"] = int.Parse((string)product["ApplyType"], CultureInfo.InvariantCulture),
+                ["ProductNameEN"] = product["NameEN"], ["ProductNameTH"] = product["NameTH"],
+                ["Status"] = "Draft", ["StatusEN"] = "Being filled in", ["StatusTH"] = "กำลังกรอกใบสมัคร",
+                ["ApplyDate"] = DateTime.Now.ToString("s"), ["UpdatedDate"] = DateTime.Now.ToString("s"), ["Steps"] = new JArray(),
+            };
+            list.Add(application);
+            return application;
+        }
+
+        /// <summary>Records a step of the application (its code and time) and keeps the store.</summary>
+        static void Step(Call call, JObject application, string step)
+        {
+            ((JArray)(application["Steps"] ??= new JArray())).Add(new JObject { ["Step"] = step, ["Date"] = DateTime.Now.ToString("s") });
+            application["UpdatedDate"] = DateTime.Now.ToString("s");
+            call.Bank.Save();
+        }
+
+        // ---- The loan service (/DGLLoan.Service) ------------------------------------------------------------------
+
+        // The service answers (the app asks both parts before the loan's pages).
+        [Route("/DGLLoan.Service")]
+        [Route("/DGLLoan.Service/UA")]
+        static object Up(Call call) => new { Result = true };
+
+        // This app's version takes the loan application (no update needed).
+        [Route(Loan + "IFinCheckAppReady")]
+        static object AppReady(Call call)
+        {
+            _ = call.Customer;
+            return new { Result = true };
+        }
+
+        [Route(NewESign + "CheckServiceDowntime")]
+        static object Downtime(Call call) => new { Result = true };
+
+        /// <summary>The Cash Plus application being filled in (the customer's newest draft), or null.</summary>
+        static JObject Draft(Call call) => Applications(call, "IFIN").LastOrDefault(a => (string)a["Status"] == "Draft");
+
+        static JObject LoanDraft(Call call) => Draft(call) ?? throw new BankError("M0701", "The application is not found; please start again.");
+
+        // The customer's Cash Plus applications and what the menu offers: 1 apply, 2 go on with the draft, 3 apply or
+        // follow the sent ones, 4 the draft or the sent ones, 5 follow the one the bank is considering.
+        [Route(Loan + "IFinListApplication")]
+        static object LoanApplications(Call call)
+        {
+            var apps = Applications(call, "IFIN").ToList();
+            bool draft = apps.Any(a => (string)a["Status"] == "Draft");
+            bool sent = apps.Any(a => (string)a["Status"] != "Draft");
+            bool considered = apps.Any(a => (string)a["Status"] == "Submitted");
+            int flag = draft ? (sent ? 4 : 2) : considered ? 5 : sent ? 3 : 1;
+            return new JObject
+            {
+                ["flag"] = flag,
+                ["ListApplication"] = new JArray(apps.Select(a => new JObject
+                {
+                    ["fenlarexRefNo"] = a["RefNo"], ["draftID"] = a["AppID"], ["updatedDate"] = a["UpdatedDate"] ?? a["ApplyDate"],
+                    ["appState"] = a["Status"], ["appStatus"] = a["StatusEN"],
+                    ["flagCase"] = (string)a["Status"] == "Draft" ? "Draft" : (string)a["Status"] == "Submitted" ? "SubmitAppOnProcess" : "SubmitApp",
+                })),
+            };
+        }
+
+        // The loan's settings: the product page's address, the least income by kind of work, the terms' pages.
+        [Route(Loan + "IFinSystemConfig")]
+        static object LoanSettings(Call call) =>
+            new JObject { ["Configs"] = new JArray(Settings(call).OfType<JObject>().Where(c => (string)c["ModuleCode"] == "IFIN").Select(c => c.DeepClone())) };
+
+        /// <summary>The store's area (province, district, sub-district ids and names) of an address of the KYC record.</summary>
+        static JObject Area(Call call, JToken address) =>
+            call.Bank.List("addressAreas").OfType<JObject>().FirstOrDefault(a => (string)a["SubDistrictEN"] == (string)address?["subDistrict"]
+                && (string)a["DistrictEN"] == (string)address?["district"]) ?? new JObject();
+
+        static string Line(JToken address) =>
+            string.Join(" ", new[] { "addressNo", "moo", "soi", "road" }.Select(k => (string)address?[k]).Where(v => !string.IsNullOrEmpty(v)));
+
+        /// <summary>Fills the e-signature model's address fields of a prefix (IDCard, Current, Office) from a KYC address.</summary>
+        static void Address(Call call, JObject model, string prefix, JToken address)
+        {
+            var area = Area(call, address);
+            model[prefix + "_Address"] = prefix == "Office" ? (string)address?["addressNo"] : Line(address);
+            if (prefix == "Office")
+                model["Office_Road"] = address?["road"];
+            model[prefix + "_Province"] = area["ProvinceId"]; model[prefix + "_Province_Des"] = area["ProvinceTH"];
+            model[prefix + "_District"] = area["DistrictId"]; model[prefix + "_District_Des"] = area["DistrictTH"];
+            model[prefix + "_Sub_District"] = area["SubDistrictId"]; model[prefix + "_Sub_District_Des"] = area["SubDistrictTH"];
+            model[prefix + "_Zipcode"] = area["SubDistrictId"]; model[prefix + "_Zipcode_Des"] = area["PostCode"];
+        }
+
+        static int Age(DateTime birth) => DateTime.Today.Year - birth.Year - (DateTime.Today < birth.AddYears(DateTime.Today.Year - birth.Year) ? 1 : 0);
+
+        // The customer as the bank knows them (the customer and KYC records), for the application's pages; the
+        // product takes Thai nationals of its ages only. A draft being filled in is taken up again (its transaction).
+        [Route(ESign + "ValidationUser")]
+        static object ValidationUser(Call call)
+        {
+            var customer = call.Customer;
+            var kyc = Kyc(call);
+            var product = Product(call, "IFIN");
+            var birth = DateTime.Parse((string)customer["DOB"], CultureInfo.InvariantCulture);
+            int age = Age(birth);
+            if (age < (int)product["MinAge"] || age > (int)product["MaxAge"])
+                return new JObject { ["ErrorCode"] = "M0560", ["ErrorMessage"] = $"The loan is for applicants aged {product["MinAge"]} to {product["MaxAge"]}.", ["IsUnsuccessPage"] = true };
+            if ((string)kyc["Nationality"] != "THAI")
+                return new JObject { ["ErrorCode"] = "M0568", ["ErrorMessage"] = "The loan is for Thai nationals.", ["IsUnsuccessPage"] = true };
+            var draft = Draft(call);
+            var expiry = call.Bank.Find("idCardExpiry", "CitizenID", (string)customer["CitizenID"]);
+            var model = new JObject
+            {
+                ["Transaction_ID"] = draft?["TransactionID"], ["GUID"] = draft?["GUID"], ["Customer_Status"] = "AC", ["CIF_NO"] = customer["CustomerID"],
+                ["RM_TH_Title_Name"] = customer["TitleTH"], ["RM_TH_First_Name"] = customer["FirstNameTH"], ["RM_TH_Last_Name"] = customer["LastNameTH"],
+                ["RM_EN_Title_Name"] = customer["TitleEN"], ["RM_EN_First_Name"] = customer["FirstNameEN"], ["RM_EN_Last_Name"] = customer["LastNameEN"],
+                ["Th_Title_Code"] = customer["TitleTH"], ["Th_Title_Name"] = customer["TitleTH"], ["Th_First_Name"] = customer["FirstNameTH"], ["Th_Last_Name"] = customer["LastNameTH"],
+                ["En_Title_Code"] = customer["TitleEN"], ["En_Title_Name"] = customer["TitleEN"], ["En_First_Name"] = customer["FirstNameEN"], ["En_Last_Name"] = customer["LastNameEN"],
+                ["Gender"] = kyc["Gender"], ["Nationality"] = "TH", ["Birth_Date"] = birth.ToString("s"), ["Age"] = age,
+                ["ID_Card_Expire_Date"] = expiry?["ExpiryDate"], ["Id_Type"] = "CI", ["Id_No"] = customer["CitizenID"],
+                ["Phone"] = customer["MobileNo"], ["Email"] = customer["Email"], ["Office_Name"] = kyc["WorkPlace"],
+                ["Mailing_Address"] = "01", ["Mailing_Address_Des"] = "ที่อยู่อาศัยปัจจุบัน",
+            };
+            Address(call, model, "IDCard", kyc["Address"]);
+            Address(call, model, "Current", kyc["CurrentAddress"]);
+            Address(call, model, "Office", kyc["WorkAddress"]);
+            return model;
+        }
+
+        // The application starts: its transaction with the e-signature service, kept in "loanApplications".
+        [Route(ESign + "GetTransactionID")]
+        static object TransactionId(Call call)
+        {
+            var application = Draft(call) ?? Start(call, Product(call, "IFIN"));
+            application["TransactionID"] ??= long.Parse((string)application["AppID"], CultureInfo.InvariantCulture);
+            Step(call, application, "Started");
+            return new { Result = true, ResultValue = (string)application["TransactionID"] };
+        }
+
+        /// <summary>The draft of the transaction the call names (tranID or transactionID), its GUID kept the first time.</summary>
+        static JObject Transaction(Call call)
+        {
+            var draft = LoanDraft(call);
+            string id = call["transactionID"] ?? call["tranID"];
+            if (id != null && id != (string)draft["TransactionID"])
+                throw new BankError("M0701", "The application is not found; please start again.");
+            if (draft["GUID"] == null && !string.IsNullOrEmpty(call["guidTransactionID"]))
+                draft["GUID"] = call["guidTransactionID"];
+            return draft;
+        }
+
+        // The pages' checkpoints (EIFIN001 the product read, ...), each kept on the application.
+        [Route(ESign + "InsertLogSummary")]
+        [Route(NewESign + "NewESignatureInsertLogSummary")]
+        static object LogSummary(Call call)
+        {
+            Step(call, Transaction(call), call["logSummaryCode"]);
+            return new { Result = true };
+        }
+
+        // The lists of the application's pickers (the store's "lendingValues").
+        [Route(Loan + "IFinListOfValue")]
+        static object LoanValues(Call call) => new JArray(call.Bank.List("lendingValues").OfType<JObject>().Select(v => new JObject
+        {
+            ["ListOfValueID"] = v["ID"], ["ListOfValueType"] = v["Type"], ["Order"] = v["Order"], ["Description"] = v["Description"],
+            ["ListOfValueName"] = v["Name"], ["ListOfValueNameTH"] = v["NameTH"],
+        }));
+
+        // What the customer may borrow: up to a multiple of the monthly income (larger above a threshold), from the
+        // product's least amount, each amount band at its yearly rate, for each term of the list; InterestRate is the
+        // monthly installment per baht borrowed.
+        [Route(Loan + "IFinLoanCalculation")]
+        static object Calculation(Call call)
+        {
+            var product = Product(call, "IFIN");
+            double income = double.Parse(call["income"] ?? "0", CultureInfo.InvariantCulture);
+            var multiple = product["IncomeMultiples"].First(m => m["UpTo"] == null || income <= (double)m["UpTo"]);
+            int max = (int)(income * (double)multiple["Multiple"]);
+            int min = (int)product["MinAmount"];
+            if (max < min)
+                throw new BankError("M0702", $"With this income the loan is below the least amount of {min:N0} baht.");
+            var terms = call.Bank.List("lendingValues").OfType<JObject>().Where(v => (string)v["Type"] == "REQUEST_TERM" && (string)v["ID"] != "-1")
+                .Select(v => int.Parse((string)v["ID"], CultureInfo.InvariantCulture));
+            return new JObject
+            {
+                ["Calculation"] = new JArray(product["Rates"].Where(r => (int)r["From"] <= max).SelectMany(r => terms.Select(n =>
+                {
+                    double monthly = (double)r["Percent"] / 100 / 12;
+                    return new JObject
+                    {
+                        ["JobCategory"] = call["jobCategory"], ["Income"] = income, ["MinimumLoanAmount"] = min, ["MaximumLoadAmount"] = max, ["Term"] = n,
+                        ["LoanAmountFrom"] = r["From"], ["LoanAmountTo"] = r["To"], ["InterestPercent"] = r["Percent"],
+                        ["InterestRate"] = Math.Round(monthly / (1 - Math.Pow(1 + monthly, -n)), 6),
+                    };
+                }))),
+            };
+        }
+
+        // The civil registry's check that the customer may be checked online today (the name on the card is theirs).
+        [Route(ESign + "CheckDOPALimit")]
+        static object DopaLimit(Call call)
+        {
+            var customer = call.Customer;
+            if (call["citizenID"] != (string)customer["CitizenID"] || call["firstnameTH"] != (string)customer["FirstNameTH"] || call["lastnameTH"] != (string)customer["LastNameTH"])
+                throw new BankError("M0703", "The name or citizen ID does not match the civil registry.");
+            return new { Result = true };
+        }
+
+        // How the customer confirms the application: "2", with the PIN they sign in with.
+        [Route(ESign + "ESignatureCheckCustomerLoginPIN")]
+        static object LoginPin(Call call)
+        {
+            Transaction(call);
+            return new { Result = true, ResultValue = "2" };
+        }
+
+        [Route(Dgl, "ESignatureConfirmPIN")]
+        static object ConfirmPin(Call call)
+        {
+            var draft = Transaction(call);
+            if (call["PIN"] != (string)call.Customer["PIN"])
+                throw new BankError("M0704", "The PIN is not correct.");
+            Step(call, draft, "PinConfirmed");
+            return new { Result = true };
+        }
+
+        // The page of a term the customer accepts (the store's "terms" of that subtype, else the default ones).
+        [Route(ESign + "GetContentTermAndCond")]
+        static object TermPage(Call call)
+        {
+            var terms = call.Bank.Find("terms", "SubType", call["subtype"]) ?? call.Bank.Find("terms", "SubType", "default");
+            string host = Gateway.Address.TrimEnd('/');
+            return new JObject { ["SubType"] = call["subtype"], ["Version"] = terms["Version"], ["HTMLPathEN"] = host + terms["PathEN"], ["HTMLPathTH"] = host + terms["PathTH"] };
+        }
+
+        // The application's save point (the page reached) and, when given, the loan asked for.
+        [Route(Loan + "IFinSaveDraft")]
+        static object SaveDraft(Call call)
+        {
+            var draft = LoanDraft(call);
+            if (!string.IsNullOrEmpty(call["draftID"]) && call["draftID"] != (string)draft["AppID"])
+                throw new BankError("M0701", "The application is not found; please start again.");
+            draft["SavePoint"] = int.Parse(call["lastSavePoint"] ?? "0", CultureInfo.InvariantCulture);
+            if (call["loanRequestAmt"] != null)
+            {
+                draft["Amount"] = decimal.Parse(call["loanRequestAmt"], CultureInfo.InvariantCulture);
+                draft["Term"] = int.Parse(call["loanTerm"], CultureInfo.InvariantCulture);
+                draft["Installment"] = decimal.Parse(call["loanInstallment"], CultureInfo.InvariantCulture);
+                draft["InterestRate"] = decimal.Parse(call["loanInterestRate"], CultureInfo.InvariantCulture);
+            }
+            Step(call, draft, "SavePoint " + draft["SavePoint"]);
+            return new { Result = true };
+        }
+
+        static bool Flag(Call call, string name) => bool.TryParse(call[name], out bool yes) && yes;
+
+        // The terms the customer accepted; the loan's own, its interest and fees and the e-signature must be.
+        [Route(ESign + "SubmitConsent")]
+        static object Consents(Call call)
+        {
+            var draft = Transaction(call);
+            var consents = (JObject)(draft["Consents"] ??= new JObject());
+            foreach (string name in new[] { "applyPloanTerm", "interestAndFeeTerm", "esignatureTerm", "creditScoringTerm", "crossSellingTerm", "NCBTerm", "NDIDTerm" })
+                if (call[name] != null)
+                    consents[name] = Flag(call, name);
+            if (consents["applyPloanTerm"] != null && !(Flag(call, "applyPloanTerm") && Flag(call, "interestAndFeeTerm") && Flag(call, "esignatureTerm")))
+                throw new BankError("M0705", "Accept the loan's terms, its interest and fees and the e-signature terms to apply.");
+            Step(call, draft, "Consents");
+            return new { Result = true };
+        }
+    }
+}
