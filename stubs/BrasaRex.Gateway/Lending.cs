@@ -309,5 +309,107 @@ namespace BrasaRex.Gateway
             Step(call, draft, "Consents");
             return new { Result = true };
         }
+
+        // ---- Credit cards (DigitallendingService.aspx) ---------------------------------------------------------------
+
+        static string Name(JToken o, string en, string th, bool thai) => (string)o[thai ? th : en];
+
+        /// <summary>A card of the store's card company, as the app's DGLProductEntity.</summary>
+        static JObject Card(JObject company, JObject card) => new JObject
+        {
+            ["ApplyType"] = 2, ["ProductId"] = card["ProductId"], ["ProductNameEN"] = card["NameEN"], ["ProductNameTH"] = card["NameTH"],
+            ["ProductImg"] = card["Image"], ["CompanyCode"] = company["CompanyCode"], ["CardOrg"] = card["CardOrg"], ["CardType"] = card["CardType"],
+            ["CardFaceId"] = card["CardFaceId"], ["Binno"] = card["Binno"], ["BusClassId"] = card["BusClassId"], ["SubCardFlag"] = card["SubCardFlag"],
+            ["NCBEconsentEn"] = company["NcbConsentPath"], ["NCBEconsentTh"] = company["NcbConsentPath"],
+            ["ApplicationConsentEn"] = company["ApplicationConsentPath"], ["ApplicationConsentTh"] = company["ApplicationConsentPath"],
+            ["CanApply"] = card["CanApply"] ?? true,
+        };
+
+        static JObject Company(JObject company, bool withCards) => new JObject
+        {
+            ["ApplyType"] = int.Parse((string)company["ApplyType"], CultureInfo.InvariantCulture), ["DGLCompanyCode"] = company["CompanyCode"],
+            ["DGLDisplayNameEN"] = company["NameEN"], ["DGLDisplayNameTH"] = company["NameTH"],
+            ["DGLCompanyNameEN"] = company["CompanyNameEN"] ?? company["NameEN"], ["DGLCompanyNameTH"] = company["CompanyNameTH"] ?? company["NameTH"],
+            ["DGLCompanyImg"] = company["Image"], ["CanApply"] = true,
+            ["Account"] = new JObject { ["CallCenterContact"] = company["CallCenter"] },
+            ["Products"] = withCards ? new JObject { ["Product"] = new JArray((company["Cards"] ?? new JArray()).OfType<JObject>().Select(c => Card(company, c))) } : null,
+        };
+
+        /// <summary>The store's card companies of an apply type (credit cards: 2).</summary>
+        static System.Collections.Generic.IEnumerable<JObject> Companies(Call call, string applyType) =>
+            call.Bank.List("lendingProducts").OfType<JObject>().Where(p => (string)p["ApplyType"] == applyType && p["Cards"] != null);
+
+        // The products on offer, by company (a gzipped reply).
+        [Route(Dgl, "listallproduct")]
+        static object AllProducts(Call call)
+        {
+            _ = call.Customer;
+            return Insurance.Gzip(new JObject { ["ProductCompany"] = new JArray(Companies(call, call["applytype"]).Select(c => Company(c, true))) });
+        }
+
+        // The lists of the card application's pickers (the store's "lendingCardValues").
+        [Route(Dgl, "listdgllistofvalue")]
+        static object CardValues(Call call) =>
+            Insurance.Gzip(new JObject { ["Lov"] = new JArray(call.Bank.List("lendingCardValues").OfType<JObject>().Select(v => new JObject
+            {
+                ["DglLovType"] = v["Type"], ["DglLovId"] = v["ID"], ["DglApplyType"] = 2, ["DglLovOrder"] = v["Order"],
+                ["DglLovNameEn"] = v["NameEN"], ["DglLovNameTh"] = v["NameTH"],
+            })) });
+
+        // The customer's profile for the card company, after the bank's checks: a savings or current account of
+        // their own, of age, a citizen ID; the card not one they hold already.
+        [Route(Dgl, "validateuserprofile_all")]
+        static object CardProfile(Call call)
+        {
+            var customer = call.Customer;
+            var kyc = Kyc(call);
+            var company = Companies(call, call["applytype"] ?? "2").FirstOrDefault() ?? throw new BankError("M0700", "The product is not offered now.");
+            var birth = DateTime.Parse((string)customer["DOB"], CultureInfo.InvariantCulture);
+            if (!call.Bank.AccountsOf(Id(call)).Any(a => ((string)a["AccountType"] == "Saving" || (string)a["AccountType"] == "Current") && (string)a["Status"] != "Closed"))
+                throw new BankError("DGL006", "A card is applied for with a savings or current account of the bank.");
+            if (Age(birth) < (int)company["MinAge"])
+                throw new BankError("DGL004", $"Card applicants are {company["MinAge"]} or older.");
+            bool thai = (string)kyc["Nationality"] == "THAI";
+            return Insurance.Gzip(new JObject
+            {
+                ["CustInfoBus"] = new JObject
+                {
+                    ["CustomerID"] = customer["CustomerID"], ["CIFID"] = customer["CustomerID"], ["CitizenID"] = customer["CitizenID"],
+                    ["PrefixTH"] = customer["TitleTH"], ["PrefixEN"] = customer["TitleEN"], ["FirstNameTH"] = customer["FirstNameTH"], ["LastNameTH"] = customer["LastNameTH"],
+                    ["FirstNameEN"] = customer["FirstNameEN"], ["LastNameEN"] = customer["LastNameEN"], ["Email"] = customer["Email"], ["MobileNoOTP"] = customer["MobileNo"],
+                    ["DOB"] = birth.ToString("s"),
+                },
+                ["Extra_FullNameTH"] = $"{customer["TitleTH"]}{customer["FirstNameTH"]} {customer["LastNameTH"]}",
+                ["Extra_FullNameEN"] = $"{customer["TitleEN"]} {customer["FirstNameEN"]} {customer["LastNameEN"]}",
+                ["Extra_DateOfBirth"] = birth.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture), ["Extra_IdNo"] = customer["CitizenID"],
+                ["Extra_IdType"] = new JObject { ["DglLovType"] = "ID_TYPE", ["DglLovId"] = "01", ["DglLovNameEn"] = "Citizen ID", ["DglLovNameTh"] = "บัตรประชาชน" },
+                ["Extra_Gender"] = new JObject { ["DglLovType"] = "GENDER", ["DglLovId"] = kyc["Gender"], ["DglLovNameEn"] = (string)kyc["Gender"] == "F" ? "Female" : "Male", ["DglLovNameTh"] = (string)kyc["Gender"] == "F" ? "หญิง" : "ชาย" },
+                ["Extra_Nationality"] = new JObject { ["NationalityCode"] = thai ? "THAI" : kyc["Nationality"], ["CountryCode"] = thai ? "TH" : "", ["NationalityNameEN"] = thai ? "Thai" : kyc["Nationality"], ["NationalityNameTH"] = thai ? "ไทย" : kyc["Nationality"] },
+                ["ZENVARO_Mobile_No"] = customer["MobileNo"],
+                ["KycCompanyEntity"] = Company(company, true), ["ApplyCompanyEntity"] = Company(company, true), ["CrossCompanyFlag"] = false,
+            });
+        }
+
+        // The card company's data consent: C003 once the customer has answered the bank's consent form in force.
+        [Route(Dgl, "getconsentpdpa")]
+        static object CardConsent(Call call)
+        {
+            var form = call.Bank.Data["consentForm"] as JObject;
+            var record = call.Bank.Find("customerConsents", "CustomerID", Id(call));
+            if (form == null || (string)record?["ConsentVersion"] == (string)form["Version"])
+                return new JObject { ["ConsentResult"] = false, ["ErrorCode"] = "C003", ["ErrorMessage"] = "The customer has answered the consent form." };
+            throw new BankError("C001", "Please answer the bank's consent form (Settings) before applying.");
+        }
+
+        // The documents an applicant sends: for the kind of work, a card paid from a bank account from day one, a Thai
+        // customer, the document set, the supplementary card (the store's "cardDocuments").
+        [Route(Dgl, "listdglrequiredoc")]
+        static object CardDocuments(Call call) =>
+            Insurance.Gzip(new JObject { ["Documents"] = new JArray(call.Bank.List("cardDocuments").OfType<JObject>().Select(d => new JObject
+            {
+                ["DocMapId"] = d["DocMapId"], ["ApplyType"] = 2, ["ApplicantType"] = d["ApplicantType"], ["ReqDocType"] = d["ReqDocType"] ?? "ALL",
+                ["DocCode"] = d["DocCode"], ["DisplayNameEn"] = d["NameEN"], ["DisplayNameTh"] = d["NameTH"], ["MaxNo"] = d["MaxNo"] ?? 3,
+                ["GetBankDay1Flag"] = d["GetBankDay1Flag"] ?? false, ["IsThaiCustomerFlag"] = d["IsThaiCustomerFlag"] ?? true, ["ForSupCardFlag"] = d["ForSupCardFlag"] ?? false,
+            })) });
     }
 }
