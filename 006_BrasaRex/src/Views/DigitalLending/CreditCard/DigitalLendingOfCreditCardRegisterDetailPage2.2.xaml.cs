@@ -219,7 +219,7 @@ namespace BrasaRex.Views.DigitalLending.CreditCard
                 // throwing out of the event.
                 Device.BeginInvokeOnMainThread(() =>
                 {
-
+                    UpdatePayMonthyBox();
                 });
             }
             catch (Exception ex)
