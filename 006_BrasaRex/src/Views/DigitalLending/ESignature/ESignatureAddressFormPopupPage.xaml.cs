@@ -27,8 +27,10 @@ namespace BrasaRex.Views.DigitalLending.ESignature
         private bool submitButtonClicked;
         private bool _initializing;
         private bool _loaded;
-        public bool IsCurrentAddress { get; set; }
-        public bool IsOfficeAddress { get; set; }
+        private bool isCurrentAddress;
+        public bool IsCurrentAddress { get => isCurrentAddress; set { isCurrentAddress = value; OnPropertyChanged(); } }
+        private bool isOfficeAddress;
+        public bool IsOfficeAddress { get => isOfficeAddress; set { isOfficeAddress = value; OnPropertyChanged(); } }
 
         public enum AddressFormTypeEnum
         {
