@@ -53,6 +53,10 @@ namespace BrasaRex.Views.DigitalLending.ESignature
                     // Runs last, after the visible field and the stored bank have changed.
                     CheckEnableButton();
                 }
+                else
+                {
+                    ExpandBankList();
+                }
             }
             catch (Exception ex)
             {
