@@ -312,8 +312,6 @@ namespace BrasaRex.Gateway
 
         // ---- Credit cards (DigitallendingService.aspx) ---------------------------------------------------------------
 
-        static string Name(JToken o, string en, string th, bool thai) => (string)o[thai ? th : en];
-
         /// <summary>A card of the store's card company, as the app's DGLProductEntity.</summary>
         static JObject Card(JObject company, JObject card) => new JObject
         {
