@@ -33,8 +33,10 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
 
         private bool _loaded;
         public bool IsIdCardAddress { get; set; }
-        public bool IsCurrentAddress { get; set; }
-        public bool IsOfficeAddress { get; set; }
+        private bool isCurrentAddress;
+        public bool IsCurrentAddress { get => isCurrentAddress; set { isCurrentAddress = value; OnPropertyChanged(); } }
+        private bool isOfficeAddress;
+        public bool IsOfficeAddress { get => isOfficeAddress; set { isOfficeAddress = value; OnPropertyChanged(); } }
 
         public enum AddressFormTypeEnum
         {
