@@ -21,7 +21,8 @@ namespace BrasaRex.Gateway
             ["BScanCPay"] = 147, ["BillAlertPayment"] = 163, ["MobileTopupPackage"] = 169
         };
 
-        /// <summary>The history menu's channels (HistoryListPage's serviceChannelId) and the types each lists.</summary>
+        /// <summary>The history menu's channels (HistoryListPage's serviceChannelId) and the types each lists; channel 10
+        /// lists the e-donations (the payments to a biller that takes e-donation, of any type).</summary>
         static readonly Dictionary<int, int[]> Channels = new Dictionary<int, int[]>
         {
             [1] = new[] { 1, 2, 3, 78, 79, 80, 81, 82, 83, 97, 107 },
@@ -57,7 +58,7 @@ namespace BrasaRex.Gateway
 
             var records = call.Bank.List("transactions").OfType<JObject>()
                 .Where(t => (string)t["CustomerID"] == customerId && (string)t["Status"] != "Failed")
-                .Where(t => channel == 0 || (Channels.TryGetValue(channel, out var types) && types.Contains(TypeOf(t))))
+                .Where(t => channel == 0 || (channel == 10 ? (bool?)t["EDonation"] == true : Channels.TryGetValue(channel, out var types) && types.Contains(TypeOf(t))))
                 .Where(t => string.IsNullOrEmpty(accNo) || (string)t["FromAccountNo"] == accNo)
                 .OrderByDescending(t => (string)t["Date"], StringComparer.Ordinal)
                 .ToList();
@@ -105,6 +106,7 @@ namespace BrasaRex.Gateway
                 ["ToAccNo"] = t["ToAccountNo"],
                 ["ToAccName"] = t["ToAccountName"] ?? t["ToName"] ?? (to != null ? PromptPay.FullName(bank.Customer((string)to["CustomerID"])) : null),
                 ["BillerCode"] = t["BillerCode"],
+                ["BRABEDEXBillerID"] = int.TryParse((string)t["BillerCode"], out int billerId) ? billerId : null,   // the repeat looks the biller up by it
                 ["Ref1"] = t["Ref1"], ["Ref2"] = t["Ref2"], ["Ref3"] = t["Ref3"],
                 ["Fee"] = t["Fee"] ?? 0,
                 ["Amount"] = t["Amount"],

@@ -85,9 +85,20 @@ namespace BrasaRex.Gateway
             return entity;
         }
 
-        // No biller of the store takes e-donation: the reply says so.
+        // Whether the biller of that tax id and suffix takes e-donation (the store's billers say so, with the consent the
+        // app asks): the donor's citizen id is the donation's Ref2 when the customer agrees.
         [Route("MobileService.aspx", "getedonationtransaction")]
-        static object GetEdonationTransaction(Call call) => new JObject { ["EDonation"] = false, ["EDonationCate"] = 0 };
+        static object GetEdonationTransaction(Call call)
+        {
+            var biller = Billers(call).FirstOrDefault(b => (string)b["TaxId"] + (string)b["Suffix"] == call["taxid"]);
+            if ((bool?)biller?["EDonation"] != true)
+                return new JObject { ["EDonation"] = false, ["EDonationCate"] = 0 };
+            return new JObject
+            {
+                ["EDonation"] = true, ["EDonationCate"] = biller["EDonationCate"], ["EDonationAlertMsg"] = biller["EDonationAlertMsg"],
+                ["Ref2"] = call.Customer["CitizenID"], ["EAIBillerServiceType"] = biller["EAIBillerServiceType"],
+            };
+        }
 
         // ---------------------------------------------------------------- bill payment and top-up
 
@@ -111,14 +122,21 @@ namespace BrasaRex.Gateway
                 throw new BankError("M0302", "The " + (string)biller["Ref2Eng"] + " is missing.");
             if (biller["AmtMin"] != null && amount < (decimal)biller["AmtMin"] || biller["AmtMax"] != null && amount > (decimal)biller["AmtMax"])
                 throw new BankError("M0303", "The amount must be from " + (decimal)biller["AmtMin"] + " to " + (decimal)biller["AmtMax"] + " THB.");
+            if ((bool?)biller["CreditCard"] == true)
+                Card(call, ref1);
             return Prepare(call, type, from, biller, amount, ref1, ref2, call["ref3"], call["memo"]);
         }
 
-        /// <summary>The preview of a payment to a biller (bill, top-up, merchant): kept for ConfirmBillPayment and BillPayment.</summary>
+        /// <summary>
+        /// The preview of a payment to a biller (bill, top-up, merchant, the bank's card), within the balance and the
+        /// customer's daily bill payment limit: kept for ConfirmBillPayment and BillPayment.
+        /// </summary>
         static JObject Prepare(Call call, int type, JObject from, JObject biller, decimal amount, string ref1, string ref2, string ref3, string memo, JObject pendingExtra = null)
         {
             decimal fee = (decimal?)biller["Fee"] ?? 0;
             Transfer.CheckAmount(call, from, amount, fee, type);
+            if (LimitKind(call, biller, ref1) == Limits.BillPay)
+                Limits.Check(call, (string)call.Customer["CustomerID"], amount, Limits.BillPay);
             var (fromNameEN, fromNameTH) = Transfer.Names(call.Customer);
             var reply = new JObject
             {
@@ -171,7 +189,10 @@ namespace BrasaRex.Gateway
         static object BillPayment(Call call) =>
             call.Session != null && call.Session.Pending.TryGetValue("payment", out var p) && ((JObject)p)["TravelInsurance"] != null ? Insurance.Pay(call) : Pay(call, "payment", call["refno"]);
 
-        /// <summary>Checks the OTP, debits the amount and the fee, credits the biller and records the payment.</summary>
+        /// <summary>
+        /// Checks the OTP, the balance and the limit again, debits the amount and the fee, credits the biller (and the
+        /// card paid to the bank's card biller) and records the payment with the limit it counts against.
+        /// </summary>
         static JObject Pay(Call call, string job, string refNo)
         {
             var pending = Transfer.Pending(call, job, refNo);
@@ -185,19 +206,56 @@ namespace BrasaRex.Gateway
             decimal amount = (decimal)reply["Amount"], fee = (decimal)reply["TransferFee"];
             int type = (int)reply["TransactionType"];
             Transfer.CheckAmount(call, from, amount, fee, type);
+            string limit = LimitKind(call, biller, (string)reply["Ref1"]);
+            if (limit == Limits.BillPay)
+                Limits.Check(call, (string)call.Customer["CustomerID"], amount, Limits.BillPay);
 
             string what = type == Transfer.MobileTopup ? "Top-up " : "Payment to ";
             call.Bank.Post(from, -amount, what + (string)biller["NameEN"] + " ref " + (string)reply["Ref1"]);
             if (fee > 0)
                 call.Bank.Post(from, -fee, "Payment fee");
             biller["Collected"] = ((decimal?)biller["Collected"] ?? 0) + amount;
+            if ((bool?)biller["CreditCard"] == true)
+                PayCard(call, Card(call, (string)reply["Ref1"]), amount, (string)from["AccountNo"]);
             reply["ReceiptNo"] = reply["RefNo"];
-            Transfer.Finish(call, reply, from, type, null, amount, fee, (string)reply["Memo"], new JObject
+            var record = new JObject
             {
-                ["BillerCode"] = biller["BillerID"], ["ToName"] = biller["NameEN"], ["Ref1"] = reply["Ref1"], ["Ref2"] = reply["Ref2"]
-            });
+                ["BillerCode"] = biller["BillerID"], ["ToName"] = biller["NameEN"], ["Ref1"] = reply["Ref1"], ["Ref2"] = reply["Ref2"], ["LimitKind"] = limit
+            };
+            if ((bool?)biller["EDonation"] == true)
+                record["EDonation"] = true;   // the e-donation history lists it
+            Transfer.Finish(call, reply, from, type, null, amount, fee, (string)reply["Memo"], record);
             call.Session.Pending.Remove(job);
             return reply;
+        }
+
+        /// <summary>
+        /// The daily limit a payment to the biller counts against: the bill payment limit, but none for the customer's
+        /// own card paid through the bank's card biller (money between the customer's own accounts).
+        /// </summary>
+        static string LimitKind(Call call, JObject biller, string ref1) =>
+            (bool?)biller["CreditCard"] == true && (string)call.Bank.Account(ref1)?["CustomerID"] == (string)call.Customer["CustomerID"] ? "own" : Limits.BillPay;
+
+        /// <summary>A credit card of the bank, by the number a payment to the bank's card biller names as its Ref1.</summary>
+        static JObject Card(Call call, string cardNo)
+        {
+            var card = call.Bank.Account(cardNo);
+            return (string)card?["AccountType"] == "CreditCard" ? card : throw new BankError("M0302", "The card " + cardNo + " is not a credit card of the bank.");
+        }
+
+        /// <summary>
+        /// The card side of a payment to the bank's card biller: the card owes that much less (its balance, and the
+        /// latest statement's total and minimum payment, as far as they go).
+        /// </summary>
+        static void PayCard(Call call, JObject card, decimal amount, string fromAccNo)
+        {
+            call.Bank.Post(card, amount, "Payment from " + fromAccNo);
+            var bill = call.Bank.List("creditCardBills").OfType<JObject>().Where(b => (string)b["AccountNo"] == (string)card["AccountNo"])
+                .OrderByDescending(b => (string)b["StmDate"], StringComparer.Ordinal).FirstOrDefault();
+            foreach (var owed in new[] { bill, card })
+                foreach (string name in new[] { "Total", "MinimumPayment" })
+                    if (owed?[name] != null)
+                        owed[name] = Math.Max(0m, (decimal)owed[name] - amount);
         }
 
         // ---------------------------------------------------------------- cardless ATM withdrawal
@@ -533,7 +591,9 @@ namespace BrasaRex.Gateway
             var biller = Billers(call).FirstOrDefault(b => (string)b["TaxId"] + (string)b["Suffix"] == billerId)
                 ?? throw new BankError("M0301", "The shop " + billerId + " was not found.");
             var from = Transfer.OwnAccount(call, call["fraccno"]);
-            return Prepare(call, Transfer.ScanToPay, from, biller, Transfer.Amount(call["amount"]), call["ref1"], call["ref2"], call["ref3"], null);
+            var reply = Prepare(call, Transfer.ScanToPay, from, biller, Transfer.Amount(call["amount"]), call["ref1"], call["ref2"], call["ref3"], null);
+            reply["ToAccNo"] = billerId;   // the shop as the QR names it (the page sends it back when it asks again)
+            return reply;
         }
 
         // The customer's PromptPay ids (the store's "promptPay" registry), for the QR that others scan to pay them.
