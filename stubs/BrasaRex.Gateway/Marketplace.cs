@@ -50,12 +50,30 @@ namespace BrasaRex.Gateway
 
         // The token the marketplace's web page knows the signed-in customer by.
         [Route(Session, "generatetokenbycustid")]
-        [Route(Session, "renewtoken")]
         static object Token(Call call)
         {
             var customer = call.Customer;
             string token = "MKS" + Gateway.RandomText(16);
             call.Bank.List("mkpSessions").Add(new JObject { ["Token"] = token, ["CustomerID"] = customer["CustomerID"], ["IssuedAt"] = DateTime.Now.ToString("s") });
+            call.Bank.Save();
+            return new { Result = true, ResultValue = token };
+        }
+
+        // A token renewed: the customer's order (or marketplace session) of that token keeps a new one in its place,
+        // which the app then pays the order by (the preview asks again for another paying account).
+        [Route(Session, "renewtoken")]
+        static object RenewToken(Call call)
+        {
+            string customerId = (string)call.Customer["CustomerID"], old = call["tokenid"];
+            var order = call.Bank.List("mkpOrders").OfType<JObject>().FirstOrDefault(o => (string)o["TokenId"] == old && (string)o["CustomerID"] == customerId);
+            var session = call.Bank.List("mkpSessions").OfType<JObject>().FirstOrDefault(o => (string)o["Token"] == old && (string)o["CustomerID"] == customerId);
+            if (order == null && session == null)
+                throw new BankError("M0491", "This order was not found. Please order again in the marketplace.");
+            string token = (order != null ? "MKP" : "MKS") + Gateway.RandomText(16);
+            if (order != null)
+                order["TokenId"] = token;
+            else
+                session["Token"] = token;
             call.Bank.Save();
             return new { Result = true, ResultValue = token };
         }
