@@ -32,6 +32,9 @@ namespace BrasaRex.Gateway
 
         internal Otps Otps { get; } = new Otps();
 
+        /// <summary>The devices' sessions (a call that carries none, as the mobile operator's number check, looks here).</summary>
+        internal IEnumerable<Session> Sessions => sessions.Values;
+
         /// <summary>Every line the gateway printed (calls, SMS), in order.</summary>
         public List<string> Lines { get; } = new List<string>();
 

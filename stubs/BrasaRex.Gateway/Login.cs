@@ -41,7 +41,10 @@ namespace BrasaRex.Gateway
                 CheckPin(call, customer, call["password"]);
             }
             call.Session.CustomerId = (string)customer["CustomerID"];
+            Partners.AcceptParkedTerms(call, (string)customer["CustomerID"]);
             call.Session.Pending.Clear();
+            if (call["logintype"] == "PASS")
+                call.Session.Pending["passwordSignIn"] = DateTime.Now;   // a new device's sign-in, until the device is bound
             return new { Result = true, UserType = (int?)customer["UserType"] ?? 7 };
         }
 
@@ -90,10 +93,18 @@ namespace BrasaRex.Gateway
             return new { SubType = call["subtype"], Version = (string)terms["Version"], KMAHTMLPathEN = (string)terms["PathEN"], KMAHTMLPathTH = (string)terms["PathTH"] };
         }
 
-        // The mobile operator's number check (GetMSISDN): the carrier's header is not there on this machine, so
-        // the check hands back a reference of its own, which the app sends on with the accepted terms.
+        // The mobile operator's number check (GetMSISDN), which the app makes with no session: the operator names the
+        // phone's number, here the mobile in the store of the customer whose new-device sign-in is the newest (the
+        // phone that asks); before any sign-in (the new-device terms of a partner's deep link) it names none, as on a
+        // network that gives no number. The app sends it on with the accepted terms.
         [Route("GetMSISDN.aspx", "checkmsisdnurl")]
-        static object CheckMsisdn(Call call) => new { Result = true, ResultID = "MSISDN-" + Gateway.RandomText(12) };
+        static object CheckMsisdn(Call call)
+        {
+            var signIn = call.Gateway.Sessions.Where(s => s.Pending.ContainsKey("passwordSignIn"))
+                .OrderByDescending(s => (DateTime)s.Pending["passwordSignIn"]).FirstOrDefault();
+            string mobile = (string)call.Bank.Customer(signIn?.CustomerId)?["MobileNo"];
+            return new { Result = true, ResultID = string.IsNullOrEmpty(mobile) ? null : "66" + mobile.Substring(1) };
+        }
 
         // The new-device terms: the version accepted is kept for the session's sign-in.
         [Route("/Register.Service/UA/Register/AcceptTermAndCond")]
@@ -153,6 +164,7 @@ namespace BrasaRex.Gateway
             var device = new JObject { ["Guid"] = Guid.NewGuid().ToString(), ["Token"] = Gateway.RandomText(32), ["BoundAt"] = DateTime.Now.ToString("s") };
             customer["Devices"] = new JArray(device);
             call.Bank.Save();
+            Partners.AcceptParkedTerms(call, (string)customer["CustomerID"]);
             call.Session.Pending.Clear();
             return new
             {

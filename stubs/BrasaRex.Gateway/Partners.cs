@@ -70,10 +70,13 @@ namespace BrasaRex.Gateway
             entity["CallBackPartnerUrl"] = merchant?["CallBackUrl"];
         }
 
-        /// <summary>An own, open savings or current account of the signed-in customer (the first one when none is named).</summary>
+        /// <summary>
+        /// An own, open account of the signed-in customer that the app lists as a paying account (savings, current,
+        /// e-Savings, D-Saving); the first one when none is named.
+        /// </summary>
         internal static JObject PayingAccount(Call call, string accountNo)
         {
-            var own = Accounts.Own(call).Where(a => (string)a["AccountType"] is "Saving" or "Current");
+            var own = Accounts.Own(call).Where(a => (string)a["AccountType"] is "Saving" or "Current" or "eSaving" or "DSaving");
             var account = string.IsNullOrEmpty(accountNo) ? own.FirstOrDefault()
                 : own.FirstOrDefault(a => (string)a["AccountNo"] == accountNo.Replace("-", ""));
             return account ?? throw new BankError("M0105", "This account cannot be used for the payment.");
@@ -110,7 +113,8 @@ namespace BrasaRex.Gateway
         [Route(Map + "GetTermsAndConditions")]
         static object MapTerms(Call call) => Terms(call, "MAP");
 
-        // The MakeAPay terms accepted: kept for the customer, or for the session until the customer signs in.
+        // The MakeAPay terms accepted: kept for the customer, or for the session until the customer signs in
+        // (AcceptParkedTerms).
         [Route(Map + "AcceptTerm")]
         static object MapAcceptTerms(Call call)
         {
@@ -124,6 +128,13 @@ namespace BrasaRex.Gateway
             else if (call.Session != null)
                 call.Session.Pending["mapTerms"] = version;
             return new { Result = true };
+        }
+
+        /// <summary>The sign-in binds the session to the customer: the MakeAPay terms the session accepted before it are the customer's.</summary>
+        internal static void AcceptParkedTerms(Call call, string customerId)
+        {
+            if (call.Session.Pending.TryGetValue("mapTerms", out var version))
+                Accept(call, customerId, "MAP", (string)version);
         }
 
         /// <summary>The order as the payment's TransactionEntity, paid from the account.</summary>
@@ -168,11 +179,6 @@ namespace BrasaRex.Gateway
         {
             var customer = call.Customer;
             var (order, merchant) = Order(call, call["tokenid"], "MAP");
-            if (call.Session.Pending.TryGetValue("mapTerms", out var version))
-            {
-                Accept(call, (string)customer["CustomerID"], "MAP", (string)version);
-                call.Session.Pending.Remove("mapTerms");
-            }
             var account = PayingAccount(call, call["fraccno"]);
             var entity = Payment(call, order, merchant, account, "TransferMakeAPay");
             entity["Memo"] = call["memo"];
