@@ -216,6 +216,7 @@ namespace BrasaRex.Tests
             DoneShows("123-1-00001-1 49,700.00 THB");
         }
 
+        // A bill above the daily bill payment limit is refused with the limit's message; one within it is paid.
         [Fact]
         public void BillPayment_WithTypedReferences_PaysTheBillAndItsFee()
         {
@@ -230,6 +231,13 @@ namespace BrasaRex.Tests
             phone.Type("txtBillerRef2_new", "2612001");
             phone.Tap("UserProfile_button_next");
             Wait(() => phone.Top.GetType().Name == "TransferPage");
+            Amount("31000");   // above customer 1's daily bill payment limit
+            NextToConfirm("PaymentConfirmPage");
+            Assert.Equal("The amount is above your daily bill payment limit of 30,000.00. Change the limit?", LastAlert);
+            phone.Tap(Phone.Res("StringResources", "button_Cancel"));
+            Back();
+            foreach (int _ in Enumerable.Range(0, 5))
+                phone.Host.Tap("NumPad.ButtonDelete");
             Amount("1250.5");
             NextToConfirm("PaymentConfirmPage");
             Assert.True(phone.OnScreen("+10.00"), phone.Host.Screen.Render());
@@ -311,7 +319,7 @@ namespace BrasaRex.Tests
         }
 
         // A shop's Thai QR (tag 30: its tax id and suffix, the order, the amount): a damaged one (its CRC does not
-        // fit) is refused; the shop's is paid with the OTP.
+        // fit) is refused; the shop's is paid with the OTP, and so is one without an amount, for the amount typed.
         [Fact]
         public void ScanAShopsQr_PaysTheShop()
         {
@@ -332,6 +340,52 @@ namespace BrasaRex.Tests
             Assert.Equal(49880m, Balance("1231000011"));
             Assert.Equal("ORD1001", (string)LastRecord["Ref1"]);
             DoneShows("123-1-00001-1 49,880.00 THB");
+
+            phone.Tap("overview_menu_top_qrpay");
+            Wait(() => phone.OnScreen("scanner: camera  [zxing]"));
+            phone.Host.Scan(Gateway.Payments.MerchantQr("010556000030200", "ORD2001", null));
+            Wait(() => phone.Top.GetType().Name == "TransferPage" && phone.OnScreen("010-556-0-0003020-0"));   // shop 302
+            Amount("88");
+            phone.Tap("NextButton");   // the amount, then the preview: the page asks the bank again
+            Wait(() => phone.Top.FindByName<Button>("NextButton").Text == Phone.Res("StringResources", "button_CONFIRM") && NextEnabled());
+            phone.Tap("NextButton");
+            Wait(() => phone.OnScreen("NumpadNewOTP.Button1"));
+            Keys("NumpadNewOTP", phone.Otp());
+            Wait(() => phone.Top.GetType().Name == "TransferResultPage");
+            Assert.Equal("302", (string)LastRecord["BillerCode"]);
+            DoneShows("123-1-00001-1 49,792.00 THB");
+        }
+
+        // Customer 1's credit card paid from savings through the bank's card biller (the card's BillerCode, the card
+        // number its reference): the card owes 5,000 less, on its balance and on its latest statement.
+        [Fact]
+        public void CreditCardPayment_FromSavings_LowersWhatTheCardOwes()
+        {
+            phone.SignIn();
+            phone.Host.RunUntil(() => BrasaRex.SAL.PrinoMex.Current.CheckTermInsuranceInfo != null, 20000);
+            phone.Tap("ShowAllButton");
+            if (phone.Top.GetType().Name == "TermandConditionsNotShowAgainPage")
+                phone.Tap("CloseNavigationBar.closeImage");
+            Wait(() => phone.OnScreen("4784-4510-0000-0015"));
+            phone.Tap("4784-4510-0000-0015");
+            phone.Host.RunUntil(() => PopupNavigation.Instance.PopupStack.Any(), 3000);
+            phone.CloseCoachmarks();
+            phone.Tap("detail_quick_payment_zenvaro");
+            Wait(() => phone.Top.GetType().Name == "PaymentSelectAmountPage");
+            phone.Tap("enterAmount");
+            Wait(() => phone.OnScreen("button_NEXT") && !phone.OnScreen("button_NEXT (disabled)"));
+            phone.Tap("button_NEXT");
+            Wait(() => phone.Top.GetType().Name == "TransferPage" && phone.OnScreen("Dalviro Bank Credit Card"));
+            Amount("5000");
+            NextToConfirm("PaymentConfirmPage");
+            ConfirmWithOtp();
+
+            Assert.Equal("TransferResultPage", phone.Top.GetType().Name);
+            Assert.Equal(45000m, Balance("1231000011"));
+            Assert.Equal(-18500m + 5000m, Balance("4784451000000015"));
+            Assert.Equal(15000m - 5000m, (decimal)Store.List("creditCardBills")[0]["Total"]);
+            Wait(() => phone.Host.Screen.Render().Contains("receipt_message_cannot_save_receipt"), 30000);
+            phone.Tap(Phone.Res("StringResources", "button_ok"));
         }
 
         // The customer's own PromptPay QR to be paid: the image the page shows reads as the PromptPay QR of the id.
