@@ -6,6 +6,22 @@ namespace BrasaRex.Views.EmailVerification
 {
     public partial class EmailVerificationEditInfoPage : ContentPage
     {
+        // Views created by the InitializeComponent below (this hand-written layout is the one built; the
+        // page's XAML lacks the e-mail row's tap, the photo taps and the Done handler).
+        SyrorelBackNavigationBar BackSave;
+        Label BackDone;
+        Label topicedit;
+        ScrollView editpage;
+        SyrorelEntryLineColor DataFullName;
+        Label VerEmail;
+        Label NotVerEmail;
+        SyrorelEntryLineColor DataEmail;
+        StackLayout AddressFlow1;
+        StackLayout AddressFlow2;
+        CustomLabel DataAddress;
+        Button Save;
+        Button Done;
+
         /// <summary>
         /// Builds the page in code. Back bar and label, save and done buttons, and both status
         /// labels share grid cells and are kept in fields.
