@@ -82,6 +82,7 @@ namespace BrasaRex.Views.UserProfile.ChangePIN
                     await page.Navigation.PushAsync(currentPage);
                     page.UpdateWaitingSign(false);
                 });
+                page.ClearOTP();
             }
 
             // Always returns false, even after a push, so the page does not treat the entry as
