@@ -170,7 +170,7 @@ namespace BrasaRex.Views.NDID.IDP
                 Entity = idp;
 
                 // Statement rows prefix each value with a label and a space; identity rows append
-                // the date directly to its label and have no request data.
+                // the objective and the date directly to their labels and have no request data.
                 if (idp.IsStatement)
                 {
                     IsStatement = idp.IsStatement;
@@ -182,7 +182,7 @@ namespace BrasaRex.Views.NDID.IDP
                 else
                 {
                     DisplayTitle = BrasaRex.Resources.NDIDResources.idp_list_from + idp.BankName;
-                    DisplayObjective = BrasaRex.Resources.NDIDResources.idp_list_objective;
+                    DisplayObjective = BrasaRex.Resources.NDIDResources.idp_list_objective + idp.Objective;
                     DisplayRequestDate = BrasaRex.Resources.NDIDResources.idp_list_receive_date + idp.RequestDate.ToDateTimeStringFormat(true, false, 0);
                 }
             }
