@@ -1,6 +1,6 @@
 // The stand-in for the bank's servers: the services every page may ask for: system settings by module, the
 // banners of each page, the login background and what's-new content, and the logs the app sends (banner
-// views, devices not signed in, app errors, app events), which it keeps in the store's "logs".
+// views, devices not signed in, app errors and diagnostics, app events), which it keeps in the store's "logs".
 using System.Linq;
 using Newtonsoft.Json.Linq;
 
@@ -48,10 +48,11 @@ namespace BrasaRex.Gateway
         [Route("CommonThreadService.aspx", "adddevicenotlogin")]
         [Route("LandingPageService.aspx", "mobilelogexception")]
         [Route("/FBApi.Service/api/FB/PostEventFB")]
+        [Route("MobileService.aspx", "senddiagnosticinformation")]
         static object Log(Call call)
         {
             var logs = call.Bank.List("logs");
-            logs.Add(new JObject { ["Service"] = call.Service.Length > 0 ? call.Service : call.Endpoint, ["Date"] = System.DateTime.Now.ToString("s"), ["CustomerID"] = call.Session?.CustomerId, ["Data"] = call["logdata"] });
+            logs.Add(new JObject { ["Service"] = call.Service.Length > 0 ? call.Service : call.Endpoint, ["Date"] = System.DateTime.Now.ToString("s"), ["CustomerID"] = call.Session?.CustomerId, ["Data"] = call["logdata"] ?? call["exception"] });
             while (logs.Count > 200)
                 logs.RemoveAt(0);
             call.Bank.Save();

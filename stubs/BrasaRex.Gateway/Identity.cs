@@ -2,7 +2,8 @@
 // (D4V.Service, deep link d4v.verify), the partners' identity checks through the DVP service (deep link
 // dalviro-ndid://dvp and push type 23: terms, consent, the customer's data reviewed, confirmed with the PIN or,
 // where the partner asks for a face, the face-liveness camera), and the bank as NDID identity provider (the
-// requests that relying parties sent for the customer, approved or refused with the PIN).
+// requests that relying parties sent for the customer, approved or refused with the PIN; the lists that name
+// the codes of the customer's data, NDID CommonService GetLOV).
 using System;
 using System.Linq;
 using Newtonsoft.Json.Linq;
@@ -279,6 +280,29 @@ namespace BrasaRex.Gateway
 
         [Route(Ndid + "CheckAcceptTermPushNotiV5")]
         static object IdpFromPush(Call call) => IdpCheck(call, call["idpRefNo"]);
+
+        // The lists whose codes the request's data shows by name (gender, marital status, occupation, income), from
+        // the store's "kycLists".
+        [Route("/NDID.Service/UA/CommonService/GetLOV")]
+        static object Lov(Call call)
+        {
+            string list = call["lovType"] switch
+            {
+                "GENDER" => "Gender", "MARITAL_STATUS" or "MARITAL_STATUS_RM" => "MaritalStatus", "OCCUPATION" => "Occupation",
+                "INCOME" => "Income", "SOURCE_OF_DEPOSITE" => "SourceOfDeposit", "OPEN_OBJECTIVE" => "OpenObjective", _ => ""
+            };
+            var values = (call.Bank.Data["kycLists"]?[list] as JArray ?? new JArray()).OfType<JObject>().Select((v, i) => new JObject
+            {
+                ["ListOfValueType"] = call["lovType"], ["ListOfValueID"] = v["ID"], ["ListOfValueOrder"] = i + 1,
+                ["ListOfValueNameEN"] = v["NameEN"], ["ListOfValueNameTH"] = v["NameTH"]
+            });
+            return new JObject { ["ListOfValues"] = new JArray(values) };
+        }
+
+        // The IdP and D-Statement terms pages tell the bank, on each appearance, that the signed-in customer is at
+        // the consent step: the app reads nothing back.
+        [Route("SessionThreadService.aspx", "updatebeforconsent")]
+        static object BeforeConsent(Call call) { _ = call.Customer; return new { Result = true }; }
 
         // The privacy notice and the consent the IdP flow shows first: none outstanding for the customer.
         [Route(Ndid + "GetPrivacyNoticePDPA")]

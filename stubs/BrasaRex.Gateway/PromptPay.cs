@@ -1,5 +1,6 @@
 // The stand-in for the bank's servers: PromptPay (AnyID) registration and its check page: which ids the customer
-// may register, the accounts they may go to, the registration with its SMS OTP, and the list of ids registered.
+// may register (and the invitation card on My accounts), the accounts they may go to, the registration with its SMS
+// OTP, and the list of ids registered.
 // It writes the shared "promptPay" list ({ProxyType, ProxyID, CustomerID, AccountNo}), which the PromptPay
 // transfer and the request to pay read.
 using System;
@@ -54,6 +55,16 @@ namespace BrasaRex.Gateway
             bool citizenFree = Find(call.Bank, Citizen, (string)customer["CitizenID"]) == null;
             string value = mobileFree && citizenFree ? "1" : citizenFree ? "2" : mobileFree ? "3" : "4";
             return new { Result = true, IsUserAndOTPLock = false, ResultValue = value };
+        }
+
+        // The PromptPay invitation card on My accounts: offered (Result true) while the customer has no id registered for
+        // PromptPay; ResultValue which ids it offers, as checkmenuanyid.
+        [Route("CustomerService.aspx", "checkdisplaypopupanyid")]
+        static object CheckPopup(Call call)
+        {
+            var reply = JObject.FromObject(CheckMenu(call));
+            reply["Result"] = !call.Bank.List("promptPay").OfType<JObject>().Any(p => (string)p["CustomerID"] == (string)call.Customer["CustomerID"]);
+            return reply;
         }
 
         [Route("CustomerService.aspx", "listaccountanyid")]
