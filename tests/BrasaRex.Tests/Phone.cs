@@ -57,6 +57,7 @@ namespace BrasaRex.Tests
         {
             var customer = Bank.Bank.Customer(customerId);
             string account = (string)Bank.Bank.AccountsOf(customerId).First()["AccountNo"];
+            int calls = Bank.Lines.Count;
             Start().Tap(Res("WalkthroughResources", "walkthrough_button_start"));
             Tap("LoginFrame");
             Type(Res("LoginResources", "login_entry_username_placeholder"), customerId);
@@ -84,6 +85,9 @@ namespace BrasaRex.Tests
                 if (OnScreen(verify))
                     Tap(Res("StringResources", "button_Cancel"));
             }
+            // Every call on the way to the overview is one the bank's servers' stand-in serves.
+            lock (Bank.Lines)
+                Assert.DoesNotContain(Bank.Lines.Skip(calls), l => l.Contains("not served by the stand-in"));
             return this;
         }
 

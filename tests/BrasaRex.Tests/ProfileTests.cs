@@ -85,6 +85,18 @@ namespace BrasaRex.Tests
             phone.Until(() => phone.OnScreen("somchai.j@mail.example"));
             Assert.True(phone.OnScreen(Res("Ver_No_Email")));
             Assert.True(phone.OnScreen((string)Customer()["Address"]));
+
+            // The e-mail row opens the verification: the address changed there is stored once its OTP is typed.
+            var info = phone.Top;
+            phone.Tap(Phone.Res("EmailVerificationResources", "Edit_Info_Email"));
+            var verify = Next(info, "VerifyEmailPage");
+            Assert.True(phone.OnScreen(Phone.Res("EmailVerificationResources", "Verify_Button")));
+            phone.Type(Phone.Res("EmailVerificationResources", "Edit_Email_Placeholder"), "somchai.jd@mail.example");
+            phone.Tap("btn_saveVerifyEmail_VerEmail");
+            Next(verify, "EmailVerificationOTPPage");
+            Digits("NumpadNewOTP", phone.Otp());
+            phone.Until(() => (bool)State()["VerEmail"]);
+            Assert.Equal("somchai.jd@mail.example", (string)Customer()["Email"]);
         }
 
         [Fact]
@@ -126,6 +138,17 @@ namespace BrasaRex.Tests
             var current = Next(null, "ConfirmOTPNewPage");
             Digits("OTPBox1.numPad", "135790");
             var newPin = Next(current, "ConfirmOTPNewPage");
+            // A new PIN the bank refuses; back on the current-PIN page, its pad takes the PIN again.
+            Digits("OTPBox1.numPad", "123456");
+            Next(newPin, "ConfirmOTPNewPage");
+            Digits("OTPBox1.numPad", "123456");
+            phone.Until(() => Alert() != null);
+            Assert.Equal("The new PIN is too easy to guess.", Alert());
+            phone.Tap(Phone.Res("StringResources", "error_button_ok"));
+            phone.Host.Back();
+            phone.Until(() => phone.Top == current);
+            Digits("OTPBox1.numPad", "135790");
+            newPin = Next(current, "ConfirmOTPNewPage");
             Digits("OTPBox1.numPad", "975310");
             var confirm = Next(newPin, "ConfirmOTPNewPage");
             Digits("OTPBox1.numPad", "975310");
