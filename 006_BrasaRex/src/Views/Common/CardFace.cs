@@ -255,7 +255,7 @@ namespace BrasaRex.Views.Common
         /// </summary>
         public static void SetEntityToListForDB(CardFaceEntity cardfaceEntity)
         {
-            if (NewOverviewGridContentView.cardFaceListForDB == null)
+            if (NewOverviewGridContentView.cardFaceListForDB?.CardFaceListResult == null)
             {
                 var obj = new CardFaceList();
                 obj.ImageServerPath = cardfaceList.ImageServerPath;
