@@ -131,9 +131,8 @@ namespace BrasaRex.Views.MutualFund
                 }
                 else if (FlowType == MFFlowType.Sell || FlowType == MFFlowType.Switch || FlowType == MFFlowType.RSP_Sell || FlowType == MFFlowType.RSP_Switch)
                 {
-                    // In Sell and Switch the group handlers are queued here, and then one of them
-                    // is queued again after the account funds are read below. Each handler starts
-                    // its own BindData, so several loads can run and overlap.
+                    // In Sell and Switch the group handlers are queued here to show the chosen
+                    // list; called by the page (no sender) they load nothing themselves.
                     switch (groupType)
                     {
                         case MFFlowType.groupFund_Fund:
@@ -160,8 +159,7 @@ namespace BrasaRex.Views.MutualFund
                     if (mfAccount != null && mfAccount.Fund != null && mfAccount.Fund.Count > 0)
                     {
                         // Holdings are bucketed by AssetCompany. For example, three funds from two
-                        // companies give two groups. mfGroup is used only to choose the grouped or
-                        // flat view below; the groups themselves are not kept.
+                        // companies give two groups; the groups themselves are not kept.
                         var b = mfAccount.Fund.GroupBy(y => y.AssetCompany)?.
                                  Select(t => new MutualFundGroupEntity
                                  {
@@ -169,23 +167,10 @@ namespace BrasaRex.Views.MutualFund
                                      FundInfo = t.Select(s => s.FundInfo).ToList()
                                  });
                         mfGroup = b.ToList();
+                        infoEntities = mfAccount.Fund.Select(s => s.FundInfo).Where(f => f != null).ToList();
                     }
-                    if (mfGroup != null && mfGroup.Count > 0)
-                    {
-                        Device.BeginInvokeOnMainThread(() =>
-                        {
-                            groupAssetMange_Clicked(null, null);
-                        });
-
-                    }
-                    else
-                    {
-                        Device.BeginInvokeOnMainThread(() =>
-                        {
-                            groupFund_Clicked(null, null);
-                        });
-
-                    }
+                    // The holdings' funds fill the fund list that the handler above showed.
+                    Device.BeginInvokeOnMainThread(() => infoEntities.ForEach(mutualfundList.Add));
 
                 }
 
@@ -552,9 +537,11 @@ namespace BrasaRex.Views.MutualFund
 
             mutualfundList.Clear();
             CurrentGroupFolwType = MFFlowType.groupFund_Fund;
+            // A tap loads the list; BindData calls the handlers with no sender only to show it.
             // Not awaited. BindData does its UI changes through BeginInvokeOnMainThread because it
             // runs on a worker thread.
-            Task.Run(async () => { await BindData(MFFlowType.groupFund_Fund, false); });
+            if (sender != null)
+                Task.Run(async () => { await BindData(MFFlowType.groupFund_Fund, false); });
         }
 
         void groupAssetMange_Clicked(object sender, EventArgs e)
@@ -583,7 +570,8 @@ namespace BrasaRex.Views.MutualFund
             // group is cleared here, but BindData does not refill it in the code shown.
             group.Clear();
             CurrentGroupFolwType = MFFlowType.groupFund_AssetMng;
-            Task.Run(async () => { await BindData(MFFlowType.groupFund_AssetMng, false); });
+            if (sender != null)
+                Task.Run(async () => { await BindData(MFFlowType.groupFund_AssetMng, false); });
         }
 
         void gropFundType_Clicked(object sender, EventArgs e)
@@ -611,7 +599,8 @@ namespace BrasaRex.Views.MutualFund
 
             group.Clear();
             CurrentGroupFolwType = MFFlowType.groupFund_FundType;
-            Task.Run(async () => { await BindData(MFFlowType.groupFund_FundType, false); });
+            if (sender != null)
+                Task.Run(async () => { await BindData(MFFlowType.groupFund_FundType, false); });
         }
 
         void firstSetUp()
