@@ -244,6 +244,7 @@ namespace BrasaRex.Gateway
                 ["ReadyToRedeem"] = h != null,
                 ["Percen"] = fund["NAVChangePercent"],
                 ["Dec"] = fund["NAVChange"],
+                ["FundInfo"] = FundInfo(call, fund, unitHolder),
             };
         }
 
@@ -283,6 +284,21 @@ namespace BrasaRex.Gateway
                 if (text.Length == 0 || ((string)fund["FundCode"]).Contains(text, StringComparison.OrdinalIgnoreCase) || ((string)fund["FundNameEN"]).Contains(text, StringComparison.OrdinalIgnoreCase) || ((string)fund["FundNameTH"]).Contains(text))
                     list.Add(FundInfo(call, fund, unitHolder));
             return new JObject { ["FundInfo"] = list, ["TotalRecord"] = list.Count };
+        }
+
+        /// <summary>The asset companies' names (the list of values the fund lists head their groups with: "EN|TH").</summary>
+        [Route("MutualFundService.aspx", "getlov")]
+        static object AssetCompanies(Call call)
+        {
+            _ = call.Customer;
+            return new JArray(call.Bank.List("fundCompanies").OfType<JObject>().Select((c, i) => new JObject
+            {
+                ["ListOfValueID"] = (i + 1).ToString(),
+                ["ListOfValueType"] = "AssetCompany",
+                ["ListOfValueName"] = c["AssetCompany"],
+                ["ListOfValueNameTH"] = (string)c["NameEN"] + "|" + (string)c["NameTH"],
+                ["Order"] = i + 1,
+            }));
         }
 
         [Route("MutualFundService.aspx", "getfundinfobyfundcode")]
