@@ -343,6 +343,8 @@ namespace BrasaRex.Launcher
                     var group = items.GetGroup(g);
                     if (group.HeaderContent != null)
                         Line(indent + "  ", "group: " + Clean(string.Join(" ", CellTexts(group.HeaderContent))));
+                    if (group.HeaderContent is ViewCell headerCell && headerCell.View != null)   // a header that a touch opens or closes
+                        Walk(headerCell.View, indent + "    ", true);
                     for (int i = 0; i < group.Count; i++)
                     {
                         int gi = g, ii = i;
