@@ -87,6 +87,43 @@ namespace BrasaRex.Tests
         }
 
         [Fact]
+        public void MutualFund_SwitchOfUnits_FromTheSwitchTabsHoldings_MovesTheUnitsAtBothNavs()
+        {
+            SignIn("1000000001");
+            phone.Tap("grid_menu_26");
+            Wait("MutualFundNewOverviewMenu");
+            phone.Tap("grid_menu_mf80");
+            Wait("MutualFundTransactionPage");
+            phone.Tap("TabSwitch");
+            phone.Until(() => phone.OnScreen("BRX-EQ"));   // the holdings, not every fund
+            Assert.False(phone.OnScreen("BRX-MIX"));
+            phone.Tap("BRX-FI");
+            Wait("MutualFundDetail");
+            phone.Tap("btn");
+            Wait("WebViewPage");
+            phone.Tap("disclaimerCheckBox.uncheckbox");
+            phone.Tap("AgreeButton");
+            Wait("MutualFundTransfer");
+            phone.Tap("Next");
+            Wait("MutualFundSearchFundSwitchTransfer");
+            phone.Until(() => phone.OnScreen("Mixed Fund"));
+            phone.Tap("Mixed Fund");
+            phone.Tap("BRX-MIX");
+            phone.Tap("btn_next");
+            Wait("MutualFundRedemptionBy");
+            phone.Host.Pick("PickerRedemptionBy.ctrPicker", Phone.Res("MutualFundResources", "RedemChoice_UnitsAmount"));
+            phone.Type("EntryNumber.txtBoxData", "200");
+            phone.Tap("BtnNext");
+            Wait("MutualFundConfirm");
+            phone.Tap("btnConfirm");
+            Wait("MutualFundResult");
+
+            decimal Units(string fund) => (decimal)Store["fundHoldings"].OfType<JObject>().Single(h => (string)h["AccountNo"] == "7000000011" && (string)h["FundCode"] == fund)["Units"];
+            Assert.Equal(800m, Units("BRX-FI"));
+            Assert.Equal(186.3636m, Units("BRX-MIX"));   // 200 units at 10.25 = 2,050 THB, at the NAV of 11.00
+        }
+
+        [Fact]
         public void SuitabilityTest_ScoresTheAnswers_IntoARiskLevel_ThatThePageShows_AndKeepsIt()
         {
             OpenMenu("1000000002", "grid_menu_26");
