@@ -1,7 +1,7 @@
 // The stand-in for the bank's servers: the robo advisor's API (/ServiceAPIRobo/<operation>, plain JSON: the app posts
 // its request as a JSON string that holds the request's JSON, with no session cookie, and names its customer in
 // "custid"). It serves the welcome content, the questionnaire, the investor type that the answers score into, the
-// solutions recommended for it, and the customer's chosen recommendation.
+// solutions recommended for it, the customer's chosen recommendation, and the subscription to its funds.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -176,15 +176,23 @@ namespace BrasaRex.Gateway
             };
         }
 
+        /// <summary>The allocation class (Classes) that a fund's asset class counts in.</summary>
+        static string ClassOf(JObject fund) => (string)fund["AssetClass"] switch
+        {
+            "Cash_equivalent" or "FixedIncome" => "FixedIncomeLocal", "Equity" => "EquityLocal", "Multi_asset" => "EquityLocal", _ => "Alternative"
+        };
+
         static JObject FundEntity(Call call, JObject fundShare, JObject type)
         {
             var fund = Funds.Fund(call, (string)fundShare["FundCode"]);
+            int group = Array.IndexOf(Classes, ClassOf(fund));
             return new JObject
             {
                 ["FundCode"] = fund["FundCode"],
                 ["FundLevelPercentage"] = fundShare["Percent"].ToString(),
-                ["AllocNameEN"] = fund["FundNameEN"],
-                ["AllocNameTH"] = fund["FundNameTH"],
+                ["AllocGroupID"] = (group + 1).ToString(),
+                ["AllocNameEN"] = ClassNames[group],
+                ["AllocNameTH"] = ClassNames[group],
                 ["AssetCompany"] = fund["AssetCompany"],
                 ["assetClass"] = fund["AssetClass"],
                 ["MinSub"] = decimal.Parse((string)fund["MinSub"], CultureInfo.InvariantCulture),
@@ -260,12 +268,8 @@ namespace BrasaRex.Gateway
             // The customer's own holdings by the same classes (in percent of their value).
             var holdings = unitHolders.SelectMany(u => Funds.Holdings(call, (string)u["AccountNo"])).ToList();
             decimal total = holdings.Sum(h => Funds.Value(call, h));
-            string ClassOf(JObject h) => (string)Funds.Fund(call, (string)h["FundCode"])["AssetClass"] switch
-            {
-                "Cash_equivalent" or "FixedIncome" => "FixedIncomeLocal", "Equity" => "EquityLocal", "Multi_asset" => "EquityLocal", _ => "Alternative"
-            };
             foreach (var c in Classes)
-                investor["Cust_" + c] = total == 0 ? 0m : Math.Round(holdings.Where(h => ClassOf(h) == c).Sum(h => Funds.Value(call, h)) * 100 / total, 2);
+                investor["Cust_" + c] = total == 0 ? 0m : Math.Round(holdings.Where(h => ClassOf(Funds.Fund(call, (string)h["FundCode"])) == c).Sum(h => Funds.Value(call, h)) * 100 / total, 2);
             investor["Cust_PortfolioVal"] = total;
             investor["PortfolioValue"] = total;
             var funds = solution == null ? new JArray() : new JArray(((JArray)solution["Funds"]).OfType<JObject>().Select(f => FundEntity(call, f, type)));
@@ -299,13 +303,72 @@ namespace BrasaRex.Gateway
             return CustomerEntity(call, customer);
         }
 
-        /// <summary>The recommended funds of the customer's solution.</summary>
+        static decimal Percent(JObject fund) => decimal.Parse((string)fund["FundLevelPercentage"], CultureInfo.InvariantCulture);
+
+        /// <summary>The smallest whole amount whose shares meet every recommended fund's minimum subscription.</summary>
+        static decimal Minimum(List<JObject> funds) =>
+            funds.Count == 0 ? 0m : Math.Ceiling(funds.Max(f => (decimal)f["MinSub"] * 100 / Percent(f)));
+
+        /// <summary>
+        /// The recommended funds of the customer's solution, to subscribe to: with the customer's subscription (the
+        /// amount shared across the funds by their percentages) each fund's share (RecMinSub), whether it was bought
+        /// since (IsSubscription) and the amount (sumMinSub); without one, each fund's share of the minimum
+        /// (sumMinSub), the smallest amount whose shares meet every fund's minimum subscription.
+        /// </summary>
+        static JObject SubscriptionList(Call call, JObject customer)
+        {
+            var investor = CustomerEntity(call, customer)["Investor"] as JObject;
+            var list = investor?["FundRecommendList"] as JObject ?? new JObject { ["RoboFundRecommends"] = new JArray(), ["TotalRecord"] = 0 };
+            var funds = ((JArray)list["RoboFundRecommends"]).OfType<JObject>().ToList();
+            var subscription = RoboCustomer(call, customer)?["Subscription"] as JObject;
+            decimal? amount = subscription == null ? Minimum(funds) : (decimal?)subscription["Amount"];
+            decimal left = amount ?? 0m;
+            foreach (var f in funds)
+            {
+                decimal share = f == funds.Last() ? left : Math.Round((amount ?? 0m) * Percent(f) / 100, 2);
+                left -= share;
+                f["RecMinSub"] = amount == null ? f["MinSub"] : share;
+                f["IsSubscription"] = subscription != null && call.Bank.List("fundOrders").OfType<JObject>().Any(o => (string)o["CustomerID"] == (string)customer["CustomerID"]
+                    && (string)o["Type"] == "Buy" && (string)o["Status"] == "Confirmed" && (string)o["FundCode"] == (string)f["FundCode"]
+                    && string.CompareOrdinal((string)o["ConfirmDate"], (string)subscription["Date"]) >= 0);
+            }
+            list["HasTrnRecSub"] = subscription != null;
+            list["sumMinSub"] = amount;
+            return list;
+        }
+
         [Route(Api + "GetRecommendSubscription")]
         [Route(Api + "GetRecommendSubscriptionNewWealth")]
-        static object RecommendedFunds(Call call)
+        static object RecommendedFunds(Call call) => SubscriptionList(call, Customer(call, Request(call)));
+
+        /// <summary>
+        /// The customer's subscription to the recommended funds: an amount ("value", at least the minimum) shared across
+        /// them by their percentages, or none (each fund bought on its own, from its minimum subscription).
+        /// </summary>
+        [Route(Api + "ProportionInvestment")]
+        static object Proportion(Call call)
         {
-            var investor = CustomerEntity(call, Customer(call, Request(call)))["Investor"] as JObject;
-            return investor?["FundRecommendList"] ?? new JObject { ["RoboFundRecommends"] = new JArray(), ["TotalRecord"] = 0 };
+            var request = Request(call);
+            var customer = Customer(call, request);
+            var robo = RoboCustomer(call, customer) ?? throw new BankError("R0005", "Please answer the questions for a recommendation first");
+            decimal? amount = (decimal?)request["value"];
+            robo.Remove("Subscription");
+            decimal minimum = (decimal)SubscriptionList(call, customer)["sumMinSub"];
+            if (amount < minimum)
+                throw new BankError("R0006", $"The minimum investment in the recommended funds is {minimum:N0} THB");
+            robo["Subscription"] = new JObject { ["Amount"] = amount, ["Date"] = DateTime.Now.ToString("s") };
+            call.Bank.Save();
+            return SubscriptionList(call, customer);
+        }
+
+        /// <summary>Drops the customer's subscription: the recommended funds again from their minimum.</summary>
+        [Route(Api + "ClearRecommendSubscription")]
+        static object ClearSubscription(Call call)
+        {
+            var customer = Customer(call, Request(call));
+            RoboCustomer(call, customer)?.Remove("Subscription");
+            call.Bank.Save();
+            return SubscriptionList(call, customer);
         }
 
         [Route(Api + "AddLogActivity")]
