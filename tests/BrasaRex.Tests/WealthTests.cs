@@ -250,6 +250,47 @@ namespace BrasaRex.Tests
             Assert.Equal("MF", (string)chosen["SolutionID"]);   // the mix the page opens with
         }
 
+        [Fact]
+        public void RoboSubscription_OfTheRecommendedMix_FromItsMinimum_BuysEachFundAtItsShare()
+        {
+            OpenMenu("1000000001", "grid_menu_33");   // customer 1's recommendation: the balanced mix, 40/30/30
+            Wait("RoboWalkthroughPage");
+            phone.Tap("btnNext");
+            Wait("SMAGraphRecommed");
+            phone.Tap("btnNext");
+            Wait("RoboInvestingSelectPage");
+            Assert.True(phone.OnScreen(string.Format(Phone.Res("RoboResources", "Robo_Inv_Select_Min"), "3,334")));   // 1,000 THB / 30%
+            phone.Tap(Phone.Res("RoboResources", "Robo_Sub_All"));
+            bool NextEnabled() => phone.Top.FindByName<Button>("btnNext").IsEnabled;
+            phone.Type("txtBoxData", "2000");
+            Assert.False(NextEnabled());
+            phone.Type("txtBoxData", "10000");
+            Assert.True(NextEnabled());
+            phone.Tap("btnNext");
+            Wait("RoboInvestingSubscriptionPage");
+            Assert.True(phone.OnScreen("BRX-FI 40% 4,000.00"));
+            Assert.True(phone.OnScreen("BRX-EQ 30% 3,000.00"));
+            phone.Tap("BRX-FI");
+            Wait("MutualFundDetail");
+            phone.Tap("btn");
+            Wait("WebViewPage");
+            phone.Tap("disclaimerCheckBox.uncheckbox");
+            phone.Tap("AgreeButton");
+            Wait("MutualFundTransfer");
+            phone.Tap("Next");
+            Wait("TransferPage");
+            phone.Tap("NewWealthNextButton");   // the fund's share, 4,000 THB, fixed
+            Wait("MutualFundConfirm");
+            phone.Tap("btnConfirm");
+            Wait("MutualFundResult");
+
+            var subscription = Store["roboCustomers"].OfType<JObject>().Single(c => (string)c["CustomerID"] == "1000000001")["Subscription"];
+            Assert.Equal(10000m, (decimal)subscription["Amount"]);
+            var holding = Store["fundHoldings"].OfType<JObject>().Single(h => (string)h["AccountNo"] == "7000000011" && (string)h["FundCode"] == "BRX-FI");
+            Assert.Equal(1390.2439m, (decimal)holding["Units"]);   // 1,000 + 4,000 THB at the NAV of 10.25
+            Assert.Equal(46000m, Balance("1231000011"));
+        }
+
         /// <summary>From the debenture menu to the amount step of the offering.</summary>
         void SubscribeDebenture(string amount)
         {
