@@ -304,13 +304,23 @@ namespace BrasaRex.Gateway
         [Route("MutualFundService.aspx", "getfundinfobyfundcode")]
         static object FundByCode(Call call) => FundInfo(call, Fund(call, call["fundcode"]), UnitHolder(call));
 
-        /// <summary>Whether the unit holder account may buy (or switch into) the fund: it must be the customer's own.</summary>
+        /// <summary>
+        /// Whether the unit holder account may buy (or switch into) the fund as it is, or must first have its details
+        /// upgraded (the flip): an account of the customer (custidmd5) that is active, and, for a fund that only accounts
+        /// opened with the fund account opening form may hold (the store's OpenAccountOnly), one opened so (fundOpenings).
+        /// </summary>
         [Route("MutualFundService.aspx", "CheckFlipOA")]
         static object CheckFlip(Call call)
         {
-            OwnUnitHolder(call, call["mfaccno"]);
-            Fund(call, call["fundcode"]);
-            return new JObject { ["Result"] = true };
+            var account = OwnUnitHolder(call, call["mfaccno"]);
+            var fund = Fund(call, call["fundcode"]);
+            string refusal = !string.Equals(call["custidmd5"], Login.CustMd5((string)account["CustomerID"]), StringComparison.OrdinalIgnoreCase)
+                    ? "Unknown unit holder account: " + account["AccountNo"]
+                : (string)account["Status"] != "Active" ? $"The unit holder account {account["AccountNo"]} is not active"
+                : (bool?)fund["OpenAccountOnly"] == true && call.Bank.Find("fundOpenings", "AccountNo", (string)account["AccountNo"]) == null
+                    ? $"{fund["FundCode"]} is for unit holder accounts opened with the fund account form: please update the details of account {account["AccountNo"]} first"
+                : null;
+            return new JObject { ["Result"] = refusal == null, ["ErrorMessage"] = refusal };
         }
 
         [Route("MutualFundService.aspx", "listfavoritefundbycustid")]
