@@ -66,6 +66,7 @@ namespace BrasaRex.Views.MutualFund
         public LTF_RMFHistoryPage(AccountEntity account)
         {
             InitializeComponent();
+            ListDataTab2.GroupHeaderTemplate = CreateGroupHeaderTemplate();
             Xamarin.Forms.NavigationPage.SetHasNavigationBar(this, false);
             BindingContext = this;
             MFAccount = account;

@@ -145,6 +145,8 @@ namespace BrasaRex.Views.MutualFund
         public MutualFundSSFRMFLTFPage(AccountEntity account)
         {
             InitializeComponent();
+            ListDataTab1.ItemTemplate = CreateRedeemItemTemplate();
+            ListDataTab2.ItemTemplate = new DataTemplate(() => new StatementItemTemplate().LoadDataTemplate());
             NavigationPage.SetHasNavigationBar(this, false);
 
             this.BindingContext = this;
