@@ -11,6 +11,7 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Threading;
+using System.Threading.Tasks;
 using Android.App;
 using Android.Content;
 using Android.OS;
@@ -247,6 +248,33 @@ namespace BrasaRex.Launcher
             return idle && (now - quietSince >= QuietMs || !open && now - stableSince >= StableMs);
         }
 
+        /// <summary>The renderers' part that the app waits on, while a page has them: a NavigationPage's renderer takes
+        /// its pushes and pops (and pops to the root), each transition ending, as the renderer's does, on a later turn
+        /// of the main loop, after the call that asked for it has returned (only then does the NavigationPage take a
+        /// popped page off its stack).</summary>
+        void Renderers(Page page, bool rendering)
+        {
+            if (page is NavigationPage navigation)
+            {
+                navigation.PushRequested -= Transition;
+                navigation.PopRequested -= Transition;
+                navigation.PopToRootRequested -= Transition;
+                if (rendering)
+                {
+                    navigation.PushRequested += Transition;
+                    navigation.PopRequested += Transition;
+                    navigation.PopToRootRequested += Transition;
+                }
+            }
+        }
+
+        void Transition(object sender, NavigationRequestedEventArgs e)
+        {
+            var done = new TaskCompletionSource<bool>();
+            main.Post(() => done.SetResult(true));
+            e.Task = done.Task;
+        }
+
         /// <summary>True for a page that the running app's activity has shown and whose renderer is not yet gone.</summary>
         internal static bool HasRenderer(Page page)
         {
@@ -282,8 +310,11 @@ namespace BrasaRex.Launcher
                 {
                     rendered.Remove(page);
                     page.IsPlatformEnabled = false;
+                    Renderers(page, false);
                 }
-                rendered.UnionWith(chain.Concat(Screen.Popups()));
+                foreach (var page in chain.Concat(Screen.Popups()))
+                    if (rendered.Add(page))
+                        Renderers(page, true);
             }
             foreach (var page in chain.Concat(Screen.Popups()))
                 if (!page.IsPlatformEnabled)

@@ -393,7 +393,10 @@ namespace BrasaRex.Tests
             Assert.Equal(120000m, Balance("1230000012"));
 
             while (phone.Top.GetType().Name != "CoopMainPage")
+            {
                 phone.Host.Back();
+                phone.Host.RunUntilIdle();   // the pop ends after the back button's call, as on a phone
+            }
             CoopLoanPayment("39L0012345");
             Page("CoopTransferConfirmPage");
             phone.Tap("ConfirmButton");
