@@ -251,9 +251,16 @@ namespace BrasaRex.Launcher
         /// <summary>The renderers' part that the app waits on, while a page has them: a NavigationPage's renderer takes
         /// its pushes and pops (and pops to the root), each transition ending, as the renderer's does, on a later turn
         /// of the main loop, after the call that asked for it has returned (only then does the NavigationPage take a
-        /// popped page off its stack).</summary>
+        /// popped page off its stack); a DatePicker's renderer opens its date dialog when the picker is focused, hidden
+        /// or not.</summary>
         void Renderers(Page page, bool rendering)
         {
+            IEnumerable<Element> all(Element e) => new [] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(all));
+            foreach (var picker in all(page).OfType<DatePicker>())
+                DatePickerRenderer(picker, rendering);
+            page.DescendantAdded -= ViewAdded;
+            if (rendering)
+                page.DescendantAdded += ViewAdded;
             if (page is NavigationPage navigation)
             {
                 navigation.PushRequested -= Transition;
@@ -266,6 +273,27 @@ namespace BrasaRex.Launcher
                     navigation.PopToRootRequested += Transition;
                 }
             }
+        }
+
+        void ViewAdded(object sender, ElementEventArgs e)
+        {
+            if (e.Element is DatePicker picker)
+                DatePickerRenderer(picker, true);
+        }
+
+        void DatePickerRenderer(DatePicker picker, bool rendering)
+        {
+            picker.FocusChangeRequested -= DateFocusRequested;
+            if (rendering)
+                picker.FocusChangeRequested += DateFocusRequested;
+        }
+
+        /// <summary>As Android's DatePicker renderer does: a focus opens the picker's date dialog (the picker is focused
+        /// while it is open), an unfocus closes it.</summary>
+        void DateFocusRequested(object sender, VisualElement.FocusRequestArgs e)
+        {
+            Screen.DateDialog((DatePicker)sender, e.Focus);
+            e.Result = true;
         }
 
         void Transition(object sender, NavigationRequestedEventArgs e)

@@ -58,6 +58,7 @@ namespace BrasaRex.Launcher
         static readonly Assembly forms = typeof(Element).Assembly;
 
         readonly List<object> alerts = new List<object>();   // AlertArguments, ActionSheetArguments, PromptArguments
+        readonly List<DatePicker> dateDialogs = new List<DatePicker>();   // the pickers whose date dialog is open
         readonly Dictionary<PromptArguments, string> promptTexts = new Dictionary<PromptArguments, string>();
         readonly ConditionalWeakTable<ItemsView, Dictionary<object, View>> itemViews = new ConditionalWeakTable<ItemsView, Dictionary<object, View>>();
         Dictionary<Element, (string name, Element owner)> names;
@@ -170,6 +171,13 @@ namespace BrasaRex.Launcher
                         AddTap("  ", "button", button.Value, null, true, () => alert.Click(button.Key));
                 }
             }
+            foreach (var picker in dateDialogs)
+            {
+                layer = new Layer();
+                layers.Add(layer);
+                Line("", "== date dialog ==");
+                AddInput("  ", "date", null, picker.Date.ToString("yyyy-MM-dd"), false, t => PickDate(picker, t), Name(picker));
+            }
             foreach (var args in alerts)
             {
                 layer = new Layer();
@@ -222,6 +230,25 @@ namespace BrasaRex.Launcher
             setResult();
         }
 
+        static DateTime Day(string typed) => DateTime.TryParseExact(typed.Trim(), new [] { "yyyy-MM-dd", "dd/MM/yyyy" }, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out var day)
+            ? day : throw new NotOnScreenException("A date is typed as yyyy-MM-dd or dd/MM/yyyy.");
+
+        /// <summary>A DatePicker's date dialog opens (the picker has the focus while it is open) or closes.</summary>
+        internal void DateDialog(DatePicker picker, bool open)
+        {
+            dateDialogs.Remove(picker);
+            if (open)
+                dateDialogs.Add(picker);
+            ((IElementController)picker).SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, open);
+        }
+
+        /// <summary>The date picked in the dialog, and OK: the picker takes it and the dialog closes.</summary>
+        void PickDate(DatePicker picker, string typed)
+        {
+            picker.Date = Day(typed);
+            DateDialog(picker, false);
+        }
+
         /// <summary>The back button on an open dialog: a Forms alert is dismissed, an Android dialog canceled.</summary>
         internal bool CancelDialog()
         {
@@ -230,6 +257,11 @@ namespace BrasaRex.Launcher
                 case AlertArguments a: Answer(a, () => a.SetResult(false)); return true;
                 case ActionSheetArguments s: Answer(s, () => s.SetResult(null)); return true;
                 case PromptArguments p: Answer(p, () => p.SetResult(null)); return true;
+            }
+            if (dateDialogs.Count > 0)
+            {
+                DateDialog(dateDialogs.Last(), false);
+                return true;
             }
             var dialog = AndroidDialog.Showing.LastOrDefault();
             if (dialog == null)
@@ -300,10 +332,7 @@ namespace BrasaRex.Launcher
                     return;
                 case DatePicker dp:
                     // The user picks a date in the picker's dialog: `type <name> <yyyy-MM-dd or dd/MM/yyyy>`.
-                    AddInput(indent, "date", null, dp.Date.ToString(string.IsNullOrEmpty(dp.Format) ? "d" : dp.Format), false,
-                        t => dp.Date = DateTime.TryParseExact(t.Trim(), new [] { "yyyy-MM-dd", "dd/MM/yyyy" }, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out var day)
-                            ? day : throw new NotOnScreenException("A date is typed as yyyy-MM-dd or dd/MM/yyyy."),
-                        name, dp.IsEnabled);
+                    AddInput(indent, "date", null, dp.Date.ToString(string.IsNullOrEmpty(dp.Format) ? "d" : dp.Format), false, t => dp.Date = Day(t), name, dp.IsEnabled);
                     return;
                 case TimePicker tp:
                     Line(indent, "time: " + tp.Time, name);

@@ -83,6 +83,27 @@ namespace BrasaRex.Tests
             Until(() => Items<DTO.ExchangeRateEntity>(history).Length > 0, "the EUR history");
             var expected = Store["exchangeRates"].Where(r => (string)r["CurrencyCode"] == "EUR").Select(r => DateTime.Parse((string)r["XrateDate"])).OrderByDescending(d => d);
             Assert.Equal(expected, Items<DTO.ExchangeRateEntity>(history).Select(r => r.XrateDate));
+
+            // A period picked in the filter's date dialogs (its pickers are hidden; a tap on a date opens one): the
+            // history keeps to those days. A start after the end is refused with the page's alert.
+            void Period(DateTime from, DateTime to)
+            {
+                phone.Tap("FilterButton");
+                var filter = (Views.Exchange.DateFilterPage)phone.Top;
+                phone.Tap(filter.StartDateString);
+                phone.Type("DatePickerFrom", from.ToString("yyyy-MM-dd"));
+                phone.Tap(filter.EndDateString);
+                phone.Type("DatePickerTo", to.ToString("yyyy-MM-dd"));
+                phone.Tap(Phone.Res("LandingResources", "fxrate_next"));
+            }
+            Period(DateTime.Today.AddDays(-5), DateTime.Today);
+            Assert.Equal("ExchangeRateHistoryPage", phone.Top.GetType().Name);
+            Until(() => Items<DTO.ExchangeRateEntity>(history).Length < expected.Count(), "the period's EUR history");
+            Assert.Equal(expected.Where(d => d >= DateTime.Today.AddDays(-5)), Items<DTO.ExchangeRateEntity>(history).Select(r => r.XrateDate));
+
+            Period(DateTime.Today.AddDays(-1), DateTime.Today.AddDays(-5));
+            Assert.Equal("DateFilterPage", phone.Top.GetType().Name);
+            Assert.Equal(Phone.Res("LandingResources", "fxrate_enddate_morethan_startdate"), ((AlertArguments)phone.Alerts.Last()).Message);
         }
 
         [Fact]
