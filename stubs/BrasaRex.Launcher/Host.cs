@@ -518,6 +518,9 @@ namespace BrasaRex.Launcher
             File.AppendAllLines(store, new[] { permission });
         }
 
+        /// <summary>A finger swipes the named carousel on top of the screen (or the only one): left to its next item, right to the one before.</summary>
+        public void Swipe(string name, bool left) => WhenShown(() => Screen.Swipe(name, left));
+
         /// <summary>The back button: an open dialog is canceled, else the activity's OnBackPressed runs; when
         /// the activity finishes, the app leaves the screen (OnPause, OnStop, OnDestroy).</summary>
         public void Back()

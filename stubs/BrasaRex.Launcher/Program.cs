@@ -2,6 +2,7 @@
 //   dotnet run --project stubs/BrasaRex.Launcher -- [--data <folder>] [deep link]
 // Commands (one a line): tap <text or x:Name> | type <entry> <text> | pick <picker> <item> | scroll [<name>] | back | show | quit
 //   | grant <permission> (the user grants a permission group, e.g. Camera or Location, as in the phone's settings)
+//   | swipe [<carousel>] left|right (a finger swipes a carousel: left to the next item, right to the one before)
 //   | scan <text> (the camera sees a QR code or barcode with this text; \r \n \t \\ in it stand for those characters)
 //   | web <address> (the page in the app's web view goes to this address, as a link tapped in it)
 //   | push key=value ... (Firebase delivers a message with this data; a value with spaces in "..." or '...')
@@ -120,12 +121,15 @@ namespace BrasaRex.Launcher
                     case "web" when words.Count > 1: host.Web(rest(1)); break;
                     case "back": host.Back(); break;
                     case "grant" when words.Count > 1: host.Grant(words [1]); break;
+                    case "swipe" when words.Count > 1 && Regex.IsMatch(words.Last(), "^(left|right)$", RegexOptions.IgnoreCase):
+                        host.Swipe(words.Count > 2 ? words [1] : null, words.Last().Equals("left", StringComparison.OrdinalIgnoreCase));
+                        break;
                     case "scan" when words.Count > 1: host.Scan(Unescape(Regex.Replace(line, @"^\s*\S+\s", ""))); break;
                     case "push": host.Push(PushData(Regex.Replace(line, @"^\s*\S+", ""))); break;
                     case "show": break;
                     case "quit": case "exit": return false;
                     default:
-                        Console.WriteLine("Commands: tap <text or name> | type <entry> <text> | pick <picker> <item> | scroll [<name>] | back | grant <permission> | scan <text> | web <address> | push key=value ... | tap notification [title or button] | show | quit");
+                        Console.WriteLine("Commands: tap <text or name> | type <entry> <text> | pick <picker> <item> | scroll [<name>] | back | grant <permission> | swipe [<carousel>] left|right | scan <text> | web <address> | push key=value ... | tap notification [title or button] | show | quit");
                         break;
                 }
             }

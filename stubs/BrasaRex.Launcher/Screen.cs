@@ -716,6 +716,45 @@ namespace BrasaRex.Launcher
             ((IScrollViewController)view).SetScrolledPosition(view.ScrollX, Math.Max(0, view.ContentSize.Height - view.Height));
         }
 
+        /// <summary>A finger's swipe over the named CarouselView on top (or the only one), else over the CarouselPage
+        /// shown: to the left it brings the next item, to the right the one before (a looping carousel goes round), as
+        /// the carousel's renderer sets it.</summary>
+        internal void Swipe(string what, bool left)
+        {
+            Render();
+            var chain = ShownChain(Xamarin.Forms.Application.Current);
+            Page page = Popups().LastOrDefault() ?? (Page)chain.Last();
+            IEnumerable<Element> all(Element e) => new [] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(all));
+            var views = all(page).OfType<CarouselView>().Where(v => v.IsVisible && (what == null || Parts(Name(v)).Contains(what))).ToList();
+            var carouselPage = chain.OfType<CarouselPage>().LastOrDefault();
+            if (views.Count == 1 && views [0].IsSwipeEnabled)
+            {
+                var view = views [0];
+                var items = (view.ItemsSource ?? new object [0]).Cast<object>().ToList();
+                int to = view.Position + (left ? 1 : -1);
+                if (view.Loop && items.Count > 0)
+                    to = (to + items.Count) % items.Count;
+                if (to < 0 || to >= items.Count)
+                    return;   // the carousel's end: it bounces back
+                var controller = (IElementController)view;
+                view.SetIsDragging(true);
+                controller.SetValueFromRenderer(CarouselView.PositionProperty, to);
+                controller.SetValueFromRenderer(CarouselView.CurrentItemProperty, items [to]);
+                view.SetIsDragging(false);
+            }
+            else if (views.Count == 0 && carouselPage != null && what == null)
+            {
+                int to = carouselPage.Children.IndexOf(carouselPage.CurrentPage) + (left ? 1 : -1);
+                if (to >= 0 && to < carouselPage.Children.Count)
+                    carouselPage.CurrentPage = carouselPage.Children [to];
+            }
+            else
+            {
+                throw new NotOnScreenException(views.Count > 1 ? "Several carousels on top of the screen: " + string.Join(", ", views.Select(Name))
+                    : "No carousel" + (what == null ? "" : " '" + what + "'") + " that swipes on top of the screen.");
+            }
+        }
+
         internal void Pick(string what, string item)
         {
             Render();
