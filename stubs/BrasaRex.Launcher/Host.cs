@@ -521,6 +521,14 @@ namespace BrasaRex.Launcher
         /// <summary>A finger swipes the named carousel on top of the screen (or the only one): left to its next item, right to the one before.</summary>
         public void Swipe(string name, bool left) => WhenShown(() => Screen.Swipe(name, left));
 
+        /// <summary>The phone is given a position, as an emulator is (its location provider's fix): it goes into the
+        /// file that the Geolocation stand-in reads, "&lt;latitude&gt; &lt;longitude&gt;".</summary>
+        public void Locate(double latitude, double longitude)
+        {
+            string fix = Path.Combine(Android.App.Application.Context.FilesDir.AbsolutePath, "location");
+            File.WriteAllText(fix, latitude.ToString("R", System.Globalization.CultureInfo.InvariantCulture) + " " + longitude.ToString("R", System.Globalization.CultureInfo.InvariantCulture));
+        }
+
         /// <summary>The back button: an open dialog is canceled, else the activity's OnBackPressed runs; when
         /// the activity finishes, the app leaves the screen (OnPause, OnStop, OnDestroy).</summary>
         public void Back()

@@ -3,6 +3,7 @@
 // Commands (one a line): tap <text or x:Name> | type <entry> <text> | pick <picker> <item> | scroll [<name>] | back | show | quit
 //   | grant <permission> (the user grants a permission group, e.g. Camera or Location, as in the phone's settings)
 //   | swipe [<carousel>] left|right (a finger swipes a carousel: left to the next item, right to the one before)
+//   | locate <latitude> <longitude> (the phone's position, as an emulator is given one)
 //   | scan <text> (the camera sees a QR code or barcode with this text; \r \n \t \\ in it stand for those characters)
 //   | web <address> (the page in the app's web view goes to this address, as a link tapped in it)
 //   | push key=value ... (Firebase delivers a message with this data; a value with spaces in "..." or '...')
@@ -10,6 +11,7 @@
 // An entry, picker or target with spaces in its name is written in double quotes.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -124,12 +126,16 @@ namespace BrasaRex.Launcher
                     case "swipe" when words.Count > 1 && Regex.IsMatch(words.Last(), "^(left|right)$", RegexOptions.IgnoreCase):
                         host.Swipe(words.Count > 2 ? words [1] : null, words.Last().Equals("left", StringComparison.OrdinalIgnoreCase));
                         break;
+                    case "locate" when words.Count == 3 && double.TryParse(words [1], NumberStyles.Float, CultureInfo.InvariantCulture, out double lat)
+                        && double.TryParse(words [2], NumberStyles.Float, CultureInfo.InvariantCulture, out double lon):
+                        host.Locate(lat, lon);
+                        break;
                     case "scan" when words.Count > 1: host.Scan(Unescape(Regex.Replace(line, @"^\s*\S+\s", ""))); break;
                     case "push": host.Push(PushData(Regex.Replace(line, @"^\s*\S+", ""))); break;
                     case "show": break;
                     case "quit": case "exit": return false;
                     default:
-                        Console.WriteLine("Commands: tap <text or name> | type <entry> <text> | pick <picker> <item> | scroll [<name>] | back | grant <permission> | swipe [<carousel>] left|right | scan <text> | web <address> | push key=value ... | tap notification [title or button] | show | quit");
+                        Console.WriteLine("Commands: tap <text or name> | type <entry> <text> | pick <picker> <item> | scroll [<name>] | back | grant <permission> | swipe [<carousel>] left|right | locate <lat> <lon> | scan <text> | web <address> | push key=value ... | tap notification [title or button] | show | quit");
                         break;
                 }
             }
