@@ -22,6 +22,7 @@ using AndroidAlert = Android.App.AlertDialog;
 using Page = Xamarin.Forms.Page;
 
 using NativeWebView = BrasaRex.Views.Custom.NativeWebView;
+using HybridWebView = BrasaRex.Views.Custom.HybridWebView;
 
 namespace BrasaRex.Launcher
 {
@@ -342,7 +343,10 @@ namespace BrasaRex.Launcher
                         Line(indent, "busy: (working)", name);
                     return;
                 case WebView wv:
-                    Line(indent, "web: " + (wv.Source as UrlWebViewSource)?.Url, name);
+                    Line(indent, "web: " + (wv.Source is HtmlWebViewSource html ? HtmlText(html.Html) : (wv.Source as UrlWebViewSource)?.Url), name);
+                    return;
+                case HybridWebView hw:
+                    Line(indent, "web: " + (!string.IsNullOrEmpty(hw.Uri) ? hw.Uri : HtmlText(hw.HtmlSource ?? hw.Source?.Html)), name);
                     return;
                 case ZXingScannerView z:
                     Line(indent, "scanner: camera" + (z.IsScanning && z.IsAnalyzing ? "" : " (not scanning)"), name);
@@ -534,6 +538,10 @@ namespace BrasaRex.Launcher
                 foreach (var c in Controls(child))
                     yield return c;
         }
+
+        /// <summary>The text that a web page's HTML shows: without its tags, scripts and styles, its entities decoded.</summary>
+        static string HtmlText(string html) => Clean(System.Net.WebUtility.HtmlDecode(Regex.Replace(Regex.Replace(html ?? "",
+            @"<(script|style)\b.*?</\1\s*>", " ", RegexOptions.Singleline | RegexOptions.IgnoreCase), "<[^>]*>", " ")));
 
         static string LabelText(Label l) => l.FormattedText != null ? string.Concat(l.FormattedText.Spans.Select(s => s.Text)) : l.Text;
 
