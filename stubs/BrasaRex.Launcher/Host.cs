@@ -11,6 +11,7 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Threading;
+using System.Threading.Tasks;
 using Android.App;
 using Android.Content;
 using Android.OS;
@@ -34,6 +35,7 @@ namespace BrasaRex.Launcher
         static long httpAt = -QuietMs;   // when the app last sent a request or had its reply
         readonly Handler main;
         List<Page> shownChain = new List<Page>();
+        readonly HashSet<Page> rendered = new HashSet<Page>();   // the pages that have a renderer of this activity
         long checkDue, busyAt, quietSince, stableSince, renderedAt = -RenderEveryMs;
         string lastRender;
 
@@ -246,6 +248,71 @@ namespace BrasaRex.Launcher
             return idle && (now - quietSince >= QuietMs || !open && now - stableSince >= StableMs);
         }
 
+        /// <summary>The renderers' part that the app waits on, while a page has them: a NavigationPage's renderer takes
+        /// its pushes and pops (and pops to the root), each transition ending, as the renderer's does, on a later turn
+        /// of the main loop, after the call that asked for it has returned (only then does the NavigationPage take a
+        /// popped page off its stack); a DatePicker's renderer opens its date dialog when the picker is focused, hidden
+        /// or not.</summary>
+        void Renderers(Page page, bool rendering)
+        {
+            IEnumerable<Element> all(Element e) => new [] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(all));
+            foreach (var picker in all(page).OfType<DatePicker>())
+                DatePickerRenderer(picker, rendering);
+            page.DescendantAdded -= ViewAdded;
+            if (rendering)
+                page.DescendantAdded += ViewAdded;
+            if (page is NavigationPage navigation)
+            {
+                navigation.PushRequested -= Transition;
+                navigation.PopRequested -= Transition;
+                navigation.PopToRootRequested -= Transition;
+                if (rendering)
+                {
+                    navigation.PushRequested += Transition;
+                    navigation.PopRequested += Transition;
+                    navigation.PopToRootRequested += Transition;
+                }
+            }
+        }
+
+        void ViewAdded(object sender, ElementEventArgs e)
+        {
+            if (e.Element is DatePicker picker)
+                DatePickerRenderer(picker, true);
+        }
+
+        void DatePickerRenderer(DatePicker picker, bool rendering)
+        {
+            picker.FocusChangeRequested -= DateFocusRequested;
+            if (rendering)
+                picker.FocusChangeRequested += DateFocusRequested;
+        }
+
+        /// <summary>As Android's DatePicker renderer does: a focus opens the picker's date dialog (the picker is focused
+        /// while it is open), an unfocus closes it.</summary>
+        void DateFocusRequested(object sender, VisualElement.FocusRequestArgs e)
+        {
+            Screen.DateDialog((DatePicker)sender, e.Focus);
+            e.Result = true;
+        }
+
+        void Transition(object sender, NavigationRequestedEventArgs e)
+        {
+            var done = new TaskCompletionSource<bool>();
+            main.Post(() => done.SetResult(true));
+            e.Task = done.Task;
+        }
+
+        /// <summary>True for a page that the running app's activity has shown and whose renderer is not yet gone.</summary>
+        internal static bool HasRenderer(Page page)
+        {
+            var host = current;
+            if (host == null)
+                return false;
+            lock (host.rendered)
+                return host.rendered.Contains(page);
+        }
+
         /// <summary>True when the screen's text differs from <paramref name="text"/> (checked every 100 ms).</summary>
         public bool ScreenDiffers(string text) => lastRender != null && lastRender != text;
 
@@ -263,6 +330,20 @@ namespace BrasaRex.Launcher
                     page.SendDisappearing();
                     busyAt = clock.ElapsedMilliseconds;
                 }
+            // A page shown gets its renderer; a page taken off the stacks loses it once the step that took it off
+            // has returned (Android disposes it when the pop has finished), and with it the platform.
+            lock (rendered)
+            {
+                foreach (var page in rendered.Where(p => !Screen.OnTheStacks(p)).ToList())
+                {
+                    rendered.Remove(page);
+                    page.IsPlatformEnabled = false;
+                    Renderers(page, false);
+                }
+                foreach (var page in chain.Concat(Screen.Popups()))
+                    if (rendered.Add(page))
+                        Renderers(page, true);
+            }
             foreach (var page in chain.Concat(Screen.Popups()))
                 if (!page.IsPlatformEnabled)
                     page.IsPlatformEnabled = true;
@@ -435,6 +516,17 @@ namespace BrasaRex.Launcher
         {
             string store = Path.Combine(Android.App.Application.Context.FilesDir.AbsolutePath, "granted-permissions");
             File.AppendAllLines(store, new[] { permission });
+        }
+
+        /// <summary>A finger swipes the named carousel on top of the screen (or the only one): left to its next item, right to the one before.</summary>
+        public void Swipe(string name, bool left) => WhenShown(() => Screen.Swipe(name, left));
+
+        /// <summary>The phone is given a position, as an emulator is (its location provider's fix): it goes into the
+        /// file that the Geolocation stand-in reads, "&lt;latitude&gt; &lt;longitude&gt;".</summary>
+        public void Locate(double latitude, double longitude)
+        {
+            string fix = Path.Combine(Android.App.Application.Context.FilesDir.AbsolutePath, "location");
+            File.WriteAllText(fix, latitude.ToString("R", System.Globalization.CultureInfo.InvariantCulture) + " " + longitude.ToString("R", System.Globalization.CultureInfo.InvariantCulture));
         }
 
         /// <summary>The back button: an open dialog is canceled, else the activity's OnBackPressed runs; when
