@@ -30,7 +30,9 @@ namespace BrasaRex.Gateway
 
         /// <summary>
         /// An account of the store as the app's AccountEntity names it: the store's own fields (an area may keep
-        /// DTO fields there, e.g. a card's CreditLimit) with the common ones mapped. Closed accounts are not listed.
+        /// DTO fields there, e.g. a card's CreditLimit) with the common ones mapped, a card's or loan's owed figures
+        /// (ManageAccounts.OwedFigures) and its state: a held account is not Active (AccountStatus has no hold; the
+        /// app pays only from Active ones). Closed accounts are not listed.
         /// </summary>
         internal static JObject Entity(Call call, JObject account)
         {
@@ -51,7 +53,7 @@ namespace BrasaRex.Gateway
             entity["LedgerBal"] = balance;
             entity["AvailBal"] = balance - held;
             entity["CurrencyCode"] = account["Currency"] ?? "THB";
-            entity["AccStatus"] = "Active";
+            entity["AccStatus"] = (string)account["Status"] == "Hold" ? "Temporary" : "Active";
             entity["BankCode"] = call.Bank.Data["settings"]?["BankCode"];
             if (account["SubAccounts"] is JArray subAccounts)
             {
@@ -69,13 +71,14 @@ namespace BrasaRex.Gateway
                     }))
                 };
             }
+            ManageAccounts.OwedFigures(entity, account);
             return entity;
         }
 
-        /// <summary>The signed-in customer's open accounts, in the customer's order.</summary>
+        /// <summary>The signed-in customer's open accounts that the app shows (not hidden), in the customer's order.</summary>
         internal static System.Collections.Generic.IEnumerable<JObject> Own(Call call) =>
             call.Bank.AccountsOf((string)call.Customer["CustomerID"])
-                .Where(a => (string)a["Status"] != "Closed")
+                .Where(a => (string)a["Status"] != "Closed" && !((bool?)a["Hidden"] ?? false))
                 .OrderBy(a => (int?)a["Order"] ?? int.MaxValue);
 
         // The overview's account list: every open account with its balance (ListAccountByCustIDNew: Transfer.cs).

@@ -22,6 +22,21 @@ namespace BrasaRex.Gateway
             return loan;
         }
 
+        /// <summary>
+        /// A payment into a loan (its Balance has taken it) lowers what is due and the minimum payment, down to 0; the
+        /// payment's reply tells the principal paid and what is still owed, as the result page shows them.
+        /// </summary>
+        internal static void Paid(JObject loan, decimal amount, JObject reply)
+        {
+            if (!ManageAccounts.IsOwed(loan) || (string)loan["AccountType"] == "CreditCard")
+                return;
+            foreach (string due in new[] { "TotalBalanceDue", "MinimumPayment" })
+                if (loan[due] != null)
+                    loan[due] = Math.Max(0m, (decimal)loan[due] - amount);
+            reply["PrinciplePaid"] = amount;
+            reply["OutPrinciple"] = -(decimal)loan["Balance"];
+        }
+
         // The barcode a counter scans to take the loan's payment: the bank's service code, the loan number and the
         // amount in satang (the amount asked, else the installment due), as digits in Interleaved 2 of 5.
         [Route("SessionThreadService.aspx", "generatebarcodepaymentifin")]

@@ -43,18 +43,12 @@ namespace BrasaRex.Gateway
                 .Select((a, i) => (a, i)).OrderBy(t => (int?)t.a["Order"] ?? int.MaxValue).ThenBy(t => t.i).Select(t => t.a).ToList();
 
         /// <summary>The store's account as the app's AccountEntity: as the overview gives it, with a card's or loan's figures.</summary>
-        internal static JObject Entity(Call call, JObject account)
-        {
-            var entity = Accounts.Entity(call, account);
-            OwedFigures(entity, account);
-            return entity;
-        }
+        internal static JObject Entity(Call call, JObject account) => Accounts.Entity(call, account);
 
         /// <summary>
         /// A card's or loan's figures on its AccountEntity. Their Balance is what the customer owes, negative (a payment
         /// in raises it toward 0); the app shows the amount owed as the balance, as the card's use and as the loan's
-        /// principal, and what is left of the card's limit or the revolving loan's line. (The overview's entity wants
-        /// these too: Accounts.Entity can call this.)
+        /// principal, and what is left of the card's limit or the revolving loan's line (Accounts.Entity calls this).
         /// </summary>
         internal static void OwedFigures(JObject entity, JObject account)
         {

@@ -202,7 +202,10 @@ namespace BrasaRex.Gateway
             if (fee > 0)
                 call.Bank.Post(from, -fee, "Transfer fee");
             if (to != null)
+            {
                 call.Bank.Post(to, amount, "Transfer from " + (string)from["AccountNo"], "TRANSFER");
+                Loans.Paid(to, amount, reply);
+            }
             Finish(call, reply, from, type, toNo, amount, fee, note, new JObject { ["ToBankCode"] = reply["ToBankCode"], ["ToName"] = reply["ToAccNameEN"], ["FixedDepType"] = reply["Ref1"] });
             call.Session.Pending.Remove("transfer");
             return reply;
