@@ -1,6 +1,7 @@
 // The stand-in for the bank's servers: opening an account online (the e-Saving and D-Saving products of
-// "openAccountProducts"): which products are open, the customer's application in progress
-// ("accountApplications"), and the application's steps on /NDID.Service and /DSavingCard.Service. Where the app
+// "openAccountProducts"): which products are open, the customer's application in progress for each
+// ("accountApplications"), the application's steps on /NDID.Service and /DSavingCard.Service (the D-Saving
+// application, the app's JHW flow, takes the same steps as the e-Saving one) and its cancelling. Where the app
 // needs the face-liveness or ID-card camera, the job stops there on this host; the account it would open is
 // added to "accounts" when the application completes.
 using System;
@@ -15,30 +16,45 @@ namespace BrasaRex.Gateway
         const string DSaving = "/DSavingCard.Service/api/";
         const string Ndid = "/NDID.Service/services/NDIDService/";
 
-        static JObject Application(Call call) =>
-            call.Bank.List("accountApplications").OfType<JObject>().LastOrDefault(a => (string)a["CustomerID"] == (string)call.Customer["CustomerID"] && (string)a["Status"] == "Pending");
+        /// <summary>The customer's application in progress for a product of that account type.</summary>
+        static JObject Application(Call call, string accountType)
+        {
+            string product = (string)call.Bank.Find("openAccountProducts", "AccountType", accountType)?["ProductCode"];
+            return call.Bank.List("accountApplications").OfType<JObject>().LastOrDefault(a => (string)a["CustomerID"] == (string)call.Customer["CustomerID"]
+                && (string)a["Status"] == "Pending" && (string)a["ProductCode"] == product);
+        }
 
         // The online products are open when the store lists them.
         [Route(DSaving + "CircuitProduct/CheckAvaibleProduct")]
         static object ProductsOpen(Call call) => new { Result = call.Bank.List("openAccountProducts").Count > 0 };
 
-        // Whether the customer has an application in progress (ResultValue "true"/"false").
+        // Whether the customer has an e-Saving (or, JHW, D-Saving) application in progress (ResultValue "true"/"false").
         [Route(NdidRegister + "CheckRequestState")]
-        static object RequestState(Call call)
+        static object RequestState(Call call) => RequestState(call, "eSaving");
+
+        [Route(NdidRegister + "CheckRequestStateJHW")]
+        static object RequestStateJhw(Call call) => RequestState(call, "DSaving");
+
+        static object RequestState(Call call, string accountType)
         {
-            bool pending = call.Session?.CustomerId != null && Application(call) != null;
+            bool pending = call.Session?.CustomerId != null && Application(call, accountType) != null;
             return new { Result = pending, ResultValue = pending ? "true" : "false" };
         }
 
-        // An existing customer applies for an e-Saving account: the application starts (its id and guid), unless
-        // one is already in progress.
+        // An existing customer applies for an e-Saving (or, JHW, a D-Saving) account: the application starts (its
+        // id and guid), unless one is already in progress.
         [Route(Ndid + "SaveApplyExistingCASA")]
-        static object Apply(Call call)
+        static object Apply(Call call) => Apply(call, "eSaving");
+
+        [Route(Ndid + "SaveApplyExistingCASAJHW")]
+        static object ApplyJhw(Call call) => Apply(call, "DSaving");
+
+        static object Apply(Call call, string accountType)
         {
-            var application = Application(call);
+            var application = Application(call, accountType);
             if (application == null)
             {
-                var product = call.Bank.Find("openAccountProducts", "AccountType", "eSaving") ?? throw new BankError("M0090", "The product is not offered now.");
+                var product = call.Bank.Find("openAccountProducts", "AccountType", accountType) ?? throw new BankError("M0090", "The product is not offered now.");
                 var list = call.Bank.List("accountApplications");
                 application = new JObject
                 {
@@ -54,11 +70,30 @@ namespace BrasaRex.Gateway
         /// <summary>The application the call names (transactionID and guid), the customer's own and in progress.</summary>
         static JObject Named(Call call)
         {
-            var application = Application(call);
-            if (application == null || (call["transactionID"] != null && call["transactionID"] != (string)application["TransactionID"])
-                || (call["guidTransactionID"] != null && call["guidTransactionID"] != (string)application["GuidTransactionID"]))
+            var application = call.Bank.List("accountApplications").OfType<JObject>().LastOrDefault(a => (string)a["CustomerID"] == (string)call.Customer["CustomerID"]
+                && (string)a["Status"] == "Pending" && (call["transactionID"] == null || call["transactionID"] == (string)a["TransactionID"]));
+            if (application == null || (call["guidTransactionID"] != null && call["guidTransactionID"] != (string)application["GuidTransactionID"]))
                 throw new BankError("M0091", "The application is not found; start again.");
             return application;
+        }
+
+        // The customer cancels the application: it is no longer in progress (the products page offers a new one).
+        [Route(NdidRegister + "InActiveRequestRegister")]
+        static object Cancel(Call call)
+        {
+            var application = Named(call);
+            application["Status"] = "Cancelled";
+            call.Bank.Save();
+            return new { Result = true };
+        }
+
+        // The data consents of the D-Saving application: none outstanding (the returning sign-in asks the consent
+        // form in force: Consent.cs).
+        [Route(NdidRegister + "GetConsentJHW")]
+        static object ConsentJhw(Call call)
+        {
+            Named(call);
+            return new { ConsentResult = false };
         }
 
         static object Step(Call call, string step)
