@@ -46,7 +46,7 @@ namespace BrasaRex.Views.Loan.LoanManageAccount
             {
                 // Runs each time a product is picked from the list, reconfiguring the visible
                 // fields and resetting entered values.
-                MessagingCenter.Subscribe<SelectProductListPage, Account>(this, "Product", (SelectProductListPage sender, Account account) =>
+                MessagingCenter.Subscribe<object, Account>(this, "Product", (object sender, Account account) =>
                 {
                     AccountNoEntry.PlaceHolder = UserProfileResources.AddAccount_placeholder_account_no;
                     var selectedProduct = account.AccountType;

@@ -495,7 +495,7 @@ namespace BrasaRex.Views.Loan.LoanManageAccount
             if (PrinoMex.Current.IsKSE)
                 PassbookImage.Source = ImageSource.FromResource("BrasaRex.Images.More.passbook_serial_kse.png");
 
-            MessagingCenter.Subscribe<SelectProductListPage, Account>(this, "Product", (sender, account) =>
+            MessagingCenter.Subscribe<object, Account>(this, "Product", (sender, account) =>
             {
                 // Raised before SelectedAccount so that a "ProductZENVARO" message arriving
                 // afterwards no longer opens the credit card selection page.
@@ -596,6 +596,7 @@ namespace BrasaRex.Views.Loan.LoanManageAccount
             else if (selectedProduct == AccountType.EWallet)
             {
                 CheckEntryVisible(false, false, false, false, false, false, false, true, false, false);
+                InitializeState();
             }
             else if (selectedProduct == AccountType.InsuranceInfo)
             {

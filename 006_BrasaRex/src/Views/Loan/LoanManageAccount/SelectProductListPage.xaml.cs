@@ -92,7 +92,7 @@ namespace BrasaRex.Views.Loan.LoanManageAccount
             else
             {
                 // A null product also reaches this branch and is sent as is.
-                MessagingCenter.Send<SelectProductListPage, Account>(this, "Product", product);
+                MessagingCenter.Send<object, Account>(this, "Product", product);
                 Device.BeginInvokeOnMainThread(async () =>
                 {
                     await Navigation.PopModalAsync();
