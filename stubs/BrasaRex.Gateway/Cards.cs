@@ -588,7 +588,7 @@ namespace BrasaRex.Gateway
             var request = JObject.Parse(call["buyInquiryRequest"] ?? "{}");
             var card = TravelCard(call, (string)Field(request, "cardNumber"));
             string ccy = (string)Field(request, "buyCcy");
-            decimal amount = (decimal)Field(request, "buyCcyAmount");
+            decimal amount = Math.Round((decimal)Field(request, "buyCcyAmount"), ccy == "JPY" ? 0 : 2, MidpointRounding.AwayFromZero);   // as the screen shows it (AmountDPS)
             var from = ManageAccounts.Own(call, (string)Field(request, "casaAccount"));
             if (amount <= 0)
                 throw new BankError("M0064", "Enter the amount to buy.");

@@ -25,7 +25,7 @@ namespace BrasaRex.ViewModels.TravelCard.Transaction
             ReceiptItems = new ObservableCollection<View>();
             DoneButtonCommand = new Command(DoneButton_Clicked);
 
-            // The done button starts disabled; nothing in this class enables it.
+            // The done button starts disabled; the page enables it once the receipt is saved.
             DoneButtonIsEnabled = false;
 
             FromToGridIsVisible = true;

@@ -487,6 +487,17 @@ namespace BrasaRex.Views.TravelCard.Transaction {
             return _savedReceiptPath;
         }
 
+        /// <summary>
+        /// As the other result pages do, the receipt is saved once the page shows; Done is enabled after that,
+        /// saved or not (the view models start it disabled).
+        /// </summary>
+        protected override async void OnAppearing() {
+            base.OnAppearing();
+            await SaveReceipt();
+            if (BindingContext is TransferResultPageViewModelBase model)
+                model.DoneButtonIsEnabled = true;
+        }
+
         private async void ShareActionImage_Tapped(object sender, EventArgs e) {
             //Share
             var path = await SaveReceipt();
