@@ -361,9 +361,11 @@ namespace BrasaRex.Gateway
         {
             var account = ManageAccounts.Ordered(call).FirstOrDefault(a => (string)a["AccountType"] == "DSaving")
                 ?? throw new BankError("M0040", "You have no D-Saving account.");
-            var card = DebitCardOf(call.Bank, (string)account["AccountNo"]);
-            return new { Result = card == null || (string)card["Status"] == "Closed" || (string)card["Status"] == "Replaced" };
+            return new { Result = Cardless(call.Bank, account) };
         }
+
+        static bool Cardless(Bank bank, JObject account) =>
+            DebitCardOf(bank, (string)account["AccountNo"]) is not JObject card || (string)card["Status"] == "Closed" || (string)card["Status"] == "Replaced";
 
         [Route(DCard + "ManageCard/CheckCardStatus")]
         static object DebitCardStatus(Call call) => CardStatus(call, DSavingCard(call));
@@ -677,6 +679,178 @@ namespace BrasaRex.Gateway
 
         [Route(Tvc + "CardApply/SellTransfer")]
         static object SellTransfer(Call call) => FxTransfer(call, "Sell");
+
+        // ---- Applying for a card (a travel card; a debit card of the D-Saving account): the customer's details for
+        // delivery, the fees (travelCardRules, debitCardRules) paid from an account, then an SMS OTP (travel card) or
+        // the PIN (debit card); the card is issued (New) into "travelCards" or "debitCards" and the overview lists it ----
+
+        // A customer who holds a travel card in use does not apply for another.
+        [Route(Tvc + "CardReplacement/CheckCard")]
+        static object CheckApply(Call call)
+        {
+            var card = call.Bank.List("travelCards").OfType<JObject>().LastOrDefault(c => (string)c["CustomerID"] == (string)call.Customer["CustomerID"] && (string)c["Status"] != "Closed");
+            if (card != null)
+                throw new BankError("M0070", "You already hold travel card " + (string)card["CardNo"] + ".");
+            return new JObject { ["isReplace"] = false };
+        }
+
+        /// <summary>The customer's details the card is issued to and delivered with: the KYC record's current address.</summary>
+        static JObject Applicant(Call call)
+        {
+            var customer = call.Customer;
+            var address = call.Bank.Find("kyc", "CustomerID", (string)customer["CustomerID"])?["CurrentAddress"] as JObject
+                ?? throw new BankError("M0529", "Your address is not on record; please update it at a branch.");
+            return new JObject
+            {
+                ["docId"] = customer["CitizenID"], ["docType"] = 1, ["mobileNoOtp"] = customer["MobileNo"], ["email"] = customer["Email"],
+                ["firstNameEn"] = customer["FirstNameEN"], ["lastNameEn"] = customer["LastNameEN"], ["customerName"] = $"{customer["FirstNameEN"]} {customer["LastNameEN"]}",
+                ["dateOfBirth"] = customer["DOB"], ["addressNo"] = address["addressNo"], ["group"] = address["moo"], ["soi"] = address["soi"], ["road"] = address["road"],
+                ["district"] = address["subDistrict"], ["amphur"] = address["district"], ["provinceName"] = address["province"], ["zipCode"] = address["postCode"],
+                ["address"] = string.Join(" ", new[] { "addressNo", "moo", "soi", "road", "subDistrict", "district", "province", "postCode" }.Select(f => (string)address[f]).Where(v => !string.IsNullOrEmpty(v))),
+            };
+        }
+
+        [Route(Tvc + "CardApply/CheckAccount")]
+        static object TravelApplicant(Call call) => Applicant(call);
+
+        // The debit card's applicant, and whether one of the customer's accounts can pay its fees ("have").
+        [Route(DCard + "ApplyDebitCard/CheckAvaibleAccount")]
+        static object DebitApplicant(Call call)
+        {
+            var reply = Applicant(call);
+            decimal fee = (decimal)ApplyFees(call, "debitCardRules")["totalFee"];
+            bool can = ManageAccounts.Ordered(call).Any(a => (string)a["AccountType"] is "Saving" or "Current" or "DSaving" && (decimal)a["Balance"] >= fee);
+            reply["cardFee"] = fee;
+            reply["checkavilable"] = can ? "have" : "nothave";
+            return reply;
+        }
+
+        // The card's data consents: none outstanding (C003; the returning sign-in asks the consent form in force: Consent.cs).
+        [Route(Tvc + "PDPA/GetConsent")]
+        [Route(DCard + "ApplyDebitCard/GetConsentPDPA")]
+        static object ApplyConsent(Call call)
+        {
+            _ = call.Customer;
+            return new JObject { ["ConsentResult"] = false, ["ErrorCode"] = "C003", ["ErrorMessage"] = "The consents are given." };
+        }
+
+        /// <summary>The card's fees (the store's rules of that name), as ApplyCardInquiryResponseEntity names them.</summary>
+        static JObject ApplyFees(Call call, string rules)
+        {
+            var rule = call.Bank.Data[rules];
+            decimal card = (decimal?)rule?["CardFee"] ?? 0m, delivery = (decimal?)rule?["DeliveryFee"] ?? 0m, annual = (decimal?)rule?["AnnualFee"] ?? 0m;
+            return new JObject { ["cardFee"] = card, ["deliveryFee"] = delivery, ["annualFee"] = annual, ["penaltyFee"] = 0m, ["totalFee"] = card + delivery + annual };
+        }
+
+        [Route(Tvc + "CardApply/ApplyCardInquiry")]
+        static object TravelFees(Call call) { _ = call.Customer; return ApplyFees(call, "travelCardRules"); }
+
+        [Route(DCard + "ApplyDebitCard/ApplyCardInquiry")]
+        static object DebitFees(Call call) { _ = call.Customer; return ApplyFees(call, "debitCardRules"); }
+
+        // The fees come from the account chosen; the application waits for its confirmation under its reference.
+        static JObject ApplyPreTransfer(Call call, string rules)
+        {
+            var request = JObject.Parse(call["applyCardInquiry"] ?? "{}");
+            var from = ManageAccounts.Own(call, (string)Field(request, "casaAccount"));
+            var reply = ApplyFees(call, rules);
+            if ((decimal)reply["totalFee"] > (decimal)from["Balance"])
+                throw new BankError("M0065", $"The fees {(decimal)reply["totalFee"]:N2} THB are above the account's balance.");
+            reply["syrorelRefCode"] = "CA" + DateTime.Now.ToString("yyMMddHHmmss");
+            reply["frAccName"] = from["Nickname"] ?? from["ProductName"];
+            call.Session.Pending["cardApply"] = new JObject { ["Rules"] = rules, ["RefNo"] = reply["syrorelRefCode"], ["Account"] = from["AccountNo"], ["Fee"] = reply["totalFee"] };
+            return reply;
+        }
+
+        [Route(Tvc + "CardApply/PreTransfer")]
+        static object TravelPreTransfer(Call call) => ApplyPreTransfer(call, "travelCardRules");
+
+        [Route(DCard + "ApplyDebitCard/PreTransfer")]
+        static object DebitPreTransfer(Call call) => ApplyPreTransfer(call, "debitCardRules");
+
+        static JObject ApplyPending(Call call, string rules, string refNo)
+        {
+            if (!call.Session.Pending.TryGetValue("cardApply", out var pending) || (string)((JObject)pending)["Rules"] != rules || (string)((JObject)pending)["RefNo"] != refNo)
+                throw new BankError("M0071", "Start the application again.");
+            return (JObject)pending;
+        }
+
+        [Route(Tvc + "CardApply/GetOTPRefByUserName")]
+        static object TravelApplyOtp(Call call)
+        {
+            ApplyPending(call, "travelCardRules", call["tranCode"]);
+            return new { Result = true, ResultValue = call.SendOtp((string)call.Customer["MobileNo"]) };
+        }
+
+        /// <summary>The fees paid from the account and a card number given (a number no account has), with the application's record.</summary>
+        static string Issue(Call call, JObject pending, string prefix, string type)
+        {
+            var account = ManageAccounts.Own(call, (string)pending["Account"]);
+            decimal fee = (decimal)pending["Fee"];
+            if (fee > (decimal)account["Balance"])
+                throw new BankError("M0065", $"The fees {fee:N2} THB are above the account's balance.");
+            string cardNo;
+            do
+                cardNo = prefix + System.Security.Cryptography.RandomNumberGenerator.GetInt32(10000000, 99999999);
+            while (call.Bank.Account(cardNo) != null);
+            call.Bank.Post(account, -fee, "Card fees");
+            call.Bank.Record(new JObject
+            {
+                ["CustomerID"] = call.Customer["CustomerID"], ["Type"] = type, ["FromAccountNo"] = account["AccountNo"], ["ToAccountNo"] = cardNo, ["Amount"] = fee, ["TransactionID"] = pending["RefNo"],
+            });
+            call.Session.Pending.Remove("cardApply");
+            return cardNo;
+        }
+
+        // The OTP checked, the travel card is issued in the name chosen, to be delivered to the customer's address.
+        [Route(Tvc + "CardApply/ApplyCardCheckOTP")]
+        static object TravelApply(Call call)
+        {
+            var pending = ApplyPending(call, "travelCardRules", call["tranCode"]);
+            if (!call.CheckOtp(call["otpRefNo"], call["otpPassword"]))
+                throw new BankError("M0043", "The OTP is not correct.");
+            var info = JObject.Parse(call["validateCustomerInfoEntity"] ?? "{}");
+            string cardNo = Issue(call, pending, "48901234", "TravelCardApply");
+            var rules = call.Bank.Data["travelCardRules"];
+            call.Bank.List("travelCards").Add(new JObject
+            {
+                ["CardNo"] = cardNo, ["CustomerID"] = call.Customer["CustomerID"], ["Status"] = "New", ["OnOff"] = true, ["WithdrawalLimit"] = rules?["MaximumWithdrawal"],
+                ["SpendingLimit"] = rules?["MaximumSpending"], ["Wallets"] = new JObject(), ["NameOnCard"] = Field(info, "customerName"), ["DeliveryAddress"] = Field(info, "address"),
+            });
+            call.Bank.List("accounts").Add(new JObject
+            {
+                ["AccountNo"] = cardNo, ["CustomerID"] = call.Customer["CustomerID"], ["AccountType"] = "PrepaidCard", ["ProductName"] = "Travel card", ["Currency"] = "THB",
+                ["Balance"] = 0m, ["Status"] = "Active", ["OpenDate"] = DateTime.Now.ToString("yyyy-MM-dd"), ["CardStatus"] = CardStatuses["New"],
+            });
+            call.Bank.Save();
+            return new { cardNumber = cardNo, cardStatus = "NEW_CARD" };
+        }
+
+        // The PIN checked, the debit card of the customer's D-Saving account (one without a card) is issued.
+        [Route(DCard + "ApplyDebitCard/ApplyCard")]
+        static object DebitApply(Call call)
+        {
+            var pending = ApplyPending(call, "debitCardRules", call["tranCode"]);
+            if (call["pin"] != (string)call.Customer["PIN"])
+                throw new BankError("M0043", "The PIN is not correct.");   // the page clears the PIN for another try
+            var dsaving = ManageAccounts.Ordered(call).FirstOrDefault(a => (string)a["AccountType"] == "DSaving" && Cardless(call.Bank, a))
+                ?? throw new BankError("M0040", "You have no D-Saving account without a debit card.");
+            var info = JObject.Parse(call["validateCustomerInfoEntity"] ?? "{}");
+            string cardNo = Issue(call, pending, "51234500", "DebitCardApply");
+            var rules = call.Bank.Data["debitCardRules"];
+            call.Bank.List("debitCards").Add(new JObject
+            {
+                ["CardNo"] = cardNo, ["AccountNo"] = dsaving["AccountNo"], ["CustomerID"] = call.Customer["CustomerID"], ["Status"] = "New", ["OnOff"] = true,
+                ["WithdrawalLimit"] = rules?["MaximumWithdrawal"], ["SpendingLimit"] = rules?["MaximumSpending"], ["NameOnCard"] = Field(info, "customerName"), ["DeliveryAddress"] = Field(info, "address"),
+            });
+            call.Bank.List("accounts").Add(new JObject
+            {
+                ["AccountNo"] = cardNo, ["CustomerID"] = call.Customer["CustomerID"], ["AccountType"] = "DSavingDebitCard", ["ProductName"] = "D-Saving debit card", ["Currency"] = "THB",
+                ["Balance"] = 0m, ["Status"] = "Active", ["OpenDate"] = DateTime.Now.ToString("yyyy-MM-dd"),
+            });
+            call.Bank.Save();
+            return new { cardNumber = cardNo, cardStatus = "NEW_CARD" };
+        }
 
         // ---- Rate alerts and advance buying orders of the travel card ("fxRateAlerts") ----
 
