@@ -34,6 +34,7 @@ namespace BrasaRex.Launcher
         static long httpAt = -QuietMs;   // when the app last sent a request or had its reply
         readonly Handler main;
         List<Page> shownChain = new List<Page>();
+        readonly HashSet<Page> rendered = new HashSet<Page>();   // the pages that have a renderer of this activity
         long checkDue, busyAt, quietSince, stableSince, renderedAt = -RenderEveryMs;
         string lastRender;
 
@@ -246,6 +247,16 @@ namespace BrasaRex.Launcher
             return idle && (now - quietSince >= QuietMs || !open && now - stableSince >= StableMs);
         }
 
+        /// <summary>True for a page that the running app's activity has shown and whose renderer is not yet gone.</summary>
+        internal static bool HasRenderer(Page page)
+        {
+            var host = current;
+            if (host == null)
+                return false;
+            lock (host.rendered)
+                return host.rendered.Contains(page);
+        }
+
         /// <summary>True when the screen's text differs from <paramref name="text"/> (checked every 100 ms).</summary>
         public bool ScreenDiffers(string text) => lastRender != null && lastRender != text;
 
@@ -263,6 +274,17 @@ namespace BrasaRex.Launcher
                     page.SendDisappearing();
                     busyAt = clock.ElapsedMilliseconds;
                 }
+            // A page shown gets its renderer; a page taken off the stacks loses it once the step that took it off
+            // has returned (Android disposes it when the pop has finished), and with it the platform.
+            lock (rendered)
+            {
+                foreach (var page in rendered.Where(p => !Screen.OnTheStacks(p)).ToList())
+                {
+                    rendered.Remove(page);
+                    page.IsPlatformEnabled = false;
+                }
+                rendered.UnionWith(chain.Concat(Screen.Popups()));
+            }
             foreach (var page in chain.Concat(Screen.Popups()))
                 if (!page.IsPlatformEnabled)
                     page.IsPlatformEnabled = true;

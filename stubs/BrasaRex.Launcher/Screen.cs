@@ -72,10 +72,14 @@ namespace BrasaRex.Launcher
             MessagingCenter.Subscribe<Page, PromptArguments>(this, Page.PromptSignalName, (page, args) => { if (OnThisAppsScreen(page)) alerts.Add(args); });
         }
 
-        /// <summary>True for a page that this app shows: on its navigation, modal or popup stack. As Android's
-        /// platform does, an alert from any other page (a page taken off the stacks, or one of an app that an
-        /// earlier start in this process ran) shows nowhere.</summary>
-        public static bool OnThisAppsScreen(Element page)
+        /// <summary>True for a page that may show an alert, as Android's platform decides: this activity has shown it
+        /// and its renderer is not yet gone (a page being popped keeps it until the pop has finished). An alert from
+        /// any other page (one taken off the stacks earlier, or one of an app that an earlier start in this process
+        /// ran) shows nowhere.</summary>
+        public static bool OnThisAppsScreen(Element page) => page is Page p && Host.HasRenderer(p);
+
+        /// <summary>True for a page on this app's navigation, modal or popup stack.</summary>
+        internal static bool OnTheStacks(Element page)
         {
             while (page.Parent != null)
                 page = page.Parent;
