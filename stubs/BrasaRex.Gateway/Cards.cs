@@ -483,6 +483,48 @@ namespace BrasaRex.Gateway
             return new { Result = true };
         }
 
+        // Cancelling the debit card (as closing its D-Saving account asks first): the card of the listed card account
+        // (accID), the refund of its fees (debitCardRules) into the D-Saving account, confirmed with the PIN.
+        [Route(DCard + "ManageCard/CancelCardInquiry")]
+        static object CancelInquiry(Call call)
+        {
+            var accounts = call.Bank.List("accounts");
+            var listed = int.TryParse(call["accID"], out int id) && id >= 1 && id <= accounts.Count ? (JObject)accounts[id - 1] : null;
+            if (listed == null || (string)listed["AccountType"] != "DSavingDebitCard")
+                throw new BankError("M0043", "The card is not one of yours.");
+            var card = OwnDebitCard(call, (string)listed["AccountNo"]);
+            if ((string)card["Status"] == "Closed")
+                throw new BankError("M0052", "The card is already cancelled.");
+            var account = ManageAccounts.Own(call, (string)card["AccountNo"]);
+            decimal refund = (decimal?)call.Bank.Data["debitCardRules"]?["CancelRefund"] ?? 0m;
+            string refNo = "CC" + DateTime.Now.ToString("yyMMddHHmmss");
+            call.Session.Pending["cardCancel"] = new JObject { ["CardNo"] = card["CardNo"], ["Listed"] = listed["AccountNo"], ["RefNo"] = refNo, ["Refund"] = refund };
+            return new JObject
+            {
+                ["Account"] = Accounts.Entity(call, account), ["RefundFee"] = refund.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture),
+                ["CustomerEmbossName"] = card["NameOnCard"] ?? $"{call.Customer["FirstNameEN"]} {call.Customer["LastNameEN"]}", ["RefNo"] = refNo, ["TranDateTime"] = DateTime.Now.ToString("s"),
+            };
+        }
+
+        [Route(DCard + "ManageCard/ConfirmPin")]
+        static object CancelCard(Call call)
+        {
+            if (!call.Session.Pending.TryGetValue("cardCancel", out var value))
+                throw new BankError("M0053", "Start the card's cancelling again.");
+            if (call["pin"] != (string)call.Customer["PIN"])
+                throw new BankError("M0043", "The PIN is not correct.");
+            var pending = (JObject)value;
+            var card = OwnDebitCard(call, (string)pending["CardNo"]);
+            card["Status"] = "Closed";
+            call.Bank.Account((string)pending["Listed"])["Status"] = "Closed";
+            decimal refund = (decimal)pending["Refund"];
+            if (refund > 0)
+                call.Bank.Post(ManageAccounts.Own(call, (string)card["AccountNo"]), refund, "Card fees refunded");
+            call.Session.Pending.Remove("cardCancel");
+            call.Bank.Save();
+            return new { Result = true };
+        }
+
         // ---- The travel card (/TVC.Service/services): foreign-currency wallets bought and sold at the store's rates ----
 
         const string Tvc = "/TVC.Service/services/";

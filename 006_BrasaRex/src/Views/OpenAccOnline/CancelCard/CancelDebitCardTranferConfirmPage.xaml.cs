@@ -190,7 +190,7 @@ namespace BrasaRex.Views.OpenAccOnline.CancelCard
                             // after, so it only affects this one success.
                             JHWErrorPageViewModel info = new JHWErrorPageViewModel(string.Format(ZENDEREXResources.card_cancel_success_message, _cardNo), null, ZENDEREXResources.card_cancel_success_title,
                           PrinoMex.Current.isGotoCloseAccount == true ? ZENDEREXResources.close_account_button : ZENDEREXResources.card_apply_done, ZENDEREXResources.card_cancel_alert_success_image,
-                          PrinoMex.Current.isGotoCloseAccount == true ? NextPage.GotoCloseAccount : NextPage.GotoCancelCard, null, index: 1);
+                          PrinoMex.Current.isGotoCloseAccount == true ? NextPage.ToCloseAccount : NextPage.GotoCancelCard, null, index: 1);
                             PrinoMex.Current.isGotoCloseAccount = false;
                             await page.Navigation.PushAsync(new ApplyDebitCardErrorPage(info));
                         }
