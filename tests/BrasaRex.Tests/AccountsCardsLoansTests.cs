@@ -1,6 +1,7 @@
 // Issue 19's jobs, from the real start through the bank's servers' stand-in: managing accounts, the KYC review,
 // the credit card's statement, cash advance and points, the loan's payment barcode, the debit card's activation,
-// buying a currency onto the travel card, closing an account and opening one (each up to the absent camera SDK); then the bank's checks these jobs rest on.
+// buying a currency onto the travel card, closing an account and opening one (e-Savings and D-Saving, each up to the absent camera SDK);
+// the overview's owed figures; then the bank's checks these jobs rest on.
 using System;
 using System.Linq;
 using System.Threading.Tasks;
@@ -324,6 +325,60 @@ namespace BrasaRex.Tests
             phone.Host.Grant("Camera");
             phone.Tap("NextButton");
             Assert.Contains(notices, n => n.Contains("Java SDK is not present") && n.Contains("OCRClient"));
+        }
+
+        [Fact]
+        public void OpenAccount_ExistingCustomer_AppliesForDSaving_UpToTheIdCardCamera_ThenCancels()
+        {
+            SignIn();
+            phone.Tap("grid_menu_all");
+            phone.CloseCoachmarks();
+            phone.Tap("grid_menu_52");
+            Until("OpenAccProductListPage");
+            phone.Tap("(image) #1");                  // D-Saving
+            Until("ContentDetailPage");
+            phone.Tap("Apply");
+            Until("JHWExistingOpenAccountTermAndConAgreePage_new");
+            phone.Tap("AllCheckBox");
+            phone.Tap("NextButton");
+            phone.Tap("existingopenaccountcusinfopage_alert_accept");
+            Until("JHWExistingStepsPage");
+            var application = Assert.Single(phone.Bank.Bank.List("accountApplications"));
+            Assert.Equal("DSAVING", (string)application["ProductCode"]);
+            Assert.Equal("Consented", (string)application["Step"]);
+
+            var notices = new System.Collections.Generic.List<string>();
+            phone.Host.Notice += notices.Add;
+            phone.Host.Grant("Camera");
+            phone.Tap("NextButton");
+            Assert.Contains(notices, n => n.Contains("Java SDK is not present") && n.Contains("OCRClient"));
+
+            phone.Tap("BackButton");                  // cancelling the application
+            phone.Tap(Phone.Res("StringResources", "button_ok"));
+            Until("MainPage");
+            Assert.Equal("Cancelled", (string)application["Status"]);
+        }
+
+        // The overview shows what a card and a loan owe (the store's negative balances), not an account the customer
+        // hid; a loan's payment lowers what is due and its minimum.
+        [Fact]
+        public void Overview_ShowsOwedFigures_NotAHiddenAccount_AndALoanPaymentLowersWhatIsDue()
+        {
+            SignIn();
+            var hidden = Call(c => c.DeleteCustAccount(phone.Bank.Bank.List("accounts").IndexOf(Account("1230000012")) + 1));
+            Assert.False(hidden.IsError());
+            var shown = Call(c => c.ListPortfolioSingleAccByCustID()).Account;
+            Assert.DoesNotContain(shown, a => a.AccNo == "1230000012");
+            var card = shown.Single(a => a.AccNo == "4784451000000015");
+            Assert.Equal((18500m, 81500m), (card.CreditUse, card.AvailCreditLimit));
+            var loan = shown.Single(a => a.AccNo == "5571000017");
+            Assert.Equal((150000m, 50000m, 5200m), (loan.OutstandingPrincipal, loan.AvailBal, loan.MinimumPayment));
+
+            var pre = Call(c => c.PreTransfer(TransactionType.LoanOwner, RecurringType.Now, DateTime.Today, DateTime.Today, "1231000011", "025", "5571000017", null, 5200m, ""));
+            var paid = Call(c => c.FundTransfer(refNo: pre.RefNo));
+            Assert.Equal(144800m, paid.OutPrinciple);
+            loan = Call(c => c.GetAccInfoByAccNo("5571000017"));
+            Assert.Equal((144800m, 0m, 0m), (loan.OutstandingPrincipal, loan.TotalBalanceDue, loan.MinimumPayment));
         }
 
         // The bank's checks, through the app's own calls: an OTP that is not the one sent, cash not in thousands or
