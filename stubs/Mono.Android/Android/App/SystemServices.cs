@@ -1,5 +1,6 @@
 // Stand-in for the Android host (Mono.Android): android.app's ActivityManager and KeyguardManager on this
-// headless host: its process list is the app's own process, and it has no lock screen.
+// headless host: its process list is the app's own process, and its lock screen is secured (a PIN is set), as
+// a phone with an enrolled fingerprint's is.
 using System.Collections.Generic;
 
 namespace Android.App
@@ -42,6 +43,6 @@ namespace Android.App
 		{
 		}
 
-		public bool IsKeyguardSecure => false;
+		public bool IsKeyguardSecure => true;
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for the Android host (Mono.Android): the java.lang members the app calls: boxed integers,
+// Stand-in for the Android host (Mono.Android): the java.lang members the app calls: boxed integers, strings,
 // classes, system time, math and the runtime, computed on this machine as java.lang computes them.
 // Reading a Java class's declared fields needs a JVM and throws JavaNotPresentException.
 using System;
@@ -8,6 +8,18 @@ namespace Java.Lang
 {
 	public interface ICharSequence : IJavaObject
 	{
+	}
+
+	public sealed class String : Object, ICharSequence
+	{
+		readonly string value;
+
+		public String (string value)
+		{
+			this.value = value;
+		}
+
+		public override string ToString () => value;
 	}
 
 	public sealed class Void : Object

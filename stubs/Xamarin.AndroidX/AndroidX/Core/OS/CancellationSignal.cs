@@ -1,4 +1,5 @@
-// Stand-in for Xamarin.AndroidX.Core (androidx.core.os.CancellationSignal).
+// Stand-in for Xamarin.AndroidX.Core (androidx.core.os.CancellationSignal): canceling tells the operation
+// that listens to it (a fingerprint authentication).
 using System;
 using Android.App;
 using Android.Content;
@@ -11,6 +12,15 @@ namespace AndroidX.Core.OS
 	{
 		public bool IsCanceled { get; private set; }
 
-		public void Cancel () => IsCanceled = true;
+		/// <summary>The operation's side, as setOnCancelListener: told once, at the first Cancel.</summary>
+		internal Action Canceled { get; set; }
+
+		public void Cancel ()
+		{
+			if (IsCanceled)
+				return;
+			IsCanceled = true;
+			Canceled?.Invoke ();
+		}
 	}
 }
