@@ -39,7 +39,7 @@ namespace Android.App
 		/// <summary>The package that started this activity for a result; the host starts activities itself, so none.</summary>
 		public string CallingPackage => null;
 
-		public FragmentManager FragmentManager => fragmentManager ?? (fragmentManager = new FragmentManager ());
+		public FragmentManager FragmentManager => fragmentManager ?? (fragmentManager = new FragmentManager (this));
 
 		public int ThemeResId { get; private set; }
 
@@ -91,8 +91,12 @@ namespace Android.App
 
 	public class FragmentManager : Java.Lang.Object
 	{
-		internal FragmentManager ()
+		internal FragmentManager (Activity activity)
 		{
+			Activity = activity;
 		}
+
+		/// <summary>The activity whose fragments it manages.</summary>
+		internal Activity Activity { get; }
 	}
 }

@@ -1,6 +1,7 @@
 // Stand-in for the Android host (Mono.Android): android.app's Dialog, AlertDialog and DialogFragment.
 // A dialog that the app shows stays in Dialog.Showing until it is dismissed; the host (the launcher)
-// shows it to the user and passes on the user's answer (AlertDialog.Click, Dialog.Cancel).
+// shows it to the user (its title, message and buttons, or its content view) and passes on the user's
+// answer (AlertDialog.Click, Dialog.Cancel, a click on a view of its content).
 using System;
 using System.Collections.Generic;
 using Android.Content;
@@ -51,6 +52,14 @@ namespace Android.App
 
 		public event EventHandler CancelEvent;
 
+		/// <summary>What the dialog shows below its title (a DialogFragment's view).</summary>
+		public View ContentView { get; private set; }
+
+		/// <summary>Told when the dialog goes (its DialogFragment's side, as Android's dismiss listener).</summary>
+		internal Action Dismissed { get; set; }
+
+		public void SetContentView (View view) => ContentView = view;
+
 		public void SetTitle (string title) => Title = title;
 
 		public void SetTitle (int titleId) => Title = Context.GetString (titleId);
@@ -63,7 +72,13 @@ namespace Android.App
 
 		public void Show () { lock (showing) if (!showing.Contains (this)) showing.Add (this); }
 
-		public void Dismiss () { lock (showing) showing.Remove (this); }
+		public void Dismiss ()
+		{
+			lock (showing)
+				if (!showing.Remove (this))
+					return;
+			Dismissed?.Invoke ();
+		}
 
 		/// <summary>The user backs out of the dialog, when it lets them.</summary>
 		public void Cancel ()
@@ -152,14 +167,28 @@ namespace Android.App
 		public virtual void OnDestroyView () { }
 	}
 
-	/// <summary>A fragment's dialog needs its layout inflated by the Android framework, which this host does not have.</summary>
+	/// <summary>A fragment that shows its view in a dialog. Show commits it on the main thread, as the fragment
+	/// manager does: OnCreate, its dialog, OnCreateView (the dialog's content), the dialog shown, OnResume; when the
+	/// dialog goes (Dismiss, or the user backs out), OnDismiss, OnPause and OnDestroyView.</summary>
 	public class DialogFragment : Fragment
 	{
 		public Dialog Dialog { get; private set; }
 
 		public void SetStyle (DialogFragmentStyle style, int theme) { }
 
-		public void Show (FragmentManager manager, string tag) => throw new Android.Runtime.JavaNotPresentException ("android.app.DialogFragment.show");
+		public void Show (FragmentManager manager, string tag) => new Handler (Looper.MainLooper).Post (() => {
+			Activity = manager.Activity;
+			OnCreate (null);
+			var dialog = Dialog = new Dialog (Activity);
+			dialog.SetContentView (OnCreateView (LayoutInflater.From (Activity), null, null));
+			dialog.Dismissed = () => {
+				OnDismiss (dialog);
+				OnPause ();
+				OnDestroyView ();
+			};
+			dialog.Show ();
+			OnResume ();
+		});
 
 		public void Dismiss () => Dialog?.Dismiss ();
 

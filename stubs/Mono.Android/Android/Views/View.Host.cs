@@ -1,9 +1,14 @@
 // Stand-in for the Android host (Mono.Android): android.view's View, ViewGroup, SurfaceView, Window,
 // WindowManager, Display and LayoutInflater on a headless screen. A view keeps what the app sets on it
-// (padding, background, layout, ...); nothing is drawn: there is no graphics stack here, and drawing
-// or inflating a layout throws JavaNotPresentException.
+// (padding, background, layout, children, ...); drawing one paints its background color on the canvas
+// (there is no renderer of text or images here); LayoutInflater makes the views of the app's plain
+// layouts (Resources/layout: layouts, texts and buttons with their ids and texts).
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+using Android.App;
 using Android.Content;
 using Android.Graphics;
 using Android.Graphics.Drawables;
@@ -111,17 +116,41 @@ namespace Android.Views
 
 		public void ClearFocus () { }
 
-		public T FindViewById<T> (int id) where T : View => Id == id ? this as T : null;
+		public T FindViewById<T> (int id) where T : View => Find (id) as T;
 
-		public void Draw (Canvas canvas) => throw new JavaNotPresentException ("android.view.View.draw (no graphics stack on this host)");
+		internal virtual View Find (int id) => Id == id ? this : null;
+
+		/// <summary>A touch on the view: its click listeners run.</summary>
+		public bool PerformClick ()
+		{
+			Click?.Invoke (this, EventArgs.Empty);
+			return Click != null;
+		}
+
+		/// <summary>Paints the view's background color over its bounds; nothing else of a view is drawn here.</summary>
+		public void Draw (Canvas canvas)
+		{
+			if (Background is ColorDrawable color)
+				canvas.FillRect (0, 0, Width, Height, color.Color);
+		}
 	}
 
 	public abstract partial class ViewGroup
 	{
+		readonly List<View> children = new List<View> ();
+
 		protected ViewGroup (Context context)
 			: base (context)
 		{
 		}
+
+		public int ChildCount => children.Count;
+
+		public View GetChildAt (int index) => index >= 0 && index < children.Count ? children [index] : null;
+
+		public void AddView (View child) => children.Add (child);
+
+		internal override View Find (int id) => base.Find (id) ?? children.Select (c => c.Find (id)).FirstOrDefault (v => v != null);
 
 		public class LayoutParams : Java.Lang.Object
 		{
@@ -241,9 +270,51 @@ namespace Android.Views
 
 	public class LayoutInflater : Java.Lang.Object
 	{
-		public static LayoutInflater From (Context context) => new LayoutInflater ();
+		static readonly XNamespace android = "http://schemas.android.com/apk/res/android";
+		static readonly Dictionary<string, string> frameworkStrings = new Dictionary<string, string> { ["cancel"] = "Cancel" };
+		readonly Context context;
 
-		public View Inflate (int resource, ViewGroup root, bool attachToRoot) => throw new JavaNotPresentException ("android.view.LayoutInflater (layouts are inflated by the Android framework from aapt's compiled resources)");
+		LayoutInflater (Context context)
+		{
+			this.context = context;
+		}
+
+		public static LayoutInflater From (Context context) => new LayoutInflater (context);
+
+		/// <summary>The views of the app's layout resource, as its XML names them.</summary>
+		public View Inflate (int resource, ViewGroup root, bool attachToRoot)
+		{
+			string name = HostPackage.NameOf ("Layout", resource);
+			string path = name == null ? null : System.IO.Path.Combine (HostPackage.ResourcesDirectory, "layout", name + ".xml");
+			if (path == null || !File.Exists (path))
+				throw new Android.Content.Res.Resources.NotFoundException ("Resource ID #0x" + resource.ToString ("x"));
+			var view = Make (XElement.Load (path));
+			if (attachToRoot)
+				root?.AddView (view);
+			return view;
+		}
+
+		View Make (XElement e)
+		{
+			View view;
+			switch (e.Name.LocalName) {
+			case "LinearLayout": view = new Android.Widget.LinearLayout (context); break;
+			case "FrameLayout": view = new Android.Widget.FrameLayout (context); break;
+			case "TextView": view = new Android.Widget.TextView (context); break;
+			case "Button": view = new Android.Widget.Button (context); break;
+			default: throw new JavaNotPresentException ("android.view.LayoutInflater: the view <" + e.Name.LocalName + "> (no such widget on this host)");
+			}
+			string id = (string) e.Attribute (android + "id");
+			if (id != null)
+				view.Id = HostPackage.IdOf ("Id", id.Substring (id.IndexOf ('/') + 1));
+			string text = (string) e.Attribute (android + "text");
+			if (view is Android.Widget.TextView textView && text != null)
+				textView.Text = text.StartsWith ("@android:string/", StringComparison.Ordinal) ? frameworkStrings [text.Substring (16)]
+					: text.StartsWith ("@string/", StringComparison.Ordinal) ? HostPackage.String (text.Substring (8)) : text;
+			foreach (var child in e.Elements ())
+				((ViewGroup) view).AddView (Make (child));
+			return view;
+		}
 	}
 
 	public static class ViewAnimationUtils

@@ -1,4 +1,4 @@
-// Stand-in for the Android host (Mono.Android): android.widget's text, button, image and list views,
+// Stand-in for the Android host (Mono.Android): android.widget's layouts and text, button, image and list views,
 // keeping what the app sets on them; nothing is drawn on this headless host (see View.Host.cs).
 using System;
 using Android.Content;
@@ -12,6 +12,14 @@ namespace Android.Widget
 	public class FrameLayout : Android.Views.ViewGroup
 	{
 		public FrameLayout (Context context)
+			: base (context)
+		{
+		}
+	}
+
+	public class LinearLayout : Android.Views.ViewGroup
+	{
+		public LinearLayout (Context context)
 			: base (context)
 		{
 		}
