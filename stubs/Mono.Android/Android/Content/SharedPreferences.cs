@@ -47,11 +47,13 @@ namespace Android.Content
 				}
 		}
 
+		/// <summary>The preferences of that name in the data folder (one object per file, a later data folder's its own).</summary>
 		internal static ISharedPreferences Open (string name)
 		{
+			string path = Path.Combine (Context.DataDirectory ("shared_prefs"), name + ".xml");
 			lock (open) {
-				if (!open.TryGetValue (name, out var prefs))
-					open [name] = prefs = new SharedPreferences (Path.Combine (Context.DataDirectory ("shared_prefs"), name + ".xml"));
+				if (!open.TryGetValue (path, out var prefs))
+					open [path] = prefs = new SharedPreferences (path);
 				return prefs;
 			}
 		}
