@@ -426,6 +426,14 @@ namespace BrasaRex.Launcher
             }
         }
 
+        /// <summary>A finger on the phone's fingerprint sensor: its one enrolled finger, or another; the authentication
+        /// that the app listens with gets the sensor's answer.</summary>
+        public void Touch(bool enrolledFinger)
+        {
+            if (!AndroidX.Core.Hardware.Fingerprint.FingerprintManagerCompat.Touch(enrolledFinger))
+                throw new NotOnScreenException("Nothing listens for a fingerprint now.");
+        }
+
         /// <summary>Scrolls the page's scroll view (or the one with this x:Name) to its end, as a swipe does.</summary>
         public void Scroll(string name = null) => Screen.Scroll(name);
 

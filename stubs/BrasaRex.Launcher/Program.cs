@@ -6,6 +6,7 @@
 //   | web <address> (the page in the app's web view goes to this address, as a link tapped in it)
 //   | push key=value ... (Firebase delivers a message with this data; a value with spaces in "..." or '...')
 //   | tap notification [title or button] (the user taps a notification that the app posted)
+//   | touch fingerprint | touch other (a finger on the fingerprint sensor: the enrolled one, or one not enrolled)
 // An entry, picker or target with spaces in its name is written in double quotes.
 using System;
 using System.Collections.Generic;
@@ -122,10 +123,11 @@ namespace BrasaRex.Launcher
                     case "grant" when words.Count > 1: host.Grant(words [1]); break;
                     case "scan" when words.Count > 1: host.Scan(Unescape(Regex.Replace(line, @"^\s*\S+\s", ""))); break;
                     case "push": host.Push(PushData(Regex.Replace(line, @"^\s*\S+", ""))); break;
+                    case "touch" when words.Count == 2 && (words [1] == "fingerprint" || words [1] == "other"): host.Touch(words [1] == "fingerprint"); break;
                     case "show": break;
                     case "quit": case "exit": return false;
                     default:
-                        Console.WriteLine("Commands: tap <text or name> | type <entry> <text> | pick <picker> <item> | scroll [<name>] | back | grant <permission> | scan <text> | web <address> | push key=value ... | tap notification [title or button] | show | quit");
+                        Console.WriteLine("Commands: tap <text or name> | type <entry> <text> | pick <picker> <item> | scroll [<name>] | back | grant <permission> | scan <text> | web <address> | push key=value ... | tap notification [title or button] | touch fingerprint | touch other | show | quit");
                         break;
                 }
             }

@@ -165,6 +165,10 @@ namespace BrasaRex.Launcher
                     foreach (var button in alert.Buttons)
                         AddTap("  ", "button", button.Value, null, true, () => alert.Click(button.Key));
                 }
+                else if (dialog.ContentView != null)
+                {
+                    ShowNative(dialog.ContentView);
+                }
             }
             foreach (var args in alerts)
             {
@@ -193,6 +197,20 @@ namespace BrasaRex.Launcher
                         AddTap("  ", "button", p.Cancel, null, true, () => Answer(p, () => p.SetResult(null)));
                         break;
                 }
+            }
+        }
+
+        /// <summary>A dialog's Android views: texts as labels, buttons as taps (a touch clicks them).</summary>
+        void ShowNative(Android.Views.View view)
+        {
+            switch (view)
+            {
+                case Android.Widget.Button b: AddTap("  ", "button", b.Text, null, true, () => b.PerformClick()); break;
+                case Android.Widget.TextView t when t.Text.Length > 0: Line("  ", "label: " + Clean(t.Text)); break;
+                case Android.Views.ViewGroup g:
+                    for (int i = 0; i < g.ChildCount; i++)
+                        ShowNative(g.GetChildAt(i));
+                    break;
             }
         }
 
