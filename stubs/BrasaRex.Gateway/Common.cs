@@ -47,6 +47,7 @@ namespace BrasaRex.Gateway
         [Route("CommonThreadService.aspx", "crm_addlogbannercampaign")]
         [Route("CommonThreadService.aspx", "adddevicenotlogin")]
         [Route("LandingPageService.aspx", "mobilelogexception")]
+        [Route("CustomerService.aspx", "addlogtouchid")]
         [Route("/FBApi.Service/api/FB/PostEventFB")]
         static object Log(Call call)
         {

@@ -1,6 +1,8 @@
 // The stand-in for the bank's servers: sign-in. The customer id and password sign-in (Login.aspx AuthenUserNew,
-// PASS), the new-device steps that bind a device to the customer (terms, identity check, OTP, the customer's PIN)
-// and the returning PIN sign-in on a bound device; sign-out.
+// PASS), the new-device steps that bind a device to the customer (terms, identity check, OTP, the customer's PIN),
+// the returning PIN sign-in on a bound device (a new dynamic token, the binding's Token, when the app asks for one)
+// and the fingerprint sign-in (AuthenUserSignature, BIO): the device's signature checked against the public key
+// that the device registered (Settings' SetUpTouchID, or a PIN sign-in that updates it); sign-out.
 using System;
 using System.Linq;
 using System.Security.Cryptography;
@@ -25,7 +27,8 @@ namespace BrasaRex.Gateway
         [Route("Login.aspx", "AuthenUserSignature")]
         static object AuthenUser(Call call)
         {
-            JObject customer;
+            JObject customer, device;
+            string token = null;
             if (call["logintype"] == "PASS")
             {
                 customer = call.Bank.Customer(call["custmd5"]?.Trim());
@@ -35,14 +38,44 @@ namespace BrasaRex.Gateway
             else
             {
                 customer = ByMd5(call, call["custmd5"]);
-                var device = customer?["Devices"]?.OfType<JObject>().FirstOrDefault(d => (string)d["Guid"] == call["mydeviceguid"]);
+                device = customer?["Devices"]?.OfType<JObject>().FirstOrDefault(d => (string)d["Guid"] == call["mydeviceguid"]);
                 if (device == null)
                     throw new BankError("M0298", "This device is no longer registered for mobile banking. Please sign in again.");
-                CheckPin(call, customer, call["password"]);
+                if (call["logintype"] == "BIO")
+                    CheckSignature(device, call);
+                else
+                    CheckPin(call, customer, call["password"]);
+                if (call["isUpdatePersonalAuth"] == "True")
+                    device["PublicKey"] = call["PersonalAuth"];
+                if (call["isUpdateDynamicToken"] == "True")
+                    device["Token"] = token = Gateway.RandomText(32);
+                call.Bank.Save();
             }
             call.Session.CustomerId = (string)customer["CustomerID"];
             call.Session.Pending.Clear();
-            return new { Result = true, UserType = (int?)customer["UserType"] ?? 7 };
+            return new { Result = true, UserType = (int?)customer["UserType"] ?? 7, DynamicToken = token };
+        }
+
+        /// <summary>A fingerprint sign-in: the device's dynamic token, and its signature of the data it sent (SHA-512 with
+        /// RSA) made with the key pair whose public key the device registered.</summary>
+        static void CheckSignature(JObject device, Call call)
+        {
+            string key = (string)device["PublicKey"];
+            if (string.IsNullOrEmpty(key) || (string)device["Token"] != call["dynamictoken"])
+                throw new BankError("M0290", "Fingerprint sign-in is not set up on this device. Please sign in with your PIN.");
+            using var rsa = RSA.Create();
+            bool valid;
+            try
+            {
+                rsa.ImportSubjectPublicKeyInfo(Convert.FromBase64String(key), out _);
+                valid = rsa.VerifyData(Convert.FromBase64String(call["signatureData"] ?? ""), Convert.FromBase64String(call["signature"] ?? ""), HashAlgorithmName.SHA512, RSASignaturePadding.Pkcs1);
+            }
+            catch (FormatException)
+            {
+                valid = false;
+            }
+            if (!valid)
+                throw new BankError("M0291", "The fingerprint could not be verified. Please sign in with your PIN.");
         }
 
         /// <summary>The customer's PIN; three wrong ones in a row lock it (the app then offers its forgot-PIN steps).</summary>

@@ -1,7 +1,8 @@
 // The stand-in for the bank's servers: the settings tab. Balance masking (confirmed with the PIN) and the
 // notification switches (CustomerService.aspx), the PIN change (current PIN, new PIN, OTP), the OTP unlock
 // (account check, then the ATM card, its PIN, the account's passbook, the citizen id and date of birth) and the
-// biometric sign-in status (NDIDService UpdateStatusBiometric).
+// biometric sign-in status (NDIDService UpdateStatusBiometric) and the fingerprint sign-in's key (SetUpTouchID:
+// the public key that the device's keystore made, kept on the device's binding; Login checks signatures with it).
 using System;
 using System.Globalization;
 using System.Linq;
@@ -152,6 +153,34 @@ namespace BrasaRex.Gateway
             Profile.State(call)["Biometric"] = enable;
             call.Bank.Save();
             return new { Result = enable };
+        }
+
+        // On: the device's public key (X.509, Base64) is kept for its fingerprint sign-ins; off: it is dropped.
+        [Route("/Register.Service/api/Authenticated/SetUpTouchID")]
+        static object SetUpTouchId(Call call)
+        {
+            var device = call.Customer["Devices"]?.OfType<JObject>().LastOrDefault()
+                ?? throw new BankError("M0298", "This device is no longer registered for mobile banking. Please sign in again.");
+            bool enable = call.Body?["IsEnable"]?.Type == JTokenType.Boolean && (bool)call.Body["IsEnable"];
+            if (enable)
+            {
+                try
+                {
+                    using var rsa = System.Security.Cryptography.RSA.Create();
+                    rsa.ImportSubjectPublicKeyInfo(Convert.FromBase64String(call["PersonalAuth"] ?? ""), out _);
+                }
+                catch (Exception e) when (e is FormatException || e is System.Security.Cryptography.CryptographicException)
+                {
+                    throw new BankError("M0296", "Fingerprint sign-in could not be set up on this device.");
+                }
+                device["PublicKey"] = call["PersonalAuth"];
+            }
+            else
+            {
+                device.Remove("PublicKey");
+            }
+            call.Bank.Save();
+            return new { Result = true };
         }
     }
 }
