@@ -74,6 +74,10 @@ namespace BrasaRex.Tests
             Keys("NumpadNewOTP.Button", Otp());
             Until(() => OnScreen("OTPBox1.numPad.Button1"));
             Keys("OTPBox1.numPad.Button", (string)customer["PIN"]);
+            // The phone has a fingerprint sensor: the app offers fingerprint sign-in first ("skip").
+            Until(() => Top.GetType().Name == "MainPage" || Top.GetType().Name == "LoginTouchSetupPage", 30000);
+            if (Top.GetType().Name == "LoginTouchSetupPage")
+                Tap("btnSkip");
             Until(() => Top.GetType().Name == "MainPage", 30000);
             CloseCoachmarks();
             // The overview asks a customer whose e-mail is not verified to verify it: "later".

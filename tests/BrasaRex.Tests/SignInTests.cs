@@ -80,6 +80,30 @@ namespace BrasaRex.Tests
             Assert.Equal(0, (int)phone.Bank.Bank.Customer("1000000001")["PinErrors"]);
         }
 
+        // Fingerprint sign-in (JOBS 2, 53): the settings' switch makes the phone's keys and gives the bank the public
+        // key; the next start offers the fingerprint over the PIN pad: a finger not enrolled is refused in the dialog,
+        // the enrolled one signs in with the signature that the bank checks.
+        [Fact]
+        public void Fingerprint_TurnedOnInSettings_SignsInTheNextStart_AFingerNotEnrolledIsRefused()
+        {
+            phone.SignIn();
+            phone.Tap("tabbar_more");
+            var device = (Newtonsoft.Json.Linq.JObject)phone.Bank.Bank.Customer("1000000001")["Devices"][0];
+            phone.Tap("[off] #2");   // Setting_menu_enable_touchid_android (masking, fingerprint, large font)
+            phone.Until(() => device["PublicKey"] != null);
+
+            phone.Start();
+            phone.Tap("LoginViaPINButton");
+            phone.Until(() => phone.OnScreen("== dialog \"Fingerprint\" =="));
+            phone.Host.Touch(false);
+            phone.Until(() => phone.OnScreen("Fingerprint not recognized. Try again."));
+            Assert.Equal("ConfirmOTPNewPage", phone.Top.GetType().Name);
+
+            phone.Host.Touch(true);
+            phone.Until(() => phone.Top.GetType().Name == "MainPage", 30000);
+            Assert.Contains("Login.aspx AuthenUserSignature -> 0000", phone.Bank.Lines);
+        }
+
         [Fact]
         public void Overview_GreetsFromTheStore_ShowsItsBanners_AndOpensAllMenus()
         {
