@@ -1,8 +1,13 @@
 // Stand-in for the Android host (Mono.Android): android.graphics. Colors, rectangles, matrices, paths
-// and paints are plain data; this host has no graphics stack (Skia behind android.graphics on
-// a phone), so decoding, encoding, making or drawing a bitmap throws JavaNotPresentException.
+// and paints are plain data. A bitmap made here is its ARGB pixels: a canvas on it fills colors, and
+// Compress writes it as a PNG (zlib and CRC as the PNG format gives them, on the BCL's deflate). There is
+// no image decoder, JPEG encoder or renderer of paths and text here (Skia behind android.graphics on a
+// phone): decoding an image, scaling or transforming a bitmap throws JavaNotPresentException.
 using System;
 using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Text;
 using System.Threading.Tasks;
 using Android.Runtime;
 
@@ -170,9 +175,27 @@ namespace Android.Graphics
 
 	public class Canvas : Java.Lang.Object
 	{
-		public Canvas (Bitmap bitmap) => throw new JavaNotPresentException ("android.graphics.Canvas (no graphics stack on this host)");
+		readonly Bitmap bitmap;
 
-		public void DrawColor (Color color) { }
+		public Canvas (Bitmap bitmap)
+		{
+			this.bitmap = bitmap;
+		}
+
+		public void DrawColor (Color color) => FillRect (0, 0, bitmap.Width, bitmap.Height, color);
+
+		/// <summary>Paints the color over the rectangle (within the bitmap), blended over what is there as SRC_OVER does.</summary>
+		internal void FillRect (int left, int top, int right, int bottom, Color color)
+		{
+			int a = color.A;
+			for (int y = Math.Max (0, top); y < Math.Min (bottom, bitmap.Height); y++)
+				for (int x = Math.Max (0, left); x < Math.Min (right, bitmap.Width); x++) {
+					var under = new Color (bitmap.Pixels [y * bitmap.Width + x]);
+					int Mix (int src, int dst) => (src * a + dst * (255 - a)) / 255;
+					bitmap.Pixels [y * bitmap.Width + x] = Color.Argb (a + under.A * (255 - a) / 255, Mix (color.R, under.R), Mix (color.G, under.G), Mix (color.B, under.B));
+				}
+		}
+
 		public void DrawPaint (Paint paint) { }
 		public int Save () => 0;
 		public bool ClipPath (Path path) => false;
@@ -197,17 +220,76 @@ namespace Android.Graphics
 			public static CompressFormat Png { get; } = new CompressFormat ();
 		}
 
-		public int Width => throw Absent ("getWidth");
-		public int Height => throw Absent ("getHeight");
-		public int ByteCount => throw Absent ("getByteCount");
+		Bitmap (int width, int height)
+		{
+			Width = width;
+			Height = height;
+			Pixels = new int [width * height];
+		}
 
-		public bool Compress (CompressFormat format, int quality, Stream stream) => throw Absent ("compress");
+		/// <summary>The pixels, row by row, as ARGB colors.</summary>
+		internal int [] Pixels { get; }
+
+		public int Width { get; }
+		public int Height { get; }
+		public int ByteCount => Pixels.Length * 4;
+
+		/// <summary>Writes the bitmap as a PNG (8-bit RGBA; the quality does not apply to PNG).</summary>
+		public bool Compress (CompressFormat format, int quality, Stream stream)
+		{
+			if (format != CompressFormat.Png)
+				throw Absent ("compress (no JPEG encoder on this host)");
+			var zlib = new MemoryStream ();
+			zlib.Write (new byte [] { 0x78, 0x01 }, 0, 2);
+			uint a = 1, b = 0;   // Adler-32 of the rows
+			using (var deflate = new DeflateStream (zlib, CompressionLevel.Fastest, true)) {
+				var row = new byte [1 + Width * 4];
+				for (int y = 0; y < Height; y++) {
+					for (int x = 0; x < Width; x++) {
+						var c = new Color (Pixels [y * Width + x]);
+						row [1 + x * 4] = c.R;
+						row [2 + x * 4] = c.G;
+						row [3 + x * 4] = c.B;
+						row [4 + x * 4] = c.A;
+					}
+					foreach (byte v in row) {
+						a = (a + v) % 65521;
+						b = (b + a) % 65521;
+					}
+					deflate.Write (row, 0, row.Length);
+				}
+			}
+			zlib.Write (BigEndian (b << 16 | a), 0, 4);
+			stream.Write (new byte [] { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A }, 0, 8);
+			Chunk (stream, "IHDR", BigEndian ((uint) Width).Concat (BigEndian ((uint) Height)).Concat (new byte [] { 8, 6, 0, 0, 0 }).ToArray ());
+			Chunk (stream, "IDAT", zlib.ToArray ());
+			Chunk (stream, "IEND", new byte [0]);
+			return true;
+		}
+
+		static byte [] BigEndian (uint v) => new [] { (byte) (v >> 24), (byte) (v >> 16), (byte) (v >> 8), (byte) v };
+
+		static void Chunk (Stream stream, string type, byte [] data)
+		{
+			var typed = Encoding.ASCII.GetBytes (type).Concat (data).ToArray ();
+			uint crc = 0xFFFFFFFF;
+			foreach (byte v in typed) {
+				crc ^= v;
+				for (int k = 0; k < 8; k++)
+					crc = (crc & 1) != 0 ? 0xEDB88320 ^ (crc >> 1) : crc >> 1;
+			}
+			stream.Write (BigEndian ((uint) data.Length), 0, 4);
+			stream.Write (typed, 0, typed.Length);
+			stream.Write (BigEndian (~crc), 0, 4);
+		}
+
 		public void GetPixels (int [] pixels, int offset, int stride, int x, int y, int width, int height) => throw Absent ("getPixels");
 		public void CopyPixelsToBuffer (Java.Nio.Buffer dst) => throw Absent ("copyPixelsToBuffer");
 		public AndroidBitmapInfo GetBitmapInfo () => throw Absent ("getBitmapInfo");
 		public void Recycle () => throw Absent ("recycle");
 
-		public static Bitmap CreateBitmap (int width, int height, Config config) => throw Absent ("createBitmap");
+		public static Bitmap CreateBitmap (int width, int height, Config config) => width > 0 && height > 0 ? new Bitmap (width, height)
+			: throw new Java.Lang.IllegalArgumentException ("width and height must be > 0");
 		public static Bitmap CreateBitmap (Bitmap source, int x, int y, int width, int height, Matrix m, bool filter) => throw Absent ("createBitmap");
 		public static Bitmap CreateScaledBitmap (Bitmap src, int dstWidth, int dstHeight, bool filter) => throw Absent ("createScaledBitmap");
 	}
