@@ -2,7 +2,8 @@
 // that stands for a Forms element: SetElement gives it its element, then OnElementChanged (where a
 // view renderer makes its native control with SetNativeControl), then OnElementPropertyChanged for
 // each change. On this headless host nothing makes renderers for the pages; Platform keeps the
-// renderer of an element when one is made.
+// renderer of an element when one is made, and gives an element without one a plain renderer when
+// asked for it (its page laid out to the screen first, as the page's renderers would have done).
 using System;
 using System.ComponentModel;
 using Android.Content;
@@ -44,7 +45,50 @@ namespace Xamarin.Forms.Platform.Android
 	{
 		public static readonly BindableProperty RendererProperty = BindableProperty.CreateAttached ("Renderer", typeof (IVisualElementRenderer), typeof (Platform), null);
 
-		public static IVisualElementRenderer GetRenderer (VisualElement bindable) => (IVisualElementRenderer) bindable.GetValue (RendererProperty);
+		/// <summary>The element's renderer. On a phone an element on the screen has one, made when its page was laid
+		/// out; the headless screen makes none, so an element without one gets a DefaultRenderer here, after its page
+		/// (where not laid out yet) has its elements enabled and is laid out to the screen's size, as renderers do.</summary>
+		public static IVisualElementRenderer GetRenderer (VisualElement bindable)
+		{
+			if (bindable.GetValue (RendererProperty) is IVisualElementRenderer renderer)
+				return renderer;
+			Element root = bindable;
+			while (root.Parent is VisualElement parent)
+				root = parent;
+			if (root is Page page && page.Width <= 0) {
+				void Enable (Element e)
+				{
+					if (e is VisualElement v)
+						v.IsPlatformEnabled = true;
+					foreach (var child in ((IElementController) e).LogicalChildren)
+						Enable (child);
+				}
+				Enable (page);
+				page.Layout (new Rectangle (Point.Zero, Device.Info.ScaledScreenSize));
+			}
+#pragma warning disable CS0618
+			renderer = new DefaultRenderer (Forms.Context);
+#pragma warning restore CS0618
+			renderer.SetElement (bindable);
+			return renderer;
+		}
+
+		/// <summary>The plain renderer of an element that has no renderer of its own: an Android view with the element's
+		/// background color (drawn as View.Draw draws it), laid out by its caller.</summary>
+		internal class DefaultRenderer : VisualElementRenderer<VisualElement>
+		{
+			public DefaultRenderer (Context context)
+				: base (context)
+			{
+			}
+
+			protected override void OnElementChanged (ElementChangedEventArgs<VisualElement> e)
+			{
+				base.OnElementChanged (e);
+				if (e.NewElement != null && e.NewElement.BackgroundColor != Color.Default)
+					SetBackgroundColor (e.NewElement.BackgroundColor.ToAndroid ());
+			}
+		}
 
 		public static void SetRenderer (VisualElement bindable, IVisualElementRenderer value) => bindable.SetValue (RendererProperty, value);
 	}
