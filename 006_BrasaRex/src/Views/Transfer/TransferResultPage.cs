@@ -80,7 +80,7 @@ namespace BrasaRex.Views.Transfer
 
             Device.BeginInvokeOnMainThread(async () =>
             {
-                AbsoluteLayout.SetLayoutFlags(ReceiptView, AbsoluteLayoutFlags.HeightProportional);
+                AbsoluteLayout.SetLayoutFlags(ReceiptView, AbsoluteLayoutFlags.WidthProportional);
                 // The receipt height is the larger of its content height and the screen height, so
                 // a short receipt still fills the captured image and a long one is not clipped.
                 AbsoluteLayout.SetLayoutBounds(ReceiptView, new Rectangle(0, 0, 1, Math.Max(ReceiptMainContent.Height, DeviceInfo.Current.ScreenHeight)));
