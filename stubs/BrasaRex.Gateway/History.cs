@@ -30,6 +30,7 @@ namespace BrasaRex.Gateway
             [4] = new[] { 5, 85 },
             [5] = new[] { 96, 98 },
             [6] = new[] { 101, 147 },
+            [10] = new[] { 4 },   // e-donation: the bill payments given as donations (a record's EDonation)
             [11] = new[] { 122 }
         };
 
@@ -58,6 +59,7 @@ namespace BrasaRex.Gateway
             var records = call.Bank.List("transactions").OfType<JObject>()
                 .Where(t => (string)t["CustomerID"] == customerId && (string)t["Status"] != "Failed")
                 .Where(t => channel == 0 || (Channels.TryGetValue(channel, out var types) && types.Contains(TypeOf(t))))
+                .Where(t => channel != 10 || (bool?)t["EDonation"] == true)
                 .Where(t => string.IsNullOrEmpty(accNo) || (string)t["FromAccountNo"] == accNo)
                 .OrderByDescending(t => (string)t["Date"], StringComparer.Ordinal)
                 .ToList();
