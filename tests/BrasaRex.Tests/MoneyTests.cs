@@ -108,8 +108,8 @@ namespace BrasaRex.Tests
         }
 
         /// <summary>
-        /// From the result page back to the overview, which shows the balance again. The page first tries to keep
-        /// the receipt as an image, which this host cannot capture: its alert says so and is closed first.
+        /// From the result page back to the overview, which shows the balance again. The page first keeps the receipt
+        /// as an image; where the user has not granted storage, its alert says it cannot and is closed first.
         /// </summary>
         void DoneShows(string balance)
         {
@@ -130,10 +130,12 @@ namespace BrasaRex.Tests
 
         string LastAlert => phone.Alerts.OfType<AlertArguments>().LastOrDefault()?.Message;
 
+        // The result page also saves the receipt as a PNG in the phone's pictures (the user granted storage).
         [Fact]
         public void OwnAccountTransfer_DebitsTheOneAccount_CreditsTheOther_AndTheOverviewShowsIt()
         {
             Open("overview_menu_top_transfer");
+            phone.Host.Grant("Storage");
             Pick("Savings 50,000.00 THB 123-1-00001-1");
             Pick("Current 120,000.00 THB 123-0-00001-2");
             Amount("1250");
@@ -145,6 +147,9 @@ namespace BrasaRex.Tests
             Assert.Equal(121250m, Balance("1230000012"));
             Assert.Equal("Transfer from 1231000011", (string)Store.Account("1230000012")["Statement"].Last()["Description"]);
             Assert.Equal(1, (int)LastRecord["Type"]);
+            Wait(() => phone.OnScreen(Phone.Res("TransferResources", "result_message_saved_receipt")), 30000);
+            var receipt = System.IO.Directory.GetFiles(System.IO.Path.Combine(phone.Data, "sdcard", "Pictures", "SampleBank"), "receipt_*.png").Single();
+            Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, System.IO.File.ReadAllBytes(receipt).Take(4));
             DoneShows("123-1-00001-1 48,750.00 THB");
         }
 

@@ -70,7 +70,7 @@ namespace BrasaRex.Tests
             Tap("grid_menu_" + code);
         }
 
-        /// <summary>A result page saves its receipt as it opens; this host has no screen capture, and the page says so.</summary>
+        /// <summary>A result page saves its receipt as it opens; the user has not granted storage, and the page says it cannot.</summary>
         void CloseReceiptAlert()
         {
             phone.Until(() => phone.OnScreen("receipt_message_cannot_save_receipt"));
@@ -235,13 +235,14 @@ namespace BrasaRex.Tests
             Assert.True(phone.OnScreen("PromptPayInq_page_account_no 123-1-00001-1"));
         }
 
+        // A donation's detail (the e-donation history) saves its e-slip: the picture is kept and the bank counts it.
         [Fact]
         public void History_ListsTheTransfersAndPaymentsRecorded_AndOpensATransfersDetail()
         {
-            // Two transfers and a bill payment as the money-moving jobs record them (Bank.Record).
+            // Two transfers and a bill payment (given as a donation) as the money-moving jobs record them (Bank.Record).
             Store.Record(new JObject { ["CustomerID"] = "1000000001", ["Type"] = 2, ["FromAccountNo"] = "1231000011", ["ToAccountNo"] = "1231000021", ["Amount"] = 1200m, ["Fee"] = 0m, ["Note"] = "rent", ["Date"] = "2026-12-10T09:00:00" });
             Store.Record(new JObject { ["CustomerID"] = "1000000001", ["Type"] = 3, ["FromAccountNo"] = "1230000012", ["ToAccountNo"] = "2001234567", ["ToBankCode"] = "002", ["ToName"] = "PRASERT WONGSA", ["Amount"] = 800m, ["Fee"] = 25m, ["Date"] = "2026-12-11T10:00:00" });
-            Store.Record(new JObject { ["CustomerID"] = "1000000001", ["Type"] = 4, ["FromAccountNo"] = "1231000011", ["BillerCode"] = "101", ["ToName"] = "Metropolitan Electricity", ["Ref1"] = "0123456789", ["Amount"] = 1250.50m, ["Fee"] = 10m, ["Date"] = "2026-12-12T11:00:00" });
+            var bill = Store.Record(new JObject { ["CustomerID"] = "1000000001", ["Type"] = 4, ["FromAccountNo"] = "1231000011", ["BillerCode"] = "101", ["ToName"] = "Metropolitan Electricity", ["Ref1"] = "0123456789", ["Amount"] = 1250.50m, ["Fee"] = 10m, ["Date"] = "2026-12-12T11:00:00", ["EDonation"] = true });
             Store.Save();
             phone.SignIn();
             Menu("7");
@@ -264,6 +265,17 @@ namespace BrasaRex.Tests
             Until("SubMenuPage");
             Tap("history_submenu_billpay");
             Until("1,250.50");
+
+            phone.Host.Grant("Storage");
+            phone.Host.Back();
+            Until("SubMenuPage");
+            Tap("eDonation_Histry");
+            Tap("1,250.50 THB");
+            Until("HistoryDetailPage");
+            Tap("SaveReceiptButton");
+            Until(Phone.Res("TransferResources", "result_message_saved_receipt"));
+            Assert.Equal(1, (int)bill["ESlipCount"]);
+            Assert.Single(System.IO.Directory.GetFiles(System.IO.Path.Combine(phone.Data, "sdcard", "Pictures", "Dalviro"), "receipt_*.png"));
         }
 
         [Fact]
