@@ -150,6 +150,7 @@ namespace BrasaRex.Tests
             phone.Keys(Pin, pin);
             phone.Until(() => phone.OnScreen("OTPBox_ConfirmPin"));
             phone.Keys(Pin, pin);
+            phone.SkipFingerprintOffer();
         }
 
         JObject Consents(string customerId) => phone.Bank.Bank.Find("customerConsents", "CustomerID", customerId);

@@ -74,10 +74,7 @@ namespace BrasaRex.Tests
             Keys("NumpadNewOTP.Button", Otp());
             Until(() => OnScreen("OTPBox1.numPad.Button1"));
             Keys("OTPBox1.numPad.Button", (string)customer["PIN"]);
-            // The phone has a fingerprint sensor: the app offers fingerprint sign-in first ("skip").
-            Until(() => Top.GetType().Name == "MainPage" || Top.GetType().Name == "LoginTouchSetupPage", 30000);
-            if (Top.GetType().Name == "LoginTouchSetupPage")
-                Tap("btnSkip");
+            SkipFingerprintOffer();
             Until(() => Top.GetType().Name == "MainPage", 30000);
             CloseCoachmarks();
             // The overview asks a customer whose e-mail is not verified to verify it: "later".
@@ -89,6 +86,14 @@ namespace BrasaRex.Tests
                     Tap(Res("StringResources", "button_Cancel"));
             }
             return this;
+        }
+
+        /// <summary>A sign-in on a new device or with a new PIN: the app then offers fingerprint sign-in (the phone has a
+        /// sensor): "skip".</summary>
+        public void SkipFingerprintOffer()
+        {
+            Until(() => Top.GetType().Name == "LoginTouchSetupPage", 30000);
+            Tap("btnSkip");
         }
 
         /// <summary>Opens the overview's accounts tab; the first time, with the insurer's terms not yet answered, the

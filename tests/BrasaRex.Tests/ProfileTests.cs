@@ -184,8 +184,8 @@ namespace BrasaRex.Tests
             phone.Host.Back();
             phone.Until(() => phone.Top == settings);
 
-            // No fingerprint hardware here: the app offers no fingerprint sign-in switch; the biometric status is the bank's.
-            Assert.False(phone.OnScreen(Res("Setting_menu_enable_touchid_android")));
+            // The phone's fingerprint sensor: the app offers its fingerprint sign-in switch; the biometric status is the bank's.
+            Assert.True(phone.OnScreen(Res("Setting_menu_enable_touchid_android")));
             phone.Tap("EnableBioToggle");
             phone.Until(() => State()["Biometric"] != null);
             Assert.False((bool)State()["Biometric"]);
