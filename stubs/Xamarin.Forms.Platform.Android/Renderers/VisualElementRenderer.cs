@@ -3,7 +3,7 @@
 // view renderer makes its native control with SetNativeControl), then OnElementPropertyChanged for
 // each change. On this headless host nothing makes renderers for the pages; Platform keeps the
 // renderer of an element when one is made, and gives an element without one a plain renderer when
-// asked for it (its page laid out to the screen first, as the page's renderers would have done).
+// asked for it (its pages laid out to the screen first, as their renderers would have done).
 using System;
 using System.ComponentModel;
 using Android.Content;
@@ -46,8 +46,9 @@ namespace Xamarin.Forms.Platform.Android
 		public static readonly BindableProperty RendererProperty = BindableProperty.CreateAttached ("Renderer", typeof (IVisualElementRenderer), typeof (Platform), null);
 
 		/// <summary>The element's renderer. On a phone an element on the screen has one, made when its page was laid
-		/// out; the headless screen makes none, so an element without one gets a DefaultRenderer here, after its page
-		/// (where not laid out yet) has its elements enabled and is laid out to the screen's size, as renderers do.</summary>
+		/// out; the headless screen makes none, so an element without one gets a DefaultRenderer here. An element not
+		/// laid out yet is laid out first, as renderers do: the elements of its pages are enabled, and its top page is
+		/// laid out to the screen's size (or again at its size, which lays out the pages pushed since).</summary>
 		public static IVisualElementRenderer GetRenderer (VisualElement bindable)
 		{
 			if (bindable.GetValue (RendererProperty) is IVisualElementRenderer renderer)
@@ -55,7 +56,7 @@ namespace Xamarin.Forms.Platform.Android
 			Element root = bindable;
 			while (root.Parent is VisualElement parent)
 				root = parent;
-			if (root is Page page && page.Width <= 0) {
+			if (root is Page page && bindable.Width <= 0) {
 				void Enable (Element e)
 				{
 					if (e is VisualElement v)
@@ -64,7 +65,10 @@ namespace Xamarin.Forms.Platform.Android
 						Enable (child);
 				}
 				Enable (page);
-				page.Layout (new Rectangle (Point.Zero, Device.Info.ScaledScreenSize));
+				if (page.Width <= 0)
+					page.Layout (new Rectangle (Point.Zero, Device.Info.ScaledScreenSize));
+				else
+					page.ForceLayout ();
 			}
 #pragma warning disable CS0618
 			renderer = new DefaultRenderer (Forms.Context);
