@@ -70,7 +70,7 @@ namespace BrasaRex.Gateway
                 rsa.ImportSubjectPublicKeyInfo(Convert.FromBase64String(key), out _);
                 valid = rsa.VerifyData(Convert.FromBase64String(call["signatureData"] ?? ""), Convert.FromBase64String(call["signature"] ?? ""), HashAlgorithmName.SHA512, RSASignaturePadding.Pkcs1);
             }
-            catch (FormatException)
+            catch (Exception e) when (e is FormatException || e is CryptographicException)
             {
                 valid = false;
             }
