@@ -31,6 +31,7 @@ namespace BrasaRex.Gateway
             [4] = new[] { 5, 85 },
             [5] = new[] { 96, 98 },
             [6] = new[] { 101, 147 },
+            [10] = new[] { 4 },   // e-donation: the bill payments given as donations (a record's EDonation)
             [11] = new[] { 122 }
         };
 
