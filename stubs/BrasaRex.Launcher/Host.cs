@@ -165,6 +165,9 @@ namespace BrasaRex.Launcher
         }
 
         static Host current;
+
+        /// <summary>The host of the app that runs now (the last start).</summary>
+        internal static Host Current => current;
         readonly HashSet<string> told = new HashSet<string>();
         static readonly ConditionalWeakTable<Exception, object> seen = new ConditionalWeakTable<Exception, object>();
 

@@ -158,9 +158,13 @@ namespace BrasaRex.Launcher
                     Walk(child, "  ", false);
         }
 
+        /// <summary>The Android dialogs on screen: those of this start's activity (an earlier start's went with its
+        /// activity, as a new process shows none).</summary>
+        static IEnumerable<AndroidDialog> Dialogs() => AndroidDialog.Showing.Where(d => d.Context == Host.Current?.Activity);
+
         void ShowAlerts()
         {
-            foreach (var dialog in AndroidDialog.Showing)
+            foreach (var dialog in Dialogs())
             {
                 layer = new Layer();
                 layers.Add(layer);
@@ -282,7 +286,7 @@ namespace BrasaRex.Launcher
                 DateDialog(dateDialogs.Last(), false);
                 return true;
             }
-            var dialog = AndroidDialog.Showing.LastOrDefault();
+            var dialog = Dialogs().LastOrDefault();
             if (dialog == null)
                 return false;
             dialog.Cancel();
