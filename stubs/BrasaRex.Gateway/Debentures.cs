@@ -126,15 +126,21 @@ namespace BrasaRex.Gateway
             var account = AccountOf(call, pending, call["accid"]);
             decimal amount = Funds.Amount(call["amount"]);
             decimal min = (decimal)asset["MinimumValue"], step = (decimal)asset["DoubleValue"];
+            // An IPO is asked for in shares, paid at the offering price (its ParValue); a debenture in baht.
+            decimal price = decimal.Parse((string)asset["ParValue"], CultureInfo.InvariantCulture);
+            bool shares = (int)asset["AssetType"] == 2;
+            string unit = shares ? "shares" : "THB";
             if (amount < min)
-                throw new BankError("D0008", $"The minimum subscription is {min:N2} THB");
+                throw new BankError("D0008", $"The minimum subscription is {min:N2} {unit}");
             if ((amount - min) % step != 0)
-                throw new BankError("D0009", $"The amount must be in steps of {step:N2} THB");
-            if (amount > (decimal)account["Balance"])
+                throw new BankError("D0009", $"The amount must be in steps of {step:N2} {unit}");
+            decimal baht = shares ? amount * price : amount;
+            if (baht > (decimal)account["Balance"])
                 throw new BankError("D0010", "Insufficient balance in account " + account["AccountNo"]);
             pending["AccountNo"] = account["AccountNo"];
-            pending["Amount"] = amount;
-            return new JObject { ["Result"] = true, ["ResultValue"] = amount.ToString(CultureInfo.InvariantCulture) };
+            pending["Amount"] = baht;
+            pending["Unit"] = shares ? amount : Math.Round(amount / price, 4);
+            return new JObject { ["Result"] = true, ["ResultValue"] = baht.ToString(CultureInfo.InvariantCulture) };
         }
 
         [Route(Service, "debenturesavetransfermemo")]
@@ -143,6 +149,14 @@ namespace BrasaRex.Gateway
             var pending = Pending(call);
             pending["Memo"] = call["note"];
             return new JObject { ["RiskLowFlag"] = false, ["SuitExpireFlag"] = false, ["CustName"] = Funds.Name(call.Customer) };
+        }
+
+        /// <summary>The customer accepts the IPO's suitability terms; the acceptance is kept with the subscription.</summary>
+        [Route(Service, "acceptsuittempipo")]
+        static object AcceptSuitTerms(Call call)
+        {
+            Pending(call)["SuitTermsAccepted"] = DateTime.Now.ToString("s");
+            return new JObject { ["Result"] = true };
         }
 
         /// <summary>The account that a refund goes to; the reply lists the brokers that can hold the units.</summary>
@@ -186,7 +200,7 @@ namespace BrasaRex.Gateway
                 ["FrAccNo"] = account["AccountNo"], ["FrAccNameEN"] = account["ProductName"], ["FrAccNameTH"] = account["ProductName"],
                 ["ToSetCode"] = asset["SetCode"], ["ToSetDesc"] = asset["SetDesc"],
                 ["Amount"] = amount, ["TrasactionFee"] = 0m, ["TransferFee"] = 0m,
-                ["Unit"] = Math.Round(amount / decimal.Parse((string)asset["ParValue"], CultureInfo.InvariantCulture), 4),
+                ["Unit"] = pending["Unit"],
                 ["RedeemAccNo"] = pending["RefundAccountNo"], ["Memo"] = pending["Memo"], ["ReserveNo"] = pending["ReserveNo"],
                 ["RefNo"] = pending["RefNo"], ["TranDateTime"] = pending["Date"],
             };
@@ -225,7 +239,7 @@ namespace BrasaRex.Gateway
                 ["RefNo"] = pending["RefNo"], ["CustomerID"] = customer["CustomerID"], ["SetCode"] = asset["SetCode"], ["AssetType"] = asset["AssetType"],
                 ["AccountNo"] = account["AccountNo"], ["RefundAccountNo"] = pending["RefundAccountNo"], ["Amount"] = amount, ["Unit"] = result["Unit"],
                 ["BrokerNo"] = pending["BrokerNo"], ["BrokerAccNo"] = pending["BrokerAccNo"], ["BrokerAccName"] = pending["BrokerAccName"],
-                ["ReserveNo"] = pending["ReserveNo"], ["Memo"] = pending["Memo"], ["Date"] = DateTime.Now.ToString("s"),
+                ["ReserveNo"] = pending["ReserveNo"], ["Memo"] = pending["Memo"], ["SuitTermsAccepted"] = pending["SuitTermsAccepted"], ["Date"] = DateTime.Now.ToString("s"),
             });
             call.Bank.Record(new JObject
             {

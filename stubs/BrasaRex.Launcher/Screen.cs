@@ -680,6 +680,11 @@ namespace BrasaRex.Launcher
                 web.m.Invoke(web.v, new object [] { web.v, EventArgs.Empty });
                 return;
             }
+            // Its end is where its laid-out content ends: the page is laid out at the screen's size, each view measured by
+            // the platform as its renderer would be.
+            foreach (var v in all(page).OfType<VisualElement>())
+                v.IsPlatformEnabled = true;
+            page.Layout(new Rectangle(Point.Zero, Device.Info.ScaledScreenSize));
             ((IScrollViewController)view).SetScrolledPosition(view.ScrollX, Math.Max(0, view.ContentSize.Height - view.Height));
         }
 

@@ -114,7 +114,7 @@ namespace Xamarin.Forms.Platform.Android
 			string text;
 			double fontSize;
 			switch (view) {
-			case Label l: text = l.Text ?? ""; fontSize = l.FontSize; break;
+			case Label l: text = l.Text ?? l.FormattedText?.ToString () ?? ""; fontSize = l.FontSize; break;
 			case Button b: text = b.Text ?? ""; fontSize = b.FontSize; break;
 			case Entry e: text = string.IsNullOrEmpty (e.Text) ? e.Placeholder ?? "" : e.Text; fontSize = e.FontSize; break;
 			case Editor ed: text = ed.Text ?? ""; fontSize = ed.FontSize; break;
