@@ -1,6 +1,7 @@
-// The stand-in for the bank's servers: the services every page may ask for: system settings by module, the
-// banners of each page, the login background and what's-new content, and the logs the app sends (banner
-// views, devices not signed in, app errors, app events), which it keeps in the store's "logs".
+// The stand-in for the bank's servers: the services every page may ask for: system settings by module (or all
+// of them), a product's content as a web page, the banners of each page, the login background and what's-new
+// content, and the logs the app sends (banner views, devices not signed in, app errors, app events), which it
+// keeps in the store's "logs".
 using System.Linq;
 using Newtonsoft.Json.Linq;
 
@@ -20,6 +21,31 @@ namespace BrasaRex.Gateway
                 return new { Configs = settings.Properties().Select(Entry) };
             var setting = settings.Property(name, System.StringComparison.OrdinalIgnoreCase);
             return setting == null ? new JObject { ["ModuleCode"] = module, ["ConfigName"] = name } : Entry(setting);
+        }
+
+        // Every module's settings in one list; a setting that is an address on the bank's own host ("/...") is given
+        // whole, as the app opens it as it comes (the charge-bill sticker page).
+        [Route("LandingPageService.aspx", "listsystemconfig")]
+        static object SystemConfigs(Call call) =>
+            new
+            {
+                Configs = (call.Bank.Data["systemConfig"] as JObject ?? new JObject()).Properties().SelectMany(module => ((JObject)module.Value).Properties().Select(p => new JObject
+                {
+                    ["ModuleCode"] = module.Name, ["ConfigName"] = p.Name,
+                    ["ConfigValue"] = p.Value is JValue { Value: string text } && text.StartsWith("/") ? Gateway.Address + text.Substring(1) : p.Value,
+                }))
+            };
+
+        // A product's published content as a web page (its headline and detail in the language asked for).
+        [Route("ContentPage.aspx")]
+        static object ContentPage(Call call)
+        {
+            var content = call.Bank.Find("contentPages", "ProductCode", call["productCode"]);
+            if (content == null)
+                return "<html><body><p>This content is no longer available.</p></body></html>";
+            bool thai = string.Equals(call["lg"], "TH", System.StringComparison.OrdinalIgnoreCase);
+            string Text(string field) => System.Net.WebUtility.HtmlEncode((string)content[field + (thai ? "Thai" : "English")] ?? "");
+            return $"<html><head><meta charset=\"utf-8\"></head><body><h3>{Text("Headline")}</h3><p>{Text("Detail")}</p></body></html>";
         }
 
         // The banners published for a page (1 the login page, 2 the returning login, 3 the overview).

@@ -94,7 +94,7 @@ namespace BrasaRex.Gateway
             {
                 string reply = Answer(context.Request, context.Response);
                 byte[] bytes = Encoding.UTF8.GetBytes(reply);
-                context.Response.ContentType = "text/plain; charset=utf-8";
+                context.Response.ContentType = reply.StartsWith("%PDF-") ? "application/pdf" : "text/plain; charset=utf-8";
                 context.Response.ContentLength64 = bytes.Length;
                 context.Response.OutputStream.Write(bytes, 0, bytes.Length);
             }

@@ -70,7 +70,8 @@ namespace Android.Content.PM
 		}
 
 		/// <summary>The app's activities whose intent filters take the intent (action, data scheme and host, no
-		/// MIME type); the app is the only package here.</summary>
+		/// MIME type); what none of them takes, another app's activity takes where the host answers the starts of
+		/// other apps' activities (Context.ActivityStarter), as it answers that start.</summary>
 		public IList<ResolveInfo> QueryIntentActivities (Intent intent, PackageInfoFlags flags)
 		{
 			var found = new List<ResolveInfo> ();
@@ -80,6 +81,8 @@ namespace Android.Content.PM
 			foreach (var type in main.Assembly.GetTypes ())
 				if (type.GetCustomAttribute<ActivityAttribute> () != null && type.GetCustomAttributes<IntentFilterAttribute> ().Any (f => Takes (f, intent)))
 					found.Add (new ResolveInfo (new ActivityInfo (HostPackage.PackageName, type.FullName)));
+			if (found.Count == 0 && intent.Component == null && Context.ActivityStarter != null)
+				found.Add (new ResolveInfo (new ActivityInfo ("another.app", intent.Action)));
 			return found;
 		}
 
