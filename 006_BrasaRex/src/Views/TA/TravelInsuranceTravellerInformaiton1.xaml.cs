@@ -748,6 +748,7 @@ namespace BrasaRex.Views.TA
             foreach (var item in MasterAddress.Provinces) Province.Add(item);
 
             PickerAddressProvince.ItemsSource = Province;
+            PickerAddressProvince2.ItemsSource = Province;
 
             // Restores the saved province, then district, then sub-district, in that order. Each
             // level's list comes from the object chosen at the level above, so a level is filled
@@ -825,8 +826,7 @@ namespace BrasaRex.Views.TA
             }
 
             // The tax-address chain mirrors the personal address chain above, but it checks
-            // against TxtPleaseSelectID rather than the Thai placeholder text. Also,
-            // PickerAddressProvince2 receives no ItemsSource in this method.
+            // against TxtPleaseSelectID rather than the Thai placeholder text.
             if (TADetailModel.Current.TaxTraverller1.Province != null && !TADetailModel.Current.TaxTraverller1.Province.ToLower().Contains(TxtPleaseSelectID))
             {
                 PickerAddressProvince2.SelectedItem = TADetailModel.Current.TaxTraverller1.Province;

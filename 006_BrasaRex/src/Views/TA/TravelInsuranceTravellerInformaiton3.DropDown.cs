@@ -49,6 +49,7 @@ namespace BrasaRex.Views.TA
                 province.AddRange(MasterAddress.Provinces);
             }
             PickerAddressProvince.ItemsSource = province;
+            PickerAddressProvince2.ItemsSource = province;
 
             // A tax type of "1" is the company option and anything else the individual option; a
             // value containing "-1" counts as not chosen.
