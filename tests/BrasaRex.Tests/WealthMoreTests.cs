@@ -1,6 +1,9 @@
 // Issue 20's jobs, more of them, from the real start through the bank's servers' stand-in: travel insurance bought
 // and paid from an account, the PRIME benefits (a redemption, a booking); then the bank's checks these jobs rest on.
+// Issue 29's: the registration as a debenture investor, the tax certificate.
 using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using Xamarin.Forms;
@@ -246,6 +249,93 @@ namespace BrasaRex.Tests
             Assert.True(phone.OnScreen("kse_finalpage_information_not_ready_header"));
             Assert.Contains(phone.Bank.Lines, l => l.Contains("K0007"));
             Assert.Equal(2, Store["kseFlightUpgrades"].Count());
+        }
+
+        // ---------------------------------------------------------------- debenture investor registration (menu 49)
+
+        [Fact]
+        public void DebentureRegistration_ConsentTermsDetailsIdCardAndSuitability_RegistersTheInvestor_AWrongLaserCodeRefused()
+        {
+            SignIn("1000000002");
+            phone.Tap("grid_menu_all");
+            phone.CloseCoachmarks();
+            phone.Tap("grid_menu_49");
+            Wait("CheckRegisterDebenturePage");
+            phone.Tap("NextButton");
+            Wait("DebentureConsentPage");
+            phone.Host.Scroll();
+            phone.Tap("BtnCheckBox");
+            phone.Tap("AgreeButton");
+            Wait("TermandConditionsPage");
+            phone.Host.Scroll();
+            phone.Tap("AgreeButton");
+            Wait("DebentureRegisterFormPage");
+            phone.Until(() => phone.OnScreen("MS. MALEE SUKSAN"));
+            phone.Tap("lblConfirm_debenture");
+            phone.Tap("NextButton");
+            Wait("DebentureRegisterLaserIDPage");
+            phone.Type("txtLaser.txtBoxData", "ME1765432199");   // the card's is ME1-7654321-09
+            phone.Tap("btnNext");
+            phone.Until(() => LastAlert != null);
+            Assert.Equal("The laser code does not match your ID card", LastAlert);
+
+            phone.Tap("error_button_ok");
+            phone.Type("txtLaser.txtBoxData", "");
+            phone.Type("txtLaser.txtBoxData", "ME1765432109");
+            phone.Tap("btnNext");
+            Wait("DebentureRegistrationSuitAssessmentPage");
+            foreach (var question in Store["suitQuestions"].Take(10))
+                phone.Tap((string)question["Choice3EN"]);
+            phone.Tap("chk_agreeSuitAssessment_Debenture");
+            phone.Tap("Confirm");
+            Wait("DebentureRegistrationSuitResultPage");
+            phone.Tap("btnPrimary");
+            Wait("DebentureRegisterResultPage");
+
+            var investor = Store["debentureCustomers"].OfType<JObject>().Single(c => (string)c["CustomerID"] == "1000000002");
+            Assert.Equal("Lanna Clinic", (string)investor["Profile"]["Company_Name"]);
+            Assert.Equal(30, (int)Store["fundRiskProfiles"].OfType<JObject>().Single(p => (string)p["CustomerID"] == "1000000002")["Score"]);
+        }
+
+        // ---------------------------------------------------------------- tax certificate (menu 21)
+
+        /// <summary>Opens the signed-in customer's tax certificate from all menus; the text of the PDF the phone's viewer is given.</summary>
+        static string TaxCertificate(Phone on)
+        {
+            var opened = new List<string>();
+            on.Host.Notice += opened.Add;
+            on.Tap("grid_menu_all");
+            on.CloseCoachmarks();
+            on.Tap("grid_menu_21");
+            on.Until(() => opened.Any(n => n.Contains("typ=application/pdf")));
+            string file = Directory.GetFiles(on.Data, "statement.pdf", SearchOption.AllDirectories).Single();
+            return File.ReadAllText(file);
+        }
+
+        [Fact]
+        public void TaxCertificate_OpensInThePdfViewer_WithTheCustomersOwnInterestAndTaxWithheld()
+        {
+            SignIn("1000000001");
+            string first = TaxCertificate(phone);
+            Assert.Contains("MR. SOMCHAI JAIDEE", first);
+            Assert.Contains("Total interest 461.25 THB, total tax withheld \\(15%\\) 69.19 THB", first);
+
+            phone.Leave();
+            var second = new Phone { Bank = phone.Bank };
+            try
+            {
+                second.SignIn("1000000002");
+                second.Until(() => second.OnScreen("grid_menu_all"));
+                string other = TaxCertificate(second);
+                Assert.Contains("MS. MALEE SUKSAN", other);
+                Assert.Contains("Total interest 172.05 THB, total tax withheld \\(15%\\) 25.81 THB", other);
+                Assert.DoesNotContain("1231000011", other);
+            }
+            finally
+            {
+                second.Bank = null;
+                second.Dispose();
+            }
         }
     }
 }
