@@ -682,7 +682,7 @@ namespace BrasaRex.Launcher
             }
             // Its end is where its laid-out content ends: the page is laid out at the screen's size, each view measured by
             // the platform as its renderer would be.
-            foreach (var v in all(page).OfType<VisualElement>())
+            foreach (var v in all(page).OfType<View>())
                 v.IsPlatformEnabled = true;
             page.Layout(new Rectangle(Point.Zero, Device.Info.ScaledScreenSize));
             ((IScrollViewController)view).SetScrolledPosition(view.ScrollX, Math.Max(0, view.ContentSize.Height - view.Height));
