@@ -750,7 +750,8 @@ namespace BrasaRex.Launcher
             foreach (var v in all(page).OfType<View>())
                 v.IsPlatformEnabled = true;
             page.Layout(new Rectangle(Point.Zero, Device.Info.ScaledScreenSize));
-            ((IScrollViewController)view).SetScrolledPosition(view.ScrollX, Math.Max(0, view.ContentSize.Height - view.Height));
+            // After the layouts that enabling the views queued on the main loop (a page already laid out at this size).
+            Device.BeginInvokeOnMainThread(() => ((IScrollViewController)view).SetScrolledPosition(view.ScrollX, Math.Max(0, view.ContentSize.Height - view.Height)));
         }
 
         /// <summary>A finger's swipe over the named CarouselView on top (or the only one), else over the CarouselPage
