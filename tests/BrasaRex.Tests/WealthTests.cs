@@ -344,6 +344,40 @@ namespace BrasaRex.Tests
             Assert.Empty(Store["debentureSubscriptions"]);
         }
 
+        // The IPO's suitability terms enable Agree past ScrollY 725: one scroll to their end does it, also once a saved
+        // receipt's capture has laid out the pages (the terms page is then laid out at the screen's size when pushed).
+        [Fact]
+        public void IpoSuitabilityTerms_AfterASavedReceipt_OneScrollEnablesAgree()
+        {
+            SignIn("1000000001");
+            phone.Host.Grant("Storage");
+            phone.Tap("overview_menu_top_transfer");
+            phone.Tap("Current 120,000.00 THB 123-0-00001-2");
+            phone.CloseCoachmarks();
+            phone.Tap("Savings 50,000.00 THB 123-1-00001-1 #2");
+            phone.Keys("NumPad.Button", "300");
+            phone.Tap("NextButton");
+            phone.Tap("NextButton");
+            phone.Tap("ConfirmButton");
+            phone.Until(() => phone.OnScreen(Phone.Res("TransferResources", "result_message_saved_receipt")), 30000);
+            phone.Tap("DoneButton");
+            phone.Until(() => phone.OnScreen("grid_menu_all") || phone.Top.GetType().Name == "KYCReviewLandingPage");
+            if (phone.Top.GetType().Name == "KYCReviewLandingPage")   // the bank asks for the yearly review after a transfer
+                phone.Host.Back();
+            phone.Tap("grid_menu_all");
+            phone.CloseCoachmarks();
+            phone.Tap("grid_menu_49");
+            phone.Tap("Reserve_IPO");
+            phone.Tap("GRNRTL");
+            phone.Tap("subscribe");
+            phone.Tap("SyrorelCheckBox.uncheckbox");
+            phone.Tap("btnAgree");
+            Wait("IPOSuitTermPage");
+            phone.Host.Scroll();
+            phone.Host.RunUntilIdle();
+            Assert.True(phone.Top.FindByName<Button>("btnAgree").IsEnabled);
+        }
+
         /// <summary>From the NCB menu to the OTP page of a request for the package, with a typed document address.</summary>
         void RequestNcb(string package)
         {
