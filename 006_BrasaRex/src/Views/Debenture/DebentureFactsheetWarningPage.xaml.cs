@@ -139,6 +139,7 @@ namespace BrasaRex.Views.Debenture
                         // Set before pushing so the transfer screen appears already in bond mode,
                         // without a schedule option.
                         transferPage.IsDentureFlow = true;
+                        transferPage.ForceAllowChangeFromAccount = true;
                         transferPage.HideSchedule();
 
                         await Navigation.PushAsync(transferPage);
