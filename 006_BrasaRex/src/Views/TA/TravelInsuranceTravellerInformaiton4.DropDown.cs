@@ -2,6 +2,7 @@ using BrasaRex.DTO;
 using BrasaRex.Resources;
 using BrasaRex.Services;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 
@@ -40,6 +41,13 @@ namespace BrasaRex.Views.TA
             }
 
             PersonalBenefit.ItemsSource = TAInfo.Title4.IsNullOrEmpty() ? BenefitTitleOptionList : BenefitOptionList;
+            // The pickers read a list when it is set: the filled lists are set anew for their bindings.
+            TitleOptionList = new ObservableCollection<string>(TitleOptionList);
+            BenefitTitleOptionList = new ObservableCollection<string>(BenefitTitleOptionList);
+            TaxAddressOptionList = new ObservableCollection<string>(TaxAddressOptionList);
+            OnPropertyChanged(nameof(TitleOptionList));
+            OnPropertyChanged(nameof(BenefitTitleOptionList));
+            OnPropertyChanged(nameof(TaxAddressOptionList));
 
             // Every address picker starts with the placeholder item at index 0.
             var province = new List<ProvinceAlvavikEntity>();
