@@ -291,8 +291,8 @@ namespace BrasaRex.Tests
             Assert.Equal(46000m, Balance("1231000011"));
         }
 
-        /// <summary>From the debenture menu to the amount step of the offering.</summary>
-        void SubscribeDebenture(string amount)
+        /// <summary>From the debenture menu to the amount step of the offering (paid from the account <paramref name="from"/> chosen there).</summary>
+        void SubscribeDebenture(string amount, string from = null)
         {
             OpenMenu("1000000001", "grid_menu_49");
             Wait("DebentureMenuPage");
@@ -307,14 +307,19 @@ namespace BrasaRex.Tests
             phone.Tap("uncheckbox");
             phone.Tap("btnAgree");
             Wait("TransferPage");
+            if (from != null)
+            {
+                phone.Tap("FromAccountLabel");
+                phone.Tap(from);
+            }
             phone.Keys("NumPad.Button", amount);
             phone.Tap("NextButton");
         }
 
         [Fact]
-        public void Debenture_Subscription_PaidWithThePin_DebitsTheAccount_AndIsListed()
+        public void Debenture_Subscription_PaidWithThePin_DebitsTheAccountChosen_AndIsListed()
         {
-            SubscribeDebenture("12000");
+            SubscribeDebenture("12000", "Current 120,000.00 THB 123-0-00001-2");
             phone.Tap("NextButton");
             Wait("DebentureRedeemAccountPage");
             phone.Tap("1231000011");
@@ -329,7 +334,8 @@ namespace BrasaRex.Tests
             phone.Keys("OTPBox1.numPad.Button", "135790");
             Wait("DebentureSubscriptionResultPage");
 
-            Assert.Equal(38000m, Balance("1231000011"));
+            Assert.Equal(108000m, Balance("1230000012"));
+            Assert.Equal(50000m, Balance("1231000011"));
             var subscription = Assert.Single(Store["debentureSubscriptions"].OfType<JObject>());
             Assert.Equal("BRX29DA", (string)subscription["SetCode"]);
         }
