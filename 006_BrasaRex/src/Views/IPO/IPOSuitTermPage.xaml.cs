@@ -79,6 +79,7 @@ namespace BrasaRex.Views.IPO
                     nextPage.MaximumFractionDigits = 0;
                     nextPage.SetAmountHeaderLabel(IPOResources.Tranfer_Unit);
                     nextPage.IsDentureFlow = true;
+                    nextPage.ForceAllowChangeFromAccount = true;
                     nextPage.HideSchedule();
 
 
