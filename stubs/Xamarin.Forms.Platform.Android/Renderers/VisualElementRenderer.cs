@@ -48,7 +48,7 @@ namespace Xamarin.Forms.Platform.Android
 		/// <summary>The element's renderer. On a phone an element on the screen has one, made when its page was laid
 		/// out; the headless screen makes none, so an element without one gets a DefaultRenderer here. An element not
 		/// laid out yet is laid out first, as renderers do: the elements of its pages are enabled, and its top page is
-		/// laid out to the screen's size (or again at its size, which lays out the pages pushed since).</summary>
+		/// laid out to the screen's size (or, top down, each of its pages and layouts again at its size).</summary>
 		public static IVisualElementRenderer GetRenderer (VisualElement bindable)
 		{
 			if (bindable.GetValue (RendererProperty) is IVisualElementRenderer renderer)
@@ -64,11 +64,22 @@ namespace Xamarin.Forms.Platform.Android
 					foreach (var child in ((IElementController) e).LogicalChildren)
 						Enable (child);
 				}
+				// Top down, each page and layout again at its size (a page or layout whose size is unchanged
+				// does not lay out its children, which the views enabled here need).
+				void LayOut (Element e)
+				{
+					if (e is Page p)
+						p.ForceLayout ();
+					else if (e is Layout l)
+						l.ForceLayout ();
+					foreach (var child in ((IElementController) e).LogicalChildren)
+						LayOut (child);
+				}
 				Enable (page);
 				if (page.Width <= 0)
 					page.Layout (new Rectangle (Point.Zero, Device.Info.ScaledScreenSize));
 				else
-					page.ForceLayout ();
+					LayOut (page);
 			}
 #pragma warning disable CS0618
 			renderer = new DefaultRenderer (Forms.Context);
