@@ -1,8 +1,9 @@
 // Stand-in for the Android host (Mono.Android): android.graphics. Colors, rectangles, matrices, paths
 // and paints are plain data. A bitmap made here is its ARGB pixels: a canvas on it fills colors, and
-// Compress writes it as a PNG (zlib and CRC as the PNG format gives them, on the BCL's deflate). There is
-// no image decoder, JPEG encoder or renderer of paths and text here (Skia behind android.graphics on a
-// phone): decoding an image, scaling or transforming a bitmap throws JavaNotPresentException.
+// Compress writes it as a PNG (zlib and CRC as the PNG format gives them, on the BCL's deflate) or, with
+// SkiaSharp (Skia is behind android.graphics on a phone), a JPEG; BitmapFactory decodes images with Skia; a
+// bitmap scales. There is no renderer of paths and text here: transforming a bitmap throws
+// JavaNotPresentException.
 using System;
 using System.IO;
 using System.IO.Compression;
@@ -10,6 +11,7 @@ using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
 using Android.Runtime;
+using SkiaSharp;
 
 namespace Android.Graphics
 {
@@ -237,8 +239,8 @@ namespace Android.Graphics
 		/// <summary>Writes the bitmap as a PNG (8-bit RGBA; the quality does not apply to PNG).</summary>
 		public bool Compress (CompressFormat format, int quality, Stream stream)
 		{
-			if (format != CompressFormat.Png)
-				throw Absent ("compress (no JPEG encoder on this host)");
+			if (format == CompressFormat.Jpeg)
+				return WriteJpeg (stream, quality);
 			var zlib = new MemoryStream ();
 			zlib.Write (new byte [] { 0x78, 0x01 }, 0, 2);
 			uint a = 1, b = 0;   // Adler-32 of the rows
@@ -283,6 +285,32 @@ namespace Android.Graphics
 			stream.Write (BigEndian (~crc), 0, 4);
 		}
 
+		/// <summary>Decodes an image as Skia (behind android.graphics) does: its size into the options, and its
+		/// pixels unless only the bounds are asked for; null for data that is no image.</summary>
+		internal static Bitmap Decode (Stream stream, BitmapFactory.Options opts)
+		{
+			var bytes = new MemoryStream ();
+			stream.CopyTo (bytes);
+			using (var data = SKData.CreateCopy (bytes.ToArray ()))
+			using (var codec = SKCodec.Create (data)) {
+				if (codec == null)
+					return null;
+				if (opts != null) {
+					opts.OutWidth = codec.Info.Width;
+					opts.OutHeight = codec.Info.Height;
+				}
+				if (opts?.InJustDecodeBounds == true)
+					return null;
+				using (var decoded = SKBitmap.Decode (codec, new SKImageInfo (codec.Info.Width, codec.Info.Height, SKColorType.Bgra8888, SKAlphaType.Unpremul))) {
+					var bitmap = new Bitmap (decoded.Width, decoded.Height);
+					var pixels = decoded.Pixels;
+					for (int i = 0; i < pixels.Length; i++)
+						bitmap.Pixels [i] = (int) (uint) pixels [i];
+					return bitmap;
+				}
+			}
+		}
+
 		public void GetPixels (int [] pixels, int offset, int stride, int x, int y, int width, int height) => throw Absent ("getPixels");
 		public void CopyPixelsToBuffer (Java.Nio.Buffer dst) => throw Absent ("copyPixelsToBuffer");
 		public AndroidBitmapInfo GetBitmapInfo () => throw Absent ("getBitmapInfo");
@@ -291,7 +319,27 @@ namespace Android.Graphics
 		public static Bitmap CreateBitmap (int width, int height, Config config) => width > 0 && height > 0 ? new Bitmap (width, height)
 			: throw new Java.Lang.IllegalArgumentException ("width and height must be > 0");
 		public static Bitmap CreateBitmap (Bitmap source, int x, int y, int width, int height, Matrix m, bool filter) => throw Absent ("createBitmap");
-		public static Bitmap CreateScaledBitmap (Bitmap src, int dstWidth, int dstHeight, bool filter) => throw Absent ("createScaledBitmap");
+		/// <summary>A copy of the bitmap at another size, each pixel the source's pixel under its centre.</summary>
+		public static Bitmap CreateScaledBitmap (Bitmap src, int dstWidth, int dstHeight, bool filter)
+		{
+			var scaled = CreateBitmap (dstWidth, dstHeight, Config.Argb8888);
+			for (int y = 0; y < dstHeight; y++)
+				for (int x = 0; x < dstWidth; x++)
+					scaled.Pixels [y * dstWidth + x] = src.Pixels [(int) ((y + 0.5) * src.Height / dstHeight) * src.Width + (int) ((x + 0.5) * src.Width / dstWidth)];
+			return scaled;
+		}
+
+		/// <summary>Writes the bitmap as a JPEG of this quality (Skia's encoder, as behind android.graphics).</summary>
+		bool WriteJpeg (Stream stream, int quality)
+		{
+			using (var sk = new SKBitmap (new SKImageInfo (Width, Height, SKColorType.Bgra8888, SKAlphaType.Unpremul))) {
+				sk.Pixels = Pixels.Select (p => (SKColor) (uint) p).ToArray ();
+				using (var image = SKImage.FromBitmap (sk))
+				using (var data = image.Encode (SKEncodedImageFormat.Jpeg, quality))
+					data.SaveTo (stream);
+			}
+			return true;
+		}
 	}
 
 	public struct AndroidBitmapInfo
@@ -314,9 +362,9 @@ namespace Android.Graphics
 			public int OutHeight { get; set; }
 		}
 
-		public static Bitmap DecodeStream (Stream stream) => throw Absent ("decodeStream");
-		public static Bitmap DecodeStream (Stream stream, Rect outPadding, Options opts) => throw Absent ("decodeStream");
-		public static Bitmap DecodeByteArray (byte [] data, int offset, int length) => throw Absent ("decodeByteArray");
+		public static Bitmap DecodeStream (Stream stream) => DecodeStream (stream, null, null);
+		public static Bitmap DecodeStream (Stream stream, Rect outPadding, Options opts) => Bitmap.Decode (stream, opts);
+		public static Bitmap DecodeByteArray (byte [] data, int offset, int length) => DecodeStream (new MemoryStream (data, offset, length));
 		public static Task<Bitmap> DecodeByteArrayAsync (byte [] data, int offset, int length, Options opts) => throw Absent ("decodeByteArray");
 		public static Bitmap DecodeFile (string pathName, Options opts) => throw Absent ("decodeFile");
 	}

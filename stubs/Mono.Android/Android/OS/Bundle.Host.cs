@@ -19,6 +19,8 @@ namespace Android.OS
 
 		public string GetString (string key) => values.TryGetValue (key, out var value) ? value as string : null;
 
+		public Java.Lang.Object Get (string key) => values.TryGetValue (key, out var value) ? value as Java.Lang.Object : null;
+
 		public void PutString (string key, string value) => values [key] = value;
 	}
 }
