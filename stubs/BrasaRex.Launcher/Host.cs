@@ -20,6 +20,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using ZXing.Net.Mobile.Forms;
 using BarcodeScannerView = BrasaRex.Views.UniversalQR.scanner.BarcodeScannerView;
+using HybridWebView = BrasaRex.Views.Custom.HybridWebView;
 using Activity = Android.App.Activity;
 using Page = Xamarin.Forms.Page;
 
@@ -106,10 +107,23 @@ namespace BrasaRex.Launcher
             Activity.PerformResume();
         }
 
-        /// <summary>Another app's activity: none is installed here, so the user is told what would open; a
-        /// request for a result comes back canceled, as when the user backs out of that app.</summary>
+        /// <summary>Another app's activity. The phone's camera app answers a request for a picture into a file
+        /// (IMAGE_CAPTURE with an output file) as an emulator's camera does: it writes a picture there (a blank
+        /// white one, 640 x 480) and answers OK. No other app is installed here, so the user is told what would
+        /// open; a request for a result comes back canceled, as when the user backs out of that app.</summary>
         bool StartOtherActivity(Context context, Intent intent, int requestCode)
         {
+            if (intent.Action == Android.Provider.MediaStore.ActionImageCapture && requestCode >= 0 && context is Activity camera
+                && intent.Extras?.Get(Android.Provider.MediaStore.ExtraOutput) is Android.Net.Uri output && output.Scheme == "file")
+            {
+                var picture = Android.Graphics.Bitmap.CreateBitmap(640, 480, Android.Graphics.Bitmap.Config.Argb8888);
+                new Android.Graphics.Canvas(picture).DrawColor(Android.Graphics.Color.White);
+                using (var file = File.Create(output.Path))
+                    picture.Compress(Android.Graphics.Bitmap.CompressFormat.Png, 100, file);
+                Notice?.Invoke("(the camera took a picture: " + output.Path + ")");
+                main.Post(() => camera.PerformActivityResult(requestCode, Result.Ok, null));
+                return true;
+            }
             Notice?.Invoke("(another app would open: " + intent + ")");
             if (requestCode >= 0 && context is Activity activity)
                 main.Post(() => activity.PerformActivityResult(requestCode, Result.Canceled, null));
@@ -273,6 +287,7 @@ namespace BrasaRex.Launcher
                     busyAt = clock.ElapsedMilliseconds;
                 }
             shownChain = chain;
+            LoadWebViews(chain.Concat(Screen.Popups()));
 
             long now = clock.ElapsedMilliseconds;
             if (now - renderedAt >= RenderEveryMs)
@@ -284,6 +299,34 @@ namespace BrasaRex.Launcher
                     lastRender = text;
                     stableSince = now;
                 }
+            }
+        }
+
+        static readonly System.Net.Http.HttpClient web = new System.Net.Http.HttpClient();
+        readonly ConditionalWeakTable<HybridWebView, string> webLoaded = new ConditionalWeakTable<HybridWebView, string>();
+
+        /// <summary>The app's HybridWebView has no platform renderer here: the screen loads what each one on the shown
+        /// pages is given, as that renderer would, and tells it when the page has loaded (LoadingFinish) or not
+        /// (LoadingError): HTML at once, an address once it is fetched.</summary>
+        void LoadWebViews(IEnumerable<Page> pages)
+        {
+            IEnumerable<Element> all(Element e) => new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(all));
+            foreach (var view in pages.SelectMany(all).OfType<HybridWebView>())
+            {
+                string content = view.Source?.Html ?? view.HtmlSource ?? view.Uri;
+                if (string.IsNullOrEmpty(content) || webLoaded.TryGetValue(view, out string shown) && shown == content)
+                    continue;
+                webLoaded.AddOrUpdate(view, content);
+                if (view.Source?.Html != null || view.HtmlSource != null)
+                    main.Post(() => view.OnLoadingFinish(view, EventArgs.Empty));
+                else
+                    web.GetAsync(content).ContinueWith(t => main.Post(() =>
+                    {
+                        if (t.IsCompletedSuccessfully && t.Result.IsSuccessStatusCode)
+                            view.OnLoadingFinish(view, EventArgs.Empty);
+                        else
+                            view.OnLoadingError(view, EventArgs.Empty);
+                    }));
             }
         }
 
