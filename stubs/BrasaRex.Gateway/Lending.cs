@@ -320,6 +320,7 @@ namespace BrasaRex.Gateway
             ["CardFaceId"] = card["CardFaceId"], ["Binno"] = card["Binno"], ["BusClassId"] = card["BusClassId"], ["SubCardFlag"] = card["SubCardFlag"],
             ["NCBEconsentEn"] = company["NcbConsentPath"], ["NCBEconsentTh"] = company["NcbConsentPath"],
             ["ApplicationConsentEn"] = company["ApplicationConsentPath"], ["ApplicationConsentTh"] = company["ApplicationConsentPath"],
+            ["CreditScoringConsentEn"] = company["CreditScoringConsentPath"], ["CreditScoringConsentTh"] = company["CreditScoringConsentPath"],
             ["CanApply"] = card["CanApply"] ?? true,
         };
 
@@ -385,7 +386,36 @@ namespace BrasaRex.Gateway
                 ["Extra_Nationality"] = new JObject { ["NationalityCode"] = thai ? "THAI" : kyc["Nationality"], ["CountryCode"] = thai ? "TH" : "", ["NationalityNameEN"] = thai ? "Thai" : kyc["Nationality"], ["NationalityNameTH"] = thai ? "ไทย" : kyc["Nationality"] },
                 ["ZENVARO_Mobile_No"] = customer["MobileNo"],
                 ["KycCompanyEntity"] = Company(company, true), ["ApplyCompanyEntity"] = Company(company, true), ["CrossCompanyFlag"] = false,
+                ["KycCustomer"] = CardHolder(call, company, birth, kyc),
             });
+        }
+
+        /// <summary>The card company's record of a customer who holds one of its cards (a credit card account of one of its
+        /// cards' BINs): names, birth date, ID, e-mail and the ID-card (H), current (C) and office (O) addresses of the KYC
+        /// record, mail to the current address; null for a customer new to the company.</summary>
+        static JObject CardHolder(Call call, JObject company, DateTime birth, JObject kyc)
+        {
+            var customer = call.Customer;
+            var bins = company["Cards"].Select(c => (string)c["Binno"]).ToList();
+            if (!call.Bank.AccountsOf(Id(call)).Any(a => (string)a["AccountType"] == "CreditCard" && bins.Any(b => ((string)a["AccountNo"]).StartsWith(b, StringComparison.Ordinal))))
+                return null;
+            JObject Address(string type, JToken address)
+            {
+                var area = Area(call, address);
+                return new JObject
+                {
+                    ["AddressType"] = type, ["CompanyName"] = type == "O" ? kyc["WorkPlace"] : null, ["AddressLine1"] = Line(address),
+                    ["AddressLine2"] = $"{area["SubDistrictTH"]} {area["DistrictTH"]}", ["AddressLine3"] = area["ProvinceTH"], ["ZipCode"] = address?["postCode"],
+                };
+            }
+            var addresses = new JArray(Address("H", kyc["Address"]), Address("C", kyc["CurrentAddress"]), Address("O", kyc["WorkAddress"]));
+            return new JObject
+            {
+                ["TitleName"] = customer["TitleTH"], ["FirstNameTH"] = customer["FirstNameTH"], ["LastNameTH"] = customer["LastNameTH"],
+                ["FirstNameEN"] = customer["FirstNameEN"], ["LastNameEN"] = customer["LastNameEN"], ["BirthDate"] = birth.ToString("s"),
+                ["Gender"] = (string)kyc["Gender"] == "F" ? 2 : 1, ["Nationality"] = kyc["Nationality"], ["CitizenID"] = customer["CitizenID"], ["IDType"] = 1,
+                ["Addresses"] = new JObject { ["Address"] = addresses, ["TotalRecord"] = addresses.Count }, ["MailingAddress"] = 2, ["EmailAddress"] = customer["Email"],
+            };
         }
 
         // The card company's data consent: C003 once the customer has answered the bank's consent form in force.
@@ -409,5 +439,211 @@ namespace BrasaRex.Gateway
                 ["DocCode"] = d["DocCode"], ["DisplayNameEn"] = d["NameEN"], ["DisplayNameTh"] = d["NameTH"], ["MaxNo"] = d["MaxNo"] ?? 3,
                 ["GetBankDay1Flag"] = d["GetBankDay1Flag"] ?? false, ["IsThaiCustomerFlag"] = d["IsThaiCustomerFlag"] ?? true, ["ForSupCardFlag"] = d["ForSupCardFlag"] ?? false,
             })) });
+
+        // The provinces with their districts, sub-districts and post codes (the store's "addressAreas"), or one province.
+        [Route(Dgl, "listdgladdressvalue")]
+        static object AddressValues(Call call)
+        {
+            static JObject Counted(string name, System.Collections.Generic.IEnumerable<JObject> items)
+            {
+                var list = new JArray(items);
+                return new JObject { [name] = list, ["TotalRecord"] = list.Count };
+            }
+            var areas = call.Bank.List("addressAreas").OfType<JObject>().Where(a => string.IsNullOrEmpty(call["provinceid"]) || (string)a["ProvinceId"] == call["provinceid"]);
+            return Insurance.Gzip(Counted("Provinces", areas.GroupBy(a => (string)a["ProvinceId"]).Select(p => new JObject
+            {
+                ["ProvinceId"] = p.Key, ["ProvinceDescTh"] = p.First()["ProvinceTH"], ["ProvinceDescEn"] = p.First()["ProvinceEN"], ["ActiveStatus"] = 1,
+                ["District"] = Counted("Districts", p.GroupBy(a => (string)a["DistrictId"]).Select(d => new JObject
+                {
+                    ["DistrictId"] = d.Key, ["DistrictDescTh"] = d.First()["DistrictTH"], ["DistrictDescEn"] = d.First()["DistrictEN"], ["ProvinceId"] = p.Key, ["ActiveStatus"] = 1,
+                    ["SubDistrict"] = Counted("SubDistricts", d.Select(a => new JObject
+                    {
+                        ["SubDistrictId"] = a["SubDistrictId"], ["SubDistrictDescTh"] = a["SubDistrictTH"], ["SubDistrictDescEn"] = a["SubDistrictEN"], ["DistrictId"] = d.Key, ["ActiveStatus"] = 1,
+                        ["ZipCode"] = Counted("ZipCode", new[] { new JObject
+                        {
+                            ["ZipcodeId"] = a["SubDistrictId"], ["Zipcode"] = a["PostCode"], ["ProvinceId"] = p.Key, ["DistrictId"] = d.Key, ["SubDistrictId"] = a["SubDistrictId"], ["ActiveStatus"] = 1,
+                            ["ProvinceDescTh"] = a["ProvinceTH"], ["ProvinceDescEn"] = a["ProvinceEN"], ["DistrictDescTh"] = a["DistrictTH"], ["DistrictDescEn"] = a["DistrictEN"],
+                            ["SubDistrictDescTh"] = a["SubDistrictTH"], ["SubDistrictDescEn"] = a["SubDistrictEN"],
+                        } }),
+                    })),
+                })),
+            })));
+        }
+
+        // The billing cycles a card of a business class takes (the card company's "Cycles").
+        [Route(Dgl, "listdglcyclecut")]
+        static object CycleCuts(Call call) =>
+            Insurance.Gzip(new JObject { ["CycleCut"] = new JArray(Companies(call, "2").SelectMany(c => (c["Cycles"] ?? new JArray()).OfType<JObject>())
+                .Where(c => (string)c["BusClassId"] == call["busclassid"]).Select(c => c.DeepClone())) });
+
+        // The card company's promotions running today (its "Promotions").
+        [Route(Dgl, "listpromotiondgl")]
+        static object Promotions(Call call) =>
+            Insurance.Gzip(new JObject { ["Promotions"] = new JArray(Companies(call, "2").SelectMany(c => (c["Promotions"] ?? new JArray()).OfType<JObject>())
+                .Where(p => (DateTime)p["StartDate"] <= DateTime.Now && DateTime.Now <= (DateTime)p["EndDate"]).Select(p => p.DeepClone())) });
+
+        // The banks whose account may pay the card (the store's "banks").
+        [Route(Dgl, "listbankaycap")]
+        static object CardBanks(Call call) => new JObject
+        {
+            ["Bank"] = new JArray(call.Bank.List("banks").OfType<JObject>().Select(b => new JObject
+            {
+                ["BankCode"] = b["BankCode"], ["BankABBR"] = b["BankABBR"], ["BankNameEN"] = b["BankNameEN"], ["BankNameTH"] = b["BankNameTH"], ["SeqNo"] = b["SeqNo"],
+            })),
+        };
+
+        // The card company's consent pages the app shows and keeps (the store's "lendingPages", by the page's path).
+        [Route("ncb_consent.html")]
+        [Route("card_application_consent.html")]
+        [Route("credit_scoring_consent.html")]
+        static object LendingPage(Call call) =>
+            (string)call.Bank.List("lendingPages").OfType<JObject>().FirstOrDefault(p => call.Path.EndsWith((string)p["Path"], StringComparison.OrdinalIgnoreCase))?["Html"]
+                ?? throw new BankError("9999", "No such page: " + call.Path);
+
+        /// <summary>The card the call names (productid) and its company.</summary>
+        static (JObject company, JObject card) CardOf(Call call, string productId = null)
+        {
+            foreach (var company in Companies(call, "2"))
+                foreach (var card in company["Cards"].OfType<JObject>())
+                    if ((string)card["ProductId"] == (productId ?? call["productid"]))
+                        return (company, card);
+            throw new BankError("M0700", "The product is not offered now.");
+        }
+
+        /// <summary>The customer's card application being filled in that the call names (draftid), or, with none named,
+        /// a new one of the card the call names.</summary>
+        static JObject CardDraft(Call call)
+        {
+            string draftId = call["draftid"];
+            if (!string.IsNullOrEmpty(draftId))
+                return Applications(call, "ZENVARO").FirstOrDefault(a => (string)a["AppID"] == draftId && (string)a["Status"] == "Draft")
+                    ?? throw new BankError("DGL010", "The application is not found; please start again.");
+            var (company, card) = CardOf(call);
+            var draft = Start(call, new JObject { ["CompanyCode"] = company["CompanyCode"], ["ApplyType"] = company["ApplyType"], ["NameEN"] = card["NameEN"], ["NameTH"] = card["NameTH"] });
+            draft["ProductId"] = card["ProductId"];
+            return draft;
+        }
+
+        // The card application's save point (the page reached) and, with a photo, a document's photo (its code and
+        // number), its file kept under the store's documents/<application>/; the first starts the application.
+        // Answers "<application>|<file>".
+        [Route(Dgl, "dglsavedraftimage")]
+        static object SaveDraftImage(Call call)
+        {
+            var draft = CardDraft(call);
+            draft["SavePoint"] = int.Parse(call["latestsavepoint"] ?? "0", CultureInfo.InvariantCulture);
+            string file = null;
+            if (!string.IsNullOrEmpty(call["file64"]))
+            {
+                int sequence = int.Parse(call["sequence"] ?? "1", CultureInfo.InvariantCulture);
+                file = $"{draft["AppID"]}_{System.Text.RegularExpressions.Regex.Replace(call["doccode"] ?? "", "[^A-Za-z0-9]+", "-")}_{sequence}.jpg";
+                string folder = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(call.Bank.File), "documents", (string)draft["AppID"]);
+                System.IO.Directory.CreateDirectory(folder);
+                System.IO.File.WriteAllBytes(System.IO.Path.Combine(folder, file), Convert.FromBase64String(call["file64"]));
+                var documents = (JArray)(draft["Documents"] ??= new JArray());
+                documents.OfType<JObject>().FirstOrDefault(d => (string)d["DocCode"] == call["doccode"] && (int)d["Sequence"] == sequence)?.Remove();
+                documents.Add(new JObject { ["DocCode"] = call["doccode"], ["Sequence"] = sequence, ["FileName"] = file });
+            }
+            Step(call, draft, file == null ? "SavePoint " + draft["SavePoint"] : "Document " + file);
+            return new { Result = true, ResultValue = $"{draft["AppID"]}|{file}" };
+        }
+
+        /// <summary>The application data the app sends (data64: its JSON, gzip-compressed, in base64).</summary>
+        static JObject Data64(Call call)
+        {
+            using var gzip = new System.IO.Compression.GZipStream(new System.IO.MemoryStream(Convert.FromBase64String(call["data64"] ?? "")), System.IO.Compression.CompressionMode.Decompress);
+            using var reader = new System.IO.StreamReader(gzip);
+            return JObject.Parse(reader.ReadToEnd());
+        }
+
+        /// <summary>The card application being filled in that the sent data names (DraftSendFileID).</summary>
+        static JObject SentDraft(Call call, JObject data) =>
+            Applications(call, "ZENVARO").FirstOrDefault(a => (string)a["AppID"] == (string)data["DraftSendFileID"] && (string)a["Status"] == "Draft")
+                ?? throw new BankError("DGL010", "The application is not found; please start again.");
+
+        // A reference for the customer's NCB (credit bureau) consent and the consent's page (the card company's).
+        [Route(Dgl, "dglgetncbaycapdata")]
+        static object NcbData(Call call)
+        {
+            _ = call.Customer;
+            var company = Companies(call, "2").First();
+            string reference = "NCB" + DateTime.Now.ToString("yyMMddHHmmss", CultureInfo.InvariantCulture) + Gateway.RandomText(3).ToUpperInvariant();
+            string page = Gateway.Address.TrimEnd('/') + company["NcbConsentPath"];
+            return new { NCBRunningID = reference, NCBTermsTH = page, NCBTermsEN = page };
+        }
+
+        // The consent's time when the app has none yet.
+        [Route(Dgl, "getdatedisplayncb")]
+        static object NcbDate(Call call) => new { Result = true, CreatedDate = DateTime.Now };
+
+        // An OTP to the customer's mobile for the consent; the reference is the answer.
+        [Route(Dgl, "dglgetotp")]
+        static object CardOtp(Call call) => new { Result = true, ResultValue = call.SendOtp((string)call.Customer["MobileNo"]) };
+
+        // The NCB consent given (or refused) with the OTP: kept on the application with its reference and time.
+        [Route(Dgl, "dglapplyaycapconfirmotp")]
+        static object ConfirmNcb(Call call)
+        {
+            var data = Data64(call);
+            var draft = SentDraft(call, data);
+            if (!call.CheckOtp(call["otprefno"], call["otppassword"]))
+                throw new BankError("DGL011", "The OTP is not correct.");
+            var now = DateTime.Now;
+            draft["NcbConsent"] = new JObject { ["Accepted"] = call["ncbaccepted"] == "true", ["Reference"] = data["NCBEconsentRef"], ["OtpReference"] = call["otprefno"], ["Date"] = now.ToString("s") };
+            Step(call, draft, call["ncbaccepted"] == "true" ? "NcbConsent" : "NcbRefused");
+            return new { Result = true, CreatedDate = now, UpdatedDate = now };
+        }
+
+        // The card application sent to the card company once its NCB consent is given: kept with the form, its
+        // reference the answer (ResultID). The card company's first check (the income the card asks for) is its status.
+        [Route(Dgl, "dglapplyaycap")]
+        static object ApplyCard(Call call)
+        {
+            var data = Data64(call);
+            var draft = SentDraft(call, data);
+            if (draft["NcbConsent"]?["Accepted"]?.Value<bool>() != true || (string)draft["NcbConsent"]["OtpReference"] != call["otprefno"])
+                throw new BankError("DGL012", "Please give the NCB consent with its OTP first.");
+            var (_, card) = CardOf(call, (string)data["DGLProductID"]);
+            decimal income = decimal.Parse((string)data.SelectToken("SubmitApp.CCApplication.PersonalInfo.TotalIncome") ?? "0", CultureInfo.InvariantCulture);
+            draft["Form"] = data["SubmitApp"];
+            draft["RefNo"] = "DGL" + DateTime.Now.ToString("yyMMdd", CultureInfo.InvariantCulture) + ((string)draft["AppID"]).PadLeft(5, '0');
+            draft["CompanyStatus"] = income >= (decimal)card["MinIncome"] ? "NEW" : "REJECTED";
+            draft["Status"] = "Submitted";
+            draft["StatusEN"] = "Received; being considered";
+            draft["StatusTH"] = "ได้รับใบสมัครแล้ว อยู่ระหว่างพิจารณา";
+            draft["ApplyDate"] = DateTime.Now.ToString("s");
+            Step(call, draft, "Submitted");
+            return new { Result = true, ResultID = (string)draft["RefNo"] };
+        }
+
+        // The card company's status of an application sent (NEW: pre-approved, REJECTED).
+        [Route(Dgl, "checkappstatus")]
+        static object CardStatus(Call call) =>
+            new { Result = true, ResultValue = (string)(Applications(call, "ZENVARO").FirstOrDefault(a => (string)a["RefNo"] == call["bayrefid"])
+                ?? throw new BankError("DGL010", "The application is not found."))["CompanyStatus"] };
+
+        // The customer has seen an application's status (its status page opened): kept on the application.
+        [Route(Dgl, "updatealertstatus")]
+        static object StatusSeen(Call call)
+        {
+            var application = call.Bank.List("loanApplications").OfType<JObject>().FirstOrDefault(a => (string)a["CustomerID"] == Id(call) && (string)a["AppID"] == call["dglappid"])
+                ?? throw new BankError("DGL010", "The application is not found.");
+            application["StatusSeen"] = DateTime.Now.ToString("s");
+            call.Bank.Save();
+            return new { Result = true };
+        }
+
+        // A card application given up (or done with) as a draft: the draft is dropped; one sent stays.
+        [Route(Dgl, "dgldeletedraft")]
+        static object DeleteDraft(Call call)
+        {
+            var draft = Applications(call, "ZENVARO").FirstOrDefault(a => (string)a["AppID"] == call["draftid"]);
+            if (draft != null && (string)draft["Status"] == "Draft")
+            {
+                draft.Remove();
+                call.Bank.Save();
+            }
+            return new { Result = true };
+        }
     }
 }
