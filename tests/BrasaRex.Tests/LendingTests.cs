@@ -77,5 +77,94 @@ namespace BrasaRex.Tests
             Assert.Equal(2, listed.flag);   // the draft to go on with
             Assert.Equal((string)application["AppID"], listed.ListApplication.Single().draftID);
         }
+
+        /// <summary>
+        /// A card from the product: the documents photographed (the camera's picture), the form (held on the address
+        /// page while its status is empty), the summary, the NCB consent given with its OTP: the card company has the
+        /// application with its documents and consent, and the app lists it among the applications.
+        /// </summary>
+        [Fact]
+        public void CreditCard_FromTheProduct_IsSentWithItsNcbConsent_AnEmptyAddressStatusHeldOnItsPage()
+        {
+            phone.SignIn();
+            phone.Host.Grant("Camera");
+            phone.Host.Grant("Storage");
+            phone.Tap("grid_menu_all");
+            phone.CloseCoachmarks();
+            phone.Tap("grid_menu_8");
+            Until("Credit cards");
+            phone.Tap("Credit cards");
+            Until("DigitalLendingPage");
+            phone.Tap("digital_lending_for_creditcard_product");
+            Until("DigitalLendingOfCompanyGroupPage");
+            phone.Tap("Credit cards");
+            Until("Cashback card");
+            phone.Tap("Cashback card");
+            Until("BtnSubmit");
+            phone.Tap("BtnSubmit");
+            Until("CheckboxTerm");
+            phone.Tap("CheckboxTerm");
+            phone.Tap("AgreeButton");
+            Until("DigitalLendingOfCreditCardRequestDocumentPage");
+            foreach (var document in phone.Bank.Bank.List("cardDocuments").Where(d => (int)d["DocMapId"] <= 2))
+            {
+                phone.Tap((string)document["NameTH"]);
+                Until("TakePhotoBtn");
+                phone.Tap("TakePhotoBtn");
+                Until("SaveBtn");
+                phone.Tap("SaveBtn");
+                Until("DigitalLendingOfListPhotoPage");
+                phone.Tap("NextButton");
+                Until("DigitalLendingOfCreditCardRequestDocumentPage");
+            }
+            phone.Tap("NextButton");
+            Until("DigitalLendingOfCreditCardRegisterDetailPage1_New");
+            phone.Tap("StatusGenderMaleLabel");
+            phone.Tap("StatusSingleLabel");
+            phone.Tap("NextButton");
+            Until("DigitalLendingOfCreditCardRegisterDetailPage2");
+            phone.Tap("registerdetail_page2_according_house_registration");
+            phone.Tap("NextButton");   // the address status is required
+            Until("registerdetail_page2_current_address_status_thaionly");
+            phone.Tap("accept_thaionly");
+            Assert.Equal("DigitalLendingOfCreditCardRegisterDetailPage2", phone.Top.GetType().Name);
+            phone.Host.Pick("PickerAddressStatus.ctrPicker", "บ้านตนเอง");
+            phone.Type("EntryCurrentAddressDurationYearTime.txtBoxData", "5");
+            phone.Tap("NextButton");
+            Until("DigitalLendingOfCreditCardRegisterDetailPage3");
+            phone.Type("EntryWorkPhoneNumber.txtBoxData", "021234567");
+            phone.Host.Pick("PickerSinceTime.ctrPicker", "09:00");
+            phone.Host.Pick("PickerToTime.ctrPicker", "18:00");
+            phone.Host.Pick("PickerWorkType.ctrPicker", "พนักงานบริษัท");
+            phone.Host.Pick("PickerBuisnessType.ctrPicker", "ค้าขาย");
+            phone.Host.Pick("PickerWorkPosition.ctrPicker", "พนักงาน");
+            phone.Type("EntryDepartment.txtBoxData", "Sales");
+            phone.Type("EntryCurrentWorkDurationYearTime.txtBoxData", "6");
+            phone.Type("EntryCurrentWorkSalary.txtBoxData", "40000");
+            phone.Host.Pick("PickerCurrentWorkOtherSource.ctrPicker", "ไม่มี");
+            phone.Tap("registerdetail_page3_address_doc_sent_current");
+            phone.Tap("NextButton");
+            Until("DigitalLendingOfCreditCardRegisterDetailConfirmPage");
+            phone.Tap("BtnCheckBox2");
+            phone.Tap("AgreeButton");
+            Until("accept_thaionly");
+            phone.Tap("accept_thaionly");
+            Until("agree_thaionly");
+            phone.Tap("agree_thaionly");
+            Until("NumpadNewOTP.Button1");
+            phone.Keys("NumpadNewOTP.Button", phone.Otp());
+
+            JObject Stored() => phone.Bank.Bank.List("loanApplications").OfType<JObject>()
+                .LastOrDefault(a => (string)a["CustomerID"] == "1000000001" && (string)a["CompanyCode"] == "ZENVARO");
+            phone.Until(() => (string)Stored()?["Status"] == "Submitted", 40000);
+            var application = Stored();
+            Assert.Equal(202, (int)application["ProductId"]);
+            Assert.True((bool)application["NcbConsent"]["Accepted"]);
+            Assert.Equal(new[] { "ID", "SAL" }, application["Documents"].Select(d => (string)d["DocCode"]).Take(2));
+            Assert.Equal("NEW", (string)application["CompanyStatus"]);   // the income the card asks for
+
+            var listed = Call(c => c.ListUserApplication(null));
+            Assert.Contains(listed.Application, a => a.DGLAppId == (string)application["AppID"]);
+        }
     }
 }
