@@ -80,7 +80,7 @@ namespace BrasaRex.Gateway
         static object Downtime(Call call) => new { Result = true };
 
         /// <summary>The Cash Plus application being filled in (the customer's newest draft), or null.</summary>
-        static JObject Draft(Call call) => Applications(call, "IFIN").LastOrDefault(a => (string)a["Status"] == "Draft");
+        static JObject Draft(Call call) => Applications(call, "IFIN").LastOrDefault(a => (string)a["Status"] == "Draft" && a["ProductId"] == null);
 
         static JObject LoanDraft(Call call) => Draft(call) ?? throw new BankError("M0701", "The application is not found; please start again.");
 
@@ -89,7 +89,7 @@ namespace BrasaRex.Gateway
         [Route(Loan + "IFinListApplication")]
         static object LoanApplications(Call call)
         {
-            var apps = Applications(call, "IFIN").ToList();
+            var apps = Applications(call, "IFIN").Where(a => a["ProductId"] == null).ToList();   // the e-signature's (one of a product is applied for on the product pages)
             bool draft = apps.Any(a => (string)a["Status"] == "Draft");
             bool sent = apps.Any(a => (string)a["Status"] != "Draft");
             bool considered = apps.Any(a => (string)a["Status"] == "Submitted");
@@ -312,10 +312,10 @@ namespace BrasaRex.Gateway
 
         // ---- Credit cards (DigitallendingService.aspx) ---------------------------------------------------------------
 
-        /// <summary>A card of the store's card company, as the app's DGLProductEntity.</summary>
+        /// <summary>A card of the store's card company (or a loan of a loan company), as the app's DGLProductEntity.</summary>
         static JObject Card(JObject company, JObject card) => new JObject
         {
-            ["ApplyType"] = 2, ["ProductId"] = card["ProductId"], ["ProductNameEN"] = card["NameEN"], ["ProductNameTH"] = card["NameTH"],
+            ["ApplyType"] = int.Parse((string)company["ApplyType"], CultureInfo.InvariantCulture), ["ProductId"] = card["ProductId"], ["ProductNameEN"] = card["NameEN"], ["ProductNameTH"] = card["NameTH"],
             ["ProductImg"] = card["Image"], ["CompanyCode"] = company["CompanyCode"], ["CardOrg"] = card["CardOrg"], ["CardType"] = card["CardType"],
             ["CardFaceId"] = card["CardFaceId"], ["Binno"] = card["Binno"], ["BusClassId"] = card["BusClassId"], ["SubCardFlag"] = card["SubCardFlag"],
             ["NCBEconsentEn"] = company["NcbConsentPath"], ["NCBEconsentTh"] = company["NcbConsentPath"],
@@ -331,12 +331,15 @@ namespace BrasaRex.Gateway
             ["DGLCompanyNameEN"] = company["CompanyNameEN"] ?? company["NameEN"], ["DGLCompanyNameTH"] = company["CompanyNameTH"] ?? company["NameTH"],
             ["DGLCompanyImg"] = company["Image"], ["CanApply"] = true,
             ["Account"] = new JObject { ["CallCenterContact"] = company["CallCenter"] },
-            ["Products"] = withCards ? new JObject { ["Product"] = new JArray((company["Cards"] ?? new JArray()).OfType<JObject>().Select(c => Card(company, c))) } : null,
+            ["Products"] = withCards ? new JObject { ["Product"] = new JArray(Offers(company).Select(c => Card(company, c))) } : null,
         };
 
-        /// <summary>The store's card companies of an apply type (credit cards: 2).</summary>
+        /// <summary>The store's companies whose products are applied for here, of an apply type (loans 1: their "Loans",
+        /// credit cards 2: their "Cards").</summary>
         static System.Collections.Generic.IEnumerable<JObject> Companies(Call call, string applyType) =>
-            call.Bank.List("lendingProducts").OfType<JObject>().Where(p => (string)p["ApplyType"] == applyType && p["Cards"] != null);
+            call.Bank.List("lendingProducts").OfType<JObject>().Where(p => (string)p["ApplyType"] == applyType && (p["Cards"] ?? p["Loans"]) != null);
+
+        static System.Collections.Generic.IEnumerable<JObject> Offers(JObject company) => (company["Cards"] ?? company["Loans"] ?? new JArray()).OfType<JObject>();
 
         // The products on offer, by company (a gzipped reply).
         [Route(Dgl, "listallproduct")]
@@ -346,14 +349,21 @@ namespace BrasaRex.Gateway
             return Insurance.Gzip(new JObject { ["ProductCompany"] = new JArray(Companies(call, call["applytype"]).Select(c => Company(c, true))) });
         }
 
-        // The lists of the card application's pickers (the store's "lendingCardValues").
+        // The lists of the card application's pickers (the store's "lendingCardValues"), or of a loan's (the loan's own
+        // "lendingValues", without their "please choose" entries: the pages add their own).
         [Route(Dgl, "listdgllistofvalue")]
         static object CardValues(Call call) =>
-            Insurance.Gzip(new JObject { ["Lov"] = new JArray(call.Bank.List("lendingCardValues").OfType<JObject>().Select(v => new JObject
-            {
-                ["DglLovType"] = v["Type"], ["DglLovId"] = v["ID"], ["DglApplyType"] = 2, ["DglLovOrder"] = v["Order"],
-                ["DglLovNameEn"] = v["NameEN"], ["DglLovNameTh"] = v["NameTH"],
-            })) });
+            Insurance.Gzip(new JObject { ["Lov"] = call["applytype"] == "1"
+                ? new JArray(call.Bank.List("lendingValues").OfType<JObject>().Where(v => (string)v["ID"] != "-1").Select(v => new JObject
+                {
+                    ["DglLovType"] = v["Type"], ["DglLovId"] = v["ID"], ["DglApplyType"] = 1, ["DglLovOrder"] = v["Order"],
+                    ["DglLovNameEn"] = v["Name"], ["DglLovNameTh"] = v["NameTH"],
+                }))
+                : new JArray(call.Bank.List("lendingCardValues").OfType<JObject>().Select(v => new JObject
+                {
+                    ["DglLovType"] = v["Type"], ["DglLovId"] = v["ID"], ["DglApplyType"] = 2, ["DglLovOrder"] = v["Order"],
+                    ["DglLovNameEn"] = v["NameEN"], ["DglLovNameTh"] = v["NameTH"],
+                })) });
 
         // The customer's profile for the card company, after the bank's checks: a savings or current account of
         // their own, of age, a citizen ID; the card not one they hold already.
@@ -396,7 +406,7 @@ namespace BrasaRex.Gateway
         static JObject CardHolder(Call call, JObject company, DateTime birth, JObject kyc)
         {
             var customer = call.Customer;
-            var bins = company["Cards"].Select(c => (string)c["Binno"]).ToList();
+            var bins = Offers(company).Select(c => (string)c["Binno"]).Where(b => b != null).ToList();
             if (!call.Bank.AccountsOf(Id(call)).Any(a => (string)a["AccountType"] == "CreditCard" && bins.Any(b => ((string)a["AccountNo"]).StartsWith(b, StringComparison.Ordinal))))
                 return null;
             JObject Address(string type, JToken address)
@@ -433,9 +443,9 @@ namespace BrasaRex.Gateway
         // customer, the document set, the supplementary card (the store's "cardDocuments").
         [Route(Dgl, "listdglrequiredoc")]
         static object CardDocuments(Call call) =>
-            Insurance.Gzip(new JObject { ["Documents"] = new JArray(call.Bank.List("cardDocuments").OfType<JObject>().Select(d => new JObject
+            Insurance.Gzip(new JObject { ["Documents"] = new JArray(call.Bank.List(call["applytype"] == "1" ? "loanDocuments" : "cardDocuments").OfType<JObject>().Select(d => new JObject
             {
-                ["DocMapId"] = d["DocMapId"], ["ApplyType"] = 2, ["ApplicantType"] = d["ApplicantType"], ["ReqDocType"] = d["ReqDocType"] ?? "ALL",
+                ["DocMapId"] = d["DocMapId"], ["ApplyType"] = int.Parse(call["applytype"] ?? "2", CultureInfo.InvariantCulture), ["ApplicantType"] = d["ApplicantType"], ["ReqDocType"] = d["ReqDocType"] ?? "ALL",
                 ["DocCode"] = d["DocCode"], ["DisplayNameEn"] = d["NameEN"], ["DisplayNameTh"] = d["NameTH"], ["MaxNo"] = d["MaxNo"] ?? 3,
                 ["GetBankDay1Flag"] = d["GetBankDay1Flag"] ?? false, ["IsThaiCustomerFlag"] = d["IsThaiCustomerFlag"] ?? true, ["ForSupCardFlag"] = d["ForSupCardFlag"] ?? false,
             })) });
@@ -470,6 +480,25 @@ namespace BrasaRex.Gateway
             })));
         }
 
+        // The application forms' check of a phone number: a Thai fixed line (9 digits from 02 to 07) or mobile (10 digits
+        // from 06, 08 or 09).
+        [Route(Dgl, "checkformatphonenumber")]
+        static object CheckPhoneNumber(Call call)
+        {
+            string number = (call["phonenumber"] ?? "").Replace("-", "").Trim();
+            if (!System.Text.RegularExpressions.Regex.IsMatch(number, "^(0[2-7][0-9]{7}|0[689][0-9]{8})$"))
+                throw new BankError("M0402", "The phone number " + number + " is not a Thai phone number.");
+            return new { Result = true };
+        }
+
+        // The bank's branches where a loan's contract may be signed (the store's "locations" of branches, type 1).
+        [Route(Dgl, "listdglbranch")]
+        static object Branches(Call call) =>
+            Insurance.Gzip(new JObject { ["Branch"] = new JArray(call.Bank.List("locations").OfType<JObject>().Where(l => (int)l["LocationType"] == 1 && (int?)l["Status"] != 0).Select(l => new JObject
+            {
+                ["BookBranchId"] = l["ID"], ["BookBranchCode"] = l["BranchCode"], ["BookBranchNameTh"] = l["BranchNameTH"], ["BookBranchNameEn"] = l["BranchNameEN"],
+            })) });
+
         // The billing cycles a card of a business class takes (the card company's "Cycles").
         [Route(Dgl, "listdglcyclecut")]
         static object CycleCuts(Call call) =>
@@ -482,8 +511,9 @@ namespace BrasaRex.Gateway
             Insurance.Gzip(new JObject { ["Promotions"] = new JArray(Companies(call, "2").SelectMany(c => (c["Promotions"] ?? new JArray()).OfType<JObject>())
                 .Where(p => (DateTime)p["StartDate"] <= DateTime.Now && DateTime.Now <= (DateTime)p["EndDate"]).Select(p => p.DeepClone())) });
 
-        // The banks whose account may pay the card (the store's "banks").
+        // The banks whose account may pay the card or receive the loan (the store's "banks").
         [Route(Dgl, "listbankaycap")]
+        [Route(Dgl, "listbankploan")]
         static object CardBanks(Call call) => new JObject
         {
             ["Bank"] = new JArray(call.Bank.List("banks").OfType<JObject>().Select(b => new JObject
@@ -500,24 +530,23 @@ namespace BrasaRex.Gateway
             (string)call.Bank.List("lendingPages").OfType<JObject>().FirstOrDefault(p => call.Path.EndsWith((string)p["Path"], StringComparison.OrdinalIgnoreCase))?["Html"]
                 ?? throw new BankError("9999", "No such page: " + call.Path);
 
-        /// <summary>The card the call names (productid) and its company.</summary>
+        /// <summary>The card (or loan) the call names (productid) and its company.</summary>
         static (JObject company, JObject card) CardOf(Call call, string productId = null)
         {
-            foreach (var company in Companies(call, "2"))
-                foreach (var card in company["Cards"].OfType<JObject>())
+            foreach (var company in Companies(call, "2").Concat(Companies(call, "1")))
+                foreach (var card in Offers(company))
                     if ((string)card["ProductId"] == (productId ?? call["productid"]))
                         return (company, card);
             throw new BankError("M0700", "The product is not offered now.");
         }
 
-        /// <summary>The customer's card application being filled in that the call names (draftid), or, with none named,
-        /// a new one of the card the call names.</summary>
+        /// <summary>The customer's application being filled in here that the call names (draftid), or, with none named,
+        /// a new one of the card or loan the call names.</summary>
         static JObject CardDraft(Call call)
         {
             string draftId = call["draftid"];
             if (!string.IsNullOrEmpty(draftId))
-                return Applications(call, "ZENVARO").FirstOrDefault(a => (string)a["AppID"] == draftId && (string)a["Status"] == "Draft")
-                    ?? throw new BankError("DGL010", "The application is not found; please start again.");
+                return DglApplication(call, draftId);
             var (company, card) = CardOf(call);
             var draft = Start(call, new JObject { ["CompanyCode"] = company["CompanyCode"], ["ApplyType"] = company["ApplyType"], ["NameEN"] = card["NameEN"], ["NameTH"] = card["NameTH"] });
             draft["ProductId"] = card["ProductId"];
@@ -556,17 +585,22 @@ namespace BrasaRex.Gateway
             return JObject.Parse(reader.ReadToEnd());
         }
 
-        /// <summary>The card application being filled in that the sent data names (DraftSendFileID).</summary>
-        static JObject SentDraft(Call call, JObject data) =>
-            Applications(call, "ZENVARO").FirstOrDefault(a => (string)a["AppID"] == (string)data["DraftSendFileID"] && (string)a["Status"] == "Draft")
-                ?? throw new BankError("DGL010", "The application is not found; please start again.");
+        /// <summary>The customer's application being filled in here (a card or a loan of a product) with this id.</summary>
+        static JObject DglApplication(Call call, string appId) =>
+            call.Bank.List("loanApplications").OfType<JObject>().FirstOrDefault(a => (string)a["CustomerID"] == Id(call) && (string)a["AppID"] == appId
+                && a["ProductId"] != null && (string)a["Status"] == "Draft") ?? throw new BankError("DGL010", "The application is not found; please start again.");
 
-        // A reference for the customer's NCB (credit bureau) consent and the consent's page (the card company's).
+        /// <summary>The card application being filled in that the sent data names (DraftSendFileID).</summary>
+        static JObject SentDraft(Call call, JObject data) => DglApplication(call, (string)data["DraftSendFileID"]);
+
+        // A reference for the customer's NCB (credit bureau) consent and the consent's page (the card company's, or the
+        // loan company's).
         [Route(Dgl, "dglgetncbaycapdata")]
+        [Route(Dgl, "dglgetncbdata")]
         static object NcbData(Call call)
         {
             _ = call.Customer;
-            var company = Companies(call, "2").First();
+            var company = Companies(call, call.Service == "dglgetncbdata" ? "1" : "2").First();
             string reference = "NCB" + DateTime.Now.ToString("yyMMddHHmmss", CultureInfo.InvariantCulture) + Gateway.RandomText(3).ToUpperInvariant();
             string page = Gateway.Address.TrimEnd('/') + company["NcbConsentPath"];
             return new { NCBRunningID = reference, NCBTermsTH = page, NCBTermsEN = page };
@@ -582,6 +616,7 @@ namespace BrasaRex.Gateway
 
         // The NCB consent given (or refused) with the OTP: kept on the application with its reference and time.
         [Route(Dgl, "dglapplyaycapconfirmotp")]
+        [Route(Dgl, "dglapplyloanconfirmotp")]
         static object ConfirmNcb(Call call)
         {
             var data = Data64(call);
@@ -608,6 +643,34 @@ namespace BrasaRex.Gateway
             draft["Form"] = data["SubmitApp"];
             draft["RefNo"] = "DGL" + DateTime.Now.ToString("yyMMdd", CultureInfo.InvariantCulture) + ((string)draft["AppID"]).PadLeft(5, '0');
             draft["CompanyStatus"] = income >= (decimal)card["MinIncome"] ? "NEW" : "REJECTED";
+            draft["Status"] = "Submitted";
+            draft["StatusEN"] = "Received; being considered";
+            draft["StatusTH"] = "ได้รับใบสมัครแล้ว อยู่ระหว่างพิจารณา";
+            draft["ApplyDate"] = DateTime.Now.ToString("s");
+            Step(call, draft, "Submitted");
+            return new { Result = true, ResultID = (string)draft["RefNo"] };
+        }
+
+        // The loan application sent once its NCB consent is given: the amount asked is within what the product lends on
+        // the income (its income multiples, from its least amount); kept with the form, its reference the answer.
+        [Route(Dgl, "dglapplyloan")]
+        static object ApplyLoan(Call call)
+        {
+            var data = Data64(call);
+            var draft = SentDraft(call, data);
+            if (draft["NcbConsent"]?["Accepted"]?.Value<bool>() != true || (string)draft["NcbConsent"]["Reference"] != (string)data["NCBEconsentRef"])
+                throw new BankError("DGL012", "Please give the NCB consent with its OTP first.");
+            var (company, _) = CardOf(call, (string)data["DGLProductID"]);
+            decimal amount = decimal.Parse((string)data.SelectToken("CreateApp.Loan[0].RequestAmount") ?? "0", CultureInfo.InvariantCulture);
+            decimal income = (decimal?)data.SelectToken("CreateApp.Personal[0].Income") ?? 0;
+            var multiple = company["IncomeMultiples"].First(m => m["UpTo"] == null || income <= (decimal)m["UpTo"]);
+            decimal most = income * (decimal)multiple["Multiple"];
+            if (amount < (decimal)company["MinAmount"] || amount > most)
+                throw new BankError("DGL013", $"The loan is from {(decimal)company["MinAmount"]:N0} baht up to {most:N0} baht on this income.");
+            draft["Form"] = data["CreateApp"];
+            draft["Amount"] = amount;
+            draft["Term"] = data.SelectToken("CreateApp.Loan[0].RequestLoanTerm");
+            draft["RefNo"] = "DGL" + DateTime.Now.ToString("yyMMdd", CultureInfo.InvariantCulture) + ((string)draft["AppID"]).PadLeft(5, '0');
             draft["Status"] = "Submitted";
             draft["StatusEN"] = "Received; being considered";
             draft["StatusTH"] = "ได้รับใบสมัครแล้ว อยู่ระหว่างพิจารณา";
