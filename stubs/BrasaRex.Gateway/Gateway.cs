@@ -32,6 +32,9 @@ namespace BrasaRex.Gateway
 
         internal Otps Otps { get; } = new Otps();
 
+        /// <summary>The devices' sessions (a call that carries none, as the mobile operator's number check, looks here).</summary>
+        internal IEnumerable<Session> Sessions => sessions.Values;
+
         /// <summary>Every line the gateway printed (calls, SMS), in order.</summary>
         public List<string> Lines { get; } = new List<string>();
 
@@ -94,7 +97,7 @@ namespace BrasaRex.Gateway
             {
                 string reply = Answer(context.Request, context.Response);
                 byte[] bytes = Encoding.UTF8.GetBytes(reply);
-                context.Response.ContentType = "text/plain; charset=utf-8";
+                context.Response.ContentType = reply.StartsWith("%PDF-") ? "application/pdf" : "text/plain; charset=utf-8";
                 context.Response.ContentLength64 = bytes.Length;
                 context.Response.OutputStream.Write(bytes, 0, bytes.Length);
             }

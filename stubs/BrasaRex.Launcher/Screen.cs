@@ -22,6 +22,7 @@ using AndroidAlert = Android.App.AlertDialog;
 using Page = Xamarin.Forms.Page;
 
 using NativeWebView = BrasaRex.Views.Custom.NativeWebView;
+using HybridWebView = BrasaRex.Views.Custom.HybridWebView;
 
 namespace BrasaRex.Launcher
 {
@@ -58,6 +59,7 @@ namespace BrasaRex.Launcher
         static readonly Assembly forms = typeof(Element).Assembly;
 
         readonly List<object> alerts = new List<object>();   // AlertArguments, ActionSheetArguments, PromptArguments
+        readonly List<DatePicker> dateDialogs = new List<DatePicker>();   // the pickers whose date dialog is open
         readonly Dictionary<PromptArguments, string> promptTexts = new Dictionary<PromptArguments, string>();
         readonly ConditionalWeakTable<ItemsView, Dictionary<object, View>> itemViews = new ConditionalWeakTable<ItemsView, Dictionary<object, View>>();
         Dictionary<Element, (string name, Element owner)> names;
@@ -72,10 +74,14 @@ namespace BrasaRex.Launcher
             MessagingCenter.Subscribe<Page, PromptArguments>(this, Page.PromptSignalName, (page, args) => { if (OnThisAppsScreen(page)) alerts.Add(args); });
         }
 
-        /// <summary>True for a page that this app shows: on its navigation, modal or popup stack. As Android's
-        /// platform does, an alert from any other page (a page taken off the stacks, or one of an app that an
-        /// earlier start in this process ran) shows nowhere.</summary>
-        public static bool OnThisAppsScreen(Element page)
+        /// <summary>True for a page that may show an alert, as Android's platform decides: this activity has shown it
+        /// and its renderer is not yet gone (a page being popped keeps it until the pop has finished). An alert from
+        /// any other page (one taken off the stacks earlier, or one of an app that an earlier start in this process
+        /// ran) shows nowhere.</summary>
+        public static bool OnThisAppsScreen(Element page) => page is Page p && Host.HasRenderer(p);
+
+        /// <summary>True for a page on this app's navigation, modal or popup stack.</summary>
+        internal static bool OnTheStacks(Element page)
         {
             while (page.Parent != null)
                 page = page.Parent;
@@ -152,9 +158,13 @@ namespace BrasaRex.Launcher
                     Walk(child, "  ", false);
         }
 
+        /// <summary>The Android dialogs on screen: those of this start's activity (an earlier start's went with its
+        /// activity, as a new process shows none).</summary>
+        static IEnumerable<AndroidDialog> Dialogs() => AndroidDialog.Showing.Where(d => d.Context == Host.Current?.Activity);
+
         void ShowAlerts()
         {
-            foreach (var dialog in AndroidDialog.Showing)
+            foreach (var dialog in Dialogs())
             {
                 layer = new Layer();
                 layers.Add(layer);
@@ -169,6 +179,13 @@ namespace BrasaRex.Launcher
                 {
                     ShowNative(dialog.ContentView);
                 }
+            }
+            foreach (var picker in dateDialogs)
+            {
+                layer = new Layer();
+                layers.Add(layer);
+                Line("", "== date dialog ==");
+                AddInput("  ", "date", null, picker.Date.ToString("yyyy-MM-dd"), false, t => PickDate(picker, t), Name(picker));
             }
             foreach (var args in alerts)
             {
@@ -236,6 +253,25 @@ namespace BrasaRex.Launcher
             setResult();
         }
 
+        static DateTime Day(string typed) => DateTime.TryParseExact(typed.Trim(), new [] { "yyyy-MM-dd", "dd/MM/yyyy" }, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out var day)
+            ? day : throw new NotOnScreenException("A date is typed as yyyy-MM-dd or dd/MM/yyyy.");
+
+        /// <summary>A DatePicker's date dialog opens (the picker has the focus while it is open) or closes.</summary>
+        internal void DateDialog(DatePicker picker, bool open)
+        {
+            dateDialogs.Remove(picker);
+            if (open)
+                dateDialogs.Add(picker);
+            ((IElementController)picker).SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, open);
+        }
+
+        /// <summary>The date picked in the dialog, and OK: the picker takes it and the dialog closes.</summary>
+        void PickDate(DatePicker picker, string typed)
+        {
+            picker.Date = Day(typed);
+            DateDialog(picker, false);
+        }
+
         /// <summary>The back button on an open dialog: a Forms alert is dismissed, an Android dialog canceled.</summary>
         internal bool CancelDialog()
         {
@@ -245,7 +281,12 @@ namespace BrasaRex.Launcher
                 case ActionSheetArguments s: Answer(s, () => s.SetResult(null)); return true;
                 case PromptArguments p: Answer(p, () => p.SetResult(null)); return true;
             }
-            var dialog = AndroidDialog.Showing.LastOrDefault();
+            if (dateDialogs.Count > 0)
+            {
+                DateDialog(dateDialogs.Last(), false);
+                return true;
+            }
+            var dialog = Dialogs().LastOrDefault();
             if (dialog == null)
                 return false;
             dialog.Cancel();
@@ -314,10 +355,7 @@ namespace BrasaRex.Launcher
                     return;
                 case DatePicker dp:
                     // The user picks a date in the picker's dialog: `type <name> <yyyy-MM-dd or dd/MM/yyyy>`.
-                    AddInput(indent, "date", null, dp.Date.ToString(string.IsNullOrEmpty(dp.Format) ? "d" : dp.Format), false,
-                        t => dp.Date = DateTime.TryParseExact(t.Trim(), new [] { "yyyy-MM-dd", "dd/MM/yyyy" }, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out var day)
-                            ? day : throw new NotOnScreenException("A date is typed as yyyy-MM-dd or dd/MM/yyyy."),
-                        name, dp.IsEnabled);
+                    AddInput(indent, "date", null, dp.Date.ToString(string.IsNullOrEmpty(dp.Format) ? "d" : dp.Format), false, t => dp.Date = Day(t), name, dp.IsEnabled);
                     return;
                 case TimePicker tp:
                     Line(indent, "time: " + tp.Time, name);
@@ -327,7 +365,10 @@ namespace BrasaRex.Launcher
                         Line(indent, "busy: (working)", name);
                     return;
                 case WebView wv:
-                    Line(indent, "web: " + (wv.Source as UrlWebViewSource)?.Url, name);
+                    Line(indent, "web: " + (wv.Source is HtmlWebViewSource html ? HtmlText(html.Html) : (wv.Source as UrlWebViewSource)?.Url), name);
+                    return;
+                case HybridWebView hw:
+                    Line(indent, "web: " + (!string.IsNullOrEmpty(hw.Uri) ? hw.Uri : HtmlText(hw.HtmlSource ?? hw.Source?.Html)), name);
                     return;
                 case ZXingScannerView z:
                     Line(indent, "scanner: camera" + (z.IsScanning && z.IsAnalyzing ? "" : " (not scanning)"), name);
@@ -361,6 +402,8 @@ namespace BrasaRex.Launcher
                     var group = items.GetGroup(g);
                     if (group.HeaderContent != null)
                         Line(indent + "  ", "group: " + Clean(string.Join(" ", CellTexts(group.HeaderContent))));
+                    if (group.HeaderContent is ViewCell headerCell && headerCell.View != null)   // a header that a touch opens or closes
+                        Walk(headerCell.View, indent + "    ", true);
                     for (int i = 0; i < group.Count; i++)
                     {
                         int gi = g, ii = i;
@@ -519,6 +562,10 @@ namespace BrasaRex.Launcher
                 foreach (var c in Controls(child))
                     yield return c;
         }
+
+        /// <summary>The text that a web page's HTML shows: without its tags, scripts and styles, its entities decoded.</summary>
+        static string HtmlText(string html) => Clean(System.Net.WebUtility.HtmlDecode(Regex.Replace(Regex.Replace(html ?? "",
+            @"<(script|style)\b.*?</\1\s*>", " ", RegexOptions.Singleline | RegexOptions.IgnoreCase), "<[^>]*>", " ")));
 
         static string LabelText(Label l) => l.FormattedText != null ? string.Concat(l.FormattedText.Spans.Select(s => s.Text)) : l.Text;
 
@@ -698,7 +745,51 @@ namespace BrasaRex.Launcher
                 web.m.Invoke(web.v, new object [] { web.v, EventArgs.Empty });
                 return;
             }
+            // Its end is where its laid-out content ends: the page is laid out at the screen's size, each view measured by
+            // the platform as its renderer would be.
+            foreach (var v in all(page).OfType<View>())
+                v.IsPlatformEnabled = true;
+            page.Layout(new Rectangle(Point.Zero, Device.Info.ScaledScreenSize));
             ((IScrollViewController)view).SetScrolledPosition(view.ScrollX, Math.Max(0, view.ContentSize.Height - view.Height));
+        }
+
+        /// <summary>A finger's swipe over the named CarouselView on top (or the only one), else over the CarouselPage
+        /// shown: to the left it brings the next item, to the right the one before (a looping carousel goes round), as
+        /// the carousel's renderer sets it.</summary>
+        internal void Swipe(string what, bool left)
+        {
+            Render();
+            var chain = ShownChain(Xamarin.Forms.Application.Current);
+            Page page = Popups().LastOrDefault() ?? (Page)chain.Last();
+            IEnumerable<Element> all(Element e) => new [] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(all));
+            var views = all(page).OfType<CarouselView>().Where(v => v.IsVisible && (what == null || Parts(Name(v)).Contains(what))).ToList();
+            var carouselPage = chain.OfType<CarouselPage>().LastOrDefault();
+            if (views.Count == 1 && views [0].IsSwipeEnabled)
+            {
+                var view = views [0];
+                var items = (view.ItemsSource ?? new object [0]).Cast<object>().ToList();
+                int to = view.Position + (left ? 1 : -1);
+                if (view.Loop && items.Count > 0)
+                    to = (to + items.Count) % items.Count;
+                if (to < 0 || to >= items.Count)
+                    return;   // the carousel's end: it bounces back
+                var controller = (IElementController)view;
+                view.SetIsDragging(true);
+                controller.SetValueFromRenderer(CarouselView.PositionProperty, to);
+                controller.SetValueFromRenderer(CarouselView.CurrentItemProperty, items [to]);
+                view.SetIsDragging(false);
+            }
+            else if (views.Count == 0 && carouselPage != null && what == null)
+            {
+                int to = carouselPage.Children.IndexOf(carouselPage.CurrentPage) + (left ? 1 : -1);
+                if (to >= 0 && to < carouselPage.Children.Count)
+                    carouselPage.CurrentPage = carouselPage.Children [to];
+            }
+            else
+            {
+                throw new NotOnScreenException(views.Count > 1 ? "Several carousels on top of the screen: " + string.Join(", ", views.Select(Name))
+                    : "No carousel" + (what == null ? "" : " '" + what + "'") + " that swipes on top of the screen.");
+            }
         }
 
         internal void Pick(string what, string item)

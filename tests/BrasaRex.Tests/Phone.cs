@@ -57,6 +57,7 @@ namespace BrasaRex.Tests
         {
             var customer = Bank.Bank.Customer(customerId);
             string account = (string)Bank.Bank.AccountsOf(customerId).First()["AccountNo"];
+            int calls = Bank.Lines.Count;
             Start().Tap(Res("WalkthroughResources", "walkthrough_button_start"));
             Tap("LoginFrame");
             Type(Res("LoginResources", "login_entry_username_placeholder"), customerId);
@@ -74,10 +75,7 @@ namespace BrasaRex.Tests
             Keys("NumpadNewOTP.Button", Otp());
             Until(() => OnScreen("OTPBox1.numPad.Button1"));
             Keys("OTPBox1.numPad.Button", (string)customer["PIN"]);
-            // The phone has a fingerprint sensor: the app offers fingerprint sign-in first ("skip").
-            Until(() => Top.GetType().Name == "MainPage" || Top.GetType().Name == "LoginTouchSetupPage", 30000);
-            if (Top.GetType().Name == "LoginTouchSetupPage")
-                Tap("btnSkip");
+            SkipFingerprintOffer();
             Until(() => Top.GetType().Name == "MainPage", 30000);
             CloseCoachmarks();
             // The overview asks a customer whose e-mail is not verified to verify it: "later".
@@ -88,7 +86,18 @@ namespace BrasaRex.Tests
                 if (OnScreen(verify))
                     Tap(Res("StringResources", "button_Cancel"));
             }
+            // Every call on the way to the overview is one the bank's servers' stand-in serves.
+            lock (Bank.Lines)
+                Assert.DoesNotContain(Bank.Lines.Skip(calls), l => l.Contains("not served by the stand-in"));
             return this;
+        }
+
+        /// <summary>A sign-in on a new device or with a new PIN: the app then offers fingerprint sign-in (the phone has a
+        /// sensor): "skip".</summary>
+        public void SkipFingerprintOffer()
+        {
+            Until(() => Top.GetType().Name == "LoginTouchSetupPage", 30000);
+            Tap("btnSkip");
         }
 
         /// <summary>Opens the overview's accounts tab; the first time, with the insurer's terms not yet answered, the

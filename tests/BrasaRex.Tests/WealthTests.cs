@@ -87,6 +87,43 @@ namespace BrasaRex.Tests
         }
 
         [Fact]
+        public void MutualFund_SwitchOfUnits_FromTheSwitchTabsHoldings_MovesTheUnitsAtBothNavs()
+        {
+            SignIn("1000000001");
+            phone.Tap("grid_menu_26");
+            Wait("MutualFundNewOverviewMenu");
+            phone.Tap("grid_menu_mf80");
+            Wait("MutualFundTransactionPage");
+            phone.Tap("TabSwitch");
+            phone.Until(() => phone.OnScreen("BRX-EQ"));   // the holdings, not every fund
+            Assert.False(phone.OnScreen("BRX-MIX"));
+            phone.Tap("BRX-FI");
+            Wait("MutualFundDetail");
+            phone.Tap("btn");
+            Wait("WebViewPage");
+            phone.Tap("disclaimerCheckBox.uncheckbox");
+            phone.Tap("AgreeButton");
+            Wait("MutualFundTransfer");
+            phone.Tap("Next");
+            Wait("MutualFundSearchFundSwitchTransfer");
+            phone.Until(() => phone.OnScreen("Mixed Fund"));
+            phone.Tap("Mixed Fund");
+            phone.Tap("BRX-MIX");
+            phone.Tap("btn_next");
+            Wait("MutualFundRedemptionBy");
+            phone.Host.Pick("PickerRedemptionBy.ctrPicker", Phone.Res("MutualFundResources", "RedemChoice_UnitsAmount"));
+            phone.Type("EntryNumber.txtBoxData", "200");
+            phone.Tap("BtnNext");
+            Wait("MutualFundConfirm");
+            phone.Tap("btnConfirm");
+            Wait("MutualFundResult");
+
+            decimal Units(string fund) => (decimal)Store["fundHoldings"].OfType<JObject>().Single(h => (string)h["AccountNo"] == "7000000011" && (string)h["FundCode"] == fund)["Units"];
+            Assert.Equal(800m, Units("BRX-FI"));
+            Assert.Equal(186.3636m, Units("BRX-MIX"));   // 200 units at 10.25 = 2,050 THB, at the NAV of 11.00
+        }
+
+        [Fact]
         public void SuitabilityTest_ScoresTheAnswers_IntoARiskLevel_ThatThePageShows_AndKeepsIt()
         {
             OpenMenu("1000000002", "grid_menu_26");
@@ -211,6 +248,47 @@ namespace BrasaRex.Tests
             var chosen = Store["roboCustomers"].OfType<JObject>().Single(c => (string)c["CustomerID"] == "1000000002");
             Assert.Equal("2", (string)chosen["InvestortypeID"]);
             Assert.Equal("MF", (string)chosen["SolutionID"]);   // the mix the page opens with
+        }
+
+        [Fact]
+        public void RoboSubscription_OfTheRecommendedMix_FromItsMinimum_BuysEachFundAtItsShare()
+        {
+            OpenMenu("1000000001", "grid_menu_33");   // customer 1's recommendation: the balanced mix, 40/30/30
+            Wait("RoboWalkthroughPage");
+            phone.Tap("btnNext");
+            Wait("SMAGraphRecommed");
+            phone.Tap("btnNext");
+            Wait("RoboInvestingSelectPage");
+            Assert.True(phone.OnScreen(string.Format(Phone.Res("RoboResources", "Robo_Inv_Select_Min"), "3,334")));   // 1,000 THB / 30%
+            phone.Tap(Phone.Res("RoboResources", "Robo_Sub_All"));
+            bool NextEnabled() => phone.Top.FindByName<Button>("btnNext").IsEnabled;
+            phone.Type("txtBoxData", "2000");
+            Assert.False(NextEnabled());
+            phone.Type("txtBoxData", "10000");
+            Assert.True(NextEnabled());
+            phone.Tap("btnNext");
+            Wait("RoboInvestingSubscriptionPage");
+            Assert.True(phone.OnScreen("BRX-FI 40% 4,000.00"));
+            Assert.True(phone.OnScreen("BRX-EQ 30% 3,000.00"));
+            phone.Tap("BRX-FI");
+            Wait("MutualFundDetail");
+            phone.Tap("btn");
+            Wait("WebViewPage");
+            phone.Tap("disclaimerCheckBox.uncheckbox");
+            phone.Tap("AgreeButton");
+            Wait("MutualFundTransfer");
+            phone.Tap("Next");
+            Wait("TransferPage");
+            phone.Tap("NewWealthNextButton");   // the fund's share, 4,000 THB, fixed
+            Wait("MutualFundConfirm");
+            phone.Tap("btnConfirm");
+            Wait("MutualFundResult");
+
+            var subscription = Store["roboCustomers"].OfType<JObject>().Single(c => (string)c["CustomerID"] == "1000000001")["Subscription"];
+            Assert.Equal(10000m, (decimal)subscription["Amount"]);
+            var holding = Store["fundHoldings"].OfType<JObject>().Single(h => (string)h["AccountNo"] == "7000000011" && (string)h["FundCode"] == "BRX-FI");
+            Assert.Equal(1390.2439m, (decimal)holding["Units"]);   // 1,000 + 4,000 THB at the NAV of 10.25
+            Assert.Equal(46000m, Balance("1231000011"));
         }
 
         /// <summary>From the debenture menu to the amount step of the offering.</summary>
