@@ -524,6 +524,7 @@ namespace BrasaRex.Gateway
 
         // The card company's consent pages the app shows and keeps (the store's "lendingPages", by the page's path).
         [Route("ncb_consent.html")]
+        [Route("ifin_ncb_consent.html")]
         [Route("card_application_consent.html")]
         [Route("credit_scoring_consent.html")]
         static object LendingPage(Call call) =>

@@ -126,6 +126,13 @@ namespace BrasaRex.Gateway
             return new { SubType = call["subtype"], Version = (string)terms["Version"], KMAHTMLPathEN = (string)terms["PathEN"], KMAHTMLPathTH = (string)terms["PathTH"] };
         }
 
+        // The terms' page itself (the address getcontenttermandcond gives), as the app's web view loads it.
+        [Route("Terms_EN.html")]
+        [Route("Terms_TH.html")]
+        static object TermsPage(Call call) =>
+            (string)call.Bank.List("terms").OfType<JObject>().FirstOrDefault(t => call.Path.EndsWith((string)t["PathEN"]) || call.Path.EndsWith((string)t["PathTH"]))?["Html"]
+                ?? throw new BankError("9999", "No such page: " + call.Path);
+
         // The mobile operator's number check (GetMSISDN), which the app makes with no session: the operator names the
         // phone's number, here the mobile in the store of the customer whose new-device sign-in is the newest (the
         // phone that asks); before any sign-in (the new-device terms of a partner's deep link) it names none, as on a
