@@ -591,8 +591,9 @@ namespace BrasaRex.Gateway
             call.Bank.List("loanApplications").OfType<JObject>().FirstOrDefault(a => (string)a["CustomerID"] == Id(call) && (string)a["AppID"] == appId
                 && a["ProductId"] != null && (string)a["Status"] == "Draft") ?? throw new BankError("DGL010", "The application is not found; please start again.");
 
-        /// <summary>The card application being filled in that the sent data names (DraftSendFileID).</summary>
-        static JObject SentDraft(Call call, JObject data) => DglApplication(call, (string)data["DraftSendFileID"]);
+        /// <summary>The application being filled in that the sent data names (a card's DraftSendFileID, a loan's
+        /// FileImages.DraftReferenceID).</summary>
+        static JObject SentDraft(Call call, JObject data) => DglApplication(call, (string)data["DraftSendFileID"] ?? (string)data.SelectToken("FileImages.DraftReferenceID"));
 
         // A reference for the customer's NCB (credit bureau) consent and the consent's page (the card company's, or the
         // loan company's).
@@ -652,8 +653,9 @@ namespace BrasaRex.Gateway
             return new { Result = true, ResultID = (string)draft["RefNo"] };
         }
 
-        // The loan application sent once its NCB consent is given: the amount asked is within what the product lends on
-        // the income (its income multiples, from its least amount); kept with the form, its reference the answer.
+        // The loan application sent once its NCB consent is given: the amount asked (or, with none, the full line) is
+        // within what the product lends on the income (its income multiples, from its least amount); kept with the form,
+        // its reference the answer.
         [Route(Dgl, "dglapplyloan")]
         static object ApplyLoan(Call call)
         {
@@ -666,6 +668,8 @@ namespace BrasaRex.Gateway
             decimal income = (decimal?)data.SelectToken("CreateApp.Personal[0].Income") ?? 0;
             var multiple = company["IncomeMultiples"].First(m => m["UpTo"] == null || income <= (decimal)m["UpTo"]);
             decimal most = income * (decimal)multiple["Multiple"];
+            if (amount == 0)
+                amount = most;   // the full line asked for (no amount named): the most the income allows
             if (amount < (decimal)company["MinAmount"] || amount > most)
                 throw new BankError("DGL013", $"The loan is from {(decimal)company["MinAmount"]:N0} baht up to {most:N0} baht on this income.");
             draft["Form"] = data["CreateApp"];

@@ -79,6 +79,124 @@ namespace BrasaRex.Tests
         }
 
         /// <summary>
+        /// The Cash Plus loan on the product pages (Personal loans): held on the documents page while the account the
+        /// loan is paid into is empty; its documents photographed, the form, the summary and the NCB consent given with
+        /// its OTP: the bank keeps the application with its documents and consent (the waiting page's capture of the
+        /// consent, which sends it, is not made on this host: see README).
+        /// </summary>
+        [Fact]
+        public void CashPlusLoan_OnTheProductPages_KeepsItsNcbConsent_AnEmptyAccountHeldOnTheDocumentsPage()
+        {
+            phone.SignIn();
+            phone.Host.Grant("Camera");
+            phone.Host.Grant("Storage");
+            phone.Tap("grid_menu_all");
+            phone.CloseCoachmarks();
+            phone.Tap("grid_menu_8");
+            Until("Personal loans");
+            phone.Tap("Personal loans");
+            Until("DigitalLendingOfProductPage");
+            phone.Tap("Cash Plus personal loan");
+            Until("BtnSubmit");
+            phone.Tap("BtnSubmit");
+            Until("CheckboxTerm");
+            phone.Tap("CheckboxTerm");
+            phone.Tap("AgreeButton");
+            Until("DigitalLendingOfRequestDocumentPage");
+            phone.Tap("photo_document_status_1");
+            phone.Tap("NextButton");   // the account the loan is paid into is required
+            Until("accept");
+            phone.Tap("accept");
+            Assert.Equal("DigitalLendingOfRequestDocumentPage", phone.Top.GetType().Name);
+            phone.Tap("photo_document_pay_method_1");
+            phone.Host.Pick("picker_telnetroAccount.ctrPicker", "123-1-00001-1");
+            foreach (var document in phone.Bank.Bank.List("loanDocuments").Take(2))
+            {
+                phone.Tap((string)document["NameTH"]);
+                Until("TakePhotoBtn");
+                phone.Tap("TakePhotoBtn");
+                Until("SaveBtn");
+                phone.Tap("SaveBtn");
+                Until("DigitalLendingOfListPhotoPage");
+                phone.Tap("NextButton");
+                Until("DigitalLendingOfRequestDocumentPage");
+            }
+            phone.Tap("NextButton");
+            Until("DigitalLendingOfRegisterDetailPage1");
+            phone.Host.Pick("picker_education_degree.ctrPicker", "ปริญญาตรี");
+            phone.Host.Pick("picker_status.ctrPicker", "โสด");
+            phone.Tap("NextButton");
+            Until("DigitalLendingOfRegisterDetailPage2");
+            void Address()
+            {
+                phone.Type("entry_address_number.txtBoxData", "99/1");
+                phone.Type("entry_address_road.txtBoxData", "Silom");
+                phone.Host.Pick("picker_address_province.ctrPicker", "กรุงเทพมหานคร");
+                phone.Host.Pick("picker_address_district.ctrPicker", "บางรัก");
+                phone.Host.Pick("picker_address_canton.ctrPicker", "สุริยวงศ์");
+                phone.Host.Pick("picker_address_postcode.ctrPicker", "10500");
+            }
+            Address();
+            phone.Host.Pick("picker_address_status.ctrPicker", "บ้านตนเอง");
+            phone.Tap("register_detail_free_title");
+            phone.Type("entry_current_home_duration_time.txtBoxData", "5");
+            phone.Type("entry_current_home_duration_month_time.txtBoxData", "0");
+            phone.Tap("NextButton");
+            Until("DigitalLendingOfRegisterDetailPage3");
+            phone.Host.Pick("picker_current_work_job_type.ctrPicker", "พนักงานทั่วไป");
+            phone.Host.Pick("picker_current_work_business_type.ctrPicker", "ค้าขาย");
+            phone.Type("entry_current_work_place_name.txtBoxData", "Dalviro Trading");
+            phone.Type("entry_current_work_position.txtBoxData", "Officer");
+            phone.Type("entry_current_work_department.txtBoxData", "Sales");
+            Address();
+            phone.Type("entry_address_phone_number.txtBoxData", "021234567");
+            phone.Type("entry_current_work_address_salary.txtBoxData", "40000");
+            phone.Type("entry_current_work_address_other_income.txtBoxData", "0");
+            phone.Type("entry_current_work_duration_work_time.txtBoxData", "6");
+            phone.Type("entry_current_work_duration_month_work_time.txtBoxData", "0");
+            phone.Type("entry_asset_value_of_real_estate.txtBoxData", "0");
+            phone.Type("entry_asset_value_of_movable_property.txtBoxData", "0");
+            phone.Tap("register_detail_document_location_current_address_title");
+            phone.Tap("NextButton");
+            Until("DigitalLendingOfRegisterDetailPage4");
+            phone.Tap("register_detail_loan_information_credit_full_title");
+            phone.Host.Pick("picker_duration_installment.ctrPicker", "36");
+            phone.Tap("textbranchbangkok");
+            phone.Tap("NextButton");
+            Until("DigitalLendingOfRegisterDetailPage5");
+            phone.Host.Pick("picker_reference_person_name_title.ctrPicker", "นาง");
+            phone.Type("entry_reference_person_fullname.txtBoxData", "Somsri");
+            phone.Type("entry_reference_person_surname.txtBoxData", "Jaidee");
+            phone.Host.Pick("picker_reference_person_relative.ctrPicker", "พี่-น้อง");
+            phone.Type("entry_reference_person_phone_number.txtBoxData", "0812345678");
+            phone.Host.Pick("picker_person_accept_to_debt_name_title.ctrPicker", "นาย");
+            phone.Type("entry_person_accept_to_debt_fullname.txtBoxData", "Somsak");
+            phone.Type("entry_person_accept_to_debt_surname.txtBoxData", "Jaidee");
+            phone.Host.Pick("picker_person_accept_to_debt_relative.ctrPicker", "พี่-น้อง");
+            phone.Type("entry_person_accept_to_debt_phone_number.txtBoxData", "0898765432");
+            phone.Tap("register_detail_person_accept_to_debt_address_current_title");
+            phone.Tap("register_detail_accept_relative_dalviro_denied_title");
+            phone.Tap("NextButton");
+            Until("DigitalLendingOfRegisterDetailConfirmPage");
+            phone.Tap("BtnCheckBox1");
+            phone.Tap("AgreeButton");
+            Until("AgreeButtonswap");
+            Until("accept");
+            phone.Tap("accept");
+            phone.Tap("AgreeButtonswap");
+            Until("NumpadNewOTP.Button1");
+            phone.Keys("NumpadNewOTP.Button", phone.Otp());
+
+            JObject Stored() => phone.Bank.Bank.List("loanApplications").OfType<JObject>()
+                .LastOrDefault(a => (string)a["CustomerID"] == "1000000001" && (int?)a["ProductId"] == 101);
+            phone.Until(() => Stored()?["NcbConsent"] != null, 40000);
+            Until("DigitalLendingOfWaitingPage");
+            var application = Stored();
+            Assert.True((bool)application["NcbConsent"]["Accepted"]);
+            Assert.Equal(new[] { "PLOAN01", "PLOAN02" }, application["Documents"].Select(d => (string)d["DocCode"]).Take(2));
+        }
+
+        /// <summary>
         /// A card from the product: the documents photographed (the camera's picture), the form (held on the address
         /// page while its status is empty), the summary, the NCB consent given with its OTP: the card company has the
         /// application with its documents and consent, and the app lists it among the applications.
