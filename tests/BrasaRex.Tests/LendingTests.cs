@@ -81,11 +81,10 @@ namespace BrasaRex.Tests
         /// <summary>
         /// The Cash Plus loan on the product pages (Personal loans): held on the documents page while the account the
         /// loan is paid into is empty; its documents photographed, the form, the summary and the NCB consent given with
-        /// its OTP: the bank keeps the application with its documents and consent (the waiting page's capture of the
-        /// consent, which sends it, is not made on this host: see README).
+        /// its OTP: the bank keeps the application with its documents and consent, and the waiting page sends it.
         /// </summary>
         [Fact]
-        public void CashPlusLoan_OnTheProductPages_KeepsItsNcbConsent_AnEmptyAccountHeldOnTheDocumentsPage()
+        public void CashPlusLoan_OnTheProductPages_IsSentWithItsNcbConsent_AnEmptyAccountHeldOnTheDocumentsPage()
         {
             phone.SignIn();
             phone.Host.Grant("Camera");
@@ -194,6 +193,8 @@ namespace BrasaRex.Tests
             var application = Stored();
             Assert.True((bool)application["NcbConsent"]["Accepted"]);
             Assert.Equal(new[] { "PLOAN01", "PLOAN02" }, application["Documents"].Select(d => (string)d["DocCode"]).Take(2));
+            phone.Until(() => (string)Stored()["Status"] == "Submitted", 40000);
+            Assert.Equal("Submitted", (string)Stored()["Status"]);
         }
 
         /// <summary>

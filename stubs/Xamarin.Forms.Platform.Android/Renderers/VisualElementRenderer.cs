@@ -75,11 +75,22 @@ namespace Xamarin.Forms.Platform.Android
 					foreach (var child in ((IElementController) e).LogicalChildren)
 						LayOut (child);
 				}
-				Enable (page);
-				if (page.Width <= 0)
-					page.Layout (new Rectangle (Point.Zero, Device.Info.ScaledScreenSize));
-				else
-					LayOut (page);
+				void LayOutPage ()
+				{
+					Enable (page);
+					if (page.Width <= 0)
+						page.Layout (new Rectangle (Point.Zero, Device.Info.ScaledScreenSize));
+					else
+						LayOut (page);
+				}
+				// Layout is the UI thread's work (a capture asked for on a worker thread waits for it there).
+				if (!Device.IsInvokeRequired)
+					LayOutPage ();
+				else {
+					using var done = new System.Threading.ManualResetEventSlim ();
+					Device.BeginInvokeOnMainThread (() => { try { LayOutPage (); } finally { done.Set (); } });
+					done.Wait ();
+				}
 			}
 #pragma warning disable CS0618
 			renderer = new DefaultRenderer (Forms.Context);
