@@ -96,7 +96,7 @@ namespace BrasaRex.Tests
         /// sensor): "skip".</summary>
         public void SkipFingerprintOffer()
         {
-            Until(() => Top.GetType().Name == "LoginTouchSetupPage", 120000);
+            Until(() => Top.GetType().Name == "LoginTouchSetupPage", 30000);
             Tap("btnSkip");
         }
 

@@ -22,12 +22,12 @@ namespace BrasaRex.ViewModels.Login.Callback
 
         /// <summary>
         /// Builds the main page ahead of navigation so both GetTouchIdNavigationParam and
-        /// GoToNextPage can reuse the same instance.
+        /// GoToNextPage can reuse the same instance. It is built on the main thread (the PIN is
+        /// checked on a worker), where its contents' loads update them.
         /// </summary>
-        public Task OnLoginSuccess()
+        public async Task OnLoginSuccess()
         {
-            nextPage = NavigationUtils.CreateMainPage();
-            return Task.FromResult(true);
+            nextPage = await TaskUtils.SafeInvoke(() => NavigationUtils.CreateMainPage());
         }
 
         public NavigationParam GetTouchIdNavigationParam()
