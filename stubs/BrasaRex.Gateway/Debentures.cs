@@ -36,6 +36,9 @@ namespace BrasaRex.Gateway
             var e = (JObject)a.DeepClone();
             e["MinimumValue"] = (double)(decimal)a["MinimumValue"];
             e["DoubleValue"] = (double)(decimal)a["DoubleValue"];
+            foreach (var date in new[] { "IssueDate", "MatureDate", "PeriodDateFrom", "PeriodDateTo" })   // the pages read yyyyMMdd
+                if (DateTime.TryParse((string)a[date], CultureInfo.InvariantCulture, DateTimeStyles.None, out var day))
+                    e[date] = day.ToString("yyyyMMdd", CultureInfo.InvariantCulture);
             return e;
         }
 
