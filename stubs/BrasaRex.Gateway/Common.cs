@@ -1,7 +1,7 @@
 // The stand-in for the bank's servers: the services every page may ask for: system settings by module (or all
-// of them), a product's content as a web page, the banners of each page, the login background and what's-new
-// content, and the logs the app sends (banner views, devices not signed in, app errors and diagnostics, app
-// events), which it keeps in the store's "logs".
+// of them), a product's content as a web page, pages that the app's web views load, the banners of each page, the
+// login background and what's-new content, and the logs the app sends (banner views, devices not signed in, app
+// errors and diagnostics, app events), which it keeps in the store's "logs".
 using System.Linq;
 using Newtonsoft.Json.Linq;
 
@@ -47,6 +47,16 @@ namespace BrasaRex.Gateway
             string Text(string field) => System.Net.WebUtility.HtmlEncode((string)content[field + (thai ? "Thai" : "English")] ?? "");
             return $"<html><head><meta charset=\"utf-8\"></head><body><h3>{Text("Headline")}</h3><p>{Text("Detail")}</p></body></html>";
         }
+
+        // Pages on the bank's host that the app's web views load (the NDID uplift suggestion, the close-account how-to):
+        // the store's "webPages", by the page's path.
+        [Route("Uplift_EN.html")]
+        [Route("Uplift_TH.html")]
+        [Route("CLACC_HowTo_EN.html")]
+        [Route("CLACC_HowTo_TH.html")]
+        static object WebPage(Call call) =>
+            (string)call.Bank.List("webPages").OfType<JObject>().FirstOrDefault(p => call.Path.EndsWith((string)p["Path"], System.StringComparison.OrdinalIgnoreCase))?["Html"]
+                ?? throw new BankError("9999", "No such page: " + call.Path);
 
         // The banners published for a page (1 the login page, 2 the returning login, 3 the overview).
         [Route("CommonThreadService.aspx", "listbannercampaignpublishgenericandpersonal")]

@@ -236,13 +236,6 @@ namespace BrasaRex.Gateway
         [Route(Ndid + "CheckApproveIDPMenu")]
         static object IdpMenu(Call call) => new { Result = (double)NdidIdentity(call)["IAL"] >= 2.3 };
 
-        // The uplift suggestion's page (how to raise one's IAL), as the app's web view loads it: the store's "idpPages".
-        [Route("Uplift_EN.html")]
-        [Route("Uplift_TH.html")]
-        static object UpliftPage(Call call) =>
-            (string)call.Bank.List("idpPages").OfType<JObject>().FirstOrDefault(p => call.Path.EndsWith((string)p["Path"], StringComparison.OrdinalIgnoreCase))?["Html"]
-                ?? throw new BankError("9999", "No such page: " + call.Path);
-
         [Route(Ndid + "RequestStatusListV5")]
         static object IdpList(Call call)
         {
