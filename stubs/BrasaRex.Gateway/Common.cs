@@ -48,12 +48,14 @@ namespace BrasaRex.Gateway
             return $"<html><head><meta charset=\"utf-8\"></head><body><h3>{Text("Headline")}</h3><p>{Text("Detail")}</p></body></html>";
         }
 
-        // Pages on the bank's host that the app's web views load (the NDID uplift suggestion, the close-account how-to):
-        // the store's "webPages", by the page's path.
+        // Pages on the bank's host that the app's web views load (the NDID uplift suggestion, the close-account how-to,
+        // PromptPay's registration terms): the store's "webPages", by the page's path.
         [Route("Uplift_EN.html")]
         [Route("Uplift_TH.html")]
         [Route("CLACC_HowTo_EN.html")]
         [Route("CLACC_HowTo_TH.html")]
+        [Route("TC_REGISTER_ANYID_EN.html")]
+        [Route("TC_REGISTER_ANYID_TH.html")]
         static object WebPage(Call call) =>
             (string)call.Bank.List("webPages").OfType<JObject>().FirstOrDefault(p => call.Path.EndsWith((string)p["Path"], System.StringComparison.OrdinalIgnoreCase))?["Html"]
                 ?? throw new BankError("9999", "No such page: " + call.Path);
