@@ -287,18 +287,21 @@ namespace BrasaRex.ViewModels.OpenAccOnline.ApplyDebitCard
             SelectCase_1(true);
             SelectCase_2(false);
             SelectCase_3(false);
+            DisplayName = CaseOneName;
         }
         private void Secondname_Tapped()
         {
             SelectCase_1(false);
             SelectCase_2(true);
             SelectCase_3(false);
+            DisplayName = CaseTwoName;
         }
         private void Thirdname_Tapped()
         {
             SelectCase_1(false);
             SelectCase_2(false);
             SelectCase_3(true);
+            DisplayName = CaseThreeName;
         }
 
         public void SelectCase_1(bool select)

@@ -318,6 +318,7 @@ namespace BrasaRex.ViewModels.TravelCard.TravelCardCustInfoandAddr
             SelectCase_1(true);
             SelectCase_2(false);
             SelectCase_3(false);
+            DisplayName = CaseOneName;
         }
 
         private void Secondname_Tapped()
@@ -325,6 +326,7 @@ namespace BrasaRex.ViewModels.TravelCard.TravelCardCustInfoandAddr
             SelectCase_1(false);
             SelectCase_2(true);
             SelectCase_3(false);
+            DisplayName = CaseTwoName;
         }
 
         private void Thirdname_Tapped()
@@ -332,6 +334,7 @@ namespace BrasaRex.ViewModels.TravelCard.TravelCardCustInfoandAddr
             SelectCase_1(false);
             SelectCase_2(false);
             SelectCase_3(true);
+            DisplayName = CaseThreeName;
         }
         public void SelectCase_1(bool select)
         {
