@@ -80,6 +80,13 @@ namespace BrasaRex.Views.DigitalLending.CreditCard
             SetLayoutInitial();
         }
 
+        // Back from the address page (a modal), the address it wrote to the model is shown.
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            UpdateDialogAddress();
+        }
+
         #region Event Click
         /// <summary>
         /// Validates the fields in on-screen order and stops at the first failure, so the user sees

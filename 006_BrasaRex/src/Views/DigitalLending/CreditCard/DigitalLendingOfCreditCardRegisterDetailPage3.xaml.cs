@@ -46,6 +46,13 @@ namespace BrasaRex.Views.DigitalLending.CreditCard
             SetLayoutInitial();
         }
 
+        // Back from the address page (a modal), the address it wrote to the model is shown.
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            SetLayoutInitial();
+        }
+
         async void NextButton_Clicked(object sender, EventArgs e)
         {
             try
