@@ -671,8 +671,8 @@ namespace BrasaRex.Views.Locate
                     }
 
                     // A new collection is assigned rather than filled, so NearByList.Count == 0
-                    // stays the guard for re-running this method.
-                    NearByList = new ObservableCollection<LocateEntity>(__tmpLocate);
+                    // stays the guard for re-running this method; nearest first, as the pin bands.
+                    NearByList = new ObservableCollection<LocateEntity>(__tmpLocate.OrderBy(o => o.Distance));
 					if (NearByList.Count != 0)
 					{
 						FilterNearby = NearByList;
