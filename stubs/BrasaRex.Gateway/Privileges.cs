@@ -1,6 +1,7 @@
 // The stand-in for the bank's servers: privileges and rewards (PrivilegeService.aspx): the privilege site that the
 // app opens in a web view, signed in for the customer, listing the customer's reward points and the privileges the
-// store offers (those the points reach marked redeemable); and the PRIME customers' benefits (DalviroPrime.Service):
+// store offers (those the points reach marked redeemable), and before sign-in (ServicePrivilege) the privileges with a
+// sign-in link; and the PRIME customers' benefits (DalviroPrime.Service):
 // the menus, the privileges of a menu with the customer's quota, a redemption (a coupon code, the privilege's stock and
 // the customer's quota for the day or month used), the redemption history, and the activities (seminars) with their
 // seats, a booking, its cancellation and the booking history; and the exclusive (VIP, UserCustType 2) customers'
@@ -20,20 +21,35 @@ namespace BrasaRex.Gateway
     {
         /// <summary>The privilege site's page for the signed-in customer (HTML, in the language asked).</summary>
         [Route("PrivilegeService.aspx", "privilege")]
-        static object Site(Call call)
+        static object Site(Call call) => SitePage(call, call.Customer);
+
+        /// <summary>
+        /// The public privilege site (the login page's privileges, before sign-in): the privileges in the language asked,
+        /// each with a sign-in link to the address the app detects (the settings' BZB DETECT_LOGIN_URL): the app then
+        /// closes the site for the sign-in and opens the privilege ("page") after it.
+        /// </summary>
+        [Route("ServicePrivilege")]
+        static object PublicSite(Call call) => SitePage(call, null);
+
+        static string SitePage(Call call, JObject customer)
         {
-            var customer = call.Customer;
-            int points = (int?)call.Bank.Find("rewardPoints", "CustomerID", (string)customer["CustomerID"])?["Points"] ?? 0;
+            int points = customer == null ? 0 : (int?)call.Bank.Find("rewardPoints", "CustomerID", (string)customer["CustomerID"])?["Points"] ?? 0;
+            string signIn = (string)call.Bank.Data["systemConfig"]?["BZB"]?["DETECT_LOGIN_URL"];
             bool thai = string.Equals(call["xlg"], "TH", StringComparison.OrdinalIgnoreCase);
             var html = new StringBuilder();
             html.Append("<html><head><meta charset=\"utf-8\"><title>Privileges</title></head><body>");
-            html.Append($"<h1>{WebUtility.HtmlEncode(Funds.Name(customer))}</h1><p id=\"points\">{points:N0} points</p><ul>");
+            if (customer != null)
+                html.Append($"<h1>{WebUtility.HtmlEncode(Funds.Name(customer))}</h1><p id=\"points\">{points:N0} points</p>");
+            html.Append("<ul>");
             foreach (var p in call.Bank.List("privileges").OfType<JObject>().Where(p => DateTime.Parse((string)p["ValidUntil"]) >= DateTime.Today))
             {
                 int cost = (int)p["Points"];
                 string title = (string)(thai ? p["TitleTH"] : p["TitleEN"]);
                 html.Append($"<li id=\"{p["PrivilegeID"]}\"><b>{WebUtility.HtmlEncode(title)}</b> {WebUtility.HtmlEncode((string)p["Partner"])}, {cost:N0} points");
-                html.Append(cost <= points ? " <a href=\"redeem?id=" + p["PrivilegeID"] + "\">Redeem</a>" : " (needs more points)");
+                if (customer == null)
+                    html.Append($" <a href=\"{signIn}?page={p["PrivilegeID"]}\">{(thai ? "เข้าสู่ระบบเพื่อแลกสิทธิ์" : "Sign in to redeem")}</a>");
+                else
+                    html.Append(cost <= points ? " <a href=\"redeem?id=" + p["PrivilegeID"] + "\">Redeem</a>" : " (needs more points)");
                 html.Append("</li>");
             }
             html.Append("</ul></body></html>");
