@@ -242,6 +242,7 @@ namespace BrasaRex.Gateway
                 ["SellAccNo"] = PayoutAccount(call, unitHolder)["AccountNo"],
                 ["HasFund"] = h != null,
                 ["ReadyToRedeem"] = h != null,
+                ["BalanceRedeem"] = ((decimal?)h?["Units"] ?? 0m).ToString(CultureInfo.InvariantCulture),
                 ["Percen"] = fund["NAVChangePercent"],
                 ["Dec"] = fund["NAVChange"],
                 ["FundInfo"] = FundInfo(call, fund, unitHolder),
@@ -416,6 +417,68 @@ namespace BrasaRex.Gateway
                 ["TotalUnitBal"] = ((decimal?)holding?["Units"] ?? 0m).ToString(CultureInfo.InvariantCulture),
                 ["TotalStatementDate"] = fund["NAVDate"],
             };
+        }
+
+        static readonly string[] TaxSavingGroups = { "LTF", "RMF", "SSF", "SSFX" };
+
+        static bool TaxSaving(JObject fund) => TaxSavingGroups.Contains(((string)fund["FundGroupCode"])?.Trim());
+
+        /// <summary>
+        /// The subscriptions of a unit holder account's tax-saving funds (LTF, RMF, SSF) in the year asked for: its
+        /// confirmed buys of those funds, with the units each bought at its NAV.
+        /// </summary>
+        [Route("MutualFundService.aspx", "listltfrmfsubscribebyyear")]
+        static object TaxFundSubscriptions(Call call)
+        {
+            var unitHolder = OwnUnitHolder(call, call["mfaccno"]);
+            if (!int.TryParse(call["year"], out int year))
+                throw new BankError("M0151", "Invalid year: " + call["year"]);
+            var lines = new JArray();
+            decimal total = 0;
+            foreach (var o in call.Bank.List("fundOrders").OfType<JObject>().Where(o => (string)o["MFAccountNo"] == (string)unitHolder["AccountNo"] && (string)o["Type"] == "Buy" && (string)o["Status"] == "Confirmed"))
+            {
+                var fund = Fund(call, (string)o["FundCode"]);
+                if (!TaxSaving(fund) || DateTime.Parse((string)o["ConfirmDate"], CultureInfo.InvariantCulture).Year != year)
+                    continue;
+                total += (decimal)o["Amount"];
+                lines.Add(new JObject
+                {
+                    ["MfAccountNo"] = unitHolder["AccountNo"],
+                    ["FundCode"] = fund["FundCode"],
+                    ["FundGroupCode"] = fund["FundGroupCode"],
+                    ["FundNameEN"] = fund["FundNameEN"],
+                    ["FundNameTH"] = fund["FundNameTH"],
+                    ["MNE"] = "SUB",
+                    ["MNECode"] = "Subscription",
+                    ["StatusFlag"] = "A",
+                    ["Amount"] = ((decimal)o["Amount"]).ToString(CultureInfo.InvariantCulture),
+                    ["UnitPrice"] = ((decimal)o["NAV"]).ToString(CultureInfo.InvariantCulture),
+                    ["UnitIncDec"] = ((decimal)o["Units"]).ToString(CultureInfo.InvariantCulture),
+                    ["StatementDate"] = o["ConfirmDate"],
+                    ["AllotSeq"] = o["RefNo"],
+                });
+            }
+            return new JObject
+            {
+                ["FundStatement"] = lines,
+                ["TotalRecord"] = lines.Count,
+                ["TotalAmount"] = total.ToString(CultureInfo.InvariantCulture),
+            };
+        }
+
+        /// <summary>The unit holder account's holdings of tax-saving funds, each with the units that it may redeem (BalanceRedeem).</summary>
+        [Route("SessionThreadService.aspx", "listltfredemptionthisyear")]
+        static object TaxFundRedemptions(Call call)
+        {
+            var unitHolder = OwnUnitHolder(call, call["mfaccno"]);
+            var list = new JArray();
+            foreach (var h in Holdings(call, (string)unitHolder["AccountNo"]))
+            {
+                var fund = Fund(call, (string)h["FundCode"]);
+                if (TaxSaving(fund))
+                    list.Add(HoldingEntity(call, unitHolder, fund, h));
+            }
+            return new JObject { ["Fund"] = list, ["TotalRecord"] = list.Count };
         }
 
         // ---- orders: buy, sell, switch ------------------------------------------------------------------------
