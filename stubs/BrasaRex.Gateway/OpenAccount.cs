@@ -1,9 +1,9 @@
 // The stand-in for the bank's servers: opening an account online (the e-Saving and D-Saving products of
 // "openAccountProducts"): which products are open, the customer's application in progress for each
 // ("accountApplications"), the application's steps on /NDID.Service and /DSavingCard.Service (the D-Saving
-// application, the app's JHW flow, takes the same steps as the e-Saving one) and its cancelling. Where the app
-// needs the face-liveness or ID-card camera, the job stops there on this host; the account it would open is
-// added to "accounts" when the application completes.
+// application, the app's JHW flow, takes the same steps as the e-Saving one), its continuing (an SMS OTP, then
+// where it goes on) and its cancelling. Where the app needs the face-liveness or ID-card camera, the job stops
+// there on this host; the account it would open is added to "accounts" when the application completes.
 using System;
 using System.Linq;
 using Newtonsoft.Json.Linq;
@@ -85,6 +85,38 @@ namespace BrasaRex.Gateway
             application["Status"] = "Cancelled";
             call.Bank.Save();
             return new { Result = true };
+        }
+
+        // The customer comes back to an application in progress (the existing-application page's Continue, e-Saving
+        // and D-Saving alike): an OTP to the customer's mobile (ResultID its reference, ResultValue the mobile), then
+        // its check.
+        [Route(NdidRegister + "RequestOTPExitingForm")]
+        static object ContinueOtp(Call call)
+        {
+            Named(call);
+            string mobile = (string)call.Customer["MobileNo"];
+            return new { Result = true, ResultID = call.SendOtp(mobile), ResultValue = mobile };
+        }
+
+        [Route(NdidRegister + "VerifyOTPExitingForm")]
+        static object ContinueOtpCheck(Call call)
+        {
+            Named(call);
+            if (!call.CheckOtp(null, call["otpPassword"]))
+                throw new BankError("M0006", "The OTP is not correct.");
+            return new { Result = true };
+        }
+
+        // Where the application goes on, from its stored step: before the ID card (the terms and consents) none of
+        // the identity steps has begun, so no states (the app opens the steps page, whose first step is the ID-card
+        // camera). The steps after the ID card are not reached on this host.
+        [Route(NdidRegister + "GetPendingState")]
+        static object PendingState(Call call)
+        {
+            string step = (string)Named(call)["Step"];
+            if (step != "Applied" && step != "Consented")
+                throw new BankError("9999", "not served by the stand-in: GetPendingState after " + step);
+            return new { States = new object[0] };
         }
 
         // The data consents of the D-Saving application: none outstanding (the returning sign-in asks the consent

@@ -359,6 +359,32 @@ namespace BrasaRex.Tests
             Assert.Equal("Cancelled", (string)application["Status"]);
         }
 
+        // A customer who comes back to a D-Saving application in progress continues it with the SMS OTP (a wrong one is
+        // refused) and is back on its steps.
+        [Fact]
+        public void OpenAccount_DSavingInProgress_ContinuesWithTheSmsOtp_AfterAWrongOneIsRefused()
+        {
+            SignIn();
+            var applied = Call(c => c.SaveApplyExistingCASAJHW());
+            PrinoMex.Current.JHWTransactionID = Convert.ToInt32(applied.ResultID);   // as the app keeps them
+            PrinoMex.Current.JHWGuidTransactionID = applied.ResultValue;
+            phone.Tap("grid_menu_all");
+            phone.CloseCoachmarks();
+            phone.Tap("grid_menu_52");
+            Until("OpenAccProductListPage");
+            phone.Tap("(image) #1");
+            Until("JHWExistingApplicationPage");
+            phone.Tap("existingapplication_button_start_continue");
+            Until("ConfirmOTPNewPage");
+            string right = phone.Otp();
+            phone.Keys("NumpadNewOTP.Button", right == "000000" ? "111111" : "000000");
+            phone.Until(() => phone.Alerts.OfType<AlertArguments>().Any());
+            Assert.Equal("The OTP is not correct.", phone.Alerts.OfType<AlertArguments>().Last().Message);
+            phone.Tap("error_button_ok");
+            phone.Keys("NumpadNewOTP.Button", right);
+            Until("JHWStepsPage");
+        }
+
         // The overview shows what a card and a loan owe (the store's negative balances), not an account the customer
         // hid; a loan's payment lowers what is due and its minimum.
         [Fact]
