@@ -56,8 +56,11 @@ namespace BrasaRex.Gateway
         [Route("CLACC_HowTo_TH.html")]
         [Route("TC_REGISTER_ANYID_EN.html")]
         [Route("TC_REGISTER_ANYID_TH.html")]
-        static object WebPage(Call call) =>
-            (string)call.Bank.List("webPages").OfType<JObject>().FirstOrDefault(p => call.Path.EndsWith((string)p["Path"], System.StringComparison.OrdinalIgnoreCase))?["Html"]
+        static object WebPage(Call call) => Page(call, "webPages");
+
+        /// <summary>The HTML of the entry of that store list whose Path the call's path ends with.</summary>
+        internal static string Page(Call call, string list) =>
+            (string)call.Bank.List(list).OfType<JObject>().FirstOrDefault(p => call.Path.EndsWith((string)p["Path"], System.StringComparison.OrdinalIgnoreCase))?["Html"]
                 ?? throw new BankError("9999", "No such page: " + call.Path);
 
         // The banners published for a page (1 the login page, 2 the returning login, 3 the overview).

@@ -527,9 +527,7 @@ namespace BrasaRex.Gateway
         [Route("ifin_ncb_consent.html")]
         [Route("card_application_consent.html")]
         [Route("credit_scoring_consent.html")]
-        static object LendingPage(Call call) =>
-            (string)call.Bank.List("lendingPages").OfType<JObject>().FirstOrDefault(p => call.Path.EndsWith((string)p["Path"], StringComparison.OrdinalIgnoreCase))?["Html"]
-                ?? throw new BankError("9999", "No such page: " + call.Path);
+        static object LendingPage(Call call) => Common.Page(call, "lendingPages");
 
         /// <summary>The card (or loan) the call names (productid) and its company.</summary>
         static (JObject company, JObject card) CardOf(Call call, string productId = null)

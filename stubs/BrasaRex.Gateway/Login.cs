@@ -126,11 +126,23 @@ namespace BrasaRex.Gateway
             return new { SubType = call["subtype"], Version = (string)terms["Version"], KMAHTMLPathEN = (string)terms["PathEN"], KMAHTMLPathTH = (string)terms["PathTH"] };
         }
 
-        // The terms' page itself (the address getcontenttermandcond gives), as the app's web view loads it.
+        // The terms' page itself (the address getcontenttermandcond gives), or a partner's (the address its terms give,
+        // "~/" being the bank's host), as the app's web view loads it.
         [Route("Terms_EN.html")]
         [Route("Terms_TH.html")]
+        [Route("MakeAPay_EN.html")]
+        [Route("MakeAPay_TH.html")]
+        [Route("COOP_EN.html")]
+        [Route("COOP_TH.html")]
+        [Route("DirectPay_EN.html")]
+        [Route("DirectPay_TH.html")]
+        [Route("DVP_EN.html")]
+        [Route("DVP_TH.html")]
+        [Route("FacebookPay_EN.html")]
+        [Route("FacebookPay_TH.html")]
         static object TermsPage(Call call) =>
-            (string)call.Bank.List("terms").OfType<JObject>().FirstOrDefault(t => call.Path.EndsWith((string)t["PathEN"]) || call.Path.EndsWith((string)t["PathTH"]))?["Html"]
+            (string)call.Bank.List("terms").Concat(call.Bank.List("partnerTerms")).OfType<JObject>()
+                .FirstOrDefault(t => call.Path.EndsWith(((string)t["PathEN"]).TrimStart('~')) || call.Path.EndsWith(((string)t["PathTH"]).TrimStart('~')))?["Html"]
                 ?? throw new BankError("9999", "No such page: " + call.Path);
 
         // The mobile operator's number check (GetMSISDN), which the app makes with no session: the operator names the

@@ -3,7 +3,7 @@
 // confirmed with an SMS OTP and paid from the customer's account; DirectPay (the account a partner may debit,
 // bound with an SMS OTP, kept in "partnerBindings"); the partner terms each customer accepted
 // ("partnerConsents"); Facebook pay's customer check; e-payment consent (Authorize.Service) and the deep-link
-// fingerprint (DeepLink.Service FindMatchingFingerprint); the partners' terms pages.
+// fingerprint (DeepLink.Service FindMatchingFingerprint).
 using System;
 using System.Linq;
 using Newtonsoft.Json.Linq;
@@ -44,22 +44,6 @@ namespace BrasaRex.Gateway
             });
             call.Bank.Save();
         }
-
-        // A partner's terms page (the address its terms give, "~/" being the bank's host), as the app's web view loads it.
-        [Route("MakeAPay_EN.html")]
-        [Route("MakeAPay_TH.html")]
-        [Route("COOP_EN.html")]
-        [Route("COOP_TH.html")]
-        [Route("DirectPay_EN.html")]
-        [Route("DirectPay_TH.html")]
-        [Route("DVP_EN.html")]
-        [Route("DVP_TH.html")]
-        [Route("FacebookPay_EN.html")]
-        [Route("FacebookPay_TH.html")]
-        static object TermsPage(Call call) =>
-            (string)call.Bank.List("partnerTerms").OfType<JObject>()
-                .FirstOrDefault(t => call.Path.EndsWith(((string)t["PathEN"]).TrimStart('~')) || call.Path.EndsWith(((string)t["PathTH"]).TrimStart('~')))?["Html"]
-                ?? throw new BankError("9999", "No such page: " + call.Path);
 
         static JObject Terms(Call call, string partner)
         {
