@@ -2,8 +2,9 @@
 // notice and consent of a new user, the identity check by debit card, OTP, the accounts, the new PIN that binds
 // this device), forgot PIN (UA/AuthenAuthorize: identity by citizen id and birth date, then by debit card, OTP,
 // a new PIN) and the temporary PIN (requested with account, citizen id and birth date; sent by SMS; verified,
-// then OTP and a new PIN). The cards that prove a customer's identity are the store's "debitCards" (CardNo,
-// AccountNo, CustomerID, ATMPIN). The OTP check between is Login.cs's (AuthenAuthorize CheckOTP).
+// then OTP and a new PIN; or, as the temporary password, verified before the passbook step). The cards that
+// prove a customer's identity are the store's "debitCards" (CardNo, AccountNo, CustomerID, ATMPIN). The OTP
+// check between is Login.cs's (AuthenAuthorize CheckOTP).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -288,6 +289,18 @@ namespace BrasaRex.Gateway
             if (temp == null || (string)temp["AccountNo"] != (string)account["AccountNo"] || (string)temp["PIN"] != call["TempPIN"])
                 throw new BankError("M0032", "The account number or temporary PIN is incorrect.");
             return SendResetOtp(call, customer);
+        }
+
+        // The same temporary PIN as the temporary password, with its account (ResultEntity); the app then asks for
+        // the passbook or overdraft figure.
+        [Route(UaRegister + "VerifyTempPassword")]
+        static object VerifyTempPassword(Call call)
+        {
+            var account = call.Bank.Account(Digits(call["AccountNo"]));
+            var temp = account == null ? null : call.Bank.Customer((string)account["CustomerID"])?["TempPIN"] as JObject;
+            if (temp == null || (string)temp["AccountNo"] != (string)account["AccountNo"] || (string)temp["PIN"] != call["TempPassword"])
+                throw new BankError("M0032", "The account number or temporary password is incorrect.");
+            return new JObject { ["Result"] = true };
         }
     }
 }

@@ -250,6 +250,36 @@ namespace BrasaRex.Tests
         }
 
         [Fact]
+        public void TemporaryPassword_TheOneSentBySms_OpensThePassbookStep_AWrongOneIsRefused()
+        {
+            StartOnLoginPage();
+            phone.Tap("RequestAndLoginTempPasswordLabelButton");
+            phone.Tap("btnRequestTempPassword");
+            phone.Type("EntryAccountNo.txtBoxData", "1231000021");
+            phone.Type("DatePickerDateOfBirth.datePicker", "15/09/1990");
+            phone.Type("EntryCitizenID.txtBoxData", "1100700000027");
+            phone.Tap("btnNext");
+            phone.Until(() => phone.Top.GetType().Name == "ResultAppFromPage");
+            string sent = System.Text.RegularExpressions.Regex.Match(phone.Bank.Lines.Last(l => l.Contains("temporary PIN")), "PIN (\\d{6})").Groups[1].Value;
+            phone.Tap("DoneButton");
+            phone.Tap("btnLoginTempPassword");
+            phone.Until(() => phone.Top.GetType().Name == "TermandConditionsPage");
+            phone.Host.Scroll();
+            phone.Tap("AgreeButton");
+            phone.Until(() => phone.Top.GetType().Name == "LoginTempPasswordPage");
+
+            phone.Type("EntryAccountNoTemp.txtBoxData", "1231000021");
+            phone.Type("EntryPasswordTemp.txtBoxData", sent == "000000" ? "111111" : "000000");
+            phone.Tap("NextButton");
+            phone.Until(() => phone.Alerts.Count > 0);
+            Assert.Equal("The account number or temporary password is incorrect.", ((AlertArguments)phone.Alerts.Last()).Message);
+            phone.Tap(Phone.Res("StringResources", "error_button_ok"));
+            phone.Type("EntryPasswordTemp.txtBoxData", sent);
+            phone.Tap("NextButton");
+            phone.Until(() => phone.Top.GetType().Name == "PassbookDetailsPage");
+        }
+
+        [Fact]
         public void Register_ByDebitCard_Otp_NewPin_GivesMobileBankingAndSignsIn()
         {
             StartOnLoginPage();
