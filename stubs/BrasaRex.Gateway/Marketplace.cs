@@ -99,6 +99,7 @@ namespace BrasaRex.Gateway
                 ["TransferFee"] = 0m,
                 ["MKPTokenId"] = order["TokenId"],
                 ["MKPOrderId"] = order["OrderId"],
+                ["OrderRefNo"] = order["OrderId"],
                 ["MKPMerchantId"] = shop?["MerchantId"],
                 ["RefNo"] = order["RefNo"],
                 ["Ref1"] = order["OrderId"],
