@@ -1,9 +1,10 @@
 // The stand-in for the bank's servers: insurance. The insurance proxy (InsuranceProxy: whether the terms are due, the
-// customer's policies, the product banners), the partner products' watch-list check, and travel insurance
-// (InsuranceOnline): the customer's data for the application, the reference lists, the plans with the premium quoted
-// for the trip's continent and days, the traveller watch-list check, the application kept step by step, the consents,
-// the check before payment, and the premium paid from the customer's account as a bill to the insurer (PreBillPayment,
-// ConfirmBillPayment, BillPayment of transaction type 126), which makes the policy that the customer's list then shows.
+// customer's policies, the product banners, a policy added to them by hand), the partner products' watch-list check,
+// and travel insurance (InsuranceOnline): the customer's data for the application, the reference lists, the plans
+// with the premium quoted for the trip's continent and days, the traveller watch-list check, the application kept
+// step by step, the consents, the check before payment, and the premium paid from the customer's account as a bill to
+// the insurer (PreBillPayment, ConfirmBillPayment, BillPayment of transaction type 126), which makes the policy that
+// the customer's list then shows.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -114,8 +115,41 @@ namespace BrasaRex.Gateway
             ["policyNo"] = p["PolicyNo"], ["policyNameEN"] = p["NameEN"], ["policyNameTH"] = p["NameTH"], ["coverage"] = p["Coverage"],
             ["companyNameEN"] = p["CompanyEN"], ["companyNameTH"] = p["CompanyTH"], ["companyCode"] = p["CompanyCode"],
             ["startDate"] = p["StartDate"], ["endDate"] = p["EndDate"], ["premium"] = p["Premium"],
-            ["category"] = "NONLIFE", ["categoryEN"] = "Non-life insurance", ["categoryTH"] = "ประกันวินาศภัย", ["hasPolicy"] = true
+            ["category"] = p["Category"] ?? "NONLIFE", ["categoryEN"] = p["Category"] ?? "Non-life insurance",
+            ["categoryTH"] = p["CategoryTH"] ?? "ประกันวินาศภัย", ["hasPolicy"] = true
         };
+
+        // Adding a policy to My accounts by hand: the companies by insurance group, the policy the chosen company holds
+        // for the customer (its number and category, which the page matches to the group), then an SMS OTP, and the
+        // policy joins the customer's list.
+        [Route(Proxy, "CompanyManualAdd")]
+        static object Companies(Call call) => new JObject { ["insuranceCompanyList"] = new JArray(call.Bank.List("insuranceCompanies")) };
+
+        static JObject HeldPolicy(Call call) => call.Bank.List("insurerPolicies").OfType<JObject>().FirstOrDefault(p => (string)p["CompanyCode"] == call["companyCode"]
+            && (string)p["PolicyNo"] == call["policyNo"]?.Trim() && (string)p["CustomerID"] == (string)call.Customer["CustomerID"]);
+
+        [Route(Proxy, "CheckPolicyNo")]
+        static object CheckPolicyNo(Call call)
+        {
+            var p = HeldPolicy(call);
+            return p == null ? new JObject { ["hasPolicy"] = false } : Policy(p);
+        }
+
+        [Route("InsuranceService.aspx", "getotpmanualaddinsurance")]
+        static object AddPolicyOtp(Call call) => new { Result = true, ResultValue = call.SendOtp((string)call.Customer["MobileNo"]) };
+
+        [Route("InsuranceService.aspx", "confirmotpmanualaddinsurance")]
+        static object AddPolicy(Call call)
+        {
+            if (!call.CheckOtp(null, call["otpPassword"]))
+                throw new BankError("M0105", "The OTP is not correct.");
+            var p = HeldPolicy(call) ?? throw new BankError("T0013", "The policy " + call["policyNo"] + " was not found.");
+            var policies = call.Bank.List("insurancePolicies");
+            if (!policies.Any(x => (string)x["PolicyNo"] == (string)p["PolicyNo"] && (string)x["CustomerID"] == (string)p["CustomerID"]))
+                policies.Add(p.DeepClone());
+            call.Bank.Save();
+            return new { Result = true };
+        }
 
         // A policy's detail: its cover, dates and the premium paid, as the policy card's detail shows them.
         [Route(Proxy, "PolicyDetail")]
