@@ -125,8 +125,9 @@ namespace BrasaRex.Gateway
         [Route(Proxy, "CompanyManualAdd")]
         static object Companies(Call call) => new JObject { ["insuranceCompanyList"] = new JArray(call.Bank.List("insuranceCompanies")) };
 
-        static JObject HeldPolicy(Call call) => call.Bank.List("insurerPolicies").OfType<JObject>().FirstOrDefault(p => (string)p["CompanyCode"] == call["companyCode"]
-            && (string)p["PolicyNo"] == call["policyNo"]?.Trim() && (string)p["CustomerID"] == (string)call.Customer["CustomerID"]);
+        static JObject HeldPolicy(Call call) => call.Bank.List("insurerPolicies").OfType<JObject>().FirstOrDefault(p =>
+            (string)p["CompanyCode"] == call["companyCode"] && (string)p["PolicyNo"] == call["policyNo"]?.Trim()
+            && (string)p["CustomerID"] == (string)call.Customer["CustomerID"]);
 
         [Route(Proxy, "CheckPolicyNo")]
         static object CheckPolicyNo(Call call)
