@@ -324,6 +324,149 @@ namespace BrasaRex.Gateway
             return new JObject { ["Result"] = refusal == null, ["ErrorMessage"] = refusal };
         }
 
+        // ---- the flip: an older unit holder account's details updated to the fund account form's (FlipFundAccount) ----
+
+        const string Flip = "/MF.Service/service/FlipFundAccount/";
+
+        /// <summary>
+        /// Whether the unit holder account (mfAccount) may be flipped, as the opening's checks: Thai (1), 20 or older (2), a
+        /// savings or current account to pay into (3, with the accounts), no suspicion (4), the customer's details (5); and
+        /// the account itself (6: its payout account). An account already flipped or opened with the form is told so.
+        /// </summary>
+        [Route(Flip + "CheckAccount")]
+        static object FlipCheckAccount(Call call)
+        {
+            var customer = call.Customer;
+            var unitHolder = OwnUnitHolder(call, call["mfAccount"]);
+            if (call.Bank.Find("fundOpenings", "AccountNo", (string)unitHolder["AccountNo"]) != null)
+                return new JObject { ["ErrorCode"] = "M0151", ["ErrorMessage"] = $"The details of account {unitHolder["AccountNo"]} are up to date" };
+            var kyc = call.Bank.Find("kyc", "CustomerID", (string)customer["CustomerID"]);
+            string nationality = (string)kyc?["Nationality"] ?? "THAI";
+            var address = kyc?["Address"] as JObject ?? new JObject();
+            var dob = DateTime.Parse((string)customer["DOB"], CultureInfo.InvariantCulture);
+            int age = DateTime.Today.Year - dob.Year - (DateTime.Today.DayOfYear < dob.DayOfYear ? 1 : 0);
+            var deposits = call.Bank.AccountsOf((string)customer["CustomerID"]).Where(a => (string)a["AccountType"] == "Saving" || (string)a["AccountType"] == "Current").ToList();
+            int id = 0;
+            var info = new JObject
+            {
+                ["CustomerID"] = customer["CustomerID"], ["CIFID"] = customer["CustomerID"], ["CitizenID"] = customer["CitizenID"], ["DOB"] = customer["DOB"],
+                ["FirstNameEN"] = customer["FirstNameEN"], ["LastNameEN"] = customer["LastNameEN"], ["FirstNameTH"] = customer["FirstNameTH"], ["LastNameTH"] = customer["LastNameTH"],
+                ["PrefixEN"] = customer["TitleEN"], ["PrefixTH"] = customer["TitleTH"], ["Nationality"] = nationality, ["Email"] = customer["Email"], ["MobileNoOTP"] = customer["MobileNo"],
+                ["SepAddr"] = address["addressNo"], ["Group"] = address["moo"], ["Building"] = address["building"], ["Soi"] = address["soi"], ["Road"] = address["road"],
+                ["District"] = address["subDistrict"], ["Amphur"] = address["district"], ["ProvinceName"] = address["province"], ["ZipCode"] = address["postCode"],
+            };
+            var account = new JObject
+            {
+                ["MFAccountNo"] = unitHolder["AccountNo"], ["MFAccountName"] = Name(customer), ["AccountNo"] = PayoutAccount(call, unitHolder)["AccountNo"], ["AssetCompany"] = "BRX",
+            };
+            JObject Check(string n, bool ok, JObject value = null) => new JObject { ["ResultID"] = n, ["Result"] = ok, ["ResultValue"] = value?.ToString(Newtonsoft.Json.Formatting.None) };
+            return new JObject
+            {
+                ["ErrorCode"] = "0000",
+                ["Result"] = new JArray
+                {
+                    Check("1", nationality.Equals("THAI", StringComparison.OrdinalIgnoreCase)), Check("2", age >= 20),
+                    Check("3", deposits.Count > 0, new JObject { ["Account"] = new JArray(deposits.Select(a => AccountEntity(a, ++id))) }),
+                    Check("4", true), Check("5", true, info), Check("6", true, account),
+                },
+            };
+        }
+
+        /// <summary>What the flip's pages keep between their steps (its MFAOInfo), for the session.</summary>
+        [Route(Flip + "FlipFundTranSessState")]
+        static object FlipKeepInfo(Call call)
+        {
+            _ = call.Customer;
+            if (JToken.Parse(call["MFAOInfo"] ?? "{}") is JObject info)
+                call.Session.Pending["FlipInfo"] = info;
+            return new JObject { ["Result"] = true, ["ResultValue"] = call["TranStateID"] };
+        }
+
+        // The flip's form checks, lists and FATCA questions are the opening's.
+        [Route(Flip + "CheckFlipCIDExpire")]
+        static object FlipIdCardExpiry(Call call) => CheckIdCardExpiry(call);
+
+        [Route(Flip + "CheckDOPA")]
+        static object FlipLaserCode(Call call) => CheckLaserCode(call);
+
+        [Route(Flip + "FATCAStatus")]
+        static object FlipFatcaStatus(Call call) => FatcaStatus(call);
+
+        [Route(Flip + "QuestionFATCA")]
+        static object FlipFatcaQuestions(Call call) => FatcaQuestions(call);
+
+        [Route(Flip + "CheckActiveAccount")]
+        static object FlipPayoutAccount(Call call) => CheckPayoutAccount(call);
+
+        [Route(Flip + "MasterDataList")]
+        static object FlipLists(Call call) => Insurance.Gzip(OpeningLists(call));
+
+        [Route(Flip + "ListAddressValue")]
+        static object FlipAddressValues(Call call) => AddressValues(call);
+
+        /// <summary>The flip's form is complete: it is kept and an OTP goes to the customer's mobile.</summary>
+        [Route(Flip + "GetOTPRefByUsername")]
+        static object FlipOtp(Call call)
+        {
+            var customer = call.Customer;
+            if (JToken.Parse(call["MFAOInfo"] ?? "null") is JObject info)
+                call.Session.Pending["FlipInfo"] = info;
+            if (!call.Session.Pending.ContainsKey("FlipInfo"))
+                throw new BankError("M0148", "The application form was not found; please start again.");
+            return new JObject { ["Result"] = true, ["ResultValue"] = call.SendOtp((string)customer["MobileNo"]) };
+        }
+
+        /// <summary>
+        /// The OTP checked (1; a wrong one is that entry alone, false), then the flip from the kept form: FATCA (2: a U.S.
+        /// indication stops it, else the declaration is kept), the account converted (3: the form kept as its opening form,
+        /// fundOpenings), and updated (4: it pays into the account the form chose).
+        /// </summary>
+        [Route(Flip + "CheckOTPByUsername")]
+        static object FlipAccount(Call call)
+        {
+            var customer = call.Customer;
+            JObject Entry(string n, bool ok, string code = null, string message = null) =>
+                new JObject { ["ResultID"] = n, ["Result"] = ok, ["ErrorCode"] = code ?? "0000", ["ErrorMessage"] = message };
+            if (!call.CheckOtp(call["otpRefNo"], call["otpPassword"]))
+                return new JObject { ["Result"] = new JArray(Entry("1", false, "M0004", "The OTP is incorrect.")) };
+            var results = new JArray(Entry("1", true));
+            JObject Done(JObject failed) { results.Add(failed); return new JObject { ["Result"] = results }; }
+            if (!call.Session.Pending.TryGetValue("FlipInfo", out var kept) || kept is not JObject info)
+                return Done(Entry("2", false, "M0148", "The application form was not found; please start again."));
+            string[] fatcaFields = { "FatcaAnsA1", "FatcaAnsA2", "FatcaAnsA3", "FatcaAnsB1", "FatcaAnsB2", "FatcaAnsB3", "FatcaAnsB4", "FatcaAnsB5", "FatcaAnsB6" };
+            var declared = FatcaDeclaration(call);
+            bool fatcaAnswered = fatcaFields.All(f => info[f] != null && info[f].Type != JTokenType.Null);
+            if (declared == null && !fatcaAnswered)
+                return Done(Entry("2", false, "M0149", "Please answer the FATCA questions."));
+            if (fatcaFields.Any(f => (int?)info[f] == 1))
+                return Done(Entry("2", false, "M0150", "A U.S. person cannot update a fund account online; please visit a branch."));
+            results.Add(Entry("2", true));
+            JObject unitHolder, payout;
+            try
+            {
+                unitHolder = OwnUnitHolder(call, (string)info["MFAccount"]);
+                payout = CheckPayout(call, (string)info["RedemptAccNo"]);
+            }
+            catch (BankError e) { return Done(Entry("3", false, e.Code, e.Message)); }
+            if (declared == null)
+                call.Bank.List("fundFatca").Add(declared = new JObject { ["CustomerID"] = customer["CustomerID"] });
+            if (fatcaAnswered)
+            {
+                declared["Answers"] = new JArray(fatcaFields.Select(f => (int)info[f]));
+                declared["Date"] = DateTime.Now.ToString("s");
+            }
+            call.Bank.List("fundOpenings").Add(new JObject
+            {
+                ["CustomerID"] = customer["CustomerID"], ["AccountNo"] = unitHolder["AccountNo"], ["Date"] = DateTime.Now.ToString("s"), ["Flipped"] = true, ["Form"] = info.DeepClone(),
+            });
+            results.Add(Entry("3", true));
+            unitHolder["PayoutAccountNo"] = payout["AccountNo"];
+            results.Add(Entry("4", true));
+            call.Session.Pending.Remove("FlipInfo");
+            call.Bank.Save();
+            return new JObject { ["Result"] = results };
+        }
+
         [Route("MutualFundService.aspx", "listfavoritefundbycustid")]
         static object Favourites(Call call) { _ = call.Customer; return new JObject { ["Fevorite"] = new JArray() }; }
 
