@@ -224,6 +224,83 @@ namespace BrasaRex.Tests
         }
 
         [Fact]
+        public void FundAccountFlip_OfAnOlderAccount_ThroughItsPages_AndTheOtp_ThenBuysTheFundOnlyFormAccountsHold()
+        {
+            SignIn("1000000001");
+            phone.Tap("grid_menu_26");
+            Wait("MutualFundNewOverviewMenu");
+            phone.Tap("grid_menu_mf80");
+            phone.Until(() => phone.OnScreen("BRX-GOLD"));
+            phone.Tap("BRX-GOLD");
+            phone.Tap("btn");
+            phone.Until(() => LastAlert != null);      // CheckFlipOA: 7000000011 was not opened with the form
+            phone.Tap("error_button_ok");
+            Wait("FlipPage");
+            phone.Tap("btnNext");
+            Wait("TermandConditionsPage");
+            phone.Until(() => phone.OnScreen("AgreeButton"));
+            phone.Host.Scroll();
+            phone.Tap("AgreeButton");
+            Wait("FlipRegisterPage1Personal");
+            phone.Host.Pick("PickerGender.ctrPicker", "Male");
+            phone.Type("EntryPersonalDopha.txtBoxData", "JT0-1234567-89");
+            phone.Tap("ChooseDate2");
+            phone.Tap("btnNext");
+            Wait("FlipRegisterPage2Personal");
+            foreach (var (picker, item) in new[] { ("Status", "Single"), ("Occupation", "Student"), ("GroupOfWorkPlaceBusiness", "Public"),
+                ("WorkPlaceBusiness", "Government agency"), ("Income", "15,000 - 29,999 Baht"), ("CountryOfIncome", "Domestic"), ("SourceOfIncome", "Savings") })
+                phone.Host.Pick($"Picker{picker}.ctrPicker", item);
+            phone.Type("EntryPersonalWorkPlaceName.txtBoxData", "Chulalongkorn University");
+            phone.Tap("btnNext");
+            Wait("FlipRegisterPage5Address");
+            phone.Tap("RSAddressIDcard.radioBtn");
+            phone.Tap("btnNext");
+            Wait("FlipRegisterPage6Contact");
+            phone.Tap("btnNext");
+            Wait("FlipRegisterPage7Investment");
+            phone.Tap("rdo_obj0_mutualfund");
+            phone.Tap("RSInvestmentDontHavePosition.radioBtn");
+            phone.Tap("btnNext");
+            Wait("FlipRegisterPage8Benefit");
+            phone.Tap("RSBenefitOwner.radioBtn");
+            phone.Tap("btnNext");
+            Wait("FlipRegisterPage9Fatca");
+            phone.Tap("AgreeButton");
+            Wait("FlipRegisterPage10SelectAccount");
+            phone.Tap("rdo_account2_mutualfund");      // current 1230000012
+            phone.Tap("btnNext_Click");
+            Wait("FlipRegisterPage11Review");
+            phone.Tap("btnNext");
+            Wait("MFConfirmOTPNewPage");
+            phone.Keys("NumpadNewOTP.Button", "000000");
+            phone.Until(() => LastAlert == "The OTP is incorrect.");
+            Assert.Empty(phone.Bank.Bank.List("fundOpenings"));
+            phone.Tap("OK");
+            phone.Keys("NumpadNewOTP.Button", phone.Otp());
+            Wait("MFAOErrorPage");
+            phone.Tap("btnBack");                      // the flip's success page goes on to the buy
+            Wait("WebViewPage");
+            phone.Tap("disclaimerCheckBox.uncheckbox");
+            phone.Tap("AgreeButton");
+            Wait("MutualFundTransfer");
+            phone.Tap("Next");
+            Wait("TransferPage");
+            phone.Type("entAmount", "5000");
+            phone.Tap("NewWealthNextButton");
+            Wait("WebViewPage");                       // BRX-GOLD is riskier than the customer's level
+            phone.Tap("higherRiskCheckBox.uncheckbox");
+            phone.Tap("AgreeButton");
+            Wait("MutualFundConfirm");
+            phone.Tap("btnConfirm");
+            Wait("MutualFundResult");
+
+            Assert.Equal("1230000012", (string)phone.Bank.Bank.Account("7000000011")["PayoutAccountNo"]);
+            Assert.True((bool)Store["fundOpenings"].OfType<JObject>().Single(f => (string)f["AccountNo"] == "7000000011")["Flipped"]);
+            Assert.Equal(115000m, Balance("1230000012"));
+            Assert.Equal(317.4603m, (decimal)Store["fundHoldings"].OfType<JObject>().Single(h => (string)h["AccountNo"] == "7000000011" && (string)h["FundCode"] == "BRX-GOLD")["Units"]);
+        }
+
+        [Fact]
         public void RoboAdvisor_Answers_GiveTheInvestorType_AndTheChosenRecommendationIsKept()
         {
             OpenMenu("1000000002", "grid_menu_33");
