@@ -357,7 +357,7 @@ namespace BrasaRex.Gateway
             };
             var account = new JObject
             {
-                ["MFAccountNo"] = unitHolder["AccountNo"], ["MFAccountName"] = Name(customer), ["AccountNo"] = PayoutAccount(call, unitHolder)["AccountNo"], ["AssetCompany"] = "BRX",
+                ["MFAccountNo"] = unitHolder["AccountNo"], ["MFAccountName"] = Name(customer), ["AccountNo"] = PayoutAccount(call, unitHolder)["AccountNo"],
             };
             JObject Check(string n, bool ok, JObject value = null) => new JObject { ["ResultID"] = n, ["Result"] = ok, ["ResultValue"] = value?.ToString(Newtonsoft.Json.Formatting.None) };
             return new JObject
