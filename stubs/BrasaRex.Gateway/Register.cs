@@ -2,9 +2,9 @@
 // notice and consent of a new user, the identity check by debit card, OTP, the accounts, the new PIN that binds
 // this device), forgot PIN (UA/AuthenAuthorize: identity by citizen id and birth date, then by debit card, OTP,
 // a new PIN) and the temporary PIN (requested with account, citizen id and birth date; sent by SMS; verified,
-// then OTP and a new PIN; or, as the temporary password, verified before the passbook step). The cards that
-// prove a customer's identity are the store's "debitCards" (CardNo, AccountNo, CustomerID, ATMPIN). The OTP
-// check between is Login.cs's (AuthenAuthorize CheckOTP).
+// then OTP and a new PIN; or, as the temporary password, verified, then the account's passbook number and a
+// new PIN). The cards that prove a customer's identity are the store's "debitCards" (CardNo, AccountNo,
+// CustomerID, ATMPIN). The OTP check between is Login.cs's (AuthenAuthorize CheckOTP).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -180,6 +180,8 @@ namespace BrasaRex.Gateway
         [Route(UaRegister + "RegisterPin")]
         static object RegisterPin(Call call)
         {
+            if (call.Session.Pending.TryGetValue("tempPasswordUser", out var tempUser))
+                return NewPin(call, (string)tempUser);
             string id = Pending(call, "registerOtp", "Please confirm the OTP first.");
             var customer = call.Bank.Customer(id);
             var reply = Bind(call, customer, call["PIN"]);
@@ -249,6 +251,12 @@ namespace BrasaRex.Gateway
             string id = Pending(call, "resetPin", "Please verify your identity first.");
             if (!call.Session.Pending.ContainsKey("otp"))
                 throw new BankError("M0025", "Please confirm the OTP first.");
+            return NewPin(call, id);
+        }
+
+        // A new PIN in place of the forgotten or temporary one: it binds this device, the temporary PIN is spent.
+        static object NewPin(Call call, string id)
+        {
             var customer = call.Bank.Customer(id);
             var reply = Bind(call, customer, call["PIN"]);
             customer.Remove("TempPIN");
@@ -300,6 +308,19 @@ namespace BrasaRex.Gateway
             var temp = account == null ? null : call.Bank.Customer((string)account["CustomerID"])?["TempPIN"] as JObject;
             if (temp == null || (string)temp["AccountNo"] != (string)account["AccountNo"] || (string)temp["PIN"] != call["TempPassword"])
                 throw new BankError("M0032", "The account number or temporary password is incorrect.");
+            call.Session.Pending["tempPassword"] = (string)account["AccountNo"];
+            return new JObject { ["Result"] = true };
+        }
+
+        // The passbook number of the temporary password's account (PassbookDetailsPage, ResultEntity); then the new
+        // PIN (RegisterPin) binds this device.
+        [Route(UaRegister + "ValidatePassbookODTempPassword")]
+        static object ValidatePassbookOd(Call call)
+        {
+            string accountNo = Pending(call, "tempPassword", "Please enter your temporary password first.");
+            if (call["PassbookOD"] != (string)call.Bank.Find("passbooks", "AccountNo", accountNo)?["PassbookNo"])
+                throw new BankError("M0017", "The passbook number is incorrect.");
+            call.Session.Pending["tempPasswordUser"] = (string)call.Bank.Account(accountNo)["CustomerID"];
             return new JObject { ["Result"] = true };
         }
     }
