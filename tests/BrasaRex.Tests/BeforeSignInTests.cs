@@ -250,7 +250,7 @@ namespace BrasaRex.Tests
         }
 
         [Fact]
-        public void TemporaryPassword_TheOneSentBySms_OpensThePassbookStep_AWrongOneIsRefused()
+        public void TemporaryPassword_TheOneSentBySms_ThenThePassbookNumber_ANewPinBindsTheDevice_WrongOnesAreRefused()
         {
             StartOnLoginPage();
             phone.Tap("RequestAndLoginTempPasswordLabelButton");
@@ -277,6 +277,21 @@ namespace BrasaRex.Tests
             phone.Type("EntryPasswordTemp.txtBoxData", sent);
             phone.Tap("NextButton");
             phone.Until(() => phone.Top.GetType().Name == "PassbookDetailsPage");
+
+            phone.Type("txtBoxData", "0001234501");
+            phone.Tap("btnNext");
+            phone.Until(() => phone.Alerts.Count > 1);
+            Assert.Equal("The passbook number is incorrect.", ((AlertArguments)phone.Alerts.Last()).Message);
+            phone.Tap(Phone.Res("StringResources", "error_button_ok"));
+            phone.Type("txtBoxData", "0001234502");
+            phone.Tap("btnNext");
+            SetNewPin("975312");
+            phone.Until(() => phone.Top.GetType().Name == "RegisterResultPage", 30000);
+
+            var customer = phone.Bank.Bank.Customer("1000000002");
+            Assert.Equal("975312", (string)customer["PIN"]);
+            Assert.Null(customer["TempPIN"]);
+            Assert.Equal((string)Assert.Single(customer["Devices"])["Guid"], SyrorelIdentity.Current.MyDeviceGuid);
         }
 
         [Fact]
