@@ -44,7 +44,7 @@ namespace BrasaRex.Views.TravelCard
         }
         public View CreateEnterAmountView(AmountViewInterface callback)
         {
-            return new SelectionAmountView(callback, this._currencyEntity, this._thb);
+            return new SelectionAmountView(callback, this._currencyEntity, this._thb, true);
         }
 
         // Callbacks for View
