@@ -494,6 +494,7 @@ namespace BrasaRex.Views.TA
                     BindingContext = this;
                     AfterInitialForm();
                     await SetDropDownList();
+                    await LoadInfoAsync();
                     IsFirstLoad = false;
                 });
             }
@@ -651,6 +652,10 @@ namespace BrasaRex.Views.TA
         }
         private void RSLegal_SelectChanged(object sender, EventArgs e)
         {
+        }
+        private void TxtBenefittype_CheckedChanged(object sender, CheckedChangedEventArgs e)
+        {
+            ChangeColorButton();
         }
         private void EntryAddressNo_TextChanged(object sender, TextChangedEventArgs e)
         {
