@@ -36,7 +36,7 @@ namespace BrasaRex.Tests
         // ---------------------------------------------------------------- travel insurance (menu 38)
 
         /// <summary>From the overview to the first traveller's page of a single trip to Japan, 10 to 16 January 2027, on the Gold plan.</summary>
-        void TravelInsuranceToTraveller()
+        void TravelInsuranceToTraveller(string travellers = "1")
         {
             SignIn("1000000002");
             phone.Tap("grid_menu_all");
@@ -50,6 +50,7 @@ namespace BrasaRex.Tests
             phone.Until(() => phone.OnScreen("Japan"));
             phone.Type("DateStart.DateDialog", "10/01/2027");
             phone.Type("DateEnd.DateDialog", "16/01/2027");
+            phone.Host.Pick("ctrPicker #2", travellers);
             phone.Tap("btnNext");
             Wait("TravelInsuranceSelectPlan");
             phone.Tap("Gold 720 THB");   // (250 + 60 a day x 7 days) x 1.0 for Asia, with 0.4% stamp and 7% VAT
@@ -70,10 +71,38 @@ namespace BrasaRex.Tests
         [Fact]
         public void TravelInsurance_PremiumQuotedForTheTrip_PaidFromTheAccount_MakesThePolicyTheCustomerHolds()
         {
-            TravelInsuranceToTraveller();
+            TravelInsuranceToTraveller("3");
+            phone.Tap("btnNext");
+            Wait("TravelInsuranceTravellerInformaiton2");
+            phone.Host.Pick("Title.ctrPicker", "MR.");
+            phone.Type("EntryName", "SOMSAK");
+            phone.Type("EntryLastName", "SUKSAN");
+            phone.Type("EntryCitizenId", "1100700000116");
+            phone.Type("BOD.DateDialog", "01/02/1960");
+            phone.Type("EntryMobile", "0822222223");
+            phone.Type("EntryEmail", "somsak@mail.example");
+            phone.Host.Pick("PickerAddressProvince.ctrPicker", "เชียงใหม่");
+            phone.Host.Pick("PickerAddressAmphur.ctrPicker", "Mueang Chiang Mai");
+            phone.Host.Pick("PickerAddressDistrict.ctrPicker", "Si Phum");
+            phone.Host.Pick("PickerAddressZipCode.ctrPicker", "50200");
+            phone.Type("EntryBenefitName", "MALEE");
+            phone.Type("EntryBenefitLastName", "SUKSAN");
+            phone.Type("EntryBenefitRelation", "Wife");
+            phone.Tap("btnNext");
+            Wait("TravelInsuranceTravellerInformaiton3");   // the address is traveller 1's
+            phone.Until(() => phone.OnScreen("50200"));
+            phone.Host.Pick("Title.ctrPicker", "Miss");
+            phone.Type("Name.txtBoxData", "SOMSRI");
+            phone.Type("LastName.txtBoxData", "SUKSAN");
+            phone.Type("BOD.DateDialog", "03/04/1995");
+            phone.Type("CitizenId.txtBoxData", "1100700000124");
+            phone.Type("Tel.txtBoxData", "0822222224");
+            phone.Type("Email.txtBoxData", "somsri@mail.example");
+            phone.Tap("( )");   // the legal heirs
             phone.Tap("btnNext");
             Wait("TravelInsuranceApplyConfirmation");
-            Assert.True(phone.OnScreen("720.11 THB"));
+            Assert.True(phone.OnScreen("720.11 THB x 3"));
+            Assert.True(phone.OnScreen("2,160.33 THB"));
             phone.Tap("btnNext");
             Wait("TravelInsuranceApplyTermAndCon");
             phone.Tap("Condition1.uncheckbox");
@@ -90,11 +119,12 @@ namespace BrasaRex.Tests
             phone.Keys("NumpadNewOTP.Button", phone.Otp());
             Wait("TAResult");
 
-            Assert.Equal(24279.89m, Balance("1231000021"));
+            Assert.Equal(22839.67m, Balance("1231000021"));
             var policy = Assert.Single(Store["insurancePolicies"].OfType<JObject>());
             Assert.Equal("1000000002", (string)policy["CustomerID"]);
             Assert.Equal("TA2", (string)policy["Plan"]);
-            Assert.Equal(720.11m, (decimal)policy["Premium"]);
+            Assert.Equal(2160.33m, (decimal)policy["Premium"]);
+            Assert.Equal(3, policy["Insured"].Count());
             Assert.Single(Store["insuranceConsents"]);
         }
 
