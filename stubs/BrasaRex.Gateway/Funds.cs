@@ -850,7 +850,7 @@ namespace BrasaRex.Gateway
 
         // ---- regular savings plans (RSP) ----------------------------------------------------------------------
 
-        /// <summary>The RSP window the store sets: "hh:mm:ss-hh:mm:ss" when plans can't be made, "" for none.</summary>
+        /// <summary>The RSP window the store sets, "hh:mm:ss-hh:mm:ss", when plans can't be made (the app reads no other form).</summary>
         static string DownTime(Call call) => (string)call.Bank.Data["rspSettings"]?["DownTime"] ?? "";
 
         static bool InDownTime(Call call)
@@ -1021,6 +1021,10 @@ namespace BrasaRex.Gateway
                 ["FundHolderAccName"] = Name(customer),
                 ["TranDateTime"] = DateTime.Now.ToString("s"),
                 ["FirstEffectiveDate"] = start,
+                ["RecurringType"] = scheduleType == "M" ? 6 : scheduleType == "W" ? 4 : 2,
+                ["subRecurring"] = scheduleType == "M" ? info["DayOfMonth"] : info["DayOfWeek"],
+                ["StartDate"] = DateTime.ParseExact(start, "yyyyMMdd", CultureInfo.InvariantCulture).ToString("s"),
+                ["EndDate"] = DateTime.ParseExact(end, "yyyyMMdd", CultureInfo.InvariantCulture).ToString("s"),
                 ["ErrorCode"] = "0000",
             };
             int level = SuitLevel(call);

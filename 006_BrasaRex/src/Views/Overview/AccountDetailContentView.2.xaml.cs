@@ -200,7 +200,7 @@ namespace BrasaRex.Views.Overview
                                                 }
                                             });
                                         }
-                                        else
+                                        else if (SuitExpire.IsError())
                                         {
                                             Device.BeginInvokeOnMainThread(async () =>
                                             {
@@ -260,7 +260,7 @@ namespace BrasaRex.Views.Overview
                                                 }
                                             });
                                         }
-                                        else
+                                        else if (SuitExpire.IsError())
                                         {
                                             Device.BeginInvokeOnMainThread(async () =>
                                             {

@@ -438,7 +438,7 @@ namespace BrasaRex.Views.Schedule
                 rspentity.ScheduleDisplay = TransferResources.schedule_recurring_weekly + ", " + TransferResources.schedule_label_subrecurring + " " + rspentity.DayOfWeek;
                 return rspentity.ScheduleDisplay;
             }
-            else if (rspentity.ScheduleType == "M" && rspentity.DayOfWeek != null && rspentity.StartDate != null && rspentity.EndDate != null)
+            else if (rspentity.ScheduleType == "M" && rspentity.DayOfMonth != null && rspentity.StartDate != null && rspentity.EndDate != null)
             {
                 // A DayOfMonth holding the English or Thai word "Last" is shown as text. Any other
                 // value is parsed as a number, so "05" is displayed as "5".
