@@ -275,7 +275,9 @@ namespace BrasaRex.Gateway
             profile["RiskLevel"] = Funds.LevelOf(call, score)["RiskLevel"];
             profile["AssessedDate"] = DateTime.Today.ToString("yyyy-MM-dd");
             profile["ExpiryDate"] = DateTime.Today.AddYears(2).ToString("yyyy-MM-dd");
-            profile["Answers"] = new JArray(((string)registering["Answers"]).Select(c => string.Concat(Enumerable.Range(1, 4).Select(i => i == c - '0' ? 'Y' : 'N'))));
+            // The ten choices as this test took them; the fund test's own answers (its 16, read back by its page) no longer give this score.
+            profile["DebentureAnswers"] = registering["Answers"];
+            profile.Remove("Answers");
             Register(call, registering);
             return new JObject { ["Result"] = true };
         }
