@@ -808,8 +808,23 @@ namespace BrasaRex.Gateway
                 ["Ref3"] = level["InvestorTypeEN"],
                 ["Ref4"] = level["InvestorTypeTH"],
                 ["TranDateTime"] = DateTime.Now.ToString("s"),
-                ["IPAddress"] = $"/Suitability/risk_level_{level["RiskLevel"]}_en.pdf|/Suitability/risk_level_{level["RiskLevel"]}_th.pdf",
+                ["IPAddress"] = $"/Suitability/RiskDocument.pdf?level={level["RiskLevel"]}|/Suitability/RiskDocument.pdf?level={level["RiskLevel"]}",
             };
+        }
+
+        /// <summary>The risk document of a suitability level, which CalNewSuit's IPAddress names for either language: a PDF (in English, as the stand-in's PDFs are).</summary>
+        [Route("RiskDocument.pdf")]
+        static object RiskDocument(Call call)
+        {
+            var level = call.Bank.List("suitLevels").OfType<JObject>().FirstOrDefault(l => (string)l["RiskLevel"] == call["level"])
+                ?? throw new BankError("M0131", "No such suitability level");
+            return TaxCertificate.Pdf(new[]
+            {
+                $"Suitability test result: risk level {level["RiskLevel"]}, {level["InvestorTypeEN"]} investor",
+                $"You may invest in funds of risk level 1 to {level["MaxFundRisk"]}.",
+                "A fund of a higher risk level than this needs your acknowledgement of its risk before each investment.",
+                "Your result is valid for two years; take the test again when your situation changes.",
+            });
         }
 
         /// <summary>Saves the scored test as the customer's suitability profile, valid for two years.</summary>

@@ -69,7 +69,7 @@ namespace BrasaRex.Gateway
         static int Year(JObject payment) => DateTime.Parse((string)payment["Date"], CultureInfo.InvariantCulture).Year;
 
         /// <summary>A one-page PDF that shows the lines in Helvetica.</summary>
-        static string Pdf(IEnumerable<string> lines)
+        internal static string Pdf(IEnumerable<string> lines)
         {
             var text = new StringBuilder("BT /F1 10 Tf 14 TL 50 800 Td\n");
             foreach (string line in lines)

@@ -153,10 +153,9 @@ namespace BrasaRex.Tests
             Assert.Equal(31, (int)profile["Score"]);
         }
 
-        [Fact]
-        public void FundAccountOpening_ForACustomerWithNone_OpensTheAccount_AfterTheForm_TheSuitabilityTest_AndTheOtp()
+        /// <summary>The fund account opening's form, from its terms to the summary's Next (customer 1000000002, payout 1231000021).</summary>
+        void FundOpeningForm()
         {
-            OpenMenu("1000000002", "grid_menu_31");
             Wait("TermandConditionsPage");
             phone.Until(() => phone.OnScreen("AgreeButton"));
             phone.Host.Scroll();
@@ -196,6 +195,13 @@ namespace BrasaRex.Tests
             Wait("MFAOSummaryAccountOpening");
             phone.Host.Scroll();
             phone.Tap("btnNext");
+        }
+
+        [Fact]
+        public void FundAccountOpening_ForACustomerWithNone_OpensTheAccount_AfterTheForm_TheSuitabilityTest_AndTheOtp()
+        {
+            OpenMenu("1000000002", "grid_menu_31");
+            FundOpeningForm();
             Wait("NewSuitRiskAssessment");             // no suitability test yet: 31 points, as in the suitability test above
             phone.Until(() => phone.OnScreen("rdo_choice3_1_newsuit"));
             foreach (int q in new[] { 1, 2, 3, 4, 5, 6, 7, 8, 9, 10 })
@@ -221,6 +227,68 @@ namespace BrasaRex.Tests
             Assert.Equal("1231000021", (string)opened["PayoutAccountNo"]);
             Assert.Equal(31, (int)Store["fundRiskProfiles"].OfType<JObject>().Single(p => (string)p["CustomerID"] == "1000000002")["Score"]);
             Assert.Equal(new int[9], Store["fundFatca"].OfType<JObject>().Single(f => (string)f["CustomerID"] == "1000000002")["Answers"].Select(a => (int)a));
+        }
+
+        [Fact]
+        public void FundAccountOpening_AfterTheDebentureRegistrationsRiskTest_RetakesTheFundsTest_AndOpensTheAccount()
+        {
+            OpenMenu("1000000002", "grid_menu_49");
+            Wait("CheckRegisterDebenturePage");
+            phone.Tap("NextButton");
+            Wait("DebentureConsentPage");
+            phone.Host.Scroll();
+            phone.Tap("BtnCheckBox");
+            phone.Tap("AgreeButton");
+            Wait("TermandConditionsPage");
+            phone.Host.Scroll();
+            phone.Tap("AgreeButton");
+            Wait("DebentureRegisterFormPage");
+            phone.Until(() => phone.OnScreen("MS. MALEE SUKSAN"));
+            phone.Tap("lblConfirm_debenture");
+            phone.Tap("NextButton");
+            Wait("DebentureRegisterLaserIDPage");
+            phone.Type("txtLaser.txtBoxData", "ME1765432109");
+            phone.Tap("btnNext");
+            Wait("DebentureRegistrationSuitAssessmentPage");
+            foreach (var question in Store["suitQuestions"].Take(10))
+                phone.Tap((string)question["Choice3EN"]);   // the debenture's ten questions: 30 points
+            phone.Tap("chk_agreeSuitAssessment_Debenture");
+            phone.Tap("Confirm");
+            Wait("DebentureRegistrationSuitResultPage");
+            phone.Tap("btnPrimary");
+            Wait("DebentureRegisterResultPage");
+            phone.Tap("ConfirmButton");
+            Wait("DebentureMenuPage");
+            phone.Host.Back();
+            phone.Tap("grid_menu_all");
+            phone.CloseCoachmarks();
+            phone.Tap("grid_menu_31");
+            FundOpeningForm();
+            Wait("NewSuitRiskAssessmentView");         // the debenture's result, 30 points, offered to keep or retake
+            Assert.True(phone.OnScreen("30"));
+            phone.Tap("btnNext");
+            Wait("NewSuitRiskAssessment");             // the fund's own test, blank: 31 points as above
+            phone.Until(() => phone.OnScreen("rdo_choice3_1_newsuit"));
+            foreach (int q in new[] { 1, 2, 3, 4, 5, 6, 7, 8, 9, 10 })
+                phone.Tap($"rdo_choice3_{q}_newsuit");
+            phone.Tap("rdo_choice4_4_newsuit");
+            foreach (int q in new[] { 11, 12, 13, 14, 15, 16 })
+                phone.Tap($"rdo_choice1_{q}_newsuit");
+            phone.Tap("SyrorelCheckBox.uncheckbox");
+            phone.Tap("AgreeButton");
+            Wait("NewSuitRiskAssessmentResultCal");
+            phone.Tap("btnNext");
+            Wait("NewSuitRiskDoc");
+            phone.Host.Scroll();
+            phone.Tap("btnNext");
+            Wait("MFConfirmOTPNewPage");
+            phone.Keys("NumpadNewOTP.Button", phone.Otp());
+            Wait("MFAOOpeningSuccess");
+
+            Assert.Single(phone.Bank.Bank.AccountsOf("1000000002").Where(a => (string)a["AccountType"] == "MutualFund"));
+            var profile = Store["fundRiskProfiles"].OfType<JObject>().Single(p => (string)p["CustomerID"] == "1000000002");
+            Assert.Equal(31, (int)profile["Score"]);
+            Assert.Equal(16, profile["Answers"].Count());
         }
 
         [Fact]
