@@ -951,8 +951,23 @@ namespace BrasaRex.Gateway
                 ["Ref3"] = level["InvestorTypeEN"],
                 ["Ref4"] = level["InvestorTypeTH"],
                 ["TranDateTime"] = DateTime.Now.ToString("s"),
-                ["IPAddress"] = $"/Suitability/risk_level_{level["RiskLevel"]}_en.pdf|/Suitability/risk_level_{level["RiskLevel"]}_th.pdf",
+                ["IPAddress"] = $"/Suitability/RiskDocument.pdf?level={level["RiskLevel"]}|/Suitability/RiskDocument.pdf?level={level["RiskLevel"]}",
             };
+        }
+
+        /// <summary>The risk document of a suitability level, which CalNewSuit's IPAddress names for either language: a PDF (in English, as the stand-in's PDFs are).</summary>
+        [Route("RiskDocument.pdf")]
+        static object RiskDocument(Call call)
+        {
+            var level = call.Bank.List("suitLevels").OfType<JObject>().FirstOrDefault(l => (string)l["RiskLevel"] == call["level"])
+                ?? throw new BankError("M0131", "No such suitability level");
+            return TaxCertificate.Pdf(new[]
+            {
+                $"Suitability test result: risk level {level["RiskLevel"]}, {level["InvestorTypeEN"]} investor",
+                $"You may invest in funds of risk level 1 to {level["MaxFundRisk"]}.",
+                "A fund of a higher risk level than this needs your acknowledgement of its risk before each investment.",
+                "Your result is valid for two years; take the test again when your situation changes.",
+            });
         }
 
         /// <summary>Saves the scored test as the customer's suitability profile, valid for two years.</summary>
@@ -993,7 +1008,7 @@ namespace BrasaRex.Gateway
 
         // ---- regular savings plans (RSP) ----------------------------------------------------------------------
 
-        /// <summary>The RSP window the store sets: "hh:mm:ss-hh:mm:ss" when plans can't be made, "" for none.</summary>
+        /// <summary>The RSP window the store sets, "hh:mm:ss-hh:mm:ss", when plans can't be made (the app reads no other form).</summary>
         static string DownTime(Call call) => (string)call.Bank.Data["rspSettings"]?["DownTime"] ?? "";
 
         static bool InDownTime(Call call)
@@ -1164,6 +1179,10 @@ namespace BrasaRex.Gateway
                 ["FundHolderAccName"] = Name(customer),
                 ["TranDateTime"] = DateTime.Now.ToString("s"),
                 ["FirstEffectiveDate"] = start,
+                ["RecurringType"] = scheduleType == "M" ? 6 : scheduleType == "W" ? 4 : 2,
+                ["subRecurring"] = scheduleType == "M" ? info["DayOfMonth"] : info["DayOfWeek"],
+                ["StartDate"] = DateTime.ParseExact(start, "yyyyMMdd", CultureInfo.InvariantCulture).ToString("s"),
+                ["EndDate"] = DateTime.ParseExact(end, "yyyyMMdd", CultureInfo.InvariantCulture).ToString("s"),
                 ["ErrorCode"] = "0000",
             };
             int level = SuitLevel(call);
