@@ -387,31 +387,86 @@ namespace BrasaRex.Launcher
         }
 
         static readonly System.Net.Http.HttpClient web = new System.Net.Http.HttpClient();
-        readonly ConditionalWeakTable<HybridWebView, string> webLoaded = new ConditionalWeakTable<HybridWebView, string>();
+        readonly ConditionalWeakTable<View, string> webLoaded = new ConditionalWeakTable<View, string>();
 
-        /// <summary>The app's HybridWebView has no platform renderer here: the screen loads what each one on the shown
-        /// pages is given, as that renderer would, and tells it when the page has loaded (LoadingFinish) or not
-        /// (LoadingError): HTML at once, an address once it is fetched.</summary>
+        /// <summary>The web views on the shown pages load what each one is given, as their platform views do: the app's
+        /// HybridWebView (which has no platform renderer here) and Xamarin.Forms' WebViews, and the app is told as
+        /// their renderers tell it (see Load): HTML at once, an address once it is fetched.</summary>
         void LoadWebViews(IEnumerable<Page> pages)
         {
             IEnumerable<Element> all(Element e) => new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(all));
-            foreach (var view in pages.SelectMany(all).OfType<HybridWebView>())
+            foreach (var view in pages.SelectMany(all).OfType<View>())
             {
-                string content = view.Source?.Html ?? view.HtmlSource ?? view.Uri;
+                var hybrid = view as HybridWebView;
+                var source = (view as WebView)?.Source;
+                string html = hybrid != null ? hybrid.Source?.Html ?? hybrid.HtmlSource : (source as HtmlWebViewSource)?.Html;
+                string content = html ?? hybrid?.Uri ?? (source as UrlWebViewSource)?.Url;
                 if (string.IsNullOrEmpty(content) || webLoaded.TryGetValue(view, out string shown) && shown == content)
                     continue;
                 webLoaded.AddOrUpdate(view, content);
-                if (view.Source?.Html != null || view.HtmlSource != null)
-                    main.Post(() => view.OnLoadingFinish(view, EventArgs.Empty));
-                else
-                    web.GetAsync(content).ContinueWith(t => main.Post(() =>
-                    {
-                        if (t.IsCompletedSuccessfully && t.Result.IsSuccessStatusCode)
-                            view.OnLoadingFinish(view, EventArgs.Empty);
-                        else
-                            view.OnLoadingError(view, EventArgs.Empty);
-                    }));
+                // A WebView's HTML is loaded at its base address (Android's asset address when none, of which the
+                // Forms renderer tells nothing).
+                Load(view, html == null ? content : (source as HtmlWebViewSource)?.BaseUrl, html, false);
             }
+        }
+
+        /// <summary>
+        /// The web view loads this page (its HTML, or the address fetched with a GET) and tells the app as on a
+        /// phone: Xamarin.Forms' WebView by Navigating (which may cancel it) and then Navigated (Success, or
+        /// Failure when the address does not answer), as its Android renderer's web client does; a CustomWebView
+        /// with its own web client (IsEnableWebClient) by OnStartLoad and OnLoadFinished (or OnLoadError), as 007's
+        /// CustomWebViewRenderer's client does; the HybridWebView by LoadingFinish (or LoadingError), and after a
+        /// link by its script's answer (EvaluateCallback with the page's address). The screen shows the page's links.
+        /// </summary>
+        void Load(View view, string url, string html, bool link)
+        {
+            var custom = view as BrasaRex.Views.Custom.CustomWebView;
+            bool ownClient = custom?.IsEnableWebClient == true;
+            if (ownClient)
+                custom.OnWebViewStartLoad(url);
+            else if (view is WebView && url != null)
+            {
+                var navigating = new WebNavigatingEventArgs(WebNavigationEvent.NewPage, new UrlWebViewSource { Url = url }, url);
+                ((IWebViewController)view).SendNavigating(navigating);
+                if (navigating.Cancel)
+                    return;
+            }
+            bool http = Uri.TryCreate(url, UriKind.Absolute, out var address) && (address.Scheme == "http" || address.Scheme == "https");
+            var get = html != null ? Task.FromResult((System.Net.Http.HttpResponseMessage)null)
+                : http ? web.GetAsync(address) : Task.FromException<System.Net.Http.HttpResponseMessage>(new InvalidOperationException(url));
+            get.ContinueWith(t => main.Post(() =>
+            {
+                bool answered = t.IsCompletedSuccessfully, ok = answered && (t.Result?.IsSuccessStatusCode ?? true);
+                string page = html ?? (answered ? t.Result.Content.ReadAsStringAsync().Result : "");
+                Screen.WebLinks.AddOrUpdate(view, Screen.Links(page, url));
+                switch (view)
+                {
+                    case HybridWebView hybrid:
+                        if (ok)
+                            hybrid.OnLoadingFinish(hybrid, EventArgs.Empty);
+                        else
+                            hybrid.OnLoadingError(hybrid, EventArgs.Empty);
+                        if (link)
+                            hybrid.OnEvaluateCallback(hybrid, new BrasaRex.Views.Custom.EvaluateCallbackEventArgs(url));
+                        break;
+                    case WebView _ when ownClient:
+                        if (ok)
+                            custom.OnWebViewLoadFinished(url);
+                        else
+                            custom.OnWebViewLoadError();
+                        break;
+                    case WebView webView when url != null:
+                        var source = new UrlWebViewSource { Url = url };
+                        if (link)
+                        {
+                            webLoaded.AddOrUpdate(view, url);
+                            ((IElementController)webView).SetValueFromRenderer(WebView.SourceProperty, source);
+                        }
+                        ((IWebViewController)webView).SendNavigated(new WebNavigatedEventArgs(WebNavigationEvent.NewPage, source, url,
+                            answered ? WebNavigationResult.Success : WebNavigationResult.Failure));
+                        break;
+                }
+            }));
         }
 
         /// <summary>Taps the button, row, tappable view or dialog button with this text or x:Name.</summary>
@@ -469,15 +524,18 @@ namespace BrasaRex.Launcher
         }
 
         /// <summary>
-        /// The web page in the app's web view goes to this address (a link the user taps in it, or its script's own
-        /// navigation): the app hears of it as on a phone, where the page's script calls window.syrorel.onUrlChange
-        /// and 007's renderer hands the address to the NativeWebView (SendOnUrlChanged). There is no browser engine
-        /// here: the page itself is neither loaded nor shown.
+        /// The web page in the web view on top of the screen goes to this address (a link the user taps in it, or
+        /// its script's own navigation), and the app hears of it as on a phone: the NativeWebView's page script
+        /// calls window.syrorel.onUrlChange and 007's renderer hands the address on (SendOnUrlChanged); the other
+        /// web views load it (see Load).
         /// </summary>
         public void Web(string url)
         {
             var view = Screen.WebPage() ?? throw new NotOnScreenException("No web view on top of the screen.");
-            view.SendOnUrlChanged(url);
+            if (view is BrasaRex.Views.Custom.NativeWebView native)
+                native.SendOnUrlChanged(url);
+            else
+                Load(view, url, null, true);
         }
 
         const string MessagingEvent = "com.google.firebase.MESSAGING_EVENT";

@@ -21,7 +21,6 @@ using AndroidDialog = Android.App.Dialog;
 using AndroidAlert = Android.App.AlertDialog;
 using Page = Xamarin.Forms.Page;
 
-using NativeWebView = BrasaRex.Views.Custom.NativeWebView;
 using HybridWebView = BrasaRex.Views.Custom.HybridWebView;
 
 namespace BrasaRex.Launcher
@@ -50,6 +49,7 @@ namespace BrasaRex.Launcher
         sealed class Layer
         {
             public readonly List<Target> Taps = new List<Target>();
+            public readonly List<Target> Disabled = new List<Target>();
             public readonly List<Target> Inputs = new List<Target>();   // Act is unused; Type gives the text
             public readonly Dictionary<Target, Action<string>> TypeInto = new Dictionary<Target, Action<string>>();
             public readonly Dictionary<Target, Picker> Pickers = new Dictionary<Target, Picker>();
@@ -366,9 +366,11 @@ namespace BrasaRex.Launcher
                     return;
                 case WebView wv:
                     Line(indent, "web: " + (wv.Source is HtmlWebViewSource html ? HtmlText(html.Html) : (wv.Source as UrlWebViewSource)?.Url), name);
+                    ShowLinks(wv, indent);
                     return;
                 case HybridWebView hw:
                     Line(indent, "web: " + (!string.IsNullOrEmpty(hw.Uri) ? hw.Uri : HtmlText(hw.HtmlSource ?? hw.Source?.Html)), name);
+                    ShowLinks(hw, indent);
                     return;
                 case ZXingScannerView z:
                     Line(indent, "scanner: camera" + (z.IsScanning && z.IsAnalyzing ? "" : " (not scanning)"), name);
@@ -567,6 +569,20 @@ namespace BrasaRex.Launcher
         static string HtmlText(string html) => Clean(System.Net.WebUtility.HtmlDecode(Regex.Replace(Regex.Replace(html ?? "",
             @"<(script|style)\b.*?</\1\s*>", " ", RegexOptions.Singleline | RegexOptions.IgnoreCase), "<[^>]*>", " ")));
 
+        /// <summary>The links of the page that each web view has loaded (their addresses), which the screen shows under it.</summary>
+        internal readonly ConditionalWeakTable<View, string []> WebLinks = new ConditionalWeakTable<View, string []>();
+
+        internal static string [] Links(string html, string url) => Regex.Matches(html ?? "", @"<a\b[^>]*?\bhref\s*=\s*[""']([^""']*)[""']", RegexOptions.IgnoreCase)
+            .Select(m => System.Net.WebUtility.HtmlDecode(m.Groups [1].Value))
+            .Select(h => Uri.TryCreate(url, UriKind.Absolute, out var b) && Uri.TryCreate(b, h, out var a) ? a.ToString() : h).ToArray();
+
+        void ShowLinks(View view, string indent)
+        {
+            if (WebLinks.TryGetValue(view, out var links))
+                foreach (string link in links)
+                    Line(indent + "  ", "link: " + link);
+        }
+
         static string LabelText(Label l) => l.FormattedText != null ? string.Concat(l.FormattedText.Spans.Select(s => s.Text)) : l.Text;
 
         static string ImageName(ImageSource source)
@@ -582,8 +598,7 @@ namespace BrasaRex.Launcher
         void AddTap(string indent, string kind, string label, string name, bool enabled, Action act, string [] more = null)
         {
             var target = new Target { Kind = kind, Text = Clean(label), Name = name, Act = act, Keys = new [] { name, label }.Concat(Parts(name)).Concat(more ?? new string [0]).ToArray() };
-            if (enabled)
-                layer.Taps.Add(target);
+            (enabled ? layer.Taps : layer.Disabled).Add(target);
             Line(indent, kind + ": " + target.Text + (enabled ? "" : " (disabled)"), name);
         }
 
@@ -655,7 +670,7 @@ namespace BrasaRex.Launcher
             return layers.LastOrDefault() ?? throw new NotOnScreenException("The app shows nothing yet.");
         }
 
-        static Target Find(IEnumerable<Target> targets, string what, string kind)
+        static Target Find(IEnumerable<Target> targets, string what, string kind, IEnumerable<Target> disabled = null)
         {
             string w = Clean(what);
             var list = targets.ToList();
@@ -672,6 +687,9 @@ namespace BrasaRex.Launcher
                 ?? list.LastOrDefault(t => t.Keys.Any(k => string.Equals(Clean(k), w, StringComparison.OrdinalIgnoreCase)));
             if (exact != null)
                 return exact;
+            // A disabled view of exactly that name or text is not tapped, nor one whose name only contains it.
+            if (disabled?.Any(t => t.Keys.Any(k => string.Equals(Clean(k), w, StringComparison.OrdinalIgnoreCase))) == true)
+                throw new NotOnScreenException("The " + kind + " '" + what + "' is disabled.");
             var near = list.Where(t => t.Keys.Any(k => !string.IsNullOrEmpty(k) && Clean(k).IndexOf(w, StringComparison.OrdinalIgnoreCase) >= 0)).ToList();
             if (near.Count == 1)
                 return near [0];
@@ -680,15 +698,15 @@ namespace BrasaRex.Launcher
             throw new NotOnScreenException("No " + kind + " '" + what + "' on top of the screen.");
         }
 
-        /// <summary>The app's web view (NativeWebView) on top of the screen, or null.</summary>
-        internal NativeWebView WebPage()
+        /// <summary>The web view (a WebView, the app's HybridWebView) on top of the screen, or null.</summary>
+        internal View WebPage()
         {
             var app = Xamarin.Forms.Application.Current;
             if (app?.MainPage == null)
                 return null;
             IEnumerable<Element> all(Element e) => new [] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(all));
             var pages = Popups().Reverse().Cast<Page>().Concat(new [] { ShownChain(app).Last() });
-            return pages.Select(p => all(p).OfType<NativeWebView>().LastOrDefault(v => v.IsVisible)).FirstOrDefault(v => v != null);
+            return pages.Select(p => all(p).OfType<View>().LastOrDefault(v => v.IsVisible && (v is WebView || v is HybridWebView))).FirstOrDefault(v => v != null);
         }
 
         /// <summary>The camera scanner view that the top popup, else the page on top, shows (visible, in its
@@ -717,7 +735,7 @@ namespace BrasaRex.Launcher
         internal void Tap(string what)
         {
             Render();
-            Find(Top().Taps, what, "tappable view").Act();
+            Find(Top().Taps, what, "tappable view", Top().Disabled).Act();
         }
 
         internal void Type(string what, string value)
