@@ -404,11 +404,21 @@ namespace BrasaRex.Launcher
                 if (string.IsNullOrEmpty(content) || webLoaded.TryGetValue(view, out string shown) && shown == content)
                     continue;
                 webLoaded.AddOrUpdate(view, content);
+                if (view is BrasaRex.Views.Custom.CustomWebView custom && custom.EvaluateJavascript == null)
+                    custom.EvaluateJavascript = RunScript;
+                else if (view is BrasaRex.Views.Custom.NativeWebView native && native.EvaluateJavascript == null)
+                    native.EvaluateJavascript = RunScript;
                 // A WebView's HTML is loaded at its base address (Android's asset address when none, of which the
                 // Forms renderer tells nothing).
                 Load(view, html == null ? content : (source as HtmlWebViewSource)?.BaseUrl, html, false);
             }
         }
+
+        /// <summary>The script runner that 007's renderers give the app's CustomWebView and NativeWebView (EvaluateJavascript).
+        /// There is no script engine here: the document's height is the screen's (the least a page fills), any other
+        /// script answers null, as Android's WebView does for a script with no value.</summary>
+        static Task<string> RunScript(string script) => Task.FromResult(script.Contains("scrollHeight")
+            ? Device.Info.ScaledScreenSize.Height.ToString(System.Globalization.CultureInfo.InvariantCulture) : "null");
 
         /// <summary>
         /// The web view loads this page (its HTML, or the address fetched with a GET) and tells the app as on a
