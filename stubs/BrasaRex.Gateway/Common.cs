@@ -49,13 +49,16 @@ namespace BrasaRex.Gateway
         }
 
         // Pages on the bank's host that the app's web views load (the NDID uplift suggestion, the close-account how-to,
-        // PromptPay's registration terms): the store's "webPages", by the page's path.
+        // PromptPay's registration terms, the cards' detail and fact-sheet pages): the store's "webPages", by the page's path.
         [Route("Uplift_EN.html")]
         [Route("Uplift_TH.html")]
         [Route("CLACC_HowTo_EN.html")]
         [Route("CLACC_HowTo_TH.html")]
         [Route("TC_REGISTER_ANYID_EN.html")]
         [Route("TC_REGISTER_ANYID_TH.html")]
+        [Route("card_apply_detail_page_url")]
+        [Route("card_apply_fact_sheet_url")]
+        [Route("card_apply_more_detail_page_url")]
         static object WebPage(Call call) => Page(call, "webPages");
 
         /// <summary>The HTML of the entry of that store list whose Path the call's path ends with.</summary>
