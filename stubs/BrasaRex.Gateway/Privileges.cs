@@ -19,7 +19,8 @@ namespace BrasaRex.Gateway
 {
     static class Privileges
     {
-        /// <summary>The privilege site's page for the signed-in customer (HTML, in the language asked).</summary>
+        /// <summary>The privilege site's page for the signed-in customer (HTML, in the language asked), on the privilege
+        /// asked for ("detail": the one the user chose before sign-in) when there is one.</summary>
         [Route("PrivilegeService.aspx", "privilege")]
         static object Site(Call call) => SitePage(call, call.Customer);
 
@@ -41,7 +42,9 @@ namespace BrasaRex.Gateway
             if (customer != null)
                 html.Append($"<h1>{WebUtility.HtmlEncode(Funds.Name(customer))}</h1><p id=\"points\">{points:N0} points</p>");
             html.Append("<ul>");
-            foreach (var p in call.Bank.List("privileges").OfType<JObject>().Where(p => DateTime.Parse((string)p["ValidUntil"]) >= DateTime.Today))
+            string asked = customer == null ? null : call["detail"];
+            foreach (var p in call.Bank.List("privileges").OfType<JObject>().Where(p => DateTime.Parse((string)p["ValidUntil"]) >= DateTime.Today
+                && (string.IsNullOrEmpty(asked) || (string)p["PrivilegeID"] == asked)))
             {
                 int cost = (int)p["Points"];
                 string title = (string)(thai ? p["TitleTH"] : p["TitleEN"]);
