@@ -1,6 +1,6 @@
 // Issue 20's jobs, more of them, from the real start through the bank's servers' stand-in: travel insurance bought
 // and paid from an account, the PRIME benefits (a redemption, a booking); then the bank's checks these jobs rest on.
-// Issue 29's: the registration as a debenture investor, the tax certificate.
+// Issue 29's: the registration as a debenture investor, the tax certificate. Issue 35's: the privileges from the login page.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -249,6 +249,28 @@ namespace BrasaRex.Tests
             Assert.True(phone.OnScreen("kse_finalpage_information_not_ready_header"));
             Assert.Contains(phone.Bank.Lines, l => l.Contains("K0007"));
             Assert.Equal(2, Store["kseFlightUpgrades"].Count());
+        }
+
+        // ---------------------------------------------------------------- privileges from the login page (JOBS 49)
+
+        [Fact]
+        public void Privileges_FromTheLoginPage_TheSignInLinkFollowed_OpensThatPrivilegeSignedIn()
+        {
+            SignIn("1000000001");
+            phone.Start();
+            phone.Tap("login_button_privileges");
+            Wait("PrivilegePage");
+            phone.Until(() => phone.OnScreen("page=P102"));
+            string link = System.Text.RegularExpressions.Regex.Match(phone.Host.Screen.Render(), @"link: (\S+\?page=P102)").Groups[1].Value;
+            phone.Host.Web(link);   // the privilege's sign-in link, tapped
+            Wait("LoginReturningPage");
+            phone.Tap("LoginViaPINButton");
+            phone.Until(() => phone.OnScreen("OTPBox1.numPad.Button1"));
+            phone.Keys("OTPBox1.numPad.Button", "135790");
+            Wait("AuthenPrivilegePage", 30000);
+            phone.Until(() => phone.OnScreen("Two movie tickets"));
+            Assert.True(phone.OnScreen("12,500 points"));   // signed in: the customer's points
+            Assert.False(phone.OnScreen("A free drink"));
         }
 
         // ---------------------------------------------------------------- debenture investor registration (menu 49)
