@@ -395,7 +395,7 @@ namespace BrasaRex.Launcher
         void LoadWebViews(IEnumerable<Page> pages)
         {
             IEnumerable<Element> all(Element e) => new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(all));
-            foreach (var view in pages.SelectMany(all).OfType<View>())
+            foreach (var view in pages.SelectMany(all).OfType<View>().ToList())
             {
                 var hybrid = view as HybridWebView;
                 var source = (view as WebView)?.Source;
@@ -408,11 +408,13 @@ namespace BrasaRex.Launcher
                     custom.EvaluateJavascript = RunScript;
                 else if (view is BrasaRex.Views.Custom.NativeWebView native && native.EvaluateJavascript == null)
                     native.EvaluateJavascript = RunScript;
-                // A WebView's HTML is loaded at its base address (Android's asset address when none, of which the
-                // Forms renderer tells nothing).
-                Load(view, html == null ? content : (source as HtmlWebViewSource)?.BaseUrl, html, false);
+                // HTML is loaded at its base address: a WebView's at Android's asset address when it has none (of which
+                // the Forms renderer tells nothing).
+                Load(view, html == null ? content : hybrid != null ? hybrid.HtmlBaseUri : (source as HtmlWebViewSource)?.BaseUrl ?? AssetBaseUrl, html, false);
             }
         }
+
+        const string AssetBaseUrl = "file:///android_asset/";
 
         /// <summary>The script runner that 007's renderers give the app's CustomWebView and NativeWebView (EvaluateJavascript).
         /// There is no script engine here: the document's height is the screen's (the least a page fills), any other
@@ -434,7 +436,7 @@ namespace BrasaRex.Launcher
             bool ownClient = custom?.IsEnableWebClient == true;
             if (ownClient)
                 custom.OnWebViewStartLoad(url);
-            else if (view is WebView && url != null)
+            else if (view is WebView && url != AssetBaseUrl)
             {
                 var navigating = new WebNavigatingEventArgs(WebNavigationEvent.NewPage, new UrlWebViewSource { Url = url }, url);
                 ((IWebViewController)view).SendNavigating(navigating);
@@ -465,7 +467,7 @@ namespace BrasaRex.Launcher
                         else
                             custom.OnWebViewLoadError();
                         break;
-                    case WebView webView when url != null:
+                    case WebView webView when url != AssetBaseUrl:
                         var source = new UrlWebViewSource { Url = url };
                         if (link)
                         {
