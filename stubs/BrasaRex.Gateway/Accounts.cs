@@ -143,7 +143,8 @@ namespace BrasaRex.Gateway
                         AmountType = amount < 0 ? "DR" : "CR",
                         Debit = amount < 0 ? -amount : 0,
                         Credit = amount > 0 ? amount : 0,
-                        AvialBal = (decimal)l.line["Balance"]
+                        AvialBal = (decimal)l.line["Balance"],
+                        StatementGroup = (string)account["AccountType"] == "iFinLoan" ? (amount > 0 ? 1 : 2) : (int?)null   // a loan's payments 1, its drawdowns 2
                     };
                 }),
                 TotalCount = lines.Count,

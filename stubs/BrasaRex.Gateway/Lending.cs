@@ -491,12 +491,18 @@ namespace BrasaRex.Gateway
             return new { Result = true };
         }
 
-        // The bank's branches where a loan's contract may be signed (the store's "locations" of branches, type 1).
+        // The bank's branches where a loan's contract may be signed (the store's "locations" of branches, type 1), each
+        // with its province (the store's "addressAreas" of its Province) and whether it is a sub-branch.
         [Route(Dgl, "listdglbranch")]
         static object Branches(Call call) =>
-            Insurance.Gzip(new JObject { ["Branch"] = new JArray(call.Bank.List("locations").OfType<JObject>().Where(l => (int)l["LocationType"] == 1 && (int?)l["Status"] != 0).Select(l => new JObject
+            Insurance.Gzip(new JObject { ["Branch"] = new JArray(call.Bank.List("locations").OfType<JObject>().Where(l => (int)l["LocationType"] == 1 && (int?)l["Status"] != 0).Select(l =>
             {
-                ["BookBranchId"] = l["ID"], ["BookBranchCode"] = l["BranchCode"], ["BookBranchNameTh"] = l["BranchNameTH"], ["BookBranchNameEn"] = l["BranchNameEN"],
+                var area = call.Bank.Find("addressAreas", "ProvinceEN", (string)l["Province"]) ?? new JObject();
+                return new JObject
+                {
+                    ["BookBranchId"] = l["ID"], ["BookBranchCode"] = l["BranchCode"], ["BookBranchNameTh"] = l["BranchNameTH"], ["BookBranchNameEn"] = l["BranchNameEN"],
+                    ["ProvinceId"] = area["ProvinceId"], ["ProvinceDescTh"] = area["ProvinceTH"], ["ProvinceDescEn"] = area["ProvinceEN"], ["IsSub"] = l["IsSub"],
+                };
             })) });
 
         // The billing cycles a card of a business class takes (the card company's "Cycles").
@@ -522,11 +528,13 @@ namespace BrasaRex.Gateway
             })),
         };
 
-        // The card company's consent pages the app shows and keeps (the store's "lendingPages", by the page's path).
+        // The card company's consent pages the app shows and keeps, and the Cash Plus loan's product page (the store's
+        // "lendingPages", by the page's path).
         [Route("ncb_consent.html")]
         [Route("ifin_ncb_consent.html")]
         [Route("card_application_consent.html")]
         [Route("credit_scoring_consent.html")]
+        [Route("cash_plus.html")]
         static object LendingPage(Call call) => Common.Page(call, "lendingPages");
 
         /// <summary>The card (or loan) the call names (productid) and its company.</summary>

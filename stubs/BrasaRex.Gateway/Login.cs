@@ -140,6 +140,10 @@ namespace BrasaRex.Gateway
         [Route("DVP_TH.html")]
         [Route("FacebookPay_EN.html")]
         [Route("FacebookPay_TH.html")]
+        [Route("Crosssell_EN.html")]
+        [Route("Crosssell_TH.html")]
+        [Route("CreditScoring_EN.html")]
+        [Route("CreditScoring_TH.html")]
         static object TermsPage(Call call) =>
             (string)call.Bank.List("terms").Concat(call.Bank.List("partnerTerms")).OfType<JObject>()
                 .FirstOrDefault(t => call.Path.EndsWith(((string)t["PathEN"]).TrimStart('~')) || call.Path.EndsWith(((string)t["PathTH"]).TrimStart('~')))?["Html"]

@@ -333,6 +333,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature
                         // accepted terms are saved as images to the device. If permission is
                         // refused the flow stops here, with consent already submitted.
                         bool checkStoragePermission = await CheckStoragePermission();
+                        isProcess = checkStoragePermission;
 
                         if (isProcess && checkStoragePermission)
                         {

@@ -567,6 +567,9 @@ namespace BrasaRex.Views.DigitalLending.IFin
                 }
                 string url = string.Equals(language, "en", StringComparison.OrdinalIgnoreCase) ? content.HTMLPathEN : content.HTMLPathTH;
                 var webView = new WebView { Source = url, WidthRequest = width };
+                // The web view is on no page, so nothing lays it out: it is laid out here at its width and the
+                // screen's height, as a page would, for its picture to have a size.
+                webView.Layout(new Rectangle(0, 0, width, DeviceInfo.Current.ScreenHeight));
                 await Task.Delay(delayTime);
                 string path = await DependencyService.Get<ICaptureService>().SaveToPhotoAlbum(webView);
                 return !IsNoValue(path);
