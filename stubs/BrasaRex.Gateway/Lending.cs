@@ -660,8 +660,8 @@ namespace BrasaRex.Gateway
         }
 
         // The loan application sent once its NCB consent is given: the amount asked (or, with none, the full line) is
-        // within what the product lends on the income (its income multiples, from its least amount); kept with the form,
-        // its reference the answer.
+        // within what the product lends on the income (its income multiples, from its least amount); kept with the form
+        // and the branch chosen, its reference the answer.
         [Route(Dgl, "dglapplyloan")]
         static object ApplyLoan(Call call)
         {
@@ -679,6 +679,7 @@ namespace BrasaRex.Gateway
             if (amount < (decimal)company["MinAmount"] || amount > most)
                 throw new BankError("DGL013", $"The loan is from {(decimal)company["MinAmount"]:N0} baht up to {most:N0} baht on this income.");
             draft["Form"] = data["CreateApp"];
+            draft["BranchNo"] = data["BranchNo"];   // where the contract is signed ("0": by messenger)
             draft["Amount"] = amount;
             draft["Term"] = data.SelectToken("CreateApp.Loan[0].RequestLoanTerm");
             draft["RefNo"] = "DGL" + DateTime.Now.ToString("yyMMdd", CultureInfo.InvariantCulture) + ((string)draft["AppID"]).PadLeft(5, '0');
