@@ -454,6 +454,9 @@ namespace BrasaRex.Launcher
                 switch (view)
                 {
                     case HybridWebView hybrid:
+                        // With DynamicHeight its renderer sizes it to the loaded document (the screen's height, see RunScript).
+                        if (ok && hybrid.DynamicHeight)
+                            hybrid.HeightRequest = Device.Info.ScaledScreenSize.Height;
                         if (ok)
                             hybrid.OnLoadingFinish(hybrid, EventArgs.Empty);
                         else
