@@ -560,6 +560,64 @@ namespace BrasaRex.Views.Overview
 			{
 				owner.MainStackLayout.Children.Add(activityIndicator);
 			}
+			internal void HideLoading()
+			{
+				owner.MainStackLayout.Children.Remove(activityIndicator);
+			}
+			internal async void ShowError()
+			{
+				await ErrorUtils.ShowErrorDialog(NavigationUtils.GetPage(owner), statementList);
+				owner._statementLoading = false;
+			}
+			/// <summary>
+			/// An iFin loan's history in its two sections, as AccountDetailPage lays them out: the
+			/// payments (StatementGroup 1) under the previous total balance due, the revolving
+			/// drawdowns (2) under their total. Rows up to the statement date are left out.
+			/// </summary>
+			internal void ShowStatements()
+			{
+				DateTime? from = owner.Account.StatementDate?.Date.AddDays(1);
+				List<StatementEntity> rows = (statementList.Statement ?? new List<StatementEntity>()).Where(s => from == null || s.TranDateTime >= from).ToList();
+				List<StatementEntity> revolving = rows.Where(s => s.StatementGroup == 2).ToList();
+				AddSection(NewLoanResources.ifin_payment_transaction, NewLoanResources.ifin_previous_total_balance_due, owner.Account.PrevTotalBalanceDue, rows.Where(s => s.StatementGroup == 1).ToList());
+				AddSection(NewLoanResources.ifin_recent_revolving_transaction, NewLoanResources.ifin_total_revolving_amount, revolving.Sum(s => s.TranAmount), revolving);
+				owner._hasMorePage = false;
+				owner._historyLoaded = true;
+				owner._statementLoading = false;
+			}
+			void AddSection(string title, string totalTitle, decimal? total, List<StatementEntity> rows)
+			{
+				Label header = new Label { Text = title, Margin = new Thickness(20, 20, 20, 8) };
+				header.SetDynamicResource(VisualElement.StyleProperty, "Style-Label-SubBody");
+				owner.MainStackLayout.Children.Add(header);
+				Grid grid = new Grid { ColumnSpacing = 0, Margin = new Thickness(20, 10, 20, 10) };
+				grid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(30) });
+				grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
+				grid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
+				grid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
+				CustomLabel totalTitleLabel = new CustomLabel { Text = totalTitle, IsEllipsize = true };
+				totalTitleLabel.SetDynamicResource(VisualElement.StyleProperty, "Style-Label-MainBodyBold");
+				Label totalLabel = new Label { Text = string.Format("{0:N2}", total), Margin = new Thickness(8, 0, 0, 0), HorizontalTextAlignment = TextAlignment.End };
+				totalLabel.SetDynamicResource(VisualElement.StyleProperty, "Style-Label-MainBodyBold");
+				Label currencyLabel = new Label { Text = StringResources.default_currency_THB, Margin = new Thickness(4, 0, 0, 0), HorizontalTextAlignment = TextAlignment.End };
+				currencyLabel.SetDynamicResource(VisualElement.StyleProperty, "Style-Label-SubBody");
+				grid.Children.Add(totalTitleLabel, 0, 0);
+				grid.Children.Add(totalLabel, 1, 0);
+				grid.Children.Add(currencyLabel, 2, 0);
+				owner.MainStackLayout.Children.Add(grid);
+				owner.MainStackLayout.Children.Add(new BoxView { HeightRequest = 1, Color = (Color)Application.Current.Resources["LineSeparatorColor"] });
+				foreach (StatementEntity statement in rows)
+				{
+					owner.MainStackLayout.Children.Add(new AccountStatementRow(statement, owner.Account) { BackgroundColor = (Color)Application.Current.Resources["WhiteGrayColor"] });
+				}
+				if (rows.Count == 0)
+				{
+					Label lblNoData = new Label { HeightRequest = 30.0, Margin = new Thickness(0.0, 15.0, 0.0, 15.0), Text = OverviewResources.detail_no_data, HorizontalTextAlignment = TextAlignment.Center, HorizontalOptions = LayoutOptions.Center };
+					lblNoData.SetDynamicResource(VisualElement.StyleProperty, "Style-Label-MainBody");
+					owner.MainStackLayout.Children.Add(lblNoData);
+				}
+				owner.MainStackLayout.Children.Add(new BoxView { HeightRequest = 1, Color = (Color)Application.Current.Resources["LineSeparatorColor"], Margin = new Thickness(0, -1, 0, 0) });
+			}
 		}
 	}
 }

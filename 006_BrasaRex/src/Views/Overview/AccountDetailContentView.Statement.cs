@@ -14,7 +14,8 @@ namespace BrasaRex.Views.Overview
         /// Loads the next page of the account's history off the UI thread and hands it to the
         /// loader of the account's kind, which adds the rows on the main thread. _statementLoading
         /// keeps a second call out while one runs; every path clears it when it ends. Securities
-        /// and auto loans come from data already held on Account, so they need no request.
+        /// and auto loans come from data already held on Account, so they need no request; an iFin
+        /// loan's history is fetched once.
         /// </summary>
         private async Task LoadStatement()
         {
@@ -73,6 +74,21 @@ namespace BrasaRex.Views.Overview
                             Device.BeginInvokeOnMainThread(loader.ShowLoading);
                             var statementList = await PrinoMex.Current.Connection.ListStatement(Account.AccNo, 0, DateFilter.StartDate, DateFilter.EndDate, _pageIndex, _pageSize);
                             ShowStatementResult(loader.HideLoading, loader.ShowError, loader.ShowStatements, statementList, l => loader.statementList = l);
+                        }
+                        break;
+
+                    case AccountType.iFinLoan:
+                        if (!_historyLoaded)
+                        {
+                            // The whole history in one request (999 rows), shown once in its two sections.
+                            var loader = new StatementLoader { owner = this, activityIndicator = NewLoadingIndicator() };
+                            Device.BeginInvokeOnMainThread(loader.ShowLoading);
+                            var statementList = await PrinoMex.Current.Connection.ListStatement(Account.AccNo, 0, DateFilter.StartDate, DateFilter.EndDate, _pageIndex, 999);
+                            ShowStatementResult(loader.HideLoading, loader.ShowError, loader.ShowStatements, statementList, l => loader.statementList = l);
+                        }
+                        else
+                        {
+                            _statementLoading = false;
                         }
                         break;
 
