@@ -1,7 +1,8 @@
 // The stand-in for the bank's servers: the services every page may ask for: system settings by module (or all
-// of them), a product's content as a web page, pages that the app's web views load, the banners of each page, the
-// login background and what's-new content, and the logs the app sends (banner views, devices not signed in, app
-// errors and diagnostics, app events), which it keeps in the store's "logs".
+// of them), a product's content as a web page, pages that the app's web views load (and My accounts' portfolio
+// graphs, built from their token), the banners of each page, the login background and what's-new content, and the
+// logs the app sends (banner views, devices not signed in, app errors and diagnostics, app events), which it keeps
+// in the store's "logs".
 using System.Linq;
 using Newtonsoft.Json.Linq;
 
@@ -60,6 +61,35 @@ namespace BrasaRex.Gateway
         [Route("card_apply_fact_sheet_url")]
         [Route("card_apply_more_detail_page_url")]
         static object WebPage(Call call) => Page(call, "webPages");
+
+        // My accounts' portfolio graphs (MyPortfolioRow), plain pages of each group's amount and share, from the token the
+        // app sends: ServiceKSEOverviewGraph's is True (assets: savings, current, mutual funds, fixed, securities, e-wallet)
+        // or False (liabilities: credit cards, personal loans, home loans, auto loans, two unused), six amounts and the
+        // account type picked (0 none); InsuranceOverviewGraph's is the life, non-life and unit-linked amounts.
+        [Route("ServiceKSEOverviewGraph")]
+        static object OverviewGraph(Call call)
+        {
+            var token = (call["token"] ?? "").Split('|');
+            if (token.Length != 8 || !bool.TryParse(token[0], out bool assets) || !int.TryParse(token[7], out _))
+                throw new BankError("K0010", "The graph's token is not valid.");
+            return Graph(assets ? new[] { "Savings", "Current", "Mutual funds", "Fixed deposits", "Securities", "e-Wallet" }
+                : new[] { "Credit cards", "Personal loans", "Home loans", "Auto loans", "", "" }, token.Skip(1).Take(6).ToArray());
+        }
+
+        [Route("InsuranceOverviewGraph")]
+        static object InsuranceGraph(Call call) => Graph(new[] { "Life", "Non-life", "Unit-linked" }, (call["token"] ?? "").Split('|'));
+
+        static string Graph(string[] groups, string[] figures)
+        {
+            var inv = System.Globalization.CultureInfo.InvariantCulture;
+            var amounts = figures.Select(f => decimal.TryParse(f, System.Globalization.NumberStyles.Number, inv, out var a) ? a : (decimal?)null).ToArray();
+            if (amounts.Length != groups.Length || amounts.Contains(null))
+                throw new BankError("K0010", "The graph's token is not valid.");
+            decimal total = amounts.Where(a => a > 0).Sum(a => a.Value);
+            var rows = groups.Zip(amounts, (name, a) => (name, amount: a.Value)).Where(g => g.amount > 0)
+                .Select(g => string.Format(inv, "<tr><td>{0}</td><td>{1:N2}</td><td>{2:0.0}%</td></tr>", g.name, g.amount, 100 * g.amount / total));
+            return $"<html><head><meta charset=\"utf-8\"></head><body><table>{string.Concat(rows)}</table></body></html>";
+        }
 
         /// <summary>The HTML of the entry of that store list whose Path the call's path ends with.</summary>
         internal static string Page(Call call, string list) =>
