@@ -1,8 +1,10 @@
 // The stand-in for the bank's servers: the signed-in customer's cards. Debit cards of deposit accounts
 // ("debitCards": status, on/off, limits, PIN), the travel card with its foreign-currency wallets and the
 // rate alerts ("travelCards", "fxRateAlerts", at the rates of "exchangeRates"), and credit cards (the
-// "accounts" items of type CreditCard: billed and unbilled items, payment, cash advance, points).
+// "accounts" items of type CreditCard: billed and unbilled items, payment, cash advance, points; the card company's
+// check of a payment by card on its web page).
 using System;
+using System.Globalization;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 
@@ -212,6 +214,53 @@ namespace BrasaRex.Gateway
             entity["TranID"] = call.Bank.List("transactions").Count;
             return entity;
         }
+
+        // ---- The card company's check of a payment by card on its own web page (travel insurance, funds, the marketplace) ----
+
+        /// <summary>
+        /// The card company's check of a payment by card (the app posts cardno, expirydate MM-yyyy and cvv in clear): a
+        /// credit card the store holds, its expiry and CVV, its available credit for the amount. The answer is its check
+        /// page, which the app's web view shows, with the link to the job's response address; the job waits in the session
+        /// (with the card and the token of that link) until the response address is followed.
+        /// </summary>
+        internal static string CheckPage(Call call, string response, string payee, decimal amount, JObject job)
+        {
+            var card = call.Bank.Account(call["cardno"]);
+            if ((string)card?["AccountType"] != "CreditCard")
+                throw new BankError("C0001", "The card number is not one of a card the card company holds.");
+            if (call["expirydate"] != DateTime.Parse((string)card["CardExpiredDate"], CultureInfo.InvariantCulture).ToString("MM-yyyy") || call["cvv"] != (string)card["CVV"])
+                throw new BankError("C0002", "The card's expiry date or CVV is not correct.");
+            if (amount > (decimal)card["CreditLimit"] + (decimal)card["Balance"])
+                throw new BankError("C0003", "The amount is above the card's available credit.");
+            job["Token"] = Gateway.RandomText(24);
+            job["CardNo"] = card["AccountNo"];
+            job["Amount"] = amount;
+            call.Session.Pending["cardCheck"] = job;
+            string link = Gateway.Address + call.Path.Substring(1, call.Path.LastIndexOf('/')) + response + "?token=" + job["Token"];
+            string number = (string)card["AccountNo"];
+            return "<html><head><meta charset=\"utf-8\"></head><body><h3>Card payment check</h3><p>" + System.Net.WebUtility.HtmlEncode(payee)
+                + "</p><p>Card xxxx-xxxx-xxxx-" + number.Substring(number.Length - 4) + "</p><p>" + amount.ToString("N2", CultureInfo.InvariantCulture)
+                + " THB</p><p><a href=\"" + link + "\">Confirm the payment</a></p></body></html>";
+        }
+
+        /// <summary>
+        /// The card company's answer at the response address: the job waiting for that link's token, now approved, with its
+        /// session (and customer) given to the call; null when no job waits for it.
+        /// </summary>
+        internal static JObject Approve(Call call)
+        {
+            var session = call.Gateway.Sessions.FirstOrDefault(s => s.Pending.TryGetValue("cardCheck", out var job) && (string)((JObject)job)["Token"] == call["token"]);
+            if (session == null)
+                return null;
+            call.Session = session;
+            var approved = (JObject)session.Pending["cardCheck"];
+            approved["Approved"] = true;
+            return approved;
+        }
+
+        /// <summary>The card company's page at the response address.</summary>
+        internal static string ResponsePage(string text) =>
+            "<html><head><meta charset=\"utf-8\"></head><body><h3>Card payment</h3><p>" + System.Net.WebUtility.HtmlEncode(text) + "</p></body></html>";
 
         // ---- Points redemption: the card's CardPoint for the gifts of "redeemCatalogues" ----
 

@@ -1,6 +1,7 @@
 // The stand-in for the bank's servers: the mutual fund services (MutualFundService.aspx, the NewWealth, NewSuit,
 // AccountOpening and RSPMutualFund JSON services): the store's funds and NAVs, the customer's unit holder
-// account (an "accounts" item of AccountType MutualFund) and its holdings, buy/sell/switch orders, regular
+// account (an "accounts" item of AccountType MutualFund) and its holdings, buy/sell/switch orders (a buy by card paid on
+// the card company's page, CBSPaymentRequest.aspx), regular
 // savings plans (RSP), and the fund account opening with its suitability test.
 using System;
 using System.Collections.Generic;
@@ -512,7 +513,7 @@ namespace BrasaRex.Gateway
                 fund = Fund(call, call["toaccountno"]);
                 if (amount < decimal.Parse((string)fund["MinSub"], CultureInfo.InvariantCulture))
                     throw new BankError("M0106", $"The minimum subscription of {fund["FundCode"]} is {fund["MinSub"]} THB");
-                if (amount > (decimal)bankAccount["Balance"])
+                if ((string)bankAccount["AccountType"] != "CreditCard" && amount > (decimal)bankAccount["Balance"])
                     throw new BankError("M0107", "Insufficient balance in account " + bankAccount["AccountNo"]);
                 baht = amount;
                 units = Math.Round(amount / Nav(fund), 4);
@@ -596,8 +597,62 @@ namespace BrasaRex.Gateway
                 ?? throw new BankError("M0110", "No order waits for confirmation");
             if ((string)order["Status"] != "Pending" || (string)order["CustomerID"] != (string)customer["CustomerID"])
                 throw new BankError("M0110", "No order waits for confirmation");
+            if ((string)call.Bank.Account((string)order["BankAccountNo"])?["AccountType"] == "CreditCard")
+            {
+                // A buy by card waits for the card's payment, on the card company's page (the bank's toggle, the store's
+                // settings FundCardPayment, CYBERSOURCE) or by the card link.
+                var entity = OrderEntity(call, order);
+                entity["ValueToggle"] = call.Bank.Data["settings"]?["FundCardPayment"];
+                return entity;
+            }
             Execute(call, order);
             return OrderEntity(call, order);
+        }
+
+        static JObject CardOrder(Call call, string refNo)
+        {
+            var order = call.Bank.Find("fundOrders", "RefNo", refNo);
+            if (order == null || (string)order["Status"] != "Pending" || (string)order["CustomerID"] != (string)call.Customer["CustomerID"])
+                throw new BankError("M0110", "No order waits for confirmation");
+            return order;
+        }
+
+        // A buy paid by card on the card company's page (CBSPaymentRequest.aspx, in clear): the order's amount, checked
+        // by the card company (Cards.CheckPage), whose page links to CBSPaymentResponse.aspx.
+        [Route("CBSPaymentRequest.aspx")]
+        static object CardPayment(Call call)
+        {
+            var order = CardOrder(call, call["refno"]);
+            if (Amount(call["amount"]) != (decimal)order["Amount"])
+                throw new BankError("M0111", "The amount is not the order's " + ((decimal)order["Amount"]).ToString("N2", CultureInfo.InvariantCulture) + " THB.");
+            var fund = Fund(call, (string)order["FundCode"]);
+            return Cards.CheckPage(call, "CBSPaymentResponse.aspx", (string)fund["FundNameEN"], (decimal)order["Amount"], new JObject { ["RefNo"] = order["RefNo"] });
+        }
+
+        // The card company's response: the order is carried out, the card approved paying it; the payment is recorded
+        // against the card (the app then reads it by its reference, gettransactionhistorybyrefno).
+        [Route("CBSPaymentResponse.aspx")]
+        static object CardPaid(Call call)
+        {
+            var approved = Cards.Approve(call);
+            if (approved == null)
+                return Cards.ResponsePage("This payment is no longer waiting.");
+            call.Session.Pending.Remove("cardCheck");
+            var order = CardOrder(call, (string)approved["RefNo"]);
+            Execute(call, order);
+            call.Bank.Find("transactions", "TransactionID", (string)order["RefNo"])["Reply"] = OrderEntity(call, order);
+            call.Bank.Save();
+            return Cards.ResponsePage("The payment of " + ((decimal)order["Amount"]).ToString("N2", CultureInfo.InvariantCulture) + " THB is approved.");
+        }
+
+        // A payment by card that the card company approved, by its reference (travel insurance, a fund's buy).
+        [Route("MutualFundService.aspx", "gettransactionhistorybyrefno")]
+        static object PaymentByRef(Call call)
+        {
+            var record = call.Bank.Find("transactions", "TransactionID", call["trancode"]);
+            if (record?["Reply"] == null || (string)record["CustomerID"] != (string)call.Customer["CustomerID"])
+                throw new BankError("M0112", "There is no payment " + call["trancode"] + ".");
+            return record["Reply"];
         }
 
         internal static void Execute(Call call, JObject order)
@@ -618,7 +673,7 @@ namespace BrasaRex.Gateway
                 case "Buy":
                 {
                     var bank = call.Bank.Account((string)order["BankAccountNo"]);
-                    if (baht > (decimal)bank["Balance"])
+                    if ((string)bank["AccountType"] != "CreditCard" && baht > (decimal)bank["Balance"])
                         throw new BankError("M0107", "Insufficient balance in account " + bank["AccountNo"]);
                     call.Bank.Post(bank, -baht, "Buy " + fund["FundCode"]);
                     var h = Holding((string)fund["FundCode"]);

@@ -3,7 +3,8 @@
 // (InsuranceOnline): the customer's data for the application, the reference lists, the plans with the premium quoted
 // for the trip's continent and days, the traveller watch-list check, the application kept step by step, the consents,
 // the check before payment, and the premium paid from the customer's account as a bill to the insurer (PreBillPayment,
-// ConfirmBillPayment, BillPayment of transaction type 126), which makes the policy that the customer's list then shows.
+// ConfirmBillPayment, BillPayment of transaction type 126) or by card on the card company's page (TAPaymentRequest.aspx),
+// which makes the policy that the customer's list then shows.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -460,9 +461,18 @@ namespace BrasaRex.Gateway
                 throw new BankError("T0012", "The premium for this trip is " + total.ToString("N2", CultureInfo.InvariantCulture) + " THB (" + travellers + " x " + each.ToString("N2", CultureInfo.InvariantCulture) + ").");
             var from = Transfer.OwnAccount(call, call["fraccno"]);
             Transfer.CheckAmount(call, from, amount, 0, TravelInsurance);
+            var reply = Premium(call, application, from, amount);
+            reply["Memo"] = call["memo"];
+            call.Session.Pending["payment"] = new JObject { ["Reply"] = reply, ["From"] = from["AccountNo"], ["TravelInsurance"] = true };
+            return reply;
+        }
+
+        /// <summary>The premium's payment to the insurer from the account (or card), as the app's TransactionEntity.</summary>
+        static JObject Premium(Call call, JObject application, JObject from, decimal amount)
+        {
             var insurer = Travel(call)["Insurer"] as JObject;
             var (nameEN, nameTH) = Transfer.Names(call.Customer);
-            var reply = new JObject
+            return new JObject
             {
                 ["TransactionType"] = TravelInsurance,
                 ["RefNo"] = application["RefNo"],
@@ -478,13 +488,10 @@ namespace BrasaRex.Gateway
                 ["BillerNameEng"] = insurer?["NameEN"],
                 ["BillerNameThai"] = insurer?["NameTH"],
                 ["Ref1"] = application["RefNo"],
-                ["Ref2"] = call["plan"],
+                ["Ref2"] = application["Plan"],
                 ["TranDateTime"] = DateTime.Now.ToString("s"),
                 ["RecurringType"] = 1,
-                ["Memo"] = call["memo"],
             };
-            call.Session.Pending["payment"] = new JObject { ["Reply"] = reply, ["From"] = from["AccountNo"], ["TravelInsurance"] = true };
-            return reply;
         }
 
         /// <summary>
@@ -502,8 +509,17 @@ namespace BrasaRex.Gateway
             var from = call.Bank.Account((string)pending["From"]);
             decimal amount = (decimal)reply["Amount"];
             Transfer.CheckAmount(call, from, amount, 0, TravelInsurance);
-            var insurer = Travel(call)["Insurer"] as JObject ?? new JObject();
             call.Bank.Post(from, -amount, "Travel insurance premium " + (string)application["RefNo"]);
+            Insure(call, reply, from, amount);
+            call.Session.Pending.Remove("payment");
+            return reply;
+        }
+
+        /// <summary>The paid premium's policy made for the customer (which the insurance list then shows), and the payment recorded.</summary>
+        static void Insure(Call call, JObject reply, JObject from, decimal amount)
+        {
+            var application = Application(call);
+            var insurer = Travel(call)["Insurer"] as JObject ?? new JObject();
             var info = (JObject)application["Info"];
             var plan = Plan(call, (string)application["Plan"]);
             string policyNo = "TA" + DateTime.Now.ToString("yyMMdd") + (call.Bank.List("insurancePolicies").Count + 1).ToString("D4");
@@ -528,10 +544,41 @@ namespace BrasaRex.Gateway
             reply["Ref3"] = policyNo;
             Transfer.Finish(call, reply, from, TravelInsurance, (string)insurer["AccountNo"], amount, 0, (string)reply["Memo"], new JObject
             {
-                ["ToName"] = insurer["NameEN"], ["Ref1"] = reply["Ref1"], ["PolicyNo"] = policyNo
+                ["ToName"] = insurer["NameEN"], ["Ref1"] = reply["Ref1"], ["PolicyNo"] = policyNo, ["Reply"] = reply
             });
-            call.Session.Pending.Remove("payment");
-            return reply;
+        }
+
+        // The premium paid by card on the card company's page (TAPaymentRequest.aspx, in clear): the bank's quote for the
+        // application's plan, trip and travellers, checked by the card company (Cards.CheckPage), whose page links to
+        // TAPaymentResponse.aspx.
+        [Route("TAPaymentRequest.aspx")]
+        static object CardPayment(Call call)
+        {
+            var application = Application(call);
+            if (call["refno"] != (string)application["RefNo"])
+                throw new BankError("T0011", "The application " + call["refno"] + " is not the one in progress.");
+            var (_, _, total) = Quote(call, (string)application["Plan"]);
+            decimal amount = Transfer.Amount(call["amount"]);
+            if (amount != Math.Round(total, 2))
+                throw new BankError("T0012", "The premium for this trip is " + total.ToString("N2", CultureInfo.InvariantCulture) + " THB.");
+            return Cards.CheckPage(call, "TAPaymentResponse.aspx", (string)Travel(call)["Insurer"]?["NameEN"], amount, new JObject { ["RefNo"] = application["RefNo"] });
+        }
+
+        // The card company's response: the card approved is charged the premium, the policy made, the payment recorded
+        // against the card (the app then reads it by its reference, gettransactionhistorybyrefno).
+        [Route("TAPaymentResponse.aspx")]
+        static object CardPaid(Call call)
+        {
+            var approved = Cards.Approve(call);
+            if (approved == null)
+                return Cards.ResponsePage("This payment is no longer waiting.");
+            call.Session.Pending.Remove("cardCheck");
+            var card = call.Bank.Account((string)approved["CardNo"]);
+            decimal amount = (decimal)approved["Amount"];
+            var reply = Premium(call, Application(call), card, amount);
+            call.Bank.Post(card, -amount, "Travel insurance premium " + (string)approved["RefNo"], "ONLINE");
+            Insure(call, reply, card, amount);
+            return Cards.ResponsePage("The payment of " + amount.ToString("N2", CultureInfo.InvariantCulture) + " THB is approved.");
         }
     }
 }

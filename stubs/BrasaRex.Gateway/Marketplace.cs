@@ -2,7 +2,8 @@
 // PaymentService.aspx, the MKP settings). Its shops ("mkpShops") are the overview's marketplace banners; the
 // marketplace itself is a web page in the app's web view, which gets a token for the customer; an order that the
 // customer placed there ("mkpOrders", under its token) comes back to the app to be paid: the preview, the SMS OTP
-// (the payments' ConfirmBillPayment), and the payment from the customer's account.
+// (the payments' ConfirmBillPayment), and the payment from the customer's account, or by card once the card company
+// approved it on its page (MKPCBSPaymentRequest.aspx).
 using System;
 using System.Linq;
 using Newtonsoft.Json.Linq;
@@ -120,15 +121,43 @@ namespace BrasaRex.Gateway
                 throw new BankError("M0491", "This order was not found. Please order again in the marketplace.");
             if ((string)order["Status"] != "Pending")
                 throw new BankError("M0476", "This order has already been paid.");
-            var from = Partners.PayingAccount(call, call["fraccno"]);
+            var from = OwnCard(call, call["fraccno"]) ?? Partners.PayingAccount(call, call["fraccno"]);
             order["RefNo"] ??= "MKP" + DateTime.Now.ToString("yyMMddHHmmss");
             var reply = Entity(call, order, from);
             call.Session.Pending["payment"] = new JObject { ["Reply"] = reply, ["From"] = from["AccountNo"], ["MKPToken"] = order["TokenId"] };
             return reply;
         }
 
-        // The OTP checked, the order paid from the account: the shop is paid, the order closed and recorded.
+        /// <summary>The customer's credit card of that number, or null.</summary>
+        static JObject OwnCard(Call call, string number)
+        {
+            var card = call.Bank.Account(number);
+            return (string)card?["AccountType"] == "CreditCard" && (string)card["CustomerID"] == (string)call.Customer["CustomerID"] ? card : null;
+        }
+
+        // The order paid by card on the card company's page (MKPCBSPaymentRequest.aspx, in clear): the pending order's
+        // amount and reference, checked by the card company (Cards.CheckPage), whose page links to MKPPaymentResponse.aspx.
+        [Route("MKPCBSPaymentRequest.aspx")]
+        static object CardPayment(Call call)
+        {
+            if (!call.Session.Pending.TryGetValue("payment", out var p) || ((JObject)p)["MKPToken"] == null)
+                throw new BankError("M0207", "There is no order waiting to be paid.");
+            var reply = (JObject)((JObject)p)["Reply"];
+            if (call["refno"] != (string)reply["Ref2"] || Transfer.Amount(call["amount"]) != (decimal)reply["Amount"])
+                throw new BankError("M0207", "There is no order " + call["refno"] + " of " + call["amount"] + " THB waiting to be paid.");
+            return Cards.CheckPage(call, "MKPPaymentResponse.aspx", (string)reply["ToAccNameEN"], (decimal)reply["Amount"], new JObject { ["MKPToken"] = ((JObject)p)["MKPToken"] });
+        }
+
+        // The card company's response: the card is approved for the order, which the app then confirms with the OTP
+        // (confirmmarketplacepaymentwithcrcard).
+        [Route("MKPPaymentResponse.aspx")]
+        static object CardApproved(Call call) =>
+            Cards.ResponsePage(Cards.Approve(call) == null ? "This payment is no longer waiting." : "The payment is approved.");
+
+        // The OTP checked, the order paid from the account (or, with the card company's approval, the card): the shop is
+        // paid, the order closed and recorded.
         [Route(Payment, "confirmmarketplacepayment")]
+        [Route(Payment, "confirmmarketplacepaymentwithcrcard")]
         static object Pay(Call call)
         {
             var customer = call.Customer;
@@ -140,9 +169,12 @@ namespace BrasaRex.Gateway
             var order = call.Bank.Find("mkpOrders", "TokenId", (string)pending["MKPToken"]);
             if ((string)order["Status"] != "Pending")
                 throw new BankError("M0476", "This order has already been paid.");
-            var from = Partners.PayingAccount(call, (string)pending["From"]);
             decimal amount = (decimal)order["Amount"];
-            Partners.CheckBalance(from, amount);
+            var from = OwnCard(call, (string)pending["From"]);
+            if (from == null)
+                Partners.CheckBalance(from = Partners.PayingAccount(call, (string)pending["From"]), amount);
+            else if (!call.Session.Pending.Remove("cardCheck", out var check) || (bool?)((JObject)check)["Approved"] != true || (string)((JObject)check)["MKPToken"] != (string)order["TokenId"])
+                throw new BankError("C0004", "The card company has not approved this payment.");
             var shop = call.Bank.Find("mkpShops", "ShopID", (string)order["ShopID"]);
             call.Bank.Post(from, -amount, $"Marketplace {shop?["NameEN"]} {order["OrderId"]}");
             var record = call.Bank.Record(new JObject
