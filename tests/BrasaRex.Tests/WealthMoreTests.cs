@@ -99,6 +99,44 @@ namespace BrasaRex.Tests
         }
 
         [Fact]
+        public void TravelInsurance_PaidByCard_OnTheCardCompanysPage_ChargesTheCard_AndMakesThePolicy()
+        {
+            TravelInsuranceToTraveller();
+            phone.Tap("btnNext");
+            Wait("TravelInsuranceApplyConfirmation");
+            phone.Tap("btnNext");
+            Wait("TravelInsuranceApplyTermAndCon");
+            phone.Tap("Condition1.uncheckbox");
+            phone.Tap("AgreeButton");
+            Wait("JHWPDPAConsentPage");
+            phone.Host.Scroll();
+            phone.Tap("SubmitButton");
+            Wait("TransferPage");
+            phone.Tap("Gold Card 4784-4520-0000-0026");
+            phone.Tap("NextButton");
+            Wait("PaymentConfirmPage");
+            phone.Tap("ConfirmButton");
+            Wait("TAPaymentDetail");
+            phone.Type("OwnerFirstName", "MALEE");
+            phone.Type("OwnerLastName", "SUKSAN");
+            phone.Type("OwnerEmail", "malee@mail.example");
+            phone.Type("CardExpireMonth", "05");
+            phone.Type("CardExpireYear", "2028");
+            phone.Type("CVV", "926");
+            phone.Tap("Next");
+            phone.Tap("Pay");
+            Wait("TACreditCardWebViewPage");
+            phone.Until(() => phone.OnScreen("TAPaymentResponse.aspx"));
+            phone.Host.Web(System.Text.RegularExpressions.Regex.Match(phone.Host.Screen.Render(), @"link: (\S+TAPaymentResponse\.aspx\S*)").Groups[1].Value);
+            Wait("TAResult", 40000);
+
+            Assert.Equal(-7920.11m, Balance("4784452000000026"));
+            var policy = Assert.Single(Store["insurancePolicies"].OfType<JObject>());
+            Assert.Equal("4784452000000026", (string)policy["FromAccountNo"]);
+            Assert.Equal(720.11m, (decimal)policy["Premium"]);
+        }
+
+        [Fact]
         public void TravelInsurance_ATravellerOnTheInsurersWatchList_IsRefused_WithThePagesMessage()
         {
             TravelInsuranceToTraveller();
