@@ -98,6 +98,7 @@ namespace BrasaRex.Gateway
                 ["FundCode"] = fund["FundCode"],
                 ["FundNameTH"] = fund["FundNameTH"],
                 ["FundNameEN"] = fund["FundNameEN"],
+                ["BuyFromCreditCard"] = fund["BuyFromCreditCard"] ?? false,
                 ["FundAccount"] = unitHolder?["AccountNo"],
                 ["MFAccountNo"] = unitHolder?["AccountNo"],
                 ["MinSub"] = fund["MinSub"],

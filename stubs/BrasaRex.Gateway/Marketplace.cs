@@ -110,9 +110,10 @@ namespace BrasaRex.Gateway
         }
 
         // The order that the marketplace's page hands back to the app (#syrorel-payment-order_<token>), from the
-        // account chosen (the first savings or current account when none yet). It waits, as a payment does, for the
-        // payments' ConfirmBillPayment (the SMS OTP).
+        // account (premarketplacepaymentcrcard: the credit card) chosen (the first savings or current account when none
+        // yet). It waits, as a payment does, for the payments' ConfirmBillPayment (the SMS OTP).
         [Route(Payment, "premarketplacepayment")]
+        [Route(Payment, "premarketplacepaymentcrcard")]
         static object Prepare(Call call)
         {
             var customer = call.Customer;
