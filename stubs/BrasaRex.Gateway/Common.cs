@@ -1,8 +1,8 @@
 // The stand-in for the bank's servers: the services every page may ask for: system settings by module (or all
 // of them), a product's content as a web page, pages that the app's web views load (and My accounts' portfolio
-// graphs, built from their token), the banners of each page, the login background and what's-new content, and the
-// logs the app sends (banner views, devices not signed in, app errors and diagnostics, app events), which it keeps
-// in the store's "logs".
+// graphs and its portfolio page's, built from their token), the banners of each page, the login background and
+// what's-new content, and the logs the app sends (banner views, devices not signed in, app errors and
+// diagnostics, app events), which it keeps in the store's "logs".
 using System.Linq;
 using Newtonsoft.Json.Linq;
 
@@ -65,19 +65,34 @@ namespace BrasaRex.Gateway
         // My accounts' portfolio graphs (MyPortfolioRow), plain pages of each group's amount and share, from the token the
         // app sends: ServiceKSEOverviewGraph's is True (assets: savings, current, mutual funds, fixed, securities, e-wallet)
         // or False (liabilities: credit cards, personal loans, home loans, auto loans, two unused), six amounts and the
-        // account type picked (0 none); InsuranceOverviewGraph's is the life, non-life and unit-linked amounts.
+        // account type picked (0 none); InsuranceOverviewGraph's is the life, non-life and unit-linked amounts. The
+        // portfolio page's (PieGraphView, AccountRow) are alike: ServiceKSEMainGraph's has only the first five amounts,
+        // ServiceKSESubGraph's all six and the row's account type; InsuranceSubGraph's starts with the row's group.
         [Route("ServiceKSEOverviewGraph")]
+        [Route("ServiceKSESubGraph")]
+        [Route("ServiceKSEMainGraph")]
         static object OverviewGraph(Call call)
         {
             var token = (call["token"] ?? "").Split('|');
-            if (token.Length != 8 || !bool.TryParse(token[0], out bool assets) || !int.TryParse(token[7], out _))
+            int n = call.Path.EndsWith("ServiceKSEMainGraph", System.StringComparison.OrdinalIgnoreCase) ? 5 : 6;
+            if (token.Length != n + 2 || !bool.TryParse(token[0], out bool assets) || !int.TryParse(token[n + 1], out _))
                 throw new BankError("K0010", "The graph's token is not valid.");
-            return Graph(assets ? new[] { "Savings", "Current", "Mutual funds", "Fixed deposits", "Securities", "e-Wallet" }
-                : new[] { "Credit cards", "Personal loans", "Home loans", "Auto loans", "", "" }, token.Skip(1).Take(6).ToArray());
+            return Graph((assets ? new[] { "Savings", "Current", "Mutual funds", "Fixed deposits", "Securities", "e-Wallet" }
+                : new[] { "Credit cards", "Personal loans", "Home loans", "Auto loans", "", "" }).Take(n).ToArray(), token.Skip(1).Take(n).ToArray());
         }
 
         [Route("InsuranceOverviewGraph")]
+        [Route("InsuranceMainGraph")]
         static object InsuranceGraph(Call call) => Graph(new[] { "Life", "Non-life", "Unit-linked" }, (call["token"] ?? "").Split('|'));
+
+        [Route("InsuranceSubGraph")]
+        static object InsuranceSubGraph(Call call)
+        {
+            var token = (call["token"] ?? "").Split('|');
+            if (!new[] { "Life", "NonLife", "UnitLink" }.Contains(token[0]))
+                throw new BankError("K0010", "The graph's token is not valid.");
+            return Graph(new[] { "Life", "Non-life", "Unit-linked" }, token.Skip(1).ToArray());
+        }
 
         static string Graph(string[] groups, string[] figures)
         {
