@@ -408,15 +408,7 @@ namespace BrasaRex.Gateway
 
         /// <summary>The flip's form is complete: it is kept and an OTP goes to the customer's mobile.</summary>
         [Route(Flip + "GetOTPRefByUsername")]
-        static object FlipOtp(Call call)
-        {
-            var customer = call.Customer;
-            if (JToken.Parse(call["MFAOInfo"] ?? "null") is JObject info)
-                call.Session.Pending["FlipInfo"] = info;
-            if (!call.Session.Pending.ContainsKey("FlipInfo"))
-                throw new BankError("M0148", "The application form was not found; please start again.");
-            return new JObject { ["Result"] = true, ["ResultValue"] = call.SendOtp((string)customer["MobileNo"]) };
-        }
+        static object FlipOtp(Call call) => FormOtp(call, "FlipInfo");
 
         /// <summary>
         /// The OTP checked (1; a wrong one is that entry alone, false), then the flip from the kept form: FATCA (2: a U.S.
@@ -1425,12 +1417,15 @@ namespace BrasaRex.Gateway
 
         /// <summary>The form is complete: it is kept (as MFAOTranSessState does) and an OTP goes to the customer's mobile.</summary>
         [Route(AO + "GetOTPRefByUsername")]
-        static object OpeningOtp(Call call)
+        static object OpeningOtp(Call call) => FormOtp(call, "MFAOInfo");
+
+        /// <summary>The form the app sends (MFAOInfo) kept in the session under <paramref name="key"/>, and the SMS OTP.</summary>
+        static object FormOtp(Call call, string key)
         {
             var customer = call.Customer;
             if (JToken.Parse(call["MFAOInfo"] ?? "null") is JObject info)
-                call.Session.Pending["MFAOInfo"] = info;
-            if (!call.Session.Pending.ContainsKey("MFAOInfo"))
+                call.Session.Pending[key] = info;
+            if (!call.Session.Pending.ContainsKey(key))
                 throw new BankError("M0148", "The application form was not found; please start again.");
             return new JObject { ["Result"] = true, ["ResultValue"] = call.SendOtp((string)customer["MobileNo"]) };
         }
