@@ -284,13 +284,13 @@ namespace BrasaRex.Views.MutualFund
 				if (isSMA)
 				{
 					page = new TransferPage(MutualFundResources.TitleTransfer_Subscribe, MutualFundResources.MFBack
-					, _accEntity, _funEntity, amount, new MutualFundTransferPageCallback(_funEntity), TransferPage.TransferPageState.SelectFromAccount, TransferPage.TransferPageState.NewWealthEnterAmount, fundinfoSMA: fundInfo) { FixedAmount = true };
+					, _accEntity, _funEntity, amount, new MutualFundTransferPageCallback(_funEntity), TransferPage.TransferPageState.SelectFromAccount, TransferPage.TransferPageState.NewWealthEnterAmount, fundinfoSMA: fundInfo) { FixedToAccount = true };
 				}
 				else
 				{
 
 					page = new TransferPage(MutualFundResources.TitleTransfer_Subscribe, MutualFundResources.MFBack
-					, _accEntity, _funEntity, amount, new MutualFundTransferPageCallback(_funEntity), TransferPage.TransferPageState.SelectFromAccount, TransferPage.TransferPageState.NewWealthEnterAmount) { FixedAmount = true };
+					, _accEntity, _funEntity, amount, new MutualFundTransferPageCallback(_funEntity), TransferPage.TransferPageState.SelectFromAccount, TransferPage.TransferPageState.NewWealthEnterAmount) { FixedToAccount = true };
 				}
 
 				// The subscription is owned by the pushed page, so that page removes itself when
