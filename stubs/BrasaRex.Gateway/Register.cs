@@ -289,14 +289,18 @@ namespace BrasaRex.Gateway
 
         // The temporary PIN with its account: the OTP goes to the customer's mobile (TempPinOTPEntity).
         [Route(AuthenAuthorize + "VerifyTempPIN")]
-        static object VerifyTempPin(Call call)
+        static object VerifyTempPin(Call call) =>
+            SendResetOtp(call, TempPinHolder(call, call["TempPIN"], "temporary PIN"));
+
+        // The customer whose temporary PIN, given with its account, is this one (else M0032).
+        static JObject TempPinHolder(Call call, string pin, string what)
         {
             var account = call.Bank.Account(Digits(call["AccountNo"]));
             var customer = account == null ? null : call.Bank.Customer((string)account["CustomerID"]);
             var temp = customer?["TempPIN"] as JObject;
-            if (temp == null || (string)temp["AccountNo"] != (string)account["AccountNo"] || (string)temp["PIN"] != call["TempPIN"])
-                throw new BankError("M0032", "The account number or temporary PIN is incorrect.");
-            return SendResetOtp(call, customer);
+            if (temp == null || (string)temp["AccountNo"] != (string)account["AccountNo"] || (string)temp["PIN"] != pin)
+                throw new BankError("M0032", $"The account number or {what} is incorrect.");
+            return customer;
         }
 
         // The same temporary PIN as the temporary password, with its account (ResultEntity); the app then asks for
@@ -304,11 +308,8 @@ namespace BrasaRex.Gateway
         [Route(UaRegister + "VerifyTempPassword")]
         static object VerifyTempPassword(Call call)
         {
-            var account = call.Bank.Account(Digits(call["AccountNo"]));
-            var temp = account == null ? null : call.Bank.Customer((string)account["CustomerID"])?["TempPIN"] as JObject;
-            if (temp == null || (string)temp["AccountNo"] != (string)account["AccountNo"] || (string)temp["PIN"] != call["TempPassword"])
-                throw new BankError("M0032", "The account number or temporary password is incorrect.");
-            call.Session.Pending["tempPassword"] = (string)account["AccountNo"];
+            var customer = TempPinHolder(call, call["TempPassword"], "temporary password");
+            call.Session.Pending["tempPassword"] = (string)customer["TempPIN"]["AccountNo"];
             return new JObject { ["Result"] = true };
         }
 
