@@ -10,13 +10,14 @@ namespace BrasaRex.Gateway
 {
     static class Common
     {
-        // A module's settings: one by name, or the whole module as a list.
+        // A module's settings: one by name, or the whole module as a list (an address on the bank's host whole, as
+        // listsystemconfig gives it: the marketplace's site and its order detail).
         [Route("CommonThreadService.aspx", "getsystemconfigbyname")]
         static object SystemConfig(Call call)
         {
             string module = call["modulecode"] ?? "";
             var settings = call.Bank.Data["systemConfig"]?[module] as JObject ?? new JObject();
-            JObject Entry(JProperty p) => new JObject { ["ModuleCode"] = module, ["ConfigName"] = p.Name, ["ConfigValue"] = p.Value };
+            JObject Entry(JProperty p) => new JObject { ["ModuleCode"] = module, ["ConfigName"] = p.Name, ["ConfigValue"] = Whole(p.Value) };
             string name = call["configname"];
             if (name == null)
                 return new { Configs = settings.Properties().Select(Entry) };
@@ -33,9 +34,11 @@ namespace BrasaRex.Gateway
                 Configs = (call.Bank.Data["systemConfig"] as JObject ?? new JObject()).Properties().SelectMany(module => ((JObject)module.Value).Properties().Select(p => new JObject
                 {
                     ["ModuleCode"] = module.Name, ["ConfigName"] = p.Name,
-                    ["ConfigValue"] = p.Value is JValue { Value: string text } && text.StartsWith("/") ? Gateway.Address + text.Substring(1) : p.Value,
+                    ["ConfigValue"] = Whole(p.Value),
                 }))
             };
+
+        static JToken Whole(JToken value) => value is JValue { Value: string text } && text.StartsWith("/") ? Gateway.Address + text.Substring(1) : value;
 
         // A product's published content as a web page (its headline and detail in the language asked for).
         [Route("ContentPage.aspx")]
