@@ -1,9 +1,9 @@
 // The stand-in for the bank's servers: the marketplace (Main.Service SessionThreadService.aspx and
 // PaymentService.aspx, the MKP settings). Its shops ("mkpShops") are the overview's marketplace banners; the
-// marketplace itself is a web page in the app's web view, which gets a token for the customer; an order that the
-// customer placed there ("mkpOrders", under its token) comes back to the app to be paid: the preview, the SMS OTP
-// (the payments' ConfirmBillPayment), and the payment from the customer's account, or by card once the card company
-// approved it on its page (MKPCBSPaymentRequest.aspx).
+// marketplace itself is a web page in the app's web view (its site, served here), which gets a token for the
+// customer; an order that the customer placed there ("mkpOrders", under its token) comes back to the app to be paid:
+// the preview, the SMS OTP (the payments' ConfirmBillPayment), and the payment from the customer's account, or by card
+// once the card company approved it on its page (MKPCBSPaymentRequest.aspx).
 using System;
 using System.Linq;
 using Newtonsoft.Json.Linq;
@@ -37,6 +37,43 @@ namespace BrasaRex.Gateway
             }).ToList();
             return new JObject { ["result"] = true, ["banner_List"] = new JArray(shops) };   // MKPBannerList's JSON names
         }
+
+        // The marketplace's site (MKP_URL_EN/TH), in its plainest form: the shops, and the orders of the customer it knows
+        // by the newest marketplace token (the one the app has just given its page): an unpaid order links to its
+        // payment by its token now, a paid one to its receipt's save and share, as MKPViewAllPage reads them; the close
+        // link leaves the site.
+        [Route("/Main.Service/resource/mkp/index.html")]
+        static object Site(Call call)
+        {
+            var shops = call.Bank.List("mkpShops").OfType<JObject>().Where(s => s["IsActive"]?.Value<bool>() != false)
+                .Select(s => $"<li>{Text(s["NameEN"])} ({Text(s["Category"])})</li>");
+            var orders = SiteOrders(call).Select(o => $"<li>{Text(call.Bank.Find("mkpShops", "ShopID", (string)o["ShopID"])?["NameEN"])} {Text(o["OrderId"])} "
+                + $"{Text(o["Description"])} {(decimal)o["Amount"]:N2} THB " + ((string)o["Status"] == "Pending"
+                    ? $"<a href=\"#syrorel-payment-order_{Text(o["TokenId"])}\">Pay</a>"
+                    : $"Paid <a href=\"#syrorel-save-receipt_{Text(o["OrderId"])}\">Save receipt</a> <a href=\"#syrorel-share-receipt_{Text(o["OrderId"])}\">Share receipt</a>") + "</li>");
+            return "<html><head><meta charset=\"utf-8\"><meta name=\"version\" content=\"1\"></head><body><a href=\"#close-button\">Close</a>"
+                + $"<h3>Shops</h3><ul>{string.Concat(shops)}</ul><h3>My orders</h3><ul>{string.Concat(orders)}</ul></body></html>";
+        }
+
+        // A paid order's receipt (MKP_ORDER_DETAIL and the order's number), which the app saves as a picture and shares.
+        [Route("/Main.Service/resource/mkp/detail.html")]
+        static object Receipt(Call call)
+        {
+            var order = SiteOrders(call).FirstOrDefault(o => (string)o["OrderId"] == call["id"] && (string)o["Status"] == "Paid")
+                ?? throw new BankError("M0491", "This order was not found. Please order again in the marketplace.");
+            var shop = call.Bank.Find("mkpShops", "ShopID", (string)order["ShopID"]);
+            return $"<html><head><meta charset=\"utf-8\"></head><body><h3>{Text(shop?["NameEN"])}</h3><p>Order No. {Text(order["OrderId"])}</p>"
+                + $"<p>{Text(order["Description"])}</p><p>{(decimal)order["Amount"]:N2} THB</p><p>Paid from {Text(order["PaidFrom"])} on {Text(order["PaidAt"])}</p>"
+                + $"<p>Ref No. {Text(order["RefNo"])}</p></body></html>";
+        }
+
+        static System.Collections.Generic.IEnumerable<JObject> SiteOrders(Call call)
+        {
+            string customerId = (string)call.Bank.List("mkpSessions").OfType<JObject>().LastOrDefault()?["CustomerID"];
+            return call.Bank.List("mkpOrders").OfType<JObject>().Where(o => customerId != null && (string)o["CustomerID"] == customerId);
+        }
+
+        static string Text(JToken value) => System.Net.WebUtility.HtmlEncode((string)value ?? "");
 
         // Whether the customer accepted the marketplace terms and consent (else an error, and the app shows them;
         // the consent page's acceptance, accepttempandcond with ActivityType 4, is kept in "termsAccepted").
