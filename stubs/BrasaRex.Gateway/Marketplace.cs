@@ -141,7 +141,7 @@ namespace BrasaRex.Gateway
                 ["MKPMerchantId"] = shop?["MerchantId"],
                 ["RefNo"] = order["RefNo"],
                 ["Ref1"] = order["OrderId"],
-                ["Ref2"] = order["Description"],
+                ["Ref2"] = order["OrderId"],
                 ["OrderDescription"] = order["Description"],
                 ["TranDateTime"] = DateTime.Now.ToString("s")
             };
