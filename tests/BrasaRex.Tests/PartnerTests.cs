@@ -280,8 +280,9 @@ namespace BrasaRex.Tests
             Agree();
             Page("MKPViewAllPage");
 
-            // The marketplace's page (a web page the stand-in does not show) hands the customer's order back.
-            phone.Host.Web("/Main.Service/resource/mkp/index.html#syrorel-payment-order_MKP9001");
+            // The marketplace's site lists the customer's orders; the first one's pay link is followed.
+            phone.Until(() => phone.OnScreen("#syrorel-payment-order_MKP9001"));
+            phone.Host.Web(System.Text.RegularExpressions.Regex.Match(phone.Host.Screen.Render(), @"link: (\S+#syrorel-payment-order_MKP9001)").Groups[1].Value);
             Page("CommonPreviewTransferPage");
             phone.Until(() => phone.OnScreen("890.00") && phone.OnScreen("Doi Chang beans 1 kg"));
             phone.Tap(Res("TransferResources", "marketplace_PreTransfer_Button_payment"));
