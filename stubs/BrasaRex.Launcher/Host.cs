@@ -436,7 +436,7 @@ namespace BrasaRex.Launcher
             bool ownClient = custom?.IsEnableWebClient == true;
             if (ownClient)
                 custom.OnWebViewStartLoad(url);
-            else if (view is WebView && url != AssetBaseUrl)
+            else if (view is WebView && (link || url != AssetBaseUrl))
             {
                 var navigating = new WebNavigatingEventArgs(WebNavigationEvent.NewPage, new UrlWebViewSource { Url = url }, url);
                 ((IWebViewController)view).SendNavigating(navigating);
@@ -470,7 +470,7 @@ namespace BrasaRex.Launcher
                         else
                             custom.OnWebViewLoadError();
                         break;
-                    case WebView webView when url != AssetBaseUrl:
+                    case WebView webView when link || url != AssetBaseUrl:
                         var source = new UrlWebViewSource { Url = url };
                         if (link)
                         {
