@@ -454,6 +454,7 @@ namespace BrasaRex.Launcher
                 switch (view)
                 {
                     case HybridWebView hybrid:
+                        Screen.WebAddresses.AddOrUpdate(view, link ? url : null);
                         // With DynamicHeight its renderer sizes it to the loaded document (the screen's height, see RunScript).
                         if (ok && hybrid.DynamicHeight)
                             hybrid.HeightRequest = Device.Info.ScaledScreenSize.Height;

@@ -369,7 +369,7 @@ namespace BrasaRex.Launcher
                     ShowLinks(wv, indent);
                     return;
                 case HybridWebView hw:
-                    Line(indent, "web: " + (!string.IsNullOrEmpty(hw.Uri) ? hw.Uri : HtmlText(hw.HtmlSource ?? hw.Source?.Html)), name);
+                    Line(indent, "web: " + (WebAddresses.TryGetValue(hw, out string opened) && opened != null ? opened : !string.IsNullOrEmpty(hw.Uri) ? hw.Uri : HtmlText(hw.HtmlSource ?? hw.Source?.Html)), name);
                     ShowLinks(hw, indent);
                     return;
                 case ZXingScannerView z:
@@ -571,6 +571,9 @@ namespace BrasaRex.Launcher
 
         /// <summary>The links of the page that each web view has loaded (their addresses), which the screen shows under it.</summary>
         internal readonly ConditionalWeakTable<View, string []> WebLinks = new ConditionalWeakTable<View, string []>();
+
+        /// <summary>The address of the page that a link opened in a HybridWebView (null when it shows what the app gave it).</summary>
+        internal readonly ConditionalWeakTable<View, string> WebAddresses = new ConditionalWeakTable<View, string>();
 
         internal static string [] Links(string html, string url) => Regex.Matches(html ?? "", @"<a\b[^>]*?\bhref\s*=\s*[""']([^""']*)[""']", RegexOptions.IgnoreCase)
             .Select(m => System.Net.WebUtility.HtmlDecode(m.Groups [1].Value))
