@@ -547,7 +547,7 @@ namespace BrasaRex.Launcher
         /// </summary>
         public void Web(string url)
         {
-            var view = Screen.WebPage() ?? throw new NotOnScreenException("No web view on top of the screen.");
+            var view = Screen.WebPage(url) ?? throw new NotOnScreenException("No web view on top of the screen.");
             if (view is BrasaRex.Views.Custom.NativeWebView native)
                 native.SendOnUrlChanged(url);
             else

@@ -701,15 +701,18 @@ namespace BrasaRex.Launcher
             throw new NotOnScreenException("No " + kind + " '" + what + "' on top of the screen.");
         }
 
-        /// <summary>The web view (a WebView, the app's HybridWebView) on top of the screen, or null.</summary>
-        internal View WebPage()
+        /// <summary>The web view (a WebView, the app's HybridWebView) on top of the screen that lists this link, else the
+        /// one on top, or null.</summary>
+        internal View WebPage(string link)
         {
             var app = Xamarin.Forms.Application.Current;
             if (app?.MainPage == null)
                 return null;
-            IEnumerable<Element> all(Element e) => new [] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(all));
+            // A view that the screen shows: it and its parents visible.
+            IEnumerable<Element> all(Element e) => e is VisualElement ve && !ve.IsVisible ? new Element [0] : new [] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(all));
             var pages = Popups().Reverse().Cast<Page>().Concat(new [] { ShownChain(app).Last() });
-            return pages.Select(p => all(p).OfType<View>().LastOrDefault(v => v.IsVisible && (v is WebView || v is HybridWebView))).FirstOrDefault(v => v != null);
+            return pages.Select(p => all(p).OfType<View>().Where(v => v is WebView || v is HybridWebView).ToList())
+                .Select(shown => shown.LastOrDefault(v => WebLinks.TryGetValue(v, out var links) && links.Contains(link)) ?? shown.LastOrDefault()).FirstOrDefault(v => v != null);
         }
 
         /// <summary>The camera scanner view that the top popup, else the page on top, shows (visible, in its
