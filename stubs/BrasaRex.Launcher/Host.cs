@@ -436,7 +436,7 @@ namespace BrasaRex.Launcher
             bool ownClient = custom?.IsEnableWebClient == true;
             if (ownClient)
                 custom.OnWebViewStartLoad(url);
-            else if (view is WebView && url != AssetBaseUrl)
+            else if (view is WebView && (link || url != AssetBaseUrl))
             {
                 var navigating = new WebNavigatingEventArgs(WebNavigationEvent.NewPage, new UrlWebViewSource { Url = url }, url);
                 ((IWebViewController)view).SendNavigating(navigating);
@@ -454,6 +454,7 @@ namespace BrasaRex.Launcher
                 switch (view)
                 {
                     case HybridWebView hybrid:
+                        Screen.WebAddresses.AddOrUpdate(view, link ? url : null);
                         // With DynamicHeight its renderer sizes it to the loaded document (the screen's height, see RunScript).
                         if (ok && hybrid.DynamicHeight)
                             hybrid.HeightRequest = Device.Info.ScaledScreenSize.Height;
@@ -470,7 +471,7 @@ namespace BrasaRex.Launcher
                         else
                             custom.OnWebViewLoadError();
                         break;
-                    case WebView webView when url != AssetBaseUrl:
+                    case WebView webView when link || url != AssetBaseUrl:
                         var source = new UrlWebViewSource { Url = url };
                         if (link)
                         {
@@ -546,7 +547,7 @@ namespace BrasaRex.Launcher
         /// </summary>
         public void Web(string url)
         {
-            var view = Screen.WebPage() ?? throw new NotOnScreenException("No web view on top of the screen.");
+            var view = Screen.WebPage(url) ?? throw new NotOnScreenException("No web view on top of the screen.");
             if (view is BrasaRex.Views.Custom.NativeWebView native)
                 native.SendOnUrlChanged(url);
             else

@@ -369,7 +369,7 @@ namespace BrasaRex.Launcher
                     ShowLinks(wv, indent);
                     return;
                 case HybridWebView hw:
-                    Line(indent, "web: " + (!string.IsNullOrEmpty(hw.Uri) ? hw.Uri : HtmlText(hw.HtmlSource ?? hw.Source?.Html)), name);
+                    Line(indent, "web: " + (WebAddresses.TryGetValue(hw, out string opened) && opened != null ? opened : !string.IsNullOrEmpty(hw.Uri) ? hw.Uri : HtmlText(hw.HtmlSource ?? hw.Source?.Html)), name);
                     ShowLinks(hw, indent);
                     return;
                 case ZXingScannerView z:
@@ -572,6 +572,9 @@ namespace BrasaRex.Launcher
         /// <summary>The links of the page that each web view has loaded (their addresses), which the screen shows under it.</summary>
         internal readonly ConditionalWeakTable<View, string []> WebLinks = new ConditionalWeakTable<View, string []>();
 
+        /// <summary>The address of the page that a link opened in a HybridWebView (null when it shows what the app gave it).</summary>
+        internal readonly ConditionalWeakTable<View, string> WebAddresses = new ConditionalWeakTable<View, string>();
+
         internal static string [] Links(string html, string url) => Regex.Matches(html ?? "", @"<a\b[^>]*?\bhref\s*=\s*[""']([^""']*)[""']", RegexOptions.IgnoreCase)
             .Select(m => System.Net.WebUtility.HtmlDecode(m.Groups [1].Value))
             .Select(h => Uri.TryCreate(url, UriKind.Absolute, out var b) && Uri.TryCreate(b, h, out var a) ? a.ToString() : h).ToArray();
@@ -698,15 +701,18 @@ namespace BrasaRex.Launcher
             throw new NotOnScreenException("No " + kind + " '" + what + "' on top of the screen.");
         }
 
-        /// <summary>The web view (a WebView, the app's HybridWebView) on top of the screen, or null.</summary>
-        internal View WebPage()
+        /// <summary>The web view (a WebView, the app's HybridWebView) on top of the screen that lists this link, else the
+        /// one on top, or null.</summary>
+        internal View WebPage(string link)
         {
             var app = Xamarin.Forms.Application.Current;
             if (app?.MainPage == null)
                 return null;
-            IEnumerable<Element> all(Element e) => new [] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(all));
+            // A view that the screen shows: it and its parents visible.
+            IEnumerable<Element> all(Element e) => e is VisualElement ve && !ve.IsVisible ? new Element [0] : new [] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(all));
             var pages = Popups().Reverse().Cast<Page>().Concat(new [] { ShownChain(app).Last() });
-            return pages.Select(p => all(p).OfType<View>().LastOrDefault(v => v.IsVisible && (v is WebView || v is HybridWebView))).FirstOrDefault(v => v != null);
+            return pages.Select(p => all(p).OfType<View>().Where(v => v is WebView || v is HybridWebView).ToList())
+                .Select(shown => shown.LastOrDefault(v => WebLinks.TryGetValue(v, out var links) && links.Contains(link)) ?? shown.LastOrDefault()).FirstOrDefault(v => v != null);
         }
 
         /// <summary>The camera scanner view that the top popup, else the page on top, shows (visible, in its
