@@ -37,6 +37,20 @@ namespace BrasaRex.Gateway
             reply["OutPrinciple"] = -(decimal)loan["Balance"];
         }
 
+        /// <summary>
+        /// An iFin loan's last statement on its AccountEntity, as the statement page reads it (StatementList.Statement[0]):
+        /// its date, due date, total and the previous total balance due (the store's StatementDate, PrevTotalBalanceDue).
+        /// </summary>
+        internal static void Bill(JObject entity, JObject account)
+        {
+            if ((string)account["AccountType"] == "iFinLoan" && account["StatementDate"] != null)
+                entity["StatementList"] = new JObject { ["Statement"] = new JArray(new JObject
+                {
+                    ["BillDate"] = account["StatementDate"], ["DueDate"] = account["DueDate"],
+                    ["TotalBalDue"] = account["TotalBalanceDue"], ["PrevTotalBalDue"] = account["PrevTotalBalanceDue"],
+                }) };
+        }
+
         // The barcode a counter scans to take the loan's payment: the bank's service code, the loan number and the
         // amount in satang (the amount asked, else the installment due), as digits in Interleaved 2 of 5.
         [Route("SessionThreadService.aspx", "generatebarcodepaymentifin")]

@@ -64,6 +64,7 @@ namespace BrasaRex.Gateway
             else
             {
                 entity["OutstandingPrincipal"] = owed;
+                Loans.Bill(entity, account);
                 if (account["LoanLimit"] != null && (string)account["AccountType"] == "iFinLoan")
                 {
                     entity["Reserve2"] = account["LoanLimit"];
