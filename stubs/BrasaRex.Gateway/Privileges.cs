@@ -52,7 +52,7 @@ namespace BrasaRex.Gateway
                 if (customer == null)
                     html.Append($" <a href=\"{signIn}?page={p["PrivilegeID"]}\">{(thai ? "เข้าสู่ระบบเพื่อแลกสิทธิ์" : "Sign in to redeem")}</a>");
                 else
-                    html.Append(cost <= points ? " <a href=\"redeem?id=" + p["PrivilegeID"] + "\">Redeem</a>" : " (needs more points)");
+                    html.Append(cost <= points ? " (redeemable)" : " (needs more points)");
                 html.Append("</li>");
             }
             html.Append("</ul></body></html>");
