@@ -239,7 +239,7 @@ namespace BrasaRex.Gateway
                 ["NAV"] = fund["NAV"],
                 ["UnitBAL"] = h?["Units"] ?? 0m,
                 ["PortfolioVal"] = value,
-                ["GainLoss"] = h == null ? 0m : value - (decimal)h["Cost"],
+                ["GainLoss"] = h == null || (decimal)h["Cost"] == 0 ? 0m : Math.Round((value - (decimal)h["Cost"]) * 100 / (decimal)h["Cost"], 2),
                 ["INQDate"] = fund["NAVDate"],
                 ["SellAccNo"] = PayoutAccount(call, unitHolder)["AccountNo"],
                 ["HasFund"] = h != null,
