@@ -50,7 +50,8 @@ namespace BrasaRex.Gateway
         }
 
         // Pages on the bank's host that the app's web views load (the NDID uplift suggestion, the close-account how-to,
-        // PromptPay's registration terms, the cards' detail and fact-sheet pages): the store's "webPages", by the page's path.
+        // PromptPay's registration terms, the cards' detail and fact-sheet pages, the funds' disclaimer before a buy, sell or
+        // switch): the store's "webPages", by the page's path.
         [Route("Uplift_EN.html")]
         [Route("Uplift_TH.html")]
         [Route("CLACC_HowTo_EN.html")]
@@ -60,6 +61,7 @@ namespace BrasaRex.Gateway
         [Route("card_apply_detail_page_url")]
         [Route("card_apply_fact_sheet_url")]
         [Route("card_apply_more_detail_page_url")]
+        [Route("WebView_Disclaimer")]
         static object WebPage(Call call) => Page(call, "webPages");
 
         // My accounts' portfolio graphs (MyPortfolioRow), plain pages of each group's amount and share, from the token the
@@ -92,6 +94,30 @@ namespace BrasaRex.Gateway
             if (!new[] { "Life", "NonLife", "UnitLink" }.Contains(token[0]))
                 throw new BankError("K0010", "The graph's token is not valid.");
             return Graph(new[] { "Life", "Non-life", "Unit-linked" }, token.Skip(1).ToArray());
+        }
+
+        // The fund pages' pie (MutualFundNewOverviewMenu, MyPortfolio, the robo pages), from the token: the six asset classes'
+        // shares in percent, as getgraphlandingdata's UrlPieGraph gives them (all 0 when nothing is held).
+        [Route("ServiceNewWealth")]
+        static object FundsGraph(Call call) =>
+            Graph(new[] { "Cash equivalent", "Fixed income", "Multi-asset", "Equity", "Alternative", "Other" }, (call["token"] ?? "").Split('|'));
+
+        // A fund's NAV graph (MutualFundDetail), from the token: the account type (7, funds), the fund's code, the months shown
+        // (1, 3, 6 or 12) and the app's mode; a plain page of the fund's NAVs in those months to its latest (the store's
+        // funds' NAVHistory, by date, and NAV at NAVDate).
+        [Route("ServiceGraph")]
+        static object FundNavGraph(Call call)
+        {
+            var token = (call["token"] ?? "").Split('|');
+            if (token.Length != 4 || token[0] != "7" || !new[] { "1", "3", "6", "12" }.Contains(token[2]))
+                throw new BankError("K0010", "The graph's token is not valid.");
+            var fund = Funds.Fund(call, token[1]);
+            var inv = System.Globalization.CultureInfo.InvariantCulture;
+            var latest = System.DateTime.Parse((string)fund["NAVDate"], inv);
+            var navs = (fund["NAVHistory"] as JObject ?? new JObject()).Properties().Select(p => (date: System.DateTime.Parse(p.Name, inv), nav: (decimal)p.Value))
+                .Append((date: latest, nav: Funds.Nav(fund))).Where(n => n.date >= latest.AddMonths(-int.Parse(token[2]))).OrderBy(n => n.date);
+            var rows = navs.Select(n => string.Format(inv, "<tr><td>{0:dd MMM yyyy}</td><td>{1:N4}</td></tr>", n.date, n.nav));
+            return $"<html><head><meta charset=\"utf-8\"></head><body><h3>{System.Net.WebUtility.HtmlEncode((string)fund["FundNameEN"])}: NAV, {token[2]} month{(token[2] == "1" ? "" : "s")}</h3><table>{string.Concat(rows)}</table></body></html>";
         }
 
         static string Graph(string[] groups, string[] figures)

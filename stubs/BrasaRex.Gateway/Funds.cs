@@ -791,6 +791,19 @@ namespace BrasaRex.Gateway
             return record["Reply"];
         }
 
+        // The customer's names and e-mail, which the buy's card payment page fills in for the card's owner.
+        [Route("MutualFundService.aspx", "getcustomerinfo")]
+        static object CustomerInfo(Call call)
+        {
+            var customer = call.Customer;
+            return new JObject
+            {
+                ["CustomerID"] = customer["CustomerID"], ["Prefix"] = customer["TitleEN"], ["FirstName"] = customer["FirstNameEN"], ["LastName"] = customer["LastNameEN"],
+                ["FirstNameEN"] = customer["FirstNameEN"], ["LastNameEN"] = customer["LastNameEN"], ["FirstNameTH"] = customer["FirstNameTH"], ["LastNameTH"] = customer["LastNameTH"],
+                ["Email"] = customer["Email"],
+            };
+        }
+
         internal static void Execute(Call call, JObject order)
         {
             var unitHolder = call.Bank.Account((string)order["MFAccountNo"]);

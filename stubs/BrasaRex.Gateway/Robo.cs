@@ -371,6 +371,22 @@ namespace BrasaRex.Gateway
             return SubscriptionList(call, customer);
         }
 
+        /// <summary>
+        /// A buy of one of the recommended funds, reported once it is paid (its fund, amount and reference): the customer's
+        /// confirmed buy; it answers the recommended funds, that one bought since the subscription (IsSubscription).
+        /// </summary>
+        [Route(Api + "UpdateSubscriptionStatus")]
+        static object SubscriptionBought(Call call)
+        {
+            var request = Request(call);
+            var customer = Customer(call, request);
+            var order = call.Bank.Find("fundOrders", "RefNo", (string)request["trancode"]);
+            if (order == null || (string)order["CustomerID"] != (string)customer["CustomerID"] || (string)order["Type"] != "Buy" || (string)order["Status"] != "Confirmed"
+                || (string)order["FundCode"] != (string)request["fundCode"] || (decimal)order["Amount"] != (decimal?)request["amount"])
+                throw new BankError("R0007", $"There is no paid buy {request["trancode"]} of {request["amount"]} THB in {request["fundCode"]}");
+            return SubscriptionList(call, customer);
+        }
+
         [Route(Api + "AddLogActivity")]
         [Route(Api + "UpdateCustAcknowledge")]
         [Route(Api + "UpdateCustomerData")]
