@@ -239,7 +239,7 @@ namespace BrasaRex.Gateway
                 ["NAV"] = fund["NAV"],
                 ["UnitBAL"] = h?["Units"] ?? 0m,
                 ["PortfolioVal"] = value,
-                ["GainLoss"] = h == null ? 0m : value - (decimal)h["Cost"],
+                ["GainLoss"] = h == null || (decimal)h["Cost"] == 0 ? 0m : Math.Round((value - (decimal)h["Cost"]) * 100 / (decimal)h["Cost"], 2),
                 ["INQDate"] = fund["NAVDate"],
                 ["SellAccNo"] = PayoutAccount(call, unitHolder)["AccountNo"],
                 ["HasFund"] = h != null,
@@ -789,6 +789,19 @@ namespace BrasaRex.Gateway
             if (record?["Reply"] == null || (string)record["CustomerID"] != (string)call.Customer["CustomerID"])
                 throw new BankError("M0112", "There is no payment " + call["trancode"] + ".");
             return record["Reply"];
+        }
+
+        // The customer's names and e-mail, which the buy's card payment page fills in for the card's owner.
+        [Route("MutualFundService.aspx", "getcustomerinfo")]
+        static object CustomerInfo(Call call)
+        {
+            var customer = call.Customer;
+            return new JObject
+            {
+                ["CustomerID"] = customer["CustomerID"], ["Prefix"] = customer["TitleEN"], ["FirstName"] = customer["FirstNameEN"], ["LastName"] = customer["LastNameEN"],
+                ["FirstNameEN"] = customer["FirstNameEN"], ["LastNameEN"] = customer["LastNameEN"], ["FirstNameTH"] = customer["FirstNameTH"], ["LastNameTH"] = customer["LastNameTH"],
+                ["Email"] = customer["Email"],
+            };
         }
 
         internal static void Execute(Call call, JObject order)
