@@ -959,6 +959,7 @@ namespace BrasaRex.Views.Schedule
                 fundEntity.RSPRef = _schedule.RSPRefNo;
                 fundEntity.PortfolioVal = fundCustomer.PortfolioVal;
                 fundEntity.UnitBAL = fundCustomer.UnitBAL;
+                mfInfo.accEntity = (await connection.ListAccountByCustIDNew(false, 1, 5)).Account?.FirstOrDefault(a => a.AccNo == _schedule.WithdrawAcct)?.Clone() ?? mfInfo.accEntity;
                 mfInfo.accEntity.AccNo = _schedule.WithdrawAcct;
                 mfInfo.accEntity.AccNickName = BrasaRex.Services.AccountUtils.GetDisplayAccountType(_schedule.WithdrawAcct);
                 fundEntity.accEntity = mfInfo.accEntity;
