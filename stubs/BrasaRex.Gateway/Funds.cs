@@ -1170,9 +1170,15 @@ namespace BrasaRex.Gateway
         [Route("/MF.Service/service/RSPMutualFund/RequestRSPMutualFundTransaction")]
         static object RequestPlan(Call call)
         {
-            // The reply is a ResultList (its Result a list): a refusal carries only the code and message.
+            // The reply is a ResultList (its Result a list): a refusal is the transaction's (RT) code and message, with
+            // the rule check (CF) passed, as the page reads them.
             try { return CheckPlan(call); }
-            catch (BankError e) { return new JObject { ["ErrorCode"] = e.Code, ["ErrorMessage"] = e.Message }; }
+            catch (BankError e)
+            {
+                return new JObject { ["Result"] = new JArray(
+                    new JObject { ["ResultID"] = "RT", ["ResultValue"] = new JObject { ["ErrorCode"] = e.Code, ["ErrorMessage"] = e.Message }.ToString(Newtonsoft.Json.Formatting.None) },
+                    new JObject { ["ResultID"] = "CF", ["ResultValue"] = new JObject { ["ErrorCode"] = "0000" }.ToString(Newtonsoft.Json.Formatting.None) }) };
+            }
         }
 
         static object CheckPlan(Call call)
