@@ -1,6 +1,6 @@
 // The stand-in for the bank's servers: the PDPA privacy notice and consents of the signed-in customer
-// (PrivacyNoticeService.aspx, ConsentService.aspx), asked at the returning sign-in, and the withdrawal of a
-// consent (WithdrawConsent.Service). The bank's texts are the store's "privacyNotices", "consentForm" and
+// (PrivacyNoticeService.aspx, ConsentService.aspx), asked at the returning sign-in and in a loan application
+// (ESignature), and the withdrawal of a consent (WithdrawConsent.Service). The bank's texts are the store's "privacyNotices", "consentForm" and
 // "withdrawConsent"; what each customer has seen, given and withdrawn is in "customerConsents" (by CustomerID;
 // a customer without an entry has seen no notice and answered no form).
 using System;
@@ -71,21 +71,26 @@ namespace BrasaRex.Gateway
 
         // The customer's answers (ConsentList: a JSON list of {ConsentTypeCode, ConsentValue Y/N}) to the form in force.
         [Route("ConsentService.aspx", "savereturningconsent")]
-        static object SaveReturningConsent(Call call)
+        static object SaveReturningConsent(Call call) => Answer(call, JsonConvert.DeserializeObject<JArray>(call["ConsentList"] ?? "null"), "ConsentValue");
+
+        // The loan application's answers to the same form (PDPAConsentPage: consent.ConsentAction, {ConsentTypeCode, Action Y/N}).
+        [Route("/DGLLoan.Service/service/ESignature/ESignatureAddPDPA")]
+        static object AddLoanConsent(Call call) => Answer(call, call.Body?["consent"]?["ConsentAction"] as JArray, "Action");
+
+        static object Answer(Call call, JArray answers, string value)
         {
             var form = Form(call) ?? throw new BankError("CS01", "There is no consent form to answer.");
-            var answers = JsonConvert.DeserializeObject<JArray>(call["ConsentList"] ?? "null");
             var codes = form["ConsentGroup"].SelectMany(g => g["ConsentList"]).Select(c => (string)c["ConsentTypeCode"]).ToList();
             if (answers == null || answers.Count == 0)
                 throw new BankError("CS02", "No consent was answered.");
             foreach (var answer in answers)
             {
-                if (!codes.Contains((string)answer["ConsentTypeCode"]) || !new[] { "Y", "N" }.Contains((string)answer["ConsentValue"]))
-                    throw new BankError("CS03", "Unknown consent " + answer["ConsentTypeCode"] + " = " + answer["ConsentValue"]);
+                if (!codes.Contains((string)answer["ConsentTypeCode"]) || !new[] { "Y", "N" }.Contains((string)answer[value]))
+                    throw new BankError("CS03", "Unknown consent " + answer["ConsentTypeCode"] + " = " + answer[value]);
             }
             var record = Record(call, true);
             foreach (var answer in answers)
-                record["Consents"][(string)answer["ConsentTypeCode"]] = (string)answer["ConsentValue"];
+                record["Consents"][(string)answer["ConsentTypeCode"]] = (string)answer[value];
             record["ConsentVersion"] = (string)form["Version"];
             record["ConsentAnsweredAt"] = DateTime.Now.ToString("s");
             call.Bank.Save();
