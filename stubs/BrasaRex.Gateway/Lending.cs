@@ -265,13 +265,14 @@ namespace BrasaRex.Gateway
             return new { Result = true };
         }
 
-        // The page of a term the customer accepts (the store's "terms" of that subtype, else the default ones).
+        // The page of a term the customer accepts (the store's "terms" of that subtype, else the default ones), at its
+        // full address (the store's "~" is Main.Service, as the app reads it).
         [Route(ESign + "GetContentTermAndCond")]
         static object TermPage(Call call)
         {
             var terms = call.Bank.Find("terms", "SubType", call["subtype"]) ?? call.Bank.Find("terms", "SubType", "default");
-            string host = Gateway.Address.TrimEnd('/');
-            return new JObject { ["SubType"] = call["subtype"], ["Version"] = terms["Version"], ["HTMLPathEN"] = host + terms["PathEN"], ["HTMLPathTH"] = host + terms["PathTH"] };
+            string service = Gateway.Address + "Main.Service";
+            return new JObject { ["SubType"] = call["subtype"], ["Version"] = terms["Version"], ["HTMLPathEN"] = service + ((string)terms["PathEN"]).TrimStart('~'), ["HTMLPathTH"] = service + ((string)terms["PathTH"]).TrimStart('~') };
         }
 
         // The application's save point (the page reached) and, when given, the loan asked for.

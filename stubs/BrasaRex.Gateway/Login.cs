@@ -126,8 +126,8 @@ namespace BrasaRex.Gateway
             return new { SubType = call["subtype"], Version = (string)terms["Version"], KMAHTMLPathEN = (string)terms["PathEN"], KMAHTMLPathTH = (string)terms["PathTH"] };
         }
 
-        // The terms' page itself (the address getcontenttermandcond gives), or a partner's (the address its terms give,
-        // "~/" being the bank's host), as the app's web view loads it.
+        // The terms' page itself (the address getcontenttermandcond gives), or a partner's (the address its terms give),
+        // "~/" being the bank's Main.Service, as the app's web view loads it.
         [Route("Terms_EN.html")]
         [Route("Terms_TH.html")]
         [Route("MakeAPay_EN.html")]
@@ -144,6 +144,18 @@ namespace BrasaRex.Gateway
         [Route("Crosssell_TH.html")]
         [Route("CreditScoring_EN.html")]
         [Route("CreditScoring_TH.html")]
+        [Route("InterestFees_EN.html")]
+        [Route("InterestFees_TH.html")]
+        [Route("ESignature_EN.html")]
+        [Route("ESignature_TH.html")]
+        [Route("Insurance_EN.html")]
+        [Route("Insurance_TH.html")]
+        [Route("ApplyLoan_EN.html")]
+        [Route("ApplyLoan_TH.html")]
+        [Route("LoanInterestFees_EN.html")]
+        [Route("LoanInterestFees_TH.html")]
+        [Route("LoanCreditScoring_EN.html")]
+        [Route("LoanCreditScoring_TH.html")]
         static object TermsPage(Call call) =>
             (string)call.Bank.List("terms").Concat(call.Bank.List("partnerTerms")).OfType<JObject>()
                 .FirstOrDefault(t => call.Path.EndsWith(((string)t["PathEN"]).TrimStart('~')) || call.Path.EndsWith(((string)t["PathTH"]).TrimStart('~')))?["Html"]
