@@ -105,6 +105,12 @@ namespace BrasaRex.Gateway
         static object FundsGraph(Call call) =>
             Graph(new[] { "Cash equivalent", "Fixed income", "Multi-asset", "Equity", "Alternative", "Other" }, (call["token"] ?? "").Split('|'));
 
+        // The robo pages' pies (SMAGraphRecommed, SMAYourInvestment, the investment model, solution and fund pages), from the
+        // token: the five allocation classes' shares in percent, the investor type's model or the customer's own holdings.
+        [Route("ServiceRobo")]
+        static object RoboGraph(Call call) =>
+            Graph(new[] { "Local fixed income", "Foreign fixed income", "Local equity", "Foreign equity", "Alternative" }, (call["token"] ?? "").Split('|'));
+
         // A fund's NAV graph (MutualFundDetail), from the token: the account type (7, funds), the fund's code, the months shown
         // (1, 3, 6 or 12) and the app's mode; a plain page of the fund's NAVs in those months to its latest (the store's
         // funds' NAVHistory, by date, and NAV at NAVDate).
