@@ -274,7 +274,20 @@ namespace BrasaRex.Gateway
             investor["PortfolioValue"] = total;
             var funds = solution == null ? new JArray() : new JArray(((JArray)solution["Funds"]).OfType<JObject>().Select(f => FundEntity(call, f, type)));
             investor["FundRecommendList"] = new JObject { ["RoboFundRecommends"] = funds, ["TotalRecord"] = funds.Count, ["UnitHolderList"] = investor["UnitHolderList"].DeepClone() };
-            investor["FundCustomerList"] = new JObject { ["RoboFundRecommends"] = new JArray(), ["TotalRecord"] = 0 };
+            // The customer's robo investment: the recommended funds bought under their subscription, as held now (their value and
+            // gain in percent of their cost, as Funds.cs gives a holding's).
+            var bought = new JArray(funds.OfType<JObject>().Where(f => BoughtSince(call, customer, robo["Subscription"] as JObject, (string)f["FundCode"])
+                && holdings.Any(h => (string)h["FundCode"] == (string)f["FundCode"])).Select(f =>
+            {
+                var held = holdings.Where(h => (string)h["FundCode"] == (string)f["FundCode"]).ToList();
+                decimal value = held.Sum(h => Funds.Value(call, h)), cost = held.Sum(h => (decimal)h["Cost"]);
+                var e = (JObject)f.DeepClone();
+                e["PortfolioVal"] = value;
+                e["GainLoss"] = cost == 0 ? 0m : Math.Round((value - cost) * 100 / cost, 2);
+                e["IsSubscription"] = true;
+                return e;
+            }));
+            investor["FundCustomerList"] = new JObject { ["RoboFundRecommends"] = bought, ["TotalRecord"] = bought.Count };
             entity["Investor"] = investor;
             return entity;
         }
@@ -328,14 +341,18 @@ namespace BrasaRex.Gateway
                 decimal share = f == funds.Last() ? left : Math.Round((amount ?? 0m) * Percent(f) / 100, 2);
                 left -= share;
                 f["RecMinSub"] = amount == null ? f["MinSub"] : share;
-                f["IsSubscription"] = subscription != null && call.Bank.List("fundOrders").OfType<JObject>().Any(o => (string)o["CustomerID"] == (string)customer["CustomerID"]
-                    && (string)o["Type"] == "Buy" && (string)o["Status"] == "Confirmed" && (string)o["FundCode"] == (string)f["FundCode"]
-                    && string.CompareOrdinal((string)o["ConfirmDate"], (string)subscription["Date"]) >= 0);
+                f["IsSubscription"] = BoughtSince(call, customer, subscription, (string)f["FundCode"]);
             }
             list["HasTrnRecSub"] = subscription != null;
             list["sumMinSub"] = amount;
             return list;
         }
+
+        /// <summary>Whether the customer has a confirmed buy of the fund since their subscription (none without one).</summary>
+        static bool BoughtSince(Call call, JObject customer, JObject subscription, string fundCode) =>
+            subscription != null && call.Bank.List("fundOrders").OfType<JObject>().Any(o => (string)o["CustomerID"] == (string)customer["CustomerID"]
+                && (string)o["Type"] == "Buy" && (string)o["Status"] == "Confirmed" && (string)o["FundCode"] == fundCode
+                && string.CompareOrdinal((string)o["ConfirmDate"], (string)subscription["Date"]) >= 0);
 
         [Route(Api + "GetRecommendSubscription")]
         [Route(Api + "GetRecommendSubscriptionNewWealth")]
