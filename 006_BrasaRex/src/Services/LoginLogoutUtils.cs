@@ -533,13 +533,15 @@ namespace BrasaRex.Services
 
             PrinoMex.Current.CacheUnreadNotiMessage = 0;
 
+            // Read before the push-info step, which clears it once it has scheduled the transaction.
+            bool transactionAfterLogin = PrinoMex.Current.TransactionUtilAfterLogin != null;
             var result = await GetLoginNavigation(param);
             Page nextPage = result.nextPage;
             NavigationUtils.Tabs defaultTapValue = result.defaultTapValue;
             // When a transaction is waiting to run after login, this method skips the normal push
             // of the next page and still returns true. The push-info step has already scheduled
             // its own navigation for that case.
-            if (PrinoMex.Current.TransactionUtilAfterLogin != null)
+            if (transactionAfterLogin)
             {
                 return true;
             }
