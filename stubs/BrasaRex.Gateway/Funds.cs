@@ -46,6 +46,9 @@ namespace BrasaRex.Gateway
 
         internal static decimal Value(Call call, JObject holding) => Math.Round((decimal)holding["Units"] * Nav(Fund(call, (string)holding["FundCode"])), 2);
 
+        /// <summary>A gain in percent of its cost (0 with no cost), as the fund and robo pages show it.</summary>
+        internal static decimal GainPercent(decimal value, decimal cost) => cost == 0 ? 0m : Math.Round((value - cost) * 100 / cost, 2);
+
         /// <summary>The unit holder account's balance in the store follows its holdings' value at the NAV.</summary>
         internal static void Revalue(Call call, JObject unitHolder)
         {
@@ -155,7 +158,7 @@ namespace BrasaRex.Gateway
             }
             pie["Amount"] = total;
             pie["GainorLoss"] = total - cost;
-            pie["PercentGainorLoss"] = cost == 0 ? 0d : (double)Math.Round((total - cost) * 100 / cost, 2);
+            pie["PercentGainorLoss"] = (double)GainPercent(total, cost);
             pie["DateGraph"] = DateTime.Now.ToString("dd MMM yyyy", CultureInfo.InvariantCulture);
             pie["UrlPieGraph"] = "?token=" + string.Join("|", AssetClasses.Select(a => ((decimal)pie[a]).ToString(CultureInfo.InvariantCulture)));
             return new JObject { ["Result"] = true, ["PieGraph"] = pie, ["LineGraph"] = new JArray() };
@@ -239,7 +242,7 @@ namespace BrasaRex.Gateway
                 ["NAV"] = fund["NAV"],
                 ["UnitBAL"] = h?["Units"] ?? 0m,
                 ["PortfolioVal"] = value,
-                ["GainLoss"] = h == null || (decimal)h["Cost"] == 0 ? 0m : Math.Round((value - (decimal)h["Cost"]) * 100 / (decimal)h["Cost"], 2),
+                ["GainLoss"] = h == null ? 0m : GainPercent(value, (decimal)h["Cost"]),
                 ["INQDate"] = fund["NAVDate"],
                 ["SellAccNo"] = PayoutAccount(call, unitHolder)["AccountNo"],
                 ["HasFund"] = h != null,

@@ -283,7 +283,7 @@ namespace BrasaRex.Gateway
                 decimal value = held.Sum(h => Funds.Value(call, h)), cost = held.Sum(h => (decimal)h["Cost"]);
                 var e = (JObject)f.DeepClone();
                 e["PortfolioVal"] = value;
-                e["GainLoss"] = cost == 0 ? 0m : Math.Round((value - cost) * 100 / cost, 2);
+                e["GainLoss"] = Funds.GainPercent(value, cost);
                 e["IsSubscription"] = true;
                 return e;
             }));
