@@ -2,8 +2,8 @@
 // PaymentService.aspx, the MKP settings). Its shops ("mkpShops") are the overview's marketplace banners; the
 // marketplace itself is a web page in the app's web view (its site, served here), which gets a token for the
 // customer; an order that the customer placed there ("mkpOrders", under its token) comes back to the app to be paid:
-// the preview, the SMS OTP (the payments' ConfirmBillPayment), and the payment from the customer's account, or by card
-// once the card company approved it on its page (MKPCBSPaymentRequest.aspx).
+// the preview, the customer's PIN (the payments' ConfirmBillPayment), and the payment from the customer's account, or
+// by card once the card company approved it on its page (MKPCBSPaymentRequest.aspx).
 using System;
 using System.Linq;
 using Newtonsoft.Json.Linq;
@@ -149,7 +149,7 @@ namespace BrasaRex.Gateway
 
         // The order that the marketplace's page hands back to the app (#syrorel-payment-order_<token>), from the
         // account (premarketplacepaymentcrcard: the credit card) chosen (the first savings or current account when none
-        // yet). It waits, as a payment does, for the payments' ConfirmBillPayment (the SMS OTP).
+        // yet). It waits, as a payment does, for the payments' ConfirmBillPayment (Confirm: the customer's PIN).
         [Route(Payment, "premarketplacepayment")]
         [Route(Payment, "premarketplacepaymentcrcard")]
         static object Prepare(Call call)
@@ -164,6 +164,15 @@ namespace BrasaRex.Gateway
             order["RefNo"] ??= "MKP" + DateTime.Now.ToString("yyMMddHHmmss");
             var reply = Entity(call, order, from);
             call.Session.Pending["payment"] = new JObject { ["Reply"] = reply, ["From"] = from["AccountNo"], ["MKPToken"] = order["TokenId"] };
+            return reply;
+        }
+
+        // The order's confirm (the payments' ConfirmBillPayment): every marketplace page asks the customer's PIN for it
+        // (ConfirmFlow 1), which Pay checks.
+        internal static object Confirm(Call call)
+        {
+            var reply = (JObject)((JObject)call.Session.Pending["payment"])["Reply"].DeepClone();
+            reply["ConfirmFlow"] = 1;
             return reply;
         }
 
@@ -187,13 +196,13 @@ namespace BrasaRex.Gateway
             return Cards.CheckPage(call, "MKPPaymentResponse.aspx", (string)reply["ToAccNameEN"], (decimal)reply["Amount"], new JObject { ["MKPToken"] = ((JObject)p)["MKPToken"] });
         }
 
-        // The card company's response: the card is approved for the order, which the app then confirms with the OTP
+        // The card company's response: the card is approved for the order, which the app then confirms with the PIN
         // (confirmmarketplacepaymentwithcrcard).
         [Route("MKPPaymentResponse.aspx")]
         static object CardApproved(Call call) =>
             Cards.ResponsePage(Cards.Approve(call) == null ? "This payment is no longer waiting." : "The payment is approved.");
 
-        // The OTP checked, the order paid from the account (or, with the card company's approval, the card): the shop is
+        // The PIN checked, the order paid from the account (or, with the card company's approval, the card): the shop is
         // paid, the order closed and recorded.
         [Route(Payment, "confirmmarketplacepayment")]
         [Route(Payment, "confirmmarketplacepaymentwithcrcard")]
@@ -203,8 +212,7 @@ namespace BrasaRex.Gateway
             if (!call.Session.Pending.TryGetValue("payment", out var p) || ((JObject)p)["MKPToken"] == null)
                 throw new BankError("M0207", "There is no order waiting to be paid.");
             var pending = (JObject)p;
-            if (!call.CheckOtp(null, call["otppassword"]))
-                throw new BankError("M0004", "The OTP is incorrect.");
+            Login.CheckPin(call, customer, call["otppassword"]);
             var order = call.Bank.Find("mkpOrders", "TokenId", (string)pending["MKPToken"]);
             if ((string)order["Status"] != "Pending")
                 throw new BankError("M0476", "This order has already been paid.");

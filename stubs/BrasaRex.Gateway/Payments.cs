@@ -173,9 +173,10 @@ namespace BrasaRex.Gateway
             return reply;
         }
 
-        // The OTP step of a payment: the code goes by SMS to the customer's mobile number.
+        // The OTP step of a payment: the code goes by SMS to the customer's mobile number (a marketplace order's: the PIN).
         [Route("MobileService.aspx", "ConfirmBillPayment")]
-        static object ConfirmBillPayment(Call call) => SendOtp(call, "payment");
+        static object ConfirmBillPayment(Call call) =>
+            Transfer.Pending(call, "payment", null)["MKPToken"] != null ? Marketplace.Confirm(call) : SendOtp(call, "payment");
 
         static object SendOtp(Call call, string job)
         {

@@ -269,7 +269,7 @@ namespace BrasaRex.Tests
         // ---- job 32: marketplace ----
 
         [Fact]
-        public void Marketplace_AnOrderFromTheMarketplacePage_IsPaidFromTheAccount_WithTheSmsOtp()
+        public void Marketplace_AnOrderFromTheMarketplacePage_IsPaidFromTheAccount_WithThePin()
         {
             SignInToOverview();
             phone.Tap("MarketPlaceViewAllButton");
@@ -286,7 +286,7 @@ namespace BrasaRex.Tests
             Page("CommonPreviewTransferPage");
             phone.Until(() => phone.OnScreen("890.00") && phone.OnScreen("Doi Chang beans 1 kg"));
             phone.Tap(Res("TransferResources", "marketplace_PreTransfer_Button_payment"));
-            Otp("NumpadNewOTP.Button");
+            Digits("OTPBox1.numPad.Button", "135790");
             Page("CommonNewTransferResultPage");
 
             Assert.Equal(50000m - 890m, Balance("1231000011"));
