@@ -46,7 +46,7 @@ public partial class NDIDPDPAPrivacyPage : global::Xamarin.Forms.ContentPage {
             Task.Run(async () => {
                 // The display confirmation is fire-and-forget. Its result and any exception are
                 // discarded, and the page does not wait for it.
-                if (NDIDPDPAHelper.NDIDFlow == NDIDPDPAHelper.NDIDFlowName.NewCasa) {
+                if (NDIDPDPAHelper.NDIDFlow == NDIDPDPAHelper.NDIDFlowName.NewCustomer) {
                     await PrinoMex.Current.Connection
                         .NDIDNewConfirmDisplayPrivacyNotice(PrinoMex.Current.NDIDTransactionID,
                             PrinoMex.Current.NDIDGuidTransactionID, "", NDIDPDPAHelper.NDIDFlow);
@@ -78,7 +78,7 @@ public partial class NDIDPDPAPrivacyPage : global::Xamarin.Forms.ContentPage {
             // is not null when IsError() is called unless the connection returns null.
             var consent = new BrasaRex.DTO.NDID.ConsentResultEntity();
             Device.BeginInvokeOnMainThread(async () => {
-                if (NDIDPDPAHelper.NDIDFlow == NDIDPDPAHelper.NDIDFlowName.NewCasa) {
+                if (NDIDPDPAHelper.NDIDFlow == NDIDPDPAHelper.NDIDFlowName.NewCustomer) {
                     consent = await PrinoMex.Current.Connection.NDIDNewGetConsent(NDIDPDPAHelper.NDIDFlow);
                 } else {
                     consent = await PrinoMex.Current.Connection.NDIDGetConsent(NDIDPDPAHelper.NDIDFlow);
