@@ -14,12 +14,12 @@ namespace BrasaRex.Gateway
     static class Consent
     {
         /// <summary>The privacy notice in force: the last one whose effective date has come.</summary>
-        static JObject CurrentNotice(Call call) =>
+        internal static JObject CurrentNotice(Call call) =>
             call.Bank.List("privacyNotices").OfType<JObject>()
                 .Where(n => DateTime.Parse((string)n["EffectiveDate"], CultureInfo.InvariantCulture) <= DateTime.Now)
                 .OrderBy(n => (string)n["EffectiveDate"], StringComparer.Ordinal).LastOrDefault();
 
-        static JObject Form(Call call) => call.Bank.Data["consentForm"] as JObject;
+        internal static JObject Form(Call call) => call.Bank.Data["consentForm"] as JObject;
 
         /// <summary>The signed-in customer's consent record (made when <paramref name="create"/> and there is none yet).</summary>
         static JObject Record(Call call, bool create)

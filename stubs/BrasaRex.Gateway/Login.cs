@@ -123,7 +123,8 @@ namespace BrasaRex.Gateway
         static object Terms(Call call)
         {
             var terms = call.Bank.Find("terms", "SubType", call["subtype"]) ?? call.Bank.Find("terms", "SubType", "default");
-            return new { SubType = call["subtype"], Version = (string)terms["Version"], KMAHTMLPathEN = (string)terms["PathEN"], KMAHTMLPathTH = (string)terms["PathTH"] };
+            return new { SubType = call["subtype"], Version = (string)terms["Version"], KMAHTMLPathEN = (string)terms["PathEN"], KMAHTMLPathTH = (string)terms["PathTH"],
+                HTMLPathEN = (string)terms["PathEN"], HTMLPathTH = (string)terms["PathTH"] };
         }
 
         // The terms' page itself (the address getcontenttermandcond gives), or a partner's (the address its terms give),

@@ -15,6 +15,7 @@ namespace BrasaRex.Gateway
         const string NdidRegister = "/NDID.Service/UA/Register/";
         const string DSaving = "/DSavingCard.Service/api/";
         const string Ndid = "/NDID.Service/services/NDIDService/";
+        const string NdidOpenAccount = "/NDID.Service/UA/OpenAccount/";
 
         /// <summary>The customer's application in progress for a product of that account type.</summary>
         static JObject Application(Call call, string accountType)
@@ -67,12 +68,15 @@ namespace BrasaRex.Gateway
             return new { Result = true, ResultID = (string)application["TransactionID"], ResultValue = (string)application["GuidTransactionID"] };
         }
 
-        /// <summary>The application the call names (transactionID and guid), the customer's own and in progress.</summary>
+        /// <summary>The application the call names (transactionID and guid), the customer's own and in progress; with no one
+        /// signed in, a new customer's (no CustomerID), which the guid must name.</summary>
         static JObject Named(Call call)
         {
-            var application = call.Bank.List("accountApplications").OfType<JObject>().LastOrDefault(a => (string)a["CustomerID"] == (string)call.Customer["CustomerID"]
+            string customer = call.Session?.CustomerId;
+            var application = call.Bank.List("accountApplications").OfType<JObject>().LastOrDefault(a => (string)a["CustomerID"] == customer
                 && (string)a["Status"] == "Pending" && (call["transactionID"] == null || call["transactionID"] == (string)a["TransactionID"]));
-            if (application == null || (call["guidTransactionID"] != null && call["guidTransactionID"] != (string)application["GuidTransactionID"]))
+            if (application == null || (customer == null && call["guidTransactionID"] == null)
+                || (call["guidTransactionID"] != null && call["guidTransactionID"] != (string)application["GuidTransactionID"]))
                 throw new BankError("M0091", "The application is not found; start again.");
             return application;
         }
@@ -138,6 +142,7 @@ namespace BrasaRex.Gateway
 
         // The terms and consents the customer gave; the e-signature and the opening terms must be accepted.
         [Route(Ndid + "SubmitConsent")]
+        [Route(NdidOpenAccount + "SubmitConsent")]
         static object Consents(Call call)
         {
             var application = Named(call);
@@ -247,6 +252,155 @@ namespace BrasaRex.Gateway
             application["AccountNo"] = number;
             call.Bank.Save();
             return ManageAccounts.Entity(call, account);
+        }
+
+        // ---------------------------------------------------------------- a new customer's application (code "34")
+
+        // The product page's detail (its published content, as a web page), for the product's content id.
+        [Route(NdidRegister + "GetProduct")]
+        static object Product(Call call)
+        {
+            var product = call.Bank.Find("openAccountProducts", "ContentID", call["productID"])
+                ?? throw new BankError("M0090", "The product is not offered now.");
+            return new
+            {
+                ProductID = (int)product["ContentID"], ProductNameEN = (string)product["NameEN"], ProductNameTH = (string)product["NameTH"],
+                ProductDetailUrlEN = (string)product["DetailPathEN"], ProductDetailUrlTH = (string)product["DetailPathTH"], ActiveStatus = true,
+            };
+        }
+
+        // A person applies for the product (the login page's banner, without signing in; or a signed-in customer through
+        // code "34"): the application starts (ResultID its numeric id, ResultValue its guid), or the one the app already
+        // holds goes on. A product no longer offered is the unsuccess page (M0612).
+        [Route(NdidRegister + "SaveRequestApply")]
+        static object ApplyNew(Call call)
+        {
+            var product = call.Bank.Find("openAccountProducts", "ContentID", call["productID"]);
+            if (product == null)
+                return new JObject { ["ErrorCode"] = "M0612", ["ErrorMessage"] = "This product cannot be opened online now.", ["IsUnsuccessPage"] = true };
+            string customer = call.Session?.CustomerId;
+            var list = call.Bank.List("accountApplications");
+            var application = list.OfType<JObject>().LastOrDefault(a => call["transactionID"] != null && (string)a["TransactionID"] == call["transactionID"]
+                && (string)a["CustomerID"] == customer && (string)a["Status"] == "Pending" && (string)a["ProductCode"] == (string)product["ProductCode"]);
+            if (application == null)
+            {
+                application = new JObject
+                {
+                    ["TransactionID"] = list.Count + 1, ["GuidTransactionID"] = Guid.NewGuid().ToString(), ["CustomerID"] = customer,
+                    ["ProductCode"] = product["ProductCode"], ["Status"] = "Pending", ["Step"] = "Applied", ["Date"] = DateTime.Now.ToString("s"),
+                };
+                list.Add(application);
+                call.Bank.Save();
+            }
+            return new { Result = true, ResultID = (string)application["TransactionID"], ResultValue = (string)application["GuidTransactionID"] };
+        }
+
+        /// <summary>The store's text fields, each given as the app's TH and EN fields (the store keeps one text).</summary>
+        static JObject BothLanguages(JObject source, params string[] fields)
+        {
+            var result = (JObject)source.DeepClone();
+            foreach (string field in fields.Where(f => result[f] != null))
+            {
+                result[field + "TH"] = result[field];
+                result[field + "EN"] = result[field];
+                result.Remove(field);
+            }
+            return result;
+        }
+
+        // The privacy notice in force (the one the sign-in shows, Consent.cs), shown to a person who is not the bank's
+        // customer yet: no one has been shown it.
+        [Route(NdidRegister + "GetPrivacyNoticePDPA")]
+        static object NewPrivacyNotice(Call call)
+        {
+            var notice = Consent.CurrentNotice(call);
+            return new JObject
+            {
+                ["ShowStatus"] = notice != null,
+                ["PrivacyNotice"] = notice == null ? null : BothLanguages(notice, "HeaderSyrorel", "BodySyrorel", "HeaderBrabedex", "BodyBrabedex", "Link"),
+            };
+        }
+
+        // The notice has been shown: its version is kept on the application.
+        [Route(NdidRegister + "ConfirmDisplayPrivacyNoticePDPA")]
+        static object NewPrivacyNoticeSeen(Call call)
+        {
+            var application = Named(call);
+            var notice = Consent.CurrentNotice(call) ?? throw new BankError("PN01", "There is no privacy notice to confirm.");
+            application["PrivacyNoticeVersion"] = notice["Version"];
+            call.Bank.Save();
+            return new { Result = true };
+        }
+
+        // The consent form in force (the store's "consentForm"), to be answered by the applicant.
+        [Route(NdidRegister + "GetConsentPDPA")]
+        static object NewConsentForm(Call call)
+        {
+            if (Consent.Form(call) is not JObject form)
+                return new JObject { ["ConsentResult"] = false };
+            var reply = BothLanguages(form, "ConsentHeader", "ConsentBody", "ConsentFooter", "ConsentFooterLink", "ConsentFooterLinkUrl", "LinkCaption", "LinkUrl", "Version");
+            reply["ConsentResult"] = true;
+            reply["ConsentGroup"] = new JArray(form["ConsentGroup"].OfType<JObject>().Select(g =>
+            {
+                var group = BothLanguages(g, "GroupHeader", "GroupBody");
+                group["ConsentList"] = new JArray(g["ConsentList"].OfType<JObject>().Select(c => BothLanguages(c, "ConsentText")));
+                return group;
+            }));
+            return reply;
+        }
+
+        // The applicant's answers (ConsentAction: {ConsentTypeCode, Action Y/N}) to the form in force, kept on the application.
+        [Route(NdidRegister + "SaveConsentPDPA")]
+        static object NewConsentAnswers(Call call)
+        {
+            var application = Named(call);
+            var form = Consent.Form(call) ?? throw new BankError("CS01", "There is no consent form to answer.");
+            var codes = form["ConsentGroup"].SelectMany(g => g["ConsentList"]).Select(c => (string)c["ConsentTypeCode"]).ToList();
+            var answers = call.Body?["ConsentAction"] as JArray;
+            if (answers == null || answers.Count == 0)
+                throw new BankError("CS02", "No consent was answered.");
+            if (answers.FirstOrDefault(a => !codes.Contains((string)a["ConsentTypeCode"]) || (string)a["Action"] is not ("Y" or "N")) is JToken wrong)
+                throw new BankError("CS03", "Unknown consent " + wrong["ConsentTypeCode"] + " = " + wrong["Action"]);
+            application["PdpaConsents"] = new JObject(answers.Select(a => new JProperty((string)a["ConsentTypeCode"], (string)a["Action"])));
+            application["ConsentVersion"] = form["Version"];
+            call.Bank.Save();
+            return new { Result = true };
+        }
+
+        // Whether the bank knows the applicant: a signed-in customer's application (ResultID the customer, "AC") skips
+        // the mobile number; a new person's (no id, "New") gives it next.
+        [Route(NdidRegister + "GetCustomerFlag")]
+        static object CustomerFlag(Call call)
+        {
+            string customer = (string)Named(call)["CustomerID"];
+            return new { Result = true, ResultID = customer, ResultValue = customer == null ? "New" : "AC" };
+        }
+
+        // The applicant's mobile number: one of a customer of the bank is refused (sign in instead, M0379); else an SMS
+        // OTP goes to it (ResultID its reference) and the number is kept on the application.
+        [Route(NdidRegister + "CheckExistingSYRORELUser")]
+        static object NewMobile(Call call)
+        {
+            var application = Named(call);
+            string mobile = call["mobileNo"];
+            if (call.Bank.Find("customers", "MobileNo", mobile) != null)
+                throw new BankError("M0379", "This mobile number is already registered with the bank's app. Please sign in to continue.");
+            application["MobileNo"] = mobile;
+            application["Step"] = "MobileGiven";
+            call.Bank.Save();
+            return new { Result = false, ResultID = call.SendOtp(mobile) };
+        }
+
+        // The OTP sent to the application's mobile number: the number is verified, and the ID card comes next.
+        [Route(NdidRegister + "VerifyOTPRegister")]
+        static object NewMobileOtp(Call call)
+        {
+            var application = Named(call);
+            if (call["mobileNo"] != (string)application["MobileNo"])
+                throw new BankError("M0091", "The application is not found; start again.");
+            if (!call.CheckOtp(null, call["otpPassword"]))
+                throw new BankError("M0006", "The OTP is not correct.");
+            return Step(call, "MobileVerified");
         }
     }
 }
