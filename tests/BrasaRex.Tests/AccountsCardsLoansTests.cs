@@ -1,7 +1,7 @@
 // Issue 19's jobs, from the real start through the bank's servers' stand-in: managing accounts, the KYC review,
 // the credit card's statement, cash advance and points, the loan's payment barcode, the debit card's activation,
-// buying a currency onto the travel card, closing an account and opening one (e-Savings and D-Saving, each up to the absent camera SDK);
-// the overview's owed figures; then the bank's checks these jobs rest on.
+// buying a currency onto the travel card, closing an account and opening one (e-Savings and D-Saving, each up to the absent camera SDK;
+// e-Savings also for a new customer, from the login page); the overview's owed figures; then the bank's checks these jobs rest on.
 using System;
 using System.Linq;
 using System.Threading.Tasks;
@@ -383,6 +383,51 @@ namespace BrasaRex.Tests
             phone.Tap("error_button_ok");
             phone.Keys("NumpadNewOTP.Button", right);
             Until("JHWStepsPage");
+        }
+
+        // A person who is not the bank's customer opens an e-Savings account from the login page's banner (code "34"):
+        // the product page, Apply, the terms, the privacy notice and the consent form (the two it asks ticked), a mobile
+        // number of a customer's refused, a new one's SMS OTP (a wrong one refused), up to the ID card's step.
+        [Fact]
+        public void OpenAccount_NewCustomer_FromTheLoginBanner_UpToTheIdCardStep()
+        {
+            phone.Start().Tap(Phone.Res("WalkthroughResources", "walkthrough_button_start"));
+            Until("Open account");
+            phone.Tap("Open account");
+            Until("NDIDProductDetailPage");
+            Assert.True(phone.OnScreen("ContentPage.aspx?productCode=430"), phone.Host.Screen.Render());
+            phone.Tap("openacc_open_account_button");
+            Until("NDIDOpenAccountTermPage");
+            phone.Tap("AllCheckBox");
+            phone.Tap("NextButton");
+            Until("NDIDPDPAPrivacyPage");
+            phone.Tap("btnOk");
+            Until("NDIDPDPAConsentPage");
+            phone.Host.Scroll(null);
+            phone.Tap("SubmitButton");                // 103 and 104 not ticked: the page asks for them
+            phone.Until(() => phone.Alerts.OfType<AlertArguments>().Any());
+            phone.Tap(Phone.Res("StringResources", "Confirm_btn_popup"));
+            phone.Tap("uncheckbox #3");               // 103, then 104
+            phone.Tap("uncheckbox #3");
+            phone.Tap("SubmitButton");
+            Until("NDIDMobilePhonePage");
+
+            var taken = Call(c => c.CheckExistingSYRORELUser(PrinoMex.Current.NDIDTransactionID, PrinoMex.Current.NDIDGuidTransactionID, "0811111111"));
+            Assert.Equal("M0379", taken.ErrorCode);  // customer 1's number: sign in instead
+            phone.Type("MobileNoEntry.txtBoxData", "0891234567");
+            phone.Tap("button_NEXT");
+            Until("ConfirmOTPNewPage");
+            string right = phone.Otp();
+            phone.Keys("NumpadNewOTP.Button", right == "000000" ? "111111" : "000000");
+            phone.Until(() => phone.Alerts.OfType<AlertArguments>().Any(a => a.Message == "The OTP is not correct."));
+            phone.Tap("error_button_ok");
+            phone.Keys("NumpadNewOTP.Button", right);
+            Until("NDIDStepsPage");
+
+            var application = Assert.Single(phone.Bank.Bank.List("accountApplications"));
+            Assert.Equal((null, "ESAVING", "MobileVerified", "0891234567"), ((string)application["CustomerID"], (string)application["ProductCode"], (string)application["Step"], (string)application["MobileNo"]));
+            Assert.Equal("1.0", (string)application["PrivacyNoticeVersion"]);
+            Assert.Equal(("N", "Y", "Y"), ((string)application["PdpaConsents"]["101"], (string)application["PdpaConsents"]["103"], (string)application["PdpaConsents"]["104"]));
         }
 
         // The overview shows what a card and a loan owe (the store's negative balances), not an account the customer
