@@ -3,8 +3,9 @@
 // ("accountApplications"), the application's steps on /NDID.Service and /DSavingCard.Service (the D-Saving
 // application, the app's JHW flow, takes the same steps as the e-Saving one), its continuing (an SMS OTP, then
 // where it goes on) and its cancelling; a new customer's e-Saving application (code "34", on /NDID.Service/UA, with no
-// one signed in) as far as the ID card: the product page, the terms, the privacy notice and consents, the mobile's OTP. Where the app needs the face-liveness or ID-card camera, the job stops
-// there on this host; the account it would open is added to "accounts" when the application completes.
+// one signed in) as far as the ID card: the product page, the terms, the privacy notice and consents, the mobile's
+// OTP. Where the app needs the face-liveness or ID-card camera, the job stops there on this host; the account it
+// would open is added to "accounts" when the application completes.
 using System;
 using System.Linq;
 using Newtonsoft.Json.Linq;
