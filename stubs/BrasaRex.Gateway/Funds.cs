@@ -142,9 +142,10 @@ namespace BrasaRex.Gateway
 
         // ---- the portfolio graph ------------------------------------------------------------------------------
 
-        static readonly string[] AssetClasses = { "Cash_equivalent", "FixedIncome", "Multi_asset", "Equity", "Alternative", "Other" };
+        internal static readonly string[] AssetClasses = { "Cash_equivalent", "FixedIncome", "Multi_asset", "Equity", "Alternative", "Other" };
 
-        /// <summary>The pie of the holdings (all unit holder accounts, or one) by asset class, in percent of their value.</summary>
+        /// <summary>The pie of the holdings (all unit holder accounts, or one) by asset class, in percent of their value, and the
+        /// holdings as the portfolio tab lists them (MyPortfolioList).</summary>
         internal static JObject Graph(Call call, IEnumerable<JObject> unitHolders)
         {
             var holdings = unitHolders.SelectMany(u => Holdings(call, (string)u["AccountNo"])).ToList();
@@ -161,7 +162,16 @@ namespace BrasaRex.Gateway
             pie["PercentGainorLoss"] = (double)GainPercent(total, cost);
             pie["DateGraph"] = DateTime.Now.ToString("dd MMM yyyy", CultureInfo.InvariantCulture);
             pie["UrlPieGraph"] = "?token=" + string.Join("|", AssetClasses.Select(a => ((decimal)pie[a]).ToString(CultureInfo.InvariantCulture)));
-            return new JObject { ["Result"] = true, ["PieGraph"] = pie, ["LineGraph"] = new JArray() };
+            var rows = new JArray(holdings.Select(h =>
+            {
+                decimal value = Value(call, h), paid = (decimal)h["Cost"];
+                return new JObject
+                {
+                    ["MyFundName"] = h["FundCode"], ["Account"] = h["AccountNo"], ["Amount"] = value, ["Unit"] = h["Units"],
+                    ["NAV"] = Nav(Fund(call, (string)h["FundCode"])), ["GainLossAmount"] = value - paid, ["GainLossPer"] = GainPercent(value, paid),
+                };
+            }));
+            return new JObject { ["Result"] = true, ["PieGraph"] = pie, ["LineGraph"] = new JArray(), ["MyPortfolioList"] = new JObject { ["MyPortfolio"] = rows, ["TotalRecord"] = rows.Count } };
         }
 
         [Route("MutualFundService.aspx", "getgraphlandingdata")]
