@@ -182,6 +182,9 @@ namespace BrasaRex.Gateway
             "Cash_equivalent" or "FixedIncome" => "FixedIncomeLocal", "Equity" => "EquityLocal", "Multi_asset" => "EquityLocal", _ => "Alternative"
         };
 
+        /// <summary>The asset class codes the portfolio's recommend pages read, in the order of Funds.AssetClasses.</summary>
+        static readonly string[] ClassCodes = { "MM", "FI", "MIX", "EQ", "AI", "OTH" };
+
         static JObject FundEntity(Call call, JObject fundShare, JObject type)
         {
             var fund = Funds.Fund(call, (string)fundShare["FundCode"]);
@@ -194,7 +197,7 @@ namespace BrasaRex.Gateway
                 ["AllocNameEN"] = ClassNames[group],
                 ["AllocNameTH"] = ClassNames[group],
                 ["AssetCompany"] = fund["AssetCompany"],
-                ["assetClass"] = fund["AssetClass"],
+                ["assetClass"] = ClassCodes[Array.IndexOf(Funds.AssetClasses, (string)fund["AssetClass"])],
                 ["MinSub"] = decimal.Parse((string)fund["MinSub"], CultureInfo.InvariantCulture),
                 ["RecMinSub"] = decimal.Parse((string)fund["MinSub"], CultureInfo.InvariantCulture),
                 ["IsFundRecommend"] = true,
