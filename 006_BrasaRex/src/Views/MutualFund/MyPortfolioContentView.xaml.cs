@@ -911,6 +911,7 @@ namespace BrasaRex.Views.MutualFund
 
                     //PercentGainorLoss
                     BgGainLossPer();
+                    DrawLayout();
                 }
 
 
