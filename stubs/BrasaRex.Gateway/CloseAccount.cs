@@ -30,12 +30,19 @@ namespace BrasaRex.Gateway
             return new { Result = true, ResultValue = "1" };
         }
 
-        // No privacy notice or consent is waiting for this customer.
+        // The privacy notice and the consent form in force that the customer has not seen or answered, and what their
+        // pages send back (the notice shown; ConsentAction: {ConsentTypeCode, Action Y/N}), as in Consent.cs.
         [Route(Service + "GetPrivacyNotice")]
-        static object PrivacyNotice(Call call) => new { ShowStatus = false };
+        static object PrivacyNotice(Call call) => Consent.Bilingual(Consent.CheckShowPrivacyNotice(call));
 
         [Route(Service + "GetConsent")]
-        static object Consent(Call call) => new { ConsentResult = false };
+        static object ConsentForm(Call call) => Consent.Bilingual(Consent.GetReturningConsent(call));
+
+        [Route(Service + "ConfirmDisplayPrivacyNotice")]
+        static object PrivacyNoticeShown(Call call) => Consent.ConfirmDisplayPrivacyNotice(call);
+
+        [Route(Service + "SaveConsent")]
+        static object SaveConsent(Call call) => Consent.Answer(call, call.Body?["ConsentAction"] as JArray, "Action");
 
         // The balance goes to another of the customer's own open deposit accounts (the app reads the two lists as
         // JSON texts); no PromptPay id is offered (PromptPays null: the app then shows the own accounts alone).

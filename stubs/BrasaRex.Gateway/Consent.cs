@@ -1,6 +1,7 @@
 // The stand-in for the bank's servers: the PDPA privacy notice and consents of the signed-in customer
-// (PrivacyNoticeService.aspx, ConsentService.aspx), asked at the returning sign-in and in a loan application
-// (ESignature), and the withdrawal of a consent (WithdrawConsent.Service). The bank's texts are the store's "privacyNotices", "consentForm" and
+// (PrivacyNoticeService.aspx, ConsentService.aspx), asked at the returning sign-in, in a loan application
+// (ESignature) and in the NDID flows (the IdP approval, the account opening, the close account), and the
+// withdrawal of a consent (WithdrawConsent.Service). The bank's texts are the store's "privacyNotices", "consentForm" and
 // "withdrawConsent"; what each customer has seen, given and withdrawn is in "customerConsents" (by CustomerID;
 // a customer without an entry has seen no notice and answered no form).
 using System;
@@ -31,9 +32,22 @@ namespace BrasaRex.Gateway
             return record;
         }
 
+        // The NDID pages read the notice and the form with a text for each language (HeaderSyrorelTH/EN,
+        // ConsentHeaderTH/EN, GroupBodyTH/EN, ConsentTextTH/EN, ...): the bank's one text serves both.
+        static readonly string[] Texts = { "HeaderSyrorel", "HeaderBrabedex", "BodySyrorel", "BodyBrabedex", "Link", "ConsentHeader", "ConsentBody", "ConsentFooter",
+            "ConsentFooterLink", "ConsentFooterLinkUrl", "LinkCaption", "LinkUrl", "Version", "GroupHeader", "GroupBody", "ConsentText", "RemarkCaption", "RemarkHeader", "RemarkBody" };
+
+        internal static JObject Bilingual(JObject reply)
+        {
+            foreach (var item in reply.DescendantsAndSelf().OfType<JObject>().ToList())
+                foreach (string name in Texts.Where(n => item[n] != null))
+                    item[name + "TH"] = item[name + "EN"] = item[name];
+            return reply;
+        }
+
         // ShowResultEntity: show the notice in force when the customer has not been shown its version.
         [Route("PrivacyNoticeService.aspx", "checkshowprivacynotice")]
-        static object CheckShowPrivacyNotice(Call call)
+        internal static JObject CheckShowPrivacyNotice(Call call)
         {
             var notice = CurrentNotice(call);
             bool show = notice != null && (string)Record(call, false)?["PrivacyNoticeVersion"] != (string)notice["Version"];
@@ -42,7 +56,7 @@ namespace BrasaRex.Gateway
 
         // The app has shown the notice in force: its version is the customer's from now on.
         [Route("PrivacyNoticeService.aspx", "confirmdisplayprivacynotice")]
-        static object ConfirmDisplayPrivacyNotice(Call call)
+        internal static object ConfirmDisplayPrivacyNotice(Call call)
         {
             var notice = CurrentNotice(call) ?? throw new BankError("PN01", "There is no privacy notice to confirm.");
             var record = Record(call, true);
@@ -56,7 +70,7 @@ namespace BrasaRex.Gateway
         // otherwise); each consent carries the customer's answer so far (Y, N, P pending withdrawal, or none).
         [Route("ConsentService.aspx", "getreturningconsent")]
         [Route("/DGLLoan.Service/service/ESignature/ESignatureGetConsent")]
-        static object GetReturningConsent(Call call)
+        internal static JObject GetReturningConsent(Call call)
         {
             var form = Form(call);
             var record = Record(call, false);
@@ -77,20 +91,22 @@ namespace BrasaRex.Gateway
         [Route("/DGLLoan.Service/service/ESignature/ESignatureAddPDPA")]
         static object AddLoanConsent(Call call) => Answer(call, call.Body?["consent"]?["ConsentAction"] as JArray, "Action");
 
-        static object Answer(Call call, JArray answers, string value)
+        /// <summary>The answers (Y/N; the NDID pages send 1/0) to the form in force, kept in the customer's record.</summary>
+        internal static object Answer(Call call, JArray answers, string value)
         {
+            static string YN(JToken action) => (string)action switch { "1" => "Y", "0" => "N", var v => v };
             var form = Form(call) ?? throw new BankError("CS01", "There is no consent form to answer.");
             var codes = form["ConsentGroup"].SelectMany(g => g["ConsentList"]).Select(c => (string)c["ConsentTypeCode"]).ToList();
             if (answers == null || answers.Count == 0)
                 throw new BankError("CS02", "No consent was answered.");
             foreach (var answer in answers)
             {
-                if (!codes.Contains((string)answer["ConsentTypeCode"]) || !new[] { "Y", "N" }.Contains((string)answer[value]))
+                if (!codes.Contains((string)answer["ConsentTypeCode"]) || !new[] { "Y", "N" }.Contains(YN(answer[value])))
                     throw new BankError("CS03", "Unknown consent " + answer["ConsentTypeCode"] + " = " + answer[value]);
             }
             var record = Record(call, true);
             foreach (var answer in answers)
-                record["Consents"][(string)answer["ConsentTypeCode"]] = (string)answer[value];
+                record["Consents"][(string)answer["ConsentTypeCode"]] = YN(answer[value]);
             record["ConsentVersion"] = (string)form["Version"];
             record["ConsentAnsweredAt"] = DateTime.Now.ToString("s");
             call.Bank.Save();

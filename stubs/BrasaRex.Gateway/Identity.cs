@@ -304,12 +304,17 @@ namespace BrasaRex.Gateway
         [Route("SessionThreadService.aspx", "updatebeforconsent")]
         static object BeforeConsent(Call call) { _ = call.Customer; return new { Result = true }; }
 
-        // The privacy notice and the consent the IdP flow shows first: none outstanding for the customer.
+        // The privacy notice and the consent form the IdP flow (and the e-Saving opening) shows first: those in force
+        // that the customer has not seen or answered (Consent.cs, as at the returning sign-in).
         [Route(Ndid + "GetPrivacyNoticePDPA")]
-        static object IdpPrivacyNotice(Call call) { _ = call.Customer; return new { ShowStatus = false }; }
+        static object IdpPrivacyNotice(Call call) => Consent.Bilingual(Consent.CheckShowPrivacyNotice(call));
 
         [Route(Ndid + "GetConsentPDPA")]
-        static object IdpConsent(Call call) { _ = call.Customer; return new { ConsentResult = false }; }
+        static object IdpConsent(Call call) => Consent.Bilingual(Consent.GetReturningConsent(call));
+
+        // The consent page's answers (ConsentAction: {ConsentTypeCode, Action 1/0}), kept in the customer's record.
+        [Route(Ndid + "SaveConsentPDPA")]
+        static object IdpSaveConsent(Call call) => Consent.Answer(call, call.Body?["ConsentAction"] as JArray, "Action");
 
         // The customer's answer (accept or denied) to the request, kept until it is confirmed with the PIN.
         [Route(Ndid + "AcceptConsentIDPV5")]

@@ -119,13 +119,21 @@ namespace BrasaRex.Gateway
             return new { States = new object[0] };
         }
 
-        // The data consents of the D-Saving application: none outstanding (the returning sign-in asks the consent
-        // form in force: Consent.cs).
+        // The data consents of the D-Saving application: the consent form in force while the customer has not answered
+        // it (Consent.cs, as the returning sign-in asks it); the page's answers (ConsentList: {ConsentTypeCode, Action
+        // 1/0}) are kept in the customer's record.
         [Route(NdidRegister + "GetConsentJHW")]
         static object ConsentJhw(Call call)
         {
             Named(call);
-            return new { ConsentResult = false };
+            return Consent.Bilingual(Consent.GetReturningConsent(call));
+        }
+
+        [Route(NdidRegister + "SubmitConsentPDPAJHW")]
+        static object ConsentJhwAnswers(Call call)
+        {
+            Named(call);
+            return Consent.Answer(call, call.Body?["ConsentList"] as JArray, "Action");
         }
 
         static object Step(Call call, string step)
@@ -151,9 +159,9 @@ namespace BrasaRex.Gateway
             return Step(call, "Consented");
         }
 
-        // (GetPrivacyNoticePDPA and GetConsentPDPA: Identity.cs, none outstanding.)
+        // (GetPrivacyNoticePDPA, GetConsentPDPA and SaveConsentPDPA: Identity.cs.) The notice shown is the customer's.
         [Route(Ndid + "ConfirmDisplayPrivacyNoticePDPA")]
-        static object PrivacyNoticeSeen(Call call) => new { Result = true };
+        static object PrivacyNoticeSeen(Call call) => Consent.ConfirmDisplayPrivacyNotice(call);
 
         [Route(Ndid + "VerifyPINExistingCasaForm")]
         static object Pin(Call call)
