@@ -91,8 +91,8 @@ namespace BrasaRex.Gateway
         [Route("/DGLLoan.Service/service/ESignature/ESignatureAddPDPA")]
         static object AddLoanConsent(Call call) => Answer(call, call.Body?["consent"]?["ConsentAction"] as JArray, "Action");
 
-        /// <summary>The answers (Y/N; the NDID pages send 1/0) to the form in force, kept in the customer's record.</summary>
-        internal static object Answer(Call call, JArray answers, string value)
+        /// <summary>The answers (Y/N; the NDID pages send 1/0) to the form in force, kept in the customer's record (or the one given).</summary>
+        internal static object Answer(Call call, JArray answers, string value, JObject record = null)
         {
             static string YN(JToken action) => (string)action switch { "1" => "Y", "0" => "N", var v => v };
             var form = Form(call) ?? throw new BankError("CS01", "There is no consent form to answer.");
@@ -104,7 +104,7 @@ namespace BrasaRex.Gateway
                 if (!codes.Contains((string)answer["ConsentTypeCode"]) || !new[] { "Y", "N" }.Contains(YN(answer[value])))
                     throw new BankError("CS03", "Unknown consent " + answer["ConsentTypeCode"] + " = " + answer[value]);
             }
-            var record = Record(call, true);
+            record ??= Record(call, true);
             foreach (var answer in answers)
                 record["Consents"][(string)answer["ConsentTypeCode"]] = YN(answer[value]);
             record["ConsentVersion"] = (string)form["Version"];

@@ -305,18 +305,8 @@ namespace BrasaRex.Gateway
             return new { Result = true, ResultID = (string)application["TransactionID"], ResultValue = (string)application["GuidTransactionID"] };
         }
 
-        /// <summary>The store's text fields, each given as the app's TH and EN fields (the store keeps one text).</summary>
-        static JObject BothLanguages(JObject source, params string[] fields)
-        {
-            var result = (JObject)source.DeepClone();
-            foreach (string field in fields.Where(f => result[f] != null))
-            {
-                result[field + "TH"] = result[field];
-                result[field + "EN"] = result[field];
-                result.Remove(field);
-            }
-            return result;
-        }
+        /// <summary>The applicant's privacy and consent record (as a customer's in "customerConsents"), kept on the application.</summary>
+        static JObject Pdpa(JObject application) => (JObject)(application["Pdpa"] ??= new JObject { ["Consents"] = new JObject() });
 
         // The privacy notice in force (the one the sign-in shows, Consent.cs), shown to a person who is not the bank's
         // customer yet: no one has been shown it.
@@ -324,11 +314,7 @@ namespace BrasaRex.Gateway
         static object NewPrivacyNotice(Call call)
         {
             var notice = Consent.CurrentNotice(call);
-            return new JObject
-            {
-                ["ShowStatus"] = notice != null,
-                ["PrivacyNotice"] = notice == null ? null : BothLanguages(notice, "HeaderSyrorel", "BodySyrorel", "HeaderBrabedex", "BodyBrabedex", "Link"),
-            };
+            return new JObject { ["ShowStatus"] = notice != null, ["PrivacyNotice"] = notice == null ? null : Consent.Bilingual((JObject)notice.DeepClone()) };
         }
 
         // The notice has been shown: its version is kept on the application.
@@ -337,7 +323,7 @@ namespace BrasaRex.Gateway
         {
             var application = Named(call);
             var notice = Consent.CurrentNotice(call) ?? throw new BankError("PN01", "There is no privacy notice to confirm.");
-            application["PrivacyNoticeVersion"] = notice["Version"];
+            Pdpa(application)["PrivacyNoticeVersion"] = notice["Version"];
             call.Bank.Save();
             return new { Result = true };
         }
@@ -348,34 +334,14 @@ namespace BrasaRex.Gateway
         {
             if (Consent.Form(call) is not JObject form)
                 return new JObject { ["ConsentResult"] = false };
-            var reply = BothLanguages(form, "ConsentHeader", "ConsentBody", "ConsentFooter", "ConsentFooterLink", "ConsentFooterLinkUrl", "LinkCaption", "LinkUrl", "Version");
+            var reply = Consent.Bilingual((JObject)form.DeepClone());
             reply["ConsentResult"] = true;
-            reply["ConsentGroup"] = new JArray(form["ConsentGroup"].OfType<JObject>().Select(g =>
-            {
-                var group = BothLanguages(g, "GroupHeader", "GroupBody");
-                group["ConsentList"] = new JArray(g["ConsentList"].OfType<JObject>().Select(c => BothLanguages(c, "ConsentText")));
-                return group;
-            }));
             return reply;
         }
 
         // The applicant's answers (ConsentAction: {ConsentTypeCode, Action Y/N}) to the form in force, kept on the application.
         [Route(NdidRegister + "SaveConsentPDPA")]
-        static object NewConsentAnswers(Call call)
-        {
-            var application = Named(call);
-            var form = Consent.Form(call) ?? throw new BankError("CS01", "There is no consent form to answer.");
-            var codes = form["ConsentGroup"].SelectMany(g => g["ConsentList"]).Select(c => (string)c["ConsentTypeCode"]).ToList();
-            var answers = call.Body?["ConsentAction"] as JArray;
-            if (answers == null || answers.Count == 0)
-                throw new BankError("CS02", "No consent was answered.");
-            if (answers.FirstOrDefault(a => !codes.Contains((string)a["ConsentTypeCode"]) || (string)a["Action"] is not ("Y" or "N")) is JToken wrong)
-                throw new BankError("CS03", "Unknown consent " + wrong["ConsentTypeCode"] + " = " + wrong["Action"]);
-            application["PdpaConsents"] = new JObject(answers.Select(a => new JProperty((string)a["ConsentTypeCode"], (string)a["Action"])));
-            application["ConsentVersion"] = form["Version"];
-            call.Bank.Save();
-            return new { Result = true };
-        }
+        static object NewConsentAnswers(Call call) => Consent.Answer(call, call.Body?["ConsentAction"] as JArray, "Action", Pdpa(Named(call)));
 
         // Whether the bank knows the applicant: a signed-in customer's application (ResultID the customer, "AC") skips
         // the mobile number; a new person's (no id, "New") gives it next.

@@ -426,8 +426,9 @@ namespace BrasaRex.Tests
 
             var application = Assert.Single(phone.Bank.Bank.List("accountApplications"));
             Assert.Equal((null, "ESAVING", "MobileVerified", "0891234567"), ((string)application["CustomerID"], (string)application["ProductCode"], (string)application["Step"], (string)application["MobileNo"]));
-            Assert.Equal("1.0", (string)application["PrivacyNoticeVersion"]);
-            Assert.Equal(("N", "Y", "Y"), ((string)application["PdpaConsents"]["101"], (string)application["PdpaConsents"]["103"], (string)application["PdpaConsents"]["104"]));
+            var pdpa = application["Pdpa"];
+            Assert.Equal("1.0", (string)pdpa["PrivacyNoticeVersion"]);
+            Assert.Equal(("N", "Y", "Y"), ((string)pdpa["Consents"]["101"], (string)pdpa["Consents"]["103"], (string)pdpa["Consents"]["104"]));
         }
 
         // The overview shows what a card and a loan owe (the store's negative balances), not an account the customer
