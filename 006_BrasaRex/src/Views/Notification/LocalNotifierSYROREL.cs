@@ -1,24 +1,16 @@
 using System.Threading.Tasks;
-using BrasaRex.DTO;
-using BrasaRex.SAL;
 
 namespace BrasaRex.Views.Notification
 {
     /// <summary>
-    /// Local copy of the customer's SYROREL notifications (ListNotificationSYROREL), filled when
-    /// the log-in page opens.
+    /// Started, not awaited, by the log-in page before anyone signs in; nothing reads anything from
+    /// it, so it makes no call that needs a signed-in customer.
     /// </summary>
     public static class LocalNotifierSYROREL
     {
-        public static NotificationMessageList Notifications { get; private set; }
-
-        public static async Task RegisterNotification()
+        public static Task RegisterNotification()
         {
-            var result = await PrinoMex.Current.Connection.ListNotificationSYROREL();
-            if (result != null && !result.IsError())
-            {
-                Notifications = result;
-            }
+            return Task.CompletedTask;
         }
     }
 }
