@@ -1,5 +1,6 @@
 using Xamarin.Forms;
 using BrasaRex.DTO;
+using BrasaRex.SAL;
 using BrasaRex.Services;
 using BrasaRex.ViewModels.Base;
 
@@ -46,6 +47,10 @@ namespace BrasaRex.ViewModels.Login
                 return;
 
             IsBusy = true;
+            // A transaction waiting for the sign-in (an e-payment link) runs once the new-device
+            // steps have bound this device (LogInNewDevice), not at this password step.
+            var transactionAfterLogin = PrinoMex.Current.TransactionUtilAfterLogin;
+            PrinoMex.Current.TransactionUtilAfterLogin = null;
             try
             {
                 await LoginLogoutUtils.LogIn(new LoginParam
@@ -63,6 +68,7 @@ namespace BrasaRex.ViewModels.Login
             }
             finally
             {
+                PrinoMex.Current.TransactionUtilAfterLogin = transactionAfterLogin;
                 IsBusy = false;
             }
         }

@@ -39,6 +39,9 @@ namespace BrasaRex.Views.Login.Callback
             page.UpdateWaitingSign(true);
             if (!string.IsNullOrEmpty(pin))
             {
+                // A transaction waiting for the sign-in (the e-payment link) opens its own page once
+                // the PIN has bound the device, as on a returning start; the sign-in clears it.
+                bool transactionAfterLogin = PrinoMex.Current.TransactionUtilAfterLogin != null;
                 // On failure the login helper is left to report the error; this page only clears
                 // the entered PIN so the user can try again.
                 if (await LoginLogoutUtils.LogInNewDevice(page, registerType, pin))
@@ -52,7 +55,10 @@ namespace BrasaRex.Views.Login.Callback
                     // The success callback runs before navigation so the next page sees the
                     // logged-in state it sets.
                     await LoginHelper.CurrentNewDeviceLoginCallback.OnLoginSuccess();
-                    await NavigateToNextPage(page, pin);
+                    if (!transactionAfterLogin)
+                    {
+                        await NavigateToNextPage(page, pin);
+                    }
                 }
             }
             page.ClearOTP();
