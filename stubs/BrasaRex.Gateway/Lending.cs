@@ -85,11 +85,12 @@ namespace BrasaRex.Gateway
         static JObject LoanDraft(Call call) => Draft(call) ?? throw new BankError("M0701", "The application is not found; please start again.");
 
         // The customer's Cash Plus applications and what the menu offers: 1 apply, 2 go on with the draft, 3 apply or
-        // follow the sent ones, 4 the draft or the sent ones, 5 follow the one the bank is considering.
+        // follow the sent ones, 4 the draft or the sent ones, 5 follow the one the bank is considering. Before sign-in
+        // (the dgl.ifin link opens the menu under the sign-in) no customer's: 1.
         [Route(Loan + "IFinListApplication")]
         static object LoanApplications(Call call)
         {
-            var apps = Applications(call, "IFIN").Where(a => a["ProductId"] == null).ToList();   // the e-signature's (one of a product is applied for on the product pages)
+            var apps = (call.Session?.CustomerId == null ? Enumerable.Empty<JObject>() : Applications(call, "IFIN")).Where(a => a["ProductId"] == null).ToList();   // the e-signature's (one of a product is applied for on the product pages)
             bool draft = apps.Any(a => (string)a["Status"] == "Draft");
             bool sent = apps.Any(a => (string)a["Status"] != "Draft");
             bool considered = apps.Any(a => (string)a["Status"] == "Submitted");
