@@ -199,6 +199,32 @@ namespace BrasaRex.Tests
             Assert.Equal("1000000001", (string)Assert.Single(Store.List("ePaymentConsents"))["CustomerID"]);
         }
 
+        [Fact]
+        public void EPayment_DeepLink_OnANewPhone_AfterTheNewDeviceSignIn_TheConsentIsAuthorizedWithThePin()
+        {
+            phone.Start("dalviro-syrorel://epayment.service?type=2&refid=EP5002").Tap(Res("WalkthroughResources", "walkthrough_button_start"));
+            phone.Tap("LoginFrame");
+            phone.Type(Res("LoginResources", "login_entry_username_placeholder"), "1000000001");
+            phone.Type(Res("LoginResources", "login_entry_password_placeholder"), "Passw0rd1");
+            phone.Tap("btnLogin");
+            Page("TermandConditionsPage");
+            Agree();
+            Page("VerifyNewDevicePage");
+            phone.Type(Res("LoginResources", "account_no_card_no_placeholder"), "1231000011");
+            phone.Type(Res("RegisterResources", "PHD_Citizen_New"), "1100700000019");
+            phone.Tap("btnNext");
+            phone.Until(() => phone.Bank.Lines.Any(l => l.StartsWith("SMS to")));
+            Otp("NumpadNewOTP.Button");
+            Digits("OTPBox1.numPad.Button", "135790");
+            // The device is bound, then the e-payment's terms come.
+            phone.Until(() => Store.Customer("1000000001")["Devices"].Any() && phone.OnScreen(Res("EPayAuthenResources", "tc_header_register")), 30000);
+            Agree();
+            Digits("OTPBox1.numPad.Button", "135790");
+            Page("MainPage");
+
+            Assert.Equal("Authorized", (string)Store.Find("ePaymentRequests", "RefKey", "EP5002")["Status"]);
+        }
+
         // ---- job 31: identity for partners ----
 
         [Fact]
