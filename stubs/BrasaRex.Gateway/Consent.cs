@@ -56,10 +56,13 @@ namespace BrasaRex.Gateway
 
         // The app has shown the notice in force: its version is the customer's from now on.
         [Route("PrivacyNoticeService.aspx", "confirmdisplayprivacynotice")]
-        internal static object ConfirmDisplayPrivacyNotice(Call call)
+        internal static object ConfirmDisplayPrivacyNotice(Call call) => NoticeShown(call, null);
+
+        /// <summary>The notice in force shown: its version kept in the customer's record (or the one given).</summary>
+        internal static object NoticeShown(Call call, JObject record)
         {
             var notice = CurrentNotice(call) ?? throw new BankError("PN01", "There is no privacy notice to confirm.");
-            var record = Record(call, true);
+            record ??= Record(call, true);
             record["PrivacyNoticeVersion"] = (string)notice["Version"];
             record["PrivacyNoticeShownAt"] = DateTime.Now.ToString("s");
             call.Bank.Save();

@@ -169,9 +169,9 @@ namespace BrasaRex.Gateway
 
         // The order's confirm (the payments' ConfirmBillPayment): every marketplace page asks the customer's PIN for it
         // (ConfirmFlow 1), which Pay checks.
-        internal static object Confirm(Call call)
+        internal static object Confirm(JObject pending)
         {
-            var reply = (JObject)((JObject)call.Session.Pending["payment"])["Reply"].DeepClone();
+            var reply = (JObject)pending["Reply"].DeepClone();
             reply["ConfirmFlow"] = 1;
             return reply;
         }

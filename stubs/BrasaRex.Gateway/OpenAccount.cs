@@ -54,21 +54,28 @@ namespace BrasaRex.Gateway
 
         static object Apply(Call call, string accountType)
         {
-            var application = Application(call, accountType);
-            if (application == null)
-            {
-                var product = call.Bank.Find("openAccountProducts", "AccountType", accountType) ?? throw new BankError("M0090", "The product is not offered now.");
-                var list = call.Bank.List("accountApplications");
-                application = new JObject
-                {
-                    ["TransactionID"] = list.Count + 1, ["GuidTransactionID"] = Guid.NewGuid().ToString(), ["CustomerID"] = call.Customer["CustomerID"],
-                    ["ProductCode"] = product["ProductCode"], ["Status"] = "Pending", ["Step"] = "Applied", ["Date"] = DateTime.Now.ToString("s"),
-                };
-                list.Add(application);
-                call.Bank.Save();
-            }
-            return new { Result = true, ResultID = (string)application["TransactionID"], ResultValue = (string)application["GuidTransactionID"] };
+            var application = Application(call, accountType) ?? Start(call, call.Bank.Find("openAccountProducts", "AccountType", accountType)
+                ?? throw new BankError("M0090", "The product is not offered now."), (string)call.Customer["CustomerID"]);
+            return Ids(application);
         }
+
+        /// <summary>A new application for the product, in progress, of that customer (null: a person not yet the bank's).</summary>
+        static JObject Start(Call call, JObject product, string customer)
+        {
+            var list = call.Bank.List("accountApplications");
+            var application = new JObject
+            {
+                ["TransactionID"] = list.Count + 1, ["GuidTransactionID"] = Guid.NewGuid().ToString(), ["CustomerID"] = customer,
+                ["ProductCode"] = product["ProductCode"], ["Status"] = "Pending", ["Step"] = "Applied", ["Date"] = DateTime.Now.ToString("s"),
+            };
+            list.Add(application);
+            call.Bank.Save();
+            return application;
+        }
+
+        /// <summary>The application's id (ResultID) and guid (ResultValue), as the app keeps them.</summary>
+        static object Ids(JObject application) =>
+            new { Result = true, ResultID = (string)application["TransactionID"], ResultValue = (string)application["GuidTransactionID"] };
 
         /// <summary>The application the call names (transactionID and guid), the customer's own and in progress; with no one
         /// signed in, a new customer's (no CustomerID), which the guid must name.</summary>
@@ -147,7 +154,7 @@ namespace BrasaRex.Gateway
             var application = Named(call);
             application["Step"] = step;
             call.Bank.Save();
-            return new { Result = true, ResultID = (string)application["TransactionID"], ResultValue = (string)application["GuidTransactionID"] };
+            return Ids(application);
         }
 
         // The terms and consents the customer gave; the e-signature and the opening terms must be accepted.
@@ -289,20 +296,9 @@ namespace BrasaRex.Gateway
             if (product == null)
                 return new JObject { ["ErrorCode"] = "M0612", ["ErrorMessage"] = "This product cannot be opened online now.", ["IsUnsuccessPage"] = true };
             string customer = call.Session?.CustomerId;
-            var list = call.Bank.List("accountApplications");
-            var application = list.OfType<JObject>().LastOrDefault(a => call["transactionID"] != null && (string)a["TransactionID"] == call["transactionID"]
+            var application = call.Bank.List("accountApplications").OfType<JObject>().LastOrDefault(a => call["transactionID"] != null && (string)a["TransactionID"] == call["transactionID"]
                 && (string)a["CustomerID"] == customer && (string)a["Status"] == "Pending" && (string)a["ProductCode"] == (string)product["ProductCode"]);
-            if (application == null)
-            {
-                application = new JObject
-                {
-                    ["TransactionID"] = list.Count + 1, ["GuidTransactionID"] = Guid.NewGuid().ToString(), ["CustomerID"] = customer,
-                    ["ProductCode"] = product["ProductCode"], ["Status"] = "Pending", ["Step"] = "Applied", ["Date"] = DateTime.Now.ToString("s"),
-                };
-                list.Add(application);
-                call.Bank.Save();
-            }
-            return new { Result = true, ResultID = (string)application["TransactionID"], ResultValue = (string)application["GuidTransactionID"] };
+            return Ids(application ?? Start(call, product, customer));
         }
 
         /// <summary>The applicant's privacy and consent record (as a customer's in "customerConsents"), kept on the application.</summary>
@@ -319,14 +315,7 @@ namespace BrasaRex.Gateway
 
         // The notice has been shown: its version is kept on the application.
         [Route(NdidRegister + "ConfirmDisplayPrivacyNoticePDPA")]
-        static object NewPrivacyNoticeSeen(Call call)
-        {
-            var application = Named(call);
-            var notice = Consent.CurrentNotice(call) ?? throw new BankError("PN01", "There is no privacy notice to confirm.");
-            Pdpa(application)["PrivacyNoticeVersion"] = notice["Version"];
-            call.Bank.Save();
-            return new { Result = true };
-        }
+        static object NewPrivacyNoticeSeen(Call call) => Consent.NoticeShown(call, Pdpa(Named(call)));
 
         // The consent form in force (the store's "consentForm"), to be answered by the applicant.
         [Route(NdidRegister + "GetConsentPDPA")]

@@ -175,8 +175,11 @@ namespace BrasaRex.Gateway
 
         // The OTP step of a payment: the code goes by SMS to the customer's mobile number (a marketplace order's: the PIN).
         [Route("MobileService.aspx", "ConfirmBillPayment")]
-        static object ConfirmBillPayment(Call call) =>
-            Transfer.Pending(call, "payment", null)["MKPToken"] != null ? Marketplace.Confirm(call) : SendOtp(call, "payment");
+        static object ConfirmBillPayment(Call call)
+        {
+            var pending = Transfer.Pending(call, "payment", null);
+            return pending["MKPToken"] != null ? Marketplace.Confirm(pending) : SendOtp(call, "payment");
+        }
 
         static object SendOtp(Call call, string job)
         {
