@@ -4,8 +4,8 @@
 // application, the app's JHW flow, takes the same steps as the e-Saving one), its continuing (an SMS OTP, then
 // where it goes on) and its cancelling; a new customer's e-Saving application (code "34", on /NDID.Service/UA, with no
 // one signed in) as far as the ID card: the product page, the terms, the privacy notice and consents, the mobile's
-// OTP. Where the app needs the face-liveness or ID-card camera, the job stops there on this host; the account it
-// would open is added to "accounts" when the application completes.
+// OTP, and its continuing or cancelling on a later start. Where the app needs the face-liveness or ID-card camera,
+// the job stops there on this host; the account it would open is added to "accounts" when the application completes.
 using System;
 using System.Linq;
 using Newtonsoft.Json.Linq;
@@ -19,11 +19,14 @@ namespace BrasaRex.Gateway
         const string Ndid = "/NDID.Service/services/NDIDService/";
         const string NdidOpenAccount = "/NDID.Service/UA/OpenAccount/";
 
-        /// <summary>The customer's application in progress for a product of that account type.</summary>
+        /// <summary>The customer's application in progress for a product of that account type; with no one signed in, a new
+        /// customer's that the call's guid names and whose mobile is verified (before that, the product page takes it up).</summary>
         static JObject Application(Call call, string accountType)
         {
             string product = (string)call.Bank.Find("openAccountProducts", "AccountType", accountType)?["ProductCode"];
-            return call.Bank.List("accountApplications").OfType<JObject>().LastOrDefault(a => (string)a["CustomerID"] == (string)call.Customer["CustomerID"]
+            string customer = call.Session?.CustomerId;
+            return call.Bank.List("accountApplications").OfType<JObject>().LastOrDefault(a => (string)a["CustomerID"] == customer
+                && (customer != null || ((string)a["GuidTransactionID"] == call["guidTransactionID"] && (string)a["Step"] == "MobileVerified"))
                 && (string)a["Status"] == "Pending" && (string)a["ProductCode"] == product);
         }
 
@@ -31,7 +34,8 @@ namespace BrasaRex.Gateway
         [Route(DSaving + "CircuitProduct/CheckAvaibleProduct")]
         static object ProductsOpen(Call call) => new { Result = call.Bank.List("openAccountProducts").Count > 0 };
 
-        // Whether the customer has an e-Saving (or, JHW, D-Saving) application in progress (ResultValue "true"/"false").
+        // Whether the customer (with no one signed in, the new customer the app's ids name) has an e-Saving (or, JHW,
+        // D-Saving) application in progress (ResultValue "true"/"false").
         [Route(NdidRegister + "CheckRequestState")]
         static object RequestState(Call call) => RequestState(call, "eSaving");
 
@@ -40,7 +44,7 @@ namespace BrasaRex.Gateway
 
         static object RequestState(Call call, string accountType)
         {
-            bool pending = call.Session?.CustomerId != null && Application(call, accountType) != null;
+            bool pending = Application(call, accountType) != null;
             return new { Result = pending, ResultValue = pending ? "true" : "false" };
         }
 
@@ -101,13 +105,12 @@ namespace BrasaRex.Gateway
         }
 
         // The customer comes back to an application in progress (the existing-application page's Continue, e-Saving
-        // and D-Saving alike): an OTP to the customer's mobile (ResultID its reference, ResultValue the mobile), then
-        // its check.
+        // and D-Saving alike): an OTP to the customer's mobile (a new customer's, the application's; ResultID its
+        // reference, ResultValue the mobile), then its check.
         [Route(NdidRegister + "RequestOTPExitingForm")]
         static object ContinueOtp(Call call)
         {
-            Named(call);
-            string mobile = (string)call.Customer["MobileNo"];
+            string mobile = (string)(Named(call)["MobileNo"] ?? call.Customer["MobileNo"]);
             return new { Result = true, ResultID = call.SendOtp(mobile), ResultValue = mobile };
         }
 
@@ -120,14 +123,14 @@ namespace BrasaRex.Gateway
             return new { Result = true };
         }
 
-        // Where the application goes on, from its stored step: before the ID card (the terms and consents) none of
-        // the identity steps has begun, so no states (the app opens the steps page, whose first step is the ID-card
-        // camera). The steps after the ID card are not reached on this host.
+        // Where the application goes on, from its stored step: before the ID card (the terms and consents; a new
+        // customer's verified mobile) none of the identity steps has begun, so no states (the app opens the steps page,
+        // whose first step is the ID-card camera). The steps after the ID card are not reached on this host.
         [Route(NdidRegister + "GetPendingState")]
         static object PendingState(Call call)
         {
             string step = (string)Named(call)["Step"];
-            if (step != "Applied" && step != "Consented")
+            if (step != "Applied" && step != "Consented" && step != "MobileVerified")
                 throw new BankError("9999", "not served by the stand-in: GetPendingState after " + step);
             return new { States = new object[0] };
         }

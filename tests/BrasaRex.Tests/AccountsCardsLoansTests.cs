@@ -387,7 +387,8 @@ namespace BrasaRex.Tests
 
         // A person who is not the bank's customer opens an e-Savings account from the login page's banner (code "34"):
         // the product page, Apply, the terms, the privacy notice and the consent form (the two it asks ticked), a mobile
-        // number of a customer's refused, a new one's SMS OTP (a wrong one refused), up to the ID card's step.
+        // number of a customer's refused, a new one's SMS OTP (a wrong one refused), up to the ID card's step; on a second
+        // start, back to it from the banner.
         [Fact]
         public void OpenAccount_NewCustomer_FromTheLoginBanner_UpToTheIdCardStep()
         {
@@ -429,6 +430,21 @@ namespace BrasaRex.Tests
             var pdpa = application["Pdpa"];
             Assert.Equal("1.0", (string)pdpa["PrivacyNoticeVersion"]);
             Assert.Equal(("N", "Y", "Y"), ((string)pdpa["Consents"]["101"], (string)pdpa["Consents"]["103"], (string)pdpa["Consents"]["104"]));
+
+            // A second start on the same data: the banner shows its pin and comes back to the application; Continue's OTP
+            // goes to the application's mobile, and the same application goes on to the ID-card step.
+            phone.Start();
+            Until("Open account");
+            System.Collections.Generic.IEnumerable<Element> all(Element e) => new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(all));
+            Assert.Contains(all(phone.Top), e => e.GetType().GetField("pinImage", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)?.GetValue(e) != null);
+            phone.Tap("Open account");
+            Until("NDIDExistingApplicationPage");
+            phone.Tap("existingapplication_button_start_continue");
+            Until("ConfirmOTPNewPage");
+            Assert.StartsWith("SMS to 0891234567:", phone.Bank.Lines.Last(l => l.StartsWith("SMS to")));
+            phone.Keys("NumpadNewOTP.Button", phone.Otp());
+            Until("NDIDStepsPage");
+            Assert.Equal("Pending", (string)Assert.Single(phone.Bank.Bank.List("accountApplications"))["Status"]);
         }
 
         // The overview shows what a card and a loan owe (the store's negative balances), not an account the customer
