@@ -435,8 +435,7 @@ namespace BrasaRex.Tests
             // goes to the application's mobile, and the same application goes on to the ID-card step.
             phone.Start();
             Until("Open account");
-            System.Collections.Generic.IEnumerable<Element> all(Element e) => new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(all));
-            Assert.Contains(all(phone.Top), e => e.GetType().GetField("pinImage", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)?.GetValue(e) != null);
+            Assert.Contains(Phone.All(phone.Top), e => e.GetType().GetField("pinImage", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)?.GetValue(e) != null);
             phone.Tap("Open account");
             Until("NDIDExistingApplicationPage");
             phone.Tap("existingapplication_button_start_continue");

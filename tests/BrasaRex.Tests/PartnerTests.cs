@@ -84,8 +84,7 @@ namespace BrasaRex.Tests
         void Terms(string name)
         {
             Page(name);
-            System.Collections.Generic.IEnumerable<Element> all(Element e) => new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(all));
-            phone.Until(() => all(phone.Top).OfType<BrasaRex.Views.Custom.HybridWebView>().Any(w => !string.IsNullOrEmpty(w.Uri)));
+            phone.Until(() => Phone.All(phone.Top).OfType<BrasaRex.Views.Custom.HybridWebView>().Any(w => !string.IsNullOrEmpty(w.Uri)));
         }
 
         /// <summary>A result page saves its receipt by itself, three tries over some 3 s; on this phone the storage

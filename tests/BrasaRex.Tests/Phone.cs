@@ -160,6 +160,9 @@ namespace BrasaRex.Tests
             }
         }
 
+        /// <summary>The element and every element under it.</summary>
+        public static IEnumerable<Element> All(Element e) => new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(All));
+
         public void Tap(string textOrName)
         {
             try
