@@ -52,10 +52,9 @@ namespace BrasaRex
                         if (temp != "")
                         {
                             string convertNumber = AccountUtils.GetTypeMaskAccountNoHyphen(temp);
-                            // Each replacement starts again from the unmasked AccNo, so only the
-                            // last digit run that ends before a non-digit shows up masked in the
-                            // result. Earlier replacements are overwritten.
-                            convertAccountNo = account.AccNo.Replace(temp, convertNumber);
+                            // Each replacement builds on the previous result, so every digit run
+                            // that ends before a non-digit shows up masked in the result.
+                            convertAccountNo = convertAccountNo.Replace(temp, convertNumber);
                         }
                         temp = "";
                     }

@@ -499,10 +499,9 @@ namespace BrasaRex.Views.Overview
                         if (resutStr != "")
                         {
                             var maskedDigits = AccountUtils.GetTypeMaskAccountNoHyphen(resutStr);
-                            // Each replacement starts again from Account.AccNo, not from the
-                            // previous result. fullstr therefore holds the original number with
-                            // only the latest masked run.
-                            fullstr = Account.AccNo.Replace(resutStr, maskedDigits);
+                            // Each replacement builds on the previous result, so every run
+                            // ends up masked in fullstr.
+                            fullstr = fullstr.Replace(resutStr, maskedDigits);
                         }
                         // The run is cleared after every non-digit, so a later run is collected
                         // from empty.

@@ -231,11 +231,9 @@ namespace BrasaRex.Views.Loan.LoanManageAccount
                                                 if (temp != "")
                                                 {
                                                     string typeMaskAccNo = BrasaRex.Services.AccountUtils.GetTypeMaskAccountNoHyphen(temp);
-                                                    // Each replacement starts again from the unmasked
-                                                    // AccNo, not from str. Only the last digit run in
-                                                    // the number ends up masked; earlier runs stay as
-                                                    // they were.
-                                                    str = this.DisplayAccount.AccNo.Replace(temp, typeMaskAccNo);
+                                                    // Each replacement builds on str, so every digit
+                                                    // run in the number ends up masked.
+                                                    str = str.Replace(temp, typeMaskAccNo);
                                                 }
                                                 temp = "";
                                             }
@@ -325,9 +323,8 @@ namespace BrasaRex.Views.Loan.LoanManageAccount
                                                             {
                                                                 string typeMaskAccNo = BrasaRex.Services.AccountUtils.GetTypeMaskAccountNoHyphen(temp);
                                                                 // This is the same digit-run masking as the
-                                                                // displayed account above. It also keeps only the
-                                                                // mask of the last digit run.
-                                                                str = account.AccNo.Replace(temp, typeMaskAccNo);
+                                                                // displayed account above.
+                                                                str = str.Replace(temp, typeMaskAccNo);
                                                             }
                                                             temp = "";
                                                         }
