@@ -59,6 +59,7 @@ namespace BrasaRex
         /// </summary>
         private async void CallAPIAsync()
         {
+            var splashPage = MainPage;
             await WebServicesManager.Current.GetURL_ServicesCenter();
             await SyrorelConnection.Current.IFinListOfValue();
             await SyrorelConnection.Current.GetMinMilesDistanceAdviceMsg(GeoLocationImpl.Instance);
@@ -66,7 +67,10 @@ namespace BrasaRex
             // main thread.
             Device.BeginInvokeOnMainThread(() =>
             {
-                MainPage = Global.StarterScreen;
+                if (MainPage == splashPage)
+                {
+                    MainPage = Global.StarterScreen;
+                }
             });
         }
 
@@ -507,10 +511,10 @@ namespace BrasaRex
                         {
                             // The loan type is only restored when a non-empty value was saved, and
                             // then the MyMoney animation plays.
-                            if (!string.IsNullOrEmpty(storageData.LoanType))
+                            if (!string.IsNullOrEmpty(finAppLevel.LoanType))
                             {
-                                Global.FormState.SelectedLoanType = storageData.LoanType;
-                                Global.ApplicationState.PreviousFParamLoanType = new FParamLoanTypeData(storageData.LoanType, "");
+                                Global.FormState.SelectedLoanType = finAppLevel.LoanType;
+                                Global.ApplicationState.PreviousFParamLoanType = new FParamLoanTypeData(finAppLevel.LoanType, "");
                                 Global.MyLoanPage.AnimateToMyMoneyLoanType();
                             }
 
@@ -928,10 +932,10 @@ namespace BrasaRex
                         var finAppLevel = await SyrorelDAO.Current.FetchFromFinAppLevelWithRefNoAsync(storageData.RefNo);
                         if (finAppLevel != null && finAppLevel.LoanType == Constant.LoanRequestTypeMyMoney)
                         {
-                            if (!string.IsNullOrEmpty(storageData.LoanType))
+                            if (!string.IsNullOrEmpty(finAppLevel.LoanType))
                             {
-                                Global.FormState.SelectedLoanType = storageData.LoanType;
-                                Global.ApplicationState.PreviousFParamLoanType = new FParamLoanTypeData(storageData.LoanType, "");
+                                Global.FormState.SelectedLoanType = finAppLevel.LoanType;
+                                Global.ApplicationState.PreviousFParamLoanType = new FParamLoanTypeData(finAppLevel.LoanType, "");
                                 Global.MyLoanPage.AnimateToMyMoneyLoanType();
                             }
 
