@@ -108,10 +108,9 @@ namespace BrasaRex
 					}
 				}
 
-				// Only the day of month is compared, so a date exactly one or more months earlier
-				// with the same day counts as today. Line 61 seeds yesterday so the first run
-				// always enters this branch.
-				if (PrinoMex.Current.DateOfJailBreak.Value.Day != DateTime.Now.Date.Day ||
+				// The whole stored date is compared with today's date. Line 61 seeds yesterday so
+				// the first run always enters this branch.
+				if (PrinoMex.Current.DateOfJailBreak.Value.Date != DateTime.Now.Date ||
 				    DeviceInfo.Current.IsDeviceRooted)
 				{
 					// A warning notice lets the user continue from the alert page; a notice that

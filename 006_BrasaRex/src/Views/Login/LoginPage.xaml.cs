@@ -338,11 +338,10 @@ namespace BrasaRex.Views.Login
 
                     (cancelThead).ThrowIfCancellationRequested();
 
-                    // The warning is shown when the stored date's day of the month differs from
-                    // today's, or whenever the device is rooted. Comparing only the day means the
-                    // same day number in another month counts as already shown. DateOfJailBreak
-                    // must hold a value, or .Value throws, and that exception is swallowed below.
-                    if (PrinoMex.Current.DateOfJailBreak.Value.Day != DateTime.Now.Date.Day || DeviceInfo.Current.IsDeviceRooted)
+                    // The warning is shown when the stored date differs from today's, or whenever
+                    // the device is rooted. DateOfJailBreak must hold a value, or .Value throws, and
+                    // that exception is swallowed below.
+                    if (PrinoMex.Current.DateOfJailBreak.Value.Date != DateTime.Now.Date || DeviceInfo.Current.IsDeviceRooted)
                     {
                         //Load Announce
                         if (announce != null && !announce.IsError() && !announce.AnnouncementEN.IsNullOrEmpty() && !announce.AnnouncementTH.IsNullOrEmpty())

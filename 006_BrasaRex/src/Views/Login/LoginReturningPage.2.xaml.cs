@@ -61,7 +61,7 @@ namespace BrasaRex.Views.Login
                                 PrinoMex.Current.ShownJailBreak = false;
                             }
                             cancelThead.ThrowIfCancellationRequested();
-                            if (PrinoMex.Current.DateOfJailBreak.Value.Day != DateTime.Now.Date.Day || DeviceInfo.Current.IsDeviceRooted)
+                            if (PrinoMex.Current.DateOfJailBreak.Value.Date != DateTime.Now.Date || DeviceInfo.Current.IsDeviceRooted)
                             {
                                 if (announce != null && !announce.IsError() && !announce.AnnouncementEN.IsNullOrEmpty() && !announce.AnnouncementTH.IsNullOrEmpty())
                                 {
