@@ -101,12 +101,12 @@ namespace BrasaRex
                 }
                 // CheckLevelForm runs on every request before it is added to the shared list, so
                 // readers of LoanRequestList never see an unchecked entry.
-                foreach (var loanRequest in getMyCustomersByToken.LoanRequestList)
+                foreach (var loanRequest in getMyCustomersByToken.LoanRequestList ?? new List<LoanRequestData>())
                 {
                     loanRequest.CheckLevelForm();
                 }
                 // The list order from the service is kept. OnStart resumes the entry at index 0.
-                LoanRequestList.AddRange(getMyCustomersByToken.LoanRequestList);
+                LoanRequestList.AddRange(getMyCustomersByToken.LoanRequestList ?? new List<LoanRequestData>());
                 loginResult.Result = true;
                 return loginResult;
             }, TaskCreationOptions.LongRunning);
