@@ -322,11 +322,10 @@ namespace BrasaRex.DTO
                 string returnValue = "";
                 string setAccountNo = AccountNo.GetValueOrDefault("");
                 // An empty account, or "0000000000" when a PromptPay number exists, switches to
-                // PromptPayNo. If PromptPayNo is null in the empty case, setAccountNo becomes null
-                // and Length throws below.
+                // PromptPayNo. A null PromptPayNo is treated as empty.
                 if (string.IsNullOrEmpty(AccountNo.GetValueOrDefault("").Trim()) || (AccountNo.GetValueOrDefault("").Trim() == "0000000000" && !string.IsNullOrEmpty(PromptPayNo.GetValueOrDefault("").Trim())))
                 {
-                    setAccountNo = PromptPayNo;
+                    setAccountNo = PromptPayNo.GetValueOrDefault("");
                 }
                 if (PrinoMex.Current.IsMask && !PrinoMex.Current.IsMaskV2)
                 {
@@ -434,7 +433,7 @@ namespace BrasaRex.DTO
                 string setAccountNo = AccountNo.GetValueOrDefault("");
                 if (string.IsNullOrEmpty(AccountNo.GetValueOrDefault("").Trim()) || (AccountNo.GetValueOrDefault("").Trim() == "0000000000" && !string.IsNullOrEmpty(PromptPayNo.GetValueOrDefault("").Trim())))
                 {
-                    setAccountNo = PromptPayNo;
+                    setAccountNo = PromptPayNo.GetValueOrDefault("");
                 }
                 if (setAccountNo.Length < 10)
                 {
