@@ -91,8 +91,9 @@ namespace BrasaRex.DTO
         }
 
         /// <summary>
-        /// Decides between update and insert using CardID, although Update matches rows on the ID
-        /// key. The insert branch returns the row count, not an id.
+        /// Decides between update and insert using CardID. Update matches rows on the ID key, so the
+        /// stored row of that CardID lends its ID first; a CardID with no row yet is inserted. The
+        /// insert branch for CardID 0 returns the row count, not an id.
         /// </summary>
         public int SaveItem(CardFaceEntity item)
         {
@@ -100,7 +101,9 @@ namespace BrasaRex.DTO
             {
                 if (item.CardID != 0)
                 {
-                    database.Update(item);
+                    item.ID = GetItem(item.CardID)?.ID ?? item.ID;
+                    if (database.Update(item) == 0)
+                        database.Insert(item);
                     return item.CardID;
                 }
                 else
