@@ -7,6 +7,6 @@ namespace BrasaRex.DTO.NDID
     /// </summary>
     public class ProductList : TotalRecords
     {
-        List<ProductEntity> Products { get; set; }
+        public List<ProductEntity> Products { get; set; }
     }
 }
