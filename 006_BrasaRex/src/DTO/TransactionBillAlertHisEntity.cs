@@ -217,6 +217,7 @@ namespace BrasaRex.DTO
                 // GetDisplayAccountNo("1234567890").
                 if (SAL.PrinoMex.Current.IsMaskV2)
                 {
+                    if (RequesterAccountNo == null) return "";
                     if (!RequesterAccountNo.Contains("-"))
                         return Services.AccountUtils.GetDisplayAccountNo(RequesterAccountNo);
                     else if (!RequesterAccountNo.Contains("X"))
