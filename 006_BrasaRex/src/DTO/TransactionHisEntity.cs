@@ -959,7 +959,7 @@ namespace BrasaRex.DTO
                 try
                 {
                     ResourceManager LR = BrasaRex.Resources.StringResources.ResourceManager;
-                    return LR.GetString("recurring_type_" + DTO.RecurringType.Now.ToString().ToLower());
+                    return LR.GetString("recurring_type_" + this.RecurringType.ToString().ToLower());
                 }
                 catch
                 {
