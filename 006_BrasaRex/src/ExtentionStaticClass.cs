@@ -136,7 +136,7 @@ namespace BrasaRex
                 {
                     if (PrinoMex.Current.Language == "th")
                     {
-                        realValue = value.AddYears(543).ToString(_formatDateShortYear);
+                        realValue = String.Format(value.ToString(_formatDateShortYear.Replace("yy", "{0}")), ((value.Year + 543) % 100).ToString("00"));
                     }
                 }
                 catch
@@ -218,7 +218,7 @@ namespace BrasaRex
             string realValue = "";
             try
             {
-                realValue = value.AddYears(543).ToString(_formatDate, culBuddist);
+                realValue = String.Format(value.ToString(_formatDate.Replace("yyyy", "{0}"), culBuddist), value.Year + 543);
             }
             catch
             {
@@ -245,7 +245,7 @@ namespace BrasaRex
             string realValue = "";
             try
             {
-                realValue = value.AddYears(543).ToString(_formatDate3, culBuddist);
+                realValue = String.Format(value.ToString(_formatDate3.Replace("yyyy", "{0}"), culBuddist), value.Year + 543);
             }
             catch
             {
