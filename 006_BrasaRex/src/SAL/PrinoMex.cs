@@ -1066,7 +1066,7 @@ namespace BrasaRex.SAL
 			set
 			{
 				_accountList = value;
-				SaveProperty("accountList", value);
+				SaveProperty("accountList", JsonConvert.SerializeObject(value));
 			}
 		}
 
@@ -3776,7 +3776,7 @@ namespace BrasaRex.SAL
 			{
 				if (Application.Current.Properties.ContainsKey("biometricStatus"))
 				{
-					return (bool)Application.Current.Properties["biometricStatus"];
+					return (bool?)Application.Current.Properties["biometricStatus"];
 				}
 				else
 				{
