@@ -1,6 +1,7 @@
 using BrasaRex.DTO;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Net.Http;
 using System.Threading.Tasks;
 
@@ -363,9 +364,9 @@ namespace BrasaRex.SAL
                 // underlying value, so renumbering TransactionType changes what the service
                 // receives.
                 requestedParam.Add("transactiontype", transactionType.GetHashCode().ToString());
-                // Convert.ToString(decimal) uses the current culture, so the decimal separator
-                // sent depends on the device locale.
-                requestedParam.Add("amount", Convert.ToString(amount));
+                // The amount is formatted with the invariant culture, so the decimal separator
+                // sent does not depend on the device locale.
+                requestedParam.Add("amount", Convert.ToString(amount, CultureInfo.InvariantCulture));
                 string resultContent = await SendRequestAsync(URL_MOBILE_SERVICE, requestedParam, true, true);
                 TransactionEntity result = DeserializeObject<TransactionEntity>(resultContent);
                 return result;

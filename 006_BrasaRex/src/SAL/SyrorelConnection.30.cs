@@ -249,8 +249,8 @@ namespace BrasaRex.SAL
         {
             try
             {
-                // Every field is a string. Amount is formatted with Convert.ToString, which uses
-                // the current culture. Null request fields are posted as null values.
+                // Every field is a string. Amount is formatted with Convert.ToString in the
+                // invariant culture. Null request fields are posted as null values.
                 IDictionary<string, string> postData = new Dictionary<string, string>
                 {
                     {"email", request.Email},
@@ -260,7 +260,7 @@ namespace BrasaRex.SAL
                     {"refno", request.Reference},
                     {"cvv",request.CVV},
                     {"custname",request.CustName},
-                    {"amount", Convert.ToString(request.Amount)},
+                    {"amount", Convert.ToString(request.Amount, System.Globalization.CultureInfo.InvariantCulture)},
                 };
 
                 // This call posts form fields to URL_MKP_CBS rather than a JSON method call, so

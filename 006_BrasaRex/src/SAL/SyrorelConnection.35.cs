@@ -174,8 +174,8 @@ namespace BrasaRex.SAL
                 parameters.Add("fraccno", fromAccNo);
                 parameters.Add("billerid", billerId);
                 // A null amount becomes an empty string here. A value is formatted with the
-                // current culture.
-                parameters.Add("amount", Convert.ToString(amount));
+                // invariant culture.
+                parameters.Add("amount", Convert.ToString(amount, System.Globalization.CultureInfo.InvariantCulture));
                 parameters.Add("ref1", ref1);
                 parameters.Add("ref2", ref2);
                 parameters.Add("ref3", ref3);
@@ -440,7 +440,7 @@ namespace BrasaRex.SAL
                 parameters.Add("transactiontype", Convert.ToString((int)transactionType));
                 parameters.Add("fraccno", fromAccNo);
                 parameters.Add("toaccno", toAccNo);
-                parameters.Add("amount", Convert.ToString(amount));             
+                parameters.Add("amount", Convert.ToString(amount, System.Globalization.CultureInfo.InvariantCulture));
                 parameters.Add("memo", memo);
 
                 string json = await SendRequestAsync(URL_MOBILE_SERVICE, parameters);
@@ -643,7 +643,7 @@ namespace BrasaRex.SAL
                 parameters.Add("isfixedamount", isfixdeamount.ToString());
                 // A missing amount is sent as an empty string, not left out, so the key is always
                 // present.
-                parameters.Add("amount", amount.HasValue ? amount.ToString() : "");
+                parameters.Add("amount", amount.HasValue ? amount.Value.ToString(System.Globalization.CultureInfo.InvariantCulture) : "");
                 parameters.Add("bankcode", bankcode);
 
                 string json = await SendRequestAsync(URL_MOBILE_SERVICE, parameters);

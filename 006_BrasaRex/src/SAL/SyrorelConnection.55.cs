@@ -91,9 +91,9 @@ namespace BrasaRex.SAL
                 IDictionary<string, string> request = new Dictionary<string, string>();
                 request.Add("servicename", "prerequestbureau");
                 request.Add("fraccno", fromAccNo);
-                // The decimal is turned to text with Convert.ToString, which follows the current
-                // thread culture.
-                request.Add("amount", Convert.ToString(amount));
+                // The decimal is turned to text with Convert.ToString in the invariant culture,
+                // whatever the thread culture.
+                request.Add("amount", Convert.ToString(amount, System.Globalization.CultureInfo.InvariantCulture));
                 request.Add("ref1", ref1);
                 request.Add("ref2", ref2);
                 request.Add("recipientname", recipientName);
@@ -217,7 +217,7 @@ namespace BrasaRex.SAL
                 request.Add("servicename", "scantopay");
                 request.Add("fraccno", frAccNoPay);
                 request.Add("toaccno", toAccNoPay);
-                request.Add("amount", Convert.ToString(amount));
+                request.Add("amount", Convert.ToString(amount, System.Globalization.CultureInfo.InvariantCulture));
                 request.Add("ref1", ref1);
                 request.Add("ref2", ref2);
                 request.Add("ref3", ref3);

@@ -189,7 +189,7 @@ namespace BrasaRex.SAL
                 paramList.Add("BillerId", billerCode);
                 if (amount != null)
                 {
-                    paramList.Add("Amount", Convert.ToString(amount));
+                    paramList.Add("Amount", Convert.ToString(amount, CultureInfo.InvariantCulture));
                 }
 
                 paramList.Add("Memo", memo);
@@ -309,7 +309,7 @@ namespace BrasaRex.SAL
                 paramList.Add("BillerId", billerCode);
                 if (amount != null)
                 {
-                    paramList.Add("Amount", Convert.ToString(amount));
+                    paramList.Add("Amount", Convert.ToString(amount, CultureInfo.InvariantCulture));
                 }
                 paramList.Add("Memo", memo);
                 paramList.Add("ref1", ref1);
@@ -433,7 +433,7 @@ namespace BrasaRex.SAL
 
                 IDictionary<string, string> paramList = new Dictionary<string, string>();
                 paramList.Add("ToAccno", toAccNo);
-                paramList.Add("Amount", Convert.ToString(amount));
+                paramList.Add("Amount", Convert.ToString(amount, CultureInfo.InvariantCulture));
                 paramList.Add("Memo", memo);
                 paramList.Add("TransactionType", transactionType.GetHashCode().ToString());
 
@@ -514,7 +514,7 @@ namespace BrasaRex.SAL
 
                 IDictionary<string, string> paramList = new Dictionary<string, string>();
                 paramList.Add("ToAccno", toAccNo);
-                paramList.Add("Amount", Convert.ToString(amount));
+                paramList.Add("Amount", Convert.ToString(amount, CultureInfo.InvariantCulture));
                 paramList.Add("Memo", memo);
 
                 string jsonReturnString = await this.SendJsonRequestAsync(URL_COOP_SERVICE, serviceName, paramList, true, true);

@@ -81,9 +81,9 @@ namespace BrasaRex.SAL
 
                 if (cashtotal.HasValue)
                 {
-                    // The decimal is formatted with the device's current culture, so the decimal
-                    // separator can vary by locale.
-                    dicInput.Add("cashtotal", cashtotal.Value.ToString());
+                    // The decimal is formatted with the invariant culture, so the decimal
+                    // separator does not vary by locale.
+                    dicInput.Add("cashtotal", cashtotal.Value.ToString(System.Globalization.CultureInfo.InvariantCulture));
                 }
                 else
                 {
