@@ -560,9 +560,9 @@ namespace BrasaRex.SAL
 
                 return DeserializeObject<ResultEntity>(result);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                return null;
+                return await CreateResultFromException<ResultEntity>(ex);
             }
         }
 
