@@ -155,9 +155,12 @@ namespace BrasaRex.SAL
             }
         }
 
+        private int cachedDGLBranchLocationType;
+        private string cachedDGLBranchProvinceId;
+
         /// <summary>
-        /// The branch cache has a single slot and ignores both locationType and provinceId. The
-        /// first successful non-empty list is returned for every later combination.
+        /// The branch cache has a single slot keyed by locationType and provinceId. The last
+        /// successful non-empty list is returned only for the same combination.
         /// </summary>
         public async Task<DGLBranchList> DigitalLending_ListDGLBranch(int locationType, string provinceId)
         {
@@ -173,7 +176,8 @@ namespace BrasaRex.SAL
 
             //--------------------
 
-            if (cachedDGLBranchList != null && cachedDGLBranchList.Branch != null && cachedDGLBranchList.Branch.Count > 0)
+            if (cachedDGLBranchList != null && cachedDGLBranchList.Branch != null && cachedDGLBranchList.Branch.Count > 0
+                && cachedDGLBranchLocationType == locationType && cachedDGLBranchProvinceId == provinceId)
             {
                 // A cached list is reused only when it holds at least one branch. As with the
                 // address cache, the caller receives the shared instance.
@@ -195,6 +199,8 @@ namespace BrasaRex.SAL
                 if (!result.IsError() && result.Branch != null && result.Branch.Count > 0)
                 {
                     cachedDGLBranchList = result;
+                    cachedDGLBranchLocationType = locationType;
+                    cachedDGLBranchProvinceId = provinceId;
                 }
                 // --------------------
                 return result;
