@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Threading.Tasks;
@@ -215,15 +216,13 @@ namespace BrasaRex.SAL
                     DataPacketList.Add("name", PrinoMex.Current.CustomerFullName);
                     DataPacketList.Add("from", from);
                     DataPacketList.Add("to", to);
-                    // A null departure date is sent as empty text, because
-                    // Nullable<DateTime>.ToString() returns an empty string when there is no
-                    // value. A set date uses DateTime.ToString() with the current culture's
-                    // format, so the same date can reach the server written differently depending
-                    // on device settings.
-                    DataPacketList.Add("departureDate", depDate.ToString());
+                    // A null departure date is sent as empty text. A set date uses
+                    // DateTime.ToString() with the invariant culture's format, so the same date
+                    // reaches the server written the same way whatever the device settings.
+                    DataPacketList.Add("departureDate", depDate?.ToString(CultureInfo.InvariantCulture) ?? "");
                     // Return dates follow the same rule as the departure date: a null return date
-                    // becomes empty text, and a set one is formatted by the current culture.
-                    DataPacketList.Add("returnDate", returnDate.ToString());
+                    // becomes empty text, and a set one is formatted by the invariant culture.
+                    DataPacketList.Add("returnDate", returnDate?.ToString(CultureInfo.InvariantCulture) ?? "");
                     DataPacketList.Add("contactPerson", contactPerson);
                     DataPacketList.Add("contactNumber", contactNumber);
                     DataPacketList.Add("airline", airline);
