@@ -608,9 +608,9 @@ namespace BrasaRex.SAL
             }
             catch (Exception ex)
             {
-                // The error result is returned to this caller only. Nothing is written to
-                // entry.Value on this path.
-                return await CreateResultFromException<AccountList>(ex);
+                // The error result goes to this caller and to any waiters. The entry is dropped
+                // from the cache so later callers send a new request.
+                return FinishWithError(key, entry, await CreateResultFromException<AccountList>(ex));
             }
         }
 
@@ -1018,8 +1018,27 @@ namespace BrasaRex.SAL
             {
                 // A failure is turned into a result with the error fields filled in instead of
                 // being thrown.
-                return await CreateResultFromException<AccountList>(ex);
+                return FinishWithError(key, entry, await CreateResultFromException<AccountList>(ex));
             }
+        }
+
+        /// <summary>
+        /// Finishes a cache entry with the error result, so its waiters get it at once, and drops
+        /// the entry from the cache so later callers send a new request.
+        /// </summary>
+        private AccountList FinishWithError(string key, CacheEntry entry, AccountList errorResult)
+        {
+            lock (_responseCache)
+            {
+                CacheEntry current;
+                if (_responseCache.TryGetValue(key, out current) && current == entry)
+                {
+                    _responseCache.Remove(key);
+                }
+            }
+            entry.Value = errorResult;
+            entry.IsFinished = true;
+            return errorResult;
         }
     }
 }
