@@ -567,7 +567,7 @@ namespace BrasaRex.SAL
                 parameters.Add("tobankcode", toBankCode);
                 parameters.Add("toaccno", toAccNo);
                 parameters.Add("fixeddeptype", fixedDepType);
-                parameters.Add("amount", Convert.ToString(amount));
+                parameters.Add("amount", Convert.ToString(amount, System.Globalization.CultureInfo.InvariantCulture));
                 parameters.Add("memo", memo);
                 // A null qrcscanvalue is still added as a key with a null value.
                 parameters.Add("qrcscanvalue", qrcscanvalue);
@@ -777,7 +777,7 @@ namespace BrasaRex.SAL
                 parameters.Add("toaccno", toAccNo);
                 parameters.Add("billercode", billerCode);
                 if (amount != null)
-                    parameters.Add("amount", Convert.ToString(amount));
+                    parameters.Add("amount", Convert.ToString(amount, System.Globalization.CultureInfo.InvariantCulture));
                 // Memo, references, tax id, suffix, plan and RefNoTA are always added, as null
                 // values when they are not given.
                 parameters.Add("memo", memo);
