@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using BrasaRex.DTO;
 using Newtonsoft.Json;
 using System.Net.Security;
+using System.Globalization;
 using Xamarin.Forms;
 using BrasaRex.DAL;
 using BrasaRex.DTO.OpenAccOnline;
@@ -196,10 +197,10 @@ namespace BrasaRex.SAL
                 jsonData.Add("refno", request.Reference);
                 jsonData.Add("cvv", request.CVV);
                 jsonData.Add("custname", request.CustName);
-                // Convert.ToString formats Amount using the current culture. The text sent for the
-                // same amount can therefore change with the device locale. For example, 1234.5
-                // becomes "1234,5" under a comma-decimal culture.
-                jsonData.Add("amount", Convert.ToString(request.Amount));
+                // Convert.ToString formats Amount using the invariant culture, so the text sent for
+                // the same amount does not change with the device locale. For example, 1234.5
+                // stays "1234.5" under a comma-decimal culture.
+                jsonData.Add("amount", Convert.ToString(request.Amount, CultureInfo.InvariantCulture));
 
                 // SendRequestAsync takes string-only form fields, so every value here is a string.
                 // If a request property is null, its key is still added with a null value.
