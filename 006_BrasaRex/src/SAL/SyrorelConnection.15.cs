@@ -14,9 +14,8 @@ namespace BrasaRex.SAL
     public partial class SyrorelConnection
     {
         /// <summary>
-        /// Address lists are cached only for apply types 1 and 2; any other apply type always goes
-        /// to the server. The cache key is the apply type alone, so once a list is cached it is
-        /// returned whatever provinceId is passed.
+        /// Address lists are cached only for apply types 1 and 2 and only when no provinceId is
+        /// passed; any other call always goes to the server.
         /// </summary>
         public async Task<DGLProvinceList> DigitalLending_ListDGLAddressValue(int applyType, string provinceId)
         {
@@ -88,7 +87,7 @@ namespace BrasaRex.SAL
 
             //--------------------
 
-            if (applyType == 1)
+            if (applyType == 1 && provinceId == null)
             {
                 // A cached list is reused only if it holds at least one province. An empty or
                 // error result is never stored, so the next call fetches again.
@@ -98,7 +97,7 @@ namespace BrasaRex.SAL
                     // is seen by every later caller.
                     return cachedDGLAddressValueList_1;
                 }
-            } else if (applyType == 2)
+            } else if (applyType == 2 && provinceId == null)
             {
                 if (cachedDGLAddressValueList_2 != null && cachedDGLAddressValueList_2.Provinces != null && cachedDGLAddressValueList_2.Provinces.Count > 0)
                 {
@@ -128,7 +127,7 @@ namespace BrasaRex.SAL
 
                 // --------------------
 
-                if(!result.IsError() && result.Provinces != null && result.Provinces.Count > 0)
+                if(provinceId == null && !result.IsError() && result.Provinces != null && result.Provinces.Count > 0)
                 {
                     // The cache is written only after a successful, non-empty response, so a
                     // failed call never replaces a good cached list.

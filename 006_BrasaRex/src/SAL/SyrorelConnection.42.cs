@@ -834,18 +834,17 @@ namespace BrasaRex.SAL
 
             // Only applyType 1 and 2 have a cache; any other value always goes to the server and
             // its result is never stored.
-            if (applyType == 1)
+            if (applyType == 1 && provinceId == null)
             {
                 // A cached list is served only when it holds at least one province, so an empty or
                 // null earlier result never blocks a retry.
                 if(cachedDGLAddressValueList_1 != null && cachedDGLAddressValueList_1.Provinces != null && cachedDGLAddressValueList_1.Provinces.Count > 0) {
-                    // The cache key is applyType alone: provinceId is ignored on a hit, so a
-                    // second call with a different provinceId gets the list fetched for the first
-                    // one.
+                    // The cache holds only lists fetched without a provinceId; calls that pass a
+                    // provinceId always go to the server.
                     return cachedDGLAddressValueList_1;
                 }
             }
-            else if(applyType == 2)
+            else if(applyType == 2 && provinceId == null)
             {
                 if (cachedDGLAddressValueList_2 != null && cachedDGLAddressValueList_2.Provinces != null && cachedDGLAddressValueList_2.Provinces.Count > 0)
                 {
@@ -876,7 +875,7 @@ namespace BrasaRex.SAL
 
                 // Results are cached only when they are not an error and contain provinces, so
                 // failed or empty responses are fetched again on the next call.
-                if (!result.IsError() && result.Provinces != null && result.Provinces.Count > 0)
+                if (provinceId == null && !result.IsError() && result.Provinces != null && result.Provinces.Count > 0)
                 {
                     if (applyType == 1)
                     {
