@@ -346,6 +346,10 @@ namespace BrasaRex.SAL
                 string serviceName = "confirmcoopdeposit";
 
                 IDictionary<string, string> paramList = new Dictionary<string, string>();
+                if (consenteEDonation.HasValue)
+                {
+                    paramList.Add("consentedonation", consenteEDonation.Value.ToString());
+                }
 
                 string jsonReturnString = await this.SendJsonRequestAsync(URL_COOP_SERVICE, serviceName, paramList, true, true);
                 return DeserializeObject<TransactionEntity>(jsonReturnString);
