@@ -44,11 +44,11 @@ namespace BrasaRex.SAL
 
             }
 
-            catch (Exception)
+            catch (Exception ex)
             {
-                // Any failure, whether network, decompression or parsing, yields an empty list
-                // rather than an exception, so callers cannot tell an error from no packages.
-                return new PlanAlvavikList();
+                // Any failure, whether network, decompression or parsing, comes back as an error
+                // result, so an error can be told apart from no packages.
+                return await CreateResultFromException<PlanAlvavikList>(ex);
             }
         }
 
@@ -79,10 +79,10 @@ namespace BrasaRex.SAL
                 return DeserializeObject<ProvinceAlvavikList>(DGL_GZipDecompress(result));
             }
 
-            catch (Exception)
+            catch (Exception ex)
             {
-                // On failure an empty list is returned, the same as in the package call.
-                return new ProvinceAlvavikList();
+                // On failure an error result comes back, the same as in the package call.
+                return await CreateResultFromException<ProvinceAlvavikList>(ex);
             }
         }
 

@@ -513,6 +513,11 @@ namespace BrasaRex.Views.TA
                                 var listPackage = await connection.TAListPackage(Continent.ToUpper(), days.ToString());
 
                                 FullWaitingSign.RemoveWaitingSign(this);
+                                if (listPackage.IsError())
+                                {
+                                    await NavigationUtils.PushPageWithoutTabBar(this, new TAAddUnitHolderPage(listPackage.ErrorMessage));
+                                    return;
+                                }
                                 await NavigationUtils.PushPageWithoutTabBar(this, new TravelInsuranceSelectPlan(TAInfo, listPackage, MasterDataList));
                             });
                             return;

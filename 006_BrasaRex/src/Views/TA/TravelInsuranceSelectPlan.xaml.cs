@@ -587,6 +587,11 @@ namespace BrasaRex.Views.TA
                                 var LStandard = await connection.TAListAddressValue();
 
                                 FullWaitingSign.RemoveWaitingSign(this);
+                                if (LStandard.IsError())
+                                {
+                                    await NavigationUtils.PushPageWithoutTabBar(this, new TAAddUnitHolderPage(LStandard.ErrorMessage));
+                                    return;
+                                }
                                 await NavigationUtils.PushPageWithoutTabBar(this, new TravelInsuranceTravellerInformaiton1(TAInfo, master, LStandard));
                             });
                         }
