@@ -4,6 +4,7 @@ using BrasaRex.DTO.OpenAccOnline;
 using BrasaRex.SAL.WS;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Threading.Tasks;
@@ -61,9 +62,9 @@ namespace BrasaRex.SAL
 				parameters.Add("refno", request.Reference);
 				parameters.Add("cvv", request.CVV);
 				parameters.Add("custname", request.CustName);
-				// Amount is sent as text via Convert.ToString, which formats with the current
-				// culture, so the decimal separator depends on device settings.
-				parameters.Add("amount", Convert.ToString(request.Amount));
+				// Amount is sent as text via Convert.ToString with the invariant culture, so the
+				// decimal separator does not depend on device settings.
+				parameters.Add("amount", Convert.ToString(request.Amount, CultureInfo.InvariantCulture));
 
 				string result = await SendRequestAsync(URL_TA, parameters, addUtokenHeader: true);
 				ResultEntity FE_result = null;
