@@ -2,6 +2,7 @@ using BrasaRex.DTO;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Net.Http;
 using System.Threading.Tasks;
 
@@ -115,10 +116,9 @@ namespace BrasaRex.SAL
                 IDictionary<string, string> ServiceParam = new Dictionary<string, string>();
                 ServiceParam.Add("servicename", "generatebarcodepaymentifin");
                 ServiceParam.Add("accno", accountNo);
-                // The amount is sent only when it is given. It is formatted with decimal.ToString,
-                // which uses the current culture, so 1234.5m can go out as "1234,5" under a
-                // culture that uses comma as the decimal separator.
-                if (amount.HasValue) { ServiceParam.Add("amount", amount.ToString()); }
+                // The amount is sent only when it is given. It is formatted with the invariant
+                // culture, so 1234.5m always goes out as "1234.5" whatever the device culture is.
+                if (amount.HasValue) { ServiceParam.Add("amount", amount.Value.ToString(CultureInfo.InvariantCulture)); }
                 string strReturn = await SendRequestAsync(URL_THREAD_SERVICE, ServiceParam, true, true);
                 return this.DeserializeObject<ResultEntity>(strReturn);
             }
