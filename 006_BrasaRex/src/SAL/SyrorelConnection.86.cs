@@ -236,10 +236,10 @@ namespace BrasaRex.SAL
 				}
 				pairs.Add("language", PrinoMex.Current.Language.ToUpper()); // ภาษาที่ให้ Server ระบบแสดงผล
 				pairs.Add("mydeviceguid", SyrorelIdentity.Current.MyDeviceGuid); // key ใน service เดิม
-				pairs.Add("devicemodel", info.GetDeviceModel()); // รุ่นของ Device
-				pairs.Add("devicebrand", info.DeviceBrand);      // ยี่ห้อของ Device วิธีการหา ref.Android : build.brand / ios : [UIDevice currentDevice].name
-				pairs.Add("devicehardware", info.DeviceHardware);// ชื่อ hardware Android : build.hardware / ios : [[UIDevice currentDevice] model],
-				pairs.Add("devicetoken", info.DeviceToken);      // Token ที่ไดรับตอน Push Notification
+				pairs.Add("devicemodel", info?.GetDeviceModel()); // รุ่นของ Device
+				pairs.Add("devicebrand", info?.DeviceBrand);      // ยี่ห้อของ Device วิธีการหา ref.Android : build.brand / ios : [UIDevice currentDevice].name
+				pairs.Add("devicehardware", info?.DeviceHardware);// ชื่อ hardware Android : build.hardware / ios : [[UIDevice currentDevice] model],
+				pairs.Add("devicetoken", info?.DeviceToken);      // Token ที่ไดรับตอน Push Notification
 			}
 
 			// ถ้า pair ไม่ต้อง encrypt ให้ใส่เพิ่ม และ url ไม่ต้อง encrypt ใน 4 lines ด้านล่าง
