@@ -268,15 +268,17 @@ namespace BrasaRex.SAL
 			string respString;
 			if (shouldEncrypt)
 			{
-				// The null check sits outside the semaphore, and the semaphore only serialises
-				// RequestKey calls. Concurrent callers that both see null will each request a key,
-				// one after the other.
+				// The null check is repeated inside the semaphore, so concurrent callers that both
+				// see null request one key between them.
 				if (EncryptKey == null) // request key by requestkey command
 				{
 					await _requestKeySemaphor.WaitAsync();
 					try
 					{
-						EncryptKey = await RequestKey();
+						if (EncryptKey == null)
+						{
+							EncryptKey = await RequestKey();
+						}
 					}
 					finally
 					{
@@ -434,7 +436,10 @@ namespace BrasaRex.SAL
 					await _requestKeySemaphor.WaitAsync();
 					try
 					{
-						EncryptKey = await RequestKey();
+						if (EncryptKey == null)
+						{
+							EncryptKey = await RequestKey();
+						}
 					}
 					finally
 					{

@@ -312,7 +312,10 @@ namespace BrasaRex.SAL
                 {
                     await _requestKeySemaphor.WaitAsync();
                     try {
-                        EncryptKey = await RequestKey();
+                        if (EncryptKey == null)
+                        {
+                            EncryptKey = await RequestKey();
+                        }
                     }
                     finally {
                         _requestKeySemaphor.Release();
