@@ -120,6 +120,7 @@ namespace BrasaRex.SAL
                 // is part of the contract with the service and must not be corrected here alone.
                 IDictionary<string, object> request = new Dictionary<string, object>
                 {
+                   {"draftID", draftID},
                    {"firstName", firstName},
                    {"lastName", lastName},
                    {"citizenID", citizenID},
