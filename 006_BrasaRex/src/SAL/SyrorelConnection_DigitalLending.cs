@@ -275,6 +275,7 @@ namespace BrasaRex.SAL
                 string servicename = "DropLeadToTelesale";
 
                 IDictionary<string, object> parameters = new Dictionary<string, object>();
+                parameters.Add("draftID", draftID);
                 parameters.Add("firstName", firstName);
                 parameters.Add("lastName", lastName);
                 parameters.Add("citizenID", citizenID);
