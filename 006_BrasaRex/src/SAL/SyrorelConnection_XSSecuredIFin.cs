@@ -730,10 +730,9 @@ namespace BrasaRex.SAL
 
         public async Task<ResultEntity> IFinESignatureSaveRequestSelfie(long? tranID, string guidTransactionID, string draftID, bool openAcc, string selfieFaceImage1, string channel = null)
         {
-            // The placeholder IDs are filled in before the mode check, so they apply in live mode
-            // as well as simulation. They are used only when both IDs are null; if just one is
-            // null, it stays null and is sent as null.
-            if (tranID == null && guidTransactionID == null)
+            // The placeholder IDs are filled in only in simulation. They are used only when both
+            // IDs are null; if just one is null, it stays null and is sent as null.
+            if (PrinoMex.Current.Mode == "sim" && tranID == null && guidTransactionID == null)
             {
                 tranID = 123456;
                 guidTransactionID = "esig123456";
