@@ -341,10 +341,9 @@ namespace BrasaRex.Services
                 }
             }
 
-            // Hyphens are stripped only when the global mask flag is off, so that the length
-            // checks below see raw digits. With the flag on, a hyphenated number keeps its
-            // hyphens, misses the length rules and falls through to GetDisplayAccountNo.
-            if (!PrinoMex.Current.IsMask && accNo.Contains("-"))
+            // Hyphens are stripped so that the length checks below see raw digits. With the
+            // global mask flag on, an already masked number keeps its hyphens.
+            if ((!PrinoMex.Current.IsMask || !accNo.Contains("X")) && accNo.Contains("-"))
             {
                 accNo = accNo.Replace("-", "").Trim();
             }
