@@ -529,14 +529,14 @@ namespace BrasaRex.Services
                                 {
                                     await NavigationUtils.PushAndRemoveNavigationStack(currentPage,
                                         new NDIDUnsuccessPage(response));
-                                    // These early returns skip the waiting-sign removal at the end
-                                    // of the callback, so the pushed or shown page is left with
+                                    // This early return skips the waiting-sign removal at the end
+                                    // of the callback, so the pushed page is left with
                                     // the sign still up.
                                     return;
                                 }
 
+                                FullWaitingSign.RemoveWaitingSign(currentPage as ContentPage);
                                 await ErrorUtils.ShowErrorDialog(currentPage, response);
-                                return;
                             }
 
                             // Only a ResultID that is not null or blank picks a flow. Case does
@@ -662,8 +662,8 @@ namespace BrasaRex.Services
                                     return;
                                 }
 
+                                FullWaitingSign.RemoveWaitingSign(currentPage as ContentPage);
                                 await ErrorUtils.ShowErrorDialog(currentPage, response);
-                                return;
                             }
 
                             if (processJHW && !String.IsNullOrEmpty(response.ResultID) && !String.IsNullOrWhiteSpace(response.ResultID))
