@@ -856,14 +856,19 @@ namespace BrasaRex.Services
                 case "51":
                     if (_isProcessing) return;
                     _isProcessing = true;
-                    PrinoMex.Current.PostEvent("SwiftTransfer", "ClickSwiftMenu", "Y");
-                    if (PrinoMex.Current.isCircuitBreaker("51", currentPage, true, "MENU"))
+                    try
                     {
-                       await NavigationUtilsExtension.PushPageWithoutTabBar(currentPage, new TransferSwiftLandingPage());
+                        PrinoMex.Current.PostEvent("SwiftTransfer", "ClickSwiftMenu", "Y");
+                        if (PrinoMex.Current.isCircuitBreaker("51", currentPage, true, "MENU"))
+                        {
+                           await NavigationUtilsExtension.PushPageWithoutTabBar(currentPage, new TransferSwiftLandingPage());
+                        }
                     }
-                    // If the circuit check or the push throws, the guard is never cleared and
-                    // later taps on any guarded case return early.
-                    _isProcessing = false;
+                    finally
+                    {
+                        // The guard is cleared even if the circuit check or the push throws.
+                        _isProcessing = false;
+                    }
                     break;
 
                 case "46":
