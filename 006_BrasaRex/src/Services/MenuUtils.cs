@@ -198,7 +198,7 @@ namespace BrasaRex.Services
                                 // matches a draft on the server. Case 2 matches by draftID, and
                                 // case 4 matches the entry whose flagCase is "Draft".
                                 Car4CashDraftModel.DraftData = Car4CashDraftHelper.GetDraftList();
-                                if (Car4CashDraftModel.DraftData.DraftId == Car4CashDraftModel.ListApplication.ListApplication.Find(x => x.draftID == Car4CashDraftModel.DraftData.DraftId).draftID)
+                                if (Car4CashDraftModel.ListApplication.ListApplication.Find(x => x.draftID == Car4CashDraftModel.DraftData.DraftId) != null)
                                 {
                                     await currentPage.PushPageWithoutTabBar(new Car4CashPage(2));
                                 }
@@ -216,7 +216,7 @@ namespace BrasaRex.Services
                             case 4:
                                 Car4CashDraftModel.DraftData = Car4CashDraftHelper.GetDraftList();
                                 var flagcase = Car4CashDraftModel.ListApplication.ListApplication.Find(x => x.flagCase == "Draft");
-                                if (Car4CashDraftModel.DraftData.DraftId == flagcase.draftID)
+                                if (flagcase != null && Car4CashDraftModel.DraftData.DraftId == flagcase.draftID)
                                 {
                                     await currentPage.PushPageWithoutTabBar(new Car4CashPage(4));
                                 }
