@@ -463,6 +463,7 @@ namespace BrasaRex.Services
             if (checkCasaResult == null || checkCasaResult.IsError())
             {
                 await currentPage.DisplayAlert("", checkCasaResult?.ErrorMessage, StringResources.button_ok);
+                return;
             }
             else if (checkCasaResult.Result == true)
             {
