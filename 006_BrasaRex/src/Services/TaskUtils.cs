@@ -57,15 +57,35 @@ namespace BrasaRex.Services
         public static Task<T> AwaitableBeginInvokeOnMainThread<T>(Func<Task<T>> task)
         {
             var tcs = new TaskCompletionSource<T>();
-            // If task throws, tcs never completes and awaiters hang.
-            Device.BeginInvokeOnMainThread(async () => tcs.SetResult(await task()));
+            // If task throws, the exception is passed on to awaiters.
+            Device.BeginInvokeOnMainThread(async () =>
+            {
+                try
+                {
+                    tcs.SetResult(await task());
+                }
+                catch (Exception ex)
+                {
+                    tcs.SetException(ex);
+                }
+            });
             return tcs.Task;
         }
 
         public static Task<T> AwaitableBeginInvokeOnMainThread<T>(Func<T> func)
         {
             var tcs = new TaskCompletionSource<T>();
-            Device.BeginInvokeOnMainThread(() => tcs.SetResult(func()));
+            Device.BeginInvokeOnMainThread(() =>
+            {
+                try
+                {
+                    tcs.SetResult(func());
+                }
+                catch (Exception ex)
+                {
+                    tcs.SetException(ex);
+                }
+            });
             return tcs.Task;
         }
 
@@ -148,16 +168,30 @@ namespace BrasaRex.Services
             {
                 Device.BeginInvokeOnMainThread(async () =>
                 {
-                    await task();
-                    tcs.SetResult(null);
+                    try
+                    {
+                        await task();
+                        tcs.SetResult(null);
+                    }
+                    catch (Exception ex)
+                    {
+                        tcs.SetException(ex);
+                    }
                 });
             }
             else if (taskOrAction is Action action)
             {
                 Device.BeginInvokeOnMainThread(() =>
                 {
-                    action();
-                    tcs.SetResult(null);
+                    try
+                    {
+                        action();
+                        tcs.SetResult(null);
+                    }
+                    catch (Exception ex)
+                    {
+                        tcs.SetException(ex);
+                    }
                 });
             }
             return tcs.Task;
