@@ -487,6 +487,7 @@ namespace BrasaRex.Services
           Device.BeginInvokeOnMainThread(async () => {
             await ErrorUtils.ShowErrorDialog(page, response);
           });
+          result = false;
         }
       } else {
         var newPage = new TransferResultPage(response, null, false, new GetCashResultCallBack(fromAccountImageSource, toAccountImageSource), null, null);
@@ -769,6 +770,7 @@ namespace BrasaRex.Services
           Device.BeginInvokeOnMainThread(async () => {
             await ErrorUtils.ShowErrorDialog(page, response);
           });
+          result = false;
         }
       } else {
         Device.BeginInvokeOnMainThread(async () => {
@@ -800,6 +802,7 @@ namespace BrasaRex.Services
           Device.BeginInvokeOnMainThread(async () => {
             await ErrorUtils.ShowErrorDialog(page, response);
           });
+          result = false;
         }
       } else {
         Device.BeginInvokeOnMainThread(async () => {
@@ -837,8 +840,20 @@ namespace BrasaRex.Services
         catRedeem = await connection.ListCataloguesRedemption(entity.AccNo); //Get Catalogues
       }));
       // Blocks until both requests finish; the spin loop below then only exits when both results
-      // are non-null. If either call returns null, the loop never ends.
+      // are non-null. If either call returns null, an error dialog is shown instead.
       Task.WaitAll(_taskRedeem.ToArray());
+      if (accPoint == null || catRedeem == null) {
+        NavigationUtils.SetMainTabBarEnabled(true);
+        Device.BeginInvokeOnMainThread(async () => {
+          FullWaitingSign.RemoveWaitingSign(page);
+          if (accPoint == null) {
+            await ErrorUtils.ShowErrorDialog(page, accPoint);
+          } else {
+            await ErrorUtils.ShowErrorDialog(page, catRedeem);
+          }
+        });
+        return result;
+      }
       var checkTask = true;
       while (checkTask) {
         if (accPoint != null && catRedeem != null) {
