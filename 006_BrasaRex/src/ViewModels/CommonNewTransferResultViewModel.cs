@@ -676,7 +676,7 @@ namespace BrasaRex.ViewModels
                                         }
                                     }
 
-                                    var page = new FavoriteEditPage(FavoriteFlow.Transfer, favTransfer.AccID.Value, transactionFavList);
+                                    var page = new FavoriteEditPage(FavoriteFlow.Transfer, transactionFavList.FavoriteID, transactionFavList);
                                     await Application.Current.MainPage.Navigation.PushModalAsync(page);
                                 }).AutoHide(5000);
                             }
@@ -749,7 +749,8 @@ namespace BrasaRex.ViewModels
             }
             catch (Exception ex)
             {
-
+                FavoriteActionOpacity = 1;
+                adding = false;
             }
         }
 

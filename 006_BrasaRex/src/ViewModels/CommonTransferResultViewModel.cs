@@ -596,8 +596,8 @@ namespace BrasaRex.ViewModels
                         }
                     }
 
-                    // Restores full opacity and allows another attempt; when an exception escapes,
-                    // both steps are skipped and adding stays true, which blocks further adds.
+                    // Restores full opacity and allows another attempt; the catch below does the
+                    // same when an exception escapes.
                     FavoriteActionOpacity = 1;
                     adding = false;
                 }
@@ -605,6 +605,8 @@ namespace BrasaRex.ViewModels
             catch (Exception e)
             {
                 _ = e;
+                FavoriteActionOpacity = 1;
+                adding = false;
             }
         }
 
