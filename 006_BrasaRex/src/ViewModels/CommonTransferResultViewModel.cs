@@ -497,7 +497,7 @@ namespace BrasaRex.ViewModels
                                             }
                                         }
 
-                                        var page = new FavoriteEditPage(FavoriteFlow.Transfer, favTransfer.AccID.Value, favoriteTransactionView);
+                                        var page = new FavoriteEditPage(FavoriteFlow.Transfer, favTransfer.AccID.GetValueOrDefault(), favoriteTransactionView);
 
                                         await Application.Current.MainPage.Navigation.PushModalAsync(page);
                                     }).AutoHide(5000);

@@ -263,8 +263,7 @@ namespace BrasaRex.Views.MakeAPay
                                     break;
                                 }
                             }
-                        // A missing id becomes 0 here, but the page constructor below reads
-                        // AccID.Value and needs the id present.
+                        // A missing id becomes 0 here, as it does for the page constructor below.
                         if (item.AccID.HasValue)
                             data.FavoriteID = item.AccID.Value;
                         else
@@ -327,7 +326,7 @@ namespace BrasaRex.Views.MakeAPay
                                 data.ImageFavorite = FavoriteExtention.GetImageFromBankCode(item.BankCode);
                             }
                         }
-                        FavoriteEditPage fe = new FavoriteEditPage(FavoriteFlow.Transfer, favTransfer.AccID.Value, data);
+                        FavoriteEditPage fe = new FavoriteEditPage(FavoriteFlow.Transfer, favTransfer.AccID.GetValueOrDefault(), data);
 
                         // The push is not awaited here, unlike in the biller flow.
                         this.Navigation.PushModalAsync(fe);

@@ -406,7 +406,7 @@ namespace BrasaRex.Views.TA
                             #endregion
                         }
 
-                        FavoriteEditPage formFavAdd = new FavoriteEditPage(FavoriteFlow.Transfer, favTransfer.AccID.Value, a_FavoriteList);
+                        FavoriteEditPage formFavAdd = new FavoriteEditPage(FavoriteFlow.Transfer, favTransfer.AccID.GetValueOrDefault(), a_FavoriteList);
                         Navigation.PushModalAsync(formFavAdd);
                     });
 

@@ -551,7 +551,7 @@ namespace BrasaRex.Views.Transfer
 								data.ImageFavorite = FavoriteExtention.GetImageFromBankCode(item.BankCode);
 							}
 						}
-						FavoriteEditPage page = new FavoriteEditPage(FavoriteFlow.Transfer, favTransfer.AccID.Value, data);
+						FavoriteEditPage page = new FavoriteEditPage(FavoriteFlow.Transfer, favTransfer.AccID.GetValueOrDefault(), data);
 						_ = Navigation.PushModalAsync(page);
 					}
 					).AutoHide(5000);
