@@ -129,8 +129,8 @@ namespace BrasaRex.ViewModels.Deeplink4Verify
                     {
                         await LoginHelper.GotoLoginD4VNewDevice();
                     }
-                    // Reset after navigation starts; if an exception is thrown the waiting sign is
-                    // not removed.
+                    // Reset after navigation starts; if an exception is thrown the catch block
+                    // removes the waiting sign.
                     IsBusy = false;
                     FullWaitingSign.RemoveWaitingSign(this.Page);
                 }
@@ -138,6 +138,7 @@ namespace BrasaRex.ViewModels.Deeplink4Verify
             catch (Exception e)
             {
                 IsBusy = false;
+                FullWaitingSign.RemoveWaitingSign(this.Page);
                 await ErrorUtils.ShowErrorDialog(Application.Current.MainPage, e);
             }
         }
