@@ -142,9 +142,9 @@ namespace BrasaRex.ViewModels.DirectPay
                 }
                 else
                 {
-                    // The else branch is also taken when result is null; result.ErrorMessage then
-                    // throws, and the catch below swallows it.
-                    await Application.Current.MainPage.DisplayAlert(null, result.ErrorMessage,
+                    // The else branch is also taken when result is null; the alert is then shown
+                    // without a server message.
+                    await Application.Current.MainPage.DisplayAlert(null, result?.ErrorMessage,
                         StringResources.button_ok);
                 }
             }
