@@ -305,10 +305,21 @@ namespace BrasaRex.ViewModels
                         });
                         return false;
                     }
+                    else if (result.IsError())
+                    {
+                        MessagingCenter.Send<object>(this, "Set_Limit_FBPAY");
+                        if (showWaitingSign)
+                        {
+                            IsBusy = false;
+                        }
+                        bool isModal = (result.ErrorCode == "X03") || (result.ErrorCode == "M9987");
+                        await ErrorUtils.FBShowUnsuccessPage("failure", null, null, result, null, !isModal);
+                        return false;
+                    }
                 }
                 else
                 {
-                    if (result.IsError() & service)
+                    if (result.IsError())
                     {
                         MessagingCenter.Send<object>(this, "Set_Limit_FBPAY");
                         if (showWaitingSign)
@@ -357,12 +368,14 @@ namespace BrasaRex.ViewModels
                 }
 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
                 if (showWaitingSign)
                 {
                     IsBusy = false;
                 }
+                await ErrorUtils.ShowErrorDialog(Application.Current.MainPage, ex);
+                return false;
             }
             return true;
         }
@@ -398,6 +411,8 @@ namespace BrasaRex.ViewModels
                                 {
                                     if (x is PINViewModel vm)
                                     {
+                                        try
+                                        {
                                         vm.IsBusy = true;
                                         var result = await connection.BillPayment(confirmBillResult.OTPRef, vm.KeyDigit);
                                         if (!result.IsError())
@@ -422,6 +437,12 @@ namespace BrasaRex.ViewModels
                                             }
                                         }
                                         vm.ClearData();
+                                        }
+                                        catch (Exception ex)
+                                        {
+                                            vm.IsBusy = false;
+                                            await ErrorUtils.ShowErrorDialog(Application.Current.MainPage, ex);
+                                        }
                                     }
                                 }));
                             }
