@@ -405,16 +405,20 @@ namespace BrasaRex.ViewModels.Factory
             if (withStyle)
             {
                 var mTruemoneyStyle = (Style)Application.Current.Resources["Style-Label-MainBodyMedium"];
-                AddItemWithStyle(TransferResources.result_label_from, accountName, mTruemoneyStyle, accountNumber);
+                AddItemWithStyle(TransferResources.result_label_from, accountName, mTruemoneyStyle, null, accountNumber);
             }
             else
             {
-                AddItem(TransferResources.result_label_from, accountName,  accountNumber);
+                AddItem(TransferResources.result_label_from, accountName, null, accountNumber);
             }
 
             // The receipt row for the sender is added on every call, with an arrow and no bottom
             // line so it joins the recipient row below.
-            ImageSource m_imageSource = AccountUtils.GetCircleAccountImage(ToAccount);
+            ImageSource m_imageSource = AccountUtils.GetCircleAccountImage(new AccountEntity()
+            {
+                DisplayAccountNo = ExtentionStaticClass.GetValueOrDefault(this.TransactionEntity.FrAccNo, "").Replace("-", ""),
+                BankCode = this.TransactionEntity.FrBankCode
+            });
             string title = TransferResources.result_label_from;
             AddReceipt(title, accountName, null, null, m_imageSource, null, null, null, true, false, false, accountNumber);
         }
@@ -454,11 +458,11 @@ namespace BrasaRex.ViewModels.Factory
             if (withStyle)
             {
                 var mTruemoneyStyle = (Style)Application.Current.Resources["Style-Label-MainBodyMedium"];
-                AddItemWithStyle(title, accountName, mTruemoneyStyle, accountNumber);
+                AddItemWithStyle(title, accountName, mTruemoneyStyle, null, accountNumber);
             }
             else
             {
-                AddItem(title, accountName, accountNumber);
+                AddItem(title, accountName, null, accountNumber);
             }
             
             // The recipient receipt image is null when no logo path exists, so the receipt row
