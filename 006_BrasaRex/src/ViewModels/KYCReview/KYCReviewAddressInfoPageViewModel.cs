@@ -417,6 +417,7 @@ namespace BrasaRex.ViewModels.KYCReview
         {
             Error = null;
 
+            bool loaded = true;
             var getOccupations = connection.ListKYCOccupation();
             var getIncomes = connection.ListKYCIncome();
             var getOpenObjectives = connection.ListKYCOpenObjective();
@@ -433,7 +434,8 @@ namespace BrasaRex.ViewModels.KYCReview
             {
                 // Each list is checked on its own, so lists that load are still kept when another
                 // fails. If several fail, Error keeps only the last failure in this order.
-                Error = getOccupations.Result;
+                Error = getOccupations.Result ?? Error;
+                loaded = false;
             }
 
             if (getIncomes.Result != null && !getIncomes.Result.IsError())
@@ -442,7 +444,8 @@ namespace BrasaRex.ViewModels.KYCReview
             }
             else
             {
-                Error = getIncomes.Result;
+                Error = getIncomes.Result ?? Error;
+                loaded = false;
             }
 
             if (getOpenObjectives.Result != null && !getOpenObjectives.Result.IsError())
@@ -451,7 +454,8 @@ namespace BrasaRex.ViewModels.KYCReview
             }
             else
             {
-                Error = getOpenObjectives.Result;
+                Error = getOpenObjectives.Result ?? Error;
+                loaded = false;
             }
 
             if (getSourceOfDeposits.Result != null && !getSourceOfDeposits.Result.IsError())
@@ -460,11 +464,12 @@ namespace BrasaRex.ViewModels.KYCReview
             }
             else
             {
-                Error = getSourceOfDeposits.Result;
+                Error = getSourceOfDeposits.Result ?? Error;
+                loaded = false;
             }
 
-            // Returns true only when no check above has set Error.
-            return Error == null;
+            // Returns true only when every list above has loaded.
+            return loaded;
         }
 
 
