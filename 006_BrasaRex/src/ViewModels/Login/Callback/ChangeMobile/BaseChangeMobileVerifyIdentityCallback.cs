@@ -25,8 +25,8 @@ namespace BrasaRex.ViewModels.Login.Callback.ChangeMobile
         protected readonly RegisterType registerType;
         protected readonly string changeMobileOnSubmitMessagingTag;
         /// <summary>
-        /// Set only when the handler reports a result as unhandled. It is never cleared here, so it
-        /// stays for the life of this callback.
+        /// Set only when the handler reports a result as unhandled. It is cleared on each fresh
+        /// service call, so it only belongs to the last details sent.
         /// </summary>
         private ResultEntity verifyChangeMobileFailedOverLimitResult;
         private RegisterInfoEntity lastInfoToVerify;
@@ -57,6 +57,7 @@ namespace BrasaRex.ViewModels.Login.Callback.ChangeMobile
             // A copy is stored so that later edits to infoToVerify cannot change the cached
             // comparison.
             lastInfoToVerify = infoToVerify.Clone();
+            verifyChangeMobileFailedOverLimitResult = null;
             return await ChangeMobileHelper.VerifyInfoForChangeMobile(
                 infoToVerify,
                 Flow
