@@ -27,11 +27,13 @@ namespace BrasaRex.ViewModels.Login
         {
             if (!IsBusy)
             {
-                // Runs off the UI thread, so the busy flag and waiting sign are set inside the
-                // task. Two fast taps can both pass the IsBusy check before either sets it.
+                IsBusy = true;
+                // Runs off the UI thread, so the waiting sign is shown inside the task. The busy
+                // flag is set before the task starts.
                 Task.Run(async () =>
                 {
-                    IsBusy = true;
+                    try
+                    {
                     FullWaitingSign.ShowWaitingSign(Page);
 
                     var result = await PrinoMex.Current.Connection.ConfirmScanQRLoginBRABEDEX();
@@ -72,10 +74,13 @@ namespace BrasaRex.ViewModels.Login
                         await ExtentionStaticClass.SafePushAsync(Page, confirmOTPNewPage);
                     }
 
-                    // Reached on every non-throwing path, but an exception inside the task skips
-                    // it and leaves IsBusy true.
+                    }
+                    finally
+                    {
+                    // Reached on every path, including when the task throws.
                     FullWaitingSign.RemoveWaitingSign(Page);
                     IsBusy = false;
+                    }
                 });
             }
         }
