@@ -329,7 +329,7 @@ namespace  BrasaRex.ViewModels.MakeAPay
         /// <summary>
         /// Runs the pre-payment check for the selected account. Returns false when the flow must
         /// stop because an error page, dialog or limit prompt has been shown; true means the
-        /// payment may go on. An exception is swallowed and still returns true.
+        /// payment may go on. An exception shows an error dialog and returns false.
         /// </summary>
         public async Task<bool> PreBillPayment(AccountEntity selectedEntity, string memo, string refNo = null, bool showWaitingSign = false, bool rebindData = false, bool service = true)
         {
@@ -702,6 +702,8 @@ namespace  BrasaRex.ViewModels.MakeAPay
                 {
                     IsBusy = false;
                 }
+                await ErrorUtils.ShowErrorDialog(Application.Current.MainPage, ex);
+                return false;
 
             }
 
@@ -852,6 +854,10 @@ namespace  BrasaRex.ViewModels.MakeAPay
                             }
                         }
                     }
+                    else
+                    {
+                        ButtonEnable = true;
+                    }
                     // Not reached when an exception is thrown; the catch clears it instead.
                     // ButtonEnable stays false on the normal failure paths unless set back above.
                     IsBusy = false;
@@ -861,6 +867,7 @@ namespace  BrasaRex.ViewModels.MakeAPay
             catch (Exception ex)
             {
                 IsBusy = false;
+                ButtonEnable = true;
                 await ErrorUtils.ShowErrorDialog(Application.Current.MainPage, ex);
             }
         }
