@@ -143,16 +143,17 @@ namespace BrasaRex.ViewModels.MakeAPay
                 }
                 else
                 {
-                    // Reached when webContentEntity is null too; the resulting exception is
-                    // swallowed by the empty catch below.
-                    await Application.Current.MainPage.DisplayAlert(null, webContentEntity.ErrorMessage, StringResources.button_ok);
+                    // Reached when webContentEntity is null too; the alert is then shown without a
+                    // message.
+                    await Application.Current.MainPage.DisplayAlert(null, webContentEntity?.ErrorMessage, StringResources.button_ok);
                 }
 
                 
                 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                await ErrorUtils.ShowErrorDialog(Application.Current.MainPage, ex);
             }
             finally
             {
