@@ -427,9 +427,10 @@ namespace BrasaRex.ViewModels
                             transaction.FrBankCode = _transactionFundEntity.FrBankCode;
                             transaction.Amount = _transactionFundEntity.FrFundValue;
                             transaction.Amount = _transactionFundEntity.FrInterest;
-                            // Amount is written four times in this block, and the FrLedgerBal
-                            // value from this last write is the one kept.
+                            // Amount is written several times in this block; the payment amount is
+                            // written last so it is the one kept.
                             transaction.Amount = _transactionFundEntity.FrLedgerBal;
+                            transaction.Amount = _transactionFundEntity.Amount;
                             transaction.FundHolderAccNo = _transactionFundEntity.FundHolderAccNo;
                             transaction.IPAddress = _transactionFundEntity.IPAddress;
                             transaction.FrAccNameEN = _transactionFundEntity.FrAccNameEN;
@@ -578,31 +579,37 @@ namespace BrasaRex.ViewModels
             if (isSuccess)
             {
                 IsBusy = true;
-                var refNo = _transactionFundEntity.RefNo;
-                // The payment result is read back by reference number; the value 9 is passed as
-                // the call requires.
-                var transactionEntity = await PrinoMex.Current.Connection.GetTransactionHistoryByRefNo(refNo, 9);
-                if (transactionEntity.IsError())
+                try
                 {
-                    await NavigationUtils.PushAndRemoveNavigationStack(Application.Current.MainPage,
-                                       new TransferUnsuccessPage(transactionEntity, _fundInfoEntity.IsRobo, _fundInfoEntity.IsInvestingSup), 1);
+                    var refNo = _transactionFundEntity.RefNo;
+                    // The payment result is read back by reference number; the value 9 is passed as
+                    // the call requires.
+                    var transactionEntity = await PrinoMex.Current.Connection.GetTransactionHistoryByRefNo(refNo, 9);
+                    if (transactionEntity.IsError())
+                    {
+                        await NavigationUtils.PushAndRemoveNavigationStack(Application.Current.MainPage,
+                                           new TransferUnsuccessPage(transactionEntity, _fundInfoEntity.IsRobo, _fundInfoEntity.IsInvestingSup), 1);
+                    }
+                    else
+                    {
+                        //update status success subscription
+                        try
+                        {
+                            // A missing amount is sent as 0.
+                            await PrinoMex.Current.Connection.UpdateSubscriptionStatus(_fundInfoEntity.FundCode, transactionEntity.Amount.GetValueOrDefault(0), transactionEntity.RefNo);
+                        }
+                        catch (Exception)
+                        {
+                        }
+
+                        await NavigationUtils.PushAndRemoveNavigationStack(Application.Current.MainPage,
+                        new MutualFundResult(_fundInfoEntity, _transactionFundEntity, _fromAccountImageSource, _fromAccountDefaultImageSource
+                        , _fromAccountUrlImageSource, _toAccountImageSource,false, false), 1);
+
+                    }
                 }
-                else
+                catch (Exception)
                 {
-                    //update status success subscription
-                    try
-                    {
-                        // A missing amount is sent as 0.
-                        await PrinoMex.Current.Connection.UpdateSubscriptionStatus(_fundInfoEntity.FundCode, transactionEntity.Amount.GetValueOrDefault(0), transactionEntity.RefNo);
-                    }
-                    catch (Exception)
-                    {
-                    }
-
-                    await NavigationUtils.PushAndRemoveNavigationStack(Application.Current.MainPage,
-                    new MutualFundResult(_fundInfoEntity, _transactionFundEntity, _fromAccountImageSource, _fromAccountDefaultImageSource
-                    , _fromAccountUrlImageSource, _toAccountImageSource,false, false), 1);
-
                 }
                 IsBusy = false;
             }
