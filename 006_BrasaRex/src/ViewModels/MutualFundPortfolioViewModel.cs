@@ -184,21 +184,31 @@ namespace BrasaRex.ViewModels
             // Update Mutual Fund Portfolio
             var reLoadMutualFundPortfolioTask = Task.Run(async () =>
             {
-                var Entity = await LoadMutualFundPortfolio();
-                Device.BeginInvokeOnMainThread(() =>
+                try
                 {
-                    RoboEntity = Entity;
-                    IsGraphLoading = false;
-                });
+                    var Entity = await LoadMutualFundPortfolio();
+                    Device.BeginInvokeOnMainThread(() =>
+                    {
+                        RoboEntity = Entity;
+                        IsGraphLoading = false;
+                    });
+                }
+                catch (Exception)
+                {
+                    Device.BeginInvokeOnMainThread(() =>
+                    {
+                        IsGraphLoading = false;
+                    });
+                }
             });
-            // .Result blocks the calling thread until the robo notice check finishes, so the
-            // notice flag is set before the two loads are awaited.
-            var notiResult =  Task.Run(async() =>
+            // The robo notice check is awaited first, so the notice flag is set before the two
+            // loads are awaited.
+            var notiResult = await Task.Run(async() =>
             {
                 return await PrinoMex.Current.Connection.CheckNotiRobo();
 
 
-            }).Result;
+            });
             if (notiResult != null && notiResult.notiShow)
 			{
 				IsShowRoboNoti = true;
