@@ -140,8 +140,8 @@ namespace BrasaRex.ViewModels.OpenAccOnline.AdjustLimit
         }
 
         /// <summary>
-        /// Only one limit is sent for pre-check, but both settings values are overwritten on
-        /// success, so the callback sees the other limit as last typed too.
+        /// Only one limit is sent for pre-check, and only that limit's settings value is
+        /// overwritten on success, so the other limit keeps its stored value.
         /// </summary>
         private async Task GetOTPPage(Page currentPage, bool isWithdrawal)
         {
@@ -159,8 +159,10 @@ namespace BrasaRex.ViewModels.OpenAccOnline.AdjustLimit
             // result.
             if (result != null && !result.IsError())
             {
-                _settings.Withdrawal = _withdrawalRequest.AdjustLimit;
-                _settings.Spending = _spendingRequest.AdjustLimit;
+                if (isWithdrawal)
+                    _settings.Withdrawal = _withdrawalRequest.AdjustLimit;
+                else
+                    _settings.Spending = _spendingRequest.AdjustLimit;
 
                 // The flag tells the OTP callback which limit is being confirmed; the reference
                 // code from the pre-check goes to the OTP page.
