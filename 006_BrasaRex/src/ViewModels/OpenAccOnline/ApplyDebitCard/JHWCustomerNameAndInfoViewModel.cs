@@ -498,6 +498,7 @@ namespace BrasaRex.ViewModels.OpenAccOnline.ApplyDebitCard
                     }
                     else
                     {
+                        IsListViewVisible = true;
                         EditAddress = JHWResources.card_apply_edit;
                         EnableButton();
                     }
