@@ -152,8 +152,13 @@ namespace BrasaRex.ViewModels.OpenAccOnline
             {
                 debitcardAcc = resultList.Account.Where(acc => (acc.AccType == AccountType.DSaving)).FirstOrDefault();
             }
-            // resultList.Account is read even when the lookup returned an error, so a null
-            // resultList throws here.
+            // resultList.Account is read even when the lookup returned an error; with no result
+            // at all the sign is removed and the page stays.
+            if (resultList == null)
+            {
+                FullWaitingSign.RemoveWaitingSign(NavigationUtils.GetCurrentPage());
+                return;
+            }
             NavigationUtils.GoToAccountDetailPage(resultList.Account, debitcardAcc);
             // The current page is read again after navigating, so the sign is removed from
             // whatever page is current now.
