@@ -464,8 +464,7 @@ namespace BrasaRex.ViewModels.DataSource
                 TransactionEntity.ToAccNameTH :
                 TransactionEntity.ToAccNameEN;
             // A 15-character number passes true to the formatter. GetValueOrDefault("") keeps
-            // Length from failing on a null number here, though the check further down still reads
-            // ToAccNo directly.
+            // Length from failing on a null number here.
             var accNoString = TransactionEntity.ToAccNo.GetDisplayAccountNo(TransactionEntity.ToAccNo.GetValueOrDefault("").Length == 15);
 
 
@@ -521,8 +520,8 @@ namespace BrasaRex.ViewModels.DataSource
 
             // This runs after the type branches. A 15-character number that starts with "025" is
             // therefore reformatted with false for every type, including the PromptPay-style types
-            // that set the raw number above. StartsWith throws if ToAccNo is null.
-            if (TransactionEntity.ToAccNo.StartsWith("025") && TransactionEntity.ToAccNo.Length == 15)
+            // that set the raw number above. A null ToAccNo is left as chosen above.
+            if (TransactionEntity.ToAccNo != null && TransactionEntity.ToAccNo.StartsWith("025") && TransactionEntity.ToAccNo.Length == 15)
             {
                 accNoString = TransactionEntity.ToAccNo.GetDisplayAccountNo(false);
             }

@@ -412,8 +412,8 @@ namespace BrasaRex.ViewModels.Parameters
             }
 
             // Runs after the per-type choice and overrides it for 15-character numbers starting
-            // with "025"; ToAccNo must not be null here.
-            if (TransactionEntity.ToAccNo.StartsWith("025") && TransactionEntity.ToAccNo.Length == 15)
+            // with "025"; a null ToAccNo is left as chosen above.
+            if (TransactionEntity.ToAccNo != null && TransactionEntity.ToAccNo.StartsWith("025") && TransactionEntity.ToAccNo.Length == 15)
             {
                 toDetail = AccountUtils.GetDisplayAccountNo(TransactionEntity.ToAccNo, false);
             }

@@ -215,7 +215,7 @@ namespace BrasaRex.Views.TA
 
             // A 15-character payee number starting with "025" is formatted again here. This
             // overrides the PromptPay formatting above, because it runs later.
-            if (transaction.ToAccNo.StartsWith("025") && transaction.ToAccNo.Length == 15)
+            if (transaction.ToAccNo != null && transaction.ToAccNo.StartsWith("025") && transaction.ToAccNo.Length == 15)
             {
                 if (!PrinoMex.Current.IsEntryNo)
                 {
