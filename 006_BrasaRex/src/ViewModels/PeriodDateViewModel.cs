@@ -142,7 +142,7 @@ namespace BrasaRex.ViewModels
             }
             catch (Exception)
             {
-
+                IsBusy = false;
             }
         }
 
