@@ -171,12 +171,15 @@ namespace BrasaRex.ViewModels.Prime.ActivityBooking
                     {
                         item.IsMonth = true;
 
-                        // Reading Value throws when a header row's SeminarDate is null; the catch
-                        // below then silently stops the rest of the list.
-                        var SeminarDate = c.SeminarDate.Value;
+                        // A header row without a SeminarDate shows the month name without a year.
+                        var SeminarDate = c.SeminarDate.GetValueOrDefault();
                         string strYear = string.Empty;
 
-                        if (PrinoMex.Current.Language == "en")
+                        if (!c.SeminarDate.HasValue)
+                        {
+                            strYear = string.Empty;
+                        }
+                        else if (PrinoMex.Current.Language == "en")
                         {
                             strYear = SeminarDate.ToString("yyyy");
                         }
@@ -227,7 +230,9 @@ namespace BrasaRex.ViewModels.Prime.ActivityBooking
                 }
             }
             catch(Exception err)
-            { }
+            {
+                System.Diagnostics.Debug.WriteLine("UpdateHistoryList failed: " + err);
+            }
         }
         #endregion Public Contructor
 
