@@ -115,6 +115,7 @@ namespace BrasaRex.ViewModels.Prime.InformativeFlow
             }
             catch (Exception)
             {
+                PivilegeInfo = null;
             }
             return PivilegeInfo;
         }
@@ -136,8 +137,7 @@ namespace BrasaRex.ViewModels.Prime.InformativeFlow
         }
         
         /// <summary>
-        /// On failure, the previously loaded detail is returned, so it can belong to a different
-        /// privilege.
+        /// On failure, null is returned.
         /// </summary>
         public async Task<InformativeDetail> GetInformativeData(int privilegeId)
         {
@@ -148,6 +148,7 @@ namespace BrasaRex.ViewModels.Prime.InformativeFlow
             }
             catch (Exception)
             {
+                InformativeInfo = null;
             }
             return InformativeInfo;
         }
