@@ -27,8 +27,9 @@ namespace BrasaRex.ViewModels.Prime.MainPage
         }
 
         /// <summary>
-        /// On failure each loader below returns its backing property's previous value (null before
-        /// the first success), not an empty result.
+        /// On failure the privilege, history, informative, advisory and activity list loaders below
+        /// return null, not an empty result; the others return their property's previous value (null
+        /// before the first success).
         /// </summary>
         private ListPivilege PivilegeList { get; set; }
 
@@ -119,6 +120,7 @@ namespace BrasaRex.ViewModels.Prime.MainPage
             }
             catch (Exception)
             {
+                PivilegeList = null;
             }
 
             return PivilegeList;
@@ -132,6 +134,7 @@ namespace BrasaRex.ViewModels.Prime.MainPage
             }
             catch (Exception)
             {
+                HistoryList = null;
             }
             return HistoryList;
         }
@@ -144,6 +147,7 @@ namespace BrasaRex.ViewModels.Prime.MainPage
             }
             catch (Exception)
             {
+                InformativeList = null;
             }
             return InformativeList;
         }
@@ -156,6 +160,7 @@ namespace BrasaRex.ViewModels.Prime.MainPage
             }
             catch (Exception)
             {
+                AdvisoryDetail = null;
             }
             return AdvisoryDetail;
         }
@@ -168,6 +173,7 @@ namespace BrasaRex.ViewModels.Prime.MainPage
             }
             catch (Exception)
             {
+                ActivityList = null;
             }
             return ActivityList;
         }
