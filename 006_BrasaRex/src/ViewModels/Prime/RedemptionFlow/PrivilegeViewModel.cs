@@ -208,8 +208,8 @@ namespace BrasaRex.ViewModels.Prime.RedemptionFlow
         }
 
         /// <summary>
-        /// On any service error the exception is dropped and the previously loaded PivilegeInfo is
-        /// returned, which may be null or belong to another privilege.
+        /// On any service error the exception is dropped, PivilegeInfo is cleared and null is
+        /// returned.
         /// </summary>
         public async Task<PrivilegeDetail> GetPrivilegeDetail(int privilegeId)
         {
@@ -219,6 +219,7 @@ namespace BrasaRex.ViewModels.Prime.RedemptionFlow
             }
             catch (Exception ex)
             {
+                PivilegeInfo = null;
             }
             return PivilegeInfo;
         }
@@ -233,6 +234,7 @@ namespace BrasaRex.ViewModels.Prime.RedemptionFlow
             }
             catch (Exception ex)
             {
+                PivilegeInfo = null;
             }
             return PivilegeInfo;
         }
@@ -252,7 +254,7 @@ namespace BrasaRex.ViewModels.Prime.RedemptionFlow
         }
 
         /// <summary>
-        /// On failure the previous InformativeInfo, possibly null, is returned.
+        /// On failure, null is returned.
         /// </summary>
         public async Task<InformativeDetail> GetInformativeData(int privilegeId)
         {
@@ -262,6 +264,7 @@ namespace BrasaRex.ViewModels.Prime.RedemptionFlow
             }
             catch (Exception ex)
             {
+                InformativeInfo = null;
             }
             return InformativeInfo;
         }
