@@ -80,7 +80,7 @@ namespace BrasaRex.ViewModels.Register
 
         public override void AppearingExecute()
         {
-            param.OnPageAppearing(this); 
+            param?.OnPageAppearing(this); 
         }
 
         public override async void NextExecute()
@@ -112,7 +112,7 @@ namespace BrasaRex.ViewModels.Register
         /// <summary>
         /// Email is required only when its entry is shown; otherwise Next is always allowed.
         /// </summary>
-        public override bool CanNextExecute() => Param.IsShowEntryEmail ? !Param.Email.IsNullOrEmpty() : true;
+        public override bool CanNextExecute() => Param != null && (Param.IsShowEntryEmail ? !Param.Email.IsNullOrEmpty() : true);
 
         private void RefreshCanNextExecute() => OnPropertyChanged(nameof(NextCommand));
 
@@ -159,9 +159,9 @@ namespace BrasaRex.ViewModels.Register
                 }
                 else if (action == restoreDefaultPhotoChoice)
                 {
-                    // Restoring the default changes only the image; ProfileImageBase64 keeps any
-                    // earlier crop.
+                    // Restoring the default changes the image and drops any earlier crop.
                     this.Param.ImageProfile = this.defaultImageProfile;
+                    this.ProfileImageBase64 = null;
                 }
             }
             catch (Exception) { }
