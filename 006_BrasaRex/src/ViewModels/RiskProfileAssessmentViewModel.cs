@@ -40,10 +40,9 @@ namespace BrasaRex.ViewModels
         /// </summary>
         public ICommand DisagreeCommand => _disagreeCommand = new Command(DisAgreeExecute);
         /// <summary>
-        /// The can-execute delegate always returns false, so the agree command reports that it
-        /// cannot run.
+        /// The agree command has no can-execute delegate, so it always reports that it can run.
         /// </summary>
-        public ICommand AgreeCommand => _agreeCommand = new Command(AgreeExecute, () => false);
+        public ICommand AgreeCommand => _agreeCommand = new Command(AgreeExecute);
         public ICommand AcceptCheckedCommand => _acceptCheckedCommand = new Command<bool>(AcceptCheckedExecute);
 
         public List<Question> Questions
