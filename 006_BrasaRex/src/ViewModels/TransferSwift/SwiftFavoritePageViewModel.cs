@@ -108,9 +108,14 @@ namespace BrasaRex.ViewModels.TransferSwift
             int maxLength = 20;
             var _file = DependencyService.Get<IFileService>();
             List<FavoriteTransferSwiftEntity> tempFavorite = new List<FavoriteTransferSwiftEntity>();
-            // A null response throws here, and as async void the exception is not caught by any
-            // caller.
+            // A null response ends loading early, since as async void an exception here would not
+            // be caught by any caller.
             FavoriteTransferSwiftList listFavorites = await PrinoMex.Current.Connection.ListFavoriteSwift();
+            if (listFavorites == null)
+            {
+                IsIndicatorRunning = false;
+                return;
+            }
             foreach (FavoriteTransferSwiftEntity item in listFavorites.FavoriteTransferSwift)
             {
                 // Same display-name rule as the edit page: nickname, else prefix and name, else
