@@ -114,13 +114,11 @@ namespace BrasaRex.ViewModels.TransferSwift
                             }
                         }
 
-                        // The total page count is computed only on the first successful page, from
-                        // that page's item count. With a page size of 15, 15 items give 1 page and
-                        // 16 give 2; a page is never larger than 15, so this is usually 1.
-                        if (tempTotalPageIndex == 0)
+                        // The total page count is updated on every successful page: a full page means
+                        // another page may follow, so the count stays one ahead of the loaded index.
+                        if (tempTotalPageIndex <= tempCurrentPageIndex)
                         {
-                            int remaining = result.History.Count % defaultPageSize;
-                            tempTotalPageIndex = result.History.Count / defaultPageSize + (remaining == 0 ? 0 : 1);
+                            tempTotalPageIndex = tempCurrentPageIndex + (result.History.Count >= defaultPageSize ? 1 : 0);
                         }
 
                         historyTemp.AddRange(result.History);
