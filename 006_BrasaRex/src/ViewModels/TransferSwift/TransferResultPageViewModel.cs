@@ -257,15 +257,16 @@ namespace BrasaRex.ViewModels.TransferSwift
                 && this.TransferInfo.TransactionDateTime.GetValueOrDefault() != DateTime.MinValue)
             {
                 TransactionDateTime = this.TransferInfo.TransactionDateTime.Value.ToDateTimeStringFormat();
-                // When a real date exists, ReceiptTransactionDateTime is set. In the fallback
-                // branch, ReciepTransactionDateTime is set instead, so each property is filled in
-                // only one of the two cases.
+                // Both ReceiptTransactionDateTime and ReciepTransactionDateTime are set in each
+                // branch, so either binding shows the date.
                 ReceiptTransactionDateTime = this.TransferInfo.TransactionDateTime.Value.ToDateTimeStringFormat();
+                ReciepTransactionDateTime = ReceiptTransactionDateTime;
             }
             else
             {
                 TransactionDateTime = DateTime.Now.ToDateTimeStringFormat();
                 ReciepTransactionDateTime = DateTime.Now.ToDateTimeStringFormat(); ;
+                ReceiptTransactionDateTime = ReciepTransactionDateTime;
             }
             SenderIcon = ImageSource.FromResource(TransferSwiftResources.swift_sender_icon);
             SenderAccNo = AccountUtils.GetTypeMaskAccount(TransferInfo.SenderAccNo);
