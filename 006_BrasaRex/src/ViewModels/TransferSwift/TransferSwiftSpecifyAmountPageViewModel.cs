@@ -700,7 +700,7 @@ namespace BrasaRex.ViewModels.TransferSwift
             {
                 Info.Commission = transferFee;
             }
-            Info.BahtnetFee = bahtNetFee;
+            Info.BahtnetFee = BahtnetFeeIsVisible ? bahtNetFee : null;
             var bahtNet = Info.BahtnetFee.HasValue ? Info.BahtnetFee.Value : 0;
             Info.TotalTransactionFee = Info.Commission + Info.CommissionInLieuOfExchange + bahtNet + Info.ForeignBankCharges;
             Info.TotalAmount = Info.TotalAmountWithoutFee + Info.TotalTransactionFee;
