@@ -28,18 +28,19 @@ namespace BrasaRex.ViewModels.TravelCard.AccountDetail
         {
             // Starting again cancels the previous loop before creating a new source.
             _source?.Cancel();
-            _source = new CancellationTokenSource();
+            var source = new CancellationTokenSource();
+            _source = source;
             Task.Run(async () =>
             {
                 // Cancelling during a delay makes Task.Delay throw inside the background task,
                 // which ends the loop.
-                await Task.Delay(dueTime, _source.Token);
+                await Task.Delay(dueTime, source.Token);
                 while (!_isCancelled)
                 {
                     // The callback task is not awaited, so a slow callback can overlap the next
                     // run.
-                    _callback?.Invoke(_source);
-                    await Task.Delay(period, _source.Token);
+                    _callback?.Invoke(source);
+                    await Task.Delay(period, source.Token);
                 }
             });
         }
