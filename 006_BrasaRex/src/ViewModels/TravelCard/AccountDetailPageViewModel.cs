@@ -422,9 +422,10 @@ namespace BrasaRex.ViewModels.TravelCard
 
                     var limitPerClick = await GetLimitChangePerClick();
 
-                    // A zero from any limit means its lookup failed. The method leaves here, so
-                    // isProcessing has to be cleared before the return.
-                    if (maxWithdrawal == decimal.Zero || maxSpending == decimal.Zero || limitPerClick == decimal.Zero)
+                    // A zero from any limit means its lookup failed, and a missing balance means
+                    // there are no current limits. The method leaves here, so isProcessing has to
+                    // be cleared before the return.
+                    if (maxWithdrawal == decimal.Zero || maxSpending == decimal.Zero || limitPerClick == decimal.Zero || _balanceAndStatus == null)
                     {
                         isProcessing = false;
                         return;
@@ -444,6 +445,10 @@ namespace BrasaRex.ViewModels.TravelCard
                     await NavigationUtils.PushPageWithoutTabBar(currentPage, new CardLimitAdjustingPage(limitSetting));
                     break;
                 case TravelCardMenu.On_Off:
+                    if (_balanceAndStatus == null)
+                    {
+                        break;
+                    }
                     await NavigationUtils.PushPageWithoutTabBar(NavigationUtils.GetCurrentPage(), new BrasaRex.Views.TravelCard.OnOffCard.OnOffCard(_balanceAndStatus.OnOffFlag));
                     break;
                 case TravelCardMenu.Card_Cancel:
@@ -759,9 +764,9 @@ namespace BrasaRex.ViewModels.TravelCard
                     return false;
                 }
 
-                // The inactive flag is cleared before each refresh and set again only when a new
-                // balance response succeeds.
-                InactiveCardFlag = false;
+                // The inactive flag is taken from the cached balance before each refresh and set
+                // again when a new balance response succeeds.
+                InactiveCardFlag = _balanceAndStatus != null && _balanceAndStatus.InactiveCardFlag;
 
                 IsIndicatorRunning = true;
 
