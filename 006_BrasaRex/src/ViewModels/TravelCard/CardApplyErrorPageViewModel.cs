@@ -131,9 +131,14 @@ namespace BrasaRex.ViewModels.TravelCard
             FullWaitingSign.ShowWaitingSign(currentPage);
 
             var accounts = await PrinoMex.Current.Connection.ListAccountByCustIDNew(false, null, null, false);
+            if (accounts == null)
+            {
+                FullWaitingSign.RemoveWaitingSign(currentPage);
+                return;
+            }
             DTO.AccountEntity account = null;
-            // On a null or failed response the account stays null; the call further down still
-            // reads accounts.Account.
+            // A null response ends the action here; on a failed response the account stays null
+            // and the call further down still reads accounts.Account.
             if(accounts != null && ! accounts.IsError())
             {
                 // AccNo is compared exactly with the stored card number; with no match the account
