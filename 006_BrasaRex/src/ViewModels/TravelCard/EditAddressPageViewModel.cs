@@ -226,14 +226,16 @@ namespace BrasaRex.ViewModels.TravelCard
                         await ErrorUtils.ShowErrorDialog(currentPage, data);
                     }
 
-                    // An exception thrown before this point goes to the empty catch and leaves the
-                    // waiting sign on screen.
+                    // An exception thrown before this point goes to the catch, which removes the
+                    // waiting sign and shows an error dialog.
                     FullWaitingSign.RemoveWaitingSign(currentPage);
                 }
             }
-            catch(Exception)
+            catch(Exception ex)
             {
-                 //ignore
+                var errorPage = NavigationUtils.GetCurrentPage();
+                FullWaitingSign.RemoveWaitingSign(errorPage);
+                await ErrorUtils.ShowErrorDialog(errorPage, ex);
             }
         }
 
