@@ -374,6 +374,8 @@ namespace BrasaRex.ViewModels.TravelCard.FxAlert
                 return;
             }
 
+            if (accountListResult == null) return;
+
             // 2. Show the account (if any)
             var account = new List<AccountEntity>();
 
