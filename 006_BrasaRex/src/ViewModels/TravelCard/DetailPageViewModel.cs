@@ -124,6 +124,7 @@ namespace BrasaRex.ViewModels.TravelCard
                 else if(customerInfo?.ErrorCode == "X03") 
                 {
                     //OnTimeout
+                    FullWaitingSign.RemoveWaitingSign(currentPage);
                     return;
                 }
                 else if(customerInfo != null && customerInfo.ErrorCode == "M0529")

@@ -49,7 +49,7 @@ namespace BrasaRex.ViewModels.TravelCard
 
         /// <summary>
         /// Async void because it is bound through a Command. The waiting sign is removed at the end
-        /// on every path except the "X03" early return, which leaves it on the page.
+        /// on every path, and before the "X03" early return.
         /// </summary>
         private async void OnRegisterButtonClicked()
         {
@@ -76,6 +76,7 @@ namespace BrasaRex.ViewModels.TravelCard
                 else if (validationResponse?.ErrorCode == "X03")
                 {
                     // On "X03" nothing is shown and the user stays on this page.
+                    FullWaitingSign.RemoveWaitingSign(currentPage);
                     return;
                 }
                 else if (validationResponse != null && validationResponse.ErrorCode == "M0529")
