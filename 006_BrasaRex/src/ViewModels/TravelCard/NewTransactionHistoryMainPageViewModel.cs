@@ -158,8 +158,8 @@ namespace BrasaRex.ViewModels.TravelCard
 
 
         /// <summary>
-        /// Any exception from InitializeData is swallowed. This means a null currency list leaves
-        /// ItemsSource empty without reporting an error.
+        /// Any exception from InitializeData is swallowed. A null currency list is treated as an
+        /// empty one, so the default filter is still built.
         /// </summary>
         public NewTransactionHistoryMainPageViewModel(ObservableCollection<CurrencyEntity> currency, FXRate thb) : base()
         {
@@ -213,7 +213,7 @@ namespace BrasaRex.ViewModels.TravelCard
             // added last and is never selected at first.
             bool isFirst = true;
             ItemsSource = new ObservableCollection<CurrencyTabbedBarEntity>();
-            foreach (var syrorelCurrency in _currency)
+            foreach (var syrorelCurrency in _currency ?? Enumerable.Empty<CurrencyEntity>())
             {
                 ItemsSource.Add(new CurrencyTabbedBarEntity
                 {
