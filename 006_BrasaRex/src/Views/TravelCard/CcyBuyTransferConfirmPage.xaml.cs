@@ -81,7 +81,7 @@ namespace BrasaRex.Views.TravelCard
             totalFeeDetailList.Add("(" + string.Format($"{{0:N{response.AmountDPS.ToString()}}}", response.TotalCcyAmount) 
                 + " " + response.Ccy + ")");
             totalFeeDetailList.Add("+" + BrasaRex.Resources.TransferResources.confirm_service_fee_pattern
-                                                .Replace("{amount}", string.Format($"{{0:N{response.AmountDPS.ToString()}}}", response.PenaltyFee))
+                                                .Replace("{amount}", string.Format("{0:N2}", response.PenaltyFee))
                                                 .Replace("{currency}", BrasaRex.Resources.TransferResources.transfer_thb));
 
             if(response.PenaltyFee > 0)

@@ -69,9 +69,9 @@ namespace BrasaRex.Views.TravelCard
             amountInTHB.Add("(" + string.Format("{0:N"+ _response.AmountDPS.ToString() + "}", _response.TotalCcyAmount) + " " + _response.Ccy + ")");
             if (_response.PenaltyFee > 0)
             {
-                // The fee uses the currency's AmountDPS but is labelled THB.
+                // The fee is in baht, so it shows two decimals.
                 amountInTHB.Add("+"+TransferResources.confirm_service_fee_pattern
-                    .Replace("{amount}", string.Format("{0:N"+response.AmountDPS.ToString()+"}", _response.PenaltyFee))
+                    .Replace("{amount}", string.Format("{0:N2}", _response.PenaltyFee))
                     .Replace("{currency}", TransferResources.transfer_thb));
 
                 if (_response.PenaltyFee > 0)

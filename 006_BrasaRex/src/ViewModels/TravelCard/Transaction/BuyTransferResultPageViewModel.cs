@@ -83,9 +83,9 @@ namespace BrasaRex.ViewModels.TravelCard.Transaction
                 // Currency amounts use AmountDPS decimal places while the baht total is fixed at
                 // two; for example AmountDPS 0 shows 1,000 JPY beside 275.50 THB.
                 additionalLabels.Add("(" + string.Format("{0:N" + @transaction.AmountDPS.ToString() + "}", transaction.TotalCcyAmount) + " " + transaction.Ccy + ")");
-                // The fee is formatted with the currency's AmountDPS yet labelled with feeCcy; the
+                // The fee is formatted with two decimal places and labelled with feeCcy; the
                 // pattern's {amount} and {currency} placeholders are lower-case here.
-                additionalLabels.Add("+" + penaltyfeePattern.Replace("{amount}", string.Format("{0:N" + @transaction.AmountDPS.ToString() + "}", transaction.PenaltyFee)).Replace("{currency}", feeCcy));
+                additionalLabels.Add("+" + penaltyfeePattern.Replace("{amount}", string.Format("{0:N2}", transaction.PenaltyFee)).Replace("{currency}", feeCcy));
 
                 // The amount label turns the StrawberryColor resource only when a fee was charged;
                 // that key must exist in the application resources or the cast throws.
@@ -99,7 +99,7 @@ namespace BrasaRex.ViewModels.TravelCard.Transaction
                 #region Receipt
 
                 var labelTextReceipt = TransferResources.confirm_service_fee;
-                var amountTextReceipt = string.Format("{0:N" + @transaction.AmountDPS.ToString() + "}", transaction.PenaltyFee) + " " + feeCcy;
+                var amountTextReceipt = string.Format("{0:N2}", transaction.PenaltyFee) + " " + feeCcy;
 
                 if (appLang == "en")
                 {
