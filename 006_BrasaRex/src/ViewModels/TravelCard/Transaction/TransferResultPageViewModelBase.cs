@@ -373,7 +373,7 @@ namespace BrasaRex.ViewModels.TravelCard.Transaction
         {
             // With a QR value the receipt shows the mini QR view and the screen shows only the
             // reference text. With a null or empty value the row falls back to a plain data row on
-            // both.
+            // the receipt, and on the screen when isAddResultScreen is true.
             if (!string.IsNullOrEmpty(QRCImageValue))
             {
                 ReceiptItems.Add(
@@ -387,7 +387,7 @@ namespace BrasaRex.ViewModels.TravelCard.Transaction
             else
             {
                 var isAddHeaderArrowDown = false;
-                AddDataRow(txtHeaderData, txtRef, isAddBottomLine: isAddBottomLine,
+                AddDataRow(txtHeaderData, txtRef, addScreen: isAddResultScreen, isAddBottomLine: isAddBottomLine,
                     isAddHeaderArrowDown: isAddHeaderArrowDown);
             }
         }
