@@ -386,7 +386,12 @@ namespace BrasaRex.ViewModels.TravelCard
                 // _container.
                 if (_container == null || _container.IsError())
                 {
-                    _container = await BrasaRex.SAL.PrinoMex.Current.Connection.GetTransactionTVC(FilterData);
+                    TransactionDisplayResponseEntity firstLoad = await BrasaRex.SAL.PrinoMex.Current.Connection.GetTransactionTVC(FilterData);
+                    if (isCancel.IsCancellationRequested)
+                    {
+                        return null;
+                    }
+                    _container = firstLoad;
                 }
                 else if (_index >= 15 && _index + 15 > TransactionCount)
                 {
@@ -473,6 +478,11 @@ namespace BrasaRex.ViewModels.TravelCard
         /// </summary>
         public void OnFilterChanged(bool isFxBuySaleCheck, bool isCardSpendingCheck, DateTime from, DateTime to)
         {
+            if (_source != null)
+            {
+                _source.Cancel();
+                IsIndicatorRunning = false;
+            }
             _container = null;
             ShownTransactions = null;
             FilterData.TranFromDate = from;
