@@ -155,7 +155,7 @@ namespace BrasaRex.Views.Apply.AutoPay
                 else
                 {
 
-                    var callback = new MyOTPCallback(null, _biller, _fromAccountImageSource, _toAccountImageSource);
+                    var callback = new MyOTPCallback(response, _biller, _fromAccountImageSource, _toAccountImageSource);
                     // ConfirmFlow -1 means no OTP or PIN step; the auto debit is executed at once
                     // with an empty password. A missing value counts as 0 and takes the OTP path.
                     if (response.ConfirmFlow.GetValueOrDefault(0) == -1)
