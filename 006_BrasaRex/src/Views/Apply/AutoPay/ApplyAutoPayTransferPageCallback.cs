@@ -87,19 +87,28 @@ namespace BrasaRex.Views.Apply.AutoPay
             FullWaitingSign.ShowWaitingSign(page);
 
             // Nothing awaits this task, so an exception inside it, such as a null biller or
-            // response, is never seen by the caller. The waiting sign would then stay on screen.
+            // response, is never seen by the caller. Such failures are caught below so the
+            // waiting sign is still removed and an error is shown.
             Task.Run(async () =>
             {
                 BillerEntity biller = selectedAccount as BillerEntity;
 
-                TransactionEntity response = await SAL.PrinoMex.Current.Connection.PreApplyAutoDebit(
-                    fromAccount.AccNo, biller.BillerID, 0, biller.Ref1, biller.Ref2, biller.Ref3);
+                TransactionEntity response = null;
+                try
+                {
+                    response = await SAL.PrinoMex.Current.Connection.PreApplyAutoDebit(
+                        fromAccount.AccNo, biller.BillerID, 0, biller.Ref1, biller.Ref2, biller.Ref3);
+                }
+                catch (Exception)
+                {
+                    response = null;
+                }
                                 
                 // The waiting sign is removed before checking the result, so it is cleared on the
                 // error path too. This call is made from the background thread.
                 FullWaitingSign.RemoveWaitingSign(page);
 
-                if (response.IsError())
+                if (response == null || response.IsError())
                 {
                     // The dialog must run on the main thread because this code is on a Task.Run
                     // thread. The inner return only ends the lambda.
