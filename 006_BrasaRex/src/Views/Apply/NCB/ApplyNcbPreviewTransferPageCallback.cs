@@ -37,9 +37,10 @@ namespace BrasaRex.Views.Apply.NCB
                 ncbName = _request.NCB.NCBEnglish;
             }
             // The bureau call runs off the UI thread so the waiting sign stays responsive; any
-            // exception thrown inside this task is not caught here, and the waiting sign would
-            // then stay on screen.
+            // exception thrown inside this task removes the waiting sign and shows an error.
             Task.Run(async () => {
+              try
+              {
                 var response = await PrinoMex.Current.Connection.PreRequestBureau(
                     _request.Account.AccNo, Convert.ToDecimal(_request.NCB.NCBFee), Convert.ToString(_request.NCB.NCBID),
                     ncbName, _request.Name, _request.AddressType, _request.Address, _request.MobileNo, _request.Memo);
@@ -58,6 +59,14 @@ namespace BrasaRex.Views.Apply.NCB
                         await NavigationUtils.PushPageWithoutTabBar(page, new ApplyNcbConfirmPage(_request, response));
                     }
                 });
+              }
+              catch (Exception ex)
+              {
+                Device.BeginInvokeOnMainThread(async () => {
+                    FullWaitingSign.RemoveWaitingSign(page);
+                    await ErrorUtils.ShowErrorDialog(page, ex);
+                });
+              }
             });
         }
 
