@@ -43,12 +43,9 @@ namespace BrasaRex.Views.Apply.SMS
             }
             else
             {
-                // The returned task is neither awaited nor observed, so this method can complete
-                // before the dialog closes and any exception in the continuation is lost.
-                currentPage.SafeShowErrorDialog(result).ContinueWith(async (task) =>
-                {
-                    if (IsSessionTimeOut(result) == false) await GoToUnlockOTPSettingMenu(currentPage);
-                });
+                // The dialog is awaited first, so routing happens on the calling context after it closes.
+                await currentPage.SafeShowErrorDialog(result);
+                if (IsSessionTimeOut(result) == false) await GoToUnlockOTPSettingMenu(currentPage);
             }
         }
 
