@@ -96,6 +96,17 @@ namespace BrasaRex.Views.BScanC
 
         }
 
+        /// <summary>
+        /// The page only disappears when it is closed (back, or the QR page popping the modals), so
+        /// its timers are stopped here.
+        /// </summary>
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            timer?.Cancel();
+            timerService?.Cancel();
+        }
+
         private void InitialData()
         {
             try
