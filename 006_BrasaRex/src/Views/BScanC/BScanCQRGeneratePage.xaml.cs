@@ -124,7 +124,7 @@ namespace BrasaRex.Views.BScanC
             {
                 // Back from another page, usually the zoom page. If the code expired meanwhile,
                 // show the prompt the tick callback held back.
-                if (TimeSpan.FromSeconds(tempSeconds).TotalSeconds <= 0)
+                if (timer != null && timerService != null && TimeSpan.FromSeconds(tempSeconds).TotalSeconds <= 0)
                 {
                     timer.Cancel();
                     timerService.Cancel();
@@ -146,6 +146,16 @@ namespace BrasaRex.Views.BScanC
             // Cleared on every appearance so tick-driven expiry prompts resume after the zoom page
             // closes.
             isDisplayBarcode = false;
+        }
+
+        /// <summary>
+        /// The hardware back pops this page, so its countdown and poll stop with it.
+        /// </summary>
+        protected override bool OnBackButtonPressed()
+        {
+            timer?.Cancel();
+            timerService?.Cancel();
+            return base.OnBackButtonPressed();
         }
 
         /// <summary>
@@ -334,6 +344,14 @@ namespace BrasaRex.Views.BScanC
                                     page.tranEntity = tranEntity;
                                     page.NextButtonEnabled = true;
                                     
+                                    if (timer != null)
+                                    {
+                                        timer.Cancel();
+                                    }
+                                    if (timerService != null)
+                                    {
+                                        timerService.Cancel();
+                                    }
                                     NavigationPage nav = Application.Current.MainPage as NavigationPage;
                                     // Pops every modal, including the zoomed barcode page, so the
                                     // transfer page is pushed onto the main navigation stack and
