@@ -22,7 +22,15 @@ namespace BrasaRex.Views.BScanC
         {
             Task.Run(async () =>
             {
-                await SAL.PrinoMex.Current.Connection.AddAcceptTermBScanC(page.TCVersion, SAL.PrinoMex.Current.Language);
+                try
+                {
+                    await SAL.PrinoMex.Current.Connection.AddAcceptTermBScanC(page.TCVersion, SAL.PrinoMex.Current.Language);
+                }
+                catch (System.Exception ex)
+                {
+                    Device.BeginInvokeOnMainThread(async () => await ErrorUtils.ShowErrorDialog(page, ex));
+                    return;
+                }
 
                 // Waiting sign and navigation touch the UI, so they are marshalled back to the
                 // main thread.
