@@ -193,9 +193,9 @@ namespace BrasaRex.Views.BillAlert
             if (transaction.FrAccNo.IsNullOrEmptyOrWhiteSpace())
             {
                 // Blocks on the async lookup with Result, so the constructor waits for the account
-                // inquiry before building any view. An empty but non-error list makes First()
-                // throw inside the task, and Result then rethrows it wrapped.
-                var task = GetMainAccountTurning();
+                // inquiry before building any view. An empty but non-error list yields a blank
+                // AccountEntity.
+                var task = Task.Run(() => GetMainAccountTurning());
                 this.mainAccount = task.Result;
                 // If the inquiry reports an error the task returns a blank AccountEntity, so the
                 // shown number and name come from that empty entity.
@@ -302,7 +302,7 @@ namespace BrasaRex.Views.BillAlert
                 outStandingLoanAccounts.Account.RemoveAll(c => c.IsFCD == true);
                 accountEntity = outStandingLoanAccounts.Account.Find(item => item.PrimaryAcc == true);
                 if (accountEntity == null)
-                    accountEntity = outStandingLoanAccounts.Account.First();
+                    accountEntity = outStandingLoanAccounts.Account.FirstOrDefault() ?? new AccountEntity();
             }
             return accountEntity;
         }
