@@ -199,6 +199,14 @@ namespace BrasaRex.Views.BillAlert {
                             }
                         }); 
                     }
+                    else
+                    {
+                        Device.BeginInvokeOnMainThread(() =>
+                        {
+                            FullWaitingSign.RemoveWaitingSign(page);
+                            page.SetNextButtonEnabled(true);
+                        });
+                    }
                 }
                 else if (response.ErrorCode == "M0537")
                 {
@@ -356,6 +364,14 @@ namespace BrasaRex.Views.BillAlert {
                                     page.SetNextButtonEnabled(true);
                                 }
                             }
+                        });
+                    }
+                    else
+                    {
+                        Device.BeginInvokeOnMainThread(() =>
+                        {
+                            FullWaitingSign.RemoveWaitingSign(page);
+                            page.SetNextButtonEnabled(true);
                         });
                     }
                 }
