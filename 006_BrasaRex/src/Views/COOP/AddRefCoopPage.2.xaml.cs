@@ -244,8 +244,17 @@ namespace BrasaRex.Views.COOP
 
         private void Next_OnClicked(object sender, EventArgs e)
         {           
-            // Runs on a background thread; every UI change, including the button and indicator,
-            // goes through BeginInvokeOnMainThread.
+            // The enabled check and the disable run together on the main thread, so a second
+            // quick tap finds the button already disabled and is ignored.
+            Boolean wasEnabled = ((Button)sender).IsEnabled;
+            if (!wasEnabled)
+            {
+                return;
+            }
+            ((Button)sender).IsEnabled = false;
+
+            // Runs on a background thread; every UI change inside it, including the button and
+            // indicator, goes through BeginInvokeOnMainThread.
             Task.Run(async () =>
             {
                 String errorMessage = "";
@@ -253,9 +262,9 @@ namespace BrasaRex.Views.COOP
 
                 try
                 {
-                    // The enabled check is read on the background thread and is not synchronised
-                    // with the disable queued below, so two quick taps can both pass it.
-                    if (((Button)sender).IsEnabled)
+                    // The enabled state was read and cleared on the main thread before this task
+                    // started.
+                    if (wasEnabled)
                     {
                         Device.BeginInvokeOnMainThread(() =>
                         {
