@@ -61,11 +61,19 @@ namespace BrasaRex.Views.COOP
                 btnBack.IsEnabled = false;
                 Device.BeginInvokeOnMainThread(async () =>
                 {
-                    await NavigationUtils.PushAndRemoveNavigationStack(this, NavigationUtils.CreateMainPage());
-                    btnBack.IsEnabled = true;
-                    // Runs only after the main page has been pushed and the stack cleared, so this
-                    // page is removed last.
-                    Navigation.RemovePage(this);
+                    try
+                    {
+                        await NavigationUtils.PushAndRemoveNavigationStack(this, NavigationUtils.CreateMainPage());
+                        btnBack.IsEnabled = true;
+                        // Runs only after the main page has been pushed and the stack cleared, so this
+                        // page is removed last.
+                        Navigation.RemovePage(this);
+                    }
+                    catch (Exception ex)
+                    {
+                        Helper.DebugError(this, ex);
+                        await ErrorUtils.ShowErrorDialog(this, ex);
+                    }
                 });
             }
             catch (Exception ex)
