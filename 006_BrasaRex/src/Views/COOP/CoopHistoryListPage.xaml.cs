@@ -104,9 +104,9 @@ namespace BrasaRex.Views.COOP
         }
         void ListView_ItemAppearing(System.Object sender, Xamarin.Forms.ItemVisibilityEventArgs e)
         {
-            // Fires each time the last row appears, so a fetch can start while one is still in
+            // Fires each time the last row appears; no new fetch starts while one is still in
             // progress.
-            if (e.Item == HistoryListData[HistoryListData.Count - 1])
+            if (!CoopActivityIndicator.IsRunning && e.Item == HistoryListData[HistoryListData.Count - 1])
             {
                 //NEED MORE RECORD
                 CallServiceTransactionHistory(transactionType);
