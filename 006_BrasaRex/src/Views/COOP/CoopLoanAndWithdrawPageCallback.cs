@@ -127,6 +127,8 @@ namespace BrasaRex.Views.COOP
 				// Emergency and ordinary loans share PreCoopLoan and differ only by the
 				// transaction type passed in. If transTypeCoop matches none of these branches, the
 				// empty TransactionEntity created above is passed on unchanged.
+				try
+				{
 				if (transTypeCoop == TransactionType.COOPEmergencyLoan) 
 				{
 					response = await PrinoMex.Current.Connection.PreCoopLoan(TargetAccount.AccNo, Convert.ToDecimal(amount), note, TransactionType.COOPEmergencyLoan);
@@ -138,6 +140,17 @@ namespace BrasaRex.Views.COOP
 				else if (transTypeCoop == TransactionType.COOPOrdinaryLoan)
 				{
 					response = await PrinoMex.Current.Connection.PreCoopLoan(TargetAccount.AccNo, Convert.ToDecimal(amount), note, TransactionType.COOPOrdinaryLoan);
+				}
+				}
+				catch (Exception ex)
+				{
+					Device.BeginInvokeOnMainThread(async () =>
+					{
+						FullWaitingSign.RemoveWaitingSign(page);
+						await page.DisplayAlert(null, ex.Message, StringResources.button_ok);
+						page.SetNextButtonEnabled(true);
+					});
+					return;
 				}
 
 				Device.BeginInvokeOnMainThread(async () =>
