@@ -37,6 +37,10 @@ namespace BrasaRex.Views.COOP
             {
                 _biller = toAccount as BillerEntity;
             }
+            else
+            {
+                _biller = null;
+            }
 
             InitializeComponent();
             NavigationPage.SetHasNavigationBar(this, false);
