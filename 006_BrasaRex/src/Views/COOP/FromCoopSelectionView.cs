@@ -168,13 +168,16 @@ namespace BrasaRex.Views.COOP
                 {
                     // With exactly one selectable account, the same account fills both the from
                     // and to slots and both are locked, so no picker is shown.
-                    _dataLoaded = true;
-                    TransferPage page = _callback.GetPage() as TransferPage;
-                    page.FromAccount = accounts.FirstOrDefault();
-                    page.ToAccount = accounts.FirstOrDefault();
-                    page.FixedToAccount = true;
-                    page.FixedFromAccount = true;
-                    page.UpdateDisplayCoop();
+                    Device.BeginInvokeOnMainThread(() =>
+                    {
+                        _dataLoaded = true;
+                        TransferPage page = _callback.GetPage() as TransferPage;
+                        page.FromAccount = accounts.FirstOrDefault();
+                        page.ToAccount = accounts.FirstOrDefault();
+                        page.FixedToAccount = true;
+                        page.FixedFromAccount = true;
+                        page.UpdateDisplayCoop();
+                    });
                 }
             }
         }
