@@ -200,6 +200,8 @@ namespace BrasaRex.Views.COOP
                 // surrounding try.
                 Task.Run(async () =>
                 {
+                  try
+                  {
                     // Only the three cooperative types shown here request a quote. For any other
                     // type, response stays the empty entity created above.
                     if (transTypeCoop == TransactionType.COOPDeposit)
@@ -232,6 +234,16 @@ namespace BrasaRex.Views.COOP
                         }
                         page.SetNextButtonEnabled(true);
                     });
+                  }
+                  catch (Exception ex)
+                  {
+                    Device.BeginInvokeOnMainThread(async () =>
+                    {
+                        FullWaitingSign.RemoveWaitingSign(page);
+                        await ErrorUtils.ShowErrorDialog(page, ex);
+                        page.SetNextButtonEnabled(true);
+                    });
+                  }
                 });
             }
             catch (Exception)
@@ -413,15 +425,16 @@ namespace BrasaRex.Views.COOP
         }
 
         /// <summary>
-        /// The id is looked up, and then AddRefCoopPage is pushed for entering references before
-        /// the result is checked. selectedBiller is set only for a non-error result.
+        /// The id is looked up, and AddRefCoopPage is pushed for entering references only when
+        /// the result is a non-error biller. selectedBiller is set only for a non-error result.
         /// </summary>
         private async Task<BillerEntity> ReloadBiller(TransferPage page, string brabedexBillerId)
         {
             selectedBiller = null;
             FullWaitingSign.ShowWaitingSign(page);
             BillerEntity biller = await PrinoMex.Current.Connection.GetCoopByBillerCode(brabedexBillerId);
-            await page.PushPageWithoutTabBar(new AddRefCoopPage(biller, BillerFlow.FromTransaction, PaymentMode));
+            if (biller != null && !biller.IsError())
+                await page.PushPageWithoutTabBar(new AddRefCoopPage(biller, BillerFlow.FromTransaction, PaymentMode));
             FullWaitingSign.RemoveWaitingSign(page);
 
             if (biller == null)
