@@ -127,8 +127,8 @@ namespace BrasaRex.Views.Common
             lblSendMobileNoTitle.Style = (Application.Current.Resources["Style-Label-MainBody"] as Style);
             lblMobileNoOTP.Margin = new Thickness(0);
 
-            // This list has Change_New_PIN while ClearOTP's list does not, so for that flow
-            // ClearOTP resets the keypad digits, not OTPBox1.
+            // ClearOTP uses the same list, so for these flows it resets OTPBox1, not the keypad
+            // digits.
             switch (otpMode)
             {
                 case OTPFlow.Register_Promptpay:
@@ -259,6 +259,7 @@ namespace BrasaRex.Views.Common
             switch (otpMode)
             {
                 case OTPFlow.Register_Promptpay:
+                case OTPFlow.Change_New_PIN:
                 case OTPFlow.New_PIN:
                 case OTPFlow.PIN:
                 case OTPFlow.Confirm_PIN:
@@ -296,8 +297,8 @@ namespace BrasaRex.Views.Common
         {
             try
             {
-                // The check below uses <=, so a seventh digit can still be appended once six are
-                // held. Only an exact length of 6 triggers submission.
+                // The check below uses <= so backspace still works with six digits held; a
+                // further digit is ignored. Only an exact length of 6 triggers submission.
                 int _maxDisplayNumber = 6;
 
                 if (DisplayText.Length <= _maxDisplayNumber)
@@ -323,6 +324,10 @@ namespace BrasaRex.Views.Common
                         }
                         else
                         {
+                            if (DisplayText.Length >= _maxDisplayNumber)
+                            {
+                                return;
+                            }
                             DisplayText += ne.KeyValue;
                         }
                     }

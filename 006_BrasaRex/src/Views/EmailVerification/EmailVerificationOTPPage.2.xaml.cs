@@ -170,6 +170,10 @@ namespace BrasaRex.Views.EmailVerification
 
                     else
                     {
+                        if (DisplayText.Length >= iDigitCount)
+                        {
+                            return;
+                        }
                         DisplayText += ne.KeyValue;
                     }
 

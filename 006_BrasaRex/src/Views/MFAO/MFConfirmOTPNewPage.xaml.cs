@@ -324,8 +324,8 @@ namespace BrasaRex.Views.MFAO
             {
                 // Check OTP length
                 int maxLengthOTP = 6;
-                // Keeps input within six characters. Once six are entered, any key other than
-                // backspace makes the length seven and skips this block.
+                // Keeps input within six characters. Once six are entered, only backspace changes
+                // the text; a further digit is ignored.
                 if (DisplayText.Length <= maxLengthOTP)
                 {
                     // Backspace on an empty buffer does nothing.
@@ -343,6 +343,7 @@ namespace BrasaRex.Views.MFAO
                         // skips the redraw.
                         if (ne.KeyValue == ".") { return; }
                         if (ne.KeyValue == "CM") { return; }
+                        if (DisplayText.Length >= maxLengthOTP) { return; }
 
                         DisplayText += ne.KeyValue;
                     }

@@ -582,9 +582,8 @@ namespace BrasaRex.Views.MFAO
         {
             try
             {
-                // The guard uses <= 6, so a key pressed while six characters are stored still gets
-                // through. A seventh digit makes the length 7, fills no new dot, and never raises
-                // OTPCompleted. Only backspace, ClearOTP or a rejection empties it.
+                // The guard uses <= 6 so backspace still works while six characters are stored; a
+                // further digit is ignored. Only backspace, ClearOTP or a rejection empties it.
                 int maxLengthText = 6;
                 if (DisplayText.Length <= maxLengthText)
                 {
@@ -616,6 +615,10 @@ namespace BrasaRex.Views.MFAO
                     {
                         // Any other key value is appended as it is. The box assumes the keypad
                         // sends single digits, so a longer value would count as several slots.
+                        if (DisplayText.Length >= maxLengthText)
+                        {
+                            return;
+                        }
                         DisplayText = DisplayText + ne.KeyValue;
                     }
 
@@ -629,11 +632,11 @@ namespace BrasaRex.Views.MFAO
                         if (OTPCompleted != null)
                         {
                             // The short delay gives the queued main-thread update time to show the
-                            // sixth dot before the handler runs. Keys pressed during the delay or
-                            // the handler still change DisplayText.
+                            // sixth dot before the handler runs. A backspace pressed during the
+                            // delay or the handler still changes DisplayText.
                             await Task.Delay(100);
-                            // The args copy the text now, after the delay. A key pressed during
-                            // the delay is included.
+                            // The args copy the text now, after the delay. A backspace pressed
+                            // during the delay is included.
                             var eventArgs = new OTPCompletedEventArgs(DisplayText);
                             await OTPCompleted.Invoke(this, eventArgs);
                             // On rejection the entry and the dots reset. On acceptance the six

@@ -139,6 +139,10 @@ namespace BrasaRex.Views.OpenAccOnline.ActivateDebitCard
                     }
                     else
                     {
+                        if (DisplayText.Length >= endIndex)
+                        {
+                            return;
+                        }
                         DisplayText += ne.KeyValue;
                     }
 

@@ -117,7 +117,11 @@ namespace BrasaRex.Views.OpenAccOnline.ActivateDebitCard
                     }
                     else
                     {
-                        // Any other key is taken as one digit and appended.
+                        // Any other key is taken as one digit and appended, up to six.
+                        if (DisplayText.Length >= maxPin)
+                        {
+                            return;
+                        }
                         DisplayText += ne.KeyValue;
                     }
                     InitialOTPBox(DisplayText);

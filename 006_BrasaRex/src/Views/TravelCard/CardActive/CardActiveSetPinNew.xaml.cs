@@ -166,6 +166,10 @@ namespace BrasaRex.Views.TravelCard.CardActive
                             return;
                         }
 
+                        if (this.DisplayText.Length >= mnumOTPLimit)
+                        {
+                            return;
+                        }
                         this.DisplayText += ne.KeyValue;
                     }
 

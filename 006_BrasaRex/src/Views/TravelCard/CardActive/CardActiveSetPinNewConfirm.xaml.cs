@@ -134,7 +134,11 @@ namespace BrasaRex.Views.TravelCard.CardActive
                             else //if number
                             {
                                 // Any other key value is appended as a digit. The sixth digit
-                                // triggers the check below.
+                                // triggers the check below; a further digit is ignored.
+                                if (DisplayText.Length >= numberPin)
+                                {
+                                    return;
+                                }
                                 DisplayText += ne.KeyValue;
                             }
                         }
