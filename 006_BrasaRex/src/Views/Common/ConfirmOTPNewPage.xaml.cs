@@ -293,10 +293,11 @@ namespace BrasaRex.Views.Common
         {
 
             // Must match the constructor's split: PIN-style modes clear SyrorelOTPBox, others
-            // reset the typed text and dots. Change_New_PIN falls to default here, unlike in the
+            // reset the typed text and dots. Change_New_PIN clears SyrorelOTPBox here, as in the
             // constructor.
             switch (otpMode) {
                 case SyrorelOTPBox.OTPFlow.Register_Promptpay:
+                case SyrorelOTPBox.OTPFlow.Change_New_PIN:
                 case SyrorelOTPBox.OTPFlow.New_PIN:
                 case SyrorelOTPBox.OTPFlow.PIN:
                 case SyrorelOTPBox.OTPFlow.Confirm_PIN:
@@ -335,8 +336,8 @@ namespace BrasaRex.Views.Common
             try {
                 int lenMax = 6;
 
-                // The guard admits lengths up to 6 inclusive, so a seventh digit can still be
-                // appended when the text is already 6 long; completion fires only at exactly 6.
+                // The guard admits lengths up to 6 inclusive so backspace still works with six
+                // digits held; a further digit is ignored. Completion fires only at exactly 6.
                 if (DisplayText.Length <= lenMax) {
                     // "<" deletes one digit and does nothing on an empty code; "." and "CM" are
                     // ignored without redrawing.
@@ -353,6 +354,9 @@ namespace BrasaRex.Views.Common
                         return;
                     }
                     else {
+                        if (DisplayText.Length >= lenMax) {
+                            return;
+                        }
                         DisplayText += ne.KeyValue;
                     }
 
