@@ -125,7 +125,7 @@ namespace BrasaRex.Views.Common
                 }
                 // Alternative result path: a crop reply delivered by message is forwarded under
                 // the same keys as a direct crop, then this one-shot subscription is removed.
-                // Closing with 0 also sends crop_image_back.
+                // Closing with 1 does not send crop_image_back.
                 MessagingCenter.Subscribe<object, Attachment>(this, "crop_image_response", async (obj, image) =>
                 {
                     IsEnable_Button_Next = true;
@@ -140,7 +140,7 @@ namespace BrasaRex.Views.Common
                         MessagingCenter.Send<object, Attachment>(this, "crop_image_result", image);
                     }
                     MessagingCenter.Unsubscribe<object, Attachment>(this, "crop_image_response");
-                    await LogOutAndClose(0);
+                    await LogOutAndClose(1);
 
                 });
 
