@@ -257,7 +257,7 @@ namespace BrasaRex.Views.Common
                     MessagingCenter.Subscribe<SubMenuPage>(this, "unlock-otp-appform", (obj) =>
                     {
                         Navigation.RemovePage(this);
-                    });
+                    }, this);
                     MessagingCenter.Subscribe<UserProfile.UnlockOTP.UnlockOTPPage>(this, "unlock-pin-online", (obj) =>
                     {
                         Navigation.RemovePage(this);
