@@ -148,7 +148,7 @@ namespace BrasaRex.Views.Common
             else if(pageContent is Grid)
             {
                 var grid = pageContent as Grid;
-                var column = grid.ColumnDefinitions.Count;
+                var column = Math.Max(1, grid.ColumnDefinitions.Count);
                 // The banner spans every column and rowcount rows, starting at row 0. A grid with
                 // three rows gives rowcount 2, and fewer than three rows still gives 1.
                 var rowcount = grid.RowDefinitions.Count - 1;
