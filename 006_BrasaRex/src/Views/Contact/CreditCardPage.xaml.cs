@@ -176,6 +176,7 @@ namespace BrasaRex.Views.Contact
 
                     this.IsContactNoData = false;
                     this.IsFilterVisible = true;
+                    this.IsPullToRefresh = true;
                 });
             }
             else if (this.Grouped.Count == 0)
