@@ -102,7 +102,7 @@ namespace BrasaRex.Views.Content
                 base.OnAppearing();
 
                 // Type 2 records a banner view every time the page appears.
-                if (_content.ActionType1 == 2)
+                if (_content != null && _content.ActionType1 == 2)
                 {
                     List<BannerCampaignEntity> result_log_ = new List<BannerCampaignEntity> { _content };
                     BannerCampaignList resultLog = new BannerCampaignList(result_log_);
@@ -126,24 +126,45 @@ namespace BrasaRex.Views.Content
                 buttonClicked = true;
                 if (_content == null)
                 {
+                    FullWaitingSign.ShowWaitingSign(this);
                     Task.Run(async () =>
                     {
-                        FullWaitingSign.ShowWaitingSign(this);
-                        var content = await PrinoMex.Current.Connection.GetContentPublishedByProductCode(Convert.ToString(_productID));
-                        FullWaitingSign.RemoveWaitingSign(this);
-                        // This callback runs off the UI thread, so the dialog and the page update
-                        // are moved onto the main thread.
-                        Device.BeginInvokeOnMainThread(async () =>
+                        try
                         {
-                            if (content == null || content.IsError())
+                            var content = await PrinoMex.Current.Connection.GetContentPublishedByProductCode(Convert.ToString(_productID));
+                            // This callback runs off the UI thread, so the dialog and the page update
+                            // are moved onto the main thread.
+                            Device.BeginInvokeOnMainThread(async () =>
                             {
-                                await ErrorUtils.ShowErrorDialog(this, content);
-                            }
-                            else
-                            {
-                                PrepareContent();
-                            }
-                        });
+                                FullWaitingSign.RemoveWaitingSign(this);
+                                if (content == null || content.IsError())
+                                {
+                                    await ErrorUtils.ShowErrorDialog(this, content);
+                                }
+                                else
+                                {
+                                    // The product's content comes as a ContentEntity; the fields this page reads are
+                                    // copied onto a banner, a missing action type becoming 0 (no action).
+                                    _content = new BannerCampaignEntity
+                                    {
+                                        DetailThai = content.DetailThai, DetailEnglish = content.DetailEnglish,
+                                        ImageThaiPath = content.ImageThaiPath, ImageEnglishPath = content.ImageEnglishPath,
+                                        ActionType1 = content.ActionType1.GetValueOrDefault(), ActionURL1 = content.ActionURL1, ActionURLEN1 = content.ActionURLEN1,
+                                        ActionType2 = content.ActionType2.GetValueOrDefault(), ActionURL2 = content.ActionURL2, ActionURLEN2 = content.ActionURLEN2,
+                                        ActionType3 = content.ActionType3.GetValueOrDefault(), ActionURL3 = content.ActionURL3, ActionURLEN3 = content.ActionURLEN3,
+                                        ButtonNameTH2 = content.ButtonNameTH2, ButtonNameEN2 = content.ButtonNameEN2,
+                                        ButtonNameTH3 = content.ButtonNameTH3, ButtonNameEN3 = content.ButtonNameEN3,
+                                        CampaignCode = content.ProductCode
+                                    };
+                                    PrepareContent();
+                                }
+                            });
+                        }
+                        catch (Exception ex)
+                        {
+                            Device.BeginInvokeOnMainThread(() => FullWaitingSign.RemoveWaitingSign(this));
+                            Helper.DebugError(this, ex);
+                        }
 
                     });
                 }
