@@ -69,6 +69,8 @@ namespace BrasaRex.Views.CreditCard
 							// Old rows are cleared before adding, so reloading another month never
 							// stacks rows from the previous one.
 							MainStatement.Children.Clear();
+							MainStatement.IsVisible = true;
+							IsShowNoData = false;
 							foreach (StatementEntity entity in statement.Statement)
 							{
 								var row = new AccountStatementRow(entity, account);
@@ -116,6 +118,7 @@ namespace BrasaRex.Views.CreditCard
 						LabelDetailsOutstandingBalance.Text = NOT_AVAILABLE;
 						LabelStamentDate.Text = NOT_AVAILABLE;
 						LabelDueDate.Text = NOT_AVAILABLE;
+						MainStatement.Children.Clear();
 
 						LabelShowingStatement.Text = string.Format(CreditCardResources.BilledStatement_label_showing_statement_for, "-");
 					}
