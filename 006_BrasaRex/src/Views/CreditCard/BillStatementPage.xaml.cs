@@ -95,11 +95,11 @@ namespace BrasaRex.Views.CreditCard
                             period = string.Format("{0:dd/MM/yyyy}", statementDate.Value);
                         }
                         StatementSummaryShareEntity statementShare = null;
-                        // These setters run on a background thread, so the PropertyChanged for
-                        // IsIndicatorRunning is raised off the UI thread.
-                        IsIndicatorRunning = true;
+                        // This lambda runs on a background thread, so the IsIndicatorRunning
+                        // setters are posted to the UI thread.
+                        Device.BeginInvokeOnMainThread(() => IsIndicatorRunning = true);
                         statementShare = await connection.GetStatementSummaryShare(account.AccNo, period);
-                        IsIndicatorRunning = false;
+                        Device.BeginInvokeOnMainThread(() => IsIndicatorRunning = false);
                         // Navigation and the error dialog have to run on the main thread because
                         // this lambda runs on a pool thread after Task.Run.
                         Device.BeginInvokeOnMainThread(async () =>
