@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Threading.Tasks;
 using BrasaRex.DTO;
 using BrasaRex.Resources;
@@ -47,15 +48,18 @@ namespace BrasaRex.Views.CreditCard.GetCash
             // this callback object.
             MessagingCenter.Subscribe<object>(this, "getcash-completed", (obj) =>
             {
+                MessagingCenter.Unsubscribe<object>(this, "getcash-completed");
                 Device.BeginInvokeOnMainThread(() =>
                 {
-                    page.Navigation.RemovePage(page);
+                    if (page.Navigation.NavigationStack.Contains(page))
+                        page.Navigation.RemovePage(page);
                 });
             });
         }
 
         public override void OnBackNaviagePage(ConfirmOTPNewPage page)
         {
+            MessagingCenter.Unsubscribe<object>(this, "getcash-completed");
             page.Navigation.PopAsync();
         }
     }
@@ -96,9 +100,12 @@ namespace BrasaRex.Views.CreditCard.GetCash
 
             MessagingCenter.Subscribe<object>(this, "getcash-completed", (obj) =>
             {
+                MessagingCenter.Unsubscribe<object>(this, "getcash-completed");
+                MessagingCenter.Unsubscribe<ConditionEnttiy>(this, "selected-condition-getcash");
                 Device.BeginInvokeOnMainThread(() =>
                 {
-                    page.Navigation.RemovePage(page);
+                    if (page.Navigation.NavigationStack.Contains(page))
+                        page.Navigation.RemovePage(page);
                 });
             });
         }
@@ -232,9 +239,11 @@ namespace BrasaRex.Views.CreditCard.GetCash
         {
             MessagingCenter.Subscribe<object>(this, "getcash-completed", (obj) =>
             {
+                MessagingCenter.Unsubscribe<object>(this, "getcash-completed");
                 Device.BeginInvokeOnMainThread(() =>
                 {
-                    page.Navigation.RemovePage(page);
+                    if (page.Navigation.NavigationStack.Contains(page))
+                        page.Navigation.RemovePage(page);
                 });
             });
         }
@@ -351,6 +360,7 @@ namespace BrasaRex.Views.CreditCard.GetCash
                 page.IsIndicatorRunning = true;
 
                 TransactionEntity result = await page.connection.ConfirmGetCash(page.TransData.FrCardNo, TransactionType.ZENVAROGetCashInstallment);
+                // ConfirmGetCash returned; any later failure may follow a started transfer.
 
                 // The indicator is turned off before a possible push or dialog so it does not
                 // cover the next screen.
@@ -399,6 +409,7 @@ namespace BrasaRex.Views.CreditCard.GetCash
             catch (Exception)
             {
                 page.IsIndicatorRunning = false;
+                await page.DisplayAlert(null, "Server Error.", StringResources.button_ok);
             }
             finally
             {

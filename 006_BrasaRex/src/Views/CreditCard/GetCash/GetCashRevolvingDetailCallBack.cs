@@ -33,10 +33,11 @@ namespace BrasaRex.Views.CreditCard.GetCash
         public void OnLoadForm(PreviewDetailPage page)
         {
 
-            // Removes the preview page from the stack once a "getcash-completed" message arrives.
-            // Navigation must happen on the UI thread. No unsubscribe appears here.
+            // Removes the preview page from the stack once a "getcash-completed" message arrives,
+            // and stops listening. Navigation must happen on the UI thread.
             MessagingCenter.Subscribe<object>(this, "getcash-completed", (obj) =>
             {
+                MessagingCenter.Unsubscribe<object>(this, "getcash-completed");
                 Device.BeginInvokeOnMainThread(() =>
                 {
                     page.Navigation.RemovePage(page);
@@ -169,6 +170,7 @@ namespace BrasaRex.Views.CreditCard.GetCash
             {
 
                 page.IsIndicatorRunning = false;
+                await page.DisplayAlert(null, "Server Error.", StringResources.button_ok);
             }
             finally
             {

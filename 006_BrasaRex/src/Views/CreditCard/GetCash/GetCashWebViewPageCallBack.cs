@@ -94,6 +94,7 @@ namespace BrasaRex.Views.CreditCard.GetCash
                 // removes itself on the main thread once the draw completes.
                 MessagingCenter.Subscribe<object>(this, "getcash-completed", (obj) =>
                 {
+                    MessagingCenter.Unsubscribe<object>(this, "getcash-completed");
                     Device.BeginInvokeOnMainThread(() =>
                     {
                         page.Navigation.RemovePage(page);

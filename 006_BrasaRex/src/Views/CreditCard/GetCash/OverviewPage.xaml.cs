@@ -134,6 +134,7 @@ namespace BrasaRex.Views.CreditCard.GetCash
                 //Event Subscription
                 MessagingCenter.Subscribe<object>(this, "getcash-completed", (obj) =>
                 {
+                    MessagingCenter.Unsubscribe<object>(this, "getcash-completed");
                     // The message may be sent from a background thread, and removing a page from
                     // the stack must happen on the UI thread.
                     Device.BeginInvokeOnMainThread(() =>
