@@ -36,6 +36,7 @@ namespace BrasaRex.Views.CreditCard.GetCash
             {
                 Device.BeginInvokeOnMainThread(() =>
                 {
+                    MessagingCenter.Unsubscribe<object>(this, "getcash-completed");
                     page.Navigation.RemovePage(page);
                 });
             });
@@ -44,6 +45,7 @@ namespace BrasaRex.Views.CreditCard.GetCash
         public override void CloseButtonClick(TermandConditionsPage page)
         {
             base.CloseButtonClick(page);
+            MessagingCenter.Unsubscribe<object>(this, "getcash-completed");
             page.Navigation.RemovePage(page);
         }
         public override async void AgreeButtonClick(TermandConditionsPage page)
@@ -67,6 +69,7 @@ namespace BrasaRex.Views.CreditCard.GetCash
                         {
                             var PreviewDetailPage = new PreviewDetailPage(resultTran, new GetCashRevolvingDetailCallBack(_fromAccountImageSource, _toAccountImageSource));
                             await page.Navigation.PushAsync(PreviewDetailPage);
+                            MessagingCenter.Unsubscribe<object>(this, "getcash-completed");
                             // Removed only after the push, so the stack is never left without a
                             // page; back from the preview skips the terms.
                             page.Navigation.RemovePage(page);
@@ -84,6 +87,7 @@ namespace BrasaRex.Views.CreditCard.GetCash
                             }
                         }
                         await page.Navigation.PushAsync(new SelectConditionPage(selectConditionOptionsArray.ToArray(), resultTran, _fromAccountImageSource, _toAccountImageSource));
+                        MessagingCenter.Unsubscribe<object>(this, "getcash-completed");
                         page.Navigation.RemovePage(page);
                         return;
                     }
@@ -93,6 +97,8 @@ namespace BrasaRex.Views.CreditCard.GetCash
             }
             catch (Exception ex)
             {
+                FullWaitingSign.RemoveWaitingSign(page);
+                await ErrorUtils.ShowErrorDialog(page, ex);
                 return;
             }
         }
@@ -102,6 +108,7 @@ namespace BrasaRex.Views.CreditCard.GetCash
             try
             {
                 await page.Navigation.PopAsync();
+                MessagingCenter.Unsubscribe<object>(this, "getcash-completed");
             }
             catch (Exception ex)
             {
