@@ -70,6 +70,8 @@ namespace BrasaRex.Views.CreditCard.GetCash
             }
             catch (Exception ex)
             {
+                FullWaitingSign.RemoveWaitingSign(page);
+                await ErrorUtils.ShowErrorDialog(page, ex);
                 return;
             }
         }
