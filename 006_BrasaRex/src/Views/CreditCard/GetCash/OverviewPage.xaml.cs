@@ -256,6 +256,11 @@ namespace BrasaRex.Views.CreditCard.GetCash
             }
             catch (Exception ex)
             {
+                System.Diagnostics.Debug.WriteLine(ex);
+                // The mapping did not finish, so the page is not offered for submit; the first-run
+                // flag stays set and the mapping runs again on the next appearance.
+                IsEnableButton = false;
+                IsIndicatorRunning = false;
             }
         }
 
