@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Linq;
 using System.Threading.Tasks;
 using BrasaRex.DTO;
 using BrasaRex.Extention;
@@ -34,7 +35,9 @@ namespace BrasaRex.Views.CreditCard.GetCash
         }
         private async Task<Page> LogOutAndClose()
         {
-            return await Navigation.PopAsync();
+            var popped = await Navigation.PopAsync();
+            MessagingCenter.Unsubscribe<Object>(this, "getcash-completed");
+            return popped;
         }
 
         /// <summary>
@@ -59,12 +62,17 @@ namespace BrasaRex.Views.CreditCard.GetCash
                 NavigationPage.SetHasNavigationBar(this, false);
                 BindingContext = this;
                 // Any "getcash-completed" message drops this page from the stack, so going back
-                // from later screens skips it. The subscription is never removed here.
+                // from later screens skips it. The subscription is removed once the message is handled
+                // or the page is closed.
                 MessagingCenter.Subscribe<Object>(this, "getcash-completed", (obj) =>
                 {
                     Device.BeginInvokeOnMainThread(() =>
                     {
-                        Navigation.RemovePage(this);
+                        MessagingCenter.Unsubscribe<Object>(this, "getcash-completed");
+                        if (Navigation.NavigationStack.Contains(this))
+                        {
+                            Navigation.RemovePage(this);
+                        }
                     });
                 });
             }
