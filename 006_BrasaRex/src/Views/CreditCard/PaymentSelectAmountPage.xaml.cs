@@ -234,7 +234,7 @@ namespace BrasaRex.Views.CreditCard
 
                 // A missing biller for a credit card, or a missing source account, stops the load.
                 // intialform stays false, so the load is tried again on the next OnAppearing.
-                if (FromAccount == null || (biller == null && ToAccount.AccType == AccountType.CreditCard))
+                if ((FromAccount == null && (accounts == null || accounts.Account == null || accounts.Account.Count == 0)) || (biller == null && ToAccount.AccType == AccountType.CreditCard))
                 {
                     issuccess = false;
 
@@ -259,7 +259,7 @@ namespace BrasaRex.Views.CreditCard
                         });
                     }
                 }
-                else if (FromAccount.IsError())
+                else if (FromAccount != null && FromAccount.IsError())
                 {
                     issuccess = false;
 
@@ -444,7 +444,10 @@ namespace BrasaRex.Views.CreditCard
         {
             try
             {
-                this.IsIndicatorRunning = true;
+                Device.BeginInvokeOnMainThread(() =>
+                {
+                    this.IsIndicatorRunning = true;
+                });
 
                 // Without a biller a credit card cannot go through bill payment, so only the alert
                 // is shown.
@@ -522,11 +525,17 @@ namespace BrasaRex.Views.CreditCard
                     });
                 }
 
-                this.IsIndicatorRunning = false;
+                Device.BeginInvokeOnMainThread(() =>
+                {
+                    this.IsIndicatorRunning = false;
+                });
             }
             catch (Exception)
             {
-                this.IsIndicatorRunning = false;
+                Device.BeginInvokeOnMainThread(() =>
+                {
+                    this.IsIndicatorRunning = false;
+                });
             }
 
             return Task.FromResult(true);
