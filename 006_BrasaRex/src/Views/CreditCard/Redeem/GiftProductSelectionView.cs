@@ -138,11 +138,11 @@ namespace BrasaRex.Views.CreditCard.Redeem
                 data = this.GiftProduct.Clone();
             }
 
-            if (GiftProduct.IsError())
+            if (data != null && data.IsError())
             {
                 Device.BeginInvokeOnMainThread(async () =>
                 {
-                    await ErrorUtils.ShowErrorDialog(Application.Current.MainPage, this.GiftProduct);
+                    await ErrorUtils.ShowErrorDialog(Application.Current.MainPage, data);
                 });
             }
             else
