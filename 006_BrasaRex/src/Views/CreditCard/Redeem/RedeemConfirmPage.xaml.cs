@@ -4,6 +4,7 @@ using BrasaRex.SAL;
 using BrasaRex.Services;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -39,7 +40,9 @@ namespace BrasaRex.Views.CreditCard.Redeem
                 // Every outcome of the confirm button sends "redeem-done" after pushing the next
                 // page, so this page is removed from the back stack and Back never returns to an
                 // already submitted confirmation.
-                this.Navigation.RemovePage(this);
+                MessagingCenter.Unsubscribe<object>(this, "redeem-done");
+                if (this.Navigation.NavigationStack.Contains(this))
+                    this.Navigation.RemovePage(this);
             });
 
             #region Initialize Data

@@ -86,14 +86,14 @@ namespace BrasaRex.Views.CreditCard.Redeem
                 }
             });
             // On "redeem-done" the page removes itself from the navigation stack on the UI thread
-            // and drops its int[] subscription. The object subscription for "redeem-done" itself
-            // stays registered.
+            // and drops both its subscriptions.
             MessagingCenter.Subscribe<object>(this, "redeem-done", (page) =>
             {
                 Device.BeginInvokeOnMainThread(() =>
                 {
                     this.Navigation.RemovePage(this);
                     MessagingCenter.Unsubscribe<object, int[]>(this, "redeem-select-point");
+                    MessagingCenter.Unsubscribe<object>(this, "redeem-done");
                 });
             });
 
