@@ -58,6 +58,7 @@ namespace BrasaRex.Views.CreditCard.Redeem
 
     public class RedeemPageCallback : IRedeemPageCallback
     {
+        private volatile bool _redeemInProgress;
         public View CreateGiftProductSelectionView(IAccountSelectionViewCallback callback, Object selectedAccount = null, Object product = null)
         {
             RedeemProductList item = null;
@@ -170,7 +171,10 @@ namespace BrasaRex.Views.CreditCard.Redeem
             // Runs off the UI thread, so every page change and dialog below is marshalled back
             // through Device.BeginInvokeOnMainThread. Any exception, including a failed cast of
             // the account or a null product, is swallowed by the catch, which only removes the
-            // waiting sign.
+            // waiting sign. Only one request runs at a time.
+            if (_redeemInProgress)
+                return;
+            _redeemInProgress = true;
             Task.Run(async () => {
                 try
                 {
@@ -211,6 +215,7 @@ namespace BrasaRex.Views.CreditCard.Redeem
                             await Services.ErrorUtils.ShowErrorDialog(page, tranData);
                         });
                         Views.Custom.FullWaitingSign.RemoveWaitingSign(page);
+                        _redeemInProgress = false;
                     }
                     else
                     {
@@ -229,7 +234,7 @@ namespace BrasaRex.Views.CreditCard.Redeem
                                 await Services.ErrorUtils.ShowErrorDialog(page, tranData);
                             });
                             Views.Custom.FullWaitingSign.RemoveWaitingSign(page);
-
+                            _redeemInProgress = false;
                         }
                         else
                         {
@@ -244,6 +249,7 @@ namespace BrasaRex.Views.CreditCard.Redeem
                             {
                                 await page.Navigation.PushAsync(newPage);
                                 FullWaitingSign.RemoveWaitingSign(page);
+                                _redeemInProgress = false;
                             });
                         }
                     }
@@ -251,6 +257,7 @@ namespace BrasaRex.Views.CreditCard.Redeem
                 catch (Exception)
                 {
                     Views.Custom.FullWaitingSign.RemoveWaitingSign(page);
+                    _redeemInProgress = false;
                 }
             });
         }
