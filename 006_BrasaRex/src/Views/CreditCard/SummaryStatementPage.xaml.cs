@@ -111,12 +111,22 @@ namespace BrasaRex.Views.CreditCard
                         {
                             // The spinner binding shows the full-page waiting sign over all four
                             // grid rows while the call runs.
-                            IsIndicatorRunning = true;
+                            Device.BeginInvokeOnMainThread(() => IsIndicatorRunning = true);
                             // Only reached through the first constructor, which sets account; with
                             // the second constructor statement is already set and this branch is
                             // skipped.
-                            statement = await connection.GetStatementSummaryShare(account.AccNo, cycleCut);
-                            IsIndicatorRunning = false;
+                            try
+                            {
+                                statement = await connection.GetStatementSummaryShare(account.AccNo, cycleCut);
+                            }
+                            catch (Exception ex)
+                            {
+                                Device.BeginInvokeOnMainThread(async () => await ErrorUtils.ShowErrorDialog(this, ex));
+                            }
+                            finally
+                            {
+                                Device.BeginInvokeOnMainThread(() => IsIndicatorRunning = false);
+                            }
                         }
                     }
                     // Labels and MainStatement are UI elements, so they are only changed here on
