@@ -22,15 +22,18 @@ namespace BrasaRex.Views.Custom {
 
         /// <summary>
         /// Mirrors only Add and Remove; Replace, Move and Reset leave the children unchanged.
-        /// Existing items are copied only when the previous value was null.
+        /// Existing items are copied when a collection is set, replacing those of the previous collection.
         /// </summary>
         private static void AddedItemsPropertyChanged(BindableObject bindable, object oldValue, object newValue) {
             BindableStackLayout stacklayout = bindable as BindableStackLayout;
             if(newValue is ObservableCollection<View> newCollection) {
-                if(oldValue == null) {
-                    foreach(View item in newCollection) {
-                        stacklayout.Children.Add(item);
+                if(oldValue is ObservableCollection<View> oldCollection) {
+                    foreach(View item in oldCollection) {
+                        stacklayout.Children.Remove(item);
                     }
+                }
+                foreach(View item in newCollection) {
+                    stacklayout.Children.Add(item);
                 }
                 newCollection.CollectionChanged += (coll, arg) =>
                 {
