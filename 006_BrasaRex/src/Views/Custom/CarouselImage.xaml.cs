@@ -11,7 +11,7 @@ namespace BrasaRex.Views.Custom
     {
         public static readonly BindableProperty ItemsSourceProperty =
             BindableProperty.Create(nameof(ItemsSource), typeof(IEnumerable<ImageSource>), typeof(CarouselImage), default(IEnumerable<ImageSource>), BindingMode.OneWay, null, ItemsSourcePropertyChanged);
-        public IEnumerable<ImageSource> ItemsSource { get; set; }
+        public IEnumerable<ImageSource> ItemsSource { get => (IEnumerable<ImageSource>)GetValue(ItemsSourceProperty); set => SetValue(ItemsSourceProperty, value); }
 
         public static readonly BindableProperty IsBulletVisibleProperty =
             BindableProperty.Create(nameof(IsBulletVisible), typeof(bool), typeof(CarouselImage), default(bool), BindingMode.OneWay, null, IsBulletVisiblePropertyChanged);
