@@ -38,7 +38,9 @@ namespace BrasaRex.Views.Custom
         }
         private static void OnModeLineColorChanged(BindableObject bindable, object oldValue, object newValue)
         {
-            var view = (SyrorelEntryLineColor)bindable;
+            var view = bindable as SyrorelEntryLineColor;
+            if (view == null)
+                return;
             // Only Red changes the colors; switching back to another mode leaves them as they
             // were.
             if ((ColorLineEntry)newValue == ColorLineEntry.Red)
