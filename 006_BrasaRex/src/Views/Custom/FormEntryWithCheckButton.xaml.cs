@@ -312,7 +312,13 @@ namespace BrasaRex.Views.Custom
         {
             string oldtext = e.OldTextValue;
             string newtext = e.NewTextValue;
-            // When the new text is null or empty, the label and Text are not touched here.
+            if (!string.IsNullOrEmpty(newtext) && !CHeckFilterData(FilterData, newtext)
+                && (string.IsNullOrEmpty(oldtext) || CHeckFilterData(FilterData, oldtext)))
+            {
+                txtBoxData.Text = oldtext;
+                return;
+            }
+            // When the new text is null or empty, the label and Text are cleared to match.
             if (!string.IsNullOrEmpty(e.NewTextValue))
             {
                 if (e.NewTextValue.Length > MaxLength)
@@ -327,6 +333,11 @@ namespace BrasaRex.Views.Custom
                     lblData.Text = e.NewTextValue;
                     Text = e.NewTextValue;
                 }
+            }
+            else
+            {
+                lblData.Text = e.NewTextValue;
+                Text = e.NewTextValue;
             }
 
             // Subscribers always get the raw old and new values from the Entry, including text
