@@ -73,7 +73,7 @@ namespace BrasaRex.Views.Custom
         public static void ShowWaitingSign(Page page)
         {
             // Navigation pages are unwrapped to their current page; any other non-ContentPage
-            // makes the cast below throw.
+            // is ignored.
             if (page is NavigationPage)
             {
                 var navPage = page as NavigationPage;
@@ -82,9 +82,9 @@ namespace BrasaRex.Views.Custom
             }
             else
             {
-                // A page that is neither a NavigationPage nor a ContentPage throws
-                // InvalidCastException here, outside the try block.
-                ShowWaitingSign((ContentPage)page);
+                // A page that is neither a NavigationPage nor a ContentPage becomes null
+                // here and is ignored.
+                ShowWaitingSign(page as ContentPage);
             }
         }
 
@@ -103,7 +103,7 @@ namespace BrasaRex.Views.Custom
             {
                 // Same cast rule as ShowWaitingSign: only ContentPage or NavigationPage is
                 // accepted.
-                RemoveWaitingSign((ContentPage)page);
+                RemoveWaitingSign(page as ContentPage);
             }
         }
 
