@@ -125,9 +125,9 @@ namespace BrasaRex.Views.Custom
             var entry = sender as Entry;
             var unmaskedText = entry.Text;
 
-            // Any non-digit in the new text, including a literal the mask itself inserted, clears
+            // Any character in the new text that is neither a digit nor a mask literal clears
             // the whole entry.
-            if (string.IsNullOrWhiteSpace(unmaskedText) || _positions == null || !args.NewTextValue.ToCharArray().All(Char.IsDigit))
+            if (string.IsNullOrWhiteSpace(unmaskedText) || _positions == null || !args.NewTextValue.ToCharArray().All(c => Char.IsDigit(c) || _positions.Values.Contains(c)))
             {
                 entry.Text = "";
                 return;
