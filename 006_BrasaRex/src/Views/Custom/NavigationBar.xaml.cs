@@ -85,14 +85,16 @@ namespace BrasaRex.Views.Custom
             {
                 if (e.PropertyName == IsModalPageProperty.PropertyName)
                 {
-                    // Clearing also removes the title. It reappears only if Title changes
-                    // afterwards.
+                    // Clearing also removes the title, so it is added back when one is set.
                     gridLayout.Children.Clear();
 
                     if (IsModalPage == true)
                         gridLayout.Children.Add(btnClose, 0, 0);
                     else
                         gridLayout.Children.Add(btnBack, 0, 0);
+
+                    if (Title != null)
+                        gridLayout.Children.Add(title, 0, 1);
                 }
                 else if (e.PropertyName == TitleProperty.PropertyName)
                 {
