@@ -77,13 +77,18 @@ namespace BrasaRex.Views.Custom
             }
             else if (propertyName == ActiveImageProperty.PropertyName)
             {
-                // Stored only into the static field; dot sources below are loaded from the fixed
-                // resources.
+                // Stored into the static field and applied to every lit dot.
                 icon_Active = this.ActiveImage;
+                foreach (var child in Children)
+                    if (child is Image img && img.IsEnabled)
+                        img.Source = this.ActiveImage;
             }
             else if(propertyName == InActiveImageProperty.PropertyName)
             {
                 icon_Inactive = this.InActiveImage;
+                foreach (var child in Children)
+                    if (child is Image img && !img.IsEnabled)
+                        img.Source = this.InActiveImage;
             }
         }
 
@@ -101,7 +106,7 @@ namespace BrasaRex.Views.Custom
                 ColumnDefinitions.Add(new ColumnDefinition() { Width = new GridLength(20) });
                 var circleImage = new Image
                 {
-                    Source = ImageSource.FromResource($"BrasaRex.Images.Common.utility_PINInactive.png"),
+                    Source = InActiveImage,
                     IsEnabled = false
                 };
 
@@ -124,7 +129,7 @@ namespace BrasaRex.Views.Custom
 
                                 });
                             }
-                            circleImage.Source = ImageSource.FromResource($"BrasaRex.Images.Common.utility_PINActive.png");
+                            circleImage.Source = ActiveImage;
                         }
                         //Change state to Inactive
                         else
@@ -134,7 +139,7 @@ namespace BrasaRex.Views.Custom
                                 circleImage.ScaleTo(1, 100, Easing.Linear);
 
                             });
-                            circleImage.Source = ImageSource.FromResource($"BrasaRex.Images.Common.utility_PINInactive.png");
+                            circleImage.Source = InActiveImage;
                         }
                     }
                 };
