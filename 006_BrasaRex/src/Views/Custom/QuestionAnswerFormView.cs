@@ -22,8 +22,8 @@ namespace BrasaRex.Views.Custom
 
         }
         /// <summary>
-        /// A null value leaves the current children as they are. GenerateItems only appends and
-        /// never removes existing children.
+        /// A null value leaves the current children as they are; any other value replaces them
+        /// with its questions.
         /// </summary>
         private static void OnItemsSourceChanged(BindableObject bindable, object oldValue, object newValue)
         {
@@ -32,6 +32,7 @@ namespace BrasaRex.Views.Custom
             {
                 return;
             }
+            control.Children.Clear();
             control.GenerateItems();
         }
         public QuestionAnswerFormView()
