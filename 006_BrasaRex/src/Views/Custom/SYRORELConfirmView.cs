@@ -1289,12 +1289,12 @@ namespace BrasaRex.Views.Custom
                     }
                 }
 
-                // Both lower sections start one row below the last top-section row, because of the
-                // pre-increment. Left and right share the same starting row.
+                // Both lower sections start directly below the last top-section row. Left and
+                // right share the same starting row.
                 rowCounterLeft = rowCounter;
 
-                Children.Add(lblHeader, 1, ++rowCounterLeft);
-                Children.Add(lblData, 1, ++rowCounterLeft);
+                Children.Add(lblHeader, 1, rowCounterLeft++);
+                Children.Add(lblData, 1, rowCounterLeft++);
 
                 foreach (var label in lblDetails)
                 {
@@ -1302,8 +1302,7 @@ namespace BrasaRex.Views.Custom
                     {
                         label.Margin = new Thickness(0, 0, 0, 0);
 
-                        // Placing the first detail at rowCounterLeft, after the pre-increments,
-                        // puts it in the same row as the section's value label.
+                        // The first detail goes in the row right after the section's value label.
                         Children.Add(label, 1, rowCounterLeft);
                         rowCounterLeft++;
                     }
@@ -1356,8 +1355,8 @@ namespace BrasaRex.Views.Custom
 
                 rowCounterRight = rowCounter;
 
-                Children.Add(lblHeader, 2, ++rowCounterRight);
-                Children.Add(lblData, 2, ++rowCounterRight);
+                Children.Add(lblHeader, 2, rowCounterRight++);
+                Children.Add(lblData, 2, rowCounterRight++);
 
                 foreach (var label in lblDetails)
                 {
