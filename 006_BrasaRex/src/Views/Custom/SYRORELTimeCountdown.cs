@@ -23,6 +23,7 @@ namespace BrasaRex.Views.Custom
             {
                 _time = value;
                 OnPropertyChanged("Time");
+                Device.BeginInvokeOnMainThread(() => this.Text = value);
             }
         }
         private double tempSeconds { get; set; }
@@ -55,7 +56,7 @@ namespace BrasaRex.Views.Custom
             tempSeconds--;
         }
         //-Set Bindable
-        public static readonly BindableProperty TimeminuteProperty = BindableProperty.Create("Timeminute", typeof(string), typeof(Label), null, BindingMode.TwoWay, null);
+        public static readonly BindableProperty TimeminuteProperty = BindableProperty.Create("Timeminute", typeof(string), typeof(Label), null, BindingMode.TwoWay, null, TimeminuteChanged);
 
         static void TimeminuteChanged(BindableObject bindable, object oldValue, object newValue)
         {
