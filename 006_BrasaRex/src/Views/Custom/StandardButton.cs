@@ -82,6 +82,13 @@ namespace BrasaRex.Views.Custom
         #endregion
 
         private bool _isProcessed;
+        private ICommand _subscribedCommand;
+
+        private void OnCommandCanExecuteChanged(object sender, EventArgs e)
+        {
+            IsEnabled = Command?.CanExecute(null) == true;
+        }
+
         public StandardButton()
         {
             ColumnDefinitions.Add(new ColumnDefinition
@@ -203,9 +210,15 @@ namespace BrasaRex.Views.Custom
                 }
                 else if (e.PropertyName == CommandProperty.PropertyName)
                 {
+                    if (_subscribedCommand != null)
+                        _subscribedCommand.CanExecuteChanged -= OnCommandCanExecuteChanged;
+                    _subscribedCommand = Command;
+                    if (_subscribedCommand != null)
+                        _subscribedCommand.CanExecuteChanged += OnCommandCanExecuteChanged;
+
                     // CanExecute returns a bool, so this test passes exactly when Command is not
-                    // null; clearing Command leaves IsEnabled as it was. CanExecute is read only
-                    // when Command is assigned.
+                    // null; clearing Command leaves IsEnabled as it was. CanExecute is read again
+                    // whenever Command raises CanExecuteChanged.
                     if (Command?.CanExecute(null) != null)
                     {
                         IsEnabled = Command?.CanExecute(null) == true;
