@@ -175,9 +175,9 @@ namespace BrasaRex.Views.Custom
                         picker.ctrPicker.SelectedIndex = 0;
                     }
 
-                    if (picker.SelectedIndex > -1)
+                    if (picker.GetValue(SelectedIndexProperty) is int presetIndex && presetIndex > -1)
                     {
-                        picker.ctrPicker.SelectedIndex = picker.SelectedIndex;
+                        picker.ctrPicker.SelectedIndex = presetIndex;
                     }
 
                     if (picker.ctrPicker.Items?.Count > 0)
@@ -218,7 +218,7 @@ namespace BrasaRex.Views.Custom
             {
                 var picker = bindable as SyrorelBindablePicker;
 
-                if (newvalue != null && (int)newvalue > -1)
+                if (picker != null && newvalue != null && (int)newvalue > -1)
                 {
                     // Applied later on the main thread, so the native picker and the label update
                     // after the setter has returned. A -1 or null value is ignored and leaves the
