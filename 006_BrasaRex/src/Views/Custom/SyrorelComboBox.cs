@@ -172,12 +172,12 @@ namespace BrasaRex.Views.Custom
 					{
 						try
 						{
+							// An empty or unknown path shows the item's own text; a non-string value
+							// shows its text form.
+							var displayProperty = string.IsNullOrEmpty(DisplayValuePath) ? null : e2.SelectedItem.GetType().GetRuntimeProperty(DisplayValuePath);
+							customLabel.Text = (displayProperty != null ? displayProperty.GetValue(e2.SelectedItem) : e2.SelectedItem)?.ToString();
 							placeHolder.IsVisible = false;
 							customLabel.IsVisible = true;
-							// Any failure here (null path, missing property, non-string value) is
-							// swallowed, leaving the old text and SelectedItem unchanged and the
-							// list open.
-							customLabel.Text = (string)e2.SelectedItem.GetType().GetRuntimeProperty(DisplayValuePath).GetValue(e2.SelectedItem);
 							SelectedItem = e2.SelectedItem;
 							await RemoveListView();
 						}
