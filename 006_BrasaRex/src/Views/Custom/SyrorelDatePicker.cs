@@ -500,7 +500,9 @@ namespace BrasaRex.Views.Custom
             {
                 // With no date, the dialog is moved to the current moment so that it opens on
                 // today. The labels are emptied, so the placeholder shows again.
+                datepickerbox.DateDialog.DateSelected -= datepickerbox.DateDialog_DateSelected;
                 datepickerbox.DateDialog.Date = System.DateTime.Now;
+                datepickerbox.DateDialog.DateSelected += datepickerbox.DateDialog_DateSelected;
                 datepickerbox.lblDateDisplay.IsVisible = false;
                 datepickerbox.lblPlaceHolderData.IsVisible = true;
                 datepickerbox.lblDateDisplay.Text = "";
