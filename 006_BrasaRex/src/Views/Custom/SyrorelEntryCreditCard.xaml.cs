@@ -376,8 +376,12 @@ namespace BrasaRex.Views.Custom
                 if (e.PropertyName == ValidationContextProperty.PropertyName)
                 {
 
-                    // Any value that is not a ValidatableObject throws, including null assigned
-                    // after an earlier context.
+                    // A null context is ignored. Any other value that is not a ValidatableObject
+                    // throws.
+                    if (ValidationContext == null)
+                    {
+                        return;
+                    }
                     if (!(ValidationContext is ValidatableObject))
                     {
                         throw new Exception("Incorrect object type. object isn't implement ValidatableObject");
@@ -469,7 +473,7 @@ namespace BrasaRex.Views.Custom
 
             // Empty or null text always skips the filter, so clearing the field is always allowed.
             // A FilterData of 0 turns filtering off.
-            if (FilterData != 0 && !string.IsNullOrEmpty(newValue) && !CheckFilterData(FilterData, newValue))
+            if (FilterData != 0 && !string.IsNullOrEmpty(newValue) && !CheckFilterData(FilterData, EntryType == 3 ? newValue.Replace("-", "") : newValue))
             {
                 // Putting back the old text raises TextChanged again with the old value as the new
                 // one. That value passed the filter before, or is empty, so it is accepted and the
@@ -483,7 +487,7 @@ namespace BrasaRex.Views.Custom
 
                 // Null text is treated as empty, so the digit count is zero and no formatting
                 // happens.
-                string onlyNumbs = string.Join("", (newValue ?? "").ToCharArray().Where(char.IsDigit));
+                string onlyNumbs = string.Join("", (newValue ?? "").ToCharArray().Where(c => c >= '0' && c <= '9'));
 
                 // Only EntryType 3 formats card numbers. Any other count of digits is left as
                 // typed.
