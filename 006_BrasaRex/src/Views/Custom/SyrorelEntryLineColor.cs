@@ -426,8 +426,8 @@ namespace BrasaRex.Views.Custom
         }
 
         /// <summary>
-        /// Same effect as ResetColor; setting ModeLineColor to Gray triggers no repaint in
-        /// OnModeLineColorChanged, so the colours are written directly.
+        /// Same effect as ResetColor; the colours are written directly before ModeLineColor is set
+        /// to Gray.
         /// </summary>
         public void ClearError()
         {
@@ -641,9 +641,9 @@ namespace BrasaRex.Views.Custom
         }
 
         /// <summary>
-        /// Only Red and RedBlack change colours here. Gray and Yellow are set by the focus
-        /// handlers, which also paint the line before setting this property, so leaving them out
-        /// does not lose a colour.
+        /// Red, RedBlack and Gray change colours here. Yellow is set by the focus handler, which
+        /// also paints the line before setting this property, so leaving it out does not lose a
+        /// colour.
         /// </summary>
         private static void OnModeLineColorChanged(BindableObject bindable, object oldValue, object newValue)
         {
@@ -657,6 +657,11 @@ namespace BrasaRex.Views.Custom
                 // RedBlack marks the line as an error but keeps the typed text black.
                 case ColorLineEntry.RedBlack:
                     line.lineColorEntry.Color = line.LineRed;
+                    line.txtBoxData.TextColor = line.BlackColor;
+                    break;
+                // Gray after Yellow repaints nothing, so a focused entry keeps its yellow line.
+                case ColorLineEntry.Gray when (ColorLineEntry)oldValue != ColorLineEntry.Yellow:
+                    line.lineColorEntry.Color = line.LineGray;
                     line.txtBoxData.TextColor = line.BlackColor;
                     break;
                 default:
