@@ -254,7 +254,7 @@ namespace BrasaRex.Views.Custom
             // Filter length input
             if (!String.IsNullOrEmpty(e.NewTextValue) && e.NewTextValue.Length > 0 && e.NewTextValue.Length > this.MaxLength)
             {
-                ((Entry)sender).Text = oldString.Length > 10 ? oldString.Substring(0, 10) : oldString;
+                ((Entry)sender).Text = oldString != null && oldString.Length > this.MaxLength ? oldString.Substring(0, this.MaxLength) : oldString;
                 // The substitute text set above raises a nested TextChanged, so newString is read
                 // back from the Entry to follow whatever it now holds.
                 newString = ((Entry)sender).Text;
