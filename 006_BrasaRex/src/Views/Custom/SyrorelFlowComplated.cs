@@ -262,6 +262,18 @@ namespace BrasaRex.Views.Custom
             flow.lblMessageDetail.Text = text;
         }
 
+        private static void OnStyleTitleChanged(BindableObject bindable, object oldValue, object newValue)
+        {
+            var flow = (SyrorelFlowComplated)bindable;
+            flow.lblMessageTitle.Style = (Style)newValue;
+        }
+
+        private static void OnStyleDetailChanged(BindableObject bindable, object oldValue, object newValue)
+        {
+            var flow = (SyrorelFlowComplated)bindable;
+            flow.lblMessageDetail.Style = (Style)newValue;
+        }
+
         private static void OnImageFlowChanged(BindableObject bindable, object oldValue, object newValue)
         {
             // Fallback icon, used whenever the new value is null or is not an ImageSource.
@@ -376,14 +388,14 @@ namespace BrasaRex.Views.Custom
         /// </summary>
         public static readonly BindableProperty StyleTitleProperty =
             BindableProperty.Create("StyleTitle", typeof(Style), typeof(SyrorelFlowComplated),
-                (Style)Application.Current.Resources["Style-Label-SubMain"], BindingMode.OneWay, null);
+                (Style)Application.Current.Resources["Style-Label-SubMain"], BindingMode.OneWay, null, OnStyleTitleChanged);
 
         /// <summary>
         /// Style of detail
         /// </summary>
         public static readonly BindableProperty StyleDetailProperty =
             BindableProperty.Create("StyleDetail", typeof(Style), typeof(SyrorelFlowComplated),
-                (Style)Application.Current.Resources["Style-Label-MainBody"], BindingMode.OneWay, null);
+                (Style)Application.Current.Resources["Style-Label-MainBody"], BindingMode.OneWay, null, OnStyleDetailChanged);
 
         /// <summary>
         /// True to show username and ticket
@@ -483,8 +495,10 @@ namespace BrasaRex.Views.Custom
 
             };
 
-            // Adds a black text colour setter to the Style objects returned by StyleDetail and
-            // StyleTitle. These are the objects the labels below then use.
+            // Builds new styles based on those returned by StyleDetail and StyleTitle, each with a
+            // black text colour setter added. These are the objects the labels below then use.
+            styleDetail = new Style(styleDetail.TargetType) { BasedOn = styleDetail };
+            styleTitle = new Style(styleTitle.TargetType) { BasedOn = styleTitle };
             styleDetail.Setters.Add(Label.TextColorProperty, (Color)Application.Current.Resources["BlackColor"]);
             styleTitle.Setters.Add(Label.TextColorProperty, (Color)Application.Current.Resources["BlackColor"]);
 
