@@ -396,6 +396,7 @@ namespace BrasaRex.Views.Custom
             var control = (SyrorelFormattedNumberEntryLineColor)bindable;
             var value = (string)newValue;
             control.txtBoxData.Text = value;
+            control.lblData.Text = value;
         }
         private static void OnModeLineColorChanged(BindableObject bindable, object oldValue, object newValue)
         {
