@@ -29,11 +29,11 @@ namespace BrasaRex.Views.Custom
                 Margin = new Thickness(0, 4, 0, 0)
             };
 
-            // The image is added to the layout only after it reports not loading, and since every
-            // later property change runs this again, the same child can be added more than once.
+            // The image is added to the layout only after it reports not loading, and only once,
+            // even though every later property change runs this again.
             receipt_QR_image.PropertyChanged += (object sender, System.ComponentModel.PropertyChangedEventArgs args) =>
             {
-                if (!receipt_QR_image.IsLoading)
+                if (!receipt_QR_image.IsLoading && !Children.Contains(receipt_QR_image))
                 {
                     Children.Add(receipt_QR_image);
                 };
@@ -105,7 +105,7 @@ namespace BrasaRex.Views.Custom
 
             imgData.PropertyChanged += (object sender, System.ComponentModel.PropertyChangedEventArgs args) =>
             {
-                if (!imgData.IsLoading)
+                if (!imgData.IsLoading && !dataLayout.Children.Contains(imgData))
                 {
                     dataLayout.Children.Add(imgData);
                 }
