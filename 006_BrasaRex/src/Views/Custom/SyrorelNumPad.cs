@@ -31,11 +31,15 @@ namespace BrasaRex.Views.Custom
         /// </summary>
         public event EventHandler<NumPadEventArgs> Clicked;
 
-        public bool Small { get; set; }
+        public bool Small
+        {
+            get { return (bool)GetValue(SmallProperty); }
+            set { SetValue(SmallProperty, value); }
+        }
 
         /// <summary>
-        /// Only changes to this bindable property restyle the keys. The Small CLR property above is
-        /// a separate auto-property and does not trigger OnSmallChanged.
+        /// Only changes to this bindable property restyle the keys. The Small CLR property above
+        /// wraps this bindable property, so setting it triggers OnSmallChanged.
         /// </summary>
         public static readonly BindableProperty SmallProperty = BindableProperty.Create("Small", typeof(bool), typeof(SyrorelNumPad), false, BindingMode.TwoWay, null, OnSmallChanged, null, null);
         /// <summary>
