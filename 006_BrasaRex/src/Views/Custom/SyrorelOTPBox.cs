@@ -317,7 +317,7 @@ namespace BrasaRex.Views.Custom
                 HorizontalOptions = LayoutOptions.Center,
                 AutomationId = "imgIcon"
             };
-            iconOTP.SetBinding(IconOTPProperty, "Source");
+            iconOTP.SetBinding(Image.SourceProperty, new Binding(nameof(IconOTP), source: this));
 
             lblTitle = new Label()
             {
@@ -524,6 +524,10 @@ namespace BrasaRex.Views.Custom
                     }
                     else
                     {
+                        if (DisplayText.Length >= maxLength)
+                        {
+                            return;
+                        }
                         DisplayText = DisplayText + ne.KeyValue;
                     }
                     InitialOTPBox(DisplayText);
