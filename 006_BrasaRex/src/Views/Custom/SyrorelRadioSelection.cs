@@ -35,6 +35,8 @@ OnTitleTextChanged);
             null,
             OnSelectedChanged);
 
+        public static readonly BindableProperty SelectedProperty = IsSelectedProperty;
+
         public static readonly BindableProperty IsShowRadioProperty =
             BindableProperty.Create(
             "ShowRadio",
@@ -44,6 +46,8 @@ OnTitleTextChanged);
             BindingMode.TwoWay,
             null,
             OnShowRadioChanged);
+
+        public static readonly BindableProperty ShowRadioProperty = IsShowRadioProperty;
 
         /// <summary>
         /// Passes the skin on to the inner button. The registration names SyrorelRadioButton as
@@ -165,9 +169,8 @@ OnTitleTextChanged);
 
             lblTitleName.Text = titleName;
             radioBtn.IsVisible = true;
-            // Sets the button directly; Selected keeps its default until the button raises
-            // CheckChanged or Selected is set.
-            radioBtn.Checked = isCheck;
+            // Sets Selected, which passes the value on to the button.
+            Selected = isCheck;
             this.Children.Add(lineColor, 0, 1);
             Grid.SetColumnSpan(lineColor, 2);
             this.Children.Add(lblTitleName, 0, 0);
