@@ -240,8 +240,8 @@ namespace BrasaRex.Views.Custom
         void CreateDetailLabel(StackLayout layout, ResultDetailItem item)
         {
             // When MaskDetailText is empty, the label is skipped if DetailText, its first entry,
-            // or that entry's text is missing. When MaskDetailText is set, the first DetailText
-            // entry is read without these checks, so DetailText must then hold at least one entry.
+            // or that entry's text is missing. When MaskDetailText is set, it is shown in place
+            // of the DetailText entries.
             if (string.IsNullOrEmpty(item.MaskDetailText))
             {
                 string valueText = item.DetailText?[0]?.Text;
@@ -250,7 +250,8 @@ namespace BrasaRex.Views.Custom
                     return;
             }
 
-            string valueText2 = item.DetailText[0].Text;
+            string valueText2 = string.IsNullOrEmpty(item.MaskDetailText)
+                ? item.DetailText[0].Text : item.MaskDetailText;
 
             var label = new Label
             {
