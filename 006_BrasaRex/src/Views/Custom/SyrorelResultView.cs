@@ -166,8 +166,7 @@ namespace BrasaRex.Views.Custom
                 Children.Add(txtInfo, 1, 0);
                 row++;
             }
-            // The second value is always placed at row 1, even when txtData was empty and row 0 is
-            // free.
+            // The second value takes the next free row: row 0 when txtData was empty, else row 1.
             if (!txtData2.IsNullOrEmpty())
             {
                 if (isQRCode)
@@ -181,7 +180,7 @@ namespace BrasaRex.Views.Custom
                         Margin = new Thickness(0, 5, 5, 0),
                         BackgroundColor = Color.GreenYellow,
                     };
-                    Children.Add(imgInfo, 1, 1);
+                    Children.Add(imgInfo, 1, row);
                     // Detail lines start below the image or text, so with both values present they
                     // begin at row 2.
                     row++;
@@ -195,7 +194,7 @@ namespace BrasaRex.Views.Custom
                         VerticalOptions = LayoutOptions.Start
                     };
                     txtInfo.SetDynamicResource(VisualElement.StyleProperty, detailStyleName);
-                    Children.Add(txtInfo, 1, 1);
+                    Children.Add(txtInfo, 1, row);
                     row++;
                 }
 
@@ -292,8 +291,7 @@ namespace BrasaRex.Views.Custom
                 Children.Add(txtInfo, 1, 0);
                 row++;
             }
-            // Placed at row 1 even if the first value is absent. Detail lines then start at row 1
-            // and share that row with it.
+            // Placed on the next free row, so detail lines start below it.
             if (!txtData2.IsNullOrEmpty())
             {
                 Label txtInfo = new Label
@@ -303,7 +301,7 @@ namespace BrasaRex.Views.Custom
                     VerticalOptions = LayoutOptions.Start
                 };
                 txtInfo.SetDynamicResource(VisualElement.StyleProperty, "Style-Label-MainBodyBold");
-                Children.Add(txtInfo, 1, 1);
+                Children.Add(txtInfo, 1, row);
                 row++;
             }
             if (detail != null)
@@ -384,7 +382,7 @@ namespace BrasaRex.Views.Custom
                     VerticalOptions = LayoutOptions.Start
                 };
                 txtInfo.SetDynamicResource(VisualElement.StyleProperty, "Style-Label-MainBodyBold");
-                Children.Add(txtInfo, 1, 1);
+                Children.Add(txtInfo, 1, row);
                 row++;
             }
             // Detail rows follow whichever value lines were shown, one Auto row per line.
