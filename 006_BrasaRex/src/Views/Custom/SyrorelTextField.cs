@@ -302,8 +302,9 @@ namespace BrasaRex.Views.Custom
                 if (e.PropertyName == ValidationContextProperty.PropertyName)
                 {
                     // ValidationContext may only be a ValidatableObject. Any other value throws
-                    // here, and so does setting it back to null, because null fails this type
-                    // test.
+                    // here; setting it back to null is ignored.
+                    if (ValidationContext == null)
+                        return;
                     if (!(ValidationContext is ValidatableObject))
                         throw new Exception("Incorrect object type. object isn't implement ValidatableObject");
                     var validatableObject = ValidationContext as ValidatableObject;
@@ -413,6 +414,7 @@ namespace BrasaRex.Views.Custom
             // Only one validation runs at a time. Text changes that arrive while a validation is
             // pending skip validation, so the result may reflect the text as it stood 300 ms after
             // the first change, not the latest keystroke.
+            TextChanged?.Invoke(this, new TextChangedEventArgs(oldValue, newValue));
             if (ValidationContext != null && ValidationContext is ValidatableObject v && !isValidating)
             {
                 isValidating = true;
@@ -423,7 +425,6 @@ namespace BrasaRex.Views.Custom
                 isValid = await v.Validate(false);
                 isValidating = false;
             }
-            TextChanged?.Invoke(this, new TextChangedEventArgs(oldValue, newValue));
         }
 
         private void HidePlaceHolder(Label placeHolder, Entry entry, bool isAnimated = true)
