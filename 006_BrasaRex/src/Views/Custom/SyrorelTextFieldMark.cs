@@ -241,8 +241,10 @@ namespace BrasaRex.Views.Custom
             {
                 if (e.PropertyName == ValidationContextProperty.PropertyName)
                 {
-                    // ValidationContext must be a ValidatableObject. Any other value, including
-                    // null, throws as soon as it is assigned.
+                    // ValidationContext must be a ValidatableObject. A null value is ignored, and
+                    // any other value throws as soon as it is assigned.
+                    if (ValidationContext == null)
+                        return;
                     if (!(ValidationContext is ValidatableObject))
                         throw new Exception("Incorrect object type. object isn't implement ValidatableObject");
 
@@ -336,12 +338,12 @@ namespace BrasaRex.Views.Custom
             {
                 // Only reformats when exactly MaxLength - 1 digits are present, e.g. MaxLength 5
                 // and digits "1225" give "12/25". Any other digit count leaves the typed text as
-                // it is. The Substring calls assume MaxLength - 1 is at least 4, otherwise they
+                // it is. The Substring calls assume MaxLength - 1 is at least 2, otherwise they
                 // throw.
                 if (result.Length == MaxLength - 1)
                 {
                     var month = result.Substring(0, 2);
-                    secondPart = result.Substring(2, 2);
+                    secondPart = result.Substring(2);
                     var newString = $"{month}/{secondPart}";
                     // Setting entry.Text here raises TextChanged again with "12/25". That pass
                     // strips the slash back to four digits and rewrites the same text, so the
@@ -363,9 +365,11 @@ namespace BrasaRex.Views.Custom
 
         public bool IsValidExpiration(string expireDate)
         {
-            // An input without "/" gives a one-element array, and month[1] then throws
-            // IndexOutOfRangeException before the format check runs.
+            // An input without "/" gives a one-element array and is rejected before month[1]
+            // is read.
             var month = Regex.Split(expireDate, "/");
+            if (month.Length < 2)
+                return false;
             var tmpCurYear = Regex.Split(DateTime.Now.ToString("MM/yyyy"), "/");
 
 
@@ -505,6 +509,8 @@ namespace BrasaRex.Views.Custom
             SyrorelTextFieldMark control = (SyrorelTextFieldMark)bindable;
             string textStr = (string)newValue;
             control.textField.Text = textStr;
+            if (!string.IsNullOrEmpty(textStr) && control.placeHolder.TranslationY == 0)
+                control.HidePlaceHolder(control.placeHolder, control.textField, false);
         }
     }
 }
