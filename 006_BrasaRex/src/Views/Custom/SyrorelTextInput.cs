@@ -228,8 +228,10 @@ namespace BrasaRex.Views.Custom
             {
                 if (e.PropertyName == ValidationContextProperty.PropertyName)
                 {
-                    // Setting ValidationContext to anything other than a ValidatableObject throws,
-                    // and so does clearing it to null, because the is-check fails on null.
+                    // Setting ValidationContext to anything other than a ValidatableObject throws.
+                    // Clearing it to null is ignored.
+                    if (ValidationContext == null)
+                        return;
                     if (!(ValidationContext is ValidatableObject))
                     {
                         throw new Exception($"Incorrect object type. object isn't implement ValidatableObject");
