@@ -433,8 +433,10 @@ namespace BrasaRex.Views.Custom
             {
                 if (e.PropertyName == ValidationContextProperty.PropertyName)
                 {
-                    // Assigning any value that is not a ValidatableObject, including null, throws
-                    // immediately.
+                    // Clearing the context to null is ignored. Assigning any other value that is
+                    // not a ValidatableObject throws immediately.
+                    if (ValidationContext == null)
+                        return;
                     if (!(ValidationContext is ValidatableObject))
                         throw new Exception("Incorrect object type. object isn't implement ValidatableObject");
                     var context = ValidationContext as ValidatableObject;
@@ -564,9 +566,11 @@ namespace BrasaRex.Views.Custom
         /// </summary>
         public Boolean IsValidExpiration(string expireDate)
         {
-            // An input without "/" yields a single element, so reading index 1 throws
-            // IndexOutOfRangeException before the format check below runs.
+            // An input without "/" yields a single element and is rejected before index 1 is
+            // read.
             var arrExpireDate = Regex.Split(expireDate, "/");
+            if (arrExpireDate.Length < 2)
+                return false;
             // The current date is formatted as "MM/yyyy" so both sides split into the same
             // two-part shape for comparison.
             var arrCurDate = Regex.Split(DateTime.Now.ToString("MM/yyyy"), "/");
@@ -679,6 +683,8 @@ namespace BrasaRex.Views.Custom
             // Pushes bound Text changes into the entry, whose TextChanged handler then applies the
             // expiry formatting.
             control.textField.Text = newText;
+            if (!String.IsNullOrEmpty(newText) && control.placeHolder.TranslationY == 0)
+                control.HidePlaceHolder(control.placeHolder, control.textField, false);
             #endregion
         }
     }
