@@ -160,13 +160,15 @@ namespace BrasaRex.Views.Custom
                     Children.Add(labelTitle, 0, rowIndex);
                 }
 
-                // Every detail item is added to the same cell, column 1 of this row, so multiple
-                // details overlap rather than stack; Details must not be null here.
+                // All detail items share one cell, column 1 of this row, stacked vertically in one
+                // layout; Details must not be null here.
+                var detailsLayout = new StackLayout();
                 for (int i = 0; i < item.Details.Count; i++)
                 {
                     var layoutItem = CreateDetailItem(item.Details[i]);
-                    Children.Add(layoutItem, 1, rowIndex);
+                    detailsLayout.Children.Add(layoutItem);
                 }
+                Children.Add(detailsLayout, 1, rowIndex);
             }
         }
 

@@ -71,8 +71,8 @@ namespace BrasaRex.Views.Custom
                 gridLayout.Children.Add(label, 0, rowIndex);
             }
 
-            // Every detail is placed in the same cell (column 1, rowIndex), so with several
-            // details they overlap rather than stack.
+            // All details share one cell (column 1, rowIndex), stacked vertically in one layout.
+            StackLayout detailsLayout = new StackLayout();
             for (int i = 0; i < item.Details.Count; i++)
             {
                 StackLayout detail = CreateDetailItem(item.Details[i]);
@@ -83,8 +83,9 @@ namespace BrasaRex.Views.Custom
                     miniQR.Margin = new Thickness(10, 0, 0, 0);
                     detail.Children.Add(miniQR);
                 }
-                gridLayout.Children.Add(detail, 1, rowIndex);
+                detailsLayout.Children.Add(detail);
             }
+            gridLayout.Children.Add(detailsLayout, 1, rowIndex);
         }
 
         void CreateBottomArrow()
