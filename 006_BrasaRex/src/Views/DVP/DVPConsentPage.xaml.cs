@@ -196,13 +196,15 @@ namespace BrasaRex.Views.DVP
                         DVPUtils.DVPVerifyFlow (true);
                     }
 
-                    // Skipped when the call or a navigation throws, because the empty catch
-                    // swallows the exception before this line is reached.
+                    // Skipped when the call or a navigation throws; the catch below removes the
+                    // waiting sign and shows the error in that case.
                     FullWaitingSign.RemoveWaitingSign ((ContentPage) this);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                FullWaitingSign.RemoveWaitingSign ((ContentPage) this);
+                await ErrorUtils.ShowErrorDialog (this, ex);
             }
         }
 
