@@ -81,7 +81,12 @@ namespace BrasaRex.Views.DVP
             }
             catch (Exception e)
             {
-                // Any exception ends with false and no error dialog.
+                // Any exception removes the waiting sign, shows the error dialog and ends with false.
+                Device.BeginInvokeOnMainThread(async () =>
+                {
+                    FullWaitingSign.RemoveWaitingSign(page);
+                    await ErrorUtils.ShowErrorDialog(page, e);
+                });
                 return false;
             }
         }
