@@ -86,6 +86,11 @@ namespace BrasaRex.Views.DVP
                                  }
                              }
                          }
+                         else
+                         {
+                             await Services.NavigationUtils.PushAndRemoveNavigationStack(thisPage, new DVPResultPage(null, resultCheckAccept.ErrorMessage), 1);
+                             FullWaitingSign.RemoveWaitingSign(thisPage);
+                         }
                          isLoading = false;
                      });
                 }
@@ -100,7 +105,7 @@ namespace BrasaRex.Views.DVP
         /// Confirms the reviewed data. With dataCorrect false, the rejection is sent, the result is
         /// ignored and the app goes back to the main page. With true, ResultID picks the next step:
         /// 0 sends the data at once, 1 and 3 ask for a PIN, and 2 asks for a selfie. Any other
-        /// ResultID, or Result not true, leaves the waiting sign showing.
+        /// ResultID, or Result not true, removes the waiting sign without navigating.
         /// </summary>
         public static void DVPVerifyFlow(bool dataCorrect = true)
         {
@@ -154,6 +159,14 @@ namespace BrasaRex.Views.DVP
                                     await Services.NavigationUtils.PushPageWithTabBar(thisPage, confirmPage);
                                     FullWaitingSign.RemoveWaitingSign(thisPage);
                                 }
+                                else
+                                {
+                                    FullWaitingSign.RemoveWaitingSign(thisPage);
+                                }
+                            }
+                            else
+                            {
+                                FullWaitingSign.RemoveWaitingSign(thisPage);
                             }
                         }
                         else
