@@ -158,7 +158,7 @@ namespace BrasaRex.Views.Debenture
                         }
                         else
                         {
-                            await DisplayAlert("", checkEligible.ErrorMessage, StringResources.error_button_ok);
+                            await DisplayAlert("", checkEligible?.ErrorMessage, StringResources.error_button_ok);
                         }
                     }
                 });
