@@ -66,6 +66,7 @@ namespace BrasaRex.Views.Debenture
         public bool IsDigitalLendingTermCallBack { get; set; }
         public bool IsCheckScroll { get; set; }
         private bool _termLoaded;
+        private bool _scrolledToBottom;
         private bool _isNDID;
         public bool IsNDID
         {
@@ -290,6 +291,12 @@ namespace BrasaRex.Views.Debenture
             }
             catch (Exception e)
             {
+                Device.BeginInvokeOnMainThread(async () =>
+                {
+                    await DisplayAlert(null, e.Message, StringResources.button_ok);
+                    await ExtentionStaticClass.PopPage(this);
+                });
+                FullWaitingSign.RemoveWaitingSign(this);
             }
         }
 
@@ -364,6 +371,7 @@ namespace BrasaRex.Views.Debenture
                 // the checkbox.
                 if (IsCheckScroll)
                 {
+                    _scrolledToBottom = true;
                     AgreeButton.IsEnabled = true;
                 }
             }
@@ -380,7 +388,7 @@ namespace BrasaRex.Views.Debenture
                 // match.
                 IsCheckBox = !IsCheckBox;
                 BtnCheckBox.Source = IsCheckBox ? ImageSource.FromResource("BrasaRex.Images.Common.checkbox_black_tick.png") : ImageSource.FromResource("BrasaRex.Images.Common.checkbox_black.png");
-                UpdateAgreeButton(IsCheckBox);
+                UpdateAgreeButton(IsCheckBox && (!IsCheckScroll || _scrolledToBottom));
             }
             catch (Exception ex)
             {
