@@ -103,7 +103,7 @@ namespace BrasaRex.Views.Debenture
                 // typed, so only the final character is dropped.
                 if (_loadedcom == true)
                 {
-                    var r = new Regex(@"[^ก-์,๐-๙,0-9,a-z,A-Z,/%*,-:;.()[]_\'?&+!=ฯ฿ฺ," + "\" ]");
+                    var r = new Regex(@"[^ก-์,๐-๙,0-9,a-z,A-Z,/%*,-:;.()\[\]_\'?&+!=ฯ฿ฺ," + "\" ]");
                     string asd = CompanyName.Text;
 
                     if (r.IsMatch(asd))
@@ -127,7 +127,7 @@ namespace BrasaRex.Views.Debenture
                 {
                     // Otherwise any disallowed character clears the whole field instead of
                     // removing one character.
-                    var r = new Regex(@"[^ก-์,๐-๙,0-9,a-z,A-Z,/%*,-:;.()[]_\'?&+!=ฯ฿ฺ," + "\" ]");
+                    var r = new Regex(@"[^ก-์,๐-๙,0-9,a-z,A-Z,/%*,-:;.()\[\]_\'?&+!=ฯ฿ฺ," + "\" ]");
                     string asd = CompanyName.Text;
                     if (r.IsMatch(asd))
                     {
