@@ -191,8 +191,8 @@ namespace BrasaRex.Views.Debenture
 
         /// <summary>
         /// Fills the form from _infoEntity and the income list of values, then listens for edited
-        /// addresses. It reads _infoEntity throughout, so it relies on the profile fetch queued in
-        /// the constructor having finished first. Any exception ends the load quietly, and the
+        /// addresses. It reads _infoEntity throughout, so it fetches the profile itself when the
+        /// fetch queued in the constructor has not finished yet. Any exception ends the load quietly, and the
         /// waiting sign is removed either way.
         /// </summary>
         private async void MainLoadForm()
@@ -200,6 +200,8 @@ namespace BrasaRex.Views.Debenture
             try
             {
                 FullWaitingSign.ShowWaitingSign(this);
+                if (_infoEntity == null)
+                    _infoEntity = await SAL.PrinoMex.Current.Connection.GetDebentureProfile();
                 var resServices = await SAL.PrinoMex.Current.Connection.GetLOVIncome();
                 List<string> list = new List<string>();
 
