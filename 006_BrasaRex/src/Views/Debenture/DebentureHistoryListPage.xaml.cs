@@ -182,7 +182,7 @@ namespace BrasaRex.Views.Debenture
                 {
 
 
-                    if (!historyList.IsError())
+                    if (!result.IsError())
                     {
                         if (historyList != null && historyList.Applications != null && historyList.Applications.Count > 0)
                         {
@@ -211,12 +211,18 @@ namespace BrasaRex.Views.Debenture
                     }
                     else
                     {
-                        await ErrorUtils.ShowErrorDialog(this, historyList);
+                        await ErrorUtils.ShowErrorDialog(this, result);
                     }
                 });
             }
             catch (Exception ex)
             {
+                Device.BeginInvokeOnMainThread(async () =>
+                {
+                    IsHistoryHasData = false;
+                    IsHistoryNoData = true;
+                    await ErrorUtils.ShowErrorDialog(this, ex);
+                });
             }
             finally
             {
