@@ -485,6 +485,25 @@ namespace BrasaRex.Tests
             Assert.Equal("BRX29DA", (string)subscription["SetCode"]);
         }
 
+        // A history the bank can't list (a subscription to an offering since withdrawn) shows the bank's message.
+        [Fact]
+        public void DebentureHistory_TheBanksErrorIsShown()
+        {
+            Store["debentureSubscriptions"] = new JArray(new JObject
+            {
+                ["RefNo"] = "DB0001", ["CustomerID"] = "1000000001", ["SetCode"] = "OLD25DA", ["AssetType"] = 1, ["AccountNo"] = "1230000012",
+                ["Amount"] = 10000m, ["Unit"] = 10m, ["Date"] = "2026-11-02T10:00:00",
+            });
+            OpenMenu("1000000001", "grid_menu_49");
+            Wait("DebentureMenuPage");
+            phone.Tap("reserve_history");
+            phone.Tap("debenture_bond");
+            Wait("DebentureHistoryListPage");
+            phone.Until(() => LastAlert != null);
+
+            Assert.Equal("Unknown offering OLD25DA", LastAlert);
+        }
+
         [Fact]
         public void Debenture_AmountBelowTheMinimum_ShowsThePagesMessage()
         {
