@@ -156,6 +156,35 @@ namespace BrasaRex.Tests
             Assert.Equal(52000m, (decimal)Account("1231000011")["Balance"]);
         }
 
+        // A billed month with no spending shows the no-transaction state; the next month picked shows its rows again.
+        [Fact]
+        public void CreditCard_BilledStatement_AfterAMonthWithNoSpending_ShowsTheNextMonthsRows()
+        {
+            phone.Bank.Bank.List("creditCardBills").Add(new JObject
+            {
+                ["AccountNo"] = "4784451000000015", ["StmDate"] = "2026-10-05T00:00:00", ["DueDate"] = "2026-10-25T00:00:00",
+                ["Total"] = 0m, ["MinimumPayment"] = 0m, ["Items"] = new JArray(),
+            });
+            SignIn();
+            Detail("4784-4510-0000-0015");
+            phone.Tap("detail_quick_billed_statement");
+            Until("SIAM PARAGON");
+
+            void Month(DateTime month)
+            {
+                phone.Tap("PeriodSelection");
+                Until("SelectPeriodPage");
+                phone.Tap(string.Format("{0:MMMM yyyy}", month));
+                phone.Tap(Phone.Res("StringResources", "button_SUBMIT"));
+                Until("BillStatementPage");
+            }
+            Month(new DateTime(2026, 10, 5));
+            Until("no_transaction");
+            Month(new DateTime(2026, 11, 5));
+            Until("MK RESTAURANT");
+            Assert.False(phone.OnScreen("no_transaction"), phone.Host.Screen.Render());
+        }
+
         [Fact]
         public void CreditCard_RedeemsPointsForAGift_AndTheCardKeepsTheRest()
         {
