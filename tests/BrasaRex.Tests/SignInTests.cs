@@ -80,6 +80,19 @@ namespace BrasaRex.Tests
             Assert.Equal(0, (int)phone.Bank.Bank.Customer("1000000001")["PinErrors"]);
         }
 
+        // A thumb that taps a seventh key on the PIN pad (JOBS 2): the pad holds six digits, so the PIN sent is the six.
+        [Fact]
+        public void ReturningStart_ASeventhKeyOnThePinPad_IsIgnored_AndThePinSignsIn()
+        {
+            phone.SignIn();
+            phone.Start();
+            phone.Tap("LoginViaPINButton");
+            phone.Until(() => phone.OnScreen("OTPBox1.numPad.Button1"));
+            phone.Keys("OTPBox1.numPad.Button", "1357901");
+            phone.Until(() => phone.Top.GetType().Name == "MainPage", 30000);
+            Assert.Equal(0, (int?)phone.Bank.Bank.Customer("1000000001")["PinErrors"] ?? 0);
+        }
+
         // Fingerprint sign-in (JOBS 2, 53): the settings' switch makes the phone's keys and gives the bank the public
         // key; the next start offers the fingerprint over the PIN pad: a finger not enrolled is refused in the dialog,
         // the enrolled one signs in with the signature that the bank checks.
