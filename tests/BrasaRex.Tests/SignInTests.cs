@@ -152,6 +152,17 @@ namespace BrasaRex.Tests
         }
 
         [Fact]
+        public void MyAccounts_WithMaskingOn_MasksASecuritiesNumberOfTwoDigitRuns()
+        {
+            // A customer who set masking on, whose securities account number has two runs of digits.
+            phone.Bank.Bank.Customer("1000000001")["MarkAcc"] = 1;
+            phone.Bank.Bank.AccountsOf("1000000001").First(a => (string)a["AccountType"] == "Securities")["AccountNo"] = "8011000014-1";
+            phone.SignIn();
+            phone.MyAccounts();
+            phone.Until(() => phone.OnScreen("THB XXXXXX0014-1"));
+        }
+
+        [Fact]
         public void SignOut_EndsTheSessionAtTheBank_AndLeavesTheOverview()
         {
             phone.SignIn();
