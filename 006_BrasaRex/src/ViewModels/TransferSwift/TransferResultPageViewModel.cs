@@ -257,16 +257,13 @@ namespace BrasaRex.ViewModels.TransferSwift
                 && this.TransferInfo.TransactionDateTime.GetValueOrDefault() != DateTime.MinValue)
             {
                 TransactionDateTime = this.TransferInfo.TransactionDateTime.Value.ToDateTimeStringFormat();
-                // Both ReceiptTransactionDateTime and ReciepTransactionDateTime are set in each
-                // branch, so either binding shows the date.
+                // ReceiptTransactionDateTime, which the page reads, is set in both branches.
                 ReceiptTransactionDateTime = this.TransferInfo.TransactionDateTime.Value.ToDateTimeStringFormat();
-                ReciepTransactionDateTime = ReceiptTransactionDateTime;
             }
             else
             {
                 TransactionDateTime = DateTime.Now.ToDateTimeStringFormat();
-                ReciepTransactionDateTime = DateTime.Now.ToDateTimeStringFormat(); ;
-                ReceiptTransactionDateTime = ReciepTransactionDateTime;
+                ReceiptTransactionDateTime = DateTime.Now.ToDateTimeStringFormat(); ;
             }
             SenderIcon = ImageSource.FromResource(TransferSwiftResources.swift_sender_icon);
             SenderAccNo = AccountUtils.GetTypeMaskAccount(TransferInfo.SenderAccNo);

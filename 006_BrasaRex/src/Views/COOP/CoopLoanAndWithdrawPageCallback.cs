@@ -147,7 +147,7 @@ namespace BrasaRex.Views.COOP
 					Device.BeginInvokeOnMainThread(async () =>
 					{
 						FullWaitingSign.RemoveWaitingSign(page);
-						await page.DisplayAlert(null, ex.Message, StringResources.button_ok);
+						await ErrorUtils.ShowErrorDialog(page, ex);
 						page.SetNextButtonEnabled(true);
 					});
 					return;

@@ -293,7 +293,7 @@ namespace BrasaRex.Views.Debenture
             {
                 Device.BeginInvokeOnMainThread(async () =>
                 {
-                    await DisplayAlert(null, e.Message, StringResources.button_ok);
+                    await ErrorUtils.ShowErrorDialog(this, e);
                     await ExtentionStaticClass.PopPage(this);
                 });
                 FullWaitingSign.RemoveWaitingSign(this);
