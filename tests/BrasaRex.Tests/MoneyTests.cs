@@ -95,7 +95,8 @@ namespace BrasaRex.Tests
             Wait(() => phone.Top.GetType().Name != "ConfirmOTPNewPage" || phone.Alerts.Count > alerts);
         }
 
-        /// <summary>The text of the QR code that an image view shows.</summary>
+        /// <summary>The text of the QR code that an image view shows. The image is the code alone, and is read as such: read
+        /// as a photo, one code in some hundreds is missed.</summary>
         static string ReadQr(Image view)
         {
             using var bitmap = SkiaSharp.SKBitmap.Decode(((StreamImageSource)view.Source).Stream(default).Result);
@@ -104,7 +105,8 @@ namespace BrasaRex.Tests
                 for (int x = 0; x < bitmap.Width; x++)
                     grey[y * bitmap.Width + x] = bitmap.GetPixel(x, y).Red;
             var source = new ZXing.RGBLuminanceSource(grey, bitmap.Width, bitmap.Height, ZXing.RGBLuminanceSource.BitmapFormat.Gray8);
-            return new ZXing.QrCode.QRCodeReader().decode(new ZXing.BinaryBitmap(new ZXing.Common.HybridBinarizer(source)))?.Text;
+            var pure = new System.Collections.Generic.Dictionary<ZXing.DecodeHintType, object> { { ZXing.DecodeHintType.PURE_BARCODE, true } };
+            return new ZXing.QrCode.QRCodeReader().decode(new ZXing.BinaryBitmap(new ZXing.Common.HybridBinarizer(source)), pure)?.Text;
         }
 
         /// <summary>
