@@ -75,7 +75,7 @@ namespace BrasaRex.Views.Debenture
                         {
                             // The unsuccess page is checked before the error branch, so a result
                             // flagged for it gets that page even if it also reports an error.
-                            if (resultCheck.IsUnsuccessPage == true)
+                            if (resultCheck != null && resultCheck.IsUnsuccessPage == true)
                             {
                                 await Navigation.PushAsync(new DebentureDOPAUnsuccessPage(resultCheck));
                             }
@@ -99,6 +99,8 @@ namespace BrasaRex.Views.Debenture
                 }
                 catch (Exception exp)
                 {
+                    FullWaitingSign.RemoveWaitingSign(this);
+                    await ErrorUtils.ShowErrorDialog(this, exp);
                 }
 
                 // These resets sit after the try block, so the item and the shared flag come back
@@ -131,7 +133,7 @@ namespace BrasaRex.Views.Debenture
                         FullWaitingSign.RemoveWaitingSign(this);
                         try
                         {
-                            if (resultCheck.IsUnsuccessPage == true)
+                            if (resultCheck != null && resultCheck.IsUnsuccessPage == true)
                             {
                                 await Navigation.PushAsync(new DebentureDOPAUnsuccessPage(resultCheck));
                             }
@@ -155,6 +157,8 @@ namespace BrasaRex.Views.Debenture
                 }
                 catch (Exception exp)
                 {
+                    FullWaitingSign.RemoveWaitingSign(this);
+                    await ErrorUtils.ShowErrorDialog(this, exp);
                 }
 
                 lblReserveIPOBond.IsEnabled = true;
@@ -205,6 +209,8 @@ namespace BrasaRex.Views.Debenture
                 }
                 catch (Exception exp)
                 {
+                    FullWaitingSign.RemoveWaitingSign(this);
+                    await ErrorUtils.ShowErrorDialog(this, exp);
                 }
 
                 lblReserveInitialInfo.IsEnabled = true;
