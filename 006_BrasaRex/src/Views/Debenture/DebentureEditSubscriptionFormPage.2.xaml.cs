@@ -99,8 +99,8 @@ namespace BrasaRex.Views.Debenture
         {
             try
             {
-                // When _loadedcom is true, a disallowed character is taken to be the last one
-                // typed, so only the final character is dropped.
+                // When _loadedcom is true, every disallowed character is removed, wherever it
+                // sits in the text.
                 if (_loadedcom == true)
                 {
                     var r = new Regex(@"[^ก-์,๐-๙,0-9,a-z,A-Z,/%*,-:;.()\[\]_\'?&+!=ฯ฿ฺ," + "\" ]");
@@ -108,7 +108,7 @@ namespace BrasaRex.Views.Debenture
 
                     if (r.IsMatch(asd))
                     {
-                        asd = asd.Remove(asd.Length - 1);
+                        asd = r.Replace(asd, "");
                     }
 
                     // Input is capped at 61 characters. For example, 65 characters keep the first

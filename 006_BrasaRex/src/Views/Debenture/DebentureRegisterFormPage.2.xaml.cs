@@ -87,13 +87,12 @@ namespace BrasaRex.Views.Debenture {
         void CompanyNameEntry_TextChanged(object sender, TextChangedEventArgs e) {
             try {
                 if (_loadedcom) {
-                    // Any character outside the allowed set means the last character is dropped,
-                    // on the assumption that the newest keystroke sits at the end. The commas in
-                    // the class are literal, so commas are allowed too.
+                    // Every character outside the allowed set is removed, wherever it sits in the
+                    // text. The commas in the class are literal, so commas are allowed too.
                     Regex r = new Regex("[^ก-์,๐-๙,0-9,a-z,A-Z,/%*,\\-:;.()\\[\\]_\\'?&+!=ฯ฿ฺ,\" ]");
                     string newVal = CompanyName.Text;
                     if (r.IsMatch(newVal)) {
-                        newVal = newVal.Remove(newVal.Length - 1);
+                        newVal = r.Replace(newVal, "");
                     }
                     // The name is cut to 61 characters and then trimmed, so trailing spaces left
                     // at the cut are removed and the result may be shorter than 61.
