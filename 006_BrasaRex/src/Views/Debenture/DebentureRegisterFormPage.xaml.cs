@@ -204,8 +204,8 @@ namespace BrasaRex.Views.Debenture
 
         /// <summary>
         /// Fills the pickers and bound fields from _infoEntity and the income list, then subscribes
-        /// to address edits. Any exception is swallowed, and the waiting sign is always removed in
-        /// finally.
+        /// to address edits. Any exception is shown in an error dialog, and the waiting sign is
+        /// always removed in finally.
         /// </summary>
         private async void MainLoadForm()
         {
@@ -259,10 +259,8 @@ namespace BrasaRex.Views.Debenture
 
 
                 // Only "TH", in any letter case, maps to the first income option; every other
-                // code, including an empty one, selects the second. A null Source_Of_Income throws
-                // on ToUpper and skips the rest of the form load, but the waiting sign is still
-                // removed.
-                if (_infoEntity.Source_Of_Income.ToUpper() == "TH")
+                // code, including an empty or null one, selects the second.
+                if (_infoEntity.Source_Of_Income?.ToUpper() == "TH")
                 {
                     IncomePicker.ctrPicker.SelectedIndex = 0;
                 }
@@ -307,7 +305,7 @@ namespace BrasaRex.Views.Debenture
                         // prompt at index 0, so counter i starts at 1 and matches the picker
                         // position of each income entry. Reordering either list breaks this
                         // mapping.
-                        if (item.ValueNameEN.Equals(_infoEntity.Source_Of_Income.ToUpper()))
+                        if (item.ValueNameEN.Equals(_infoEntity.Source_Of_Income?.ToUpper()))
                         {
                             // When the income code matches an entry and is "TH", the picker goes
                             // to index 0 rather than that entry's position. With "US" matching the
@@ -418,8 +416,10 @@ namespace BrasaRex.Views.Debenture
                 // without an exception.
                 _loadedcom = true;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                FullWaitingSign.RemoveWaitingSign(this);
+                await ErrorUtils.ShowErrorDialog(this, ex);
             }
             finally
             {
