@@ -203,7 +203,11 @@ namespace BrasaRex.Views.Debenture
                 // alert path.
                 FullWaitingSign.RemoveWaitingSign(this);
             }
-            catch (Exception) { }
+            catch (Exception exception)
+            {
+                FullWaitingSign.RemoveWaitingSign(this);
+                await ErrorUtils.ShowErrorDialog(this, exception);
+            }
         }
         /// <summary>
         /// ปุ่มย้อนกลับมาหน้า DebentureRegistrationPage
@@ -280,6 +284,7 @@ namespace BrasaRex.Views.Debenture
             try
             {
                 int numQuest = 0;
+                RiskAnswer.Clear();
                 // Before the questions load, a container has no children and the question counts
                 // as unanswered.
                 if (RiskAssessment1.Children.Count == 1)
