@@ -352,6 +352,7 @@ namespace BrasaRex.Views.Debenture
             try
             {
                 int RiskAnswerCount = 0;
+                RiskAnswer.Clear();
 
                 if (RiskAssessment1.Children.Count == 1)
                 {
