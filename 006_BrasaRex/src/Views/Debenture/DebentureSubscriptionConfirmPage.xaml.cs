@@ -86,22 +86,27 @@ namespace BrasaRex.Views.Debenture
                 if (response)
                 {
                     FullWaitingSign.ShowWaitingSign(this);
-                    // The reservation cancel runs off the UI thread so the waiting sign can
-                    // render; its result is discarded, so the page pops back to the asset list
-                    // whether or not the cancel succeeded.
-                    await Task.Run(() =>
+                    try
                     {
-                        return PrinoMex.Current.Connection.DebentureReserveCancel();
-                    });
+                        // The reservation cancel runs off the UI thread so the waiting sign can
+                        // render; its result is discarded, so the page pops back to the asset list
+                        // whether or not the cancel succeeded.
+                        await Task.Run(() =>
+                        {
+                            return PrinoMex.Current.Connection.DebentureReserveCancel();
+                        });
 
-                    // Pops past this page and any earlier debenture steps straight to the asset
-                    // list, so the user cannot land on a stale entry page that refers to the
-                    // cancelled reservation.
-                    await NavigationUtils.PopToPage<DebentureAssetListPage>(Navigation);
-
-                    // The waiting sign is removed only after navigation; if the cancel call or the
-                    // pop throws, this line is skipped and the sign stays on the page.
-                    FullWaitingSign.RemoveWaitingSign(this);
+                        // Pops past this page and any earlier debenture steps straight to the asset
+                        // list, so the user cannot land on a stale entry page that refers to the
+                        // cancelled reservation.
+                        await NavigationUtils.PopToPage<DebentureAssetListPage>(Navigation);
+                    }
+                    finally
+                    {
+                        // The waiting sign is removed after navigation, and also when the cancel
+                        // call or the pop throws.
+                        FullWaitingSign.RemoveWaitingSign(this);
+                    }
                 }
             });
 

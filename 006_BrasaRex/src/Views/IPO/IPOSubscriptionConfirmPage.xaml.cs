@@ -62,6 +62,8 @@ namespace BrasaRex.Views.IPO
                                          , DebentureResources.button_no_cancel_reserve))
                 {
                     FullWaitingSign.ShowWaitingSign(this);
+                    try
+                    {
                     // The cancel call runs on a worker thread so the waiting sign can render; its
                     // result is discarded, and the page pops to the asset list even when the
                     // cancel fails.
@@ -74,7 +76,12 @@ namespace BrasaRex.Views.IPO
                     // The pop happens before the waiting sign is removed, so RemoveWaitingSign
                     // acts on a page that is already off the stack.
                     await NavigationUtils.PopToPage<IPOAssetListPage>(Navigation);
-                    FullWaitingSign.RemoveWaitingSign(this);
+                    }
+                    finally
+                    {
+                        // Also runs when the cancel call or the pop throws.
+                        FullWaitingSign.RemoveWaitingSign(this);
+                    }
                 }
             });
 
