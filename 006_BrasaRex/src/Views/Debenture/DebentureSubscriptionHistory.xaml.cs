@@ -534,7 +534,10 @@ namespace BrasaRex.Views.Debenture
                         {
                             if (__tempHistory != null && __tempHistory.Count != 0)
                             {
-                                __tempHistory.AddRange(historyList.TransactionLog);
+                                if (historyList.TransactionLog != null)
+                                {
+                                    __tempHistory.AddRange(historyList.TransactionLog);
+                                }
                                 Hisory_Contents = new ObservableCollection<TransactionHisEntity>(__tempHistory);
                                 OnPropertyChanged(nameof(Hisory_Contents));
                             }
@@ -643,7 +646,8 @@ namespace BrasaRex.Views.Debenture
                 && Hisory_Contents != null
                 && Hisory_Contents.Count > 0
                 && e.Item == Hisory_Contents[Hisory_Contents.Count - 1]
-                && totalPageIndex > currentPageIndex)
+                && totalPageIndex > currentPageIndex
+                && !IsIndicatorRunning)
             {
                 IsIndicatorRunning = true;
 

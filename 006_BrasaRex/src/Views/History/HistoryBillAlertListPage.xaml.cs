@@ -176,7 +176,7 @@ namespace BrasaRex.Views.History
                 // remain. The index is advanced before the load starts, and the load rolls it back
                 // if the server reports an error.
                 if (e.Item == History_Contents[History_Contents.Count - 1] &&
-                    totalPageIndex > currentPageIndex)
+                    totalPageIndex > currentPageIndex && !IsIndicatorRunning)
                 {
                     IsIndicatorRunning = true;
                     currentPageIndex = currentPageIndex + 1;
@@ -246,7 +246,10 @@ namespace BrasaRex.Views.History
                             {
                                 if (__tempHistory?.Count > 0)
                                 {
-                                    __tempHistory.AddRange(historyList.TransactionLog);
+                                    if (historyList.TransactionLog != null)
+                                    {
+                                        __tempHistory.AddRange(historyList.TransactionLog);
+                                    }
                                     History_Contents = new ObservableCollection<TransactionBillAlertHisEntity>(__tempHistory);
                                     OnPropertyChanged("History_Contents");
                                 }

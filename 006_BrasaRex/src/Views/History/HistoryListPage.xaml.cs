@@ -724,7 +724,10 @@ namespace BrasaRex.Views.History
                         }
                         else if (__tempHistory != null && __tempHistory.Count != 0)
                         {
-                            __tempHistory.AddRange(historyList.TransactionLog);
+                            if (historyList.TransactionLog != null)
+                            {
+                                __tempHistory.AddRange(historyList.TransactionLog);
+                            }
                             Hisory_Contents = new ObservableCollection<TransactionHisEntity>(__tempHistory);
                             OnPropertyChanged(nameof(Hisory_Contents));
                         }
@@ -819,7 +822,7 @@ namespace BrasaRex.Views.History
         {
             // The next page is requested only when the last row comes into view and more pages
             // remain. totalPageIndex stays 0 until the first page has loaded.
-            if (e.Item != null && Hisory_Contents != null && Hisory_Contents.Count > 0 && e.Item == Hisory_Contents[Hisory_Contents.Count - 1] && totalPageIndex > currentPageIndex)
+            if (e.Item != null && Hisory_Contents != null && Hisory_Contents.Count > 0 && e.Item == Hisory_Contents[Hisory_Contents.Count - 1] && totalPageIndex > currentPageIndex && !IsIndicatorRunning)
             {
                 IsIndicatorRunning = true;
                 // The index is advanced before the load starts, so the load requests the next
