@@ -171,8 +171,10 @@ namespace BrasaRex.Views.Debenture
 
                 await Navigation.PushAsync(new DebentureRegistrationSuitAssessmentPage(_infoEntity));
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Custom.FullWaitingSign.RemoveWaitingSign(this);
+                await ErrorUtils.ShowErrorDialog(this, ex);
             }
             finally
             {

@@ -83,9 +83,13 @@ namespace BrasaRex.Views.Debenture {
 
                 if (result == null || result.IsError())
                 {
-                    // The check on IsUnsuccessPage is only reached when result is not null; a null
-                    // result throws here and the catch block takes it.
-                    if (result.IsUnsuccessPage == true)
+                    // A null result shows the unexpected error message; otherwise IsUnsuccessPage
+                    // decides between the unsuccess page and the error dialog.
+                    if (result == null)
+                    {
+                        DisplayAlert("", StringResources.error_message_unexpected, StringResources.error_button_ok);
+                    }
+                    else if (result.IsUnsuccessPage == true)
                     {
                         var resultError = new ResultEntity();
                         resultError.ErrorMessage = result.ErrorMessage;
@@ -107,7 +111,7 @@ namespace BrasaRex.Views.Debenture {
 
             }
             catch (Exception ex) {
-
+                DisplayAlert("", StringResources.error_message_unexpected, StringResources.error_button_ok);
             }
             // Runs after both success and a caught exception, so the waiting sign is always
             // removed.
