@@ -130,7 +130,7 @@ namespace BrasaRex.Views.Debenture
             // is never shorter than the screen.
             Device.BeginInvokeOnMainThread(async () =>
             {
-                AbsoluteLayout.SetLayoutFlags(ReceiptView, AbsoluteLayoutFlags.SizeProportional);
+                AbsoluteLayout.SetLayoutFlags(ReceiptView, AbsoluteLayoutFlags.WidthProportional);
                 AbsoluteLayout.SetLayoutBounds(ReceiptView, new Rectangle(0, 0, 1, Math.Max(ReceiptMainContent.Height, DeviceInfo.Current.ScreenHeight)));
 
                 // Automatic saving runs only until one save succeeds, so coming back to the page
