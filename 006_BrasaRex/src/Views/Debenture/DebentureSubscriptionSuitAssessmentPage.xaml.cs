@@ -273,8 +273,8 @@ namespace BrasaRex.Views.Debenture
         #region Question Check
         /// <summary>
         /// Public because the question rows get this page as their owner and can call back into it.
-        /// Nothing here removes entries on a passing call, so calling it twice while all ten pass
-        /// appends another ten answers behind the first ten.
+        /// RiskAnswer is emptied at the start of each call, so answers from an earlier call are
+        /// never kept behind the current ones.
         /// </summary>
         public void CheckPass()
         {
@@ -283,6 +283,7 @@ namespace BrasaRex.Views.Debenture
                 // Each call rebuilds the pass count from scratch by reading all ten rows;
                 // RiskAnswer gets one entry per passing row, in row order (row 1 first).
                 int countPass = 0;
+                RiskAnswer.Clear();
 
                 // Each container receives exactly one row in MainLoadForm. Any other child count
                 // means that question counts as unanswered.

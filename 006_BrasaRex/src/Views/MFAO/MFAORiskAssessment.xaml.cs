@@ -365,10 +365,10 @@ namespace BrasaRex.Views.MFAO
             try
             {
                 // Counts the rows whose IsRiskPass is true and appends each passing row's
-                // Selection to RiskAnswer in row order. RiskAnswer is cleared only on the failing
-                // branch, so repeated passing checks keep appending, and AgreeButton_Clicked reads
-                // only indexes 0 to 10.
+                // Selection to RiskAnswer in row order. RiskAnswer is emptied first, so it holds
+                // only the answers of this check.
                 int Pass = 0;
+                RiskAnswer.Clear();
                 for (int i = 0; i < RiskAssessment.Children.Count; i++)
                 {
                     var set = (QuestionRow)RiskAssessment.Children[i];
