@@ -253,7 +253,7 @@ namespace BrasaRex.Views.Debenture
                     // A low risk level must pass through the risk warning first; any other level
                     // goes straight to choosing the redemption account. Both paths hand on the
                     // same source-of-funds account list.
-                    if (saveSuitResult.RiskLowFlag)
+                    if (saveSuitResult == null || saveSuitResult.RiskLowFlag)
                     {
                         Navigation.PushAsync(new DebentureSuitWarningPage(sourcesOfFundsAccountList));
                     }
