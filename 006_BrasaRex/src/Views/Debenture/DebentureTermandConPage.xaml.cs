@@ -60,7 +60,7 @@ namespace BrasaRex.Views.Debenture {
             try {
                 IsBusy = true;
                 string itemID = _subType.GetHashCode().ToString();
-                var Term_list = await connection.GetContentTermAndCond(BrasaRex.DTO.SubTypeTermandConditions.MFAO.GetHashCode().ToString(), PrinoMex.Current.Language);
+                var Term_list = await connection.GetContentTermAndCond(itemID, PrinoMex.Current.Language);
                 string TermUrl = "";
                 if (Term_list != null && !Term_list.IsError()) {
                     // The Thai path is used only for "th"; any other language gets the English
