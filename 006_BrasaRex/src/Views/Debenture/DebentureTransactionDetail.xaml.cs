@@ -337,10 +337,13 @@ namespace BrasaRex.Views.Debenture
                             }
                             if (status == PermissionStatus.Granted)
                             {
-                                // IsCompleted is checked right away and the save is not awaited.
-                                // If the save is still running at this point, an error dialog
-                                // shows even if the save later succeeds.
-                                if (!this.LoadAndDisplayPDF(this.HistoryData.SasNo, this.HistoryData.File).IsCompleted)
+                                // The save is awaited, and the error dialog shows only if it
+                                // throws.
+                                try
+                                {
+                                    await this.LoadAndDisplayPDF(this.HistoryData.SasNo, this.HistoryData.File);
+                                }
+                                catch (Exception)
                                 {
                                     // The same generic code and message are used in both fallback
                                     // error paths.
