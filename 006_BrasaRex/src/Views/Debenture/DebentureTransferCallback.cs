@@ -49,9 +49,9 @@ namespace BrasaRex.Views.Debenture
             }
             try
             {
-                // This check parses with the current culture, unlike the minimum, step and server
-                // checks, which use the fixed English culture.
-                return Convert.ToDecimal(amount) > Decimal.Zero;
+                // This check parses with the fixed English culture, like the minimum, step and server
+                // checks.
+                return Convert.ToDecimal(amount, DebentureHelper.EngCultureInfo) > Decimal.Zero;
             }
             catch
             {
@@ -63,6 +63,8 @@ namespace BrasaRex.Views.Debenture
         {
             Custom.FullWaitingSign.ShowWaitingSign(page);
             bool isAmountValid = false;
+            try
+            {
 
             // The local minimum and step checks run first, so the server is only asked about
             // amounts that already meet the bond's rules.
@@ -108,10 +110,14 @@ namespace BrasaRex.Views.Debenture
                 }
             }
 
-            // The waiting sign is removed on every path that returns normally, so each alert above
-            // is queued on the main thread and shown after this method returns rather than awaited
-            // here.
-            Custom.FullWaitingSign.RemoveWaitingSign(page);
+            }
+            finally
+            {
+                // The waiting sign is removed on every path, also when a check throws, so each alert
+                // above is queued on the main thread and shown after this method returns rather than
+                // awaited here.
+                Custom.FullWaitingSign.RemoveWaitingSign(page);
+            }
             return isAmountValid;
         }
 

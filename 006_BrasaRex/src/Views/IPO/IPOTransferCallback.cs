@@ -53,7 +53,7 @@ namespace BrasaRex.Views.IPO
             }
             try
             {
-                return Convert.ToDecimal(amount) > decimal.Zero;
+                return Convert.ToDecimal(amount, DebentureHelper.EngCultureInfo) > decimal.Zero;
             }
             catch
             {
@@ -65,6 +65,8 @@ namespace BrasaRex.Views.IPO
         {
             FullWaitingSign.ShowWaitingSign(page);
             bool isAmountValid = false;
+            try
+            {
 
             // The checks run in a fixed order: minimum, then step, then the server call. The
             // server is only asked once both local rules pass, and only the first failing rule is
@@ -114,10 +116,13 @@ namespace BrasaRex.Views.IPO
                 }
             }
 
-            // Every branch reaches this line, so the waiting sign is removed after success, a rule
-            // failure or a server error. An exception thrown by the conversions or the server call
-            // would skip it.
-            FullWaitingSign.RemoveWaitingSign(page);
+            }
+            finally
+            {
+                // The waiting sign is removed after success, a rule failure or a server error, and
+                // also when the conversions or the server call throw.
+                FullWaitingSign.RemoveWaitingSign(page);
+            }
             return isAmountValid;
         }
 
