@@ -89,15 +89,15 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash {
         }
 
         /// <summary>
-        /// The handler returns at once while the draft calls run in the background. The waiting
-        /// sign is removed straight away, and each result branch shows it again on the main thread.
+        /// The handler awaits the draft calls, which run in the background, and removes the waiting
+        /// sign once they and each result branch on the main thread have finished.
         /// </summary>
-        private void NextButton_Clicked(object sender, EventArgs e) {
+        private async void NextButton_Clicked(object sender, EventArgs e) {
             try {
                 FullWaitingSign.ShowWaitingSign(this);
                 ResultEntity result1 = new ResultEntity();
                 ResultEntity result2 = new ResultEntity();
-                Task.Run(async () => {
+                await Task.Run(async () => {
                     result1 = await PrinoMex.Current.Connection.C4CGetDraftID(Car4CashDraftModel.Current.CustomerInfo.CitizenID,
                                                                             Car4CashDraftModel.Current.CustomerInfo.FirstNameTH,
                                                                             Car4CashDraftModel.Current.CustomerInfo.LastNameTH,
@@ -109,7 +109,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash {
                     // The save is only tried once a draft ID has been returned; a failed ID
                     // request never reaches C4CSaveDraftData.
                     if (!result1.IsError()) {
-                        Device.BeginInvokeOnMainThread(async () => {
+                        await Device.InvokeOnMainThreadAsync(async () => {
                             string getDraftIdResult = result1.ResultValue;
                             // Save point 1 is recorded before the save call, so it stays on the
                             // draft model even if the save fails.
@@ -133,7 +133,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash {
 
 
                             } else {
-                                Device.BeginInvokeOnMainThread(async () => {
+                                await Device.InvokeOnMainThreadAsync(async () => {
                                     FullWaitingSign.ShowWaitingSign(this);
 
                                     // An unsuccess result opens a full error page with both flags
@@ -149,7 +149,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash {
                             }
                         });
                     } else {
-                        Device.BeginInvokeOnMainThread(async () => {
+                        await Device.InvokeOnMainThreadAsync(async () => {
                             FullWaitingSign.ShowWaitingSign(this);
 
                             if (result1.IsUnsuccessPage == true) {
@@ -163,9 +163,10 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash {
                 });
                 FullWaitingSign.RemoveWaitingSign(this);
                                 
-            } catch (Exception) {
-                throw;
-
+            } catch (Exception ex) {
+                Helper.DebugError(this, ex);
+                FullWaitingSign.RemoveWaitingSign(this);
+                await ErrorUtils.ShowErrorDialog(this, ex);
             } finally {
                 FullWaitingSign.RemoveWaitingSign(this);
             }
