@@ -137,6 +137,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
             catch (Exception ex)
             {
                 Helper.DebugError(this, ex);
+                FullWaitingSign.RemoveWaitingSign(this);
                 await ErrorUtils.ShowErrorDialog(this, ex);
             }
         }
