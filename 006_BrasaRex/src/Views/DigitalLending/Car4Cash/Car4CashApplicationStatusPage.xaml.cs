@@ -141,12 +141,16 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
 							// The button handler reads this for "preapproved". It stays null
 							// whenever this branch is skipped, including when appState is not
 							// "wait_approval".
-							_preApproveDetails = DeserializeObject<C4CListPreApproveCredit>(requireDocResponse.ResultValue);
+							if (requireDocResponse != null)
+							{
+								_preApproveDetails = DeserializeObject<C4CListPreApproveCredit>(requireDocResponse.ResultValue);
+							}
 						}
 					}
 
 					// CheckShowButton runs before CreateDataNew, and both depend on Application
 					// having been set above.
+					if (Application != null)
 					Device.BeginInvokeOnMainThread(() =>
 					{
 						CheckShowButton();
