@@ -322,15 +322,16 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
                 });
                 // Blocks a worker thread until both the account check and the address list are
                 // stored in the draft, because the branching below reads CustomerInfo. A fault in
-                // either task makes WaitAll throw here, outside the try below, so the waiting sign
-                // is not removed on this path.
-                Task.WaitAll(task1, task2);
-                // Only exceptions thrown while queuing to the main thread are caught here. Faults
-                // inside the async lambda are not caught by this block.
+                // either task makes WaitAll throw, and the catch below removes the waiting sign.
                 try
                 {
+                    Task.WaitAll(task1, task2);
+                    // Exceptions from the waits and from queuing to the main thread are caught by
+                    // the outer catch. Faults inside the async lambda are caught inside it.
                     Device.BeginInvokeOnMainThread(async () =>
                     {
+                        try
+                        {
                         // Only an error-free account check goes on to the consent lookup. Error
                         // codes M0479 and M0480 each lead to their own page, and any other error
                         // leads to the generic unsuccessful page.
@@ -382,11 +383,20 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
                                 Car4CashSuccessPage.Mode.Unsuccess, "", "", true));
                             FullWaitingSign.RemoveWaitingSign(this);
                         }
+                        }
+                        catch (Exception ex)
+                        {
+                            Helper.DebugError(this, ex);
+                            FullWaitingSign.RemoveWaitingSign(this);
+                            await ErrorUtils.ShowErrorDialog(this, ex);
+                        }
                     });
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    Helper.DebugError(this, ex);
                     FullWaitingSign.RemoveWaitingSign(this);
+                    await ErrorUtils.ShowErrorDialog(this, ex);
                 }
             });
         }
