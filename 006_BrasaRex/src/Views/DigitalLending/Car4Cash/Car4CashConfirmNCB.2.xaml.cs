@@ -46,17 +46,17 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
                 FullWaitingSign.ShowWaitingSign((ContentPage)page);
 
 
-                // The check runs on a pool thread and is waited on synchronously, so the calling
-                // thread blocks until the server answers. OTPResult is assigned inside the task
+                // The check runs on a pool thread and is awaited, so the calling thread is not
+                // blocked while the server answers. OTPResult is assigned inside the task
                 // and read only after the wait.
                 var RequestCheckOTP = Task.Run(async () =>
                 {
                     var result = await PrinoMex.Current.Connection.C4CCheckOTPByUsername(otpReferenceNo, otpPasword);
                     OTPResult = result;
                 });
-                // If the check throws, WaitAll raises an AggregateException, which the outer catch
+                // If the check throws, the await rethrows the exception, which the outer catch
                 // handles. OTPResult then keeps its value from any earlier call on this instance.
-                Task.WaitAll(RequestCheckOTP);
+                await RequestCheckOTP;
 
                 FullWaitingSign.ShowWaitingSign((ContentPage)page);
 
@@ -131,7 +131,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
                                                                                                             _ncbDocCode, fileName);
                                     // The image is copied to the album and the success pages are
                                     // shown only after the server accepted the upload. On an
-                                    // upload error, nothing is shown and only the sign is removed.
+                                    // upload error, an alert is shown and the sign is removed.
                                     if (!getFormFileInLocalResult.IsError())
                                     {
                                         await DependencyService.Get<ICaptureService>().SaveToPhotoAlbum(ncbScreenShot, "Dalviro");
@@ -158,6 +158,11 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
                                                                                                             null,
                                                                                                             false,
                                                                                                             pageSuccessAfter));
+                                    }
+                                    else
+                                    {
+                                        FullWaitingSign.RemoveWaitingSign((ContentPage)page);
+                                        await BrasaRex.Services.ErrorUtils.ShowErrorDialog(page, getFormFileInLocalResult);
                                     }
                                     FullWaitingSign.RemoveWaitingSign((ContentPage)page);
                                 }
