@@ -40,6 +40,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
         public DateTime? _NCBstampDate;
         public string _NCBreferenceNo;
         private ResultEntity _ncbReferenceData;
+        private bool _isNcbReferenceLoaded;
         private CustomStatusBar StatusBar;
 
         public Car4CashConfirmNCB()
@@ -80,6 +81,8 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
                 Car4CashDraftModel.DraftData = Car4CashDraftHelper.GetDraftList();
 
                 await GetNcbReference().ContinueWith(arg => {
+                    if (!_isNcbReferenceLoaded)
+                        return;
                     Device.BeginInvokeOnMainThread(() =>
                     {
                         BindingData();
@@ -138,17 +141,19 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
 
                     var huristicDateTime = DateTime.ParseExact(_NCBreference[1], "M/dd/yyyy h:mm:ss tt", CultureInfo.InvariantCulture);
                     _NCBstampDate = huristicDateTime;
+                    _isNcbReferenceLoaded = true;
                 }
                 else
                 {
-                    await DisplayAlert(Car4CashResources.error_header, Car4CashResources.connection_error, Car4CashResources.ok);
-                    OnBackButtonPressed();
+                    await MainThread.InvokeOnMainThreadAsync(() => DisplayAlert(Car4CashResources.error_header, Car4CashResources.connection_error, Car4CashResources.ok));
+                    await MainThread.InvokeOnMainThreadAsync(() => Navigation.PopAsync());
                 }
             }
             catch (Exception ex)
             {
                 this.DebugError(ex);
                 await this.ShowErrorDialog(ex);
+                await MainThread.InvokeOnMainThreadAsync(() => Navigation.PopAsync());
             }
         }
 
@@ -188,6 +193,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
             }
             catch (Exception ex)
             {
+                FullWaitingSign.RemoveWaitingSign(this);
                 this.DebugError(ex);
                 await this.ShowErrorDialog(ex);
             }
@@ -215,7 +221,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
                         }
                     } else
                     {
-                        await NavigationUtils.PushPageWithoutTabBar(this, new Car4CashSuccessPage(Car4CashSuccessPage.Mode.RedError, Car4CashResources.car4cashncbconfirm_sent_success_message, Car4CashResources.car4cashsuccesspage_applysuccess_title, true, true, Car4CashResources.homebutton));                        
+                        await NavigationUtils.PushPageWithoutTabBar(this, new Car4CashSuccessPage(Car4CashSuccessPage.Mode.RedError, Car4CashResources.connection_error, Car4CashResources.error_header, true, true, Car4CashResources.homebutton));                        
                     }
 
                 }
