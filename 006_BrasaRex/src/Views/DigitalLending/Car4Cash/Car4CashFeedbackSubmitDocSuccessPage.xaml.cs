@@ -58,9 +58,8 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
 
         private void LeftButton_Clicked(object sender, EventArgs e)
         {
-            // Takes the top of the stack, which this page is while it is showing, so the check
-            // below only passes if another page was pushed above this one.
-            var currpage = Navigation.NavigationStack[Navigation.NavigationStack.Count - 1];
+            // Takes the page just below the top of the stack, which is this page while it is showing.
+            var currpage = Navigation.NavigationStack.Count > 1 ? Navigation.NavigationStack[Navigation.NavigationStack.Count - 2] : null;
             if (currpage is Car4CashTakePhotoDocList)
             {
                 // Removes the page just below the top; with fewer than two pages on the stack this
