@@ -599,7 +599,15 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
                     {
                         foreach (RegisterDraftHelper.DraftFileModelJSON file in allFilename.FileNames)
                         {
-                            RegisterDraftHelper.DraftDetailModelJSON oneFile = RegisterDraftHelper.Deserialize<RegisterDraftHelper.DraftDetailModelJSON>(DependencyService.Get<IFileService>().ReadFile(file.FileName));
+                            RegisterDraftHelper.DraftDetailModelJSON oneFile = null;
+                            try
+                            {
+                                oneFile = RegisterDraftHelper.Deserialize<RegisterDraftHelper.DraftDetailModelJSON>(DependencyService.Get<IFileService>().ReadFile(file.FileName));
+                            }
+                            catch (Exception e1)
+                            {
+                                Helper.DebugError(null, e1);
+                            }
                             if (oneFile != null)
                             {
                                 // Loan drafts keep their documents under Page0; every other
