@@ -335,7 +335,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
 
                             Car4CashDraftModel.Current.Clear();
                             Car4CashDraftHelper.SaveDraftList(Car4CashDraftModel.Current);
-                            while (!Car4CashDraftHelper.DeleteDraftFile()) { }
+                            Car4CashDraftHelper.DeleteDraftFile();
                         }
                         else
                         {
@@ -366,6 +366,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
             }
             catch (Exception ex)
             {
+                FullWaitingSign.RemoveWaitingSign(this);
                 Helper.DebugError(this, ex);
                 await ErrorUtils.ShowErrorDialog(this, ex);
             }
@@ -411,6 +412,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
             }
             catch (Exception ex)
             {
+                FullWaitingSign.RemoveWaitingSign(this);
                 Helper.DebugError(this, ex);
                 await ErrorUtils.ShowErrorDialog(this, ex);
             }
@@ -439,7 +441,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
                             }
                         }
                         await DisplayAlert(Car4CashResources.error_header, Car4CashResources.connection_error, Car4CashResources.ok);
-                        OnBackButtonPressed();
+                        await Navigation.PopAsync();
                     }
                     else
                     {
