@@ -49,10 +49,10 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
                 {
                     OTPResult = await PrinoMex.Current.Connection.C4CCheckOTPByUsername(otpReferenceNo, otpPasword);
                 });
-                // This blocks the calling thread until the check finishes, so OTPResult is set
-                // before it is read below. An exception from the check arrives wrapped in an
-                // AggregateException and is handled by the outer catch.
-                Task.WaitAll(checkTask);
+                // This awaits the check without blocking the calling thread, so OTPResult is set
+                // before it is read below. An exception from the check is rethrown here and is
+                // handled by the outer catch.
+                await checkTask;
 
                 FullWaitingSign.ShowWaitingSign(page);
                 if (!OTPResult.IsError())
@@ -125,13 +125,9 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
                                                 // longer holds the submitted data.
                                                 Car4CashDraftModel.Current.Clear();
                                                 Car4CashDraftHelper.SaveDraftList(Car4CashDraftModel.Current);
-                                                // The loop ends only when DeleteDraftFile reports
-                                                // true. There is no attempt limit or delay, so it
-                                                // keeps retrying on the main thread until the delete
-                                                // succeeds.
-                                                while (!Car4CashDraftHelper.DeleteDraftFile())
-                                                {
-                                                }
+                                                // The draft file delete is attempted once. A failed
+                                                // delete does not hold back the success page.
+                                                Car4CashDraftHelper.DeleteDraftFile();
 
                                                 await NavigationUtils.PushPageWithoutTabBar(page, new Car4CashSuccessPage(Car4CashSuccessPage.Mode.Success, Car4CashResources.car4cashsuccesspage_successresubmitapp_message, Car4CashResources.car4cashsuccesspage_successnewapp_title, useMode: false, showButton: true, wordingButton: Car4CashResources.homebutton, isVisibleBackButton: false));
                                             }
