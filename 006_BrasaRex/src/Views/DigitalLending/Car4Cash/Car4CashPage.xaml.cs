@@ -387,6 +387,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
                                 async () =>
                                     {
                                         Helper.DebugError(this, ex);
+                                        FullWaitingSign.RemoveWaitingSign(this);
                                         await ErrorUtils.ShowErrorDialog(this, ex);
                                     });
                         }
