@@ -142,6 +142,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
 
                     // Queued after the previous block, so on the main thread it runs after the
                     // brand data has been stored.
+                    if (!resultService.IsError())
                     Device.BeginInvokeOnMainThread(async () =>
                     {
                         Car4CashDraftModel.Route = Car4CashDraftModel.C4CRoute.NewApp;
