@@ -339,8 +339,8 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
                     {
                         try
                         {
-                            // A call without an error whose Result is false leaves the user on
-                            // this page with no feedback.
+                            // A call without an error whose Result is false shows the error
+                            // page, like a call that returns an error.
                             if (!submitResult.IsError())
                             {
                                 if (submitResult.Result)
@@ -354,12 +354,16 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
                                     // transient page.
                                     DigitalLendingPage.RemovePage<Car4CashSuccessPage>(this);
                                 }
+                                else
+                                {
+                                    await NavigationUtils.PushPageWithoutTabBar(this, new Car4CashSuccessPage(Car4CashSuccessPage.Mode.RedError, Car4CashResources.car4cashsuccesspage_systemerror_message, Car4CashResources.car4cashsuccesspage_systemerror_title, true, true, Car4CashResources.homebutton, false, null));
+                                }
                             }
                             else
                             {
                                 // Error page with useMode true, but RedError does not apply
                                 // resource text, so the title and message given here are shown.
-                                await NavigationUtils.PushPageWithoutTabBar(this, new Car4CashSuccessPage(Car4CashSuccessPage.Mode.RedError, Car4CashResources.car4cashncbconfirm_sent_success_message, Car4CashResources.car4cashsuccesspage_applysuccess_title, true, true, Car4CashResources.homebutton, false, null));
+                                await NavigationUtils.PushPageWithoutTabBar(this, new Car4CashSuccessPage(Car4CashSuccessPage.Mode.RedError, Car4CashResources.car4cashsuccesspage_systemerror_message, Car4CashResources.car4cashsuccesspage_systemerror_title, true, true, Car4CashResources.homebutton, false, null));
                             }
                         }
                         catch (Exception)
