@@ -298,10 +298,8 @@ namespace BrasaRex.Views.DigitalLending
                             }
                         }
 
-                        // When Images is null, the comparison with null gives false, so that row
-                        // falls into the done branch. Only an empty list, or a missing doc, counts
-                        // as not uploaded.
-                        if (doc == null || doc.Images?.Count <= 0)
+                        // A missing doc, a null Images list or an empty list counts as not uploaded.
+                        if (doc == null || doc.Images == null || doc.Images.Count <= 0)
                         {
                             model.ImageShowInitial = ImageSource.FromResource(ImageInitial);
                         }

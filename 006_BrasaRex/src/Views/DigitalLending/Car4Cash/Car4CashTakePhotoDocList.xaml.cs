@@ -424,7 +424,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
                             }
                         }
 
-                        if (obj == null || obj.Images?.Count <= 0)
+                        if (obj == null || obj.Images == null || obj.Images.Count <= 0)
                         {
                             x.ImageShowInitial = ImageSource.FromResource(ImageInitial);
                         }

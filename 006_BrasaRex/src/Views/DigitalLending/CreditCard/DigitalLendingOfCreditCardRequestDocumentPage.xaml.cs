@@ -620,10 +620,9 @@ namespace BrasaRex.Views.DigitalLending.CreditCard
                                         !DependencyService.Get<IFileService>().HasFile(
                                             imgDelete.Filename))
                                         d.Images.Remove(imgDelete);
-                            // When Images is null, d.Images?.Count <= 0 is false, so an existing
-                            // entry with a null image list counts as done. Only a missing entry or
-                            // an empty list shows the initial icon.
-                            if (d == null || d.Images?.Count <= 0)
+                            // A missing entry, a null image list or an empty list shows the
+                            // initial icon.
+                            if (d == null || d.Images == null || d.Images.Count <= 0)
                             {
                                 model.ImageShowInitial =
                                     Xamarin.Forms.ImageSource.FromResource(ImageInitial);

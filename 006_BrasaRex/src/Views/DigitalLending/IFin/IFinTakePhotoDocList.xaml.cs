@@ -446,10 +446,9 @@ namespace BrasaRex.Views.DigitalLending.IFin
                                 }
                             }
                         }
-						// A null Images list makes the comparison null, which is not true, so such
-						// a document counts as done; only a non-null empty list shows the camera
+						// A missing entry, a null Images list or an empty list shows the camera
 						// icon.
-						if (obj == null || obj.Images?.Count <= 0)
+						if (obj == null || obj.Images == null || obj.Images.Count <= 0)
 						{
 							reqDoc.ImageShowInitial = ImageSource.FromResource(ImageInitial);
 						}
