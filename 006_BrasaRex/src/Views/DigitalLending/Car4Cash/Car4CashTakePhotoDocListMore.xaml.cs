@@ -71,7 +71,10 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
             {
                 NavigationPage.SetHasNavigationBar(this, false);//this will hide navigation bar
                 InitializeComponent();
-                StatusBar.GoToFirstPageOfStatus += StatusBar_GoToFirstPageOfStatus;
+                if (StatusBar != null)
+                {
+                    StatusBar.GoToFirstPageOfStatus += StatusBar_GoToFirstPageOfStatus;
+                }
                 SetModel();
                 BindingContext = this;
             }
@@ -378,7 +381,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
 
                             // A row with no draft entry, or with an empty image list, shows the
                             // camera icon and does not count toward Next.
-                            if (model == null || model.Images?.Count <= 0)
+                            if (model == null || model.Images == null || model.Images.Count <= 0)
                             {
                                 dataInList.ImageShowInitial = ImageSource.FromResource(ImageInitial, (Assembly)null);
                             }
