@@ -182,7 +182,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
 						Document = image,
 						PhotoDetailLine_1 = TxtTitle,
 						PhotoDetailLine_2 = BrasaRex.Resources.Car4CashResources.car4cashtakephotoimagelist_photo_sequence + " " + countPhotoSequence.ToString(),
-						ImageShow = GetImage(image.Filename)
+						ImageShow = !string.IsNullOrEmpty(image.ImageUrl) && !DependencyService.Get<IFileService>().HasFile(image.Filename) ? Helper.GetImageSourceByUrl(image.ImageUrl, PathImgDefault, false) : GetImage(image.Filename)
 					});
 				}
 			}
@@ -202,9 +202,21 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
 		{
 			try
 			{
+				if (!DependencyService.Get<IFileService>().HasFile(dataFile))
+				{
+					return ImageSource.FromResource(PathImgDefault);
+				}
 				return ImageSource.FromStream(() =>
 				{
-					return DependencyService.Get<IFileService>().OpenFileInput(dataFile);
+					try
+					{
+						return DependencyService.Get<IFileService>().OpenFileInput(dataFile);
+					}
+					catch (Exception ex)
+					{
+						Helper.DebugError(this, ex);
+						return typeof(Car4CashTakePhotoImageList).Assembly.GetManifestResourceStream(PathImgDefault);
+					}
 				});
 			}
 			catch (Exception ex)
@@ -317,6 +329,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
 						{
 							FullWaitingSign.ShowWaitingSign(this);
 							Car4CashDraftHelper.SaveDraftList(Car4CashDraftModel.Current);
+							FullWaitingSign.RemoveWaitingSign(this);
 							// The photo pages are removed only when the server save succeeds;
 							// otherwise the unsuccessful result page is pushed.
 							if (!result.IsError())
@@ -331,7 +344,6 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
 								await NavigationUtils.PushPageWithoutTabBar(this, new Car4CashSuccessPage(Car4CashSuccessPage.Mode.Unsuccess));
 							}
 						});
-						FullWaitingSign.RemoveWaitingSign(this);
 					}
 					catch (Exception)
 					{
@@ -347,8 +359,8 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
 						DigitalLendingPage.RemovePage<Car4CashTakePhotoSave>(this);
 						DigitalLendingPage.RemovePage<Car4CashTakePhotoViewImage>(this);
 						DigitalLendingPage.RemovePage<Car4CashTakePhotoImageList>(this);
+						FullWaitingSign.RemoveWaitingSign(this);
 					});
-					FullWaitingSign.RemoveWaitingSign(this);
 				}
 			}
 			catch (System.Exception ex)

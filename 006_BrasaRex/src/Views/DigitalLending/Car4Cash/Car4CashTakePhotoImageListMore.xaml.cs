@@ -151,7 +151,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
                         Document = doc,
                         PhotoDetailLine_1 = TxtTitle,
                         PhotoDetailLine_2 = Car4CashResources.car4cashtakephotoimagelist_photo_sequence + " " + doc.Sequence.Value.ToString("N0"),
-                        ImageShow = GetImage(doc.Filename),
+                        ImageShow = !string.IsNullOrEmpty(doc.ImageUrl) && !DependencyService.Get<IFileService>().HasFile(doc.Filename) ? Helper.GetImageSourceByUrl(doc.ImageUrl, PathImgDefault, false) : GetImage(doc.Filename),
                     });
                 }
             }
@@ -174,9 +174,12 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
         {
             try
             {
-                // The stream factory runs only when the image is rendered, so a missing file does
-                // not raise here and the default image is not used in that case. The catch covers
-                // only failures while building the source.
+                // The stream factory runs only when the image is rendered, so a missing file is
+                // checked here and gets the default image.
+                if (!DependencyService.Get<IFileService>().HasFile(dataFile))
+                {
+                    return ImageSource.FromResource(PathImgDefault);
+                }
                 return ImageSource.FromStream(() =>
                 {
                     return DependencyService.Get<IFileService>().OpenFileInput(dataFile);
