@@ -238,6 +238,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
                     // A new image object marks an added photo; Edit_Clicked instead points
                     // ImageModel at an existing image and sets _retake.
                     ImageModel = new RequestDocumentModelOfImages();
+                    this._retake = false;
                     await TakePhoto();
 
                 }
@@ -278,9 +279,9 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
                 var result = ret;
                 try
                 {
-                    // Queued to the main thread, so the waiting sign is removed right after
-                    // queuing, not after the draft is saved or the pages are removed. The local
-                    // draft list is saved even when the server save failed.
+                    // Queued to the main thread, so the outer removal runs right after queuing;
+                    // the queued block shows the waiting sign again and removes it once it is
+                    // done. The local draft list is saved even when the server save failed.
                     Device.BeginInvokeOnMainThread(async () =>
                     {
                         FullWaitingSign.ShowWaitingSign(this);
@@ -299,6 +300,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
                         {
                             await NavigationUtils.PushPageWithoutTabBar(this, new Car4CashSuccessPage(Car4CashSuccessPage.Mode.Unsuccess, "", "", true, true));
                         }
+                        FullWaitingSign.RemoveWaitingSign(this);
                     });
                     FullWaitingSign.RemoveWaitingSign(this);
                 }
@@ -359,6 +361,8 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
             catch (Exception ex)
             {
                 Helper.DebugError(this, ex);
+                FullWaitingSign.RemoveWaitingSign(this);
+                await ErrorUtils.ShowErrorDialog(this, ex);
             }
         }
 
@@ -569,8 +573,8 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
                             PhotoService.ResizePhoto(attachment, 1600, 1600);
                         }
                         // _retake is passed through so the save page can tell a replacement of
-                        // ImageModel from a new photo. It is set to true on edit and never reset
-                        // here, so a later add on the same page still passes true.
+                        // ImageModel from a new photo. It is set to true on edit and cleared on
+                        // add.
                         var previewPage = new Car4CashTakePhotoSaveMore(DocumentModel, ImageModel, attachment, this, _retake);
                         await Navigation.PushAsync(previewPage);
                     }
