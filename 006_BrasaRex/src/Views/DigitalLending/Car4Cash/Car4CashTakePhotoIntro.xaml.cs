@@ -313,7 +313,15 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
                 });
             }else
                 await page.Navigation.PopAsync(false);
-            await TakePhoto();
+            try
+            {
+                await TakePhoto();
+            }
+            catch (Exception ex)
+            {
+                Helper.DebugError(this, ex);
+                await ErrorUtils.ShowErrorDialog(this, ex);
+            }
         }
         public async void OnSave(ContentPage page)
         {
