@@ -137,7 +137,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
                     )),
                     Constraint.RelativeToParent((parent) => (
                         // Y = 0
-                        parent.Y
+                        0
                     )),
                     // Sizing
                     Constraint.RelativeToParent((parent) => (

@@ -143,7 +143,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
                     }),
                     Constraint.RelativeToParent((RelativeLayout parent) =>
                     {
-                        return parent.Y;
+                        return 0;
                     }),
                     Constraint.RelativeToParent((RelativeLayout parent) => {
                         return (parent.Height * getPhotoAspectRaito(parent));
