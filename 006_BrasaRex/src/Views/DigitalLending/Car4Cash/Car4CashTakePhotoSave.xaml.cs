@@ -278,26 +278,6 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
             // ตรวจสอบไฟล์เอกสาร
             var fileBytes = DependencyService.Get<ICaptureService>().ToImageData(PhotoLayout);
 
-            // ตรวจสอบ ต้องลบไฟล์รูปเก่าตอบถ่ายใหม่ทับไปเลย
-            if (_isRetake)
-            {
-                // หมายความ ว่า Session ใหม่ และ มีการ Retake
-                // ก็ทำการลบรูปเก่า
-                var _filename = ImageModel.Filename;
-                // ลบไฟล์เก่าออกจาก Server ก่อน
-                var call = await PrinoMex.Current.Connection.C4CDeleteImageAtFileServer(
-                    Car4CashDraftModel.Current.DraftId,
-                    _filename
-                );
-                Helper.PrintDebugJSON("", call);
-                // A failed server delete only shows a dialog. The upload below still runs.
-                if (call.IsError())
-                {
-                    // ดู exception ให้แสดงบนหน้าฟอร์ม
-                    await ErrorUtils.ShowErrorDialog(this, call);
-                }
-            }
-
             // Keep the previous name before the next line overwrites it, because the retake branch
             // below deletes the local copy by this old name.
             var _oldFilename = ImageModel.Filename;
@@ -340,11 +320,31 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
                 // พบปัญหา ให้ User ถ่ายใหม่
                 // บันทึกไม่สำเร็จ ให้ลองใหม่ภายหลัง
                 // ดู exception ให้แสดงบนหน้าฟอร์ม
+                ImageModel.Filename = _oldFilename;
                 await ErrorUtils.ShowErrorDialog(this, resultEntity);
                 return false;
             }
             else
             {
+                // ตรวจสอบ ต้องลบไฟล์รูปเก่าตอบถ่ายใหม่ทับไปเลย
+                if (_isRetake)
+                {
+                    // หมายความ ว่า Session ใหม่ และ มีการ Retake
+                    // ก็ทำการลบรูปเก่า
+                    var _filename = _oldFilename;
+                    // ลบไฟล์เก่าออกจาก Server หลังบันทึกไฟล์ใหม่สำเร็จ
+                    var call = await PrinoMex.Current.Connection.C4CDeleteImageAtFileServer(
+                        Car4CashDraftModel.Current.DraftId,
+                        _filename
+                    );
+                    Helper.PrintDebugJSON("", call);
+                    // A failed server delete only shows a dialog. The save still goes ahead.
+                    if (call.IsError())
+                    {
+                        // ดู exception ให้แสดงบนหน้าฟอร์ม
+                        await ErrorUtils.ShowErrorDialog(this, call);
+                    }
+                }
                 // บันทึก DocumentModel ทั้งหมด ลง JSON แล้วถ่าย Sequence เพิ่มต่อไป
                 foreach (var item in Car4CashDraftModel.Current.TakePhotoDocList.RequestDocumentList)
                 {

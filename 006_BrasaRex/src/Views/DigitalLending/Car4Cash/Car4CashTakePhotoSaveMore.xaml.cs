@@ -296,20 +296,6 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
 
             var fileBytes = DependencyService.Get<ICaptureService>().ToImageData(PhotoLayout);
 
-            // When a retake is made, the old file is deleted on the server first. A failed delete
-            // shows an error, but the new upload still goes ahead.
-            if (_isRetake)
-            {
-                var deleteFileName = ImageModel.Filename;
-                var deleteResult = await PrinoMex.Current.Connection.C4CDeleteImageAtFileServer(Car4CashDraftModel.Current.DraftId, deleteFileName);
-                Helper.PrintDebugJSON("", deleteResult);
-                if (deleteResult.IsError())
-                {
-                    await ErrorUtils.ShowErrorDialog(this, deleteResult);
-
-                }
-            }
-
             var extension = "jpg";
             var dateTimeFileNamePart = DateTime.Now.ToString("yyyyMMddHHmmss", Helper.CultureInfoEng);
             var submitType = "car4cash";
@@ -323,10 +309,25 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
             var submitResult = await PrinoMex.Current.Connection.C4CSaveImageToFileServer(Car4CashDraftModel.Current.DraftId, sequence, fileBytes, docCode, ImageModel.Filename);
             if (submitResult.IsError())
             {
+                ImageModel.Filename = previousFileName;
                 await ErrorUtils.ShowErrorDialog(this, submitResult);
             }
             else
             {
+                // When a retake is made, the old file is deleted on the server once the new upload
+                // has succeeded. A failed delete shows an error, but the save still goes ahead.
+                if (_isRetake)
+                {
+                    var deleteFileName = previousFileName;
+                    var deleteResult = await PrinoMex.Current.Connection.C4CDeleteImageAtFileServer(Car4CashDraftModel.Current.DraftId, deleteFileName);
+                    Helper.PrintDebugJSON("", deleteResult);
+                    if (deleteResult.IsError())
+                    {
+                        await ErrorUtils.ShowErrorDialog(this, deleteResult);
+
+                    }
+                }
+
                 foreach (var item in Car4CashDraftModel.Current.TakePhotoDocList.RequestDocumentList)
                 {
                     // Only the first entry whose DocMapId matches is updated.
