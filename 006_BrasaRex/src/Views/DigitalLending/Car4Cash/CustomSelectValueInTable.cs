@@ -77,9 +77,9 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
             TapGestureRecognizer tgr = new TapGestureRecognizer();
             tgr.Tapped += Tgr_Tapped;
 
-            // The frame is added before the labels so they draw above its border. Its span of 13
-            // covers at most seven cells and six dividers.
-            Car4CashHelper.AddChild(this, frame, 0, 0, 1, 13);
+            // The frame is added before the labels so they draw above its border. Its span
+            // covers every cell and divider column.
+            Car4CashHelper.AddChild(this, frame, 0, 0, 1, Math.Max(1, 2 * listValue.Count - 1));
 
             allLabel.Clear();
             for (int i = 0; i < listValue.Count; i++)
