@@ -34,8 +34,8 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
             }
             else
             {
-                // Throws if the list is empty.
-                if (picker.ctrPicker.Items[0].StartsWith("เลือก"))
+                // Skipped if the list is empty.
+                if (picker.ctrPicker.Items.Count > 0 && picker.ctrPicker.Items[0].StartsWith("เลือก"))
                 {
                     picker.ctrPicker.Items.RemoveAt(0);
                 }
