@@ -126,9 +126,9 @@ namespace BrasaRex.Views.DigitalLending.CreditCard
             {
                 // Nationality is compared case-insensitively against three spellings of Thai. A
                 // match shows the Thai name, and anything else shows FullNameDisplay.
-                if (RegisterDetailModel.Current.ConfirmProfileData?.DataNationality.ToUpper() == "TH" ||
-                    RegisterDetailModel.Current.ConfirmProfileData?.DataNationality.ToUpper() == "THAI" ||
-                    RegisterDetailModel.Current.ConfirmProfileData?.DataNationality.ToUpper() == "THAILAND")
+                if (RegisterDetailModel.Current.ConfirmProfileData?.DataNationality?.ToUpper() == "TH" ||
+                    RegisterDetailModel.Current.ConfirmProfileData?.DataNationality?.ToUpper() == "THAI" ||
+                    RegisterDetailModel.Current.ConfirmProfileData?.DataNationality?.ToUpper() == "THAILAND")
                 {
                     FullName = RegisterDetailModel.Current.ConfirmProfileData?.DataNameTh;
                 }
