@@ -376,7 +376,7 @@ namespace BrasaRex.Views.DigitalLending.CreditCard
                 }
 
                 // The waiting sign is shown only from here on. Each early return below removes it,
-                // except the draft-error paths, which leave it to navigation.
+                // except the M0361 draft-error path, which leaves it to navigation.
                 FullWaitingSign.ShowWaitingSign(this);
 
                 var resultCheckPhoneNumber = await Helper.CheckmobilenumberThai(EntryPhoneNumber);
@@ -445,6 +445,7 @@ namespace BrasaRex.Views.DigitalLending.CreditCard
                         return;
                     }
 
+                    FullWaitingSign.RemoveWaitingSign(this);
                     await ErrorUtils.ShowErrorDialog(this, resultDraft);
                     return;
                 }
