@@ -24,8 +24,8 @@ namespace BrasaRex.Views.DigitalLending.CreditCard
         /// </summary>
         private async void NextButton_Clicked(object sender, EventArgs e)
         {
-            // Any exception is only passed to Helper.DebugError. If it is thrown after the waiting
-            // sign is shown, nothing in this handler removes the sign.
+            // Any exception is passed to Helper.DebugError, then the waiting sign is removed and
+            // the user is shown a message.
             try
             {
                 #region Validate
@@ -376,6 +376,8 @@ namespace BrasaRex.Views.DigitalLending.CreditCard
             catch (Exception ex)
             {
                 Helper.DebugError(this, ex);
+                FullWaitingSign.RemoveWaitingSign(this);
+                await ErrorUtils.ShowErrorDialog(this, ex);
             }
         }
 
