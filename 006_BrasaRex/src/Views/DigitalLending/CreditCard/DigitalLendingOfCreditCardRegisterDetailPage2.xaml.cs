@@ -273,6 +273,7 @@ namespace BrasaRex.Views.DigitalLending.CreditCard
                     }
                     else
                     {
+                        BrasaRex.Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
                         await ErrorUtils.ShowErrorDialog(this, result);
                     }
                     return;
@@ -290,14 +291,14 @@ namespace BrasaRex.Views.DigitalLending.CreditCard
                 // Page 3  
                 RegisterDetailModel.Current.DraftFileModel = RegisterDraftHelper.SaveDraft(RegisterDetailModel.Current);
                 await NavigationUtils.PushPageWithoutTabBar(this, new DigitalLendingOfCreditCardRegisterDetailPage3());
-                // The waiting sign is removed only on this success path, after page 3 has been
-                // pushed. On the error and exception paths above it is never removed in this
-                // method.
+                // On this success path the waiting sign is removed after page 3 has been
+                // pushed. Other errors and exceptions remove it before the error dialog.
                 BrasaRex.Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
             }
             catch (Exception ex)
             {
                 Helper.DebugError(this, ex);
+                BrasaRex.Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
                 await ErrorUtils.ShowErrorDialog(this, ex);
             }
 
