@@ -227,8 +227,8 @@ namespace BrasaRex.Views.DigitalLending.CreditCard
 
 
                 // Every return taken after this point must remove the waiting sign. The error
-                // branches of the draft save and the outer catch return without calling
-                // RemoveWaitingSign.
+                // branches of the draft save and the outer catch remove it before showing
+                // their dialog.
                 BrasaRex.Views.Custom.FullWaitingSign.ShowWaitingSign(this);
                 // The save point is set to this step before saving, and it is lowered to 3 only
                 // when the server reports incomplete documents.
@@ -259,6 +259,7 @@ namespace BrasaRex.Views.DigitalLending.CreditCard
                     }
                     else
                     {
+                        Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
                         await ErrorUtils.ShowErrorDialog(this, savedraftResult);
                         return;
                     }
@@ -376,6 +377,7 @@ namespace BrasaRex.Views.DigitalLending.CreditCard
             catch (Exception ex)
             {
                 Helper.DebugError(this, ex);
+                Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
                 await ErrorUtils.ShowErrorDialog(this, ex);
                 return;
             }
