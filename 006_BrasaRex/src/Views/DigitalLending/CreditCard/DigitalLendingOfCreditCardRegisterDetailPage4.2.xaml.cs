@@ -199,6 +199,7 @@ namespace BrasaRex.Views.DigitalLending.CreditCard
                     }
                     else
                     {
+                        FullWaitingSign.RemoveWaitingSign(this);
                         await ErrorUtils.ShowErrorDialog(this, resultEntity);
                         return;
                     }
@@ -293,8 +294,10 @@ namespace BrasaRex.Views.DigitalLending.CreditCard
             }
             catch (Exception ex)
             {
-                // Exceptions here are only logged and no dialog is shown.
+                // Exceptions here are logged, the waiting sign is removed and an error dialog is shown.
                 Helper.DebugError(this, ex);
+                FullWaitingSign.RemoveWaitingSign(this);
+                await ErrorUtils.ShowErrorDialog(this, ex);
             }
         }
 
