@@ -455,6 +455,7 @@ namespace BrasaRex.Views.DigitalLending.CreditCard
                 // Any exception from validation, saving or navigation is logged and shown as a
                 // dialog. The handler is async void, so nothing above it would catch the
                 // exception.
+                FullWaitingSign.RemoveWaitingSign(this);
                 Helper.DebugError(this, ex);
                 await ErrorUtils.ShowErrorDialog(this, ex);
             }
