@@ -41,7 +41,7 @@ namespace BrasaRex.Views.DigitalLending.Custom
                 Source = ImageSource.FromResource("BrasaRex.Images.Common.utility_close.png"),
                 Aspect = Aspect.AspectFit,
             };
-            absoluteLayout.Children.Add(imgView, new Rectangle(19, 0.5, 17, 17), AbsoluteLayoutFlags.PositionProportional);
+            absoluteLayout.Children.Add(imgView, new Rectangle(19, 0.5, 17, 17), AbsoluteLayoutFlags.YProportional);
 
             var backButtonTapped = new TapGestureRecognizer();
             backButtonTapped.Command = new Command((obj) =>
