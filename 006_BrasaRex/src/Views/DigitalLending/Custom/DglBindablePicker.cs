@@ -209,9 +209,9 @@ namespace BrasaRex.Views.DigitalLending.Custom
                         control.ctrPicker.SelectedIndex = 0;
                     }
                 
-                    if (control.SelectedIndex > -1)
+                    if (control.GetValue(SelectedIndexProperty) is int storedIndex && storedIndex > -1)
                     {
-                        control.ctrPicker.SelectedIndex = control.SelectedIndex;
+                        control.ctrPicker.SelectedIndex = storedIndex;
                     }
                 
                     if (control.ctrPicker.Items.Count > 0) 
@@ -239,9 +239,13 @@ namespace BrasaRex.Views.DigitalLending.Custom
                     // The match is by display text, so it only works for values whose
                     // Helper.ObjToStr form equals a listed label. With no match IndexOf gives -1.
                     control.ctrPicker.SelectedIndex = control.ctrPicker.Items.IndexOf(Helper.ObjToStr(newvalue));
-                    if (control.ctrPicker.Items.Count > 0)
+                    if (control.ctrPicker.SelectedIndex >= 0)
                     {
                         control.lblDisplayData.Text = control.ctrPicker.Items[control.ctrPicker.SelectedIndex];
+                    }
+                    else
+                    {
+                        control.lblDisplayData.Text = "";
                     }
                 }
             }
@@ -256,7 +260,7 @@ namespace BrasaRex.Views.DigitalLending.Custom
             try
             {
                 DglBindablePicker picker = bindable as DglBindablePicker;
-                if (newvalue != null && (int)newvalue > -1) 
+                if (picker != null && newvalue != null && (int)newvalue > -1) 
                 {
                     // The new index is captured and applied later on the main thread, so the label
                     // updates after this handler has returned. Values of -1 or less are ignored,
