@@ -80,9 +80,15 @@ namespace BrasaRex.Views.DigitalLending.Custom
                 {
                     try
                     {                        
-                        // The close mark removes the first alert on the stored page, which need
-                        // not be this one when several pages or alerts are in use.
-                        Close(CURRENT_PAGE);
+                        // The close mark removes this alert from the layout that holds it.
+                        if (Parent is Layout<View> holder)
+                        {
+                            holder.Children.Remove(this);
+                        }
+                        else
+                        {
+                            Close(CURRENT_PAGE);
+                        }
                     }
                     catch (Exception ex)
                     {
