@@ -88,17 +88,24 @@ namespace BrasaRex.Views.DigitalLending.Custom
                         uri += "&version="+DateTime.Now.ToString("ddMMyyyyHHmmss", new System.Globalization.CultureInfo("en-AU"));
                     else
                         uri += "?version=" + DateTime.Now.ToString("ddMMyyyyHHmmss", new System.Globalization.CultureInfo("en-AU"));
-                    // Blocks the calling thread until the download finishes, so building a tile
-                    // costs a full network round trip.
-                    var rawData = PrinoMex.Current.Connection.GetRawDataFromUrl(uri).GetAwaiter().GetResult();
-
-                    if (rawData != null && rawData.Length > 0)
+                    // The download runs without blocking the calling thread; the default
+                    // thumbnail shows until it finishes.
+                    Device.BeginInvokeOnMainThread(async () =>
                     {
-                        System.IO.MemoryStream myStream = new System.IO.MemoryStream(rawData);
-                        // The same stream instance is handed back on every call of the factory.
-                        // After it has been read once it sits at its end.
-                        bgImage.Source = ImageSource.FromStream(() => myStream);
-                    }
+                        try
+                        {
+                            var rawData = await PrinoMex.Current.Connection.GetRawDataFromUrl(uri);
+
+                            if (rawData != null && rawData.Length > 0)
+                            {
+                                System.IO.MemoryStream myStream = new System.IO.MemoryStream(rawData);
+                                // The same stream instance is handed back on every call of the factory.
+                                // After it has been read once it sits at its end.
+                                bgImage.Source = ImageSource.FromStream(() => myStream);
+                            }
+                        }
+                        catch (Exception) { }
+                    });
                 }
                 catch (Exception e) { }
             }
