@@ -50,7 +50,7 @@ namespace BrasaRex.Views.DigitalLending.Custom
             Header = DigitalLendingResources.register_detail_3_1_product_no_header + Helper.ObjToStr(DataModel.Index + 1);
             InitializeComponent();
             // Loading is started and not awaited, so the constructor returns before the bank list
-            // arrives. Its exceptions are caught inside Loading and only logged.
+            // arrives. Its exceptions are caught inside Loading, logged and shown in a dialog.
             Loading().GetAwaiter();
             // These images are assigned after Loading starts. Loading's UI work is posted to the
             // main thread and then redraws the images from DataModel, so those values win over
@@ -249,6 +249,14 @@ namespace BrasaRex.Views.DigitalLending.Custom
             catch (Exception ex)
             {
                 Helper.DebugError(this, ex);
+                Device.BeginInvokeOnMainThread(async () =>
+                {
+                    SetUI_SelectStatusOf();
+                    SetUI_SelectProductType();
+                    SelectedBank = DataModel.SelectedBank;
+                    SetBankPicker();
+                    await ErrorUtils.ShowErrorDialog(Application.Current.MainPage, ex);
+                });
             }
         }
         /// <summary>
