@@ -20,18 +20,15 @@ namespace BrasaRex.Views.DigitalLending.CustomView
     public class DglNDIDCountDown : Grid
     {
         /// <summary>
-        /// Static, so every instance shares one label, and the last constructor's styling wins. A
-        /// label is a single view, so adding it to a second card's layout moves it out of the
-        /// first.
+        /// Each card has its own timer label, styled by its own constructor.
         /// </summary>
-        private static Label labelTimer = new Label();
+        private Label labelTimer = new Label();
         private Color textColor = (Color)Application.Current.Resources["WarmGrayColor"];
         private Color borderColor = (Color)Application.Current.Resources["WarmGrayColor"];
         /// <summary>
-        /// Static as well. The last constructed card decides which property-changed handler
-        /// responds, for every instance.
+        /// Per card. It decides which property-changed handler responds for this instance.
         /// </summary>
-        protected static bool _isNDIDAgent = false;
+        protected bool _isNDIDAgent = false;
         /// <summary>
         /// Default is null for a DateTime. The change handler checks for null and otherwise unboxes
         /// to DateTime.
@@ -78,23 +75,22 @@ namespace BrasaRex.Views.DigitalLending.CustomView
         private static void OnIDPTimeoutChanged(BindableObject bindable, object oldValue, object newValue)
         {
             // Countdown mode only. In agent mode the due-date handler writes the label instead.
-            if (_isNDIDAgent || newValue == null) return;
+            var view = (DglNDIDCountDown)bindable;
+            if (view._isNDIDAgent || newValue == null) return;
             DateTime timeOut = (DateTime)newValue;
             Device.StartTimer(TimeSpan.FromSeconds(1), () =>
             {
                 // Recomputed on every tick against the device clock, so a change to the clock
                 // shifts the display.
                 TimeSpan timeTick = timeOut.Subtract(DateTime.Now);
-                // Reads only the Minutes and Seconds components. A 1h00m30s remainder has Minutes
-                // 0 and Seconds 30, so it shows 00 : 30. Hours and days are dropped from both the
-                // test and the display.
-                if (timeTick.Minutes <= 0 && timeTick.Seconds <= 0)
+                // Uses the whole remainder. Hours and days are folded into the minutes shown.
+                if ((int)timeTick.TotalSeconds <= 0)
                 {
-                    labelTimer.Text = string.Format("{0:D2} : {1:D2}", 0, 0);
+                    view.labelTimer.Text = string.Format("{0:D2} : {1:D2}", 0, 0);
                     return false;
                 }
 
-                labelTimer.Text = $"{String.Format("{0:D2} : {1:D2}", timeTick.Minutes, timeTick.Seconds)}";
+                view.labelTimer.Text = $"{String.Format("{0:D2} : {1:D2}", (int)timeTick.TotalMinutes, timeTick.Seconds)}";
 
                 // Keeps ticking only while a countdown page is on screen. Once the user navigates
                 // away the timer stops, and coming back does not restart it.
@@ -112,17 +108,18 @@ namespace BrasaRex.Views.DigitalLending.CustomView
         private static void OnIDPDueDateChanged(BindableObject bindable, object oldValue, object newValue)
         {
             // Agent mode only. It writes once; there is no timer in this mode.
-            if (_isNDIDAgent == false || newValue == null) return;
+            var view = (DglNDIDCountDown)bindable;
+            if (view._isNDIDAgent == false || newValue == null) return;
             DateTime dtIDPTimeout = (DateTime)newValue;
 
             string strDate = dtIDPTimeout.ToDateStringFormatDisplayOnlyThaiBE();
             string strTime = dtIDPTimeout.ToTimeStringFormat(false, false);
             // Thai Buddhist-era date, then the time, then the Thai abbreviation for o'clock.
-            labelTimer.Text = $"{strDate} - {strTime} น.";
+            view.labelTimer.Text = $"{strDate} - {strTime} น.";
         }
 
         /// <summary>
-        /// Sets the shared mode flag before anything else, so property changes bound after
+        /// Sets this card's mode flag before anything else, so property changes bound after
         /// construction go to the handler for this mode.
         /// </summary>
         public DglNDIDCountDown(bool isNDIDAgent, string fenlarexReferenceNumber, string rpReferenceNumber)
