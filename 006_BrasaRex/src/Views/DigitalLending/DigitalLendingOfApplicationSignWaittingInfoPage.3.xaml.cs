@@ -177,6 +177,7 @@ namespace BrasaRex.Views.DigitalLending
             }
             catch (Exception ex)
             {
+                FullWaitingSign.RemoveWaitingSign(page);
                 await ErrorUtils.ShowErrorDialog(this, ex);
             }
         }
