@@ -176,11 +176,13 @@ namespace BrasaRex.Views.DigitalLending
 
                 FullWaitingSign.ShowWaitingSign(this);
 
-                // This loop reads Products.Product before the null checks further down, so a
-                // company with null Products or a null list throws here and the catch shows the
-                // error dialog instead of the error page.
-                foreach (var item in _vm.Companny.Products.Product)
+                // This loop only runs when Products and its list are set, so a company with null
+                // Products or a null list reaches the null checks further down.
+                if (_vm.Companny.Products?.Product != null)
                 {
+                    foreach (var item in _vm.Companny.Products.Product)
+                    {
+                    }
                 }
 
                 bool isValid = true;
@@ -215,13 +217,12 @@ namespace BrasaRex.Views.DigitalLending
                 // return.
                 listView.SelectedItem = null;
 
-                // Skipped when an exception is thrown, so the waiting sign is not removed on that
-                // path.
                 FullWaitingSign.RemoveWaitingSign(this);
             }
             catch (Exception ex)
             {
                 Helper.DebugError(this, ex);
+                FullWaitingSign.RemoveWaitingSign(this);
                 await ErrorUtils.ShowErrorDialog(this, ex);
             }
         }
