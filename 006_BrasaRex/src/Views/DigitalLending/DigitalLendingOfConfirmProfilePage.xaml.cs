@@ -125,6 +125,10 @@ namespace BrasaRex.Views.DigitalLending
             catch (Exception ex)
             {
                 Helper.DebugError(this, ex);
+                Device.BeginInvokeOnMainThread(() =>
+                {
+                    IsIndicatorRunning = false;
+                });
             }
         }
 
