@@ -459,8 +459,8 @@ namespace BrasaRex.Views.DigitalLending
                                 await DeleteStatus(model);
                             }
 
-                            // The waiting sign stays up if Delete or DeleteStatus throws, because
-                            // the catch below does not remove it.
+                            // If Delete or DeleteStatus throws, the catch below removes the
+                            // waiting sign.
                             FullWaitingSign.RemoveWaitingSign(this);
                         }
                     }
@@ -469,6 +469,8 @@ namespace BrasaRex.Views.DigitalLending
             catch (Exception ex)
             {
                 Helper.DebugError(this, ex);
+                FullWaitingSign.RemoveWaitingSign(this);
+                await ErrorUtils.ShowErrorDialog(this, ex);
             }
         }
         private async void Edit_Clicked(object sender, EventArgs e)
