@@ -321,6 +321,7 @@ namespace BrasaRex.Views.DigitalLending
             catch (Exception ex)
             {
                 Helper.DebugError(this, ex);
+                FullWaitingSign.RemoveWaitingSign(this);
                 await ErrorUtils.ShowErrorDialog(this, ex);
             }
         }
