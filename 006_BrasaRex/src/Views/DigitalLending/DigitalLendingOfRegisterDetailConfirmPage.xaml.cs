@@ -427,11 +427,11 @@ namespace BrasaRex.Views.DigitalLending
                 }
                 else
                 {
-                    // The else branch also runs when terms is null, and terms.ErrorMessage would
-                    // then throw inside the main-thread callback rather than in this try block.
+                    // The else branch also runs when terms is null; the alert then shows no
+                    // message text.
                     Device.BeginInvokeOnMainThread(async () =>
                     {
-                        await DisplayAlert(null, terms.ErrorMessage, StringResources.button_ok);
+                        await DisplayAlert(null, terms?.ErrorMessage, StringResources.button_ok);
                     });
                 }
             }
