@@ -344,10 +344,10 @@ namespace BrasaRex.Views.DigitalLending
 				// Validation is finished at this point. Everything below waits on the server.
 				FullWaitingSign.ShowWaitingSign(this);
 
-				// The work runs on a background task and is not awaited, so exceptions thrown
-				// inside it never reach the catch below. Every UI update inside is therefore sent
-				// through Device.BeginInvokeOnMainThread.
-				Task.Run(async () =>
+				// The work runs on a background task and is awaited, so exceptions thrown inside
+				// it reach the catch below. Every UI update inside is sent through
+				// Device.BeginInvokeOnMainThread because it runs off the main thread.
+				await Task.Run(async () =>
 				{
 					// The home phone is optional. It is checked with the server only when text was
 					// entered.
@@ -444,6 +444,7 @@ namespace BrasaRex.Views.DigitalLending
 			}
 			catch (Exception ex)
 			{
+				FullWaitingSign.RemoveWaitingSign(this);
 				Helper.DebugError(this, ex);
 				await ErrorUtils.ShowErrorDialog(this, ex);
 			}
