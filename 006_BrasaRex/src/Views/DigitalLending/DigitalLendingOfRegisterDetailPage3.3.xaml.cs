@@ -128,6 +128,8 @@ namespace BrasaRex.Views.DigitalLending
                 // thread.
                 Task.Run(async () =>
                 {
+                    try
+                    {
 
                     // ตรวจสอบรูปแบบเบอร์โทร
                     if (!string.IsNullOrEmpty(entry_address_phone_number.Text))
@@ -256,6 +258,16 @@ namespace BrasaRex.Views.DigitalLending
                         }
 
                     });
+                    }
+                    catch (Exception ex)
+                    {
+                        Helper.DebugError(this, ex);
+                        FullWaitingSign.RemoveWaitingSign(this);
+                        Device.BeginInvokeOnMainThread(async () =>
+                        {
+                            await BrasaRex.Services.ErrorUtils.ShowErrorDialog(this, ex);
+                        });
+                    }
                 });
             }
             catch (Exception ex)
