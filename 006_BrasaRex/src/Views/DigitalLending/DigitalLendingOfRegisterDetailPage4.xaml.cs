@@ -413,11 +413,14 @@ namespace BrasaRex.Views.DigitalLending
                 // read ResponseDataBranchList.
                 RegisterDetailModel.Current.ResponseDataBranchList = await PrinoMex.Current.Connection.DigitalLending_ListDGLBranch(0, null); 
                 // These defaults tick the full-amount and sign-at-branch options.
-                imgYes0 = ImageSource.FromResource(PathImgtick);
-                imgNo0 = ImageSource.FromResource(PathImgOvel);
+                Device.BeginInvokeOnMainThread(() =>
+                {
+                    imgYes0 = ImageSource.FromResource(PathImgtick);
+                    imgNo0 = ImageSource.FromResource(PathImgOvel);
 
-                imgYes1 = ImageSource.FromResource(PathImgtick);
-                imgNo1 = ImageSource.FromResource(PathImgOvel);
+                    imgYes1 = ImageSource.FromResource(PathImgtick);
+                    imgNo1 = ImageSource.FromResource(PathImgOvel);
+                });
 
                 Device.BeginInvokeOnMainThread(() =>
                 {
