@@ -15,6 +15,8 @@ namespace BrasaRex.Views.DigitalLending
     {
         #region "UI Bind"
 
+        private bool addressPickerHandlersAttached;
+
         /// <summary>
         /// Fills the collection-address entries from the saved draft and wires the province,
         /// district, sub-district and postcode pickers as a cascade. Each level's list is built
@@ -37,6 +39,7 @@ namespace BrasaRex.Views.DigitalLending
             // A province change rebuilds every level below it and tries to reselect the saved
             // draft option at each level. A level whose saved option is not in the new list is
             // left with no selection.
+            if (!addressPickerHandlersAttached)
             this.picker_address_province.ctrPicker.SelectedIndexChanged += new EventHandler((object sender, EventArgs e) =>
             {
                 string selItem = "";
@@ -75,6 +78,7 @@ namespace BrasaRex.Views.DigitalLending
             Helper.LoadPickerOfDistrict(this.picker_address_district.ctrPicker, SelectObjProvince, true);
             // A district change rebuilds the sub-district and postcode levels only. The province
             // level is left as it is.
+            if (!addressPickerHandlersAttached)
             this.picker_address_district.ctrPicker.SelectedIndexChanged += new EventHandler((object sender, EventArgs e) =>
             {
                 string selItem = "";
@@ -101,6 +105,7 @@ namespace BrasaRex.Views.DigitalLending
             SelectObjSubDistrict = null;
             Helper.LoadPickerOfSubDistrict(this.picker_address_canton.ctrPicker, SelectObjDistrict, true);
             // A sub-district change rebuilds only the postcode level.
+            if (!addressPickerHandlersAttached)
             this.picker_address_canton.ctrPicker.SelectedIndexChanged += new EventHandler((object sender, EventArgs e) =>
             {
                 string selItem = "";
@@ -126,6 +131,7 @@ namespace BrasaRex.Views.DigitalLending
             Helper.LoadPickerOfZipCode(this.picker_address_postcode.ctrPicker, SelectObjSubDistrict, true);
             // The postcode is the last level, so choosing one reloads nothing and only refreshes
             // the label and the enabled states.
+            if (!addressPickerHandlersAttached)
             this.picker_address_postcode.ctrPicker.SelectedIndexChanged += new EventHandler((object sender, EventArgs e) =>
             {
                 string selItem = "";
@@ -144,6 +150,7 @@ namespace BrasaRex.Views.DigitalLending
                     picker_address_postcode.IsEnabled = (SelectObjSubDistrict != null);
                 }
             });
+            addressPickerHandlersAttached = true;
 
             // Order matters here. Setting the province index raises its handler, which builds the
             // district list, so the district index can only be found after that. Each later line
@@ -302,7 +309,7 @@ namespace BrasaRex.Views.DigitalLending
                 // This runs off the UI thread. Every alert or navigation inside it goes through
                 // Device.BeginInvokeOnMainThread, and the waiting sign is removed on each path
                 // that returns.
-                Task.Run(async () =>
+                await Task.Run(async () =>
                 {
                     var phonenumberreferenceperson = await PrinoMex.Current.Connection.CheckFormatPhoneNumber(entry_reference_person_phone_number.Text);
                     if (phonenumberreferenceperson.IsError())
@@ -457,6 +464,7 @@ namespace BrasaRex.Views.DigitalLending
             }
             catch (Exception ex)
             {
+                BrasaRex.Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
                 Helper.DebugError(this, ex);
                 await Services.ErrorUtils.ShowErrorDialog(this, ex);
             }
