@@ -224,6 +224,9 @@ namespace BrasaRex.Views.DigitalLending {
                 });
             } catch (Exception ex) {
                 Helper.DebugError(this, ex);
+                Device.BeginInvokeOnMainThread(() => {
+                    this.IsIndicatorRunning = false;
+                });
                 await ErrorUtils.ShowErrorDialog(this, ex);
             } finally {
                 FullWaitingSign.RemoveWaitingSign(this);
