@@ -319,9 +319,10 @@ namespace BrasaRex.Views.DigitalLending
                 }
 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                FullWaitingSign.RemoveWaitingSign(previewPage);
+                await ErrorUtils.ShowErrorDialog(this, ex);
             }
 
 
