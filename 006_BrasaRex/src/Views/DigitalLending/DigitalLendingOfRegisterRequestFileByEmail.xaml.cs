@@ -110,7 +110,7 @@ namespace BrasaRex.Views.DigitalLending
         /// </summary>
         private void SyrorelEntryLineColor_TextChanged(object sender, TextChangedEventArgs e)
         {
-            if (Email.Length > 0)
+            if (!string.IsNullOrEmpty(e.NewTextValue))
             {
                 IsButtonEnable = true;
             }
