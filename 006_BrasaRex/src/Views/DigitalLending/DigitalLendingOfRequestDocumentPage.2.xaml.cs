@@ -99,7 +99,7 @@ namespace BrasaRex.Views.DigitalLending
                         // the saved receive account and auto-deduction choices, so they are
                         // cleared and repayment falls back to pay-by-self. Reselecting the same
                         // bank keeps them.
-                        if (!RegisterDetailModel.Current.Page0.BankReceive.BankCode.Equals(SelectedBank.BankCode, StringComparison.OrdinalIgnoreCase))
+                        if (!string.Equals(RegisterDetailModel.Current.Page0.BankReceive?.BankCode, SelectedBank.BankCode, StringComparison.OrdinalIgnoreCase))
                         {
                             RegisterDetailModel.Current.Page0.AccountReceiveNumberOption = null;
 
