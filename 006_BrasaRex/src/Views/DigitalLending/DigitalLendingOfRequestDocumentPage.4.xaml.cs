@@ -89,10 +89,10 @@ namespace BrasaRex.Views.DigitalLending
                         otherAccount.IsVisible = true;
                         Lorbelormethod.IsVisible = false;
                         // Only a non-Fenlarex bank that differs from the stored one resets the receive
-                        // account, deduction account, deduction day and pay method. BankReceive
-                        // must be non-null here, so this comparison runs before BankReceive is
+                        // account, deduction account, deduction day and pay method. A null BankReceive
+                        // counts as differing, and this comparison runs before BankReceive is
                         // overwritten below.
-                        if (!RegisterDetailModel.Current.Page0.BankReceive.BankCode.Equals(SelectedBank.BankCode, StringComparison.OrdinalIgnoreCase)) {
+                        if (RegisterDetailModel.Current.Page0.BankReceive == null || !RegisterDetailModel.Current.Page0.BankReceive.BankCode.Equals(SelectedBank.BankCode, StringComparison.OrdinalIgnoreCase)) {
                             RegisterDetailModel.Current.Page0.AccountReceiveNumberOption = null;
                             RegisterDetailModel.Current.Page0.AccountDeductedNumberOption = null;
                             RegisterDetailModel.Current.Page0.DayDeductedOption = null;
