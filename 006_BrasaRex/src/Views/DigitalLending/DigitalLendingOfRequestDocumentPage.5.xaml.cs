@@ -63,11 +63,11 @@ namespace BrasaRex.Views.DigitalLending
             }
             else
             {
-                // Every other user takes its items from the service, and redColumn is reset to
-                // false here, so only flNumber gets a row even when the cvalue check above set it
-                // to true.
+                // Every other user takes its items from the service, and redColumn stays true only
+                // for the three codes above when at least two items came back, so other users get
+                // a row in flNumber only.
                 DigitalLendingInfoItems = await ServiceGetDigitalInfo.GetDigitalInfoItems();
-                redColumn = false;
+                redColumn = val.Contains(CurrentUser.User.cvalue) && DigitalLendingInfoItems.Count > 1;
                 Fillcolumn = 4;
             }
 
