@@ -274,7 +274,7 @@ namespace BrasaRex.Views.DigitalLending
         {
             try
             {
-                Device.BeginInvokeOnMainThread(() =>
+                Action update = () =>
                 {
                     IsNextButtonEnabled = false;
 
@@ -334,7 +334,16 @@ namespace BrasaRex.Views.DigitalLending
                     this.ReqDocListView.ItemsSource = this.ReqDocList;
 
                     this.ReqDocListView.SelectedItem = null;
-                });
+                };
+
+                if (MainThread.IsMainThread)
+                {
+                    update();
+                }
+                else
+                {
+                    Device.BeginInvokeOnMainThread(update);
+                }
             }
             catch (Exception ex)
             {
