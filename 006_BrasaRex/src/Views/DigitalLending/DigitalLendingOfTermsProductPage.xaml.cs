@@ -82,12 +82,11 @@ namespace BrasaRex.Views.DigitalLending
                     txtMsg = checkTHO ? DigitalLendingCreditCardResources.terms_msg_product_of_cross_company_credit_thaionly : DigitalLendingCreditCardResources.terms_msg_product_of_cross_company_credit;
                 }
 
-                // The ?. guards only a null ConfirmProfileData, not a null DataNationality; when
-                // ConfirmProfileData is null the comparisons fail and the else branch dereferences
-                // it, so the catch logs the error and the detail text stays empty.
-                if (RegisterDetailModel.Current.ConfirmProfileData?.DataNationality.ToUpper() == "TH"
-                    || RegisterDetailModel.Current.ConfirmProfileData?.DataNationality.ToUpper() == "THAI"
-                    || RegisterDetailModel.Current.ConfirmProfileData?.DataNationality.ToUpper() == "THAILAND")
+                // The ?. guards a null ConfirmProfileData and a null DataNationality; in those cases
+                // the comparisons fail and the placeholders are filled with empty text.
+                if (RegisterDetailModel.Current.ConfirmProfileData?.DataNationality?.ToUpper() == "TH"
+                    || RegisterDetailModel.Current.ConfirmProfileData?.DataNationality?.ToUpper() == "THAI"
+                    || RegisterDetailModel.Current.ConfirmProfileData?.DataNationality?.ToUpper() == "THAILAND")
                 {
                     // Thai nationals see their Thai name in ${NAME}; "TH", "THAI" and "THAILAND"
                     // match in any letter case, and everyone else gets FullNameDisplay.
@@ -95,9 +94,9 @@ namespace BrasaRex.Views.DigitalLending
                 }
                 else
                 {
-                    txtMsg = txtMsg.Replace("${NAME}", RegisterDetailModel.Current.ConfirmProfileData.FullNameDisplay);
+                    txtMsg = txtMsg.Replace("${NAME}", RegisterDetailModel.Current.ConfirmProfileData?.FullNameDisplay);
                 }
-                txtMsg = txtMsg.Replace("${CITIZENID}", RegisterDetailModel.Current.ConfirmProfileData.DataIdNumber);
+                txtMsg = txtMsg.Replace("${CITIZENID}", RegisterDetailModel.Current.ConfirmProfileData?.DataIdNumber);
                 // Only ${COMPANY1} is filled; crossCompanyModel is never read here.
                 txtMsg = txtMsg.Replace("${COMPANY1}", applyCompanyEntity.CompanyName);
 
@@ -109,6 +108,10 @@ namespace BrasaRex.Views.DigitalLending
             catch (Exception ex)
             {
                 Helper.DebugError(this, ex);
+                if (AgreeButton != null)
+                {
+                    AgreeButton.IsEnabled = false;
+                }
             }
         }
 

@@ -214,9 +214,9 @@ namespace BrasaRex.Views.DigitalLending.CreditCard
                 // If ConfirmProfileData is null, every comparison is false and the else branch
                 // dereferences it. The resulting exception is caught, so the remaining fields stay
                 // null.
-                if (RegisterDetailModel.Current.ConfirmProfileData?.DataNationality.ToUpper() == "TH" ||
-                    RegisterDetailModel.Current.ConfirmProfileData?.DataNationality.ToUpper() == "THAI" ||
-                    RegisterDetailModel.Current.ConfirmProfileData?.DataNationality.ToUpper() == "THAILAND") { FullName = RegisterDetailModel.Current.ConfirmProfileData.DataNameTh; }
+                if (RegisterDetailModel.Current.ConfirmProfileData?.DataNationality?.ToUpper() == "TH" ||
+                    RegisterDetailModel.Current.ConfirmProfileData?.DataNationality?.ToUpper() == "THAI" ||
+                    RegisterDetailModel.Current.ConfirmProfileData?.DataNationality?.ToUpper() == "THAILAND") { FullName = RegisterDetailModel.Current.ConfirmProfileData.DataNameTh; }
                 else { FullName = RegisterDetailModel.Current.ConfirmProfileData.FullNameDisplay; }
 
                 BirthDate = RegisterDetailModel.Current.ConfirmProfileData.Extra_BirthDate.HasValue ? RegisterDetailModel.Current.ConfirmProfileData.Extra_BirthDate.Value.ToDateStringFormat(thaiOnly: thaiOnly) : "";
