@@ -192,12 +192,13 @@ namespace BrasaRex.Views.DigitalLending
             var id = Helper.ObjToStr(subType.GetHashCode());
             var terms = await PrinoMex.Current.Connection.GetContentTermAndCond(id, PrinoMex.Current.Language);
             // A null or error response shows an alert and returns null; callers then leave the
-            // WebView unloaded, so neither the finish nor the error handler of that page fires.
+            // WebView unloaded, so the failure screen is shown here after the alert.
             if (terms == null)
             {
                 Device.BeginInvokeOnMainThread(async () =>
                 {
                     await DisplayAlert(null, StringResources.error_message_unexpected, StringResources.button_ok);
+                    await NotifyFailed();
                 });
                 return null;
             }
@@ -206,6 +207,7 @@ namespace BrasaRex.Views.DigitalLending
                 Device.BeginInvokeOnMainThread(async () =>
                 {
                     await DisplayAlert(null, terms.ErrorMessage, StringResources.button_ok);
+                    await NotifyFailed();
                 });
                 return null;
             }
