@@ -532,7 +532,7 @@ namespace BrasaRex.Views.DigitalLending
             {
                 // KYC status is read before the null checks below. It only decides the credit card
                 // English-name branch.
-                var isKycCust = RegisterDetailModel.Current.CustomerProfile.KycCustomer != null;
+                var isKycCust = RegisterDetailModel.Current?.CustomerProfile?.KycCustomer != null;
                 if (RegisterDetailModel.Current != null && RegisterDetailModel.Current.IsThaiOnly)
                 {
                     return DataNameTh;
