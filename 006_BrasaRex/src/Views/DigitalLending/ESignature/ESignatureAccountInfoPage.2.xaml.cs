@@ -490,11 +490,11 @@ namespace BrasaRex.Views.DigitalLending.ESignature
                                                 isProcess = false;
                                             }
                                             break;
-                                        // Inactive and frozen blocks the flow only when neither
-                                        // auto-deduct nor a Fenlarex receiving bank applies.
+                                        // Inactive and frozen blocks the flow when auto-deduct is
+                                        // chosen or the receiving bank is a Fenlarex bank code.
                                         case "11":
                                             // INACTIVE & freeze
-                                            if (!RadioButtonDeduct.Checked && !AccountUtils.IsFenlarexBankCode(SelectedBank.BankCode))
+                                            if (RadioButtonDeduct.Checked || AccountUtils.IsFenlarexBankCode(SelectedBank.BankCode))
                                             {
                                                 isProcess = false;
                                             }
@@ -521,26 +521,23 @@ namespace BrasaRex.Views.DigitalLending.ESignature
                             bool? autoDebitTerm = Term70.Checked;
 
                             var submitConsent = await SAL.PrinoMex.Current.Connection.IFinESigSubmitConsent(transactionId, guid, autoDebitTerm: autoDebitTerm);
-                            Device.BeginInvokeOnMainThread(async () =>
+                            if (submitConsent.IsError())
                             {
-                                if (submitConsent.IsError())
+                                isProcess = false;
+                                FullWaitingSign.RemoveWaitingSign(this);
+                                if (submitConsent.IsUnsuccessPage == true)
                                 {
-                                    FullWaitingSign.RemoveWaitingSign(this);
-                                    if (submitConsent.IsUnsuccessPage == true)
-                                    {
-                                        await NavigationUtils.PushAndRemoveNavigationStack(this, new ESignatureNDIDUnsuccessPage(submitConsent), 1);
-                                    }
-                                    else
-                                    {
-                                        await IFinHelper.ShowErrorDisplayAlert(this, submitConsent);
-                                    }
-                                    isProcess = false;
+                                    await NavigationUtils.PushAndRemoveNavigationStack(this, new ESignatureNDIDUnsuccessPage(submitConsent), 1);
                                 }
                                 else
                                 {
-                                    IFinSaveDraftModel.Instance.ESigSaveTerm.AutoDebitTerm = autoDebitTerm.Value;
+                                    await IFinHelper.ShowErrorDisplayAlert(this, submitConsent);
                                 }
-                            });
+                            }
+                            else
+                            {
+                                IFinSaveDraftModel.Instance.ESigSaveTerm.AutoDebitTerm = autoDebitTerm.Value;
+                            }
                         }
 
                         if (isProcess)
