@@ -313,6 +313,10 @@ namespace BrasaRex.Views.DigitalLending.ESignature
 
                             FullWaitingSign.RemoveWaitingSign(this);
                         }
+                        else
+                        {
+                            FullWaitingSign.RemoveWaitingSign(this);
+                        }
 
                     }
                     catch (Exception ex)
