@@ -140,9 +140,10 @@ namespace BrasaRex.Views.DigitalLending.ESignature
 			IFin.IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Current_Zipcode_Des = IFin.IFinSaveDraftModel.Instance.ESignSaveAllDataModel.IDCard_Zipcode_Des ?? "0";
 			IFin.IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Current_Zipcode = IFin.IFinSaveDraftModel.Instance.ESignSaveAllDataModel.IDCard_Zipcode ?? "0";
 			SAL.PrinoMex.Current.IsCurrentAddressSameIDCardAddress = IsSameIDCardAddress;
+			IFin.IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Address_Status = IFin.IFinHelper.GetLovId(Helper.ObjToStr(PickerRegisterAddressStatus.ctrPicker.SelectedItem), "ADDRESS_STATUS");
 			IFin.IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Address_Status_Des = Helper.ObjToStr(PickerRegisterAddressStatus.ctrPicker.SelectedItem);
-			// Unlike SaveData, this method never clears the Home_Personal fields when the status
-			// is not own home, so earlier values stay in the draft. The code match ignores case;
+			// Like SaveData, this method clears the Home_Personal fields when the status
+			// is not own home, so earlier values do not stay in the draft. The code match ignores case;
 			// the Thai text match is exact.
 			if ("HOME_PERSONAL".Equals(Helper.ObjToStr(PickerRegisterAddressStatus.SelectedItem), StringComparison.OrdinalIgnoreCase) || "บ้านตนเอง".Equals(Helper.ObjToStr(PickerRegisterAddressStatus.SelectedItem)))
 			{
@@ -156,6 +157,11 @@ namespace BrasaRex.Views.DigitalLending.ESignature
 					IFin.IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Home_Personal_Des = "อยู่ระหว่างผ่อนชำระ";
 					IFin.IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Home_Personal_Status = "BETWEEN_INSTALLMENT";
 				}
+			}
+			else
+			{
+				IFin.IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Home_Personal_Des = string.Empty;
+				IFin.IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Home_Personal_Status = string.Empty;
 			}
 		}
 
@@ -298,7 +304,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature
 		/// Sets a title per address type and sends a page view tag. The one-time setup runs only on
 		/// the first appearance, guarded by _loaded.
 		/// </summary>
-		protected override void OnAppearing()
+		protected override async void OnAppearing()
 		{
 			try
 			{
@@ -329,9 +335,9 @@ namespace BrasaRex.Views.DigitalLending.ESignature
 
 				if (_loaded == false)
 				{
-					// SetLayoutInitial is started on a background task without being awaited. The
-					// picker setup below can therefore run before the layout has finished loading.
-					Task.Run(SetLayoutInitial);
+					// SetLayoutInitial is awaited on the calling thread, so the picker setup
+					// below runs after the layout has finished loading.
+					await SetLayoutInitial();
 					if (addressType == 1)
 					{
 						IsCurrentAddress = true;
