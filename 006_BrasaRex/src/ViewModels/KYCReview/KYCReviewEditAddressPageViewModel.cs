@@ -463,7 +463,7 @@ namespace BrasaRex.ViewModels.KYCReview
 
             // Bangkok switches the Thai prefixes to "แขวง" and "เขต" instead of "ต." and "อ.". The
             // comparison uses the English name in either language.
-            var isBangkok = selectedProvince.NameEn.ToLower() == "bangkok";
+            var isBangkok = selectedProvince.NameEn?.ToLower() == "bangkok";
             Address = new KYCAddress();
 
             StringBuilder fullAddress = new StringBuilder(Number);

@@ -297,7 +297,7 @@ namespace BrasaRex.Views.Debenture {
                     if (!String.IsNullOrWhiteSpace(SelectObjProvince.NameEn) || !String.IsNullOrWhiteSpace(SelectObjProvince.NameTh)) {
                         // Bangkok uses different Thai words for its sub-district and district
                         // levels than other provinces.
-                        if (SelectObjProvince.NameEn.ToLower() == "bangkok") {
+                        if (SelectObjProvince.NameEn?.ToLower() == "bangkok") {
                             SubDistrictTextTH = "แขวง";
                             DistrictTextTH = "เขต";
                         } else {

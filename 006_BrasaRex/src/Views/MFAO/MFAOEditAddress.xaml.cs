@@ -404,7 +404,7 @@ namespace BrasaRex.Views.MFAO
                     {
                         // Bangkok uses แขวง and เขต in place of ตำบล and อำเภอ for the Thai
                         // subdistrict and district labels. The check reads only the English name.
-                        if (SelectObjProvince.NameEn.ToLower() == "bangkok")
+                        if (SelectObjProvince.NameEn?.ToLower() == "bangkok")
                         {
                             SubDistrictTextTH = "แขวง";
                             DistrictTextTH = "เขต";

@@ -462,7 +462,7 @@ namespace BrasaRex.Views.NDID
                             // In Bangkok the Thai labels for subdistrict and district are แขวง and
                             // เขต; elsewhere they are ตำบล and อำเภอ. The check uses the English
                             // province name, whatever the display language.
-                            if (SelectObjProvince.NameEn.ToLower() == "bangkok")
+                            if (SelectObjProvince.NameEn?.ToLower() == "bangkok")
                             {
                                 prefix = "แขวง";
                                 prefix2 = "เขต";
@@ -510,7 +510,7 @@ namespace BrasaRex.Views.NDID
 
                         if (!string.IsNullOrEmpty(SelectObjProvince.NameEn) || !string.IsNullOrEmpty(SelectObjProvince.NameTh))
                         {
-                            if (SelectObjProvince.NameEn.ToLower() == "bangkok")
+                            if (SelectObjProvince.NameEn?.ToLower() == "bangkok")
                             {
                                 prefix = "แขวง";
                                 prefix2 = "เขต";
@@ -554,7 +554,7 @@ namespace BrasaRex.Views.NDID
 
                         if (!string.IsNullOrEmpty(SelectObjProvince.NameEn) || !string.IsNullOrEmpty(SelectObjProvince.NameTh))
                         {
-                            if (SelectObjProvince.NameEn.ToLower() == "bangkok")
+                            if (SelectObjProvince.NameEn?.ToLower() == "bangkok")
                             {
                                 prefix = "แขวง";
                                 prefix2 = "เขต";

@@ -93,7 +93,7 @@ namespace BrasaRex.Views.NDIDExistingCasa
                             // A Bangkok province switches the Thai subdistrict and district
                             // prefixes to the other pair of words. The match is on NameEn in lower
                             // case, so it is case-insensitive.
-                            if (SelectObjProvince.NameEn.ToLower() == "bangkok")
+                            if (SelectObjProvince.NameEn?.ToLower() == "bangkok")
                             {
                                 _subdistrict = "แขวง"; _district = "เขต";
                             }
@@ -140,7 +140,7 @@ namespace BrasaRex.Views.NDIDExistingCasa
                         if (!string.IsNullOrEmpty(NDIDASInfo.ContactAddressRoad)) { _DLGAddressRoad = Helper.IsEngLanguage ? "Road " + NDIDASInfo.ContactAddressRoad : "ถนน " + NDIDASInfo.ContactAddressRoad; }
                         if (!string.IsNullOrEmpty(SelectObjProvince.NameEn) || !string.IsNullOrEmpty(SelectObjProvince.NameTh))
                         {
-                            if (SelectObjProvince.NameEn.ToLower() == "bangkok")
+                            if (SelectObjProvince.NameEn?.ToLower() == "bangkok")
                             {
                                 _subdistrict = "แขวง"; _district = "เขต";
                             }
@@ -184,7 +184,7 @@ namespace BrasaRex.Views.NDIDExistingCasa
 
                         if (!string.IsNullOrEmpty(SelectObjProvince.NameEn) || !string.IsNullOrEmpty(SelectObjProvince.NameTh))
                         {
-                            if (SelectObjProvince.NameEn.ToLower() == "bangkok")
+                            if (SelectObjProvince.NameEn?.ToLower() == "bangkok")
                             {
                                 _subdistrict = "แขวง"; _district = "เขต";
                             }

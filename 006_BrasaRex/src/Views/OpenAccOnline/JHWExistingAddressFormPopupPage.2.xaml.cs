@@ -106,7 +106,7 @@ namespace BrasaRex.Views.OpenAccOnline
                                 // Bangkok uses different Thai words for subdistrict and district
                                 // than the provinces do. These prefixes only change the Thai text,
                                 // because the English branches below use fixed words.
-                                if (SelectObjProvince.NameEn.ToLower() == "bangkok")
+                                if (SelectObjProvince.NameEn?.ToLower() == "bangkok")
                                 {
                                     TextPrefixLocation = "แขวง";
                                     TextPrefixDistrict = "เขต";
@@ -178,7 +178,7 @@ namespace BrasaRex.Views.OpenAccOnline
                             }
                             if (!string.IsNullOrEmpty(SelectObjProvince.NameEn) || !string.IsNullOrEmpty(SelectObjProvince.NameTh))
                             {
-                                if (SelectObjProvince.NameEn.ToLower() == "bangkok")
+                                if (SelectObjProvince.NameEn?.ToLower() == "bangkok")
                                 {
                                     TextPrefixLocation = "แขวง";
                                     TextPrefixDistrict = "เขต";
@@ -244,7 +244,7 @@ namespace BrasaRex.Views.OpenAccOnline
                             }
                             if (!string.IsNullOrEmpty(SelectObjProvince.NameEn) || !string.IsNullOrEmpty(SelectObjProvince.NameTh))
                             {
-                                if (SelectObjProvince.NameEn.ToLower() == "bangkok")
+                                if (SelectObjProvince.NameEn?.ToLower() == "bangkok")
                                 {
                                     TextPrefixLocation = "แขวง";
                                     TextPrefixDistrict = "เขต";

@@ -151,7 +151,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature
                         // prefixes แขวง and เขต, while other provinces use ตำบล and อำเภอ.
                         if (!string.IsNullOrEmpty(SelectObjProvince.NameEn) || !string.IsNullOrEmpty(SelectObjProvince.NameTh))
                         {
-                            if (SelectObjProvince.NameEn.ToLower() == "bangkok")
+                            if (SelectObjProvince.NameEn?.ToLower() == "bangkok")
                             {
                                 typeNameSubdistrict = "แขวง";
                                 typeNameDistrict = "เขต";
@@ -227,7 +227,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature
                         }
                         if (!string.IsNullOrEmpty(SelectObjProvince.NameEn) || !string.IsNullOrEmpty(SelectObjProvince.NameTh))
                         {
-                            if (SelectObjProvince.NameEn.ToLower() == "bangkok")
+                            if (SelectObjProvince.NameEn?.ToLower() == "bangkok")
                             {
                                 typeNameSubdistrict = "แขวง";
                                 typeNameDistrict = "เขต";
@@ -289,7 +289,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature
                         }
                         if (!string.IsNullOrEmpty(SelectObjProvince.NameEn) || !string.IsNullOrEmpty(SelectObjProvince.NameTh))
                         {
-                            if (SelectObjProvince.NameEn.ToLower() == "bangkok")
+                            if (SelectObjProvince.NameEn?.ToLower() == "bangkok")
                             {
                                 typeNameSubdistrict = "แขวง";
                                 typeNameDistrict = "เขต";

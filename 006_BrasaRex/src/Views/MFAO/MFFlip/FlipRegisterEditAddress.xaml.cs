@@ -381,9 +381,9 @@ namespace BrasaRex.Views.MFAO.MFFlip
                     // the sub-district and district strings below are built.
                     if (!string.IsNullOrWhiteSpace(SelectObjProvince.NameEn) || !string.IsNullOrWhiteSpace(SelectObjProvince.NameTh))
                     {
-                        // NameEn is read here even when only NameTh passed the check above, so it
-                        // is assumed to be filled.
-                        if (SelectObjProvince.NameEn.ToLower() == "bangkok")
+                        // NameEn is read here even when only NameTh passed the check above; a
+                        // missing NameEn is not Bangkok.
+                        if (SelectObjProvince.NameEn?.ToLower() == "bangkok")
                         {
                             SubDistrictTextTH = "แขวง";
                             DistrictTextTH = "เขต";

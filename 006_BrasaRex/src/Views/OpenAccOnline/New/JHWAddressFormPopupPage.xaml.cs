@@ -477,8 +477,8 @@ namespace BrasaRex.Views.OpenAccOnline.New
                                 // Bangkok addresses use แขวง and เขต in place of ตำบล and อำเภอ.
                                 // The choice is made from the English province name, compared in
                                 // lower case, even when the text is built in Thai.
-                                moo = SelectObjProvince.NameEn.ToLower() == "bangkok" ? "แขวง" : "ตำบล";
-                                dis = SelectObjProvince.NameEn.ToLower() == "bangkok" ? "เขต" : "อำเภอ";
+                                moo = SelectObjProvince.NameEn?.ToLower() == "bangkok" ? "แขวง" : "ตำบล";
+                                dis = SelectObjProvince.NameEn?.ToLower() == "bangkok" ? "เขต" : "อำเภอ";
                                 ProvinceInfo = BrasaRex.Views.DigitalLending.Helper.IsEngLanguage ? "Province " + SelectObjProvince.NameEn : "จังหวัด " + SelectObjProvince.NameTh;
                             }
                             if (!string.IsNullOrEmpty(SelectObjSubDistrict.NameEn) || !string.IsNullOrEmpty(SelectObjSubDistrict.NameTh))
@@ -534,8 +534,8 @@ namespace BrasaRex.Views.OpenAccOnline.New
                             }
                             if (!string.IsNullOrEmpty(SelectObjProvince.NameEn) || !string.IsNullOrEmpty(SelectObjProvince.NameTh))
                             {
-                                moo = SelectObjProvince.NameEn.ToLower() == "bangkok" ? "แขวง" : "ตำบล";
-                                dis = SelectObjProvince.NameEn.ToLower() == "bangkok" ? "เขต" : "อำเภอ";
+                                moo = SelectObjProvince.NameEn?.ToLower() == "bangkok" ? "แขวง" : "ตำบล";
+                                dis = SelectObjProvince.NameEn?.ToLower() == "bangkok" ? "เขต" : "อำเภอ";
                                 ProvinceInfo = BrasaRex.Views.DigitalLending.Helper.IsEngLanguage ? "Province " + SelectObjProvince.NameEn : "จังหวัด " + SelectObjProvince.NameTh;
                             }
                             if (!string.IsNullOrEmpty(SelectObjSubDistrict.NameEn) || !string.IsNullOrEmpty(SelectObjSubDistrict.NameTh))
@@ -585,8 +585,8 @@ namespace BrasaRex.Views.OpenAccOnline.New
                             }
                             if (!string.IsNullOrEmpty(SelectObjProvince.NameEn) || !string.IsNullOrEmpty(SelectObjProvince.NameTh))
                             {
-                                moo = SelectObjProvince.NameEn.ToLower() == "bangkok" ? "แขวง" : "ตำบล";
-                                dis = SelectObjProvince.NameEn.ToLower() == "bangkok" ? "เขต" : "อำเภอ";
+                                moo = SelectObjProvince.NameEn?.ToLower() == "bangkok" ? "แขวง" : "ตำบล";
+                                dis = SelectObjProvince.NameEn?.ToLower() == "bangkok" ? "เขต" : "อำเภอ";
                                 ProvinceInfo = BrasaRex.Views.DigitalLending.Helper.IsEngLanguage ? "Province " + SelectObjProvince.NameEn : "จังหวัด " + SelectObjProvince.NameTh;
                             }
                             if (!string.IsNullOrEmpty(SelectObjSubDistrict.NameEn) || !string.IsNullOrEmpty(SelectObjSubDistrict.NameTh))
