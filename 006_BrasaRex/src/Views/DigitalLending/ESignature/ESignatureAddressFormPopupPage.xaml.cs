@@ -517,6 +517,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature
             catch (Exception e)
             {
                 Helper.DebugError(this, e);
+                FullWaitingSign.RemoveWaitingSign(this);
             }
         }
 
