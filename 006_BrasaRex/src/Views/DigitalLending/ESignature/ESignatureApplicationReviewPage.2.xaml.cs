@@ -571,9 +571,14 @@ namespace BrasaRex.Views.DigitalLending.ESignature
                         FullWaitingSign.RemoveWaitingSign(this);
                     });
                 }
+                else
+                {
+                    Device.BeginInvokeOnMainThread(() => FullWaitingSign.RemoveWaitingSign(this));
+                }
             }
             catch (Exception)
             {
+                Device.BeginInvokeOnMainThread(() => FullWaitingSign.RemoveWaitingSign(this));
                 
             }
         }
