@@ -1069,9 +1069,9 @@ namespace BrasaRex.Views.DigitalLending.ESignature
 				signatureCustomerEntity.CurrentFullAddress = IFinSaveDraftModel.Instance.IFinESignatureCurrentAddressFull;
 				signatureCustomerEntity.CurrentCountryCode = "TH";
 				signatureCustomerEntity.CurrentProvince = IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Current_Province_Des;
-				signatureCustomerEntity.CurrentZipCode = IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Current_District_Des;
+				signatureCustomerEntity.CurrentZipCode = IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Current_Zipcode_Des;
 				signatureCustomerEntity.CurrentDistrict = IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Current_District_Des;
-				signatureCustomerEntity.CurrentSubdistrict = IFinSaveDraftModel.Instance.ESignSaveAllDataModel.IDCard_Sub_District_Des;
+				signatureCustomerEntity.CurrentSubdistrict = IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Current_Sub_District_Des;
 				signatureCustomerEntity.CurrentRoad = IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Current_Road;
 				signatureCustomerEntity.CurrentSoi = IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Current_Soi;
 				signatureCustomerEntity.CurrentMoo = IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Current_Moo;
@@ -1394,7 +1394,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature
 				// handler does not call SkipLiveness itself; HandleFaceLivenessServiceDelegate
 				// calls it once a face has been verified. At 20 or above, the selfie is skipped
 				// and SkipLiveness runs directly.
-				if (isProcess && !livenessResponseReceived && lastedSavePointResumePage < 20)
+				if (isProcess && lastedSavePointResumePage < 20)
 				{
 					this.Title = "Selfie";
 					IFinHelper.TagPostPageView(this);
