@@ -102,7 +102,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature
                 if (ncbConsentData.IsError())
                 {
                     // IsUnsuccessPage is read with .Value, so a null value throws. The catch below
-                    // turns that into false with no dialog.
+                    // shows the error and returns false.
                     if (ncbConsentData.IsUnsuccessPage.Value)
                     {
                         Device.BeginInvokeOnMainThread(async () =>
@@ -125,10 +125,16 @@ namespace BrasaRex.Views.DigitalLending.ESignature
 
                 return true;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                // Any exception here only returns false. Loading then stops and shows nothing, and
-                // the processing screen stays on display.
+                // Any exception here is logged and shown, the user is sent to the overview or
+                // login page, and false is returned so Loading stops.
+                Helper.DebugError(this, ex);
+                Device.BeginInvokeOnMainThread(async () =>
+                {
+                    await ErrorUtils.ShowErrorDialog(this, ex);
+                    NavigationUtils.GoToOverviewPageOrLoginPage();
+                });
                 return false;
             }
         }
@@ -161,8 +167,13 @@ namespace BrasaRex.Views.DigitalLending.ESignature
                 catch (Exception ex)
                 {
                     Helper.DebugError(this, ex);
-                    // A failed album save stops the flow with only a debug log and no dialog. The
-                    // upload and the draft save are not attempted.
+                    // A failed album save stops the flow, shows the error and sends the user to the
+                    // overview or login page. The upload and the draft save are not attempted.
+                    Device.BeginInvokeOnMainThread(async () =>
+                    {
+                        await ErrorUtils.ShowErrorDialog(this, ex);
+                        NavigationUtils.GoToOverviewPageOrLoginPage();
+                    });
                     return false;
                 }
 
