@@ -229,7 +229,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature
         {
             try
             {
-                if (!isLoaded) return;
+                if (isLoaded) return;
                 IsNextButtonEnabled = false;
                 var _validate = true;
                 if (_validate) _validate = isEndScrolled;
