@@ -22,6 +22,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature
         private bool isEnableButton = false;       
         public bool IsNdidAgent => IFinSaveDraftModel.Instance.IsSelectNDIDV5byAgent == true;
         private bool isLoaded = false;
+        private bool isPolling = false;
         private DateTime timeOut;
 
         private string titleText;
@@ -190,7 +191,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature
         /// Polls the request status every 5 seconds until checkRequestStatus is set to false. The
         /// first successful response builds the countdown, an approval saves the draft and moves
         /// on, and any error ends the loop after one closing action. OnAppearing starts it and
-        /// awaits it, so a second appearance while a loop is running starts a second loop.
+        /// awaits it, and does not start it again while a loop is running.
         /// </summary>
         private async Task Loading()
         {
@@ -427,7 +428,18 @@ namespace BrasaRex.Views.DigitalLending.ESignature
         {
             base.Title = "NDIDCountdown";
             IFinHelper.TagPostPageView(this);
-            await Loading();
+            if (!isPolling)
+            {
+                isPolling = true;
+                try
+                {
+                    await Loading();
+                }
+                finally
+                {
+                    isPolling = false;
+                }
+            }
         }
 
         /// <summary>
