@@ -65,12 +65,18 @@ namespace BrasaRex.Views.DigitalLending.ESignature
 		{
 			FullWaitingSign.ShowWaitingSign(this);
 			
-			FatcaList = await PrinoMex.Current.Connection.IFinESigGetFATCA(IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Transaction_ID,
-				IFinSaveDraftModel.Instance.ESignSaveAllDataModel.GUID);
+			try
+			{
+				FatcaList = await PrinoMex.Current.Connection.IFinESigGetFATCA(IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Transaction_ID,
+					IFinSaveDraftModel.Instance.ESignSaveAllDataModel.GUID);
+			}
+			finally
+			{
 			
-			// The waiting sign is removed before the rows are built, and the rows are built on the
-			// main thread.
-			FullWaitingSign.RemoveWaitingSign(this);
+				// The waiting sign is removed before the rows are built, and the rows are built on the
+				// main thread.
+				FullWaitingSign.RemoveWaitingSign(this);
+			}
 			
 			Device.BeginInvokeOnMainThread(async () =>
 			{
@@ -141,7 +147,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature
 
 				if (result.IsError())
 				{
-					if (result.IsUnsuccessPage.Value)
+					if (result.IsUnsuccessPage == true)
 					{
 						Device.BeginInvokeOnMainThread(async () =>
 						{
