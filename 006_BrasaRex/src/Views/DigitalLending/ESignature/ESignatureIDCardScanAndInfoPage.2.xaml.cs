@@ -543,8 +543,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature
         {
             try
             {
-                // buttonPressed is cleared in the finally block as soon as the work is queued, not
-                // when it finishes.
+                // buttonPressed is cleared when the queued work finishes, not when it is queued.
                 if (buttonPressed) return;
                 buttonPressed = true;
                 // Moving focus to the button makes any focused entry fire Unfocused first.
@@ -584,6 +583,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature
                     finally
                     {
                         FullWaitingProcessing.RemoveWaiting(this);
+                        buttonPressed = false;
                     }
                 });
             }
@@ -591,9 +591,6 @@ namespace BrasaRex.Views.DigitalLending.ESignature
             {
                 Helper.DebugError(this, exception);
                 FullWaitingProcessing.RemoveWaiting(this);
-            }
-            finally
-            {
                 buttonPressed = false;
             }
         }
