@@ -308,6 +308,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature
                     FullWaitingSign.ShowWaitingSign(this);
 
                     bool Process = true;
+                    bool navigating = false;
                     // The NDID branch requires NDID selected and iConfirm not selected; with
                     // neither selected, no branch runs and nothing is saved.
                     if (Process && ShowStackNDID && !ShowStackDalviroIConfirm)
@@ -342,9 +343,11 @@ namespace BrasaRex.Views.DigitalLending.ESignature
 
                         // Navigation must go through the main thread because this code runs inside
                         // Task.Run.
+                        navigating = true;
                         Device.BeginInvokeOnMainThread(async () =>
                         {
                             await NavigationUtils.PushPageWithoutTabBar(this, new ESignatureIdentitySelectPage());
+                            nextButtonClicked = false;
                         });
                     }
                     // Choosing iConfirm does not save here; the draft is saved only after the
@@ -358,15 +361,16 @@ namespace BrasaRex.Views.DigitalLending.ESignature
 
 
                     FullWaitingSign.RemoveWaitingSign(this);
+                    if (!navigating)
+                    {
+                        nextButtonClicked = false;
+                    }
                 });
             }
             catch (Exception)
             {
-                var error = GetType().Name;
-            }
-            finally
-            {
                 nextButtonClicked = false;
+                var error = GetType().Name;
             }
         }
         private async void BackButton_Clicked(object sender, EventArgs e)
@@ -406,6 +410,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature
 
                 FrameNDID.BorderColor = (Color)Application.Current.Resources["YellowColor"];
                 FrameNDID.HasShadow = false;
+                CheckEnableButton();
 
             });
         }
@@ -422,6 +427,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature
 
                 FrameNDID.BorderColor = Color.White;
                 FrameNDID.HasShadow = true;
+                CheckEnableButton();
             });
 
 
