@@ -152,9 +152,9 @@ namespace BrasaRex.Views.DigitalLending.ESignature
                     }
                     return false;
                 }
-                // A response with neither provider collection is treated as a failure without any
-                // alert, so the caller sees false and the page shows nothing new.
-                if (resultListDP.Idps == null && resultListDP.IdpsByIden == null)
+                // A response with none of the three provider collections is treated as a failure without
+                // any alert, so the caller sees false and the page shows nothing new.
+                if (resultListDP.Idps == null && resultListDP.IdpsByIden == null && resultListDP.IdpsByAgent == null)
                 {
                     return false;
                 }

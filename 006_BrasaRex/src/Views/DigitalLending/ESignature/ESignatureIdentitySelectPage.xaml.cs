@@ -264,6 +264,8 @@ namespace BrasaRex.Views.DigitalLending.ESignature
             catch (Exception ex)
             {
                 var pageName = this.GetType().Name;
+                Helper.DebugError(this, ex);
+                await ErrorUtils.ShowErrorDialog(this, ex);
             }
         }
 
@@ -345,7 +347,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature
         /// <summary>
         /// Sends the identity verification request for the current draft and returns true only when
         /// reference numbers were stored; every false return has already shown an alert or opened
-        /// the unsuccess page, except when an exception is swallowed.
+        /// the unsuccess page, including when an exception is caught.
         /// </summary>
         private async Task<bool> TryToSubmitRequestToIDP()
         {
@@ -553,6 +555,11 @@ namespace BrasaRex.Views.DigitalLending.ESignature
             {
                 // Error
                 var pageName = this.GetType().Name;
+                Helper.DebugError(this, ex);
+                Device.BeginInvokeOnMainThread(async () =>
+                {
+                    await ErrorUtils.ShowErrorDialog(this, ex);
+                });
                 return false;
             }
             finally
@@ -639,9 +646,9 @@ namespace BrasaRex.Views.DigitalLending.ESignature
                     return false;
                 }
 
-                // With both the identifier list and the general list null there is nothing to
+                // With the identifier, general and agent lists all null there is nothing to
                 // show; no alert is raised in this case.
-                if ((resultListDP.Idps == null && resultListDP.IdpsByIden == null))
+                if ((resultListDP.Idps == null && resultListDP.IdpsByIden == null && resultListDP.IdpsByAgent == null))
                     return false;
 
                 providerList = resultListDP;
@@ -729,7 +736,12 @@ namespace BrasaRex.Views.DigitalLending.ESignature
             }
             catch (Exception ex)
             {
-                // Any exception yields false with no message to the user.
+                // Any exception yields false after an error dialog is shown to the user.
+                Helper.DebugError(this, ex);
+                Device.BeginInvokeOnMainThread(async () =>
+                {
+                    await ErrorUtils.ShowErrorDialog(this, ex);
+                });
                 return false;
             }
             finally
