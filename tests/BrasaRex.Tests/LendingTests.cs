@@ -53,6 +53,7 @@ namespace BrasaRex.Tests
             phone.Tap("NextButton");
             Until("ESignatureLoanCalculate2Page");
             phone.Tap("36");
+            phone.Host.Scroll();   // the apply button waits until the page is scrolled to its end
             phone.Tap("ApplyButton");
             Until("ESignatureApplyLoanStepsPage");
             phone.Tap("NextButton");

@@ -365,8 +365,15 @@ namespace BrasaRex.Views.DigitalLending.ESignature
                 var contentSizeHeight = ScrollViewPage.ContentSize.Height;
 
                 // The apply button is enabled at once only if the whole content fits on screen.
-                // Otherwise it stays disabled until the user scrolls to the bottom.
-                CheckEnabledButton((screenHeight > backBarHeight + labelHeaderHeight + contentSizeHeight) ? true : false);
+                // Otherwise it stays disabled until the user scrolls to the bottom. Before the
+                // first layout the heights are unknown, so the check waits for the content size.
+                if (ScrollViewPage.Height <= 0)
+                {
+                    CheckEnabledButton(false);
+                    ScrollViewPage.PropertyChanged += ScrollViewPage_ContentSizeChanged;
+                }
+                else
+                    CheckEnabledButton((screenHeight > backBarHeight + labelHeaderHeight + contentSizeHeight) ? true : false);
 
                 // SetInitialValue is posted to the main thread, so it runs after this method
                 // finishes. It then resets UpperValue to the maximum stored at line 335.
@@ -392,6 +399,17 @@ namespace BrasaRex.Views.DigitalLending.ESignature
                 // End load
                 FullWaitingSign.RemoveWaitingSign(this);
             }
+        }
+
+        private void ScrollViewPage_ContentSizeChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName != nameof(ScrollView.ContentSize) || ScrollViewPage.ContentSize.Height <= 0)
+                return;
+
+            ScrollViewPage.PropertyChanged -= ScrollViewPage_ContentSizeChanged;
+
+            if (DeviceInfo.Current.ScreenHeight > BackBar.Height + LabelHeader.Height + ScrollViewPage.ContentSize.Height)
+                CheckEnabledButton(true);
         }
 
         /// <summary>
@@ -617,9 +635,9 @@ namespace BrasaRex.Views.DigitalLending.ESignature
         {
             IFinHelper.TagPostElement("LoanAmountMinus", "Y");
 
-            UpperValue = UpperValue - FineStepPrice;
-
             this.fromPlus = true;
+
+            UpperValue = UpperValue - FineStepPrice;
 
             // The amount never goes below the slider minimum.
             if (UpperValue < MinimumSliderPrice)
@@ -634,9 +652,9 @@ namespace BrasaRex.Views.DigitalLending.ESignature
         {
             IFinHelper.TagPostElement("LoanAmountAdd", "Y");
 
-            UpperValue = UpperValue + FineStepPrice;
-
             this.fromMinus = true;
+
+            UpperValue = UpperValue + FineStepPrice;
 
             // The amount never goes above the slider maximum.
             if (UpperValue > MaximumSliderPrice)
