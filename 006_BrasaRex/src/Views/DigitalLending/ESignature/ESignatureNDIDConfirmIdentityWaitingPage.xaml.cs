@@ -247,6 +247,8 @@ namespace BrasaRex.Views.DigitalLending.ESignature
                             PrinoMex.Current.NDIDSelectedIDPNameEN = null;
                             PrinoMex.Current.NDIDSelectedIDPNameTH = null;
                             PrinoMex.Current.NDIDRPReferenceNumber = null;
+                            timer.Cancel();
+                            _finished = true;
                             await NavigationUtils.PushAndRemoveNavigationStack(this, new ESignatureNDIDConfirmIdentitySelectPage());
                         }
                     });
