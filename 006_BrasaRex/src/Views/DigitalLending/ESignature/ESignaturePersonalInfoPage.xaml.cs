@@ -570,7 +570,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature
 		{
 			try
 			{
-				// This flag ignores repeated taps while the save and navigation are being started.
+				// This flag ignores repeated taps while the save and navigation are running.
 				if (buttonPressed)
 				{
 					return;
@@ -607,16 +607,17 @@ namespace BrasaRex.Views.DigitalLending.ESignature
 					{
 						Helper.DebugError(this, ex);
 					}
+					finally
+					{
+						buttonPressed = false;
+					}
 				});
 			}
 			catch (Exception ex)
 			{
 				Helper.DebugError(this, ex);
-			}
-			finally
-            {
 				buttonPressed = false;
-            }
+			}
 		}
 		private void PickerTitleName_SelectedIndexChanged(object sender, object e)
 		{
