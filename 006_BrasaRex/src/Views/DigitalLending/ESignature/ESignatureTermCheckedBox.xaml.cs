@@ -267,6 +267,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature
             catch (Exception ex)
             {
                 Helper.DebugError(this, ex);
+                loading = false;
             }
         }
     }

@@ -323,6 +323,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.TermAndCondition
             catch (Exception ex)
             {
                 Helper.DebugError(this, ex);
+                loading = false;
             }
         }
 
