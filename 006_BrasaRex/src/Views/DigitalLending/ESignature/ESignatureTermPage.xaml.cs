@@ -20,6 +20,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature
     public partial class ESignatureTermPage : ContentPage
     {
         bool _nextButtonClicked = false;
+        bool _openTermWaitingShown = false;
         bool saveToPhotoAlbum1 = false;
         bool saveToPhotoAlbum2 = false;
         bool saveToPhotoAlbum3 = false;
@@ -41,6 +42,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature
                 });
                 MessagingCenter.Subscribe<ESignatureTermCheckedBox>(this, "esignature-openterm-action", (sender) =>
                 {
+                    _openTermWaitingShown = true;
                     FullWaitingSign.ShowWaitingSign(this);
                 });
             }
@@ -140,8 +142,9 @@ namespace BrasaRex.Views.DigitalLending.ESignature
                 this.OnLoadSaveTermAndCon();
                 // The last entry in the navigation stack is this page itself once it is showing.
                 var lastPage = this.Navigation.NavigationStack[this.Navigation.NavigationStack.Count - 1];
-                if (lastPage is ESignatureReviewTermPage)
+                if (lastPage is ESignatureReviewTermPage || _openTermWaitingShown)
                 {
+                    _openTermWaitingShown = false;
                     FullWaitingSign.RemoveWaitingSign(this);
                 }
             }
@@ -205,9 +208,8 @@ namespace BrasaRex.Views.DigitalLending.ESignature
 
         private async void NextButton_Clicked(object sender, EventArgs e)
         {
-            // The guard blocks a second tap while the async flow is running. It is reset only in
-            // OnAppearing, so after a failure that keeps the user on this page, Next stays blocked
-            // until the page appears again.
+            // The guard blocks a second tap while the async flow is running. It is reset in
+            // OnAppearing and when the flow stops on this page, so Next can be pressed again.
             if (_nextButtonClicked) { return; }
             _nextButtonClicked = true;
 
@@ -252,8 +254,8 @@ namespace BrasaRex.Views.DigitalLending.ESignature
                         isProcess = false;
                         FullWaitingSign.RemoveWaitingSign(this);
                         // This branch is also reached when response3 is null, so the property read
-                        // here relies on response3 being non-null.
-                        if (response3.IsUnsuccessPage == true)
+                        // here is null-conditional.
+                        if (response3?.IsUnsuccessPage == true)
                         {
                             await NavigationUtils.PushAndRemoveNavigationStack(this, new ESignatureNDIDUnsuccessPage(response3));
                         }
@@ -348,14 +350,11 @@ namespace BrasaRex.Views.DigitalLending.ESignature
                             startInsertLogSummary = DateTime.Now;
 
                             tcsList1 = new List<Task<bool>>();
-                            if (!this.saveToPhotoAlbum1 && !this.saveToPhotoAlbum2 && !this.saveToPhotoAlbum3)
+                            if (!(this.saveToPhotoAlbum1 && this.saveToPhotoAlbum2 && this.saveToPhotoAlbum3))
                             {
                                 // Term downloads are skipped once a previous attempt has
-                                // succeeded, so a retry fetches only what failed. The first three
-                                // terms are fetched as a group and only when none of the three is
-                                // saved yet. If one of them succeeded earlier, the group is
-                                // skipped and that page can never advance without Term4's path
-                                // alone.
+                                // succeeded. The first three terms are fetched as a group, again
+                                // whenever any of the three is not saved yet.
                                 tcsList1.Add(IFinHelper.DownloadTermAndCon(6, 67, PrinoMex.Current.Language, 1024, "jpg", 100));
                                 tcsList1.Add(IFinHelper.DownloadTermAndCon(6, 68, PrinoMex.Current.Language, 1024, "jpg", 100));
                                 tcsList1.Add(IFinHelper.DownloadTermAndCon(6, 40, PrinoMex.Current.Language, 1024, "jpg", 100));
@@ -374,9 +373,8 @@ namespace BrasaRex.Views.DigitalLending.ESignature
                                 await Task.WhenAll(tcsList1);
                                 // Results are mapped back by position, so the order of the Add
                                 // calls above must stay fixed. Four tasks means the group of three
-                                // plus Term4. Three tasks means only the group of three. A list
-                                // holding only Term4's download has one task and matches neither
-                                // branch, so its result is never stored.
+                                // plus Term4. Three tasks means only the group of three. One task
+                                // means only Term4's download.
                                 if (tcsList1.Count == 4)
                                 {
                                     this.saveToPhotoAlbum1 = tcsList1[0].Result;
@@ -389,6 +387,10 @@ namespace BrasaRex.Views.DigitalLending.ESignature
                                     this.saveToPhotoAlbum1 = tcsList1[0].Result;
                                     this.saveToPhotoAlbum2 = tcsList1[1].Result;
                                     this.saveToPhotoAlbum3 = tcsList1[2].Result;
+                                }
+                                if (tcsList1.Count == 1)
+                                {
+                                    this.saveToPhotoAlbum4 = tcsList1[0].Result;
                                 }
                             }
 
@@ -431,11 +433,13 @@ namespace BrasaRex.Views.DigitalLending.ESignature
                 // removed by the navigation callback instead.
                 if (!isProcess)
                 {
+                    _nextButtonClicked = false;
                     FullWaitingSign.RemoveWaitingSign(this);
                 }
             }
             catch (Exception ex)
             {
+                _nextButtonClicked = false;
                 FullWaitingSign.RemoveWaitingSign(this);
                 Helper.DebugError(this, ex);
             }

@@ -30,6 +30,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.TermAndCondition
         public string BtnNext => "BtnNext";
 
         private bool _nextButtonClicked = false;
+        private bool _openTermWaitingShown = false;
         private bool saveToPhotoAlbum1 = false;
         private bool saveToPhotoAlbum2 = false;
         private bool saveToPhotoAlbum3 = false;
@@ -59,6 +60,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.TermAndCondition
                 // when the page returns from ReviewTermPage.
                 MessagingCenter.Subscribe<TermCheckedBox>(this, "esignature-openterm-action", (sender) =>
                 {
+                    _openTermWaitingShown = true;
                     FullWaitingSign.ShowWaitingSign(this);
                 });
             }
@@ -192,8 +194,9 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.TermAndCondition
                 // this page itself.
                 var endId = Navigation.NavigationStack.Count - 1;
                 var previousPage = Navigation.NavigationStack[endId];
-                if (previousPage is ReviewTermPage)
+                if (previousPage is ReviewTermPage || _openTermWaitingShown)
                 {
+                    _openTermWaitingShown = false;
                     FullWaitingSign.RemoveWaitingSign(this);
                 }
             }
@@ -260,9 +263,8 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.TermAndCondition
             {
                 TaskUtils.SafeMutipleClickAction(async () =>
                 {
-                    // This flag blocks a second run of the whole submit chain for as long as this
-                    // page stays in place. OnAppearing clears it so the user can try again after
-                    // returning.
+                    // This flag blocks a second run of the whole submit chain while it runs.
+                    // OnAppearing and a stop on this page clear it so the user can try again.
                     if (_nextButtonClicked == true)
                     {
                         return;
@@ -419,11 +421,10 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.TermAndCondition
 
                                 var startDownload = DateTime.Now;
                                 List<Task<bool>> tcsList2 = new List<Task<bool>>();
-                                // The three required terms are downloaded again only when none of
-                                // them has been saved yet. The flags are fields, so they survive a
-                                // failed attempt on this page instance, and a retry skips what
-                                // already succeeded.
-                                if (!saveToPhotoAlbum1 && !saveToPhotoAlbum2 && !saveToPhotoAlbum3)
+                                // The three required terms are downloaded again whenever any of
+                                // them has not been saved yet. The flags are fields, so they survive
+                                // a failed attempt on this page instance.
+                                if (!(saveToPhotoAlbum1 && saveToPhotoAlbum2 && saveToPhotoAlbum3))
                                 {
                                     tcsList2.Add(IFinHelper.DownloadTermAndCon(6, 67, PrinoMex.Current.Language, 1024, "jpg", 100));
                                     tcsList2.Add(IFinHelper.DownloadTermAndCon(6, 68, PrinoMex.Current.Language, 1024, "jpg", 100));
@@ -442,7 +443,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.TermAndCondition
                                     // When all four downloads ran, the results line up with terms
                                     // 67, 68, 40 and 69 in the order they were added. When three
                                     // ran, they are the first three terms, and term 69's flag is
-                                    // left as it was.
+                                    // left as it was. When one ran, it is term 69.
                                     if (tcsList2.Count == 4)
                                     {
                                         saveToPhotoAlbum1 = tcsList2[0].Result;
@@ -455,6 +456,10 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.TermAndCondition
                                         saveToPhotoAlbum1 = tcsList2[0].Result;
                                         saveToPhotoAlbum2 = tcsList2[1].Result;
                                         saveToPhotoAlbum3 = tcsList2[2].Result;
+                                    }
+                                    if (tcsList2.Count == 1)
+                                    {
+                                        saveToPhotoAlbum4 = tcsList2[0].Result;
                                     }
                                 }
 
@@ -495,6 +500,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.TermAndCondition
                     // waiting sign is cleared. The success path clears it after navigation.
                     if (isProcess == false)
                     {
+                        _nextButtonClicked = false;
                         FullWaitingSign.RemoveWaitingSign(this);
                     }
                 });
