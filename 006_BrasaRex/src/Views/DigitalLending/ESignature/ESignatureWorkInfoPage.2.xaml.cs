@@ -463,8 +463,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature
 
                 buttonPressed = true;
                 // The work is queued on the main thread and the handler returns right away.
-                // Because of that, the finally block below clears buttonPressed before the queued
-                // save and navigation have run.
+                // buttonPressed is cleared only once the queued save and navigation have run.
                 Device.BeginInvokeOnMainThread(async () =>
                 {
                     try
@@ -529,15 +528,16 @@ namespace BrasaRex.Views.DigitalLending.ESignature
                         Helper.DebugError(this, ex);
                         FullWaitingSign.RemoveWaitingSign(this);
                     }
+                    finally
+                    {
+                        buttonPressed = false;
+                    }
                 });
             }
             catch (Exception ex)
             {
                 Helper.DebugError(this, ex);
-            }
-            finally
-            {
-                // This runs as soon as the work above has been queued, not when it finishes.
+                // The work could not be queued, so the button is released here.
                 buttonPressed = false;
             }
         }
