@@ -623,6 +623,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature
                     // passes.
                     if (salary < IFinSaveDraftModel.Instance.LoanMinIncomeSe)
                     {
+                        isSalaryLower = true;
                         EntrySEIncome.ModeLineColor = ColorLineEntry.Red;
                         EntrySEIncome.ErrorMessage = $"{IFinResources.ifinincome_part1} (ขั้นต่ำ {IFinSaveDraftModel.Instance.LoanMinIncomeSe.ToString("#,#", CultureInfo.InvariantCulture)} {IFinResources.ifinincome_part2}";
                     }
