@@ -347,7 +347,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature
                             FullWaitingSign.ShowWaitingSign(this);
                             string customerType = IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Customer_Type;
                             ListOfValueList oList = await PrinoMex.Current.Connection.IFinESigListJobType(jobCategory, customerType);
-                            resultLovJob = oList;
+                            resultLovJob = oList ?? new ListOfValueList();
                             IFinSaveDraftModel.Instance.ESigLovSAJob = resultLovJob;
                             foreach (ListOfValueEntity item in resultLovJob)
                             {
@@ -383,9 +383,8 @@ namespace BrasaRex.Views.DigitalLending.ESignature
                         {
                             lovJob.Insert(0, IFinResources.ifinpersonalinfopage3_pleaseselect_occupation);
                         }
-                        // async void: exceptions after an await are caught here, but a failing
-                        // fetch can leave the waiting sign showing, because RemoveWaitingSign is
-                        // skipped.
+                        // async void: exceptions after an await are caught here, and the catch
+                        // block removes the waiting sign.
                         PickerOccupation.ItemsSource = lovJob;
                     }
                 }
@@ -398,7 +397,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature
                             FullWaitingSign.ShowWaitingSign(this);
                             string customerType = IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Customer_Type;
                             ListOfValueList oList = await PrinoMex.Current.Connection.IFinESigListJobType(jobCategory, customerType);
-                            resultLovJob = oList;
+                            resultLovJob = oList ?? new ListOfValueList();
                             IFinSaveDraftModel.Instance.ESigLovSEJob = resultLovJob;
                             foreach (ListOfValueEntity item in resultLovJob)
                             {
@@ -436,6 +435,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature
             catch (Exception ex)
             {
                 Helper.DebugError(this, ex);
+                FullWaitingSign.RemoveWaitingSign(this);
             }
         }
 
