@@ -3,6 +3,7 @@ using BrasaRex.SAL;
 using BrasaRex.Services;
 using BrasaRex.Views.DigitalLending.IFin;
 using System;
+using System.Threading;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using static BrasaRex.SAL.SyrorelConsts;
@@ -50,6 +51,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature.IConfirm
         private string rpRef;
         private bool breakloop;
         private bool completed;
+        private int pollGeneration;
 
         // Constructor เมธอด 1 ครั้ง
         public ESignatureGenQRandBarCodePage()
@@ -166,19 +168,21 @@ namespace BrasaRex.Views.DigitalLending.ESignature.IConfirm
         }
         /// <summary>
         /// Polls the verification status every 5 seconds until an accepted result sets completed or
-        /// breakloop is set. A paging error sets breakloop and leaves the loop. Any other error
+        /// breakloop is set. A paging error sets breakloop and leaves the loop. An M0678 error
         /// also sets breakloop, so the loop ends after the delay, and polling only resumes through
-        /// the alert's OK button.
+        /// the alert's OK button; other errors keep polling. A loop also stops once a newer loop
+        /// has started.
         /// </summary>
         private async Task CheckRequestAlttsStatus()
         {
             QRCodeBARCodeEntity resultQRCodeBARCodeEntity = new QRCodeBARCodeEntity();
+            int generation = Interlocked.Increment(ref this.pollGeneration);
 
             while (!this.completed)
             {
                 // OnDisappearing sets breakloop, so polling stops once the check that is in flight
                 // returns.
-                if (this.breakloop)
+                if (this.breakloop || generation != Volatile.Read(ref this.pollGeneration))
                 {
                     break;
                 }
@@ -187,14 +191,22 @@ namespace BrasaRex.Views.DigitalLending.ESignature.IConfirm
                 string idCard = IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Id_No;
 
                 var result = await PrinoMex.Current.Connection.ESignatureIConfirmCheckRequestStatus(draftID, idCard);
+                if (generation != Volatile.Read(ref this.pollGeneration))
+                {
+                    break;
+                }
 
                 resultQRCodeBARCodeEntity = result;
 
                 if (result.IsError())
                 {
-                    // Set before branching so that, on a non-paging error, the loop ends after the
-                    // delay instead of repeating the alert every 5 seconds.
-                    this.breakloop = true;
+                    // Set before branching so that, on an M0678 error, the loop ends after the
+                    // delay instead of repeating the alert every 5 seconds; other non-paging
+                    // errors keep polling.
+                    if (result.IsUnsuccessPage.Value || result.ErrorCode.ToUpper() == ErrorCode.M0678)
+                    {
+                        this.breakloop = true;
+                    }
 
                     //# not match, expire, exit app
                     if (result.IsUnsuccessPage.Value)
@@ -288,8 +300,8 @@ namespace BrasaRex.Views.DigitalLending.ESignature.IConfirm
             string cancelButtonText;
             string okButtonText;
             double height;
-            // Only M0678 shows an alert. Other non-paging errors show nothing, and since breakloop
-            // is already set, polling then stops with no retry option.
+            // Only M0678 shows an alert. Other non-paging errors show nothing, and polling
+            // continues.
             if (resultError.ErrorCode.ToUpper() == ErrorCode.M0678) //# หรือ error 404 หรือ ที่มี error message จากทาง service
             {
                 ////# error network
@@ -316,6 +328,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature.IConfirm
             {
                 DglDisplayAlert.Close(this);
 
+                Interlocked.Increment(ref this.pollGeneration);
                 this.breakloop = false;
                 // Restarts polling in the background because this handler cannot await the loop.
                 // Clearing breakloop first is required, or the new loop would exit on its first

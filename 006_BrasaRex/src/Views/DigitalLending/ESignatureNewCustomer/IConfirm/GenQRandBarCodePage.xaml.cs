@@ -185,7 +185,8 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.IConfirm
                 result = await PrinoMex.Current.Connection.NewESignatureIConfirmCheckRequestStatus(draftId, idno); 
                 if (result.IsError())
                 {
-                    breakloop = true;
+                    if (result.IsUnsuccessPage.Value || result.ErrorCode.ToUpper() == "M0678")
+                        breakloop = true;
                     // IsUnsuccessPage is read with .Value, so an error result must carry a value
                     // for it. Codes other than M0675 and M0676 pass an empty title to the
                     // unsuccess page.
@@ -219,8 +220,8 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.IConfirm
                             ErrorCode = result.ErrorCode.ToUpper(),
                             ErrorMessage = result.ErrorMessage
                         };
-                        // Non-page errors keep breakloop set, so polling stops. Only the M0678
-                        // alert's OK button restarts it; any other code leaves the page idle.
+                        // M0678 sets breakloop, so polling stops until its alert's OK button
+                        // restarts it; other non-page errors keep polling.
                         PostEventFail(err.ErrorCode);
                         ShowDisplayAlert(err);
                     }
@@ -271,7 +272,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.IConfirm
         private void ShowDisplayAlert(ResultEntity resultError)
         {
             // Only M0678 shows an alert with a retry path. For other non-page errors nothing is
-            // shown.
+            // shown, and polling continues.
             if (resultError.ErrorCode.ToUpper() == "M0678")
             {
                 string title = "ระบบขัดข้องชั่วคราว";
