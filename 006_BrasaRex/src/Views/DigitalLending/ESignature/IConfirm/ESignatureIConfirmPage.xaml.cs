@@ -271,8 +271,8 @@ namespace BrasaRex.Views.DigitalLending.ESignature.IConfirm
                         return true;
                     case "accept":
                         // On accept, the save and the navigation are queued on the main thread,
-                        // and this method returns without awaiting them. The loop then ends
-                        // through its current-page check once the confirmation page is pushed.
+                        // and this method returns false without awaiting them, so the loop stops.
+                        returnResult = false;
                         Device.BeginInvokeOnMainThread(async () =>
                         {
                             bool isProcess = true;
@@ -348,8 +348,8 @@ namespace BrasaRex.Views.DigitalLending.ESignature.IConfirm
         }
 
         /// <summary>
-        /// This always sets isError. Only M0672 (expired code) and M0678 open a popup, so other
-        /// codes show nothing to the user.
+        /// This always sets isError. M0672 (expired code) and M0678 open their own popup, and other
+        /// codes show the general error alert.
         /// </summary>
         private void ShowDisplayAlert(ResultEntity resultError)
         {
@@ -379,6 +379,12 @@ namespace BrasaRex.Views.DigitalLending.ESignature.IConfirm
                         DglDisplayAlert.Show(this, popup);
                         popup.BtnRightClicked += Okie_BtnRightClicked;
                     }
+                    break;
+                default:
+                    Device.BeginInvokeOnMainThread(async () =>
+                    {
+                        await BrasaRex.Views.DigitalLending.IFin.IFinHelper.ShowErrorDisplayAlert(this, resultError);
+                    });
                     break;
             }
         }
@@ -428,17 +434,18 @@ namespace BrasaRex.Views.DigitalLending.ESignature.IConfirm
         }
 
         /// <summary>
-        /// Saves the draft with point 98, then requests new codes. The save result and the
-        /// generation result are both ignored, and isError is reset either way.
+        /// Saves the draft with point 98, then requests new codes. The save result is ignored,
+        /// isError is reset either way, and polling restarts once new codes are generated.
         /// </summary>
         private async void GenerateNewQRCode_BtnRightClicked(object sender, EventArgs e)
         {
+            bool isGenerated = false;
             try
             {
                 FullWaitingSign.ShowWaitingSign(this);
                 bool isProcess = await BrasaRex.Views.DigitalLending.IFin.IFinHelper.IFinSaveDraft(this, true, IFinModel.Instance.DraftId, 98, IFinSaveDraftModel.Instance);
 
-                await GenQRCodeAndBARCode();
+                isGenerated = await GenQRCodeAndBARCode();
 
                 isError = false;
             }
@@ -452,6 +459,31 @@ namespace BrasaRex.Views.DigitalLending.ESignature.IConfirm
                 // threw.
                 DglDisplayAlert.Close(this);
                 FullWaitingSign.RemoveWaitingSign(this);
+                if (isGenerated)
+                {
+                    startTimer = true;
+                    _ = PollIdentificationStatus();
+                }
+            }
+        }
+
+        private async Task PollIdentificationStatus()
+        {
+            while (startTimer && NavigationUtils.GetCurrentPage() is ESignatureIConfirmPage)
+            {
+                if (await GetIdentificationStatus())
+                {
+                    Device.BeginInvokeOnMainThread(() =>
+                    {
+                        UpdateDisplay();
+                    });
+                }
+                else
+                {
+                    startTimer = false;
+                    break;
+                }
+                await Task.Delay(5000);
             }
         }
 
