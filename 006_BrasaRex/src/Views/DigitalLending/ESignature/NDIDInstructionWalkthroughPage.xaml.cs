@@ -81,7 +81,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature
         /// <summary>
         /// Fetches the identity providers, then either auto-selects and submits the single "025"
         /// provider or opens the provider selection page. When there is more than one provider in a
-        /// list, it returns before isProcess is cleared, so the selection page is never pushed.
+        /// list, isProcess stays set, so the selection page is pushed.
         /// </summary>
         public async void StartButton_Tapped(object sender, EventArgs e)
         {
@@ -106,8 +106,8 @@ namespace BrasaRex.Views.DigitalLending.ESignature
                 // before it completes.
                 Device.BeginInvokeOnMainThread(async () =>
                 {
-                    // An error leaves isProcess false, so no provider branch and no navigation
-                    // runs. Only _dataLoaded is set at the end of the callback.
+                    // An error leaves isProcess false and returns, so no provider branch and no
+                    // navigation runs and _dataLoaded stays false.
                     if (resultIdpList.IsError())
                     {
                         _dataLoaded = false;
@@ -117,25 +117,24 @@ namespace BrasaRex.Views.DigitalLending.ESignature
                         {
                             await ErrorUtils.ShowErrorDialog(this, resultIdpList);
                         }
+                        return;
                     }
 
                     // The Idps list is tried first. If it auto-selects a provider, isProcess is
                     // cleared and the IdpsByIden block is skipped.
                     if (isProcess == true && resultIdpList.Idps != null)
                     {
-                        // More than one provider returns before isProcess is cleared and before
-                        // _dataLoaded is set.
-                        if (resultIdpList.Idps.Count > 1)
-                            return;
-                        // Cleared before the loop, so a single non-"025" provider, or one with no
-                        // matching service, also skips the later branches.
-                        isProcess = false;
+                        // More than one provider, a single non-"025" provider, or none leaves
+                        // isProcess set, so the selection page is pushed.
                         foreach (var idp in resultIdpList.Idps)
                         {
                             // Auto-selection happens only when the single provider has company
                             // code "025".
-                            if (idp.CompanyCode != "025")
+                            if (resultIdpList.Idps.Count > 1 || idp.CompanyCode != "025")
                                 break;
+                            // Cleared here, so a "025" provider with no matching service also
+                            // skips the later branches.
+                            isProcess = false;
                             var nodeID = default(string);
                             var serviceID = default(string);
 
@@ -188,15 +187,14 @@ namespace BrasaRex.Views.DigitalLending.ESignature
                                     }
                                     else
                                     {
-                                        // The submit call's result is discarded. The check below
-                                        // tests the earlier selection result again.
-                                        await PrinoMex.Current.Connection.IFinESignatureSubmitRequestToIDP(IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Transaction_ID, IFinSaveDraftModel.Instance.ESignSaveAllDataModel.GUID, IFinModel.Instance.DraftId, IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Id_No, IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Email, "ndid");
-                                        if (result.IsError())
+                                        // The submit call's result is checked below.
+                                        var submitResult = await PrinoMex.Current.Connection.IFinESignatureSubmitRequestToIDP(IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Transaction_ID, IFinSaveDraftModel.Instance.ESignSaveAllDataModel.GUID, IFinModel.Instance.DraftId, IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Id_No, IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Email, "ndid");
+                                        if (submitResult.IsError())
                                         {
-                                            if (result.IsUnsuccessPage == true)
-                                                await NavigationUtils.PushAndRemoveNavigationStack(this, new ESignatureNDIDUnsuccessPage(result), 1);
+                                            if (submitResult.IsUnsuccessPage == true)
+                                                await NavigationUtils.PushAndRemoveNavigationStack(this, new ESignatureNDIDUnsuccessPage(submitResult), 1);
                                             else
-                                                await IFinHelper.ShowErrorDisplayAlert(this, result, false);
+                                                await IFinHelper.ShowErrorDisplayAlert(this, submitResult, false);
                                         }
                                         else
                                         {
@@ -215,15 +213,13 @@ namespace BrasaRex.Views.DigitalLending.ESignature
 
                     // Same flow as above for the IdpsByIden list. It is reached only when the Idps
                     // list was null.
-                    if (isProcess == true && resultIdpList.IdpsByIden != null)
+                    if (isProcess == true && resultIdpList.Idps == null && resultIdpList.IdpsByIden != null)
                     {
-                        if (resultIdpList.IdpsByIden.Count > 1)
-                            return;
-                        isProcess = false;
                         foreach (var idp in resultIdpList.IdpsByIden)
                         {
-                            if (idp.CompanyCode != "025")
+                            if (resultIdpList.IdpsByIden.Count > 1 || idp.CompanyCode != "025")
                                 break;
+                            isProcess = false;
                             var nodeID = default(string);
                             var serviceID = default(string);
                             if (resultIdpList?.Service != null)
@@ -267,13 +263,13 @@ namespace BrasaRex.Views.DigitalLending.ESignature
                                     }
                                     else
                                     {
-                                        await PrinoMex.Current.Connection.IFinESignatureSubmitRequestToIDP(IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Transaction_ID, IFinSaveDraftModel.Instance.ESignSaveAllDataModel.GUID, IFinModel.Instance.DraftId, IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Id_No, IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Email, "ndid");
-                                        if (result.IsError())
+                                        var submitResult = await PrinoMex.Current.Connection.IFinESignatureSubmitRequestToIDP(IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Transaction_ID, IFinSaveDraftModel.Instance.ESignSaveAllDataModel.GUID, IFinModel.Instance.DraftId, IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Id_No, IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Email, "ndid");
+                                        if (submitResult.IsError())
                                         {
-                                            if (result.IsUnsuccessPage == true)
-                                                await NavigationUtils.PushAndRemoveNavigationStack(this, new ESignatureNDIDUnsuccessPage(result), 1);
+                                            if (submitResult.IsUnsuccessPage == true)
+                                                await NavigationUtils.PushAndRemoveNavigationStack(this, new ESignatureNDIDUnsuccessPage(submitResult), 1);
                                             else
-                                                await IFinHelper.ShowErrorDisplayAlert(this, result, false);
+                                                await IFinHelper.ShowErrorDisplayAlert(this, submitResult, false);
                                         }
                                         else
                                         {
@@ -288,15 +284,14 @@ namespace BrasaRex.Views.DigitalLending.ESignature
                         }
 
                     }
-                    // Still true only when the fetch succeeded and neither list was null. The user
-                    // then chooses a provider on the selection page, which replaces this page.
+                    // Still true only when the fetch succeeded and no provider was auto-selected. The
+                    // user then chooses a provider on the selection page, which replaces this page.
                     if (isProcess == true)
                     {
                         await NavigationUtils.PushAndRemoveNavigationStack(this, new ESignatureNDIDConfirmIdentitySelectPage(resultIdpList), 0);
                     }
 
-                    // Also set after error paths that return early. On the plain error path it is
-                    // set true here after being cleared above.
+                    // Not reached on paths that return early, including the error path.
                     _dataLoaded = true;
                 });
                 started = false;
