@@ -150,6 +150,10 @@ namespace BrasaRex.Views.DigitalLending.ESignature.SAThankYou
                 {
                     FullWaitingSign.RemoveWaitingSign(page);
                     Helper.DebugError(this, ex);
+                    Device.BeginInvokeOnMainThread(async () =>
+                    {
+                        await ErrorUtils.ShowErrorDialog(page, ex);
+                    });
                     return true;
                 }
             }
