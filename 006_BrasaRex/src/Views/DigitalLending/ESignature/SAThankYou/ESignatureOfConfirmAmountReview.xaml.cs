@@ -177,7 +177,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature.SAThankYou
                 Info_Installment.Add(new DataModel
                 {
                     Subject = IFinResources.esig_confirm_amount_review_txt_installment,
-                    Detail = Helper.ToNewLine(requestDisburse?.InstallmentList?[0].VALUE)
+                    Detail = Helper.ToNewLine(requestDisburse?.InstallmentList?.Count > 0 ? requestDisburse.InstallmentList[0].VALUE : null)
                 });
             }
 
@@ -201,7 +201,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature.SAThankYou
                 Info_Interest.Add(new DataModel
                 {
                     Subject = IFinResources.esig_confirm_amount_review_txt_interest,
-                    Detail = Helper.ToNewLine(requestDisburse?.InterestList?[0].VALUE)
+                    Detail = Helper.ToNewLine(requestDisburse?.InterestList?.Count > 0 ? requestDisburse.InterestList[0].VALUE : null)
                 });
             }
 
