@@ -734,6 +734,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature.TakePhoto
                             {
                                 // Failed
                                 isSuccess = false;
+                                createApp = true;
                                 break;
                             }
                         }
