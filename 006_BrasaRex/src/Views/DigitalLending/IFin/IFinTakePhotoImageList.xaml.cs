@@ -431,7 +431,9 @@ namespace BrasaRex.Views.DigitalLending.IFin
             }
             catch (Exception ex)
             {
+                FullWaitingSign.RemoveWaitingSign(this);
                 Helper.DebugError(this, ex);
+                await ErrorUtils.ShowErrorDialog(this, ex);
             }
 
         }

@@ -503,7 +503,9 @@ namespace BrasaRex.Views.DigitalLending.ESignature.TakePhoto
             }
             catch (Exception ex)
             {
+                FullWaitingSign.RemoveWaitingSign(this);
                 Helper.DebugError(this, ex);
+                await ErrorUtils.ShowErrorDialog(this, ex);
             }
         }
 
