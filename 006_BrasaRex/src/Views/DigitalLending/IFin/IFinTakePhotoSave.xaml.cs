@@ -253,19 +253,9 @@ namespace BrasaRex.Views.DigitalLending.IFin
             }
 
 
-            // On retake the old file is deleted from the server first. A failure only shows a
-            // dialog, and the save still goes on.
-            if (_isRetake)
-            {
-                var fileName = ImageModel.Filename;
-                var resultEntity = await PrinoMex.Current.Connection.IFinDeleteImageAtFileServer(IFinModel.Instance.DraftId, fileName);
-                Helper.PrintDebugJSON("", resultEntity);
-
-                if (resultEntity.IsError())
-                {
-                    await ErrorUtils.ShowErrorDialog(this, resultEntity);
-                }
-            }
+            // On retake the old file name is kept, so the old server and local copies are removed
+            // only once the new upload succeeds.
+            var oldFileName = ImageModel.Filename;
 
 
             SaveDraft(LastSavePoint);
@@ -274,19 +264,19 @@ namespace BrasaRex.Views.DigitalLending.IFin
             var timeStamp = DateTime.Now.ToString("yyyyMMddHHmmss", Helper.CultureInfoEng);
             var Channal = "IFin";
 
-            ImageModel.Filename = IFinModel.Instance.DraftId + "_" + Channal + "_" + timeStamp + "_" + docCode + "." + extension.ToLower();
+            var newFileName = IFinModel.Instance.DraftId + "_" + Channal + "_" + timeStamp + "_" + docCode + "." + extension.ToLower();
 
             var result = new ResultEntity();
             // For any route other than Normal and SubmitApp no upload is made, and the empty
             // ResultEntity decides the outcome.
             if( IFinSaveDraftModel.Instance.appRoute == IFinRoute.NewApp )
             {
-                result = await TryUploadDocToDestination(IFinModel.Instance.DraftId, sequence, fileBytes, docCode, IFinSaveDraftModel.Instance.saveAllPageDataModel.CIF_NO,ImageModel.Filename);
+                result = await TryUploadDocToDestination(IFinModel.Instance.DraftId, sequence, fileBytes, docCode, IFinSaveDraftModel.Instance.saveAllPageDataModel.CIF_NO,newFileName);
             }
             else if( IFinSaveDraftModel.Instance.appRoute ==  IFinRoute.SubmitApp)
             {
                 var applicationNumber = RegisterStatusDetailModel.Current.ApplicationCurrent.SMFRefID.GetValueOrDefault("");
-                result = await TryUploadDocToDestination(applicationNumber, sequence , fileBytes, docCode, IFinSaveDraftModel.Instance.saveAllPageDataModel.CIF_NO, ImageModel.Filename);
+                result = await TryUploadDocToDestination(applicationNumber, sequence , fileBytes, docCode, IFinSaveDraftModel.Instance.saveAllPageDataModel.CIF_NO, newFileName);
             }
 
             if (result.IsError())
@@ -296,6 +286,20 @@ namespace BrasaRex.Views.DigitalLending.IFin
             }
             else
             {
+                // On retake the old file is deleted from the server after the upload. A failure
+                // only shows a dialog, and the save still goes on.
+                if (_isRetake)
+                {
+                    var resultEntity = await PrinoMex.Current.Connection.IFinDeleteImageAtFileServer(IFinModel.Instance.DraftId, oldFileName);
+                    Helper.PrintDebugJSON("", resultEntity);
+
+                    if (resultEntity.IsError())
+                    {
+                        await ErrorUtils.ShowErrorDialog(this, resultEntity);
+                    }
+                }
+
+                ImageModel.Filename = newFileName;
                 foreach (var data in IFinDraftModel.Current.TakePhotoDocList.RequestDocumentList)
                 {
                     if (DocumentModel.RequireDocument.DocCode == data.RequireDocument.DocCode)
@@ -313,9 +317,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
                             // Retake
                             try
                             {
-                                // Filename already holds the new name here, so this deletes that
-                                // name, not the old image.
-                                DependencyService.Get<IFileService>().DeleteFile(ImageModel.Filename);
+                                DependencyService.Get<IFileService>().DeleteFile(oldFileName);
                             }
                             catch (Exception ex)
                             {

@@ -252,24 +252,9 @@ namespace BrasaRex.Views.DigitalLending.ESignature.TakePhoto
                     fileBytes = DependencyService.Get<IFileService>().ReadFile(AttachmentObj.FileName);
                 }
 
-                // On retake, the old server file is deleted before the new upload. A delete error
-                // is only shown, and the upload still goes ahead.
-                if (_isRetake)
-                {
-                    string fileName = ImageModel.Filename;
-                    
-                    var deleteImgResultEntity =
-                        await PrinoMex.Current.Connection
-                            .IFinDeleteImageAtFileServer(IFinModel.Instance.DraftId,
-                                fileName);
-                    Helper.PrintDebugJSON(
-                        "", deleteImgResultEntity);
-
-                    if (deleteImgResultEntity.IsError())
-                    {
-                        await ErrorUtils.ShowErrorDialog(this, deleteImgResultEntity);
-                    }
-                }
+                // On retake, the old file name is kept so the old server and local copies can be
+                // removed once the new upload succeeds.
+                string oldFileName = ImageModel.Filename;
 
                 string fileExt = "jpg";
                 // Seconds-resolution timestamp in invariant-style English digits. Two saves in the
@@ -278,14 +263,14 @@ namespace BrasaRex.Views.DigitalLending.ESignature.TakePhoto
                 string refID = _isNewApp
                     ? IFinModel.Instance.DraftId
                     : RegisterStatusDetailModel.Current.ApplicationCurrent.SMFRefID.GetValueOrDefault("");
-                // This overwrites Filename before the upload. So on retake, the local delete below
-                // targets the new name, not the one removed from the server.
-                ImageModel.Filename = refID + "_iFIN_" + idPart + "_" + docCode + "." + fileExt.ToLower();
+                // The new name is applied to Filename only after the upload succeeds, so on
+                // retake, the local delete below targets the old name.
+                string newFileName = refID + "_iFIN_" + idPart + "_" + docCode + "." + fileExt.ToLower();
                 
                 var resultEntity = await TryUploadDocToDestination(
                     refID, sequence, fileBytes, docCode,
                     IFinSaveDraftModel.Instance.ESignSaveAllDataModel.CIF_NO,
-                    ImageModel.Filename);
+                    newFileName);
                 
                 if (resultEntity.IsError())
                 {
@@ -293,6 +278,26 @@ namespace BrasaRex.Views.DigitalLending.ESignature.TakePhoto
                 }
                 else
                 {
+                    // On retake, the old server file is deleted after the new upload. A delete
+                    // error is only shown, and the save still goes ahead.
+                    if (_isRetake)
+                    {
+                        string fileName = oldFileName;
+                        
+                        var deleteImgResultEntity =
+                            await PrinoMex.Current.Connection
+                                .IFinDeleteImageAtFileServer(IFinModel.Instance.DraftId,
+                                    fileName);
+                        Helper.PrintDebugJSON(
+                            "", deleteImgResultEntity);
+
+                        if (deleteImgResultEntity.IsError())
+                        {
+                            await ErrorUtils.ShowErrorDialog(this, deleteImgResultEntity);
+                        }
+                    }
+
+                    ImageModel.Filename = newFileName;
                     foreach (var documentModel in IFinDraftModel.Current
                         .TakePhotoDocList.RequestDocumentList)
                     {
@@ -310,7 +315,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature.TakePhoto
                             {
                                 try
                                 {
-                                    DependencyService.Get<IFileService>().DeleteFile(ImageModel.Filename);
+                                    DependencyService.Get<IFileService>().DeleteFile(oldFileName);
                                 }
                                 catch (Exception exception)
                                 {
