@@ -335,10 +335,12 @@ namespace BrasaRex.Views.DigitalLending.ESignature.TermAndCondition
                 return false;
             }
         }
+        bool selfieCheckShowedUnsuccessPage = false;
         private async Task<bool> IFinESigCheckSelfiePhotoInECM()
         {
             try
             {
+                selfieCheckShowedUnsuccessPage = false;
                 var result = await PrinoMex.Current.Connection.IFinESigCheckSelfiePhotoInECM(IFinModel.Instance.DraftId);
                 // A null IsUnsuccessPage is treated as false, so an error without that flag shows
                 // an alert instead of the unsuccessful page.
@@ -347,6 +349,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature.TermAndCondition
                 {
                     if (result.IsUnsuccessPage == true)
                     {
+                        selfieCheckShowedUnsuccessPage = true;
                         Device.BeginInvokeOnMainThread(async () =>
                         {
                             await NavigationUtils.PushAndRemoveNavigationStack(this, new ESignatureNDIDUnsuccessPage(result));
@@ -466,7 +469,8 @@ namespace BrasaRex.Views.DigitalLending.ESignature.TermAndCondition
                     {
                         // An IAL of 2.3 or higher with a selfie already in ECM saves the draft at
                         // lastSavePoint and goes to loan confirmation. A lower IAL, or no selfie,
-                        // sends the customer to choose an identity channel.
+                        // sends the customer to choose an identity channel, unless the check
+                        // has opened the unsuccessful page.
                         if (Helper.ObjToDouble(IFinSaveDraftModel.Instance.ESignSaveAllDataModel.IAL) >= 2.3)
                         {
                             bool nextSelfie = await IFinESigCheckSelfiePhotoInECM();
@@ -483,7 +487,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature.TermAndCondition
                                     });
                                 }
                             }
-                            else
+                            else if (!selfieCheckShowedUnsuccessPage)
                             {
                                 Device.BeginInvokeOnMainThread(async () =>
                                 {
