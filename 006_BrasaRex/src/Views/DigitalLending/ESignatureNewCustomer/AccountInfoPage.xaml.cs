@@ -251,6 +251,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
                             await IFinHelper.ShowErrorDisplayAlert(this, insertLogSummaryResult, false);
                         }
                     });
+                    FullWaitingSign.RemoveWaitingSign(this);
                     return false;
                 }
                 else
@@ -609,6 +610,10 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
                     // address are part of the saved draft.
                     SaveData();
                     isProcess = await IFinHelper.IFinSaveDraft(this, false, IFinModel.Instance.DraftId, lastSavePoint, IFinSaveDraftModel.Instance);
+                    if (!isProcess)
+                    {
+                        FullWaitingSign.RemoveWaitingSign(this);
+                    }
                 }
                 // The saveToPhotoAlbum flags persist across taps. Once a document has downloaded,
                 // a retry after a later failure does not download it again.
@@ -618,11 +623,19 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
                     // documents are stored.
                     saveToPhotoAlbum1 = await IFinHelper.DownloadTermAndCon(6, 65, PrinoMex.Current.Language);
                     isProcess = saveToPhotoAlbum1;
+                    if (!isProcess)
+                    {
+                        FullWaitingSign.RemoveWaitingSign(this);
+                    }
                 }
                 if (isProcess && !saveToPhotoAlbum2)
                 {
                     saveToPhotoAlbum2 = await IFinHelper.DownloadTermAndCon(6, 70, PrinoMex.Current.Language);
                     isProcess = saveToPhotoAlbum2;
+                    if (!isProcess)
+                    {
+                        FullWaitingSign.RemoveWaitingSign(this);
+                    }
                 }
 
                 if (isProcess)
