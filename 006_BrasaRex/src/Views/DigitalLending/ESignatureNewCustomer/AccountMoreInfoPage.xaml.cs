@@ -510,6 +510,11 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
                             runVorNa = await CaptureScreenImage();
                         }
 
+                        if (!runVorNa)
+                        {
+                            Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
+                        }
+
                         // DoFatcaFlag chooses the next page. Setting runVorNa to false after the
                         // first push stops the second branch from also pushing.
                         if (runVorNa && IFinSaveDraftModel.Instance.ESignSaveAllDataModel.DoFatcaFlag)
