@@ -166,9 +166,10 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
             IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Current_Zipcode = IFinSaveDraftModel.Instance.ESignSaveAllDataModel.IDCard_Zipcode ?? "0";
 
             PrinoMex.Current.IsCurrentAddressSameIDCardAddress = this.IsSameIDCardAddress;
-            // Only the display text of the address status is written here. The home-ownership pair
+            // The address status id and its display text are both written here. The home-ownership pair
             // below is set only for an owned home; for any other status the earlier pair is left
             // as it was.
+            IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Address_Status = BrasaRex.Views.DigitalLending.IFin.IFinHelper.GetLovId(Helper.ObjToStr(this.PickerRegisterAddressStatus.ctrPicker.SelectedItem), "ADDRESS_STATUS");
             IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Address_Status_Des = Helper.ObjToStr(this.PickerRegisterAddressStatus.ctrPicker.SelectedItem) ?? string.Empty;
 
             if ("HOME_PERSONAL".Equals(Helper.ObjToStr(this.PickerRegisterAddressStatus.SelectedItem), StringComparison.OrdinalIgnoreCase) || "บ้านตนเอง".Equals(Helper.ObjToStr(this.PickerRegisterAddressStatus.SelectedItem)))
@@ -328,7 +329,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
         /// Sets the analytics title once per appearance and does the first-time setup only once per
         /// page instance.
         /// </summary>
-        protected override void OnAppearing()
+        protected override async void OnAppearing()
         {
             try
             {
@@ -365,9 +366,9 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
                 // after a popup closes. Without it, the user's entries would be reset.
                 if (this._loaded == false)
                 {
-                    // Started without awaiting. The type-specific setup below runs at the same
-                    // time, on the UI thread.
-                    Task.Run(this.SetLayoutInitial);
+                    // Awaited on the UI thread, so the type-specific setup below runs after the
+                    // layout is ready.
+                    await this.SetLayoutInitial();
 
                     if (this.addressType == 0)
                     {
