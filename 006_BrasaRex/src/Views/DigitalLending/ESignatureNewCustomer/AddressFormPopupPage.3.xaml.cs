@@ -155,7 +155,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
                             // In Bangkok the address uses the แขวง/เขต prefixes. Every other
                             // province uses ตำบล/อำเภอ. The match ignores case, so "BANGKOK" also
                             // counts.
-                            if (SelectObjProvince.NameEn.ToLower() == "bangkok")
+                            if (SelectObjProvince.NameEn?.ToLower() == "bangkok")
                             {
                                 subdistrictPrefix = "แขวง";
                                 districtPrefix = "เขต";
@@ -206,7 +206,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
                         if (!string.IsNullOrEmpty(AddressInfo.ContactAddressRoad)) road = $"ถนน{AddressInfo.ContactAddressRoad}";
                         if (!string.IsNullOrEmpty(SelectObjProvince.NameEn) || !string.IsNullOrEmpty(SelectObjProvince.NameTh))
                         {
-                            if (SelectObjProvince.NameEn.ToLower() == "bangkok")
+                            if (SelectObjProvince.NameEn?.ToLower() == "bangkok")
                             {
                                 subdistrictPrefix = "แขวง";
                                 districtPrefix = "เขต";
@@ -249,7 +249,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
                         if (!string.IsNullOrEmpty(AddressInfo.OfficeAddressRoad)) road = $"ถนน{AddressInfo.OfficeAddressRoad}";
                         if (!string.IsNullOrEmpty(SelectObjProvince.NameEn) || !string.IsNullOrEmpty(SelectObjProvince.NameTh))
                         {
-                            if (SelectObjProvince.NameEn.ToLower() == "bangkok")
+                            if (SelectObjProvince.NameEn?.ToLower() == "bangkok")
                             {
                                 subdistrictPrefix = "แขวง";
                                 districtPrefix = "เขต";
