@@ -454,6 +454,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
             }
             catch (Exception e)
             {
+                FullWaitingSign.RemoveWaitingSign(this);
                 Helper.DebugError(this, e);
             }
         }
