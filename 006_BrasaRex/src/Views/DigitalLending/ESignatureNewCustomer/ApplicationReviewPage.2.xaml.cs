@@ -201,9 +201,9 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
 
         private void ShowFatcaQA()
         {
-            // Runs on a worker thread so the caller is not held up while the part-1 icon spins a
+            // Queued on the main thread so the caller is not held up while the part-1 icon spins a
             // full 360 degrees over 250 ms.
-            Task.Run(async () =>
+            Device.BeginInvokeOnMainThread(async () =>
             {
                 IsShowPart1 = true;
                 await ImageFatcaPart1.RelRotateTo(360, 250);
@@ -269,6 +269,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
             var i = 0;
             foreach (OpenAccountFatcaEntity item in IFinSaveDraftModel.Instance.FatcaListAnswer.Fatcas)
             {
+                if (!item.Answer.HasValue) continue;
                 grid.RowDefinitions.Add(new RowDefinition() { Height = GridLength.Auto });
                 grid.AddChild(new Label()
                 {
