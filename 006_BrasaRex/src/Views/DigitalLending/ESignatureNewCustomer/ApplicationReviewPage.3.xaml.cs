@@ -144,6 +144,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
                     }
                     else
                     {
+                        isProcess = false;
                         await NavigationUtils.PushAndRemoveNavigationStack(this, new AccountInfoPage(), JumpPageCount.JumpToPreApplicationPage);
                     }
                 }
@@ -274,10 +275,15 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
                         FullWaitingSign.RemoveWaitingSign(this);
                     });
                 }
+                else
+                {
+                    FullWaitingSign.RemoveWaitingSign(this);
+                }
             }
             catch (Exception ex)
             {
                 Helper.DebugError(this, ex);
+                FullWaitingSign.RemoveWaitingSign(this);
             }
         }
 
