@@ -373,6 +373,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
                             {
                                 Device.BeginInvokeOnMainThread(async () =>
                                 {
+                                    livenessResponseReceived = false;
                                     await IFinHelper.ShowErrorDisplayAlert(this, result, false);
                                 });
                             }
