@@ -199,9 +199,9 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.Fatca
                 ResultEntity result = await PrinoMex.Current.Connection.NewESignatureSaveFATCA(IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Transaction_ID, IFinSaveDraftModel.Instance.FatcaListAnswer);
                 if (result.IsError())
                 {
-                    // IsUnsuccessPage is read with .Value, so a failed result with no value here
-                    // throws and is caught below, which returns false without showing any message.
-                    if ((result as ResultEntity).IsUnsuccessPage.Value)
+                    // A failed result with no IsUnsuccessPage value is handled as an ordinary
+                    // error, so its message is shown below.
+                    if ((result as ResultEntity).IsUnsuccessPage == true)
                     {
                         // An unsuccess result ends the application: the server draft, the
                         // in-memory e-signature data and the local drafts are removed, then the
