@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -52,6 +53,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.IConfirm
 
         bool breakloop;
         bool completed;
+        int pollGeneration;
 
         int lastSavePoint = 103;
 
@@ -173,12 +175,13 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.IConfirm
         async Task CheckRequestAlttsStatus()
         {
             QRCodeBARCodeEntity result = new QRCodeBARCodeEntity();
-            // Polls about every five seconds until an "accept" status sets completed or breakloop
-            // is set. The delay at the end of the loop also runs after an accept, so the loop only
-            // ends on the next check.
+            int myGeneration = Interlocked.Increment(ref pollGeneration);
+            // Polls about every five seconds until an "accept" status sets completed, breakloop
+            // is set, or a newer poll starts. The delay at the end of the loop also runs after an
+            // accept, so the loop only ends on the next check.
             while (!completed)
             {
-                if (breakloop)
+                if (breakloop || myGeneration != Volatile.Read(ref pollGeneration))
                     break;
                 var draftId = IFinModel.Instance.DraftId;
                 var idno = IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Id_No;
