@@ -256,6 +256,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.IConfirm
                     case "retry":
                         return true;
                     case "accept":
+                        returnResult = false;
                         // The save and navigation run later on the main thread. This method
                         // returns before that work completes, so the caller sees the value
                         // returnResult has at that moment.
@@ -427,8 +428,13 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.IConfirm
 
                 // isError is cleared once this call returns, whether generation succeeded or not.
                 // Any failure has already shown its own page or alert inside GenQRCodeAndBARCode.
-                await GenQRCodeAndBARCode();
+                bool isGenerated = await GenQRCodeAndBARCode();
                 isError = false;
+                if (isGenerated)
+                {
+                    startTimer = true;
+                    OnAppearing();
+                }
             }
             catch (Exception ex)
             {
@@ -504,6 +510,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.IConfirm
             try
             {
                 Title = "iConfirmCountdown";
+                int run = ++pollingRun;
 
                 IFinHelper.TagPostPageView(this);
                 FullWaitingSign.ShowWaitingSign(this);
@@ -527,10 +534,10 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.IConfirm
                     isProcess = await GenQRCodeAndBARCode();
                 }
 
-                // Polls every five seconds only while the last step succeeded, startTimer is set
-                // and this page is still on top. Pushing another page ends the loop at the next
-                // check, so at most one extra status call follows navigation.
-                while (isProcess && startTimer && NavigationUtils.GetCurrentPage() is IConfirmPage)
+                // Polls every five seconds only while the last step succeeded, startTimer is set,
+                // no newer run has started and this page is still on top. Pushing another page ends
+                // the loop at the next check, so at most one extra status call follows navigation.
+                while (isProcess && startTimer && run == pollingRun && NavigationUtils.GetCurrentPage() is IConfirmPage)
                 {
                     if (await GetIdentificationStatus())
                     {
@@ -652,6 +659,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.IConfirm
         }
 
         bool stopTimer = false;
+        int pollingRun = 0;
         /// <summary>
         /// The polling loop runs only while this is true. It becomes false once a status check
         /// fails.
