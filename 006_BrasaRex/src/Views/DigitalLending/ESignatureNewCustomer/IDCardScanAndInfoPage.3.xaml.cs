@@ -28,8 +28,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
 	public partial class IDCardScanAndInfoPage : ContentPage
 	{
 		/// <summary>
-		/// The flag blocks repeat taps, but the finally below clears it as soon as the work is
-		/// queued on the main thread, not when that work completes.
+		/// The flag blocks repeat taps until the work queued on the main thread completes.
 		/// </summary>
 		private void VerifyButton_OnClicked(object sender, EventArgs e)
 		{
@@ -172,12 +171,14 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
 					{
 						Helper.DebugError(this, ex);
 
+						FullWaitingProcessing.RemoveWaiting(this);
 						FullWaitingSign.RemoveWaitingSign(this);
                         await ErrorUtils.ShowErrorDialog(this, ex);
                     }
 					finally
 					{
 						FullWaitingSign.RemoveWaitingSign(this);
+						buttonPressed = false;
 					}
 				});
 			}
@@ -186,9 +187,6 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
 				Helper.DebugError(this, ex);
 
 				FullWaitingProcessing.RemoveWaiting(this);
-			}
-			finally
-			{
 				buttonPressed = false;
 			}
 		}
