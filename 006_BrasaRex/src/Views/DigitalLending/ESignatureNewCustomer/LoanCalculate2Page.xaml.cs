@@ -333,7 +333,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
         {
             try
             {
-                Device.BeginInvokeOnMainThread(() => { IsIndicatorRunning = true; });
+                IsIndicatorRunning = true;
                 FullWaitingSign.ShowWaitingSign(this);
 
                 // Find maximum Term
@@ -568,9 +568,9 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
             try
             {
                 IFinHelper.TagPostElement("LoanAmountMinus", "Y");
+                fromPlus = true;
                 UpperValue -= FineStepPrice;
 
-                fromPlus = true;
                 if (UpperValue < MinimumSliderPrice)
                 {
                     UpperValue = MinimumSliderPrice;
@@ -590,9 +590,9 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
             try
             {
                 IFinHelper.TagPostElement("LoanAmountAdd", "Y");
+                fromMinus = true;
                 UpperValue += FineStepPrice;
 
-                fromMinus = true;
                 if (UpperValue > MaximumSliderPrice)
                 {
                     UpperValue = MaximumSliderPrice;
