@@ -747,8 +747,8 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.NCB
                             }
                             else if (resultInterval.ResultValue == "-1")
                             {
-                                // The resubmission always passes "ndid" as the channel, not the
-                                // channel chosen for the first call.
+                                // The resubmission passes the same channel chosen for the first
+                                // call.
                                 result = await PrinoMex.Current.Connection.NewESignatureSubmitRequestToIDP(
                                     IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Transaction_ID
                                     , IFinSaveDraftModel.Instance.ESignSaveAllDataModel.GUID
@@ -756,7 +756,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.NCB
                                     , IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Id_No
                                     , IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Birth_Date
                                     , IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Email
-                                    , "ndid");
+                                    , gMobileID);
                                 if (result.IsError())
                                 {
                                     // X09 or X05 on the resubmission is ignored, and polling
