@@ -246,14 +246,14 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.NCB
         }
 
         /// <summary>
-        /// Takes no action once isLoaded is false. The button state is only recalculated while that
-        /// flag is still true.
+        /// Takes no action while isLoaded is still true. The button state is only recalculated once
+        /// the content has loaded and that flag is false.
         /// </summary>
         void CheckEnableButton()
         {
             try
             {
-                if (!isLoaded)
+                if (isLoaded)
                     return;
 
                 // Clears the state first, so the button turns on only when the end of the text has
