@@ -166,6 +166,8 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.NDND
 
         bool checkRequestStatus = true;
 
+        bool isPolling = false;
+
 
         #endregion
 
@@ -472,7 +474,18 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.NDND
             this.Title = "NDIDCountdown";
             IFinHelper.TagPostPageView(this);
 
-            await Loading();
+            if (isPolling)
+                return;
+
+            isPolling = true;
+            try
+            {
+                await Loading();
+            }
+            finally
+            {
+                isPolling = false;
+            }
 
         }
 
