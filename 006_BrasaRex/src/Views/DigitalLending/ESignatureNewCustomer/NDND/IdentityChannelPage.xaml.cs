@@ -225,9 +225,9 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.NDND
 				FrameNDID.BorderColor = Color.White;
 				FrameNDID.HasShadow = true;
 
-				// The agent lookup runs in the background so the page shows at once;
+				// The agent lookup is queued on the main thread without blocking, so the page shows at once;
 				// IsNDIDV5Enable stays false until it completes, and any error yields false.
-				_ = Task.Run(async () =>
+				Device.BeginInvokeOnMainThread(async () =>
 				{
 					IsNDIDV5Enable = await IsNDIDV5HaveAgent();
 				});
@@ -242,7 +242,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.NDND
 			return true;
 		}
 
-		private void NextButton_OnClicked(object sender, EventArgs e)
+		private async void NextButton_OnClicked(object sender, EventArgs e)
 		{
 			try
 			{
@@ -251,11 +251,10 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.NDND
 
 				nextButtonClicked = true;
 				FullWaitingSign.ShowWaitingSign(this);
-				// The save and branching run off the UI thread; navigation is marshalled back with
-				// BeginInvokeOnMainThread. Because Task.Run is not awaited, the finally block
-				// below runs as soon as the task is queued, so nextButtonClicked is reset and the
-				// waiting sign removed before the save finishes.
-				_ = Task.Run(async () =>
+				// The save and branching run off the UI thread; navigation and the dialog are marshalled
+				// back with BeginInvokeOnMainThread. Task.Run is awaited, so the finally block below
+				// resets nextButtonClicked and removes the waiting sign only after the save finishes.
+				await Task.Run(async () =>
 				{
 					bool isProcess = true;
 
@@ -293,7 +292,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.NDND
 
 					if(isProcess && !ShowStackNDID && ShowStackDalviroIConfirm)
                     {
-						ShowDisplayAlert();
+						Device.BeginInvokeOnMainThread(ShowDisplayAlert);
 					}
 				});
 			}
@@ -326,6 +325,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.NDND
 					}
 					else
 					{
+						isProcess = false;
 						await NavigationUtils.PushAndRemoveNavigationStack(this, new AcceptTermPage("47", true, true, true));
 					}
 				}
