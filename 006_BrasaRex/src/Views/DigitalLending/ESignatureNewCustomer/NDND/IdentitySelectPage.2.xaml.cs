@@ -437,6 +437,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.NDND
                     }
                     else
                     {
+                        isProcess = false;
                         await NavigationUtils.PushAndRemoveNavigationStack(this, new IdentityChannelPage(), 0);
                     }
                 }
