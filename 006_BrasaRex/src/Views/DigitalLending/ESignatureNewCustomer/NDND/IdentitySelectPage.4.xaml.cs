@@ -268,9 +268,9 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.NDND
                             // The earlier pick is restored only if an entry with the same BankName
                             // is in the freshly built list, so a stale choice from another
                             // provider set is not shown as selected.
-                            IsHasBank = listIDP.Where(x => x.BankName == IFinSaveDraftModel.Instance.ESigIDPSelection.BankName).Count() > 0;
+                            IsHasBank = listIDP.Where(x => x.BankName == IFinSaveDraftModel.Instance.ESigIDPSelection?.BankName).Count() > 0;
                             
-                            if (IFinSaveDraftModel.Instance.ESigIDPSelection.BankName != null && IsHasBank)
+                            if (IFinSaveDraftModel.Instance.ESigIDPSelection?.BankName != null && IsHasBank)
                             {
                                 SelectedBank = IFinSaveDraftModel.Instance.ESigIDPSelection;
                                 OnPropertyChanged(nameof(SelectedBank));
