@@ -456,7 +456,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.NDND
                             // status, not the first submit response.
                             ResultEntity cResult = await PrinoMex.Current.Connection.NewESignatureSubmitRequestToIDPInterval();
                             result.ErrorCode = cResult.ErrorCode;
-                            result.IsUnsuccessPage = cResult.IsUnsuccessPage;
+                            result.IsUnsuccessPage = cResult.IsUnsuccessPage ?? false;
                             result.ErrorMessage = cResult.ErrorMessage;
                             // เพิ่ม เงื่อนไขเมื่อได้ M0507 ให้แสดงหน้า unsuccess หรือแจ้งเตือน
                             if (result.IsError() && result.ErrorCode.ToUpper() == "M0507")
@@ -592,7 +592,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.NDND
                 {
                     // Records a page-view event for the error before the user is sent on.
                     PrinoMex.Current.PostPageView("IFinESignatureSelectedIDP", nameof(resultListDP));
-                    if (resultListDP.IsUnsuccessPage.Value)
+                    if (resultListDP.IsUnsuccessPage == true)
                     {
                         Device.BeginInvokeOnMainThread(async () =>
                         {
@@ -610,9 +610,8 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.NDND
                     return false;
                 }
 
-                // The early exit checks only Idps and IdpsByIden, so an agent-only response with
-                // both of those null also ends here.
-                if (resultListDP.Idps == null && resultListDP.IdpsByIden == null)
+                // The early exit runs only when Idps, IdpsByIden and IdpsByAgent are all null.
+                if (resultListDP.Idps == null && resultListDP.IdpsByIden == null && resultListDP.IdpsByAgent == null)
                 {
                     return false;
                 }
@@ -678,8 +677,8 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.NDND
                     bool checkCount = false;
                     // A saved selection is restored only when its bank name still appears in the
                     // new list; otherwise the selected-bank image and label stay hidden.
-                    checkCount = bankList.Where(x => x.BankName == IFinSaveDraftModel.Instance.ESigIDPSelection.BankName).Count() > 0;
-                    if (IFinSaveDraftModel.Instance.ESigIDPSelection.BankName != null && checkCount)
+                    checkCount = bankList.Where(x => x.BankName == IFinSaveDraftModel.Instance.ESigIDPSelection?.BankName).Count() > 0;
+                    if (IFinSaveDraftModel.Instance.ESigIDPSelection?.BankName != null && checkCount)
                     {
                         SelectedBank = IFinSaveDraftModel.Instance.ESigIDPSelection;
                         OnPropertyChanged("SelectedBank");
