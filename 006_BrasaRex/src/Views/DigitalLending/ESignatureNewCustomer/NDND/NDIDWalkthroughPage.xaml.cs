@@ -70,7 +70,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.NDND
             return true;
         }
 
-        private void NextButton_OnClicked(object sender, EventArgs e)
+        private async void NextButton_OnClicked(object sender, EventArgs e)
         {
             try
             {
@@ -81,9 +81,9 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.NDND
 
                 nextButtonClicked = true;
                 FullWaitingSign.ShowWaitingSign(this);
-                // The save runs off the UI thread and is not awaited, so the flag reset and
-                // spinner removal below happen right away, before the save finishes.
-                Task.Run(async () =>
+                // The save runs off the UI thread and is awaited, so the flag reset and
+                // spinner removal below happen only after the save finishes.
+                await Task.Run(async () =>
                 {
                     var isSuccess = true;
                     if (isSuccess)
@@ -118,6 +118,8 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.NDND
             catch (Exception)
             {
                 var n = GetType().Name;
+                nextButtonClicked = false;
+                FullWaitingSign.RemoveWaitingSign(this);
             }
         }
 
