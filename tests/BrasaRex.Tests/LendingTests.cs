@@ -28,9 +28,9 @@ namespace BrasaRex.Tests
         }
 
         /// <summary>
-        /// From the product through the calculator (held there while the income is empty), the loan asked for, the
-        /// PIN and the terms: the bank keeps the application with the loan, the consents and each step, and the app's
-        /// list of applications offers it as the draft to go on with.
+        /// From the product through the calculator (held there while the income is empty), the loan asked for (lowered
+        /// by the minus button), the PIN and the terms (one read, its waiting sign gone): the bank keeps the application
+        /// with the loan, the consents and each step, and the app's list of applications offers it as the draft to go on with.
         /// </summary>
         [Fact]
         public void CashPlusLoan_FromTheProduct_IsStoredWithItsConsents_AnEmptyIncomeHeldOnTheCalculator()
@@ -53,6 +53,8 @@ namespace BrasaRex.Tests
             phone.Tap("NextButton");
             Until("ESignatureLoanCalculate2Page");
             phone.Tap("36");
+            phone.Tap("(image) #2");   // the minus button: 1,000 less, not snapped back
+            Assert.True(phone.OnScreen("199,000"));
             phone.Host.Scroll();   // the apply button waits until the page is scrolled to its end
             phone.Tap("ApplyButton");
             Until("ESignatureApplyLoanStepsPage");
@@ -60,6 +62,11 @@ namespace BrasaRex.Tests
             Until("OTPBox1.numPad.Button1");
             phone.Keys("OTPBox1.numPad.Button", "135790");
             Until("ESignatureTermPage");
+            phone.Tap("Term1.TermIOS");
+            Until("ESignatureReviewTermPage");
+            phone.Tap("closeImage");
+            Until("ESignatureTermPage");
+            Assert.Empty(Phone.All(phone.Top).OfType<BrasaRex.Views.Custom.FullWaitingSign>());
             for (int i = 1; i <= 3; i++)
                 phone.Tap("stack_TermCheck #" + i);
             phone.Tap("NextButton");
@@ -69,7 +76,7 @@ namespace BrasaRex.Tests
             phone.Until(() => Stored()?["Consents"] != null);
             var application = Stored();
             Assert.Equal("Draft", (string)application["Status"]);
-            Assert.Equal(200000m, (decimal)application["Amount"]);
+            Assert.Equal(199000m, (decimal)application["Amount"]);
             Assert.Equal(36, (int)application["Term"]);
             Assert.True((bool)application["Consents"]["esignatureTerm"]);
             Assert.Contains(application["Steps"], s => (string)s["Step"] == "PinConfirmed");
