@@ -377,6 +377,7 @@ namespace BrasaRex.Tests
             foreach (var question in Store["suitQuestions"].Take(10))
                 phone.Tap((string)question["Choice3EN"]);
             phone.Tap("chk_agreeSuitAssessment_Debenture");
+            phone.Tap((string)Store["suitQuestions"][0]["Choice4EN"]);   // the first answer changed after the tick
             phone.Tap("Confirm");
             Wait("DebentureRegistrationSuitResultPage");
             phone.Tap("btnPrimary");
@@ -384,7 +385,7 @@ namespace BrasaRex.Tests
 
             var investor = Store["debentureCustomers"].OfType<JObject>().Single(c => (string)c["CustomerID"] == "1000000002");
             Assert.Equal("Lanna Clinic", (string)investor["Profile"]["Company_Name"]);
-            Assert.Equal(30, (int)Store["fundRiskProfiles"].OfType<JObject>().Single(p => (string)p["CustomerID"] == "1000000002")["Score"]);
+            Assert.Equal(31, (int)Store["fundRiskProfiles"].OfType<JObject>().Single(p => (string)p["CustomerID"] == "1000000002")["Score"]);
         }
 
         // ---------------------------------------------------------------- tax certificate (menu 21)
