@@ -176,15 +176,6 @@ namespace BrasaRex.Views.DigitalLending
 
                 FullWaitingSign.ShowWaitingSign(this);
 
-                // This loop only runs when Products and its list are set, so a company with null
-                // Products or a null list reaches the null checks further down.
-                if (_vm.Companny.Products?.Product != null)
-                {
-                    foreach (var item in _vm.Companny.Products.Product)
-                    {
-                    }
-                }
-
                 bool isValid = true;
                 if (DigitalLendingType.CreditCard == RegisterDetailModel.Current.ApplyType)
                 {

@@ -467,7 +467,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature
                     PaymentType = true;
                     RadioButtonByMySelf.Checked = true;
                     RadioButtonDeduct.Checked = false;
-                    PickerReceiveDalviroAccount.ctrPicker.SelectedItem = string.IsNullOrEmpty(IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Account_Number) ? string.Empty : Helper.GetDisplayAccountNo(IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Account_Number);
+                    PickerReceiveDalviroAccount.ctrPicker.SelectedItem = Helper.GetDisplayAccountNo(IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Account_Number);
                 }
                 if (IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Payment_Type == "2")
                 {
@@ -475,8 +475,8 @@ namespace BrasaRex.Views.DigitalLending.ESignature
                     RadioButtonByMySelf.Checked = false;
                     RadioButtonDeduct.Checked = true;
                     // Payment type "2" prefills both the receive account and the deduct account.
-                    PickerReceiveDalviroAccount.ctrPicker.SelectedItem = string.IsNullOrEmpty(IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Account_Number) ? string.Empty : Helper.GetDisplayAccountNo(IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Account_Number);
-                    PickerPaymentDalviroAccount.ctrPicker.SelectedItem = string.IsNullOrEmpty(IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Debit_Acc_No) ? string.Empty : Helper.GetDisplayAccountNo(IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Debit_Acc_No);
+                    PickerReceiveDalviroAccount.ctrPicker.SelectedItem = Helper.GetDisplayAccountNo(IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Account_Number);
+                    PickerPaymentDalviroAccount.ctrPicker.SelectedItem = Helper.GetDisplayAccountNo(IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Debit_Acc_No);
                 }
 
                 // Any other Payment_Type, including null, hides the deduct account grid and the
