@@ -167,7 +167,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.OTP
                         {
                             // The customer ID must be set on the connection before the transfer
                             // call below, which reads it back as customerID.
-                            await SyrorelIdentity.Current.SetUserOnDevice(custId, custAccountTemporary, tempGuid, tempToken).ConfigureAwait(false);
+                            await SyrorelIdentity.Current.SetUserOnDevice(custId, custAccountTemporary, tempGuid, tempToken);
                             PrinoMex.Current.Connection.CustomerID = custId;
                             var responseTransferData = await PrinoMex.Current.Connection.NewESignatureTransferDataNewUserToExisting(
                                 draftId: IFinModel.Instance.DraftId,
@@ -177,9 +177,8 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.OTP
 
                             if (responseTransferData.IsError())
                             {
-                                // This reads .Value directly, so an error response with a null
-                                // IsUnsuccessPage would throw here.
-                                if (responseTransferData.IsUnsuccessPage.Value)
+                                // An error response with a null IsUnsuccessPage gets the alert.
+                                if (responseTransferData.IsUnsuccessPage == true)
                                 {
                                     Device.BeginInvokeOnMainThread(async () =>
                                     {
@@ -195,9 +194,10 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.OTP
                                 }
                             }
 
-                            // These saves and the success navigation still run after a failed
-                            // transfer, so the error UI above is queued alongside the success
-                            // page.
+                            else
+                            {
+                            // These saves and the success navigation run only after a successful
+                            // transfer.
                             IFinHelper.SaveDraftData((int)lastSavePointExistingFlow);
                             IFinHelper.SaveSQLiteData(IFinModel.Instance.DraftId, (int)lastSavePointExistingFlow, IFinSaveDraftModel.Instance);
 
@@ -209,6 +209,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.OTP
                                 // PushAndRemoveNavigationStack.
                                 await NavigationUtils.PushAndRemoveNavigationStack(page, new ESigNewCusOpenAccountSuccessPage(otpPasword), 0);
                             });
+                            }
                         }
                     }
                 }
