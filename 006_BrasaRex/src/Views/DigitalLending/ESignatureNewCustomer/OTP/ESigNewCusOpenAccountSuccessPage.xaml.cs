@@ -220,6 +220,8 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.OTP
 
                 Task.Run(async () =>
                 {
+                    try
+                    {
                     FullWaitingSign.ShowWaitingSign(this);
                     var success = true;
 
@@ -271,6 +273,11 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.OTP
                         });
                     }
                     else
+                    {
+                        FullWaitingSign.RemoveWaitingSign(this);
+                    }
+                    }
+                    catch (Exception)
                     {
                         FullWaitingSign.RemoveWaitingSign(this);
                     }
