@@ -405,7 +405,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.OTP
                             if (responseCheckDOPALimit.IsError())
                             {
                                 process = false;
-                                if (responseCheckDOPALimit.IsUnsuccessPage.Value)
+                                if (responseCheckDOPALimit.IsUnsuccessPage == true)
                                 {
                                     await NavigationUtils.PushAndRemoveNavigationStack(this, new ESignatureNDIDUnsuccessPage(responseCheckDOPALimit), 1);
                                 }
