@@ -71,13 +71,14 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.OTP
                 nextButtonClicked = true;
                 FullWaitingSign.ShowWaitingSign(this);
                 await NavigationUtils.PushPageWithoutTabBar(this, new SYRORELConsentTermPage());
-                // The flag is cleared only after the push completes, so the button works again
+                // The flag is cleared after the push completes, so the button works again
                 // when the user returns to this page.
                 nextButtonClicked = false;
             }
             catch (Exception ex)
             {
                 string strContentPage = GetType().Name;
+                nextButtonClicked = false;
             }
             finally
             {
