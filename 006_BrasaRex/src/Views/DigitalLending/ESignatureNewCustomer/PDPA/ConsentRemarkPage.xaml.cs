@@ -64,19 +64,24 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.PDPA
         bool isGoingToProductDetailPage = false;
         /// <summary>
         /// The flag lets only one navigation run at a time, so repeated OK taps push the product
-        /// page once. It is reset only after the push completes, so an exception leaves it set and
-        /// blocks later taps.
+        /// page once. It is reset when the push ends, whether or not it succeeds.
         /// </summary>
         async Task GoToProductDetailPage(Page currentPage)
         {
             if (isGoingToProductDetailPage) return;
             isGoingToProductDetailPage = true;
 
-            FullWaitingSign.ShowWaitingSign(currentPage);
-            await Services.NavigationUtils.PushAndRemoveCurrentPage(currentPage, new IFinProductDetailPage(DTO.IFinDropLeadType.NOT_DROPLEAD));
-            FullWaitingSign.RemoveWaitingSign(currentPage);
+            try
+            {
+                FullWaitingSign.ShowWaitingSign(currentPage);
+                await Services.NavigationUtils.PushAndRemoveCurrentPage(currentPage, new IFinProductDetailPage(DTO.IFinDropLeadType.NOT_DROPLEAD));
+            }
+            finally
+            {
+                FullWaitingSign.RemoveWaitingSign(currentPage);
 
-            isGoingToProductDetailPage = false;
+                isGoingToProductDetailPage = false;
+            }
         }
     }
 }
