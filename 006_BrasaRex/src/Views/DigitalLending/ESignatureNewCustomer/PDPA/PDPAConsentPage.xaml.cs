@@ -122,10 +122,10 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.PDPA
             Title = "PDPA";
             IFinHelper.TagPostPageView(this);
             // When the content fits without scrolling, Scrolled may never fire. In that case the
-            // button is enabled here directly, without CheckMandatory.
+            // mandatory consents are checked here directly.
             if (scrollView.ContentSize.Height <= scrollView.Height)
             {
-                EnableButton();
+                CheckMandatory();
             }
         }
 
