@@ -164,9 +164,11 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.PDPA
             }
             catch (Exception ex)
             {
-                // An exception here skips the reset and the removal above, leaving
-                // nextButtonClicked true and the waiting sign shown.
+                // An exception here skips the reset and the removal above, so both are done
+                // here as well.
                 Helper.DebugError(this, ex);
+                nextButtonClicked = false;
+                FullWaitingSign.RemoveWaitingSign(this);
             }
         }
 
@@ -237,7 +239,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.PDPA
                 {
                     Device.BeginInvokeOnMainThread(async () =>
                     {
-                        if (result.IsUnsuccessPage.Value)
+                        if (result.IsUnsuccessPage == true)
                         {
                             await NavigationUtils.PushAndRemoveNavigationStack(
                             this,
