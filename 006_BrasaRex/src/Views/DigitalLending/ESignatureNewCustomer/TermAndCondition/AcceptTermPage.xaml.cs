@@ -65,7 +65,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.TermAndCondition
 
         /// <summary>
         /// Returns an empty string when the service fails or has no path for the current language.
-        /// The error alert reads terms.ErrorMessage, so a null response fails there.
+        /// The error alert reads terms?.ErrorMessage, so a null response shows an alert with no message.
         /// </summary>
         async Task<string> GetUrlTerms(string subtypeterm)
         {
@@ -106,7 +106,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.TermAndCondition
                 // show message
                 Device.BeginInvokeOnMainThread(async () =>
                 {
-                    await Application.Current.MainPage.DisplayAlert(null, terms.ErrorMessage, StringResources.button_ok);
+                    await Application.Current.MainPage.DisplayAlert(null, terms?.ErrorMessage, StringResources.button_ok);
                 });
             }
 
@@ -365,7 +365,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.TermAndCondition
 
                     Device.BeginInvokeOnMainThread(async () =>
                     {
-                        if (result.IsUnsuccessPage.Value)
+                        if (result.IsUnsuccessPage == true)
                         {
                             await NavigationUtils.PushAndRemoveNavigationStack(this, new ESignatureNDIDUnsuccessPage(result, null));
 
@@ -433,6 +433,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.TermAndCondition
                     }
                     else
                     {
+                        isProcess = false;
                         await NavigationUtils.PushAndRemoveNavigationStack(this, new NDIDWalkthroughPage(), 0);
                     }
                 }
