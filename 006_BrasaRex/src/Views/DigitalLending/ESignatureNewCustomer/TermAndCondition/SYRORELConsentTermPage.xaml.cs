@@ -304,7 +304,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.TermAndCondition {
 				result = await PrinoMex.Current.Connection.NewESignatureInsertLogSummary(IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Transaction_ID, idCode, "Y");
                 if (result.IsError()) {
                     Device.BeginInvokeOnMainThread(async () => {
-                        if (result.IsUnsuccessPage.Value) {
+                        if (result.IsUnsuccessPage == true) {
                             await NavigationUtils.PushAndRemoveNavigationStack(this, new ESignatureNDIDUnsuccessPage(result), 1);
                         } else {
                             await IFinHelper.ShowErrorDisplayAlert(this, result);
@@ -357,8 +357,8 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.TermAndCondition {
 		private async void NextButton_OnClicked(object sender, EventArgs e) {
 			try {
 				// This flag blocks a second tap while a submit chain is still running. It is
-				// cleared only after the chain finishes without throwing, so if an exception is
-				// thrown the flag stays set and the button does nothing after that.
+				// cleared when the chain finishes, and also when an exception is thrown, so the
+				// button can be tapped again.
 				if (nextButtonClicked) {
 					return;
 				}
@@ -405,8 +405,10 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.TermAndCondition {
 					FullWaitingSign.RemoveWaitingSign(this);
 				}
 				nextButtonClicked = false;
-			} catch (Exception) {
+			} catch (Exception ex) {
 				var name = this.GetType().Name;
+				Helper.DebugError(this, ex);
+				nextButtonClicked = false;
 			} finally {
 				FullWaitingSign.RemoveWaitingSign(this);
 			}
