@@ -88,9 +88,8 @@ namespace BrasaRex.Views.DigitalLending.IFin
             TapGestureRecognizer tgr = new TapGestureRecognizer();
             tgr.Tapped += Tgr_Tapped;
 
-            // The border frame spans 13 columns, which covers 7 options. Any extra options fall
-            // outside the frame.
-            IFinHelper.AddChild(this, customFrame, 0, 0, 1, 13);
+            // The border frame spans all 2n-1 columns, so it covers every option.
+            IFinHelper.AddChild(this, customFrame, 0, 0, 1, Math.Max(1, 2 * listValue.Count - 1));
             allLabel.Clear();
             for (int i = 0; i < listValue.Count; i++)
             {
