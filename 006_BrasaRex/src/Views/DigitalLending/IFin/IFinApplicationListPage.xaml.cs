@@ -75,8 +75,8 @@ namespace BrasaRex.Views.DigitalLending.IFin
                     RegisterStatusDetailModel.Current.ApplicationList = applicationList;
                 }
 
-                // Loading runs on a worker thread from OnAppearing, so building rows and removing
-                // the waiting sign must go through the main thread.
+                // Loading is started from OnAppearing without being awaited, so building rows and
+                // removing the waiting sign are posted to the main thread.
                 Device.BeginInvokeOnMainThread(() =>
                 {
                     try
@@ -118,7 +118,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
 
                 // Not awaited, so OnAppearing returns at once and the list is refreshed on every
                 // appearance; errors are handled inside Loading.
-                Task.Run(Loading);
+                Device.BeginInvokeOnMainThread(async () => await Loading());
             }
             catch (Exception ex)
             {
