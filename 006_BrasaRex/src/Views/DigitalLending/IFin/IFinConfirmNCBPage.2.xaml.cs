@@ -54,15 +54,15 @@ namespace BrasaRex.Views.DigitalLending.IFin
         }
 
         /// <summary>
-        /// Requests an enhancement OTP and stores its reference for the OTP page; the
-        /// existing-customer flow stops here with the server response shown as a dialog.
+        /// Requests an enhancement OTP and stores its reference for the OTP page; a failed
+        /// request stops here with the server response shown as a dialog.
         /// </summary>
         async public Task req_enhancementOTP()
         {
             ResultEntity responseOTP = await PrinoMex.Current.Connection.IFinRequestEnhancementOTP();
 
-            // This branch is taken for every existing customer, whatever the OTP response held.
-            if (IFinModel.Instance.EsigFlow == ESignatureFlow.ExistingCustomer)
+            // This branch is taken only when the OTP request failed.
+            if (responseOTP.IsError())
             {
                 process = false;
                 Device.BeginInvokeOnMainThread(async () => { await ErrorUtils.ShowErrorDialog(this, responseOTP); });
@@ -84,8 +84,8 @@ namespace BrasaRex.Views.DigitalLending.IFin
             {
                 FullWaitingSign.ShowWaitingSign(this);
                 // The value 1 is passed through to the navigation helper unchanged; the page
-                // pushed is the walkthrough page, not the OTP page built above.
-                await NavigationUtils.PushAndRemoveNavigationStack(this, new NDIDInstructionWalkthroughPage(""), 1);
+                // pushed is the OTP page built above.
+                await NavigationUtils.PushAndRemoveNavigationStack(this, confirmOTPPage, 1);
                 FullWaitingSign.RemoveWaitingSign(this);
             });
         }
