@@ -264,10 +264,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
         {
             try
             {
-                Device.BeginInvokeOnMainThread(() =>
-                {
-                    IsIndicatorRunning = true;
-                });
+                IsIndicatorRunning = true;
                 
                 FullWaitingSign.ShowWaitingSign(this);
                 // This only raises LoanMonthSelect, so the selected term becomes the longest term
