@@ -511,15 +511,14 @@ namespace BrasaRex.Views.DigitalLending.IFin
                     IFinModel.IFinDraftDatabase iFinData = thislist2.OrderByDescending(a => a.LastSavePoint).Where(a => a.DraftID == IFinModel.Instance.DraftId).ToList().FirstOrDefault();
                     string SaveDataString = IFinHelper.Decrypt(iFinData.SaveData);
                     // The checksum is computed over the decrypted text and compared with the
-                    // stored Code. On a mismatch the draft data is not restored, but the stored
-                    // save point is still returned.
+                    // stored Code. On a mismatch the draft data is not restored, and save point 0
+                    // is returned.
                     string CheckCode = IFinHelper.IFinCalculateChecksum(SaveDataString);
                     int GotoLastSavepoint = 0;
                     {
-                        // Set before the checksum test, so a tampered or corrupt draft still
-                        // reports its save point while the in-memory draft model keeps whatever it
-                        // held before.
-                        GotoLastSavepoint = iFinData.LastSavePoint;
+                        // A tampered or corrupt draft reports save point 0, so the user starts at
+                        // the product detail page instead of a step with an unrestored model.
+                        GotoLastSavepoint = CheckCode == iFinData.Code ? iFinData.LastSavePoint : 0;
 
                         if (CheckCode == iFinData.Code)
                         {
