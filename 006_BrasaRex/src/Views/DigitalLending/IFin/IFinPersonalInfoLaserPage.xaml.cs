@@ -165,7 +165,6 @@ namespace BrasaRex.Views.DigitalLending.IFin
                                 "", 0);
                             if (!resultGetDraftID.IsError())
                             {
-                                resultGetDraftID = await PrinoMex.Current.Connection.IFinGetDraftID(citizenID, firstNameTH, lastNameTH, IFinSaveDraftModel.Instance.saveAllPageDataModel.Request_Amt, IFinSaveDraftModel.Instance.saveAllPageDataModel.Request_Term, IFinSaveDraftModel.Instance.saveAllPageDataModel.Request_Installment, IFinSaveDraftModel.Instance.saveAllPageDataModel.Request_Interest, "", 0);
                                 if (!resultGetDraftID.IsError())
                                 {
                                     IFinModel.Instance.DraftId = resultGetDraftID.ResultValue;
@@ -299,6 +298,9 @@ namespace BrasaRex.Views.DigitalLending.IFin
             }
             catch (Exception ex)
             {
+                Helper.DebugError(this, ex);
+                FullWaitingSign.RemoveWaitingSign(this);
+                await ErrorUtils.ShowErrorDialog(this, ex);
             }
             finally
             {
