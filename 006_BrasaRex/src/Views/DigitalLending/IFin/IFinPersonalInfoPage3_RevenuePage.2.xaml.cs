@@ -603,7 +603,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
                 {
                     // The "#,#" format renders 0 as an empty string, so an entry of "0" clears
                     // itself.
-                    s = Convert.ToDouble(syrorelEntryLineColor.Text).ToString("#,#", System.Globalization.CultureInfo.InvariantCulture);
+                    s = Convert.ToDouble(syrorelEntryLineColor.Text, System.Globalization.CultureInfo.InvariantCulture).ToString("#,#", System.Globalization.CultureInfo.InvariantCulture);
                 }
                 else
                 {
