@@ -159,6 +159,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
                 {
                     Device.BeginInvokeOnMainThread(async () =>
                     {
+                        FullWaitingSign.RemoveWaitingSign(this);
                         await ErrorUtils.ShowErrorDialog(this,
                             resultDeleteDraft
                         );
