@@ -448,7 +448,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
                 {
                     Device.BeginInvokeOnMainThread(async () =>
                     {
-                        if (result.IsUnsuccessPage.Value)
+                        if (result.IsUnsuccessPage.GetValueOrDefault())
                         {
                             await NavigationUtils.PushAndRemoveNavigationStack(this, new ESignatureNDIDUnsuccessPage(result), PageCount.EightPage);
                         }
@@ -610,7 +610,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
                 {
                     if (result.IsError())
                     {
-                        if (result.IsUnsuccessPage.Value)
+                        if (result.IsUnsuccessPage.GetValueOrDefault())
                         {
                             await NavigationUtils.PushAndRemoveNavigationStack(this, new ESignatureNDIDUnsuccessPage(result), PageCount.EightPage);
                         }
@@ -796,6 +796,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
                 IFinHelper.TagPostEvent("ClickNextIFinProductDetail", "Y");
                 if (nextButtonClicked)
 				{
+					nextButtonClicked = false;
 					// The deep link campaign status is updated before any branch runs, even when a
 					// later step fails.
 					if (PrinoMex.Current.IsDeferredDeepLink)
