@@ -442,7 +442,15 @@ namespace BrasaRex.Views.DigitalLending.IFin
 
             // Runs right away on both platforms, without waiting for the delayed Android removal
             // to finish.
-            await this.TakePhoto();
+            try
+            {
+                await this.TakePhoto();
+            }
+            catch (Exception ex)
+            {
+                Helper.DebugError(this, ex);
+                await ErrorUtils.ShowErrorDialog(this, ex);
+            }
         }
 
         public async void OnSave(ContentPage page)
