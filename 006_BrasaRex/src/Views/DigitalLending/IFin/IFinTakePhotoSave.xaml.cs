@@ -428,6 +428,10 @@ namespace BrasaRex.Views.DigitalLending.IFin
                         {
                             break;
                         }
+                        else
+                        {
+                            break;
+                        }
                     }
                     catch (Exception) { }
                 }
