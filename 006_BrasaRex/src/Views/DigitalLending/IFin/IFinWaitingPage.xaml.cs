@@ -47,6 +47,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
         int retry, retry1, retry2, retry3, retry4;
         bool saved, saved1, saved2, saved3, saved4;
         bool failed = false;
+        bool popped = false;
         bool isCallTryCreateApplication = false;
 
 
@@ -184,8 +185,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
 
                         if (result.IsError())
                         {
-                            await ErrorUtils.ShowErrorDialog(this, result);
-                            await Navigation.PopAsync();
+                            ShowErrorAndPopOnce(() => ErrorUtils.ShowErrorDialog(this, result));
                             return;
                         }
 
@@ -195,15 +195,13 @@ namespace BrasaRex.Views.DigitalLending.IFin
                     }
                     catch (Exception ex)
                     {
-                        await ErrorUtils.ShowErrorDialog(this, ex);
-                        await Navigation.PopAsync();
+                        ShowErrorAndPopOnce(() => ErrorUtils.ShowErrorDialog(this, ex));
                     }
                 });
             }
             catch (Exception ex)
             {
-                await ErrorUtils.ShowErrorDialog(this, ex);
-                await Navigation.PopAsync();
+                ShowErrorAndPopOnce(() => ErrorUtils.ShowErrorDialog(this, ex));
             }
         }
 
@@ -420,8 +418,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
 
                         if (result.IsError())
                         {
-                            await ErrorUtils.ShowErrorDialog(this, result);
-                            await Navigation.PopAsync();
+                            ShowErrorAndPopOnce(() => ErrorUtils.ShowErrorDialog(this, result));
                             return;
                         }
 
@@ -431,15 +428,13 @@ namespace BrasaRex.Views.DigitalLending.IFin
                     }
                     catch (Exception ex)
                     {
-                        await ErrorUtils.ShowErrorDialog(this, ex);
-                        await Navigation.PopAsync();
+                        ShowErrorAndPopOnce(() => ErrorUtils.ShowErrorDialog(this, ex));
                     }
                 });
             }
             catch (Exception ex)
             {
-                await ErrorUtils.ShowErrorDialog(this, ex);
-                await Navigation.PopAsync();
+                ShowErrorAndPopOnce(() => ErrorUtils.ShowErrorDialog(this, ex));
             }
         }
 
@@ -479,8 +474,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
 
                         if (result.IsError())
                         {
-                            await ErrorUtils.ShowErrorDialog(this, result);
-                            await Navigation.PopAsync();
+                            ShowErrorAndPopOnce(() => ErrorUtils.ShowErrorDialog(this, result));
                             return;
                         }
 
@@ -490,15 +484,13 @@ namespace BrasaRex.Views.DigitalLending.IFin
                     }
                     catch (Exception ex)
                     {
-                        await ErrorUtils.ShowErrorDialog(this, ex);
-                        await Navigation.PopAsync();
+                        ShowErrorAndPopOnce(() => ErrorUtils.ShowErrorDialog(this, ex));
                     }
                 });
             }
             catch (Exception ex)
             {
-                await ErrorUtils.ShowErrorDialog(this, ex);
-                await Navigation.PopAsync();
+                ShowErrorAndPopOnce(() => ErrorUtils.ShowErrorDialog(this, ex));
             }
         }
 
@@ -727,9 +719,8 @@ namespace BrasaRex.Views.DigitalLending.IFin
 
                         // M0507 only shows the unsuccessful page when the back end also marks the
                         // result as an unsuccessful-page case. Any other error code that isn't
-                        // matched below leaves the user on this page, and the back button is
-                        // blocked.
-                        if (createAppResult.ErrorCode == "M0507" && createAppResult.IsUnsuccessPage == true)
+                        // matched below shows the error and returns to the previous page.
+                        else if (createAppResult.ErrorCode == "M0507" && createAppResult.IsUnsuccessPage == true)
                         {
                             await NavigationUtils.PushAndRemoveNavigationStack(this,
                             new IFinSuccessPage(IFinSuccessPage.Mode.Unsuccess,
@@ -740,10 +731,14 @@ namespace BrasaRex.Views.DigitalLending.IFin
                             , 1);
                         }
 
-                        if (createAppResult.ErrorCode == "99999")
+                        else if (createAppResult.ErrorCode == "99999")
                         {
                             await ErrorUtils.ShowErrorDialog(this, createAppResult);
                             NavigationUtils.GoToOverviewPageOrLoginPage();
+                        }
+                        else
+                        {
+                            ShowErrorAndPopOnce(() => ErrorUtils.ShowErrorDialog(this, createAppResult));
                         }
 
                     }
@@ -781,6 +776,17 @@ namespace BrasaRex.Views.DigitalLending.IFin
                         DigitalLendingResources.register_result_back_to_main_page
                         )
                 , 1);
+        }
+
+        private void ShowErrorAndPopOnce(Func<Task> showError)
+        {
+            Device.BeginInvokeOnMainThread(async () =>
+            {
+                if (popped) return;
+                popped = true;
+                await showError();
+                await Navigation.PopAsync();
+            });
         }
 
         async Task<ResultEntity> TryCreateApplication()
