@@ -194,8 +194,9 @@ namespace BrasaRex.Views.DigitalLending.Migrations
                 model.BlockAppVersion = Helper.ObjToStr(config.Configs.Where(o => "DGL_IFIN_BLOCKAPP_VERSION".Equals(o.ConfigName, StringComparison.OrdinalIgnoreCase)).FirstOrDefault()?.ConfigValue);
                 model.BlockAppMessage = Helper.ObjToStr(config.Configs.Where(o => "DGL_IFIN_BLOCKAPP_MSG".Equals(o.ConfigName, StringComparison.OrdinalIgnoreCase)).FirstOrDefault()?.ConfigValue);
 
-                // IsBlockApp is never assigned in this method, so it keeps its default of false
-                // here, and this comparison does not run.
+                // IsBlockApp comes from the server config's check-version flag, so the
+                // comparison below runs only when that flag is set.
+                model.IsBlockApp = Helper.ObjToBoolean(config.Configs.Where(o => "DGL_IFIN_BLOCKAPP_IS_CHECK_VERSION".Equals(o.ConfigName, StringComparison.OrdinalIgnoreCase)).FirstOrDefault()?.ConfigValue);
                 if (model.IsBlockApp && !Helper.IsNoValue(model.BlockAppVersion))
                 {
                     // new Version needs two to four numeric parts, for example "1.2.3". Anything
