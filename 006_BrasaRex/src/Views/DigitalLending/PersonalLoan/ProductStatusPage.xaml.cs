@@ -152,10 +152,10 @@ namespace BrasaRex.Views.DigitalLending.PersonalLoan
             {
                 // && binds tighter than ||, so the document button needs IsRequireDoc plus
                 // "undecision", while the sign button needs only "approved" and not yet signed.
-                // This check does not strip spaces from AppStatus, but the checks below do, so a
-                // status like "un decision" sets the text and state while the button stays hidden.
-                IsButtonVisible = ((_application.IsRequireDoc ?? false) && (_application.AppStatus.ToLower() == "undecision")
-                                  || ((_application.AppStatus.ToLower() == "approved") && !_application.IsSignedDocument));
+                // This check strips spaces from AppStatus as the checks below do, so a status like
+                // "un decision" also shows the button.
+                IsButtonVisible = ((_application.IsRequireDoc ?? false) && (_application.AppStatus.ToLower().Replace(" ", "") == "undecision")
+                                  || ((_application.AppStatus.ToLower().Replace(" ", "") == "approved") && !_application.IsSignedDocument));
                 if (_application.AppStatus.ToLower().Replace(" ", "") == "undecision")
                 {
                     ButtonText = DigitalLendingResources.btn_register_loan_status_request_document;
@@ -171,10 +171,10 @@ namespace BrasaRex.Views.DigitalLending.PersonalLoan
             {
                 // Same grouping as the personal loan rule: "pending" counts only when documents
                 // are required, and "pre-approved" counts only while the document is unsigned.
-                // Because spaces are stripped only below, "pre approved" still sets the text and
-                // state but leaves the button hidden.
-                IsButtonVisible = ((_application.IsRequireDoc ?? false) && (_application.AppStatus.ToLower() == "pending")
-                                  || ((_application.AppStatus.ToLower() == "pre-approved") && !_application.IsSignedDocument));
+                // Spaces are stripped here as they are below, so "pre approved" also shows the
+                // button.
+                IsButtonVisible = ((_application.IsRequireDoc ?? false) && (_application.AppStatus.ToLower().Replace(" ", "") == "pending")
+                                  || ((_application.AppStatus.ToLower().Replace(" ", "") == "pre-approved") && !_application.IsSignedDocument));
                 if (_application.AppStatus.ToLower().Replace(" ", "") == "pending")
                 {
                     ButtonText = DigitalLendingResources.btn_register_creditcard_status_request_document;
