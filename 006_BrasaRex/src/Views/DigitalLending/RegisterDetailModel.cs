@@ -1148,11 +1148,11 @@ namespace BrasaRex.Views.DigitalLending
                 ContactNo = SelectOptionModel.FixReplaceDisplay(model.Page5.PhoneNumberOfDebt),
             };
             requestObj.CreateApp.Personal.Add(obj4);
-            // When the debtor's address matches the owner's, the same object last held in addrObj
-            // is attached, which at this point is the office address of type 02.
+            // When the debtor's address matches the owner's, the applicant's home address object
+            // of type 01 is attached.
             if (model.Page5.IsAddressOfOwner)
             {
-                obj4.Address.Add(addrObj);
+                obj4.Address.Add(obj2.Address[0]);
             }
             else
             {
