@@ -254,6 +254,16 @@ namespace BrasaRex.Views.DigitalLending
                 // Save File List On File
                 try
                 {
+                    // Entries in the stored index that are missing from the given list are kept.
+                    // If the stored index cannot be read, the index is not rewritten.
+                    if (DependencyService.Get<BrasaRex.Services.IFileService>().HasFile(PathDraftList()))
+                    {
+                        var stored = Deserialize<DraftDataModelJSON>(DependencyService.Get<BrasaRex.Services.IFileService>().ReadFile(PathDraftList()));
+                        if (stored?.FileNames != null)
+                            foreach (var f in stored.FileNames)
+                                if (!fileToJson.FileNames.Any(o => string.Equals(o.FileName, f.FileName, StringComparison.OrdinalIgnoreCase)))
+                                    fileToJson.FileNames.Add(new DraftFileModelJSON { Sequence = ++seq, FileName = f.FileName });
+                    }
                     var json = Newtonsoft.Json.JsonConvert.SerializeObject(fileToJson);
                     var byteArray = Encoding.UTF8.GetBytes(json);
                     DependencyService.Get<BrasaRex.Services.IFileService>().WriteFile(PathDraftList(), byteArray);
@@ -412,10 +422,17 @@ namespace BrasaRex.Views.DigitalLending
                     {
                         foreach (var data in draftDataModel.FileNames)
                         {
-                            // A read or parse error here is not caught, so it stops the loop and
-                            // the remaining drafts are left. The index is still deleted below only
-                            // if the exception does not escape this method.
-                            var deleDetail = Deserialize<DraftDetailModelJSON>(DependencyService.Get<BrasaRex.Services.IFileService>().ReadFile(data.FileName));
+                            // A read or parse error here is logged; the detail file is still
+                            // deleted below, but its photos cannot be found.
+                            DraftDetailModelJSON deleDetail = null;
+                            try
+                            {
+                                deleDetail = Deserialize<DraftDetailModelJSON>(DependencyService.Get<BrasaRex.Services.IFileService>().ReadFile(data.FileName));
+                            }
+                            catch (Exception ex)
+                            {
+                                Helper.DebugError(null, ex);
+                            }
 
                             // Delete all images
                             if (deleDetail != null)
