@@ -22,7 +22,7 @@ namespace BrasaRex.Views.EPayment
         }
         /// <summary>
         /// Declared async void as an event override, so exceptions are handled here. The catch
-        /// shows the message but does not remove the waiting sign.
+        /// removes the waiting sign and shows the message.
         /// </summary>
         public async override void AgreeButtonClick(TermandConditionsPage page)
         {
@@ -108,6 +108,7 @@ namespace BrasaRex.Views.EPayment
             }
             catch (Exception ex)
             {
+                Device.BeginInvokeOnMainThread(() => FullWaitingSign.RemoveWaitingSign(page));
                 await CustomActionAlert.DisplayAlert("", ex.Message, "OK");
             }
         }
@@ -128,6 +129,7 @@ namespace BrasaRex.Views.EPayment
             }
             catch (Exception ex)
             {
+                Device.BeginInvokeOnMainThread(() => FullWaitingSign.RemoveWaitingSign(page));
                 await CustomActionAlert.DisplayAlert("", ex.Message, "OK");
             }
         }
@@ -146,6 +148,7 @@ namespace BrasaRex.Views.EPayment
             }
             catch (Exception ex)
             {
+                Device.BeginInvokeOnMainThread(() => FullWaitingSign.RemoveWaitingSign(page));
                 await CustomActionAlert.DisplayAlert("", ex.Message, "OK");
             }
         }
