@@ -46,8 +46,14 @@ namespace BrasaRex.Views.EWallet
                         await NavigationUtils.PushPageWithoutTabBar(page, new ConfirmApplyEWalletPage(accBank));
                     });
                 }
-            });
-            FullWaitingSign.RemoveWaitingSign(page);
+            }).ContinueWith(t =>
+            {
+                Device.BeginInvokeOnMainThread(async () =>
+                {
+                    FullWaitingSign.RemoveWaitingSign(page);
+                    await ErrorUtils.ShowErrorDialog(page, t.Exception.GetBaseException());
+                });
+            }, TaskContinuationOptions.OnlyOnFaulted);
         }
 
         /// <summary>
