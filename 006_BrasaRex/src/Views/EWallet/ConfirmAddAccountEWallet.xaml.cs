@@ -133,16 +133,16 @@ namespace BrasaRex.Views.EWallet
         {
         }
 
-        private void btnNext_Clicked(object sender, EventArgs e)
+        private async void btnNext_Clicked(object sender, EventArgs e)
         {
             try
             {
+                FullWaitingSign.ShowWaitingSign(this);
                 // The request runs on a background thread. Every navigation and dialog call inside
                 // is marshalled with BeginInvokeOnMainThread, because Xamarin.Forms UI must be
                 // touched on the main thread.
-                _ = Task.Run(async () =>
+                await Task.Run(async () =>
                  {
-                     FullWaitingSign.ShowWaitingSign(this);
                      ResultEntity result = await connection.ConfirmAddAccountEWallet();
 
                      if (result.IsError())
