@@ -629,12 +629,12 @@ namespace BrasaRex.Views.EmailVerification
                     DataFullName.txtBoxData.SetDynamicResource(VisualElement.StyleProperty, "Style-Label-MainBody");
                     DataFullName.lblData.TextColor = (Color)Application.Current.Resources["MaroonColor"];
 
-                    Data_Email = custInfo.Email;
+                    Data_Email = custInfo?.Email;
                     DataEmail.SetLabelStyle("Style-Label-MainBody");
                     DataEmail.txtBoxData.SetDynamicResource(VisualElement.StyleProperty, "Style-Label-MainBody");
                     DataEmail.lblData.TextColor = (Color)Application.Current.Resources["MaroonColor"];
 
-                    Data_Address = custInfo.Address;
+                    Data_Address = custInfo?.Address;
                     AddressFlow1.IsVisible = false;
                     AddressFlow2.IsVisible = true;
 
@@ -652,7 +652,7 @@ namespace BrasaRex.Views.EmailVerification
                     {
 
                     }
-                    if (custInfo.IsError())
+                    if (custInfo != null && custInfo.IsError())
                     {
                         await ErrorUtils.ShowErrorDialog(this, custInfo);
                     }
