@@ -113,8 +113,9 @@ namespace BrasaRex.Views.EmailVerification
                     }
                     else
                     {
-                        // Stays null if the fetch throws; the empty catch then also leaves the
-                        // waiting sign shown, and Next_OnClicked reads custInfo.Email.
+                        // Stays null if the fetch throws; the catch then removes the waiting
+                        // sign and shows the error, and Next_OnClicked checks custInfo before
+                        // reading custInfo.Email.
                         custInfo = await PrinoMex.Current.Connection.GetProfileAccount();
                         if (custInfo.IsError())
                             await ErrorUtils.ShowErrorDialog(this, custInfo);
@@ -125,7 +126,14 @@ namespace BrasaRex.Views.EmailVerification
                         Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
                     });
                 }
-                catch { }
+                catch (Exception ex)
+                {
+                    Device.BeginInvokeOnMainThread(async () =>
+                    {
+                        Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
+                        await ErrorUtils.ShowErrorDialog(this, ex);
+                    });
+                }
             });
         }
 
@@ -150,7 +158,7 @@ namespace BrasaRex.Views.EmailVerification
 
             // The OTP page opens only with a non-empty reference number; otherwise the tap does
             // nothing visible.
-            if (result != null && !result.RefNo.IsNullOrEmpty())
+            if (result != null && !result.RefNo.IsNullOrEmpty() && custInfo != null)
             {
                 var otpPage = new EmailVerificationOTPPage(result.RefNo, custInfo.Email, true);
                 Device.BeginInvokeOnMainThread(async () =>
