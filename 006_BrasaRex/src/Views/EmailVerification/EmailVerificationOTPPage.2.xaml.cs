@@ -270,6 +270,9 @@ namespace BrasaRex.Views.EmailVerification
             }
             catch (Exception ex)
             {
+                FullWaitingSign.RemoveWaitingSign(this);
+                this.ClearOTP();
+                await ErrorUtils.ShowErrorDialog(this, ex);
             }
             finally
             {
