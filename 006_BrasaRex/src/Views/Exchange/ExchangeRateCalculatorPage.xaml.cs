@@ -264,18 +264,18 @@ namespace BrasaRex.Views.Exchange
 
         private string AddComma(string text)
         {
-            int number;
+            long number;
             if (text.Contains("."))
             {
                 string[] keyArr = text.Split('.');
                 // A trailing dot such as "5." splits into "5" and "", so decilength is 0 and the
                 // result "5." keeps the dot while the user is still typing.
-                number = Convert.ToInt32(keyArr[0]);
+                number = Convert.ToInt64(keyArr[0]);
                 int initlength = number.ToString().Length;
                 int decilength = keyArr[1].Length;
                 // The whole and decimal digits together are capped at 9. For example,
                 // "1234567.891" has a 7-digit whole part, so only "89" of the decimals is shown.
-                int available = 9 - initlength;
+                int available = Math.Max(0, 9 - initlength);
                 if (decilength > available)
                 {
                     decilength = available;
@@ -284,7 +284,7 @@ namespace BrasaRex.Views.Exchange
             }
             else
             {
-                number = Convert.ToInt32(text);
+                number = Convert.ToInt64(text);
                 return number.ToString("#,###0");
             }
         }
