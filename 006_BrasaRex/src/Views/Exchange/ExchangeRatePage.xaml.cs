@@ -154,6 +154,7 @@ namespace BrasaRex.Views.Exchange
         async Task RefreshContents()
         {
             var response = await connection.ListExchangeRateLastChange();
+            var done = new TaskCompletionSource<bool>();
             // Bindings and dialogs must be touched on the UI thread, because the request was
             // started from Task.Run.
             Device.BeginInvokeOnMainThread(async () =>
@@ -227,7 +228,9 @@ namespace BrasaRex.Views.Exchange
                 }
                 this.IsIndicatorRunning = false;
                 IsPullToRefresh = true;
+                done.SetResult(true);
             });
+            await done.Task;
         }
 
         async void OnSelection(object sender, ItemTappedEventArgs e)
@@ -252,9 +255,9 @@ namespace BrasaRex.Views.Exchange
             Task.Run(async () =>
             {
                 await RefreshContents();
-                // RefreshContents returns once the UI work is queued, so this can end the spinner
-                // before the rows are replaced.
-                listView.EndRefresh();
+                // RefreshContents returns once the rows are replaced; the spinner is ended on the
+                // UI thread.
+                Device.BeginInvokeOnMainThread(() => listView.EndRefresh());
             });
         }
 
