@@ -95,9 +95,9 @@ namespace BrasaRex.Views.FacebookPay
 			if (String.IsNullOrEmpty(text))
 			{
 				NoteIconLabel.Text = FormatHelper.GetTranslate("transfer_label_add_note");
-				// AmountLabel is shifted by the same 38 units as the note labels, in the opposite
+				// NoteIconLabel is shifted by the same 38 units as the note detail label, in the opposite
 				// direction for each state.
-				AmountLabel.TranslationY = 38;
+				NoteIconLabel.TranslationY = 38;
 				NoteDetailLabel.IsVisible = false;
 				NoteIconImage.Source = "transfer_icon_add_note.png";
 			}
@@ -106,7 +106,7 @@ namespace BrasaRex.Views.FacebookPay
 				NoteIconLabel.Text = FormatHelper.GetTranslate("transfer_label_note");
 				NoteDetailLabel.IsVisible = true;
 				NoteIconImage.Source = "transfer_icon_close_note.png";
-				AmountLabel.TranslationY = -38;
+				NoteIconLabel.TranslationY = -38;
 			}
 			// The note is copied to the view model only once a binding context exists; before
 			// that, only the label changes.
@@ -178,7 +178,7 @@ namespace BrasaRex.Views.FacebookPay
 			}
 			else
 			{
-				CloseAccounts(false);
+				CloseAccounts(true);
 			}
 		}
 
