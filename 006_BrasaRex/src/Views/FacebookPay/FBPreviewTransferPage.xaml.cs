@@ -129,7 +129,7 @@ namespace BrasaRex.Views.FacebookPay
             }
         }
 
-        private void CloseAccountList()
+        private async void CloseAccountList()
         {
             // The preview must be visible again before it fades back in.
             previewContent.IsVisible = true;
@@ -137,9 +137,16 @@ namespace BrasaRex.Views.FacebookPay
             previewContent.FadeTo(1, 250);
             Pointer.FadeTo(0, 250);
             Pointer.TranslateTo(0, -20, 250);
-            accountListContent.FadeTo(0, 250);
+            var listFade = accountListContent.FadeTo(0, 250);
             accountListContent.TranslateTo(0, -20, 250);
             _isOpenAccountList = false;
+            await listFade;
+            if (!_isOpenAccountList)
+            {
+                closeButton.IsVisible = false;
+                Pointer.IsVisible = false;
+                accountListContent.IsVisible = false;
+            }
         }
 
         void Handle_ItemTapped(object sender, Xamarin.Forms.ItemTappedEventArgs e)
