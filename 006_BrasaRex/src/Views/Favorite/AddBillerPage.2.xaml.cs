@@ -209,6 +209,10 @@ namespace BrasaRex.Views.Favorite
         /// </summary>
         private void Next_OnClicked(object sender, EventArgs e)
         {
+            if (!((Button) sender).IsEnabled)
+                return;
+            ((Button) sender).IsEnabled = false;
+
             Task.Run(async () =>
             {
                 var errorMessage = "";
@@ -216,9 +220,9 @@ namespace BrasaRex.Views.Favorite
 
                 try
                 {
-                    // Reading the button state acts as a guard against double taps: the button is
-                    // disabled on the main thread as soon as work starts.
-                    var isSubmitButtonEnabled = ((Button) sender).IsEnabled;
+                    // The button was checked and disabled on the main thread before this work
+                    // started, so a second tap is ignored until the finally block re-enables it.
+                    var isSubmitButtonEnabled = true;
 
                     if (isSubmitButtonEnabled)
                     {
