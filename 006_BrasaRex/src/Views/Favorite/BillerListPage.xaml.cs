@@ -191,6 +191,17 @@ namespace BrasaRex.Views.Favorite
             return base.OnBackButtonPressed();
         }
 
+        protected override void OnParentSet()
+        {
+            base.OnParentSet();
+            // Once the page leaves the navigation stack it stops listening for messages.
+            if (Parent == null)
+            {
+                MessagingCenter.Unsubscribe<Object, BillerEntity>(this, "add-favorite-biller-success");
+                MessagingCenter.Unsubscribe<Object, BillerEntity>(this, "selected-biller");
+            }
+        }
+
         protected override void OnAppearing()
         {
             base.OnAppearing();
