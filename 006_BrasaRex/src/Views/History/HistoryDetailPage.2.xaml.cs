@@ -51,10 +51,10 @@ namespace BrasaRex.Views.History
 	        image = SKBitmap.FromImage(SKImage.FromEncodedData(GetImageStream(useTemp)));
 	        
 	        // The surface draws straight into the pixel memory of image, and its size comes from
-	        // ReceiptView's width and height cut down to whole pixels.
+	        // the width and height of image.
 	        var surface = SKSurface.Create(new SKImageInfo( 
-		                (int)ReceiptView.Width,
-		                (int)ReceiptView.Height,
+		                image.Width,
+		                image.Height,
 		                SKColorType.Rgba8888,
 		                SKAlphaType.Premul), image.GetPixels());
 	        
