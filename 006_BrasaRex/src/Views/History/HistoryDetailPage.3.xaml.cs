@@ -608,10 +608,26 @@ namespace BrasaRex.Views.History
 
                             }
                     }
+                    else
+                    {
+                        if (HistoryData.IsEasyPass)
+                        {
+                            var fee_amounts4 = new List<string>();
+                            if (HistoryData.Fee.HasValue)
+                            {
+                                fee_amounts4.Add(string.Format(DTO.Struct.Amount.FormatAmountServiceFee, HistoryData.Fee, HistoryData.CurrencyCodeDisplay, TransferResources.history_detail_service_fee));
+                            }
+                            this.MainContent.Children.Add(new SYRORELConfirmView(ImageSource.FromResource("BrasaRex.Images.Common.transfer_confamount.png"), TransferResources.history_detail_amount, $"{String.Format("{0:N2}", HistoryData.AmountDisplay)} {HistoryData.CurrencyCodeDisplay}", fee_amounts4.ToArray()));
+                        }
+                        for (int i = 0; i < listPAHeaderText2.Count(); i++)
+                        {
+                            this.MainContent.Children.Add(new SYRORELConfirmView(i == 0 ? ImageSource.FromResource("BrasaRex.Images.Common.transfer_confref.png") : null, new string[] { listPAHeaderText2[i] }, new string[] { listHandler2[i] }, 15, 0, 0));
+                        }
+                    }
 
-                    // Non-EasyPass flows add the amount after the reference rows. EasyPass already
-                    // added its amount above.
-                    if (!HistoryData.IsEasyPass)
+                    // Non-EasyPass flows other than mobile top-up packages add the amount after the
+                    // reference rows. EasyPass and top-up packages already added their amount above.
+                    if (!HistoryData.IsEasyPass && HistoryData.TransactionType != TransactionType.MobileTopupPackage)
                     {
                         var fee_amounts23 = new List<string>();
                         if (HistoryData.Fee.HasValue)
