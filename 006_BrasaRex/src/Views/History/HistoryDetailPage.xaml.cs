@@ -413,13 +413,13 @@ namespace BrasaRex.Views.History
                 }
             }
 
-            // Blocks the calling thread until the account inquiry and any biller or fixed-deposit
-            // lookup finish; accDataList, billerTo and fixedDepTypeList are read below only after
-            // this point.
-            Task.WaitAll(multiTask.ToArray());
-
             try
             {
+                // Waits without blocking the calling thread until the account inquiry and any biller or fixed-deposit
+                // lookup finish; accDataList, billerTo and fixedDepTypeList are read below only after
+                // this point.
+                await Task.WhenAll(multiTask);
+
                 //re-check valid accounts
                 AccountEntity accData = null;
                 if (accDataList != null && accDataList.Account != null && accDataList.Account.Count > 0)
@@ -689,6 +689,7 @@ namespace BrasaRex.Views.History
             catch (Exception ex)
             {
                 this.IsIndicatorRunning = false;
+                await ErrorUtils.ShowErrorDialog(this, ex);
                 return;
             }
             finally {
