@@ -176,6 +176,8 @@ namespace BrasaRex.Views.IPO
                 DebentureHelper.SafeMutipleClickAction(async () =>
                 {
                     FullWaitingSign.ShowWaitingSign(this);
+                    try
+                    {
 
                     bool isAllowToOpenPage = IsBetweenPeriodTime(assetInfo.PeriodTimeFrom, assetInfo.PeriodTimeTo);
                     if (isAllowToOpenPage)
@@ -206,9 +208,15 @@ namespace BrasaRex.Views.IPO
                         string periodTimeText = string.Format(DebentureResources.error_out_of_reserve_time, FormatDebenturePeriodTime(assetInfo.PeriodTimeFrom), FormatDebenturePeriodTime(assetInfo.PeriodTimeTo));
                         await DisplayAlert("", periodTimeText, StringResources.error_button_ok);
                     }
-                    // The waiting sign is removed only on this path; the outer catch covers only
-                    // exceptions thrown while scheduling the action, not those raised after its
-                    // first await.
+                    }
+                    catch (Exception ex)
+                    {
+                        FullWaitingSign.RemoveWaitingSign(this);
+                        await Services.ErrorUtils.ShowErrorDialog(this, ex);
+                    }
+                    // The outer catch covers only exceptions thrown while scheduling the action;
+                    // those raised after its first await are caught above, so the sign is always
+                    // removed here.
                     FullWaitingSign.RemoveWaitingSign(this);
                 });
             }
