@@ -148,12 +148,19 @@ namespace BrasaRex.Views.IPO
                         }
                     });
                 }
-                // Runs only when no exception was thrown; an exception skips this line and the
-                // waiting sign stays on screen.
-                FullWaitingSign.RemoveWaitingSign(this);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Device.BeginInvokeOnMainThread(async () =>
+                {
+                    await ErrorUtils.ShowErrorDialog(this, ex);
+                });
+            }
+            finally
+            {
+                // Runs whether or not an exception was thrown, so the waiting sign is always
+                // removed.
+                FullWaitingSign.RemoveWaitingSign(this);
             }
         }
 
@@ -235,8 +242,10 @@ namespace BrasaRex.Views.IPO
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                FullWaitingSign.RemoveWaitingSign(this);
+                await ErrorUtils.ShowErrorDialog(this, ex);
             }
             FullWaitingSign.RemoveWaitingSign(this);
         }
