@@ -204,7 +204,7 @@ namespace BrasaRex.Views.IPO
                 // on the main thread.
                 Device.BeginInvokeOnMainThread(async () =>
                 {
-                    if (!deben.IsError())
+                    if (!historyList.IsError())
                     {
 
                         if (deben != null && deben.Applications != null && deben.Applications.Count > 0)
@@ -241,13 +241,19 @@ namespace BrasaRex.Views.IPO
                     }
                     else
                     {
-                        await ErrorUtils.ShowErrorDialog(this, deben);
+                        await ErrorUtils.ShowErrorDialog(this, historyList);
                     }
 
                 });
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Device.BeginInvokeOnMainThread(async () =>
+                {
+                    IsHistoryHasData = false;
+                    IsHistoryNoData = true;
+                    await ErrorUtils.ShowErrorDialog(this, ex);
+                });
             }
             finally
             {
