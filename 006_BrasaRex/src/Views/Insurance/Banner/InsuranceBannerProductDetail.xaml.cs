@@ -42,8 +42,10 @@ namespace BrasaRex.Views.Insurance.Banner
         protected override void OnAppearing()
         {
             base.OnAppearing();
-            // Runs on every appearance, so returning to this page loads again and adds the items
-            // once more to both lists.
+            // Runs on every appearance, so returning to this page loads again and fills both
+            // lists afresh.
+            ListItemsDetail1.Clear();
+            ListItemsDetail2.Clear();
             SetData();
         }
         #endregion
@@ -91,9 +93,9 @@ namespace BrasaRex.Views.Insurance.Banner
                         // The server sends line breaks as the two characters backslash and n; they
                         // are turned into real newlines before the text is split into bullets on
                         // '|'.
-                        string detail1 = string.IsNullOrEmpty(result.detailEN1) ? result.detailTH1.Replace(@"\n","\n") : result.detailEN1.Replace(@"\n", "\n");
+                        string detail1 = string.IsNullOrEmpty(result.detailEN1) ? (result.detailTH1 ?? "").Replace(@"\n","\n") : result.detailEN1.Replace(@"\n", "\n");
                         HeadTopic2.Text = string.IsNullOrEmpty(result.headerDetailEN2) ? result.headerDetailTH2 : result.headerDetailEN2;
-                        detail2 = string.IsNullOrEmpty(result.detailEN2) ? result.detailTH2.Replace(@"\n", "\n") : result.detailEN2.Replace(@"\n", "\n");
+                        detail2 = string.IsNullOrEmpty(result.detailEN2) ? (result.detailTH2 ?? "").Replace(@"\n", "\n") : result.detailEN2.Replace(@"\n", "\n");
                         Detail2.IsVisible = false;
                         Remark.Text = string.IsNullOrEmpty(result.remarkDetailEN) ? result.remarkDetailTH : result.remarkDetailEN;
                         Remark.IsVisible = false;
@@ -124,9 +126,9 @@ namespace BrasaRex.Views.Insurance.Banner
                         Box3.Text = result.box3DetailTH;
                         Box4.Text = result.box4DetailTH;
                         HeadTopic1.Text = result.headerDetailTH1;
-                        string detail1 = result.detailTH1.Replace(@"\n", "\n");
+                        string detail1 = (result.detailTH1 ?? "").Replace(@"\n", "\n");
                         HeadTopic2.Text = result.headerDetailTH2;
-                        detail2 = result.detailTH2.Replace(@"\n", "\n");
+                        detail2 = (result.detailTH2 ?? "").Replace(@"\n", "\n");
                         Detail2.IsVisible = false;
                         Remark.Text = result.remarkDetailTH;
                         Remark.IsVisible = false;
@@ -148,17 +150,19 @@ namespace BrasaRex.Views.Insurance.Banner
                 }
                 else
                 {
-                    // Reached also when result is null, so the alert reads ErrorMessage from the
-                    // same result before returning to the main page.
-                    await Application.Current.MainPage.DisplayAlert("", result.ErrorMessage, StringResources.error_button_ok);
+                    // Reached also when result is null, so the alert reads ErrorMessage only when a
+                    // result exists before returning to the main page.
+                    await Application.Current.MainPage.DisplayAlert("", result?.ErrorMessage, StringResources.error_button_ok);
                     NavigationUtils.GoToMainPage();
                 }
                 // The binding context is set only after the lists are filled, so the bullet
                 // controls bind to the loaded items.
                 BindingContext = this;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                FullWaitingSign.RemoveWaitingSign(this);
+                await ErrorUtils.ShowErrorDialog(this, ex);
             }
         }
 
