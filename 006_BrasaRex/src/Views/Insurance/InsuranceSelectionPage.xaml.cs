@@ -172,6 +172,8 @@ namespace BrasaRex.Views.Insurance
             {
                 Device.BeginInvokeOnMainThread(async () =>
                 {
+                    try
+                    {
                     bool callContinue = await this.CheckBlackList();
                     if (callContinue == false)
                     {
@@ -183,6 +185,11 @@ namespace BrasaRex.Views.Insurance
                     // AAGI_Tapped are the only two values set on this page.
                     PrinoMex.Current.MKP_NextPage = "tip";
                     await NavigationUtils.PushPageWithoutTabBar(this, new MKPViewAllPage());
+                    }
+                    catch (Exception exc)
+                    {
+                        await ErrorUtils.ShowErrorDialog(this, exc);
+                    }
 
                 });
             }
@@ -211,6 +218,8 @@ namespace BrasaRex.Views.Insurance
                 PrinoMex.Current.PostEvent("ApplyInsurance", "ClickPAPlusApply", "Y");
                 Device.BeginInvokeOnMainThread(async () =>
                 {
+                    try
+                    {
                     bool callContinue = await this.CheckBlackList();
                     if (callContinue == false)
                     {
@@ -219,6 +228,11 @@ namespace BrasaRex.Views.Insurance
 
                     PrinoMex.Current.MKP_NextPage = "aagi";
                     await NavigationUtils.PushPageWithoutTabBar(this, new MKPViewAllPage());
+                    }
+                    catch (Exception exc)
+                    {
+                        await ErrorUtils.ShowErrorDialog(this, exc);
+                    }
 
                 });
             }
@@ -270,6 +284,7 @@ namespace BrasaRex.Views.Insurance
             }
             catch (Exception exc)
             {
+                FullWaitingSign.RemoveWaitingSign(this);
                 throw exc;
             }
         }
@@ -294,6 +309,8 @@ namespace BrasaRex.Views.Insurance
         }
         private async void setupInsuranceBanner()
         {
+            try
+            {
             InsuranceBannerListEntity insuranceBanner = await PrinoMex.Current.Connection.GetInsuranceBanner();
             if (insuranceBanner != null)
             {
@@ -323,6 +340,11 @@ namespace BrasaRex.Views.Insurance
 
                 this.CreateBanner();
             }
+            }
+            catch (Exception exc)
+            {
+                await ErrorUtils.ShowErrorDialog(this, exc);
+            }
         }
 
         private void CreateBanner()
@@ -332,7 +354,7 @@ namespace BrasaRex.Views.Insurance
                 // Banners appear in ascending bannerOrder. LINQ OrderBy is stable, so banners with
                 // the same order keep the order the server sent them in. They are added after the
                 // three fixed banners declared in the XAML.
-                foreach (bannerDataModel banner in bannerList.OrderBy(o => o.bannerOrder).ToList())
+                foreach (bannerDataModel banner in bannerList.Where(o => o.isActive).OrderBy(o => o.bannerOrder).ToList())
                 {
 
                     Image img = new Image
