@@ -208,8 +208,14 @@ namespace BrasaRex.Views.Insurance
 				}
 
 			}
-			catch (Exception)
+			catch (Exception ex)
 			{
+				Device.BeginInvokeOnMainThread(async () =>
+				{
+					FullWaitingSign.RemoveWaitingSign(this);
+					await ErrorUtils.ShowErrorDialog(this, ex);
+					await Navigation.PopAsync();
+				});
 			}
 		}
 		public void AgreeButton_Clicked(object sender, EventArgs e)
