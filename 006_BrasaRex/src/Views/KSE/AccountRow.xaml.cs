@@ -144,11 +144,11 @@ namespace BrasaRex.Views.KSE
         {
             AccountRow a = bindable as AccountRow;
             // The automation ids are built from the value held before the assignment below.
-            // InsuranceSubGroup must already be non-null when this runs, or these lines throw.
-            var insType = a.InsuranceSubGroup.DisplayInsuGroup;
-            a.Title.AutomationId = "lbl_" + a.InsuranceSubGroup.DisplayInsuGroup + "InsureKSEPort_insurer";
-            a.WebView.AutomationId = "img_" + a.InsuranceSubGroup.DisplayInsuGroup + "InsurePieKSEPort_insurer";
-            a.AvailableLabel.AutomationId = "lbl_amt" + a.InsuranceSubGroup.DisplayInsuGroup + "InsureKSEPort_insurer";
+            // When InsuranceSubGroup is null the group name is left out of these ids.
+            var insType = a.InsuranceSubGroup?.DisplayInsuGroup;
+            a.Title.AutomationId = "lbl_" + a.InsuranceSubGroup?.DisplayInsuGroup + "InsureKSEPort_insurer";
+            a.WebView.AutomationId = "img_" + a.InsuranceSubGroup?.DisplayInsuGroup + "InsurePieKSEPort_insurer";
+            a.AvailableLabel.AutomationId = "lbl_amt" + a.InsuranceSubGroup?.DisplayInsuGroup + "InsureKSEPort_insurer";
             a.InsuranceSubGroup = (InsuranceSubGroup)newvalue;
         }
         private static void OnAccountTypeChanged(BindableObject bindable, object oldvalue, object newvalue)
