@@ -539,9 +539,8 @@ namespace BrasaRex.Views.KSE
         {
             var control = bindable as AssetDetailRow;
             control.Account = (AccountEntity)newvalue;
-            // Dereferences Account before the null check below, so setting Account to null throws
-            // here rather than skipping the binding.
-            control.AccountNo = AccountUtils.GetTypeMaskAccount(control.Account.AccNo);
+            // A null Account clears the displayed account number.
+            control.AccountNo = control.Account != null ? AccountUtils.GetTypeMaskAccount(control.Account.AccNo) : null;
 
             control.HeaderBranchNameOrFundName = BrasaRex.Resources.KSEResources.kse_branch;
             control.IsFixed = false;
