@@ -60,7 +60,10 @@ namespace BrasaRex.Views.KSE
         static void OnInsuranceChanged(BindableObject bindable, object oldvalue, object newvalue)
         {
             (bindable as DynamicInsuranceDetailRowSub).Insurance = (DTO.InsuranceEntity)newvalue;
-            (bindable as DynamicInsuranceDetailRowSub).SetInsuranceData();
+            if (newvalue != null)
+            {
+                (bindable as DynamicInsuranceDetailRowSub).SetInsuranceData();
+            }
         }
 
         bool _isHasAvailbalance;
