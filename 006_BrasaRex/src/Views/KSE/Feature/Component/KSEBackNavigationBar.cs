@@ -175,9 +175,9 @@ namespace BrasaRex.Views.KSE.Feature.Component
             Children.Add(_header, 1, 0);
             Children.Add(home, 2, 0);
 
-            // The bar is its own binding context, so bindings set on it resolve against its own
-            // properties.
-            BindingContext = this;
+            // The title label uses the bar as its binding context, while bindings set on the bar
+            // resolve against the context inherited from the page.
+            _header.BindingContext = this;
         }
     }
 }
