@@ -34,6 +34,8 @@ namespace BrasaRex.Views.KSE.Feature.Component
 
         public KSEFormFieldDate()
         {
+            headerText = new Label();
+
             var stackFrame = new StackLayout
             {
                 Orientation = StackOrientation.Horizontal
