@@ -78,6 +78,8 @@ namespace BrasaRex.Views.KSE.Feature.Component
                 Orientation = StackOrientation.Horizontal
             };
 
+            headerText = new Label();
+
             //picker
             picker = new SyrorelBindablePicker
             {
