@@ -36,7 +36,11 @@ namespace BrasaRex.Views.KSE.Feature.Component
                 BindingMode.OneWay,
                 propertyChanged: OnPlaceholderChanged);
 
-        public string Placeholder { get; set; }
+        public string Placeholder
+        {
+            get { return (string)GetValue(PlaceholderProperty); }
+            set { SetValue(PlaceholderProperty, value); }
+        }
 
         public static readonly BindableProperty ModeLineColorProperty =
             BindableProperty.Create(
@@ -120,10 +124,10 @@ namespace BrasaRex.Views.KSE.Feature.Component
         {
             var mainFrameContent = new StackLayout
             {
-                Orientation = StackOrientation.Horizontal
+                Orientation = StackOrientation.Vertical
             };
 
-            // The proportional bounds (0, 0, 1, 1) with all flags set make the row fill the whole
+            // The proportional bounds (0, 0, 1, 1) with all flags set make the stack fill the whole
             // AbsoluteLayout.
             AbsoluteLayout.SetLayoutBounds(mainFrameContent, new Rectangle(0, 0, 1, 1));
             AbsoluteLayout.SetLayoutFlags(mainFrameContent, AbsoluteLayoutFlags.All);
@@ -144,6 +148,7 @@ namespace BrasaRex.Views.KSE.Feature.Component
                 HorizontalOptions = LayoutOptions.FillAndExpand
             };
 
+            headerText = new Label();
             mainFrameContent.Children.Add(entry);
             mainFrameContent.Children.Add(lineColor);
             
