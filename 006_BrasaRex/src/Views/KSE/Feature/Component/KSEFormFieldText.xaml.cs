@@ -35,7 +35,11 @@ namespace BrasaRex.Views.KSE.Feature.Component
                 BindingMode.OneWay,
                 propertyChanged: OnPlaceholderChanged);
 
-        public string Placeholder { get; set; }
+        public string Placeholder
+        {
+            get { return (string)GetValue(PlaceholderProperty); }
+            set { SetValue(PlaceholderProperty, value); }
+        }
 
         public ColorLineEntry ModeLineColor
         {
@@ -88,13 +92,15 @@ namespace BrasaRex.Views.KSE.Feature.Component
         {
             var mainFrameContent = new StackLayout
             {
-                Orientation = StackOrientation.Horizontal
+                Orientation = StackOrientation.Vertical
             };
 
-            // The proportional bounds (0, 0, 1, 1) with all flags set stretch the row over the
+            // The proportional bounds (0, 0, 1, 1) with all flags set stretch the stack over the
             // whole AbsoluteLayout.
             AbsoluteLayout.SetLayoutBounds(mainFrameContent, new Rectangle(0, 0, 1, 1));
             AbsoluteLayout.SetLayoutFlags(mainFrameContent, AbsoluteLayoutFlags.All);
+
+            headerText = new Label();
 
             entry = new Entry
             {
