@@ -71,11 +71,12 @@ namespace BrasaRex.Views.KSE.Feature.Component
 
             for (int i = 0; i < text.Length; i++)
             {
-                // A '-' survives only where the mask also has '-'; any other non-digit is dropped
-                // from the entry.
+                // A separator survives only where the mask has the same separator; any other
+                // non-digit is dropped from the entry.
                 if (!IsValidChar(text[i], Mask[i]))
                 {
                     entry.Text = text.Remove(i, 1);
+                    return;
                 }
             }
 
@@ -100,7 +101,7 @@ namespace BrasaRex.Views.KSE.Feature.Component
 
         private bool IsValidChar(char c, char d)
         {
-            if (c == '-' && d == '-') return true;
+            if (c == d && d != 'X') return true;
             return c >= '0' && c <= '9';
         }
     }
