@@ -276,12 +276,13 @@ namespace BrasaRex.Views.KSE.Feature
 
         private void OnEntryAirwayUnfocused(Object sender, FocusEventArgs args)
         {
-            // Only a picker with a selection refreshes the route lists; the lookup below throws if
-            // the airline name is missing from either dictionary, since Airline lists only the
-            // keys of dictionaryTo.
+            // Only a picker with a selection refreshes the route lists; an airline with no "from"
+            // entries gets an empty From list, since Airline lists only the keys of dictionaryTo.
             if (!(sender is Picker entryAirways) || entryAirways.SelectedItem == null) return;
 
-            From.Data = dictionaryFrom[entryAirways.SelectedItem.ToString()];
+            From.Data = dictionaryFrom.TryGetValue(entryAirways.SelectedItem.ToString(), out var fromList)
+                ? fromList
+                : new List<string>();
             To.Data = dictionaryTo[entryAirways.SelectedItem.ToString()];
             BindingContext = this;
             ValidateForm();
