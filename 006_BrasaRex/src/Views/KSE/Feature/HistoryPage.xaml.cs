@@ -59,6 +59,11 @@ namespace BrasaRex.Views.KSE.Feature
         protected override void OnAppearing()
         {
             base.OnAppearing();
+            if (_isFirstLoad)
+            {
+                _isFirstLoad = false;
+                Loading();
+            }
         }
 
         private void Loading()
