@@ -263,7 +263,7 @@ namespace BrasaRex.Views.KSE.Feature
 		protected override bool OnBackButtonPressed()
 		{
 			this.PopPage();
-			return base.OnBackButtonPressed();
+			return true;
 		}
 	}
 }
