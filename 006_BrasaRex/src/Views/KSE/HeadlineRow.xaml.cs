@@ -18,7 +18,7 @@ namespace BrasaRex.Views.KSE {
         public static readonly BindableProperty HeadlineProperty = BindableProperty.Create(nameof(Headline), typeof(string), typeof(HeadlineRow), "",BindingMode.OneWay, null,  OnHeadlineChanged);
 
         public DateTime Date { get { return (DateTime)GetValue(DateProperty); } set { SetValue(DateProperty, value); } }
-        public static readonly BindableProperty DateProperty = BindableProperty.Create(nameof(Date), typeof(DateTime), typeof(HeadlineRow), DateTime.Today,BindingMode.OneWay, null,  OnDateChanged);
+        public static readonly BindableProperty DateProperty = BindableProperty.Create(nameof(Date), typeof(DateTime), typeof(HeadlineRow), default(DateTime),BindingMode.OneWay, null,  OnDateChanged);
 
         /// <summary>
         /// The XAML reads picture, headline and date text from Feed, while date visibility follows
@@ -46,7 +46,7 @@ namespace BrasaRex.Views.KSE {
             // does not recurse.
             v.Date = (DateTime)newvalue;
             // Callback runs only when Date differs from its current value, which starts as
-            // DateTime.Today, so assigning today's date to a fresh row leaves the date hidden.
+            // default(DateTime), so assigning any real date to a fresh row shows the date.
             // Once shown, nothing here hides it again.
             v.IsDateVisible = true;
             return;            
