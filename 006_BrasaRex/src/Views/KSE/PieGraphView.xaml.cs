@@ -18,6 +18,7 @@ namespace BrasaRex.Views.KSE
         private string _typeText;
         private bool _isLoaded;
         private string _totalText;
+        private bool _isGraphEnable = true;
 
         public event EventHandler Navigating;
         public event EventHandler Navigated;
@@ -124,6 +125,7 @@ namespace BrasaRex.Views.KSE
             }
 
 
+            _isGraphEnable = IsGraphEnable;
             WebView.Source = new Uri(url);
             IsLoaded = true;
 
@@ -156,12 +158,12 @@ namespace BrasaRex.Views.KSE
 
         /// <summary>
         /// The outer Navigated handlers run first. After that, the chart shows only when loading
-        /// succeeded and is hidden on any other result.
+        /// succeeded and the chart is enabled, and is hidden otherwise.
         /// </summary>
         private void WebView_Navigated(object sender, WebNavigatedEventArgs e)
         {
             this.Navigated?.Invoke(sender, e);
-            if (e.Result == WebNavigationResult.Success)
+            if (e.Result == WebNavigationResult.Success && _isGraphEnable)
             {
                 WebView.IsVisible = true;
             }
