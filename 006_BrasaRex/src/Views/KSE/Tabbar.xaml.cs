@@ -110,7 +110,7 @@ namespace BrasaRex.Views.KSE
             }
         }
 
-        public static readonly BindableProperty IsInsuranceProperty = BindableProperty.Create("IsInsurance", typeof(bool), typeof(Tabbar), true, BindingMode.TwoWay, null,
+        public static readonly BindableProperty IsInsuranceProperty = BindableProperty.Create("IsInsurance", typeof(bool), typeof(Tabbar), false, BindingMode.TwoWay, null,
             new BindableProperty.BindingPropertyChangedDelegate(OnIsInsuranceChanged));
         private static void OnIsInsuranceChanged(BindableObject bindable, object oldvalue, object newvalue)
         {
@@ -125,7 +125,7 @@ namespace BrasaRex.Views.KSE
 
         }
 
-        public static readonly BindableProperty IsLiabilityProperty = BindableProperty.Create("IsLiability", typeof(bool), typeof(Tabbar), true, BindingMode.TwoWay, null,
+        public static readonly BindableProperty IsLiabilityProperty = BindableProperty.Create("IsLiability", typeof(bool), typeof(Tabbar), false, BindingMode.TwoWay, null,
             new BindableProperty.BindingPropertyChangedDelegate(OnIsLiabilityChanged));
 
         private static void OnIsLiabilityChanged(BindableObject bindable, object oldvalue, object newvalue)
