@@ -309,6 +309,7 @@ namespace BrasaRex.Views.KYCReview
                 messageBounds.X = 0; // set location x 
                 messageBounds.Y = 60; // set location y
                 messageBounds.Height = 20; 
+                Children.Add(messageLabel, new Rectangle(0, 60, 1, 0), AbsoluteLayoutFlags.WidthProportional);
 
 
                 // The control handles its own property changes here, because the validation
@@ -319,6 +320,8 @@ namespace BrasaRex.Views.KYCReview
                     if (e.PropertyName == ValidationContextProperty.PropertyName)
                     {
                         // check the valid
+                        if (ValidationContext == null)
+                            return;
                         if (!(ValidationContext is ValidatableObject))
                         {
                             // Any context that is not a ValidatableObject throws here, so a wrong
