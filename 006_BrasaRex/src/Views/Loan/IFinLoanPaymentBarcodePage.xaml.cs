@@ -114,18 +114,25 @@ namespace BrasaRex.Views.Loan
                 if (BarCode != null && !BarCode.IsError())
                 {                    
                     string barcodeString = BarCode.ResultValue;
-                    // ResultValue must be Base64 image bytes; bad input throws FormatException and
-                    // the catch leaves all labels at their placeholders.
-                    byte[] dataImg = Convert.FromBase64String(barcodeString);
+                    // ResultValue must be Base64 image bytes; bad or missing input throws, the error
+                    // is shown and the image is left empty while the labels below are still filled.
+                    try
+                    {
+                        byte[] dataImg = Convert.FromBase64String(barcodeString);
 
-                    // The factory builds a new stream on each call, so the image can be reloaded
-                    // from the same byte array.
-                    BarcodeImageDisplay.Source = ImageSource.FromStream(() => new System.IO.MemoryStream(dataImg));
+                        // The factory builds a new stream on each call, so the image can be reloaded
+                        // from the same byte array.
+                        BarcodeImageDisplay.Source = ImageSource.FromStream(() => new System.IO.MemoryStream(dataImg));
+                    }
+                    catch (Exception ex)
+                    {
+                        Device.BeginInvokeOnMainThread(async () => await Services.ErrorUtils.ShowErrorDialog(this, ex));
+                    }
                 }
 
-                // This runs even when BarCode is null or an error result, so a null BarCode throws
-                // here and the catch below leaves every label at its XAML placeholder text.
-                LabelBarcodeValue.Text = BarCode.ResultID;
+                // This runs even when BarCode is null or an error result; a null BarCode leaves
+                // the barcode value empty while the other labels are still filled.
+                LabelBarcodeValue.Text = BarCode?.ResultID;
                 LabelServiceCode.Text = account.ServiceCode;
                 LabelAccountRef1.Text = Services.AccountUtils.GetDisplayAccountNo(account.ACRef1);
                 LabelMinimumPaymentAmount.Text = account.TotalBalanceDue.ToDisplayAmount() + " " + "THB";
