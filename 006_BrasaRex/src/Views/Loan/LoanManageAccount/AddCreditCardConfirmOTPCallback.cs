@@ -38,7 +38,7 @@ namespace BrasaRex.Views.Loan.LoanManageAccount
                 {
                     // A null IsUnsuccessPage counts as false, so only an explicit true leads to
                     // the unsuccessful-result page.
-                    if (OTPResult.IsUnsuccessPage ?? false)
+                    if (OTPResult?.IsUnsuccessPage ?? false)
                     {
                         var accInfo = new DTO.AccountEntity()
                         {
@@ -54,7 +54,10 @@ namespace BrasaRex.Views.Loan.LoanManageAccount
 
                         // Replaces pages on the stack with the result page, so back navigation
                         // does not return to the OTP entry.
-                        await NavigationUtils.PushAndRemoveNavigationStack(page, new ResultPage(result, accInfo, LOAN_MANAGE_ACCOUNT_STATE.ADD_ACCOUNT, false), 1);
+                        Device.BeginInvokeOnMainThread(async () =>
+                        {
+                            await NavigationUtils.PushAndRemoveNavigationStack(page, new ResultPage(result, accInfo, LOAN_MANAGE_ACCOUNT_STATE.ADD_ACCOUNT, false), 1);
+                        });
                     }
                     else
                     {
@@ -67,8 +70,11 @@ namespace BrasaRex.Views.Loan.LoanManageAccount
 
                 // Runs on every outcome, so the entered OTP is cleared and the waiting sign
                 // removed after success or failure.
-                page.ClearOTP();
-                FullWaitingSign.RemoveWaitingSign(page);
+                Device.BeginInvokeOnMainThread(() =>
+                {
+                    page.ClearOTP();
+                    FullWaitingSign.RemoveWaitingSign(page);
+                });
             });
 
             return Task.FromResult(true);
