@@ -39,6 +39,8 @@ namespace BrasaRex.Views.Loan.LoanManageAccount
                         // navigation posted to the main thread may still be pending when that
                         // happens.
                         FullWaitingSign.ShowWaitingSign(this);
+                        try
+                        {
                         AccountEntity response = new AccountEntity();
                         if (AccountType == DTO.AccountType.EWallet)
                         {
@@ -335,7 +337,18 @@ namespace BrasaRex.Views.Loan.LoanManageAccount
                                 }
                             }
                         }
-                        FullWaitingSign.RemoveWaitingSign(this);
+                        }
+                        catch (Exception ex)
+                        {
+                            Device.BeginInvokeOnMainThread(async () =>
+                            {
+                                await ErrorUtils.ShowErrorDialog(this, ex);
+                            });
+                        }
+                        finally
+                        {
+                            FullWaitingSign.RemoveWaitingSign(this);
+                        }
                     }
                     else if (CurrentbuttonClickState == BUTTONCLICK_STATE.CONFIRM)
                     {
@@ -397,6 +410,11 @@ namespace BrasaRex.Views.Loan.LoanManageAccount
                             FullWaitingSign.ShowWaitingSign(this);
                             var result = await connection.GetOtpManualAddPolicy();
                             FullWaitingSign.RemoveWaitingSign(this);
+                            if (result == null || result.IsError())
+                            {
+                                await ErrorUtils.ShowErrorDialog(this, result);
+                                return;
+                            }
                             // result.ResultValue is passed as the OTP reference, and the policy
                             // callback receives the same result.
                             ConfirmOTPNewPage nextPage = new ConfirmOTPNewPage(NewLoanResources.loan_add_product,
@@ -473,9 +491,14 @@ namespace BrasaRex.Views.Loan.LoanManageAccount
                     InitializeState();
                 });
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                FullWaitingSign.RemoveWaitingSign(this);
+                Device.BeginInvokeOnMainThread(async () =>
+                {
+                    InitializeState();
+                    await ErrorUtils.ShowErrorDialog(this, ex);
+                });
             }
         }
 
