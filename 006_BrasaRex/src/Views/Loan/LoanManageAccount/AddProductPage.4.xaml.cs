@@ -27,10 +27,13 @@ namespace BrasaRex.Views.Loan.LoanManageAccount
 
         private void CitizenIdOnlyEntry_TextChanged(object sender, TextChangedEventArgs e)
         {
-            // On empty text the method returns early, so the icon, IsVerified and the Add button
-            // keep the state they already had.
+            // On empty text the method hides the icon, clears IsVerified and updates the Add button
+            // before returning.
             if (string.IsNullOrEmpty(txtCitizenIdOnly))
             {
+                CitizenIdOnlyEntry.IsVisibleIcon = false;
+                IsVerified = false;
+                AutoLoanButtonUpdate();
                 return;
             }
             else
