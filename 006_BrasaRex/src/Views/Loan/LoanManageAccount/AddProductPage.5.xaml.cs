@@ -66,6 +66,7 @@ namespace BrasaRex.Views.Loan.LoanManageAccount
         }
         public override void OnBackNaviagePage(ConfirmOTPNewPage page)
         {
+            MessagingCenter.Unsubscribe<ResultPage>(this, LOAN_MANAGE_ACCOUNT_STATE.ADD_ACCOUNT.ToString());
             page.Navigation.PopAsync();
         }
         public override async Task<bool> OnConfirmOTP(ConfirmOTPNewPage page, string otpReferenceNo, string otpPassword)
@@ -106,6 +107,7 @@ namespace BrasaRex.Views.Loan.LoanManageAccount
         }
         public override void OnBackNaviagePage(ConfirmOTPNewPage page)
         {
+            MessagingCenter.Unsubscribe<ResultPage>(this, LOAN_MANAGE_ACCOUNT_STATE.ADD_ACCOUNT.ToString());
             page.Navigation.PopAsync();
         }
         public override async Task<bool> OnConfirmOTP(ConfirmOTPNewPage page, string otpReferenceNo, string otpPassword)
