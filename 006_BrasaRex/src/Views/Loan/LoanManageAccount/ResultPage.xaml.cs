@@ -263,8 +263,8 @@ namespace BrasaRex.Views.Loan.LoanManageAccount
                           try
                           {
                              // The waiting sign is shown and removed from this background task. If
-                             // GetCustomerData throws, the catch skips RemoveWaitingSign and the
-                             // sign stays up.
+                             // GetCustomerData throws, the catch removes the sign and tells the
+                             // user.
                              FullWaitingSign.ShowWaitingSign(this);
                               var response = await PrinoMex.Current.Connection.GetCustomerData();
                               Device.BeginInvokeOnMainThread(async () =>
@@ -276,9 +276,13 @@ namespace BrasaRex.Views.Loan.LoanManageAccount
                               });
                               FullWaitingSign.RemoveWaitingSign(this);
                           }
-                          catch (Exception)
+                          catch (Exception ex)
                           {
-
+                              Device.BeginInvokeOnMainThread(async () =>
+                              {
+                                  FullWaitingSign.RemoveWaitingSign(this);
+                                  await ErrorUtils.ShowErrorDialog(this, ex);
+                              });
                           }
 
                       });
