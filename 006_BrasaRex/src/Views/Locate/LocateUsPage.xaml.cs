@@ -382,6 +382,8 @@ namespace BrasaRex.Views.Locate
 				}
 
 				IsMapDataLoaded = true;
+				IsGetAllData = true;
+				UpdateDistance();
 
 			}
 			catch (Exception ex)
