@@ -174,9 +174,11 @@ namespace BrasaRex.Views.Login
                     else
                     {
 
-                        // The prompt runs off the UI thread so OnAppearing returns at once.
-                        Task.Run(async () =>
+                        // The prompt is posted to the UI thread so OnAppearing returns at once.
+                        Device.BeginInvokeOnMainThread(async () =>
                         {
+                            try
+                            {
                             // If the enrolled fingerprints changed since setup, the user must
                             // confirm with the PIN before fingerprint sign-in is used again.
                             if (TouchIDService.IsEnrolledTouchIDChanged())
@@ -211,6 +213,12 @@ namespace BrasaRex.Views.Login
                                     }
                                     FullWaitingSign.RemoveWaitingSign(page);
                                 }
+                            }
+                            }
+                            catch (Exception ex)
+                            {
+                                FullWaitingSign.RemoveWaitingSign(page);
+                                ErrorUtils.ShowErrorDialog(page, ex);
                             }
                         });
                     }
