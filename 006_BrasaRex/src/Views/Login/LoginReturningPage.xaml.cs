@@ -175,12 +175,18 @@ namespace BrasaRex.Views.Login
             });
             if (!string.IsNullOrEmpty(PrinoMex.Current.LastImageProfileUrl))
             {
-                ProfileImage.Source = new UriImageSource
+                try
                 {
-                    Uri = new Uri(PrinoMex.Current.LastImageProfileUrl),
-                    CachingEnabled = true,
-                    CacheValidity = TimeSpan.FromDays(90)
-                };
+                    ProfileImage.Source = new UriImageSource
+                    {
+                        Uri = new Uri(PrinoMex.Current.LastImageProfileUrl),
+                        CachingEnabled = true,
+                        CacheValidity = TimeSpan.FromDays(90)
+                    };
+                }
+                catch (Exception)
+                {
+                }
             }
 
 
@@ -623,12 +629,18 @@ namespace BrasaRex.Views.Login
                             {
                                 Device.BeginInvokeOnMainThread(() =>
                                 {
-                                    ServerProfileImage.Source = new UriImageSource
+                                    try
                                     {
-                                        Uri = new Uri(result.ResultValue),
-                                        CachingEnabled = true,
-                                        CacheValidity = TimeSpan.FromDays(90)
-                                    };
+                                        ServerProfileImage.Source = new UriImageSource
+                                        {
+                                            Uri = new Uri(result.ResultValue),
+                                            CachingEnabled = true,
+                                            CacheValidity = TimeSpan.FromDays(90)
+                                        };
+                                    }
+                                    catch (Exception)
+                                    {
+                                    }
                                 });
                             }
                         }
