@@ -166,13 +166,18 @@ namespace BrasaRex.Views.Login
         private async Task<DTO.ResultEntity> ValidateUserPrefix(string userID)
         {
             // Load config only if not cached yet
-            if (cachedUserPrefixConfig == null)
+            DTO.SystemConfigEntity config = cachedUserPrefixConfig;
+            if (config == null)
             {
                 // Get user prefix config
-                cachedUserPrefixConfig = await GetUserPrefixConfig();
+                config = await GetUserPrefixConfig();
+                if (config != null && !config.IsError())
+                {
+                    cachedUserPrefixConfig = config;
+                }
             }
             // Check if can not get config then return error
-            if (cachedUserPrefixConfig == null || cachedUserPrefixConfig.IsError())
+            if (config == null || config.IsError())
             {
                 // Return result error
                 return new DTO.ResultEntity
@@ -184,7 +189,7 @@ namespace BrasaRex.Views.Login
             // A null account number is treated as empty, so it never matches a prefix.
             string currentUserID = userID.GetValueOrDefault("").Trim();
             // An empty or whitespace prefix turns the check off and lets every ID through.
-            string userPrefix = cachedUserPrefixConfig.ConfigValue.GetValueOrDefault("").Trim();
+            string userPrefix = config.ConfigValue.GetValueOrDefault("").Trim();
             // Check if user id start with prefix then return error
             if (userPrefix != "" && currentUserID.StartsWith(userPrefix))
             {
