@@ -58,8 +58,8 @@ namespace BrasaRex.Views.MFAO
                 RiskAnswerList.Add(new string[] { Convert.ToString(i + 1), Convert.ToString(RiskAnswer[i]) });
             }
 
-            // This is fire-and-forget. Exceptions thrown inside the task do not reach the caller,
-            // and each branch must remove the waiting sign itself.
+            // This is fire-and-forget. Exceptions thrown inside the task do not reach the caller;
+            // the continuation below shows them. Each branch must remove the waiting sign itself.
             _ = Task.Run(async () =>
             {
                 ResultList Result;
@@ -180,7 +180,7 @@ namespace BrasaRex.Views.MFAO
                                     {
                                         Device.BeginInvokeOnMainThread(async () =>
                                         {
-                                            await NavigationUtils.PushPageWithoutTabBar(page, new MFAOErrorPage(OpenAccountInfo.ErrorMessage));
+                                            await NavigationUtils.PushPageWithoutTabBar(page, new MFAOErrorPage(OpenAccountInfo?.ErrorMessage ?? MFAOResources.Error_TranSessionState));
                                             FullWaitingSign.RemoveWaitingSign(page);
                                         });
                                     }
@@ -190,7 +190,7 @@ namespace BrasaRex.Views.MFAO
                                 {
                                     Device.BeginInvokeOnMainThread(async () =>
                                     {
-                                        await NavigationUtils.PushPageWithoutTabBar(page, new MFAOErrorPage(FATCAInfo.ErrorMessage));
+                                        await NavigationUtils.PushPageWithoutTabBar(page, new MFAOErrorPage(FATCAInfo?.ErrorMessage ?? MFAOResources.Error_TranSessionState));
                                         FullWaitingSign.RemoveWaitingSign(page);
                                     });
                                 }
@@ -216,6 +216,14 @@ namespace BrasaRex.Views.MFAO
                         }
 
                     }
+                    else
+                    {
+                        Device.BeginInvokeOnMainThread(async () =>
+                        {
+                            await page.DisplayAlert(RegisterResources.ErrorAlertMessage, MFAOResources.Error_TranSessionState, RegisterResources.OK);
+                            FullWaitingSign.RemoveWaitingSign(page);
+                        });
+                    }
                 }
                 else if (OTPResult.IsUnsuccessPage == true)
                 {
@@ -237,7 +245,14 @@ namespace BrasaRex.Views.MFAO
                 // Runs on every path, on the background task, right after the UI work is queued,
                 // so the OTP input is cleared whatever the outcome.
                 page.ClearOTP();
-            });
+            }).ContinueWith(t =>
+            {
+                Device.BeginInvokeOnMainThread(async () =>
+                {
+                    FullWaitingSign.RemoveWaitingSign(page);
+                    await ErrorUtils.ShowErrorDialog(page, t.Exception.GetBaseException());
+                });
+            }, TaskContinuationOptions.OnlyOnFaulted);
 
 
             return Task.FromResult(isSuccess);
