@@ -63,7 +63,7 @@ namespace BrasaRex.Views.MFAO
             }
 
             // Fire-and-forget. Each branch posts its own UI work to the main thread and removes
-            // the waiting sign there.
+            // the waiting sign there; the continuation below shows an exception.
             _ = Task.Run(async () =>
             {
                 ResultList Result;
@@ -179,7 +179,7 @@ namespace BrasaRex.Views.MFAO
                                     {
                                         Device.BeginInvokeOnMainThread(async () =>
                                         {
-                                            await NavigationUtils.PushPageWithoutTabBar(page, new MFAOErrorPage(OpenAccountInfo.ErrorMessage));
+                                            await NavigationUtils.PushPageWithoutTabBar(page, new MFAOErrorPage(OpenAccountInfo?.ErrorMessage ?? MFAOResources.Error_TranSessionState));
                                             FullWaitingSign.RemoveWaitingSign(page);
                                         });
                                     }
@@ -189,7 +189,7 @@ namespace BrasaRex.Views.MFAO
                                 {
                                     Device.BeginInvokeOnMainThread(async () =>
                                     {
-                                        await NavigationUtils.PushPageWithoutTabBar(page, new MFAOErrorPage(FATCAInfo.ErrorMessage));
+                                        await NavigationUtils.PushPageWithoutTabBar(page, new MFAOErrorPage(FATCAInfo?.ErrorMessage ?? MFAOResources.Error_TranSessionState));
                                         FullWaitingSign.RemoveWaitingSign(page);
                                     });
                                 }
@@ -215,6 +215,14 @@ namespace BrasaRex.Views.MFAO
                         }
 
                     }
+                    else
+                    {
+                        Device.BeginInvokeOnMainThread(async () =>
+                        {
+                            await page.DisplayAlert(RegisterResources.ErrorAlertMessage, MFAOResources.Error_TranSessionState, RegisterResources.OK);
+                            FullWaitingSign.RemoveWaitingSign(page);
+                        });
+                    }
                 }
                 else if (OTPResult.IsUnsuccessPage == true)
                 {
@@ -236,7 +244,14 @@ namespace BrasaRex.Views.MFAO
                 // Executes on every path, right after the UI work is queued, so the entered OTP is
                 // always cleared.
                 page.ClearOTP();
-            });
+            }).ContinueWith(t =>
+            {
+                Device.BeginInvokeOnMainThread(async () =>
+                {
+                    FullWaitingSign.RemoveWaitingSign(page);
+                    await ErrorUtils.ShowErrorDialog(page, t.Exception.GetBaseException());
+                });
+            }, TaskContinuationOptions.OnlyOnFaulted);
 
 
             return Task.FromResult(isSuccess);
