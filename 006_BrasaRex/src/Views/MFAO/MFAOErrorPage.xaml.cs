@@ -171,8 +171,8 @@ namespace BrasaRex.Views.MFAO
                         // page.
                         Navigation.RemovePage(this);
 
-                        // The waiting sign is removed only on success; the catch path leaves it
-                        // shown.
+                        // The waiting sign is removed here on success; the catch path removes it
+                        // on failure.
                         BrasaRex.Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
                     });
                 });
@@ -180,6 +180,7 @@ namespace BrasaRex.Views.MFAO
             catch (Exception e)
             {
                 this.btnBack.IsEnabled = true;
+                BrasaRex.Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
 
                 Views.DigitalLending.Helper.DebugError(this, e);
                 await Services.ErrorUtils.ShowErrorDialog(this, e);
