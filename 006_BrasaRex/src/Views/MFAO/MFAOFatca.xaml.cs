@@ -95,10 +95,12 @@ namespace BrasaRex.Views.MFAO
 		{
 			try
 			{
-				// Exceptions thrown inside this task never reach the catch below, which only
-				// covers starting the task.
+				// Exceptions thrown inside this task are handled by its own catch; the catch
+				// below only covers starting the task.
 				Task.Run(async () =>
 				{
+					try
+					{
 					FullWaitingSign.ShowWaitingSign(this);
 					FatcaQuestion = await PrinoMex.Current.Connection.GetFatcaQuestion();
 					Device.BeginInvokeOnMainThread(() =>
@@ -121,6 +123,15 @@ namespace BrasaRex.Views.MFAO
 						fatcaAnswerList.Add(0);
 					}
 					FullWaitingSign.RemoveWaitingSign(this);
+					}
+					catch (Exception)
+					{
+						Device.BeginInvokeOnMainThread(async () =>
+						{
+							FullWaitingSign.RemoveWaitingSign(this);
+							await DisplayAlert(RegisterResources.ErrorAlertMessage, MFAOResources.Error_TranSessionState, RegisterResources.OK);
+						});
+					}
 				});
 			}
 			catch
