@@ -358,10 +358,9 @@ namespace BrasaRex.Views.MFAO
                         }
 
 						// The && binds tighter than ||: proceed either for type 1 with a picked
-						// date, or for type 2 when the server expiry lookup returned "0000". Type
-						// 1 with no date falls through both branches without a message, which can
-						// only happen when the date is not required.
-						if (MFAOInfo.isCheckCID == 1 && TxtPersonalCitizenExpiredDate != null || MFAOInfo.isCheckCID == 2 
+						// date or with no date required, or for type 2 when the server expiry
+						// lookup returned "0000".
+						if (MFAOInfo.isCheckCID == 1 && (TxtPersonalCitizenExpiredDate != null || !isRequiredExpiredDate) || MFAOInfo.isCheckCID == 2 
 							&& getDateExpireCID.ErrorCode == "0000")
 						{
 							try
