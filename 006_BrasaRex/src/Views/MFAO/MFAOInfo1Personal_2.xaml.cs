@@ -346,7 +346,7 @@ namespace BrasaRex.Views.MFAO
 
                         if (!ExtentionStaticClass.IsNullOrEmptyOrWhiteSpace(TxtPersonalIncome))
                         {
-                            ListOfValueEntity tmpIncomeOptionList = TmpIncomeOptionList.MasterDataValue.ListOfValues.Find(x => x.ListOfValueID == "00");
+                            ListOfValueEntity tmpIncomeOptionList = TmpIncomeOptionList.MasterDataValue.ListOfValues.Find(x => x.ListOfValueID == TxtPersonalIncome);
                             if (tmpIncomeOptionList != null)
                                 PickerIncome.SelectedIndex = tmpIncomeOptionList.Order;
                         }
@@ -395,11 +395,11 @@ namespace BrasaRex.Views.MFAO
                         AllCountryList = new ObservableCollection<String>(AllCountry.MasterDataValue.ListOfValues.Select(x => x.ValueName));
                         AllCountryList.Insert(0, MFAOResources.txtAddSelected);
 
-                        if (!ExtentionStaticClass.IsNullOrEmptyOrWhiteSpace(TxtPersonalSourceOfIncome))
+                        if (!ExtentionStaticClass.IsNullOrEmptyOrWhiteSpace(TxtCountryIncomeOther))
                         {
-                            ListOfValueEntity tmpSourceOfIncome = AllCountry.MasterDataValue.ListOfValues.Find(x => x.ListOfValueID == TxtPersonalSourceOfIncome);
+                            ListOfValueEntity tmpSourceOfIncome = AllCountry.MasterDataValue.ListOfValues.Find(x => x.ListOfValueID == TxtCountryIncomeOther);
                             if (tmpSourceOfIncome != null)
-                                PickerSourceOfIncome.SelectedIndex = tmpSourceOfIncome.Order;
+                                PickerAllCountryOfIncome.SelectedIndex = tmpSourceOfIncome.Order;
                         }
                         OnPropertyChanged("AllCountryList");
                     }
