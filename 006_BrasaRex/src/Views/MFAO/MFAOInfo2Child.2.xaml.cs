@@ -240,7 +240,7 @@ namespace BrasaRex.Views.MFAO
 
                     // Navigation and alerts are sent to the main thread because this code runs on
                     // a thread-pool thread.
-                    if (this.statusTransactionState.Result)
+                    if (this.statusTransactionState != null && this.statusTransactionState.Result)
                     {
                         Device.BeginInvokeOnMainThread(async () =>
                         {
@@ -251,7 +251,7 @@ namespace BrasaRex.Views.MFAO
                     {
                         // IsUnsuccessPage == true leads to a full error page with the server
                         // message. Anything else, false or null, shows only a generic alert.
-                        if (this.statusTransactionState.IsUnsuccessPage == true)
+                        if (this.statusTransactionState?.IsUnsuccessPage == true)
                         {
                             Device.BeginInvokeOnMainThread(async () =>
                             {
