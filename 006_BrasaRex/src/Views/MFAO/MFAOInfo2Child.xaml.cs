@@ -349,10 +349,9 @@ namespace BrasaRex.Views.MFAO
                         TxtChildTypeCard1 = ExtentionStaticClass.GetValueOrDefault(MFAOInfo.ChildTypeCard1, "");
                         checkCitizenId1 = ExtentionStaticClass.GetValueOrDefault(MFAOInfo.ChildCitizenID1, "");
                         // The saved ID is expected to be 13 plain digits and is shown grouped
-                        // 1-4-5-2-1, so 1234567890123 becomes 1-2345-67890-12-3. Substring throws
-                        // on anything shorter, and the empty catch then ends the load, leaving the
-                        // children after this one unfilled.
-                        TxtChildCitizenId1 = checkCitizenId1.Substring(0, 1) + "-" + checkCitizenId1.Substring(1, 4) + "-" + checkCitizenId1.Substring(5, 5) + "-" + checkCitizenId1.Substring(10, 2) + "-" + checkCitizenId1.Substring(12, 1);
+                        // 1-4-5-2-1, so 1234567890123 becomes 1-2345-67890-12-3. Anything shorter
+                        // is shown as saved, without grouping.
+                        TxtChildCitizenId1 = checkCitizenId1.Length >= 13 ? checkCitizenId1.Substring(0, 1) + "-" + checkCitizenId1.Substring(1, 4) + "-" + checkCitizenId1.Substring(5, 5) + "-" + checkCitizenId1.Substring(10, 2) + "-" + checkCitizenId1.Substring(12, 1) : checkCitizenId1;
 
                         TxtChildTitle2 = ExtentionStaticClass.GetValueOrDefault(MFAOInfo.ChildTitleName2, "");
                         TxtChildTitle2Other = ExtentionStaticClass.GetValueOrDefault(MFAOInfo.ChildTitleName2Other, "");
@@ -361,8 +360,8 @@ namespace BrasaRex.Views.MFAO
                         TxtChildTypeCard2 = ExtentionStaticClass.GetValueOrDefault(MFAOInfo.ChildTypeCard2, "");
                         checkCitizenId2 = ExtentionStaticClass.GetValueOrDefault(MFAOInfo.ChildCitizenID2, "");
                         // Same 1-4-5-2-1 grouping for the second child. A short or empty saved ID
-                        // stops the load here, so the third child is not filled in.
-                        TxtChildCitizenId2 = checkCitizenId2.Substring(0, 1) + "-" + checkCitizenId2.Substring(1, 4) + "-" + checkCitizenId2.Substring(5, 5) + "-" + checkCitizenId2.Substring(10, 2) + "-" + checkCitizenId2.Substring(12, 1);
+                        // is shown as saved.
+                        TxtChildCitizenId2 = checkCitizenId2.Length >= 13 ? checkCitizenId2.Substring(0, 1) + "-" + checkCitizenId2.Substring(1, 4) + "-" + checkCitizenId2.Substring(5, 5) + "-" + checkCitizenId2.Substring(10, 2) + "-" + checkCitizenId2.Substring(12, 1) : checkCitizenId2;
 
                         TxtChildTitle3 = ExtentionStaticClass.GetValueOrDefault(MFAOInfo.ChildTitleName3, "");
                         TxtChildTitle3Other = ExtentionStaticClass.GetValueOrDefault(MFAOInfo.ChildTitleName3Other, "");
@@ -371,7 +370,7 @@ namespace BrasaRex.Views.MFAO
                         TxtChildTypeCard3 = ExtentionStaticClass.GetValueOrDefault(MFAOInfo.ChildTypeCard3, "");
                         checkCitizenId3 = ExtentionStaticClass.GetValueOrDefault(MFAOInfo.ChildCitizenID3, "");
                         // Same 1-4-5-2-1 grouping for the third child.
-                        TxtChildCitizenId3 = checkCitizenId3.Substring(0, 1) + "-" + checkCitizenId3.Substring(1, 4) + "-" + checkCitizenId3.Substring(5, 5) + "-" + checkCitizenId3.Substring(10, 2) + "-" + checkCitizenId3.Substring(12, 1);
+                        TxtChildCitizenId3 = checkCitizenId3.Length >= 13 ? checkCitizenId3.Substring(0, 1) + "-" + checkCitizenId3.Substring(1, 4) + "-" + checkCitizenId3.Substring(5, 5) + "-" + checkCitizenId3.Substring(10, 2) + "-" + checkCitizenId3.Substring(12, 1) : checkCitizenId3;
                     }
                 }
             }
@@ -497,8 +496,7 @@ namespace BrasaRex.Views.MFAO
                     {
                         // Dashes must be stripped before any check, because the validators and the
                         // duplicate check compare the plain 13 digits. If an entry is blank, its
-                        // checkCitizenId keeps its earlier value, which may be the one loaded from
-                        // saved data.
+                        // checkCitizenId is cleared.
                         CheckCitizenID();
                         bool? ResultCheckChild1 = null, ResultCheckChild2 = null, ResultCheckChild3 = null;
 
@@ -577,15 +575,27 @@ namespace BrasaRex.Views.MFAO
                 {
                     checkCitizenId1 = TxtChildCitizenId1.Replace("-", "");
                 }
+                else
+                {
+                    checkCitizenId1 = "";
+                }
 
                 if (!ExtentionStaticClass.IsNullOrWhiteSpace(TxtChildCitizenId2))
                 {
                     checkCitizenId2 = TxtChildCitizenId2.Replace("-", "");
                 }
+                else
+                {
+                    checkCitizenId2 = "";
+                }
 
                 if (!ExtentionStaticClass.IsNullOrWhiteSpace(TxtChildCitizenId3))
                 {
                     checkCitizenId3 = TxtChildCitizenId3.Replace("-", "");
+                }
+                else
+                {
+                    checkCitizenId3 = "";
                 }
             }
             catch (Exception ex)
