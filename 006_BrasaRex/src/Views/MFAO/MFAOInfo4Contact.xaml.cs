@@ -240,9 +240,9 @@ namespace BrasaRex.Views.MFAO
                             // this page. The return below skips the save and navigation.
                             if (!resultMobile.Result)
                             {
-                                EntryContactMobileTel.ModeLineColor = ColorLineEntry.Red;
                                 Device.BeginInvokeOnMainThread(async () =>
                                 {
+                                    EntryContactMobileTel.ModeLineColor = ColorLineEntry.Red;
                                     // แจ้งเตือน Warning Message ไปยัง form หลัก ให้กรอกเบอร์มือถือให้ถูกต้อง                            
                                     await DisplayAlert(RegisterResources.ErrorAlertMessage, RegisterResources.Error_MobileNoValid, RegisterResources.OK);
 
@@ -292,16 +292,18 @@ async () =>
                                             });
                                         }
                                     }
-                                    catch (Exception)
+                                    catch (Exception ex)
                                     {
+                                        Device.BeginInvokeOnMainThread(async () => await ErrorUtils.ShowErrorDialog(this, ex));
                                     }
 
 
                                 });
                             }
                         }
-                        catch (Exception)
+                        catch (Exception ex)
                         {
+                            Device.BeginInvokeOnMainThread(async () => await ErrorUtils.ShowErrorDialog(this, ex));
                         }
                     });
                 }
