@@ -432,6 +432,7 @@ namespace BrasaRex.Views.MFAO
                     if (MFAOInfo.IsPolitician == 1)
                     {
                         ChooseDate1.Checked = true;
+                        RSInvestmentHavePositionData.Text = MFAOInfo.PositionName;
                     }
                     else if (MFAOInfo.IsPolitician == 0)
                     {
