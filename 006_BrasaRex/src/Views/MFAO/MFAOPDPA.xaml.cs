@@ -54,7 +54,7 @@ namespace BrasaRex.Views.MFAO
             {
                 base.OnAppearing();
                 // If there is no scrollable then enable the button automatically
-                if (scrollView.ContentSize.Height <= scrollView.Height) EnableButton();
+                if (!IsFirstLoad && scrollView.ContentSize.Height <= scrollView.Height) EnableButton();
 
                 PrinoMex.Current.PostPageView("ApplyMfPDPAAccept", "ApplyMf");
 
@@ -79,11 +79,15 @@ namespace BrasaRex.Views.MFAO
                 Device.BeginInvokeOnMainThread(() =>
                 {
                     MainLoadForm();
+                    scrollView.PropertyChanged += (sender, e) =>
+                    {
+                        if (e.PropertyName == ScrollView.ContentSizeProperty.PropertyName &&
+                            scrollView.ContentSize.Height <= scrollView.Height) EnableButton();
+                    };
 
                     IsFirstLoad = false;
                     // The binding context is set after the form is built. The button's IsEnabled
-                    // binding then reads IsButtonEnabled, which may already be true from an
-                    // earlier EnableButton call.
+                    // binding then reads IsButtonEnabled.
                     BindingContext = this;
                 });
             }
@@ -122,12 +126,13 @@ namespace BrasaRex.Views.MFAO
                         MFAOPDPAHelper.AddContentWithCustomTag(contentLayout, groupBody, MFAOPDPAHelper.SpanFontType.ThongTerm,
                             new Thickness(20, 7, 20, 7), $"lblConsentGroupBody{groupNumber}");
 
-                        if (group.ConsentList != null)
+                        if (group?.ConsentList != null)
                         {
                             var consentNumber = 1;
                             foreach (var consent in group.ConsentList)
                             {
                                 var consentValue = isThaiLanguage ? consent?.ConsentTextTH : consent?.ConsentTextEN;
+                                if (consent != null)
                                 AddConsenWithCheckBox(contentLayout, consentValue, consent.ConsentTypeCode,
                                     $"Consent{groupNumber}_{consentNumber}");
                                 ++consentNumber;
