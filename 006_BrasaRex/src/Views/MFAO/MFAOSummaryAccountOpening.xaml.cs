@@ -190,12 +190,14 @@ namespace BrasaRex.Views.MFAO
         {
             try
             {
-                // The waiting sign is removed only at the very end of the main-thread block below.
+                // The waiting sign is removed at the very end of the main-thread block below, or when building fails.
                 // Every path through that block must reach that call, or the sign stays up.
                 FullWaitingSign.ShowWaitingSign(this);
                 // Row creation touches view children, so it runs on the main thread.
                 Device.BeginInvokeOnMainThread(() =>
                 {
+                    try
+                    {
                     PersonalStack.Children.Add(new Label { AutomationId = "lbl_nametitle_mutualfund", Text = MFAOResources.Person_Info, Style = (Style)Application.Current.Resources["Style-Label-SubBodyBold"], TextColor = (Color)Application.Current.Resources["WarmGrayColor"], Margin = new Thickness(0, 30, 0, 0) });
                     // Null parts concatenate as empty strings. The name row is skipped only when
                     // title, name and last name are all blank together.
@@ -656,6 +658,8 @@ namespace BrasaRex.Views.MFAO
                             if (!string.IsNullOrWhiteSpace(MFAOInfo.IncomeSourceCountryOther))
                             {
                                 var COLOV = LOVData.MasterData.Find(x => x.MasterDataID == "15");
+                                if (COLOV != null)
+                                {
                                 var spec = COLOV.MasterDataValue.ListOfValues.Find(x => x.ListOfValueID
                                 == MFAOInfo.IncomeSourceCountryOther);
                                 string name = null;
@@ -665,6 +669,7 @@ namespace BrasaRex.Views.MFAO
                                     name = spec.ValueNameEN;
                                 PersonalStack.Children.Add(new MFAOEntry(MFAOResources.Income, name, (Style)Application.Current.Resources["Style-Label-MainBodyMedium"]
                                     , null, true, "lbl_countryincome_mutualfund"));
+                                }
                             }
                         }
                     }
@@ -788,6 +793,12 @@ namespace BrasaRex.Views.MFAO
                     // Removing the sign inside the main-thread block keeps it visible until every
                     // row has been added.
                     FullWaitingSign.RemoveWaitingSign(this);
+                    }
+                    catch
+                    {
+                        FullWaitingSign.RemoveWaitingSign(this);
+                        DisplayAlert(RegisterResources.ErrorAlertMessage, MFAOResources.Error_TranSessionState, RegisterResources.OK);
+                    }
                 });
 
             }
@@ -834,11 +845,11 @@ namespace BrasaRex.Views.MFAO
                     // their own branches below, so an error response with either code still
                     // reaches the matching branch. Any other error code starts a fresh risk
                     // assessment.
-                    if (RiskInfo.IsError() || RiskInfo == null)
+                    if (RiskInfo == null || RiskInfo.IsError())
                     {
                         // Same outcome as the "20000" branch below, but this path returns early.
                         // Keep both in step if the new-assessment flow changes.
-                        if (RiskInfo.ErrorCode != "20000" && RiskInfo.ErrorCode != "M0740")
+                        if (RiskInfo?.ErrorCode != "20000" && RiskInfo?.ErrorCode != "M0740")
                         {
                             // Both risk pages receive MFAOInfo with WayChoose set to OpenAccount.
                             // The value must be set before the page is constructed.
