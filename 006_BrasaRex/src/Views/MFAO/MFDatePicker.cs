@@ -248,7 +248,6 @@ namespace BrasaRex.Views.MFAO
             gridLabels.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
             gridLabels.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
 
-            DateDialog.SetBinding(DateProperty, nameof(Date), BindingMode.Default);
             DateDialog.DateSelected += DateDialog_DateSelected;
 
             lblDateDisplay.VerticalTextAlignment = TextAlignment.Center;
@@ -336,6 +335,10 @@ namespace BrasaRex.Views.MFAO
 
         private void DateDialog_DateSelected(object sender, DateChangedEventArgs e)
         {
+            if (this._isResettingDialogDate)
+            {
+                return;
+            }
             String newFormat = this.DateFormat;
             var datePicker = (Xamarin.Forms.DatePicker)sender;
             // lblDateData always keeps a fixed dd/MM/yyyy copy in cultureInfo, e.g. 5 March 2024
@@ -464,10 +467,10 @@ namespace BrasaRex.Views.MFAO
         }
 
         /// <summary>
-        /// Set when Date becomes null, and consumed by the next non-null Date, which is then not
-        /// copied to the labels.
+        /// Set when Date becomes null, and reset by the next non-null Date.
         /// </summary>
         private Boolean _isClear = false;
+        private Boolean _isResettingDialogDate = false;
         private Boolean _isDialogDateChangeByDateProperty = false;
 
         /// <summary>
@@ -484,15 +487,15 @@ namespace BrasaRex.Views.MFAO
             MFDatePicker control = (MFDatePicker)bindable;
             if (newValue is DateTime date)
             {
-                // After a clear, the next non-null value only resets the flag. The clear path sets
-                // the picker to now, which can raise DateSelected and feed a date straight back
-                // into Date.
-                if (!control._isClear)
+                // The clear path parks the picker on now while DateSelected is ignored, so no
+                // date is fed back into Date and every non-null value is shown.
+                if (!control._isResettingDialogDate)
                 {
+                    control._isDialogDateChangeByDateProperty = true;
                     control.DateDialog.Date = date;
-                    control.lblDateData.Text = date.ToString(control.DateFormat, control.cultureInfo);
+                    control.lblDateData.Text = date.ToString("dd/MM/yyyy", control.cultureInfo);
                     control.lblDateDisplay.Text = date.ToString(control.DateFormat);
-                    // The flag is true only around this assignment, so DateDialog_DateSelected can
+                    // The flag is true only around these assignments, so DateDialog_DateSelected can
                     // tell that the change came from the Date property.
                     control._isDialogDateChangeByDateProperty = true;
                     control.DateDialog.Date = date;
@@ -519,7 +522,9 @@ namespace BrasaRex.Views.MFAO
             {
                 // The picker needs a non-null date, so it is parked on the current time while the
                 // control shows the placeholder.
+                control._isResettingDialogDate = true;
                 control.DateDialog.Date = System.DateTime.Now;
+                control._isResettingDialogDate = false;
                 control.lblDateDisplay.IsVisible = false;
                 control.lblPlaceHolderData.IsVisible = true;
                 control.lblDateDisplay.Text = "";
@@ -540,7 +545,7 @@ namespace BrasaRex.Views.MFAO
             DateTime result = DateTime.Now.Date;
             // Empty text is checked first, so a cleared control never parses. The parse uses the
             // same cultureInfo that wrote lblDateData.
-            bool convertResult = (!String.IsNullOrEmpty(control.lblDateData.Text) && DateTime.TryParse (control.lblDateData.Text, control.cultureInfo, DateTimeStyles.None, out result));
+            bool convertResult = (!String.IsNullOrEmpty(control.lblDateData.Text) && DateTime.TryParseExact (control.lblDateData.Text, "dd/MM/yyyy", control.cultureInfo, DateTimeStyles.None, out result));
             if (convertResult == true)
             {
                 // Uses control.DateFormat, which already holds newValue when this callback runs.
