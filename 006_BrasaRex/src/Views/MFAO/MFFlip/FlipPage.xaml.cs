@@ -277,7 +277,12 @@ namespace BrasaRex.Views.MFAO.MFFlip
 
             catch (Exception ex)
             {
+                Device.BeginInvokeOnMainThread(async () =>
+                {
+                    FullWaitingSign.RemoveWaitingSign(this);
 
+                    await ErrorUtils.ShowErrorDialog(this, ex);
+                });
             }
 
         }
