@@ -312,6 +312,8 @@ namespace BrasaRex.Views.MFAO.MFFlip
 				// below goes back through Device.BeginInvokeOnMainThread.
 				Task.Run(async () =>
 				{
+				try
+				{
 					// AccountSelectionIndex is a position in MainAccountSelection.Children, and it
 					// is used here to index AccountList.Account. This works because the
 					// constructor adds exactly one row per account, in list order.
@@ -407,6 +409,17 @@ namespace BrasaRex.Views.MFAO.MFFlip
 						});
 					}
 
+				}
+				catch (Exception)
+				{
+					Device.BeginInvokeOnMainThread(async () =>
+					{
+						btnNext_Click.IsEnabled = true;
+						FullWaitingSign.RemoveWaitingSign(this);
+						await DisplayAlert(RegisterResources.ErrorAlertMessage, MFAOResources.Error_TranSessionState,
+							RegisterResources.OK);
+					});
+				}
 				});
 			}
 			catch (Exception ex)
