@@ -444,10 +444,9 @@ namespace BrasaRex.Views.MFAO.MFFlip
                             this.MFAOInfo.MFAODetail.CitizenExpiredDate = checkCIDExpire.ScheduledDate;
                         }
 
-                        // Both branches need a confirmed expiry. With option 1 and no date, which
-                        // is allowed only when isRequiredExpiredDate is false, neither branch runs
-                        // and Next does nothing.
-                        if ((this.MFAOInfo.MFAODetail.isCheckCID == 1 && this.TxtPersonalCitizenExpiredDate != null) || (this.MFAOInfo.MFAODetail.isCheckCID == 2 && checkCIDExpire.ErrorCode == "0000"))
+                        // Option 1 needs an entered date unless isRequiredExpiredDate is false;
+                        // option 2 needs the server's confirmation of the expiry.
+                        if ((this.MFAOInfo.MFAODetail.isCheckCID == 1 && (this.TxtPersonalCitizenExpiredDate != null || !isRequiredExpiredDate)) || (this.MFAOInfo.MFAODetail.isCheckCID == 2 && checkCIDExpire.ErrorCode == "0000"))
                         {
                             try
                             {
@@ -497,7 +496,8 @@ namespace BrasaRex.Views.MFAO.MFFlip
                             }
                             catch (Exception exception)
                             {
-
+                                FullWaitingSign.RemoveWaitingSign(this);
+                                await ErrorUtils.ShowErrorDialog(this, exception);
                             }
                         }
                         else if (this.MFAOInfo.MFAODetail.isCheckCID == 2 && checkCIDExpire.ErrorCode != "0000")
@@ -514,6 +514,8 @@ namespace BrasaRex.Views.MFAO.MFFlip
             }
             catch (Exception b)
             {
+                FullWaitingSign.RemoveWaitingSign(this);
+                await ErrorUtils.ShowErrorDialog(this, b);
             }
         }
 
