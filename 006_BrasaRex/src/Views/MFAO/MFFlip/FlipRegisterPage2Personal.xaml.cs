@@ -457,9 +457,8 @@ namespace BrasaRex.Views.MFAO.MFFlip
                         this.IncomeOptionList.Insert(0, MFAOResources.txtAddSelected);
                         if (!this.TxtPersonalIncome.IsNullOrEmptyOrWhiteSpace())
                         {
-                            // Income preselection looks up the fixed ID "00" rather than the saved
-                            // income value.
-                            ListOfValueEntity tempIncome = MasterData_Income.MasterDataValue.ListOfValues.Find(x => x.ListOfValueID == "00");
+                            // Income preselection looks up the saved income value.
+                            ListOfValueEntity tempIncome = MasterData_Income.MasterDataValue.ListOfValues.Find(x => x.ListOfValueID == this.TxtPersonalIncome);
                             if (tempIncome != null)
                             {
                                 PickerIncome.SelectedIndex = tempIncome.Order;
