@@ -277,7 +277,19 @@ namespace BrasaRex.Views.MFAO.MFFlip
                     // The temp save runs on a background thread. Navigation and alerts are
                     // marshalled back to the main thread because page pushes and dialogs must run
                     // there.
-                    this.statusTransactionState = await PrinoMex.Current.Connection.FlipKeepInfoToTemp(this.transactionID, this.MFAOInfo.MFAODetail);
+                    try
+                    {
+                        this.statusTransactionState = await PrinoMex.Current.Connection.FlipKeepInfoToTemp(this.transactionID, this.MFAOInfo.MFAODetail);
+                    }
+                    catch (Exception ex)
+                    {
+                        FullWaitingSign.RemoveWaitingSign(this);
+                        Device.BeginInvokeOnMainThread(async () =>
+                        {
+                            await ErrorUtils.ShowErrorDialog(this, ex);
+                        });
+                        return;
+                    }
                     FullWaitingSign.RemoveWaitingSign(this);
 
                     // On success, the next page receives the same CustInfo, MFAOInfo, LOVData,
