@@ -314,11 +314,11 @@ namespace BrasaRex.Views.MFAO.MFFlip
                         TxtChildLastname1 = MFAOInfo.MFAODetail.ChildLastname1.GetValueOrDefault("");
                         TxtChildTypeCard1 = MFAOInfo.MFAODetail.ChildTypeCard1.GetValueOrDefault("");
                         // The saved ID is kept undashed in checkCitizenId1, which the empty-child
-                        // checks in btnNext_Clicked read. The displayed text gets dashes in a
-                        // 1-4-5-2-1 grouping of 13 digits. For example, "1234567890123" becomes
-                        // "1-2345-67890-12-3".
+                        // checks in btnNext_Clicked read. A 13-digit ID is displayed with dashes in
+                        // a 1-4-5-2-1 grouping; a shorter value is shown as it is. For example,
+                        // "1234567890123" becomes "1-2345-67890-12-3".
                         checkCitizenId1 = MFAOInfo.MFAODetail.ChildCitizenID1.GetValueOrDefault("");
-                        TxtChildCitizenId1 = checkCitizenId1.Substring(0, 1) + "-" + checkCitizenId1.Substring(1, 4) + "-" + checkCitizenId1.Substring(5, 5) + "-" + checkCitizenId1.Substring(10, 2) + "-" + checkCitizenId1.Substring(12, 1);
+                        TxtChildCitizenId1 = checkCitizenId1.Length < 13 ? checkCitizenId1 : checkCitizenId1.Substring(0, 1) + "-" + checkCitizenId1.Substring(1, 4) + "-" + checkCitizenId1.Substring(5, 5) + "-" + checkCitizenId1.Substring(10, 2) + "-" + checkCitizenId1.Substring(12, 1);
 
                         TxtChildTitle2 = MFAOInfo.MFAODetail.ChildTitleName2.GetValueOrDefault("");
                         TxtChildTitle2Other = MFAOInfo.MFAODetail.ChildTitleName2Other.GetValueOrDefault("");
@@ -326,7 +326,7 @@ namespace BrasaRex.Views.MFAO.MFFlip
                         TxtChildLastname2 = MFAOInfo.MFAODetail.ChildLastname2.GetValueOrDefault("");
                         TxtChildTypeCard2 = MFAOInfo.MFAODetail.ChildTypeCard2.GetValueOrDefault("");
                         checkCitizenId2 = MFAOInfo.MFAODetail.ChildCitizenID2.GetValueOrDefault("");
-                        TxtChildCitizenId2 = checkCitizenId2.Substring(0, 1) + "-" + checkCitizenId2.Substring(1, 4) + "-" + checkCitizenId2.Substring(5, 5) + "-" + checkCitizenId2.Substring(10, 2) + "-" + checkCitizenId2.Substring(12, 1);
+                        TxtChildCitizenId2 = checkCitizenId2.Length < 13 ? checkCitizenId2 : checkCitizenId2.Substring(0, 1) + "-" + checkCitizenId2.Substring(1, 4) + "-" + checkCitizenId2.Substring(5, 5) + "-" + checkCitizenId2.Substring(10, 2) + "-" + checkCitizenId2.Substring(12, 1);
 
                         TxtChildTitle3 = MFAOInfo.MFAODetail.ChildTitleName3.GetValueOrDefault("");
                         TxtChildTitle3Other = MFAOInfo.MFAODetail.ChildTitleName3Other.GetValueOrDefault("");
@@ -334,7 +334,7 @@ namespace BrasaRex.Views.MFAO.MFFlip
                         TxtChildLastname3 = MFAOInfo.MFAODetail.ChildLastname3.GetValueOrDefault("");
                         TxtChildTypeCard3 = MFAOInfo.MFAODetail.ChildTypeCard3.GetValueOrDefault("");
                         checkCitizenId3 = MFAOInfo.MFAODetail.ChildCitizenID3.GetValueOrDefault("");
-                        TxtChildCitizenId3 = checkCitizenId3.Substring(0, 1) + "-" + checkCitizenId3.Substring(1, 4) + "-" + checkCitizenId3.Substring(5, 5) + "-" + checkCitizenId3.Substring(10, 2) + "-" + checkCitizenId3.Substring(12, 1);
+                        TxtChildCitizenId3 = checkCitizenId3.Length < 13 ? checkCitizenId3 : checkCitizenId3.Substring(0, 1) + "-" + checkCitizenId3.Substring(1, 4) + "-" + checkCitizenId3.Substring(5, 5) + "-" + checkCitizenId3.Substring(10, 2) + "-" + checkCitizenId3.Substring(12, 1);
                     }
                 }
             }
@@ -454,8 +454,7 @@ namespace BrasaRex.Views.MFAO.MFFlip
                 {
                     // This must come before the empty-child tests below, which read
                     // checkCitizenId2 and checkCitizenId3 rather than the text boxes. When a box
-                    // is blank, the field keeps its earlier value, such as the saved ID loaded in
-                    // MainLoadForm.
+                    // is blank, the field is cleared to an empty string.
                     CheckCitizenID();
                     bool? StatusChild1 = null;
                     bool? StatusChild2 = null;
@@ -528,8 +527,8 @@ namespace BrasaRex.Views.MFAO.MFFlip
         }
         /// <summary>
         /// Strips display dashes so the ID checks and the saved entity use the bare digits, for
-        /// example "1-2345-67890-12-3" becomes "1234567890123". Blank boxes are skipped, so their
-        /// checkCitizenId field is not cleared.
+        /// example "1-2345-67890-12-3" becomes "1234567890123". Blank boxes set their
+        /// checkCitizenId field to an empty string.
         /// </summary>
         private void CheckCitizenID()
         {
@@ -539,13 +538,25 @@ namespace BrasaRex.Views.MFAO.MFFlip
                 {
                     checkCitizenId1 = TxtChildCitizenId1.Replace("-", "");
                 }
+                else
+                {
+                    checkCitizenId1 = "";
+                }
                 if (!TxtChildCitizenId2.IsNullOrWhiteSpace())
                 {
                     checkCitizenId2 = TxtChildCitizenId2.Replace("-", "");
                 }
+                else
+                {
+                    checkCitizenId2 = "";
+                }
                 if (!TxtChildCitizenId3.IsNullOrWhiteSpace())
                 {
                     checkCitizenId3 = TxtChildCitizenId3.Replace("-", "");
+                }
+                else
+                {
+                    checkCitizenId3 = "";
                 }
             }
             catch (Exception)
