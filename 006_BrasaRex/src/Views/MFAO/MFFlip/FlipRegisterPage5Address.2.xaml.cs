@@ -123,6 +123,7 @@ namespace BrasaRex.Views.MFAO.MFFlip
                     TxtAddressCurrentDistrict = MFAOInfo.MFAODetail.SubDistrict2;
                     TxtAddressCurrentZipCode = MFAOInfo.MFAODetail.ZipCode2;
                     TxtAddressCurrentProvinceID = MFAOInfo.MFAODetail.ProvinceCode2;
+                    TxtAddressInIDcardProvinceID = MFAOInfo.MFAODetail.ProvinceCode1;
                 }
                 else
                 {
