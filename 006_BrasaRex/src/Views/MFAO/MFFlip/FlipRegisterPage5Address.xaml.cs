@@ -738,13 +738,20 @@ namespace BrasaRex.Views.MFAO.MFFlip
             {
                 // Loading runs on a pool thread through Task.Run, and MainLoadForm touches views,
                 // so the work is marshalled to the UI thread.
-                Device.BeginInvokeOnMainThread(() =>
+                Device.BeginInvokeOnMainThread(async () =>
                 {
-                    MainLoadForm();
-                    IsFirstLoad = false;
-                    // BindingContext is set again after the form is filled so the XAML bindings
-                    // read the values MainLoadForm set.
-                    BindingContext = this;
+                    try
+                    {
+                        MainLoadForm();
+                        IsFirstLoad = false;
+                        // BindingContext is set again after the form is filled so the XAML bindings
+                        // read the values MainLoadForm set.
+                        BindingContext = this;
+                    }
+                    catch (Exception ex)
+                    {
+                        await ErrorUtils.ShowErrorDialog(this, ex);
+                    }
                 });
             }
             catch (Exception e)
