@@ -366,6 +366,7 @@ namespace BrasaRex.Views.MFAO.MFFlip
 					if (MFAOInfo.MFAODetail.IsPolitician == 1)
 					{
 						ChooseDate1.Checked = true;
+						RSInvestmentHavePositionData.Text = MFAOInfo.MFAODetail.PositionName;
 					}
 					else if (MFAOInfo.MFAODetail.IsPolitician == 0)
 					{
@@ -403,11 +404,23 @@ namespace BrasaRex.Views.MFAO.MFFlip
 					KeepInfoToEntity();
 					// The save runs off the UI thread; every navigation or alert after it is
 					// posted back to the main thread.
+					FullWaitingSign.ShowWaitingSign(this);
 					_ = Task.Run(async () =>
 					{
-						FullWaitingSign.ShowWaitingSign(this);
-						statusTransactionState = await PrinoMex.Current.Connection.FlipKeepInfoToTemp(transactionID, MFAOInfo.MFAODetail);
-						FullWaitingSign.RemoveWaitingSign(this);
+						try
+						{
+							statusTransactionState = await PrinoMex.Current.Connection.FlipKeepInfoToTemp(transactionID, MFAOInfo.MFAODetail);
+						}
+						catch (Exception ex)
+						{
+							Device.BeginInvokeOnMainThread(async () =>
+							{
+								FullWaitingSign.RemoveWaitingSign(this);
+								await ErrorUtils.ShowErrorDialog(this, ex);
+							});
+							return;
+						}
+						Device.BeginInvokeOnMainThread(() => FullWaitingSign.RemoveWaitingSign(this));
 						try
 						{
 							// On success the next step receives the same shared MFAOInfo, LOVData,
