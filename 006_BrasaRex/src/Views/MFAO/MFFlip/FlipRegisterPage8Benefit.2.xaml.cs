@@ -25,7 +25,7 @@ namespace BrasaRex.Views.MFAO.MFFlip
         /// shows one alert and colours the offending line red. It returns false on any failure or
         /// exception.
         /// </summary>
-        bool? CheckOtherBenefitInfo()
+        async Task<bool?> CheckOtherBenefitInfo()
         {
             try
             {
@@ -189,7 +189,7 @@ namespace BrasaRex.Views.MFAO.MFFlip
 
                 if (!TxtBenefitMobileTel.IsNullOrWhiteSpace() && TxtBenefitMobileTel.Length == 10)
                 {
-                    Task.Run(async () =>
+                    return await Task.Run(async () =>
                     {
                         FullWaitingSign.ShowWaitingSign(this);
                         resultMobile = await PrinoMex.Current.Connection.CheckMobileNoThaiFormat(TxtBenefitMobileTel, _defaultThaiCountryCode, int.Parse(_defaultThaiCountryID.GetValueOrDefault("0")));
