@@ -456,11 +456,11 @@ namespace BrasaRex.Views.MFAO.MFFlip
                         TxtBenefitLastname = MFAOInfo.MFAODetail.BnfLastname;
                         TxtBenefitTypeCard = MFAOInfo.MFAODetail.BnfTypeCard;
                         checkCitizenId = MFAOInfo.MFAODetail.BnfCitizenID;
-                        // Assumes BnfCitizenID holds at least 13 characters; the 1-4-5-2-1
-                        // grouping turns "1234567890123" into "1-2345-67890-12-3". A shorter or
-                        // null ID throws, and the catch below swallows it, so every field after
-                        // this line stays unset.
-                        TxtBenefitCitizenId = checkCitizenId.Substring(0, 1) + "-" + checkCitizenId.Substring(1, 4) + "-" + checkCitizenId.Substring(5, 5)
+                        // A BnfCitizenID of at least 13 characters gets the 1-4-5-2-1 grouping,
+                        // which turns "1234567890123" into "1-2345-67890-12-3". A shorter or
+                        // null ID is shown as saved, without grouping.
+                        TxtBenefitCitizenId = (checkCitizenId == null || checkCitizenId.Length < 13) ? checkCitizenId
+                                                : checkCitizenId.Substring(0, 1) + "-" + checkCitizenId.Substring(1, 4) + "-" + checkCitizenId.Substring(5, 5)
                                                 + "-" + checkCitizenId.Substring(10, 2) + "-" + checkCitizenId.Substring(12, 1);
 
                         TxtBenefitMobileTel = MFAOInfo.MFAODetail.BnfMobileNo;
@@ -566,7 +566,7 @@ namespace BrasaRex.Views.MFAO.MFFlip
             }
         }
 
-        private void btnNext_Clicked(object sender, EventArgs e)
+        private async void btnNext_Clicked(object sender, EventArgs e)
         {
             try
             {
@@ -607,7 +607,7 @@ namespace BrasaRex.Views.MFAO.MFFlip
                     {
                         // CheckOtherBenefitInfo returns a nullable result: only true moves on, and
                         // false or null keeps the user on this page.
-                        var tempNextBenefitInfo = CheckOtherBenefitInfo();
+                        var tempNextBenefitInfo = await CheckOtherBenefitInfo();
                         if (tempNextBenefitInfo != null)
                         {
                             if (tempNextBenefitInfo == true)
