@@ -114,19 +114,22 @@ namespace BrasaRex.Views.MFAO.MFFlip
         {
             try
             {
-                // The fetch runs off the UI thread, so its exceptions end up in the discarded task
-                // and the catch below only covers starting it. On a failed fetch the waiting sign
-                // stays up.
+                // The fetch runs off the UI thread, so its exceptions are caught inside the task,
+                // where the waiting sign is removed and an error is shown.
                 Task.Run(async () =>
                 {
+                    try
+                    {
                     FullWaitingSign.ShowWaitingSign(this);
                     FatcaQuestion = await PrinoMex.Current.Connection.FlipGetFatcaQuestion();
 
                     Device.BeginInvokeOnMainThread(() =>
                     {
+                        try
+                        {
                         // The first three questions always go to Section1 and the rest to
                         // Section2. A server list with fewer than three entries throws inside this
-                        // callback, outside the try below.
+                        // callback and is handled by its own catch.
                         FatcaAssessmentSection1.Children.Add(new QuestionRow(this, QuestionRow.QuestionStyle.Fatca, FatcaQuestion.QuestionsFATCA[0]));
                         FatcaAssessmentSection1.Children.Add(new QuestionRow(this, QuestionRow.QuestionStyle.Fatca, FatcaQuestion.QuestionsFATCA[1]));
                         FatcaAssessmentSection1.Children.Add(new QuestionRow(this, QuestionRow.QuestionStyle.Fatca, FatcaQuestion.QuestionsFATCA[2]));
@@ -134,6 +137,12 @@ namespace BrasaRex.Views.MFAO.MFFlip
                         for (int i = 3; i < FatcaQuestion.QuestionsFATCA.Count; i++)
                         {
                             FatcaAssessmentSection2.Children.Add(new QuestionRow(this, QuestionRow.QuestionStyle.Fatca, FatcaQuestion.QuestionsFATCA[i]));
+                        }
+                        }
+                        catch (Exception)
+                        {
+                            FullWaitingSign.RemoveWaitingSign(this);
+                            DisplayAlert(RegisterResources.ErrorAlertMessage, MFAOResources.Error_TranSessionState, RegisterResources.OK);
                         }
 
                     });
@@ -148,6 +157,15 @@ namespace BrasaRex.Views.MFAO.MFFlip
 
 
                     FullWaitingSign.RemoveWaitingSign(this);
+                    }
+                    catch (Exception)
+                    {
+                        Device.BeginInvokeOnMainThread(() =>
+                        {
+                            FullWaitingSign.RemoveWaitingSign(this);
+                            DisplayAlert(RegisterResources.ErrorAlertMessage, MFAOResources.Error_TranSessionState, RegisterResources.OK);
+                        });
+                    }
                 });
             }
             catch (Exception)
@@ -173,6 +191,8 @@ namespace BrasaRex.Views.MFAO.MFFlip
 
                 Task.Run(async () =>
                 {
+                    try
+                    {
                     FullWaitingSign.ShowWaitingSign(this);
 
                     // TransesstionID 11 is passed with every save from this page.
@@ -229,6 +249,16 @@ namespace BrasaRex.Views.MFAO.MFFlip
                         FullWaitingSign.RemoveWaitingSign(this);
                         AgreeButton.IsEnabled = true;
                     });
+                    }
+                    catch (Exception)
+                    {
+                        Device.BeginInvokeOnMainThread(async () =>
+                        {
+                            FullWaitingSign.RemoveWaitingSign(this);
+                            AgreeButton.IsEnabled = true;
+                            await DisplayAlert(RegisterResources.ErrorAlertMessage, MFAOResources.Error_TranSessionState, RegisterResources.OK);
+                        });
+                    }
 
                 });
             }
