@@ -182,10 +182,11 @@ namespace BrasaRex.Views.MFAO.NewSuit.CustomNewSuit
                     // cast throws.
                     NewSuitRiskAssessment tt1 = (NewSuitRiskAssessment)page;
                     SelectText = "";
+                    IsRiskPass = false;
                     // This builds one character per choice, in order. For example, four choices
                     // with only the second checked give "NYNN" and Selection 2. With several
-                    // checked, Selection is the last one, 1-based. IsRiskPass is never reset to
-                    // false here, so it stays true after everything is unchecked.
+                    // checked, Selection is the last one, 1-based. IsRiskPass is true only while
+                    // at least one choice is checked.
                     for (int i = 0; i < Choice.Count; i++)
                     {
                         if (Choice[i].syrorelRadioButton.Checked)
@@ -255,6 +256,7 @@ namespace BrasaRex.Views.MFAO.NewSuit.CustomNewSuit
 
 
                 SelectText = "";
+                IsRiskPass = false;
                 for (int i = 0; i < Choice.Count; i++)
                 {
                     if (Choice[i].syrorelRadioButton.Checked)
