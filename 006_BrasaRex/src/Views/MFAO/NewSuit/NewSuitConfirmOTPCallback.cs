@@ -6,6 +6,7 @@ using BrasaRex.SAL;
 using BrasaRex.Views.Custom;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 
@@ -63,9 +64,10 @@ namespace BrasaRex.Views.MFAO.NewSuit
             }
 
             // The work runs in the background and every UI step is marshalled to the main thread,
-            // so the method returns before the OTP check finishes.
-            Task.Run(async () =>
+            // so the returned task completes only after the OTP check finishes.
+            var work = Task.Run(async () =>
             {
+                isSuccess = false;
                 var resPassword = await PrinoMex.Current.Connection.CheckOTPByUsername(
                             otpPassword
                             , otpReferenceNo);
@@ -144,7 +146,7 @@ namespace BrasaRex.Views.MFAO.NewSuit
                                             // "2024-01-05T09:30:00+07:00".
                                             consentRequest.CustId = MFAOInfo.Name;
                                             consentRequest.CitizenId = MFAOInfo.CitizenID;
-                                            consentRequest.ActionDateTime = DateTime.Now.ToString("yyyy-MM-ddTHH:mm:sszzz");
+                                            consentRequest.ActionDateTime = DateTime.Now.ToString("yyyy-MM-ddTHH:mm:sszzz", CultureInfo.InvariantCulture);
 
                                             // PDPA
                                             var resPDPA = await PrinoMex.Current.Connection.SaveRegisterConsent(
@@ -180,7 +182,7 @@ namespace BrasaRex.Views.MFAO.NewSuit
                                     {
                                         Device.BeginInvokeOnMainThread(async () =>
                                         {
-                                            await NavigationUtils.PushPageWithoutTabBar(page, new MFAOErrorPage(OpenAccountInfo.ErrorMessage, null, null));
+                                            await NavigationUtils.PushPageWithoutTabBar(page, new MFAOErrorPage(OpenAccountInfo?.ErrorMessage ?? MFAOResources.Error_TranSessionState, null, null));
                                             FullWaitingSign.RemoveWaitingSign((ContentPage)page);
                                         });
                                     }
@@ -189,7 +191,7 @@ namespace BrasaRex.Views.MFAO.NewSuit
                                 {
                                     Device.BeginInvokeOnMainThread(async () =>
                                     {
-                                        await NavigationUtils.PushPageWithoutTabBar(page, new MFAOErrorPage(FATCAInfo.ErrorMessage, null, null));
+                                        await NavigationUtils.PushPageWithoutTabBar(page, new MFAOErrorPage(FATCAInfo?.ErrorMessage ?? MFAOResources.Error_TranSessionState, null, null));
                                         FullWaitingSign.RemoveWaitingSign((ContentPage)page);
                                     });
                                 }
@@ -235,10 +237,10 @@ namespace BrasaRex.Views.MFAO.NewSuit
                 // Runs on the background thread on every path, including before queued main-thread
                 // work runs.
                 page.ClearOTP();
+                return isSuccess;
             });
-            // Reads isSuccess before the background task sets it, so this returns the value left
-            // by an earlier call, which is false the first time.
-            return Task.FromResult(isSuccess);
+            // Returns the outcome once the background task has set isSuccess.
+            return work;
         }
 
         public override async void OnBackNaviagePage(MFConfirmOTPNewPage page)
