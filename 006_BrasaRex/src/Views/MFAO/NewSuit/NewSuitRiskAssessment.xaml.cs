@@ -193,7 +193,14 @@ namespace BrasaRex.Views.MFAO.NewSuit
 
                 Task.Run(async () =>
                 {
-                    RiskQuestion = await PrinoMex.Current.Connection.GetNewSuitRiskAssestment();
+                    try
+                    {
+                        RiskQuestion = await PrinoMex.Current.Connection.GetNewSuitRiskAssestment();
+                    }
+                    catch (Exception)
+                    {
+                        RiskQuestion = null;
+                    }
 
                     Device.BeginInvokeOnMainThread(() =>
                     {
@@ -240,10 +247,10 @@ namespace BrasaRex.Views.MFAO.NewSuit
                                 DisplayAlert(RegisterResources.ErrorAlertMessage, MFAOResources.Error_TranSessionState, RegisterResources.OK);
                             }
 
-                            // Answers are restored when either MFAOInfo or the server already
-                            // holds a first answer. Only RiskAnsText1 is tested as the sign that a
-                            // saved set exists.
-                            if (!MFAOInfo.RiskAnsText1.IsNullOrEmpty() || !RiskQuestion.Answers.RiskAnsText1.IsNullOrEmpty())
+                            // Once the rows exist, answers are restored when either MFAOInfo or
+                            // the server already holds a first answer. Only RiskAnsText1 is tested
+                            // as the sign that a saved set exists.
+                            if (RiskQuestion.Questions.Count != 0 && (!MFAOInfo.RiskAnsText1.IsNullOrEmpty() || !RiskQuestion.Answers.RiskAnsText1.IsNullOrEmpty()))
                             {
                                 Device.BeginInvokeOnMainThread(async () =>
                                 {
@@ -362,7 +369,14 @@ namespace BrasaRex.Views.MFAO.NewSuit
             {
                 Task.Run(async () =>
                 {
-                    RiskQuestion = await PrinoMex.Current.Connection.GetNewSuitRiskAssestment();
+                    try
+                    {
+                        RiskQuestion = await PrinoMex.Current.Connection.GetNewSuitRiskAssestment();
+                    }
+                    catch (Exception)
+                    {
+                        RiskQuestion = null;
+                    }
 
                     Device.BeginInvokeOnMainThread(() =>
                     {
@@ -488,7 +502,7 @@ namespace BrasaRex.Views.MFAO.NewSuit
                 var OpenAccountNo = "";
                 var RiskInfo = new TransactionsEntity();
                 TransactionsEntity result_0 = await PrinoMex.Current.Connection.CalNewSuit(MFAOInfo);
-                RiskInfo = result_0;
+                RiskInfo = result_0 ?? RiskInfo;
 
                 Device.BeginInvokeOnMainThread(async () =>
                     {
