@@ -155,6 +155,7 @@ namespace BrasaRex.Views.MFAO.NewSuit
         public TransactionEntity transaction = new TransactionEntity();
 
         public List<string> RiskAnswerText { get; set; } = new List<string>();
+        private readonly object answerLock = new object();
         /// <summary>
         /// This constructor leaves MFAOInfo unset and does not touch the buttons. Retake and keep
         /// both read MFAOInfo, so pages built this way depend on it being assigned elsewhere.
@@ -332,22 +333,28 @@ namespace BrasaRex.Views.MFAO.NewSuit
                     // The sixteen answers are appended in question order 1 to 16, and the callback
                     // receives them in that order. A null answer is still added, so positions stay
                     // aligned with question numbers.
-                    RiskAnswerText.Add(MFAOInfo.RiskAnsText1);
-                    RiskAnswerText.Add(MFAOInfo.RiskAnsText2);
-                    RiskAnswerText.Add(MFAOInfo.RiskAnsText3);
-                    RiskAnswerText.Add(MFAOInfo.RiskAnsText4);
-                    RiskAnswerText.Add(MFAOInfo.RiskAnsText5);
-                    RiskAnswerText.Add(MFAOInfo.RiskAnsText6);
-                    RiskAnswerText.Add(MFAOInfo.RiskAnsText7);
-                    RiskAnswerText.Add(MFAOInfo.RiskAnsText8);
-                    RiskAnswerText.Add(MFAOInfo.RiskAnsText9);
-                    RiskAnswerText.Add(MFAOInfo.RiskAnsText10);
-                    RiskAnswerText.Add(MFAOInfo.RiskAnsText11);
-                    RiskAnswerText.Add(MFAOInfo.RiskAnsText12);
-                    RiskAnswerText.Add(MFAOInfo.RiskAnsText13);
-                    RiskAnswerText.Add(MFAOInfo.RiskAnsText14);
-                    RiskAnswerText.Add(MFAOInfo.RiskAnsText15);
-                    RiskAnswerText.Add(MFAOInfo.RiskAnsText16);
+                    List<string> answers;
+                    lock (answerLock)
+                    {
+                        RiskAnswerText.Clear();
+                        RiskAnswerText.Add(MFAOInfo.RiskAnsText1);
+                        RiskAnswerText.Add(MFAOInfo.RiskAnsText2);
+                        RiskAnswerText.Add(MFAOInfo.RiskAnsText3);
+                        RiskAnswerText.Add(MFAOInfo.RiskAnsText4);
+                        RiskAnswerText.Add(MFAOInfo.RiskAnsText5);
+                        RiskAnswerText.Add(MFAOInfo.RiskAnsText6);
+                        RiskAnswerText.Add(MFAOInfo.RiskAnsText7);
+                        RiskAnswerText.Add(MFAOInfo.RiskAnsText8);
+                        RiskAnswerText.Add(MFAOInfo.RiskAnsText9);
+                        RiskAnswerText.Add(MFAOInfo.RiskAnsText10);
+                        RiskAnswerText.Add(MFAOInfo.RiskAnsText11);
+                        RiskAnswerText.Add(MFAOInfo.RiskAnsText12);
+                        RiskAnswerText.Add(MFAOInfo.RiskAnsText13);
+                        RiskAnswerText.Add(MFAOInfo.RiskAnsText14);
+                        RiskAnswerText.Add(MFAOInfo.RiskAnsText15);
+                        RiskAnswerText.Add(MFAOInfo.RiskAnsText16);
+                        answers = new List<string>(RiskAnswerText);
+                    }
                     // MFAOCode must be "MFAO" both when the info is kept and when the checksum
                     // below is computed. Moving this line after either step changes what is stored
                     // and what the checksum covers.
@@ -362,12 +369,25 @@ namespace BrasaRex.Views.MFAO.NewSuit
                     MFAOInfo.MFAOCode = ChecksumUtils.CalcCRC16(JsonConvert.SerializeObject(MFAOInfo) + "MFAO", 4129, 65535);
                     // The callback is built before the OTP request, so it holds this list and this
                     // MFAOInfo whatever the OTP result turns out to be.
-                    NewSuitConfirmOTPCallback callback = new NewSuitConfirmOTPCallback(RiskAnswerText, MFAOInfo);
+                    NewSuitConfirmOTPCallback callback = new NewSuitConfirmOTPCallback(answers, MFAOInfo);
 
 
                     // This call runs on a worker thread, so anything that touches the page
                     // afterwards is posted back to the main thread.
-                    ResultEntity OTPResult = await PrinoMex.Current.Connection.GetOTPRefByUsername(MFAOInfo);
+                    ResultEntity OTPResult;
+                    try
+                    {
+                        OTPResult = await PrinoMex.Current.Connection.GetOTPRefByUsername(MFAOInfo);
+                    }
+                    catch (Exception ex)
+                    {
+                        Device.BeginInvokeOnMainThread(async () =>
+                        {
+                            FullWaitingSign.RemoveWaitingSign(this);
+                            await ErrorUtils.ShowErrorDialog(this, ex);
+                        });
+                        return;
+                    }
 
                     Device.BeginInvokeOnMainThread(async () =>
                     {
@@ -429,7 +449,7 @@ namespace BrasaRex.Views.MFAO.NewSuit
 
                     Device.BeginInvokeOnMainThread(async () =>
                     {
-                        if (RiskQuestion != null)
+                        if (RiskQuestion != null && RiskQuestion.ErrorCode != "M0740")
                         {
                             // Either the local or the fetched first answer must be present. If
                             // both are empty, nothing is copied.
