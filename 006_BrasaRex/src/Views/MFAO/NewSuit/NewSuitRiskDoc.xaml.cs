@@ -73,6 +73,8 @@ namespace BrasaRex.Views.MFAO.NewSuit
                 FullWaitingSign.ShowWaitingSign(this);
                 Device.BeginInvokeOnMainThread(async () =>
                 {
+                    try
+                    {
                     // Generate CRC
 
                     MFAOInfo.MFAOCode = BrasaRex.Services.ChecksumUtils.CalcCRC16(JsonConvert.SerializeObject(MFAOInfo) + "MFAO",0x1021,0xFFFF);
@@ -151,6 +153,13 @@ namespace BrasaRex.Views.MFAO.NewSuit
                     }
 
                     FullWaitingSign.RemoveWaitingSign(this);
+                    }
+                    catch (Exception ex)
+                    {
+                        FullWaitingSign.RemoveWaitingSign(this);
+                        this.btnNext.IsEnabled = true;
+                        await ErrorUtils.ShowErrorDialog(this, ex);
+                    }
                 });
 
             }
@@ -167,6 +176,7 @@ namespace BrasaRex.Views.MFAO.NewSuit
             {
                 // The answers are appended in fixed order, 1 through 16. The OTP callback receives
                 // them as one list together with the checksummed MFAOInfo.
+                RiskAnswerText = new List<string>();
                 RiskAnswerText.Add(MFAOInfo.RiskAnsText1);
                 RiskAnswerText.Add(MFAOInfo.RiskAnsText2);
                 RiskAnswerText.Add(MFAOInfo.RiskAnsText3);
@@ -193,13 +203,21 @@ namespace BrasaRex.Views.MFAO.NewSuit
                 // alerts or the button is then marshalled back through BeginInvokeOnMainThread.
                 _ = Task.Run(async () => 
                 {
-                    ResultEntity OTPResult = await PrinoMex.Current.Connection.GetOTPRefByUsername(MFAOInfo);
+                    ResultEntity OTPResult = null;
+                    try
+                    {
+                        OTPResult = await PrinoMex.Current.Connection.GetOTPRefByUsername(MFAOInfo);
+                    }
+                    catch (Exception)
+                    {
+                        // A failed request is handled below the same as a null result.
+                    }
 
                     Device.BeginInvokeOnMainThread(async () =>
                     {
                         // On success, ResultValue carries the OTP reference that the confirmation
                         // page displays and checks against.
-                        if (OTPResult.Result)
+                        if (OTPResult != null && OTPResult.Result)
                         {
                             if (PrinoMex.Current.Language == "th")
                             {
@@ -213,7 +231,7 @@ namespace BrasaRex.Views.MFAO.NewSuit
                             await NavigationUtils.PushPageWithoutTabBar((VisualElement)this, OTPPage);
                             PrinoMex.Current.PostPageView("confirmOTP", "ApplyMf");
                         }
-                        else if (OTPResult.IsUnsuccessPage == true)
+                        else if (OTPResult != null && OTPResult.IsUnsuccessPage == true)
                         {
                             Device.BeginInvokeOnMainThread(async () =>
                             {
