@@ -36,6 +36,7 @@ namespace BrasaRex.Views.MakeAPay
             _isFavorite = isFavorite;
             _consentEDonation = consentEDonation;
             _fromAccount = fromAccount;
+            _biller = b as BillerEntity;
 
             InitializeComponent();
 
@@ -178,7 +179,7 @@ namespace BrasaRex.Views.MakeAPay
             if (transaction.FrAccNo.IsNullOrEmptyOrWhiteSpace())
             {
                 //Main
-                var task = GetMainAccountTurning();
+                var task = System.Threading.Tasks.Task.Run(() => GetMainAccountTurning());
                 mainAccount = task.Result;
                 fromAccountMask = mainAccount.AccNo;
                 fromAccountName = mainAccount.AccName;
