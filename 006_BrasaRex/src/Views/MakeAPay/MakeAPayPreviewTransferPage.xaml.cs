@@ -47,7 +47,7 @@ namespace BrasaRex.Views.MakeAPay
             {
                 if (this.Height > 0)
                 {
-                    AbsoluteLayout.SetLayoutFlags(bottomLayout, AbsoluteLayoutFlags.HeightProportional);
+                    AbsoluteLayout.SetLayoutFlags(bottomLayout, AbsoluteLayoutFlags.WidthProportional);
                     // The bottom panel starts 185 units down and fills the rest of the height; a
                     // page 800 high gives a panel 615 high.
                     AbsoluteLayout.SetLayoutBounds(bottomLayout, new Rectangle(0, 185, 1, this.Height - 185));
@@ -77,7 +77,7 @@ namespace BrasaRex.Views.MakeAPay
             // The pointer starts a quarter of the screen width to the left at y 175, just above
             // the bottom panel at 185.
             AbsoluteLayout.SetLayoutBounds(Pointer, new Rectangle(-(DeviceInfo.Current.ScreenWidth / 4), 175, 1, 11));
-            AbsoluteLayout.SetLayoutFlags(Pointer, AbsoluteLayoutFlags.HeightProportional);
+            AbsoluteLayout.SetLayoutFlags(Pointer, AbsoluteLayoutFlags.WidthProportional);
 
             // This subscription is registered again on every appearance, and nothing shown here
             // unsubscribes it.
@@ -148,7 +148,7 @@ namespace BrasaRex.Views.MakeAPay
             }
         }
 
-        private void CloseAccountList()
+        private async void CloseAccountList()
         {
             // The preview must be visible before its fade-in starts, or the fade has nothing to
             // show.
@@ -161,9 +161,16 @@ namespace BrasaRex.Views.MakeAPay
             Pointer.TranslateTo(0, -20, 250);
 
             accountListContent.FadeTo(0, 250);
-            accountListContent.TranslateTo(0, -20, 250);
 
             _isOpenAccountList = false;
+
+            await accountListContent.TranslateTo(0, -20, 250);
+
+            if (!_isOpenAccountList)
+            {
+                accountListContent.IsVisible = false;
+                closeButton.IsVisible = false;
+            }
         }
 
         private void Handle_ItemTapped(object sender, ItemTappedEventArgs e)
