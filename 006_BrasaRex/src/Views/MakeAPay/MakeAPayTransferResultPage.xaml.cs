@@ -109,9 +109,8 @@ namespace BrasaRex.Views.MakeAPay
                 ReceiptHeaderLabel.Text = TransferResources.result_transfer_successful;
             }
             // A donation header replaces the payment or transfer header unless the biller service
-            // type is "10". EAIBillerServiceType must not be null when EDonation is true, because
-            // Equals is called on it directly.
-            if (transaction.EDonation == true && !transaction.EAIBillerServiceType.Equals("10", StringComparison.OrdinalIgnoreCase))
+            // type is "10". A null EAIBillerServiceType counts as not "10".
+            if (transaction.EDonation == true && !string.Equals(transaction.EAIBillerServiceType, "10", StringComparison.OrdinalIgnoreCase))
             {
                 HeaderLabel.Text = TransferResources.eDonation_Success;
                 ReceiptHeaderLabel.Text = TransferResources.eDonation_Success;
