@@ -387,6 +387,7 @@ namespace BrasaRex.Views.ManageAccount
                 };
             }
             layoutMain.Children.Add(remarkLists);
+            BindingContext = this;
         }
 
         private async void BackButton_Clicked(object sender, EventArgs e)
