@@ -154,9 +154,9 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.TermAndCondition
                 {
                     if (result.IsError())
                     {
-                        // IsUnsuccessPage is read with .Value here, so an error result is expected
-                        // to carry it. The other call sites compare with == true instead.
-                        if (result.IsUnsuccessPage.Value)
+                        // An error result with a null IsUnsuccessPage gets the alert, as at the
+                        // other call sites.
+                        if (result.IsUnsuccessPage == true)
                         {
                             await NavigationUtils.PushAndRemoveNavigationStack(this, new ESignatureNDIDUnsuccessPage(result));
                         }
@@ -406,9 +406,10 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.TermAndCondition
                             var endInsertLogSummary = startInsertLogSummary.Subtract(DateTime.Now);
 
                             // Storage permission is asked for after consent has been submitted and
-                            // logged. A refusal leaves the server-side steps done and only skips
-                            // saving the copies.
+                            // logged. A refusal leaves the server-side steps done and stops the flow
+                            // here without saving the copies.
                             var hasStoragePermission = await CheckStoragePermission();
+                            isProcess = isProcess && hasStoragePermission;
                             if (isProcess && hasStoragePermission)
                             {
                                 // The draft model gets the values captured when Next was pressed,
