@@ -344,6 +344,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
                                     }
                                     else
                                     {
+                                        FullWaitingSign.RemoveWaitingSign(this);
                                         await ErrorUtils.ShowErrorDialog(this, result);
                                     }
                                 });
