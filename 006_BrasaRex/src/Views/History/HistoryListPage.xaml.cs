@@ -672,6 +672,10 @@ namespace BrasaRex.Views.History
                                 });
 
 
+                                if (historyList.TransactionLog == null)
+                                {
+                                    historyList.TransactionLog = new List<TransactionHisEntity>();
+                                }
                                 historyList.TransactionLog.AddRange(rspTH.ToList());
 
                             }
