@@ -117,6 +117,13 @@ namespace BrasaRex.Views.IPO
             }
 
             }
+            catch (Exception ex)
+            {
+                Device.BeginInvokeOnMainThread(async () =>
+                {
+                    await ErrorUtils.ShowErrorDialog(page, ex);
+                });
+            }
             finally
             {
                 // The waiting sign is removed after success, a rule failure or a server error, and
@@ -149,6 +156,8 @@ namespace BrasaRex.Views.IPO
             DebentureHelper.SafeMutipleClickAction(async () =>
             {
                 FullWaitingSign.ShowWaitingSign(page);
+                try
+                {
                 var subscriptionSuitEntity = await Task.Run(() => PrinoMex.Current.Connection.DebentureSaveTransferMemo(note));
 
                 if (subscriptionSuitEntity == null || subscriptionSuitEntity.IsError())
@@ -164,6 +173,12 @@ namespace BrasaRex.Views.IPO
                     // The waiting sign is removed only after navigation has finished.
                     await page.Navigation.PushAsync(new IPORedeemAccountPage(sourcesOfFundsAccountList));
                     FullWaitingSign.RemoveWaitingSign(page);
+                }
+                }
+                catch (Exception ex)
+                {
+                    FullWaitingSign.RemoveWaitingSign(page);
+                    await ErrorUtils.ShowErrorDialog(page, ex);
                 }
 
 
