@@ -115,8 +115,8 @@ namespace BrasaRex.Views.Loan.LoanManageAccount
                     });
 
                     // This call is not wrapped in its own try, so if it throws, the outer catch
-                    // ends Loading quietly. In that case the insurance list is never fetched and
-                    // the waiting sign stays on screen.
+                    // takes the waiting sign down and shows the error. In that case the insurance
+                    // list is never fetched.
                     DTO.AccountList response = await connection.ListMyAccount();
 
                     DTO.ResultEntity result = new DTO.ResultEntity();
@@ -497,8 +497,21 @@ namespace BrasaRex.Views.Loan.LoanManageAccount
 
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Device.BeginInvokeOnMainThread(async () =>
+                {
+                    Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
+                    try
+                    {
+                        activityIndicator.IsVisible = false;
+                        activityIndicator.IsRunning = false;
+                    }
+                    catch (Exception)
+                    {
+                    }
+                    await BrasaRex.Services.ErrorUtils.ShowErrorDialog(this, ex);
+                });
             }
         }
         protected override void OnAppearing()
@@ -572,9 +585,8 @@ namespace BrasaRex.Views.Loan.LoanManageAccount
                         {
                             await Navigation.PushAsync(new Views.ManageAccount.ManageAccountMenu(account, checkAccResult.Result, holdResult.Result));
                         }
-                        // The waiting sign is only removed when no exception occurs. An exception
-                        // jumps to the catch, which re-enables the list but leaves the sign
-                        // showing.
+                        // An exception jumps to the catch, which re-enables the list, removes the
+                        // sign and shows the error.
                         Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
                     }
                     else if (account.AccType == BrasaRex.DTO.AccountType.PrepaidCard)
@@ -599,9 +611,11 @@ namespace BrasaRex.Views.Loan.LoanManageAccount
                     listView.IsEnabled = true;
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
                 listView.IsEnabled = true;
+                Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
+                await BrasaRex.Services.ErrorUtils.ShowErrorDialog(this, ex);
             }
 
 
@@ -680,7 +694,8 @@ namespace BrasaRex.Views.Loan.LoanManageAccount
                     // there, and the ResultPage push is sent back to the UI thread.
                     System.Threading.Tasks.Task.Run(async () =>
                     {
-
+                      try
+                      {
                         if (((DTO.AccountEntity)mi.CommandParameter).IsInsurance)
                         {
                             response = await connection.DeleteDisplayInsurance(((DTO.AccountEntity)mi.CommandParameter).DisplayAccountType,
@@ -712,6 +727,15 @@ namespace BrasaRex.Views.Loan.LoanManageAccount
                                     page.RemoveAccountDetail();
                             }
                         });
+                      }
+                      catch (Exception ex)
+                      {
+                          IsFullWaitingSignRunning = false;
+                          Device.BeginInvokeOnMainThread(async () =>
+                          {
+                              await BrasaRex.Services.ErrorUtils.ShowErrorDialog(this, ex);
+                          });
+                      }
                     });
 
                 }
