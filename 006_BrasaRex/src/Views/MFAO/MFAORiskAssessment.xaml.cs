@@ -107,9 +107,8 @@ namespace BrasaRex.Views.MFAO
                     {
                         if (!this.RiskQuestion.IsError())
                         {
-                            // An empty question list shows the session-state error but continues,
-                            // so restoring the previous answers below can still be attempted on
-                            // zero children.
+                            // An empty question list shows the session-state error, and the
+                            // previous answers below are restored only when rows were built.
                             if (this.RiskQuestion.Questions.Count != 0)
                             {
                                 foreach (var item in this.RiskQuestion.Questions)
@@ -143,7 +142,7 @@ namespace BrasaRex.Views.MFAO
                             // Only RiskAns1 is checked for a saved value, and the other ten are
                             // read with .Value on that basis. Restoring relies on the eleven rows
                             // added above, so child index i corresponds to RiskAns(i+1).
-                            if (MFAOInfo.RiskAns1.HasValue)
+                            if (MFAOInfo.RiskAns1.HasValue && RiskAssessment.Children.Count != 0)
                             {
                                 (RiskAssessment.Children[0] as QuestionRow).SetCheckedRadio(MFAOInfo.RiskAns1.Value, true);
                                 (RiskAssessment.Children[1] as QuestionRow).SetCheckedRadio(MFAOInfo.RiskAns2.Value, true);
