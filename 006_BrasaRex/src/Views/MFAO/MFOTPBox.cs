@@ -510,9 +510,9 @@ namespace BrasaRex.Views.MFAO
                 HeightRequest = 22,
                 HorizontalTextAlignment = TextAlignment.Center
             };
-            // The path is resolved against the label's BindingContext. OnOTPReferenceChanged is
+            // The path is resolved against the box's BindingContext. OnOTPReferenceChanged is
             // the path that updates the text shown.
-            lblRefNo.SetBinding(OTPReferenceProperty, "OTPReference");
+            this.SetBinding(OTPReferenceProperty, "OTPReference");
 
             lblAction = new Label()
             {
