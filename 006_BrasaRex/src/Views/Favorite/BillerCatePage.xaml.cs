@@ -263,6 +263,17 @@ namespace BrasaRex.Views.Favorite
             return base.OnBackButtonPressed();
         }
 
+        protected override void OnParentSet()
+        {
+            base.OnParentSet();
+            // Once the page leaves the navigation stack it stops listening for messages.
+            if (Parent == null)
+            {
+                MessagingCenter.Unsubscribe<object, BillerEntity>(this, "add-favorite-biller-success");
+                MessagingCenter.Unsubscribe<object, BillerEntity>(this, "selected-biller");
+            }
+        }
+
         /// <summary>
         /// Both the back bar and the close bar are wired to this handler.
         /// </summary>
