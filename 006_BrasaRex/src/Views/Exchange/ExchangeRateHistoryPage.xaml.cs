@@ -166,10 +166,8 @@ namespace BrasaRex.Views.Exchange
 
         private void OnRefreshing(object sender, EventArgs args)
         {
+            // RefreshContents ends the pull-to-refresh spinner once the list has changed.
             this.RefreshContents();
-            // EndRefresh runs as soon as RefreshContents reaches its first await, not when the
-            // data arrives, so the pull-to-refresh spinner can stop before the list changes.
-            listView.EndRefresh();
         }
 
         private async void FilterTapped(object sender, EventArgs args)
@@ -234,6 +232,7 @@ namespace BrasaRex.Views.Exchange
 
             IsIndicatorRunning = false;
             IsPullToRefresh = true;
+            listView.EndRefresh();
         }
 
         //Animate button tap
