@@ -330,7 +330,10 @@ namespace BrasaRex.Views.EmailVerification
 
 		private async void EmailVerification_Tapped(object sender, EventArgs e)
 		{
-			// VerifyEmailPage receives both the customer info and the current verification email.
+			// VerifyEmailPage receives both the customer info and the current verification email;
+			// there is none to pass when the profile request returned null.
+			if (custInfo == null)
+				return;
 			await Navigation.PushAsync(new VerifyEmailPage(custInfo, custInfo.VerEmail));
 		}
 
