@@ -85,7 +85,10 @@ namespace BrasaRex.Views.KSE
             // shown always follow the last bound account.
             var item = bindable as DynamicAssetDetailRowMain;
             item.Account = (AccountEntity)newvalue;
-            item.SetAccountData();
+            if (newvalue != null)
+            {
+                item.SetAccountData();
+            }
         }
 
         private static void OnIsAssetChanged(BindableObject bindable, object oldvalue, object newvalue)

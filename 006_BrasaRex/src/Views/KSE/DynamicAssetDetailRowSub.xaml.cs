@@ -80,7 +80,10 @@ namespace BrasaRex.Views.KSE
 
             var ddview = bindable as DynamicAssetDetailRowSub;
             ddview.Account = (AccountEntity)newvalue;
-            ddview.SetAccountData();
+            if (newvalue != null)
+            {
+                ddview.SetAccountData();
+            }
 
         }
         public bool IsAsset

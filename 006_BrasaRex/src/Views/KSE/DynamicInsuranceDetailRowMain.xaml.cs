@@ -143,7 +143,10 @@ namespace BrasaRex.Views.KSE
         static void OnInsuranceChanged(BindableObject bindable, object oldvalue, object newvalue)
         {
             (bindable as DynamicInsuranceDetailRowMain).Insurance = (InsuranceEntity)newvalue;
-            (bindable as DynamicInsuranceDetailRowMain).SetInsuranceData();
+            if (newvalue != null)
+            {
+                (bindable as DynamicInsuranceDetailRowMain).SetInsuranceData();
+            }
 
         }
 
@@ -261,8 +264,8 @@ namespace BrasaRex.Views.KSE
         }
 
         /// <summary>
-        /// Recomputes every display field from Insurance. Insurance is dereferenced without a
-        /// check, so setting it to null throws here.
+        /// Recomputes every display field from Insurance, which must be non-null; a null Insurance
+        /// skips this call.
         /// </summary>
         private void SetInsuranceData()
         {
