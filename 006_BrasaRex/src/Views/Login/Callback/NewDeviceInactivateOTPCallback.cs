@@ -63,6 +63,10 @@ namespace BrasaRex.Views.Login.Callback
                     await page.SafeShowErrorDialog(response);
                 }
             }
+            else if (!response.Result)
+            {
+                await ErrorUtils.PopupUnexcpectedError(page, response);
+            }
             else
             {
                 var setPinCallback = new SetPinCallback(LoginResources.activate_username_unsuccessful,

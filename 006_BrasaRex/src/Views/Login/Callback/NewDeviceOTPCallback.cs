@@ -83,6 +83,10 @@ namespace BrasaRex.Views.Login.Callback
                     await page.SafeShowErrorDialog(entity);
                 }
             }
+            else if (!entity.Result)
+            {
+                await ErrorUtils.PopupUnexcpectedError(page, entity);
+            }
             else
             {
                 var pageConfirmPin = new ConfirmOTPNewPageBuilder()
