@@ -38,8 +38,9 @@ namespace BrasaRex.Views.MFAO.MFFlip
             FullWaitingSign.ShowWaitingSign(page);
             // The server call and result checks run off the UI thread. Every page push, alert and
             // waiting-sign removal is marshalled back with BeginInvokeOnMainThread.
-            Task.Run(async () =>
+            var work = Task.Run(async () =>
             {
+                isSuccess = false;
                 OTPResult = await PrinoMex.Current.Connection.FlipCheckOTPByUsername(otpPassword, otpReferenceNo);
 
                 // A non-empty result list without an error flag means the server reported per-step
@@ -198,11 +199,10 @@ namespace BrasaRex.Views.MFAO.MFFlip
                 }
                 // Clears the entered code after every outcome, so a retry needs a fresh entry.
                 page.ClearOTP();
+                return isSuccess;
             });
-            // Returns as soon as the background check is queued, so the value is whatever
-            // isSuccess held before this call's check runs; the outcome of this check reaches the
-            // user only through the pages and alerts queued above.
-            return Task.FromResult(isSuccess);
+            // Returns the outcome once the background check has set isSuccess.
+            return work;
         }
 
         /// <summary>
