@@ -339,7 +339,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature
                 {
                     Xamarin.Forms.Device.BeginInvokeOnMainThread(async () =>
                     {
-                        if (objResult.IsUnsuccessPage.Value)
+                        if (objResult.IsUnsuccessPage == true)
                         {
                             await NavigationUtils.PushAndRemoveNavigationStack(this, new ESignatureNDIDUnsuccessPage(objResult, null), 1);
                         }

@@ -363,7 +363,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature
                 {
                     Device.BeginInvokeOnMainThread(async () =>
                     {
-                        if (result.IsUnsuccessPage.Value)
+                        if (result.IsUnsuccessPage == true)
                         {
                             await NavigationUtils.PushAndRemoveNavigationStack(this, new ESignatureNDIDUnsuccessPage(result,null), 1);
                         }

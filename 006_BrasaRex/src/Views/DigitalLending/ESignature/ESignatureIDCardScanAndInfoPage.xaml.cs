@@ -545,7 +545,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature
                     {
                         try
                         {
-                            if (result.IsUnsuccessPage.Value) // go to unsuccess page
+                            if (result.IsUnsuccessPage == true) // go to unsuccess page
                             {
                                 await NavigationUtils.PushAndRemoveNavigationStack(this, new ESignatureNDIDUnsuccessPage(result, null), 1);
                             }

@@ -570,7 +570,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature
                 {
                     // Some errors replace the navigation stack with the unsuccessful page; others
                     // only show an alert. The UI work is posted to the main thread.
-                    if (checkDOPALimitResult.IsUnsuccessPage.Value)
+                    if (checkDOPALimitResult.IsUnsuccessPage == true)
                     {
                         Device.BeginInvokeOnMainThread(async () =>
                         {

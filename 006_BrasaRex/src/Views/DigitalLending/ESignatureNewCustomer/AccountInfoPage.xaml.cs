@@ -240,9 +240,9 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
                 {
                     Device.BeginInvokeOnMainThread(async () =>
                     {
-                        // IsUnsuccessPage is read with .Value, so an error result must carry a
-                        // value there. NextButton_OnClicked compares with true instead.
-                        if (insertLogSummaryResult.IsUnsuccessPage.Value)
+                        // IsUnsuccessPage is compared with true, as NextButton_OnClicked does, so an
+                        // error result without the flag shows the alert.
+                        if (insertLogSummaryResult.IsUnsuccessPage == true)
                         {
                             await NavigationUtils.PushAndRemoveNavigationStack(this, new ESignature.ESignatureNDIDUnsuccessPage(insertLogSummaryResult), 1);
                         }

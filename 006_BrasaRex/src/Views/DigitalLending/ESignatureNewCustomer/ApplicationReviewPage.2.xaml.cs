@@ -364,7 +364,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
                 {
                     Device.BeginInvokeOnMainThread(async () =>
                     {
-                        if (result.IsUnsuccessPage.Value)
+                        if (result.IsUnsuccessPage == true)
                         {
                             await this.PushAndRemoveNavigationStack(new ESignatureNDIDUnsuccessPage(result));
                         }

@@ -556,9 +556,9 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
                     {
                         try
                         {
-                            // IsUnsuccessPage is read with .Value, so an error result must carry
-                            // this flag.
-                            if (result.IsUnsuccessPage.Value)
+                            // IsUnsuccessPage is compared with true, so an error result without
+                            // this flag shows the alert.
+                            if (result.IsUnsuccessPage == true)
                             {
                                 await NavigationUtils.PushAndRemoveNavigationStack(this, new ESignatureNDIDUnsuccessPage(result));
                             }
