@@ -111,6 +111,13 @@ namespace BrasaRex.Views.Debenture
             }
 
             }
+            catch (Exception ex)
+            {
+                Device.BeginInvokeOnMainThread(async () =>
+                {
+                    await ErrorUtils.ShowErrorDialog(page, ex);
+                });
+            }
             finally
             {
                 // The waiting sign is removed on every path, also when a check throws, so each alert
