@@ -194,9 +194,8 @@ namespace BrasaRex.Views.Transfer
                 }
 
                 // eDonation overrides whichever header the type chain chose, except when the
-                // biller service type is "10". EAIBillerServiceType is dereferenced here, so it
-                // must be non-null whenever EDonation is true.
-                if (transaction.EDonation == true && !transaction.EAIBillerServiceType.Equals("10",StringComparison.OrdinalIgnoreCase))
+                // biller service type is "10". A null EAIBillerServiceType counts as not "10".
+                if (transaction.EDonation == true && !string.Equals(transaction.EAIBillerServiceType, "10", StringComparison.OrdinalIgnoreCase))
                 {
                     HeaderLabel.Text = TransferResources.eDonation_Success;
                     ReceiptHeaderLabel.Text = TransferResources.eDonation_Success;
