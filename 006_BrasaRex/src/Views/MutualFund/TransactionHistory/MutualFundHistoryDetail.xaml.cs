@@ -334,12 +334,11 @@ namespace BrasaRex.Views.MutualFund.TransactionHistory
                 }
             }
 
-            // WaitAll blocks the calling thread until every queued fetch finishes, so accDataList,
-            // billerTo and fixedDepTypeList are only read after this point.
-            Task.WaitAll(multiTask.ToArray());
-
             try
             {
+                // Waits without blocking the calling thread until every queued fetch finishes, so
+                // accDataList, billerTo and fixedDepTypeList are only read after this point.
+                await Task.WhenAll(multiTask);
 
                 #region declare variable
                 AccountEntity accountEntity = null;
@@ -582,9 +581,10 @@ namespace BrasaRex.Views.MutualFund.TransactionHistory
 
                 IsIndicatorRunning = false;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
                 IsIndicatorRunning = false;
+                await ErrorUtils.ShowErrorDialog(this, ex);
             }
             finally
             {
