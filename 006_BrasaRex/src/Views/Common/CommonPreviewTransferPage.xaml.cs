@@ -148,7 +148,7 @@ namespace BrasaRex.Views.Common
         /// <summary>
         /// Closes the account list.
         /// </summary>
-        private void CloseAccountList()
+        private async void CloseAccountList()
         {
             this.previewContent.IsVisible = true;
 
@@ -157,9 +157,18 @@ namespace BrasaRex.Views.Common
             Pointer.FadeTo(0, 250);
             Pointer.TranslateTo(0, -20, 250);
             this.accountListContent.FadeTo(0, 250);
-            this.accountListContent.TranslateTo(0, -20, 250);
 
             _isOpenAccountList = false;
+
+            // Hidden after the fade unless the list was opened again meanwhile, so the faded
+            // list and buttons take no taps over the preview.
+            await this.accountListContent.TranslateTo(0, -20, 250);
+            if (!_isOpenAccountList)
+            {
+                this.closeButton.IsVisible = false;
+                Pointer.IsVisible = false;
+                this.accountListContent.IsVisible = false;
+            }
         }
 
         /// <summary>
