@@ -18,9 +18,9 @@ namespace BrasaRex.Views.MFAO
         /// <summary>
         /// Returns false at the first failed rule after marking the field red and showing an alert;
         /// any exception thrown here also returns false. The answer from the server-side mobile
-        /// check runs on a background task and does not change this method's return value.
+        /// check is awaited and is this method's return value.
         /// </summary>
-        private bool? CheckOtherBenefitInfo()
+        private async System.Threading.Tasks.Task<bool?> CheckOtherBenefitInfo()
         {         
 
             try
@@ -165,7 +165,7 @@ namespace BrasaRex.Views.MFAO
                 // Thai format. The country ID defaults to 0 when it is not set.
                 if (!ExtentionStaticClass.IsNullOrWhiteSpace(TxtBenefitMobileTel) && TxtBenefitMobileTel.Length == 10)
                 {
-                    System.Threading.Tasks.Task.Run(async () =>
+                    return await System.Threading.Tasks.Task.Run(async () =>
                     {
                         FullWaitingSign.ShowWaitingSign(this);
                         resultMobile = await PrinoMex.Current.Connection.CheckMobileNoThaiFormat(TxtBenefitMobileTel, _defaultThaiCountryCode, int.Parse(ExtentionStaticClass.GetValueOrDefault(_defaultThaiCountryID, "0")));

@@ -576,7 +576,7 @@ namespace BrasaRex.Views.MFAO
             }
         }
 
-        private void btnNext_Clicked(object sender, EventArgs e)
+        private async void btnNext_Clicked(object sender, EventArgs e)
         {
             try
             {
@@ -616,7 +616,7 @@ namespace BrasaRex.Views.MFAO
                     else if ( isExpired && RSBenefitOther.Selected )
                     {
                         // Null is treated as a failed check, the same as false.
-                        var isSuccess = CheckOtherBenefitInfo();
+                        var isSuccess = await CheckOtherBenefitInfo();
 
                         if ( isSuccess ?? false )
                         {
