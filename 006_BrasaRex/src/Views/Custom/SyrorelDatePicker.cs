@@ -253,10 +253,6 @@ namespace BrasaRex.Views.Custom
             syrorelDatePickerGridLayout.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
 
 
-            // The binding targets this class's DateProperty on the inner picker, using the path
-            // "Date".
-            DateDialog.SetBinding(DateProperty, "Date");
-
             // Date picker is taking into account only the date portion
             DateDialog.DateSelected += DateDialog_DateSelected;
 
@@ -464,9 +460,8 @@ namespace BrasaRex.Views.Custom
 
             if (datepickerboxvalue != null)
             {
-                // After Date was set to null, _isClear is true, so the next non-null value is not
-                // copied to the dialog or the labels. The flag is then reset, and only the value
-                // after that one updates the display.
+                // The clear path below parks the dialog with DateSelected unsubscribed, so every
+                // non-null value, also the first after a clear, is copied to the dialog and the labels.
                 if (!datepickerbox._isClear)
                 {
                     datepickerbox.DateDialog.Date = datepickerboxvalue.Value;
@@ -508,9 +503,6 @@ namespace BrasaRex.Views.Custom
                 datepickerbox.lblDateDisplay.Text = "";
                 datepickerbox.lblDateData.Text = "";
                 datepickerbox.lineColorEntry.Color = datepickerbox.LineGray;
-                // This marks the cleared state that makes the next non-null Date skip the label
-                // update in the branch above.
-                datepickerbox._isClear = true;
             }
         }
 
