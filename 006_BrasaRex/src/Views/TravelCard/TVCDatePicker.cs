@@ -191,7 +191,6 @@ namespace BrasaRex.Views.TravelCard
             // column.
             gridEntry.ColumnDefinitions.Add(new Xamarin.Forms.ColumnDefinition { Width = Xamarin.Forms.GridLength.Auto });
             gridEntry.RowDefinitions.Add(new Xamarin.Forms.RowDefinition { Height = Xamarin.Forms.GridLength.Auto });
-            DateDialog.SetBinding(DateProperty, nameof(Date));
             DateDialog.DateSelected += DateDialog_DateSelected;
 
             lblDateDisplay.VerticalTextAlignment = TextAlignment.Center;
