@@ -88,6 +88,27 @@ namespace BrasaRex.Tests
         }
 
         [Fact]
+        public void ManageAccounts_AddingAnAutoLoan_AClearedCitizenId_TurnsTheAddButtonOff()
+        {
+            SignIn();
+            phone.Tap("tabbar_more");
+            phone.Tap("Setting_menu_manage_accounts");
+            Until("ManageAccountPage");
+            phone.Tap("(area) #2");                  // the add sign
+            Until("AddProductPage");
+            phone.Tap("productComboBox");
+            Until("SelectProductListPage");
+            phone.Tap(Phone.Res("NewLoanResources", "loan_auto_finance"));
+            Until("AddProductPage");
+            phone.Type("CitizenIdOnlyEntry", "1100100000011");
+            phone.Type("AutoLoanBirthDatePicker.DateDialog", "01/01/1990");
+            var add = phone.Top.FindByName<Button>("AddButton");
+            Assert.True(add.IsEnabled);
+            phone.Type("CitizenIdOnlyEntry", "");
+            Assert.False(add.IsEnabled);
+        }
+
+        [Fact]
         public void KycReview_DueAfterATransfer_StoresTheReviewedWorkplaceAndOccupation()
         {
             SignIn();
