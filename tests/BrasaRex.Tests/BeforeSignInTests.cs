@@ -74,6 +74,14 @@ namespace BrasaRex.Tests
                 phone.Tap("Button" + key);
             Assert.Equal("ExchangeRateCalculatorPage", phone.Top.GetType().Name);
             Assert.Contains("560.00", Texts(phone.Top));
+            // The THB side typed on to 560,999,999 THB is 2,504,464,281.25 JPY: with the JPY side tapped again, a key
+            // keeps its ten whole digits.
+            phone.Tap("560.00");
+            foreach (var key in "999999")
+                phone.Tap("Button" + key);
+            phone.Tap("2,504,464,281.25");
+            phone.Tap("Button1");
+            Assert.Contains("2,504,464,281.", Texts(phone.Top));
 
             // The EUR row's info area opens its history: every EUR rate of the store, newest first.
             phone.Host.Back();
