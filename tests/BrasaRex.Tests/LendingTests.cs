@@ -203,6 +203,9 @@ namespace BrasaRex.Tests
             Assert.Equal(new[] { "PLOAN01", "PLOAN02" }, application["Documents"].Select(d => (string)d["DocCode"]).Take(2));
             phone.Until(() => (string)Stored()["Status"] == "Submitted", 40000);
             Assert.Equal("Submitted", (string)Stored()["Status"]);
+            // The person accepting the debt at the applicant's address gets the home address (01), not the office's (02).
+            var debtor = Stored()["Form"]["Personal"].First(p => (string)p["PersonalType"] == "T");
+            Assert.Equal("01", (string)debtor["Address"].Single()["AddressType"]);
         }
 
         /// <summary>
