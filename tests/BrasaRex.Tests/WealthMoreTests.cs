@@ -319,6 +319,14 @@ namespace BrasaRex.Tests
             Assert.Equal(2, Store["kseFlightUpgrades"].Count());
         }
 
+        [Fact]
+        public void ExclusivePrivileges_FlightUpgrade_ALetterTypedInThePhoneNumber_IsDropped()
+        {
+            FlightUpgradeForm();
+            phone.Type("Number.entry", "081a1111111");
+            Assert.True(phone.OnScreen("= \"08-1111-1111\""));   // the mask keeps the digits, with its dashes
+        }
+
         // ---------------------------------------------------------------- privileges from the login page (JOBS 49)
 
         [Fact]
