@@ -230,6 +230,27 @@ namespace BrasaRex.Tests
         }
 
         [Fact]
+        public void FundAccountOpening_ForACustomerPastTheCardAge_GoesOnWithTheCardsExpiryLeftEmpty()
+        {
+            Store["customers"].OfType<JObject>().Single(c => (string)c["CustomerID"] == "1000000002")["DOB"] = "1950-09-15";
+            OpenMenu("1000000002", "grid_menu_31");
+            Wait("TermandConditionsPage");
+            phone.Until(() => phone.OnScreen("AgreeButton"));
+            phone.Host.Scroll();
+            phone.Tap("AgreeButton");
+            Wait("MFAOPDPA");
+            phone.Tap("uncheckbox #1");
+            phone.Host.Scroll();
+            phone.Tap("btnOK");
+            Wait("MFAOInfo1Personal");
+            phone.Host.Pick("PickerGender.ctrPicker", "Female");
+            phone.Type("EntryPersonalDopha.txtBoxData", "ME1-7654321-09");
+            phone.Tap("ChooseDate1");                                         // a date of her own, which at 76 she may leave empty
+            phone.Tap("btnNext");
+            Wait("MFAOInfo1Personal_2");
+        }
+
+        [Fact]
         public void FundAccountFlip_OfAnOlderAccount_ThroughItsPages_AndTheOtp_ThenBuysTheFundOnlyFormAccountsHold()
         {
             SignIn("1000000001");
