@@ -155,7 +155,6 @@ namespace BrasaRex.Views.MFAO.NewSuit
         public TransactionEntity transaction = new TransactionEntity();
 
         public List<string> RiskAnswerText { get; set; } = new List<string>();
-        private readonly object answerLock = new object();
         /// <summary>
         /// This constructor leaves MFAOInfo unset and does not touch the buttons. Retake and keep
         /// both read MFAOInfo, so pages built this way depend on it being assigned elsewhere.
@@ -333,28 +332,26 @@ namespace BrasaRex.Views.MFAO.NewSuit
                     // The sixteen answers are appended in question order 1 to 16, and the callback
                     // receives them in that order. A null answer is still added, so positions stay
                     // aligned with question numbers.
-                    List<string> answers;
-                    lock (answerLock)
-                    {
-                        RiskAnswerText.Clear();
-                        RiskAnswerText.Add(MFAOInfo.RiskAnsText1);
-                        RiskAnswerText.Add(MFAOInfo.RiskAnsText2);
-                        RiskAnswerText.Add(MFAOInfo.RiskAnsText3);
-                        RiskAnswerText.Add(MFAOInfo.RiskAnsText4);
-                        RiskAnswerText.Add(MFAOInfo.RiskAnsText5);
-                        RiskAnswerText.Add(MFAOInfo.RiskAnsText6);
-                        RiskAnswerText.Add(MFAOInfo.RiskAnsText7);
-                        RiskAnswerText.Add(MFAOInfo.RiskAnsText8);
-                        RiskAnswerText.Add(MFAOInfo.RiskAnsText9);
-                        RiskAnswerText.Add(MFAOInfo.RiskAnsText10);
-                        RiskAnswerText.Add(MFAOInfo.RiskAnsText11);
-                        RiskAnswerText.Add(MFAOInfo.RiskAnsText12);
-                        RiskAnswerText.Add(MFAOInfo.RiskAnsText13);
-                        RiskAnswerText.Add(MFAOInfo.RiskAnsText14);
-                        RiskAnswerText.Add(MFAOInfo.RiskAnsText15);
-                        RiskAnswerText.Add(MFAOInfo.RiskAnsText16);
-                        answers = new List<string>(RiskAnswerText);
-                    }
+                    // Each call builds its own list, so a second tap neither doubles the answers
+                    // nor writes a list that another call is reading.
+                    var answers = new List<string>();
+                    answers.Add(MFAOInfo.RiskAnsText1);
+                    answers.Add(MFAOInfo.RiskAnsText2);
+                    answers.Add(MFAOInfo.RiskAnsText3);
+                    answers.Add(MFAOInfo.RiskAnsText4);
+                    answers.Add(MFAOInfo.RiskAnsText5);
+                    answers.Add(MFAOInfo.RiskAnsText6);
+                    answers.Add(MFAOInfo.RiskAnsText7);
+                    answers.Add(MFAOInfo.RiskAnsText8);
+                    answers.Add(MFAOInfo.RiskAnsText9);
+                    answers.Add(MFAOInfo.RiskAnsText10);
+                    answers.Add(MFAOInfo.RiskAnsText11);
+                    answers.Add(MFAOInfo.RiskAnsText12);
+                    answers.Add(MFAOInfo.RiskAnsText13);
+                    answers.Add(MFAOInfo.RiskAnsText14);
+                    answers.Add(MFAOInfo.RiskAnsText15);
+                    answers.Add(MFAOInfo.RiskAnsText16);
+                    RiskAnswerText = answers;
                     // MFAOCode must be "MFAO" both when the info is kept and when the checksum
                     // below is computed. Moving this line after either step changes what is stored
                     // and what the checksum covers.
