@@ -33,6 +33,11 @@ namespace BrasaRex.Views.ManageAccount
             Device.BeginInvokeOnMainThread(async () =>
             {
                 var bookbank = await PrinoMex.Current.Connection.GetDataOfEBookBank(accountno);
+                if (bookbank == null)
+                {
+                    await ErrorUtils.ShowErrorDialog(this, bookbank);
+                    return;
+                }
                 AccNameTH.Text = bookbank.AccName;
                 AccNameEN.Text = bookbank.AccNameEN;
                 BranchNameTH.Text = bookbank.BranchName;
