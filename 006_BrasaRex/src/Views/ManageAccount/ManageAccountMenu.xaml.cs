@@ -303,9 +303,11 @@ namespace BrasaRex.Views.ManageAccount
                     isTappingMenu = false;
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Custom.FullWaitingSign.RemoveWaitingSign(this);
                 isTappingMenu = false;
+                await Services.ErrorUtils.ShowErrorDialog(this, ex);
             }
         }
 
@@ -331,9 +333,11 @@ namespace BrasaRex.Views.ManageAccount
                     isTappingMenu = false;
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Custom.FullWaitingSign.RemoveWaitingSign(this);
                 isTappingMenu = false;
+                await Services.ErrorUtils.ShowErrorDialog(this, ex);
             }
         }
 
