@@ -525,6 +525,7 @@ namespace BrasaRex.Views.MarketPlace
             catch (Exception ex)
             {
                 IsBusy = false;
+                Device.BeginInvokeOnMainThread(async () => { await Application.Current.MainPage.DisplayAlert("", StringResources.error_message_unexpected, StringResources.button_ok); });
             }
         }
     }
