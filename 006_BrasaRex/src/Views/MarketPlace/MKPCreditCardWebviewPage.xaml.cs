@@ -173,6 +173,8 @@ namespace BrasaRex.Views.MarketPlace
             {
                 // Back reports false and does not pop the page itself; closing is left to the
                 // callback.
+                if (_completed)
+                    return;
                 _callBack?.Invoke(false);
             }
             catch (Exception ex)
