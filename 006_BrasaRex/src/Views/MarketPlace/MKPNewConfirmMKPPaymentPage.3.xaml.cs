@@ -144,8 +144,10 @@ namespace BrasaRex.Views.MarketPlace
             }
             catch (Exception error)
             {
+                FullWaitingSign.RemoveWaitingSign(page);
                 Device.BeginInvokeOnMainThread(async () => {
                     await ErrorUtils.ShowErrorDialog(page, error);
+                    page.ClearOTP();
                 });
             }
             return false;
