@@ -44,7 +44,7 @@ namespace BrasaRex.Views.MarketPlace
             try
             {
                 base.OnAppearing();
-                AbsoluteLayout.SetLayoutFlags(ReceiptView, AbsoluteLayoutFlags.HeightProportional);
+                AbsoluteLayout.SetLayoutFlags(ReceiptView, AbsoluteLayoutFlags.WidthProportional);
                 // The receipt view is sized to at least the screen height, so the captured image
                 // covers the full screen even when the content is shorter.
                 AbsoluteLayout.SetLayoutBounds(ReceiptView, new Rectangle(0, 0, 1, Math.Max(ReceiptMainContent.Height, DeviceInfo.Current.ScreenHeight)));
