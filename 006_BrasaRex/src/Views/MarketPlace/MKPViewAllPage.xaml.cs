@@ -38,6 +38,7 @@ namespace BrasaRex.Views.MarketPlace
         bool _receiptSaving;
         bool _receiptSharing;
         bool _isLoadedData;
+        string _iosNavigatingUrl;
 
         private Color waitingBackgroundColor = Color.FromHex("#f9cd00");
         public Color WaitingBackgroundColor
@@ -473,6 +474,7 @@ namespace BrasaRex.Views.MarketPlace
                 }
                 else
                 {
+                    FullWaitingSign.RemoveWaitingSign(this);
                     await ErrorUtils.ShowErrorDialog(this, result);
                     // X05 and X09 close this page after the error dialog; other errors keep it
                     // open.
@@ -698,15 +700,21 @@ namespace BrasaRex.Views.MarketPlace
                 new Rectangle(0, 0, 1, 1));
 
             // iOS reports link changes through Navigating and Navigated, other platforms through
-            // OnUrlChanged; on iOS the same URL can reach UrlFilter twice.
+            // OnUrlChanged; on iOS a URL already handled in Navigating is skipped in Navigated.
             if (Device.RuntimePlatform == Device.iOS)
             {
                 mkpWebView.Navigating += async (sender, e) =>
                 {
+                    _iosNavigatingUrl = e.Url;
                     await UrlFilter(e.Url);
                 };
                 mkpWebView.Navigated += async (sender, e) =>
                 {
+                    if (_iosNavigatingUrl != null && _iosNavigatingUrl == e.Url)
+                    {
+                        _iosNavigatingUrl = null;
+                        return;
+                    }
                     await UrlFilter(e.Url);
                 };
             }
