@@ -92,13 +92,14 @@ namespace BrasaRex.Views.MarketPlace
 
         /// <summary>
         /// Places the four category buttons in columns 0 to 3 of row 0; a missing key passes a null
-        /// list. This dereferences groupBillers without a null check, and, unlike the recommended
+        /// list. A null map is treated as empty, and, unlike the recommended
         /// row, the grid is not cleared before adding.
         /// </summary>
         private void CreateSubgroupView()
         {
             try
             {
+                Dictionary<string, List<BillerEntity>> groupBillers = this.groupBillers ?? new Dictionary<string, List<BillerEntity>>();
                 List<BillerEntity> _billerEntitiesMobileTopup;
                 subgroupView.Children.Add(new ReccommendVerticalButton(TransferResources.transfer_mobile_topup, "BrasaRex.Images.Transfer.mobile_topup.png",
                         _size, _callback, groupBillers.TryGetValue(TransferResources.transfer_mobile_topup, out _billerEntitiesMobileTopup) ? _billerEntitiesMobileTopup : default), 0, 0);
