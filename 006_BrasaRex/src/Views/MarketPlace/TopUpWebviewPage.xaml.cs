@@ -87,8 +87,8 @@ namespace BrasaRex.Views.MarketPlace
 
 				// Only a config whose ConfigValue contains this biller's ID and whose name is
 				// "AIS_PACK" sets t. If no config matches, t stays null, and awaiting WhenAll on a
-				// null task throws. The empty catch below then swallows that, so the waiting sign
-				// stays up and no web view is shown.
+				// null task throws. The catch below then removes the waiting sign, shows an error
+				// and leaves the page.
 				await Task.WhenAll(t);
 
 				Device.BeginInvokeOnMainThread(() => FullWaitingSign.RemoveWaitingSign(this));
@@ -136,6 +136,12 @@ namespace BrasaRex.Views.MarketPlace
 			}
 			catch (Exception)
             {
+				Device.BeginInvokeOnMainThread(async () =>
+				{
+					FullWaitingSign.RemoveWaitingSign(this);
+					await DisplayAlert(BrasaRex.Resources.UserProfileResources.RevokeBioResultPage_unsuccess_title, BrasaRex.Resources.StringResources.error_message_tls_problem, BrasaRex.Resources.StringResources.button_ok);
+					await Navigation.PopAsync();
+				});
             }
 		}
 
@@ -341,10 +347,13 @@ namespace BrasaRex.Views.MarketPlace
                 catch (Exception)
                 {
 					// The catch and the finally both remove the sign, so removal runs twice on a
-					// failure. The exception is rethrown from an async lambda, which cannot be
-					// awaited, so it is not caught here.
+					// failure. The error is shown to the user here, since this async lambda
+					// cannot be awaited by its caller.
 					FullWaitingSign.RemoveWaitingSign(this);
-					throw;
+					Device.BeginInvokeOnMainThread(async () =>
+					{
+						await DisplayAlert(BrasaRex.Resources.UserProfileResources.RevokeBioResultPage_unsuccess_title, BrasaRex.Resources.StringResources.error_message_tls_problem, BrasaRex.Resources.StringResources.button_ok);
+					});
                 }
 				finally
                 {
