@@ -332,6 +332,7 @@ namespace BrasaRex.Views.MutualFund
 
                         if (!PrinoMex.IsEnableAO)
                         {
+                            Custom.FullWaitingSign.RemoveWaitingSign(currentPage);
                             return;
                         }
 
@@ -496,10 +497,13 @@ namespace BrasaRex.Views.MutualFund
                             else
                             {
                                 Custom.FullWaitingSign.RemoveWaitingSign(currentPage);
-                                // If cancellation was requested, this throws before the alert is
+                                // If cancellation was requested, this returns before the alert is
                                 // queued, so no message is shown. The waiting sign has already
                                 // been removed on the line above.
-                                cancelThead.ThrowIfCancellationRequested();
+                                if (cancelThead.IsCancellationRequested)
+                                {
+                                    return;
+                                }
                                 Device.BeginInvokeOnMainThread(async () =>
                                 {
                                     await currentPage.DisplayAlert(null, response.ErrorMessage, StringResources.button_ok);
@@ -750,7 +754,8 @@ namespace BrasaRex.Views.MutualFund
                     }
                     catch (Exception e)
                     {
-
+                        Custom.FullWaitingSign.RemoveWaitingSign(currentPage);
+                        await ErrorUtils.ShowErrorDialog(currentPage, e);
                 }
                 break;
                 case "80":  //"ขายหน่วยลงทุน"
@@ -886,21 +891,26 @@ namespace BrasaRex.Views.MutualFund
                                 {
                                     if (SuitExpire.ErrorCode == "M0144")
                                     {
-                                        var isConfirm = await currentPage.DisplayAlert(MutualFundResources.SuitExpire_Header, MutualFundResources.SuitExpire_msg,
-                                        RegisterResources.OK, RegisterResources.CANCEL);
-                                        // On OK the risk assessment opens in popup mode. On Cancel
-                                        // the app returns to the overview page.
-                                        if (isConfirm)
+                                        Device.BeginInvokeOnMainThread(async () =>
                                         {
-                                            MFAOInfo.Name = SuitExpire.ResultID;
-                                            MFAOInfo.Lastname = SuitExpire.ResultValue;
-                                            MFAOInfo.WayChoose = NewSuitWayChooseType.Popup;
-                                            await NavigationUtils.PushPageWithoutTabBar(currentPage, new NewSuitRiskAssessment(MFAOInfo));
-                                        }
-                                        else
-                                        {
-                                            NavigationUtils.GoToOverviewPage();
-                                        }
+                                            Custom.FullWaitingSign.RemoveWaitingSign(currentPage);
+                                            var isConfirm = await currentPage.DisplayAlert(MutualFundResources.SuitExpire_Header, MutualFundResources.SuitExpire_msg,
+                                            RegisterResources.OK, RegisterResources.CANCEL);
+                                            // On OK the risk assessment opens in popup mode. On Cancel
+                                            // the app returns to the overview page.
+                                            if (isConfirm)
+                                            {
+                                                MFAOInfo.Name = SuitExpire.ResultID;
+                                                MFAOInfo.Lastname = SuitExpire.ResultValue;
+                                                MFAOInfo.WayChoose = NewSuitWayChooseType.Popup;
+                                                await NavigationUtils.PushPageWithoutTabBar(currentPage, new NewSuitRiskAssessment(MFAOInfo));
+                                            }
+                                            else
+                                            {
+                                                NavigationUtils.GoToOverviewPage();
+                                            }
+                                        });
+                                        return;
                                     }
                                 }
                                 else
@@ -910,15 +920,20 @@ namespace BrasaRex.Views.MutualFund
                                         await currentPage.DisplayAlert(RegisterResources.ErrorAlertMessage, MFAOResources.Error_TranSessionState, RegisterResources.OK);
                                     });
                                 }
-                                // The risk profile is loaded and its page opened whatever the
-                                // expiry check returned.
+                                // The risk profile is loaded and its page opened unless the
+                                // renewal prompt was shown.
                                 RiskProfileEntity RiskInfo = new RiskProfileEntity();
                                 RiskInfo = await PrinoMex.Current.Connection.GetInfoNewSuit();
                                 Device.BeginInvokeOnMainThread(async () =>
                                 {
                                     // An error result with code "20000" is not shown as an error.
                                     // It falls through and opens a new assessment below.
-                                    if (RiskInfo == null || RiskInfo.IsError())
+                                    if (RiskInfo == null)
+                                    {
+                                        await currentPage.DisplayAlert(RegisterResources.ErrorAlertMessage, MFAOResources.Error_TranSessionState, RegisterResources.OK);
+                                        return;
+                                    }
+                                    if (RiskInfo.IsError())
                                     {
                                         if (RiskInfo.ErrorCode != "20000")
                                         {
