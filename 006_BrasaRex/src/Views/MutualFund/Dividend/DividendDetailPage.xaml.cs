@@ -34,7 +34,7 @@ namespace BrasaRex.Views.MutualFund.Dividend
                 OnPropertyChanged(nameof(Year));
             }
         }
-        IFormatProvider theCultureInfo;
+        IFormatProvider theCultureInfo = CultureInfo.InvariantCulture;
         Color _colorbd;
         public Color colorbd { get => _colorbd; set { _colorbd = value; OnPropertyChanged(nameof(colorbd)); } }
 
@@ -72,8 +72,8 @@ namespace BrasaRex.Views.MutualFund.Dividend
             Device.BeginInvokeOnMainThread(async () =>
             {
                 FullWaitingSign.ShowWaitingSign(this);
-
-                MainLayout.Children.Clear();
+                try
+                {
 
                 // The picker offers Buddhist-era years when the language is "th" (e.g. 2567), so
                 // 543 is subtracted to get the Gregorian year sent to GetRSPDividendInfo (2567
@@ -81,6 +81,7 @@ namespace BrasaRex.Views.MutualFund.Dividend
                 // again on the same value would subtract 543 a second time.
                 Year = PrinoMex.Current.Language == "th" ? (Convert.ToInt32(Year) - 543).ToString() : Year;
                 _cachedResult = await PrinoMex.Current.Connection.GetRSPDividendInfo(_entity.MFAccountNo, _entity.FundCode.Trim(), Year);
+                MainLayout.Children.Clear();
                 // An empty result clears the list and shows the "no transaction" label. ShowNull
                 // is hidden again only when at least one row is added.
                 if (_cachedResult.RSPDividend.Count() != 0)
@@ -129,7 +130,7 @@ namespace BrasaRex.Views.MutualFund.Dividend
                         FormattedString formattedString = new FormattedString();
                         formattedString.Spans.Add(new Span { Text = MutualFundResources.Dividend_PaymentDate + " : ", Style = (Style)Application.Current.Resources["Style-Label-SubBody"], FontAttributes = FontAttributes.Bold, TextColor = Color.FromRgb(153, 153, 153) });
                         DateTime dateTimePayment;
-                        // theCultureInfo is never assigned, so the parse uses the current culture.
+                        // theCultureInfo is the invariant culture, so the parse uses the Gregorian calendar.
                         // If PaymentDate is not in yyyyMMdd form it is shown as received. The item
                         // is rewritten in place, so the cached list holds the formatted date
                         // afterwards.
@@ -261,9 +262,16 @@ namespace BrasaRex.Views.MutualFund.Dividend
 
                 }
                 // loaded is set and the waiting sign removed on both the empty and non-empty
-                // paths. An exception from the service call or parsing skips these lines, so the
-                // waiting sign stays up.
+                // paths. An exception from the service call or parsing skips loaded; the catch
+                // removes the waiting sign and shows the error.
                 loaded = true;
+                }
+                catch (Exception ex)
+                {
+                    Custom.FullWaitingSign.RemoveWaitingSign(this);
+                    await ErrorUtils.ShowErrorDialog(this, ex);
+                    return;
+                }
                 Custom.FullWaitingSign.RemoveWaitingSign(this);
             });
         }
