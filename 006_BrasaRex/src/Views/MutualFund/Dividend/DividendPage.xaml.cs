@@ -82,14 +82,13 @@ namespace BrasaRex.Views.MutualFund.Dividend
         private async Task BindData()
         {
             RSPDividendList DividendList;
+            // This runs on a Task.Run thread in every caller, so Text and the waiting sign are set
+            // through BeginInvokeOnMainThread, like the visibility changes below.
             Xamarin.Forms.Device.BeginInvokeOnMainThread(() =>
             {
+                TotalPayout.Text = string.Format(BrasaRex.Resources.MutualFundResources.Total_payout_as_of, ExtentionStaticClass.ToDateStringFormat(DateTime.Now, 0, false));
+                FullWaitingSign.ShowWaitingSign(this);
             });
-
-            // This runs on a Task.Run thread in every caller, yet it sets Text here without
-            // marshalling, while the visibility changes below go through BeginInvokeOnMainThread.
-            TotalPayout.Text = string.Format(BrasaRex.Resources.MutualFundResources.Total_payout_as_of, ExtentionStaticClass.ToDateStringFormat(DateTime.Now, 0, false));
-            FullWaitingSign.ShowWaitingSign(this);
             // Fetches payouts for whatever _account.AccNo holds at call time; choosing a unit
             // holder overwrites AccNo and reruns this method, so the list always follows the last
             // selection.
@@ -276,10 +275,10 @@ namespace BrasaRex.Views.MutualFund.Dividend
             // whether switching is allowed.
             _unitholderList = await SAL.PrinoMex.Current.Connection.ListAccountInquiryByAccType(7, true); //Mutualfund account type 7
             FullWaitingSign.RemoveWaitingSign(this);
-            // With at most one unit holder, the entry has no icon and shows the first account, so
-            // Account must be non-empty here; otherwise the current account is shown with a
-            // drop-down icon.
-            if (_unitholderList != null && _unitholderList.Account.Count <= 1)
+            // With at most one unit holder, the entry has no icon and shows the first account, or
+            // the current account when there is none; otherwise the current account is shown with
+            // a drop-down icon.
+            if (_unitholderList != null && _unitholderList.Account != null && _unitholderList.Account.Count <= 1)
             {
                 UnitHoderEntry = new SyrorelEntryLineColor()
                 {
@@ -291,7 +290,7 @@ namespace BrasaRex.Views.MutualFund.Dividend
                     IconImageAutomationId = "ddl_unitholder_mutualfund"
                 };
 
-                selectedUnitHolderLabel.Text = BrasaRex.Services.AccountUtils.GetTypeMaskAccount(_unitholderList.Account[0].AccNo);
+                selectedUnitHolderLabel.Text = BrasaRex.Services.AccountUtils.GetTypeMaskAccount((_unitholderList.Account.FirstOrDefault() ?? _account).AccNo);
             }
             else
             {
