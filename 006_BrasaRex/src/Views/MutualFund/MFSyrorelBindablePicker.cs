@@ -242,6 +242,7 @@ namespace BrasaRex.Views.MutualFund
                     Children.Add(stackLayout, 2, 0);
                 }
 
+                Children.Add(lineColor, 0, 1);
                 SetColumnSpan(lineColor, 2);
                 // The picker is added last so it sits above the label, button and icon. It spans
                 // both columns and both rows so the whole control, underline row included, opens
@@ -369,7 +370,7 @@ namespace BrasaRex.Views.MutualFund
             {
                 picker = bindable as MFSyrorelBindablePicker;
 
-                if (newvalue != null && (int)newvalue > -1)
+                if (picker != null && newvalue != null && (int)newvalue > -1)
                 {
                     // The index and label update are posted to the main thread, so they run after
                     // this callback returns. Any exception inside the lambda is outside the
@@ -489,7 +490,7 @@ namespace BrasaRex.Views.MutualFund
             }
             else
             {
-                if (control.ctrPicker.Items[0] == StringResources.Form_picker_please_select)
+                if (control.ctrPicker.Items?.Count > 0 && control.ctrPicker.Items[0] == StringResources.Form_picker_please_select)
                 {
                     control.ctrPicker.Items?.RemoveAt(0);
                 }
@@ -504,8 +505,8 @@ namespace BrasaRex.Views.MutualFund
         }
         public bool IsAddPleaseSelect
         {
-            get => (bool)GetValue(IsVisibleIconProperty);
-            set => SetValue(IsVisibleIconProperty, value);
+            get => (bool)GetValue(IsAddPleaseSelectProperty);
+            set => SetValue(IsAddPleaseSelectProperty, value);
         }
 
         private static void OnPickerSelectedIndexChanged(BindableObject bindable, object oldValue, object newValue)
