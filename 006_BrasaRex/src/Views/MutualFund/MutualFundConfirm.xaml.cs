@@ -257,6 +257,7 @@ namespace BrasaRex.Views.MutualFund
                             }
                             catch (Exception)
                             {
+                                throw;
                             }
                         }
                         else
@@ -405,7 +406,11 @@ namespace BrasaRex.Views.MutualFund
             }
             catch (Exception error)
             {
-
+                FullWaitingSign.RemoveWaitingSign(this);
+                if (Navigation.NavigationStack.Contains(this))
+                {
+                    await ErrorUtils.ShowErrorDialog(this, error);
+                }
             }
         }
 
