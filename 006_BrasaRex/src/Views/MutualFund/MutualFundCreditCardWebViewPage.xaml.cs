@@ -54,7 +54,8 @@ namespace BrasaRex.Views.MutualFund
                         await Navigation.PopModalAsync();
                         // Reported only after the modal is popped, so the listener runs with this
                         // page already gone.
-                        await vm?.ProcessComplete(true);
+                        if (vm != null)
+                            await vm.ProcessComplete(true);
                     }
                 };
 
@@ -65,7 +66,8 @@ namespace BrasaRex.Views.MutualFund
 
                         await Task.Delay(10000);
                         await Navigation.PopModalAsync();
-                        await vm?.ProcessComplete(true);
+                        if (vm != null)
+                            await vm.ProcessComplete(true);
                     }
                     else if(!this.completed)
                     {
@@ -90,7 +92,8 @@ namespace BrasaRex.Views.MutualFund
 
                         await Task.Delay(10000);
                         await Navigation.PopModalAsync();
-                        await vm?.ProcessComplete(true);
+                        if (vm != null)
+                            await vm.ProcessComplete(true);
                     }
                 };
                 this.webView.OnLoadFinished += async (sender, url) =>
@@ -101,7 +104,8 @@ namespace BrasaRex.Views.MutualFund
 
                         await Task.Delay(10000);
                         await Navigation.PopModalAsync();
-                        await vm?.ProcessComplete(true);
+                        if (vm != null)
+                            await vm.ProcessComplete(true);
                     }
                     else if (!this.completed)
                     {
