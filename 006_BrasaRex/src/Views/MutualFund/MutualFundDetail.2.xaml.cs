@@ -232,6 +232,10 @@ namespace BrasaRex.Views.MutualFund
             }
             catch (Exception ex)
             {
+                Device.BeginInvokeOnMainThread(async () =>
+                {
+                    await ErrorUtils.ShowErrorDialog(this, ex);
+                });
             }
             finally
             {
@@ -495,6 +499,7 @@ namespace BrasaRex.Views.MutualFund
                                     {
                                         Device.BeginInvokeOnMainThread(async () =>
                                         {
+                                            fundEntity.accEntity = FlipInfo.FundDetail.accEntity;
                                             FlipInfo.FundDetail = fundEntity;
                                             FlipInfo.MFAODetail.MFAccount = MFAccount;
                                             await Navigation.PushAsync(new MFAO.MFFlip.FlipPage(FlipInfo, MFAOResources.flip_message));
