@@ -14,7 +14,7 @@ namespace BrasaRex.Views.MutualFund
     {
         private void SetFactSheetButtonVisibility()
         {
-            fundFactSheetButton.IsVisible = !string.IsNullOrEmpty(fundEntity.FundFactSheetUrlEN) || !string.IsNullOrEmpty(fundEntity.FundFactSheetUrlTH);
+            fundFactSheetButton.IsVisible = fundEntity != null && (!string.IsNullOrEmpty(fundEntity.FundFactSheetUrlEN) || !string.IsNullOrEmpty(fundEntity.FundFactSheetUrlTH));
         }
 
         private async Task LoadFundDetail()
