@@ -206,13 +206,13 @@ namespace BrasaRex.Views.MutualFund
                     param_check.TransCode = "72";
                     param_check.FundCode = FundCode;
                     // StartNew with an async lambda returns a Task<Task>; awaiting it yields the
-                    // inner task, and WaitAll on that inner task blocks until rulefund has been
+                    // inner task, and awaiting that inner task waits until rulefund has been
                     // assigned from CheckAccountAndFundRule.
                     var task2 = await Task.Factory.StartNew(async () =>
                     {
                         rulefund = await PrinoMex.Current.Connection.CheckAccountAndFundRule(param_check);
                     });
-                    Task.WaitAll(task2);
+                    await task2;
                     // When the rule check returns an error, neither the disclaimer nor the flip
                     // page is opened, and only the waiting sign is removed below.
                     if (!rulefund.IsError())
