@@ -103,20 +103,20 @@ namespace BrasaRex.Views.MutualFund
                         OnPropertyChanged("PortVal");
                         UnitVal = fundEntity.UnitBAL.GetValueOrDefault(0);
                         OnPropertyChanged("UnitVal");
-                        // These parses run inside a fire-and-forget main-thread callback, so a
-                        // malformed risk, size or price string throws outside the try block above
-                        // and is not caught by it.
-                        RiskLevelVal = int.Parse(fundEntity.RiskLevel.GetValueOrDefault("0"));
+                        // These parses run inside a fire-and-forget main-thread callback, outside
+                        // the try block above, so a malformed risk, size or price string is shown
+                        // as 0 instead of throwing.
+                        RiskLevelVal = int.TryParse(fundEntity.RiskLevel.GetValueOrDefault("0"), out var rl) ? rl : 0;
                         OnPropertyChanged("RiskLevelVal");
-                        SizeVal = decimal.Parse(fundEntity.Size.GetValueOrDefault("0"));
+                        SizeVal = decimal.TryParse(fundEntity.Size.GetValueOrDefault("0"), out var sz) ? sz : 0;
                         OnPropertyChanged("SizeVal");
-                        OfferPriceVal = decimal.Parse(fundEntity.Offer.GetValueOrDefault("0"));
+                        OfferPriceVal = decimal.TryParse(fundEntity.Offer.GetValueOrDefault("0"), out var op) ? op : 0;
                         OnPropertyChanged("OfferPriceVal");
-                        BidPriceVal = decimal.Parse(fundEntity.BID.GetValueOrDefault("0"));
+                        BidPriceVal = decimal.TryParse(fundEntity.BID.GetValueOrDefault("0"), out var bp) ? bp : 0;
                         OnPropertyChanged("BidPriceVal");
-                        SwitchInPriceVal = decimal.Parse(fundEntity.SwitchIn.GetValueOrDefault("0"));
+                        SwitchInPriceVal = decimal.TryParse(fundEntity.SwitchIn.GetValueOrDefault("0"), out var si) ? si : 0;
                         OnPropertyChanged("SwitchInPriceVal");
-                        SwitchOutPriceVal = decimal.Parse(fundEntity.SwitchOut.GetValueOrDefault("0"));
+                        SwitchOutPriceVal = decimal.TryParse(fundEntity.SwitchOut.GetValueOrDefault("0"), out var so) ? so : 0;
                         OnPropertyChanged("SwitchOutPriceVal");
                         AboutVal = PrinoMex.Current.Language.ToUpper() == "TH" ? fundEntity.AboutTH : fundEntity.AboutEN;
                         OnPropertyChanged("AboutVal");
@@ -129,7 +129,7 @@ namespace BrasaRex.Views.MutualFund
                         // Text shows the change as received; the colour uses its parsed sign, so
                         // zero or positive is green and only negative is red.
                         GainLoss = fundEntity.NAVChange.GetValueOrDefault("0.0000");
-                        var c = decimal.Parse(fundEntity.NAVChange.GetValueOrDefault("0"));
+                        decimal.TryParse(fundEntity.NAVChange.GetValueOrDefault("0"), out var c);
                         btnColor = (Color)Application.Current.Resources["GreenbtnColor"];
                         if (c < 0)
                         {
