@@ -54,9 +54,9 @@ namespace BrasaRex.Views.MutualFund
                     }
                 }
 
-                // First() throws when no non-FCD accounts remain.
+                // An empty entity is returned when no non-FCD accounts remain.
                 if (Account == null)
-                    Account = result.Account.First();
+                    Account = result.Account.FirstOrDefault() ?? new AccountEntity();
             }
             return Account;
         }
@@ -173,7 +173,7 @@ namespace BrasaRex.Views.MutualFund
                 Account = result.Account.Find(item => item.AccNo == accountNo);
 
                 if (Account == null)
-                    Account = result.Account.First();
+                    Account = result.Account.FirstOrDefault() ?? new AccountEntity();
             }
             return Account;
         }
