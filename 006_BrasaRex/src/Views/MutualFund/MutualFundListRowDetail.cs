@@ -20,9 +20,10 @@ namespace BrasaRex.Views.MutualFund
                 HorizontalOptions = LayoutOptions.Center
             };
 
-            var sv = new ScrollView();
-            // The scroll view and container are added first, so the fund rows always stack below
-            // them.
+            var fundRows = new StackLayout { Spacing = 0 };
+            var sv = new ScrollView { Content = fundRows, VerticalOptions = LayoutOptions.FillAndExpand };
+            // The scroll view and container are added first; the fund rows go inside the scroll
+            // view so they can be scrolled.
             Children.Add(sv);
             Children.Add(container);
 
@@ -57,7 +58,7 @@ namespace BrasaRex.Views.MutualFund
 
                     };
 
-                Children.Add(dataRow2);
+                fundRows.Children.Add(dataRow2);
                 // The code label's HeightRequest matches the 24-unit row, so tail truncation keeps
                 // it to one line.
                 dataRow2.Children.Add(new Label
