@@ -35,6 +35,8 @@ namespace BrasaRex.Views.MutualFund
                     Task.Run(async () =>
                     {
                         FullWaitingSign.ShowWaitingSign(this);
+                        try
+                        {
                         // The result is stored in the checkList field and read again inside the
                         // posted lambdas, so those lambdas see whatever the field holds when they
                         // run.
@@ -144,6 +146,15 @@ namespace BrasaRex.Views.MutualFund
                                 await DisplayAlert(RegisterResources.ErrorAlertMessage, checkList.ErrorMessage, RegisterResources.OK);
                             });
                         }
+                        }
+                        catch (Exception)
+                        {
+                            Device.BeginInvokeOnMainThread(async () =>
+                            {
+                                FullWaitingSign.RemoveWaitingSign(this);
+                                await DisplayAlert(RegisterResources.ErrorAlertMessage, MFAOResources.Error_TranSessionState, RegisterResources.OK);
+                            });
+                        }
                     });
                 }
             }
@@ -210,6 +221,12 @@ namespace BrasaRex.Views.MutualFund
 
                     Device.BeginInvokeOnMainThread(async () =>
                     {
+                        if (RiskInfo == null)
+                        {
+                            FullWaitingSign.RemoveWaitingSign(this);
+                            await DisplayAlert(RegisterResources.ErrorAlertMessage, MFAOResources.Error_TranSessionState, RegisterResources.OK);
+                            return;
+                        }
                         if (RiskInfo == null || RiskInfo.IsError())
                         {
                             // On error, only codes other than "20000" stop here with a dialog.
@@ -488,7 +505,8 @@ namespace BrasaRex.Views.MutualFund
             }
             catch (Exception)
             {
-
+                FullWaitingSign.RemoveWaitingSign(this);
+                await DisplayAlert(RegisterResources.ErrorAlertMessage, MFAOResources.Error_TranSessionState, RegisterResources.OK);
             }
         }
 
