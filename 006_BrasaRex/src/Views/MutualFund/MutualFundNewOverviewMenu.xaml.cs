@@ -203,9 +203,8 @@ namespace BrasaRex.Views.MutualFund
                         // A null amount or gain shows "0.00" instead of being formatted.
                         txtAmount = graph.PieGraph.Amount != null ? SetValuePercentPieGraph(graph.PieGraph.Amount.Value, 1) : zeroset;
                         txtNAVValue = graph.PieGraph.GainorLoss != null ? SetValuePercentPieGraph(graph.PieGraph.GainorLoss.Value, 1) : zeroset;
-                        // The negative section has no sign, so a loss of -3.5 shows as "3.50% "
-                        // and looks the same as a gain.
-                        txtGainLoss = graph.PieGraph.PercentGainorLoss != null ? $"{graph.PieGraph.PercentGainorLoss.Value:#,##0.00;#,##0.00;0.00}" + "% " : zeropercent;
+                        // The negative section keeps the sign, so a loss of -3.5 shows as "-3.50% ".
+                        txtGainLoss = graph.PieGraph.PercentGainorLoss != null ? $"{graph.PieGraph.PercentGainorLoss.Value:#,##0.00;-#,##0.00;0.00}" + "% " : zeropercent;
                         BgGainLossPer();
                     }
                 }
@@ -388,11 +387,12 @@ namespace BrasaRex.Views.MutualFund
                     this.WebViewLineGraph.Source = new Uri(url);
                     this.WebViewLineGraph.WidthRequest = width;
                     this.WebViewLineGraph.IsEnableWebClient = true;
+                    return;
                 }
                 url = $"{PrinoMex.Current.Connection.ServerUrl}{PrinoMex.Current.Connection.ServicePath}{ServerResources.ServiceNewWealth}{Data}";
             }
-            // The pie web view is always loaded with the ServiceNewWealth URL, even when the call
-            // was made for the line graph.
+            // The pie web view is loaded with the ServiceNewWealth URL when the call was not made
+            // for the line graph.
             this.WebView.Source = new Uri(url);
             this.WebView.WidthRequest = width;
             this.WebView.IsEnableWebClient = true;
