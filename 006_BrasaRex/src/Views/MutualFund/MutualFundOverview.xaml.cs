@@ -274,13 +274,14 @@ namespace BrasaRex.Views.MutualFund
                         await DisplayAlert(RegisterResources.ErrorAlertMessage, MFAOResources.Error_TranSessionState, RegisterResources.OK);
                     });
                 }
-                // Not reached when an exception is thrown, and the empty catch leaves the waiting
-                // sign on screen in that case.
+                // Not reached when an exception is thrown; the catch removes the waiting sign in
+                // that case.
                 FullWaitingSign.RemoveWaitingSign(this);
             }
             catch (Exception ex)
             {
-
+                FullWaitingSign.RemoveWaitingSign(this);
+                await ErrorUtils.ShowErrorDialog(this, ex);
             }
         }
 
@@ -489,9 +490,12 @@ namespace BrasaRex.Views.MutualFund
                     {
                         if (RiskInfo == null || RiskInfo.IsError())
                         {
-                            // When RiskInfo is null this check itself throws, since ErrorCode is
-                            // read without a null check; the exception is lost in the posted
-                            // callback.
+                            // A null result shows the session error alert.
+                            if (RiskInfo == null)
+                            {
+                                await DisplayAlert(RegisterResources.ErrorAlertMessage, MFAOResources.Error_TranSessionState, RegisterResources.OK);
+                                return;
+                            }
                             if (RiskInfo.ErrorCode != "20000" && RiskInfo.ErrorCode != "M0740")
                             {
                                 await ErrorUtils.ShowErrorDialog(this, RiskInfo);
