@@ -3,6 +3,7 @@ using BrasaRex.ViewModels;
 using BrasaRex.Views.Common;
 using BrasaRex.Views.Custom;
 using System;
+using System.Globalization;
 using Xamarin.Forms;
 
 namespace BrasaRex.Views.MutualFund
@@ -94,7 +95,11 @@ namespace BrasaRex.Views.MutualFund
         {
             if (!string.IsNullOrEmpty(e.NewTextValue))
             {
-                var month = int.Parse(e.NewTextValue);
+                if (!int.TryParse(e.NewTextValue, NumberStyles.None, CultureInfo.InvariantCulture, out var month))
+                {
+                    monthTF.Text = e.OldTextValue;
+                    return;
+                }
 
                 switch (e.NewTextValue.Length)
                 {
