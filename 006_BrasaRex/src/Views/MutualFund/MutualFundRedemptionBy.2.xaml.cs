@@ -543,9 +543,10 @@ namespace BrasaRex.Views.MutualFund
                         this.Schedule.EndDate = Schedule.StartDate;
                     }
                     MessagingCenter.Send(this, "Schedule", this.Schedule);
-                    // PopModalAsync is not awaited, so the method carries on to the checks below
-                    // before the modal closes.
+                    // PopModalAsync is not awaited; the method returns without waiting for the
+                    // modal to close.
                     Navigation.PopModalAsync();
+                    return ischeck;
                 }
                 else
                 {
