@@ -407,18 +407,20 @@ namespace BrasaRex.Views.MutualFund
                 // the confirmation step reads only one.
                 _funEntity.Amount = Convert.ToDouble(TxtEntryNumber);
                 _funEntity.Unit = 0;
+                _funEntity.isSellAll = false;
             }
             else if (_typeMF == TypeMutualFundRedemptionBy.UnitsAmount)
             {
 
                 _funEntity.Unit = Convert.ToDouble(TxtEntryNumber);
                 _funEntity.Amount = 0;
+                _funEntity.isSellAll = false;
 
             }
             else if (_typeMF == TypeMutualFundRedemptionBy.AllOfUnits)
             {
-                // isSellAll is only ever set to true here; choosing another option later on this
-                // page does not set it back.
+                // isSellAll is set to true here; choosing another option later on this page sets
+                // it back to false.
                 _funEntity.isSellAll = true;
             }
             try
@@ -473,18 +475,30 @@ namespace BrasaRex.Views.MutualFund
                 }
                 button.IsEnabled = true;
             }
-            catch (Exception) { }
+            catch (Exception ex)
+            {
+                if (sender is Button btn) { btn.IsEnabled = true; }
+                await ErrorUtils.ShowErrorDialog(this, ex);
+            }
         }
 
 
         private void SubscribeMessagingCenterClose()
         {
+            UnsubscribeMessagingCenterClose();
             // The page removes itself whenever the transfer, web view or result pages send the
             // close message, so finishing the flow clears this step from the back stack.
-            MessagingCenter.Subscribe<TransferPage>(this, MSG_Close, (s) => { Navigation.RemovePage(this); });
-            MessagingCenter.Subscribe<WebViewPage>(this, MSG_Close, (s) => { Navigation.RemovePage(this); });
+            MessagingCenter.Subscribe<TransferPage>(this, MSG_Close, (s) => { UnsubscribeMessagingCenterClose(); Navigation.RemovePage(this); });
+            MessagingCenter.Subscribe<WebViewPage>(this, MSG_Close, (s) => { UnsubscribeMessagingCenterClose(); Navigation.RemovePage(this); });
 
-            MessagingCenter.Subscribe<MutualFundResult>(this, MSG_Close, (s) => { Navigation.RemovePage(this); });
+            MessagingCenter.Subscribe<MutualFundResult>(this, MSG_Close, (s) => { UnsubscribeMessagingCenterClose(); Navigation.RemovePage(this); });
+        }
+
+        private void UnsubscribeMessagingCenterClose()
+        {
+            MessagingCenter.Unsubscribe<TransferPage>(this, MSG_Close);
+            MessagingCenter.Unsubscribe<WebViewPage>(this, MSG_Close);
+            MessagingCenter.Unsubscribe<MutualFundResult>(this, MSG_Close);
         }
 
 
@@ -694,7 +708,7 @@ namespace BrasaRex.Views.MutualFund
             }
             catch (Exception exTextChanged)
             {
-
+                BtnNext.IsEnabled = false;
             }
 
 
