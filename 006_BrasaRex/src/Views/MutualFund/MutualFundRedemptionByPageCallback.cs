@@ -212,15 +212,14 @@ namespace BrasaRex.Views.MutualFund
                 if (fund.tranType == TransactionType.SellFund)
                 {
                     // StartNew with an async lambda returns Task<Task>. Awaiting it once only
-                    // gives back the inner task, and WaitAll then blocks until that inner task
-                    // finishes.
+                    // gives back the inner task, which is then awaited until it finishes.
                     Task TaskTransactionMF = await Task.Factory.StartNew(async () =>
                     {
                         // The recurrence is sent as the enum's hash code, which is the numeric
                         // value of RecurringType.Now.
                         tranfund = await PrinoMex.Current.Connection.TransactionMutualFund(fund, amount, RecurringType.Now.GetHashCode().ToString(), "");
                     });
-                    Task.WaitAll(TaskTransactionMF);
+                    await TaskTransactionMF;
                     // For a sell the receiving bank account is attached to the fund before the
                     // confirm page reads it.
                     fund.accEntity = (AccountEntity)page.ToAccount;
@@ -280,7 +279,7 @@ namespace BrasaRex.Views.MutualFund
                                 {
                                     tranfund = await PrinoMex.Current.Connection.TransactionMutualFund(fund, amount, RecurringType.Now.GetHashCode().ToString(), "");
                                 });
-                            Task.WaitAll(TaskTransactionMF);
+                            await TaskTransactionMF;
                             MutualFundRuleEntity rulefund = new MutualFundRuleEntity();
 
                             ParamMutualFundRule paramMutualFundRule = new ParamMutualFundRule();
@@ -295,7 +294,7 @@ namespace BrasaRex.Views.MutualFund
                             {
                                 rulefund = await PrinoMex.Current.Connection.CheckAccountAndFundRule(paramMutualFundRule);
                             });
-                            Task.WaitAll(TaskCheckAccountAndFundRule);
+                            await TaskCheckAccountAndFundRule;
                             // This puts the target back from ToAccount, so the confirm or
                             // agreement page shows the fund the user actually picked.
                             fund.mutualFundInfoEntityTo = _toAccount;
@@ -423,7 +422,7 @@ namespace BrasaRex.Views.MutualFund
                     ResultEntity transResult = dt.Result.FirstOrDefault(rs => rs.ResultID.ToUpperInvariant().Equals("RT"));
                     ResultEntity MFData = dt.Result.FirstOrDefault(rs => rs.ResultID.ToUpperInvariant().Equals("CF"));
                     // This runs before any null check, so a reply without a CF entry throws here
-                    // and is swallowed by the catch below.
+                    // and is reported by the catch below.
                     MutualFundRuleEntity mFData = JsonConvert.DeserializeObject<MutualFundRuleEntity>(MFData.ResultValue);
                     _toAccount.DerivertConfirm = mFData.Derivative;
                     if (transResult != null && !string.IsNullOrEmpty(transResult.ResultValue))
@@ -535,6 +534,7 @@ namespace BrasaRex.Views.MutualFund
                 }
                 catch (Exception ex)
                 {
+                    await page.DisplayAlert(StringResources.error_title, StringResources.error_message_unexpected, StringResources.error_button_ok);
 
 
                 }
