@@ -75,7 +75,7 @@ namespace BrasaRex.Views.MutualFund
             BindingContext = this;
         }
 
-        protected override void OnAppearing()
+        protected override async void OnAppearing()
         {
             base.OnAppearing();
 
@@ -93,15 +93,13 @@ namespace BrasaRex.Views.MutualFund
                     string dayByWeek = "";
                     string sufxByChar = "";
 
-                    // If either the week or month list is missing, this starts loading them. Init
-                    // is not awaited, so the code below carries on at once and reads ListOfWeek
-                    // and ListOfMonth right away.
+                    // If either the week or month list is missing, this loads them. Init is
+                    // awaited, so the code below reads ListOfWeek and ListOfMonth only after it
+                    // finishes.
                     if (RSPMasterModel.Current.ListOfWeek == null ||
                         RSPMasterModel.Current.ListOfMonth == null)
                     {
-                        Task.Run(() => {
-                            RSPMasterModel.Current.Init();
-                        });
+                        await Task.Run(() => RSPMasterModel.Current.Init());
                     }
 
                     if (_isRSPMutualFund)
