@@ -79,7 +79,7 @@ namespace BrasaRex.Views.MutualFund
 
         public void DisagreeButton_Clicked(object sender, EventArgs e)
         {
-            SubscribeMessagingCenterClose();
+            SendMessagingCenterClose();
         }
 
         public void CloseButton_Clicked(object sender, EventArgs e)
@@ -120,6 +120,7 @@ namespace BrasaRex.Views.MutualFund
 
         private void SendMessagingCenterClose()
         {
+            MessagingCenter.Unsubscribe<MutualFundRiskAssesment>(this, MSG_Close);
             MessagingCenter.Send(this, MSG_Close);
             Navigation.RemovePage(this);
         }
