@@ -30,6 +30,8 @@ namespace BrasaRex.Views.MutualFund
                 Device.BeginInvokeOnMainThread(async () =>
                 {
                     FullWaitingSign.ShowWaitingSign(this);
+                    try
+                    {
                     // The year arrives as displayed. When the language is Thai it is a Buddhist
                     // Era year, 543 ahead of the Gregorian year, so it is converted back before
                     // the service call and the StartNoSellbyLTFYear comparison. For example, 2567
@@ -72,7 +74,7 @@ namespace BrasaRex.Views.MutualFund
                             }
                             else
                             {
-                                summaryAmountLTF = amountLTF;
+                                amountLTF = 0m;
                             }
                         }
                         foreach (var item in listFundRMF)
@@ -84,7 +86,7 @@ namespace BrasaRex.Views.MutualFund
                             }
                             else
                             {
-                                summaryAmountRMF = amountRMF;
+                                amountRMF = 0m;
                             }
                         }
                         foreach (var item in listFundSSF)
@@ -96,7 +98,7 @@ namespace BrasaRex.Views.MutualFund
                             }
                             else
                             {
-                                summaryAmountSSF = amountSSF;
+                                amountSSF = 0m;
                             }
                         }
 
@@ -109,7 +111,7 @@ namespace BrasaRex.Views.MutualFund
                             }
                             else
                             {
-                                summaryAmountSSFX = amountSSFX;
+                                amountSSFX = 0m;
                             }
                         }
 
@@ -190,8 +192,12 @@ namespace BrasaRex.Views.MutualFund
                         this.CheckIsVisible("ListDataTab2", false);
                         this.CheckIsVisible("footerSub", false);
                     }
-                    // The waiting sign is removed only when the lambda reaches this line. An
-                    // exception earlier in the lambda leaves it on screen.
+                    }
+                    catch (Exception ex)
+                    {
+                        await Services.ErrorUtils.ShowErrorDialog(this, ex);
+                    }
+                    // The waiting sign is removed once the load ends, whether or not it succeeded.
                     FullWaitingSign.RemoveWaitingSign(this);
                 });
             }
@@ -256,6 +262,8 @@ namespace BrasaRex.Views.MutualFund
                     {
                         FullWaitingSign.ShowWaitingSign(this);
                     }
+                    try
+                    {
                     MutualFundCutomerList fundListShow = new MutualFundCutomerList();
                     // The redemption list is fetched again on every toggle rather than cached, so
                     // the display always reflects the service's current data.
@@ -346,6 +354,11 @@ namespace BrasaRex.Views.MutualFund
                             this.CheckIsVisible("LblNoDataTab1", true);
                             this.CheckIsVisible("ListDataTab1", false);
                         });
+                    }
+                    }
+                    catch (Exception ex)
+                    {
+                        await Services.ErrorUtils.ShowErrorDialog(this, ex);
                     }
                     if (!firstSet)
                     {
