@@ -77,7 +77,7 @@ namespace BrasaRex.Views.MutualFund
                     Margin = new Thickness(75, 0, 0, 0),
                     IconImageAutomationId = "ddl_unitholder_mutualfund"
                 };
-                selectedUnitHolderLabel.Text = AccountUtils.GetTypeMaskAccount(_unitholderList.Account[0].AccNo);
+                selectedUnitHolderLabel.Text = _unitholderList.Account.Count > 0 ? AccountUtils.GetTypeMaskAccount(_unitholderList.Account[0].AccNo) : "";
             }
             else
             {
