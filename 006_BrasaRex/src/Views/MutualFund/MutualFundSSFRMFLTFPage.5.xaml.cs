@@ -27,6 +27,8 @@ public partial class MutualFundSSFRMFLTFPage : ContentPage, IViewModelCallback
         NavigationService.Instance.AddBackCallback(this);
 
         HomeMenuService.Instance.SelectMenu(IDMenu);
+
+        Navigation.PushAsync(Activator.CreateInstance<TPage>());
     }
 
 	/// <summary>
