@@ -158,13 +158,15 @@ namespace BrasaRex.Views.MutualFund
                         foreach (var item in await MutualFundUtils.GetFundInfoGroupByAssetCompanyWithHeader(searchPutIn.FundInfo)) group.Add(item);
                     });
                 }
-                // If anything above throws, the catch skips this line and the waiting sign stays
-                // on the page.
-                FullWaitingSign.RemoveWaitingSign(this);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                Device.BeginInvokeOnMainThread(async () => await ErrorUtils.ShowErrorDialog(this, ex));
+            }
+            finally
+            {
+                // The waiting sign is removed whether or not loading succeeded.
+                FullWaitingSign.RemoveWaitingSign(this);
             }
         }
 
