@@ -188,6 +188,11 @@ namespace BrasaRex.Views.MutualFund
         /// </summary>
         void SubscribeMessagingCenterClose()
         {
+            MessagingCenter.Unsubscribe<TransferPage>(this, MSG_Close);
+            MessagingCenter.Unsubscribe<WebViewPage>(this, MSG_Close);
+            MessagingCenter.Unsubscribe<MutualFundResult>(this, MSG_Close);
+            MessagingCenter.Unsubscribe<MutualFundRedemptionBy>(this, MSG_Close);
+            MessagingCenter.Unsubscribe<MutualFundRiskAssesment>(this, MSG_Close);
             MessagingCenter.Subscribe<TransferPage>(this, MSG_Close, (s) =>
             {
                 Navigation.RemovePage(this);
@@ -215,6 +220,7 @@ namespace BrasaRex.Views.MutualFund
             {
                 if (_funEntity.tranType == TransactionType.BuyFund && _funEntity.accEntity != null)
                 {
+                    _accEntity = _funEntity.accEntity;
                     decimal? balance = AccountUtils.GetDisplayBalance(_accEntity);
                     if (_accEntity.AccType == AccountType.CreditCard)
                     {
@@ -522,7 +528,7 @@ namespace BrasaRex.Views.MutualFund
             // If the first copied group has a company name, it becomes the list source and is
             // remembered in groupDupFirst. Otherwise the last good copy is restored in groupDup,
             // and the list source stays unchanged.
-            if (!groupDup[0].AssetCompanyName.IsNullOrEmpty())
+            if (groupDup.Count > 0 && !groupDup[0].AssetCompanyName.IsNullOrEmpty())
             {
                 listDataGroupAsset.ItemsSource = groupDup;
                 groupDupFirst = groupDup;
