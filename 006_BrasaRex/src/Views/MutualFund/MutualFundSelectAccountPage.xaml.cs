@@ -62,6 +62,19 @@ namespace BrasaRex.Views.MutualFund
 				await Task.WhenAll(taskListAccountsOutput);
 				listAccountsOutput = taskListAccountsOutput.Result;
 
+				// A failed call comes back as an error result: its message is shown, and the next
+				// appearance loads the accounts again.
+				if (listAccountsOutput.IsError())
+				{
+					Device.BeginInvokeOnMainThread(async () =>
+					{
+						_initialized = false;
+						FullWaitingSign.RemoveWaitingSign(this);
+						await ErrorUtils.ShowErrorDialog(this, listAccountsOutput);
+					});
+					return;
+				}
+
 				// Rows are added to stAccount here because Xamarin.Forms views must be changed on
 				// the main thread. Only MutualFund accounts get a row.
 				Device.BeginInvokeOnMainThread(() =>
