@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
+using System.Globalization;
 using BrasaRex.Resources;
 using BrasaRex.SAL;
 using BrasaRex.DTO;
@@ -232,7 +233,7 @@ namespace BrasaRex.Views.MutualFund
             {
                 // Totals are nulled and announced before the call, so the old figures disappear
                 // while the new statement loads.
-                mutualfundStatementList.Clear();                        
+                Device.BeginInvokeOnMainThread(() => mutualfundStatementList.Clear());
                 SumAmount = null;
                 SumUnitPrice = null;
                 SumUnitBal = null;
@@ -246,21 +247,23 @@ namespace BrasaRex.Views.MutualFund
        
                 // StartDate.Value and EndtDate.Value throw if either date is unset. The filter
                 // message only sets them when it carries at least five items.
-                list = await connection.ListFundStatementByAccountNo(MFAccno, FundCode, StartDate.Value, EndtDate.Value);
+                var result = await connection.ListFundStatementByAccountNo(MFAccno, FundCode, StartDate.Value, EndtDate.Value);
+                list = result;
 
                 Device.BeginInvokeOnMainThread(() =>
                 {
                     // This callback is queued on the main thread, so the waiting sign below can be
                     // removed before the rows are filled in.
-                    if (list != null && list.FundStatement != null && list.FundStatement.Count > 0)
+                    mutualfundStatementList.Clear();
+                    if (result != null && result.FundStatement != null && result.FundStatement.Count > 0)
                     {                       
                         isShowNull = false;
                         // A missing total defaults to "0" and shows as zero. Text decimal.Parse
                         // cannot read throws inside the main-thread callback.
-                        SumAmount = decimal.Parse(list.TotalAmount.GetValueOrDefault("0"));
-                        SumUnitPrice = decimal.Parse(list.TotalUnitPrice.GetValueOrDefault("0"));
-                        SumUnitBal = decimal.Parse(list.TotalUnitBal.GetValueOrDefault("0"));
-                        LastDate = list.TotalStatementDate;
+                        SumAmount = decimal.Parse(result.TotalAmount.GetValueOrDefault("0"));
+                        SumUnitPrice = decimal.Parse(result.TotalUnitPrice.GetValueOrDefault("0"));
+                        SumUnitBal = decimal.Parse(result.TotalUnitBal.GetValueOrDefault("0"));
+                        LastDate = result.TotalStatementDate;
                         LastDateString = LastDate.ToDateStringFormat();
 
                         OnPropertyChanged("SumUnitPrice");
@@ -273,7 +276,7 @@ namespace BrasaRex.Views.MutualFund
                         // rows. OnSelected uses it to find the tapped row, so the IDs must be
                         // unique within one load.
                         int count = 0;
-                        foreach (var statement in list.FundStatement)
+                        foreach (var statement in result.FundStatement)
                         {
                             if (statement != null)
                             {
@@ -300,10 +303,10 @@ namespace BrasaRex.Views.MutualFund
                                 // thousands separators and two decimals. For example, "1234.5"
                                 // becomes "1,234.50". The fields hold display text after this, so
                                 // they must not be parsed again as raw values.
-                                statement.Amount = !statement.Amount.IsNullOrEmpty() ? decimal.Parse(statement.Amount).ToString("#,##0.00") : "";
-                                statement.UnitPrice = !statement.UnitPrice.IsNullOrEmpty() ? decimal.Parse(statement.UnitPrice).ToString("#,##0.00") : "";
-                                statement.UnitIncDec = !statement.UnitIncDec.IsNullOrEmpty() ? decimal.Parse(statement.UnitIncDec).ToString("#,##0.00") : "";
-                                statement.UnitBal = !statement.UnitBal.IsNullOrEmpty() ? decimal.Parse(statement.UnitBal).ToString("#,##0.00") : "";
+                                statement.Amount = !statement.Amount.IsNullOrEmpty() ? decimal.Parse(statement.Amount, CultureInfo.InvariantCulture).ToString("#,##0.00") : "";
+                                statement.UnitPrice = !statement.UnitPrice.IsNullOrEmpty() ? decimal.Parse(statement.UnitPrice, CultureInfo.InvariantCulture).ToString("#,##0.00") : "";
+                                statement.UnitIncDec = !statement.UnitIncDec.IsNullOrEmpty() ? decimal.Parse(statement.UnitIncDec, CultureInfo.InvariantCulture).ToString("#,##0.00") : "";
+                                statement.UnitBal = !statement.UnitBal.IsNullOrEmpty() ? decimal.Parse(statement.UnitBal, CultureInfo.InvariantCulture).ToString("#,##0.00") : "";
                                 statement.StatusFlag = StatusFlags;
                                 statement.IsVisible = false;
                                 statement.IsVisibleLine = true;
@@ -370,13 +373,13 @@ namespace BrasaRex.Views.MutualFund
                     TransactionType.BuyFund,
                     1,
                     MFWebViewMode.Disclaimer, null));
-                // When any step above throws, the empty catch skips this line, so the waiting sign
-                // stays up.
+                // When any step above throws, the catch removes the waiting sign instead.
                 FullWaitingSign.RemoveWaitingSign(this);
             }
             catch (Exception ex)
             {
-
+                FullWaitingSign.RemoveWaitingSign(this);
+                await ErrorUtils.ShowErrorDialog(this, ex);
             }
         }
 
@@ -420,7 +423,8 @@ namespace BrasaRex.Views.MutualFund
             }
             catch (Exception ex)
             {
-
+                FullWaitingSign.RemoveWaitingSign(this);
+                await ErrorUtils.ShowErrorDialog(this, ex);
             }
         }
     }
