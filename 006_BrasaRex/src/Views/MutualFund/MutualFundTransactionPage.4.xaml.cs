@@ -472,13 +472,15 @@ namespace BrasaRex.Views.MutualFund
         {
             lineTabBuy.HeightRequest = 3;
 
-            lineTabSell.HeightRequest = 3;
+            lineTabSell.HeightRequest = 0;
+            lineTabSwitch.HeightRequest = 0;
+            lineTabRSP.HeightRequest = 0;
 
             groupBuy.HeightRequest = 32;
             MainTab.IsVisible = true;
             RSPMainTab.IsVisible = false;
 
-            lineTabSell.HeightRequest = 3;
+            lineTabSell.HeightRequest = 0;
 
             groupSell.HeightRequest = 32;
 
@@ -495,7 +497,9 @@ namespace BrasaRex.Views.MutualFund
         void TabSell_Click(object sender, EventArgs e)
         {
             lineTabSell.HeightRequest = 3;
-            lineTabBuy.HeightRequest = 3;
+            lineTabBuy.HeightRequest = 0;
+            lineTabSwitch.HeightRequest = 0;
+            lineTabRSP.HeightRequest = 0;
 
             groupBuy.HeightRequest = 32;
             MainTab.IsVisible = false;
@@ -516,13 +520,14 @@ namespace BrasaRex.Views.MutualFund
         async void TabRSP_Click(object sender, EventArgs e)
         {
             lineTabRSP.HeightRequest = 3;
-            lineTabBuy.HeightRequest = 3;
+            lineTabBuy.HeightRequest = 0;
+            lineTabSwitch.HeightRequest = 0;
 
             groupBuy.HeightRequest = 32;
             MainTab.IsVisible = false;
             RSPMainTab.IsVisible = true;
 
-            lineTabSell.HeightRequest = 3;
+            lineTabSell.HeightRequest = 0;
 
             groupSell.HeightRequest = 32;
 
@@ -545,7 +550,9 @@ namespace BrasaRex.Views.MutualFund
         async void TabSwitch_Click(object sender, EventArgs e)
         {
             lineTabSwitch.HeightRequest = 3;
-            lineTabBuy.HeightRequest = 3;
+            lineTabBuy.HeightRequest = 0;
+            lineTabSell.HeightRequest = 0;
+            lineTabRSP.HeightRequest = 0;
 
             groupBuy.HeightRequest = 32;
             MainTab.IsVisible = false;
@@ -633,6 +640,11 @@ namespace BrasaRex.Views.MutualFund
             ((ListView)sender).SelectedItem = null;
 
             var FundResult = FundList.FirstOrDefault(x => x.ProjectId == ((RSPObject)e.SelectedItem).ProjectId);
+            if (FundResult == null)
+            {
+                DisplayAlert("กรุณาตรวจสอบ", "กรุณาเลือกรายการใหม่", "ตกลง");
+                return;
+            }
 
             List<MFAssetManagement> objFilterAsset = new List<MFAssetManagement>();
 
