@@ -166,7 +166,7 @@ namespace BrasaRex.Views.MutualFund
         /// </summary>
         private async void GroupByAssetMngCooporation(MutualFundInfoList result)
         {
-            this.vm.CheckIsVisible("listDataGroupAsset", false);
+            this.vm.CheckIsVisible("listDataGroupAsset", true);
 
             this.vm.group.Clear();
             MutualFundUtils.ClearCache();
