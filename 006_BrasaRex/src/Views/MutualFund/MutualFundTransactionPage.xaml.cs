@@ -131,8 +131,8 @@ namespace BrasaRex.Views.MutualFund
             FullWaitingSign.RemoveWaitingSign(this);
 
             // With zero or one unit holder there is nothing to choose, so the entry is shown
-            // without the dropdown icon and the label shows the first account. A non-null list
-            // with zero accounts reaches the indexer with no element.
+            // without the dropdown icon and the label shows the first account, or the page's
+            // fund account when the list holds no account.
             if (_unitholderList != null && _unitholderList.Account.Count <= 1)
             {
                 UnitHoderEntry = new SyrorelEntryLineColor
@@ -144,7 +144,7 @@ namespace BrasaRex.Views.MutualFund
                     Margin = new Thickness(75, 0, 0, 0),
                     IconImageAutomationId = "ddl_unitholder_mutualfund"
                 };
-                selectedUnitHolderLabel.Text = AccountUtils.GetTypeMaskAccount(_unitholderList.Account[0].AccNo);
+                selectedUnitHolderLabel.Text = AccountUtils.GetTypeMaskAccount(_unitholderList.Account.Count > 0 ? _unitholderList.Account[0].AccNo : MFAccount.AccNo);
             }
             else
             {
@@ -367,7 +367,7 @@ namespace BrasaRex.Views.MutualFund
                         // schedule, and rows are built only when RSPMutualFundList is not null.
                         if (FlowType.ToString().Contains("RSP"))
                         {
-                            await PrinoMex.Current.Connection.ListRSPMutualFund(MFAccount.AccNo);
+                            RSPMutualFundList = await PrinoMex.Current.Connection.ListRSPMutualFund(MFAccount.AccNo);
 
                             if (RSPMutualFundList != null)
                             {
