@@ -276,8 +276,8 @@ namespace BrasaRex.Views.MutualFund
 
                             // StartNew with an async lambda returns Task<Task>. Awaiting it yields
                             // the inner task, which has already started. So the purchase call and
-                            // the rule check run concurrently, and WaitAll then blocks until both
-                            // have filled tranfund and rulefund.
+                            // the rule check run concurrently, and WhenAll is then awaited until
+                            // both have filled tranfund and rulefund.
                             var __task1 = await Task.Factory.StartNew(async () =>
                             {
                                 var bufn = await PrinoMex.Current.Connection.TransactionMutualFund(fund, amount, RecurringType.Now.GetHashCode().ToString(), isCreditCard);
@@ -290,7 +290,7 @@ namespace BrasaRex.Views.MutualFund
                                 rulefund = bufn;
                             });
 
-                            Task.WaitAll(__task1, task2);
+                            await Task.WhenAll(__task1, task2);
 
                             // A retry happens only when an error arrived with an empty message,
                             // which is treated as transient. Any error with a message, or a clean
@@ -441,7 +441,7 @@ namespace BrasaRex.Views.MutualFund
 
                                             // Higher risk is confirmed only for code "1" with flag
                                             // "C". Any other combination is recorded as "N".
-                                            if (chkruleMF.Code == "1" && chkruleMF.SuitabilityResultFlag.ToUpper() == "C")
+                                            if (chkruleMF.Code == "1" && chkruleMF.SuitabilityResultFlag.GetValueOrDefault("").ToUpper() == "C")
                                                 _fundinfo.HigherRiskConfirm = "Y";
                                             else _fundinfo.HigherRiskConfirm = "N";
 
