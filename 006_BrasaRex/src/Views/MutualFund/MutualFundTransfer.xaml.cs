@@ -387,6 +387,11 @@ namespace BrasaRex.Views.MutualFund
 		/// </summary>
 		private void SubscribeMessagingCenterClose()
 		{
+			MessagingCenter.Unsubscribe<TransferPage>(this, MutualFundTransfer.MSG_Close);
+			MessagingCenter.Unsubscribe<WebViewPage>(this, MutualFundTransfer.MSG_Close);
+			MessagingCenter.Unsubscribe<MutualFundResult>(this, MutualFundTransfer.MSG_Close);
+			MessagingCenter.Unsubscribe<MutualFundRedemptionBy>(this, MutualFundTransfer.MSG_Close);
+			MessagingCenter.Unsubscribe<MutualFundRiskAssesment>(this, MutualFundTransfer.MSG_Close);
 			MessagingCenter.Subscribe<TransferPage>(this, MutualFundTransfer.MSG_Close, (s) => {
 				Navigation.RemovePage(this);
 			});
