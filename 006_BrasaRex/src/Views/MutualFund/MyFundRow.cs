@@ -148,7 +148,7 @@ namespace BrasaRex.Views.MutualFund
 				headerHeight,
 				1,
 				detailViewHeightBasedOnContent)
-				, AbsoluteLayoutFlags.All);
+				, AbsoluteLayoutFlags.WidthProportional);
 
 			// The animation starts from the actual Height, not the requested one, so it runs from
 			// wherever the row currently is.
