@@ -33,7 +33,7 @@ namespace BrasaRex.Views.MutualFund
             grid.BackgroundColor = Color.FromHex("#fafafa");
             grid.Margin = new Thickness(22, 0, 20, 0);
             // set groupModel Fund
-            if (stateGroup == "groupFund" && entity.ModelValue != 0)
+            if (stateGroup == "groupFund")
             {
                 var stackLayoutTextImagePort = new StackLayout
                 {
