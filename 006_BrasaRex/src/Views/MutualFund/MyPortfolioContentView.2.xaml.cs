@@ -48,7 +48,7 @@ namespace BrasaRex.Views.MutualFund
                 // The argument order here (cash, fixed income, multi-asset, equity, alternative,
                 // other) fixes the order of the fields in the token and must match
                 // SendQueryString's output.
-                url = PrinoMex.Current.Connection.ServerUrl + PrinoMex.Current.Connection.ServicePath + ServerResources.ServiceNewWealth + SendQueryString(_graph.PieGraph.Cash_equivalent, _graph.PieGraph.FixedIncome, _graph.PieGraph.Multi_asset, _graph.PieGraph.Equity, _graph.PieGraph.Alternative, _graph.PieGraph.Other);
+                url = PrinoMex.Current.Connection.ServerUrl + PrinoMex.Current.Connection.ServicePath + ServerResources.ServiceNewWealth + SendQueryString(_graph.PieGraph.Cash_equivalent ?? 0, _graph.PieGraph.FixedIncome ?? 0, _graph.PieGraph.Multi_asset ?? 0, _graph.PieGraph.Equity ?? 0, _graph.PieGraph.Alternative ?? 0, _graph.PieGraph.Other ?? 0);
             }
 
             WebView.Source = new Uri(url);
@@ -110,8 +110,8 @@ namespace BrasaRex.Views.MutualFund
 
         /// <summary>
         /// Joins the values with "|" after a "?token=" prefix, e.g. (0,0,0,0,0,0) gives
-        /// "?token=0|0|0|0|0|0". A null element throws on ToString. A null nullable slice is boxed
-        /// as null, so the call in BindingGraph fails if any PieGraph field has no value.
+        /// "?token=0|0|0|0|0|0". A null element throws on ToString, so BindingGraph passes a
+        /// PieGraph field that has no value as 0.
         /// </summary>
         string SendQueryString(params object[] parms)
         {
@@ -312,8 +312,8 @@ namespace BrasaRex.Views.MutualFund
         #region MainLoadform       
 
         /// <summary>
-        /// async void, so exceptions never reach the caller. The catch swallows them, and when that
-        /// happens the waiting sign is never removed.
+        /// async void, so exceptions never reach the caller. The catch removes the waiting sign
+        /// and shows the error.
         /// </summary>
         private async void MainLoadForm()
         {
@@ -365,8 +365,10 @@ namespace BrasaRex.Views.MutualFund
                 // This is reached on every non-throwing path, including after navigating away.
                 FullWaitingSign.RemoveWaitingSign(NavigationUtils.GetPage(this));
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                FullWaitingSign.RemoveWaitingSign(NavigationUtils.GetPage(this));
+                await ErrorUtils.ShowErrorDialog(Application.Current.MainPage, ex);
             }
         }
 
