@@ -194,6 +194,12 @@ namespace BrasaRex.Views.MutualFund
             }
             catch (Exception ex)
             {
+                FullWaitingSign.RemoveWaitingSign(NavigationUtils.GetPage(this));
+                Device.BeginInvokeOnMainThread(async () =>
+                {
+                    await ErrorUtils.ShowErrorDialog(App.Current.MainPage, ex);
+                    await Navigation.PopModalAsync();
+                });
             }
 
         }
