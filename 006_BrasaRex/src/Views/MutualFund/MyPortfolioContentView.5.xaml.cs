@@ -264,6 +264,11 @@ namespace BrasaRex.Views.MutualFund
             }
             catch (Exception)
             {
+                FullWaitingSign.RemoveWaitingSign(NavigationUtils.GetPage(this));
+                Device.BeginInvokeOnMainThread(() =>
+                {
+                    this.unitHolderEntryLayout.IsEnabled = false;
+                });
             }
         }
     }
