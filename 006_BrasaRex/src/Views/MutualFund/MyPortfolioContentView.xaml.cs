@@ -428,7 +428,8 @@ namespace BrasaRex.Views.MutualFund
                     Margin = new Thickness(75, 0, 0, 0),
                     IconImageAutomationId = "ddl_unitholder_mutualfund"
                 };
-                selectedUnitHolderLabel.Text = Services.AccountUtils.GetTypeMaskAccount(_accountFund.Account[0].AccNo);
+                if (_accountFund.Account.Count > 0)
+                    selectedUnitHolderLabel.Text = Services.AccountUtils.GetTypeMaskAccount(_accountFund.Account[0].AccNo);
             }
             else
                 if (_selectedFromMyAcc != null && !_selectedFromMyAcc.AccNo.IsNullOrEmpty())
@@ -651,6 +652,8 @@ namespace BrasaRex.Views.MutualFund
             }
             catch (Exception ex)
             {
+                Views.Custom.FullWaitingSign.RemoveWaitingSign(Services.NavigationUtils.GetPage(this));
+                Device.BeginInvokeOnMainThread(async () => await Services.ErrorUtils.ShowErrorDialog(Application.Current.MainPage, ex));
             }
         }
 
@@ -672,12 +675,12 @@ namespace BrasaRex.Views.MutualFund
         }
 
         /// <summary>
-        /// Runs on a worker thread. Only the list source and selection are marshalled to the main
-        /// thread.
+        /// Runs on the main thread, so the waiting sign, the row and the list are all updated
+        /// there.
         /// </summary>
         public void ReloadData()
         {
-            Task.Run(async () =>
+            Device.BeginInvokeOnMainThread(async () =>
             {
                 try
                 {
@@ -756,7 +759,8 @@ namespace BrasaRex.Views.MutualFund
                 }
                 catch (Exception ex)
                 {
-
+                    Views.Custom.FullWaitingSign.RemoveWaitingSign(Services.NavigationUtils.GetPage(this));
+                    await Services.ErrorUtils.ShowErrorDialog(Application.Current.MainPage, ex);
                 }
 
 
@@ -918,6 +922,8 @@ namespace BrasaRex.Views.MutualFund
             }
             catch (Exception ex)
             {
+                Views.Custom.FullWaitingSign.RemoveWaitingSign(Services.NavigationUtils.GetPage(this));
+                Device.BeginInvokeOnMainThread(async () => await Services.ErrorUtils.ShowErrorDialog(Application.Current.MainPage, ex));
             }
             finally
             {
