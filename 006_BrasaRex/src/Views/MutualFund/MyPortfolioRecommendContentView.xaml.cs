@@ -106,13 +106,16 @@ namespace BrasaRex.Views.MutualFund
 		{
 			try
 			{
-				FullWaitingSign.ShowWaitingSign(NavigationUtils.GetPage(this));
-				ReloadData();
-				BindingData();
-				// The view binds to itself so that txtDateNow, btnColor, colorbd and
-				// SelectedUnitHolder can drive bindings.
-				BindingContext = this;
-				FullWaitingSign.RemoveWaitingSign(NavigationUtils.GetPage(this));
+				Device.BeginInvokeOnMainThread(() =>
+				{
+					FullWaitingSign.ShowWaitingSign(NavigationUtils.GetPage(this));
+					ReloadData();
+					BindingData();
+					// The view binds to itself so that txtDateNow, btnColor, colorbd and
+					// SelectedUnitHolder can drive bindings.
+					BindingContext = this;
+					FullWaitingSign.RemoveWaitingSign(NavigationUtils.GetPage(this));
+				});
 			}
 			catch (Exception)
 			{
@@ -151,7 +154,7 @@ namespace BrasaRex.Views.MutualFund
 					Margin = new Thickness(75, 0, 0, 0),
 					IconImageAutomationId = "ddl_unitholder_mutualfund"
 				};
-				selectedUnitHolderLabel.Text = AccountUtils.GetTypeMaskAccount(_accountFund.Account[0].AccNo);
+				selectedUnitHolderLabel.Text = _accountFund.Account.Count == 1 ? AccountUtils.GetTypeMaskAccount(_accountFund.Account[0].AccNo) : string.Empty;
 			}
 			else if (_selectedFromMyAcc != null && !_selectedFromMyAcc.AccNo.IsNullOrEmpty())
 			{
@@ -479,13 +482,13 @@ namespace BrasaRex.Views.MutualFund
 					else
 					{
 						lblNameGroup.Text = MutualFundResources.My_Port_Rec_Group_Asset;
-						if (_graph.PieGraph.UrlPieGraph != null || _graphRecommend.Investor != null)
+						if (_graph.PieGraph?.UrlPieGraph != null || _graphRecommend.Investor != null)
 						{
 							var _modelCashAS = new MyPortRecommendEntity
 							{
 								AssetClassImage = ImageSource.FromResource("BrasaRex.Images.Common.fill1.png"),
 								AssetClassName = MutualFundResources.Cash_eq_NW,
-								MyPortAssetClassValue = _graph.PieGraph.Cash_equivalent != null ? (decimal)_graph.PieGraph.Cash_equivalent : decimal.Zero,
+								MyPortAssetClassValue = _graph.PieGraph?.Cash_equivalent != null ? (decimal)_graph.PieGraph.Cash_equivalent : decimal.Zero,
 								ModelAssetClassValue = _graphRecommend.Investor != null ? _graphRecommend.Investor.FundRecommendList.RoboFundRecommends.Where(x => x.assetClass == "MM").Sum(val => int.Parse(val.FundLevelPercentage)) : 0
 							};
 							// The asset view shows buy/sell as a plain difference in share, not a
@@ -498,7 +501,7 @@ namespace BrasaRex.Views.MutualFund
 							{
 								AssetClassImage = ImageSource.FromResource("BrasaRex.Images.Common.fill2.png"),
 								AssetClassName = MutualFundResources.Fixed_income_NW,
-								MyPortAssetClassValue = _graph.PieGraph.FixedIncome != null ? (decimal)_graph.PieGraph.FixedIncome : decimal.Zero,
+								MyPortAssetClassValue = _graph.PieGraph?.FixedIncome != null ? (decimal)_graph.PieGraph.FixedIncome : decimal.Zero,
 								ModelAssetClassValue = _graphRecommend.Investor != null ? _graphRecommend.Investor.FundRecommendList.RoboFundRecommends.Where(x => x.assetClass == "FI").Sum(val => int.Parse(val.FundLevelPercentage)) : 0
 							};
 							_modelFixIn.BuySellValue = _modelFixIn.ModelAssetClassValue == decimal.Zero ? decimal.Zero : _modelFixIn.ModelAssetClassValue - _modelFixIn.MyPortAssetClassValue;
@@ -507,7 +510,7 @@ namespace BrasaRex.Views.MutualFund
 							{
 								AssetClassImage = ImageSource.FromResource("BrasaRex.Images.Common.fill3.png"),
 								AssetClassName = MutualFundResources.Multi_asset_NW,
-								MyPortAssetClassValue = _graph.PieGraph.Multi_asset != null ? (decimal)_graph.PieGraph.Multi_asset : decimal.Zero,
+								MyPortAssetClassValue = _graph.PieGraph?.Multi_asset != null ? (decimal)_graph.PieGraph.Multi_asset : decimal.Zero,
 								ModelAssetClassValue = _graphRecommend.Investor != null ? _graphRecommend.Investor.FundRecommendList.RoboFundRecommends.Where(x => x.assetClass == "MIX").Sum(val => int.Parse(val.FundLevelPercentage)) : 0
 							};
 							_modelMul.BuySellValue = _modelMul.ModelAssetClassValue == decimal.Zero ? decimal.Zero : _modelMul.ModelAssetClassValue - _modelMul.MyPortAssetClassValue;
@@ -516,7 +519,7 @@ namespace BrasaRex.Views.MutualFund
 							{
 								AssetClassImage = ImageSource.FromResource("BrasaRex.Images.Common.fill4.png"),
 								AssetClassName = MutualFundResources.Equity_NW,
-								MyPortAssetClassValue = _graph.PieGraph.Equity != null ? (decimal)_graph.PieGraph.Equity : decimal.Zero,
+								MyPortAssetClassValue = _graph.PieGraph?.Equity != null ? (decimal)_graph.PieGraph.Equity : decimal.Zero,
 								ModelAssetClassValue = _graphRecommend.Investor != null ? _graphRecommend.Investor.FundRecommendList.RoboFundRecommends.Where(x => x.assetClass == "EQ").Sum(val => int.Parse(val.FundLevelPercentage)) : 0
 							};
 							_modelEq.BuySellValue = _modelEq.ModelAssetClassValue == decimal.Zero ? decimal.Zero : _modelEq.ModelAssetClassValue - _modelEq.MyPortAssetClassValue;
@@ -525,7 +528,7 @@ namespace BrasaRex.Views.MutualFund
 							{
 								AssetClassImage = ImageSource.FromResource("BrasaRex.Images.Common.fill5.png"),
 								AssetClassName = MutualFundResources.Alternative_NW,
-								MyPortAssetClassValue = _graph.PieGraph.Alternative != null ? (decimal)_graph.PieGraph.Alternative : decimal.Zero,
+								MyPortAssetClassValue = _graph.PieGraph?.Alternative != null ? (decimal)_graph.PieGraph.Alternative : decimal.Zero,
 								ModelAssetClassValue = _graphRecommend.Investor != null ? _graphRecommend.Investor.FundRecommendList.RoboFundRecommends.Where(x => x.assetClass == "AI").Sum(val => int.Parse(val.FundLevelPercentage)) : 0
 							};
 							_modelAl.BuySellValue = _modelAl.ModelAssetClassValue == decimal.Zero ? decimal.Zero : _modelAl.ModelAssetClassValue - _modelAl.MyPortAssetClassValue;
@@ -534,7 +537,7 @@ namespace BrasaRex.Views.MutualFund
 							{
 								AssetClassImage = ImageSource.FromResource("BrasaRex.Images.Common.fill7.png"),
 								AssetClassName = MutualFundResources.Other_NW,
-								MyPortAssetClassValue = _graph.PieGraph.Other != null ? (decimal)_graph.PieGraph.Other : decimal.Zero,
+								MyPortAssetClassValue = _graph.PieGraph?.Other != null ? (decimal)_graph.PieGraph.Other : decimal.Zero,
 								ModelAssetClassValue = _graphRecommend.Investor != null ? _graphRecommend.Investor.FundRecommendList.RoboFundRecommends.Where(x => x.assetClass == "OTH").Sum(val => int.Parse(val.FundLevelPercentage)) : 0
 							};
 							_modelOther.BuySellValue = _modelOther.ModelAssetClassValue == decimal.Zero ? decimal.Zero : _modelOther.ModelAssetClassValue - _modelOther.MyPortAssetClassValue;
@@ -616,7 +619,7 @@ namespace BrasaRex.Views.MutualFund
 				}
 				// The charts are bound even when the table shows its empty state, so both web
 				// views always get a source, or get hidden in sim mode.
-				BindingGraph(_graph.PieGraph.UrlPieGraph);
+				BindingGraph(_graph.PieGraph?.UrlPieGraph);
 			}
 			catch (Exception)
 			{
@@ -828,7 +831,7 @@ namespace BrasaRex.Views.MutualFund
 					// If the graph carries no date, today is formatted as "dd MMM yyyy" in Thai or
 					// en-AU, depending on the app language.
 					var culture = PrinoMex.Current.Language == "th" ? theCultureInfoTH : theCultureInfo;
-					txtDateNow = (!string.IsNullOrEmpty(_graph.PieGraph.DateGraph)) ? _graph.PieGraph.DateGraph : DateTime.Now.ToString("dd MMM yyyy", culture);
+					txtDateNow = (!string.IsNullOrEmpty(_graph.PieGraph?.DateGraph)) ? _graph.PieGraph.DateGraph : DateTime.Now.ToString("dd MMM yyyy", culture);
 					lblDateNow.Text = MutualFundResources.Asof_NW + txtDateNow;
 				});
 			}
