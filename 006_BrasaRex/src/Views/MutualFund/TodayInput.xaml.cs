@@ -185,9 +185,14 @@ namespace BrasaRex.Views.MutualFund
                 // an exception is thrown earlier.
                 Custom.FullWaitingSign.RemoveWaitingSign(this);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                isload = false;
+                Device.BeginInvokeOnMainThread(async () =>
+                {
+                    Custom.FullWaitingSign.RemoveWaitingSign(this);
+                    await ErrorUtils.ShowErrorDialog(this, ex);
+                });
             }
         }
     }
