@@ -39,6 +39,12 @@ namespace BrasaRex.Views.MutualFund.TransactionHistory
 
                 MainContent.Padding = 0;
                 MainContent.Children.Clear();
+                // The logo, header and date rows built in InitializeComponent stay; only the
+                // receipt rows added below on an earlier appearance are removed.
+                while (ReceiptMainContent.Children.Count > 3)
+                {
+                    ReceiptMainContent.Children.RemoveAt(3);
+                }
                 NavigationPage.SetHasNavigationBar(this, false);
                 BindingContext = this;
                 IsIndicatorRunning = true;
