@@ -42,6 +42,8 @@ namespace BrasaRex.Views.MutualFund.TransactionHistory
 
         public RSPMutualFundList RSPMutualFundHisList { get; set; }
 
+        private bool _isLoadingPage;
+
         /// <summary>
         /// Sets the header for the current mode and the starting masking flags. Any exception here
         /// is swallowed, leaving whatever header was set before.
@@ -484,7 +486,7 @@ namespace BrasaRex.Views.MutualFund.TransactionHistory
                                 OnPropertyChanged(nameof(mutualfundHistory));
                                 FullWaitingSign.RemoveWaitingSign(this);
                             }
-                            else if (__tempHistory != null && __tempHistory.Count != 0 && historyList.TransactionLog.Count > 0)
+                            else if (__tempHistory != null && __tempHistory.Count != 0 && historyList.TransactionLog != null && historyList.TransactionLog.Count > 0)
                             {
                                 __tempHistory.AddRange(historyList.TransactionLog);
                                 mutualfundHistory = new ObservableCollection<TransactionHisEntity>(__tempHistory);
@@ -540,6 +542,24 @@ namespace BrasaRex.Views.MutualFund.TransactionHistory
             catch (Exception)
             {
                 FullWaitingSign.RemoveWaitingSign(this);
+                Device.BeginInvokeOnMainThread(async () =>
+                {
+                    if (pageIndex > 0)
+                    {
+                        currentPageIndex--;
+                        if (currentPageIndex < 0)
+                        {
+                            currentPageIndex = 0;
+                        }
+                    }
+                    else if (mutualfundHistory == null || mutualfundHistory.Count <= 0)
+                    {
+                        LblNoDataTabBuy.IsVisible = true;
+                        listDataHistory.IsVisible = false;
+                    }
+
+                    await DisplayAlert(null, TransferResources.transaction_history_invalid_data, StringResources.button_ok);
+                });
             }
             finally
             {
@@ -566,16 +586,20 @@ namespace BrasaRex.Views.MutualFund.TransactionHistory
             {
                 // Loading stops once currentPageIndex reaches the total page count worked out in
                 // LoadData.
-                if(totalPageIndex > currentPageIndex)
+                if(totalPageIndex > currentPageIndex && !_isLoadingPage)
                 {
+                    _isLoadingPage = true;
                     IsIndicatorRunning = true;
 
                     // The index is raised before the background load starts, so the page number
                     // passed to LoadData is the new one.
                     currentPageIndex += 1;
+                    var nextPageIndex = currentPageIndex;
+                    var nextPageSize = currentPageSize;
                     Task.Run(async () =>
                     {
-                        await LoadData(currentPageIndex, currentPageSize);
+                        await LoadData(nextPageIndex, nextPageSize);
+                        Device.BeginInvokeOnMainThread(() => _isLoadingPage = false);
                     });
                 }
             }
