@@ -156,8 +156,8 @@ namespace BrasaRex.Views.MutualFund.TransactionHistory
             _unitholderList = await PrinoMex.Current.Connection.ListAccountInquiryByAccType(7, true);
             FullWaitingSign.RemoveWaitingSign(this);
             // With at most one account the selector shows no dropdown icon and displays the first
-            // account directly. Account[0] assumes the list is not empty, so a count of zero would
-            // throw here.
+            // account directly. Account[0] is read only when there is exactly one; with no accounts
+            // the label shows the account passed to the page, as in AfterInitialForms.
             if (_unitholderList != null && _unitholderList.Account.Count <= 1)
             {
                 UnitHoderEntry = new SyrorelEntryLineColor()
@@ -170,7 +170,7 @@ namespace BrasaRex.Views.MutualFund.TransactionHistory
                     IconImageAutomationId = "ddl_unitholder_mutualfund"
                 };
 
-                selectedUnitHolderLabel.Text = AccountUtils.GetTypeMaskAccount(_unitholderList.Account[0].AccNo);
+                selectedUnitHolderLabel.Text = AccountUtils.GetTypeMaskAccount(_unitholderList.Account.Count == 1 ? _unitholderList.Account[0].AccNo : MFAccount.AccNo);
             }
             else
             {
