@@ -377,6 +377,10 @@ namespace BrasaRex.Views.MutualFund.TransactionHistory
 				if((mutualfundHistory != null) && mutualfundHistory.Count > 0) {
 					_tempHistory.AddRange(mutualfundHistory.ToList());
 				}
+				foreach (var entry in historyList.TransactionLog)
+				{
+					mutualfundHistory.Add(entry);
+				}
 				TaskCompletionSource<int> _valueTemp = new TaskCompletionSource<int>();
 				Device.BeginInvokeOnMainThread(() => {
 					PanelSearch.IsEnabled = true;
@@ -436,13 +440,12 @@ namespace BrasaRex.Views.MutualFund.TransactionHistory
 				}
 				allUnitHolderList = _unitholderList;                
                 // With one account or fewer, the name label is shown without the dropdown.
-                // Account[0] is read here, so an empty account list throws, and the exception is
-                // swallowed by the empty catch.
+                // The first account is read here, and an empty account list leaves the name empty.
                 if (_unitholderList.Account.Count <= 1)
                 {
                     Device.BeginInvokeOnMainThread(() =>
                     {
-                        lblUnitholder.Text = PrinoMex.Current.Language == "en" ? allUnitHolderList.Account[0].NameEN.GetValueOrDefault("").Trim() : allUnitHolderList.Account[0].NameTH.GetValueOrDefault("").Trim();
+                        lblUnitholder.Text = PrinoMex.Current.Language == "en" ? allUnitHolderList.Account.FirstOrDefault()?.NameEN.GetValueOrDefault("").Trim() : allUnitHolderList.Account.FirstOrDefault()?.NameTH.GetValueOrDefault("").Trim();
                         unitholder.IsVisible = false;
 						panelAccountNo.IsVisible = true;
 						PanelSearch.IsEnabled = true;
