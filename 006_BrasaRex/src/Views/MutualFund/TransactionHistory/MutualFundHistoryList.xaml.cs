@@ -243,7 +243,7 @@ namespace BrasaRex.Views.MutualFund.TransactionHistory
                     Margin = new Thickness(75, 0, 0, 0),
                     IconImageAutomationId = "ddl_unitholder_mutualfund"
                 };
-                selectedUnitHolderLabel.Text = AccountUtils.GetTypeMaskAccount(_unitholderList.Account[0].AccNo);
+                selectedUnitHolderLabel.Text = AccountUtils.GetTypeMaskAccount(_unitholderList.Account.Count == 1 ? _unitholderList.Account[0].AccNo : MFAccount.AccNo);
             }
             else
             {
