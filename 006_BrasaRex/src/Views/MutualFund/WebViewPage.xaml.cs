@@ -422,41 +422,60 @@ const string MSG_Close = "CLOSE_MF_FLOW";
             Navigation.RemovePage(this);
         }
 
+        void UnsubscribeMessagingCenterClose()
+        {
+            MessagingCenter.Unsubscribe<WebViewPage>(this, MSG_Close);
+            MessagingCenter.Unsubscribe<TransferPage>(this, MSG_Close);
+            MessagingCenter.Unsubscribe<MutualFundTransfer>(this, MSG_Close);
+            MessagingCenter.Unsubscribe<MutualFundResult>(this, MSG_Close);
+            MessagingCenter.Unsubscribe<MutualFundConfirm>(this, MSG_Close);
+            MessagingCenter.Unsubscribe<MutualFundRiskAssesment>(this, MSG_Close);
+            MessagingCenter.Unsubscribe<MutualFundRedemptionBy>(this, MSG_Close);
+        }
+
+        void OnCloseMessage()
+        {
+            UnsubscribeMessagingCenterClose();
+            Navigation.RemovePage(this);
+        }
+
         void SubscribeMessagingCenterClose()
         {
+            UnsubscribeMessagingCenterClose();
+
             MessagingCenter.Subscribe<WebViewPage>(this, MSG_Close, (s) =>
             {
-                Navigation.RemovePage(this);
+                OnCloseMessage();
             });
 
             MessagingCenter.Subscribe<TransferPage>(this, MSG_Close, (s) =>
             {
-                Navigation.RemovePage(this);
+                OnCloseMessage();
             });
 
             MessagingCenter.Subscribe<MutualFundTransfer>(this, MSG_Close, (s) =>
             {
-                Navigation.RemovePage(this);
+                OnCloseMessage();
             });
 
             MessagingCenter.Subscribe<MutualFundResult>(this, MSG_Close, (s) =>
             {
-                Navigation.RemovePage(this);
+                OnCloseMessage();
             });
 
             MessagingCenter.Subscribe<MutualFundConfirm>(this, MSG_Close, (s) =>
             {
-                Navigation.RemovePage(this);
+                OnCloseMessage();
             });
 
             MessagingCenter.Subscribe<MutualFundRiskAssesment>(this, MSG_Close, (s) =>
             {
-                Navigation.RemovePage(this);
+                OnCloseMessage();
             });
 
             MessagingCenter.Subscribe<MutualFundRedemptionBy>(this, MSG_Close, (s) =>
             {
-                Navigation.RemovePage(this);
+                OnCloseMessage();
             });
 
             
