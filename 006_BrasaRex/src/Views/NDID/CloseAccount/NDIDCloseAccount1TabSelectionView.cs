@@ -101,11 +101,11 @@ namespace BrasaRex.Views.NDID.CloseAccount
                 }
                 else
                 {
-                    // The list is recreated on every pass, so only the last instant-payment ID
-                    // ends up in it; with no IDs the list stays unset.
+                    // The list is created once before the loop, so every instant-payment ID
+                    // ends up in it; with no IDs the list stays empty.
+                    AccountList.Account = new List<AccountEntity> { };
                     foreach (var promptpays in ListData.Item2.PromptPays)
                     {
-                        AccountList.Account = new List<AccountEntity> { };
                         var account = new AccountEntity();
                         account.AccNickName = TransferResources.transfer_promptpay_citizen;
                         account.AccNo = promptpays.PromptPayID;
