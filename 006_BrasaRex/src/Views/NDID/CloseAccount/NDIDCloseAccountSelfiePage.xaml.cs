@@ -166,7 +166,7 @@ namespace BrasaRex.Views.NDID.CloseAccount
                                 await NavigationUtils.PushAndRemoveNavigationStack(this,
                                                     new TransferResultPage(transactionEntity,
                                                                            null, true,
-                                        displayToAccountImage, displayToAccountImage), 1);
+                                        displayFromAccountImage, displayToAccountImage), 1);
                             }
                         });
                     }
