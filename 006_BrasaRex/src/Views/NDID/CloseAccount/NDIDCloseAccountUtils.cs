@@ -60,9 +60,9 @@ namespace BrasaRex.Views.NDID.CloseAccount
                     }
                     else
                     {
-                        // This branch is also reached when the result is null, so IsUnsuccessPage
-                        // is read from a null reference in that case.
-                        if (CloseAccountResult.IsUnsuccessPage == true)
+                        // This branch is also reached when the result is null; the error dialog
+                        // then shows its unexpected-error message.
+                        if (CloseAccountResult?.IsUnsuccessPage == true)
                         {
                             await NavigationUtils.PushAndRemoveNavigationStack(page, new NDIDCloseAccountUnsuccessPage(CloseAccountResult.ErrorMessage, CloseAccountResult.ErrorCode), 1);
                         }
@@ -99,7 +99,7 @@ namespace BrasaRex.Views.NDID.CloseAccount
                         {
                             // Own accounts only gives a one-tab page; PromptPay only also gives
                             // one tab; both kinds give two tabs.
-                            if (ListData.Item1.Account != null && ListData.Item1.Account.Count > 0 && ListData.Item2.PromptPays == null)
+                            if (ListData.Item1.Account != null && ListData.Item1.Account.Count > 0 && (ListData.Item2.PromptPays == null || ListData.Item2.PromptPays.Count == 0))
                             {
                                 IsOnlyOwnAccount = true;
                                 transferPage = new TransferPage(TransferResources.tranfer_closeaccount_title,
@@ -133,7 +133,7 @@ namespace BrasaRex.Views.NDID.CloseAccount
                     }
                     else
                     {
-                        await NavigationUtils.PushAndRemoveNavigationStack(page, new NDIDCloseAccountUnsuccessPage(ListData.ErrorMessage, null), 1);
+                        await NavigationUtils.PushAndRemoveNavigationStack(page, new NDIDCloseAccountUnsuccessPage(ListData?.ErrorMessage, null), 1);
                     }
                 });
                 // This runs right after the navigation is queued on the main thread, so the
