@@ -14,6 +14,8 @@ namespace BrasaRex.Views.NDID.CloseAccount
     [Xamarin.Forms.Xaml.XamlCompilation(Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
     public partial class NDIDCloseAccountWaitingPage : ContentPage
     {
+        private bool checkPassed;
+
         /// <summary>
         /// Stores the account in the shared static field before the page is shown, since
         /// OnAppearing reads it from there.
@@ -28,24 +30,29 @@ namespace BrasaRex.Views.NDID.CloseAccount
         protected override void OnAppearing()
         {
             base.OnAppearing();
+            if (checkPassed)
+            {
+                return;
+            }
             Task.Run(async () =>
             {
                 Device.BeginInvokeOnMainThread(async () =>
                 {
-                    // This fetches the check result every time the page appears and caches it, so
-                    // GoToNextPage can skip a second server call.
+                    // This fetches the check result each time the page appears until a check has
+                    // passed, and caches it, so GoToNextPage can skip a second server call.
                     NDIDCloseAccountUtils.CloseAccountResult = await PrinoMex.Current.Connection.CheckForCloseAccount(NDIDCloseAccountUtils.closeAccount.AccNo);
                     if (NDIDCloseAccountUtils.CloseAccountResult != null && !NDIDCloseAccountUtils.CloseAccountResult.IsError())
                     {
+                        checkPassed = true;
                         FullWaitingSign.ShowWaitingSign(this);
                         await this.Navigation.PushAsync(new NDIDCloseAccountHowtoPage());
                         FullWaitingSign.RemoveWaitingSign(this);
                     }
                     else
                     {
-                        // A null result also reaches this branch and fails when IsUnsuccessPage is
-                        // read.
-                        if (NDIDCloseAccountUtils.CloseAccountResult.IsUnsuccessPage == true)
+                        // A null result also reaches this branch; the error dialog then shows its
+                        // unexpected-error message.
+                        if (NDIDCloseAccountUtils.CloseAccountResult?.IsUnsuccessPage == true)
                         {
                             await NavigationUtils.PushAndRemoveNavigationStack(this, new NDIDCloseAccountUnsuccessPage(NDIDCloseAccountUtils.CloseAccountResult.ErrorMessage, NDIDCloseAccountUtils.CloseAccountResult.ErrorCode), 1);
                         }
