@@ -78,7 +78,7 @@ namespace BrasaRex.Views.NDID.DStatement
             Title = NDIDResources.idp_menu_item_pending;
 
             iDPEntities = iDPList;
-            Task.Run(RefreshData);
+            Device.BeginInvokeOnMainThread(async () => await RefreshData());
 
             BindingContext = this;
         }
