@@ -190,8 +190,9 @@ namespace BrasaRex.Views.NDID.DStatement
             }
             else
             {
-                // The masked form reads characters 3 and 4 to 8, so accountNo must have at least 9
-                // characters here. For example, "1234567890" becomes "XXX-4-56789-X".
+                // The masked form reads characters 3 and 4 to 8, so dashes are removed and accountNo
+                // is padded to 9 characters first. For example, "1234567890" becomes "XXX-4-56789-X".
+                accountNo = accountNo.Replace("-", "").PadRight(9, 'X');
                 accountNo = String.Format("XXX-{0}-{1}-X", accountNo.Substring(3, 1), accountNo.Substring(4, 5));
             }
 
@@ -330,7 +331,7 @@ namespace BrasaRex.Views.NDID.DStatement
                             }
                             // This unmasked copy, not the displayed one, is what ends up in
                             // RequestAccountList and is sent with the request.
-                            accountStyle2.AccountNo = BankAccountStyle2(item.AccNo);
+                            accountStyle2.AccountNo = BankAccountStyle2(item.AccNo ?? "");
                             bankAccountList.Add(account);
                             accountList.Add(accountStyle2);
 
