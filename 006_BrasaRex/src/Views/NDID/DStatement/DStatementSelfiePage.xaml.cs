@@ -106,60 +106,68 @@ namespace BrasaRex.Views.NDID.DStatement
                 if (isAlive)
                 {
                     // Set before the dispatch so the overlay covers the button while the requests
-                    // run. It is cleared at the end of the lambda, but an exception inside the
-                    // lambda skips that reset.
+                    // run. It is cleared at the end of the lambda, also when a request inside the
+                    // lambda throws.
                     IsShowWaitingSign = true;
                     Device.BeginInvokeOnMainThread(async () =>
                     {
-                        var response =
-                            await PrinoMex.Current.Connection.DStatementSelfie(
-                                Convert.ToBase64String(bestFaceImageData));
-                        if (!response.IsError())
+                        try
                         {
-                            // A successful call with a false Result means the face did not match;
-                            // the user stays on this page and can retry.
-                            if (!response.Result)
+                            var response =
+                                await PrinoMex.Current.Connection.DStatementSelfie(
+                                    Convert.ToBase64String(bestFaceImageData));
+                            if (!response.IsError())
                             {
-                                await DisplayAlert("", NDIDResources.selfie_error_does_not_matched,
-                                    StringResources.button_ok);
-                            }
-                            else
-                            {
-                                var responseNext =
-                                    await PrinoMex.Current.Connection.DStatementGenerateData();
-                                if (responseNext.IsError())
+                                // A successful call with a false Result means the face did not match;
+                                // the user stays on this page and can retry.
+                                if (!response.Result)
                                 {
-                                    // Both the error page case and success go to
-                                    // DStatementResultPage, replacing this page in the stack.
-                                    // Other errors stay here with a dialog.
-                                    if (responseNext.IsUnsuccessPage == true)
+                                    await DisplayAlert("", NDIDResources.selfie_error_does_not_matched,
+                                        StringResources.button_ok);
+                                }
+                                else
+                                {
+                                    var responseNext =
+                                        await PrinoMex.Current.Connection.DStatementGenerateData();
+                                    if (responseNext.IsError())
+                                    {
+                                        // Both the error page case and success go to
+                                        // DStatementResultPage, replacing this page in the stack.
+                                        // Other errors stay here with a dialog.
+                                        if (responseNext.IsUnsuccessPage == true)
+                                        {
+                                            await NavigationUtils.PushAndRemoveNavigationStack(this,
+                                                new DStatementResultPage(responseNext), 1);
+                                        }
+                                        else
+                                        {
+                                            await ErrorUtils.ShowErrorDialog(this, responseNext);
+                                        }
+                                    }
+                                    else
                                     {
                                         await NavigationUtils.PushAndRemoveNavigationStack(this,
                                             new DStatementResultPage(responseNext), 1);
                                     }
-                                    else
-                                    {
-                                        await ErrorUtils.ShowErrorDialog(this, responseNext);
-                                    }
                                 }
-                                else
-                                {
-                                    await NavigationUtils.PushAndRemoveNavigationStack(this,
-                                        new DStatementResultPage(responseNext), 1);
-                                }
-                            }
-                        }
-                        else
-                        {
-                            if (response.IsUnsuccessPage == true)
-                            {
-                                await NavigationUtils.PushAndRemoveNavigationStack(this,
-                                    new DStatementResultPage(response), 1);
                             }
                             else
                             {
-                                await ErrorUtils.ShowErrorDialog(this, response);
+                                if (response.IsUnsuccessPage == true)
+                                {
+                                    await NavigationUtils.PushAndRemoveNavigationStack(this,
+                                        new DStatementResultPage(response), 1);
+                                }
+                                else
+                                {
+                                    await ErrorUtils.ShowErrorDialog(this, response);
+                                }
                             }
+
+                        }
+                        catch (Exception ex)
+                        {
+                            await ErrorUtils.ShowErrorDialog(this, ex);
                         }
 
                         IsShowWaitingSign = false;
