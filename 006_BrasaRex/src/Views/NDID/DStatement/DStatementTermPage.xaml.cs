@@ -254,7 +254,7 @@ namespace BrasaRex.Views.NDID.DStatement
             var ial = Convert.ToDecimal(String);
             var aal = Convert.ToDecimal("2.2");
 
-            bool userResponse = await DisplayAlert(NDIDResources.idp_term_disagree_alert, _idpEntity.DataCustInfo.ErrorMessage, NDIDResources.idp_term_disagree_alert_ok, NDIDResources.idp_term_disagree_alert_cancle);
+            bool userResponse = await DisplayAlert(NDIDResources.idp_term_disagree_alert, _idpEntity.DataCustInfo?.ErrorMessage, NDIDResources.idp_term_disagree_alert_ok, NDIDResources.idp_term_disagree_alert_cancle);
 
             // The handler acts only while this page is on top of the stack. A tap that lands after
             // navigation has already moved on will not send a second consent call.
