@@ -118,9 +118,9 @@ namespace BrasaRex.Views.NDID.DStatement
                 IDPEntity res = await PrinoMex.Current.Connection.SelectApproveStatement(refNo);
                 if (!res.IsError())
                 {
-                    // On success the waiting sign is left on this page; only the error branches
-                    // remove it.
+                    // On success the waiting sign is removed once the consent page is pushed.
                     await page.PushPageWithoutTabBar(new DStatementConsentPage(res));
+                    FullWaitingSign.RemoveWaitingSign(page);
                 }
                 else
                 {
