@@ -30,7 +30,7 @@ namespace BrasaRex.Views.NDID.IDP
                 _leveltext = value;
 
                 // The footer label binds to LevelText, so this notification is what shows the
-                // level once IDPLevelWording sets it off the UI thread.
+                // level once IDPLevelWording sets it.
                 this.OnPropertyChanged("LevelText");
             }
         }
@@ -95,9 +95,9 @@ namespace BrasaRex.Views.NDID.IDP
             // level text nor restarts the waiting sign.
             if (!isLoaded)
             {
-                // Runs on a pool thread, so LevelText is set and the waiting sign shown and
-                // removed off the main thread.
-                Task.Run(IDPLevelWording);
+                // Queued on the main thread, where LevelText is set and the waiting sign shown
+                // and removed.
+                Device.BeginInvokeOnMainThread(IDPLevelWording);
                 isLoaded = true;
             }
             NDIDUtils.SetLanguage();
@@ -215,13 +215,13 @@ namespace BrasaRex.Views.NDID.IDP
                             }
                             else
                             {
-                                // IsUnsuccessPage is nullable; a null here throws
-                                // InvalidOperationException inside the queued lambda.
-                                if (!terms.IsUnsuccessPage.Value)
+                                // IsUnsuccessPage is nullable; a null here is treated as false
+                                // and shows the error alert.
+                                if (terms.IsUnsuccessPage != true)
                                 {
                                     await DisplayAlert("", terms.ErrorMessage, NDIDResources.button_ok);
                                 }
-                                else if (terms.IsUnsuccessPage.Value)
+                                else if (terms.IsUnsuccessPage == true)
                                 {
                                     await NavigationUtils.PushAndRemoveCurrentPage(this, new IDPUnsuccessPage(terms));
                                 }
@@ -291,8 +291,8 @@ namespace BrasaRex.Views.NDID.IDP
         }
 
         /// <summary>
-        /// ConfirmFlow == 1 means the backend wants a PIN before cancelling. Any other value goes
-        /// straight to the waiting page.
+        /// ConfirmFlow == 1 means the backend wants a PIN before cancelling. An error result shows
+        /// an alert; any other value goes straight to the waiting page.
         /// </summary>
         void CancelNDIDConfirmFlow()
         {
@@ -303,7 +303,11 @@ namespace BrasaRex.Views.NDID.IDP
                 // on the PIN path.
                 IDPUtils.StatusPage = IDPUtils.NDIDServiceStatusPage.Unenrollment;
                 ResultEntity result = await PrinoMex.Current.Connection.CancelNDIDConfirmFlow();
-                if (result.ConfirmFlow == 1)
+                if (result.IsError())
+                {
+                    await DisplayAlert("", result.ErrorMessage, NDIDResources.button_ok);
+                }
+                else if (result.ConfirmFlow == 1)
                 {
                     CancelNDIDVerifyPINCallback cancelPINCallback = new CancelNDIDVerifyPINCallback();
                     SyrorelOTPBox.OTPFlow OTPFlow = SyrorelOTPBox.OTPFlow.PIN;
