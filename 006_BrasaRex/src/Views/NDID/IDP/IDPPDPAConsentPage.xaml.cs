@@ -52,10 +52,13 @@ namespace BrasaRex.Views.NDID.IDP
 
         void UpdateDisplay()
         {
+            int contentCount = ContentLayout.Children.Count;
+            int noteCount = NoteStack.Children.Count;
+            int linkCount = LinkStack.Children.Count;
             try
             {
-                // The flag is set before the build, so a build that throws partway through is not
-                // tried again on the next appearance.
+                // The flag is set before the build; a build that throws partway through is rolled
+                // back and tried again on the next appearance.
                 _dataLoaded = true;
 
                 string consentHeader = isThaiLanguage ? consentResultEntity.ConsentHeaderTH : consentResultEntity.ConsentHeaderEN;
@@ -80,8 +83,8 @@ namespace BrasaRex.Views.NDID.IDP
                             {
                                 var consentText = isThaiLanguage ? consent?.ConsentTextTH : consent?.ConsentTextEN;
                                 // consent is dereferenced here even though the text lookup above
-                                // allows null, so a null item throws and the try/catch stops the
-                                // build after the controls added so far.
+                                // allows null, so a null item throws and the catch below takes
+                                // back the controls added so far and shows the error.
                                 AddConsentWithCheckBox(ContentLayout, consentText, consent.ConsentTypeCode, $"Consent{counterGroup}_{counterConsent}");
                                 counterConsent++;
                             }
@@ -138,8 +141,18 @@ namespace BrasaRex.Views.NDID.IDP
                 AddConsentVersionLabel(consentVersion);
 
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                while (ContentLayout.Children.Count > contentCount)
+                    ContentLayout.Children.RemoveAt(ContentLayout.Children.Count - 1);
+                while (NoteStack.Children.Count > noteCount)
+                    NoteStack.Children.RemoveAt(NoteStack.Children.Count - 1);
+                while (LinkStack.Children.Count > linkCount)
+                    LinkStack.Children.RemoveAt(LinkStack.Children.Count - 1);
+                allConsentValue.Clear();
+                allConsentGrid.Clear();
+                _dataLoaded = false;
+                Device.BeginInvokeOnMainThread(async () => await ErrorUtils.ShowErrorDialog(this, ex));
             }
         }
 
