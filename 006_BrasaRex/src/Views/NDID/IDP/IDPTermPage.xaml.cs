@@ -395,7 +395,10 @@ namespace BrasaRex.Views.NDID.IDP
                     FullWaitingSign.RemoveWaitingSign(this);
                 }
             }
-            catch { }
+            catch (Exception ex)
+            {
+                await ShowConsentFailure(ex);
+            }
         }
 
         async void AgreeButton_Clicked(object sender, EventArgs e)
@@ -550,7 +553,16 @@ namespace BrasaRex.Views.NDID.IDP
                     }
                 }
             }
-            catch { }
+            catch (Exception ex)
+            {
+                await ShowConsentFailure(ex);
+            }
+        }
+
+        private async Task ShowConsentFailure(Exception ex)
+        {
+            FullWaitingSign.RemoveWaitingSign(this);
+            await ErrorUtils.ShowErrorDialog(this, ex);
         }
 
         /// <summary>
