@@ -152,6 +152,11 @@ namespace BrasaRex.Views.NDID.IDP
                     }
                     
                 }
+                else if (checkapproveidp == null)
+                {
+                    await ErrorUtils.ShowErrorDialog(currentPage, checkapproveidp);
+                    FullWaitingSign.RemoveWaitingSign(currentPage);
+                }
                 else if (checkapproveidp.ErrorCode == "M0754")
                 {
                     NDIDUtils.SetLanguage();
