@@ -33,11 +33,21 @@ namespace BrasaRex.Views.NDID.IDP
                     // flows record the answer through different service methods.
                     if (IDPUtils.StatusPage == IDPUtils.NDIDServiceStatusPage.SelfEnrollment)
                     {
-                        await SAL.PrinoMex.Current.Connection.EnrollmentAddAcceptTerm(SAL.PrinoMex.Current.Connection.CustomerID, true);
+                        var acceptRes = await SAL.PrinoMex.Current.Connection.EnrollmentAddAcceptTerm(SAL.PrinoMex.Current.Connection.CustomerID, true);
+                        if (acceptRes.IsError())
+                        {
+                            await NavigationUtils.PushAndRemoveNavigationStack(page, new IDPUnsuccessPage(acceptRes), 1);
+                            return;
+                        }
                     }
                     else
                     {
-                        await SAL.PrinoMex.Current.Connection.AddAcceptTermAndCon(SAL.PrinoMex.Current.Connection.CustomerID, true);
+                        var acceptRes = await SAL.PrinoMex.Current.Connection.AddAcceptTermAndCon(SAL.PrinoMex.Current.Connection.CustomerID, true);
+                        if (acceptRes.IsError())
+                        {
+                            await NavigationUtils.PushAndRemoveNavigationStack(page, new IDPUnsuccessPage(acceptRes), 1);
+                            return;
+                        }
 
                     }
 
