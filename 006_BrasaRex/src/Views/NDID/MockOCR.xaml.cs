@@ -148,6 +148,7 @@ namespace BrasaRex.Views.NDID
 
                 Device.BeginInvokeOnMainThread(async () =>
                 {
+                    Custom.FullWaitingSign.RemoveWaitingSign(this);
 
                     if (result.IsError())
                     {
