@@ -238,9 +238,9 @@ namespace BrasaRex.Views.NDID
                 // them have finished.
                 await Task.WhenAll(taskGetConfigByConfigName, taskListIdp, taskListiConfirm);
 
-                // Set from a background thread, so the property change is raised off the UI
+                // Set on the main thread, so the property change is raised on the UI
                 // thread.
-                IsActivityIndicatorRunning = false;
+                Device.BeginInvokeOnMainThread(() => IsActivityIndicatorRunning = false);
 
                 // Every view below is created and attached on the main thread, as Xamarin.Forms
                 // requires for live layouts.
