@@ -238,8 +238,9 @@ namespace BrasaRex.Views.NDID
             {
                 // Non-navigating errors before the deadline are ignored here, and the next poll
                 // retries.
-                if (lastRequest || result.IsUnsuccessPage == true)
+                if (result.IsUnsuccessPage == true)
                 {
+                    _completed = true;
                     Device.BeginInvokeOnMainThread(async () =>
                     {
                         if (result.IsUnsuccessPage == true)
@@ -396,7 +397,7 @@ namespace BrasaRex.Views.NDID
                 }
 
                 // cancel request
-                if (!result.Result)
+                if (result == null || !result.Result)
                 {
                     // Set before closing the request so polls and ticks stop.
                     _completed = true;
