@@ -270,25 +270,19 @@ namespace BrasaRex.Views.NDID
                                         {
                                             FullWaitingSign.RemoveWaitingSign(page);
 
-                                            Device.BeginInvokeOnMainThread(async () =>
+                                            if (barcodeResult.IsUnsuccessPage == true)
                                             {
-                                                if (barcodeResult.IsUnsuccessPage == true)
-                                                {
-                                                    await NavigationUtils.PushAndRemoveNavigationStack(page, new NDIDUnsuccessPage(barcodeResult), 1);
-                                                }
-                                                else
-                                                {
-                                                    await ErrorUtils.ShowErrorDialog(page, barcodeResult);
-                                                }
-                                            });
+                                                await NavigationUtils.PushAndRemoveNavigationStack(page, new NDIDUnsuccessPage(barcodeResult), 1);
+                                            }
+                                            else
+                                            {
+                                                await ErrorUtils.ShowErrorDialog(page, barcodeResult);
+                                            }
                                         }
                                         else
                                         {
                                             // Process To NDID Confirm Identify
-                                            Device.BeginInvokeOnMainThread(async () =>
-                                            {
-                                                await page.Navigation.PushAsync(new NDIDConfirmIdentityBarcodePage(barcodeResult));
-                                            });
+                                            await page.Navigation.PushAsync(new NDIDConfirmIdentityBarcodePage(barcodeResult));
                                         }
                                     }
                                 }
