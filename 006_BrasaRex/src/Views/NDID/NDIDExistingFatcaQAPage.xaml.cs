@@ -38,7 +38,7 @@ namespace BrasaRex.Views.NDID
             if (!_loaded)
             {
                 async Task Action() => await SetLayoutInitial();
-                Task.Run(Action);
+                _ = Action();
 
                 _loaded = true;
             }
@@ -132,6 +132,9 @@ namespace BrasaRex.Views.NDID
                 if (PrinoMex.Current.NDIDKycID != null)
                     FatcaList.KycID = Convert.ToInt32(PrinoMex.Current.NDIDKycID);
 
+                for (int i = 0; i < StepListItem.Count; i++)
+                    FatcaList.Fatcas[i].Answer = StepListItem[i].Selected;
+
                 foreach (var item in StepListItem)
                 {
                     // Continue only past an item answered "no" whose ID is not -1. Any "yes", or
@@ -154,8 +157,10 @@ namespace BrasaRex.Views.NDID
 
                         if (eNext.IsError())
                         {
-                            FullWaitingSign.RemoveWaitingSign(this);
-                            await ErrorUtils.ShowErrorDialog(this, eNext);
+                            Device.BeginInvokeOnMainThread(async () => {
+                                FullWaitingSign.RemoveWaitingSign(this);
+                                await ErrorUtils.ShowErrorDialog(this, eNext);
+                            });
                         }
                         else
                         {
