@@ -439,12 +439,13 @@ namespace BrasaRex.Views.NDID
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                await ErrorUtils.ShowErrorDialog(this, ex);
             }
 
             // This runs after success, after failure and after any exception, because the catch
-            // above swallows everything. The waiting sign is always removed.
+            // above handles everything. The waiting sign is always removed.
             CheckBoxAndPickerCompleted();
             FullWaitingSign.RemoveWaitingSign(this);
         }
