@@ -159,13 +159,13 @@ namespace BrasaRex.Views.NDID
                     }
                 });
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                FullWaitingSign.RemoveWaitingSign(this);
+                await ErrorUtils.ShowErrorDialog(this, ex);
             }
-            // This runs after the awaited Task.Run finishes or after an exception is swallowed
-            // above. The waiting sign is therefore removed on every path, including failures that
-            // show nothing.
+            // This runs after the awaited Task.Run finishes or after an exception is handled
+            // above. The waiting sign is therefore removed on every path, including failures.
             FullWaitingSign.RemoveWaitingSign(this);
 
         }
