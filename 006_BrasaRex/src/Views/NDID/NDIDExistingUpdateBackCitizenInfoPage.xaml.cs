@@ -218,11 +218,10 @@ namespace BrasaRex.Views.NDID
                         }
 
                         // A success code alone is not enough; Result must also be true.
-                        // DoFatcaFlag is read with .Value, so a null flag throws here, inside the
-                        // main-thread callback and outside the try block.
+                        // A missing DoFatcaFlag opens neither page.
                         if (_isProcess && dopaResult.Result)
                         {
-                            if (dopaResult.DoFatcaFlag.Value)
+                            if (dopaResult.DoFatcaFlag == true)
                             {
                                 await Navigation.PushAsync(new NDIDExistingFatcaQAPage());
                                 // Clearing the flag stops the check below from also opening the
@@ -232,7 +231,7 @@ namespace BrasaRex.Views.NDID
                         }
                         if (_isProcess && dopaResult.Result)
                         {
-                            if (!dopaResult.DoFatcaFlag.Value)
+                            if (dopaResult.DoFatcaFlag == false)
                             {
 
                                 await Navigation.PushAsync(new NDIDExistingOpenAccountCusInfoPage());
