@@ -93,7 +93,7 @@ namespace BrasaRex.Views.NDID
                     if (result[1].Equals("go"))
                     {
                         entry_Laser.IsVisibleIcon = true;
-                        btnNext.IsEnabled = true;
+                        btnNext.IsEnabled = !string.IsNullOrWhiteSpace(entry_Firstname.Text) && !string.IsNullOrWhiteSpace(entry_Lastname.Text);
                         Application.Current.Properties["LaserId"] = result[1].ToUpper();
                     }
                     else
@@ -154,7 +154,7 @@ namespace BrasaRex.Views.NDID
             // enabled.
             if (!string.IsNullOrEmpty(entry_Firstname.Text) && !string.IsNullOrWhiteSpace(entry_Firstname.Text) &&
                 !string.IsNullOrEmpty(entry_Lastname.Text) && !string.IsNullOrWhiteSpace(entry_Lastname.Text) &&
-                !string.IsNullOrEmpty(entry_Laser.Text) && !string.IsNullOrWhiteSpace(entry_Laser.Text))
+                !string.IsNullOrEmpty(entry_Laser.Text) && !string.IsNullOrWhiteSpace(entry_Laser.Text) && entry_Laser.IsVisibleIcon)
             {
                 btnNext.IsEnabled = true;
             }
@@ -279,7 +279,7 @@ namespace BrasaRex.Views.NDID
                     }
                     else
                     {
-                        SaveIDCardStatus = true;
+                        SaveIDCardStatus = false;
                     }
 
                     return;
