@@ -202,6 +202,11 @@ namespace BrasaRex.Views.NDID
 
                 if (passdata)
                 {
+                    for (int i = 0; i < StepListItem.Count; i++)
+                    {
+                        FatcaList.Fatcas[i].Answer = StepListItem[i].Selected;
+                    }
+
                     ResultEntity rst = await PrinoMex.Current.Connection.SaveFATCA(PrinoMex.Current.NDIDTransactionID, PrinoMex.Current.NDIDGuidTransactionID, FatcaList);
                     if (rst.IsError())
                     {
