@@ -83,7 +83,7 @@ namespace BrasaRex.Views.NDID
 			}
 
 			var digitCount = 10;
-			var isMobileNoValid = MobileNo.Length == digitCount;
+			var isMobileNoValid = MobileNo.Length >= digitCount;
 				
 			// Anything past ten digits is cut off. Validity was computed before the cut.
 			if (MobileNo.Length > digitCount)
@@ -261,6 +261,10 @@ namespace BrasaRex.Views.NDID
 
 								FullWaitingSign.RemoveWaitingSign(page);
 							}
+							else
+							{
+								FullWaitingSign.RemoveWaitingSign(page);
+							}
 
 						}
 					});
@@ -283,7 +287,14 @@ namespace BrasaRex.Views.NDID
 					// Navigation runs only when no campaign update is needed or the update reports
 					// success. The method returns true in both cases.
 					if (!resultNdidCampaignStatus.Result)
+					{
 						isProcess = false;
+						Device.BeginInvokeOnMainThread(async () =>
+						{
+							await ErrorUtils.ShowErrorDialog(page, resultNdidCampaignStatus);
+							FullWaitingSign.RemoveWaitingSign(page);
+						});
+					}
 				}
 
 				if (isProcess)
