@@ -640,6 +640,7 @@ namespace BrasaRex.Views.NDID
                     else
                     {
                         FormData.Occupation = occupation;
+                        requiredOfficeAddress = true;
                     }
                 }
                 else if (occupation == "96" || occupation == "97" || occupation == "98" || occupation == "99")
@@ -650,11 +651,15 @@ namespace BrasaRex.Views.NDID
                 else
                 {
                     FormData.Occupation = occupation;
-                    // F01 and M01 clear the office address requirement, but nothing here sets it
-                    // back to true when a different occupation is chosen later.
+                    // F01 and M01 clear the office address requirement; any other accepted
+                    // occupation sets it back to true.
                     if (occupation == "F01" || occupation == "M01")
                     {
                         requiredOfficeAddress = false;
+                    }
+                    else
+                    {
+                        requiredOfficeAddress = true;
                     }
                 }
                 UpdateNextButton();
