@@ -42,8 +42,8 @@ namespace BrasaRex.Views.NDID
             Task.Run(async () =>
             {
                 // This runs on a pool thread. The property change that drives the spinner binding
-                // is raised from that thread.
-                IsActivityIndicatorRunning = true;
+                // is raised on the main thread.
+                Device.BeginInvokeOnMainThread(() => IsActivityIndicatorRunning = true);
 
                 var result = new WebContentEntity();
                 if (PrinoMex.Current.NDIDAltTrustSource)
@@ -55,7 +55,7 @@ namespace BrasaRex.Views.NDID
                     result = await PrinoMex.Current.Connection.GetContentTermAndCond("46",PrinoMex.Current.Language);
                 }
 
-                IsActivityIndicatorRunning = false;
+                Device.BeginInvokeOnMainThread(() => IsActivityIndicatorRunning = false);
                 Device.BeginInvokeOnMainThread(async () =>
                 {
                     if (result.IsError())
