@@ -47,10 +47,10 @@ namespace BrasaRex.Views.NDID
             {
                 Task.Run(async () =>
                 {
-                    IsActivityIndicatorRunning = true;
+                    Device.BeginInvokeOnMainThread(() => IsActivityIndicatorRunning = true);
                     WebContentEntity result = await PrinoMex.Current.Connection.GetContentTermAndCond("44", PrinoMex.Current.Language);
 
-                    IsActivityIndicatorRunning = false;
+                    Device.BeginInvokeOnMainThread(() => IsActivityIndicatorRunning = false);
 
                     // The result is handled on the main thread because it touches the WebView and
                     // can show a dialog, while the fetch runs on a worker thread.
