@@ -348,18 +348,19 @@ namespace BrasaRex.Views.NDID
                     // through BeginInvokeOnMainThread.
                     Task.Run(async () =>
                     {
+                        try
+                        {
                         // bestFaceImageData is sent as Base64, and a null array makes Convert
-                        // throw inside this task. The surrounding try does not catch exceptions
-                        // from this background task.
+                        // throw inside this task. The catch at the end of this task handles it.
                         var result = await TrySaveRequestSelfie2(PrinoMex.Current.NDIDTransactionID, PrinoMex.Current.NDIDGuidTransactionID, Convert.ToBase64String(bestFaceImageData));
 
                         if (result.IsError())
                         {
-                            // This runs on a background thread. The property raises
-                            // PropertyChanged from there before the UI work is dispatched.
-                            IsShowWaitingSign = false;
+                            // The overlay is hidden on the main thread before the rest of the UI
+                            // work runs.
                             Device.BeginInvokeOnMainThread(async () =>
                             {
+                                IsShowWaitingSign = false;
                                 if (!PrinoMex.Current.NDIDAltTrustSource)
                                 {
                                     if (PrinoMex.Current.CurrentFlowName == 1)
@@ -470,9 +471,9 @@ namespace BrasaRex.Views.NDID
                             }
                             else
                             {
-                                IsShowWaitingSign = false;
                                 Device.BeginInvokeOnMainThread(async () =>
                                 {
+                                    IsShowWaitingSign = false;
                                     string redirectCallback = NDIDResources.selfie_error_does_not_matched;
                                     if (!PrinoMex.Current.NDIDAltTrustSource)
                                     {
@@ -516,6 +517,17 @@ namespace BrasaRex.Views.NDID
                                     await this.DisplayAlert("", NDIDResources.selfie_error_does_not_matched, StringResources.button_ok);
                                 });
                             }
+                        }
+                        }
+                        catch (Exception exception)
+                        {
+                            string logData = $"HandleFaceLivenessServiceDelegate NDIDOpenAccountSelfiePage.HandleFaceLivenessServiceDelegate() error occurs : exception={exception.GetType().Name} : {exception}";
+                            Task.Run(() => PrinoMex.Current.Connection.MobileLogException(logData, "NDID"));
+                            Device.BeginInvokeOnMainThread(async () =>
+                            {
+                                IsShowWaitingSign = false;
+                                await DisplayAlert("", StringResources.error_message_unexpected, StringResources.error_button_ok);
+                            });
                         }
 
                     });
