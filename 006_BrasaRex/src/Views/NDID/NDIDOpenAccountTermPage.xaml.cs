@@ -283,7 +283,7 @@ namespace BrasaRex.Views.NDID
                 Device.BeginInvokeOnMainThread(async () =>
                 {
                     // This branch is also reached when terms is null.
-                    await Xamarin.Forms.Application.Current.MainPage.DisplayAlert(null, terms.ErrorMessage, BrasaRex.Resources.StringResources.button_ok);
+                    await Xamarin.Forms.Application.Current.MainPage.DisplayAlert(null, terms?.ErrorMessage, BrasaRex.Resources.StringResources.button_ok);
                 });
             }
 
