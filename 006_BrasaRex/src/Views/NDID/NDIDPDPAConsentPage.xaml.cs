@@ -588,7 +588,7 @@ namespace BrasaRex.Views.NDID
                         // replaces the navigation stack.
                         if (NDIDPDPAHelper.NDIDFlow == NDIDPDPAHelper.NDIDFlowName.ExistingCasa)
                         {
-                            await Navigation.PushAsync(new NDIDExistingStepsPage());
+                            await MainThread.InvokeOnMainThreadAsync(() => Navigation.PushAsync(new NDIDExistingStepsPage()));
                         }
                         else
                         {
