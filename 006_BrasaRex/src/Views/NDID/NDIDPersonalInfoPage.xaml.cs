@@ -109,7 +109,7 @@ namespace BrasaRex.Views.NDID
 						}
 						else if (lovResult.IsError())
 						{
-							await ErrorUtils.ShowErrorDialog(this, result);
+							await ErrorUtils.ShowErrorDialog(this, lovResult);
 						}
 						else
 						{
@@ -399,7 +399,8 @@ namespace BrasaRex.Views.NDID
 			if (Navigation.NavigationStack[Navigation.NavigationStack.Count - 1] is NDIDPersonalInfoPage)
 			{
 				string citizenID = CitizenIDEntry.Text;
-				string titleTH = (string)PrefixPicker.SelectedItem;
+				string titleTH = (availablePrefixIds != null && PrefixPicker.ctrPicker.SelectedIndex > 0) ?
+					availablePrefixIds[PrefixPicker.ctrPicker.SelectedIndex] : null;
 				string firstNameTH = FirstNameEntry.Text;
 				string lastNameTH = LastNameEntry.Text;
 				string dateOfBirthTH = ExtentionStaticClass.ToDateStringFormat(DobPicker.Date, 1);
