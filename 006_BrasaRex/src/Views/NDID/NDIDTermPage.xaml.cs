@@ -55,11 +55,11 @@ namespace BrasaRex.Views.NDID
                 {
                     Task.Run(async () =>
                     {
-                        IsActivityIndicatorRunning = true;
+                        Device.BeginInvokeOnMainThread(() => IsActivityIndicatorRunning = true);
 
                         var result = await SAL.PrinoMex.Current.Connection.GetContentTermAndCond(_subtype, _termLang);
 
-                        IsActivityIndicatorRunning = false;
+                        Device.BeginInvokeOnMainThread(() => IsActivityIndicatorRunning = false);
                         Device.BeginInvokeOnMainThread(async () =>
                         {
                             if (result.IsError())
