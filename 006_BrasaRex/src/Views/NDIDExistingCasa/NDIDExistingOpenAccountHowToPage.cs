@@ -44,12 +44,12 @@ namespace BrasaRex.Views.NDIDExistingCasa
                 // BeginInvokeOnMainThread.
                 Task.Run(async () => {
                     // Load data from web service
-                    IsActivityIndicatorRunning = true;
+                    Device.BeginInvokeOnMainThread(() => IsActivityIndicatorRunning = true);
 
                     // Fetches content "52" in the current language.
                     DTO.WebContentEntity result = await PrinoMex.Current.Connection.GetContentTermAndCond("52", PrinoMex.Current.Language);
-                    IsActivityIndicatorRunning = false;
                     Device.BeginInvokeOnMainThread(async () => {
+                        IsActivityIndicatorRunning = false;
                         if (result.IsError())
                         {
                             await Services.ErrorUtils.ShowErrorDialog(this, result);
