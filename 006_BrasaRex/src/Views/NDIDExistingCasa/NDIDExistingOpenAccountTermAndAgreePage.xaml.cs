@@ -122,11 +122,14 @@ namespace BrasaRex.Views.NDIDExistingCasa
                                 }
                                 else
                                 {
-                                    // This dialog is shown from the background task rather than
-                                    // the main thread.
-                                    await ErrorUtils.ShowErrorDialog(this, _result);
+                                    // This dialog is shown on the main thread from the background
+                                    // task.
+                                    Device.BeginInvokeOnMainThread(async () =>
+                                    {
+                                        await ErrorUtils.ShowErrorDialog(this, _result);
+                                    });
                                 }
-                                FullWaitingSign.RemoveWaitingSign(this);
+                                Device.BeginInvokeOnMainThread(() => FullWaitingSign.RemoveWaitingSign(this));
                             }
 
                             // process stays true only when no blocking error was found; it is the
@@ -147,7 +150,7 @@ namespace BrasaRex.Views.NDIDExistingCasa
             }
             catch (Exception ex)
             {
-
+                await ErrorUtils.ShowErrorDialog(this, ex);
             }
             // Also runs when the user cancels the confirm dialog or the stack check fails, so the
             // waiting sign shown above is always cleared.
