@@ -204,9 +204,9 @@ namespace BrasaRex.Views.NDIDExistingCasa
             }
             else
             {
-                // Also reached when terms is null, and in that case reading terms.ErrorMessage
-                // throws.
-                Device.BeginInvokeOnMainThread(async () => await Application.Current.MainPage.DisplayAlert(null, terms.ErrorMessage, StringResources.button_ok));
+                // Also reached when terms is null, and in that case the alert shows the
+                // unexpected-error message.
+                Device.BeginInvokeOnMainThread(async () => await Application.Current.MainPage.DisplayAlert(null, terms?.ErrorMessage ?? StringResources.error_message_unexpected, StringResources.button_ok));
             }
             return termUrl;
         }
