@@ -114,8 +114,14 @@ namespace BrasaRex.Views.NDIDExistingCasa
 
                  });
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Device.BeginInvokeOnMainThread(async () =>
+                {
+                    FullWaitingSign.RemoveWaitingSign(this);
+                    await ErrorUtils.ShowErrorDialog(this, ex);
+                    await NavigationUtils.PushAndRemoveNavigationStack(this, NavigationUtils.CreateMainPage(), 0);
+                });
                 
             }
         }
