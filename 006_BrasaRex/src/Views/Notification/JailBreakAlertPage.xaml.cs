@@ -101,17 +101,18 @@ namespace BrasaRex.Views.Notification
         }
 
         /// <summary>
-        /// This is an async void event handler. Any exception, including a failed server call, is
-        /// swallowed, so no navigation happens and the user stays on the page.
+        /// This is an async void event handler. A failed server call comes back as an empty result
+        /// and does not stop navigation. Any exception is swallowed, so no navigation happens and
+        /// the user stays on the page.
         /// </summary>
         private async void buttonNext_Clicked(object sender, EventArgs e)
         {
             try
             {
                 // When HasShownJailBreak is false, the || short-circuits, so DateOfJailBreak is
-                // never read. Once it is true, DateOfJailBreak.Value throws if the date is null.
+                // never read. Once it is true, a null date counts as a different day.
                 // Either way, the flag and today's date are stored at most once per calendar day.
-                if (!PrinoMex.Current.HasShownJailBreak || PrinoMex.Current.DateOfJailBreak.Value.Date != DateTime.Now.Date)
+                if (!PrinoMex.Current.HasShownJailBreak || PrinoMex.Current.DateOfJailBreak?.Date != DateTime.Now.Date)
                 {
                     PrinoMex.Current.HasShownJailBreak = true;
                     PrinoMex.Current.DateOfJailBreak = DateTime.Now.Date;
