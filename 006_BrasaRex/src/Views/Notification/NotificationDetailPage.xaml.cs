@@ -413,6 +413,7 @@ namespace BrasaRex.Views.Notification
                         }
                         catch
                         {
+                            Device.BeginInvokeOnMainThread(() => FullWaitingSign.RemoveWaitingSign(this));
                         }
                     });
                 }
