@@ -131,13 +131,13 @@ namespace BrasaRex.Views.Notification
             int RawsPerDays = -1;
 
             // Flattens the incoming messages into one list with a header entry for each day. A
-            // header is added for the first message and whenever a message's date differs from the
+            // header is added for the first dated message and whenever a message's date differs from the
             // previous header's date. A message with no CreatedDate stays in the current day's
             // group.
             foreach (var item in dataList?.MessageList ?? new List<NotificationMessageEntity>())
             {
                 // Header แบ่งกลุ่มตามวัน
-                if (LastDate.Equals(DateTime.MinValue) || (item.CreatedDate.HasValue && LastDate.Date != item.CreatedDate.Value.Date))
+                if (item.CreatedDate.HasValue && (LastDate.Equals(DateTime.MinValue) || LastDate.Date != item.CreatedDate.Value.Date))
                 {
                     // Only the date part is kept, so messages from 09:00 and 18:00 on the same day
                     // share one header.
