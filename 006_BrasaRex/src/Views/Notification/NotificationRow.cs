@@ -1004,6 +1004,7 @@ namespace BrasaRex.Views.Notification
                     }
                     break;
             }
+            Children.Clear();
             switch (entity.ItemType)
             {
                 case DTO.ListItemType.Header:
@@ -1045,7 +1046,7 @@ namespace BrasaRex.Views.Notification
                     break;
             }
 
-            if (Device.RuntimePlatform == "Android")
+            if (Device.RuntimePlatform == "Android" && !Children.Contains(bv))
             {
                 Children.Add(bv);
             }
