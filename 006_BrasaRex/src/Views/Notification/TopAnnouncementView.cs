@@ -57,7 +57,7 @@ namespace BrasaRex.Views.Notification
             var notificationLabel = new Label
             {
                 TextColor = Color.FromHex("#ffffff"),
-                Text = PrinoMex.Current.Language == "en" ? _contentEntity.AnnounceHeaderEN : _contentEntity.AnnounceHeaderTH,
+                Text = PrinoMex.Current.Language == "en" ? _contentEntity?.AnnounceHeaderEN : _contentEntity?.AnnounceHeaderTH,
                 HorizontalOptions = LayoutOptions.Start,
                 VerticalOptions = LayoutOptions.End,
                 VerticalTextAlignment = TextAlignment.Center,
@@ -269,6 +269,8 @@ namespace BrasaRex.Views.Notification
             {
                 var contentGrid = page.Content as Grid;
                 int columnCount = contentGrid.ColumnDefinitions.Count;
+                if (columnCount < 1)
+                    columnCount = 1;
                 // Spans every column and all rows but the last, with a minimum of one; for example
                 // 4 rows give a span of 3, and 1 or 2 rows give a span of 1.
                 int rowCount = contentGrid.RowDefinitions.Count - 1;
