@@ -228,13 +228,13 @@ namespace BrasaRex.Views.NotificationEmail
             }
             else
             {
-                // The alert is queued on the main thread and not awaited, so the page is popped
-                // without waiting for the user to dismiss it.
+                // The alert and the pop are queued on the main thread, so they run after the
+                // constructor returns and the page has been pushed.
                 Device.BeginInvokeOnMainThread( async () =>
                 {
                     await DisplayAlert("", UserProfileResources.ErrorMessage, "OK");
+                    await Navigation.PopAsync();
                 });
-                await Navigation.PopAsync();
             }
         }
         private void SetTextCaption()
@@ -303,7 +303,11 @@ namespace BrasaRex.Views.NotificationEmail
             }
             catch (Exception ex)
             {
-
+                Device.BeginInvokeOnMainThread(async () =>
+                {
+                    await DisplayAlert("", UserProfileResources.ErrorMessage, "OK");
+                    await Navigation.PopAsync();
+                });
             }
             finally
             {
@@ -363,7 +367,12 @@ namespace BrasaRex.Views.NotificationEmail
             }
             catch (Exception ex)
             {
-
+                checkTogggleAll = true;
+                Device.BeginInvokeOnMainThread(async () =>
+                {
+                    await DisplayAlert("", UserProfileResources.ErrorMessage, "OK");
+                    await Navigation.PopAsync();
+                });
             }
             finally
             {
