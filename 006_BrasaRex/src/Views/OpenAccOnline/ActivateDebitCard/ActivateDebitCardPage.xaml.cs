@@ -379,7 +379,7 @@ namespace BrasaRex.Views.OpenAccOnline.ActivateDebitCard
 
 			// req Casano
 			var dataByIDList = await PrinoMex.Current.Connection.ListAccountByCustIDNew(false, 1);
-			if (dataByIDList != null && !dataByIDList.IsError() && dataByIDList.Account != null)
+			if (dataByIDList != null && !dataByIDList.IsError() && dataByIDList.Account != null && dataByIDList.Account.Any())
 			{
 				// Uses the first account returned for the customer. If the call fails or returns
 				// no account list, Casa is left unset.
@@ -563,7 +563,7 @@ namespace BrasaRex.Views.OpenAccOnline.ActivateDebitCard
                             if (response == null || response.IsError())
                             {
                                 isSuccess = false;
-                                await page.DisplayAlert("", response.ErrorMessage, StringResources.button_ok);
+                                await page.DisplayAlert("", response?.ErrorMessage ?? StringResources.error_message_unexpected, StringResources.button_ok);
                             }
                             else
                             {
