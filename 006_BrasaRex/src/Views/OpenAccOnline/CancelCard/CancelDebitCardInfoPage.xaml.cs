@@ -132,7 +132,9 @@ namespace BrasaRex.Views.OpenAccOnline.CancelCard
             var Page = NavigationUtils.GetCurrentPage();
 
             // RefundFee must parse as a decimal in the current culture. Otherwise decimal.Parse
-            // throws here, before any navigation, and nothing in this handler catches it.
+            // throws here, before any navigation, and the error is shown in a dialog.
+            try
+            {
             var transactionItem = new TransactionEntity()
             {
                 RefNo = this.CardInquiry.RefNo,
@@ -153,6 +155,11 @@ namespace BrasaRex.Views.OpenAccOnline.CancelCard
                 this.Account,
                 this.cardNo)
                 );
+            }
+            catch (Exception error)
+            {
+                await ErrorUtils.ShowErrorDialog(Page, error);
+            }
         }
     }
 }
