@@ -264,7 +264,7 @@ namespace BrasaRex.Views.OpenAccOnline.CloseAccount
                             // Own accounts without PromptPay entries give the one-tab page with
                             // IsOnlyOwnAccount true; PromptPay entries without own accounts give
                             // it with false; both give the two-tab page.
-                            if (ListData.Item1.Account != null && ListData.Item1.Account.Count > 0 && ListData.Item2.PromptPays == null)
+                            if (ListData.Item1.Account != null && ListData.Item1.Account.Count > 0 && (ListData.Item2.PromptPays == null || ListData.Item2.PromptPays.Count == 0))
                             {
                                 // IsOnlyOwnAccount is static and set only in the one-tab cases, so
                                 // in the two-tab case it keeps whatever an earlier close left in
