@@ -42,7 +42,7 @@ namespace BrasaRex.Views.OpenAccOnline.CloseAccount
                         Navigation.RemovePage(this);
                         FullWaitingSign.RemoveWaitingSign(this);
                     }
-                    else if (service.IsUnsuccessPage == true)
+                    else if (service != null && service.IsUnsuccessPage == true)
                     {
                         // Replaces this waiting page with the unsuccessful-result screen so it
                         // cannot be returned to.
