@@ -156,7 +156,7 @@ namespace BrasaRex.Views.OpenAccOnline.CloseAccount
                             else
                             {
                                 await NavigationUtils.PushAndRemoveNavigationStack(this,
-                                    new TransferResultPage(result, null, true, displayToAccountImage,
+                                    new TransferResultPage(result, null, true, displayFromAccountImage,
                                         displayToAccountImage),1);
                             }
                         });
