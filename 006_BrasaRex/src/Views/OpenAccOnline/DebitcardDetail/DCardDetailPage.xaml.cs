@@ -380,7 +380,7 @@ namespace BrasaRex.Views.OpenAccOnline.DebitcardDetail
                         Color = (Color)Application.Current.Resources["GrayColor"],
                         Opacity = 0.5,
                     };
-                    DcardDetail.Children.Add(line, new Rectangle(0, 1, 1, 1), AbsoluteLayoutFlags.SizeProportional);
+                    DcardDetail.Children.Add(line, new Rectangle(0, 1, 1, 1), AbsoluteLayoutFlags.WidthProportional | AbsoluteLayoutFlags.YProportional);
                 }
 
                 if (cardStatusEntity.CardStatus == JHWCardStatus.TRACKING)
@@ -616,8 +616,8 @@ namespace BrasaRex.Views.OpenAccOnline.DebitcardDetail
                     FullWaitingSign.ShowWaitingSign(NavigationUtils.GetCurrentPage());
                     // When the page was not opened from the account detail page, there is no
                     // detail page underneath to pop to. The account list is fetched again and the
-                    // first DSaving account is opened. If the fetch fails, acc stays null, but
-                    // accList.Account is still read.
+                    // first DSaving account is opened. If the fetch returns nothing, the page
+                    // stays where it is.
                     AccountList accList = await PrinoMex.Current.Connection.ListAccountByCustIDNew(false);
                     AccountEntity acc = null;
                     if (accList != null && !accList.IsError())
@@ -625,7 +625,10 @@ namespace BrasaRex.Views.OpenAccOnline.DebitcardDetail
                         acc = accList.Account.Where(acc1 => acc1.AccType == AccountType.DSaving).FirstOrDefault();
                     }
 
-                    NavigationUtils.GoToAccountDetailPage(accList.Account, acc, false);
+                    if (accList != null)
+                    {
+                        NavigationUtils.GoToAccountDetailPage(accList.Account, acc, false);
+                    }
                     FullWaitingSign.RemoveWaitingSign(NavigationUtils.GetCurrentPage());
                 }
                 else
