@@ -373,6 +373,10 @@ namespace BrasaRex.Views.OpenAccOnline.DebitcardDetail
 
                         }
                     }
+                    if (isContentUpdated)
+                    {
+                        UpdateMenu();
+                    }
                     vm.IsCardNumberVisible = true;
                 }
                 else if (vm.CardStatus == JHWCardStatus.REPLACED_CARD)
