@@ -118,6 +118,10 @@ namespace BrasaRex.Views.OpenAccOnline
                     // throws, and the catch below ends the submit with no message.
                     FatcaList.KycID = Convert.ToInt32 (PrinoMex.Current.JHWKycID);
                 }
+                for (int i = 0; i < StepListItem.Count && i < FatcaList.Fatcas.Count; i++)
+                {
+                    FatcaList.Fatcas[i].Answer = StepListItem[i].Selected;
+                }
                
                 
                 foreach (var Step in StepListItem)
