@@ -68,7 +68,7 @@ namespace BrasaRex.Views.OpenAccOnline
                         // false.
                         var result = await PrinoMex.Current.Connection.SubmitConsentExistingJHW(Convert.ToInt32(transactionId), guidTransactionId, isFirstTime, false, isCheck, false, false, false);
 
-                        Device.BeginInvokeOnMainThread(async () =>
+                        await Device.InvokeOnMainThreadAsync(async () =>
                         {
                             // A result counts as failed only when IsError() holds and the code is
                             // not "0000"; a failure shows either the unsuccessful page or an error
@@ -138,6 +138,10 @@ namespace BrasaRex.Views.OpenAccOnline
                         });
                     }
                 }
+            }
+            catch (Exception ex)
+            {
+                await ErrorUtils.ShowErrorDialog(this, ex);
             }
             finally
             {
