@@ -110,7 +110,13 @@ namespace BrasaRex.Views.OpenAccOnline
             }
             catch (Exception ex)
             {
-
+                processing = false;
+                Device.BeginInvokeOnMainThread(async () =>
+                {
+                    FullWaitingSign.RemoveWaitingSign(this);
+                    await ErrorUtils.ShowErrorDialog(this, ex);
+                    await NavigationUtils.PushAndRemoveNavigationStack(this, NavigationUtils.CreateMainPage());
+                });
             }
         }
 
