@@ -899,8 +899,8 @@ namespace BrasaRex.Views.OpenAccOnline
 
                 var result = await PrinoMex.Current.Connection.SubmitPDPAConsentJadhaiExisting(PrinoMex.Current.JHWTransactionID, PrinoMex.Current.JHWGuidTransactionID, allConsentValue);
 
-                // Unlike the new-customer flow, this path never removes the waiting sign here, and
-                // every failure shows an error dialog rather than the unsuccess page.
+                // Unlike the new-customer flow, this path removes the waiting sign only on failure,
+                // and every failure shows an error dialog rather than the unsuccess page.
                 if (result != null && !result.IsError())
                 {
                     Device.BeginInvokeOnMainThread(async () =>
@@ -910,6 +910,7 @@ namespace BrasaRex.Views.OpenAccOnline
                 }
                 else
                 {
+                    FullWaitingSign.RemoveWaitingSign(currentPage);
                     await ErrorUtils.ShowErrorDialog(currentPage, result);
                 }
             }
