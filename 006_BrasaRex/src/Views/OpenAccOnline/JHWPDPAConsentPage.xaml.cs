@@ -358,19 +358,18 @@ namespace BrasaRex.Views.OpenAccOnline
 
         public bool ScrollToCheckbox(string consentType)
         {
-            // IsScroll is set inside the queued main-thread action, not before this method
-            // returns.
-            bool IsScroll = false;
+            // IsScroll is decided before the queued main-thread action runs, so the returned
+            // value tells whether a scroll was queued.
+            // Only scrolls to consents that exist and are still unchecked.
+            bool IsScroll = allConsentValue.ContainsKey(consentType) && !allConsentValue[consentType];
             Device.BeginInvokeOnMainThread(async () =>
             {
-                // Only scrolls to consents that exist and are still unchecked.
-                if (allConsentValue.ContainsKey(consentType) && !allConsentValue[consentType])
+                if (IsScroll)
                 {
                     // The short delay before ScrollToAsync lets the main-thread queue settle
                     // before the scroll starts.
                     await Task.Delay(10);
                     await scrollView.ScrollToAsync(allConsentGrid[consentType], ScrollToPosition.Center, true);
-                    IsScroll = true;
                 }
             });
             return IsScroll;
