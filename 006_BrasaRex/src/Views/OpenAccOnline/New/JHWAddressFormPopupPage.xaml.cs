@@ -681,7 +681,7 @@ namespace BrasaRex.Views.OpenAccOnline.New
             }
             catch (Exception ex)
             {
-
+                await ErrorUtils.ShowErrorDialog(this, ex);
             }
         }
 
