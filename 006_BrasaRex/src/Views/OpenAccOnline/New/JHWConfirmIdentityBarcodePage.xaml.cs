@@ -58,6 +58,7 @@ namespace BrasaRex.Views.OpenAccOnline.New
         string title;
         private bool dataload = false;
         private bool breakloop = false;
+        private int pollGeneration;
         private bool barcodeExpire = false;
         private bool barcodeError = false;
         private string expiredDate;
@@ -145,6 +146,7 @@ namespace BrasaRex.Views.OpenAccOnline.New
         {
             base.OnDisappearing();
             breakloop = true;
+            pollGeneration++;
         }
 
         private async Task Loading()
@@ -302,6 +304,7 @@ namespace BrasaRex.Views.OpenAccOnline.New
             var expiredTime = PrinoMex.Current.JHWExpireDateTime;
             var now = DateTime.Now;
             var expireTimeBefore5Min = now.AddMinutes(5); //for before expire 5 min
+            var generation = pollGeneration;
             FullWaitingSign.RemoveWaitingSign(this);
 
             var result = new ResultEntity();
@@ -312,12 +315,14 @@ namespace BrasaRex.Views.OpenAccOnline.New
             {
                 // OnDisappearing sets breakloop so polling stops while the page is hidden.
                 // OnResume clears it before starting a new polling round.
-                if (breakloop == true) { break; }
+                if (breakloop == true || generation != pollGeneration) { break; }
 
                 result = await PrinoMex.Current.Connection.CheckRequestAlttsStatus(
                 PrinoMex.Current.JHWTransactionID,
                 PrinoMex.Current.JHWGuidTransactionID,
                 PrinoMex.Current.JHWRPReferenceNumber);
+
+                if (generation != pollGeneration) { break; }
 
                 //if condition is that M0607 will call again!
                 if (result.IsError())
