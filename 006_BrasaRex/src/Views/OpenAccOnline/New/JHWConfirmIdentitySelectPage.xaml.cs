@@ -197,7 +197,7 @@ namespace BrasaRex.Views.OpenAccOnline.New
                 {
                     SystemConfigEntity tmpUrl = await PrinoMex.Current.Connection.GetConfigByConfigName("ALTTS", configName);
                     urlValue = tmpUrl;
-                    url = urlValue.ConfigValue;
+                    url = urlValue?.ConfigValue;
                 });
 
                 var tskListCompany = Task.Run(async () =>
