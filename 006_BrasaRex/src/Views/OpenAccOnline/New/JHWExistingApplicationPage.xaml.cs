@@ -232,6 +232,12 @@ namespace BrasaRex.Views.OpenAccOnline.New
                                     {
                                         await page.Navigation.PushAsync(new JHWUnsuccessPage(expireCheck));
                                     }
+                                    else
+                                    {
+                                        FullWaitingSign.RemoveWaitingSign(page);
+                                        await ErrorUtils.ShowErrorDialog(page, expireCheck);
+                                        return;
+                                    }
                                 }
                                 else
                                 {
@@ -253,10 +259,7 @@ namespace BrasaRex.Views.OpenAccOnline.New
                                     }
                                     else
                                     {
-                                        Device.BeginInvokeOnMainThread(async () =>
-                                        {
-                                            await page.Navigation.PushAsync(new JHWConfirmIdentityBarcodePage(barcodeResult));
-                                        });
+                                        await page.Navigation.PushAsync(new JHWConfirmIdentityBarcodePage(barcodeResult));
                                     }
                                 }
                             }
@@ -285,8 +288,8 @@ namespace BrasaRex.Views.OpenAccOnline.New
                     }
 
                     // Both pages are removed only after the next page is pushed, so the stack is
-                    // never left empty. Each error branch that pushes nothing still reaches this
-                    // point.
+                    // never left empty. Other expiry-check errors show a dialog and return before
+                    // this point.
                     page.Navigation.RemovePage(page);
                     // The existing-application page is taken off too, so going back from the next
                     // step skips the choice screen.
