@@ -121,6 +121,12 @@ namespace BrasaRex.Views.OpenAccOnline.New
                     FatcaList.KycID = Convert.ToInt32(PrinoMex.Current.JHWKycID);
                 }
 
+                // StepListItem holds one item per question, in the same order as FatcaList.Fatcas.
+                for (var i = 0; i < StepListItem.Count; i++)
+                {
+                    FatcaList.Fatcas[i].Answer = StepListItem[i].Selected;
+                }
+
                 foreach (var list in StepListItem)
                 {
                     // An item whose ID is -1 blocks saving just like a "yes" answer. The check
