@@ -272,7 +272,7 @@ namespace BrasaRex.Views.OpenAccOnline.New
 
 				// Each picker is preselected by matching the stored ID against ListOfValueID; an
 				// ID not found in the list leaves the picker unselected.
-				if (!string.IsNullOrEmpty(response.Gender) && GENDERList.Count > 0)
+				if (!string.IsNullOrEmpty(response.Gender) && GENDERList != null && GENDERList.Count > 0)
 				{
 					for (int i = 0; i < GENDERList.Count; i++)
 					{
@@ -284,7 +284,7 @@ namespace BrasaRex.Views.OpenAccOnline.New
 					}
 				}
 
-				if (!string.IsNullOrEmpty(response.MaritalStatus) && MARITAL_STATUSList.Count > 0)
+				if (!string.IsNullOrEmpty(response.MaritalStatus) && MARITAL_STATUSList != null && MARITAL_STATUSList.Count > 0)
 				{
 					for (int k = 0; k < MARITAL_STATUSList.Count; k++)
 					{
@@ -296,7 +296,7 @@ namespace BrasaRex.Views.OpenAccOnline.New
 					}
 				}
 
-				if (!string.IsNullOrEmpty(response.Occupation) && OCCUPATIONList.Count > 0)
+				if (!string.IsNullOrEmpty(response.Occupation) && OCCUPATIONList != null && OCCUPATIONList.Count > 0)
 				{
 					for (int l = 0; l < OCCUPATIONList.Count; l++)
 					{
@@ -308,7 +308,7 @@ namespace BrasaRex.Views.OpenAccOnline.New
 					}
 				}
 
-				if (!string.IsNullOrEmpty(response.SourceOfIncome) && SOURCE_OF_INCOMEList.Count > 0)
+				if (!string.IsNullOrEmpty(response.SourceOfIncome) && SOURCE_OF_INCOMEList != null && SOURCE_OF_INCOMEList.Count > 0)
 				{
 					for (int n = 0; n < SOURCE_OF_INCOMEList.Count; n++)
 					{
@@ -322,7 +322,7 @@ namespace BrasaRex.Views.OpenAccOnline.New
 
 				// Unlike the other fields, IncomeRange is tested only for null, so an empty string
 				// still runs the search.
-				if (response.IncomeRange != null && INCOMEList.Count > 0)
+				if (response.IncomeRange != null && INCOMEList != null && INCOMEList.Count > 0)
 				{
 					for (int o = 0; o < INCOMEList.Count; o++)
 					{
@@ -334,7 +334,7 @@ namespace BrasaRex.Views.OpenAccOnline.New
 					}
 				}
 
-				if (!string.IsNullOrEmpty(response.OpenObjective) && OPEN_OBJECTIVEList.Count > 0)
+				if (!string.IsNullOrEmpty(response.OpenObjective) && OPEN_OBJECTIVEList != null && OPEN_OBJECTIVEList.Count > 0)
 				{
 					for (int p = 0; p < OPEN_OBJECTIVEList.Count; p++)
 					{
@@ -346,7 +346,7 @@ namespace BrasaRex.Views.OpenAccOnline.New
 					}
 				}
 
-				if (!string.IsNullOrEmpty(response.SourceOfDeposite) && SOURCE_OF_DEPOSITEList.Count > 0)
+				if (!string.IsNullOrEmpty(response.SourceOfDeposite) && SOURCE_OF_DEPOSITEList != null && SOURCE_OF_DEPOSITEList.Count > 0)
 				{
 					for (int q = 0; q < SOURCE_OF_DEPOSITEList.Count; q++)
 					{
@@ -572,6 +572,7 @@ namespace BrasaRex.Views.OpenAccOnline.New
 					else
 					{
 						FormData.Occupation = occupation;
+						requiredOfficeAddress = true;
 					}
 				}
 				else if (occupation == "96" || occupation == "97" || occupation == "98" || occupation == "99")
@@ -582,11 +583,15 @@ namespace BrasaRex.Views.OpenAccOnline.New
 				else
 				{
 					FormData.Occupation = occupation;
-					// F01 and M01 drop the office address requirement; nothing here sets it back
-					// to true if another occupation is chosen later.
+					// F01 and M01 drop the office address requirement; any other occupation
+					// restores it.
 					if (occupation == "F01" || occupation == "M01")
 					{
 						requiredOfficeAddress = false;
+					}
+					else
+					{
+						requiredOfficeAddress = true;
 					}
 				}
 				UpdateNextButton();
