@@ -255,6 +255,10 @@ namespace BrasaRex.Views.OpenAccOnline.New
                                 }
                             }
                         }
+                        else
+                        {
+                            FullWaitingSign.RemoveWaitingSign(this);
+                        }
                     });
                 });
             }
