@@ -105,6 +105,7 @@ namespace BrasaRex.Views.OpenAccOnline.New
                                 else
                                 {
                                     await ErrorUtils.ShowErrorDialog(this, submitConsent);
+                                    _nextButtonClicked = false;
                                 }
                             }
 
