@@ -27,32 +27,42 @@ namespace BrasaRex.Views.OpenAccOnline.New
 
         public async void SkipButton_Clicked(object sender, EventArgs e)
         {
-            FullWaitingSign.ShowWaitingSign(this);
-            PrinoMex.Current.IsTouchID = false;
+            try
+            {
+                FullWaitingSign.ShowWaitingSign(this);
+                PrinoMex.Current.IsTouchID = false;
 
-            // Dashes are stripped before the number is passed to ApplyDebitCardPage.
-            _accountNo = _accountNo.Replace("-", "");
-            // Call API
-            if (PrinoMex.Current.DCardCircuitBreakers == null || PrinoMex.Current.DCardCircuitBreakers.IsError())
-            {
-                // The cached circuit breaker result is fetched again only when it is missing or
-                // holds an error. Otherwise the stored value is reused for the check.
-                PrinoMex.Current.DCardCircuitBreakers = await PrinoMex.Current.Connection.GetDCardCircuitBreaker();
+                // Dashes are stripped before the number is passed to ApplyDebitCardPage.
+                _accountNo = _accountNo.Replace("-", "");
+                // Call API
+                if (PrinoMex.Current.DCardCircuitBreakers == null || PrinoMex.Current.DCardCircuitBreakers.IsError())
+                {
+                    // The cached circuit breaker result is fetched again only when it is missing or
+                    // holds an error. Otherwise the stored value is reused for the check.
+                    PrinoMex.Current.DCardCircuitBreakers = await PrinoMex.Current.Connection.GetDCardCircuitBreaker();
+                }
+                // A false result sends the user to apply for a debit card, and a true result sends
+                // them to the main page.
+                if (!PrinoMex.Current.Connection.CheckCircuitBreakerDCard(PrinoMex.Current.DCardCircuitBreakers, JHWDebitcardMenu.Apply_Card, this, true))
+                {
+                    await NavigationUtils.PushAndRemoveNavigationStack(this, new ApplyDebitCardPage(_accountNo, null));
+                    // Removes this page as well, so it cannot be reached again after navigating away.
+                    this.Navigation.RemovePage(this);
+                }
+                else
+                {
+                    await NavigationUtils.PushAndRemoveNavigationStack(this, NavigationUtils.CreateMainPage());
+                    this.Navigation.RemovePage(this);
+                }
             }
-            // A false result sends the user to apply for a debit card, and a true result sends
-            // them to the main page.
-            if (!PrinoMex.Current.Connection.CheckCircuitBreakerDCard(PrinoMex.Current.DCardCircuitBreakers, JHWDebitcardMenu.Apply_Card, this, true))
+            catch (Exception ex)
             {
-                await NavigationUtils.PushAndRemoveNavigationStack(this, new ApplyDebitCardPage(_accountNo, null));
-                // Removes this page as well, so it cannot be reached again after navigating away.
-                this.Navigation.RemovePage(this);
+                await ErrorUtils.ShowErrorDialog(this, ex);
             }
-            else
+            finally
             {
-                await NavigationUtils.PushAndRemoveNavigationStack(this, NavigationUtils.CreateMainPage());
-                this.Navigation.RemovePage(this);
+                FullWaitingSign.RemoveWaitingSign(this);
             }
-            FullWaitingSign.RemoveWaitingSign(this);
         }
 
         public async void EnableButton_Clicked(object sender, EventArgs e)
