@@ -84,22 +84,21 @@ namespace BrasaRex.Views.OpenAccOnline.New
             if (isAlive)
             {
                 IsShowWaitingSign = true;
-                // The verification call runs off the UI thread; dialogs and navigation are
-                // marshalled back with BeginInvokeOnMainThread, while IsShowWaitingSign is set
-                // from this background thread.
+                // The verification call runs off the UI thread; dialogs, navigation and
+                // IsShowWaitingSign are marshalled back with BeginInvokeOnMainThread.
                 Task.Run(async () =>
                 {
                     var result = await PrinoMex.Current.Connection.VerifySelfie2(PrinoMex.Current.JHWTransactionID, PrinoMex.Current.JHWGuidTransactionID,
                         Convert.ToBase64String(bestFaceImageData));
-                    if (result.IsError())
+                    if (result == null || result.IsError())
                     {
-                        IsShowWaitingSign = false;
                         Device.BeginInvokeOnMainThread(async () =>
                         {
+                            IsShowWaitingSign = false;
                             // A true IsUnsuccessPage replaces the stack with the unsuccess page;
                             // any other error only shows a dialog and leaves the customer here to
                             // retry.
-                            if (result.IsUnsuccessPage == true)
+                            if (result?.IsUnsuccessPage == true)
                             {
                                 await NavigationUtils.PushAndRemoveNavigationStack(this, new JHWUnsuccessPage(result), 0);
                             }
@@ -113,9 +112,9 @@ namespace BrasaRex.Views.OpenAccOnline.New
 
                     if (result.Result == false)
                     {
-                        IsShowWaitingSign = false;
                         Device.BeginInvokeOnMainThread(async () =>
                         {
+                            IsShowWaitingSign = false;
                             await DisplayAlert("", JHWResources.selfie_error_does_not_matched,
                                 StringResources.button_ok);
                         });
