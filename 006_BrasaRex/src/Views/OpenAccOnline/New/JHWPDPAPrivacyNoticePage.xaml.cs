@@ -176,6 +176,11 @@ namespace BrasaRex.Views.OpenAccOnline.New
                             new JHWUnsuccessPage(consent));
                     }
                 }
+                else
+                {
+                    await NavigationUtils.PushAndRemoveNavigationStack(this,
+                        new JHWUnsuccessPage(consent));
+                }
             }
             else
             {
