@@ -214,11 +214,9 @@ namespace BrasaRex.Views.OpenAccOnline.New
                         Convert.ToBase64String(bestFaceImageData));
                     if (resultSaveImg.IsError())
                     {
-                        // The waiting overlay is set from the background task here, while on the
-                        // success path it is cleared on the main thread only after navigation.
-                        IsShowWaitingSign = false;
                         Xamarin.Forms.Device.BeginInvokeOnMainThread(async () =>
                         {
+                            IsShowWaitingSign = false;
                             if (resultSaveImg.IsUnsuccessPage == true)
                             {
                                 await NavigationUtils.PushAndRemoveNavigationStack(this, new JHWUnsuccessPage(resultSaveImg));
@@ -231,9 +229,9 @@ namespace BrasaRex.Views.OpenAccOnline.New
                     }
                     else if (!resultSaveImg.Result) // Match Selfie <> ID Card fail
                     {
-                        IsShowWaitingSign = false;
                         Xamarin.Forms.Device.BeginInvokeOnMainThread(async () =>
                         {
+                            IsShowWaitingSign = false;
                             await DisplayAlert("", JHWResources.selfie_error_does_not_matched, StringResources.button_ok);
                         });
                     }
