@@ -102,9 +102,9 @@ namespace BrasaRex.Views.OpenAccOnline.New
                 Task.Run(async () =>
                 {
                     var result = await PrinoMex.Current.Connection.SaveRequestSelfie1(PrinoMex.Current.JHWTransactionID, PrinoMex.Current.JHWGuidTransactionID, Convert.ToBase64String(bestFaceImageData));
-                    this.IsShowWaitingSign = false;
                     Device.BeginInvokeOnMainThread(async () =>
                     {
+                        this.IsShowWaitingSign = false;
                         if (result.IsError())
                         {
                             // A failed result either replaces this page with the failure page or
