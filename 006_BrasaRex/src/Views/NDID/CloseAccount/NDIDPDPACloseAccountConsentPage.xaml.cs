@@ -70,10 +70,13 @@ namespace BrasaRex.Views.NDID.CloseAccount
 
         private void UpdateDisplay()
         {
+            int contentCount = ContentLayout.Children.Count;
+            int noteCount = NoteStack.Children.Count;
+            int linkCount = LinkStack.Children.Count;
             try
             {
-                // The flag is set before building, so a failure part way through is not retried on
-                // the next appearance; whatever was added up to that point stays on screen.
+                // The flag is set before building; a build that throws part way through is rolled
+                // back and tried again on the next appearance.
                 _dataLoaded = true;
 
                 var consentHeader = isThaiLanguage ? consentResultEntity.ConsentHeaderTH : consentResultEntity.ConsentHeaderEN;
@@ -99,8 +102,8 @@ namespace BrasaRex.Views.NDID.CloseAccount
                             foreach (var consent in consentGroup.ConsentList)
                             {
                                 // The text is read null-conditionally but ConsentTypeCode is not,
-                                // so a null consent entry throws and the catch below ends the
-                                // build at that point.
+                                // so a null consent entry throws and the catch below takes back
+                                // the controls added so far and shows the error.
                                 var consentText = isThaiLanguage ? consent?.ConsentTextTH : consent?.ConsentTextEN;
                                 // Automation ids are numbered from 1 per group and per consent,
                                 // e.g. the second consent of the first group gets "Consent1_2".
@@ -162,9 +165,18 @@ namespace BrasaRex.Views.NDID.CloseAccount
                 var version = isThaiLanguage ? consentResultEntity.VersionTH : consentResultEntity.VersionEN;
                 AddConsentVersionLabel(version);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                // skip
+                while (ContentLayout.Children.Count > contentCount)
+                    ContentLayout.Children.RemoveAt(ContentLayout.Children.Count - 1);
+                while (NoteStack.Children.Count > noteCount)
+                    NoteStack.Children.RemoveAt(NoteStack.Children.Count - 1);
+                while (LinkStack.Children.Count > linkCount)
+                    LinkStack.Children.RemoveAt(LinkStack.Children.Count - 1);
+                allConsentValue.Clear();
+                allConsentGrid.Clear();
+                _dataLoaded = false;
+                Device.BeginInvokeOnMainThread(async () => await ErrorUtils.ShowErrorDialog(this, ex));
             }
         }
         #endregion
