@@ -84,13 +84,13 @@ namespace BrasaRex.Views.NDID.IDP
                 }
                 else
                 {
-                    // IsUnsuccessPage must have a value on every error result, or Value throws
-                    // here.
-                    if (!resultEnrollment.IsUnsuccessPage.Value)
+                    // IsUnsuccessPage is nullable; a null here is treated as false and shows the
+                    // error alert.
+                    if (resultEnrollment.IsUnsuccessPage != true)
                     {
                         await DisplayAlert("", resultEnrollment.ErrorMessage, NDIDResources.button_ok);
                     }
-                    else if (resultEnrollment.IsUnsuccessPage.Value)
+                    else if (resultEnrollment.IsUnsuccessPage == true)
                     {
                         await NavigationUtils.PushAndRemoveCurrentPage(this, new IDPUnsuccessPage(resultEnrollment));
                     }
