@@ -74,13 +74,12 @@ namespace BrasaRex.Views.NDID.IDP
         }
 
         /// <summary>
-        /// Loads the list for this page's status. Property setters raise change notifications and
-        /// are also called from a background thread here; only the list and no-data updates are
-        /// marshalled to the main thread.
+        /// Loads the list for this page's status. Property setters raise change notifications, so
+        /// the spinner, list and no-data updates are all marshalled to the main thread.
         /// </summary>
         async Task RefreshData()
         {
-            IsActivityIndicatorRunning = true;
+            Device.BeginInvokeOnMainThread(() => IsActivityIndicatorRunning = true);
 
             // The menu type picks the server status value; an unmatched type sends an empty status
             // string.
@@ -105,11 +104,10 @@ namespace BrasaRex.Views.NDID.IDP
             // Both -1 arguments are passed as they stand for every status.
             var result = await PrinoMex.Current.Connection.IDPRequestStatusList(status, -1, -1);
             
-            // Cleared before the result is inspected, so the spinner stops on errors too.
-            IsActivityIndicatorRunning = false;
-
             Device.BeginInvokeOnMainThread(async () =>
             {
+                // Cleared before the result is inspected, so the spinner stops on errors too.
+                IsActivityIndicatorRunning = false;
                 if (result.IsError())
                 {
                     await ErrorUtils.ShowErrorDialog(this, result);
