@@ -299,7 +299,7 @@ namespace BrasaRex.Views.MutualFund.TransactionHistory
             List<Task> multiTask = new List<Task>();
             // Task.Factory.StartNew with an async lambda yields a Task<Task>; awaiting it only
             // returns the inner task once the lambda has reached its first await, so multiTask
-            // holds the inner tasks that Task.WaitAll later blocks on.
+            // holds the inner tasks that Task.WhenAll later awaits.
             multiTask.Add(await Task.Factory.StartNew(async () =>
             {
                 accDataList = await connection.ListAccountInquiryByAccTypeV2(20, true);
