@@ -389,7 +389,7 @@ namespace BrasaRex.Views.MutualFund
             // only when that check reports no error and no account knowledge type is set, or when
             // the user dismisses the notice without confirming it. Confirming the notice returns
             // false, so the caller does not continue the order.
-            Task.WaitAll(t);
+            await t;
 
             if (!rulefund.IsError())
             {
