@@ -275,6 +275,7 @@ namespace BrasaRex.Views.MutualFund
                                     }
                                     Device.BeginInvokeOnMainThread(async () =>
                                     {
+                                        fundEntity.accEntity = FlipInfo.FundDetail.accEntity;
                                         FlipInfo.FundDetail = fundEntity;
                                         FlipInfo.MFAODetail.MFAccount = MFAccount;
                                         await Navigation.PushAsync(new MFAO.MFFlip.FlipPage(FlipInfo, MFAOResources.flip_message, null, null, false));
