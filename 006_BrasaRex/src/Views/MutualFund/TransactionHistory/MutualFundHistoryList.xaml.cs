@@ -142,7 +142,7 @@ namespace BrasaRex.Views.MutualFund.TransactionHistory
 
         BrasaRex.DTO.AccountEntity Account;
 
-        private IFormatProvider theCultureInfo;
+        private IFormatProvider theCultureInfo = System.Globalization.CultureInfo.InvariantCulture;
         private bool _maskFromApp = false;
         private bool _maskFromService = false;
         public bool isRSP = false;
