@@ -124,6 +124,38 @@ namespace BrasaRex.Tests
         }
 
         [Fact]
+        public void MutualFund_SwitchOfUnits_ASecondDotTypedInTheUnits_TurnsNextOff()
+        {
+            SignIn("1000000001");
+            phone.Tap("grid_menu_26");
+            Wait("MutualFundNewOverviewMenu");
+            phone.Tap("grid_menu_mf80");
+            Wait("MutualFundTransactionPage");
+            phone.Tap("TabSwitch");
+            phone.Until(() => phone.OnScreen("BRX-EQ"));
+            phone.Tap("BRX-FI");
+            Wait("MutualFundDetail");
+            phone.Tap("btn");
+            Wait("WebViewPage");
+            phone.Tap("disclaimerCheckBox.uncheckbox");
+            phone.Tap("AgreeButton");
+            Wait("MutualFundTransfer");
+            phone.Tap("Next");
+            Wait("MutualFundSearchFundSwitchTransfer");
+            phone.Until(() => phone.OnScreen("Mixed Fund"));
+            phone.Tap("Mixed Fund");
+            phone.Tap("BRX-MIX");
+            phone.Tap("btn_next");
+            Wait("MutualFundRedemptionBy");
+            phone.Host.Pick("PickerRedemptionBy.ctrPicker", Phone.Res("MutualFundResources", "RedemChoice_UnitsAmount"));
+            bool NextEnabled() => phone.Top.FindByName<Button>("BtnNext").IsEnabled;
+            phone.Type("EntryNumber.txtBoxData", "1.5");
+            Assert.True(NextEnabled());
+            phone.Type("EntryNumber.txtBoxData", "1..5");   // a slip of the thumb: not a number of units
+            Assert.False(NextEnabled());
+        }
+
+        [Fact]
         public void SuitabilityTest_ScoresTheAnswers_IntoARiskLevel_ThatThePageShows_AndKeepsIt()
         {
             OpenMenu("1000000002", "grid_menu_26");
