@@ -344,6 +344,8 @@ namespace BrasaRex.Views.MutualFund
                     Task.Run(async () =>
                     {
                         FullWaitingSign.ShowWaitingSign(this);
+                        try
+                        {
                         checkList = await connection.CheckAccountOpening();
                         // "0000" means the check call itself succeeded; the items in Result then
                         // tell whether each opening condition is met.
@@ -463,6 +465,15 @@ namespace BrasaRex.Views.MutualFund
                             {
                                 FullWaitingSign.RemoveWaitingSign(this);
                                 await DisplayAlert(RegisterResources.ErrorAlertMessage, checkList.ErrorMessage, RegisterResources.OK);
+                            });
+                        }
+                        }
+                        catch (Exception)
+                        {
+                            Device.BeginInvokeOnMainThread(async () =>
+                            {
+                                FullWaitingSign.RemoveWaitingSign(this);
+                                await DisplayAlert(RegisterResources.ErrorAlertMessage, MFAOResources.Error_TranSessionState, RegisterResources.OK);
                             });
                         }
                     });
