@@ -345,6 +345,8 @@ namespace BrasaRex.Views.MutualFund
                         {
                             _ = Task.Run(async () =>
                             {
+                                try
+                                {
                                 CustInfoBusEntity CustInfo = null;
                                 AccountList AccountList = null;
 
@@ -473,6 +475,15 @@ namespace BrasaRex.Views.MutualFund
                                             await currentPage.DisplayAlert(RegisterResources.ErrorAlertMessage, checkList.ErrorMessage, RegisterResources.OK);
                                         });
                                     }
+                                }
+                                }
+                                catch (Exception)
+                                {
+                                    Device.BeginInvokeOnMainThread(async () =>
+                                    {
+                                        Custom.FullWaitingSign.RemoveWaitingSign(currentPage);
+                                        await currentPage.DisplayAlert(RegisterResources.ErrorAlertMessage, MFAOResources.Error_TranSessionState, RegisterResources.OK);
+                                    });
                                 }
                             });
                         }
