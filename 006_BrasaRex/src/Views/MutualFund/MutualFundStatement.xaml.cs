@@ -260,9 +260,9 @@ namespace BrasaRex.Views.MutualFund
                         isShowNull = false;
                         // A missing total defaults to "0" and shows as zero. Text decimal.Parse
                         // cannot read throws inside the main-thread callback.
-                        SumAmount = decimal.Parse(result.TotalAmount.GetValueOrDefault("0"));
-                        SumUnitPrice = decimal.Parse(result.TotalUnitPrice.GetValueOrDefault("0"));
-                        SumUnitBal = decimal.Parse(result.TotalUnitBal.GetValueOrDefault("0"));
+                        SumAmount = decimal.Parse(result.TotalAmount.GetValueOrDefault("0"), CultureInfo.InvariantCulture);
+                        SumUnitPrice = decimal.Parse(result.TotalUnitPrice.GetValueOrDefault("0"), CultureInfo.InvariantCulture);
+                        SumUnitBal = decimal.Parse(result.TotalUnitBal.GetValueOrDefault("0"), CultureInfo.InvariantCulture);
                         LastDate = result.TotalStatementDate;
                         LastDateString = LastDate.ToDateStringFormat();
 
