@@ -175,13 +175,13 @@ namespace BrasaRex.Views.MutualFund
 			_unitholderList = await PrinoMex.Current.Connection.ListAccountInquiryByAccType((int)AccountType.UT);
 			FullWaitingSign.RemoveWaitingSign(this);
 
-			// A list of one or zero accounts hides the dropdown icon and shows the first account.
-			// With zero accounts, Account[0] throws inside this async void method. A null list
-			// falls to the else branch and shows MFAccount.
+			// A list of one or zero accounts hides the dropdown icon and shows the first account,
+			// or no account when there is none. A null list falls to the else branch and shows
+			// MFAccount.
 			if (_unitholderList != null && _unitholderList.Account.Count <= 1)
             {
                 UnitHoderEntry = new SyrorelEntryLineColor { IsEnableEntry = false, IsVisibleIcon = false, IsVisibleLine = false, HeightRequestEntry = 60, Margin = new Thickness(75, 0, 0, 0), IconImageAutomationId= "ddl_unitholder_mutualfund" };
-                selectedUnitHolderLabel.Text = AccountUtils.GetTypeMaskAccount(_unitholderList.Account[0].AccNo);
+                selectedUnitHolderLabel.Text = _unitholderList.Account.Count > 0 ? AccountUtils.GetTypeMaskAccount(_unitholderList.Account[0].AccNo) : "";
             }
             else
             {
