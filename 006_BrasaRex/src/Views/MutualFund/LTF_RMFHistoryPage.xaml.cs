@@ -122,9 +122,7 @@ namespace BrasaRex.Views.MutualFund
                         decimal subSSFXAmtSummary = default(decimal);
                         foreach (var item in Ltfstamentent)
                         {
-                            // A null Amount adds nothing. The else branch resets the running total
-                            // to the last non-null amount seen, or 0 if there was none, so a null
-                            // after [100, 200] leaves 200 rather than 300.
+                            // A null Amount adds nothing, so a null after [100, 200] leaves 300.
                             if (item.Amount != null)
                             {
                                 subLTFAmt = Convert.ToDecimal(item.Amount);
@@ -132,7 +130,7 @@ namespace BrasaRex.Views.MutualFund
                             }
                             else
                             {
-                                subLTFAmtSummary = subLTFAmt;
+                                subLTFAmt = default(decimal);
                             }
                         }
                         foreach (var item in Rmfstamentent)
@@ -144,7 +142,7 @@ namespace BrasaRex.Views.MutualFund
                             }
                             else
                             {
-                                subRMFAmtSummary = subRMFAmt;
+                                subRMFAmt = default(decimal);
                             }
                         }
                         foreach (var item in SsfStamentEntity)
@@ -156,7 +154,7 @@ namespace BrasaRex.Views.MutualFund
                             }
                             else
                             {
-                                subSSFAmtSummary = subSSFAmt;
+                                subSSFAmt = default(decimal);
                             }
                         }
                         foreach (var item in SsfxStamentEntity)
@@ -168,7 +166,7 @@ namespace BrasaRex.Views.MutualFund
                             }
                             else
                             {
-                                subSSFXAmtSummary = subSSFXAmt;
+                                subSSFXAmt = default(decimal);
                             }
                         }
 
