@@ -123,6 +123,37 @@ namespace BrasaRex.Tests
             Assert.Equal(186.3636m, Units("BRX-MIX"));   // 200 units at 10.25 = 2,050 THB, at the NAV of 11.00
         }
 
+        // A holding in the only fund of its company: the switch page opens with no fund to switch into.
+        [Fact]
+        public void MutualFund_SwitchFromTheOnlyFundOfItsCompany_ListsNoFundToSwitchInto()
+        {
+            ((JArray)Store["fundCompanies"]).Add(new JObject { ["AssetCompany"] = "SOLAM", ["NameEN"] = "Sole Asset Management", ["NameTH"] = "Sole Asset Management" });
+            var fund = (JObject)Store["funds"].OfType<JObject>().Single(f => (string)f["FundCode"] == "BRX-FI").DeepClone();
+            fund["FundCode"] = "SOL-FI";
+            fund["AssetCompany"] = "SOLAM";
+            ((JArray)Store["funds"]).Add(fund);
+            ((JArray)Store["fundHoldings"]).Add(new JObject { ["AccountNo"] = "7000000011", ["FundCode"] = "SOL-FI", ["Units"] = 500m, ["Cost"] = 5000m });
+            SignIn("1000000001");
+            phone.Tap("grid_menu_26");
+            Wait("MutualFundNewOverviewMenu");
+            phone.Tap("grid_menu_mf80");
+            Wait("MutualFundTransactionPage");
+            phone.Tap("TabSwitch");
+            phone.Until(() => phone.OnScreen("SOL-FI"));
+            phone.Tap("SOL-FI");
+            Wait("MutualFundDetail");
+            phone.Tap("btn");
+            Wait("WebViewPage");
+            phone.Tap("disclaimerCheckBox.uncheckbox");
+            phone.Tap("AgreeButton");
+            Wait("MutualFundTransfer");
+            phone.Tap("Next");
+            Wait("MutualFundSearchFundSwitchTransfer");
+
+            Assert.False(phone.OnScreen("BRX-MIX"));
+            Assert.False(phone.Top.FindByName<Button>("btn_next").IsEnabled);
+        }
+
         [Fact]
         public void MutualFund_SwitchOfUnits_ASecondDotTypedInTheUnits_TurnsNextOff()
         {
