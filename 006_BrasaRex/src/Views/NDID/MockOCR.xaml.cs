@@ -357,9 +357,9 @@ namespace BrasaRex.Views.NDID
                     // reaches the FATCA routing below.
                     if (isProcess == true && result.Result == true)
                     {
-                        // Reached only on the "0000" path with a true Result. If DoFatcaFlag is
-                        // null, .Value throws here, and nothing in this method catches it.
-                        if (result.DoFatcaFlag.Value == true)
+                        // Reached only on the "0000" path with a true Result. A missing
+                        // DoFatcaFlag opens neither page.
+                        if (result.DoFatcaFlag == true)
                         {
                             await Navigation.PushAsync(new NDIDExistingFatcaQAPage());
                             isProcess = false;
@@ -371,7 +371,7 @@ namespace BrasaRex.Views.NDID
                     // the two reads could push both pages.
                     if (isProcess == true && result.Result == true)
                     {
-                        if (result.DoFatcaFlag.Value == false)
+                        if (result.DoFatcaFlag == false)
                         {
                             await Navigation.PushAsync(new NDIDExistingOpenAccountCusInfoPage());
                             isProcess = false;
