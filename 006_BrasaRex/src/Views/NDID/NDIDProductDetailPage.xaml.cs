@@ -76,13 +76,13 @@ namespace BrasaRex.Views.NDID
             base.OnAppearing();
             if (!_dataLoaded)
             {
-                // The fetch runs off the UI thread. The indicator flag is set from this background
-                // thread and raises PropertyChanged, which the ActivityIndicator is bound to.
+                // The fetch runs off the UI thread. The indicator flag, which the ActivityIndicator
+                // is bound to, is set on the main thread.
                 Task.Run(async () =>
                 {
-                    IsActivityIndicatorRunning = true;
+                    Device.BeginInvokeOnMainThread(() => IsActivityIndicatorRunning = true);
                     var result = await PrinoMex.Current.Connection.GetProduct(_productID);
-                    IsActivityIndicatorRunning = false;
+                    Device.BeginInvokeOnMainThread(() => IsActivityIndicatorRunning = false);
 
                     Device.BeginInvokeOnMainThread(async () =>
                     {
