@@ -52,9 +52,9 @@ namespace BrasaRex.Views.NDID
                     // inside BeginInvokeOnMainThread.
                     Task.Run(async () =>
                     {
-                        IsActivityIndicatorRunning = true;
+                        Device.BeginInvokeOnMainThread(() => IsActivityIndicatorRunning = true);
                         var result = await PrinoMex.Current.Connection.GetContentPublishedByProductCode(_productID);
-                        IsActivityIndicatorRunning = false;
+                        Device.BeginInvokeOnMainThread(() => IsActivityIndicatorRunning = false);
 
                         Device.BeginInvokeOnMainThread(async () =>
                         {
