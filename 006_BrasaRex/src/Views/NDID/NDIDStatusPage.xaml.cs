@@ -51,9 +51,9 @@ namespace BrasaRex.Views.NDID
                 Task.Run(async () =>
                 {
                     StateList result = await PrinoMex.Current.Connection.GetPendingState(PrinoMex.Current.NDIDTransactionID, PrinoMex.Current.NDIDGuidTransactionID);
-                    // Set from the background thread, before the result is handled on the main
-                    // thread. The spinner stops even if the result is an error.
-                    IsActivityIndicatorRunning = false;
+                    // Set on the main thread, before the result is handled there. The spinner
+                    // stops even if the result is an error.
+                    Device.BeginInvokeOnMainThread(() => IsActivityIndicatorRunning = false);
 
                     Device.BeginInvokeOnMainThread(async () =>
                     {
