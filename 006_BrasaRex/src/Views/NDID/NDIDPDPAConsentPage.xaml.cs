@@ -592,7 +592,7 @@ namespace BrasaRex.Views.NDID
                         }
                         else
                         {
-                            await NavigationUtils.PushAndRemoveNavigationStack(this, new NDIDUnsuccessPage(result));
+                            await MainThread.InvokeOnMainThreadAsync(() => NavigationUtils.PushAndRemoveNavigationStack(this, new NDIDUnsuccessPage(result)));
                         }
                     }
 
