@@ -92,6 +92,8 @@ namespace BrasaRex.Views.NDID
                 // and dialogs are marshalled back to the main thread below.
                 Task.Run(async () =>
                 {
+                    try
+                    {
                     var result = await PrinoMex.Current.Connection.SaveRequestSelfie1(PrinoMex.Current.NDIDTransactionID, PrinoMex.Current.NDIDGuidTransactionID, Convert.ToBase64String(bestFaceImageData));
                     // The overlay is hidden before branching, so it is gone whether the upload
                     // leads to the next page, the failure page or the error dialog.
@@ -116,6 +118,15 @@ namespace BrasaRex.Views.NDID
                             await Navigation.PushAsync(new NDIDPersonalInfoPage());                            
                         }
                     });
+                    }
+                    catch (Exception exception)
+                    {
+                        Device.BeginInvokeOnMainThread(async () =>
+                        {
+                            IsShowWaitingSign = false;
+                            await ErrorUtils.ShowErrorDialog(this, exception);
+                        });
+                    }
                 });
             }
             else
