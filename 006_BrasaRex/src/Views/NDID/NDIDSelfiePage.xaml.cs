@@ -95,11 +95,11 @@ namespace BrasaRex.Views.NDID
                     try
                     {
                     var result = await PrinoMex.Current.Connection.SaveRequestSelfie1(PrinoMex.Current.NDIDTransactionID, PrinoMex.Current.NDIDGuidTransactionID, Convert.ToBase64String(bestFaceImageData));
-                    // The overlay is hidden before branching, so it is gone whether the upload
-                    // leads to the next page, the failure page or the error dialog.
-                    IsShowWaitingSign = false; // hide progress modal
+                    // The overlay is hidden on the main thread before branching, so it is gone
+                    // whether the upload leads to the next page, the failure page or the error dialog.
                     Device.BeginInvokeOnMainThread(async () =>
                     {
+                        IsShowWaitingSign = false; // hide progress modal
                         if (result.IsError())
                         {
                             if (result.IsUnsuccessPage == true)
