@@ -97,6 +97,8 @@ namespace BrasaRex.Views.NDID
             Device.BeginInvokeOnMainThread(() => FullWaitingSign.ShowWaitingSign(this));
             Task.Run(async () =>
             {
+                try
+                {
                 var result = await PrinoMex.Current.Connection.VerifySelfie2(PrinoMex.Current.NDIDTransactionID, PrinoMex.Current.NDIDGuidTransactionID,
                     Convert.ToBase64String(bestFaceImageData));
                 Device.BeginInvokeOnMainThread(async () =>
@@ -119,6 +121,15 @@ namespace BrasaRex.Views.NDID
                             new NDIDRegisterPinCallback(), SyrorelOTPBox.OTPFlow.New_PIN));
                     }
                 });
+                }
+                catch (Exception exception)
+                {
+                    Device.BeginInvokeOnMainThread(async () =>
+                    {
+                        FullWaitingSign.RemoveWaitingSign(this);
+                        await ErrorUtils.ShowErrorDialog(this, exception);
+                    });
+                }
             });
         }
 
