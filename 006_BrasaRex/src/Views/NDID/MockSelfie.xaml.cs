@@ -140,10 +140,9 @@ namespace BrasaRex.Views.NDID
                 // the sample list does not come back on this page.
                 if (result.IsError())
                 {
-                    IsShowWaitingSign = false;
-
                     Device.BeginInvokeOnMainThread(async () =>
                     {
+                        IsShowWaitingSign = false;
                         if (result.IsUnsuccessPage == true)
                         {
                             await NavigationUtils.PushAndRemoveNavigationStack(this, new NDIDUnsuccessPage(result), 0);
@@ -157,9 +156,9 @@ namespace BrasaRex.Views.NDID
                 }
                 else if (!result.Result)
                 {
-                    IsShowWaitingSign = false;
                     Device.BeginInvokeOnMainThread(async () =>
                     {
+                        IsShowWaitingSign = false;
                         await DisplayAlert("", NDIDResources.selfie_error_does_not_matched, StringResources.button_ok);
                     });
                 }
@@ -353,10 +352,9 @@ namespace BrasaRex.Views.NDID
 
                 if (result.IsError())
                 {
-                    IsShowWaitingSign = false;
-
                     Device.BeginInvokeOnMainThread(async () =>
                     {
+                        IsShowWaitingSign = false;
                         if (result.IsUnsuccessPage == true)
                         {
                             // An analytics event is posted before the unsuccess page, only for the
@@ -375,9 +373,9 @@ namespace BrasaRex.Views.NDID
                 }
                 else if (!result.Result)
                 {
-                    IsShowWaitingSign = false;
                     Device.BeginInvokeOnMainThread(async () =>
                     {
+                        IsShowWaitingSign = false;
                         await DisplayAlert("", NDIDResources.selfie_error_does_not_matched, StringResources.button_ok);
                     });
                 }
