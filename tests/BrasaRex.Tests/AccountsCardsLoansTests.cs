@@ -348,6 +348,40 @@ namespace BrasaRex.Tests
             Assert.Equal(57500m, (decimal)Account("1231000011")["Balance"]);
         }
 
+        // A D-Saving account closes through its own pages (JHW): the selfie moves the balance, and the result shows the
+        // closed account's own picture on its from side, not the receiving account's.
+        [Fact]
+        public void CloseAccount_DSaving_TheSelfieMovesTheBalanceAndCloses_AndTheResultShowsTheClosedAccountsPicture()
+        {
+            SignIn("1000000004");
+            phone.Tap("tabbar_more");
+            phone.Tap("Setting_menu_manage_accounts");
+            Until("ManageAccountPage");
+            phone.Tap("123-9-00004-9");
+            Until("ManageAccountMenu");
+            phone.Tap("loan_closeaccount");
+            Until("JHWCloseAccountHowtoPage");
+            phone.Tap("btnNext");
+            Until("TransferPage");
+            phone.Tap("Savings 12,000.00 THB 123-1-00004-1");
+            Until("TransferConfirmPage");
+            var fromPicture = phone.Top.GetType().GetField("displayFromAccountImage", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .GetValue(phone.Top);
+            phone.Tap("ConfirmButton");
+            phone.Tap("Confirm_btn_popup");
+            Until("OTPBox1.numPad.Button1");
+            phone.Keys("OTPBox1.numPad.Button", "468024");
+            Until("ZENDEREXCloseAccountSelfiePage");
+
+            var selfie = phone.Top;
+            selfie.GetType().GetMethod("HandleFaceLivenessServiceDelegate", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(selfie, new object[] { true, new byte[] { 1, 2, 3 } });
+            Until("TransferResultPage");
+            Assert.Equal("Closed", (string)Account("1239000049")["Status"]);
+            Assert.Equal(15000m, (decimal)Account("1231000041")["Balance"]);
+            Assert.Contains(Phone.All(phone.Top).OfType<Image>(), i => i.Source == fromPicture);
+        }
+
         [Fact]
         public void OpenAccount_ExistingCustomer_AppliesForESavings_UpToTheIdCardCamera()
         {
