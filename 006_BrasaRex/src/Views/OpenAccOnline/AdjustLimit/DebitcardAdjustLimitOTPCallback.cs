@@ -70,9 +70,9 @@ namespace BrasaRex.Views.OpenAccOnline.AdjustLimit
                         if (accountResult != null && !accountResult.IsError())
                         {
                             // FirstOrDefault yields null when no DSavingDebitCard account is
-                            // listed, and the next line reads AccNo from it.
+                            // listed, and cardNo is then left unset.
                             card = accountResult.Account.Where((acc) => acc.AccType == AccountType.DSavingDebitCard).FirstOrDefault();
-                            cardNo = card.AccNo;
+                            cardNo = card?.AccNo;
                         }
 
                         // Limits are refreshed from the card status so the result page shows
