@@ -423,7 +423,12 @@ namespace BrasaRex.Views.NotificationEmail
             }
             catch (Exception ex)
             {
-
+                checkTogggleAll = true;
+                Device.BeginInvokeOnMainThread(async () =>
+                {
+                    await DisplayAlert("", UserProfileResources.ErrorMessage, "OK");
+                    await Navigation.PopAsync();
+                });
             }
             finally
             {
@@ -474,7 +479,12 @@ namespace BrasaRex.Views.NotificationEmail
             }
             catch (Exception ex)
             {
-
+                checkTogggleAll = true;
+                Device.BeginInvokeOnMainThread(async () =>
+                {
+                    await DisplayAlert("", UserProfileResources.ErrorMessage, "OK");
+                    await Navigation.PopAsync();
+                });
             }
             finally
             {
