@@ -36,7 +36,7 @@ namespace BrasaRex.Views.TA
             base.OnAppearing();
             Device.BeginInvokeOnMainThread(async () =>
             {
-                AbsoluteLayout.SetLayoutFlags(ReceiptView, AbsoluteLayoutFlags.HeightProportional);
+                AbsoluteLayout.SetLayoutFlags(ReceiptView, AbsoluteLayoutFlags.WidthProportional);
                 // The receipt view must be at least one screen tall, and taller if its content is,
                 // so the captured image holds every receipt row.
                 AbsoluteLayout.SetLayoutBounds(ReceiptView, new Rectangle(0, 0, 1, Math.Max(ReceiptMainContent.Height, DeviceInfo.Current.ScreenHeight)));

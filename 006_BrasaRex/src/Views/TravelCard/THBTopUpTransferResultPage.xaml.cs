@@ -138,7 +138,7 @@ namespace BrasaRex.Views.TravelCard
             Device.BeginInvokeOnMainThread(async () =>
             {
                 // Update ReceiptView height and save receipt
-                AbsoluteLayout.SetLayoutFlags(ReceiptView, AbsoluteLayoutFlags.HeightProportional);
+                AbsoluteLayout.SetLayoutFlags(ReceiptView, AbsoluteLayoutFlags.WidthProportional);
                 // The receipt is laid out at least one screen tall so the captured image covers
                 // the full screen even when the receipt content is shorter.
                 AbsoluteLayout.SetLayoutBounds(ReceiptView, new Rectangle(

@@ -54,7 +54,7 @@ namespace BrasaRex.Views.Statement.FSS
 
             Device.BeginInvokeOnMainThread(async () =>
             {
-                AbsoluteLayout.SetLayoutFlags(ReceiptView, AbsoluteLayoutFlags.HeightProportional);
+                AbsoluteLayout.SetLayoutFlags(ReceiptView, AbsoluteLayoutFlags.WidthProportional);
                 // The receipt is at least one screen tall, or taller when its content is, so the
                 // capture covers every row.
                 AbsoluteLayout.SetLayoutBounds(ReceiptView, new Rectangle(0, 0, 1, Math.Max(ReceiptMainContent.Height, DeviceInfo.Current.ScreenHeight)));
