@@ -1088,7 +1088,7 @@ namespace BrasaRex.Views.Schedule
                 {
                     rulefund = await BrasaRex.SAL.PrinoMex.Current.Connection.CheckAccountAndFundRule(paramMutualFundRule);
                 });
-                Task.WaitAll(t);
+                await t;
 
                 if (!rulefund.IsError())
                 {
