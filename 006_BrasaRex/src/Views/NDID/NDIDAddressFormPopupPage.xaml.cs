@@ -636,8 +636,9 @@ namespace BrasaRex.Views.NDID
                 MessagingCenter.Send(this, "save-address", NDIDASInfo);
                 await this.Navigation.PopAsync();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                await this.ShowErrorDialog(ex);
             }
         }
 
