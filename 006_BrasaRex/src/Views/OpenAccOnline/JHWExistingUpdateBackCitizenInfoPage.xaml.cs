@@ -170,11 +170,10 @@ namespace BrasaRex.Views.OpenAccOnline
                                  break;
                          }
                          // Both the "0000" code and Result must hold before either next page is
-                         // pushed. DoFatcaFlag is read through .Value, so it has to carry a value
-                         // on this path.
+                         // pushed. A missing DoFatcaFlag opens neither page.
                          if (_isProcess && dopaResult.Result)
                          {
-                             if (dopaResult.DoFatcaFlag.Value)
+                             if (dopaResult.DoFatcaFlag == true)
                              {
                                  await Navigation.PushAsync(new JHWExistingFatcaQAPage());
                                  _isProcess = false;
@@ -185,7 +184,7 @@ namespace BrasaRex.Views.OpenAccOnline
                          // pages is pushed per tap.
                          if (_isProcess && dopaResult.Result)
                          {
-                             if (!dopaResult.DoFatcaFlag.Value)
+                             if (dopaResult.DoFatcaFlag == false)
                              {
                                  await Navigation.PushAsync(new JHWExistingOpenAccountCusInfoPage());
                                  _isProcess = false;
