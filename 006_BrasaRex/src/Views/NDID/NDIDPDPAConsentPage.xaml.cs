@@ -51,12 +51,15 @@ namespace BrasaRex.Views.NDID
 
         private void UpdateDisplay()
         {
+            int contentCount = ContentLayout.Children.Count;
+            int noteCount = NoteStack.Children.Count;
+            int linkCount = LinkStack.Children.Count;
             try
             {
                 // The flag is set before any content is built, so a later OnAppearing does not add
                 // every label a second time. That happens, for example, when the customer comes
-                // back from a pushed remark page. The flag stays set even if building throws
-                // partway.
+                // back from a pushed remark page. A build that throws partway is rolled back and
+                // tried again on the next appearance.
                 _dataLoaded = true;
 
                 //Consent Heder
@@ -154,7 +157,16 @@ namespace BrasaRex.Views.NDID
             }
             catch (Exception ex)
             {
-                
+                while (ContentLayout.Children.Count > contentCount)
+                    ContentLayout.Children.RemoveAt(ContentLayout.Children.Count - 1);
+                while (NoteStack.Children.Count > noteCount)
+                    NoteStack.Children.RemoveAt(NoteStack.Children.Count - 1);
+                while (LinkStack.Children.Count > linkCount)
+                    LinkStack.Children.RemoveAt(LinkStack.Children.Count - 1);
+                allConsentValue.Clear();
+                allConsentGrid.Clear();
+                _dataLoaded = false;
+                Device.BeginInvokeOnMainThread(async () => await ErrorUtils.ShowErrorDialog(this, ex));
             }
         }
 
