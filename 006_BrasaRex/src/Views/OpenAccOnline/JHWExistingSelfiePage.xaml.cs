@@ -148,6 +148,8 @@ namespace BrasaRex.Views.OpenAccOnline
                 // every alert and navigation below goes back through BeginInvokeOnMainThread.
                 Task.Run(async () =>
                 {
+                    try
+                    {
                     var result = await TrySaveRequestSelfieExisting(PrinoMex.Current.JHWTransactionID, PrinoMex.Current.JHWGuidTransactionID, Convert.ToBase64String(bestFaceImageData));
                     if (result.IsError())
                     {
@@ -188,6 +190,15 @@ namespace BrasaRex.Views.OpenAccOnline
                             IsShowWaitingSign = false;
                         });
 
+                    }
+                    }
+                    catch (Exception exception)
+                    {
+                        Device.BeginInvokeOnMainThread(async () =>
+                        {
+                            IsShowWaitingSign = false;
+                            await ErrorUtils.ShowErrorDialog(this, exception);
+                        });
                     }
                 });
             }
