@@ -97,6 +97,8 @@ namespace BrasaRex.Views.OpenAccOnline.CloseAccount
                 // marshalled back with BeginInvokeOnMainThread.
                 Task.Run(async () =>
                 {
+                    try
+                    {
                     var resultReq = await PrinoMex.Current.Connection.SaveRequestSelfieCloseAccount(
                         Convert.ToBase64String(bestFaceImageData));
                     if (resultReq.IsError())
@@ -159,6 +161,15 @@ namespace BrasaRex.Views.OpenAccOnline.CloseAccount
                                     new TransferResultPage(result, null, true, displayFromAccountImage,
                                         displayToAccountImage),1);
                             }
+                        });
+                    }
+                    }
+                    catch (Exception exception)
+                    {
+                        Device.BeginInvokeOnMainThread(async () =>
+                        {
+                            IsShowWaitingSign = false;
+                            await ErrorUtils.ShowErrorDialog(this, exception);
                         });
                     }
                 });
