@@ -88,6 +88,8 @@ namespace BrasaRex.Views.OpenAccOnline.New
                 // IsShowWaitingSign are marshalled back with BeginInvokeOnMainThread.
                 Task.Run(async () =>
                 {
+                    try
+                    {
                     var result = await PrinoMex.Current.Connection.VerifySelfie2(PrinoMex.Current.JHWTransactionID, PrinoMex.Current.JHWGuidTransactionID,
                         Convert.ToBase64String(bestFaceImageData));
                     if (result == null || result.IsError())
@@ -130,6 +132,15 @@ namespace BrasaRex.Views.OpenAccOnline.New
                         // never shows its selfie screen in between.
                         IsShowWaitingSign = false;
                     });
+                    }
+                    catch (Exception exception)
+                    {
+                        Device.BeginInvokeOnMainThread(async () =>
+                        {
+                            IsShowWaitingSign = false;
+                            await ErrorUtils.ShowErrorDialog(this, exception);
+                        });
+                    }
                 });
             }
             else
