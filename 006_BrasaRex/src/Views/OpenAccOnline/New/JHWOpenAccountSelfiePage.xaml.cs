@@ -210,6 +210,8 @@ namespace BrasaRex.Views.OpenAccOnline.New
                 // posted back to the main thread.
                 Task.Run(async () =>
                 {
+                    try
+                    {
                     var resultSaveImg = await TrySaveRequestSelfie2(PrinoMex.Current.JHWTransactionID, PrinoMex.Current.JHWGuidTransactionID,
                         Convert.ToBase64String(bestFaceImageData));
                     if (resultSaveImg.IsError())
@@ -275,6 +277,15 @@ namespace BrasaRex.Views.OpenAccOnline.New
                             IsShowWaitingSign = false;
                         });
 
+                    }
+                    }
+                    catch (Exception exception)
+                    {
+                        Xamarin.Forms.Device.BeginInvokeOnMainThread(async () =>
+                        {
+                            IsShowWaitingSign = false;
+                            await ErrorUtils.ShowErrorDialog(this, exception);
+                        });
                     }
                 });
             }
