@@ -101,6 +101,8 @@ namespace BrasaRex.Views.OpenAccOnline.New
                 // through BeginInvokeOnMainThread.
                 Task.Run(async () =>
                 {
+                    try
+                    {
                     var result = await PrinoMex.Current.Connection.SaveRequestSelfie1(PrinoMex.Current.JHWTransactionID, PrinoMex.Current.JHWGuidTransactionID, Convert.ToBase64String(bestFaceImageData));
                     Device.BeginInvokeOnMainThread(async () =>
                     {
@@ -120,6 +122,15 @@ namespace BrasaRex.Views.OpenAccOnline.New
                         }
 
                     });
+                    }
+                    catch (Exception exception)
+                    {
+                        Device.BeginInvokeOnMainThread(async () =>
+                        {
+                            this.IsShowWaitingSign = false;
+                            await ErrorUtils.ShowErrorDialog(this, exception);
+                        });
+                    }
                 });
             }
             else
