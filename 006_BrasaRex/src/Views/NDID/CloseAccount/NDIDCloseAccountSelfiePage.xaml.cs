@@ -106,6 +106,8 @@ namespace BrasaRex.Views.NDID.CloseAccount
                 // Liveness check succeeded
                 Task.Run(async () =>
                 {
+                    try
+                    {
                     // The save runs on a worker thread. Navigation and dialogs are sent back to
                     // the main thread.
                     var saveResult = await PrinoMex.Current.Connection.SaveRequestSelfieCloseAccount(
@@ -168,6 +170,15 @@ namespace BrasaRex.Views.NDID.CloseAccount
                                                                            null, true,
                                         displayFromAccountImage, displayToAccountImage), 1);
                             }
+                        });
+                    }
+                    }
+                    catch (Exception exception)
+                    {
+                        Device.BeginInvokeOnMainThread(async () =>
+                        {
+                            IsShowWaitingSign = false;
+                            await ErrorUtils.ShowErrorDialog(this, exception);
                         });
                     }
                 });
