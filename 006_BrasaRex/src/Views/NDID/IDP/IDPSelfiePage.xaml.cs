@@ -114,6 +114,8 @@ namespace BrasaRex.Views.NDID.IDP
                     // The upload runs off the UI thread; every page change and alert goes back
                     // through the main thread.
                     Task.Run(async () => {
+                        try
+                        {
                         ResultEntity result = await PrinoMex.Current.Connection.SelfieEnrollment(Convert.ToBase64String(bestFaceImageData));
                         Device.BeginInvokeOnMainThread(async () => {
                             // An error result is checked first; Result false means the faces did
@@ -146,11 +148,21 @@ namespace BrasaRex.Views.NDID.IDP
                             // finished, so the page stays covered until then.
                             IsShowWaitingSign = false;
                         });
+                        }
+                        catch (Exception exception)
+                        {
+                            Device.BeginInvokeOnMainThread(async () => {
+                                IsShowWaitingSign = false;
+                                await ErrorUtils.ShowErrorDialog(this, exception);
+                            });
+                        }
                     });
                 }
                 else
                 {
                     Task.Run(async () => {
+                        try
+                        {
                         // Without an entity the request is sent with an empty reference and levels
                         // of "0".
                         string referenceNumber = _idpEntity != null ? _idpEntity.reference_number : "";
@@ -194,6 +206,14 @@ namespace BrasaRex.Views.NDID.IDP
                             }
                             IsShowWaitingSign = false;
                         });
+                        }
+                        catch (Exception exception)
+                        {
+                            Device.BeginInvokeOnMainThread(async () => {
+                                IsShowWaitingSign = false;
+                                await ErrorUtils.ShowErrorDialog(this, exception);
+                            });
+                        }
                     });
                 }
                 
