@@ -174,6 +174,8 @@ namespace BrasaRex.Views.NDIDExistingCasa
                 // each UI update inside is marshalled back with BeginInvokeOnMainThread.
                 Task.Run(async () =>
                 {
+                    try
+                    {
                     var result = await TrySaveRequestSelfieExisting(PrinoMex.Current.NDIDTransactionID, 
                         PrinoMex.Current.NDIDGuidTransactionID, 
                         Convert.ToBase64String(bestFaceImageData));
@@ -219,6 +221,15 @@ namespace BrasaRex.Views.NDIDExistingCasa
                             // two.
                             await NavigationUtils.PushAndRemoveNavigationStack(this, new NDIDExistingOpenAccountWaitingPage(), 1);
                             IsShowWaitingSign = false;
+                        });
+                    }
+                    }
+                    catch (Exception exception)
+                    {
+                        Device.BeginInvokeOnMainThread(async () =>
+                        {
+                            IsShowWaitingSign = false;
+                            await ErrorUtils.ShowErrorDialog(this, exception);
                         });
                     }
 
