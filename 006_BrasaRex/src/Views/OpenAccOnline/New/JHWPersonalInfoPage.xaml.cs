@@ -349,8 +349,8 @@ namespace BrasaRex.Views.OpenAccOnline.New
             if (Navigation.NavigationStack[Navigation.NavigationStack.Count - 1] is JHWPersonalInfoPage)
             {
                 var citizenID = CitizenIDEntry.Text;
-                // The display text of the selected title is sent, not its ID.
-                var titleTH = (string) PrefixPicker.SelectedItem;
+                // The ID of the selected title is sent, not its display text.
+                var titleTH = availablePrefixIds != null && PrefixPicker.ctrPicker.SelectedIndex > 0 ? availablePrefixIds[PrefixPicker.ctrPicker.SelectedIndex] : null;
                 var firstNameTH = FirstNameEntry.Text;
                 var lastNameTH = LastNameEntry.Text;
                 var dateOfBirthTH = DobPicker.Date.ToDateStringFormat();
