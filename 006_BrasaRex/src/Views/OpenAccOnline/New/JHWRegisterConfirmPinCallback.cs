@@ -110,7 +110,7 @@ namespace BrasaRex.Views.OpenAccOnline.New
                 }
             }
 
-            page.UpdateWaitingSign(false);
+            Device.BeginInvokeOnMainThread(() => page.UpdateWaitingSign(false));
 
             return result;
         }
