@@ -155,7 +155,7 @@ namespace BrasaRex.Views.Overview
                     {
                         // Evicts any older wrapper that showed the same account number, keeping at
                         // most one tracked wrapper per account when the carousel recycles views.
-                        _carouselView._wrappers.RemoveAll(obj => obj._account.AccNo == account.AccNo);
+                        _carouselView._wrappers.RemoveAll(obj => obj._account != null && obj._account.AccNo == account.AccNo);
                         _carouselView._wrappers.Add(this);
                     }
 
