@@ -441,10 +441,13 @@ namespace BrasaRex.Views.Overview
             updating = true;
             Task.Run(async () =>
             {
-                // The refreshed detail replaces Account before the error check, so a failed fetch
-                // still overwrites the account this view holds.
+                // The refreshed detail replaces Account only when the fetch succeeds, so a failed
+                // fetch keeps the account this view holds.
                 var accDetail = await PrinoMex.Current.Connection.GetAccInfoByAccNo(Account.AccNo);
-                Account = accDetail.Clone();
+                if (!accDetail.IsError())
+                {
+                    Account = accDetail.Clone();
+                }
 
                 if (accDetail.IsError())
                 {
