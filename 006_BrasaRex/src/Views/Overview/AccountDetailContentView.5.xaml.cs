@@ -167,6 +167,10 @@ namespace BrasaRex.Views.Overview
 
 					gridFlow = listControl[4] as AbsoluteLayout;
 				}
+				if (syrorelFlow1 == null || gridFlowDefault1 == null || syrorelFlow2 == null || gridFlowDefault2 == null || gridFlow == null)
+				{
+					return;
+				}
 				// Check กรณีเปิดแอพมาแล้วไม่ล็อคอิน
 				if (ExtentionStaticClass.IsNullOrEmptyOrWhiteSpace(userName))
 				{
