@@ -49,11 +49,11 @@ namespace BrasaRex.Views.Overview
                     account.MasterAccountNo, null, nameof(AccountPage), pageIndex: _pageIndex, selectedCardNo: account.SelectedCardNo); //Original App = 0
                 MainStackLayout.Children.Remove(activityIndicator);
 
-                // On the first page the no-data placeholder is added before the result is known.
-                // If the else branch below also adds it, _noData is added a second time.
+                // On the first page any earlier no-data placeholder is taken off before the result
+                // is known; the else branch below adds it again only when there are no rows.
                 if (_pageIndex == 0)
                 {
-                    MainStackLayout.Children.Add(_noData);
+                    MainStackLayout.Children.Remove(_noData);
                 }
 
                 // "1" is the only success code; any other value, including null, goes to the error
@@ -178,11 +178,11 @@ namespace BrasaRex.Views.Overview
                     account.MasterAccountNo, null, nameof(AccountPage), pageIndex: _pageIndex, selectedCardNo: account.SelectedCardNo); //Original App = 0
                 MainStackLayout.Children.Remove(activityIndicator);
 
-                // As in the savings loader, _noData can end up added twice on the first page when
-                // the result is empty.
+                // As in the savings loader, _noData is taken off first and added back only when
+                // the first page is empty.
                 if (_pageIndex == 0)
                 {
-                    MainStackLayout.Children.Add(_noData);
+                    MainStackLayout.Children.Remove(_noData);
                 }
 
                 if (statementList.ErrorCode != "1")
@@ -638,7 +638,7 @@ namespace BrasaRex.Views.Overview
 
             if (_pageIndex == 0)
             {
-                MainStackLayout.Children.Add(_noData);
+                MainStackLayout.Children.Remove(_noData);
             }
 
             if (statementList.ErrorCode != "1")
@@ -715,9 +715,8 @@ namespace BrasaRex.Views.Overview
 
                 var securitiesList = await ApiManager.GetInstance().GetSecurities(account.UserId, account.Card.ProductImageUrl, nameof(AccountDetailContentView));
 
-                // On a null or failed securities result the spinner stays, no dialog is shown, and
-                // both flags stay as they are. Because _statementLoading remains true, every later
-                // loader in this view is blocked.
+                // On a null or failed securities result the spinner is removed, no dialog is shown,
+                // and only _statementLoading is reset, so a later call can retry this load.
                 if (securitiesList != null && securitiesList.ErrorCode == "1")
                 {
 
@@ -732,7 +731,7 @@ namespace BrasaRex.Views.Overview
 
                     if (_pageIndex == 0)
                     {
-                        MainStackLayout.Children.Add(_noData);
+                        MainStackLayout.Children.Remove(_noData);
                     }
 
                     if (statementList.ErrorCode != "1")
@@ -797,6 +796,11 @@ namespace BrasaRex.Views.Overview
                     // These flags are only reached after a successful securities call.
                     _hasMorePage = false;
                     _historyLoaded = true;
+                    _statementLoading = false;
+                }
+                else
+                {
+                    MainStackLayout.Children.Remove(activityIndicator);
                     _statementLoading = false;
                 }
             }
