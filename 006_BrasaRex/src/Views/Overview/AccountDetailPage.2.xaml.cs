@@ -264,9 +264,12 @@ namespace BrasaRex.Views.Overview
             Task.Run(async () =>
             {
                 var accDetail = await PrinoMex.Current.Connection.GetAccInfoByAccNo(Account.AccNo);
-                // Account takes the fetched copy before the error check, so it is replaced even
-                // when the response reports an error.
-                Account = accDetail.Clone();
+                // Account takes the fetched copy only when the response reports no error, so a
+                // failed refresh keeps the last good account.
+                if (!accDetail.IsError())
+                {
+                    Account = accDetail.Clone();
+                }
                 if (accDetail.IsError())
                 {
                     // OnSelected resets _onselectedInitial to false before each refresh, so the
