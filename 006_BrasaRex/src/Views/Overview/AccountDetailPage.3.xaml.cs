@@ -223,7 +223,7 @@ namespace BrasaRex.Views.Overview {
 
                                                 //แสดง Fund ตามเรียง  RiskLevel & FundCode
 
-                                                item.custList.Fund = mfAccount.Fund.Where(x => x.FundGroupCode.Trim().Equals(FundGroupCode.RMF.ToString(), StringComparison.OrdinalIgnoreCase)).OrderByDescending(x => x.RiskLevel).ThenBy(x => x.FundCode).ToList();
+                                                item.custList.Fund = mfAccount.Fund.Where(x => x.FundGroupCode != null && x.FundGroupCode.Trim().Equals(FundGroupCode.RMF.ToString(), StringComparison.OrdinalIgnoreCase)).OrderByDescending(x => x.RiskLevel).ThenBy(x => x.FundCode).ToList();
 
                                             } else {
 
@@ -891,6 +891,8 @@ namespace BrasaRex.Views.Overview {
                             _statementLoading = false;
                         });
                     }
+                } else {
+                    _statementLoading = false;
                 }
             } else {
                 // Account types not handled above render nothing. The flag is still cleared so the
