@@ -457,7 +457,7 @@ namespace BrasaRex.Views.Overview
                         {
                             await Task.Delay(1000);
                             Interlocked.Exchange(ref usingRequestStatementButton, 0);
-                            carouselPage.InputTransparent = false;
+                            Device.BeginInvokeOnMainThread(() => carouselPage.InputTransparent = false);
                         });
                     }
                     else
