@@ -267,9 +267,9 @@ namespace BrasaRex.Views.Overview
             }
             var detailSize = _detailView.Measure(Width, double.PositiveInfinity, MeasureFlags.IncludeMargins);
             var height = detailSize.Request.Height;
-            // The panel is placed at headerHeight even for credit cards, while the target height
-            // below adds headerCreditCardHeight.
-            Children.Add(_detailView, new Rectangle(0,headerHeight , 1, height), AbsoluteLayoutFlags.WidthProportional);
+            // The panel is placed at headerHeight, or at headerCreditCardHeight for credit cards,
+            // matching the header that the target height below adds.
+            Children.Add(_detailView, new Rectangle(0, _account.AccType == AccountType.CreditCard ? headerCreditCardHeight : headerHeight, 1, height), AbsoluteLayoutFlags.WidthProportional);
 
             double NewHeight = headerHeight + height;
             if (_account.AccType == AccountType.CreditCard)
