@@ -25,17 +25,19 @@ namespace BrasaRex.Views.Overview
 
             MessagingCenter.Subscribe<Object, String>(this, "mymenu-updated", (obj, newMenu) => {
                 OnMenuUpdated();
-                MessagingCenter.Unsubscribe<Object>(this, "mymenu-updated");
+                UnsubscribeMessages();
             });
 
             MessagingCenter.Subscribe<Object>(this, "redeem-done", (obj) => {
                 Device.BeginInvokeOnMainThread(() => {
+                    UnsubscribeMessages();
                     Navigation.RemovePage(this);
                 });
             });
 
             MessagingCenter.Subscribe<Object>(this, "getcash-completed", (obj) => {
                 Device.BeginInvokeOnMainThread(() => {
+                    UnsubscribeMessages();
                     Navigation.RemovePage(this);
                 });
             });
@@ -74,6 +76,13 @@ namespace BrasaRex.Views.Overview
         void OnMenuUpdated()
         {
             Navigation.RemovePage(this);
+        }
+
+        private void UnsubscribeMessages()
+        {
+            MessagingCenter.Unsubscribe<Object, String>(this, "mymenu-updated");
+            MessagingCenter.Unsubscribe<Object>(this, "redeem-done");
+            MessagingCenter.Unsubscribe<Object>(this, "getcash-completed");
         }
 
         void UpdateMenu()
@@ -212,14 +221,14 @@ namespace BrasaRex.Views.Overview
                                     var value = "N";
                                     if (value != null)
                                     {
-                                        _menuBadgeDictionary[key] = value;
+                                        lock (_menuBadgeDictionary) { _menuBadgeDictionary[key] = value; }
                                     }
                                 }
                             }
                         }
                         else
                         {
-                            _menuBadgeDictionary.Remove("8");
+                            lock (_menuBadgeDictionary) { _menuBadgeDictionary.Remove("8"); }
                         }
 
                         Device.BeginInvokeOnMainThread(UpdateMenuBadges);
@@ -234,11 +243,11 @@ namespace BrasaRex.Views.Overview
                         var notiSYRORELModel = await PrinoMex.Current.Connection.ListNotificationSYROREL("25");
                         if (notiSYRORELModel != null && notiSYRORELModel.MessageList != null && notiSYRORELModel.TotalUnreadMessage > 0 && !notiSYRORELModel.IsError())
                         {
-                            _menuBadgeDictionary["25"] = Convert.ToString(notiSYRORELModel.TotalUnreadMessage);
+                            lock (_menuBadgeDictionary) { _menuBadgeDictionary["25"] = Convert.ToString(notiSYRORELModel.TotalUnreadMessage); }
                         }
                         else
                         {
-                            _menuBadgeDictionary.Remove("25");
+                            lock (_menuBadgeDictionary) { _menuBadgeDictionary.Remove("25"); }
                         }
 
                         Device.BeginInvokeOnMainThread(UpdateMenuBadges);
@@ -253,11 +262,11 @@ namespace BrasaRex.Views.Overview
                         var requestCountEntity = await PrinoMex.Current.Connection.IDPRequestStatusCount();
                         if (requestCountEntity != null && !String.IsNullOrEmpty(requestCountEntity.ResultValue) && requestCountEntity.ResultValue != "0")
                         {
-                            _menuBadgeDictionary["35"] = "N";
+                            lock (_menuBadgeDictionary) { _menuBadgeDictionary["35"] = "N"; }
                         }
                         else
                         {
-                            _menuBadgeDictionary.Remove("35");
+                            lock (_menuBadgeDictionary) { _menuBadgeDictionary.Remove("35"); }
                         }
 
                         Device.BeginInvokeOnMainThread(UpdateMenuBadges);
@@ -276,12 +285,12 @@ namespace BrasaRex.Views.Overview
                             var value = "N";
                             if (value != null)
                             {
-                                _menuBadgeDictionary[key] = value;
+                                lock (_menuBadgeDictionary) { _menuBadgeDictionary[key] = value; }
                             }
                         }
                         else
                         {
-                            _menuBadgeDictionary.Remove("33");
+                            lock (_menuBadgeDictionary) { _menuBadgeDictionary.Remove("33"); }
                         }
 
                         Device.BeginInvokeOnMainThread(UpdateMenuBadges);
@@ -310,7 +319,9 @@ namespace BrasaRex.Views.Overview
                 foreach (var item in _menuDictionary)
                 {
                     string notiKind;
-                    if (_menuBadgeDictionary.TryGetValue(item.Key, out notiKind))
+                    bool hasBadge;
+                    lock (_menuBadgeDictionary) { hasBadge = _menuBadgeDictionary.TryGetValue(item.Key, out notiKind); }
+                    if (hasBadge)
                     {
                         item.Value.BadgeText = notiKind;
                     }
@@ -334,13 +345,14 @@ namespace BrasaRex.Views.Overview
         async void SyrorelBackNavigationBar_Clicked(object sender, EventArgs e)
         {
             cancelSource.Cancel();
+            UnsubscribeMessages();
             await Navigation.PopAsync();
         }
 
         protected override bool OnBackButtonPressed()
         {
             SyrorelBackNavigationBar_Clicked(this, null);
-            return false;
+            return true;
         }
     }
 }
