@@ -375,9 +375,12 @@ namespace BrasaRex.Views.Overview
             {
                 
                 AccountEntity accDetail = await PrinoMex.Current.Connection.GetAccInfoByAccNo(Account.AccNo);
-                // Account is replaced even when the call fails, so later taps use whatever entity
-                // the failed call returned.
-                Account = ExtentionStaticClass.Clone(accDetail);
+                // Account is replaced only when the call succeeds, so later taps keep the last
+                // good entity.
+                if (!accDetail.IsError())
+                {
+                    Account = ExtentionStaticClass.Clone(accDetail);
+                }
 				if (accDetail.IsError())
                 {
                     // The first error after each selection is suppressed, since OnSelected clears
@@ -485,9 +488,8 @@ namespace BrasaRex.Views.Overview
                                     var row = position % 4;
                                     var column = position / 4;
 
-                                    // A QuickActionBar is added once per button, each holding the
-                                    // full list.
-                                    QuickActionBarLayout.Children.Add(new QuickActionBar(quickActionButtons), row, column);
+                                    // Each button is placed in its own grid cell.
+                                    QuickActionBarLayout.Children.Add(x, row, column);
                                     position++;
                                 }
                             }
