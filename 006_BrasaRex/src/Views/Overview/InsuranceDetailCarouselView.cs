@@ -232,7 +232,7 @@ namespace BrasaRex.Views.Overview
                 {
                     _carouselView._wrappers.RemoveAll(obj =>
                     {
-                        return obj._insurance.policyNo == insurance.policyNo;
+                        return obj._insurance != null && obj._insurance.policyNo == insurance.policyNo;
                     });
                     _carouselView._wrappers.Add(this);
                 }
