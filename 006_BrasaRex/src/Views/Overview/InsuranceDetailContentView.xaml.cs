@@ -156,9 +156,9 @@ namespace BrasaRex.Views.Overview
         }
 
         /// <summary>
-        /// Reentry guard only: the flag is set here and never reset in this method, so after the
-        /// first call every later call returns at once, and the scroll trigger at line 259 also
-        /// requires this flag to be false.
+        /// Reentry guard: the flag is set here and cleared when the load ends, so a call made
+        /// while a load runs returns at once, and the scroll trigger in MainScrollView_Scrolled
+        /// also requires this flag to be false.
         /// </summary>
         private async Task LoadStatement()
         {
@@ -181,7 +181,16 @@ namespace BrasaRex.Views.Overview
 
             // Runs off the main thread via Task.Run, so every view change after this await is
             // posted to the main thread with BeginInvokeOnMainThread.
-            Policy = await PrinoMex.Current.Connection.GetPolicyDetail(_insuranceEntity.policyNo, _insuranceEntity.companyCode);
+            try
+            {
+                Policy = await PrinoMex.Current.Connection.GetPolicyDetail(_insuranceEntity.policyNo, _insuranceEntity.companyCode);
+            }
+            catch
+            {
+                Device.BeginInvokeOnMainThread(() => MainStackLayout.Children.Remove(activityIndicator));
+                _statementLoading = false;
+                throw;
+            }
 
             if (Policy.IsError())
             {
@@ -218,13 +227,24 @@ namespace BrasaRex.Views.Overview
 
                         error.SetDynamicResource(StyleProperty, "Style-Label-MainBody");
 
+                        // A reload replaces the label of an earlier failed load.
+                        if (_noData != null)
+                        {
+                            MainStackLayout.Children.Remove(_noData);
+                        }
+                        _noData = error;
                         MainStackLayout.Children.Add(error);
                     }
                 }
                 else
                 {
                     {
-                        foreach (var view in MainStackLayout.Children)
+                        if (_noData != null)
+                        {
+                            MainStackLayout.Children.Remove(_noData);
+                        }
+                        // A copy is walked, since a reload removes the earlier row from Children.
+                        foreach (var view in MainStackLayout.Children.ToList())
                         {
                             if (view != null && view is InsuranceStatementRow)
                             {
@@ -237,6 +257,8 @@ namespace BrasaRex.Views.Overview
                     }
                 }
             });
+
+            _statementLoading = false;
         }
         
         /// <summary>
