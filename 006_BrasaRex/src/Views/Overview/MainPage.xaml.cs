@@ -917,7 +917,7 @@ namespace BrasaRex.Views.Overview
                         // The waiting sign is removed before any outcome dialog or page is shown.
                         FullWaitingSign.RemoveWaitingSign(currentPage);
 
-                        if (response.IsError())
+                        if (response != null && response.IsError())
                         {
                             Device.BeginInvokeOnMainThread(async () =>
                             {
