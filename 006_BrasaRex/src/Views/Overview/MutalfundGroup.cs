@@ -154,8 +154,11 @@ namespace BrasaRex.Views.Overview
                 tmpthb.Children.Add(valueMF);
                 tmpthb.Children.Add(lblTHB);
 
-                this.Children.Add(lblReady, 0, 0);
-                Grid.SetColumnSpan(lblReady, 2);
+                if (tempMFCsut != null && tempMFCsut.ReadyToRedeem)
+                {
+                    this.Children.Add(lblReady, 0, 0);
+                    Grid.SetColumnSpan(lblReady, 2);
+                }
 
                 this.Children.Add(colgroup, 0, 1);
                 this.Children.Add(btnNAVDecimal, 1, 1);
