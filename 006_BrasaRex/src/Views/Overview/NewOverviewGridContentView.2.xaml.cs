@@ -392,13 +392,17 @@ namespace BrasaRex.Views.Overview
         private async Task KSELoad()
         {
             // PB customers see the PB banner image and no KSE header banner.
-            if (PrinoMex.Current.IsPB)
+            // Started through Task.Run, so the views are set on the main thread.
+            Device.BeginInvokeOnMainThread(() =>
             {
-                KseSectionBanner.Source = ImageSource.FromResource("BrasaRex.Images.Overview.pb_banner.png");
-                this.KseHeaderBanner.IsVisible = false;
-            }
-            
+                if (PrinoMex.Current.IsPB)
+                {
+                    KseSectionBanner.Source = ImageSource.FromResource("BrasaRex.Images.Overview.pb_banner.png");
+                    this.KseHeaderBanner.IsVisible = false;
+                }
+
                 this.KSESection.IsVisible = true;
+            });
             IsKSELoading = true;
             var contentList = await PrinoMex.Current.Connection.ExclusiveMenu(9);
             IsKSELoading = false;
@@ -565,9 +569,10 @@ namespace BrasaRex.Views.Overview
                                     }
                                         
                                     var result = await PrinoMex.Current.Connection.CheckTermAndCondMKP(SyrorelIdentity.Current.CustIdMd5);
-                                    // When the terms check fails, the terms page opens and carries
-                                    // the banner link in its callback. Otherwise the marketplace
-                                    // list opens.
+                                    // Terms not yet accepted come back as an error with a false
+                                    // Result (as in MenuUtils and MarketplaceUtility); then the
+                                    // terms page opens and carries the banner link in its
+                                    // callback. Otherwise the marketplace list opens.
                                     if (result.IsError() & !result.Result)
                                     {
                                         await NavigationUtils.PushPageWithoutTabBar(this, new TermandConditionsPage(SubTypeTermandConditions.MKP, new MKPTermCallback(null, causeUrl), false, navimode: TermandConditionsPage.NavigationBarMode.Close));
@@ -608,6 +613,23 @@ namespace BrasaRex.Views.Overview
                     // The loading flags are updated here on the successful banner path.
                     IsMKPLoading = false;
                     _isMKPLoaded = true;
+                }
+                else
+                {
+                    IsMKPLoading = false;
+                    Device.BeginInvokeOnMainThread(() =>
+                    {
+                        MarketPlaceLayout.Children.Clear();
+                        MarketPlaceLayout.Children.Add(new Label()
+                        {
+                            Text = "Could not load data",
+                            WidthRequest = DeviceInfo.Current.ScreenWidth - MarketPlaceLayout.Padding.Left - AdsLayout.Padding.Right,
+                            Style = (Style)Application.Current.Resources["Style-Label-MainBody"],
+                            HorizontalOptions = LayoutOptions.Center,
+                            HorizontalTextAlignment = TextAlignment.Center,
+                            Margin = new Thickness(0, 20, 0, 0)
+                        });
+                    });
                 }
             }
             catch(Exception)
