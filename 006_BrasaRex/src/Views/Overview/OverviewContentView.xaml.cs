@@ -90,7 +90,7 @@ namespace BrasaRex.Views.Overview
 
                 // Only a nonzero third element reloads the background images; other profile edits
                 // leave them as they are.
-                if (d != null && d.Length > 0 && (int)d[2] != 0)
+                if (d != null && d.Length > 2 && (int)d[2] != 0)
                 {
                     CoverImageUtils.SetVerticalBackgroundImage(headerBackgroundImage, serverBackgroundImage);
                 }
@@ -442,7 +442,10 @@ namespace BrasaRex.Views.Overview
 
                 if (activityInsuranceIndicator != null)
                 {
-                    mainStackLayout.Children.Add(activityInsuranceIndicator);
+                    if (!mainStackLayout.Children.Contains(activityInsuranceIndicator))
+                    {
+                        mainStackLayout.Children.Add(activityInsuranceIndicator);
+                    }
                     try
                     {
                         activityInsuranceIndicator.IsVisible = true;
