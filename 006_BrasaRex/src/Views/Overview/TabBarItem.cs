@@ -76,10 +76,10 @@ namespace BrasaRex.Views.Overview
         public TabBarItem()
         {
             _inactiveImage = new Image();
-            Children.Add(_inactiveImage, new Rectangle(.5, 4, 30, 30), AbsoluteLayoutFlags.PositionProportional);
+            Children.Add(_inactiveImage, new Rectangle(.5, 4, 30, 30), AbsoluteLayoutFlags.XProportional);
 
             _activeImage = new Image();
-            Children.Add(_activeImage, new Rectangle(.5, 4, 30, 30), AbsoluteLayoutFlags.PositionProportional);
+            Children.Add(_activeImage, new Rectangle(.5, 4, 30, 30), AbsoluteLayoutFlags.XProportional);
 
             // On Android a bold label is stacked on the plain one and their visibility swaps.
             // Other platforms instead change the font family of the single label.
@@ -92,7 +92,7 @@ namespace BrasaRex.Views.Overview
                     HorizontalTextAlignment = TextAlignment.Center,
                     TextColor = Color.FromHex("#888585")
                 };
-                Children.Add(_activeLabel, new Rectangle(.5, 32, -1, -1), AbsoluteLayoutFlags.PositionProportional);
+                Children.Add(_activeLabel, new Rectangle(.5, 32, -1, -1), AbsoluteLayoutFlags.XProportional);
             }
 
 
@@ -103,7 +103,7 @@ namespace BrasaRex.Views.Overview
                 HorizontalTextAlignment = TextAlignment.Center,
                 TextColor = Color.FromHex("#888585")
             };
-            Children.Add(_label, new Rectangle(.5, 32, -1, -1), AbsoluteLayoutFlags.PositionProportional);
+            Children.Add(_label, new Rectangle(.5, 32, -1, -1), AbsoluteLayoutFlags.XProportional);
 
             // This must run after all children are created, because UpdateDisplay touches
             // _activeLabel on Android. The item starts inactive with no badge.
@@ -196,7 +196,7 @@ namespace BrasaRex.Views.Overview
 
                     // Height 18 with CornerRadius 9 gives short counts rounded ends. Width -1
                     // sizes the frame to the text plus a 6-unit margin on each side.
-                    Children.Add(_badgeFrame, new Rectangle(.5, 3, -1, 18), AbsoluteLayoutFlags.PositionProportional);
+                    Children.Add(_badgeFrame, new Rectangle(.5, 3, -1, 18), AbsoluteLayoutFlags.XProportional);
                 }
 
                 _badgeLabel.Text = BadgeText;
