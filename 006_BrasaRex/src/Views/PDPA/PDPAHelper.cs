@@ -260,9 +260,13 @@ namespace BrasaRex.Views.PDPA
             TapGestureRecognizer tapGestureRecognizer = new TapGestureRecognizer();
             tapGestureRecognizer.Tapped += (s, e) =>
             {
-                // When GetValidUri returns null, this call passes null to OpenAsync. The returned
+                // When GetValidUri returns null, nothing is opened. The returned
                 // task is not awaited.
-                Launcher.OpenAsync(GetValidUri(url));
+                Uri uri = GetValidUri(url);
+                if (uri != null)
+                {
+                    Launcher.OpenAsync(uri);
+                }
             };
 
             AddConsentLink(layout, caption, tapGestureRecognizer, automationIdSuffix);
