@@ -311,7 +311,7 @@ namespace BrasaRex.Views.Prime.Custom
 
                 // Negative values are ignored here, so setting -1 does not clear the current
                 // selection.
-                if (newvalue != null && (int)newvalue > -1)
+                if (control != null && newvalue != null && (int)newvalue > -1)
                 {
                     // The picker update is queued on the main thread, so the label changes after
                     // this handler returns, not during it.
