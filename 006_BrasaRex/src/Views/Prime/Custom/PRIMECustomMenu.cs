@@ -167,8 +167,8 @@ namespace BrasaRex.Views.Prime.Custom
         }
  
         /// <summary>
-        /// An empty or null BadgeText removes the badge, but badgeFrame stays set; showing text
-        /// again later only updates the label and does not add the frame back.
+        /// An empty or null BadgeText removes the badge and clears badgeFrame; showing text
+        /// again later builds and adds a new frame.
         /// </summary>
         private void UpdateBadgeDisplay()
         {
@@ -177,6 +177,7 @@ namespace BrasaRex.Views.Prime.Custom
                 if (badgeFrame != null)
                 {
                     this.Children.Remove(badgeFrame);
+                    badgeFrame = null;
                 }
             }
             else
