@@ -312,6 +312,10 @@ namespace BrasaRex.Views.Prime.Custom
                 // Reads the property back rather than using newvalue; both hold the same value
                 // once the change has been applied.
                 custom.Number = custom.DefaultNumber;
+                custom.IsImagePlusDisable = custom.Number == custom.MaxNumber ? true : false;
+                custom.IsImageMinusDisable = custom.Number == custom.MinNumber ? true : false;
+                custom.SetPlusImageUrl();
+                custom.SetMinusImageUrl();
             }
         }
 
