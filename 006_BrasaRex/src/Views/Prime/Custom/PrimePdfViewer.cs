@@ -11,19 +11,19 @@ namespace BrasaRex.Views.Prime.Custom
         /// target the field, not a "PdfUrl" string.
         /// </summary>
         public static BindableProperty PdfUrlProperty =
-         BindableProperty.Create("Uri", typeof(string), typeof(PrimePdfViewer), string.Empty, BindingMode.OneWay);
+         BindableProperty.Create("Uri", typeof(string), typeof(PrimePdfViewer), string.Empty, BindingMode.OneWay,
+             propertyChanged: (bindable, oldValue, newValue) =>
+             {
+                 if (Device.RuntimePlatform == Device.iOS)
+                     ((PrimePdfViewer)bindable).Source = new Uri((string)newValue);
+             });
  
         public string PdfUrl
         {
             set
             {
-                // Only iOS loads the address into Source here; elsewhere only the value is stored.
-                // A relative or malformed address makes the Uri constructor throw.
-                if (Device.RuntimePlatform == Device.iOS)
-                {
-                    Uri url = new Uri(@value);
-                    this.Source = url;
-                }
+                // The change callback loads the address into Source, on iOS only; elsewhere only the
+                // value is stored. A relative or malformed address makes the Uri constructor throw.
                 SetValue(PdfUrlProperty, value);
             }
             get => (string)GetValue(PdfUrlProperty);
