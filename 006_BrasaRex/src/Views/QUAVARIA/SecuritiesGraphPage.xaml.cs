@@ -220,6 +220,7 @@ namespace BrasaRex.Views.QUAVARIA
                     Device.BeginInvokeOnMainThread(() =>
                     {
                         int i = 0, j = 0;
+                        if (response.SecuritiesPort != null)
                         foreach(var itemDetail in response.SecuritiesPort)
                         {
                             // The palette has 20 entries, so the index wraps: the 21st holding
@@ -266,7 +267,7 @@ namespace BrasaRex.Views.QUAVARIA
 
                         // This repeats the empty-list visibility on the main thread once the rows
                         // are built. It also covers the case where SecuritiesPort was null above.
-                        if (response.SecuritiesPort.Count == 0)
+                        if (response.SecuritiesPort == null || response.SecuritiesPort.Count == 0)
                         {
                             IsShowSeeMore = false;
                             IsShowYourFund = false;
@@ -414,7 +415,7 @@ namespace BrasaRex.Views.QUAVARIA
         private void ComputePortfolioGraphPercentage()
         {
             decimal TotalOverAllAccount = new decimal(0.00);
-            if(!response.IsError())
+            if(!response.IsError() && response.SecuritiesPort != null)
             {
                 //Find sum of networth for all symbol
                 foreach (SecuritiesPortEntity c in response.SecuritiesPort)
@@ -449,7 +450,7 @@ namespace BrasaRex.Views.QUAVARIA
         {
             string getData = "";
             char delimiter = ';';
-            if (!response.IsError())
+            if (!response.IsError() && response.SecuritiesPort != null)
             {
                 int i = 0;
                 foreach (SecuritiesPortEntity c in response.SecuritiesPort)
@@ -471,7 +472,7 @@ namespace BrasaRex.Views.QUAVARIA
         {
             string getData = "";
             char delimiter = ';';
-            if (!response.IsError())
+            if (!response.IsError() && response.SecuritiesPort != null)
             {
                 int i = 0;
                 foreach (SecuritiesPortEntity c in response.SecuritiesPort)
