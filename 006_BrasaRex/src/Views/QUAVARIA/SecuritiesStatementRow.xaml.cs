@@ -57,7 +57,7 @@ namespace BrasaRex.Views.QUAVARIA
 
         private static void OnDisplayAccountNoChanged(BindableObject bindable, object oldvalue, object newvalue)
         {
-            (bindable as SecuritiesStatementRow).DisplayAccountNo = (bindable as SecuritiesStatementRow).AccountNo;
+            (bindable as SecuritiesStatementRow).DisplayAccountNo = (string)newvalue;
         }
 
         public static readonly BindableProperty AccountNameProperty = BindableProperty.Create(
