@@ -97,9 +97,9 @@ namespace BrasaRex.Views.RENVILIA.Feature.Component
         /// </summary>
         public string RemoveHTMLText(string text)
         {
-            // The pattern is greedy from the first "&" to the last ";" on a line, so "a &amp; b;
-            // c" becomes "a  c".
-            return Regex.Replace(text, "(&){1}(\\w.*)(;){1}", "").Replace("`", "'").Replace("<BR>", "\n").Replace("\r\n\r\n", "\n");
+            // The pattern matches each entity from "&" through word characters to its own ";", so
+            // "a &amp; b; c" becomes "a  b; c".
+            return Regex.Replace(text, "(&){1}(\\w+)(;){1}", "").Replace("`", "'").Replace("<BR>", "\n").Replace("\r\n\r\n", "\n");
         }
     }
 }
