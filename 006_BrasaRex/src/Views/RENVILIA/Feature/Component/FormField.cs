@@ -78,6 +78,8 @@ namespace BrasaRex.Views.RENVILIA.Feature.Component
 
         private BoxView lineColor;
 
+        private StackLayout normalLayout;
+
         /// <summary>
         /// Shadow of FormType, set by OnFormTypeChanged; the constructor reads it before any
         /// property is set, so it is always Text there.
@@ -127,7 +129,7 @@ namespace BrasaRex.Views.RENVILIA.Feature.Component
                 HeightRequest = 60
             };
 
-            StackLayout normalLayout = new StackLayout { Orientation = StackOrientation.Vertical };
+            normalLayout = new StackLayout { Orientation = StackOrientation.Vertical };
 
             headerText = new Label()
             {
@@ -139,8 +141,18 @@ namespace BrasaRex.Views.RENVILIA.Feature.Component
 
             normalLayout.Children.Add(headerText);
 
-            // Decided at construction, so changing FormType later changes how Value casts without
-            // rebuilding the control.
+            absoluteLayout.Children.Add(normalLayout);
+            Children.Add(absoluteLayout);
+            // Binding context is the field itself, so bindings inside resolve against FormField
+            // properties.
+            BindingContext = this;
+            BuildControl();
+        }
+
+        private void BuildControl()
+        {
+            // Built at construction and rebuilt whenever FormType changes, so Value casts match
+            // the control.
             switch (_type)
             {
                 case FormTypeEnum.Text:
@@ -223,12 +235,6 @@ namespace BrasaRex.Views.RENVILIA.Feature.Component
                     normalLayout.Children.Add(normalDatePicker);
                     break;
             }
-
-            absoluteLayout.Children.Add(normalLayout);
-            Children.Add(absoluteLayout);
-            // Binding context is the field itself, so bindings inside resolve against FormField
-            // properties.
-            BindingContext = this;
         }
 
         /// <summary>
@@ -261,6 +267,9 @@ namespace BrasaRex.Views.RENVILIA.Feature.Component
             var formField = (FormField)bindable;
 
             formField._type = (FormTypeEnum)newValue;
+            while (formField.normalLayout.Children.Count > 1)
+                formField.normalLayout.Children.RemoveAt(1);
+            formField.BuildControl();
         }
 
         /// <summary>
