@@ -729,7 +729,13 @@ namespace BrasaRex.Views.RTP
                 }
                 catch (Exception ex)
                 {
+                    Device.BeginInvokeOnMainThread(async () =>
+                    {
+                        FullWaitingSign.RemoveWaitingSign(this);
+                        await this.DisplayAlert(null, ex.Message, StringResources.button_ok);
 
+                        await LogOutAndClose();
+                    });
                 }
             });
             // This is cleared right away, without waiting for the background fetch to finish.
