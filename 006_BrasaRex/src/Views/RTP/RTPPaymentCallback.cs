@@ -146,8 +146,8 @@ namespace BrasaRex.Views.RTP
                 }
                 else if (result.ErrorCode == "M0522")
                 {
-                    // With Available equal to "0" nothing is dispatched here, so the waiting sign
-                    // stays and Next is not re-enabled.
+                    // With Available equal to "0" no prompt is shown; the waiting sign is removed
+                    // and Next is re-enabled.
                     if (Available != "0")
                         Device.BeginInvokeOnMainThread(async () =>
                         {
@@ -160,6 +160,12 @@ namespace BrasaRex.Views.RTP
                             {
                                 page.SetNextButtonEnabled(true);
                             }
+                        });
+                    else
+                        Device.BeginInvokeOnMainThread(() =>
+                        {
+                            FullWaitingSign.RemoveWaitingSign(page);
+                            page.SetNextButtonEnabled(true);
                         });
                 }
                 else if (result.ErrorCode == "M0537")
@@ -179,13 +185,14 @@ namespace BrasaRex.Views.RTP
                 {
                     FullWaitingSign.RemoveWaitingSign(page);
 
-                    // Errors not handled above are shown as a dialog; Next is not re-enabled on
-                    // this path.
+                    // Errors not handled above are shown as a dialog; Next is re-enabled
+                    // afterwards.
                     if (result.IsError())
                     {
                         Device.BeginInvokeOnMainThread(async () =>
                         {
                             await ErrorUtils.ShowErrorDialog(page, result);
+                            page.SetNextButtonEnabled(true);
 
                         });
                     }
