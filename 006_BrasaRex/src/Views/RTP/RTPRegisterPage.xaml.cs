@@ -63,8 +63,8 @@ namespace BrasaRex.Views.RTP
             base.OnAppearing();
             try
             {
-                // Errors thrown while binding are swallowed, so the waiting sign may stay on
-                // screen.
+                // Errors thrown while binding are swallowed, and the waiting sign is still
+                // removed.
                 FullWaitingSign.ShowWaitingSign(this);
 
                 BindData();
@@ -73,6 +73,7 @@ namespace BrasaRex.Views.RTP
             }
             catch (Exception )
             {
+                FullWaitingSign.RemoveWaitingSign(this);
                 
             }
         }
@@ -334,6 +335,8 @@ namespace BrasaRex.Views.RTP
             {
                 FullWaitingSign.ShowWaitingSign(this);
                 RTPRegisterInfoList temp = null;
+                try
+                {
                 switch (currentMode)
                 {
                     case RTPRequest.Register:
@@ -355,6 +358,10 @@ namespace BrasaRex.Views.RTP
                         Task.WaitAll(deRegisterTask);
                         break;
                 }
+                }
+                catch (Exception )
+                {
+                }
 
                 FullWaitingSign.RemoveWaitingSign(this);
                  
@@ -362,8 +369,9 @@ namespace BrasaRex.Views.RTP
                 // runs on a pool thread via Task.Run.
                 Device.BeginInvokeOnMainThread(async () =>
                 {
-                    // If the call threw, temp is still null when it is checked here.
-                    if (!temp.IsError())
+                    // If the call threw, temp is still null; the error dialog then shows the
+                    // generic error.
+                    if (temp != null && !temp.IsError())
                     {
                         foreach (var item in temp.RegisterInfo)
                         {
@@ -409,8 +417,9 @@ namespace BrasaRex.Views.RTP
         {
 
             bool isValidate = false;
-            // Assumes _rtp and its RegisterInfo are set; a null list throws here, including when
-            // BindData is called without data.
+            // A missing _rtp or RegisterInfo leaves Next disabled, including when BindData is
+            // called without data.
+            if (_rtp != null && _rtp.RegisterInfo != null)
             foreach (var item in _rtp.RegisterInfo)
             {
                 // One selected row in either list is enough to enable Next.
