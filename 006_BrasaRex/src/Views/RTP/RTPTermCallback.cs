@@ -38,7 +38,7 @@ namespace BrasaRex.Views.RTP
                 
             Task.Run(async () =>
             {
-                FullWaitingSign.ShowWaitingSign(page);
+                Device.BeginInvokeOnMainThread(() => FullWaitingSign.ShowWaitingSign(page));
                 // Consent is recorded against the hashed customer ID and the terms version shown
                 // on the page.
                 await connection.AcceptTempAndCond(connection.CustomerID.ToCustMD5(), page.TCVersion, ActivityType.RegisterRTP);
@@ -49,7 +49,7 @@ namespace BrasaRex.Views.RTP
 
                 if (_rtp.IsError())
                 {
-                    await ErrorUtils.ShowErrorDialog(page, _rtp);
+                    Device.BeginInvokeOnMainThread(async () => await ErrorUtils.ShowErrorDialog(page, _rtp));
                 }
                 else
                 {
@@ -75,7 +75,7 @@ namespace BrasaRex.Views.RTP
                 }
                 // Runs for both the error and success paths. On success it can run before the
                 // queued navigation has finished.
-                FullWaitingSign.RemoveWaitingSign(page);
+                Device.BeginInvokeOnMainThread(() => FullWaitingSign.RemoveWaitingSign(page));
             });
         }
 
