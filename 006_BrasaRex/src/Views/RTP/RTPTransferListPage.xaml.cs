@@ -168,7 +168,7 @@ namespace BrasaRex.Views.RTP
                     }
                     else
                     {
-                        if (rtpTransList.IsError())
+                        if (rtpTransList != null && rtpTransList.IsError())
                         {
                             await ErrorUtils.ShowErrorDialog(this, rtpTransList);
                         }
@@ -187,6 +187,8 @@ namespace BrasaRex.Views.RTP
             }
             catch (Exception ex)
             {
+                FullWaitingSign.RemoveWaitingSign(this);
+                Device.BeginInvokeOnMainThread(async () => await ErrorUtils.ShowErrorDialog(this, ex));
             }
         }
 
