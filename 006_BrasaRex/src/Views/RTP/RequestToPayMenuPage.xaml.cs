@@ -224,7 +224,7 @@ namespace BrasaRex.Views.RTP
                                 FullWaitingSign.ShowWaitingSign(this);
                                 // Runs off the UI thread; every UI call inside is marshalled back
                                 // to the main thread.
-                                Task.Run(async () =>
+                                await Task.Run(async () =>
                                 {
                                     var rtp = await PrinoMex.Current.Connection.RTPInquiryRegisterInfo(true, true, false);
                                     if (rtp.IsError())
@@ -282,10 +282,10 @@ namespace BrasaRex.Views.RTP
                             break;
                         case RTPRequest.SendRequestTransferList:
                             {
-                                Task.Run(async () =>
+                                // Called on the UI thread, as in the cases above.
+                                FullWaitingSign.ShowWaitingSign(this);
+                                await Task.Run(async () =>
                                 {
-                                    // Called from the worker thread, unlike in the cases above.
-                                    FullWaitingSign.ShowWaitingSign(this);
                                     var receive = await PrinoMex.Current.Connection.RTPInquiryRegisterInfo(true, true, false);
                                     Device.BeginInvokeOnMainThread(async () =>
                                     {
@@ -315,9 +315,9 @@ namespace BrasaRex.Views.RTP
                                 // Copied before Task.Run so the callback uses the tapped value,
                                 // even if selected changes later.
                                 var req = selected.rtpRequest;
-                                Task.Run(async () =>
+                                FullWaitingSign.ShowWaitingSign(this);
+                                await Task.Run(async () =>
                                 {
-                                    FullWaitingSign.ShowWaitingSign(this);
                                     // Flags (true, false, true) are shared by BillTransfer and
                                     // BillPayment; only the page type passed on differs.
                                     var receive = await PrinoMex.Current.Connection.RTPInquiryRegisterInfo(true, false, true);
@@ -341,14 +341,15 @@ namespace BrasaRex.Views.RTP
                             }
                             break;
                     }
-                    // Runs right after the awaited cases and before the Task.Run cases finish; it
+                    // Runs after the selected case's work has been awaited; it
                     // clears the row highlight and fires the null ItemSelected noted above.
                     controls.SelectedItem = null;
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
                 FullWaitingSign.RemoveWaitingSign(this);
+                await ErrorUtils.ShowErrorDialog(this, ex);
             }
         }
     }
