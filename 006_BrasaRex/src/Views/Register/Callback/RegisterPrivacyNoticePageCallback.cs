@@ -27,12 +27,18 @@ namespace BrasaRex.Views.Register.Callback
                 return;
             }
             isGoingToConsentPage = true;
-            FullWaitingSign.ShowWaitingSign(currentPage);
-            await PDPAHelper.TryGoToRegisterConsentPageOrRegisterPage(currentPage);
-            // If the navigation throws, the sign stays shown and the flag stays set, so later OK
-            // taps do nothing.
-            FullWaitingSign.RemoveWaitingSign(currentPage);
-            isGoingToConsentPage = false;
+            try
+            {
+                FullWaitingSign.ShowWaitingSign(currentPage);
+                await PDPAHelper.TryGoToRegisterConsentPageOrRegisterPage(currentPage);
+            }
+            finally
+            {
+                // The sign is removed and the flag cleared even if the navigation throws, so later
+                // OK taps work again.
+                FullWaitingSign.RemoveWaitingSign(currentPage);
+                isGoingToConsentPage = false;
+            }
         }
     }
 }
