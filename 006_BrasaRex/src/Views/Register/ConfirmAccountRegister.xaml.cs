@@ -124,7 +124,7 @@ namespace BrasaRex.Views.Register
             // Cleared first so a second call does not append duplicate cards.
             StackMain.Children.Clear();
 
-            var cards = CreateCards(_accountList.Account);
+            var cards = CreateCards(_accountList?.Account ?? new List<AccountEntity>());
             foreach (var card in cards)
             {
                 this.StackMain.Children.Add(card);
