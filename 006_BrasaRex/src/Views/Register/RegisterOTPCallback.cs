@@ -112,7 +112,7 @@ namespace BrasaRex.Views.Register
             }
             catch (Exception)
             {
-                FullWaitingSign.RemoveWaitingSign(page);
+                Device.BeginInvokeOnMainThread(() => FullWaitingSign.RemoveWaitingSign(page));
                 return false;
             }
         }
@@ -154,6 +154,7 @@ namespace BrasaRex.Views.Register
         {
             string accountList = null;
 
+            if (result.Account != null)
             foreach (var account in result.Account)
             {
                 accountList = accountList + account.AccNo + "|";
