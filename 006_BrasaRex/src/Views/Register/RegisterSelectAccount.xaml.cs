@@ -39,7 +39,7 @@ namespace BrasaRex.Views.Register
             _accountList = this.custinfo.AccountList.Clone();
             if(_accountList != null && _accountList.Account != null && _accountList.Account.Count > 0 && custinfo != null)
             {
-                _accountMainEntity = _accountList.Account.Find(x => custinfo.AccountNo == custinfo.AccountNo);
+                _accountMainEntity = _accountList.Account.Find(x => x.AccNo == custinfo.AccountNo);
                 // The main account is taken out of the working list so it never shows up as a
                 // selectable card. It is added back as the primary account when Next is pressed.
                 _accountList.Account.Remove(_accountMainEntity);
