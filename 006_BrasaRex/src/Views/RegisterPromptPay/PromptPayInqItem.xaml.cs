@@ -189,6 +189,8 @@ namespace BrasaRex.Views.RegisterPromptPay
         private static void OnItemSourceChanged(BindableObject bindable, object oldValue, object newValue)
         {
             var ctrl = (PromptPayInqItem)bindable;
+            ctrl.Children.Clear();
+            ctrl.RowDefinitions.Clear();
             ctrl.BindData((PromptPayEntity)newValue);
         }
     }
