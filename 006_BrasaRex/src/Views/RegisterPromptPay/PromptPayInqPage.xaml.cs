@@ -69,6 +69,7 @@ namespace BrasaRex.Views.RegisterPromptPay
             {
                 if (isLoadFormFinish)
                 {
+                    Device.BeginInvokeOnMainThread(() => FullWaitingSign.RemoveWaitingSign(this));
                     return;
                 }
 
@@ -140,9 +141,13 @@ namespace BrasaRex.Views.RegisterPromptPay
                 FullWaitingSign.RemoveWaitingSign(this);
                 isLoadFormFinish = true;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                Device.BeginInvokeOnMainThread(async () =>
+                {
+                    FullWaitingSign.RemoveWaitingSign(this);
+                    await ErrorUtils.ShowErrorDialog(this, ex);
+                });
             }
         }
 
