@@ -444,6 +444,8 @@ namespace BrasaRex.Views.Robo
 			{
 				Task.Run(async () =>
 				{
+					try
+					{
 					// This runs on a worker thread, and the waiting sign is shown and removed here
 					// around the two service calls. The result is then handled on the main thread
 					// under a second waiting sign.
@@ -476,6 +478,11 @@ namespace BrasaRex.Views.Robo
 
 						FullWaitingSign.RemoveWaitingSign(this);
 					});
+					}
+					catch (Exception)
+					{
+						Device.BeginInvokeOnMainThread(() => FullWaitingSign.RemoveWaitingSign(this));
+					}
 				});
 			}
 			catch (Exception)
