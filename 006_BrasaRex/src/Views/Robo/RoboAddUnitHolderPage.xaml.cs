@@ -274,6 +274,7 @@ namespace BrasaRex.Views.Robo
       }
       catch (Exception)
       {
+        FullWaitingSign.RemoveWaitingSign(this);
       }
 
     }
