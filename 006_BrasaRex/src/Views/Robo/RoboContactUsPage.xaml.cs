@@ -249,7 +249,7 @@ namespace BrasaRex.Views.Robo
                 // The outgoing topic is always taken from the Thai list by index, whatever the
                 // display language, so the two arrays must keep the same order and length.
                 ContactTopic_SendEmail = temp_th[eventArgs.SelectedIndex];
-                this.btnNext.IsEnabled = true;
+                this.btnNext.IsEnabled = !this.txtMobileNo.IsNullOrEmpty() && !this.txtEmail.IsNullOrEmpty();
             }
         }
 
