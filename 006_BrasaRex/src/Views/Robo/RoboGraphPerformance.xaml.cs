@@ -50,10 +50,9 @@ namespace BrasaRex.Views.Robo
                     // left out of the average, best and worst figures; a null English index counts
                     // as a full year.
                     averageYear = _roboPast.RoboPastPerformance.Where(x => x.YEARLY_INDEX_EN.GetValueOrDefault("").ToUpper() != "YTD").Sum(x => Convert.ToDecimal(x.YEARLY_RETURN));
-                    // Sums every non-YTD year but always divides by 10, so this is an average only
-                    // when exactly ten full years are present; with 5 years returning 4, 3, -2, 6,
-                    // 9 the sum 20 shows as 2%, not 4%.
-                    averageYear /= 10;
+                    // Sums every non-YTD year and divides by the number of those years.
+                    int yearCount = _roboPast.RoboPastPerformance.Count(x => x.YEARLY_INDEX_EN.GetValueOrDefault("").ToUpper() != "YTD");
+                    averageYear /= yearCount > 0 ? yearCount : 1;
                     AverageYear.Text = $"{averageYear.ToString("0.##")}%";
                     // Zero counts as a loss and is shown in red, here and for the best and worst
                     // years.
