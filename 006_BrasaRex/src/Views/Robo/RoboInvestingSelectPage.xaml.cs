@@ -149,13 +149,14 @@ namespace BrasaRex.Views.Robo
                         Navigation.RemovePage(this);
                     });
                     // The waiting sign is removed right after the main-thread work is queued, not
-                    // after it finishes. Any exception also removes it and nothing further is
-                    // shown.
+                    // after it finishes. Any exception also removes it and shows the error
+                    // message.
                     FullWaitingSign.RemoveWaitingSign(this);
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
                     FullWaitingSign.RemoveWaitingSign(this);
+                    Device.BeginInvokeOnMainThread(async () => await ErrorUtils.ShowErrorDialog(this, ex));
                 }
             });
         }
