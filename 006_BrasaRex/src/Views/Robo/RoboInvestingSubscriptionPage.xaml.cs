@@ -505,8 +505,8 @@ namespace BrasaRex.Views.Robo
             }
 
             /// <summary>
-            /// Compact layout: the fund code plus a subscribe button. The button has no click
-            /// handler of its own, so the tap is handled by the row-wide gesture.
+            /// Compact layout: the fund code plus a subscribe button. The button's click runs the
+            /// same handler as the row-wide gesture.
             /// </summary>
             public FundTableDetail(ContentPage page,RoboFundEntity fund, bool isAddHaeder, string colorHaeder, List<string> unitholderlist, bool IsSubscription, ModuleCode moduleCode)
             {
@@ -573,6 +573,7 @@ namespace BrasaRex.Views.Robo
                 subgrid.WidthRequest = 100;
                 subgrid.TextColor = Color.White;
                 subgrid.IsVisible = IsSubscription;
+                subgrid.Clicked += fundCode_Clicked;
                 subgrid.BackgroundColor = (Color)Application.Current.Resources["GreenbtnColor"];
                 subgrid.Text = BrasaRex.Resources.RoboResources.Robo_Sub_Detail;
                 Children.Add(subgrid, 1, 1);
