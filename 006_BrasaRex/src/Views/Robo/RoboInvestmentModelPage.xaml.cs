@@ -325,12 +325,13 @@ namespace BrasaRex.Views.Robo
                         await NavigationUtils.PushPageWithoutTabBar(this
                             , new SMAGraphRecommed(roboCustomer));
                         // The waiting sign is removed only after the push completes. If either
-                        // call throws, the catch swallows the error and the sign stays up.
+                        // call throws, the catch removes the sign.
                         FullWaitingSign.RemoveWaitingSign(this);
                     });
                 }
                 catch (Exception)
                 {
+                    FullWaitingSign.RemoveWaitingSign(this);
                 }
 
 
@@ -380,6 +381,7 @@ namespace BrasaRex.Views.Robo
                 }
                 catch (Exception)
                 {
+                    FullWaitingSign.RemoveWaitingSign(this);
                 }
 
 
@@ -607,7 +609,7 @@ namespace BrasaRex.Views.Robo
                 }
                 catch (Exception)
                 {
-
+                    FullWaitingSign.RemoveWaitingSign(this);
                 }
             });
         }
