@@ -32,6 +32,7 @@ namespace BrasaRex.Views.Robo
 
             public RowFundDetail(ContentPage page,RoboFundEntity roboFund, List<string> unitholderlist, RoboCustomerEntity robo)
             {
+                _Page = page;
                 _roboFund = roboFund;
                 _UnitholderList = unitholderlist;
                 _robo = robo;
