@@ -169,10 +169,12 @@ namespace BrasaRex.Views.Robo
                 PrinoMex.Current.PostEvent("SmartAdvisor", "ClickSmartAdvisorToGraph", "Y");
 
                 // The body runs on a pool thread, so the try/catch around it never sees exceptions
-                // thrown inside; a fault there leaves the task unobserved and the waiting sign in
-                // place.
+                // thrown inside; the body handles its own faults, shows the message and removes
+                // the waiting sign.
                 Task.Run(async () =>
                 {
+                    try
+                    {
                     FullWaitingSign.ShowWaitingSign(this);
 
                     // The possibility result is fetched on both paths; its error state alone
@@ -217,9 +219,17 @@ namespace BrasaRex.Views.Robo
                         }
                     });
 
-                    // Runs right after queuing the UI work, not after navigation finishes, and is
-                    // skipped if any awaited call above throws.
-                    FullWaitingSign.RemoveWaitingSign(this);
+                    }
+                    catch (Exception ex)
+                    {
+                        Device.BeginInvokeOnMainThread(async () => await ErrorUtils.ShowErrorDialog(this, ex));
+                    }
+                    finally
+                    {
+                        // Runs right after queuing the UI work, not after navigation finishes, and
+                        // also when an awaited call above throws.
+                        FullWaitingSign.RemoveWaitingSign(this);
+                    }
                 });
 
             }
