@@ -522,7 +522,7 @@ namespace BrasaRex.Views.Robo
                                             EntryNumber.Text = string.Format("{0:#,###}", number);
                                             // int.Parse rejects a stored value with a fractional
                                             // part or above int range, which throws into the catch
-                                            // and skips the button update and sign removal below.
+                                            // where Next is disabled and the sign removed.
                                             EntryNumber.Value = int.Parse(items.AnswerValue.GetValueOrDefault("0"));
                                             isEnableBtn = true;
                                         }
@@ -539,6 +539,8 @@ namespace BrasaRex.Views.Robo
             }
             catch (Exception)
             {
+                btnNext.IsEnabled = false;
+                FullWaitingSign.RemoveWaitingSign(this);
             }
         }
 
