@@ -412,12 +412,11 @@ namespace BrasaRex.Views.Robo
         }
 
         /// <summary>
-        /// SelectedIndex 0 (one year) is not handled here, so Year is not updated for it. Otherwise
-        /// the year count is the index plus one, e.g. index 4 gives "5".
+        /// The year count is the index plus one, e.g. index 0 gives "1" and index 4 gives "5".
         /// </summary>
         private void SyrorelBindablePicker_SelectedIndexChanged(object sender, Custom.SelectedIndexChangedEventArgs e)
         {
-            if (e.SelectedIndex > 0)
+            if (e.SelectedIndex >= 0)
             {
                 Year = (e.SelectedIndex + 1).ToString();
                 txtYearDetail = string.Format(RoboResources.Robo_WP_Year_Detail_1, Year);
@@ -556,9 +555,9 @@ namespace BrasaRex.Views.Robo
             var enable = false;
             if (IsChoose)
             {
-                // The first option needs a non-empty amount above zero and a picker index above 0
+                // The first option needs a non-empty amount above zero and a selected picker entry
                 // before Next is enabled.
-                if (!String.IsNullOrEmpty(EntryNumber.Text) && EntryNumber.Value > 0 && Index > 0)
+                if (!String.IsNullOrEmpty(EntryNumber.Text) && EntryNumber.Value > 0 && Index >= 0)
                 {
                     foreach (QuestionEntity qEntity in _quList.Questions.FindAll(x => x.PAGE_NO == int.Parse(_FlowPage)))
                     {
