@@ -613,7 +613,7 @@ namespace BrasaRex.Views.Robo
                     Device.BeginInvokeOnMainThread(async () =>
                     {
                         // The waiting sign is removed only after the next page is pushed. If the
-                        // update throws, the sign is never removed here.
+                        // update throws, the catch below removes the sign.
                         await NavigationUtils.PushPageWithoutTabBar(this, new SMAGraphRecommed(roboCustomer));
                         FullWaitingSign.RemoveWaitingSign(this);
                     });
@@ -621,7 +621,7 @@ namespace BrasaRex.Views.Robo
                 }
                 catch (Exception)
                 {
-
+                    Device.BeginInvokeOnMainThread(() => FullWaitingSign.RemoveWaitingSign(this));
                 }
             });
         }
