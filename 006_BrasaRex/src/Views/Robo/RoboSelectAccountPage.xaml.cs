@@ -60,6 +60,13 @@ namespace BrasaRex.Views.Robo
                 await Task.WhenAll(loadbuildingTask);
 
                 acc = loadbuildingTask.Result;
+                if (acc != null && acc.IsError())
+                {
+                    Device.BeginInvokeOnMainThread(async () => await ErrorUtils.ShowErrorDialog(this, acc));
+                    return;
+                }
+                if (acc?.Account == null)
+                    throw new InvalidOperationException("No account list returned.");
 
 
                 // Rows are built on the main thread because BindData runs on a thread-pool thread
@@ -86,8 +93,9 @@ namespace BrasaRex.Views.Robo
                 }
                 );
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Device.BeginInvokeOnMainThread(async () => await ErrorUtils.ShowErrorDialog(this, ex));
             }
             finally
             {
