@@ -101,6 +101,7 @@ namespace BrasaRex.Views.Robo
                 }
                 catch (Exception)
                 {
+                    FullWaitingSign.RemoveWaitingSign(this);
                     
                 }
             });
