@@ -48,10 +48,10 @@ namespace BrasaRex.Views.Robo
             }
             catch (Exception e)
             {
-
+                FullWaitingSign.RemoveWaitingSign(page);
+                return false;
             }
-            // This returns true on every path, including when an exception was swallowed above, so
-            // callers cannot use it to detect failure.
+            // This returns false when an exception is caught above and true otherwise.
             return true;
         }
 
@@ -98,7 +98,8 @@ namespace BrasaRex.Views.Robo
             }
             catch (Exception e)
             {
-
+                FullWaitingSign.RemoveWaitingSign(page);
+                return false;
             }
             return true;
         }
