@@ -129,14 +129,14 @@ namespace BrasaRex.Views.Robo
             });
         }
 
-        void btnNext_Clicked(object sender, EventArgs e)
+        async void btnNext_Clicked(object sender, EventArgs e)
         {
             try
             {
                 PrinoMex.Current.EvdemexEvent("sadv.interest", "Smart Advisor", "", "Click next on product info page", DateTime.Now);
                 PrinoMex.Current.PostEvent("SmartAdvisor", "ClickSmartAdvisorStartQuestionnaire", "Y");
 
-                Task.Run(async () => {
+                await Task.Run(async () => {
                     FullWaitingSign.ShowWaitingSign(this);
                     _custrobo = await PrinoMex.Current.Connection.GetCustomerData();
                     // This is null when no customer data came back. It is only used in cases 3 and
@@ -203,6 +203,7 @@ namespace BrasaRex.Views.Robo
                                 }
                                 catch (Exception)
                                 {
+                                    Device.BeginInvokeOnMainThread(() => FullWaitingSign.RemoveWaitingSign(this));
 
                                 }
                                 break;
@@ -223,6 +224,10 @@ namespace BrasaRex.Views.Robo
                                         FullWaitingSign.RemoveWaitingSign(this);
                                     });
                                 }
+                                else
+                                {
+                                    Device.BeginInvokeOnMainThread(() => FullWaitingSign.RemoveWaitingSign(this));
+                                }
                                 break;
                             case 4:
                                 _robo.caseNo = _robocontent.caseNo;
@@ -237,19 +242,30 @@ namespace BrasaRex.Views.Robo
                                         FullWaitingSign.RemoveWaitingSign(this);
                                     });
                                 }
+                                else
+                                {
+                                    Device.BeginInvokeOnMainThread(() => FullWaitingSign.RemoveWaitingSign(this));
+                                }
                                 break;
                         }
                     }
                     else
                     {
                         // This is reached when the customer data is null or reports an error. The
-                        // dialog is given the welcome content rather than the customer result.
-                        await ErrorUtils.ShowErrorDialog(this, _robocontent);
+                        // dialog is given the customer result when one came back, else the welcome content.
+                        Device.BeginInvokeOnMainThread(async () => {
+                            FullWaitingSign.RemoveWaitingSign(this);
+                            if (_custrobo != null)
+                                await ErrorUtils.ShowErrorDialog(this, _custrobo);
+                            else
+                                await ErrorUtils.ShowErrorDialog(this, _robocontent);
+                        });
                     }
                 });
             }
             catch (Exception)
             {
+                FullWaitingSign.RemoveWaitingSign(this);
                 
             }
         }
