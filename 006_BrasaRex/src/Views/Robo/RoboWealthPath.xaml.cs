@@ -157,13 +157,14 @@ namespace BrasaRex.Views.Robo
                             BaseUrl = PrinoMex.Current.Connection.ServerRobo,
                             Html = html
                         };
-                        // The group is greedy and allows line breaks, so it captures everything up
-                        // to the last </span> in the page, not the first.
-                        var SomeStuff = new Regex("<span id=\"lblAmount\">(?<Content>(\\r|\\n|.)*)</span>");
+                        // The group is lazy and allows line breaks, so it captures everything up
+                        // to the first </span> after the amount span.
+                        var SomeStuff = new Regex("<span id=\"lblAmount\">(?<Content>(\\r|\\n|.)*?)</span>");
                         var matchModel = SomeStuff.Match(html);
                         // This replaces the starting value with the text found in the server's
-                        // HTML, markup included if the match runs past the first span.
-                        lblAmountDefault = matchModel.Groups["Content"].Value;
+                        // HTML, and keeps the last value when no amount span is found.
+                        if (matchModel.Success)
+                            lblAmountDefault = matchModel.Groups["Content"].Value;
 
                         WebViewWP.HtmlSource = htmlSource.Html;
                         WebViewWP.HtmlBaseUri = htmlSource.BaseUrl;
