@@ -431,28 +431,37 @@ namespace BrasaRex.Views.Robo
                 Task.Run(async () =>
                 {
                     FullWaitingSign.ShowWaitingSign(this);
-                    // Year must parse as an integer here. The picker and the digit filter keep it
-                    // numeric.
-                    var solutionList = await PrinoMex.Current.Connection.GetRecommendOption(_answerChoice, EntryMoney.Value, int.Parse(Year), EntryYourMoney.Value, EntryPMMoney.Value);
-                    await PrinoMex.Current.Connection.AddLogActivity(ActType.ACCESS, PageCode.RECOMMEND_SOLUTION);
-                    Device.BeginInvokeOnMainThread(
-                        async () =>
-                        {
-                            // If the result is an error, a dialog is shown and the page stays put.
-                            // Otherwise the recommendation page opens without the tab bar.
-                            if (solutionList.IsError())
+                    try
+                    {
+                        // Year must parse as an integer here. An empty entry throws, and the
+                        // waiting sign is still removed below.
+                        var solutionList = await PrinoMex.Current.Connection.GetRecommendOption(_answerChoice, EntryMoney.Value, int.Parse(Year), EntryYourMoney.Value, EntryPMMoney.Value);
+                        await PrinoMex.Current.Connection.AddLogActivity(ActType.ACCESS, PageCode.RECOMMEND_SOLUTION);
+                        Device.BeginInvokeOnMainThread(
+                            async () =>
                             {
-                                await Services.ErrorUtils.ShowErrorDialog(this, solutionList);
+                                // If the result is an error, a dialog is shown and the page stays put.
+                                // Otherwise the recommendation page opens without the tab bar.
+                                if (solutionList.IsError())
+                                {
+                                    await Services.ErrorUtils.ShowErrorDialog(this, solutionList);
+                                }
+                                else
+                                {
+                                    await NavigationUtils.PushPageWithoutTabBar(this, new RoboRecommendSolutionPage_New(solutionList));
+                                }
                             }
-                            else
-                            {
-                                await NavigationUtils.PushPageWithoutTabBar(this, new RoboRecommendSolutionPage_New(solutionList));
-                            }
-                        }
-                    );
-                    // This also runs right after the callback is queued, not after the dialog or
-                    // the page push.
-                    FullWaitingSign.RemoveWaitingSign(this);
+                        );
+                    }
+                    catch (Exception)
+                    {
+                    }
+                    finally
+                    {
+                        // This also runs right after the callback is queued, not after the dialog or
+                        // the page push.
+                        FullWaitingSign.RemoveWaitingSign(this);
+                    }
                 }
                 );
             }
