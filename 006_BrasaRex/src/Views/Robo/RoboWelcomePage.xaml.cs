@@ -86,7 +86,11 @@ namespace BrasaRex.Views.Robo
                     }
                     catch (Exception error)
                     {
-
+                        Device.BeginInvokeOnMainThread(async () =>
+                        {
+                            BrasaRex.Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
+                            await ErrorUtils.ShowErrorDialog(this, error);
+                        });
                     }
                 });
             }
