@@ -33,7 +33,13 @@ namespace BrasaRex.Views.Robo
                     _ = Task.Run(async () =>
                     {
                         FullWaitingSign.ShowWaitingSign(this);
-                        await PrinoMex.Current.Connection.AddLogActivity(ActType.LOGOUT, PageCode.DASHBOARD);
+                        try
+                        {
+                            await PrinoMex.Current.Connection.AddLogActivity(ActType.LOGOUT, PageCode.DASHBOARD);
+                        }
+                        catch (Exception)
+                        {
+                        }
 
                         FullWaitingSign.RemoveWaitingSign(this);
 
