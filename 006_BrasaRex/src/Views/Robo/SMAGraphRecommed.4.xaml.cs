@@ -124,8 +124,8 @@ namespace BrasaRex.Views.Robo
         public class RowFundDetail : Grid
         {
             /// <summary>
-            /// Never assigned in the shown constructor, so the waiting sign calls receive whatever
-            /// this field holds.
+            /// Assigned in the shown constructor, so the waiting sign calls receive the page
+            /// passed in.
             /// </summary>
             private ContentPage _Page;
             private RoboFundEntity _roboFund { get; set; } = new RoboFundEntity();
@@ -134,6 +134,7 @@ namespace BrasaRex.Views.Robo
             private RoboCustomerEntity _robo = new RoboCustomerEntity();
             public RowFundDetail(ContentPage page, RoboFundEntity roboFund, System.Collections.Generic.List<string> unitholderlist, RoboCustomerEntity robo)
             {
+                _Page = page;
                 _roboFund = roboFund;
                 _UnitholderList = unitholderlist;
                 _robo = robo;
