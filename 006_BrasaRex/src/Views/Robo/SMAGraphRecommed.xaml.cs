@@ -62,7 +62,7 @@ namespace BrasaRex.Views.Robo
                 }
                 catch (Exception ex)
                 {
-                    
+                    FullWaitingSign.RemoveWaitingSign(this);
                 }
             });
             PrinoMex.Current.PostPageView("SmartAdvisorSummary", "SmartAdvisor");
@@ -70,7 +70,16 @@ namespace BrasaRex.Views.Robo
             // margins, plus 10. For example, children 200 and 300 high, each with 10 above and 10
             // below, give 500 + 40 + 10 = 550. Heights come from the last layout pass, and
             // Xamarin.Forms reports -1 before the first one.
-            MainFrame.HeightRequest = MainData.Children.Sum(x => x.Height) +  MainData.Children.Sum(x => x.Margin.VerticalThickness) + 10;
+            MainData.SizeChanged -= MainData_SizeChanged;
+            MainData.SizeChanged += MainData_SizeChanged;
+            if (MainData.Children.All(x => x.Height >= 0))
+                MainFrame.HeightRequest = MainData.Children.Sum(x => x.Height) +  MainData.Children.Sum(x => x.Margin.VerticalThickness) + 10;
+        }
+
+        private void MainData_SizeChanged(object sender, EventArgs e)
+        {
+            if (MainData.Children.All(x => x.Height >= 0))
+                MainFrame.HeightRequest = MainData.Children.Sum(x => x.Height) + MainData.Children.Sum(x => x.Margin.VerticalThickness) + 10;
         }
 
 
@@ -398,7 +407,7 @@ namespace BrasaRex.Views.Robo
                 }
                 catch (Exception ex)
                 {
-
+                    FullWaitingSign.RemoveWaitingSign(this);
                 }
             });
         }
