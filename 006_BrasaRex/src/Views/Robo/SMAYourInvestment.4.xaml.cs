@@ -82,7 +82,7 @@ namespace BrasaRex.Views.Robo
                 {
                     Margin = new Thickness(0, 10, 8, 10),
                     Style = BodyStyle,
-                    Text = string.Format("{0:0,000.##}", amount),
+                    Text = string.Format("{0:#,0.##}", amount),
                     HorizontalOptions = LayoutOptions.End,
                     VerticalOptions = LayoutOptions.Center
                 };
@@ -158,6 +158,7 @@ namespace BrasaRex.Views.Robo
             /// </summary>
             private async void fundCode_Clicked(object sender, EventArgs e)
             {
+                _Page = FindParentPage();
                 if (_UnitholderList.Count <= 0)
                 {
                     FullWaitingSign.ShowWaitingSign(_Page);
@@ -192,6 +193,16 @@ namespace BrasaRex.Views.Robo
                     );
                     FullWaitingSign.RemoveWaitingSign(_Page);
                 }
+            }
+
+            private ContentPage FindParentPage()
+            {
+                Element element = Parent;
+                while (element != null && !(element is ContentPage))
+                {
+                    element = element.Parent;
+                }
+                return element as ContentPage;
             }
         }
 
