@@ -375,8 +375,8 @@ namespace BrasaRex.Views.Robo
         }
         /// <summary>
         /// Fills the page from the graph service. This is async void, so the caller resumes at the
-        /// first await and does not wait for the data. Exceptions are swallowed, but the finally
-        /// block still runs ClearGraph so the page never stays half-filled.
+        /// first await and does not wait for the data. Exceptions are shown in an error dialog, and
+        /// the finally block still runs ClearGraph so the page never stays half-filled.
         /// </summary>
         private async void BindingData()
         {          
@@ -420,6 +420,8 @@ namespace BrasaRex.Views.Robo
             }
             catch (Exception ex)
             {
+                FullWaitingSign.RemoveWaitingSign(this);
+                await ErrorUtils.ShowErrorDialog(this, ex);
             }
             finally
             {
