@@ -67,7 +67,17 @@ namespace BrasaRex.Views.Schedule
             if (!isloading)
             {
                 isloading = true;
-                Task.Run(async () => await BindData());
+                Task.Run(async () =>
+                {
+                    try
+                    {
+                        await BindData();
+                    }
+                    catch (Exception ex)
+                    {
+                        Device.BeginInvokeOnMainThread(async () => await ShowError(ex));
+                    }
+                });
             }
         }
 
@@ -107,7 +117,7 @@ namespace BrasaRex.Views.Schedule
                     OnPropertyChanged("isShowNull");
 
                     // remove não serve no app
-                    ScheduleList.SchedulerReminder.RemoveAll(x => x.ScheduleType.Value == (int)SchedulerType.NoneShow);
+                    ScheduleList.SchedulerReminder.RemoveAll(x => x.ScheduleType == (int)SchedulerType.NoneShow);
 
                     // Checked again because removing NoneShow items can leave the list empty.
                     if (ScheduleList != null &&
@@ -117,15 +127,16 @@ namespace BrasaRex.Views.Schedule
                         SchedulerReminderBusinessList ListTranfer = new SchedulerReminderBusinessList();
                         ListTranfer.SchedulerReminder = new List<SchedulerReminderBusinessEntity>();
 
-                        // Only TransferFund and BillPayment items are shown. Any other type that
-                        // is not NoneShow is dropped without being displayed.
-                        ListTranfer.SchedulerReminder = ScheduleList.SchedulerReminder.FindAll(x => x.ScheduleType.Value == (int)SchedulerType.TransferFund);
+                        // Only TransferFund and BillPayment items are shown. A missing type counts
+                        // as TransferFund, as in the selection handler; any other type that is not
+                        // NoneShow is dropped without being displayed.
+                        ListTranfer.SchedulerReminder = ScheduleList.SchedulerReminder.FindAll(x => x.ScheduleType.GetValueOrDefault((int)SchedulerType.TransferFund) == (int)SchedulerType.TransferFund);
 
 
                         SchedulerReminderBusinessList ListBillpayment = new SchedulerReminderBusinessList();
                         ListBillpayment.SchedulerReminder = new List<SchedulerReminderBusinessEntity>();
 
-                        ListBillpayment.SchedulerReminder = ScheduleList.SchedulerReminder.FindAll(x => x.ScheduleType.Value == (int)SchedulerType.BillPayment);
+                        ListBillpayment.SchedulerReminder = ScheduleList.SchedulerReminder.FindAll(x => x.ScheduleType == (int)SchedulerType.BillPayment);
 
                         // A group header is added only when the group has at least one item, so an
                         // empty section never appears.
@@ -196,6 +207,12 @@ namespace BrasaRex.Views.Schedule
             });
         }
 
+        private async Task ShowError(Exception ex)
+        {
+            FullWaitingSign.RemoveWaitingSign(this);
+            await ErrorUtils.ShowErrorDialog(this, ex);
+        }
+
         async void CustomNavigationBar_Clicked(System.Object sender, System.EventArgs e)
         {
             await Navigation.PopAsync();
@@ -225,7 +242,13 @@ namespace BrasaRex.Views.Schedule
                             {
                                 FullWaitingSign.ShowWaitingSign(this);
 
-                                BillerEntity billPayEntity = await connection.GetBillerByBillerCode(item.BillerCode, "", "");
+                                BillerEntity billPayEntity = null;
+                                try
+                                {
+                                    billPayEntity = await connection.GetBillerByBillerCode(item.BillerCode, "", "");
+                                }
+                                catch (Exception)
+                                { }
 
                                 // The item keeps its previous image path when the lookup returns
                                 // nothing.
@@ -304,8 +327,10 @@ namespace BrasaRex.Views.Schedule
                     FullWaitingSign.RemoveWaitingSign(this);
                 }
             }
-            catch (Exception)
-            { }
+            catch (Exception ex)
+            {
+                await ShowError(ex);
+            }
         }
     }
 }
