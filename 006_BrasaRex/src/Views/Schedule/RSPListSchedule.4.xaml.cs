@@ -18,14 +18,16 @@ namespace BrasaRex.Views.Schedule
         /// <summary>
         /// Reloads the active regular investment plans for the current customer and account, sorts
         /// them into subscription, redemption and switch rows, and binds only the list for the
-        /// selected tab. The waiting sign shown here is removed only at the end, so an exception
-        /// thrown before then leaves it on screen.
+        /// selected tab. The waiting sign shown here is removed at the end, and an exception
+        /// thrown while loading shows the unexpected error message before that.
         /// </summary>
         private async void RefreshList()
         {
             FullWaitingSign.ShowWaitingSign(this);
             RSPMutualFundList rsp_res = new RSPMutualFundList();
             rsp_res.RSPMutualFund = new List<RSPMutualFundEntity>();
+            try
+            {
                 rsp_res = await connection.ListActiveRSPMutualFundTransaction(PrinoMex.Current.CustomerProfile.CIFID, Account.AccNo);
                 await RSPMasterModel.Current.Init();
                 ShowList.ItemsSource = null;
@@ -393,6 +395,12 @@ namespace BrasaRex.Views.Schedule
                     else
                         NavigationUtils.GoToOverviewPage();
                 }
+
+            }
+            catch (Exception)
+            {
+                await DisplayAlert("", StringResources.error_message_unexpected, StringResources.error_button_ok);
+            }
 
             // Every path, including the ones that navigate away, reaches this line after its
             // awaits finish. This keeps the sign paired with the one shown at the start.
