@@ -475,17 +475,20 @@ namespace BrasaRex.Views.Schedule
             }
             else if (schedule.ScheduleType.ToUpper() == "M")
             {
-                // Unlike the weekly branch, no match here throws a NullReferenceException on ml.
+                // As in the weekly branch, an unknown day leaves Schedule null.
                 var ml = RSPMasterModel.Current.ListOfMonth.ListOfValues.FirstOrDefault(lov => lov.ValueName.ToLowerInvariant() == schedule.DayOfMonth.ToLowerInvariant());
                 // The ordinal suffix is taken from the raw DayOfMonth before it is replaced below.
                 datesuffix = OrdinalNumbersUtils.GetOrdinalNumbers(schedule.DayOfMonth);
-                schedule.DayOfMonth = ml.ValueName;
-                schedule_detail = schedule.ScheduleDisplay;
-                Schedule = new TransferScheduleModel()
+                if (ml != null)
                 {
-                    RecurringType = RecurringType.Monthly,
-                    MonthlyDate = ml.Order
-                };
+                    schedule.DayOfMonth = ml.ValueName;
+                    schedule_detail = schedule.ScheduleDisplay;
+                    Schedule = new TransferScheduleModel()
+                    {
+                        RecurringType = RecurringType.Monthly,
+                        MonthlyDate = ml.Order
+                    };
+                }
             }
             else if (schedule.ScheduleType.ToUpper() == "O") {
                 schedule_detail = schedule.ScheduleDisplay;
@@ -695,9 +698,8 @@ namespace BrasaRex.Views.Schedule
             try
             {
                 string header = schedule_msg_Display;
-                // ScheduleType.Value throws if ScheduleType is null; the constructor treats null
-                // as 1 (transfer) instead.
-                if (_transaction.ScheduleType.Value == 2)
+                // A null ScheduleType counts as 1 (transfer), as in the constructor.
+                if (_transaction.ScheduleType.GetValueOrDefault(1) == 2)
                 {
                     header = schedule_msg_bill_Display;
                 }
@@ -734,9 +736,10 @@ namespace BrasaRex.Views.Schedule
                     });
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                FullWaitingSign.RemoveWaitingSign(this);
+                await ErrorUtils.ShowErrorDialog(this, ex);
             }
         }
         public bool _isPromptPay
@@ -786,6 +789,15 @@ namespace BrasaRex.Views.Schedule
                     TransactionFundEntity tranfund = new TransactionFundEntity();
                     MutualFundInfoEntity fundEntity = new MutualFundInfoEntity();
                     fundEntity = await connection.GetFundInfoByFundCode(_schedule.FundCode);
+                    if (fundEntity == null)
+                    {
+                        Device.BeginInvokeOnMainThread(async () =>
+                        {
+                            FullWaitingSign.RemoveWaitingSign(this);
+                            await DisplayAlert(null, StringResources.error_message_unexpected, "OK");
+                        });
+                        return;
+                    }
                     if (fundEntity != null)
                     {
                         fundEntity.MFAccountNo = _schedule.MFAccountNo;
@@ -842,9 +854,8 @@ namespace BrasaRex.Views.Schedule
                         mfInfoEntity.FundNameTH = _schedule.ToFundNameTH;
                     }
 
-                    // fundEntity is still null here if GetFundInfoByFundCode returned null, so
-                    // this assignment would throw; the block above only guards the field copies,
-                    // not this use.
+                    // fundEntity is non-null here, because a null result from GetFundInfoByFundCode
+                    // ends the task early above.
                     fundEntity.mutualFundInfoEntityTo = mfInfoEntity;
                     fundEntity.AddChannel = _schedule.AddChannel;
                     // Schedule is assigned only for "W" with a matching weekday, "M" and "O"
@@ -937,6 +948,12 @@ namespace BrasaRex.Views.Schedule
             MutualFundInfoEntity fundEntity = new MutualFundInfoEntity();
             MutualFundCutomerEntity fundCustomer = new MutualFundCutomerEntity();
             fundEntity = await connection.GetFundInfoByFundCode(_schedule.FundCode);
+            if (fundEntity == null)
+            {
+                FullWaitingSign.RemoveWaitingSign(this);
+                await DisplayAlert(null, StringResources.error_message_unexpected, "OK");
+                return;
+            }
             // The fund info and the rule check are fetched before the waiting sign is cleared; if
             // the check fails, the sign is removed in the else branch.
             if (await CheckFragileAsync(_schedule.MFAccountNo, _schedule.FundCode))
