@@ -87,9 +87,12 @@ namespace BrasaRex.Views.Statement.FSS
         private async void ConfirmButton_Clicked(object sender, EventArgs e)
         {
             FullWaitingSign.ShowWaitingSign(this);
-            // The waiting sign stays up for the whole call and the push; it is removed on both the
-            // error and success paths, but an exception from the call would skip the removal.
-            AccountList account = await PrinoMex.Current.Connection.FSSConfirmConsent();
+            // The waiting sign stays up for the whole call and the push; it is removed on the
+            // error, success and exception paths.
+            AccountList account = null;
+            try
+            {
+            account = await PrinoMex.Current.Connection.FSSConfirmConsent();
             // A null result is treated as an error, so the error dialog may receive null.
             if (account == null || account.IsError())
             {
@@ -106,8 +109,15 @@ namespace BrasaRex.Views.Statement.FSS
                 transferPage.FSSUpdateDisplay();
                 await NavigationUtils.PushPageWithoutTabBar(this, transferPage);
             }
-
-            FullWaitingSign.RemoveWaitingSign(this);
+            }
+            catch (Exception ex)
+            {
+                await ErrorUtils.ShowErrorDialog(this, ex);
+            }
+            finally
+            {
+                FullWaitingSign.RemoveWaitingSign(this);
+            }
         }
 
         private void AcceptConsent_Tapped(object sender, EventArgs e)
