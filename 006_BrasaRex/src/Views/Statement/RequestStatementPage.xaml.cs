@@ -187,7 +187,12 @@ namespace BrasaRex.Views.Statement
             }
             catch (Exception E)
             {
-
+                FullWaitingSign.RemoveWaitingSign(this);
+                Device.BeginInvokeOnMainThread(async () =>
+                {
+                    await ErrorUtils.ShowErrorDialog(this, (BrasaRex.DTO.ResultEntity)null);
+                    await NavigationUtils.PopPage(this);
+                });
             }
         }
 
@@ -503,6 +508,8 @@ namespace BrasaRex.Views.Statement
             catch (Exception ex)
             {
                 needResetButton = true;
+                FullWaitingSign.RemoveWaitingSign(this);
+                await ErrorUtils.ShowErrorDialog(this, (BrasaRex.DTO.ResultEntity)null);
             }
             finally
             {
