@@ -58,9 +58,9 @@ namespace BrasaRex.Views.Statement
 
         public StatementRadioButton FindRadioByValue(object value)
         {
-            // Uses reference equality on object, so a boxed value type never matches a separately
+            // Uses value equality, so a boxed value type matches a separately
             // boxed equal value.
-            return (StatementRadioButton)Children.FirstOrDefault(radio => (radio as StatementRadioButton).SelectionValue == value);
+            return (StatementRadioButton)Children.FirstOrDefault(radio => object.Equals((radio as StatementRadioButton).SelectionValue, value));
         }
     }
 }
