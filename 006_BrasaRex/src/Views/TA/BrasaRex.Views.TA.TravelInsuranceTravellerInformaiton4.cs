@@ -456,12 +456,16 @@ namespace BrasaRex.Views.TA {
 		private async Task Loading() {
 			try {
 				Device.BeginInvokeOnMainThread(async delegate() {
-					base.BindingContext = this;
-					this.AfterInitialForm();
-					await this.SetDropDownList();
-					// Cleared only after the drop-down lists have loaded, so a later appearance
-					// does not reload them and overwrite the user's choices.
-					this.IsFirstLoad = false;
+					try {
+						base.BindingContext = this;
+						this.AfterInitialForm();
+						await this.SetDropDownList();
+						// Cleared only after the drop-down lists have loaded, so a later appearance
+						// does not reload them and overwrite the user's choices.
+						this.IsFirstLoad = false;
+					} catch (Exception ex) {
+						await ErrorUtils.ShowErrorDialog(this, ex);
+					}
 				});
 			} catch (Exception exception) {
 				await ErrorUtils.ShowErrorDialog(this, exception);
@@ -706,6 +710,7 @@ namespace BrasaRex.Views.TA {
 						// posted back to the main thread. The waiting sign is removed before the
 						// result is checked, on both success and failure.
 						Task.Run(async delegate() {
+							try {
 							// The page values are copied into TAInfo before it is sent, so the
 							// temporary record holds the current input tagged as traveller "4".
 							this.KeepInfoToEntity();
@@ -739,6 +744,12 @@ namespace BrasaRex.Views.TA {
 										await NavigationUtils.PushPageWithoutTabBar(this, new TAAddUnitHolderPage(TAResources.Error_TranSessionState));
 									});
 								}
+							}
+							} catch (Exception) {
+								this._isClicked = false;
+								Device.BeginInvokeOnMainThread(delegate() {
+									FullWaitingSign.RemoveWaitingSign(this);
+								});
 							}
 						});
 					} else {
