@@ -53,11 +53,20 @@ namespace BrasaRex.Views.TA
                 btnBack.IsEnabled = false;
                 Device.BeginInvokeOnMainThread(async () =>
                 {
-                    await NavigationUtils.PushAndRemoveNavigationStack(this, NavigationUtils.CreateMainPage(), 0);
-                    btnBack.IsEnabled = true;
-                    // Removed last, after the main page is pushed, so the stack is never left
-                    // empty mid-navigation.
-                    Navigation.RemovePage(this);
+                    try
+                    {
+                        await NavigationUtils.PushAndRemoveNavigationStack(this, NavigationUtils.CreateMainPage(), 0);
+                        btnBack.IsEnabled = true;
+                        // Removed last, after the main page is pushed, so the stack is never left
+                        // empty mid-navigation.
+                        Navigation.RemovePage(this);
+                    }
+                    catch (Exception ex)
+                    {
+                        btnBack.IsEnabled = true;
+                        Helper.DebugError(this, ex);
+                        await ErrorUtils.ShowErrorDialog(this, ex);
+                    }
                 });
             }
             catch (Exception ex)
