@@ -145,6 +145,7 @@ namespace BrasaRex.Views.TA
                 {
                     Device.BeginInvokeOnMainThread(async () =>
                     {
+                        FullWaitingSign.RemoveWaitingSign(currentPage);
                         await NavigationUtils.PushPageWithoutTabBar(currentPage, new TAErrorPage(resultConsent?.ErrorMessage));
                     });
                 }
