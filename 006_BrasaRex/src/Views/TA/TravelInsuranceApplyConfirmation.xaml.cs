@@ -452,12 +452,13 @@ namespace BrasaRex.Views.TA
                 }
                 #endregion
 
-                // The waiting sign is removed only when the whole build succeeds. If an exception
-                // is swallowed by the catch below, it is not removed here.
+                // The waiting sign is removed here when the whole build succeeds. If an exception
+                // is swallowed by the catch below, it is removed there instead.
                 BrasaRex.Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
             }
             catch (Exception)
             {
+                BrasaRex.Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
             }
         }
         /// <summary>
@@ -509,8 +510,11 @@ namespace BrasaRex.Views.TA
                         await NavigationUtils.PushPageWithoutTabBar(this, new TAAddUnitHolderPage(TAResources.Error_TranSessionState));
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                BrasaRex.Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
+                _isClicked = false;
+                await ErrorUtils.ShowErrorDialog(this, ex);
             }
         }
     }
