@@ -256,6 +256,7 @@ namespace BrasaRex.Views.TA
                             {
                                 Device.BeginInvokeOnMainThread(async () =>
                                 {
+                                    FullWaitingSign.RemoveWaitingSign(this);
                                     var errorMessage = TAResources.Error_TranSessionState;
                                     // The server message takes precedence; the generic text is
                                     // used only when it is null.
@@ -268,7 +269,18 @@ namespace BrasaRex.Views.TA
                         {
                             Device.BeginInvokeOnMainThread(async () =>
                             {
+                                FullWaitingSign.RemoveWaitingSign(this);
                                 await BrasaRex.Services.NavigationUtils.PushPageWithoutTabBar(this, new TAErrorPage(TAResources.Error_TranSessionState, false));
+                            });
+                        }
+                    }).ContinueWith(t =>
+                    {
+                        if (t.Exception != null)
+                        {
+                            Device.BeginInvokeOnMainThread(() =>
+                            {
+                                FullWaitingSign.RemoveWaitingSign(this);
+                                _isClicked = false;
                             });
                         }
                     });
