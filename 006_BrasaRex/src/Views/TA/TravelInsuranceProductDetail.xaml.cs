@@ -72,11 +72,13 @@ namespace BrasaRex.Views.TA
             base.OnAppearing();
             // The select-country page sends these messages. When more than one country is chosen,
             // or the "remove" string is sent, this page removes itself from the navigation stack.
-            // Subscribing again on every appearance adds no unsubscribe here.
+            // Earlier subscriptions are dropped first, so each appearance keeps a single handler.
+            UnsubscribeMessages();
             MessagingCenter.Subscribe<TravelInsuranceSelectCountry, TACountryModel[]>(this, SendCountry, (obj,sendValue) =>
             {
                 if (sendValue != null && sendValue.Length > 1)
                 {
+                    UnsubscribeMessages();
                     Navigation.RemovePage(this);
                 }
             }, null);
@@ -84,9 +86,15 @@ namespace BrasaRex.Views.TA
             {
                 if(arg == "remove")
                 {
+                    UnsubscribeMessages();
                     Navigation.RemovePage(this);
                 }         
             }, null);
+        }
+        private void UnsubscribeMessages()
+        {
+            MessagingCenter.Unsubscribe<TravelInsuranceSelectCountry, TACountryModel[]>(this, SendCountry);
+            MessagingCenter.Unsubscribe<TravelInsuranceSelectCountry, string>(this, PageRemove);
         }
         private async void btnBack_Clicked(object sender, EventArgs e)
         {
