@@ -1,6 +1,7 @@
 using BrasaRex.DTO;
 using BrasaRex.Resources;
 using System;
+using System.Globalization;
 using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -118,9 +119,9 @@ namespace BrasaRex.Views.TA
 
                 TADetailModel.Current.alvavikEntity.Contract.PolicyType = TAInfo.PolicyType;
                 // Dates are sent as "yyyy-MM-dd" text, for example 2024-03-05. Formatting uses the
-                // current culture's calendar.
-                TADetailModel.Current.alvavikEntity.Contract.EffectiveDate = TAInfo.EffectiveTravelDate.Value.ToString("yyyy-MM-dd");
-                TADetailModel.Current.alvavikEntity.Contract.ExpirationDate = TAInfo.ExpirationTravelDate.Value.ToString("yyyy-MM-dd");
+                // invariant culture's Gregorian calendar.
+                TADetailModel.Current.alvavikEntity.Contract.EffectiveDate = TAInfo.EffectiveTravelDate.Value.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
+                TADetailModel.Current.alvavikEntity.Contract.ExpirationDate = TAInfo.ExpirationTravelDate.Value.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
                 TADetailModel.Current.alvavikEntity.Contract.TravellingCountries = Namesngs;
                 TADetailModel.Current.alvavikEntity.Contract.TravellingCountriesCode = NamesCodes;
                 TADetailModel.Current.alvavikEntity.Flight.Destinationlocation = destination;
