@@ -143,8 +143,8 @@ namespace BrasaRex.Views.TA
                 var countryList = new DTO.CountryTAList();
 
                 // The result list is positional. Index 0 holds the master data JSON and index 1
-                // holds the country list JSON. Fewer than two entries throws, and the empty catch
-                // below swallows that exception.
+                // holds the country list JSON. Fewer than two entries throws, and the catch
+                // below shows the session error page.
                 MasterDataList = JsonConvert.DeserializeObject<MasterDataList>(result.Result[0].ResultValue);
                 countryList = JsonConvert.DeserializeObject<DTO.CountryTAList>(result.Result[1].ResultValue);
 
@@ -176,6 +176,7 @@ namespace BrasaRex.Views.TA
             }
             catch (Exception ex)
             {
+                await NavigationUtils.PushPageWithoutTabBar(this, new TAAddUnitHolderPage(TAResources.Error_TranSessionState));
             }
         }
 
@@ -549,9 +550,20 @@ namespace BrasaRex.Views.TA
 
         private bool CheckDate()
         {
+            if (StartDate == null)
+            {
+
+                DisplayAlert(null, TAResources.error_departure_date, RegisterResources.OK);
+                return false;
+            }
+            if (EndDate == null)
+            {
+
+                DisplayAlert(null, TAResources.error_arrival_date, RegisterResources.OK);
+                return false;
+            }
             // DateTime.Today is midnight, so Today minus 24 hours is midnight yesterday. A start
-            // on that midnight or earlier is rejected. A null StartDate makes the comparison false
-            // and passes this check.
+            // on that midnight or earlier is rejected. A null StartDate is rejected above.
             if (StartDate <= DateTime.Today.AddHours(-24))
             {
 
@@ -566,8 +578,7 @@ namespace BrasaRex.Views.TA
                 DisplayAlert(null, TAResources.error_departure_maximum, RegisterResources.OK);
                 return false;
             }
-            // EndDate is nullable, so a null EndDate makes both comparisons false and passes.
-            // StartDate.Value in the next check will then throw, because this method has no catch.
+            // EndDate is nullable, but a null EndDate is rejected above, so both dates are set here.
             if ((EndDate < DateTime.Today.Date || EndDate < StartDate) && Trip_type == -1)
             {
 
