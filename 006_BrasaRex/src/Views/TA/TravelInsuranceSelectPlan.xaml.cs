@@ -574,9 +574,9 @@ namespace BrasaRex.Views.TA
                     // This must run before KeepInfoToTemp, because it writes the chosen plan and
                     // its premiums into TAInfo, which is the object that gets sent.
                     QuotationInfoToEntity();
-                    statusTransactionState = await connection.KeepInfoToTemp(transactionID, TAInfo, "");
                     try
                     {
+                        statusTransactionState = await connection.KeepInfoToTemp(transactionID, TAInfo, "");
                         // Only a successful save moves on to traveller details, after the address
                         // lists have been loaded. A failure opens the error page, using the
                         // server's message when IsUnsuccessPage is set.
@@ -616,6 +616,7 @@ namespace BrasaRex.Views.TA
                     catch (Exception e2)
                     {
                         FullWaitingSign.RemoveWaitingSign(this);
+                        _isClicked = false;
                     }
                     
                 });
