@@ -423,6 +423,8 @@ namespace BrasaRex.Views.TA
 						TaskCompletionSource<bool> choose = new TaskCompletionSource<bool>();
 						Device.BeginInvokeOnMainThread(async () =>
 						{
+							try
+							{
 							// An unset country ID is parsed from "0", so int.Parse sees a numeric
 							// string.
 							var CheckPhone = await PrinoMex.Current.Connection.CheckMobileNoThaiFormat(TxtMobileTel, _defaultThaiCountryCode, int.Parse(_defaultThaiCountryID.GetValueOrDefault("0")));
@@ -433,6 +435,11 @@ namespace BrasaRex.Views.TA
 							else
 							{
 								choose.SetResult(false);
+							}
+							}
+							catch (Exception ex)
+							{
+								choose.TrySetException(ex);
 							}
 						});
 						bool chooseResult = await choose.Task;
@@ -588,7 +595,7 @@ namespace BrasaRex.Views.TA
 						else
 							btnNext.IsEnabled = false;
 					}
-					if (TaxAddress)
+					if (TaxAddress && btnNext.IsEnabled)
 					{
 						if (!TaxAddressNo.IsNullOrEmpty() && SelectObjProvince2 != null && SelectObjAmphur2 != null && SelectObjDistrict2 != null && SelectObjZipCode2 && !TaxName.IsNullOrEmpty() && !TaxNumber.IsNullOrEmpty())
 						{
