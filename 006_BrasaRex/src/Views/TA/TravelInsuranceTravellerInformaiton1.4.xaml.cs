@@ -24,8 +24,8 @@ namespace BrasaRex.Views.TA
 
         /// <summary>
         /// Runs on every appearance; handlers are attached with += each time, so repeated
-        /// appearances stack extra handlers on the same pickers. Any exception is swallowed by the
-        /// outer catch, which also skips removing the waiting sign.
+        /// appearances stack extra handlers on the same pickers. Any exception is logged by the
+        /// outer catch, which also removes the waiting sign.
         /// </summary>
         internal async Task OnAppearingProcess()
         {
@@ -78,8 +78,8 @@ namespace BrasaRex.Views.TA
                         }
                         TaxAddressPicker.SelectedIndex = IndexOfDisplay(TaxAddressOptionList, TADetailModel.Current.TaxTraverller1.Taxtype, 0);
                         // The stored benefit code is mapped to its display name before lookup; if
-                        // no entry has that code, Find returns null and this line throws.
-                        PersonalBenefit.SelectedIndex = IndexOfDisplay(BenefitOptionList, Benefit.MasterDataValue.ListOfValues.Find(x => x.ListOfValueID == TADetailModel.Current.benefitcode1).ValueName, 0);
+                        // no entry has that code, an empty name is used and the default applies.
+                        PersonalBenefit.SelectedIndex = IndexOfDisplay(BenefitOptionList, Benefit.MasterDataValue.ListOfValues.Find(x => x.ListOfValueID == TADetailModel.Current.benefitcode1)?.ValueName ?? "", 0);
                     }
                 }
 
@@ -433,9 +433,10 @@ namespace BrasaRex.Views.TA
                 // Reached only if nothing above threw.
                 FullWaitingSign.RemoveWaitingSign(this);
             }
-            catch
+            catch (Exception ex)
             {
-
+                System.Diagnostics.Debug.WriteLine(ex);
+                FullWaitingSign.RemoveWaitingSign(this);
             }
         }
     }
