@@ -54,9 +54,9 @@ namespace BrasaRex.Views.TA
               {
                 // The save and navigation run on a thread-pool thread and are not awaited, so the
                 // handler returns at once while the waiting sign stays up. Exceptions thrown
-                // inside this lambda are not caught by the surrounding catch block, and _isClicked
-                // is not reset if they happen.
-                Task.Run(async () => {
+                // inside this lambda are not caught by the surrounding catch block; the lambda's
+                // own catch resets _isClicked and removes the waiting sign instead.
+                Task.Run(async () => { try {
 
                   // save data to entity first                  
                   KeepInfoToEntity();
@@ -109,6 +109,13 @@ namespace BrasaRex.Views.TA
                         await Services.NavigationUtils.PushPageWithoutTabBar(this, new TAAddUnitHolderPage(TAResources.Error_TranSessionState));
                       });
                     }
+                  }
+                  } catch (Exception) {
+                    Device.BeginInvokeOnMainThread(() =>
+                    {
+                      _isClicked = false;
+                      FullWaitingSign.RemoveWaitingSign(this);
+                    });
                   }
                 });
               }
