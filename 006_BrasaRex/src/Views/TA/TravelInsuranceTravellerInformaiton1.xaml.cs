@@ -523,13 +523,20 @@ namespace BrasaRex.Views.TA
             {
                 Device.BeginInvokeOnMainThread(async () =>
                 {
-                    BindingContext = this;
-                    AfterInitialForm();
-                    await SetDropDownList();
+                    try
+                    {
+                        BindingContext = this;
+                        AfterInitialForm();
+                        await SetDropDownList();
 
-                    // Cleared only after the dropdowns are set up, so the first-load-only trimming
-                    // in SetDropDownList runs once.
-                    IsFirstLoad = false;
+                        // Cleared only after the dropdowns are set up, so the first-load-only trimming
+                        // in SetDropDownList runs once.
+                        IsFirstLoad = false;
+                    }
+                    catch (Exception innerEx)
+                    {
+                        await ErrorUtils.ShowErrorDialog(this, innerEx);
+                    }
                 });
 
             }
@@ -681,7 +688,7 @@ namespace BrasaRex.Views.TA
                     // The title list is narrowed only for a Thai nationality on the first load.
                     // Running it again on a later appearance would remove items from a list that
                     // has already been trimmed.
-                    if (TAInfo.Nationality.Contains("ไทย"))
+                    if (TAInfo.Nationality != null && TAInfo.Nationality.Contains("ไทย"))
                     {
                         //case 1 เพศชาย ไม่มีชื่อ หรือ เด็กอายุน้อยกว่า 7 ปีบริบูรณ์
                         if ((string.IsNullOrEmpty(TAInfo.Name) || TAInfo.DateOfBirth.dateOfBirthCalculate(3) > -7) && TAInfo.Sex == "M")
