@@ -326,6 +326,9 @@ namespace BrasaRex.Views.TA
                     TADetailModel.Current.TaxTraverller2 = TADetailModel.Current.TaxTraverller1;
                     TADetailModel.Current.TaxTraverller2.Taxtype = Taxtype;
                     TADetailModel.Current.TaxFullAddress2 = TADetailModel.Current.TaxFullAddress1;
+                    Province = TADetailModel.Current.TaxTraverller1.Province;
+                    District = TADetailModel.Current.TaxTraverller1.District;
+                    SubDistrict = TADetailModel.Current.TaxTraverller1.SubDistrict;
                 }
                 else
                 {
@@ -333,9 +336,9 @@ namespace BrasaRex.Views.TA
                     // names here.
                     TADetailModel.Current.TaxFullAddress2 = TxtAddressNo + ", " + SubDistrict + ", " + District + ", " + Province + " " + TAInfo.DocZipCode2;
                 }
-                // At this point the three variables hold the tax address names only in the
-                // TaxAddress branch. In the other branches they hold this traveller's address
-                // names.
+                // At this point the three variables hold the tax address names in the TaxAddress
+                // branch and traveller 1's tax address names in the copy branch. Otherwise they
+                // hold this traveller's address names.
                 TADetailModel.Current.TaxTraverller2.Province = Province;
                 TADetailModel.Current.TaxTraverller2.District = District;
                 TADetailModel.Current.TaxTraverller2.SubDistrict = SubDistrict;
@@ -586,7 +589,7 @@ namespace BrasaRex.Views.TA
                         }
                     }
 
-                    if (TaxAddress)
+                    if (TaxAddress && btnNext.IsEnabled)
                     {
                         // A separate tax address needs its address, province, district,
                         // sub-district, postal code flag, name and number.
