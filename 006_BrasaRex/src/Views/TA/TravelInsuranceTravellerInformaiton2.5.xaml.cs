@@ -64,10 +64,11 @@ namespace BrasaRex.Views.TA
                             TitleOther.SelectedIndex = IndexOfDisplay(TitleOptionList, TAInfo.BnfTitle2);
                         }
                         TaxAddressPicker.SelectedIndex = IndexOfDisplay(TaxAddressOptionList, TADetailModel.Current.TaxTraverller2.Taxtype);
-                        // This Find returns null when benefitcode2 matches no option, and reading
-                        // ValueName on that null throws. The throw aborts the rest of the method,
-                        // including the address pickers.
-                        PersonalBenefit.SelectedIndex = IndexOfDisplay(BenefitOptionList, Benefit.MasterDataValue.ListOfValues.Find(x => x.ListOfValueID == TADetailModel.Current.benefitcode2).ValueName);
+                        // This Find returns null when benefitcode2 matches no option; in that case
+                        // the beneficiary picker is left as it is.
+                        var benefit2 = Benefit.MasterDataValue.ListOfValues.Find(x => x.ListOfValueID == TADetailModel.Current.benefitcode2);
+                        if (benefit2 != null)
+                            PersonalBenefit.SelectedIndex = IndexOfDisplay(BenefitOptionList, benefit2.ValueName);
                     }
                 }
                 if (MasterAddress != null)
