@@ -834,10 +834,10 @@ namespace BrasaRex.Views.TA
                         // The save and navigation run on a worker thread. Every page push below is
                         // marshalled back with Device.BeginInvokeOnMainThread because
                         // Xamarin.Forms navigation must happen on the UI thread. Exceptions thrown
-                        // here are not caught by the catch block of this handler, and _isClicked
+                        // here reach the catch block of this handler, and _isClicked
                         // stays true after a successful save, which blocks a second submit until
                         // OnAppearing resets it.
-                        Task.Run(async () =>
+                        await Task.Run(async () =>
                         {
                             KeepInfoToEntity();
                             // The literal "2" tells the temp store which traveller slot this data
@@ -857,7 +857,7 @@ namespace BrasaRex.Views.TA
                                         // application has at most two travellers, so this page is
                                         // the last traveller entry. NumOfTraveler is parsed with
                                         // Int32.Parse, so a null or non-numeric value throws
-                                        // inside the background task rather than in the
+                                        // inside the background task and reaches the
                                         // surrounding try.
                                         await NavigationUtils.PushPageWithoutTabBar(this, new TravelInsuranceApplyConfirmation(TAInfo));
                                     });
@@ -905,6 +905,7 @@ namespace BrasaRex.Views.TA
                 {
                     _isClicked = false;
                     BrasaRex.Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
+                    await ErrorUtils.ShowErrorDialog(this, ex);
                 }
             }
         }
