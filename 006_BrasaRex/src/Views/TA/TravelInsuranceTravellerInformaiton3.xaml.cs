@@ -758,6 +758,8 @@ namespace BrasaRex.Views.TA
                         // touches controls directly apart from the waiting sign.
                         Task.Run(async () =>
                         {
+                            try
+                            {
                             // KeepInfoToEntity must copy the page fields into TAInfo before
                             // KeepInfoToTemp sends TAInfo. Otherwise the previously stored values
                             // for traveller 3 would be saved.
@@ -771,8 +773,7 @@ namespace BrasaRex.Views.TA
                                 // TAInfo.NumOfTraveler is parsed as an int. Three or fewer
                                 // travellers goes straight to confirmation, and more goes to the
                                 // fourth traveller page. A non-numeric value throws inside
-                                // Task.Run, where nothing catches it, so the waiting sign has
-                                // already been removed and _isClicked stays true.
+                                // Task.Run and is handled by the catch at the end of the task.
                                 if (int.Parse(TAInfo.NumOfTraveler) <= 3)
                                 {
                                     Device.BeginInvokeOnMainThread(async () =>
@@ -809,6 +810,16 @@ namespace BrasaRex.Views.TA
                                         await NavigationUtils.PushPageWithoutTabBar(this, new TAAddUnitHolderPage(BrasaRex.Resources.TAResources.Error_TranSessionState));
                                     });
                                 }
+                            }
+                            }
+                            catch (Exception me)
+                            {
+                                Device.BeginInvokeOnMainThread(async () =>
+                                {
+                                    _isClicked = false;
+                                    FullWaitingSign.RemoveWaitingSign(this);
+                                    await ErrorUtils.ShowErrorDialog(this, me);
+                                });
                             }
                         });
 
