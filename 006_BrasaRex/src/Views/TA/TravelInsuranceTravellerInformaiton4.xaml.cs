@@ -692,8 +692,8 @@ namespace BrasaRex.Views.TA
             }
         }
         /// <summary>
-        /// Same filter as the inbound flight, with a cap of 15. ToUpper runs after filtering, so
-        /// letters that were already dropped are not brought back.
+        /// Keeps digits and ASCII letters, with a cap of 15. ToUpper runs after filtering, so
+        /// lower-case letters are kept and converted to upper case.
         /// </summary>
         void OutboundFlight_TextChanged(System.Object sender, Xamarin.Forms.TextChangedEventArgs e)
         {
@@ -702,13 +702,13 @@ namespace BrasaRex.Views.TA
                 StringBuilder st = new StringBuilder();
                 foreach (char c in TxtDepartureFlight)
                 {
-                    if ((c >= '0' && c <= '9') || (c >= 'A' && c <= 'Z'))
+                    if ((c >= '0' && c <= '9') || (c >= 'A' && c <= 'Z') || (c >= 'a' && c <= 'z'))
                     {
                         st.Append(c);
                     }
                 }
                 string s = st.ToString().ToUpper();
-                if (TxtDepartureFlight.Length != s.Length)
+                if (TxtDepartureFlight != s)
                 {
                     TxtDepartureFlight = s;
                 }
