@@ -60,7 +60,11 @@ namespace BrasaRex.Views.TA
                 BenefitOther.IsVisible = false;
             }
             // The code comes from the first entry whose name matches the selection.
-            Benefitcode = Benefit.MasterDataValue.ListOfValues.Find(x => x.ValueName == _selectItem).ListOfValueID;
+            var benefitItem = Benefit.MasterDataValue.ListOfValues.Find(x => x.ValueName == _selectItem);
+            if (benefitItem != null)
+            {
+                Benefitcode = benefitItem.ListOfValueID;
+            }
             BenefitCodename = _selectItem;
             ChangeColorButton();
         }
@@ -457,7 +461,7 @@ namespace BrasaRex.Views.TA
         private void PersonalTitle_OnSelectedIndexChanged(object sender, SelectedIndexChangedEventArgs e)
         {
             // An empty option list skips the lookup, but the button state is still refreshed.
-            if (TitleOptionList.Count > 0)
+            if (TitleOptionList.Count > 0 && e.SelectedIndex >= 0)
             {
                 string _selectItem = TitleOptionList[e.SelectedIndex];
                 TxtPersonalTitle = _selectItem;
