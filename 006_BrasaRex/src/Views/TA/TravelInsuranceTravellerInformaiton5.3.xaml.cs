@@ -279,8 +279,17 @@ namespace BrasaRex.Views.TA
                 else if (Taxtype == TaxAddressOptionList.LastOrDefault().GetValueOrDefault(""))
                 {
 
-                    TADetailModel.Current.TaxTraverller5 = TADetailModel.Current.TaxTraverller1;
-                    TADetailModel.Current.TaxTraverller5.Taxtype = Taxtype;
+                    var taxTraveller1 = TADetailModel.Current.TaxTraverller1;
+                    TADetailModel.Current.TaxTraverller5 = new AddressModelPage()
+                    {
+                        Taxtype = Taxtype,
+                        Taxname = taxTraveller1.Taxname,
+                        Taxid = taxTraveller1.Taxid,
+                        TaxAddress = taxTraveller1.TaxAddress
+                    };
+                    ProvinceName = taxTraveller1.Province;
+                    DistrictName = taxTraveller1.District;
+                    TumbolName = taxTraveller1.SubDistrict;
                     TADetailModel.Current.TaxFullAddress5 = TADetailModel.Current.TaxFullAddress1;
                 }
                 else
@@ -288,8 +297,8 @@ namespace BrasaRex.Views.TA
                     TADetailModel.Current.TaxFullAddress5 = TxtAddressNo + ", " + TumbolName + ", " + DistrictName + ", " + ProvinceName + " " + TAInfo.DocZipCode5;
                 }
                 // At this point ProvinceName, DistrictName and TumbolName hold the tax-address
-                // names when TaxAddress is true. Otherwise they hold the traveller's own address
-                // names.
+                // names when TaxAddress is true, and the first traveller's tax names when the tax
+                // option is the last entry. Otherwise they hold the traveller's own address names.
                 TADetailModel.Current.TaxTraverller5.Province = ProvinceName;
                 TADetailModel.Current.TaxTraverller5.District = DistrictName;
                 TADetailModel.Current.TaxTraverller5.SubDistrict = TumbolName;
@@ -557,7 +566,7 @@ namespace BrasaRex.Views.TA
                     }
                     if (TaxAddress)
                     {
-                        if (!TaxAddressNo.IsNullOrEmpty()
+                        if (btnNext.IsEnabled && !TaxAddressNo.IsNullOrEmpty()
                             && SelectObjProvince2 != null
                             && SelectObjAmphur2 != null
                             && SelectObjDistrict2 != null
