@@ -767,10 +767,9 @@ namespace BrasaRex.Views.TA
                     }
                     if (isSuccess == true)
                     {
-                        // The save runs on a background thread and is not awaited, so this handler
-                        // returns before the save ends. The try/catch here does not see exceptions
-                        // thrown inside this task, and the flag stays set after a save error.
-                        Task.Run(async () =>
+                        // The save runs on a background thread and is awaited, so exceptions
+                        // thrown inside this task reach the catch below, which clears the flag.
+                        await Task.Run(async () =>
                         {
 
                             // The entity must be filled from the form before it is sent, because
