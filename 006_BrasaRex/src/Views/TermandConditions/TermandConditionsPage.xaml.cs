@@ -272,7 +272,7 @@ namespace BrasaRex.Views.TermandConditions
                 if (_subType == SubTypeTermandConditions.SmsBanking)
                 {
                     // SmsBanking needs its callback to be an SmsBankingTermCallback, or this cast
-                    // throws and the catch below ends the load with the waiting sign still shown.
+                    // throws and the catch below shows the error dialog and closes the page.
                     var sender = (SmsBankingTermCallback)_termandConditionsPageCallBack;
                     terms = await connection.SmsBankingGetContentTermAndCond(sender.FlagType);
                 }
@@ -305,7 +305,8 @@ namespace BrasaRex.Views.TermandConditions
                     else if (termUrl.StartsWith("~", StringComparison.OrdinalIgnoreCase))
                     {
                         // For NDID, only a "~"-prefixed path is rebuilt against the NDID service
-                        // path; any other value is used as it came.
+                        // path; any other value is used as it came. A missing path throws on
+                        // StartsWith, and the catch below shows the error dialog and closes the page.
                         termUrl = PrinoMex.Current.Connection.ServerUrl + PrinoMex.Current.Connection.NDIDServicePath + termUrl.Substring(1);
                         TCVersion = terms.Version;
                     }
@@ -350,7 +351,15 @@ namespace BrasaRex.Views.TermandConditions
                     FullWaitingSign.RemoveWaitingSign(this);
                 }
             }
-            catch (Exception) { }
+            catch (Exception)
+            {
+                Device.BeginInvokeOnMainThread(async () =>
+                {
+                    await ErrorUtils.ShowErrorDialog(this, (WebContentEntity)null);
+                    await this.PopPage();
+                });
+                FullWaitingSign.RemoveWaitingSign(this);
+            }
         }
 
         public void AgreeButton_Clicked(object sender, EventArgs e)
