@@ -353,6 +353,7 @@ namespace BrasaRex.Views.TransactionLimit
             }
             catch (Exception ex)
             {
+                FullWaitingSign.RemoveWaitingSign(this);
                 ErrorUtils.ShowErrorDialog(this, ex);
             }
 
