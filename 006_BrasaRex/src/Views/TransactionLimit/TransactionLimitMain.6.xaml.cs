@@ -48,12 +48,16 @@ namespace BrasaRex.Views.TransactionLimit
                     {
                         var resultData = await translationClient.GetOTPToPhoneAsync(imei);
 
-                        // A failed send leaves the user on this page with no page pushed and no
-                        // dialog shown.
+                        // A failed send leaves the user on this page and shows the error dialog.
                         if (resultData.ErrorCode == ErrorCode.Success)
                         {
                             var otpPage = new ConfirmOTPNewPage();
                             await Navigation.PushAsync(otpPage);
+                        }
+                        else
+                        {
+                            BaseEntity sendData = (BaseEntity)resultData;
+                            ErrorUtils.ShowErrorDialog(this, sendData);
                         }
                     }
                     else
