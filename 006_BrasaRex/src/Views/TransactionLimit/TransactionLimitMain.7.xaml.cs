@@ -24,11 +24,11 @@ namespace BrasaRex.Views.TransactionLimit
         {
             try
             {
-                // Commas are stripped so grouped input such as "1,000,000" parses.
-                // Convert.ToDecimal uses the current culture, and empty or non-numeric text
+                // Convert.ToDecimal uses the current culture, the one the entries are formatted
+                // with, so grouped input such as "1,000,000" parses. Empty or non-numeric text
                 // throws, which the catch below handles.
-                decimal amountSet = Convert.ToDecimal(this.TransferLimitEntry.Text.Replace(",", ""));
-                decimal oldAmount = Convert.ToDecimal(this.TransferEntry.Text.Replace(",", ""));
+                decimal amountSet = Convert.ToDecimal(this.TransferLimitEntry.Text);
+                decimal oldAmount = Convert.ToDecimal(this.TransferEntry.Text);
 
                 // Both fields set means the page was opened for a pending transfer, so the new
                 // limit is also compared with the amount waiting to be sent.
@@ -400,6 +400,7 @@ namespace BrasaRex.Views.TransactionLimit
             {
                 // Catches parse failures from the entry texts and failures from the OTP request,
                 // and reports them through the shared error dialog.
+                FullWaitingSign.RemoveWaitingSign(this);
                 ErrorUtils.ShowErrorDialog(this, ex);
             }
         }
