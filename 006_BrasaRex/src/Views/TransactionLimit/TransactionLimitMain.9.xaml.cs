@@ -110,8 +110,8 @@ namespace BrasaRex.Views.TransactionLimit
                                 var otpPage = new ConfirmOTPNewPage(RegisterResources.BackToLoginPage,
                                    StringResources.OTPPage_header_page, otp.ResultValue, callbackOTP);
 
-                                // This branch stores the new limit in TotalBillPay, while the
-                                // other success branches store it in TotalTransaction.
+                                // This branch stores the new limit in TotalBillPay, as the
+                                // other success branches do.
                                 TotalBillPay = Convert.ToDecimal(BillPayLimitEntry.Text);
                                 OnPropertyChanged("Text");
 
@@ -190,7 +190,7 @@ namespace BrasaRex.Views.TransactionLimit
                                 var otpPage = new ConfirmOTPNewPage(RegisterResources.BackToLoginPage,
                                    StringResources.OTPPage_header_page, otp.ResultValue, callbackOTP);
 
-                                TotalTransaction = Convert.ToDecimal(BillPayLimitEntry.Text);
+                                TotalBillPay = Convert.ToDecimal(BillPayLimitEntry.Text);
                                 OnPropertyChanged("Text");
 
                                 Device.BeginInvokeOnMainThread(() =>
@@ -270,7 +270,7 @@ namespace BrasaRex.Views.TransactionLimit
 
                                 var otpPage = new ConfirmOTPNewPage(RegisterResources.BackToLoginPage,
                                    StringResources.OTPPage_header_page, otp.ResultValue, callbackOTP);
-                                TotalTransaction = Convert.ToDecimal(BillPayLimitEntry.Text);
+                                TotalBillPay = Convert.ToDecimal(BillPayLimitEntry.Text);
                                 OnPropertyChanged("Text");
                                 Device.BeginInvokeOnMainThread(() =>
                                 {
@@ -342,7 +342,7 @@ namespace BrasaRex.Views.TransactionLimit
 
                                 var otpPage = new ConfirmOTPNewPage(RegisterResources.BackToLoginPage,
                                    StringResources.OTPPage_header_page, otp.ResultValue, callbackOTP);
-                                TotalTransaction = Convert.ToDecimal(BillPayLimitEntry.Text);
+                                TotalBillPay = Convert.ToDecimal(BillPayLimitEntry.Text);
                                 OnPropertyChanged("Text");
                                 Device.BeginInvokeOnMainThread(() =>
                                 {
@@ -363,6 +363,7 @@ namespace BrasaRex.Views.TransactionLimit
             }
             catch (Exception ex)
             {
+                FullWaitingSign.RemoveWaitingSign(this);
                 ErrorUtils.ShowErrorDialog(this, ex);
             }
         }
@@ -472,6 +473,7 @@ namespace BrasaRex.Views.TransactionLimit
             }
             catch (Exception ex)
             {
+                FullWaitingSign.RemoveWaitingSign(page);
                 ErrorUtils.ShowErrorDialog(page, ex);
                 return false;
             }
