@@ -162,12 +162,14 @@ namespace BrasaRex.Views.Transfer
                     string ref1 = datas[1];
                     string ref2 = datas[2];
                     // The last field is in hundredths: "150000" becomes 1500. A non-numeric field
-                    // throws here inside the task, and processing is then left true.
-                    string amount = Convert.ToString(Convert.ToDecimal(datas[3]) / 100);
+                    // is rejected as an invalid barcode below.
+                    decimal amountValue;
+                    bool amountValid = decimal.TryParse(datas[3], out amountValue);
+                    string amount = Convert.ToString(amountValue / 100);
 
                     // The id must hold at least the two-character suffix and at most 15 characters
                     // in all.
-                    if (billId.Length < 2 || billId.Length > 15)
+                    if (!amountValid || billId.Length < 2 || billId.Length > 15)
                     {
                         Device.BeginInvokeOnMainThread(async () =>
                         {
@@ -187,11 +189,30 @@ namespace BrasaRex.Views.Transfer
                     string taxId = billId.Substring(0, billId.Length - 2);
                     string suffix = billId.Substring(billId.Length - 2);
 
-                    // Shown and removed from the background thread; a throw from the lookup call
-                    // would leave it on screen.
+                    // Shown and removed from the background thread, also when the lookup call
+                    // throws.
                     Views.Custom.FullWaitingSign.ShowWaitingSign(this);
 
-                    var biller = await SAL.PrinoMex.Current.Connection.GetBillerByBarCode(taxId, suffix, ref1, ref2, amount);
+                    BillerEntity biller;
+                    try
+                    {
+                        biller = await SAL.PrinoMex.Current.Connection.GetBillerByBarCode(taxId, suffix, ref1, ref2, amount);
+                    }
+                    catch (Exception)
+                    {
+                        Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
+                        Device.BeginInvokeOnMainThread(async () =>
+                        {
+                            await DisplayAlert(null, TransferResources.scanbill_invalid_barcode, StringResources.button_ok);
+
+                            if (stopScannerWhileShowDialog)
+                            {
+                                StartScanner();
+                            }
+                            processing = false;
+                        });
+                        return;
+                    }
 
                     Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
                     if (biller.IsError())
