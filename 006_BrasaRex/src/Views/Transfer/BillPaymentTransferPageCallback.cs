@@ -317,7 +317,7 @@ namespace BrasaRex.Views.Transfer
             // amount found above.
             if(Available != null)
             {
-                amount = Convert.ToDecimal(Available);
+                amount = Convert.ToDecimal(Available.TrimStart(':', ' '));
             }
 
             if (amount != null)
@@ -530,6 +530,11 @@ namespace BrasaRex.Views.Transfer
                                 }
                             });
                         }
+                        else
+                        {
+                            FullWaitingSign.RemoveWaitingSign(page);
+                            page.SetNextButtonEnabled(true);
+                        }
                     }
                     else if (response.ErrorCode == "M0537")
                     {
@@ -551,6 +556,7 @@ namespace BrasaRex.Views.Transfer
                         if (response.IsError()  && response.EdonationFlow != 4)
                         {
                             await ErrorUtils.ShowErrorDialog(page, response);
+                            page.SetNextButtonEnabled(true);
                         }
                         else
                         {
@@ -679,6 +685,10 @@ namespace BrasaRex.Views.Transfer
                                             page.SetNextButtonEnabled(true);
                                         }
                                     });
+                                }
+                                else
+                                {
+                                    page.SetNextButtonEnabled(true);
                                 }
                             }
                             else if (response.ErrorCode == "M0537")
