@@ -28,12 +28,11 @@ namespace BrasaRex.Views.Transfer
         public object Biller
         {
             get { return GetValue(BillerProperty); }
-            // The setter builds the row through SetBiller, so a bound value and a value set in
-            // code both produce the layout.
+            // The change callback builds the row through SetBiller, so a bound value and a value
+            // set in code both produce the layout.
             set
             {
                 SetValue(BillerProperty, value);
-                SetBiller(value);
             }
         }
 
@@ -42,13 +41,13 @@ namespace BrasaRex.Views.Transfer
         private Frame innerFrame { get; set; }
 
         /// <summary>
-        /// Assigning Biller here calls SetValue again with the value the property already holds,
-        /// which raises no second change. The setter also runs SetBiller, so the row is built once
-        /// for each new value.
+        /// Runs SetBiller with the new value, so the row is built once for each new non-null value.
         /// </summary>
         private static void OnBillerChanged(BindableObject bindable, object oldvalue, object newvalue)
         {
-            (bindable as BillerRow).Biller = newvalue;
+            if (newvalue == null)
+                return;
+            (bindable as BillerRow).SetBiller(newvalue);
         }
 
         /// <summary>
