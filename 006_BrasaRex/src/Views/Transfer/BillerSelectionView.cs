@@ -211,6 +211,7 @@ namespace BrasaRex.Views.Transfer
             if (imageSource != null)
             {
                 accountImage.Source = imageSource;
+                accountImage.IsVisible = true;
             }
             else
             {
