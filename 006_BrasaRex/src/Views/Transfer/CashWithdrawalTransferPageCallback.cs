@@ -116,7 +116,7 @@ namespace BrasaRex.Views.Transfer
             }
             // Preset amounts are pipe-separated. "500|1000" yields {"500","1000"}. The presets are
             // not checked against maxamount here.
-            amtsel = AmountSelect.ResultValue.GetValueOrDefault("500|1000|2000|5000|10000|20000");
+            amtsel = AmountSelect != null ? AmountSelect.ResultValue.GetValueOrDefault("500|1000|2000|5000|10000|20000") : "500|1000|2000|5000|10000|20000";
 
             page.AvailableAmounts= amtsel.Split('|');
 			page.HideSchedule();
