@@ -311,7 +311,7 @@ namespace BrasaRex.Views.Transfer {
                 }
                 else if (response.ErrorCode == "M0522") {
                     // When nothing is available ("0.00" mapped to "0") no dialog is shown. The
-                    // waiting sign then stays up and the Next button stays disabled.
+                    // waiting sign is then removed and the Next button enabled again.
                     if (Available != "0") {
                         Device.BeginInvokeOnMainThread(async () => {
                             FullWaitingSign.RemoveWaitingSign(page);
@@ -321,6 +321,11 @@ namespace BrasaRex.Views.Transfer {
                             } else {
                                 page.SetNextButtonEnabled(true);
                             }
+                        });
+                    } else {
+                        Device.BeginInvokeOnMainThread(() => {
+                            FullWaitingSign.RemoveWaitingSign(page);
+                            page.SetNextButtonEnabled(true);
                         });
                     }
                 }
@@ -416,8 +421,8 @@ namespace BrasaRex.Views.Transfer {
                 }
                 else if (response.ErrorCode == "M0522")
                 {
-                    // An available amount of "0" shows no prompt, which leaves the waiting sign up
-                    // and the Next button disabled.
+                    // An available amount of "0" shows no prompt; the waiting sign is removed
+                    // and the Next button enabled again.
                     if (Available != "0")
                     {
                         Device.BeginInvokeOnMainThread(async () => {
@@ -431,6 +436,13 @@ namespace BrasaRex.Views.Transfer {
                             {
                                 page.SetNextButtonEnabled(true);
                             }
+                        });
+                    }
+                    else
+                    {
+                        Device.BeginInvokeOnMainThread(() => {
+                            FullWaitingSign.RemoveWaitingSign(page);
+                            page.SetNextButtonEnabled(true);
                         });
                     }
                 }
