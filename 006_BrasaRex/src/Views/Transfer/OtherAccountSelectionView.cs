@@ -347,14 +347,7 @@ namespace BrasaRex.Views.Transfer
 
                 // Reached only when favourites loaded. The bank list is re-applied on the main
                 // thread.
-                if (response.IsError())
-                {
-                    Device.BeginInvokeOnMainThread(async () => {
-                        await ErrorUtils.ShowErrorDialog(Application.Current.MainPage, response);
-                        await NavigationUtils.PopPage(this);
-                    });
-                }
-                else
+                if (!response.IsError())
                 {
                     // there are still chance that multiple ListBank return will update the list
                     Device.BeginInvokeOnMainThread(() => {
