@@ -99,8 +99,8 @@ namespace BrasaRex.Views.Transfer
                 }
 
                 string action = await page.DisplayActionSheet(TransferResources.transfer_select_fixed_type, StringResources.button_Cancel, null, buttonList.ToArray());
-                // A null action leaves the previous type in place and still accepts the account. A
-                // label not found in the list, such as Cancel, clears the type and rejects it.
+                // A null action, or a label not found in the list such as Cancel, clears the type
+                // and rejects the account.
                 if ( action != null)
 				{
                     int selectedIndex = buttonList.IndexOf(action);
@@ -114,6 +114,11 @@ namespace BrasaRex.Views.Transfer
                         _selectedFixedDepType = null;
                         return false;
                     }
+				}
+				else
+				{
+                    _selectedFixedDepType = null;
+                    return false;
 				}
             }
 			else
@@ -282,6 +287,14 @@ namespace BrasaRex.Views.Transfer
                                 page.BackToState(TransferPage.TransferPageState.EnterAmount);
                             else
                                 page.SetNextButtonEnabled(true);
+                        });
+                    }
+                    else
+                    {
+                        Device.BeginInvokeOnMainThread(() =>
+                        {
+                            FullWaitingSign.RemoveWaitingSign(page);
+                            page.SetNextButtonEnabled(true);
                         });
                     }
                 }
