@@ -227,8 +227,7 @@ namespace BrasaRex.Views.Transfer {
                         smallLabel.Text = accountEntity.AccNo;
                     }
                 }
-                // -- call to refresh
-                UpdateAvailableLabel(availableLabel);
+                fromAccount = accountEntity;
                 if (accountEntity.IsError() || accountEntity.LedgerBal is null) {
                     availableLabel.Text = TransferResources.transfer_label_not_available;
                 }
@@ -238,6 +237,8 @@ namespace BrasaRex.Views.Transfer {
                         .Replace("{currency}", string.IsNullOrEmpty(accountEntity.CurrencyCode) ?
                         TransferResources.transfer_thb : accountEntity.CurrencyCode);
                 }
+                // -- call to refresh
+                UpdateAvailableLabel(availableLabel);
             }
             // The source is stored even when it is null or not an AccountEntity, which clears the
             // remembered source, but the selection view is only told about non-null choices.
