@@ -214,9 +214,9 @@ namespace BrasaRex.Views.Transfer
                         // current language hides the row.
                         specialField4LabelResult = PrinoMex.Current.Language == "th" ? billerEntity.SpFLDConfirmTH4 : billerEntity.SpFLDConfirmEN3;
                         // ResponseConfirm3 is used unless it is empty or made only of dashes and
-                        // whitespace, and then ResponseConfirm4 is used. This call throws if
-                        // ResponseConfirm3 is null.
-                        specialField4DataResult = !string.IsNullOrWhiteSpace(transaction.ResponseConfirm3.Replace("-", "")) ? transaction.ResponseConfirm3 : transaction.ResponseConfirm4;
+                        // whitespace, and then ResponseConfirm4 is used. A null
+                        // ResponseConfirm3 counts as empty.
+                        specialField4DataResult = !string.IsNullOrWhiteSpace((transaction.ResponseConfirm3 ?? "").Replace("-", "")) ? transaction.ResponseConfirm3 : transaction.ResponseConfirm4;
                     }
                     else
                     {
