@@ -668,7 +668,7 @@ namespace BrasaRex.Views.Transfer
             try
             {
                 // Blocks scanning while the account list and terms check are in progress. It is
-                // reset only when the user cancels the account choice.
+                // reset when the user cancels the account choice or an error dialog closes.
                 processing = true;
                 Task.Run(async () =>
                 {
@@ -685,6 +685,7 @@ namespace BrasaRex.Views.Transfer
                         if (accountList.IsError())
                         {
                             await ErrorUtils.ShowErrorDialog(this, accountList);
+                            this.processing = false;
                         }
                         else if (accountList != null && accountList.Account != null && accountList.Account.Count > 0)
                         {
@@ -734,6 +735,7 @@ namespace BrasaRex.Views.Transfer
                                 noAccountError.ErrorCode = "99999";
                                 noAccountError.ErrorMessage = TransferResources.transfer_error_no_account;
                                 await ErrorUtils.ShowErrorDialog(this, noAccountError);
+                                this.processing = false;
                             }
                         }
                     });
@@ -792,9 +794,9 @@ namespace BrasaRex.Views.Transfer
 
                 if (mainAccount == null)
                 {
-                    // When no account is marked primary, the first one left is used. First()
-                    // throws if none are left after the filter.
-                    mainAccount = list.Account.First();
+                    // When no account is marked primary, the first one left is used. If none are
+                    // left after the filter, mainAccount stays null.
+                    mainAccount = list.Account.FirstOrDefault();
                 }
             }
             return mainAccount;
