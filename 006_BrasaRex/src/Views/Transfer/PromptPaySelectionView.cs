@@ -272,13 +272,12 @@ namespace BrasaRex.Views.Transfer
                 }
             }
 
-            // favList is always a fresh object, so its error state, rather than that of the server
-            // response, decides which branch runs.
-            if (favList.IsError())
+            // The error state of the server response decides which branch runs.
+            if (favTransList != null && favTransList.IsError())
             {
                 Device.BeginInvokeOnMainThread(async () =>
                 {
-                    await ErrorUtils.ShowErrorDialog(Application.Current.MainPage, favList);
+                    await ErrorUtils.ShowErrorDialog(Application.Current.MainPage, favTransList);
                 });
             }
             else
