@@ -95,10 +95,9 @@ namespace BrasaRex.Views.Transfer
             CurrentPoint.Margin = new Thickness(2, 19, 0, 0);
 
             pointSummary.Children.Add(yourPointLabel, 0, 0);
-            // CurrentPoint and pointLabel share cell (0,1); the 2-unit left and 19-unit top
-            // margins on CurrentPoint keep them from drawing at the same spot.
-            pointSummary.Children.Add(CurrentPoint, 0, 1);
-            pointSummary.Children.Add(pointLabel, 0, 1);
+            // CurrentPoint and pointLabel sit in the two Auto columns of row 0, after the caption.
+            pointSummary.Children.Add(CurrentPoint, 1, 0);
+            pointSummary.Children.Add(pointLabel, 2, 0);
 
             Children.Add(pointSummary, 0, 0);
 
