@@ -509,6 +509,7 @@ namespace BrasaRex.Views.Transfer
                                 await ErrorUtils.ShowErrorDialog(page, response);
                                 page.SetNextButtonEnabled(true);
                             });
+                            return;
                         }
                     }
 
@@ -584,6 +585,14 @@ namespace BrasaRex.Views.Transfer
                                 page.SetNextButtonEnabled(true);
                             }
 
+                        });
+                    }
+                    else
+                    {
+                        Device.BeginInvokeOnMainThread(() =>
+                        {
+                            FullWaitingSign.RemoveWaitingSign(page);
+                            page.SetNextButtonEnabled(true);
                         });
                     }
                 }
