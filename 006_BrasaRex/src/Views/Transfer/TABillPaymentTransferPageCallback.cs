@@ -220,6 +220,13 @@ namespace BrasaRex.Views.Transfer {
                     // RecurringType.Now, only to see limit and biller errors before the customer
                     // enters an amount.
                     TransactionEntity response = await PrinoMex.Current.Connection.PreBillPayment(transactionType, RecurringType.Now, DateTime.Today, DateTime.Today, fromAccount.AccNo, acctNoBiller, billerId, 100, "", ref1, ref2, ref3, EdonationCate, taxId, suffix, TAInfo.Plan, TADetailModel.Current.RefNoTA);
+                    if (response == null) {
+                        Device.BeginInvokeOnMainThread(async () => {
+                            FullWaitingSign.RemoveWaitingSign(page);
+                            await page.DisplayAlert("", BrasaRex.Resources.StringResources.error_message_invalid_response_code, null, TAResources.btnBack);
+                        });
+                        return false;
+                    }
                     if (!String.IsNullOrWhiteSpace(response.ErrorMessage)) {
                         if (response.ErrorCode == "M0520" || response.ErrorCode == "M0522") {
                             // Limit errors carry "message:amount". For M0520 the raw amount is
@@ -474,6 +481,11 @@ namespace BrasaRex.Views.Transfer {
                             TADetailModel.Current.state = "1";
                             await page.Navigation.PushAsync(new PaymentConfirmPage(response1, (AccountEntity)fromAccount, toAccount, isFavorite, response1.IsConsentEDonation));
                         });
+                    } else if (result == null) {
+                        Device.BeginInvokeOnMainThread(async () => {
+                            FullWaitingSign.RemoveWaitingSign(page);
+                            await page.DisplayAlert("", BrasaRex.Resources.StringResources.error_message_invalid_response_code, null, TAResources.btnBack);
+                        });
                     } else if (!result.ErrorCode.Contains("|FENLAREX") && !IsCreditCard) {
                         Device.BeginInvokeOnMainThread(() => {
                             InvalidPlatformException(page, result, travelError, fromAccount, toAccount, amount, recurringType, startDate, endDate, note);
@@ -518,6 +530,11 @@ namespace BrasaRex.Views.Transfer {
                                 await page.DisplayAlert("", BrasaRex.Resources.StringResources.error_message_invalid_response_code, null, TAResources.btnBack);
                             });
                         }
+                    } else if (result == null) {
+                        Device.BeginInvokeOnMainThread(async () => {
+                            FullWaitingSign.RemoveWaitingSign(page);
+                            await page.DisplayAlert("", BrasaRex.Resources.StringResources.error_message_invalid_response_code, null, TAResources.btnBack);
+                        });
                     } else if (!result.ErrorCode.Contains("|FENLAREX") && !IsCreditCard) {
                         Device.BeginInvokeOnMainThread(() => {
                             InvalidPlatformException(page, result, travelError, fromAccount, toAccount, amount, recurringType, startDate, endDate, note);
