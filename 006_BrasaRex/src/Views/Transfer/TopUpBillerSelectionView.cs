@@ -152,6 +152,11 @@ namespace BrasaRex.Views.Transfer
             }
             catch (Exception)
             {
+                Device.BeginInvokeOnMainThread(() =>
+                {
+                    this.WaitingSign.IsVisible = false;
+                    this.WaitingSign.IsRunning = false;
+                });
             }
         }
 
@@ -206,6 +211,11 @@ namespace BrasaRex.Views.Transfer
             }
             catch (Exception)
             {
+                Device.BeginInvokeOnMainThread(() =>
+                {
+                    this.WaitingSign.IsVisible = false;
+                    this.WaitingSign.IsRunning = false;
+                });
             }
         }
 
