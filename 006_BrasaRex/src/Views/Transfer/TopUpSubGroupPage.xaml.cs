@@ -58,6 +58,7 @@ namespace BrasaRex.Views.Transfer
         {
             base.OnAppearing();
 
+            MessagingCenter.Unsubscribe<Object>(this, "pop-subgroup-page");
             MessagingCenter.Subscribe<Object>(this, "pop-subgroup-page", (sender) =>
             {
                 Device.BeginInvokeOnMainThread(async () =>
