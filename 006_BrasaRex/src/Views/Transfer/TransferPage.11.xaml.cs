@@ -123,6 +123,13 @@ namespace BrasaRex.Views.Transfer
                                 NewAmountEntryPanel.TranslationY = 0;
                                 SubMenuBillAlert.TranslationX = 0;
                                 SubMenuBillAlert.TranslationY = 0;
+                                if (IsQRXCrossBorder)
+                                {
+                                    STCrossBorder.TranslationX = 0;
+                                    STCrossBorder.TranslationY = 0;
+                                    AmountPanel.TranslationX = -400;
+                                    AmountPanel.TranslationY = 0;
+                                }
                             }
                             ConfirmPanel.IsVisible = true;
                             LinePreview.IsVisible = false;
