@@ -165,9 +165,9 @@ namespace BrasaRex.Views.Transfer
                     NoteIconImageWrapper.IsVisible = false;
                     NoteDetailLabel.IsVisible = false;
                     NextButton.Text = StringResources.button_CONFIRM;
-                    // With no callback registered, the null-conditional gives a null Task and
-                    // awaiting it throws, so this path needs _callback to be set.
-                    await _callback?.OnAmountSubmitted(this, Amount);
+                    // With no callback registered, the amount callback step is skipped.
+                    if (_callback != null)
+                        await _callback.OnAmountSubmitted(this, Amount);
                     // Clearing first stops rows from a previous visit to Preview being added
                     // twice.
                     ConfirmLayout.Children.Clear();
