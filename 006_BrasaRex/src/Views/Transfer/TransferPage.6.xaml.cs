@@ -148,15 +148,14 @@ namespace BrasaRex.Views.Transfer
 				if (RSPMasterModel.Current != null && RSPMasterModel.Current.RSPDownTime != null && RSPMasterModel.Current.RSPDownTime.ConfigValue.Length > 1)
 				{
 					// The setting is read as "start-end". When it has no '-' the array has one
-					// element, so reading index 1 throws and the handler ends with the waiting
-					// sign still shown.
+					// element, and the setting is handled like one that does not parse.
 					string[] arrRSPDownTime = RSPMasterModel.Current.RSPDownTime.ConfigValue.Split('-');
 					if (arrRSPDownTime != null && arrRSPDownTime.Length > 0)
 					{
 						TimeSpan startTime, endTime;
 						// Both halves must parse as hh:mm:ss. If either fails, scheduling is
 						// blocked as though it were downtime, so a malformed setting fails closed.
-						if (TimeSpan.TryParseExact(arrRSPDownTime[0], @"hh\:mm\:ss", theCultureInfo, out startTime) &&
+						if (arrRSPDownTime.Length > 1 && TimeSpan.TryParseExact(arrRSPDownTime[0], @"hh\:mm\:ss", theCultureInfo, out startTime) &&
 							TimeSpan.TryParseExact(arrRSPDownTime[1], @"hh\:mm\:ss", theCultureInfo, out endTime))
 						{
 							if (IsCurrentTimeBetween(startTime, endTime))
@@ -318,7 +317,7 @@ namespace BrasaRex.Views.Transfer
 					TimeSpan startTime, endTime;
 					// Same parsing rule as in Schedule_Tapped: an unparsable window is treated as
 					// downtime.
-					if (TimeSpan.TryParseExact(arrRSPDownTime[0], @"hh\:mm\:ss", theCultureInfo, out startTime) &&
+					if (arrRSPDownTime.Length > 1 && TimeSpan.TryParseExact(arrRSPDownTime[0], @"hh\:mm\:ss", theCultureInfo, out startTime) &&
 						TimeSpan.TryParseExact(arrRSPDownTime[1], @"hh\:mm\:ss", theCultureInfo, out endTime))
 					{
 						if (IsCurrentTimeBetween(startTime, endTime))
