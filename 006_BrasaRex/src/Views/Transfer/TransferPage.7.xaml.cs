@@ -344,6 +344,8 @@ namespace BrasaRex.Views.Transfer
 					DisplayAlert(null, "Recurring is invalid", StringResources.button_ok);
 					return;
 				}
+				MessagingCenter.Send<TransferPage, TransferScheduleModel>(this, "Schedule", Schedule);
+				Navigation.PopModalAsync();
 			}
 			else
 			{
