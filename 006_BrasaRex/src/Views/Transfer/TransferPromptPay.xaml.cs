@@ -203,8 +203,8 @@ namespace BrasaRex.Views.Transfer
                             }
                             else
                             {
-                                // An amount of "0.00" is mapped to "0", which later suppresses the
-                                // M0522 dialog. Otherwise a ": " prefix is added so the amount can
+                                // An amount of "0.00" is mapped to "0", which later leaves the amount
+                                // out of the M0522 dialog. Otherwise a ": " prefix is added so the amount can
                                 // be appended straight onto Message.
                                 if (amounts[1] != "0.00")
                                 {
@@ -253,8 +253,8 @@ namespace BrasaRex.Views.Transfer
                 }
                 else if (response.ErrorCode == "M0522")
                 {
-                    // When nothing is available no dialog is shown, and the waiting sign and the
-                    // Next button are left as they are.
+                    // When nothing is available only the message is shown, then Next is
+                    // enabled again.
                     if (Available != "0")
                     {
                         Device.BeginInvokeOnMainThread(async () =>
@@ -270,6 +270,15 @@ namespace BrasaRex.Views.Transfer
                             {
                                 page.SetNextButtonEnabled(true);
                             }
+                        });
+                    }
+                    else
+                    {
+                        Device.BeginInvokeOnMainThread(async () =>
+                        {
+                            FullWaitingSign.RemoveWaitingSign(page);
+                            await page.DisplayAlert(null, Message, StringResources.button_ok);
+                            page.SetNextButtonEnabled(true);
                         });
                     }
                 }
