@@ -399,6 +399,7 @@ namespace BrasaRex.Views.Transfer
                     return;
                 }
             }
+            else
             {
                 // An edited schedule cannot be changed to "now". In edit mode this block sends no
                 // message and does not close the page.
