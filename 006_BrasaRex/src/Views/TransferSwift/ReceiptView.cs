@@ -18,8 +18,8 @@ namespace BrasaRex.Views.TransferSwift
             ColumnDefinitions.Add(new ColumnDefinition { Width = 125 });
             ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(2, GridUnitType.Star) });
             RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
-            // row3 counts header rows and row1 counts data rows. row2 is where detail starts: row
-            // 1 if Data is non-null (even an empty Data array), otherwise row 0. For example, with
+            // row3 counts header rows and row1 counts data rows. row2 is where detail starts: the
+            // row after the last Data row (at least row 1) if Data is non-null, otherwise row 0. For example, with
             // Data = {"A"} and detail = {"x","y"}, the detail labels land in rows 1 and 2.
             int row1 = 0, row2 = 0, row3 = 0;
             if (HeaderData != null)
@@ -66,9 +66,8 @@ namespace BrasaRex.Views.TransferSwift
 
                     this.Children.Add(label, 1, row1++);
                 }
-                // Only one row is reserved for Data here, whatever its length, so detail always
-                // starts at row 1 when Data is given.
-                row2++;
+                // Detail starts after the last Data row, and at row 1 or later when Data is given.
+                row2 = Math.Max(row1, 1);
             }
 
             // Only the first detail label is treated as a header. It gets a 1-unit bottom margin,
