@@ -310,7 +310,7 @@ namespace BrasaRex.Views.TransferSwift
             // old "1234" and paste to "12345", the entry goes back to "1234".
             if(!string.IsNullOrEmpty(e.NewTextValue) && e.NewTextValue.Length > 0 && e.NewTextValue.Length > MaxLength)
             {
-                ((Entry)sender).Text = oldText.Length > MaxLength ? oldText.Substring(0, MaxLength) : oldText;
+                ((Entry)sender).Text = oldText?.Length > MaxLength ? oldText.Substring(0, MaxLength) : oldText;
                 newText = ((Entry)sender).Text;
             }
 
