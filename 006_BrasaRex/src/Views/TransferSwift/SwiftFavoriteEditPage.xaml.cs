@@ -98,10 +98,9 @@ namespace BrasaRex.Views.TransferSwift
                     if (attachment)
                     {
                         await System.Threading.Tasks.Task.Delay(500);
-                        // The camera authorization answer opens the file picker
-                        // ("profile_photo_select_file") rather than the capture request
+                        // The camera authorization answer sends the capture request
                         // ("profile_photo_cature_image").
-                        MessagingCenter.Send<object, int>(this, "profile_photo_select_file", 0);
+                        MessagingCenter.Send<object, int>(this, "profile_photo_cature_image", 0);
                     }
                     else
                     {
