@@ -335,7 +335,9 @@ namespace BrasaRex.Views.TransferSwift
                     // This replaces the editor's binding to Text with one to the
                     // ValidationContext's Value. From then on, typing writes to the validatable
                     // object rather than to this control's Text.
-                    textField.SetBinding(Editor.TextProperty, new Binding("ValidationContext.Value"));
+                    textField.SetBinding(Editor.TextProperty, new Binding("ValidationContext.Value", BindingMode.TwoWay));
+                    textField.TextChanged -= TextField_TextChanged;
+                    textField.TextChanged += TextField_TextChanged;
                     if (IsRequired)
                     {
                         // The required rule is added to the object's own rule list, so it stays
