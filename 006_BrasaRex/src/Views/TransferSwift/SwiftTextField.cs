@@ -366,8 +366,12 @@ namespace BrasaRex.Views.TransferSwift
             {
                 if (e.PropertyName == ValidationContextProperty.PropertyName)
                 {
-                    // Any value other than a ValidatableObject throws, including null, so clearing
-                    // ValidationContext after it is set raises this exception.
+                    // A null value is ignored. Any other value that is not a ValidatableObject
+                    // throws.
+                    if (ValidationContext == null)
+                    {
+                        return;
+                    }
                     if (!(ValidationContext is ValidatableObject))
                     {
                         throw new Exception("Incorrect object type. object isn't implement ValidatableObject");
@@ -378,6 +382,8 @@ namespace BrasaRex.Views.TransferSwift
                     // From here on, the entry reads and writes ValidationContext.Value instead of
                     // Text. The rules then apply to the context's value.
                     textField.SetBinding(Entry.TextProperty, new Binding("ValidationContext.Value", BindingMode.Default));
+                    textField.TextChanged -= TextField_TextChanged;
+                    textField.TextChanged += TextField_TextChanged;
 
                     // IsRequired is read only at this moment. It must be set before
                     // ValidationContext, or the not-empty rule is never added. Setting the context
