@@ -328,9 +328,21 @@ namespace BrasaRex.Views.TransferSwift
             }
             catch (Exception ex)
             {
-                // Exceptions are only logged, so the user sees no message; the waiting sign is
+                // Exceptions are logged and a generic error page is shown; the waiting sign is
                 // still removed in finally.
                 PrinoMex.Current.PostEvent("SwiftTransfer", "SwiftTransferError", ex.Message);
+                string resutMessage = MappingError(null);
+                var cardApplyErrorPageViewModel = new CardApplyErrorPageViewModel((resutMessage), null,
+                        TransferSwiftResources.swift_unsuccessful,
+                        TravelCardResources.card_apply_retry,
+                        TravelCardResources.card_apply_alert_failed_image,
+                        DTO.TravelCard.NextPageMode.ToOverview,
+                        null,
+                        1);
+                Device.BeginInvokeOnMainThread(async () =>
+                {
+                    await page.Navigation.PushAsync(new CardApplyErrorPage(cardApplyErrorPageViewModel));
+                });
             }
             finally
             {
