@@ -168,7 +168,12 @@ namespace BrasaRex.Views.TravelCard
             // A new token source is made for each appearance so that cancelling it when the page
             // goes away stops only this refresh; OnDisappearing cancels it through the field.
             _source = new CancellationTokenSource();
+            var source = _source;
             var prvRead = await vm.UpdateDisplay(_source);
+            if (source.IsCancellationRequested)
+            {
+                return;
+            }
             CardStatusLayout.IsVisible = false;
             vm.IsCardNumberVisible(false);
             MenuRow.Height = 192;
@@ -295,7 +300,7 @@ namespace BrasaRex.Views.TravelCard
             // A rate of zero or less means no automatic refresh; the same value is used as both
             // the first delay and the repeat interval.
             int refreshrate = await vm.GetRefreshRateTime();
-            if (refreshrate > 0)
+            if (refreshrate > 0 && !source.IsCancellationRequested)
             {
                 vm.StartTimer(refreshrate, refreshrate);
             }
