@@ -417,6 +417,7 @@ namespace BrasaRex.Views.TravelCard.CardActive
                 // Error code X03 returns here with no dialog and no navigation.
                 if (verify?.ErrorCode == "X03")
                 {
+                    FullWaitingSign.RemoveWaitingSign(this);
                     return;
                 }
                 else
