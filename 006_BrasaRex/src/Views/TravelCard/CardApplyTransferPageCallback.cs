@@ -105,8 +105,9 @@ namespace BrasaRex.Views.TravelCard
                         await Services.ErrorUtils.ShowErrorDialog(page, response);
                     }
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    await Services.ErrorUtils.ShowErrorDialog(page, ex);
                 }
                 finally
                 {
