@@ -22,10 +22,10 @@ namespace BrasaRex.Views.TravelCard
         {
             FromAccount = account;
 
-            // Null-conditional: with no callback the await yields null, which is not false, so the
-            // flow continues; only an explicit false from the callback stops it. FromAccount is
+            // With no callback the await is skipped, so the flow continues; only an explicit
+            // false from the callback stops it. FromAccount is
             // already assigned before the callback can veto.
-            if (await _callback?.OnFromAccountSelected(this, account) == false)
+            if (_callback != null && await _callback.OnFromAccountSelected(this, account) == false)
             {
                 return;
             }
@@ -126,12 +126,12 @@ namespace BrasaRex.Views.TravelCard
         /// </summary>
         public async Task OnToAccountSelected(string amountTxt, string ccyAmountTxt, decimal amount, decimal ccyAmount)
         {
-            if (await _callback?.OnToAccountSelected(this) == false)
+            if (_callback != null && await _callback.OnToAccountSelected(this) == false)
             {
                 return;
             }
 
-            if (await _callback?.OnAmountSubmitted(this, amount, ccyAmount) == false)
+            if (_callback != null && await _callback.OnAmountSubmitted(this, amount, ccyAmount) == false)
             {
                 return;
             }
