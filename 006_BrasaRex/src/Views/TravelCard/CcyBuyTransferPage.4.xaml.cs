@@ -326,7 +326,7 @@ namespace BrasaRex.Views.TravelCard
                 }
                 catch (Exception ex)
                 {
-
+                    await ErrorUtils.ShowErrorDialog(page, ex);
                 }
                 finally
                 {
