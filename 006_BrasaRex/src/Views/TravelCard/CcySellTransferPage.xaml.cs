@@ -221,10 +221,10 @@ namespace BrasaRex.Views.TravelCard
                     this.LocalCurrencyCode = this.CrossBorder.LocalCurrencyCode;
                     // Switches both amount labels to the smaller style once either value reaches
                     // 1,000,000. Amount is still "" at this point because the constructor has just
-                    // set it, and Convert.ToDecimal throws a FormatException on an empty string.
+                    // set it, so an empty Amount is skipped rather than converted.
                     // LocalAmount comes from decimal.ToString, so it uses the current culture
                     // format.
-                    if(Convert.ToDecimal(this.Amount) >= Convert.ToDecimal(1000000) || Convert.ToDecimal(this.LocalAmount) >= Convert.ToDecimal(1000000))
+                    if((!string.IsNullOrEmpty(this.Amount) && Convert.ToDecimal(this.Amount) >= Convert.ToDecimal(1000000)) || Convert.ToDecimal(this.LocalAmount) >= Convert.ToDecimal(1000000))
                     {
                         this.CBAmountLabel.Style = (Style)Xamarin.Forms.Application.Current.Resources["Style-Label-CrossBorderAmountResize"];
                         this.CBCurrencyLabel.Margin = new Thickness(0, 4, 0, 0);
