@@ -155,7 +155,7 @@ namespace BrasaRex.Views.TravelCard
                                                         await page.DisplayAlert(null, TravelCardResources.ccy_timeout, StringResources.button_ok);
                                                         NavigationUtils.GoToMainPage();
                                                     }
-                                                    else if (response.ErrorCode == "M0538")
+                                                    else if (response?.ErrorCode == "M0538")
                                                     {
                                                         response.ErrorMessage = TravelCardResources.transaction_exchange_error;
                                                         await ErrorUtils.ShowErrorDialog(page, response);
