@@ -168,13 +168,10 @@ namespace BrasaRex.Views.TravelCard
                 // "1,234.50", and AmountDPS 0 gives "1,235".
                 Balance.Text = currencyEntity.AmountDPS == 0 ? string.Format("{0:n0}", currencyEntity.Balance) : string.Format("{0:n" + currencyEntity.AmountDPS.ToString() + "}", currencyEntity.Balance);
 
-                // A zero or negative balance cannot be sold. Nothing here re-enables the button,
-                // so a later entity with a positive balance leaves it disabled unless the lock
-                // branch sets it.
-                if (currencyEntity.Balance <= decimal.Zero)
-                {
-                    BidRate.IsEnabled = false;
-                }
+                // A zero or negative balance cannot be sold. Both buttons start enabled here, so a
+                // reused bar does not keep the state of a previous entity.
+                AskRate.IsEnabled = true;
+                BidRate.IsEnabled = currencyEntity.Balance > decimal.Zero;
 
                 // This must run after the balance check. For a locked card it overrides that
                 // result: selling stays available only for a lost card that still holds a positive
