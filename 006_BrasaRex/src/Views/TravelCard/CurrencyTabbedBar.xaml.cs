@@ -32,10 +32,10 @@ namespace BrasaRex.Views.TravelCard
             // Set the new ItemsSource:
             if (newItemsSource != null)
             {
-                control.ItemsSource = newItemsSource;
-                // An empty collection leaves the existing tabs and _oldIndex as they were.
-                if (control.ItemsSource != null && control.ItemsSource.Count > 0)
+                // An empty collection leaves the existing tabs, ItemsSource and _oldIndex as they were.
+                if (newItemsSource.Count > 0)
                 {
+                    control.ItemsSource = newItemsSource;
                     control.ItemsSource[0].IsSelected = true;
                     // Must match the item marked selected, because ItemClicked clears the flag at
                     // _oldIndex.
