@@ -251,7 +251,7 @@ namespace BrasaRex.Views.TravelCard
         {
             try
             {
-                EntryAddressVillage.Text = (((EntryAddressVillage.Text.StartsWith(" ")) ? (Regex.Replace(EntryAddressVillage.Text, @"[^\sa-zA-Z0-9ก-๙]", "")).TrimStart() : (Regex.Replace(EntryAddressVillage.Text, @"[^\sa-z0-9ก-๙]", "")))).ToCapitalized();
+                EntryAddressVillage.Text = (((EntryAddressVillage.Text.StartsWith(" ")) ? (Regex.Replace(EntryAddressVillage.Text, @"[^\sa-zA-Z0-9ก-๙]", "")).TrimStart() : (Regex.Replace(EntryAddressVillage.Text, @"[^\sa-zA-Z0-9ก-๙]", "")))).ToCapitalized();
             }
             catch (Exception ex)
             {
@@ -262,7 +262,7 @@ namespace BrasaRex.Views.TravelCard
         {
             try
             {
-                EntryAddressAlley.Text = (((EntryAddressAlley.Text.StartsWith(" ")) ? (Regex.Replace(EntryAddressAlley.Text, @"[^\sa-zA-Z0-9ก-๙]", "")).TrimStart() : (Regex.Replace(EntryAddressAlley.Text, @"[^\sa-z0-9ก-๙]", "")))).ToCapitalized();
+                EntryAddressAlley.Text = (((EntryAddressAlley.Text.StartsWith(" ")) ? (Regex.Replace(EntryAddressAlley.Text, @"[^\sa-zA-Z0-9ก-๙]", "")).TrimStart() : (Regex.Replace(EntryAddressAlley.Text, @"[^\sa-zA-Z0-9ก-๙]", "")))).ToCapitalized();
             }
             catch (Exception ex)
             {
@@ -273,7 +273,7 @@ namespace BrasaRex.Views.TravelCard
         {
             try
             {
-                EntryAddressRoad.Text = (((EntryAddressRoad.Text.StartsWith(" ")) ? (Regex.Replace(EntryAddressRoad.Text, @"[^\sa-zA-Z0-9ก-๙]", "")).TrimStart() : (Regex.Replace(EntryAddressRoad.Text, @"[^\sa-z0-9ก-๙]", "")))).ToCapitalized();
+                EntryAddressRoad.Text = (((EntryAddressRoad.Text.StartsWith(" ")) ? (Regex.Replace(EntryAddressRoad.Text, @"[^\sa-zA-Z0-9ก-๙]", "")).TrimStart() : (Regex.Replace(EntryAddressRoad.Text, @"[^\sa-zA-Z0-9ก-๙]", "")))).ToCapitalized();
             }
             catch (Exception ex)
             {
@@ -350,6 +350,8 @@ namespace BrasaRex.Views.TravelCard
             }
             catch (Exception ex)
             {
+                this.Indicator.IsRunning = false;
+                await DisplayAlert("", ex.Message, "OK");
             }
         }
 
@@ -407,7 +409,7 @@ namespace BrasaRex.Views.TravelCard
                         this.PickerAddressZipCode.ItemsSource = pdist.Select(p => p.AreaName).ToList();
                         this.PickerAddressZipCode.SelectedIndex = this.PickerAddressZipCode.Items.IndexOf(model44.AreaName);
 
-                        this.PickerAddressSubDistrict.ItemsSource = _pcode.Select(p => p.AreaName).ToList();
+                        this.PickerAddressSubDistrict.ItemsSource = _pcode.Select(p => p.SubAreaName).ToList();
                         this.PickerAddressSubDistrict.SelectedIndex = this.PickerAddressSubDistrict.Items.IndexOf(model44.SubAreaName);
                     }
                     else
