@@ -109,9 +109,12 @@ namespace BrasaRex.Views.TravelCard
                     }
                     catch (Exception ex)
                     {
-                        // After the error dialog, execution continues and reads
-                        // ResponseDataAddressList.Provinces below.
+                        // After the error dialog, loading stops here and is tried again the next
+                        // time the page appears.
                         await ErrorUtils.ShowErrorDialog(this, ex);
+                        vm.IsIndicatorRunning = false;
+                        _loaded = false;
+                        return;
                     }
                 }
 
