@@ -87,10 +87,11 @@ namespace BrasaRex.Views.TravelCard
                     else if (result != null)
                     {
                         // X03 returns without any popup, and because the return leaves the
-                        // callback early, RemoveWaitingSign below is skipped on this path.
+                        // callback early, the waiting sign is removed here on this path.
                         if (result.ErrorCode == "X03")
                         {
                             // Do not popup anything - Web Service general error
+                            FullWaitingSign.RemoveWaitingSign(page);
                             return;
                         }
                         else if (result.ErrorCode == "M0293" || result.ErrorCode == "K0293")
