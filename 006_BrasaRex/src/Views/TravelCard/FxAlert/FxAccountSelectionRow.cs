@@ -151,6 +151,9 @@ namespace BrasaRex.Views.TravelCard.FxAlert
             var accName = AccountUtils.GetDisplayAccountNickName(account);
             var typeMaskAccount = AccountUtils.GetTypeMaskAccount(account.AccNo);
             var displayBalance = AccountUtils.GetDisplayBalance(account);
+            // Cleared first, so a recycled row keeps no balance or currency of an earlier account.
+            accountBalanceLabel.Text = "";
+            currencyLabel.Text = "";
 
             if (account.AccType == AccountType.CreditCard)
             {
@@ -170,18 +173,18 @@ namespace BrasaRex.Views.TravelCard.FxAlert
             }
             else if (account.AccGroup == AccountGroup.Owner)
             {
-                // In this branch the balance and currency results are discarded;
-                // accountBalanceLabel and currencyLabel are never given text here.
+                // In this branch the balance and currency results are shown in
+                // accountBalanceLabel and currencyLabel.
                 if (!displayBalance.HasValue || account.IsError())
                 {
-                    _ = TransferResources.transfer_not_available;
+                    accountBalanceLabel.Text = TransferResources.transfer_not_available;
                 }
                 else
                 {
-                    _ = displayBalance.Value.ToString("N2", CultureInfo.InvariantCulture); // Use invariant
+                    accountBalanceLabel.Text = displayBalance.Value.ToString("N2", CultureInfo.InvariantCulture); // Use invariant
                     if (!String.IsNullOrEmpty(account.CurrencyCode))
                     {
-                        _ = account.CurrencyCode;
+                        currencyLabel.Text = account.CurrencyCode;
                     }
 
                 }
