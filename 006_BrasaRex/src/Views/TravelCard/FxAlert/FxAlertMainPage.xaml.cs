@@ -397,6 +397,7 @@ namespace BrasaRex.Views.TravelCard.FxAlert
                     }
                     return;
                 }
+                return;
             }
 
             if (_buyRate > 0)
