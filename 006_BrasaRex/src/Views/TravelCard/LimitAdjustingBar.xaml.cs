@@ -306,9 +306,11 @@ namespace BrasaRex.Views.TravelCard
 
             if (isSuccess)
             {
-                // Accepted input is shown with group separators and no decimals. Typing 12500
+                // Accepted input is shown with group separators and the fraction digits as typed. Typing 12500
                 // becomes "12,500", and the new text arrives back here through TextChanged.
-                newText = string.Format("{0:n" + 0 + "}", newValue);
+                int dotIndex = newText.IndexOf('.');
+                int fractionDigits = dotIndex < 0 ? 0 : newText.Length - dotIndex - 1;
+                newText = string.Format("{0:n" + fractionDigits + "}", newValue) + (fractionDigits == 0 && dotIndex >= 0 ? "." : "");
                 LimitValue = newText;
             }
             else
