@@ -136,6 +136,7 @@ namespace BrasaRex.Views.TravelCard
             IsExpanded = Transaction.IsExpanded;
 
             _isTHB = Transaction.TranCCY == "THB";
+            _isExpandable = false;
 
             if (Transaction.TranType == TransactionDisplayType.Buy_Sell)
             {
