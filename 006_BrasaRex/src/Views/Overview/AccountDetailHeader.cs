@@ -766,16 +766,16 @@ namespace BrasaRex.Views.Overview
                     rightAmount = OverviewResources.overview_not_available;
                     rightCurrency = "";
                 }
-                // When TotalBalanceDue is missing, "0.00" is put in the currency label, and the
-                // amount label keeps the empty string formatted from null. The IsError-only branch
-                // after it is reached only when TotalBalanceDue has a value.
-                if (Account.TotalBalanceDue.HasValue == false || Account.IsError())
-                {
-                    leftBottomCurrency = "0.00";
-                }
-                else if(Account.IsError())
+                // An error shows not-available with no currency. When TotalBalanceDue is missing
+                // without an error, the amount shows "0.00".
+                if (Account.IsError())
                 {
                     leftBottomAmount = OverviewResources.overview_not_available;
+                    leftBottomCurrency = "";
+                }
+                else if (Account.TotalBalanceDue.HasValue == false)
+                {
+                    leftBottomAmount = "0.00";
                 }
                 // An error shows not-available for the date. With no error and no NextPaymentDate
                 // the date is blanked, even when DueDate had a value.
