@@ -435,7 +435,8 @@ namespace BrasaRex.Views.Overview
 
         private async Task PrimeLoad()
         {
-            this.PrimeSection.IsVisible = true; 
+            // Started through Task.Run, so the section is shown on the main thread.
+            Device.BeginInvokeOnMainThread(() => this.PrimeSection.IsVisible = true);
             IsCELoading = true;
             var contentList = await PrinoMex.Current.Connection.GetPrimeMenuList(PrinoMex.Current.CustomerProfile.CitizenID);
             IsCELoading = false;
