@@ -454,11 +454,11 @@ namespace BrasaRex.Views.Overview
 							// the code exactly and are sorted by fund code only.
 							if (item.FundGroupCode.Trim().Equals(FundGroupCode.RMF.ToString(), StringComparison.OrdinalIgnoreCase))
 							{
-								item.custList.Fund = mfAccount.Fund.Where(x => x.FundGroupCode.Trim().Equals(FundGroupCode.RMF.ToString(), StringComparison.OrdinalIgnoreCase)).OrderByDescending(x => x.RiskLevel).ThenBy(x => x.FundCode).ToList();
+								item.custList.Fund = mfAccount.Fund.Where(x => x.FundGroupCode != null && x.FundGroupCode.Trim().Equals(FundGroupCode.RMF.ToString(), StringComparison.OrdinalIgnoreCase)).OrderByDescending(x => x.RiskLevel).ThenBy(x => x.FundCode).ToList();
 							}
 							else
 							{
-								item.custList.Fund = mfAccount.Fund.Where(x => x.FundGroupCode.Equals(item.FundGroupCode)).OrderBy(x => x.FundCode).ToList();
+								item.custList.Fund = mfAccount.Fund.Where(x => x.FundGroupCode != null && x.FundGroupCode.Equals(item.FundGroupCode)).OrderBy(x => x.FundCode).ToList();
 							}
 						}
 						// The title uses the current language and falls back to the other
