@@ -148,7 +148,9 @@ namespace BrasaRex.Views.PDPA
                 var spanGesture = new TapGestureRecognizer();
                 spanGesture.Tapped += (sender, e) =>
                 {
-                    _ = Xamarin.Essentials.Launcher.OpenAsync(PDPAHelper.GetValidUri(consentResult.ConsentFooterLinkUrl));
+                    var uri = PDPAHelper.GetValidUri(consentResult.ConsentFooterLinkUrl);
+                    if (uri != null)
+                        _ = Xamarin.Essentials.Launcher.OpenAsync(uri);
                 };
 
                 PDPAHelper.AddContentWithCustomTag(new PDPAHelper.ContentWithCustomTagParam()

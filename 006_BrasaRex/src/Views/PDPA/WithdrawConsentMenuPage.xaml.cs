@@ -58,7 +58,9 @@ namespace BrasaRex.Views.PDPA
                 var tapLink = new TapGestureRecognizer();
                 tapLink.Tapped += (sender, e) =>
                 {
-                    Launcher.OpenAsync(PDPAHelper.GetValidUri(withdrawResult.ConsentFooterLinkUrl));
+                    var uri = PDPAHelper.GetValidUri(withdrawResult.ConsentFooterLinkUrl);
+                    if (uri != null)
+                        Launcher.OpenAsync(uri);
                 };
 
                 PDPAHelper.AddContentWithCustomTag(new PDPAHelper.ContentWithCustomTagParam()

@@ -83,7 +83,12 @@ namespace BrasaRex.Views.Register
                 TapGestureRecognizer tapGestureRecognizer = new TapGestureRecognizer();
                 // The visible text comes from ConsentFooterLink but the link opened comes from
                 // ConsentFooterLinkUrl.
-                tapGestureRecognizer.Tapped += (sender, e) => Launcher.OpenAsync(PDPA.PDPAHelper.GetValidUri(consentResult.ConsentFooterLinkUrl));
+                tapGestureRecognizer.Tapped += (sender, e) =>
+                {
+                    var uri = PDPA.PDPAHelper.GetValidUri(consentResult.ConsentFooterLinkUrl);
+                    if (uri != null)
+                        Launcher.OpenAsync(uri);
+                };
 
                 PDPA.PDPAHelper.AddContentWithCustomTag(new PDPA.PDPAHelper.ContentWithCustomTagParam()
                 {
