@@ -520,6 +520,22 @@ namespace BrasaRex.Tests
             Assert.Equal(46000m, Balance("1231000011"));
         }
 
+        [Fact]
+        public void RoboSubscription_AFundBoughtSinceTheSubscription_ItsSubscribeButton_OpensTheFund()
+        {
+            // Customer 1 subscribed before the buys of BRX-FI and BRX-EQ in the bank's orders.
+            var robo = Store["roboCustomers"].OfType<JObject>().Single(c => (string)c["CustomerID"] == "1000000001");
+            robo["Subscription"] = new JObject { ["Amount"] = 10000m, ["Date"] = "2026-11-01T00:00:00" };
+            OpenMenu("1000000001", "grid_menu_33");
+            Wait("RoboWalkthroughPage");
+            phone.Tap("btnNext");
+            Wait("SMAGraphRecommed");
+            phone.Tap("btnNext");
+            Wait("RoboInvestingSubscriptionPage");
+            phone.Tap(Phone.Res("RoboResources", "Robo_Sub_Detail"));
+            Wait("MutualFundDetail");
+        }
+
         /// <summary>From the debenture menu to the amount step of the offering (paid from the account <paramref name="from"/> chosen there).</summary>
         void SubscribeDebenture(string amount, string from = null)
         {
