@@ -390,13 +390,20 @@ namespace BrasaRex.Views.TA
                             // The country ID falls back to "0" before int.Parse runs, so a null
                             // setting does not throw here. Any other exception in this block makes
                             // the validation return false.
-                            if ((await BrasaRex.SAL.PrinoMex.Current.Connection.CheckMobileNoThaiFormat(TxtMobileTel, _defaultThaiCountryCode, int.Parse(_defaultThaiCountryID.GetValueOrDefault("0")))).Result)
+                            try
                             {
-                                choose.SetResult(true);
+                                if ((await BrasaRex.SAL.PrinoMex.Current.Connection.CheckMobileNoThaiFormat(TxtMobileTel, _defaultThaiCountryCode, int.Parse(_defaultThaiCountryID.GetValueOrDefault("0")))).Result)
+                                {
+                                    choose.SetResult(true);
+                                }
+                                else
+                                {
+                                    choose.SetResult(false);
+                                }
                             }
-                            else
+                            catch (Exception ex)
                             {
-                                choose.SetResult(false);
+                                choose.TrySetException(ex);
                             }
                         });
                         if (!await choose.Task)
