@@ -303,14 +303,17 @@ namespace BrasaRex.Views.TA
                     TADetailModel.Current.TaxTraverller3 = TADetailModel.Current.TaxTraverller1;
                     TADetailModel.Current.TaxTraverller3.Taxtype = Taxtype;
                     TADetailModel.Current.TaxFullAddress3 = TADetailModel.Current.TaxFullAddress1;
+                    Province = TADetailModel.Current.TaxTraverller1.Province;
+                    District = TADetailModel.Current.TaxTraverller1.District;
+                    Tumbol = TADetailModel.Current.TaxTraverller1.SubDistrict;
                 }
                 else
                 {
                     TADetailModel.Current.TaxFullAddress3 = TxtAddressNo + ", " + Tumbol + ", " + District + ", " + Province + " " + TAInfo.DocZipCode3;
 
                 }
-                // In the reuse branch, these names are still traveller 3's own province, district
-                // and tumbol from above. Only the zip comes from traveller 1's document address.
+                // In the reuse branch, these names are traveller 1's tax address names, and the
+                // zip comes from traveller 1's document address.
                 TADetailModel.Current.TaxTraverller3.Province = Province;
                 TADetailModel.Current.TaxTraverller3.District = District;
                 TADetailModel.Current.TaxTraverller3.SubDistrict = Tumbol;

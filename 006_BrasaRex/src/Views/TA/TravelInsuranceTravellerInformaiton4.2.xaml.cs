@@ -308,6 +308,9 @@ namespace BrasaRex.Views.TA
                     TADetailModel.Current.TaxTraverller4 = TADetailModel.Current.TaxTraverller1;
                     TADetailModel.Current.TaxTraverller4.Taxtype = Taxtype;
                     TADetailModel.Current.TaxFullAddress4 = TADetailModel.Current.TaxFullAddress1;
+                    province = TADetailModel.Current.TaxTraverller1.Province;
+                    amphur = TADetailModel.Current.TaxTraverller1.District;
+                    district = TADetailModel.Current.TaxTraverller1.SubDistrict;
 
                 }
                 else
