@@ -511,16 +511,24 @@ namespace BrasaRex.Views.TA
             {
                 // Binding, form prefill and dropdown setup touch UI elements, so they are
                 // marshalled to the main thread. The try around this call does not cover
-                // exceptions raised inside the lambda, because those run later on the main thread.
+                // exceptions raised inside the lambda, because those run later on the main thread,
+                // so the lambda has its own.
                 Device.BeginInvokeOnMainThread(async () =>
                 {
-                    BindingContext = this;
-                    AfterInitialForm();
-                    await SetDropDownList();
+                    try
+                    {
+                        BindingContext = this;
+                        AfterInitialForm();
+                        await SetDropDownList();
 
-                    // Set only after the dropdowns are filled. If SetDropDownList throws, the page
-                    // loads again on the next appearance.
-                    IsFirstLoad = false;
+                        // Set only after the dropdowns are filled. If SetDropDownList throws, the page
+                        // loads again on the next appearance.
+                        IsFirstLoad = false;
+                    }
+                    catch (Exception innerEx)
+                    {
+                        await ErrorUtils.ShowErrorDialog(this, innerEx);
+                    }
                 });
             }
             catch (Exception ex)

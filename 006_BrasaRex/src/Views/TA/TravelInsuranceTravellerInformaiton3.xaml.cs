@@ -485,17 +485,23 @@ namespace BrasaRex.Views.TA
             try
             {
                 // An exception thrown inside this lambda is not caught by the surrounding try,
-                // because the lambda runs later on the main thread. Only a failure while queuing
-                // it reaches ShowErrorDialog.
+                // because the lambda runs later on the main thread, so the lambda has its own.
                 Device.BeginInvokeOnMainThread(async () =>
                 {
-                    // BindingContext is set before the fields are filled, so the bound controls
-                    // pick up the property-changed notifications.
-                    BindingContext = this;
-                    AfterInitialForm();
-                    await SetDropDownList();
-                    await LoadInfoAsync();
-                    IsFirstLoad = false;
+                    try
+                    {
+                        // BindingContext is set before the fields are filled, so the bound controls
+                        // pick up the property-changed notifications.
+                        BindingContext = this;
+                        AfterInitialForm();
+                        await SetDropDownList();
+                        await LoadInfoAsync();
+                        IsFirstLoad = false;
+                    }
+                    catch (Exception innerEx)
+                    {
+                        await ErrorUtils.ShowErrorDialog(this, innerEx);
+                    }
                 });
             }
             catch (Exception me)

@@ -487,13 +487,20 @@ namespace BrasaRex.Views.TA
                 // posted to the main thread.
                 Device.BeginInvokeOnMainThread(async () =>
                 {
-                    BindingContext = this;
-                    AfterInitialForm();
-                    await SetDropDownList();
+                    try
+                    {
+                        BindingContext = this;
+                        AfterInitialForm();
+                        await SetDropDownList();
 
-                    // IsFirstLoad is cleared only after the dropdowns have loaded. If OnAppearing
-                    // fires again before then, the set-up can run a second time.
-                    IsFirstLoad = false;
+                        // IsFirstLoad is cleared only after the dropdowns have loaded. If OnAppearing
+                        // fires again before then, the set-up can run a second time.
+                        IsFirstLoad = false;
+                    }
+                    catch (Exception innerEx)
+                    {
+                        await ErrorUtils.ShowErrorDialog(this, innerEx);
+                    }
                 });
             }
             catch (Exception ex)
