@@ -661,8 +661,8 @@ namespace BrasaRex.Views.TA
             catch (Exception) { }
         }
         /// <summary>
-        /// Keeps digits and upper-case ASCII letters. Lower-case letters are dropped, not
-        /// converted, so "tg 123" becomes "123". The cap is 15 characters.
+        /// Keeps digits and ASCII letters, upper-cased, so "tg 123" becomes "TG123". The cap is
+        /// 15 characters.
         /// </summary>
         void InboundFlight_TextChanged(System.Object sender, Xamarin.Forms.TextChangedEventArgs e)
         {
@@ -671,13 +671,13 @@ namespace BrasaRex.Views.TA
                 StringBuilder st = new StringBuilder();
                 foreach (char c in TxtArrivalFlight)
                 {
-                    if ((c >= '0' && c <= '9') || (c >= 'A' && c <= 'Z'))
+                    if ((c >= '0' && c <= '9') || (c >= 'A' && c <= 'Z') || (c >= 'a' && c <= 'z'))
                     {
                         st.Append(c);
                     }
                 }
-                string s = st.ToString();
-                if (TxtArrivalFlight.Length != s.Length)
+                string s = st.ToString().ToUpper();
+                if (TxtArrivalFlight != s)
                 {
                     TxtArrivalFlight = s;
                 }
