@@ -565,10 +565,10 @@ namespace BrasaRex.Views.TA
 
         void PersonalTitle_OnSelectedIndexChanged(System.Object sender, Custom.SelectedIndexChangedEventArgs e)
         {
-            if (TitleOptionList.Count > 0)
+            if (TitleOptionList.Count > 0 && e.SelectedIndex >= 0)
             {
-                // e.SelectedIndex is used directly as a list index, so a value of -1 or one past
-                // the end throws here.
+                // e.SelectedIndex is used directly as a list index; -1 (no selection) is skipped
+                // above.
                 var box = TitleOptionList[e.SelectedIndex];
 
                 TxtPersonalTitle = box;

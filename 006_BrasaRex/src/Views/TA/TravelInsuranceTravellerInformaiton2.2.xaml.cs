@@ -468,10 +468,10 @@ namespace BrasaRex.Views.TA
         #endregion
         private void PersonalTitle_OnSelectedIndexChanged(object sender, SelectedIndexChangedEventArgs e)
         {
-            if (TitleOptionList.Count > 0)
+            if (TitleOptionList.Count > 0 && e.SelectedIndex >= 0)
             {
                 // e.SelectedIndex indexes TitleOptionList directly. This assumes the picker items
-                // and the list share the same order. An index of -1 would throw here.
+                // and the list share the same order. An index of -1 is skipped above.
                 var selectedItem = TitleOptionList[e.SelectedIndex];
                 TxtPersonalTitle = selectedItem;
                 // Only "MR." and "MASTER" (compared case-insensitively) map to male. Every other

@@ -534,10 +534,10 @@ namespace BrasaRex.Views.TA
 
         private void PersonalTitle_OnSelectedIndexChanged(object sender, SelectedIndexChangedEventArgs e)
         {
-            if (TitleOptionList.Count > 0)
+            if (TitleOptionList.Count > 0 && e.SelectedIndex >= 0)
             {
-                // e.SelectedIndex is used to index the list directly, so an index of -1 or one
-                // past the end throws.
+                // e.SelectedIndex is used to index the list directly; an index of -1 is skipped
+                // above.
                 var item = TitleOptionList[e.SelectedIndex];
 
                 TxtPersonalTitle = item;

@@ -493,7 +493,7 @@ namespace BrasaRex.Views.TA
         /// </summary>
         void PersonalTitle_OnSelectedIndexChanged(System.Object sender, Custom.SelectedIndexChangedEventArgs e)
         {
-            if (TitleOptionList.Count > 0)
+            if (TitleOptionList.Count > 0 && e.SelectedIndex >= 0)
             {
                 string t = TitleOptionList[e.SelectedIndex];
                 TxtPersonalTitle = t;
