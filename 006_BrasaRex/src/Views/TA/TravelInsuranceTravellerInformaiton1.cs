@@ -177,9 +177,8 @@ namespace BrasaRex.Views.TA
                 this.BenefitOther.IsVisible = false;
             }
 
-            // Find returns null when no entry matches selectedKey, and reading ListOfValueID then
-            // throws. The selected name must therefore be present in ListOfValues.
-            Benefitcode = Benefit.MasterDataValue.ListOfValues.Find(x => x.ValueName == selectedKey).ListOfValueID;
+            // Find returns null when no entry matches selectedKey; the code is then left as it is.
+            Benefitcode = Benefit.MasterDataValue.ListOfValues.Find(x => x.ValueName == selectedKey)?.ListOfValueID ?? Benefitcode;
             BenefitCodename = selectedKey;
 
             ChangeColorButton();

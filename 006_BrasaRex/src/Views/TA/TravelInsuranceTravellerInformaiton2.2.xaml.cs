@@ -53,8 +53,8 @@ namespace BrasaRex.Views.TA
                 BenefitOther.IsVisible = false;
             }
             // Find returns null when no entry has this ValueName, for example when nothing is
-            // selected. Reading ListOfValueID would then throw.
-            Benefitcode = Benefit.MasterDataValue.ListOfValues.Find(x => x.ValueName == selectindex).ListOfValueID;
+            // selected. The code is then left as it is.
+            Benefitcode = Benefit.MasterDataValue.ListOfValues.Find(x => x.ValueName == selectindex)?.ListOfValueID ?? Benefitcode;
             BenefitCodename= selectindex;
             ChangeColorButton();
         }

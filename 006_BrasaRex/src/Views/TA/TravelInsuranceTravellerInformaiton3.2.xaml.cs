@@ -72,8 +72,8 @@ namespace BrasaRex.Views.TA
                 ((VisualElement)BenefitOther).IsVisible = false;
             }
             // The code is looked up by display name, so two values sharing a ValueName resolve to
-            // the first match. A name not in the list makes Find return null and this line throws.
-            Benefitcode = Benefit.MasterDataValue.ListOfValues.Find(x => x.ValueName == item).ListOfValueID;
+            // the first match. A name not in the list makes Find return null and the code is kept.
+            Benefitcode = Benefit.MasterDataValue.ListOfValues.Find(x => x.ValueName == item)?.ListOfValueID ?? Benefitcode;
             BenefitCodename = item;
 
             ChangeColorButton();

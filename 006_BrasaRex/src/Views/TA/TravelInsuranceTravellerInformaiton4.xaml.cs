@@ -58,7 +58,7 @@ namespace BrasaRex.Views.TA
             }
             // The code is looked up by display name, so two values sharing a name resolve to the
             // first one in the list.
-            Benefitcode = Benefit.MasterDataValue.ListOfValues.Find(x => x.ValueName == selectedItem).ListOfValueID;
+            Benefitcode = Benefit.MasterDataValue.ListOfValues.Find(x => x.ValueName == selectedItem)?.ListOfValueID ?? Benefitcode;
             BenefitCodename = selectedItem;
             ChangeColorButton();
         }
