@@ -55,10 +55,11 @@ namespace BrasaRex.Views.TA
                             TitleOther.SelectedIndex = IndexOfDisplay(TitleOptionList, TAInfo.BnfTitle3);
                         }
                         TaxAddressPicker.SelectedIndex = IndexOfDisplay(TaxAddressOptionList, TADetailModel.Current.TaxTraverller3.Taxtype);
-                        // benefitcode3 must match a ListOfValueID in the list. If none matches,
-                        // Find returns null and reading ValueName throws. The outer catch then
-                        // ends the whole load, so the address pickers below are never set up.
-                        PersonalBenefit.SelectedIndex = IndexOfDisplay(BenefitOptionList, Benefit.MasterDataValue.ListOfValues.Find(x => x.ListOfValueID == TADetailModel.Current.benefitcode3).ValueName);
+                        // benefitcode3 should match a ListOfValueID in the list. If none matches,
+                        // Find returns null and the beneficiary picker is left as it is.
+                        var benefit3 = Benefit.MasterDataValue.ListOfValues.Find(x => x.ListOfValueID == TADetailModel.Current.benefitcode3);
+                        if (benefit3 != null)
+                            PersonalBenefit.SelectedIndex = IndexOfDisplay(BenefitOptionList, benefit3.ValueName);
                     }
                 }
 

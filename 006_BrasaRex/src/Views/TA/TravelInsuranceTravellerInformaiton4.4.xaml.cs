@@ -72,10 +72,11 @@ namespace BrasaRex.Views.TA
                         // The tax type is matched by display text, so it must equal one of the
                         // ValueName entries of master data "5".
                         TaxAddressPicker.SelectedIndex = IndexOfDisplay(TaxAddressOptionList, TADetailModel.Current.TaxTraverller4.Taxtype);
-                        // Find returns null when benefitcode4 is not in the list. Reading
-                        // ValueName then throws, and the outer catch stops the rest of LoadData,
-                        // including the address pickers.
-                        PersonalBenefit.SelectedIndex = IndexOfDisplay(BenefitOptionList, Benefit.MasterDataValue.ListOfValues.Find(i => i.ListOfValueID == TADetailModel.Current.benefitcode4).ValueName);
+                        // Find returns null when benefitcode4 is not in the list; the beneficiary
+                        // picker is then left as it is.
+                        var benefit4 = Benefit.MasterDataValue.ListOfValues.Find(i => i.ListOfValueID == TADetailModel.Current.benefitcode4);
+                        if (benefit4 != null)
+                            PersonalBenefit.SelectedIndex = IndexOfDisplay(BenefitOptionList, benefit4.ValueName);
                     }
                 }
                 if (MasterAddress != null)

@@ -63,8 +63,10 @@ namespace BrasaRex.Views.TA
 						}
 						TaxAddressPicker.SelectedIndex = IndexOfDisplay(TaxAddressOptionList, TADetailModel.Current.TaxTraverller5.Taxtype);
 						// The saved benefit code is mapped to its display name before the index
-						// search. An unknown code makes Find return null, and .ValueName throws.
-						PersonalBenefit.SelectedIndex = IndexOfDisplay(BenefitOptionList, Benefit.MasterDataValue.ListOfValues.Find((ListOfValueEntity x) => x.ListOfValueID == TADetailModel.Current.benefitcode5).ValueName);
+						// search. An unknown code makes Find return null, and the picker is left as it is.
+						ListOfValueEntity benefit5 = Benefit.MasterDataValue.ListOfValues.Find((ListOfValueEntity x) => x.ListOfValueID == TADetailModel.Current.benefitcode5);
+						if (benefit5 != null)
+							PersonalBenefit.SelectedIndex = IndexOfDisplay(BenefitOptionList, benefit5.ValueName);
 					}
 				}
 				if (MasterAddress != null)
