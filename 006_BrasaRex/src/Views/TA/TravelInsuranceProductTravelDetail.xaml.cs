@@ -484,14 +484,14 @@ namespace BrasaRex.Views.TA
                 Task.Run(async () =>  {
                     FullWaitingSign.ShowWaitingSign(this);
 
-                    // transactionID 2 is the fixed key under which this step's entries are saved
-                    // to the session.
-                    statusTransactionState = await connection.KeepInfoToTemp(transactionID, TAInfo, "");
-
-                    FullWaitingSign.RemoveWaitingSign(this);
-
                     try
                     {
+                        // transactionID 2 is the fixed key under which this step's entries are saved
+                        // to the session.
+                        statusTransactionState = await connection.KeepInfoToTemp(transactionID, TAInfo, "");
+
+                        FullWaitingSign.RemoveWaitingSign(this);
+
                         if (statusTransactionState.Result == true)
                         {
                             // Covered days count both ends of the range: 1 to 3 March gives a
@@ -542,7 +542,7 @@ namespace BrasaRex.Views.TA
                     }
                     catch (Exception ex)
                     {
-                        
+                        FullWaitingSign.RemoveWaitingSign(this);
                     }
                 });
             }
