@@ -1044,9 +1044,9 @@ namespace BrasaRex.Views.Transfer
                     ShareAction.IsVisible = false;
                 }
 
-                // The eDonation receipt message falls back to the default text. The same
-                // StackLayout instance is added to both containers for BScanC; a view can have
-                // only one parent.
+                // The eDonation receipt message falls back to the default text. For BScanC a
+                // separate copy is added to the on-screen content, since a view can have only
+                // one parent.
                 if (transaction.EDonation.GetValueOrDefault(false) && !ExtentionStaticClass.IsNullOrEmpty(ExtentionStaticClass.GetValueOrDefault(transaction.EAIBillerServiceType,"")))
                 {
                     StackLayout stackEDonationReceiptMsg = new StackLayout();
@@ -1060,7 +1060,11 @@ namespace BrasaRex.Views.Transfer
 
                     if (transaction.TransactionType == TransactionType.BScanCPay || transaction.TransactionType == TransactionType.BScanCPayCrossBorder)
                     {
-                        MainContent.Children.Add(stackEDonationReceiptMsg);
+                        StackLayout stackEDonationMainMsg = new StackLayout { Margin = stackEDonationReceiptMsg.Margin };
+                        Label labelEDonationMainMsg = new Label { Text = labelEDonationReceiptMsg.Text, TextColor = labelEDonationReceiptMsg.TextColor, VerticalOptions = LayoutOptions.Start, HorizontalOptions = LayoutOptions.Center, HorizontalTextAlignment = TextAlignment.Center };
+                        labelEDonationMainMsg.SetDynamicResource(StyleProperty, "Style-Label-SubBody");
+                        stackEDonationMainMsg.Children.Add(labelEDonationMainMsg);
+                        MainContent.Children.Add(stackEDonationMainMsg);
                     }
                 }
 
