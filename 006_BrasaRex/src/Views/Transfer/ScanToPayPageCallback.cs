@@ -214,8 +214,8 @@ namespace BrasaRex.Views.Transfer
             {
                 if (!page.FixedAmount)
                     res = false;
-                // When the remaining amount is "0" no alert is shown and the result depends only
-                // on FixedAmount.
+                // When the remaining amount is "0" no alert is shown, Next is enabled again and the
+                // result depends only on FixedAmount.
                 if (Available != "0")
                 {
                     Device.BeginInvokeOnMainThread(async () =>
@@ -249,6 +249,14 @@ namespace BrasaRex.Views.Transfer
                             page.NextButtonEnabled = false;
                         }
 
+                    });
+                }
+                else
+                {
+                    Device.BeginInvokeOnMainThread(() =>
+                    {
+                        FullWaitingSign.RemoveWaitingSign(page);
+                        page.SetNextButtonEnabled(true);
                     });
                 }
             }

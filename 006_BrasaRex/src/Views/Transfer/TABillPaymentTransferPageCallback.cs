@@ -265,7 +265,7 @@ namespace BrasaRex.Views.Transfer {
                         });
                     }else if (response.ErrorCode == "M0522") {           
                         // Available "0" means nothing is left for M0522, and no prompt is shown;
-                        // the waiting sign is not removed on this path.
+                        // the waiting sign is removed and Next enabled again.
                         if (Available != "0") {
                             Device.BeginInvokeOnMainThread(async () => {
                                 FullWaitingSign.RemoveWaitingSign(page);
@@ -274,6 +274,11 @@ namespace BrasaRex.Views.Transfer {
                                 } else {
                                     page.SetNextButtonEnabled(true);
                                 }
+                            });
+                        } else {
+                            Device.BeginInvokeOnMainThread(() => {
+                                FullWaitingSign.RemoveWaitingSign(page);
+                                page.SetNextButtonEnabled(true);
                             });
                         }
                     } else if (response.ErrorCode == "M0537") {
@@ -666,6 +671,9 @@ namespace BrasaRex.Views.Transfer {
                             page.SetNextButtonEnabled(true);
                         }
                     });
+                } else {
+                    FullWaitingSign.RemoveWaitingSign(page);
+                    page.SetNextButtonEnabled(true);
                 }
                 return;
             }
