@@ -166,12 +166,13 @@ namespace BrasaRex.Views.TravelCard
                                                         await ErrorUtils.ShowErrorDialog(page, response);
                                                     }
                                                 }
-                                                catch (Exception)
+                                                catch (Exception ex)
                                                 {
+                                                    await ErrorUtils.ShowErrorDialog(page, ex);
                                                 }
                                                 finally
                                                 {
-                                                    // Runs on every path, including exceptions swallowed
+                                                    // Runs on every path, including exceptions reported
                                                     // above, so the waiting sign is removed and
                                                     // isProcessing is reset and the user can confirm
                                                     // again.
