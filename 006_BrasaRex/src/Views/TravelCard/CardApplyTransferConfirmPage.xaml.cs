@@ -189,8 +189,9 @@ namespace BrasaRex.Views.TravelCard
                         {
                             if (result.ErrorCode == "X03")
                             {
-                                // Returns from the queued lambda before the waiting sign is
-                                // removed, so for X03 the overlay stays on the OTP page.
+                                // Returns from the queued lambda early, so the waiting sign
+                                // is removed here first.
+                                FullWaitingSign.RemoveWaitingSign(page);
                                 return;
                             }
                             else if (result.ErrorCode == "M0043" || result.ErrorCode == "M0044" || result.ErrorCode == "M0292")

@@ -82,10 +82,10 @@ namespace BrasaRex.Views.TravelCard.AdjustLimit
                     }
                     else if (result != null)
                     {
-                        // For X03 the block returns before RemoveWaitingSign runs, so the waiting
-                        // sign stays on the page.
+                        // For X03 the block returns early, so the waiting sign is removed here.
                         if (result.ErrorCode == "X03")
                         {
+                            FullWaitingSign.RemoveWaitingSign(page);
                             return;
                         }
                         else if(result.ErrorCode == "M0293" || result.ErrorCode == "K0293")
