@@ -54,7 +54,17 @@ namespace BrasaRex.Views.Schedule
             MessagingCenter.Subscribe<object>(this, deletefordetailpage, (sender) =>
             {
                 Group = new ObservableCollection<SchedulerReminderGroupName>();
-                Task.Run(async () => await BindData());
+                Task.Run(async () =>
+                {
+                    try
+                    {
+                        await BindData();
+                    }
+                    catch (Exception ex)
+                    {
+                        Device.BeginInvokeOnMainThread(async () => await ShowError(ex));
+                    }
+                });
 
                 isloading = true;
             });
