@@ -89,8 +89,17 @@ namespace BrasaRex.Views.Schedule
                 {
                     RSPMutualFund = new List<RSPMutualFundEntity>()
                 };
-                RSPMutualFundList = await connection.ListActiveRSPMutualFundTransaction(PrinoMex.Current.CustomerProfile.CIFID, Account.AccNo);
-                await RSPMasterModel.Current.Init();
+                try
+                {
+                    RSPMutualFundList = await connection.ListActiveRSPMutualFundTransaction(PrinoMex.Current.CustomerProfile.CIFID, Account.AccNo);
+                    await RSPMasterModel.Current.Init();
+                }
+                catch (Exception)
+                {
+                    FullWaitingSign.RemoveWaitingSign(this);
+                    await DisplayAlert("", StringResources.error_message_unexpected, StringResources.error_button_ok);
+                    return;
+                }
                 // The list is cleared first so that stale rows from an earlier appearance never
                 // stay visible when this load ends in the empty or error path.
                 ShowList.ItemsSource = null;
