@@ -709,7 +709,7 @@ namespace BrasaRex.Views.Schedule
                     // Deleting runs off the UI thread; the result is handled back on the main
                     // thread, where the page is popped and listeners are told through the
                     // "delete-schedule" message.
-                    Task.Run(async () =>
+                    await Task.Run(async () =>
                     {
 
                         FullWaitingSign.ShowWaitingSign(this);
@@ -780,165 +780,173 @@ namespace BrasaRex.Views.Schedule
             // Switch shows no prompt and reuses the previous answer.
             if (isRemove)
             {
-                // The remove flow runs on a background thread; any exception thrown inside it is
-                // not observed by this handler.
-                Task.Run(async () =>
+                // The remove flow runs on a background thread; an exception thrown inside it
+                // removes the waiting sign and shows the error dialog.
+                try
                 {
-                    FullWaitingSign.ShowWaitingSign(this);
+                    await Task.Run(async () =>
+                    {
+                        FullWaitingSign.ShowWaitingSign(this);
 
-                    TransactionFundEntity tranfund = new TransactionFundEntity();
-                    MutualFundInfoEntity fundEntity = new MutualFundInfoEntity();
-                    fundEntity = await connection.GetFundInfoByFundCode(_schedule.FundCode);
-                    if (fundEntity == null)
-                    {
-                        Device.BeginInvokeOnMainThread(async () =>
+                        TransactionFundEntity tranfund = new TransactionFundEntity();
+                        MutualFundInfoEntity fundEntity = new MutualFundInfoEntity();
+                        fundEntity = await connection.GetFundInfoByFundCode(_schedule.FundCode);
+                        if (fundEntity == null)
                         {
-                            FullWaitingSign.RemoveWaitingSign(this);
-                            await DisplayAlert(null, StringResources.error_message_unexpected, "OK");
-                        });
-                        return;
-                    }
-                    if (fundEntity != null)
-                    {
-                        fundEntity.MFAccountNo = _schedule.MFAccountNo;
-                        fundEntity.accEntity = _account;
-                        // This writes into the _account clone shared with the page, so the
-                        // withdraw account number stays changed after this call.
-                        fundEntity.accEntity.AccNo = _schedule.WithdrawAcct;
-                        fundEntity.RSPRef = _schedule.RSPRefNo;
-                        fundEntity.OwnerFlag = _schedule.OwnerFlag;
-                        fundEntity.WithdrawBank = _schedule.WithdrawBank;
-                        fundEntity.MainRSPRef = _schedule.MainRSPRef;
-                        fundEntity.accEntity = _account;
-                        if (_schedule.TranCode == RSPTranCode.SubsTR)
-                        {
-                            fundEntity.AmountType = 1;
-                            fundEntity.tranType = TransactionType.BuyFund;
-                            amount = _schedule.Amount;
+                            Device.BeginInvokeOnMainThread(async () =>
+                            {
+                                FullWaitingSign.RemoveWaitingSign(this);
+                                await DisplayAlert(null, StringResources.error_message_unexpected, "OK");
+                            });
+                            return;
                         }
-                        else if (_schedule.TranCode == RSPTranCode.Redeem)
+                        if (fundEntity != null)
                         {
-                            fundEntity.tranType = TransactionType.SellFund;
-                            if (_schedule.RedeemSwitchType == "B")
+                            fundEntity.MFAccountNo = _schedule.MFAccountNo;
+                            fundEntity.accEntity = _account;
+                            // This writes into the _account clone shared with the page, so the
+                            // withdraw account number stays changed after this call.
+                            fundEntity.accEntity.AccNo = _schedule.WithdrawAcct;
+                            fundEntity.RSPRef = _schedule.RSPRefNo;
+                            fundEntity.OwnerFlag = _schedule.OwnerFlag;
+                            fundEntity.WithdrawBank = _schedule.WithdrawBank;
+                            fundEntity.MainRSPRef = _schedule.MainRSPRef;
+                            fundEntity.accEntity = _account;
+                            if (_schedule.TranCode == RSPTranCode.SubsTR)
                             {
                                 fundEntity.AmountType = 1;
+                                fundEntity.tranType = TransactionType.BuyFund;
                                 amount = _schedule.Amount;
                             }
-                            else
+                            else if (_schedule.TranCode == RSPTranCode.Redeem)
                             {
-                                fundEntity.AmountType = 2;
-                                amount = _schedule.Unit;
-                            }
-                        }
-                        else if (_schedule.TranCode == RSPTranCode.Switch)
-                        {
-                            fundEntity.tranType = TransactionType.SwitchFund;
-                            if (_schedule.RedeemSwitchType == "B")
-                            {
-                                fundEntity.AmountType = 1;
-                                amount = _schedule.Amount;
-                            }
-                            else
-                            {
-                                fundEntity.AmountType = 2;
-                                amount = _schedule.Unit;
-                            }
-                        }
-                    }
-                    // The target fund (ToFundCode and its names) is always attached, even for
-                    // subscriptions and redemptions where these schedule fields may be empty.
-                    var mfInfoEntity = new MutualFundInfoEntity();
-                    {
-                        mfInfoEntity.FundCode = _schedule.ToFundCode;
-                        mfInfoEntity.FundNameEN = _schedule.ToFundNameEN;
-                        mfInfoEntity.FundNameTH = _schedule.ToFundNameTH;
-                    }
-
-                    // fundEntity is non-null here, because a null result from GetFundInfoByFundCode
-                    // ends the task early above.
-                    fundEntity.mutualFundInfoEntityTo = mfInfoEntity;
-                    fundEntity.AddChannel = _schedule.AddChannel;
-                    // Schedule is assigned only for "W" with a matching weekday, "M" and "O"
-                    // schedule types; any other case leaves it null and this call fails.
-                    // MonthlyDate and WeeklyDate come from the lookup list's Order values.
-                    var result = await connection.RequestRSPMutualFundTransaction(
-                            fundEntity,
-                            amount,
-                            Schedule.RecurringType,
-                            _schedule.StartDate,
-                            _schedule.EndDate,
-                            Schedule.MonthlyDate,
-                            Schedule.WeeklyDate,
-                            RSPTranFunction.Delete);
-
-                    // The delete request returns a list of results; the entry with ResultID "RT"
-                    // (compared case-insensitively) carries the JSON TransactionFundEntity. If no
-                    // such entry exists, resultError is null and the next line throws inside the
-                    // background task.
-                    var resultError = result.Result.FirstOrDefault(rs => rs.ResultID.ToUpperInvariant().Equals("RT"));
-
-                    tranfund = JsonConvert.DeserializeObject<TransactionFundEntity>(resultError.ResultValue);
-
-                    AccountEntity acc = new AccountEntity();
-                    acc.AccNo = _schedule.MFAccountNo;
-                    // A failed delete request opens the unsuccess page and removes this page from
-                    // the stack, so going back does not return to a schedule that may have
-                    // changed.
-                    if (tranfund.IsError())
-                    {
-                        Device.BeginInvokeOnMainThread(async () =>
-                        {
-                            FullWaitingSign.RemoveWaitingSign(this);
-                            tranfund.ErrorMessage = tranfund.ErrorMessage.IsNullOrEmpty() ? StringResources.error_message_unexpected : tranfund.ErrorMessage;
-                            await NavigationUtils.PushPageWithoutTabBar(this, new TransferUnsuccessPage(tranfund, acc, true));
-                            Navigation.RemovePage(this);
-
-                        });
-
-                    }
-                    else
-                    {
-                        // Deleting takes two steps: the request above returns RefNo and RSPRefNo,
-                        // and this confirm call sends them back together with the schedule's risk
-                        // acknowledgement flags.
-                        RiskConfirmEntity rs = new RiskConfirmEntity();
-                        rs.OwnerFlag = _schedule.OwnerFlag;
-                        rs.WithdrawBank = _schedule.WithdrawBank;
-                        rs.MainRSPRef = _schedule.MainRSPRef;
-                        rs.HigherRiskConfirm = _schedule.HigherRiskConfirm;
-                        rs.FxRiskConfirm = _schedule.FxRiskConfirm;
-                        rs.AiRiskConfirm = _schedule.AiRiskConfirm;
-                        rs.UnratedConfirm = _schedule.UnratedConfirm;
-                        rs.DerivertConfirm = _schedule.DerivertConfirm;
-                        TransactionFundEntity tranfunEntity = new TransactionFundEntity();
-                        TransactionFundEntity cancelRes = await PrinoMex.Current.Connection.ConfirmRSPMutualFundTransaction(
-                                                        PrinoMex.Current.CustomerProfile.CustomerID,
-                                                        _schedule.MFAccountNo,
-                                                        tranfund.RefNo,
-                                                        RSPTranFunction.Delete,
-                                                        _schedule.TranCode,
-                                                        tranfund.RSPRefNo,
-                                                        rs);
-                        tranfunEntity = cancelRes;
-                        // Page navigation must run on the UI thread because this code is running
-                        // inside Task.Run.
-                        Device.BeginInvokeOnMainThread(
-                            async () =>
-                            {
-                                if (tranfunEntity.IsError())
+                                fundEntity.tranType = TransactionType.SellFund;
+                                if (_schedule.RedeemSwitchType == "B")
                                 {
-                                    FullWaitingSign.RemoveWaitingSign(this);
-                                    await NavigationUtils.PushPageWithoutTabBar(this, new TransferUnsuccessPage(tranfunEntity, acc, true));
-                                    Navigation.RemovePage(this);
+                                    fundEntity.AmountType = 1;
+                                    amount = _schedule.Amount;
                                 }
                                 else
                                 {
-                                    await Navigation.PopAsync();
+                                    fundEntity.AmountType = 2;
+                                    amount = _schedule.Unit;
                                 }
-                            });
-                    }
+                            }
+                            else if (_schedule.TranCode == RSPTranCode.Switch)
+                            {
+                                fundEntity.tranType = TransactionType.SwitchFund;
+                                if (_schedule.RedeemSwitchType == "B")
+                                {
+                                    fundEntity.AmountType = 1;
+                                    amount = _schedule.Amount;
+                                }
+                                else
+                                {
+                                    fundEntity.AmountType = 2;
+                                    amount = _schedule.Unit;
+                                }
+                            }
+                        }
+                        // The target fund (ToFundCode and its names) is always attached, even for
+                        // subscriptions and redemptions where these schedule fields may be empty.
+                        var mfInfoEntity = new MutualFundInfoEntity();
+                        {
+                            mfInfoEntity.FundCode = _schedule.ToFundCode;
+                            mfInfoEntity.FundNameEN = _schedule.ToFundNameEN;
+                            mfInfoEntity.FundNameTH = _schedule.ToFundNameTH;
+                        }
 
-                });
+                        // fundEntity is non-null here, because a null result from GetFundInfoByFundCode
+                        // ends the task early above.
+                        fundEntity.mutualFundInfoEntityTo = mfInfoEntity;
+                        fundEntity.AddChannel = _schedule.AddChannel;
+                        // Schedule is assigned only for "W" with a matching weekday, "M" and "O"
+                        // schedule types; any other case leaves it null and this call fails.
+                        // MonthlyDate and WeeklyDate come from the lookup list's Order values.
+                        var result = await connection.RequestRSPMutualFundTransaction(
+                                fundEntity,
+                                amount,
+                                Schedule.RecurringType,
+                                _schedule.StartDate,
+                                _schedule.EndDate,
+                                Schedule.MonthlyDate,
+                                Schedule.WeeklyDate,
+                                RSPTranFunction.Delete);
+
+                        // The delete request returns a list of results; the entry with ResultID "RT"
+                        // (compared case-insensitively) carries the JSON TransactionFundEntity. If no
+                        // such entry exists, resultError is null and the next line throws; the
+                        // handler's catch then shows the error dialog.
+                        var resultError = result.Result.FirstOrDefault(rs => rs.ResultID.ToUpperInvariant().Equals("RT"));
+
+                        tranfund = JsonConvert.DeserializeObject<TransactionFundEntity>(resultError.ResultValue);
+
+                        AccountEntity acc = new AccountEntity();
+                        acc.AccNo = _schedule.MFAccountNo;
+                        // A failed delete request opens the unsuccess page and removes this page from
+                        // the stack, so going back does not return to a schedule that may have
+                        // changed.
+                        if (tranfund.IsError())
+                        {
+                            Device.BeginInvokeOnMainThread(async () =>
+                            {
+                                FullWaitingSign.RemoveWaitingSign(this);
+                                tranfund.ErrorMessage = tranfund.ErrorMessage.IsNullOrEmpty() ? StringResources.error_message_unexpected : tranfund.ErrorMessage;
+                                await NavigationUtils.PushPageWithoutTabBar(this, new TransferUnsuccessPage(tranfund, acc, true));
+                                Navigation.RemovePage(this);
+
+                            });
+
+                        }
+                        else
+                        {
+                            // Deleting takes two steps: the request above returns RefNo and RSPRefNo,
+                            // and this confirm call sends them back together with the schedule's risk
+                            // acknowledgement flags.
+                            RiskConfirmEntity rs = new RiskConfirmEntity();
+                            rs.OwnerFlag = _schedule.OwnerFlag;
+                            rs.WithdrawBank = _schedule.WithdrawBank;
+                            rs.MainRSPRef = _schedule.MainRSPRef;
+                            rs.HigherRiskConfirm = _schedule.HigherRiskConfirm;
+                            rs.FxRiskConfirm = _schedule.FxRiskConfirm;
+                            rs.AiRiskConfirm = _schedule.AiRiskConfirm;
+                            rs.UnratedConfirm = _schedule.UnratedConfirm;
+                            rs.DerivertConfirm = _schedule.DerivertConfirm;
+                            TransactionFundEntity tranfunEntity = new TransactionFundEntity();
+                            TransactionFundEntity cancelRes = await PrinoMex.Current.Connection.ConfirmRSPMutualFundTransaction(
+                                                            PrinoMex.Current.CustomerProfile.CustomerID,
+                                                            _schedule.MFAccountNo,
+                                                            tranfund.RefNo,
+                                                            RSPTranFunction.Delete,
+                                                            _schedule.TranCode,
+                                                            tranfund.RSPRefNo,
+                                                            rs);
+                            tranfunEntity = cancelRes;
+                            // Page navigation must run on the UI thread because this code is running
+                            // inside Task.Run.
+                            Device.BeginInvokeOnMainThread(
+                                async () =>
+                                {
+                                    if (tranfunEntity.IsError())
+                                    {
+                                        FullWaitingSign.RemoveWaitingSign(this);
+                                        await NavigationUtils.PushPageWithoutTabBar(this, new TransferUnsuccessPage(tranfunEntity, acc, true));
+                                        Navigation.RemovePage(this);
+                                    }
+                                    else
+                                    {
+                                        await Navigation.PopAsync();
+                                    }
+                                });
+                        }
+
+                    });
+                }
+                catch (Exception ex)
+                {
+                    FullWaitingSign.RemoveWaitingSign(this);
+                    await ErrorUtils.ShowErrorDialog(this, ex);
+                }
             }
         }
 
