@@ -299,8 +299,7 @@ namespace BrasaRex.Views.TransactionLimit
                                 var callback = new TransactionOTPCallBack(this,
                                    _intoPage, null, _EntryText);
                                 var otpPage = new Common.ConfirmOTPNewPage(RegisterResources.BackToLoginPage, StringResources.OTPPage_header_page, otp.ResultValue, callback, Custom.SyrorelOTPBox.OTPFlow.Normal);
-                                // Only this branch stores the amount in TotalBillPay; the other
-                                // success branches store it in TotalTransaction.
+                                // Every success branch stores the amount in TotalBillPay.
                                 TotalBillPay = Convert.ToDecimal(BillPayLimitEntry.Text);
                                 OnPropertyChanged("Text");
                                 Device.BeginInvokeOnMainThread(async () =>
@@ -377,7 +376,7 @@ namespace BrasaRex.Views.TransactionLimit
                                 var callback = new TransactionOTPCallBack(this,
                                    _intoPage, null, _EntryText);
                                 var otpPage = new Common.ConfirmOTPNewPage(RegisterResources.BackToLoginPage, StringResources.OTPPage_header_page, otp.ResultValue, callback, Custom.SyrorelOTPBox.OTPFlow.Normal);
-                                TotalTransaction = Convert.ToDecimal(BillPayLimitEntry.Text);
+                                TotalBillPay = Convert.ToDecimal(BillPayLimitEntry.Text);
                                 OnPropertyChanged("Text");
                                 Device.BeginInvokeOnMainThread(async () =>
                                 {
@@ -449,7 +448,7 @@ namespace BrasaRex.Views.TransactionLimit
                                 var callback = new TransactionOTPCallBack(this,
                                    _intoPage, null, _EntryText);
                                 var otpPage = new Common.ConfirmOTPNewPage(RegisterResources.BackToLoginPage, StringResources.OTPPage_header_page, otp.ResultValue, callback, Custom.SyrorelOTPBox.OTPFlow.Normal);
-                                TotalTransaction = Convert.ToDecimal(BillPayLimitEntry.Text);
+                                TotalBillPay = Convert.ToDecimal(BillPayLimitEntry.Text);
                                 OnPropertyChanged("Text");
                                 Device.BeginInvokeOnMainThread(async () =>
                                 {
@@ -516,7 +515,7 @@ namespace BrasaRex.Views.TransactionLimit
                                 var callback = new TransactionOTPCallBack(this,
                                    _intoPage, null, _EntryText);
                                 var otpPage = new Common.ConfirmOTPNewPage(RegisterResources.BackToLoginPage, StringResources.OTPPage_header_page, otp.ResultValue, callback, Custom.SyrorelOTPBox.OTPFlow.Normal);
-                                TotalTransaction = Convert.ToDecimal(BillPayLimitEntry.Text);
+                                TotalBillPay = Convert.ToDecimal(BillPayLimitEntry.Text);
                                 OnPropertyChanged("Text");
                                 // Unlike the other success branches, this page is not removed
                                 // after the OTP page is pushed, so it stays on the navigation
@@ -545,6 +544,7 @@ namespace BrasaRex.Views.TransactionLimit
             }
             catch (Exception ex)
             {
+                FullWaitingSign.RemoveWaitingSign(this);
                 ErrorUtils.ShowErrorDialog(this, ex);
             }
         }
