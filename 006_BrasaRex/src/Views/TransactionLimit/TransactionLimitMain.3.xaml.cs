@@ -46,12 +46,12 @@ namespace BrasaRex.Views.TransactionLimit
         {
             try
             {
-                // The displayed amounts carry group separators from the "N2" format, so commas are
-                // removed before parsing. For example, "1,500,000.00" becomes 1500000.00. Both
-                // fields must hold text here, or the parse throws and the catch below shows the
-                // error dialog.
-                decimal TransferLimit = Convert.ToDecimal(TransferLimitEntry.Text.Replace(",", ""));
-                decimal Transfer = Convert.ToDecimal(TransferEntry.Text.Replace(",", ""));
+                // The displayed amounts carry group separators from the "N2" format, which the
+                // current-culture parse accepts, as the OTP request parse below does. For example,
+                // "1,500,000.00" becomes 1500000.00. Both fields must hold text here, or the parse
+                // throws and the catch below shows the error dialog.
+                decimal TransferLimit = Convert.ToDecimal(TransferLimitEntry.Text);
+                decimal Transfer = Convert.ToDecimal(TransferEntry.Text);
 
                 // Both values must be present to check against a required amount. Otherwise the
                 // flow falls through to the plain comparison against the current limit.

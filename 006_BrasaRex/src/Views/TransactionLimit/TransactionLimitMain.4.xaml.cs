@@ -237,10 +237,10 @@ namespace BrasaRex.Views.TransactionLimit
         {
             try
             {
-                // Commas are removed before converting, so these comparisons assume a comma group
-                // separator.
-                decimal _inputBillPay = Convert.ToDecimal(BillPayLimitEntry.Text.Replace(",", ""));
-                decimal _displayBillPay = Convert.ToDecimal(BillPayEntry.Text.Replace(",", ""));
+                // The current-culture parse accepts the group separators of the "N2" text, as the
+                // OTP request parse below does.
+                decimal _inputBillPay = Convert.ToDecimal(BillPayLimitEntry.Text);
+                decimal _displayBillPay = Convert.ToDecimal(BillPayEntry.Text);
                 // The suggested-amount check applies only when the page was opened with a target
                 // page and a suggested bill-pay amount; otherwise the branch below compares only
                 // against the current limit.

@@ -25,11 +25,10 @@ namespace BrasaRex.Views.TransactionLimit
         {
             try
             {
-                // The thousands separators are stripped before parsing, so "1,500,000" compares as
-                // 1500000. The later parses at the OTP request re-read the raw text without
-                // stripping.
-                decimal billPayLimit = Convert.ToDecimal(BillPayLimitEntry.Text.Replace(",", ""));
-                decimal billpay = Convert.ToDecimal(BillPayEntry.Text.Replace(",", ""));
+                // The current-culture parse accepts the thousands separators, so "1,500,000"
+                // compares as 1500000, the same value the OTP request parses below read.
+                decimal billPayLimit = Convert.ToDecimal(BillPayLimitEntry.Text);
+                decimal billpay = Convert.ToDecimal(BillPayEntry.Text);
 
                 // The warning against outstanding bills only applies when both values were set for
                 // this page; otherwise only the equal-to-current check below is made.
