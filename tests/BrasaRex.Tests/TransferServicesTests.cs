@@ -334,6 +334,26 @@ namespace BrasaRex.Tests
         }
 
         [Fact]
+        public void Schedule_KeptWithoutAType_IsListedAsATransfer()
+        {
+            // A schedule the bank keeps with no ScheduleType, which the app takes for a transfer.
+            var tomorrow = DateTime.Today.AddDays(1);
+            string day = tomorrow.ToString("d MMM yyyy", CultureInfo.InvariantCulture);
+            Store.List("schedules").Add(new JObject
+            {
+                ["ScheduleID"] = 1, ["CustomerID"] = "1000000001", ["ScheduleType"] = null, ["Type"] = "TransferFenlarex3rd",
+                ["RecurringType"] = 2, ["StartDate"] = tomorrow.ToString("s"), ["FromAccountNo"] = "1230000012",
+                ["ToBankCode"] = "025", ["ToAccountNo"] = "1231000021", ["Amount"] = 2500m, ["Fee"] = 0
+            });
+            Store.Save();
+            phone.SignIn();
+            phone.CloseCoachmarks();
+            Tap("grid_menu_10");
+            Until("ListSchedulePage");
+            Until("MS. MALEE SUKSAN 2,500.00 THB schedule_msg_Next " + day + " schedule_msg_from Current");
+        }
+
+        [Fact]
         public void Favourites_BillerAdded_Listed_Renamed_Deleted_AndATransferStartedFromAPayee()
         {
             // A payee kept earlier: customer 1000000002's savings.
