@@ -221,7 +221,7 @@ namespace BrasaRex.ViewModels.Register
                     if (attachment)
                     {
                         await Task.Delay(500);
-                        MessagingCenter.Send<object, int>(this, "profile_photo_select_file", ProfileImageMode);
+                        MessagingCenter.Send<object, int>(this, "profile_photo_cature_image", ProfileImageMode);
                     }
                     else
                     {

@@ -286,7 +286,7 @@ namespace BrasaRex.Views.EmailVerification
                     if (attachment)
                     {
                         await Task.Delay(500);
-                        MessagingCenter.Send((object)this, "profile_photo_select_file", 0);
+                        MessagingCenter.Send((object)this, "profile_photo_cature_image", 0);
                     }
                     else
                     {

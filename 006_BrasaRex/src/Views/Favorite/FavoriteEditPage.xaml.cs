@@ -430,7 +430,7 @@ namespace BrasaRex.Views.Favorite
                     if (attachment)
                     {
                         await Task.Delay(500);
-                        MessagingCenter.Send<object, int>(this, "profile_photo_select_file", 0);
+                        MessagingCenter.Send<object, int>(this, "profile_photo_cature_image", 0);
                     }
                     else
                     {
