@@ -406,8 +406,8 @@ namespace BrasaRex.Views.UniversalQR
         /// <summary>
         /// Expects a bill barcode with a leading '|' (removed here) and at least four
         /// line-separated fields: ref1, ref2, amount and the balance to pay in hundredths. For
-        /// example, "12345" becomes 123.45. A non-numeric fourth field makes Convert.ToDecimal
-        /// throw.
+        /// example, "12345" becomes 123.45. A non-numeric fourth field is refused as an invalid
+        /// barcode.
         /// </summary>
         public async Task ProcessBarcodeAsync(string result)
         {
@@ -442,11 +442,13 @@ namespace BrasaRex.Views.UniversalQR
             string ref1 = barcodes[0];
             string ref2 = barcodes[1];
             string amount = barcodes[2];
-            string balanceToPay = Convert.ToString(Convert.ToDecimal(barcodes[3])/100);
+            decimal balanceValue;
+            bool balanceValid = decimal.TryParse(barcodes[3], out balanceValue);
+            string balanceToPay = Convert.ToString(balanceValue/100);
 
             // ref1 must be 2 to 15 characters, because its last two characters are split off as
             // the suffix.
-            if (ref1.Length < 2 || ref1.Length > 15)
+            if (!balanceValid || ref1.Length < 2 || ref1.Length > 15)
             {
                 FullWaitingSign.RemoveWaitingSign(this);
 
