@@ -325,6 +325,24 @@ namespace BrasaRex.Tests
             DoneShows("123-1-00001-1 49,009.25 THB");
         }
 
+        // A barcode whose amount is not a number is refused as an invalid barcode, and the camera goes on.
+        [Fact]
+        public void BillPayment_ByABarcodeWhoseAmountIsNotANumber_IsRefused_AndTheNextScanIsRead()
+        {
+            Open("overview_menu_top_paybills");
+            Wait(() => phone.OnScreen("123-1-00001-1"));
+            CloseErrors();
+            Pick("Savings 50,000.00 THB 123-1-00001-1");
+            phone.Tap("payment_action_scan_barcode");
+            Wait(() => phone.OnScreen("scanner: camera  [zxing]"));
+            phone.Host.Scan("|099400016550101\r0123456789\r2612002\r980.75 THB");
+            Wait(() => LastAlert == Phone.Res("TransferResources", "scanbill_invalid_barcode"));
+            phone.Tap(Phone.Res("StringResources", "button_ok"));
+
+            phone.Host.Scan("|099400016550101\r0123456789\r2612002\r98075");
+            Wait(() => phone.Top.GetType().Name == "TransferPage" && phone.OnScreen("980.75 THB"));
+        }
+
         // A shop's Thai QR (tag 30: its tax id and suffix, the order, the amount): a damaged one (its CRC does not
         // fit) is refused; the shop's is paid with the OTP, and so is one without an amount, for the amount typed.
         [Fact]
