@@ -54,7 +54,7 @@ namespace BrasaRex.Views.TA
 		void BenefitTitle_OnSelectedIndexChanged(object sender, Custom.SelectedIndexChangedEventArgs e)
 		{
 			// The selected index is used only when the list is non-empty.
-			if (BenefitTitleOptionList.Count > 0)
+			if (BenefitTitleOptionList.Count > 0 && e.SelectedIndex >= 0)
 			{
 				var value = BenefitTitleOptionList[e.SelectedIndex];
 				BenefitTitle = value;

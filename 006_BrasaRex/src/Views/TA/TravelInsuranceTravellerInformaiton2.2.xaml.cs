@@ -595,7 +595,7 @@ namespace BrasaRex.Views.TA
         }
         private void BenefitTitle_OnSelectedIndexChanged(object sender, SelectedIndexChangedEventArgs e)
         {
-            if (BenefitTitleOptionList.Count > 0)
+            if (BenefitTitleOptionList.Count > 0 && e.SelectedIndex >= 0)
             {
                 var selectedItem = BenefitTitleOptionList[e.SelectedIndex];
                 BenefitTitle = selectedItem;

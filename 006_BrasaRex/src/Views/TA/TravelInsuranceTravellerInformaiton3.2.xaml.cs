@@ -801,8 +801,8 @@ namespace BrasaRex.Views.TA
         //--- === Event === ---
         private void BenefitTitle_OnSelectedIndexChanged(object sender, SelectedIndexChangedEventArgs e)
         {
-            // As with the personal title, a -1 or out-of-range index throws here.
-            if (BenefitTitleOptionList.Count > 0)
+            // As with the personal title, -1 (no selection) is skipped.
+            if (BenefitTitleOptionList.Count > 0 && e.SelectedIndex >= 0)
             {
                 var item = BenefitTitleOptionList[e.SelectedIndex];
                 BenefitTitle = item;

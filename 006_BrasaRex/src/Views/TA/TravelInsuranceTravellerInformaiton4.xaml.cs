@@ -727,7 +727,7 @@ namespace BrasaRex.Views.TA
         /// </summary>
         void BenefitTitle_OnSelectedIndexChanged(System.Object sender, Custom.SelectedIndexChangedEventArgs e)
         {
-            if (BenefitTitleOptionList.Count > 0)
+            if (BenefitTitleOptionList.Count > 0 && e.SelectedIndex >= 0)
             {
                 string t = BenefitTitleOptionList[e.SelectedIndex];
                 BenefitTitle = t;

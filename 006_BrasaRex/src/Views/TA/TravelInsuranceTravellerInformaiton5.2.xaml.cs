@@ -690,7 +690,7 @@ namespace BrasaRex.Views.TA
         /// </summary>
         private void BenefitTitle_OnSelectedIndexChanged(object sender, SelectedIndexChangedEventArgs e)
         {
-            if (BenefitTitleOptionList.Count > 0)
+            if (BenefitTitleOptionList.Count > 0 && e.SelectedIndex >= 0)
             {
                 string _selectItem = BenefitTitleOptionList[e.SelectedIndex];
                 BenefitTitle = _selectItem;                                
