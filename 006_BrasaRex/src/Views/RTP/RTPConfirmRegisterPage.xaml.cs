@@ -37,9 +37,6 @@ namespace BrasaRex.Views.RTP
             {
                 FullWaitingSign.ShowWaitingSign(this);
                 RTPRegisterInfoList mResult = null;
-                Exception error = null;
-                try
-                {
                 // currentMode is only ever Register or DeRegister here; any other value leaves
                 // mResult null.
                 switch (currentMode)
@@ -62,19 +59,9 @@ namespace BrasaRex.Views.RTP
                         Task.WaitAll(task2);
                         break;
                 }
-                }
-                catch (Exception ex)
-                {
-                    error = ex;
-                }
                 FullWaitingSign.RemoveWaitingSign(this);
                 Device.BeginInvokeOnMainThread(async () =>
                 {
-                    if (error != null)
-                    {
-                        await DisplayAlert(Page_Header, error.GetBaseException().Message, StringResources.button_back);
-                        return;
-                    }
                     // mResult is read only after the inner task has finished, so it holds the
                     // service reply for the chosen mode.
                     if (!mResult.IsError())

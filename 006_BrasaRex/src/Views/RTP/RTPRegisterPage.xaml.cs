@@ -335,8 +335,6 @@ namespace BrasaRex.Views.RTP
             {
                 FullWaitingSign.ShowWaitingSign(this);
                 RTPRegisterInfoList temp = null;
-                try
-                {
                 switch (currentMode)
                 {
                     case RTPRequest.Register:
@@ -358,10 +356,6 @@ namespace BrasaRex.Views.RTP
                         Task.WaitAll(deRegisterTask);
                         break;
                 }
-                }
-                catch (Exception )
-                {
-                }
 
                 FullWaitingSign.RemoveWaitingSign(this);
                  
@@ -369,9 +363,8 @@ namespace BrasaRex.Views.RTP
                 // runs on a pool thread via Task.Run.
                 Device.BeginInvokeOnMainThread(async () =>
                 {
-                    // If the call threw, temp is still null; the error dialog then shows the
-                    // generic error.
-                    if (temp != null && !temp.IsError())
+                    // If the call threw, temp is still null when it is checked here.
+                    if (!temp.IsError())
                     {
                         foreach (var item in temp.RegisterInfo)
                         {

@@ -33,13 +33,7 @@ namespace BrasaRex.Views.Robo
                     _ = Task.Run(async () =>
                     {
                         FullWaitingSign.ShowWaitingSign(this);
-                        try
-                        {
-                            await PrinoMex.Current.Connection.AddLogActivity(ActType.LOGOUT, PageCode.DASHBOARD);
-                        }
-                        catch (Exception)
-                        {
-                        }
+                        await PrinoMex.Current.Connection.AddLogActivity(ActType.LOGOUT, PageCode.DASHBOARD);
 
                         FullWaitingSign.RemoveWaitingSign(this);
 

@@ -54,17 +54,7 @@ namespace BrasaRex.Views.Schedule
             MessagingCenter.Subscribe<object>(this, deletefordetailpage, (sender) =>
             {
                 Group = new ObservableCollection<SchedulerReminderGroupName>();
-                Task.Run(async () =>
-                {
-                    try
-                    {
-                        await BindData();
-                    }
-                    catch (Exception ex)
-                    {
-                        Device.BeginInvokeOnMainThread(async () => await ShowError(ex));
-                    }
-                });
+                Task.Run(async () => await BindData());
 
                 isloading = true;
             });
@@ -77,17 +67,7 @@ namespace BrasaRex.Views.Schedule
             if (!isloading)
             {
                 isloading = true;
-                Task.Run(async () =>
-                {
-                    try
-                    {
-                        await BindData();
-                    }
-                    catch (Exception ex)
-                    {
-                        Device.BeginInvokeOnMainThread(async () => await ShowError(ex));
-                    }
-                });
+                Task.Run(async () => await BindData());
             }
         }
 
@@ -217,12 +197,6 @@ namespace BrasaRex.Views.Schedule
             });
         }
 
-        private async Task ShowError(Exception ex)
-        {
-            FullWaitingSign.RemoveWaitingSign(this);
-            await ErrorUtils.ShowErrorDialog(this, ex);
-        }
-
         async void CustomNavigationBar_Clicked(System.Object sender, System.EventArgs e)
         {
             await Navigation.PopAsync();
@@ -252,13 +226,7 @@ namespace BrasaRex.Views.Schedule
                             {
                                 FullWaitingSign.ShowWaitingSign(this);
 
-                                BillerEntity billPayEntity = null;
-                                try
-                                {
-                                    billPayEntity = await connection.GetBillerByBillerCode(item.BillerCode, "", "");
-                                }
-                                catch (Exception)
-                                { }
+                                BillerEntity billPayEntity = await connection.GetBillerByBillerCode(item.BillerCode, "", "");
 
                                 // The item keeps its previous image path when the lookup returns
                                 // nothing.
@@ -339,7 +307,8 @@ namespace BrasaRex.Views.Schedule
             }
             catch (Exception ex)
             {
-                await ShowError(ex);
+                FullWaitingSign.RemoveWaitingSign(this);
+                await ErrorUtils.ShowErrorDialog(this, ex);
             }
         }
     }

@@ -89,17 +89,8 @@ namespace BrasaRex.Views.Schedule
                 {
                     RSPMutualFund = new List<RSPMutualFundEntity>()
                 };
-                try
-                {
-                    RSPMutualFundList = await connection.ListActiveRSPMutualFundTransaction(PrinoMex.Current.CustomerProfile.CIFID, Account.AccNo);
-                    await RSPMasterModel.Current.Init();
-                }
-                catch (Exception)
-                {
-                    FullWaitingSign.RemoveWaitingSign(this);
-                    await DisplayAlert("", StringResources.error_message_unexpected, StringResources.error_button_ok);
-                    return;
-                }
+                RSPMutualFundList = await connection.ListActiveRSPMutualFundTransaction(PrinoMex.Current.CustomerProfile.CIFID, Account.AccNo);
+                await RSPMasterModel.Current.Init();
                 // The list is cleared first so that stale rows from an earlier appearance never
                 // stay visible when this load ends in the empty or error path.
                 ShowList.ItemsSource = null;

@@ -423,8 +423,6 @@ namespace BrasaRex.Views.TA
 						TaskCompletionSource<bool> choose = new TaskCompletionSource<bool>();
 						Device.BeginInvokeOnMainThread(async () =>
 						{
-							try
-							{
 							// An unset country ID is parsed from "0", so int.Parse sees a numeric
 							// string.
 							var CheckPhone = await PrinoMex.Current.Connection.CheckMobileNoThaiFormat(TxtMobileTel, _defaultThaiCountryCode, int.Parse(_defaultThaiCountryID.GetValueOrDefault("0")));
@@ -435,11 +433,6 @@ namespace BrasaRex.Views.TA
 							else
 							{
 								choose.SetResult(false);
-							}
-							}
-							catch (Exception ex)
-							{
-								choose.TrySetException(ex);
 							}
 						});
 						bool chooseResult = await choose.Task;

@@ -417,19 +417,12 @@ namespace BrasaRex.Views.TA
                         var isMobileThaiFormat = new TaskCompletionSource<bool>();
                         Device.BeginInvokeOnMainThread(async () =>
                         {
-                            try
-                            {
-                                var response = await PrinoMex.Current.Connection.CheckMobileNoThaiFormat(
-                                    TxtMobileTel,
-                                    _defaultThaiCountryCode,
-                                    int.Parse(_defaultThaiCountryID.GetValueOrDefault("0"))
-                                    );
-                                isMobileThaiFormat.SetResult(response.Result);
-                            }
-                            catch (Exception e)
-                            {
-                                isMobileThaiFormat.TrySetException(e);
-                            }
+                            var response = await PrinoMex.Current.Connection.CheckMobileNoThaiFormat(
+                                TxtMobileTel,
+                                _defaultThaiCountryCode,
+                                int.Parse(_defaultThaiCountryID.GetValueOrDefault("0"))
+                                );
+                            isMobileThaiFormat.SetResult(response.Result);
                         });
                         if (!await isMobileThaiFormat.Task)
                         {

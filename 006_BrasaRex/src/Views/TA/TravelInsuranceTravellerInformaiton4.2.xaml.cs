@@ -423,21 +423,14 @@ namespace BrasaRex.Views.TA
                         var tsc = new TaskCompletionSource<bool>();
                         Device.BeginInvokeOnMainThread(async () =>
                         {
-                            try
+                            var checkResult = await PrinoMex.Current.Connection.CheckMobileNoThaiFormat(TxtMobileTel, _defaultThaiCountryCode, int.Parse(_defaultThaiCountryID.GetValueOrDefault("0")));
+                            if (checkResult.Result)
                             {
-                                var checkResult = await PrinoMex.Current.Connection.CheckMobileNoThaiFormat(TxtMobileTel, _defaultThaiCountryCode, int.Parse(_defaultThaiCountryID.GetValueOrDefault("0")));
-                                if (checkResult.Result)
-                                {
-                                    tsc.SetResult(true);
-                                }
-                                else
-                                {
-                                    tsc.SetResult(false);
-                                }
+                                tsc.SetResult(true);
                             }
-                            catch (Exception ex)
+                            else
                             {
-                                tsc.TrySetException(ex);
+                                tsc.SetResult(false);
                             }
                         });
 

@@ -390,20 +390,13 @@ namespace BrasaRex.Views.TA
                             // The country ID falls back to "0" before int.Parse runs, so a null
                             // setting does not throw here. Any other exception in this block makes
                             // the validation return false.
-                            try
+                            if ((await BrasaRex.SAL.PrinoMex.Current.Connection.CheckMobileNoThaiFormat(TxtMobileTel, _defaultThaiCountryCode, int.Parse(_defaultThaiCountryID.GetValueOrDefault("0")))).Result)
                             {
-                                if ((await BrasaRex.SAL.PrinoMex.Current.Connection.CheckMobileNoThaiFormat(TxtMobileTel, _defaultThaiCountryCode, int.Parse(_defaultThaiCountryID.GetValueOrDefault("0")))).Result)
-                                {
-                                    choose.SetResult(true);
-                                }
-                                else
-                                {
-                                    choose.SetResult(false);
-                                }
+                                choose.SetResult(true);
                             }
-                            catch (Exception ex)
+                            else
                             {
-                                choose.TrySetException(ex);
+                                choose.SetResult(false);
                             }
                         });
                         if (!await choose.Task)

@@ -189,30 +189,11 @@ namespace BrasaRex.Views.Transfer
                     string taxId = billId.Substring(0, billId.Length - 2);
                     string suffix = billId.Substring(billId.Length - 2);
 
-                    // Shown and removed from the background thread, also when the lookup call
-                    // throws.
+                    // Shown and removed from the background thread; a throw from the lookup call
+                    // would leave it on screen.
                     Views.Custom.FullWaitingSign.ShowWaitingSign(this);
 
-                    BillerEntity biller;
-                    try
-                    {
-                        biller = await SAL.PrinoMex.Current.Connection.GetBillerByBarCode(taxId, suffix, ref1, ref2, amount);
-                    }
-                    catch (Exception)
-                    {
-                        Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
-                        Device.BeginInvokeOnMainThread(async () =>
-                        {
-                            await DisplayAlert(null, TransferResources.scanbill_invalid_barcode, StringResources.button_ok);
-
-                            if (stopScannerWhileShowDialog)
-                            {
-                                StartScanner();
-                            }
-                            processing = false;
-                        });
-                        return;
-                    }
+                    var biller = await SAL.PrinoMex.Current.Connection.GetBillerByBarCode(taxId, suffix, ref1, ref2, amount);
 
                     Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
                     if (biller.IsError())
