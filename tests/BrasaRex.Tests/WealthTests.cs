@@ -38,6 +38,31 @@ namespace BrasaRex.Tests
 
         void Wait(string pageName, int ms = 20000) => phone.Until(() => phone.Top.GetType().Name == pageName, ms);
 
+        // Customer 1's mutual fund transactions, on the switch tab's holdings.
+        void OpenSwitchTab()
+        {
+            SignIn("1000000001");
+            phone.Tap("grid_menu_26");
+            Wait("MutualFundNewOverviewMenu");
+            phone.Tap("grid_menu_mf80");
+            Wait("MutualFundTransactionPage");
+            phone.Tap("TabSwitch");
+        }
+
+        // From a holding, through its detail and the disclaimer, to the funds to switch into.
+        void OpenSwitchFrom(string fund)
+        {
+            phone.Tap(fund);
+            Wait("MutualFundDetail");
+            phone.Tap("btn");
+            Wait("WebViewPage");
+            phone.Tap("disclaimerCheckBox.uncheckbox");
+            phone.Tap("AgreeButton");
+            Wait("MutualFundTransfer");
+            phone.Tap("Next");
+            Wait("MutualFundSearchFundSwitchTransfer");
+        }
+
         string LastAlert => phone.Alerts.OfType<AlertArguments>().LastOrDefault()?.Message;
 
         /// <summary>From the overview to the amount step of buying a fund (the mutual fund menu, its transaction page).</summary>
@@ -89,23 +114,10 @@ namespace BrasaRex.Tests
         [Fact]
         public void MutualFund_SwitchOfUnits_FromTheSwitchTabsHoldings_MovesTheUnitsAtBothNavs()
         {
-            SignIn("1000000001");
-            phone.Tap("grid_menu_26");
-            Wait("MutualFundNewOverviewMenu");
-            phone.Tap("grid_menu_mf80");
-            Wait("MutualFundTransactionPage");
-            phone.Tap("TabSwitch");
+            OpenSwitchTab();
             phone.Until(() => phone.OnScreen("BRX-EQ"));   // the holdings, not every fund
             Assert.False(phone.OnScreen("BRX-MIX"));
-            phone.Tap("BRX-FI");
-            Wait("MutualFundDetail");
-            phone.Tap("btn");
-            Wait("WebViewPage");
-            phone.Tap("disclaimerCheckBox.uncheckbox");
-            phone.Tap("AgreeButton");
-            Wait("MutualFundTransfer");
-            phone.Tap("Next");
-            Wait("MutualFundSearchFundSwitchTransfer");
+            OpenSwitchFrom("BRX-FI");
             phone.Until(() => phone.OnScreen("Mixed Fund"));
             phone.Tap("Mixed Fund");
             phone.Tap("BRX-MIX");
@@ -133,22 +145,9 @@ namespace BrasaRex.Tests
             fund["AssetCompany"] = "SOLAM";
             ((JArray)Store["funds"]).Add(fund);
             ((JArray)Store["fundHoldings"]).Add(new JObject { ["AccountNo"] = "7000000011", ["FundCode"] = "SOL-FI", ["Units"] = 500m, ["Cost"] = 5000m });
-            SignIn("1000000001");
-            phone.Tap("grid_menu_26");
-            Wait("MutualFundNewOverviewMenu");
-            phone.Tap("grid_menu_mf80");
-            Wait("MutualFundTransactionPage");
-            phone.Tap("TabSwitch");
+            OpenSwitchTab();
             phone.Until(() => phone.OnScreen("SOL-FI"));
-            phone.Tap("SOL-FI");
-            Wait("MutualFundDetail");
-            phone.Tap("btn");
-            Wait("WebViewPage");
-            phone.Tap("disclaimerCheckBox.uncheckbox");
-            phone.Tap("AgreeButton");
-            Wait("MutualFundTransfer");
-            phone.Tap("Next");
-            Wait("MutualFundSearchFundSwitchTransfer");
+            OpenSwitchFrom("SOL-FI");
 
             Assert.False(phone.OnScreen("BRX-MIX"));
             Assert.False(phone.Top.FindByName<Button>("btn_next").IsEnabled);
@@ -157,22 +156,9 @@ namespace BrasaRex.Tests
         [Fact]
         public void MutualFund_SwitchOfUnits_ASecondDotTypedInTheUnits_TurnsNextOff()
         {
-            SignIn("1000000001");
-            phone.Tap("grid_menu_26");
-            Wait("MutualFundNewOverviewMenu");
-            phone.Tap("grid_menu_mf80");
-            Wait("MutualFundTransactionPage");
-            phone.Tap("TabSwitch");
+            OpenSwitchTab();
             phone.Until(() => phone.OnScreen("BRX-EQ"));
-            phone.Tap("BRX-FI");
-            Wait("MutualFundDetail");
-            phone.Tap("btn");
-            Wait("WebViewPage");
-            phone.Tap("disclaimerCheckBox.uncheckbox");
-            phone.Tap("AgreeButton");
-            Wait("MutualFundTransfer");
-            phone.Tap("Next");
-            Wait("MutualFundSearchFundSwitchTransfer");
+            OpenSwitchFrom("BRX-FI");
             phone.Until(() => phone.OnScreen("Mixed Fund"));
             phone.Tap("Mixed Fund");
             phone.Tap("BRX-MIX");
