@@ -487,6 +487,8 @@ namespace BrasaRex.Views.TravelCard
             {
                 THBEntry = string.Empty;
             }
+            CcyLock = true;
+            THBLock = true;
         }
 
         public void NextButton_Clicked(object sender, EventArgs args)
