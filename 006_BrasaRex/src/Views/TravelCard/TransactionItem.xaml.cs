@@ -118,16 +118,17 @@ namespace BrasaRex.Views.TravelCard
                 TranName.Text = TravelCardResources.ResourceManager.GetString("transaction_" + Transaction.TranType.ToString().ToLower());
             }
 
-            // The sign is "+" if either amount is zero or positive, and "-" only when both are
-            // negative. For example, CCY -10 with THB 350 shows "+".
+            // The THB amount's sign is "+" if either amount is zero or positive, and "-" only when
+            // both are negative. The currency amount's sign follows the amount it shows.
             string sign = (Transaction.TranCCYAmount >= 0 || Transaction.TranTHBAmount >= 0 ? "+" : "-");
             decimal amount = _isTHB ? Transaction.TranTHBAmount : Transaction.TranCCYAmount;
+            string ccySign = (amount >= 0 ? "+" : "-");
             decimal thbAmount = Transaction.TranTHBAmount;
             // The labels show magnitudes, and the sign is prefixed separately. For example, -12.5
             // with sign "-" becomes "- 12.50".
             if (amount < 0) amount *= -1;
             if (thbAmount < 0) thbAmount *= -1;
-            TranCcyAmount.Text = string.Format(sign + " {0:N2}", amount);
+            TranCcyAmount.Text = string.Format(ccySign + " {0:N2}", amount);
             TranCcy.Text = Transaction.TranCCY;
             TranDate.Text = Transaction.TranDate.ToDateStringFormat(0, false);
             TranChannel.Text = Enum.GetName(typeof(TVCChannelEnum), Transaction.TranChannel);
