@@ -31,6 +31,13 @@ namespace BrasaRex.Views.TravelCard
 
 			InitializeComponent();
 			NavigationPage.SetHasNavigationBar(this, false);
+			scrollView.PropertyChanged += (sender, e) =>
+			{
+				if (e.PropertyName == nameof(ScrollView.ContentSize) || e.PropertyName == nameof(VisualElement.Height))
+				{
+					EnableButtonIfContentFits();
+				}
+			};
 
 			InitializeContent(consentResult);
 
@@ -154,12 +161,18 @@ namespace BrasaRex.Views.TravelCard
 
 		/// <summary>
 		/// Content that fits without scrolling never raises Scrolled, so OK is enabled here
-		/// instead. This depends on the scroll view already having a measured size when the page
-		/// appears.
+		/// instead. If the scroll view is not measured yet when the page appears, the check runs
+		/// again once its sizes are known.
 		/// </summary>
 		protected override void OnAppearing()
 		{
-			if (scrollView.ContentSize.Height <= scrollView.Height)
+			EnableButtonIfContentFits();
+		}
+
+		private void EnableButtonIfContentFits()
+		{
+			if (scrollView.Height > 0 && scrollView.ContentSize.Height > 0
+				&& scrollView.ContentSize.Height <= scrollView.Height)
 			{
 				EnableButton();
 			}
