@@ -148,9 +148,10 @@ namespace BrasaRex.Views.UserProfile.CancelUser
                         FullWaitingSign.RemoveWaitingSign(this);
                     }
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
-
+                    FullWaitingSign.RemoveWaitingSign(this);
+                    this.SafeShowErrorDialog(ex);
                 }
             });
         }
