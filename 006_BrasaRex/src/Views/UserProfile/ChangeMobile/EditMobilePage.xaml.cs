@@ -121,9 +121,9 @@ namespace BrasaRex.Views.UserProfile.ChangeMobile
 
 			PageHeader = BrasaRex.Resources.UserProfileResources.ChangeMobile_page_addmobilenumber;
 
-			// The country list loads in the background so the constructor returns at once. The
+			// The country list loads asynchronously on the UI thread so the constructor returns at once. The
 			// waiting sign shown in the constructor is removed when this load finishes.
-			Task.Run(async () =>
+			Device.BeginInvokeOnMainThread(async () =>
 			{
 				try
 				{
@@ -169,7 +169,11 @@ namespace BrasaRex.Views.UserProfile.ChangeMobile
 					this.MobileCountryIndex = mobileIndex;
 					FullWaitingSign.RemoveWaitingSign(this);
 				}
-				catch (Exception) { }
+				catch (Exception)
+				{
+					FullWaitingSign.RemoveWaitingSign(this);
+					ErrorUtils.PopupUnexcpectedError(this, (string)null);
+				}
 			});
 
 		}
@@ -273,7 +277,7 @@ namespace BrasaRex.Views.UserProfile.ChangeMobile
 
 		private void MobileCountry_OnSelectedIndexChanged(object sender, SelectedIndexChangedEventArgs e)
 		{
-			if (e.SelectedIndex > 0 & mobileCountryList != null && mobileCountryList.Countries != null && mobileCountryList.Countries.Count > 0)
+			if (e.SelectedIndex >= 0 & mobileCountryList != null && mobileCountryList.Countries != null && mobileCountryList.Countries.Count > 0)
 			{
 				this.mobileCodeSelect = mobileCountryList.Countries[e.SelectedIndex];
 			}
