@@ -94,7 +94,8 @@ namespace BrasaRex.Views.UserProfile.ChangeMobile
             }
             catch (Exception)
             {
-                return;
+                FullWaitingSign.RemoveWaitingSign(this);
+                this.SafeShowErrorDialog((OTPEntity)null);
             }
 
         }
