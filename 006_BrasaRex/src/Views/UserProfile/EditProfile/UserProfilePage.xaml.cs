@@ -206,7 +206,7 @@ namespace BrasaRex.Views.UserProfile.EditProfile {
                         if (!custInfo.ProfileImage.IsNullOrEmptyOrWhiteSpace()) {
                             if (custInfo.ProfileImageBase.IsNullOrEmptyOrWhiteSpace()) {
                                 ImageProfile = new UriImageSource {
-                                    Uri = new Uri(custInfo.ProfileImageBase),
+                                    Uri = new Uri(custInfo.ProfileImage),
                                     CachingEnabled = true
                                 };
                             }
