@@ -844,6 +844,11 @@ namespace BrasaRex.Views.UserProfile
                     }
 
                 }
+                else
+                {
+                    PrinoMex.Current.IsMask = e.Value;
+                    Mask_L = UserProfileResources.Setting_menu_ex_mask + AccountUtils.GetTypeMaskAccount(_number);
+                }
 
             }
             catch (Exception e1)
