@@ -172,7 +172,7 @@ namespace BrasaRex.Views.UserProfile
                     await page.Navigation.PushAsync(ResultAppFromPage);
                     // Sent after the push so that pages subscribed in state 0 remove themselves
                     // from beneath the result page.
-                    MessagingCenter.Send<UnlockOTPPageCallBack>(this, "unlock-otp-online");
+                    MessagingCenter.Send<Object>(this, "unlock-otp-online");
                 });
             }
         }
