@@ -46,6 +46,16 @@ namespace BrasaRex.Droid
             }
         }
 
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && preview != null)
+            {
+                preview.Release();
+                preview = null;
+            }
+            base.Dispose(disposing);
+        }
+
         [System.Obsolete]
         protected override void OnElementPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
