@@ -80,9 +80,14 @@ namespace BrasaRex.Droid.Services
 
                     config.NotificationConfig = notificationConfig;
                 }
-                // Uses app id 0 and a fixed key, unlike the overload without arguments, which
-                // reads both from settings.
-                EvdemexSDK.CreateInstance(app, 0, "YOUR_EVDEMEX_API_KEY", config);
+                // Reads the app id and key from settings, like the overload without arguments.
+                _apiKey = SAL.PrinoMex.Current.EvdemexAndroidApikey;
+                if (SAL.PrinoMex.Current.EvdemexAndroidAppID != null)
+                {
+                    _appID = int.Parse(SAL.PrinoMex.Current.EvdemexAndroidAppID);
+                }
+                if (string.IsNullOrEmpty(_apiKey) || _appID == 0) return;
+                EvdemexSDK.CreateInstance(app, _appID, _apiKey, config);
                 var mEvdemex = EvdemexSDKBase.Instance as IEvdemex;
                 if (current_fcm_token != null)
                 {
