@@ -120,13 +120,13 @@ namespace BrasaRex.Droid.Services
                                 status.StartResolutionForResult(CrossCurrentActivity.Current.Activity,
                                     LocationService.REQUEST_CHECK_SETTINGS);
                                 // The handler is attached only after the dialog launches. If
-                                // launching throws, the task never completes.
+                                // launching throws, the task completes with false.
                                 MainActivity.LocationEnableStatue += handler;
 
                             }
                             catch (Android.Content.IntentSender.SendIntentException ex)
                             {
-                                ;
+                                resultEnable.SetResult(false);
                             }
                             break;
 
