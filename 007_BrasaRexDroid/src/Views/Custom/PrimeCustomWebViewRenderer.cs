@@ -16,7 +16,7 @@ namespace BrasaRex.Droid.Views.Custom
 {
     public class PrimeCustomWebViewRenderer : WebViewRenderer
     {
-        private static PrimeCustomWebView _xwebView;
+        private PrimeCustomWebView _xwebView;
         public PrimeCustomWebViewRenderer(Context context) : base(context)
         {
             if (!PrinoMex.IsProductionBuild)
@@ -55,7 +55,8 @@ namespace BrasaRex.Droid.Views.Custom
             {
                 base.OnPageFinished(view, url);
                 _webViewStartLoadCount = 0;
-                if (_xwebView != null)
+                var xwebView = _renderer._xwebView;
+                if (xwebView != null)
                 {
                     int waitingTime = 10;
                     while (view.ContentHeight == 0 && waitingTime-- > 0)
@@ -63,8 +64,8 @@ namespace BrasaRex.Droid.Views.Custom
                         await Task.Delay(100);
                     }
 
-                    _xwebView.HeightRequest = view.ContentHeight;
-                    _xwebView.OnWebViewStartLoad(url);
+                    xwebView.HeightRequest = view.ContentHeight;
+                    xwebView.OnWebViewStartLoad(url);
                 }
             }
         }
