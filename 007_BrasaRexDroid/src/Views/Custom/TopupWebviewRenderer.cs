@@ -15,7 +15,9 @@ namespace BrasaRex.Droid.Views.Custom
 
         public TopupWebviewRenderer(Context context) : base(context)
         {
+#if DEBUG
             Android.Webkit.WebView.SetWebContentsDebuggingEnabled(true);
+#endif
             _context = context;
         }
 
@@ -26,7 +28,7 @@ namespace BrasaRex.Droid.Views.Custom
             if (e.OldElement != null)
             {
                 Control.RemoveJavascriptInterface("jsBridge");
-                var hybridWebView = (TopupWebview)Element;
+                var hybridWebView = (TopupWebview)e.OldElement;
                 hybridWebView.Cleanup();
             }
 
