@@ -221,9 +221,14 @@ namespace BrasaRex.Droid.Views.Fingerprint
                         ReportScanFailure(errMsgId, errString.ToString());
                         logMsg += $" Reporting the error.[{FingerprintState.ErrorLockout}]";
                     }
-                    else
+                    else if (errMsgId == (int)FingerprintState.ErrorCanceled && _fragment.ScanForFingerprintsInOnResume)
                     {
                         logMsg += " Ignoring the error.";
+                    }
+                    else
+                    {
+                        ReportScanFailure(errMsgId, errString.ToString());
+                        logMsg += " Reporting the error.";
                     }
                 }
                 catch (System.Exception)
