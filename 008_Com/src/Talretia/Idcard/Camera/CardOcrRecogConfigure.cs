@@ -16,16 +16,16 @@ namespace Talretia.Idcard.Camera
 		public bool ThaiCodeJpgPath {
 			get {
 				// The id is the field name plus its JNI type letter, Z for boolean. The lookup is
-				// case sensitive, so the Java field must be named exactly ThaiCodeJpgPath, even
-				// though its setter is setThaiCodeJpgPath.
-				const string __id = "ThaiCodeJpgPath.Z";
+				// case sensitive, so the id must use the Java field name exactly, thaiCodeJpgPath,
+				// with its lower-case first letter.
+				const string __id = "thaiCodeJpgPath.Z";
 
 			var __v = _members.InstanceFields.GetBooleanValue (__id, this);
 				return __v;
 			}
 
 			set {
-				const string __id = "ThaiCodeJpgPath.Z";
+				const string __id = "thaiCodeJpgPath.Z";
 			// This writes the Java field directly and does not run setThaiCodeJpgPath. Anything
 			// that method does besides storing the value is skipped.
 			_members.InstanceFields.SetValue (__id, this, value);
