@@ -73,13 +73,13 @@ namespace BrasaRex.Views.TravelCard
             propertyChanged: OnDateFormatChanged
             );
         public static readonly BindableProperty MaxDateProperty = BindableProperty.Create(propertyName: nameof(MaxDate),
-            returnType: typeof(DateTime),
+            returnType: typeof(DateTime?),
             declaringType: typeof(TVCDatePicker),
             defaultValue: null,
             defaultBindingMode: BindingMode.TwoWay, propertyChanged: OnMaxDateChanged
             );
         public static readonly BindableProperty MinDateProperty = BindableProperty.Create(propertyName: nameof(MinDate),
-            returnType: typeof(DateTime),
+            returnType: typeof(DateTime?),
             declaringType: typeof(TVCDatePicker),
             defaultValue: null,
             defaultBindingMode: BindingMode.TwoWay, propertyChanged: OnMinDateChanged
@@ -431,8 +431,10 @@ namespace BrasaRex.Views.TravelCard
             else
             {
                 // Resetting the picker to now means the dialog opens on the current date after a
-                // clear. This assignment can itself raise DateSelected.
+                // clear. The handler is detached so this assignment does not write Date back.
+                thisEntry.DateDialog.DateSelected -= thisEntry.DateDialog_DateSelected;
                 thisEntry.DateDialog.Date = DateTime.Now;
+                thisEntry.DateDialog.DateSelected += thisEntry.DateDialog_DateSelected;
                 thisEntry.lblDateDisplay.IsVisible = false;
                 thisEntry.lblPlaceHolderData.IsVisible = true;
                 thisEntry.lblDateDisplay.Text = "";
