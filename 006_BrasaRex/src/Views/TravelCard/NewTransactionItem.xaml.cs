@@ -198,14 +198,16 @@ namespace BrasaRex.Views.TravelCard
                 TranName.Text = TravelCardResources.ResourceManager.GetString("transaction_" + Transaction.TranType.ToString().ToLower());
             }
 
-            // One sign covers both amounts. It is "+" when either the currency or the THB amount
-            // is non-negative, and both values below are shown as magnitudes.
+            // The THB amount's sign is "+" when either the currency or the THB amount is
+            // non-negative; the main amount's sign follows that amount. Both values below are
+            // shown as magnitudes.
             string amountCurrencySign = Transaction.TranCCYAmount >= 0 || Transaction.TranTHBAmount >= 0 ? "+" : "-";
 
 
             // THB rows show the THB amount in the main amount column. Foreign rows show the
             // foreign-currency amount.
             decimal tranCcyAmount = _isTHB ? Transaction.TranTHBAmount : Transaction.TranCCYAmount;
+            string tranCcySign = tranCcyAmount >= 0 ? "+" : "-";
             decimal tranTHBAmount = Transaction.TranTHBAmount;
             if (tranCcyAmount < 0)
             {
@@ -217,7 +219,7 @@ namespace BrasaRex.Views.TravelCard
             }
 
             // For example, -1234.5 with sign "-" renders as "- 1,234.50".
-            TranCcyAmount.Text = string.Format(amountCurrencySign + " {0:N2}", tranCcyAmount);
+            TranCcyAmount.Text = string.Format(tranCcySign + " {0:N2}", tranCcyAmount);
             TranCcy.Text = Transaction.TranCCY;
             TranDate.Text = Transaction.TranDate.ToDateStringFormat();
             TranChannel.Text = Enum.GetName(typeof(TVCChannelEnum), Transaction.TranChannel);
