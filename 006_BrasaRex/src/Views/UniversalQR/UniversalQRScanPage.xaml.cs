@@ -944,7 +944,7 @@ namespace BrasaRex.Views.UniversalQR
         /// Merchant-presented QR flow. It loads accounts of type 20 and the terms acceptance
         /// status, drops FCD accounts, and then either shows the terms page or lets the user pick
         /// an account to generate the QR. processing is set so scans are ignored meanwhile.
-        /// Cancelling the account choice clears it.
+        /// Cancelling the account choice or closing an error dialog clears it.
         /// </summary>
         private void BscanCProcess()
         {
@@ -970,6 +970,7 @@ namespace BrasaRex.Views.UniversalQR
                         if (accountList.IsError())
                         {
                             await ErrorUtils.ShowErrorDialog(this, accountList);
+                            processing = false;
                         }
                         else if (accountList != null && accountList.Account != null && accountList.Account.Count > 0)
                         {
@@ -1021,6 +1022,7 @@ namespace BrasaRex.Views.UniversalQR
                                 noAccResult.ErrorCode = "99999";
                                 noAccResult.ErrorMessage = TransferResources.transfer_error_no_account;
                                 await ErrorUtils.ShowErrorDialog(this, noAccResult);
+                                processing = false;
                             }
 
 
@@ -1293,7 +1295,7 @@ namespace BrasaRex.Views.UniversalQR
         /// <summary>
         /// Picks the primary non-FCD account, or the first non-FCD account when none is marked
         /// primary. If the list request fails, an empty AccountEntity is returned rather than null.
-        /// If no non-FCD account remains, First throws InvalidOperationException.
+        /// If no non-FCD account remains, null is returned.
         /// </summary>
         private async Task<AccountEntity> GetMainAccountTurning()
         {
@@ -1317,7 +1319,7 @@ namespace BrasaRex.Views.UniversalQR
                 mainAccount = accountList.Account.Find(item => item.PrimaryAcc == true);
                 if (mainAccount == null)
                 {
-                    mainAccount = accountList.Account.First();
+                    mainAccount = accountList.Account.FirstOrDefault();
                 }
             }
             return mainAccount;
