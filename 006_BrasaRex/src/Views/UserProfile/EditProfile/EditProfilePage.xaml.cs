@@ -763,11 +763,6 @@ namespace BrasaRex.Views.UserProfile.EditProfile
                         {
                             await DisplayAlert("Capture Image", "Camera not allow", StringResources.button_ok);
                         }
-                        // On Android the flag and the Save button are set even when permission was
-                        // refused. In that case the cover path still deletes the stored file when
-                        // saving.
-                        _flagImageCover = 1;
-                        IsEnable_Button_Next = true;
                         return;
                     }
 
@@ -883,10 +878,6 @@ namespace BrasaRex.Views.UserProfile.EditProfile
                             }
                         }
                     }
-                    // This runs after every iOS library outcome, including a refusal or a cancel,
-                    // which overrides the cancel branch's reset to 0.
-                    _flagImageCover = 1;
-                    IsEnable_Button_Next = true;
                 }
                 else if (actionSelected == actionImageProfile[2])
                 {
