@@ -800,8 +800,6 @@ namespace BrasaRex.Views.UserProfile.EditProfile
                         {
                             await DisplayAlert("Capture Image", "Camera not allow", StringResources.button_ok);
                         }
-                        _flagImageCover = 1;
-                        IsEnable_Button_Next = true;
                     }
                     else
                     {
@@ -827,8 +825,6 @@ namespace BrasaRex.Views.UserProfile.EditProfile
                         {
                             MessagingCenter.Send<object, int>(this, "profile_photo_select_file", 0);
                         }
-                        _flagImageCover = 1;
-                        IsEnable_Button_Next = true;
                         return;
                     }
 
@@ -867,8 +863,6 @@ namespace BrasaRex.Views.UserProfile.EditProfile
                                         await DisplayAlert("Select Image", "Photo Library not allow", StringResources.button_ok);
 
                                     }
-                                    _flagImageCover = 1;
-                                    IsEnable_Button_Next = true;
                                 }
                                 else
                                 {
