@@ -183,9 +183,6 @@ namespace BrasaRex.Views.EmailVerification
 							{
 								await DisplayAlert("Capture Image", "Camera not allow", BrasaRex.Resources.StringResources.button_ok);
 							}
-							_flagImageCover = 1;
-							IsEnable_Button_Next = true;
-							isChoose = true;
 						}
 						else // iOS
 						{
@@ -229,9 +226,6 @@ namespace BrasaRex.Views.EmailVerification
 								{
 									await DisplayAlert("Capture Image", "Camera not allow", BrasaRex.Resources.StringResources.button_ok);
 								}
-								_flagImageCover = 1;
-								IsEnable_Button_Next = true;
-								isChoose = true;
 							}
 						}
 					}
@@ -249,8 +243,6 @@ namespace BrasaRex.Views.EmailVerification
 						{
 							Xamarin.Forms.MessagingCenter.Send<object, int>(this, "profile_photo_select_file", 0);
 						}
-						_flagImageCover = 1;
-						IsEnable_Button_Next = true;
 					}
 					else
 					{
@@ -275,8 +267,7 @@ namespace BrasaRex.Views.EmailVerification
 							else
 							{
 								Attachment img = await DependencyService.Get<IPhotoService>().PickPhoto();
-								// A cancelled pick clears the flags here, but the assignments
-								// after this block set them again.
+								// A cancelled pick clears the flags.
 								if (img.IsCancel)
 								{
 									_flagImageCover = 0;
@@ -292,16 +283,10 @@ namespace BrasaRex.Views.EmailVerification
 									{
 										await DisplayAlert("Select Image", "Photo Library not allow", BrasaRex.Resources.StringResources.button_ok);
 									}
-									_flagImageCover = 1;
-									IsEnable_Button_Next = true;
 								}
 							}
 						}
 					}
-					// These run for every library outcome, including denial and cancel.
-					_flagImageCover = 1;
-					IsEnable_Button_Next = true;
-					isChoose = true;
 				}
 				else
 				{
