@@ -130,6 +130,31 @@ namespace BrasaRex.Tests
         }
 
         [Fact]
+        public void ChangeMobile_ToANumberOfTheFirstCountryInTheList_StoresThatCountry()
+        {
+            SignIn();
+            Settings();
+            phone.Tap(Res("Setting_menu_changemobile"));
+            phone.Until(() => phone.OnScreen(Res("ChangeMobile_submenu_1")));
+            phone.Tap(Res("ChangeMobile_submenu_1"));
+            var edit = Next(null, "EditMobilePage");
+            phone.Until(() => phone.OnScreen("Thailand (+66)*"));
+            // Cambodia is the list's first item (index 0).
+            phone.Host.Pick("ctrPicker", "Cambodia (+855)");
+            phone.Host.RunUntilIdle();
+            phone.Type(Res("ChangeMobile_placeholder_mobile_no"), "012345678");
+            phone.Tap("btnNext");
+            var review = Next(edit, "ReviewPage");
+            Assert.True(phone.OnScreen("Cambodia (+855)"));
+            phone.Tap("btnNext");
+            var otp = Next(review, "ConfirmOTPNewPage");
+            Digits("NumpadNewOTP", phone.Otp());
+            Next(otp, "ResultAppFromPage");
+            Assert.Equal("012345678", (string)Customer()["MobileNo"]);
+            Assert.Equal(37, (int)State()["MobileCountryID"]);
+        }
+
+        [Fact]
         public void ChangePin_OldPinChecked_OtpConfirms_AndTheNewPinSignsInNextTime()
         {
             SignIn();
