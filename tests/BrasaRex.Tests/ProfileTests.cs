@@ -100,6 +100,32 @@ namespace BrasaRex.Tests
         }
 
         [Fact]
+        public void EditProfile_CameraRefusedForTheCover_SavingTheEmailKeepsTheStoredCover()
+        {
+            SignIn();
+            string cover = System.IO.Path.Combine(phone.Data, "files", "cover_1000000001.png");
+            System.IO.File.WriteAllBytes(cover, new byte[] { 1, 2, 3 });
+            phone.Tap("img_iconNotiOverView");
+            phone.Until(() => phone.OnScreen("Keep your contact details up to date"));
+            phone.Tap("Keep your contact details up to date");
+            phone.Until(() => phone.OnScreen("ViewAction1"));
+            phone.Tap("ViewAction1");
+            var edit = Next(null, "EditProfilePage");
+
+            // Take a cover photo, and the camera is not allowed (Camera never granted).
+            phone.Tap(Res("EditProfile_label_cover_photo"));
+            phone.Tap(Phone.Res("StringResources", "Action_Image_Choice_take_photo"));
+            phone.Until(() => Alert() == "Camera not allow");
+            phone.Tap(Phone.Res("StringResources", "button_ok"));
+
+            phone.Type(Res("EditProfile_placeholder_email"), "somchai.j@mail.example");
+            phone.Tap(Phone.Res("StringResources", "button_SAVE"));
+            Next(edit, "ResultAppFromPage");
+            Assert.Equal("somchai.j@mail.example", (string)Customer()["Email"]);
+            Assert.True(System.IO.File.Exists(cover));
+        }
+
+        [Fact]
         public void ChangeMobile_WithTheOtpSentToTheNewNumber_StoresIt_AfterAWrongCodeShowsTheBanksMessage()
         {
             SignIn();
