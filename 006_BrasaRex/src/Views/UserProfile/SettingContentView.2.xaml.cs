@@ -220,7 +220,8 @@ namespace BrasaRex.Views.UserProfile
                     }
                     else
                     {
-                        /* SUCCESS */
+                        PrinoMex.Current.IsMask = e.Value;
+                        Mask_L = UserProfileResources.Setting_menu_ex_mask + AccountUtils.GetTypeMaskAccount(_number);
                     }
                 }
             }
