@@ -21,7 +21,7 @@ namespace BrasaRex.Droid.Views.Custom
 {
     public class CustomWebViewRenderer : WebViewRenderer
     {
-        private static CustomWebView _xwebView;
+        private CustomWebView _xwebView;
         public CustomWebViewRenderer(Context context) : base(context)
         {
             if (!PrinoMex.IsProductionBuild)
@@ -80,7 +80,7 @@ namespace BrasaRex.Droid.Views.Custom
                 }
                 Control.SetBackgroundColor(Android.Graphics.Color.Transparent);
                 if (_xwebView.IsEnableWebClient)
-                    Control.SetWebViewClient(new CustomWebViewClient());
+                    Control.SetWebViewClient(new CustomWebViewClient(this));
                 Control.SetWebChromeClient(new CustomWebChromeClient());
             }
         }
@@ -88,14 +88,20 @@ namespace BrasaRex.Droid.Views.Custom
         private class CustomWebViewClient : WebViewClient
         {
             private int _webViewStartLoadCount = 0;
+            private readonly CustomWebViewRenderer _renderer;
+
+            public CustomWebViewClient(CustomWebViewRenderer renderer)
+            {
+                _renderer = renderer;
+            }
 
             public override void OnPageFinished(Android.Webkit.WebView view, string url)
             {
                 base.OnPageFinished(view, url);
                 _webViewStartLoadCount = 0;
-                if (_xwebView != null)
+                if (_renderer._xwebView != null)
                 {
-                    _xwebView.OnWebViewLoadFinished(url);
+                    _renderer._xwebView.OnWebViewLoadFinished(url);
                 }
             }
 
@@ -103,9 +109,9 @@ namespace BrasaRex.Droid.Views.Custom
             {
                 base.OnPageStarted(view, url, favicon);
                 _webViewStartLoadCount++;
-                if (_xwebView != null)
+                if (_renderer._xwebView != null)
                 {
-                    _xwebView.OnWebViewStartLoad(url);
+                    _renderer._xwebView.OnWebViewStartLoad(url);
                 }
             }
             public override void OnReceivedError(Android.Webkit.WebView view, IWebResourceRequest request, WebResourceError error)
@@ -113,17 +119,17 @@ namespace BrasaRex.Droid.Views.Custom
                 base.OnReceivedError(view, request, error);
                 _webViewStartLoadCount = 0;
 
-                if (_xwebView != null)
+                if (_renderer._xwebView != null)
                 {
-                    _xwebView.OnWebViewLoadError();
+                    _renderer._xwebView.OnWebViewLoadError();
                 }
             }
             public override void OnReceivedHttpError(Android.Webkit.WebView view, IWebResourceRequest request, WebResourceResponse errorResponse)
             {
                 base.OnReceivedHttpError(view, request, errorResponse);
-                if (_xwebView != null)
+                if (_renderer._xwebView != null)
                 {
-                    _xwebView.OnWebViewLoadError();
+                    _renderer._xwebView.OnWebViewLoadError();
                 }
             }
             public override void OnReceivedClientCertRequest(Android.Webkit.WebView view, ClientCertRequest request)
