@@ -38,6 +38,19 @@ namespace BrasaRex.Tests
             phone.Until(() => phone.OnScreen(Res("Setting_menu_changePIN")));
         }
 
+        /// <summary>Signs in and opens the change-mobile form from Settings; it opens on Thailand.</summary>
+        Page OpenEditMobile()
+        {
+            SignIn();
+            Settings();
+            phone.Tap(Res("Setting_menu_changemobile"));
+            phone.Until(() => phone.OnScreen(Res("ChangeMobile_submenu_1")));
+            phone.Tap(Res("ChangeMobile_submenu_1"));
+            var edit = Next(null, "EditMobilePage");
+            phone.Until(() => phone.OnScreen("Thailand (+66)*"));
+            return edit;
+        }
+
         void Digits(string pad, string digits)
         {
             foreach (char d in digits)
@@ -128,13 +141,7 @@ namespace BrasaRex.Tests
         [Fact]
         public void ChangeMobile_WithTheOtpSentToTheNewNumber_StoresIt_AfterAWrongCodeShowsTheBanksMessage()
         {
-            SignIn();
-            Settings();
-            phone.Tap(Res("Setting_menu_changemobile"));
-            phone.Until(() => phone.OnScreen(Res("ChangeMobile_submenu_1")));
-            phone.Tap(Res("ChangeMobile_submenu_1"));
-            var edit = Next(null, "EditMobilePage");
-            phone.Until(() => phone.OnScreen("Thailand (+66)*"));
+            var edit = OpenEditMobile();
             phone.Type(Res("ChangeMobile_placeholder_mobile_no"), "0899999999");
             phone.Tap("btnNext");
             var review = Next(edit, "ReviewPage");
@@ -158,13 +165,7 @@ namespace BrasaRex.Tests
         [Fact]
         public void ChangeMobile_ToANumberOfTheFirstCountryInTheList_StoresThatCountry()
         {
-            SignIn();
-            Settings();
-            phone.Tap(Res("Setting_menu_changemobile"));
-            phone.Until(() => phone.OnScreen(Res("ChangeMobile_submenu_1")));
-            phone.Tap(Res("ChangeMobile_submenu_1"));
-            var edit = Next(null, "EditMobilePage");
-            phone.Until(() => phone.OnScreen("Thailand (+66)*"));
+            var edit = OpenEditMobile();
             // Cambodia is the list's first item (index 0).
             phone.Host.Pick("ctrPicker", "Cambodia (+855)");
             phone.Host.RunUntilIdle();
