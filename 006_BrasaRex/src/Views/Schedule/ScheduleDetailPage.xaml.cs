@@ -800,51 +800,48 @@ namespace BrasaRex.Views.Schedule
                             });
                             return;
                         }
-                        if (fundEntity != null)
+                        fundEntity.MFAccountNo = _schedule.MFAccountNo;
+                        fundEntity.accEntity = _account;
+                        // This writes into the _account clone shared with the page, so the
+                        // withdraw account number stays changed after this call.
+                        fundEntity.accEntity.AccNo = _schedule.WithdrawAcct;
+                        fundEntity.RSPRef = _schedule.RSPRefNo;
+                        fundEntity.OwnerFlag = _schedule.OwnerFlag;
+                        fundEntity.WithdrawBank = _schedule.WithdrawBank;
+                        fundEntity.MainRSPRef = _schedule.MainRSPRef;
+                        fundEntity.accEntity = _account;
+                        if (_schedule.TranCode == RSPTranCode.SubsTR)
                         {
-                            fundEntity.MFAccountNo = _schedule.MFAccountNo;
-                            fundEntity.accEntity = _account;
-                            // This writes into the _account clone shared with the page, so the
-                            // withdraw account number stays changed after this call.
-                            fundEntity.accEntity.AccNo = _schedule.WithdrawAcct;
-                            fundEntity.RSPRef = _schedule.RSPRefNo;
-                            fundEntity.OwnerFlag = _schedule.OwnerFlag;
-                            fundEntity.WithdrawBank = _schedule.WithdrawBank;
-                            fundEntity.MainRSPRef = _schedule.MainRSPRef;
-                            fundEntity.accEntity = _account;
-                            if (_schedule.TranCode == RSPTranCode.SubsTR)
+                            fundEntity.AmountType = 1;
+                            fundEntity.tranType = TransactionType.BuyFund;
+                            amount = _schedule.Amount;
+                        }
+                        else if (_schedule.TranCode == RSPTranCode.Redeem)
+                        {
+                            fundEntity.tranType = TransactionType.SellFund;
+                            if (_schedule.RedeemSwitchType == "B")
                             {
                                 fundEntity.AmountType = 1;
-                                fundEntity.tranType = TransactionType.BuyFund;
                                 amount = _schedule.Amount;
                             }
-                            else if (_schedule.TranCode == RSPTranCode.Redeem)
+                            else
                             {
-                                fundEntity.tranType = TransactionType.SellFund;
-                                if (_schedule.RedeemSwitchType == "B")
-                                {
-                                    fundEntity.AmountType = 1;
-                                    amount = _schedule.Amount;
-                                }
-                                else
-                                {
-                                    fundEntity.AmountType = 2;
-                                    amount = _schedule.Unit;
-                                }
+                                fundEntity.AmountType = 2;
+                                amount = _schedule.Unit;
                             }
-                            else if (_schedule.TranCode == RSPTranCode.Switch)
+                        }
+                        else if (_schedule.TranCode == RSPTranCode.Switch)
+                        {
+                            fundEntity.tranType = TransactionType.SwitchFund;
+                            if (_schedule.RedeemSwitchType == "B")
                             {
-                                fundEntity.tranType = TransactionType.SwitchFund;
-                                if (_schedule.RedeemSwitchType == "B")
-                                {
-                                    fundEntity.AmountType = 1;
-                                    amount = _schedule.Amount;
-                                }
-                                else
-                                {
-                                    fundEntity.AmountType = 2;
-                                    amount = _schedule.Unit;
-                                }
+                                fundEntity.AmountType = 1;
+                                amount = _schedule.Amount;
+                            }
+                            else
+                            {
+                                fundEntity.AmountType = 2;
+                                amount = _schedule.Unit;
                             }
                         }
                         // The target fund (ToFundCode and its names) is always attached, even for
