@@ -79,6 +79,17 @@ namespace BrasaRex.Tests
                 phone.Tap(Phone.Res("StringResources", "error_button_ok"));
         }
 
+        /// <summary>Opens bill payment from account 123-1-00001-1 and its barcode scanner.</summary>
+        void OpenBillScanner()
+        {
+            Open("overview_menu_top_paybills");
+            Wait(() => phone.OnScreen("123-1-00001-1"));
+            CloseErrors();
+            Pick("Savings 50,000.00 THB 123-1-00001-1");
+            phone.Tap("payment_action_scan_barcode");
+            Wait(() => phone.OnScreen("scanner: camera  [zxing]"));
+        }
+
         void Back()
         {
             phone.Host.Back();
@@ -304,12 +315,7 @@ namespace BrasaRex.Tests
         [Fact]
         public void BillPayment_ByTheBillsBarcode_PaysTheBarcodesAmount()
         {
-            Open("overview_menu_top_paybills");
-            Wait(() => phone.OnScreen("123-1-00001-1"));
-            CloseErrors();
-            Pick("Savings 50,000.00 THB 123-1-00001-1");
-            phone.Tap("payment_action_scan_barcode");
-            Wait(() => phone.OnScreen("scanner: camera  [zxing]"));
+            OpenBillScanner();
             phone.Host.Scan("|099999999999901\r11111\r22222\r10000");
             Wait(() => LastAlert != null);
             Assert.Equal("No biller has the tax id 0999999999999 and suffix 01.", LastAlert);
@@ -329,12 +335,7 @@ namespace BrasaRex.Tests
         [Fact]
         public void BillPayment_ByABarcodeWhoseAmountIsNotANumber_IsRefused_AndTheNextScanIsRead()
         {
-            Open("overview_menu_top_paybills");
-            Wait(() => phone.OnScreen("123-1-00001-1"));
-            CloseErrors();
-            Pick("Savings 50,000.00 THB 123-1-00001-1");
-            phone.Tap("payment_action_scan_barcode");
-            Wait(() => phone.OnScreen("scanner: camera  [zxing]"));
+            OpenBillScanner();
             phone.Host.Scan("|099400016550101\r0123456789\r2612002\r980.75 THB");
             Wait(() => LastAlert == Phone.Res("TransferResources", "scanbill_invalid_barcode"));
             phone.Tap(Phone.Res("StringResources", "button_ok"));
