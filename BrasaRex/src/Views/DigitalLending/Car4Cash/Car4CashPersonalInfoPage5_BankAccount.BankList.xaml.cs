@@ -95,7 +95,6 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
                             }
                             OnPropertyChanged("SelectedBank");
 
-                            //Bug#2136
                             BankEntry.Text = "";
                         }
 
@@ -233,7 +232,6 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
 
                     OnPropertyChanged("SelectedBank");
 
-                    //Bug #2136
                     BankEntry.Text = "";
                     // Clearing the selection lets the same bank be tapped again and raise
                     // ItemTapped.
