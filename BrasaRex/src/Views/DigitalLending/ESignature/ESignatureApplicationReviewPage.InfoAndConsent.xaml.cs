@@ -337,7 +337,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature
                     // The cross-selling choice is copied into the saved terms only after the
                     // server accepts it, so a failed submit leaves the earlier stored choice in
                     // place.
-                    IFinSaveDraftModel.Instance.ESigSaveTerm.CrossSellingTerm = (bool)isCrossSellingTerm;
+                    IFinSaveDraftModel.Instance.ESigSaveTerm.CrossSellingTerm = isCrossSellingTerm;
                     return true;
                 }
             }
