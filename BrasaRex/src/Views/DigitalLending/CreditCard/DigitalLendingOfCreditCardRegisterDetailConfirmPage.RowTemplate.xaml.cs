@@ -5,7 +5,7 @@ namespace BrasaRex.Views.DigitalLending.CreditCard
 {
     public partial class DigitalLendingOfCreditCardRegisterDetailConfirmPage : ContentPage
     {
-        private sealed partial class jee
+        private sealed partial class ImageItemTemplate
         {
             /// <summary>
             /// Builds one list row as a ViewCell; the caller uses the returned object as the row
