@@ -43,7 +43,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
             try
             {
 
-                FullWaitingSign.ShowWaitingSign((ContentPage)page);
+                FullWaitingSign.ShowWaitingSign(page);
 
 
                 // The check runs on a pool thread and is awaited, so the calling thread is not
@@ -58,7 +58,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
                 // handles. OTPResult then keeps its value from any earlier call on this instance.
                 await RequestCheckOTP;
 
-                FullWaitingSign.ShowWaitingSign((ContentPage)page);
+                FullWaitingSign.ShowWaitingSign(page);
 
                 // A non-error result with Result false matches neither branch: no message is shown
                 // and the OTP is not cleared.
@@ -161,20 +161,20 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
                                     }
                                     else
                                     {
-                                        FullWaitingSign.RemoveWaitingSign((ContentPage)page);
+                                        FullWaitingSign.RemoveWaitingSign(page);
                                         await BrasaRex.Services.ErrorUtils.ShowErrorDialog(page, getFormFileInLocalResult);
                                     }
-                                    FullWaitingSign.RemoveWaitingSign((ContentPage)page);
+                                    FullWaitingSign.RemoveWaitingSign(page);
                                 }
                                 catch (Exception ex)
                                 {
-                                    FullWaitingSign.RemoveWaitingSign((ContentPage)page);
+                                    FullWaitingSign.RemoveWaitingSign(page);
                                     Helper.DebugError(page, ex);
                                     await BrasaRex.Services.ErrorUtils.ShowErrorDialog(page, ex);
                                 }
                                 finally
                                 {
-                                    FullWaitingSign.RemoveWaitingSign((ContentPage)page);
+                                    FullWaitingSign.RemoveWaitingSign(page);
                                     // The OTP entry is cleared on every path through the capture
                                     // work, including success and failure.
                                     page.ClearOTP();
@@ -208,12 +208,12 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
                     page.ClearOTP();
                 }
 
-                FullWaitingSign.RemoveWaitingSign((ContentPage)page);
+                FullWaitingSign.RemoveWaitingSign(page);
 
             }
             catch (Exception ex)
             {
-                FullWaitingSign.RemoveWaitingSign((ContentPage)page);
+                FullWaitingSign.RemoveWaitingSign(page);
                 Helper.DebugError(page, ex);
                 await BrasaRex.Services.ErrorUtils.ShowErrorDialog(page, ex);
             }
@@ -221,7 +221,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
             {
                 // Runs after the catch above has already removed the sign, so removal must
                 // tolerate a page with no sign showing.
-                FullWaitingSign.RemoveWaitingSign((ContentPage)page);
+                FullWaitingSign.RemoveWaitingSign(page);
 
             }
             return true;
