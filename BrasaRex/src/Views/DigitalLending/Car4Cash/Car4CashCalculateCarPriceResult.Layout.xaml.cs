@@ -366,12 +366,12 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
         {
             // ProvideValue is called with a null service provider, so the extension must not need
             // one.
-            return (string)((IMarkupExtension)new TranslateExtension { ClassName = "Car4CashResources", Text = key }).ProvideValue(null);
+            return (string)new TranslateExtension { ClassName = "Car4CashResources", Text = key }.ProvideValue(null);
         }
 
         private static ImageSource ImageResource(string source)
         {
-            return (ImageSource)((IMarkupExtension)new ImageResourceExtension { Source = source }).ProvideValue(null);
+            return (ImageSource)new ImageResourceExtension { Source = source }.ProvideValue(null);
         }
 
         private static Color StaticColor(string key)

@@ -206,7 +206,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
             picker_dalviroAccount.SetValue(SyrorelBindablePicker.TitleProperty, "");
             picker_dalviroAccount.SetValue(SyrorelBindablePicker.IsAddPleaseSelectProperty, false);
             picker_dalviroAccount.IconImage = ResourceImage("BrasaRex.Images.DigitalLending.utilityDropDown.png");
-            ((VisualElement)picker_dalviroAccount).Unfocused += picker_dalviroAccount_Unfocused;
+            picker_dalviroAccount.Unfocused += picker_dalviroAccount_Unfocused;
             picker_dalviroAccount.SelectedIndexChanged += SelectAccount_SelectedIndexChanged;
             dalviroAccountGrid.Children.Add(picker_dalviroAccount);
 
@@ -362,7 +362,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
         private static string Translate(string key)
         {
             // ProvideValue gets a null service provider.
-            return (string)((IMarkupExtension)new TranslateExtension { ClassName = "Car4CashResources", Text = key }).ProvideValue(null);
+            return (string)new TranslateExtension { ClassName = "Car4CashResources", Text = key }.ProvideValue(null);
         }
 
         private static Color ResourceColor(string key)
@@ -373,7 +373,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
 
         private static ImageSource ResourceImage(string source)
         {
-            return (ImageSource)((IMarkupExtension)new ImageResourceExtension { Source = source }).ProvideValue(null);
+            return (ImageSource)new ImageResourceExtension { Source = source }.ProvideValue(null);
         }
     }
 }

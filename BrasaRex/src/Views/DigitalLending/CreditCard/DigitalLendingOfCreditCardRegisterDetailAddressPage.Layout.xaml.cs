@@ -157,7 +157,7 @@ namespace BrasaRex.Views.DigitalLending.CreditCard
             };
             // No service provider is passed, so the key is resolved from the class name and text
             // alone.
-            return (string)((IMarkupExtension)extension).ProvideValue(null);
+            return (string)extension.ProvideValue(null);
         }
 
         static Label CreateFieldLabel(string textKey, double topMargin)

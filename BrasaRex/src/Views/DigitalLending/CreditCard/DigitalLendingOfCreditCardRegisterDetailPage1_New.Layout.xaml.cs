@@ -281,7 +281,7 @@ namespace BrasaRex.Views.DigitalLending.CreditCard
             };
             // No service provider is passed, so the translate extension must resolve the text from
             // ClassName and Text alone.
-            return (string)((IMarkupExtension)extension).ProvideValue(null);
+            return (string)extension.ProvideValue(null);
         }
 
         private static Color GetColor(string key)

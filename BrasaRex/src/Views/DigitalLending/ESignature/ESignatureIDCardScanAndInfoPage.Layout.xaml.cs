@@ -322,13 +322,13 @@ namespace BrasaRex.Views.DigitalLending.ESignature
         private static string Translate(string key)
         {
             var extension = new TranslateExtension { ClassName = "IFinResources", Text = key };
-            return (string)((IMarkupExtension)extension).ProvideValue(null);
+            return (string)extension.ProvideValue(null);
         }
 
         private static ImageSource ImageResource(string source)
         {
             var extension = new ImageResourceExtension { Source = source };
-            return (ImageSource)((IMarkupExtension)extension).ProvideValue(null);
+            return (ImageSource)extension.ProvideValue(null);
         }
 
         /// <summary>

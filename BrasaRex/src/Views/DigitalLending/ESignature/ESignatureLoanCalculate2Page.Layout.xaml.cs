@@ -23,9 +23,9 @@ namespace BrasaRex.Views.DigitalLending.ESignature
         private void InitializeComponent()
         {
             string Translate(string key) =>
-                (string)((IMarkupExtension)new TranslateExtension { ClassName = "IFinResources", Text = key }).ProvideValue(null);
+                (string)new TranslateExtension { ClassName = "IFinResources", Text = key }.ProvideValue(null);
             ImageSource ImageResource(string source) =>
-                (ImageSource)((IMarkupExtension)new ImageResourceExtension { Source = source }).ProvideValue(null);
+                (ImageSource)new ImageResourceExtension { Source = source }.ProvideValue(null);
             T Resource<T>(string key) => (T)Application.Current.Resources[key];
 
             _page = this;

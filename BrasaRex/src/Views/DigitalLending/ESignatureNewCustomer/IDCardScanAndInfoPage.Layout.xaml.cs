@@ -34,7 +34,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
             };
             // Calls the markup extension outside XAML with no service provider, so the lookup must
             // not depend on one.
-            return (string)((IMarkupExtension)extension).ProvideValue(null);
+            return (string)extension.ProvideValue(null);
         }
 
         private static Color GetResourceColor(string key)

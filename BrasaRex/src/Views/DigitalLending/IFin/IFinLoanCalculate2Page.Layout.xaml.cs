@@ -411,7 +411,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
             };
             // Invokes the markup extension directly with no service provider, resolving the key
             // from IFinResources outside XAML.
-            return (string)((IMarkupExtension)translate).ProvideValue(null);
+            return (string)translate.ProvideValue(null);
         }
         #endregion
 
@@ -422,7 +422,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
             {
                 Source = source
             };
-            return (ImageSource)((IMarkupExtension)image).ProvideValue(null);
+            return (ImageSource)image.ProvideValue(null);
         }
         #endregion
     }

@@ -317,14 +317,14 @@ namespace BrasaRex.Views.DigitalLending.ESignature.IConfirm {
                 Text = key
             };
             // No service provider is passed, so the extension must not need one.
-            return (string)((IMarkupExtension)extension).ProvideValue(null);
+            return (string)extension.ProvideValue(null);
         }
 
         private static ImageSource ResourceImage(string source) {
             var extension = new ImageResourceExtension {
                 Source = source
             };
-            return (ImageSource)((IMarkupExtension)extension).ProvideValue(null);
+            return (ImageSource)extension.ProvideValue(null);
         }
 
         private static Color ResourceColor(string key) {

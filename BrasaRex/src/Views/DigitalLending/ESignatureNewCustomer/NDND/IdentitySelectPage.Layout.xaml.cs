@@ -60,9 +60,9 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.NDND
         private void InitializeComponent()
         {
             string Translate(string key) =>
-                (string)((IMarkupExtension)new TranslateExtension { ClassName = "IFinResources", Text = key }).ProvideValue(null);
+                (string)new TranslateExtension { ClassName = "IFinResources", Text = key }.ProvideValue(null);
             ImageSource EmbeddedImage(string source) =>
-                (ImageSource)((IMarkupExtension)new ImageResourceExtension { Source = source }).ProvideValue(null);
+                (ImageSource)new ImageResourceExtension { Source = source }.ProvideValue(null);
             Color ResourceColor(string key) => (Color)Application.Current.Resources[key];
 
             var rootLayout = new AbsoluteLayout();

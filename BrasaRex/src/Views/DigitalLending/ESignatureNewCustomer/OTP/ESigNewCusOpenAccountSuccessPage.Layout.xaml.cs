@@ -402,13 +402,13 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer.OTP
             // Resolves the localized string for the key from IFinResources, with no XAML service
             // provider.
             var extension = new TranslateExtension { ClassName = "IFinResources", Text = key };
-            return (string)((IMarkupExtension)extension).ProvideValue(null);
+            return (string)extension.ProvideValue(null);
         }
 
         private static ImageSource LoadImage(string source)
         {
             var extension = new ImageResourceExtension { Source = source };
-            return (ImageSource)((IMarkupExtension)extension).ProvideValue(null);
+            return (ImageSource)extension.ProvideValue(null);
         }
     }
 }

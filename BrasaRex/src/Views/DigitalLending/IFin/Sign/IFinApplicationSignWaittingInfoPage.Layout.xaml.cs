@@ -15,13 +15,13 @@ namespace BrasaRex.Views.DigitalLending.IFin.Sign
             string Translate(string key)
             {
                 var extension = new TranslateExtension { ClassName = "IFinResources", Text = key };
-                return (string)((IMarkupExtension)extension).ProvideValue(null);
+                return (string)extension.ProvideValue(null);
             }
 
             ImageSource ImageFromResource(string source)
             {
                 var extension = new ImageResourceExtension { Source = source };
-                return (ImageSource)((IMarkupExtension)extension).ProvideValue(null);
+                return (ImageSource)extension.ProvideValue(null);
             }
 
             Color ResourceColor(string key)
