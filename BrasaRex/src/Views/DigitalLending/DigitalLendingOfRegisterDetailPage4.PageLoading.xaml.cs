@@ -43,24 +43,24 @@ namespace BrasaRex.Views.DigitalLending
                 BankProvinceList.Add(first.NameDisplay);
 
 
-                var how = new List<string>();
+                var provinceNames = new List<string>();
                 if (RegisterDetailModel.Current != null && RegisterDetailModel.Current.ApplyType == DigitalLendingType.Loan)
                 {
-                    how = branch.Select(o => o.ProvinceTh).Distinct().ToList();
+                    provinceNames = branch.Select(o => o.ProvinceTh).Distinct().ToList();
                 }
                 else if (Helper.IsEngLanguage)
                 {
                     // English names are sorted by branch NameEn before Distinct, so provinces
                     // appear in the order of their first branch by name, not alphabetically by
                     // province.
-                    how = branch.OrderBy(o => o.NameEn).Select(o => o.ProvinceEn).Distinct().ToList();
+                    provinceNames = branch.OrderBy(o => o.NameEn).Select(o => o.ProvinceEn).Distinct().ToList();
                 }
                 else
                 {
-                    how = branch.Select(o => o.ProvinceTh).Distinct().ToList();
+                    provinceNames = branch.Select(o => o.ProvinceTh).Distinct().ToList();
                 }
 
-                foreach (var item in how)
+                foreach (var item in provinceNames)
                 {
                     BankProvinceList.Add(item);
                 }
