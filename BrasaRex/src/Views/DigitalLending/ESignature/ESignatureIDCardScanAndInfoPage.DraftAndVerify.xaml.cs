@@ -216,7 +216,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature
                         : string.Empty;
                     // This string is built only for the log line below and plays no part in the
                     // result.
-                    var ss = "ReturnDate: " + (dateDropdownControlDOB?.ReturnDate.HasValue == true
+                    var returnDateLog = "ReturnDate: " + (dateDropdownControlDOB?.ReturnDate.HasValue == true
                         ? dateDropdownControlDOB?.ReturnDate.Value.ToString("yyyy-MM-dd",
                             dateDropdownControlDOB.IsThaiDisplay
                                 ? DateDropdownControl.CultureInfoThai
@@ -224,7 +224,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature
                         : "-");
                     isValid = !IFinHelper.IsNoValue(dateOfBirth);
                     WriteLog(DateTime.Now.ToString("MM-dd HH:mm:ss.fff ") + "dateDropdownControlDOB?.DateUnfocused : " +
-                             dateDropdownControlDOB?.ReturnDate + " : " + ss);
+                             dateDropdownControlDOB?.ReturnDate + " : " + returnDateLog);
                 }
             }
             catch (Exception e)
