@@ -21,7 +21,7 @@ namespace BrasaRex.Views.Schedule
         /// switch lists, and the active tab's list is bound. Error codes other than "0000" show an
         /// alert and leave the page.
         /// </summary>
-        async void Block2()
+        async void LoadActivePlans()
         {
             FullWaitingSign.ShowWaitingSign(this);
             RSPMutualFundList listRSP = new RSPMutualFundList();
@@ -398,16 +398,16 @@ namespace BrasaRex.Views.Schedule
         }
         private async Task LoadScheduleList()
         {
-            // Block2 runs on the UI thread because it touches bound controls. The returned Task
-            // completes without waiting for the load to finish.
-            Device.BeginInvokeOnMainThread(Block2);
+            // LoadActivePlans runs on the UI thread because it touches bound controls. The
+            // returned Task completes without waiting for the load to finish.
+            Device.BeginInvokeOnMainThread(LoadActivePlans);
         }
         /// <summary>
         /// Selects the subscription tab: the selected header is set to full opacity and the others
         /// to half. It rebinds the cached list without fetching again. A null or empty list shows
         /// the empty state.
         /// </summary>
-        void Block1()
+        void ShowSubscriptionList()
         {
             FullWaitingSign.ShowWaitingSign(this);
             isShowline1 = true;
@@ -445,9 +445,9 @@ namespace BrasaRex.Views.Schedule
             FullWaitingSign.RemoveWaitingSign(this);
         }
         /// <summary>
-        /// Selects the redemption tab, in the same way as Block1.
+        /// Selects the redemption tab, in the same way as ShowSubscriptionList.
         /// </summary>
-        void Block()
+        void ShowRedemptionList()
         {
             FullWaitingSign.ShowWaitingSign(this);
             isShowline1 = false;
@@ -485,9 +485,9 @@ namespace BrasaRex.Views.Schedule
             FullWaitingSign.RemoveWaitingSign(this);
         }
         /// <summary>
-        /// Selects the switching tab, in the same way as Block1.
+        /// Selects the switching tab, in the same way as ShowSubscriptionList.
         /// </summary>
-        void Block3()
+        void ShowSwitchingList()
         {
             FullWaitingSign.ShowWaitingSign(this);
                 isShowline1 = false;
