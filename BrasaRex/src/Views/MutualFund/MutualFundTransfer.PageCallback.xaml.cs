@@ -130,9 +130,7 @@ namespace BrasaRex.Views.MutualFund
             // Init is awaited here, under the waiting sign, so recurring schedule data is ready
             // before the preview. This covers the case where the constructor's background call has
             // not finished.
-            var t1 = RSPMasterModel.Current.Init();
-
-            await Task.WhenAll(t1);
+            await RSPMasterModel.Current.Init();
             FullWaitingSign.RemoveWaitingSign(page);
 
 
