@@ -258,7 +258,7 @@ namespace BrasaRex.Views.TravelCard
             Grid.SetRow(listView, 5);
             listView.SetBinding(VisualElement.HeightRequestProperty, "ListViewHeight");
             listView.SetBinding(ListView.ItemsSourceProperty, "Currency");
-            // Each row is built by CreateCurrencyRateTemplate (AccountDetailPage.3).
+            // Each row is built by CreateCurrencyRateTemplate (AccountDetailPage.CurrencyRateTemplate).
             listView.ItemTemplate = CreateCurrencyRateTemplate();
             contentGrid.Children.Add(listView);
 

@@ -298,7 +298,7 @@ namespace BrasaRex.Views.TravelCard.AccountDetail
 			// Uneven rows let item cells decide their own height; RowHeight 65 still serves as the
 			// default.
 			listView.HasUnevenRows = true;
-			// Each row is built by CreateCurrencyCell (TravelCardDetailContentView.3).
+			// Each row is built by CreateCurrencyCell (TravelCardDetailContentView.CurrencyCell).
 			listView.ItemTemplate = new DataTemplate (CreateCurrencyCell);
 			contentGrid.Children.Add (listView);
 
