@@ -59,17 +59,17 @@ namespace BrasaRex.Views.TA
             if (Benefit.MasterDataValue.ListOfValues.LastOrDefault().ValueName == item)
             {
                 TxtBenefittype = false;
-                ((VisualElement)BenefitOther).IsVisible = true;
+                BenefitOther.IsVisible = true;
             }
             else if (Benefit.MasterDataValue.ListOfValues.FirstOrDefault().ValueName == item)
             {
                 TxtBenefittype = true;
-                ((VisualElement)BenefitOther).IsVisible = false;
+                BenefitOther.IsVisible = false;
             }
             else
             {
                 TxtBenefittype = true;
-                ((VisualElement)BenefitOther).IsVisible = false;
+                BenefitOther.IsVisible = false;
             }
             // The code is looked up by display name, so two values sharing a ValueName resolve to
             // the first match. A name not in the list makes Find return null and the code is kept.
@@ -98,15 +98,15 @@ namespace BrasaRex.Views.TA
             {
                 // The chained assignment keeps the TaxAddress flag and the section's IsVisible in
                 // step.
-                TaxAddress = ((VisualElement)PersonalTaxAddress).IsVisible = false;
+                TaxAddress = PersonalTaxAddress.IsVisible = false;
             }
             else if (Taxtype == TaxAddressOptionList.LastOrDefault().GetValueOrDefault(""))
             {
-                TaxAddress = ((VisualElement)PersonalTaxAddress).IsVisible = false;
+                TaxAddress = PersonalTaxAddress.IsVisible = false;
             }
             else
             {
-                TaxAddress = ((VisualElement)PersonalTaxAddress).IsVisible = true;
+                TaxAddress = PersonalTaxAddress.IsVisible = true;
             }
             ChangeColorButton();
         }

@@ -56,7 +56,7 @@ namespace BrasaRex.Views.TA
 						Title.SelectedIndex = IndexOfDisplay(TitleOptionList, TAInfo.Title5);
 						if (!TAInfo.BnfLaw5)
 						{
-							((VisualElement)BenefitOther).IsVisible = true;
+							BenefitOther.IsVisible = true;
 							// The beneficiary title is looked up in TitleOptionList, the English
 							// names, not in BenefitTitleOptionList.
 							TitleOther.SelectedIndex = IndexOfDisplay(TitleOptionList, TAInfo.BnfTitle5);
@@ -103,9 +103,9 @@ namespace BrasaRex.Views.TA
 							LoadPickerOfSubDistrict(PickerAddressDistrict.ctrPicker, SelectObjAmphur, true);
 							PickerAddressDistrict.ctrPicker.SelectedIndex = 0;
 							PickerAddressZipCode.ctrPicker.SelectedIndex = 0;
-							((VisualElement)PickerAddressAmphur).IsEnabled = SelectObjProvince != null;
-							((VisualElement)PickerAddressDistrict).IsEnabled = SelectObjAmphur != null;
-							((VisualElement)PickerAddressZipCode).IsEnabled = SelectObjDistrict != null;
+							PickerAddressAmphur.IsEnabled = SelectObjProvince != null;
+							PickerAddressDistrict.IsEnabled = SelectObjAmphur != null;
+							PickerAddressZipCode.IsEnabled = SelectObjDistrict != null;
 							ChangeColorButton();
 						}
 					};
@@ -132,9 +132,9 @@ namespace BrasaRex.Views.TA
 							LoadPickerOfSubDistrict(PickerAddressDistrict.ctrPicker, SelectObjAmphur, true);
 							PickerAddressDistrict.ctrPicker.SelectedIndex = 0;
 							PickerAddressZipCode.ctrPicker.SelectedIndex = 0;
-							((VisualElement)PickerAddressAmphur).IsEnabled = SelectObjProvince != null;
-							((VisualElement)PickerAddressDistrict).IsEnabled = SelectObjAmphur != null;
-							((VisualElement)PickerAddressZipCode).IsEnabled = SelectObjDistrict != null;
+							PickerAddressAmphur.IsEnabled = SelectObjProvince != null;
+							PickerAddressDistrict.IsEnabled = SelectObjAmphur != null;
+							PickerAddressZipCode.IsEnabled = SelectObjDistrict != null;
 							ChangeColorButton();
 						}
 					};
@@ -157,9 +157,9 @@ namespace BrasaRex.Views.TA
 							PickerAddressDistrict.lblDisplayData.Text = selectedText3;
 							LoadPickerOfZipCode(PickerAddressZipCode.ctrPicker, SelectObjDistrict, true);
 							PickerAddressZipCode.ctrPicker.SelectedIndex = 0;
-							((VisualElement)PickerAddressAmphur).IsEnabled = SelectObjProvince != null;
-							((VisualElement)PickerAddressDistrict).IsEnabled = SelectObjAmphur != null;
-							((VisualElement)PickerAddressZipCode).IsEnabled = SelectObjDistrict != null;
+							PickerAddressAmphur.IsEnabled = SelectObjProvince != null;
+							PickerAddressDistrict.IsEnabled = SelectObjAmphur != null;
+							PickerAddressZipCode.IsEnabled = SelectObjDistrict != null;
 							ChangeColorButton();
 						}
 					};
@@ -183,9 +183,9 @@ namespace BrasaRex.Views.TA
 						finally
 						{
 							PickerAddressZipCode.lblDisplayData.Text = text;
-							((VisualElement)PickerAddressAmphur).IsEnabled = SelectObjProvince != null;
-							((VisualElement)PickerAddressDistrict).IsEnabled = SelectObjAmphur != null;
-							((VisualElement)PickerAddressZipCode).IsEnabled = SelectObjDistrict != null;
+							PickerAddressAmphur.IsEnabled = SelectObjProvince != null;
+							PickerAddressDistrict.IsEnabled = SelectObjAmphur != null;
+							PickerAddressZipCode.IsEnabled = SelectObjDistrict != null;
 							ChangeColorButton();
 						}
 					};
@@ -196,9 +196,9 @@ namespace BrasaRex.Views.TA
 					PickerAddressAmphur.ctrPicker.SelectedIndex = 0;
 					PickerAddressDistrict.ctrPicker.SelectedIndex = 0;
 					PickerAddressZipCode.ctrPicker.SelectedIndex = 0;
-					((VisualElement)PickerAddressAmphur).IsEnabled = SelectObjProvince != null;
-					((VisualElement)PickerAddressDistrict).IsEnabled = SelectObjAmphur != null;
-					((VisualElement)PickerAddressZipCode).IsEnabled = SelectObjDistrict != null;
+					PickerAddressAmphur.IsEnabled = SelectObjProvince != null;
+					PickerAddressDistrict.IsEnabled = SelectObjAmphur != null;
+					PickerAddressZipCode.IsEnabled = SelectObjDistrict != null;
 					// The tax address (suffix 2) repeats the home-address cascade on its own
 					// pickers and selection objects. The two addresses never share state.
 					SelectObjProvince2 = null;
@@ -223,9 +223,9 @@ namespace BrasaRex.Views.TA
 							LoadPickerOfSubDistrict(PickerAddressDistrict2.ctrPicker, SelectObjAmphur2, true);
 							PickerAddressDistrict2.ctrPicker.SelectedIndex = 0;
 							PickerAddressZipcode2.ctrPicker.SelectedIndex = 0;
-							((VisualElement)PickerAddressAmphur2).IsEnabled = SelectObjProvince2 != null;
-							((VisualElement)PickerAddressDistrict2).IsEnabled = SelectObjAmphur2 != null;
-							((VisualElement)PickerAddressZipcode2).IsEnabled = SelectObjDistrict2 != null;
+							PickerAddressAmphur2.IsEnabled = SelectObjProvince2 != null;
+							PickerAddressDistrict2.IsEnabled = SelectObjAmphur2 != null;
+							PickerAddressZipcode2.IsEnabled = SelectObjDistrict2 != null;
 							ChangeColorButton();
 						}
 					};
@@ -249,9 +249,9 @@ namespace BrasaRex.Views.TA
 							LoadPickerOfSubDistrict(PickerAddressDistrict2.ctrPicker, SelectObjAmphur2, true);
 							PickerAddressDistrict2.ctrPicker.SelectedIndex = 0;
 							PickerAddressZipcode2.ctrPicker.SelectedIndex = 0;
-							((VisualElement)PickerAddressAmphur2).IsEnabled = SelectObjProvince2 != null;
-							((VisualElement)PickerAddressDistrict2).IsEnabled = SelectObjAmphur2 != null;
-							((VisualElement)PickerAddressZipcode2).IsEnabled = SelectObjDistrict2 != null;
+							PickerAddressAmphur2.IsEnabled = SelectObjProvince2 != null;
+							PickerAddressDistrict2.IsEnabled = SelectObjAmphur2 != null;
+							PickerAddressZipcode2.IsEnabled = SelectObjDistrict2 != null;
 							ChangeColorButton();
 						}
 					};
@@ -274,9 +274,9 @@ namespace BrasaRex.Views.TA
 							PickerAddressDistrict2.lblDisplayData.Text = selectedText;
 							LoadPickerOfZipCode(PickerAddressZipcode2.ctrPicker, SelectObjDistrict2, true);
 							PickerAddressZipcode2.ctrPicker.SelectedIndex = 0;
-							((VisualElement)PickerAddressAmphur2).IsEnabled = SelectObjProvince2 != null;
-							((VisualElement)PickerAddressDistrict2).IsEnabled = SelectObjAmphur2 != null;
-							((VisualElement)PickerAddressZipcode2).IsEnabled = SelectObjDistrict2 != null;
+							PickerAddressAmphur2.IsEnabled = SelectObjProvince2 != null;
+							PickerAddressDistrict2.IsEnabled = SelectObjAmphur2 != null;
+							PickerAddressZipcode2.IsEnabled = SelectObjDistrict2 != null;
 							ChangeColorButton();
 						}
 					};
@@ -298,9 +298,9 @@ namespace BrasaRex.Views.TA
 						finally
 						{
 							PickerAddressZipcode2.lblDisplayData.Text = text;
-							((VisualElement)PickerAddressAmphur2).IsEnabled = SelectObjProvince2 != null;
-							((VisualElement)PickerAddressDistrict2).IsEnabled = SelectObjAmphur2 != null;
-							((VisualElement)PickerAddressZipcode2).IsEnabled = SelectObjDistrict2 != null;
+							PickerAddressAmphur2.IsEnabled = SelectObjProvince2 != null;
+							PickerAddressDistrict2.IsEnabled = SelectObjAmphur2 != null;
+							PickerAddressZipcode2.IsEnabled = SelectObjDistrict2 != null;
 							ChangeColorButton();
 						}
 					};
@@ -308,9 +308,9 @@ namespace BrasaRex.Views.TA
 					PickerAddressAmphur2.ctrPicker.SelectedIndex = 0;
 					PickerAddressDistrict2.ctrPicker.SelectedIndex = 0;
 					PickerAddressZipcode2.ctrPicker.SelectedIndex = 0;
-					((VisualElement)PickerAddressAmphur2).IsEnabled = SelectObjProvince2 != null;
-					((VisualElement)PickerAddressDistrict2).IsEnabled = SelectObjAmphur2 != null;
-					((VisualElement)PickerAddressZipcode2).IsEnabled = SelectObjDistrict2 != null;
+					PickerAddressAmphur2.IsEnabled = SelectObjProvince2 != null;
+					PickerAddressDistrict2.IsEnabled = SelectObjAmphur2 != null;
+					PickerAddressZipcode2.IsEnabled = SelectObjDistrict2 != null;
 					// Saved addresses are restored only on the first load, so later language
 					// refreshes keep what the user picked. The order is province, district,
 					// sub-district, then postcode, because each assignment fills the next picker's
@@ -330,7 +330,7 @@ namespace BrasaRex.Views.TA
 							// TaxAddress is set.
 							if (TaxAddress)
 							{
-								((VisualElement)PersonalTaxAddress).IsVisible = true;
+								PersonalTaxAddress.IsVisible = true;
 								PickerAddressProvince2.ctrPicker.SelectedIndex = IndexOfDisplay(PickerAddressProvince2.ctrPicker.Items, TADetailModel.Current.TaxTraverller5.Province);
 								PickerAddressAmphur2.ctrPicker.SelectedIndex = IndexOfDisplay(PickerAddressAmphur2.ctrPicker.Items, TADetailModel.Current.TaxTraverller5.District);
 								PickerAddressDistrict2.ctrPicker.SelectedIndex = IndexOfDisplay(PickerAddressDistrict2.ctrPicker.Items, TADetailModel.Current.TaxTraverller5.SubDistrict);
