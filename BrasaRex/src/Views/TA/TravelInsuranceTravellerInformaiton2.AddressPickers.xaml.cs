@@ -52,9 +52,9 @@ namespace BrasaRex.Views.TA
                 // The postal code is reset here as well, so no code from the old province stays
                 // shown under a new one.
                 this.PickerAddressZipCode.ctrPicker.SelectedIndex = 0;
-                ((VisualElement)this.PickerAddressAmphur).IsEnabled = this.SelectObjProvince != null;
-                ((VisualElement)this.PickerAddressDistrict).IsEnabled = this.SelectObjAmphur != null;
-                ((VisualElement)this.PickerAddressZipCode).IsEnabled = this.SelectObjDistrict != null;
+                this.PickerAddressAmphur.IsEnabled = this.SelectObjProvince != null;
+                this.PickerAddressDistrict.IsEnabled = this.SelectObjAmphur != null;
+                this.PickerAddressZipCode.IsEnabled = this.SelectObjDistrict != null;
                 // The enabled states and the button colour are refreshed last, after all the lower
                 // selections have been updated.
                 this.ChangeColorButton();
@@ -85,9 +85,9 @@ namespace BrasaRex.Views.TA
                 LoadPickerOfSubDistrict(this.PickerAddressDistrict.ctrPicker, this.SelectObjAmphur, true);
                 this.PickerAddressDistrict.ctrPicker.SelectedIndex = 0;
                 this.PickerAddressZipCode.ctrPicker.SelectedIndex = 0;
-                ((VisualElement)this.PickerAddressAmphur).IsEnabled = this.SelectObjProvince != null;
-                ((VisualElement)this.PickerAddressDistrict).IsEnabled = this.SelectObjAmphur != null;
-                ((VisualElement)this.PickerAddressZipCode).IsEnabled = this.SelectObjDistrict != null;
+                this.PickerAddressAmphur.IsEnabled = this.SelectObjProvince != null;
+                this.PickerAddressDistrict.IsEnabled = this.SelectObjAmphur != null;
+                this.PickerAddressZipCode.IsEnabled = this.SelectObjDistrict != null;
                 this.ChangeColorButton();
             }
         }
@@ -112,9 +112,9 @@ namespace BrasaRex.Views.TA
                 // disabled while that sub-district is null.
                 LoadPickerOfZipCode(this.PickerAddressZipCode.ctrPicker, this.SelectObjDistrict, true);
                 this.PickerAddressZipCode.ctrPicker.SelectedIndex = 0;
-                ((VisualElement)this.PickerAddressAmphur).IsEnabled = this.SelectObjProvince != null;
-                ((VisualElement)this.PickerAddressDistrict).IsEnabled = this.SelectObjAmphur != null;
-                ((VisualElement)this.PickerAddressZipCode).IsEnabled = this.SelectObjDistrict != null;
+                this.PickerAddressAmphur.IsEnabled = this.SelectObjProvince != null;
+                this.PickerAddressDistrict.IsEnabled = this.SelectObjAmphur != null;
+                this.PickerAddressZipCode.IsEnabled = this.SelectObjDistrict != null;
                 this.ChangeColorButton();
             }
         }
@@ -139,9 +139,9 @@ namespace BrasaRex.Views.TA
             finally
             {
                 this.PickerAddressZipCode.lblDisplayData.Text = local;
-                ((VisualElement)this.PickerAddressAmphur).IsEnabled = this.SelectObjProvince != null;
-                ((VisualElement)this.PickerAddressDistrict).IsEnabled = this.SelectObjAmphur != null;
-                ((VisualElement)this.PickerAddressZipCode).IsEnabled = this.SelectObjDistrict != null;
+                this.PickerAddressAmphur.IsEnabled = this.SelectObjProvince != null;
+                this.PickerAddressDistrict.IsEnabled = this.SelectObjAmphur != null;
+                this.PickerAddressZipCode.IsEnabled = this.SelectObjDistrict != null;
                 this.ChangeColorButton();
             }
         }
@@ -170,9 +170,9 @@ namespace BrasaRex.Views.TA
                 LoadPickerOfSubDistrict(this.PickerAddressDistrict2.ctrPicker, this.SelectObjAmphur2, true);
                 this.PickerAddressDistrict2.ctrPicker.SelectedIndex = 0;
                 this.PickerAddressZipcode2.ctrPicker.SelectedIndex = 0;
-                ((VisualElement)this.PickerAddressAmphur2).IsEnabled = this.SelectObjProvince2 != null;
-                ((VisualElement)this.PickerAddressDistrict2).IsEnabled = this.SelectObjAmphur2 != null;
-                ((VisualElement)this.PickerAddressZipcode2).IsEnabled = this.SelectObjDistrict2 != null;
+                this.PickerAddressAmphur2.IsEnabled = this.SelectObjProvince2 != null;
+                this.PickerAddressDistrict2.IsEnabled = this.SelectObjAmphur2 != null;
+                this.PickerAddressZipcode2.IsEnabled = this.SelectObjDistrict2 != null;
                 this.ChangeColorButton();
             }
         }
@@ -193,9 +193,9 @@ namespace BrasaRex.Views.TA
                 LoadPickerOfSubDistrict(this.PickerAddressDistrict2.ctrPicker, this.SelectObjAmphur2, true);
                 this.PickerAddressDistrict2.ctrPicker.SelectedIndex = 0;
                 this.PickerAddressZipcode2.ctrPicker.SelectedIndex = 0;
-                ((VisualElement)this.PickerAddressAmphur2).IsEnabled = this.SelectObjProvince2 != null;
-                ((VisualElement)this.PickerAddressDistrict2).IsEnabled = this.SelectObjAmphur2 != null;
-                ((VisualElement)this.PickerAddressZipcode2).IsEnabled = this.SelectObjDistrict2 != null;
+                this.PickerAddressAmphur2.IsEnabled = this.SelectObjProvince2 != null;
+                this.PickerAddressDistrict2.IsEnabled = this.SelectObjAmphur2 != null;
+                this.PickerAddressZipcode2.IsEnabled = this.SelectObjDistrict2 != null;
                 this.ChangeColorButton();
             }
         }
@@ -215,9 +215,9 @@ namespace BrasaRex.Views.TA
                 this.PickerAddressDistrict2.lblDisplayData.Text = local;
                 LoadPickerOfZipCode(this.PickerAddressZipcode2.ctrPicker, this.SelectObjDistrict2, true);
                 this.PickerAddressZipcode2.ctrPicker.SelectedIndex = 0;
-                ((VisualElement)this.PickerAddressAmphur2).IsEnabled = this.SelectObjProvince2 != null;
-                ((VisualElement)this.PickerAddressDistrict2).IsEnabled = this.SelectObjAmphur2 != null;
-                ((VisualElement)this.PickerAddressZipcode2).IsEnabled = this.SelectObjDistrict2 != null;
+                this.PickerAddressAmphur2.IsEnabled = this.SelectObjProvince2 != null;
+                this.PickerAddressDistrict2.IsEnabled = this.SelectObjAmphur2 != null;
+                this.PickerAddressZipcode2.IsEnabled = this.SelectObjDistrict2 != null;
                 this.ChangeColorButton();
             }
         }
@@ -240,9 +240,9 @@ namespace BrasaRex.Views.TA
             finally
             {
                 this.PickerAddressZipcode2.lblDisplayData.Text = local;
-                ((VisualElement)this.PickerAddressAmphur2).IsEnabled = this.SelectObjProvince2 != null;
-                ((VisualElement)this.PickerAddressDistrict2).IsEnabled = this.SelectObjAmphur2 != null;
-                ((VisualElement)this.PickerAddressZipcode2).IsEnabled = this.SelectObjDistrict2 != null;
+                this.PickerAddressAmphur2.IsEnabled = this.SelectObjProvince2 != null;
+                this.PickerAddressDistrict2.IsEnabled = this.SelectObjAmphur2 != null;
+                this.PickerAddressZipcode2.IsEnabled = this.SelectObjDistrict2 != null;
                 this.ChangeColorButton();
             }
         }

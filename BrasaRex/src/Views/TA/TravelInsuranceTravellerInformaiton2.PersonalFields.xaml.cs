@@ -33,16 +33,16 @@ namespace BrasaRex.Views.TA
         }
         void PersonalBenefit_OnSelectedIndexChanged(object sender, object e)
         {
-            SyrorelBindablePicker test = sender as SyrorelBindablePicker;
-            string selectindex = (string)test.SelectedItem;
+            SyrorelBindablePicker picker = sender as SyrorelBindablePicker;
+            string selectedName = (string)picker.SelectedItem;
             // The last entry in the master list opens the free-text "other" field. Every other
             // entry hides it. The first-entry branch has the same effect as the else branch.
-            if (Benefit.MasterDataValue.ListOfValues.LastOrDefault().ValueName == selectindex)
+            if (Benefit.MasterDataValue.ListOfValues.LastOrDefault().ValueName == selectedName)
             {
                 TxtBenefittype = false;
                 BenefitOther.IsVisible = true;
             }
-            else if (Benefit.MasterDataValue.ListOfValues.FirstOrDefault().ValueName == selectindex)
+            else if (Benefit.MasterDataValue.ListOfValues.FirstOrDefault().ValueName == selectedName)
             {
                 TxtBenefittype = true;
                 BenefitOther.IsVisible = false;
@@ -54,15 +54,15 @@ namespace BrasaRex.Views.TA
             }
             // Find returns null when no entry has this ValueName, for example when nothing is
             // selected. The code is then left as it is.
-            Benefitcode = Benefit.MasterDataValue.ListOfValues.Find(x => x.ValueName == selectindex)?.ListOfValueID ?? Benefitcode;
-            BenefitCodename= selectindex;
+            Benefitcode = Benefit.MasterDataValue.ListOfValues.Find(x => x.ValueName == selectedName)?.ListOfValueID ?? Benefitcode;
+            BenefitCodename= selectedName;
             ChangeColorButton();
         }
         void TaxAddress_OnSelectedIndexChanged(object sender, object e)
         {
-            SyrorelBindablePicker test = sender as SyrorelBindablePicker;
-            int selectindex = test.SelectedIndex;
-            Taxtype = (string)test.SelectedItem;
+            SyrorelBindablePicker picker = sender as SyrorelBindablePicker;
+            int selectindex = picker.SelectedIndex;
+            Taxtype = (string)picker.SelectedItem;
             // A cleared picker reports -1. It hides the tax address fields the same way the last
             // option does.
             if (selectindex.Equals(-1))
