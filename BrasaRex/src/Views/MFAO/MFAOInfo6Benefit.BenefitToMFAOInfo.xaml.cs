@@ -31,7 +31,6 @@ namespace BrasaRex.Views.MFAO
         {
             try
             {
-                var statecitizeninfoinsert = new AccountEntity();
                 MFAOInfo.BnfOther = this.RSBenefit;
                 MFAOInfo.BnfTitleName = this.TxtBenefitTitle;
                 MFAOInfo.BnfTitleNameOther = this.TxtBenefitTitleOther;

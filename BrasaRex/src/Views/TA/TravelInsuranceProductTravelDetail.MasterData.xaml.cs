@@ -28,9 +28,7 @@ namespace BrasaRex.Views.TA
                 // Result order is fixed: index 0 holds the master data and index 1 the country
                 // list, so fewer than two results throws and is swallowed below.
                 this.MasterDataList = JsonConvert.DeserializeObject<MasterDataList>(resultList.Result[0].ResultValue);
-                CountryTAList countryTA = new CountryTAList();
-                countryTA = JsonConvert.DeserializeObject<CountryTAList>(resultList.Result[1].ResultValue);
-                this.countryTA = countryTA;
+                this.countryTA = JsonConvert.DeserializeObject<CountryTAList>(resultList.Result[1].ResultValue);
                 // Master data ID "2" is the trip status list and "3" the traveller count list.
                 MFAOMasterDataValueEntity status = this.MasterDataList.MasterData.Find(x => x.MasterDataID == "2");
                 MFAOMasterDataValueEntity traveler = this.MasterDataList.MasterData.Find(x => x.MasterDataID == "3");

@@ -19,7 +19,6 @@ namespace BrasaRex.Views.MFAO.MFFlip
         {
             try
             {
-                new AccountEntity();
                 this.MFAOInfo.MFAODetail.BnfOther = this.RSBenefit;
                 this.MFAOInfo.MFAODetail.BnfTitleName = this.TxtBenefitTitle;
                 this.MFAOInfo.MFAODetail.BnfTitleNameOther = this.TxtBenefitTitleOther;
