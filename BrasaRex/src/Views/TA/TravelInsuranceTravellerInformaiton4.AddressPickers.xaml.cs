@@ -132,12 +132,12 @@ namespace BrasaRex.Views.TA
             {
                 Picker senderForm = sender as Picker;
                 getsenderValue = senderForm.SelectedIndex > -1 && senderForm.SelectedIndex < senderForm.Items.Count ? DigitalLending.Helper.Trim(senderForm.Items[senderForm.SelectedIndex]) : "";
-                // test only receives the parsed number, which is not used. Only the success flag
-                // is kept.
-                int test = 0;
+                // parsedZipCode only receives the parsed number, which is not used. Only the success
+                // flag is kept.
+                int parsedZipCode = 0;
                 // SelectObjZipCode is a flag: true only when the trimmed text parses as an int.
                 // For example "10200" gives true, while "" or text containing letters gives false.
-                SelectObjZipCode = int.TryParse(getsenderValue, out test);
+                SelectObjZipCode = int.TryParse(getsenderValue, out parsedZipCode);
             }
             catch (Exception ex)
             {
@@ -245,10 +245,10 @@ namespace BrasaRex.Views.TA
             {
                 Picker senderForm = sender as Picker;
                 getsenderValue = senderForm.SelectedIndex > -1 && senderForm.SelectedIndex < senderForm.Items.Count ? DigitalLending.Helper.Trim(senderForm.Items[senderForm.SelectedIndex]) : "";
-                int test = 0;
+                int parsedZipCode = 0;
                 // This is the tax-address counterpart of SelectObjZipCode: true only when the
                 // picked text parses as an int.
-                SelectObjZipCode2 = int.TryParse(getsenderValue, out test);
+                SelectObjZipCode2 = int.TryParse(getsenderValue, out parsedZipCode);
             }
             catch (Exception ex)
             {
