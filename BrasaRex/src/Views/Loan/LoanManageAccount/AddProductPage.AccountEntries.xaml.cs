@@ -458,7 +458,7 @@ namespace BrasaRex.Views.Loan.LoanManageAccount
             if (CvvEntry.IsVisible)
             {
                 sum++;
-                if (Cvv?.Length == 3)
+                if (Cvv?.Length == maxLengthCvv)
                 {
                     sumValidate++;
                 }
@@ -467,7 +467,7 @@ namespace BrasaRex.Views.Loan.LoanManageAccount
             {
                 sum++;
                 // The expiry must be five characters long and also pass IsExpiryDate.
-                if (ExpiryDate?.Length == 5 && IsExpiryDate(ExpiryDateEntry.Text))
+                if (ExpiryDate?.Length == maxLengthExpiryDate && IsExpiryDate(ExpiryDateEntry.Text))
                 {
                     sumValidate++;
                 }

@@ -621,9 +621,9 @@ namespace BrasaRex.Views.Loan.LoanManageAccount
             if (txtATMPIN != null)
             {
                 // The ATM PIN is held to at most 6 digits.
-                if (txtATMPIN.Length > 6)
+                if (txtATMPIN.Length > maxLengthPIN)
                 {
-                    txtATMPIN = txtATMPIN.Remove(6);
+                    txtATMPIN = txtATMPIN.Remove(maxLengthPIN);
                 }
 
                 if (!IsNumber(txtATMPIN))
@@ -631,7 +631,7 @@ namespace BrasaRex.Views.Loan.LoanManageAccount
                     txtATMPIN = txtATMPIN.Replace(".", "");
                 }
                 // This is true for any length from 4 to 6 digits, after the cut to 6 above.
-                bool isEnable = (txtATMPIN.Length == 6 || txtATMPIN.Length > 3);
+                bool isEnable = (txtATMPIN.Length == maxLengthPIN || txtATMPIN.Length > 3);
                 ATMPINEntry.IsVisibleIcon = isEnable;
                 UpdateAddButtonState();
             }
@@ -790,7 +790,7 @@ namespace BrasaRex.Views.Loan.LoanManageAccount
             var newValue = e.NewTextValue;
 
             // Input longer than "MM/YY" (5 characters) is rejected by restoring the previous text.
-            if (newValue?.Length > 5)
+            if (newValue?.Length > maxLengthExpiryDate)
             {
                 ExpiryDate = oldValue;
             }
@@ -814,7 +814,7 @@ namespace BrasaRex.Views.Loan.LoanManageAccount
             }
             // The tick shows only for a complete "MM/YY" that IsExpiryDate accepts as a future
             // month.
-            ExpiryDateEntry.IsVisibleIcon = ExpiryDate?.Length == 5 && IsExpiryDate(ExpiryDateEntry.Text);
+            ExpiryDateEntry.IsVisibleIcon = ExpiryDate?.Length == maxLengthExpiryDate && IsExpiryDate(ExpiryDateEntry.Text);
             
             // Any edit to the expiry or CVV hides the last verified result and returns the flow to
             // ADD. This makes the next tap verify again instead of confirming stale details.
@@ -830,9 +830,9 @@ namespace BrasaRex.Views.Loan.LoanManageAccount
             var newValue = e.NewTextValue;
             // The CVV is held to 3 characters by restoring the previous text when more are
             // entered.
-            if (newValue?.Length > 3)
+            if (newValue?.Length > maxLengthCvv)
             { Cvv = oldValue; }
-            CvvEntry.IsVisibleIcon = Cvv?.Length == 3;
+            CvvEntry.IsVisibleIcon = Cvv?.Length == maxLengthCvv;
 
             IsAccountDetailVisible = false;
             CurrentbuttonClickState = BUTTONCLICK_STATE.ADD;
