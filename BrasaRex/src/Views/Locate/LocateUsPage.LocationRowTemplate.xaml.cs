@@ -10,7 +10,7 @@ namespace BrasaRex.Views.Locate
 {
     public partial class LocateUsPage: ContentPage
     {
-        private sealed partial class fow
+        private sealed partial class LocationRowTemplate
         {
             internal LocateUsPage root;
 
