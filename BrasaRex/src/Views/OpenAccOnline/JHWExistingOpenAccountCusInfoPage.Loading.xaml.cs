@@ -239,7 +239,7 @@ namespace BrasaRex.Views.OpenAccOnline
                         else
                         {
                             strResSubDistrict = "ตำบล";
-                            strResDistrictLabel = "อำเภอ"; ;
+                            strResDistrictLabel = "อำเภอ";
                         }
                     }
                     if (!string.IsNullOrEmpty(strContactAddressProvince) && DigitalLending.Helper.IsEngLanguage)
@@ -343,7 +343,7 @@ namespace BrasaRex.Views.OpenAccOnline
                         else
                         {
                             strWorkSubDistrict = "ตำบล";
-                            strWorkDistrictLabel = "อำเภอ"; ;
+                            strWorkDistrictLabel = "อำเภอ";
                         }
                     }
                     if (!string.IsNullOrEmpty(strWorkAddressProvince) && DigitalLending.Helper.IsEngLanguage)

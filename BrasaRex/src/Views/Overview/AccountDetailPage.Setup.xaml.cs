@@ -31,7 +31,7 @@ namespace BrasaRex.Views.Overview
             if (!_initialized)
             {
                 PrepareBackgroundImage();
-                List<QuickActionButton> actions = new List<QuickActionButton>(); ;
+                List<QuickActionButton> actions = new List<QuickActionButton>();
                 // Deposit-style accounts get transfer, pay bill and top-up, and a
                 // statement-request button takes the place of the filter button in the same grid
                 // cell.

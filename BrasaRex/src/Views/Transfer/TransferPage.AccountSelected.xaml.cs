@@ -271,7 +271,7 @@ namespace BrasaRex.Views.Transfer
             else
             {
                 // Need to select to account
-                _currentState = TransferPageState.SelectToAccount; ;
+                _currentState = TransferPageState.SelectToAccount;
 
                 UpdateBackNavigationBar();
 
