@@ -42,7 +42,7 @@ namespace BrasaRex.Views.Loan
                     return;
                 }
 
-                bool result = await DependencyService.Get<IViewPDF>().PdfDownloadAndViewTask(urlFile);
+                await DependencyService.Get<IViewPDF>().PdfDownloadAndViewTask(urlFile);
 
             }
             else
