@@ -100,8 +100,7 @@ namespace BrasaRex.Views.Transfer
 		/// <param name="e"></param>
 		public void RecurringPicker_SelectedIndexChanged(object sender, EventArgs e)
 		{
-			Picker picker = new Picker();
-			picker = (Picker)sender;
+			Picker picker = (Picker)sender;
 			int selectItem = picker.SelectedIndex;
 
 			if (!_scheduleNowEnabled)
