@@ -498,10 +498,9 @@ namespace BrasaRex.Views.TransactionLimit
                 // This page is built but never pushed; the page chosen below is used instead.
                 var view = new SubMenuPage(ProcessMode.UserProfile_UnlockOTP, true);
                 int type_user = 1;
-                ResultEntity response = new ResultEntity();
 
                 // The customer ID is hashed with ToCustMD5 before the check is sent.
-                response = await connection.CheckExistCasa(connection.CustomerID.ToCustMD5());
+                ResultEntity response = await connection.CheckExistCasa(connection.CustomerID.ToCustMD5());
 
                 // A null response also reaches ShowErrorDialog, and the method then returns
                 // without navigating anywhere.
