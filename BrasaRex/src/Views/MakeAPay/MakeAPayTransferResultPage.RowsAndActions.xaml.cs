@@ -274,20 +274,20 @@ namespace BrasaRex.Views.MakeAPay
 
                         if (data.IsPromptPay)
                         {
-                            int _angonnymize = 0;
+                            int cidOrMobile = 0;
                             // PromptPay ids longer than 10 characters get image type 0, those of
                             // 10 or fewer get type 1.
                             if (item.AccNo.GetValueOrDefault("").Length > 10)
                             {
-                                _angonnymize = 0;
+                                cidOrMobile = 0;
                             }
                             else
                             {
-                                _angonnymize = 1;
+                                cidOrMobile = 1;
                             }
                             data.ImageFavorite = FavoriteExtention.DefaultImage_FavoriteTransfer(
                                 isPromptPay: true,
-                                cid_Or_MOB: _angonnymize,
+                                cid_Or_MOB: cidOrMobile,
                                 accno: item.AccNo,
                                 mode: (int)ModeTransferPromptpay.Favorite,
                                 favID: data.FavoriteID.ToString());
