@@ -42,14 +42,14 @@ namespace BrasaRex.Views.TransferSwift
 
             public void OnAccountSelected(Object account)
             {
-                AccountEntity account1 = account as AccountEntity;
+                AccountEntity accountEntity = account as AccountEntity;
                 // When Ref_CR038 is set it replaces AccNo and is then cleared, so a repeated
                 // selection of the same object keeps the copied number rather than overwriting
                 // again.
-                if (account1 != null && !account1.Ref_CR038.IsNullOrEmpty())
+                if (accountEntity != null && !accountEntity.Ref_CR038.IsNullOrEmpty())
                 {
-                    account1.AccNo = account1.Ref_CR038;
-                    account1.Ref_CR038 = null;
+                    accountEntity.AccNo = accountEntity.Ref_CR038;
+                    accountEntity.Ref_CR038 = null;
                 }
 
                 // Selection may arrive off the UI thread; the page update is marshalled to the
