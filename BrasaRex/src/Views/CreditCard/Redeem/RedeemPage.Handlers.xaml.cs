@@ -49,8 +49,7 @@ namespace BrasaRex.Views.CreditCard.Redeem
                     this.RO_CashRequired.IsVisible = false;
                     // The default text is the points-plus-cash wording; each branch below
                     // overwrites it for its own case.
-                    string content = "";
-                    content = CreditCardResources.redeem_format_product_point_amount
+                    string content = CreditCardResources.redeem_format_product_point_amount
                         .Replace("{point}", $"{product.PointRequired ?? 0:N0}")
                         .Replace("{amount}", $"{product.CashRequired ?? 0.0M:#,###.##}");
                     // Only the points and cash rows are switched here; the radio buttons keep
@@ -136,8 +135,8 @@ namespace BrasaRex.Views.CreditCard.Redeem
                 this.SelectProduct = gift;
                 // With no callback, the null-conditional yields a null task and awaiting it
                 // throws, which the catch absorbs, so nothing after this line runs.
-                bool b = await this._callback?.OnGiftProductSelected(this, gift);
-                if (!b) return;
+                bool accepted = await this._callback?.OnGiftProductSelected(this, gift);
+                if (!accepted) return;
                 this._currentState = RedeemPageState.EnterUnit;
                 UpdateGiftProductDisplay();
                 UpdateBackNavigationBar();
