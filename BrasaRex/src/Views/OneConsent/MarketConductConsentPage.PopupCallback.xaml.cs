@@ -61,9 +61,7 @@ namespace BrasaRex.Views.OneConsent
         {
             // The result is passed on unchanged, including null or error, so the caller must check
             // it.
-            ResultEntity result = await PrinoMex.Current.Connection.StampShowPopupConsent().ConfigureAwait(continueOnCapturedContext: false);
-
-            return result;
+            return await PrinoMex.Current.Connection.StampShowPopupConsent().ConfigureAwait(continueOnCapturedContext: false);
         }
 
         public Task ShowPopup(Page mainPage)
