@@ -358,20 +358,20 @@ namespace BrasaRex.Views.History
                     var ShowdetailValueEN5 = string.Empty;
 
                     // Any language other than "th" uses the English biller info.
-                    var languages = (PrinoMex.Current.Language == "th");
+                    var isThai = (PrinoMex.Current.Language == "th");
                     if (HistoryData.HaveOnlineInfo)
                     {
-                        ShowdetailLabelEN1 = languages ? HistoryData.BillerInfoLabelTh1 : HistoryData.BillerInfoLabelEn1;
-                        ShowdetailLabelEN2 = languages ? HistoryData.BillerInfoLabelTh2 : HistoryData.BillerInfoLabelEn2;
-                        ShowdetailLabelEN3 = languages ? HistoryData.BillerInfoLabelTh3 : HistoryData.BillerInfoLabelEn3;
-                        ShowdetailLabelEN4 = languages ? HistoryData.BillerInfoLabelTh4 : HistoryData.BillerInfoLabelEn4;
-                        ShowdetailLabelEN5 = languages ? HistoryData.BillerInfoLabelTh5 : HistoryData.BillerInfoLabelEn5;
+                        ShowdetailLabelEN1 = isThai ? HistoryData.BillerInfoLabelTh1 : HistoryData.BillerInfoLabelEn1;
+                        ShowdetailLabelEN2 = isThai ? HistoryData.BillerInfoLabelTh2 : HistoryData.BillerInfoLabelEn2;
+                        ShowdetailLabelEN3 = isThai ? HistoryData.BillerInfoLabelTh3 : HistoryData.BillerInfoLabelEn3;
+                        ShowdetailLabelEN4 = isThai ? HistoryData.BillerInfoLabelTh4 : HistoryData.BillerInfoLabelEn4;
+                        ShowdetailLabelEN5 = isThai ? HistoryData.BillerInfoLabelTh5 : HistoryData.BillerInfoLabelEn5;
 
-                        ShowdetailValueEN1 = languages ? HistoryData.BillerInfoValueTh1 : HistoryData.BillerInfoValueEn1;
-                        ShowdetailValueEN2 = languages ? HistoryData.BillerInfoValueTh2 : HistoryData.BillerInfoValueEn2;
-                        ShowdetailValueEN3 = languages ? HistoryData.BillerInfoValueTh3 : HistoryData.BillerInfoValueEn3;
-                        ShowdetailValueEN4 = languages ? HistoryData.BillerInfoValueTh4 : HistoryData.BillerInfoValueEn4;
-                        ShowdetailValueEN5 = languages ? HistoryData.BillerInfoValueTh5 : HistoryData.BillerInfoValueEn5;
+                        ShowdetailValueEN1 = isThai ? HistoryData.BillerInfoValueTh1 : HistoryData.BillerInfoValueEn1;
+                        ShowdetailValueEN2 = isThai ? HistoryData.BillerInfoValueTh2 : HistoryData.BillerInfoValueEn2;
+                        ShowdetailValueEN3 = isThai ? HistoryData.BillerInfoValueTh3 : HistoryData.BillerInfoValueEn3;
+                        ShowdetailValueEN4 = isThai ? HistoryData.BillerInfoValueTh4 : HistoryData.BillerInfoValueEn4;
+                        ShowdetailValueEN5 = isThai ? HistoryData.BillerInfoValueTh5 : HistoryData.BillerInfoValueEn5;
 
                         // A label is added only when its value is non-empty, and the matching
                         // value is added under the same test. This keeps the two lists aligned.
