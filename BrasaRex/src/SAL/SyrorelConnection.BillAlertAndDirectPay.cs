@@ -518,7 +518,7 @@ namespace BrasaRex.SAL
                 bool isUnsucessPage = registerInfo.Postcode.GetValueOrDefault("").ToCharArray().LastOrDefault() == '8'
                     || registerInfo.CardNo.GetValueOrDefault("").ToCharArray().LastOrDefault() == '8';
 
-                var errorCode = isUnsucessPage ? "9999" : (isCaseOTPLockedDate ? "M0293" : "0000");
+                var errorCode = isUnsucessPage ? "9999" : (isCaseOTPLockedDate ? SyrorelConsts.ErrorCode.OtpOrPinLocked : "0000");
 
                 var errorMessage = isUnsucessPage ? "Something error" : (isCaseOTPLockedDate ? "OTP locked Na" : "");
 
@@ -597,12 +597,12 @@ namespace BrasaRex.SAL
                 }
                 else if (isUnsuccessPage)
                 {
-                    errorCode = "M0293";
+                    errorCode = SyrorelConsts.ErrorCode.OtpOrPinLocked;
                     errorMessage = "OTP locked (Sim Mode)";
                 }
                 else if (isLogoutFor2Month)
                 {
-                    errorCode = "M0543";
+                    errorCode = SyrorelConsts.ErrorCode.InactiveUser;
                     errorMessage = "รหัสประจำตัวนี้ไม่ได้เข้าใช้งานเกินเวลาที่กำหนด กรุณายืนยันข้อมูลผู้ใช้งานใหม่ (Sim Mode)";
                 }
 

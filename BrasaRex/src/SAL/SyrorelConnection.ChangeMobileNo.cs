@@ -395,7 +395,7 @@ namespace BrasaRex.SAL
                     {
                         return new ResultEntity()
                         {
-                            ErrorCode = "M0293",
+                            ErrorCode = SyrorelConsts.ErrorCode.OtpOrPinLocked,
                             ErrorMessage = "PIN Locked"
                         };
                     }

@@ -465,7 +465,7 @@ namespace BrasaRex.SAL
             {
                 NDIDUtils.ResetLanguage(null);
                 Views.OpenAccOnline.New.JHWUtils.ResetLanguage();
-                throw new SyrorelServiceException("X03", "session time out", "HPMMM0266W");
+                throw new SyrorelServiceException("X03", SyrorelConsts.SyrorelConnection.SessionTimeOutErrorMessage, "HPMMM0266W");
             }
             else if (responseString.Contains("HPMMM0266"))
             {

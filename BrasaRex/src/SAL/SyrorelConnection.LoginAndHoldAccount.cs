@@ -472,7 +472,7 @@ namespace BrasaRex.SAL
                             return new ResultEntity
                             {
                                 Result = true,
-                                ErrorCode = "99999",
+                                ErrorCode = SyrorelConsts.ErrorCode.OtherError,
                                 ErrorMessage = StringResources.error_message_unexpected
                             };
                         default:
@@ -587,13 +587,13 @@ namespace BrasaRex.SAL
                     {
                         if (otp[1] == "222222")
                         {
-                            errorCode = "99999";
+                            errorCode = SyrorelConsts.ErrorCode.OtherError;
                             errorMessage = "Service error";
                             isUnsuccessPage = true;
                         }
                         else
                         {
-                            errorCode = "99999";
+                            errorCode = SyrorelConsts.ErrorCode.OtherError;
                             errorMessage = "OTP code is invalid";
                         }
                     }
@@ -649,7 +649,7 @@ namespace BrasaRex.SAL
                             return new ResultEntity
                             {
                                 Result = true,
-                                ErrorCode = "99999",
+                                ErrorCode = SyrorelConsts.ErrorCode.OtherError,
                                 ErrorMessage = StringResources.error_message_unexpected
                             };
                         default:
@@ -761,13 +761,13 @@ namespace BrasaRex.SAL
                     {
                         if (otp[1] == "222222")
                         {
-                            errorCode = "99999";
+                            errorCode = SyrorelConsts.ErrorCode.OtherError;
                             errorMessage = "Service error";
                             isUnsuccessPage = true;
                         }
                         else
                         {
-                            errorCode = "99999";
+                            errorCode = SyrorelConsts.ErrorCode.OtherError;
                             errorMessage = "OTP code is invalid";
                         }
                     }

@@ -410,7 +410,7 @@ namespace BrasaRex.SAL
                         return new ResultEntity
                         {
                             Result = false,
-                            ErrorCode = "M0293",
+                            ErrorCode = SyrorelConsts.ErrorCode.OtpOrPinLocked,
                             ErrorMessage = "OTP or PIN is locked due to wrong OTP and PIN attemp 3 times."
                         };
                     }

@@ -414,7 +414,7 @@ namespace BrasaRex.SAL
                         return new DTO.ResultEntity
                         {
                             Result = false,
-                            ErrorCode = "M0293",
+                            ErrorCode = SyrorelConsts.ErrorCode.OtpOrPinLocked,
                             ErrorMessage = "ไม่สามารถทำรายการได้ เนื่องจากท่านกรอกรหัส OTP ผิดเกินจำนวนครั้งที่กำหนด"
                         };
                     }

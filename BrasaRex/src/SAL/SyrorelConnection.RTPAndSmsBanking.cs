@@ -555,7 +555,7 @@ namespace BrasaRex.SAL
                     {
                         return new OTPEntity
                         {
-                            ErrorCode = "M0293",
+                            ErrorCode = SyrorelConsts.ErrorCode.OtpOrPinLocked,
                             ErrorMessage = "OTP Locked",
                             IsUnsuccessPage = true
                         };
@@ -593,7 +593,7 @@ namespace BrasaRex.SAL
                     {
                         return new SMSBankingEntity
                         {
-                            ErrorCode = "M0293",
+                            ErrorCode = SyrorelConsts.ErrorCode.OtpOrPinLocked,
                             ErrorMessage = "OTP Locked",
                             IsUnsuccessPage = true
                         };
@@ -672,7 +672,7 @@ namespace BrasaRex.SAL
                     {
                         return new OTPEntity
                         {
-                            ErrorCode = "M0293",
+                            ErrorCode = SyrorelConsts.ErrorCode.OtpOrPinLocked,
                             ErrorMessage = "OTP Locked",
                             IsUnsuccessPage = true
                         };
@@ -710,7 +710,7 @@ namespace BrasaRex.SAL
                     {
                         return new SMSBankingEntity
                         {
-                            ErrorCode = "M0293",
+                            ErrorCode = SyrorelConsts.ErrorCode.OtpOrPinLocked,
                             ErrorMessage = "OTP Locked",
                             IsUnsuccessPage = true
                         };
@@ -770,7 +770,7 @@ namespace BrasaRex.SAL
                     {
                         await Task.Delay(1000);
 
-                        result.ErrorCode = "99999";
+                        result.ErrorCode = SyrorelConsts.ErrorCode.OtherError;
                         // The message language follows PrinoMex.Current.Language: "th" gives
                         // Thai, and any other value gives English.
                         result.ErrorMessage = PrinoMex.Current.Language == "th" ? "บัญชีนี้จะสามารถขอรับรายการเดินบัญชีได้ในวันถัดไป" : "This account will be able to request bank statements within the next day.";
@@ -779,7 +779,7 @@ namespace BrasaRex.SAL
                     {
                         await Task.Delay(1000);
 
-                        result.ErrorCode = "99999";
+                        result.ErrorCode = SyrorelConsts.ErrorCode.OtherError;
                         result.ErrorMessage = PrinoMex.Current.Language == "th" ? "ขออภัย ระบบไม่สามารถทำรายการได้ในขนาดนี้ กรุณาทำรายการใหม่ภายหลัง" : "Sorry, the service is unavailable at the moment. Please try again later.";
                     }
                     // This account returns the sample with ResultFlag false while Result stays
@@ -824,7 +824,7 @@ namespace BrasaRex.SAL
                     {
                         return new Statement.RequestStatementResultEntity
                         {
-                            ErrorCode = "99999",
+                            ErrorCode = SyrorelConsts.ErrorCode.OtherError,
                             ErrorMessage = StringResources.error_message_unexpected
                         };
                     }
@@ -944,7 +944,7 @@ namespace BrasaRex.SAL
 
                     return new StatementList
                     {
-                        ErrorCode = "99999",
+                        ErrorCode = SyrorelConsts.ErrorCode.OtherError,
                         ErrorMessage = PrinoMex.Current.Language == "th" ?
                             "ขออภัย ไม่สามารถดำเนินการได้ เนื่องจากยอดรวมรายการเดินเกินกว่าที่ระบบสามารถดำเนินการได้ในครั้งเดียว" :
                             "We are sorry, but it is not possible to proceed because the total number of transactions exceed the maximum capacity allowed at a time."

@@ -912,7 +912,7 @@ namespace BrasaRex.SAL
                         return new TempPinOTPEntity()
                         {
                             UserType = _UserType,
-                            ErrorCode = "M0293",
+                            ErrorCode = SyrorelConsts.ErrorCode.OtpOrPinLocked,
                             RefNo = "U1234567890"
                         };
                     }
