@@ -115,12 +115,10 @@ namespace BrasaRex.Services
                 if (PrinoMex.Current.Language == "en")
                 {
                     url = banners[i].LinkToPageEN as string;
-                    var img = banners[i].BannerPathEN as string;
                 }
                 if (PrinoMex.Current.Language == "th")
                 {
                     url = banners[i].LinkToPageTH as string;
-                    var img = banners[i].BannerPathTH as string;
                 }
 
                 // The wait sign stays up through the permission prompt and the terms check, which
@@ -131,11 +129,7 @@ namespace BrasaRex.Services
                 // not used to stop the flow, so navigation continues even if the user refuses.
                 if (statusLocation != PermissionStatus.Granted)
                 {
-                    var requestMedia = await CrossPermissions.Current.RequestPermissionsAsync(Permission.Location);
-                    if (requestMedia.ContainsKey(Permission.Location))
-                    {
-                        var requestLocation = requestMedia[Permission.Location];
-                    }
+                    await CrossPermissions.Current.RequestPermissionsAsync(Permission.Location);
                 }
                 var resultTermAndCond = await PrinoMex.Current.Connection.CheckTermAndCondMKP(SyrorelIdentity.Current.CustIdMd5);
                 // The terms page is pushed only when the call reports an error and its Result is
