@@ -31,8 +31,6 @@ namespace BrasaRex.SAL
         /// <returns></returns>
         public async Task<ResultEntity> C4CSubmitApplication(Car4CashDetailModel c4cModel, string code)
         {
-            DateTime startTime = DateTime.Now;
-
             // Simulation mode skips the network and model changes entirely. After a one-second
             // delay it returns a fixed success result, with ErrorCode "0000" and IsError false.
             if (PrinoMex.Current.Mode == "sim")
@@ -85,8 +83,6 @@ namespace BrasaRex.SAL
         /// <returns></returns>
         public async Task<ListC4CApplication> C4CListApplication()
         {
-            DateTime startTime = DateTime.Now;
-
             // In simulation mode, ListC4CApplication is filled from a fixed sample customer
             // profile after a one-second delay. Draft data is not read or updated.
             if (PrinoMex.Current.Mode == "sim")

@@ -19,9 +19,6 @@ namespace BrasaRex.SAL
         /// </summary>
         public async Task<ResultEntity> C4CApplicationAppend(string clientReference, string channelRefId)
         {
-            // startTime is recorded here, but nothing in this method reads it afterwards.
-            var startTime = DateTime.Now;
-
             try
             {
                 string serviceName = "ApplicationAppend";

@@ -29,8 +29,6 @@ namespace BrasaRex.SAL
         /// </summary>
         public async Task<AccountList> C4CListAccount()
         {
-            DateTime StartDTTM = DateTime.Now;
-
             if (PrinoMex.Current.Mode == "sim")
             {
                 // The one-second delay gives the canned answer a response time similar to a
@@ -93,8 +91,6 @@ namespace BrasaRex.SAL
         /// </summary>
         public async Task<ResultEntity> C4CCheckActiveAccount(string AccountNo)
         {
-            DateTime StartDTTM = DateTime.Now;
-
             if (PrinoMex.Current.Mode == "sim")
             {
                 await Task.Delay(1000);
@@ -132,8 +128,6 @@ namespace BrasaRex.SAL
         /// </summary>
         public async Task<DGLRequireDocumentList> C4CRequestDocumentList(string applicationType)
         {
-            DateTime StartDTTM = DateTime.Now;
-
             if (PrinoMex.Current.Mode == "sim")
             {
                 await Task.Delay(1000);
@@ -170,8 +164,6 @@ namespace BrasaRex.SAL
         /// </summary>
         public async Task<ResultEntity> C4CSaveImageToFileServer(string draftID, int sequence, byte[] fileBytes, string docCode, string docName)
         {
-            DateTime StartDTTM = DateTime.Now;
-
             if (PrinoMex.Current.Mode == "sim")
             {
                 await Task.Delay(1000);
@@ -216,8 +208,6 @@ namespace BrasaRex.SAL
         /// </summary>
         public async Task<ResultEntity> C4CDeleteImageAtFileServer(string draftID, string docName)
         {
-            DateTime StartDTTM = DateTime.Now;
-
             if (PrinoMex.Current.Mode == "sim")
             {
                 await Task.Delay(1000);
@@ -252,8 +242,6 @@ namespace BrasaRex.SAL
         /// </summary>
         public async Task<ResultEntity> C4CDeleteDraftData(string draftID, int lastSavePoint)
         {
-            DateTime StartDTTM = DateTime.Now;
-
             // This method checks for the modes "MicroUAT8" and "MicroSIT8" instead of "sim". In
             // those two modes it returns the canned success without calling the service. In "sim"
             // mode it sends the real DeleteDraft request.
@@ -295,8 +283,6 @@ namespace BrasaRex.SAL
         /// </summary>
         public async Task<ResultEntity> C4CGetNCBReference()
         {
-            DateTime StartDTTM = DateTime.Now;
-
             if (PrinoMex.Current.Mode == "sim")
             {
                 await Task.Delay(1000);
@@ -330,8 +316,6 @@ namespace BrasaRex.SAL
         /// </summary>
         public async Task<ResultEntity> C4CGetOTPRefByUsername()
         {
-            DateTime StartDTTM = DateTime.Now;
-
             if (PrinoMex.Current.Mode == "sim")
             {
                 await Task.Delay(1000);
@@ -362,8 +346,6 @@ namespace BrasaRex.SAL
         /// </summary>
         public async Task<ResultEntity> C4CCheckOTPByUsername(string otpRefNo,string otpPassword)
         {
-            DateTime StartDTTM = DateTime.Now;
-
             if (PrinoMex.Current.Mode == "sim")
             {
                 await Task.Delay(1000);

@@ -21,7 +21,6 @@ namespace BrasaRex.SAL
                 // "SIM" or null, takes the live request path.
                 if (_mode == "sim")
                 {
-                    var dummyData = new BrasaRex.DTO.AccountEntity();
                     // Every branch of the chain below assigns json, including the final else.
                     // Because of that, the empty initial value is never deserialized.
                     string json = "";

@@ -320,9 +320,6 @@ namespace BrasaRex.SAL
         public async Task<ResultEntity> NewESignatureGetTransactionID()
         {
 
-            // timeStamp is taken before the simulation check and is not read anywhere afterward.
-            DateTime timeStamp = DateTime.Now;
-
             if (PrinoMex.Current.Mode == "sim")
             {
                 await Task.Delay(300);

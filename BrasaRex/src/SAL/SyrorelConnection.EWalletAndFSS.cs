@@ -741,7 +741,6 @@ namespace BrasaRex.SAL
                 var response = await SendRequestAsync(PrinoMex.Current.Connection.ServerUrl
                     + PrinoMex.Current.Connection.ServicePath
                     + Resources.ServerResources.InsuranceProxy, parameters, true, true).ConfigureAwait(false);
-                var result = DeserializeObject<TermsCondsInsuranceEntity>(response);
 
                 return DeserializeObject<TermsCondsInsuranceEntity>(response);
             }

@@ -138,7 +138,6 @@ namespace BrasaRex.SAL
             }
             catch (Exception ex)
             {
-                var msg = ex.Message;
                 // Failures here propagate to the caller instead of becoming an error result.
                 // Callers of the OTP methods must handle exceptions themselves.
                 throw ex;
@@ -209,7 +208,6 @@ namespace BrasaRex.SAL
             }
             catch (Exception ex)
             {
-                var msg = ex.Message;
                 // As with the OTP request, errors are thrown rather than returned as an entity.
                 throw ex;
             }

@@ -29,7 +29,6 @@ namespace BrasaRex.SAL
         {
             // In sim mode no request is sent; after a two-second delay the upload always reports
             // success, whatever the arguments.
-            var now = DateTime.Now;
 
             if (PrinoMex.Current.Mode == "sim")
             {
@@ -76,8 +75,6 @@ namespace BrasaRex.SAL
         /// <returns>The image at file server.</returns>
         public async Task<ResultEntity> IFinDeleteImageAtFileServer(string draftID, string docName)
         {
-            var now = DateTime.Now;
-
             if (PrinoMex.Current.Mode == "sim")
             {
                 await Task.Delay(1000);
@@ -110,8 +107,6 @@ namespace BrasaRex.SAL
 
         public async Task<ResultEntity> IFinCreateApplication(IFinAllPageDataModel requestApplication)
         {
-            var now = DateTime.Now;
-
             if (PrinoMex.Current.Mode == "sim")
             {
                 await Task.Delay(1000);
@@ -201,7 +196,6 @@ namespace BrasaRex.SAL
         // update document status
         public async Task<ResultEntity> IFinUpdateDocumentStatus(string draftIdOrSMFRefID)
         {
-            var now = DateTime.Now;
             if (PrinoMex.Current.Mode == "sim")
             {
                 await Task.Delay(1000);
@@ -234,7 +228,6 @@ namespace BrasaRex.SAL
 
         public async Task<ResultEntity> IFinGetNCBReference()
         {
-            var now = DateTime.Now;
             if (PrinoMex.Current.Mode == "sim")
             {
                 await Task.Delay(3000);
@@ -263,7 +256,6 @@ namespace BrasaRex.SAL
 
         public async Task<NCBConsentRefEntity> IFinESignatureGetNCBConsent(long? transactionID, string guidTransactionID)
         {
-            var now = DateTime.Now;
             if (PrinoMex.Current.Mode == "sim")
             {
                 await Task.Delay(3000);

@@ -30,7 +30,6 @@ namespace BrasaRex.SAL {
         {
             string responseString;
             BankList result;
-            var start = DateTime.Now;
             if (PrinoMex.Current.Mode == "sim")
             {
                 await Task.Delay(1000);
@@ -83,7 +82,6 @@ namespace BrasaRex.SAL {
         {
             string responseString;
             AccountList result;
-            var start = DateTime.Now;
             if (PrinoMex.Current.Mode == "sim")
             {
                 await Task.Delay(3000);
@@ -134,7 +132,6 @@ namespace BrasaRex.SAL {
         {
             string responseString;
             ResultEntity result;
-            var start = DateTime.Now;
             if (PrinoMex.Current.Mode == "sim")
             {
                 // In simulation each character of ResultValue reflects one account: the first for
@@ -328,7 +325,6 @@ namespace BrasaRex.SAL {
 
             string responseString;
             ResultEntity result;
-            var start = DateTime.Now;
 
             if (PrinoMex.Current.Mode == "sim")
             {

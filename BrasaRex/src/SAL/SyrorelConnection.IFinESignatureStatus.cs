@@ -60,8 +60,6 @@ namespace BrasaRex.SAL
         /// </summary>
         public async Task<ResultEntity> IFinESigCreateApplicationStatus(long? transactionID, string draftID)
         {
-            var startTime = DateTime.Now;
-
             if (PrinoMex.Current.Mode == "sim")
             {
                 await Task.Delay(1000);
@@ -94,8 +92,6 @@ namespace BrasaRex.SAL
         /// </summary>
         public async Task<ResultEntity> IFinESigInsertLogSummary(long? tranId, string logSummaryCode, string flag = "Y")
         {
-            var startTime = DateTime.Now;
-
             if (PrinoMex.Current.Mode == "sim")
             {
                 await Task.Delay(1000);
@@ -127,8 +123,6 @@ namespace BrasaRex.SAL
         /// </summary>
         public async Task<ListOfValueList> IFinESigListJobType(string jobCategory, string occupationType)
         {
-            var startTime = DateTime.Now;
-
             if (PrinoMex.Current.Mode == "sim")
             {
                 await Task.Delay(1000);
@@ -196,8 +190,6 @@ namespace BrasaRex.SAL
         /// </summary>
         public async Task<ResultEntity> IFinESigRMOccupation(string jobCategory, string RM_Job_Code)
         {
-            var startTime = DateTime.Now;
-
             if (PrinoMex.Current.Mode == "sim")
             {
                 await Task.Delay(1000);

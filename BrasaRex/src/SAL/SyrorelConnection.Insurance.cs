@@ -169,7 +169,6 @@ namespace BrasaRex.SAL
 				postData.Add("checkAppVersion", PrinoMex.Version);
 				
 				var str = await SendRequestAsync(PrinoMex.Current.Connection.ServerUrl + PrinoMex.Current.Connection.ServicePath + ServerResources.InsuranceProxy, postData, true, true).ConfigureAwait(false);
-				var result = this.DeserializeObject<InsuranceListEntity>(str);
 				return this.DeserializeObject<InsuranceListEntity>(str);
 			}
 			catch (Exception ex)
@@ -424,7 +423,6 @@ namespace BrasaRex.SAL
 				// is the text the server receives.
 				postData.Add("isCheck", Ischeck.ToString());
 				var str = await SendRequestAsync(PrinoMex.Current.Connection.ServerUrl + PrinoMex.Current.Connection.ServicePath + ServerResources.InsuranceProxy, postData, true, true).ConfigureAwait(false);
-				var result = this.DeserializeObject<ResultEntity>(str);
 				return this.DeserializeObject<ResultEntity>(str);
 			}
 			catch (Exception ex)
@@ -445,7 +443,6 @@ namespace BrasaRex.SAL
 				var postData = new Dictionary<string, string>();
 				postData.Add("servicename", "NotShowAgain");
 				var str = await SendRequestAsync(PrinoMex.Current.Connection.ServerUrl + PrinoMex.Current.Connection.ServicePath + ServerResources.InsuranceProxy, postData, true, true).ConfigureAwait(false);
-				var result = this.DeserializeObject<ResultEntity>(str);
 				return this.DeserializeObject<ResultEntity>(str);
 			}
 			catch (Exception ex)

@@ -665,7 +665,7 @@ namespace BrasaRex.SAL
                 IDictionary<string, string> param = new Dictionary<string, string>();
                 // Only the service name is sent. The call carries no consent details of its own.
                 param.Add("servicename", "updatebeforconsent");
-                string result = await SendRequestAsync(URL_THREAD_SERVICE, param, true , true);
+                await SendRequestAsync(URL_THREAD_SERVICE, param, true , true);
             }
             catch (Exception)
             {

@@ -326,10 +326,6 @@ namespace BrasaRex.SAL
         {
             try
             {
-                // This object is never used; simulation builds listResponse and the live path
-                // deserializes a new one.
-                MutualFundCutomerList response = new MutualFundCutomerList();
-
                 if (PrinoMex.Current.Mode == "sim")
                 {
                     await Task.Delay(1000);

@@ -114,8 +114,6 @@ namespace BrasaRex.SAL
 		/// </summary>
 		public async Task<ResultEntity> NewESignatureCheckExistingToSYROREL(string mobileNo, string draftID)
 		{
-			DateTime scriptStart = DateTime.Now;
-
 			if (PrinoMex.Current.Mode == "sim")
 			{
 				await Task.Delay((int)(0.3 * 1000));
@@ -195,8 +193,6 @@ namespace BrasaRex.SAL
 		/// </summary>
 		public async Task<ResultEntity> NewESignatureCheckEmailExistingToSYROREL(string email, string draftID)
 		{
-			DateTime scriptStart = DateTime.Now;
-
 			if (PrinoMex.Current.Mode == "sim")
 			{
 				await Task.Delay((int)(0.3 * 1000));
@@ -252,8 +248,6 @@ namespace BrasaRex.SAL
 		/// </summary>
 		public async Task<ResultEntity> NewESignatureCheckIDCardExistingToSYROREL(string citizenID, string draftID)
 		{
-			DateTime scriptStart = DateTime.Now;
-
 			if (PrinoMex.Current.Mode == "sim")
 			{
 				await Task.Delay((int)(0.3 * 1000));
@@ -309,8 +303,6 @@ namespace BrasaRex.SAL
 		/// </summary>
 		public async Task<ListIFinApplication> NewESignatureListApplication(string draftID)
 		{
-			DateTime scriptStart = DateTime.Now;
-
 			if (PrinoMex.Current.Mode == "sim")
 			{
 				await Task.Delay((int)(0.3 * 1000));
@@ -378,8 +370,6 @@ namespace BrasaRex.SAL
 			int? loanInstallment = null,
 			double? loanInterestRate = null)
 		{
-			DateTime scriptStart = DateTime.Now;
-
 			if (PrinoMex.Current.Mode == "sim")
 			{
 				await Task.Delay((int)(0.3 * 1000));
@@ -436,8 +426,6 @@ namespace BrasaRex.SAL
 
 		public async Task<ResultEntity> NewESignatureDeleteDraft(string draftID, int lastSavePoint)
 		{
-			DateTime scriptStart = DateTime.Now;
-
 			if (PrinoMex.Current.Mode == "sim")
 			{
 				await Task.Delay((int)(0.3 * 1000));
@@ -497,8 +485,6 @@ namespace BrasaRex.SAL
 		/// </summary>
 		public async Task<ResultEntity> NewESignatureUploadDocumentToDestination(string draftID, int sequence, byte[] fileBytes, string docCode, string cifNo, string docName)
 		{
-			DateTime scriptStart = DateTime.Now;
-
 			if (PrinoMex.Current.Mode == "sim")
 			{
 				await Task.Delay((int)(2.0 * 1000));
@@ -603,8 +589,6 @@ namespace BrasaRex.SAL
 
 		public async Task<ListOfValueList> NewESignatureListJobType(string jobCategory, string occupationType)
 		{
-			DateTime scriptStart = DateTime.Now;
-
 			if (PrinoMex.Current.Mode == "sim")
 			{
 				await Task.Delay((int)(1.0 * 1000));
@@ -883,7 +867,6 @@ namespace BrasaRex.SAL
 		public async Task<ResultEntity> NewCustomerCheckKYCRiskLevel(string firstName, string lastName, string citizenID, string OccupationType,
 																 string OccupationId, string SourceOfIncome, string nationality, string cifNo)
 		{
-			DateTime scriptStart = DateTime.Now;
 			if (PrinoMex.Current.Mode == "sim")
 			{
 				await Task.Delay((int)(1.0 * 1000));
@@ -931,8 +914,6 @@ namespace BrasaRex.SAL
 		/// </summary>
 		public async Task<BankList> NewESignatureBankList()
 		{
-			DateTime scriptStart = DateTime.Now;
-
 			if (PrinoMex.Current.Mode == "sim")
 			{
 				await Task.Delay((int)(1.0 * 1000));

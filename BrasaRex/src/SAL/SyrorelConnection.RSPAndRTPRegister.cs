@@ -58,7 +58,6 @@ namespace BrasaRex.SAL
                 return new RoboInvestorTypeEntity();
             }
             try {
-                Dictionary<string, string> _params = new Dictionary<string, string>();
                 var function = "GetSMAInvestorType";
 
                 string param = JsonConvert.SerializeObject(JsonConvert.SerializeObject(Ans));
@@ -78,7 +77,6 @@ namespace BrasaRex.SAL
                 return new RoboWealthPathList();
             }
             try { 
-                Dictionary<string, string> _params = new Dictionary<string, string>();
                 var function = "GetPossibility";
 
                 RequestPossibility request = new RequestPossibility();
@@ -106,7 +104,6 @@ namespace BrasaRex.SAL
             }
             try
             {
-                Dictionary<string, string> _params = new Dictionary<string, string>();
                 var function = "GetRecommendOption";
 
                 RequestRecommendOptionData request = new RequestRecommendOptionData();
@@ -464,12 +461,10 @@ namespace BrasaRex.SAL
         }
 
         /// <summary>
-        /// Has no simulation branch, so it always calls the service even in "sim" mode. The local
-        /// list is never returned.
+        /// Has no simulation branch, so it always calls the service even in "sim" mode.
         /// </summary>
         public async Task<ResultList> GetMasterData()
         {
-            ResultList listfunddetail = new ResultList();
             try
             {
                 var function = "GetMasterData";

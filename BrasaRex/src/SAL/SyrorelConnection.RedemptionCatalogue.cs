@@ -28,7 +28,6 @@ namespace BrasaRex.SAL
                 // falls through to the live request after this try block.
                 if (this._mode == "sim")
                 {
-                    CataloguesList list = new CataloguesList();
                     string json = "";
                     // Branches are tried in order and the first match wins, so the listed full
                     // numbers are also covered by their prefix test; a null accNo throws on

@@ -57,7 +57,7 @@ namespace BrasaRex.SAL
 							{
 								if (MobileLogServiceUtils.ShouldCallMobileLogByErrorType(result))
 								{
-									var sendMobileLogResult = await MobileLogException("#connection_" + result.ErrorCode + " : ErrorMessage=" + result.ErrorMessage + " : " + e.GetType().Name + " : " + e, null);
+									await MobileLogException("#connection_" + result.ErrorCode + " : ErrorMessage=" + result.ErrorMessage + " : " + e.GetType().Name + " : " + e, null);
 									MobileLogServiceUtils.SaveLastSentLog(result.ErrorCode);
 								}
 							}

@@ -133,8 +133,6 @@ namespace BrasaRex.SAL
                     solutionList = roboSolutionList
                 };
 
-                // This headers dictionary is built but not passed to the request.
-                var headers = new Dictionary<string, string>();
                 var operationName = "getsmainvestor";
                 // The object is serialized twice: the inner call yields the JSON text and the
                 // outer call wraps that text as a JSON string literal, so the robo request sends a
@@ -557,7 +555,6 @@ namespace BrasaRex.SAL
 
             try
             {
-                var headers = new Dictionary<string, string>();
                 var operationName = "GetSMASolution";
                 var data = JsonConvert.SerializeObject((JsonConvert.SerializeObject(Ans)));
                 string json = await SendJsonRequestAsyncRobo(this.URL_ROBO_SERVICE_API, operationName, data);
