@@ -1,4 +1,4 @@
-// Issue 19's jobs, from the real start through the bank's servers' stand-in: managing accounts, the KYC review,
+// From the real start through the bank's servers' stand-in: managing accounts, the KYC review,
 // the credit card's statement, cash advance and points, the loan's payment barcode, the debit card's activation,
 // buying a currency onto the travel card, closing an account and opening one (e-Savings and D-Saving, each up to the absent camera SDK;
 // e-Savings also for a new customer, from the login page); the overview's owed figures; then the bank's checks these jobs rest on.

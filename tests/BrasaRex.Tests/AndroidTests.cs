@@ -1,4 +1,4 @@
-// Issue 22's Android-only jobs, from the real start: a push notification that Firebase hands to 007's messaging
+// The Android-only jobs, from the real start: a push notification that Firebase hands to 007's messaging
 // service, shown by the phone and tapped; and the steps that call a Java SDK (face liveness, ID-card OCR), which
 // stop at their binding's JNI call on this host while the app stays usable.
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Issue 15's jobs, each from the program's real start against the bank's servers' stand-in: exchange rates,
+// Each from the program's real start against the bank's servers' stand-in: exchange rates,
 // branches and ATMs, contacts; the PDPA notice, consent and its withdrawal; forgot PIN and the temporary PIN;
 // registering for mobile banking; approving a web sign-in by QR; an e-statement and a certificate. Then the
 // rules they rest on.

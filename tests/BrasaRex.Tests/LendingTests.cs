@@ -1,4 +1,4 @@
-// Issue 28's job 42 (menu 8, applying for a loan or a credit card) from the real start through the bank's servers'
+// Applying for a loan or a credit card (menu 8), from the real start through the bank's servers'
 // stand-in: the Cash Plus loan from its product to the application the bank keeps, as far as this host goes.
 using System;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Issue 16's jobs, the ones that move money, each from the real start, signed in, through the bank's servers'
+// The jobs that move money, each from the real start, signed in, through the bank's servers'
 // stand-in: transfers (own account, another bank with its fee, PromptPay), top-up, bill payment, the customer's
 // own QR that a shop's POS scans, cardless ATM withdrawal; then the refusals the bank's checks give.
 using System;

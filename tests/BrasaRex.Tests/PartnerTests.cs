@@ -1,4 +1,4 @@
-// Issue 18's jobs, from the real start through the bank's servers' stand-in: a partner's payment by deep link
+// From the real start through the bank's servers' stand-in: a partner's payment by deep link
 // (MakeAPay; Facebook pay's link refused from a caller that is not Facebook), DirectPay registration and e-payment
 // consent, identity for partners (D4V deep link, NDID identity provider by push, DVP), the e-wallet application
 // from a campaign link, and a cooperative deposit and loan payment.
@@ -95,7 +95,7 @@ namespace BrasaRex.Tests
             phone.Tap(Res("StringResources", "button_ok"));
         }
 
-        // ---- job 29: a partner's payment by deep link ----
+        // ---- a partner's payment by deep link ----
 
         [Fact]
         public void MakeAPay_DeepLink_ShowsTheOrder_AndPaysItFromTheAccount_WithTheSmsOtp()
@@ -161,7 +161,7 @@ namespace BrasaRex.Tests
             Assert.Equal("Pending", (string)Store.Find("partnerOrders", "TokenId", "FB3001")["Status"]);
         }
 
-        // ---- job 30: DirectPay registration and e-payment consent ----
+        // ---- DirectPay registration and e-payment consent ----
 
         [Fact]
         public void DirectPay_DeepLink_BindsTheChosenAccountToThePartner_WithTheSmsOtp()
@@ -224,7 +224,7 @@ namespace BrasaRex.Tests
             Assert.Equal("Authorized", (string)Store.Find("ePaymentRequests", "RefKey", "EP5002")["Status"]);
         }
 
-        // ---- job 31: identity for partners ----
+        // ---- identity for partners ----
 
         [Fact]
         public void D4V_DeepLink_ConfirmedWithThePin_VerifiesTheCustomer_AnotherCustomersRequestIsRefused()
@@ -291,7 +291,7 @@ namespace BrasaRex.Tests
             Assert.False(phone.Bank.Lines.Any(l => l.StartsWith("SendData")));
         }
 
-        // ---- job 32: marketplace ----
+        // ---- marketplace ----
 
         [Fact]
         public void Marketplace_AnOrderFromTheMarketplacePage_IsPaidFromTheAccount_WithThePin()
@@ -319,7 +319,7 @@ namespace BrasaRex.Tests
             Assert.Equal("MKP", (string)Store.List("transactions").Last()["Type"]);
         }
 
-        // ---- job 33: e-wallet ----
+        // ---- e-wallet ----
 
         [Fact]
         public void EWallet_CampaignLink_OpensTheApplication_TheWalletIsOpenedWithTheSmsOtp()
@@ -350,7 +350,7 @@ namespace BrasaRex.Tests
             phone.Until(() => phone.OnScreen((string)wallet["Reference"]));
         }
 
-        // ---- job 34: cooperative ----
+        // ---- cooperative ----
 
         [Fact]
         public void Coop_DepositFromTheSavingsAccount_ConfirmedWithThePin_RaisesTheCoopBalance()

@@ -1,4 +1,4 @@
-// Issue 21's jobs, from the real start through the bank's servers' stand-in: the profile (email, mobile number
+// From the real start through the bank's servers' stand-in: the profile (email, mobile number
 // with its OTP), the settings (PIN change, balance masking, notification switches, biometric status, OTP unlock)
 // and the notification inbox with the pages it opens.
 using System;

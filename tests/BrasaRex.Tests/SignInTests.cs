@@ -1,4 +1,4 @@
-// Issue 14's jobs, from the real start through the bank's servers' stand-in: sign-in on a new device, the
+// From the real start through the bank's servers' stand-in: sign-in on a new device, the
 // returning PIN sign-in, the overview, an account's detail and statement, and sign-out.
 using System.Linq;
 using Xamarin.Forms;
@@ -80,7 +80,7 @@ namespace BrasaRex.Tests
             Assert.Equal(0, (int)phone.Bank.Bank.Customer("1000000001")["PinErrors"]);
         }
 
-        // A thumb that taps a seventh key on the PIN pad (JOBS 2): the pad holds six digits, so the PIN sent is the six.
+        // A thumb that taps a seventh key on the PIN pad: the pad holds six digits, so the PIN sent is the six.
         [Fact]
         public void ReturningStart_ASeventhKeyOnThePinPad_IsIgnored_AndThePinSignsIn()
         {
@@ -93,7 +93,7 @@ namespace BrasaRex.Tests
             Assert.Equal(0, (int?)phone.Bank.Bank.Customer("1000000001")["PinErrors"] ?? 0);
         }
 
-        // Fingerprint sign-in (JOBS 2, 53): the settings' switch makes the phone's keys and gives the bank the public
+        // Fingerprint sign-in: the settings' switch makes the phone's keys and gives the bank the public
         // key; the next start offers the fingerprint over the PIN pad: a finger not enrolled is refused in the dialog,
         // the enrolled one signs in with the signature that the bank checks.
         [Fact]

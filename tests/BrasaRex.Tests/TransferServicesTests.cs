@@ -1,4 +1,4 @@
-// Issue 17's jobs, from the real start through the bank's servers' stand-in: SWIFT transfer and its history,
+// From the real start through the bank's servers' stand-in: SWIFT transfer and its history,
 // request to pay between the two customers, PromptPay registration and its check page, favourites, transaction
 // history, scheduled payments and the transaction limit; then the bank's checks these jobs rest on.
 using System;

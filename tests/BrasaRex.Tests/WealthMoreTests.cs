@@ -1,6 +1,6 @@
-// Issue 20's jobs, more of them, from the real start through the bank's servers' stand-in: travel insurance bought
+// More of the wealth jobs, from the real start through the bank's servers' stand-in: travel insurance bought
 // and paid from an account, the PRIME benefits (a redemption, a booking); then the bank's checks these jobs rest on.
-// Issue 29's: the registration as a debenture investor, the tax certificate. Issue 35's: the privileges from the login page.
+// Also the registration as a debenture investor, the tax certificate and the privileges from the login page.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -327,7 +327,7 @@ namespace BrasaRex.Tests
             Assert.True(phone.OnScreen("= \"08-1111-1111\""));   // the mask keeps the digits, with its dashes
         }
 
-        // ---------------------------------------------------------------- privileges from the login page (JOBS 49)
+        // ---------------------------------------------------------------- privileges from the login page
 
         [Fact]
         public void Privileges_FromTheLoginPage_TheSignInLinkFollowed_OpensThatPrivilegeSignedIn()

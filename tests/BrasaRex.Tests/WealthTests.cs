@@ -1,4 +1,4 @@
-// Issue 20's jobs, from the real start through the bank's servers' stand-in: mutual funds, the suitability test,
+// From the real start through the bank's servers' stand-in: mutual funds, the suitability test,
 // the robo advisor, debentures, and the applications (NCB report, SMS banking, auto-debit); then the bank's checks
 // that these jobs rest on.
 using System;
