@@ -1,4 +1,4 @@
-// The stand-in for the bank's servers (../shared/GATEWAY.md): the transport as 006's SyrorelConnection speaks
+// The stand-in for the bank's servers: the transport as 006's SyrorelConnection speaks
 // it, in one code path. RequestKey/resetkey give the session its key in plain text and the ASP.NET_SessionId
 // cookie; form posts come plain or as encrypt=<base64 AES-CBC-PKCS7> with the session key and the app's IV;
 // JSON posts come in the envelope {encryptData, serviceKey, deviceInfo} (the robo API in plain JSON). A reply
