@@ -272,7 +272,7 @@ namespace BrasaRex.Gateway
         {
             double ial = (double)NdidIdentity(call)["IAL"];
             var request = IdpRequest(call, referenceNo);
-            return (double)request["IAL"] > ial ? new { Result = false, ResultValue = "1" } : (object)new { Result = false, ResultValue = "0" };
+            return (double)request["IAL"] > ial ? new { Result = false, ResultValue = "1" } : new { Result = false, ResultValue = "0" };
         }
 
         [Route(Ndid + "SelectApproveIDP")]

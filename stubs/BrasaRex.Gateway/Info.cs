@@ -57,7 +57,7 @@ namespace BrasaRex.Gateway
         static object Locations(Call call, bool atm)
         {
             string version = call["versiondate"];
-            DateTime? since = string.IsNullOrEmpty(version) ? (DateTime?)null
+            DateTime? since = string.IsNullOrEmpty(version) ? null
                 : DateTime.ParseExact(version, new[] { "dd/MM/yyyy HH:mm:ss", "dd/MM/yyyy HH:mm", "dd/MM/yyyy HH:mm:ss.fff" }, CultureInfo.InvariantCulture, DateTimeStyles.None);
             var list = call.Bank.List("locations").OfType<JObject>()
                 .Where(l => ((int?)l["LocationType"] == 2) == atm)

@@ -122,6 +122,6 @@ namespace BrasaRex.Gateway
         }
 
         static decimal? Amount(string text) =>
-            decimal.TryParse((text ?? "").Replace(",", ""), NumberStyles.Number, CultureInfo.InvariantCulture, out decimal d) ? d : (decimal?)null;
+            decimal.TryParse((text ?? "").Replace(",", ""), NumberStyles.Number, CultureInfo.InvariantCulture, out decimal d) ? d : null;
     }
 }

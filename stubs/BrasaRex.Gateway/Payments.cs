@@ -549,7 +549,7 @@ namespace BrasaRex.Gateway
             var tags = Tlv(qr);
             if (tags == null || !tags.TryGetValue("63", out string crc) || !qr.EndsWith(crc) || Crc(qr.Substring(0, qr.Length - 4)) != crc)
                 throw new BankError("M0501", "This QR code is not a Thai QR payment code.");
-            decimal? amount = tags.TryGetValue("54", out string a) ? Transfer.Amount(a) : (decimal?)null;
+            decimal? amount = tags.TryGetValue("54", out string a) ? Transfer.Amount(a) : null;
             var reply = new JObject
             {
                 ["QRCScanValue"] = qr,
@@ -621,7 +621,7 @@ namespace BrasaRex.Gateway
             var proxy = call.Bank.Find("promptPay", "ProxyID", id);
             if (proxy == null || (string)proxy["CustomerID"] != (string)call.Customer["CustomerID"])
                 throw new BankError("M0203", "PromptPay " + id + " is not registered to you.");
-            decimal? amount = string.IsNullOrEmpty(call["amount"]) ? (decimal?)null : Transfer.Amount(call["amount"]);
+            decimal? amount = string.IsNullOrEmpty(call["amount"]) ? null : Transfer.Amount(call["amount"]);
             string qr = PromptPayQr(id, amount);
             call.Session.Pending["myqr"] = qr;
             var (nameEN, nameTH) = Transfer.Names(call.Customer);

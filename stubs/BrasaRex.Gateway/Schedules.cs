@@ -75,7 +75,7 @@ namespace BrasaRex.Gateway
         }
 
         static DateTime? Date(string text) =>
-            DateTime.TryParseExact(text ?? "", new[] { "dd/MM/yyyy", "yyyy-MM-dd", "s" }, CultureInfo.InvariantCulture, DateTimeStyles.None, out var d) ? d : (DateTime?)null;
+            DateTime.TryParseExact(text ?? "", new[] { "dd/MM/yyyy", "yyyy-MM-dd", "s" }, CultureInfo.InvariantCulture, DateTimeStyles.None, out var d) ? d : null;
 
         [Route("LandingPageService.aspx", "listschedulerreminderbycustomerid")]
         static object List(Call call)

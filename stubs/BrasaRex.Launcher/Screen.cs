@@ -392,7 +392,7 @@ namespace BrasaRex.Launcher
 
         void ShowList(ListView lv, string indent, string name)
         {
-            Line(indent, "list:" + (((IEnumerable)lv.ItemsSource ?? new object [0]).Cast<object>().Any() ? "" : " (empty)"), name);
+            Line(indent, "list:" + ((lv.ItemsSource ?? new object [0]).Cast<object>().Any() ? "" : " (empty)"), name);
             if (lv.Header is View header)
                 Walk(header, indent + "  ", false);
             var items = ((ITemplatedItemsView<Cell>)lv).TemplatedItems;
@@ -756,7 +756,7 @@ namespace BrasaRex.Launcher
         {
             Render();
             var app = Xamarin.Forms.Application.Current;
-            Page page = Popups().LastOrDefault() ?? (Page)ShownChain(app).Last();
+            Page page = Popups().LastOrDefault() ?? ShownChain(app).Last();
             IEnumerable<Element> all(Element e) => new [] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(all));
             var view = all(page).OfType<ScrollView>().FirstOrDefault(v => v.IsVisible && (what == null || Parts(Name(v)).Contains(what)));
             if (view == null)
@@ -785,7 +785,7 @@ namespace BrasaRex.Launcher
         {
             Render();
             var chain = ShownChain(Xamarin.Forms.Application.Current);
-            Page page = Popups().LastOrDefault() ?? (Page)chain.Last();
+            Page page = Popups().LastOrDefault() ?? chain.Last();
             IEnumerable<Element> all(Element e) => new [] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(all));
             var views = all(page).OfType<CarouselView>().Where(v => v.IsVisible && (what == null || Parts(Name(v)).Contains(what))).ToList();
             var carouselPage = chain.OfType<CarouselPage>().LastOrDefault();

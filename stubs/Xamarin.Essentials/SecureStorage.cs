@@ -12,7 +12,7 @@ namespace Xamarin.Essentials
         static string SharedName => Android.App.Application.Context.PackageName + ".xamarinessentials";
 
         public static Task<string> GetAsync(string key)
-            => Task.FromResult(Preferences.Get(key ?? throw new ArgumentNullException(nameof(key)), (string)null, SharedName));
+            => Task.FromResult(Preferences.Get(key ?? throw new ArgumentNullException(nameof(key)), null, SharedName));
 
         public static Task SetAsync(string key, string value)
         {

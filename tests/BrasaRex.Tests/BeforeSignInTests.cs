@@ -40,7 +40,7 @@ namespace BrasaRex.Tests
         static string[] Texts(Element root) =>
             root.LogicalChildren.SelectMany(c => c is Label l ? new[] { l.Text } : Texts(c)).Where(t => !string.IsNullOrEmpty(t)).ToArray();
 
-        static T[] Items<T>(ItemsView<Cell> list) => ((IEnumerable)list.ItemsSource ?? new T[0]).Cast<T>().ToArray();
+        static T[] Items<T>(ItemsView<Cell> list) => (list.ItemsSource ?? new T[0]).Cast<T>().ToArray();
 
         // The store's rates are moved by the days since it was written, so the history page's default range
         // (the last 30 days) still holds them.

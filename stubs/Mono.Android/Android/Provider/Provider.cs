@@ -51,7 +51,7 @@ namespace Android.Provider
 			public const string AndroidId = "android_id";
 
 			public static string GetString (ContentResolver resolver, string name)
-				=> Read ("secure", name, name == AndroidId ? () => Guid.NewGuid ().ToString ("N").Substring (0, 16) : (Func<string>) null);
+				=> Read ("secure", name, name == AndroidId ? () => Guid.NewGuid ().ToString ("N").Substring (0, 16) : null);
 		}
 
 		public sealed class System

@@ -40,7 +40,7 @@ namespace Java.Security
 		public IKey GetKey (string alias, char [] password)
 		{
 			var entry = Read (alias);
-			return entry == null ? null : entry [0] == "AES" ? new SecretKey (Convert.FromBase64String (entry [1])) : (IKey) new RsaKey (entry [1], true);
+			return entry == null ? null : entry [0] == "AES" ? new SecretKey (Convert.FromBase64String (entry [1])) : new RsaKey (entry [1], true);
 		}
 
 		public Cert.Certificate GetCertificate (string alias)
