@@ -177,7 +177,7 @@ namespace BrasaRex.Gateway
         [Route("MAPMobileService.aspx", "PreBillPayment")]
         static object MapPrepare(Call call)
         {
-            var customer = call.Customer;
+            _ = call.Customer;
             var (order, merchant) = Order(call, call["tokenid"], "MAP");
             var account = PayingAccount(call, call["fraccno"]);
             var entity = Payment(call, order, merchant, account, "TransferMakeAPay");
