@@ -255,7 +255,7 @@ namespace BrasaRex.Droid.Services
 
                 // Returns null for bytes that are not a decodable image, which ends the save with
                 // null.
-                var bitmap = BitmapFactory.DecodeByteArray(imageData, 0, imageData.Length) as Bitmap;
+                var bitmap = BitmapFactory.DecodeByteArray(imageData, 0, imageData.Length);
                 if (bitmap == null)
                 {
                     if (SAL.PrinoMex.Current.IsWriteLog)
@@ -339,7 +339,7 @@ namespace BrasaRex.Droid.Services
                 }
 
 
-                var bitmap = BitmapFactory.DecodeByteArray(imageData, 0, imageData.Length) as Bitmap;
+                var bitmap = BitmapFactory.DecodeByteArray(imageData, 0, imageData.Length);
                 if (bitmap == null)
                 {
                     if (SAL.PrinoMex.Current.IsWriteLog)

@@ -65,8 +65,7 @@ namespace BrasaRex.Droid.Views.Custom
         {
             base.OnPageFinished(view, url);
             view.EvaluateJavascript(_javascript, null);
-            var xWeb = _xWebview as TopupWebview;
-            xWeb.OnLoadFinish(url);
+            _xWebview.OnLoadFinish(url);
         }
     }
     public class CSharpCallback : Java.Lang.Object
