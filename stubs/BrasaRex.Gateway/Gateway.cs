@@ -21,7 +21,7 @@ namespace BrasaRex.Gateway
     public sealed class Gateway : IDisposable
     {
         const string SessionCookie = "ASP.NET_SessionId";
-        // The app's initial vector (006 SyrorelConnection.85.cs).
+        // The app's initial vector (006 SyrorelConnection.Constructor.cs).
         static readonly byte[] InitialVector = Encoding.UTF8.GetBytes("dalviromobile000");
 
         readonly HttpListener listener = new HttpListener();

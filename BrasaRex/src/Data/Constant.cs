@@ -1,4 +1,4 @@
-// Named by `using static BrasaRex.Data.Constant` in TransferSwiftSpecifyAmountPage.3.xaml.cs; the code reads no member of it.
+// Named by `using static BrasaRex.Data.Constant` in TransferSwiftSpecifyAmountPage.Usings.xaml.cs; the code reads no member of it.
 namespace BrasaRex.Data
 {
     public static class Constant { }

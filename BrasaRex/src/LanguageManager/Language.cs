@@ -1,4 +1,4 @@
-// Types that TransferSwiftSpecifyAmountPage.3.xaml.cs names in its `using static` lines; the code reads no member of them.
+// Types that TransferSwiftSpecifyAmountPage.Usings.xaml.cs names in its `using static` lines; the code reads no member of them.
 namespace BrasaRex.LanguageManager
 {
     public static class Language { }

@@ -240,7 +240,7 @@ namespace BrasaRex.Views.TravelCard.FxAlert
             currencyList.ItemTapped += Handle_ItemTapped;
             currencyList.SetBinding(ListView.ItemsSourceProperty, "Ccy");
             currencyList.SetBinding(VisualElement.IsVisibleProperty, "isShowListCurrency");
-            // Each row is built by CreateCurrencyItemTemplate (FxAlertMainPage.2).
+            // Each row is built by CreateCurrencyItemTemplate (FxAlertMainPage.TemplateAndCallbacks.xaml.cs).
             currencyList.ItemTemplate = CreateCurrencyItemTemplate();
             contentStack.Children.Add(currencyList);
 
