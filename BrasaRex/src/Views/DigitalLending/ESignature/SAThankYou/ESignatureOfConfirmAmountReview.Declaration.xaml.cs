@@ -1,8 +1,0 @@
-using Xamarin.Forms;
-
-namespace BrasaRex.Views.DigitalLending.ESignature.SAThankYou
-{
-    public partial class ESignatureOfConfirmAmountReview : ContentPage
-    {
-    }
-}
