@@ -304,8 +304,7 @@ namespace BrasaRex.Services
                         if (PrinoMex.IsEnableAO)
                         {
                             // check App ready
-                            var response = new ResultEntity();
-                            response = await PrinoMex.Current.Connection.CheckVersionMFNewWeal(CheckVersionMFNW.OA);
+                            var response = await PrinoMex.Current.Connection.CheckVersionMFNewWeal(CheckVersionMFNW.OA);
                             if (!response.IsError())
                             {
                                 // On success the sign is left up and the background task is
@@ -342,8 +341,7 @@ namespace BrasaRex.Services
                     if (PrinoMex.Current.isCircuitBreaker("33", currentPage, true, "MENU"))
                     {
                         // check App ready
-                        var response = new ResultEntity();
-                        response = await PrinoMex.Current.Connection.CheckVersionMFNewWeal(CheckVersionMFNW.SMA);
+                        var response = await PrinoMex.Current.Connection.CheckVersionMFNewWeal(CheckVersionMFNW.SMA);
                         // The result of this call is discarded; only the call in the next
                         // condition decides the branch.
                         response.IsError();

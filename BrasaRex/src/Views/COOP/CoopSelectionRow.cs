@@ -338,8 +338,7 @@ namespace BrasaRex.Views.COOP
             Task.Run(async () =>
             {
                 string actionType = "Close";
-                ResultEntity result = new ResultEntity();
-                result = await PrinoMex.Current.Connection.AddCoopTermAndCondision(actionType);
+                ResultEntity result = await PrinoMex.Current.Connection.AddCoopTermAndCondision(actionType);
                 Device.BeginInvokeOnMainThread(async () =>
                 {
                     await NavigationUtils.PopPage(page);

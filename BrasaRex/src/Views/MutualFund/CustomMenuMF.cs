@@ -701,8 +701,7 @@ namespace BrasaRex.Views.MutualFund
                     {
                         Custom.FullWaitingSign.ShowWaitingSign(currentPage);
 
-                        ResultEntity response = new ResultEntity();
-                        response = await PrinoMex.Current.Connection.CheckVersionMFNewWeal(CheckVersionMFNW.SMA);
+                        ResultEntity response = await PrinoMex.Current.Connection.CheckVersionMFNewWeal(CheckVersionMFNW.SMA);
 
                         if (!response.IsError())
                         {
@@ -884,8 +883,7 @@ namespace BrasaRex.Views.MutualFund
                     try
                     {
                         Custom.FullWaitingSign.ShowWaitingSign(currentPage);
-                        ResultEntity response = new ResultEntity();
-                        response = await PrinoMex.Current.Connection.CheckVersionMFNewWeal(CheckVersionMFNW.SUIT);
+                        ResultEntity response = await PrinoMex.Current.Connection.CheckVersionMFNewWeal(CheckVersionMFNW.SUIT);
 
                         if (!response.IsError())
                         {

@@ -333,8 +333,7 @@ namespace BrasaRex.Views.MutualFund
 
         public void RecurringPicker_SelectedIndexChanged(object sender, EventArgs e)
         {
-            Picker picker = new Picker();
-            picker = (Picker)sender;
+            Picker picker = (Picker)sender;
 
             int selectedIndex = picker.SelectedIndex;
 

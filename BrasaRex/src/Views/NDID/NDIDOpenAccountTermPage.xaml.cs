@@ -124,8 +124,7 @@ namespace BrasaRex.Views.NDID
                                             {
                                                 bool skipMobilePage = false;
 
-                                                ResultEntity resultcustomer = new ResultEntity();
-                                                resultcustomer = await SAL.PrinoMex.Current.Connection.GetCustomerFlag(SAL.PrinoMex.Current.NDIDTransactionID, SAL.PrinoMex.Current.NDIDGuidTransactionID);
+                                                ResultEntity resultcustomer = await SAL.PrinoMex.Current.Connection.GetCustomerFlag(SAL.PrinoMex.Current.NDIDTransactionID, SAL.PrinoMex.Current.NDIDGuidTransactionID);
 
                                                 // The customer ID flag is set from ResultID before
                                                 // the error check, so it is updated even when the

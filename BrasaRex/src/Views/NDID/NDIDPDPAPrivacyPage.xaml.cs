@@ -119,8 +119,7 @@ public partial class NDIDPDPAPrivacyPage : global::Xamarin.Forms.ContentPage {
                     // ExistingCasa. The customer flag decides whether the phone-number page is
                     // shown.
                     bool skipMobilePage = false;
-                    var resultValue = new ResultEntity();
-                    resultValue = await PrinoMex.Current.Connection.GetCustomerFlag(PrinoMex.Current.NDIDTransactionID, PrinoMex.Current.NDIDGuidTransactionID);
+                    var resultValue = await PrinoMex.Current.Connection.GetCustomerFlag(PrinoMex.Current.NDIDTransactionID, PrinoMex.Current.NDIDGuidTransactionID);
 
                     // The customer ID flag is set from ResultID before the error check, so it is
                     // updated even when the call fails.

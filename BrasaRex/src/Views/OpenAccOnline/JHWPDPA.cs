@@ -755,8 +755,7 @@ namespace BrasaRex.Views.OpenAccOnline
                     bool process = true;
                     bool skipMobilePage = false;
 
-                    ResultEntity getCustomerFlag = new ResultEntity();
-                    getCustomerFlag = await PrinoMex.Current.Connection.GetCustomerFlag(PrinoMex.Current.JHWTransactionID, PrinoMex.Current.JHWGuidTransactionID);
+                    ResultEntity getCustomerFlag = await PrinoMex.Current.Connection.GetCustomerFlag(PrinoMex.Current.JHWTransactionID, PrinoMex.Current.JHWGuidTransactionID);
                     // The customer ID flag is set from ResultID before the error check below, so
                     // it is updated even when GetCustomerFlag reports an error.
                     if (!string.IsNullOrEmpty(getCustomerFlag.ResultID))

@@ -174,8 +174,7 @@ namespace BrasaRex.Views.Transfer
 
         public void RecurringPicker_SelectedIndexChanged(object sender, EventArgs e)
         {
-            Picker picker = new Picker();
-            picker = (Picker)sender;
+            Picker picker = (Picker)sender;
             int selectedIndex = picker.SelectedIndex;
             // When "now" is not offered, every item moves up one place. Adding one turns the
             // picker position back into the full layout: 0 now, 1 one-time, 2 daily, 3 weekly, 4

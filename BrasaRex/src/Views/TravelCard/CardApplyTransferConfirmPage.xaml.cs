@@ -271,8 +271,7 @@ namespace BrasaRex.Views.TravelCard
                     // the main thread because alerts and navigation touch the UI.
                     await Task.Run(async () =>
                     {
-                        ResultEntity response = new ResultEntity();
-                        response = await connection.CheckExistCasa(connection.CustomerID.ToCustMD5());
+                        ResultEntity response = await connection.CheckExistCasa(connection.CustomerID.ToCustMD5());
                         Device.BeginInvokeOnMainThread(async () =>
                         {
                             if (response == null || response.IsError())

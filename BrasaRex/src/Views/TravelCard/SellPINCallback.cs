@@ -165,8 +165,7 @@ namespace BrasaRex.Views.TravelCard
                 // main thread.
                 await Task.Run(async () =>
                 {
-                    ResultEntity response = new ResultEntity();
-                    response = await connection.CheckExistCasa(connection.CustomerID.ToCustMD5());
+                    ResultEntity response = await connection.CheckExistCasa(connection.CustomerID.ToCustMD5());
                     Device.BeginInvokeOnMainThread(async () =>
                     {
 

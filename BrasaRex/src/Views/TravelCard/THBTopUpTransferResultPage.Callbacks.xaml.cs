@@ -161,8 +161,7 @@ namespace BrasaRex.Views.TravelCard
                 await Task.Run(async () =>
                  {
 
-                     ResultEntity response = new ResultEntity();
-                     response = await connection.CheckExistCasa(connection.CustomerID.ToCustMD5());
+                     ResultEntity response = await connection.CheckExistCasa(connection.CustomerID.ToCustMD5());
 
                      Device.BeginInvokeOnMainThread(async () =>
                      {

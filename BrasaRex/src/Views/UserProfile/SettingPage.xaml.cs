@@ -530,8 +530,7 @@ namespace BrasaRex.Views.UserProfile
                 if (((ListItemMenu)sender).IsEnabled)
                 {
                     ((ListItemMenu)sender).IsEnabled = false;
-                    ResultEntity result = new ResultEntity();
-                    result = await connection.CheckExistCasa(connection.CustomerID.ToCustMD5());
+                    ResultEntity result = await connection.CheckExistCasa(connection.CustomerID.ToCustMD5());
                     if (result == null || result.IsError())
                     {
                         await ErrorUtils.ShowErrorDialog(this, result);

@@ -166,8 +166,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature
         {
             try
             {
-                ResultEntity result = new ResultEntity();
-                result = await PrinoMex.Current.Connection.NewESignatureInsertLogSummary(IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Transaction_ID, logSummaryCode, flag);
+                ResultEntity result = await PrinoMex.Current.Connection.NewESignatureInsertLogSummary(IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Transaction_ID, logSummaryCode, flag);
                 if (result.IsError())
                 {
                     Device.BeginInvokeOnMainThread(async () =>

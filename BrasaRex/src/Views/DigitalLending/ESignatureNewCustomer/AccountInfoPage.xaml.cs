@@ -234,8 +234,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
         {
             try
             {
-                ResultEntity insertLogSummaryResult = new ResultEntity();
-                insertLogSummaryResult = await PrinoMex.Current.Connection.NewESignatureInsertLogSummary(IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Transaction_ID, idCode, "Y");
+                ResultEntity insertLogSummaryResult = await PrinoMex.Current.Connection.NewESignatureInsertLogSummary(IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Transaction_ID, idCode, "Y");
                 if (insertLogSummaryResult.IsError())
                 {
                     Device.BeginInvokeOnMainThread(async () =>

@@ -352,8 +352,7 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
         {
             try
             {
-                var result = new ResultEntity();
-                result = await PrinoMex.Current.Connection.NewESignatureInsertLogSummary(
+                var result = await PrinoMex.Current.Connection.NewESignatureInsertLogSummary(
                                                         IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Transaction_ID,
                                                         logSummaryCode,
                                                         flag);

@@ -291,8 +291,7 @@ namespace BrasaRex.Views.TravelCard.FxAlert
                     // to the main thread.
                     await Task.Run(async () =>
                     {
-                        ResultEntity response = new ResultEntity();
-                        response = await connection.CheckExistCasa(connection.CustomerID.ToCustMD5());
+                        ResultEntity response = await connection.CheckExistCasa(connection.CustomerID.ToCustMD5());
                         Device.BeginInvokeOnMainThread(async () =>
                         {
 

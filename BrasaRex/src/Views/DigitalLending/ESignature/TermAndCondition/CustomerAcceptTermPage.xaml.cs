@@ -307,8 +307,7 @@ namespace BrasaRex.Views.DigitalLending.ESignature.TermAndCondition
         {
             try
             {
-                var result = new ResultEntity();
-                result = await PrinoMex.Current.Connection.IFinESigInsertLogSummary(IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Transaction_ID, idCode, "Y");
+                var result = await PrinoMex.Current.Connection.IFinESigInsertLogSummary(IFinSaveDraftModel.Instance.ESignSaveAllDataModel.Transaction_ID, idCode, "Y");
 
                 if (result.IsError())
                 {
