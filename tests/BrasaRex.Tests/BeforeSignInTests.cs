@@ -134,6 +134,20 @@ namespace BrasaRex.Tests
             Assert.Contains("053100003", texts);
         }
 
+        // A coordinate the bank sends as a whole JSON number is read as that number.
+        [Fact]
+        public void Locations_AWholeNumberCoordinate_IsRead()
+        {
+            phone.WithBank();
+            var nimman = (JObject)((JArray)Store["locations"]).Single(l => (string)l["BranchNameEN"] == "NIMMAN CHIANG MAI" && (int)l["LocationType"] == 1);
+            nimman["XLongtitude"] = 99;
+            StartOnLoginPage();
+            phone.Tap(Phone.Res("LoginResources", "login_button_location"));
+            Until(LocationsLoaded, "the locations");
+            phone.Type("SearchEntry", "Chiang Mai");
+            Assert.Equal((double?)99, Items<DTO.LocateEntity>(phone.Top.FindByName<ListView>("listViewFilter")).Single(l => l.CustomName == "NIMMAN CHIANG MAI").XLongtitude);
+        }
+
         [Fact]
         public void ContactUs_CreditCardPage_ListsTheBanksContactsAndFiltersAGroup()
         {

@@ -315,8 +315,9 @@ namespace BrasaRex.DTO
                 }
                 else
                 {
-                    // Non-string tokens, such as JSON numbers, pass through unchanged.
-                    return reader.Value;
+                    // Non-string tokens pass through unchanged, but a whole JSON number, read as a
+                    // long, is given as the double the property holds.
+                    return reader.Value is long ? (object)Convert.ToDouble(reader.Value) : reader.Value;
                 }
             }
             catch (Exception)
