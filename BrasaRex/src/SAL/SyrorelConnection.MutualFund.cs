@@ -186,8 +186,7 @@ namespace BrasaRex.SAL
 
         /// <summary>
         /// Returns the list of fund groups. In simulation mode it builds ten groups; the live path
-        /// sends the "listfavoritefundbycustid" service name, the same one used for favourites, and
-        /// parses the reply as a group list.
+        /// asks the "listmutualfundgroup" service and parses the reply as a group list.
         /// </summary>
         async public Task<MutualFundGroupList> ListMutualFundGroup()
         {
@@ -307,7 +306,7 @@ namespace BrasaRex.SAL
                 else
                 {
                     IDictionary<String, String> parameters = new Dictionary<String, String>();
-                    parameters.Add("servicename", "listfavoritefundbycustid");
+                    parameters.Add("servicename", "listmutualfundgroup");
 
                     String kmaresult = await SendRequestAsync(URL_MUTUALFUND_SERVICE, parameters, true, true);
                     return DeserializeObject<MutualFundGroupList>(kmaresult);
