@@ -837,7 +837,7 @@ namespace BrasaRex.SAL
             try
             {
                 #region Bind Parameters
-                string MethodName = "DStatementSelfie";
+                string MethodName = "DStatementGenerateData";
                 IDictionary<string, object> Parameters = new Dictionary<string, object>();
                 #endregion
                 string resultObj = await this.SendJsonRequestAsync(URL_NDID_DSTATEMENT_SERVICE, MethodName, Parameters);
