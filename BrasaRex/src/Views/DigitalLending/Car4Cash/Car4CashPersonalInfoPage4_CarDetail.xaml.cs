@@ -301,6 +301,11 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
                         {
                             await ErrorUtils.ShowErrorDialog(this, new Exception(result.Message));
                         }
+                        else
+                        {
+                            Car4CashDraftHelper.SaveDraftList(Car4CashDraftModel.Current);
+                            await NavigationUtils.PushPageWithoutTabBar(this, new Car4CashPersonalInfoPage5_BankAccount());
+                        }
                 });
 
                     //Remove full waiting message
