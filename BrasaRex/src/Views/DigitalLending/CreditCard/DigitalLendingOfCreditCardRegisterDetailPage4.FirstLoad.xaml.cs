@@ -128,9 +128,8 @@ namespace BrasaRex.Views.DigitalLending.CreditCard
                         // 預設選項 盯旺卡預設台企銀
                         var defBank = RegisterDetailModel.Current.MyBankList.Bank.FirstOrDefault(o => AccountUtils.IsFenlarexBankCode(o.BankCode));
                         // The default bank is only applied when a saved bank is absent and a
-                        // matching bank exists in the list. Otherwise SelectedBank may still be
-                        // null at the BankCode read below, and that exception is caught further
-                        // down.
+                        // matching bank exists in the list. Otherwise SelectedBank stays null and
+                        // the user picks a bank from the list.
                         if (defBank != null)
                         {
                             SelectedBank = defBank;
@@ -139,7 +138,7 @@ namespace BrasaRex.Views.DigitalLending.CreditCard
                     }
 
                     // 設定 BankEntry 最大值
-                    SetMaxLengthAccountNumber(SelectedBank.BankCode);
+                    SetMaxLengthAccountNumber(SelectedBank?.BankCode);
 
                     // This block runs only when the bank list loaded without error.
                     OnPropertyChanged(nameof(SelectedBank));

@@ -448,15 +448,15 @@ namespace BrasaRex.Views.DigitalLending.CreditCard
                     {
                         // With no bank chosen before, the first bank that
                         // AccountUtils.IsFenlarexBankCode accepts becomes the default and is saved to
-                        // the model. If none matches, SelectedBank stays null and the next line
-                        // throws into the catch below.
+                        // the model. If none matches, SelectedBank stays null and the user picks
+                        // a bank from the list.
                         BankEntity defaultBank = RegisterDetailModel.Current.MyBankList.Bank.FirstOrDefault(o => AccountUtils.IsFenlarexBankCode(o.BankCode));
                         SelectedBank = defaultBank;
                         RegisterDetailModel.Current.CreditCardPage4.BankReceive = SelectedBank;
                     }
                     // Account number length depends on the bank code, so this must run before the
                     // saved account number is restored below.
-                    SetMaxLengthAccountNumber(SelectedBank.BankCode);
+                    SetMaxLengthAccountNumber(SelectedBank?.BankCode);
                     OnPropertyChanged("SelectedBank");
                     BankEntry.Text = "";
                 }
