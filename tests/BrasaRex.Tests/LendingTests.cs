@@ -5,6 +5,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using BrasaRex.Launcher;
 using BrasaRex.SAL;
+using BrasaRex.Views.DigitalLending.IFin;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -206,6 +207,31 @@ namespace BrasaRex.Tests
             // The person accepting the debt at the applicant's address gets the home address (01), not the office's (02).
             var debtor = Stored()["Form"]["Personal"].First(p => (string)p["PersonalType"] == "T");
             Assert.Equal("01", (string)debtor["Address"].Single()["AddressType"]);
+        }
+
+        /// <summary>
+        /// A loan draft kept on the phone with its photographed documents: picking the loan on the product pages brings
+        /// the draft's documents back.
+        /// </summary>
+        [Fact]
+        public void CashPlusLoan_OnTheProductPages_BringsBackTheDraftsDocuments()
+        {
+            phone.SignIn();
+            var draft = IFinSaveDraftModel.Instance;
+            draft.IFinDetailsModel.TakePhotoDocList.RequestDocumentMapIdList = new System.Collections.Generic.List<int> { 7 };
+            string json = IFinHelper.IFinSerialize(draft);
+            new IFinDataAccess().ConnectDBSaveItem(new IFinModel.IFinDraftDatabase
+                { DraftID = "D1", SaveData = json, LastSavePoint = 3, SaveDraftDate = DateTime.Now, Code = IFinHelper.IFinCalculateChecksum(json) });
+            draft.IFinDetailsModel.TakePhotoDocList = new Car4CashDetailModelTakePhotoDocList();
+            phone.Tap("grid_menu_all");
+            phone.CloseCoachmarks();
+            phone.Tap("grid_menu_8");
+            Until("Personal loans");
+            phone.Tap("Personal loans");
+            Until("DigitalLendingOfProductPage");
+            phone.Tap("Cash Plus personal loan");
+            Until("BtnSubmit");
+            Assert.Equal(new[] { 7 }, IFinDraftModel.Current.TakePhotoDocList.RequestDocumentMapIdList);
         }
 
         /// <summary>

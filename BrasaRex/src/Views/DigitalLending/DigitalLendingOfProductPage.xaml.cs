@@ -359,9 +359,8 @@ namespace BrasaRex.Views.DigitalLending
                     IFinSaveDraftModel.Instance.ESigLovSEJob = resultAll.ESigLovSEJob;
                     IFinSaveDraftModel.Instance.ESigLovSAJob = resultAll.ESigLovSAJob;
                     IFinSaveDraftModel.Instance.IFinESignatureCustomerMetrix = resultAll.IFinESignatureCustomerMetrix;
-                    // The photo document list is taken from IFinDetailsModel on the current
-                    // instance, which is not one of the fields copied from resultAll above.
-                    IFinDraftModel.Current.TakePhotoDocList = IFinSaveDraftModel.Instance.IFinDetailsModel.TakePhotoDocList;
+                    // The photo document list is taken from the restored draft's IFinDetailsModel.
+                    IFinDraftModel.Current.TakePhotoDocList = resultAll.IFinDetailsModel.TakePhotoDocList;
                     GetLastSavePoint = saveItem.LastSavePoint;
                 }
                 return GetLastSavePoint;
