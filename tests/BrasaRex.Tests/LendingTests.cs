@@ -236,8 +236,9 @@ namespace BrasaRex.Tests
 
         /// <summary>
         /// A card from the product: the documents photographed (the camera's picture), the form (held on the address
-        /// page while its status is empty), the summary, the NCB consent given with its OTP: the card company has the
-        /// application with its documents and consent, and the app lists it among the applications.
+        /// page while its status is empty), the summary with the credit scoring consent, the NCB consent given with its
+        /// OTP: the card company has the application with its documents and consents, and the app lists it among the
+        /// applications.
         /// </summary>
         [Fact]
         public void CreditCard_FromTheProduct_IsSentWithItsNcbConsent_AnEmptyAddressStatusHeldOnItsPage()
@@ -302,6 +303,7 @@ namespace BrasaRex.Tests
             phone.Tap("NextButton");
             Until("DigitalLendingOfCreditCardRegisterDetailConfirmPage");
             phone.Tap("BtnCheckBox2");
+            phone.Tap("BtnCheckBox3");   // the credit scoring consent
             phone.Tap("AgreeButton");
             Until("accept_thaionly");
             phone.Tap("accept_thaionly");
@@ -317,6 +319,7 @@ namespace BrasaRex.Tests
             Assert.Equal(202, (int)application["ProductId"]);
             Assert.True((bool)application["NcbConsent"]["Accepted"]);
             Assert.Equal(new[] { "ID", "SAL" }, application["Documents"].Select(d => (string)d["DocCode"]).Take(2));
+            Assert.Contains(application["Documents"], d => (string)d["DocCode"] == "CSC|3 Credit Scoring");   // kept as what it is
             Assert.Equal("NEW", (string)application["CompanyStatus"]);   // the income the card asks for
 
             var listed = Call(c => c.ListUserApplication(null));

@@ -585,7 +585,7 @@ namespace BrasaRex.Views.DigitalLending.CreditCard
                 if (Helper.IsFixTestMyDeviceGUID) { return; }
 
                 RegisterDetailModel.Current.LatestSavePoint = 9;
-                var response = await PrinoMex.Current.Connection.DigitalLending_SaveDraftImage((int)RegisterDetailModel.Current.ApplyType, RegisterDetailModel.Current.Product.ProductId, RegisterDetailModel.Current.LatestSavePoint, RegisterDetailModel.Current.DraftId, fileBytes, 1, "XEL|2 Crosssell");
+                var response = await PrinoMex.Current.Connection.DigitalLending_SaveDraftImage((int)RegisterDetailModel.Current.ApplyType, RegisterDetailModel.Current.Product.ProductId, RegisterDetailModel.Current.LatestSavePoint, RegisterDetailModel.Current.DraftId, fileBytes, 1, "CSC|3 Credit Scoring");
                 if (response.IsError())
                 {
                     await ErrorUtils.ShowErrorDialog(this, response);
@@ -618,7 +618,7 @@ namespace BrasaRex.Views.DigitalLending.CreditCard
                 if (Helper.IsFixTestMyDeviceGUID) { return; }
 
                 RegisterDetailModel.Current.LatestSavePoint = 9;
-                var response = await PrinoMex.Current.Connection.DigitalLending_SaveDraftImage((int)RegisterDetailModel.Current.ApplyType, RegisterDetailModel.Current.Product.ProductId, RegisterDetailModel.Current.LatestSavePoint, RegisterDetailModel.Current.DraftId, fileBytes, 1, "CSC|3 Credit Scoring");
+                var response = await PrinoMex.Current.Connection.DigitalLending_SaveDraftImage((int)RegisterDetailModel.Current.ApplyType, RegisterDetailModel.Current.Product.ProductId, RegisterDetailModel.Current.LatestSavePoint, RegisterDetailModel.Current.DraftId, fileBytes, 1, "XEL|2 Crosssell");
                 if (response.IsError())
                 {
                     await ErrorUtils.ShowErrorDialog(this, response);
