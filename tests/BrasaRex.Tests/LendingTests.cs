@@ -88,6 +88,41 @@ namespace BrasaRex.Tests
         }
 
         /// <summary>
+        /// The calculator's list of values slow to come from the bank: the app is not frozen meanwhile, the calculator
+        /// is on screen under its waiting sign, and its occupations are there once the list is in.
+        /// </summary>
+        [Fact]
+        public void CashPlusLoan_CalculatorWaitsForItsListOfValues_WithoutFreezingTheApp()
+        {
+            phone.SignIn();
+            phone.Tap("grid_menu_all");
+            phone.CloseCoachmarks();
+            phone.Tap("grid_menu_8");
+            Until("Cash Plus personal loan");
+            phone.Tap("Cash Plus personal loan");
+            Until("IFinProductDetailPage");
+            var table = (System.Collections.Generic.IDictionary<(string, string), Func<Gateway.Call, object>>)typeof(Gateway.Call).Assembly
+                .GetType("BrasaRex.Gateway.Routes").GetField("Table", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null);
+            var route = table.Keys.Single(k => k.Item1.EndsWith("/ifinlistofvalue"));
+            var values = table[route];
+            var answer = new System.Threading.ManualResetEventSlim();
+            table[route] = call => { answer.Wait(10000); return values(call); };
+            try
+            {
+                phone.Host.Tap("btn_next");
+                phone.Host.RunUntil(() => phone.Top.GetType().Name == "IFinLoanCalculate1Page", 5000);
+                Assert.NotEmpty(Phone.All(phone.Top).OfType<BrasaRex.Views.Custom.FullWaitingSign>());
+            }
+            finally
+            {
+                answer.Set();
+                table[route] = values;
+            }
+            phone.Until(() => !Phone.All(phone.Top).OfType<BrasaRex.Views.Custom.FullWaitingSign>().Any());
+            phone.Host.Pick("PickerJobCatagory.ctrPicker", "พนักงานเอกชน");
+        }
+
+        /// <summary>
         /// The Cash Plus loan on the product pages (Personal loans): held on the documents page while the account the
         /// loan is paid into is empty; its documents photographed, the form, the summary and the NCB consent given with
         /// its OTP: the bank keeps the application with its documents and consent, and the waiting page sends it.

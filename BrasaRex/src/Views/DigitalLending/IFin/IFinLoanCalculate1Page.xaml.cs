@@ -82,7 +82,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
             }
         }
 
-        protected override void OnAppearing()
+        protected override async void OnAppearing()
         {
             base.OnAppearing();
             try
@@ -94,10 +94,10 @@ namespace BrasaRex.Views.DigitalLending.IFin
                 if (!_dataLoaded)
                 {
                     FullWaitingSign.ShowWaitingSign(this);
-                    // The lookup runs on a worker thread and Wait blocks the UI thread until it
-                    // returns, so the picker below is only filled after the list of values has
-                    // arrived; a failure inside surfaces as an AggregateException caught below.
-                    Task.Run(async () => {
+                    // The lookup runs on a worker thread and is awaited, so the UI thread stays
+                    // free while it runs and the picker below is only filled after the list of
+                    // values has arrived; a failure inside is caught below.
+                    await Task.Run(async () => {
                         if (IFinModel.Instance.EsigFlow == ESignatureFlow.NewCustomer)
                         {
                             lovResult = await PrinoMex.Current.Connection.NewESignatureListOfValue();
@@ -109,7 +109,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
 
                         FullWaitingSign.RemoveWaitingSign(this);
                         _dataLoaded = true;
-                    }).Wait();
+                    });
 
                     // Stored on the draft model before filling the picker, so the list can be read
                     // back from the draft model by the later steps of this flow.
