@@ -43,8 +43,8 @@ namespace BrasaRex.Views.DigitalLending.IFin
         private void OnMinusClick(object sender, EventArgs e)
         {
             PrinoMex.Current.PostElement("ApplyIFin", "LoanAmountMinus", "Y");
-            UpperValue -= FineStepPrice;
             fromPlus = true;
+            UpperValue -= FineStepPrice;
             if (UpperValue < MinimumSliderPrice)
                 UpperValue = MinimumSliderPrice;
             LoanCalculationUpdateDisplay(UpperValue);
@@ -53,8 +53,8 @@ namespace BrasaRex.Views.DigitalLending.IFin
         private void OnPlusClick(object sender, EventArgs e)
         {
             PrinoMex.Current.PostElement("ApplyIFin", "LoanAmountAdd", "Y");
-            UpperValue += FineStepPrice;
             fromMinus = true;
+            UpperValue += FineStepPrice;
             if (UpperValue > MaximumSliderPrice)
                 UpperValue = MaximumSliderPrice;
             LoanCalculationUpdateDisplay(UpperValue);
