@@ -467,8 +467,8 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
         {
             try
             {
-                // This guard drops a repeated tap while this handler is running. The save and
-                // navigation themselves run later, inside the main-thread callback.
+                // This guard drops a repeated tap until the save and navigation, which run later
+                // inside the main-thread callback, have finished.
                 if (buttonPressed)
                 {
                     return;
@@ -538,6 +538,10 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
                         Helper.DebugError(this, ex);
                         FullWaitingSign.RemoveWaitingSign(this);
                     }
+                    finally
+                    {
+                        buttonPressed = false;
+                    }
                 });
 
 
@@ -545,9 +549,6 @@ namespace BrasaRex.Views.DigitalLending.ESignatureNewCustomer
             catch (Exception ex)
             {
                 Helper.DebugError(this, ex);
-            }
-            finally
-            {
                 buttonPressed = false;
             }
         }
