@@ -690,6 +690,29 @@ namespace BrasaRex.Tests
             Assert.Empty(Store["applications"]);
         }
 
+        // The auto-debit's biller categories are bound to the category page's list view: they come on the main thread.
+        [Fact]
+        public void AutoDebit_BillerCategories_AreListedOnTheMainThread()
+        {
+            OpenMenu("1000000001", "grid_menu_19");
+            Wait("TermandConditionsPage");
+            phone.Host.Scroll();
+            phone.Tap("AgreeButton");
+            Wait("TransferPage");
+            phone.Tap("Savings 50,000.00 THB 123-1-00001-1");
+            var threads = new System.Collections.Generic.List<int>();
+            Application.Current.ModalPushing += (s, e) =>
+            {
+                if ((e.Modal as NavigationPage)?.CurrentPage is BrasaRex.Views.Favorite.BillerCatePage page)
+                    page.BillerCategory_Contents.CollectionChanged += (c, a) => threads.Add(Environment.CurrentManagedThreadId);
+            };
+            phone.Tap("apply_autopay_please_select");
+            Wait("BillerCatePage");
+            phone.Until(() => phone.OnScreen("Utilities"));
+            Assert.NotEmpty(threads);
+            Assert.All(threads, t => Assert.Equal(Environment.CurrentManagedThreadId, t));
+        }
+
         [Fact]
         public void SmsBanking_Apply_ConfirmedWithTheOtp_DebitsTheMonthsFee()
         {

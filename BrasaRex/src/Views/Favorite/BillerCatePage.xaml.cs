@@ -206,32 +206,36 @@ namespace BrasaRex.Views.Favorite
 
                     // A null response, a null list or an empty list all show the no-data label
                     // instead of rows.
-                    if (contents != null && contents.BillerCategory != null && contents.BillerCategory.Count > 0)
+                    // The list view is bound to these, so they change on the main thread.
+                    Device.BeginInvokeOnMainThread(() =>
                     {
-                        this.IsNoData = false;
-                        if (BillerCategory_Contents == null)
+                        if (contents != null && contents.BillerCategory != null && contents.BillerCategory.Count > 0)
                         {
-                            this.BillerCategory_Contents = new ObservableCollection<BillerCategoryEntity>();
-                        }
+                            this.IsNoData = false;
+                            if (BillerCategory_Contents == null)
+                            {
+                                this.BillerCategory_Contents = new ObservableCollection<BillerCategoryEntity>();
+                            }
 
-                        // Clearing first keeps rows from being duplicated if the list is already
-                        // filled.
-                        if (BillerCategory_Contents.Count > 0)
-                        {
-                            BillerCategory_Contents.Clear();
-                        }
+                            // Clearing first keeps rows from being duplicated if the list is already
+                            // filled.
+                            if (BillerCategory_Contents.Count > 0)
+                            {
+                                BillerCategory_Contents.Clear();
+                            }
 
-                        // Items are added one by one so the ObservableCollection raises a change
-                        // notification for each row.
-                        foreach (var content in contents.BillerCategory)
-                        {
-                            BillerCategory_Contents.Add(content);
+                            // Items are added one by one so the ObservableCollection raises a change
+                            // notification for each row.
+                            foreach (var content in contents.BillerCategory)
+                            {
+                                BillerCategory_Contents.Add(content);
+                            }
                         }
-                    }
-                    else
-                    {
-                        this.IsNoData = true;
-                    }
+                        else
+                        {
+                            this.IsNoData = true;
+                        }
+                    });
                 });
             }
             catch (Exception ex)
