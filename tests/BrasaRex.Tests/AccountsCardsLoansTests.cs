@@ -249,6 +249,17 @@ namespace BrasaRex.Tests
         }
 
         [Fact]
+        public void Loan_Statement_OfABillWithNoDueDate_StillListsItsTransactions()
+        {
+            Account("5571000017").Remove("DueDate");
+            SignIn();
+            Detail("557-1-00001-7");
+            phone.Tap("detail_quick_statement");
+            Until("IFinLoanStatementPage");
+            Until("Installment");
+        }
+
+        [Fact]
         public void DebitCard_TheCardThatArrived_IsActivatedWithItsCvvExpiryAndANewPin()
         {
             SignIn("1000000002");

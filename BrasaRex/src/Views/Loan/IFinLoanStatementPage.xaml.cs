@@ -367,7 +367,10 @@ namespace BrasaRex.Views.Loan
 
                             // The current period's month caption comes from DueDate, while a past
                             // period's comes from its BillDate.
-                            Month = string.Format("{0:MMMM yyyy}", account.DueDate.Value);
+                            if (account.DueDate.HasValue)
+                            {
+                                Month = string.Format("{0:MMMM yyyy}", account.DueDate.Value);
+                            }
 
                             LabelShowingStatement.Text = string.Format(NewLoanResources.LoanStatement_label_showing_statement_for, Month);
                         }
