@@ -267,6 +267,23 @@ namespace BrasaRex.Tests
         }
 
         [Fact]
+        public void IdentityProvider_Push7_TappedBeforeThePinSignIn_OpensWithTheOverview()
+        {
+            SignInToOverview();
+            phone.Start();   // a later start: the returning user's PIN sign-in
+            phone.Host.Push(new System.Collections.Generic.Dictionary<string, string>
+            {
+                ["title"] = "NDID request", ["noti-type"] = "7", ["ndid-service"] = "{\"is-idp\":\"1\",\"idp-refno\":\"IDP8002\"}"
+            });
+            phone.Until(() => phone.Host.Notifications.Count > 0);
+            phone.Host.TapNotification();
+            phone.Tap("LoginViaPINButton");
+            Digits("OTPBox1.numPad.Button", "135790");
+            // The approval page and the overview are opened by two flows at once: both end up on the stack.
+            phone.Until(() => new[] { "IDPTermPage", "MainPage" }.All(n => phone.Top.Navigation.NavigationStack.Any(p => p.GetType().Name == n)));
+        }
+
+        [Fact]
         public void Dvp_Push23_AFaceLevelRequest_StopsAtTheSelfie_AndNoDataIsSent()
         {
             // The terms were accepted before; DVP7003 asks for the PIN and the face.

@@ -1118,6 +1118,10 @@ namespace BrasaRex.Services
                     PrinoMex.Current.IsNewOverviewGridPage = true;
                     IDPUtils.IsFromMenu = false;
                     IDPUtils.CheckApproveIDPFlow();
+                    Device.BeginInvokeOnMainThread(() =>
+                    {
+                        nextPageCompletionSource.SetResult(NavigationUtils.CreateMainPage());
+                    });
                 }
                 else if (PushNotificationInfo.Current.NotificationType == "39" && PushNotificationInfo.Current.IDPRefNo != null)
                 {
@@ -1126,6 +1130,10 @@ namespace BrasaRex.Services
                     PrinoMex.Current.IsNewOverviewGridPage = true;
                     IDPUtils.IsFromMenu = false;
                     DStatementUtils.CheckPDPAStatement(PrinoMex.Current.ReferenceID);
+                    Device.BeginInvokeOnMainThread(() =>
+                    {
+                        nextPageCompletionSource.SetResult(NavigationUtils.CreateMainPage());
+                    });
                 }
                 else if (PushNotificationInfo.Current.NotificationType == "9" && PushNotificationInfo.Current.PushGoto.HasValue)
                 {
