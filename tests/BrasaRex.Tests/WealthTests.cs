@@ -173,6 +173,19 @@ namespace BrasaRex.Tests
         }
 
         [Fact]
+        public void MutualFundHistory_ARedeemToAnAccountWithNoName_ShowsTheAccountNumber()
+        {
+            SignIn("1000000001");
+            var vm = new BrasaRex.ViewModels.MutualFundHistoryViewModel(new BrasaRex.DTO.TransactionHisEntity
+            {
+                TransactionType = BrasaRex.DTO.TransactionType.SellFund, FrAccName = "BRX-FI", FrAccNo = "7000000011", ToAccNo = "1231000011", Amount = 100m
+            });
+            string accNo = BrasaRex.Services.AccountUtils.GetTypeMaskAccount("1231000011", BrasaRex.DTO.TransactionType.None);
+            var redeemTo = vm.HistoryRowItems.SelectMany(r => r.Details).Single(d => d.Details != null && d.Details.Contains(accNo));
+            Assert.Equal(accNo, redeemTo.DetailText);
+        }
+
+        [Fact]
         public void SuitabilityTest_ScoresTheAnswers_IntoARiskLevel_ThatThePageShows_AndKeepsIt()
         {
             OpenMenu("1000000002", "grid_menu_26");

@@ -297,16 +297,16 @@ namespace BrasaRex.ViewModels
             string accType = "";
             string accNo = "";
 
-            // This is worked out before GetToAccountValue runs. The nickname is used only when it
-            // is non-empty.
+            // This fills toAccImagePath, accType and accNo for the redeem-to row. The image is the
+            // destination bank's icon.
+            GetToAccountValue(ref toAccImagePath, ref accType, ref accNo);
+
+            // This is worked out after GetToAccountValue has filled accNo. The nickname is used only
+            // when it is non-empty.
             string displayAccNo = !string.IsNullOrEmpty(_transactionHisEntity.ToAccountNickNameDisplay)
                 ? _transactionHisEntity.ToAccountNickNameDisplay
                 : accNo;
 
-
-            // This fills toAccImagePath, accType and accNo for the redeem-to row. The image is the
-            // destination bank's icon.
-            GetToAccountValue(ref toAccImagePath, ref accType, ref accNo);
 
             // get img full
             var defaultSecondImagePath = MutualFundUtils.GetAssetCompImage("iconDefault");
