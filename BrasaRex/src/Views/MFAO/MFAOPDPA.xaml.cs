@@ -354,7 +354,7 @@ namespace BrasaRex.Views.MFAO
                 }
                 consentRequest.ConsentAction = listConsentAction;
 
-                consentRequest.CustId = CustInfo.FirstName;
+                consentRequest.CustId = CustInfo.CustomerID;
                 consentRequest.CitizenId = CustInfo.CitizenID;
                 // Local time with its UTC offset, for example "...T14:05:09+07:00".
                 consentRequest.ActionDateTime = DateTime.Now.ToString("yyyy-MM-ddTHH:mm:sszzz");
