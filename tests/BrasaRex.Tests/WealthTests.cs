@@ -312,8 +312,8 @@ namespace BrasaRex.Tests
             Wait("MFAOInfo1Personal_2");
         }
 
-        [Fact]
-        public void FundAccountFlip_OfAnOlderAccount_ThroughItsPages_AndTheOtp_ThenBuysTheFundOnlyFormAccountsHold()
+        /// <summary>The flip of customer 1000000001's older fund account 7000000011, from the fund's buy to the contact page.</summary>
+        void FlipToContact()
         {
             SignIn("1000000001");
             phone.Tap("grid_menu_26");
@@ -345,6 +345,12 @@ namespace BrasaRex.Tests
             phone.Tap("RSAddressIDcard.radioBtn");
             phone.Tap("btnNext");
             Wait("FlipRegisterPage6Contact");
+        }
+
+        [Fact]
+        public void FundAccountFlip_OfAnOlderAccount_ThroughItsPages_AndTheOtp_ThenBuysTheFundOnlyFormAccountsHold()
+        {
+            FlipToContact();
             phone.Tap("btnNext");
             Wait("FlipRegisterPage7Investment");
             phone.Tap("rdo_obj0_mutualfund");
@@ -387,6 +393,25 @@ namespace BrasaRex.Tests
             Assert.True((bool)Store["fundOpenings"].OfType<JObject>().Single(f => (string)f["AccountNo"] == "7000000011")["Flipped"]);
             Assert.Equal(115000m, Balance("1230000012"));
             Assert.Equal(317.4603m, (decimal)Store["fundHoldings"].OfType<JObject>().Single(h => (string)h["AccountNo"] == "7000000011" && (string)h["FundCode"] == "BRX-GOLD")["Units"]);
+        }
+
+        // A mobile number that the bank's check rejects turns the contact page's entry red on the main thread.
+        [Fact]
+        public void FundAccountFlip_WithAMobileTheBankRejects_MarksTheEntryOnTheMainThread()
+        {
+            FlipToContact();
+            var threads = new System.Collections.Generic.List<int>();
+            phone.Top.FindByName<Element>("EntryContactMobileTel").PropertyChanged += (s, e) =>
+            {
+                if (e.PropertyName == "ModeLineColor")
+                    threads.Add(Environment.CurrentManagedThreadId);
+            };
+            int alerts = phone.Alerts.Count;
+            phone.Type("EntryContactMobileTel.txtBoxData", "0212345678");   // a landline's number
+            phone.Tap("btnNext");
+            phone.Until(() => phone.Alerts.Count > alerts);
+            Assert.NotEmpty(threads);
+            Assert.All(threads, t => Assert.Equal(Environment.CurrentManagedThreadId, t));
         }
 
         [Fact]

@@ -332,8 +332,7 @@ namespace BrasaRex.Views.MFAO.MFFlip
                     if ((TxtContactMobileTel.Length == 10) && (_patternEmail.IsMatch(TxtContactEmail) == true))
                     {
                         // This runs on a worker thread, so anything that touches the UI must go
-                        // through BeginInvokeOnMainThread. The ModeLineColor set below is the one
-                        // assignment that does not.
+                        // through BeginInvokeOnMainThread.
                         Task.Run(async () =>
                         {
                             FullWaitingSign.ShowWaitingSign(this);
@@ -346,9 +345,9 @@ namespace BrasaRex.Views.MFAO.MFFlip
                             {
                                 if (!resultMobile.Result)
                                 {
-                                    EntryContactMobileTel.ModeLineColor = ColorLineEntry.Red;
                                     Device.BeginInvokeOnMainThread(async () =>
                                     {
+                                        EntryContactMobileTel.ModeLineColor = ColorLineEntry.Red;
                                         await DisplayAlert(RegisterResources.ErrorAlertMessage, RegisterResources.Error_MobileNoValid, RegisterResources.OK);
                                     });
                                     return;
