@@ -175,11 +175,11 @@ namespace BrasaRex.Views.MFAO
                         {
                             if (!resultMobile.Result)
                             {
-                                EntryBenefitMobileTel.ModeLineColor = ColorLineEntry.Red;
                                 // The alert is sent to the main thread because this code runs on a
                                 // pool thread.
                                 Device.BeginInvokeOnMainThread(async () =>
                                 {
+                                    EntryBenefitMobileTel.ModeLineColor = ColorLineEntry.Red;
                                     await DisplayAlert(RegisterResources.ErrorAlertMessage, RegisterResources.Error_MobileNoValid, RegisterResources.OK);
                                 });
                                 return false;
