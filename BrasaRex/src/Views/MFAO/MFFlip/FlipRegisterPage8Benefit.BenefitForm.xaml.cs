@@ -198,9 +198,9 @@ namespace BrasaRex.Views.MFAO.MFFlip
                         {
                             if (!resultMobile.Result)
                             {
-                                EntryBenefitMobileTel.ModeLineColor = ColorLineEntry.Red;
                                 Device.BeginInvokeOnMainThread(async () =>
                                 {
+                                    EntryBenefitMobileTel.ModeLineColor = ColorLineEntry.Red;
                                     await DisplayAlert(RegisterResources.ErrorAlertMessage, RegisterResources.Error_MobileNoValid, RegisterResources.OK);
                                 });
                                 return false;
