@@ -141,10 +141,10 @@ namespace BrasaRex.Views.MFAO.NewSuit
 
                                         if (OpenAccountInfo != null)
                                         {
-                                            // The consent request uses the customer's name as
+                                            // The consent request uses the customer's id as
                                             // CustId and a local timestamp with offset, such as
                                             // "2024-01-05T09:30:00+07:00".
-                                            consentRequest.CustId = MFAOInfo.Name;
+                                            consentRequest.CustId = PrinoMex.Current.Connection.CustomerID;
                                             consentRequest.CitizenId = MFAOInfo.CitizenID;
                                             consentRequest.ActionDateTime = DateTime.Now.ToString("yyyy-MM-ddTHH:mm:sszzz", CultureInfo.InvariantCulture);
 
