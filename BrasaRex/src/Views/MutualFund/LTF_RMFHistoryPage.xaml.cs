@@ -287,13 +287,14 @@ namespace BrasaRex.Views.MutualFund
             try
             {
                 // This load runs off the main thread, so every change to the UI after the first
-                // await is sent to the main thread, except the two visibility changes in the
-                // non-empty branch.
+                // await is sent to the main thread.
                 var cusFund = await connection.ListLTFRedemptionInThisYear2(MFAccount.AccNo);
                 if (cusFund != null && cusFund.Fund != null && cusFund.Fund.Count > 0)
                 {
-                    this.LblNoDataTab1.IsVisible = false;
-                    this.ListDataTab1.IsVisible = true;
+                    Device.BeginInvokeOnMainThread(() => {
+                        this.LblNoDataTab1.IsVisible = false;
+                        this.ListDataTab1.IsVisible = true;
+                    });
                     foreach (var item in cusFund.Fund)
                     {
                         item.FundCode = item.FundCode.Trim();
