@@ -179,16 +179,9 @@ namespace BrasaRex.Views.MutualFund
             {
                 // A credit card shows its available credit limit; a missing limit shows as 0.00.
                 balance = account.AvailCreditLimit != null ? account.AvailCreditLimit : 0.00M;
-                // The card-image sources are looked up only while the matching image is still
-                // empty; otherwise the default circle image is passed on instead.
-                if (accountImageCC_Byte.Source == null)
-                {
-                    accountImageSource = AccountUtils.GetCircleAccountCreditCardImage(account, false, false);
-                }
-                if (accountImageCC_Url.Source == null)
-                {
-                    accountImageSourceURL = AccountUtils.GetCircleAccountCreditCardImage(account, false, true);
-                }
+                // The card-image sources are looked up for this card on every bind.
+                accountImageSource = AccountUtils.GetCircleAccountCreditCardImage(account, false, false);
+                accountImageSourceURL = AccountUtils.GetCircleAccountCreditCardImage(account, false, true);
 
             }
             else if (account.AccType == AccountType.KeyinCC)
@@ -312,16 +305,10 @@ namespace BrasaRex.Views.MutualFund
                     currencyLabelText = !string.IsNullOrEmpty(account.CurrencyCode) ? account.CurrencyCode : "THB";
                 }
 
-                // A card image that already has a source keeps it, because the default circle
-                // image is then passed on in its place.
-                if (control.accountImageCC_Byte.Source == null)
-                {
-                    accountImageSource = AccountUtils.GetCircleAccountCreditCardImage(account, false, false);
-                }
-                if (control.accountImageCC_Url.Source == null)
-                {
-                    accountImageSourceURL = AccountUtils.GetCircleAccountCreditCardImage(account, false, true);
-                }
+                // The card images are looked up for this card on every bind, so a reused row
+                // that showed another card gets this card's pictures.
+                accountImageSource = AccountUtils.GetCircleAccountCreditCardImage(account, false, false);
+                accountImageSourceURL = AccountUtils.GetCircleAccountCreditCardImage(account, false, true);
 
             }
             else if (account.AccType == AccountType.KeyinCC)
@@ -369,8 +356,7 @@ namespace BrasaRex.Views.MutualFund
                 else
                 {
                     PrepareControlImage(control.accountImage, account.AccType, accountImageSourceDefualt);
-                    // Clearing the sources lets the null checks above fetch card images again when
-                    // a reused cell later shows a credit card.
+                    // The card images of a row that no longer shows a credit card are cleared.
                     control.accountImageCC_Byte.Source = null;
                     control.accountImageCC_Url.Source = null;
                     control.accountImageCC_Byte.IsVisible = false;
