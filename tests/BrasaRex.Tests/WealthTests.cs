@@ -111,6 +111,23 @@ namespace BrasaRex.Tests
             Assert.Equal(50000m, Balance("1231000011"));
         }
 
+        // A fund that customer 1 does not hold: its detail's quick actions put it in the wishlist.
+        [Fact]
+        public void MutualFundDetail_OfAFundNotHeld_PutsItInTheWishlist()
+        {
+            SignIn("1000000001");
+            phone.Tap("grid_menu_26");
+            Wait("MutualFundNewOverviewMenu");
+            phone.Tap("grid_menu_mf80");
+            phone.Until(() => phone.OnScreen("BRX-MIX"));
+            phone.Tap("BRX-MIX");
+            Wait("MutualFundDetail");
+            phone.Until(() => phone.OnScreen(Phone.Res("MutualFundResources", "AddToWishlist")));
+            phone.Tap(Phone.Res("MutualFundResources", "AddToWishlist"));
+            phone.Until(() => phone.OnScreen(Phone.Res("MutualFundResources", "Wishlist")));
+            Assert.Equal("BRX-MIX", (string)Store["fundFavourites"].Single()["FundCode"]);
+        }
+
         [Fact]
         public void MutualFund_SwitchOfUnits_FromTheSwitchTabsHoldings_MovesTheUnitsAtBothNavs()
         {

@@ -494,6 +494,7 @@ namespace BrasaRex.Views.MutualFund
 
 
                 QuickActionButton favBtn = new QuickActionButton(ImageSource.FromResource(iconFav), labelFav, iconWidth: 16, iconHeight: 16);
+                actionButtons.Add(favBtn);
                 if (isClickable)
                 {
                     var favBtnTap = new TapGestureRecognizer();
@@ -502,6 +503,7 @@ namespace BrasaRex.Views.MutualFund
                 }
             }
 
+            btnbuysellswitch.Content = new Overview.QuickActionBar(actionButtons);
         }
 
         private void SubscribeMessagingCenterClose()
