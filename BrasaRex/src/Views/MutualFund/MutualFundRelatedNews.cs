@@ -24,6 +24,7 @@ namespace BrasaRex.Views.MutualFund
                     {
                         Label topic = new Label
                         {
+                            Text = ExtentionStaticClass.GetValueOrDefault(item.RelatedNews, ""),
                             Margin = new Thickness(0, 0, 120, 0)
                         };
                         // Set as a dynamic resource, so the label restyles if the
