@@ -36,8 +36,8 @@ namespace BrasaRex.Views.MutualFund
             int count = 0;
             do
             {
-                // The waiting sign is shown again on every attempt. This method never hides it, so
-                // the page it moves to or the alert is left to deal with it.
+                // The waiting sign is shown again on every attempt and hidden at the end of that
+                // attempt, once its alert or navigation is done.
                 FullWaitingSign.ShowWaitingSign(this);
                 // Dates go out as yyyyMMdd with the invariant culture, so a device calendar such
                 // as Buddhist Era cannot change the year. For example, 5 March 2024 is always sent
@@ -228,6 +228,7 @@ namespace BrasaRex.Views.MutualFund
 
                     }
                 }
+                FullWaitingSign.RemoveWaitingSign(this);
                 count++;
             }
             while (count < 3);
