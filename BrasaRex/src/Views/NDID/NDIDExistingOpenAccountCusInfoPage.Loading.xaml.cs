@@ -328,7 +328,6 @@ namespace BrasaRex.Views.NDID
                     NDIDExistingModel.Instance.OpenAccountKycInstant.OfficeAddressProvinceID = exisingCusInfo.OfficeAddressProvinceID ?? "";
                     NDIDExistingModel.Instance.OpenAccountKycInstant.OfficeAddressZipCode = exisingCusInfo.OfficeAddressZipcode ?? "";
                     NDIDExistingModel.Instance.OpenAccountKycInstant.OfficeAddressZipCodeID = exisingCusInfo.OfficeAddressZipcodeID ?? "";
-                    NDIDExistingModel.Instance.OpenAccountKycInstant.OfficeAddressFull = LabelWorkingAddress.Text ?? "";
 
                     string subDistrict = "";
                     string district = "";
@@ -414,6 +413,7 @@ namespace BrasaRex.Views.NDID
                         OfficeAddressSoi, OfficeAddressRoad, OfficeAddressSubdistrict,
                         OfficeAddressDistrict, OfficeAddressProvince, OfficeAddressZipCode),
                         @"\s+", " ");
+                    NDIDExistingModel.Instance.OpenAccountKycInstant.OfficeAddressFull = LabelWorkingAddress.Text ?? "";
 
                     // This must run after the defaults above. Values already stored in
                     // NDIDExistingModel overwrite the pickers and address labels just set from the

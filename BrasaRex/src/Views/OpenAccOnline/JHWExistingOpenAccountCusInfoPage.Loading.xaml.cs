@@ -293,7 +293,6 @@ namespace BrasaRex.Views.OpenAccOnline
                     JHWExistingModel.Instance.OpenAccountKycInstant.OfficeAddressProvinceID = exisingCusInfo.OfficeAddressProvinceID ?? "";
                     JHWExistingModel.Instance.OpenAccountKycInstant.OfficeAddressZipCode = exisingCusInfo.OfficeAddressZipcode ?? "";
                     JHWExistingModel.Instance.OpenAccountKycInstant.OfficeAddressZipCodeID = exisingCusInfo.OfficeAddressZipcodeID ?? "";
-                    JHWExistingModel.Instance.OpenAccountKycInstant.OfficeAddressFull = LabelWorkingAddress.Text ?? "";
                     string strWorkSubDistrict = "";
                     string strWorkDistrictLabel = "";
                     // The office name is placed first, ahead of the house number, in the working
@@ -364,6 +363,7 @@ namespace BrasaRex.Views.OpenAccOnline
                         strWorkAddressDistrict = DigitalLending.Helper.IsEngLanguage ? "District " + strWorkAddressDistrict : strWorkDistrictLabel + " " + strWorkAddressDistrict;
                     }
                     LabelWorkingAddress.Text = Regex.Replace(string.Format("{0} {1} {2} {3} {4} {5} {6} {7} {8} {9}", strWorkAddrNo, strWorkAddressAddrNo, strWorkAddressMoo, strWorkAddressBuilding, strWorkAddressSoi, strWorkAddressRoad, strWorkAddressSubdistrict, strWorkAddressDistrict, strWorkAddressProvince, strWorkAddressZipCode), @"\s+", " ");
+                    JHWExistingModel.Instance.OpenAccountKycInstant.OfficeAddressFull = LabelWorkingAddress.Text ?? "";
                     // This runs last so that choices already held in the shared model, for example
                     // from an earlier visit in the same flow, override the server preselections
                     // and the freshly built address labels.
