@@ -168,8 +168,8 @@ namespace BrasaRex.Views.OpenAccOnline
                     await Services.NavigationUtils.PushAndRemoveNavigationStack(this, new ApplyDebitCard.ApplyDebitCardPage(this.AccountNo), 1);
                 else
                     await Services.NavigationUtils.PushAndRemoveNavigationStack(this, Services.NavigationUtils.CreateMainPage());
+                Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
             });
-            Views.Custom.FullWaitingSign.RemoveWaitingSign(this);
         }
 
         private async void UpdateDeeplink()
