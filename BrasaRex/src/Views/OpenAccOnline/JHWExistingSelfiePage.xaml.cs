@@ -153,9 +153,9 @@ namespace BrasaRex.Views.OpenAccOnline
                     var result = await TrySaveRequestSelfieExisting(PrinoMex.Current.JHWTransactionID, PrinoMex.Current.JHWGuidTransactionID, Convert.ToBase64String(bestFaceImageData));
                     if (result.IsError())
                     {
-                        IsShowWaitingSign = false;
                         Device.BeginInvokeOnMainThread(async () =>
                             {
+                                IsShowWaitingSign = false;
                                 // A server-flagged unsuccessful result replaces the stack with the
                                 // failure page; any other error only shows a dialog and leaves the
                                 // user here to retry.
@@ -172,9 +172,9 @@ namespace BrasaRex.Views.OpenAccOnline
                     }
                     else if (!result.Result)
                     {
-                        IsShowWaitingSign = false;
                         Device.BeginInvokeOnMainThread(async () =>
                             {
+                                IsShowWaitingSign = false;
                                 await DisplayAlert("", JHWResources.selfie_error_does_not_matched, StringResources.button_ok);
                             }
                         );
