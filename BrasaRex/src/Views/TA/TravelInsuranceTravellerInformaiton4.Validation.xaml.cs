@@ -303,9 +303,11 @@ namespace BrasaRex.Views.TA
                 }
                 else if (Taxtype == TaxAddressOptionList.LastOrDefault().GetValueOrDefault(""))
                 {
-                    // This assigns the same object as traveller 1's, so every following write to
-                    // TaxTraverller4 also shows up in TaxTraverller1.
-                    TADetailModel.Current.TaxTraverller4 = TADetailModel.Current.TaxTraverller1;
+                    // Traveller 1's tax name, id and flag are copied into this traveller's own
+                    // object, so the writes below leave TaxTraverller1 as it was.
+                    TADetailModel.Current.TaxTraverller4.Taxname = TADetailModel.Current.TaxTraverller1.Taxname;
+                    TADetailModel.Current.TaxTraverller4.Taxid = TADetailModel.Current.TaxTraverller1.Taxid;
+                    TADetailModel.Current.TaxTraverller4.TaxAddress = TADetailModel.Current.TaxTraverller1.TaxAddress;
                     TADetailModel.Current.TaxTraverller4.Taxtype = Taxtype;
                     TADetailModel.Current.TaxFullAddress4 = TADetailModel.Current.TaxFullAddress1;
                     province = TADetailModel.Current.TaxTraverller1.Province;
