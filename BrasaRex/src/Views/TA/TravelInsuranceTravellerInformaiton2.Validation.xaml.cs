@@ -321,9 +321,11 @@ namespace BrasaRex.Views.TA
                 }
                 else if (Taxtype == TaxAddressOptionList.LastOrDefault().GetValueOrDefault(""))
                 {
-                    // This assigns the same instance as TaxTraverller1, so the writes on this and
-                    // the following lines also show up on traveller 1's summary object.
-                    TADetailModel.Current.TaxTraverller2 = TADetailModel.Current.TaxTraverller1;
+                    // Traveller 1's tax name, id and flag are copied into this traveller's own
+                    // object, so the writes below leave TaxTraverller1 as it was.
+                    TADetailModel.Current.TaxTraverller2.Taxname = TADetailModel.Current.TaxTraverller1.Taxname;
+                    TADetailModel.Current.TaxTraverller2.Taxid = TADetailModel.Current.TaxTraverller1.Taxid;
+                    TADetailModel.Current.TaxTraverller2.TaxAddress = TADetailModel.Current.TaxTraverller1.TaxAddress;
                     TADetailModel.Current.TaxTraverller2.Taxtype = Taxtype;
                     TADetailModel.Current.TaxFullAddress2 = TADetailModel.Current.TaxFullAddress1;
                     Province = TADetailModel.Current.TaxTraverller1.Province;
