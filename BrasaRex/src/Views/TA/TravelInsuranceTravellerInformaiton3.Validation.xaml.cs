@@ -297,10 +297,11 @@ namespace BrasaRex.Views.TA
                 }
                 else if (Taxtype == (TaxAddressOptionList.LastOrDefault() ?? ""))
                 {
-                    // This assigns the same AddressModelPage object as traveller 1, not a copy.
-                    // The Taxtype and address writes that follow therefore also change
-                    // TaxTraverller1.
-                    TADetailModel.Current.TaxTraverller3 = TADetailModel.Current.TaxTraverller1;
+                    // Traveller 1's tax name, id and flag are copied into this traveller's own
+                    // object, so the writes below leave TaxTraverller1 as it was.
+                    TADetailModel.Current.TaxTraverller3.Taxname = TADetailModel.Current.TaxTraverller1.Taxname;
+                    TADetailModel.Current.TaxTraverller3.Taxid = TADetailModel.Current.TaxTraverller1.Taxid;
+                    TADetailModel.Current.TaxTraverller3.TaxAddress = TADetailModel.Current.TaxTraverller1.TaxAddress;
                     TADetailModel.Current.TaxTraverller3.Taxtype = Taxtype;
                     TADetailModel.Current.TaxFullAddress3 = TADetailModel.Current.TaxFullAddress1;
                     Province = TADetailModel.Current.TaxTraverller1.Province;
