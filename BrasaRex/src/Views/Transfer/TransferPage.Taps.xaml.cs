@@ -109,6 +109,14 @@ namespace BrasaRex.Views.Transfer
 
                         SubMenuBillAlert.TranslationX = 0;
                         SubMenuBillAlert.TranslationY = 0;
+
+                        if (IsQRXCrossBorder)
+                        {
+                            STCrossBorder.TranslationX = 0;
+                            STCrossBorder.TranslationY = 0;
+                            AmountPanel.TranslationX = -400;
+                            AmountPanel.TranslationY = 0;
+                        }
                     }
 
 
