@@ -161,7 +161,7 @@ namespace BrasaRex.Views.Overview
                 // The cover image is reset only when the third element of the payload is a nonzero
                 // int.
                 if (parameter != null &&
-                   parameter.Length > 0 &&
+                   parameter.Length > 2 &&
                   (int)parameter[2] != 0)
                 {
                     CoverImageUtils.SetCoverImage(headerBackgroundImage, serverBackgroundImage);
