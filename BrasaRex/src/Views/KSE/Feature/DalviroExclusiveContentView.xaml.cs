@@ -113,7 +113,7 @@ namespace BrasaRex.Views.KSE.Feature
                     senderArray = (object[])data;
                 }
 
-                if (senderArray != null && senderArray.Length != 0)
+                if (senderArray != null && senderArray.Length > 2)
                 {
                     // The sender must pass an object[] with at least three items whose third item
                     // is a boxed int. A nonzero value means the cover image changed and is
