@@ -132,7 +132,7 @@ namespace BrasaRex.Views.KSE
                     arrData = (object[])data;
                 if(arrData != null)
                 {
-                    if(arrData.Length > 0)
+                    if(arrData.Length > 2)
                     {
                         if((int)arrData[2] != 0)
                         {
