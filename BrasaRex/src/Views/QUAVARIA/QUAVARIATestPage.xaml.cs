@@ -30,7 +30,7 @@ namespace BrasaRex.Views.QUAVARIA
 
             // Added after the graph declared in XAML, so the row appears below it.
             mainStackLayout.Children.Add(new SecuritiesStatementRow { CreditLine = c });
-            webview.BindingGraph(false, null, "");
+            webview.BindingGraph(false, "", "");
             // Set last, so bindings to Test first read the value assigned above.
             BindingContext = this;
         }
