@@ -104,16 +104,13 @@ namespace BrasaRex.Views.Prime.Component
                             break;
                     }
 
-                    MonthGroupStack.Children.Clear();
                     MonthGroupStack.IsVisible = false;
                     HistoryStack.IsVisible = true;
                 }
                 else
                 {
-                    // Clearing removes the history row's children for good, so if this control is
-                    // later rebound to a non-month item, its labels will no longer be in the tree.
-                    // The same holds for MonthGroupStack at line 92.
-                    HistoryStack.Children.Clear();
+                    // The history row is only hidden, not cleared, so its labels are still there if
+                    // this control is later rebound to a non-month item.
                     HistoryStack.IsVisible = false;
 
                     MonthLbl.Text = historyItem.MonthGroup;
