@@ -244,7 +244,8 @@ namespace BrasaRex.Views.TransferSwift
         public SwiftTextEditor()
         {
             // Row 0 stacks the height box, the placeholder and the editor in one cell. Row 1 holds
-            // the underline.
+            // the underline, row 2 the validation message.
+            RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
             RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
             RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
             RowSpacing = 0;
@@ -274,9 +275,9 @@ namespace BrasaRex.Views.TransferSwift
             messageLabel.BindingContext = this;
             messageLabel.SetBinding(Label.TextProperty, new Binding("Text"));
             messageLabel.SetBinding(Label.FontFamilyProperty, new Binding(nameof(FontFamily)));
-            messageLabel.HeightRequest = 0;
-            // The control's requested height grows or shrinks by 20 each time the message label is
-            // shown or hidden.
+            messageLabel.HeightRequest = 20;
+            // The control's requested height grows or shrinks by the label's 20 each time the
+            // message label is shown or hidden.
             messageLabel.PropertyChanged += (sender, e) =>
             {
                 if (e.PropertyName == IsVisibleProperty.PropertyName)
@@ -312,6 +313,7 @@ namespace BrasaRex.Views.TransferSwift
             Children.Add(placeHolder, 0, 0);
             Children.Add(textField, 0, 0);
             Children.Add(line, 0, 1);
+            Children.Add(messageLabel, 0, 2);
             TapGestureRecognizer gesture = new TapGestureRecognizer();
             gesture.Tapped += (sender, e) =>
             {
@@ -361,6 +363,7 @@ namespace BrasaRex.Views.TransferSwift
                                 // Only the first error is shown, and it is empty when Errors has
                                 // none.
                                 messageLabel.Text = obj.Errors.FirstOrDefault();
+                                messageLabel.IsVisible = true;
                             }
                             else
                             {
@@ -368,6 +371,7 @@ namespace BrasaRex.Views.TransferSwift
                                 // for the current focus state rather than always to normal.
                                 ModeLineColor = textField.IsFocused ? FocusLineColor : NormalLineColor;
                                 messageLabel.Text = "";
+                                messageLabel.IsVisible = false;
                                 AbsoluteLayout.SetLayoutBounds(messageLabel, new Rectangle(0, 60, 1, 0));
                                 AbsoluteLayout.SetLayoutFlags(messageLabel, AbsoluteLayoutFlags.WidthProportional);
                             }
