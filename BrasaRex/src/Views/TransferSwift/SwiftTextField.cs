@@ -309,7 +309,7 @@ namespace BrasaRex.Views.TransferSwift
 
             expandBox = new BoxView() { HeightRequest = 36 };
 
-            var messageLabel = new Label { TextColor = Color.Red, FontSize = 12, IsVisible = true };
+            var messageLabel = new Label { TextColor = Color.Red, FontSize = 12, IsVisible = false };
             messageLabel.BindingContext = this;
             messageLabel.SetBinding(Label.TextProperty, new Binding("Text", BindingMode.Default));
             messageLabel.Style = (Style)Application.Current.Resources["Style-Medium-11-Label-Gray"];
@@ -349,6 +349,7 @@ namespace BrasaRex.Views.TransferSwift
             this.Children.Add(placeHolder, 0, 0);
             this.Children.Add(textField, 0, 1);
             this.Children.Add(line, 0, 2);
+            this.Children.Add(messageLabel, 0, 3);
 
             var tapGestureRecognizer = new TapGestureRecognizer();
             tapGestureRecognizer.Tapped += (sender, e) =>
@@ -408,6 +409,7 @@ namespace BrasaRex.Views.TransferSwift
                                 // Only the first error is shown. An empty Errors list gives null
                                 // text.
                                 messageLabel.Text = browsableObject.Errors.FirstOrDefault();
+                                messageLabel.IsVisible = true;
                             }
                             else
                             {
@@ -415,6 +417,7 @@ namespace BrasaRex.Views.TransferSwift
                                 // current focus state, not always the normal colour.
                                 ModeLineColor = textField.IsFocused ? FocusLineColor : NormalLineColor;
                                 messageLabel.Text = "";
+                                messageLabel.IsVisible = false;
                                 AbsoluteLayout.SetLayoutBounds(messageLabel, new Rectangle(0, 60, 1, 0));
                                 AbsoluteLayout.SetLayoutFlags(messageLabel, AbsoluteLayoutFlags.WidthProportional);
                             }
