@@ -49,8 +49,8 @@ namespace BrasaRex.Tests
             phone.Tap("TabSwitch");
         }
 
-        // From a holding, through its detail and the disclaimer, to the funds to switch into.
-        void OpenSwitchFrom(string fund)
+        // From a fund's row, through its detail and the disclaimer, on from the transfer page.
+        void ThroughTheDisclaimer(string fund)
         {
             phone.Tap(fund);
             Wait("MutualFundDetail");
@@ -60,6 +60,12 @@ namespace BrasaRex.Tests
             phone.Tap("AgreeButton");
             Wait("MutualFundTransfer");
             phone.Tap("Next");
+        }
+
+        // From a holding to the funds to switch into.
+        void OpenSwitchFrom(string fund)
+        {
+            ThroughTheDisclaimer(fund);
             Wait("MutualFundSearchFundSwitchTransfer");
         }
 
@@ -187,6 +193,37 @@ namespace BrasaRex.Tests
             Assert.True(NextEnabled());
             phone.Type("EntryNumber.txtBoxData", "1..5");   // a slip of the thumb: not a number of units
             Assert.False(NextEnabled());
+        }
+
+        // A regular savings plan that sells units monthly, between the start and end dates that the customer picks.
+        [Fact]
+        public void MutualFundPlan_AMonthlySaleOfUnits_RunsBetweenTheDatesPicked()
+        {
+            DateTime start = DateTime.Today.AddDays(20), end = start.AddMonths(6);
+            SignIn("1000000001");
+            phone.Tap("grid_menu_26");
+            Wait("MutualFundNewOverviewMenu");
+            phone.Tap("grid_menu_mf80");
+            Wait("MutualFundTransactionPage");
+            phone.Tap("TabSell");
+            phone.Until(() => phone.OnScreen("BRX-FI"));
+            ThroughTheDisclaimer("BRX-FI");
+            Wait("MutualFundRedemptionBy");
+            phone.Tap("(area)");   // the recurring plan's panel
+            phone.Host.Pick("RecurringPicker", Phone.Res("TransferResources", "schedule_recurring_monthly"));
+            phone.Host.Pick("MonthlyDatePicker", "10");
+            phone.Type("StartPicker", start.ToString("yyyy-MM-dd"));
+            phone.Type("EndPicker", end.ToString("yyyy-MM-dd"));
+            phone.Host.Pick("PickerRedemptionBy.ctrPicker", Phone.Res("MutualFundResources", "RedemChoice_UnitsAmount"));
+            phone.Type("EntryNumber.txtBoxData", "250");
+            phone.Tap("BtnNext");
+            Wait("MutualFundConfirm");
+            phone.Tap("btnConfirm");
+            Wait("MutualFundResult");
+
+            var plan = Store["rspPlans"].OfType<JObject>().Last();
+            Assert.Equal(("Active", "10", start.ToString("yyyyMMdd"), end.ToString("yyyyMMdd")),
+                ((string)plan["Status"], (string)plan["DayOfMonth"], (string)plan["StartDate"], (string)plan["EndDate"]));
         }
 
         [Fact]
