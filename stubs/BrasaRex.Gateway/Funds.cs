@@ -1255,6 +1255,7 @@ namespace BrasaRex.Gateway
                 ["ToAccNo"] = tranCode == 2 ? fund["FundCode"] : to != null ? to["FundCode"] : bank["AccountNo"],
                 ["ToAccNameEN"] = tranCode == 2 ? fund["FundNameEN"] : to != null ? to["FundNameEN"] : bank["ProductName"],
                 ["ToAccNameTH"] = tranCode == 2 ? fund["FundNameTH"] : to != null ? to["FundNameTH"] : bank["ProductName"],
+                ["UnitAmount"] = decimal.TryParse((string)info["Unit"], NumberStyles.Number, CultureInfo.InvariantCulture, out decimal units) ? units : 0m,
                 ["FundHolderAccNo"] = unitHolder["AccountNo"],
                 ["FundHolderAccName"] = Name(customer),
                 ["TranDateTime"] = DateTime.Now.ToString("s"),
@@ -1265,6 +1266,7 @@ namespace BrasaRex.Gateway
                 ["EndDate"] = DateTime.ParseExact(end, "yyyyMMdd", CultureInfo.InvariantCulture).ToString("s"),
                 ["ErrorCode"] = "0000",
             };
+            transaction["ToAccNum"] = transaction["ToAccNo"];   // a plan's pages read the destination here
             int level = SuitLevel(call);
             var rule = new JObject
             {
@@ -1309,6 +1311,8 @@ namespace BrasaRex.Gateway
                 ["ToAccNo"] = fund["FundCode"],
                 ["ToAccNameEN"] = fund["FundNameEN"],
                 ["ToAccNameTH"] = fund["FundNameTH"],
+                ["ToAccNum"] = (int)pending["TranCode"] == 51 ? (string)bank?["AccountNo"] : (string)pending["ToFundCode"] ?? (string)fund["FundCode"],
+                ["UnitAmount"] = decimal.TryParse((string)pending["Unit"], NumberStyles.Number, CultureInfo.InvariantCulture, out var u) ? u : 0m,
                 ["FundHolderAccNo"] = pending["MFAccountNo"],
                 ["TranDateTime"] = pending["ConfirmDate"],
                 ["ConfirmDateTime"] = pending["ConfirmDate"],
