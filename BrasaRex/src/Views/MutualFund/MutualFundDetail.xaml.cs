@@ -356,12 +356,17 @@ namespace BrasaRex.Views.MutualFund
             FullWaitingSign.ShowWaitingSign(this);
             await Task.Run(async () =>
             {
-                // The wishlist add is sent to the server for the current customer, then the
-                // buttons are rebuilt as already in the wishlist, which leaves the wishlist button
-                // without a tap handler.
-                await connection.AddFavoriteFund(connection.CustomerID, this.FundCode);
-                Device.BeginInvokeOnMainThread(() =>
+                // The wishlist add is sent to the server for the current customer; once it is
+                // added, the buttons are rebuilt as already in the wishlist, which leaves the
+                // wishlist button without a tap handler. A refused add shows its error instead.
+                var result = await connection.AddFavoriteFund(connection.CustomerID, this.FundCode);
+                Device.BeginInvokeOnMainThread(async () =>
                 {
+                    if (result.IsError())
+                    {
+                        await ErrorUtils.ShowErrorDialog(this, result);
+                        return;
+                    }
                     // Add to fav
                     BindBtnData(hasFund, true);
                 });

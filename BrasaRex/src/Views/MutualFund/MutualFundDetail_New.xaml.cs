@@ -348,11 +348,16 @@ namespace BrasaRex.Views.MutualFund
             Task.Run(async () =>
             {
                 // When the favourite has been added, the bar is rebuilt with isfav true, so the
-                // button shows "added" and no longer responds to taps.
-                await connection.AddFavoriteFund(connection.CustomerID, FundCode);
+                // button shows "added" and no longer responds to taps. A refused add shows its error.
+                var result = await connection.AddFavoriteFund(connection.CustomerID, FundCode);
 
-                Device.BeginInvokeOnMainThread(() =>
+                Device.BeginInvokeOnMainThread(async () =>
                 {
+                    if (result.IsError())
+                    {
+                        await ErrorUtils.ShowErrorDialog(this, result);
+                        return;
+                    }
                     BindBtnData(hasFund, true);
                 });
 
