@@ -474,8 +474,23 @@ namespace BrasaRex.Gateway
             return new JObject { ["Result"] = results };
         }
 
+        /// <summary>The customer's wishlist of funds (the store's fundFavourites).</summary>
         [Route("MutualFundService.aspx", "listfavoritefundbycustid")]
-        static object Favourites(Call call) { _ = call.Customer; return new JObject { ["Fevorite"] = new JArray() }; }
+        static object Favourites(Call call)
+        {
+            string customerId = (string)call.Customer["CustomerID"];
+            return new JObject { ["Fevorite"] = new JArray(call.Bank.List("fundFavourites").OfType<JObject>().Where(f => (string)f["CustomerID"] == customerId)) };
+        }
+
+        /// <summary>Adds a fund to the customer's wishlist.</summary>
+        [Route("MutualFundService.aspx", "addfavoritefund")]
+        static object AddFavourite(Call call)
+        {
+            var fund = Fund(call, call["fundcode"]);
+            call.Bank.List("fundFavourites").Add(new JObject { ["CustomerID"] = call.Customer["CustomerID"], ["FundCode"] = fund["FundCode"], ["FundName"] = fund["FundNameEN"] });
+            call.Bank.Save();
+            return new JObject { ["Result"] = true };
+        }
 
         /// <summary>
         /// The order's rule check (trans code 1 buy, 2 sell, 3 switch): the fund's risk against the customer's
