@@ -77,17 +77,13 @@
                          (Color) Application.Current.Resources["KSEANPRedeemGrey"];
                  }
 
-                 // Clearing the children removes the month heading layout from this view for good.
-                 // After that, this row can only show an activity.
-                 MonthGroupStack.Children.Clear();
+                 // The month heading layout is only hidden, so this row can show a month again.
                  MonthGroupStack.IsVisible = false;
                  HistoryStack.IsVisible = true;
              }
              else
              {
-                 // Clearing the children removes the activity layout from this view for good.
-                 // After that, this row can only show a month heading.
-                 HistoryStack.Children.Clear();
+                 // The activity layout is only hidden, so this row can show an activity again.
                  HistoryStack.IsVisible = false;
                  MonthLbl.Text = historyItem.MonthGroup;
                  MonthGroupStack.IsVisible = true;
