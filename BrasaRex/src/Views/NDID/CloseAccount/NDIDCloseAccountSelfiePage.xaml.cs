@@ -115,9 +115,9 @@ namespace BrasaRex.Views.NDID.CloseAccount
 
                     if (saveResult.IsError())
                     {
-                        IsShowWaitingSign = false;
                         Device.BeginInvokeOnMainThread(async () =>
                         {
+                            IsShowWaitingSign = false;
                             // When the server marks an error as an unsuccess page, the user goes
                             // to the failure page, which replaces this one. Otherwise a dialog is
                             // shown and the user stays here to retry.
@@ -134,9 +134,9 @@ namespace BrasaRex.Views.NDID.CloseAccount
                     }
                     else if (!saveResult.Result)
                     {
-                        IsShowWaitingSign = false;
                         Device.BeginInvokeOnMainThread(async () =>
                         {
+                            IsShowWaitingSign = false;
                             await DisplayAlert("",
                                 $"{NDIDResources.selfie_error_does_not_matched}",
                                 $"{StringResources.button_ok}");
