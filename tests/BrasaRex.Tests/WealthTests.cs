@@ -79,13 +79,7 @@ namespace BrasaRex.Tests
             Wait("MutualFundNewOverviewMenu");
             phone.Tap("grid_menu_mf80");
             phone.Until(() => phone.OnScreen(fund));
-            phone.Tap(fund);
-            phone.Tap("btn");
-            Wait("WebViewPage");
-            phone.Tap("disclaimerCheckBox.uncheckbox");
-            phone.Tap("AgreeButton");
-            Wait("MutualFundTransfer");
-            phone.Tap("Next");
+            ThroughTheDisclaimer(fund);
             Wait("TransferPage");
             phone.Type("entAmount", amount);
             phone.Tap("NewWealthNextButton");
@@ -577,14 +571,7 @@ namespace BrasaRex.Tests
             Wait("RoboInvestingSubscriptionPage");
             Assert.True(phone.OnScreen("BRX-FI 40% 4,000.00"));
             Assert.True(phone.OnScreen("BRX-EQ 30% 3,000.00"));
-            phone.Tap("BRX-FI");
-            Wait("MutualFundDetail");
-            phone.Tap("btn");
-            Wait("WebViewPage");
-            phone.Tap("disclaimerCheckBox.uncheckbox");
-            phone.Tap("AgreeButton");
-            Wait("MutualFundTransfer");
-            phone.Tap("Next");
+            ThroughTheDisclaimer("BRX-FI");
             Wait("TransferPage");
             phone.Tap("NewWealthNextButton");   // the fund's share, 4,000 THB, fixed
             Wait("MutualFundConfirm");
