@@ -14,12 +14,11 @@ namespace BrasaRex.Droid.Views.Custom
 {
     /// <summary>
     /// Renders NativeWebView elements. The page state callbacks of the nested client go to
-    /// whichever element was attached most recently, because that element is kept in a static
-    /// field.
+    /// this renderer's element.
     /// </summary>
     public class NativeWebViewRenderer : WebViewRenderer
     {
-        static NativeWebView _xwebView;
+        NativeWebView _xwebView;
 
         public NativeWebViewRenderer(Context context) : base(context)
         {
@@ -30,8 +29,6 @@ namespace BrasaRex.Droid.Views.Custom
         protected override void OnElementChanged(ElementChangedEventArgs<WebView> e)
         {
             base.OnElementChanged(e);
-            // This overwrites the static field for every renderer instance. With two pages open,
-            // the callbacks of the older one go to the newer element.
             _xwebView = e.NewElement as NativeWebView;
             if (_xwebView != null)
             {
@@ -103,7 +100,7 @@ namespace BrasaRex.Droid.Views.Custom
                 // when both options are on, the later one wins.
                 if (xwebView != null && xwebView.IsEnableWebClient)
                 {
-                    Control.SetWebViewClient(new NativeWebViewClient());
+                    Control.SetWebViewClient(new NativeWebViewClient(this));
                 }
                 Control.SetWebChromeClient(new CustomWebChromeClient());
             }
@@ -116,32 +113,38 @@ namespace BrasaRex.Droid.Views.Custom
             /// the count.
             /// </summary>
             private int _webViewStartLoadCount;
+            private readonly NativeWebViewRenderer _renderer;
+
+            public NativeWebViewClient(NativeWebViewRenderer renderer)
+            {
+                _renderer = renderer;
+            }
 
             public override void OnPageFinished(Android.Webkit.WebView view, string url)
             {
                 base.OnPageFinished(view, url);
                 _webViewStartLoadCount = 0;
-                _xwebView?.OnWebViewLoadFinished(url);
+                _renderer._xwebView?.OnWebViewLoadFinished(url);
             }
 
             public override void OnPageStarted(Android.Webkit.WebView view, string url, Android.Graphics.Bitmap favicon)
             {
                 base.OnPageStarted(view, url, favicon);
                 _webViewStartLoadCount++;
-                _xwebView?.OnWebViewStartLoad(url);
+                _renderer._xwebView?.OnWebViewStartLoad(url);
             }
 
             public override void OnReceivedError(Android.Webkit.WebView view, IWebResourceRequest request, WebResourceError error)
             {
                 base.OnReceivedError(view, request, error);
                 _webViewStartLoadCount = 0;
-                _xwebView?.OnWebViewLoadError();
+                _renderer._xwebView?.OnWebViewLoadError();
             }
 
             public override void OnReceivedHttpError(Android.Webkit.WebView view, IWebResourceRequest request, WebResourceResponse errorResponse)
             {
                 base.OnReceivedHttpError(view, request, errorResponse);
-                _xwebView?.OnWebViewLoadError();
+                _renderer._xwebView?.OnWebViewLoadError();
             }
 
             public override void OnReceivedClientCertRequest(Android.Webkit.WebView view, ClientCertRequest request)
