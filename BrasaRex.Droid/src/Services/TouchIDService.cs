@@ -83,8 +83,8 @@ namespace BrasaRex.Droid.Services
             var activity = Plugin.CurrentActivity.CrossCurrentActivity.Current.Activity;
 
             FingerprintManagerCompat fingerprintManager = null;
-            // The keystore is loaded only on API 26+ with fingerprints enrolled; otherwise it
-            // stays null, and the key methods that use it fail.
+            // The keystore is loaded only on API 26+; otherwise it stays null, and the key
+            // methods that use it fail.
             if (PrinoMex.IsEnableFingerPrintAndroid)
             {
                 fingerprintManager = FingerprintManagerCompat.From(activity);
@@ -95,11 +95,8 @@ namespace BrasaRex.Droid.Services
             {
                 // The permission check result is ignored here; IsTouchIDEnabled compares it.
                 Application.Context.CheckSelfPermission(Android.Manifest.Permission.UseFingerprint);
-                if (fingerprintManager.HasEnrolledFingerprints)
-                {
-                    this.keystore = KeyStore.GetInstance(KEYSTORE_NAME);
-                    this.keystore.Load(null);
-                }
+                this.keystore = KeyStore.GetInstance(KEYSTORE_NAME);
+                this.keystore.Load(null);
             }
         }
 
