@@ -110,17 +110,18 @@ namespace BrasaRex.Launcher
         }
 
         /// <summary>Another app's activity. The phone's camera app answers a request for a picture into a file
-        /// (IMAGE_CAPTURE with an output file) as an emulator's camera does: it writes a picture there (a blank
-        /// white one, 640 x 480) and answers OK. No other app is installed here, so the user is told what would
-        /// open; a request for a result comes back canceled, as when the user backs out of that app.</summary>
+        /// (IMAGE_CAPTURE with an output file, or a content: URI that the app's FileProvider gave out) as an
+        /// emulator's camera does: it writes a picture there (a blank white one, 640 x 480) and answers OK. No other
+        /// app is installed here, so the user is told what would open; a request for a result comes back canceled,
+        /// as when the user backs out of that app.</summary>
         bool StartOtherActivity(Context context, Intent intent, int requestCode)
         {
             if (intent.Action == Android.Provider.MediaStore.ActionImageCapture && requestCode >= 0 && context is Activity camera
-                && intent.Extras?.Get(Android.Provider.MediaStore.ExtraOutput) is Android.Net.Uri output && output.Scheme == "file")
+                && intent.Extras?.Get(Android.Provider.MediaStore.ExtraOutput) is Android.Net.Uri output && (output.Scheme == "file" || output.Scheme == "content"))
             {
                 var picture = Android.Graphics.Bitmap.CreateBitmap(640, 480, Android.Graphics.Bitmap.Config.Argb8888);
                 new Android.Graphics.Canvas(picture).DrawColor(Android.Graphics.Color.White);
-                using (var file = File.Create(output.Path))
+                using (var file = camera.ContentResolver.OpenOutputStream(output))
                     picture.Compress(Android.Graphics.Bitmap.CompressFormat.Png, 100, file);
                 Notice?.Invoke("(the camera took a picture: " + output.Path + ")");
                 main.Post(() => camera.PerformActivityResult(requestCode, Result.Ok, null));

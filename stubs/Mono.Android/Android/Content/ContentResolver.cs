@@ -2,6 +2,7 @@
 // file: URIs open the file itself. The one provider here is MediaStore's images: an inserted row is a
 // file of the external storage (under the data folder's sdcard/, at the row's RELATIVE_PATH and
 // DISPLAY_NAME, as MediaStore places it), its content: URI kept in the data folder's media/images list.
+// A content: URI that the app's FileProvider (the AndroidX stand-in) gave out opens the file it names.
 // A query answers null, and opening or inserting another URI fails, as Android does for an unknown provider.
 using System;
 using System.Collections.Generic;
@@ -22,10 +23,16 @@ namespace Android.Content
 
 		static string MediaList => Path.Combine (Context.DataDirectory ("media"), "images");
 
+		/// <summary>The host's side: the files behind the content: URIs that the app's FileProvider gave out.</summary>
+		[System.ComponentModel.EditorBrowsable (System.ComponentModel.EditorBrowsableState.Never)]
+		public static readonly System.Collections.Concurrent.ConcurrentDictionary<string, string> ProviderFiles = new System.Collections.Concurrent.ConcurrentDictionary<string, string> ();
+
 		static string FilePath (Android.Net.Uri uri)
 		{
 			if (uri?.Scheme == "file")
 				return uri.Path;
+			if (uri != null && ProviderFiles.TryGetValue (uri.ToString (), out string file))
+				return file;
 			string row = uri?.ToString ().StartsWith (Images + "/", StringComparison.Ordinal) == true && File.Exists (MediaList)
 				? File.ReadLines (MediaList).FirstOrDefault (l => l.StartsWith (uri.ToString () + "\t", StringComparison.Ordinal)) : null;
 			return row?.Substring (row.IndexOf ('\t') + 1) ?? throw new Java.IO.FileNotFoundException ("No content provider: " + uri);
