@@ -1385,7 +1385,7 @@ namespace BrasaRex.Droid
 
             Intent = new Intent(MediaStore.ActionImageCapture);
             _file = new File(_dir , String.Format("myPhoto_{0}.jpg" , DateTime.Now.Ticks));
-            Intent.PutExtra(MediaStore.ExtraOutput , Android.Net.Uri.FromFile(_file));
+            Intent.PutExtra(MediaStore.ExtraOutput , AndroidX.Core.Content.FileProvider.GetUriForFile(this , PackageName + ".fileprovider" , _file));
             StartActivityForResult(Intent , TAKE_IMAGE_REQUEST_CODE);
         }
 
