@@ -382,7 +382,7 @@ namespace BrasaRex.Droid.Services
                 }
                 // The tick count keeps each capture's file name distinct.
                 var file = new Java.IO.File(dir, string.Format("myPhoto_{0}.jpg", DateTime.Now.Ticks));
-                intent.PutExtra(MediaStore.ExtraOutput, Android.Net.Uri.FromFile(file));
+                intent.PutExtra(MediaStore.ExtraOutput, AndroidX.Core.Content.FileProvider.GetUriForFile(context, context.PackageName + ".fileprovider", file));
             }
             else
             {
