@@ -541,10 +541,9 @@ namespace BrasaRex.SAL
                 {
                     return ServerResources.ServerURL_MicroSIT17;
                 }
-                // This branch returns the ServerURL_MicroUAT7 resource for mode "MicroUAT17".
                 if (_mode == "MicroUAT17")
                 {
-                    return ServerResources.ServerURL_MicroUAT7;
+                    return ServerResources.ServerURL_MicroUAT17;
                 }
                 if (_mode == "MicroSIT18")
                 {
