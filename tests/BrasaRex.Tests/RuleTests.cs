@@ -48,7 +48,7 @@ namespace BrasaRex.Tests
             var connection = new SyrorelConnection(PrinoMex.Production, "https://127.0.0.1:8443", "https://127.0.0.1:8443");
             typeof(SyrorelConnection).GetField("EncryptKey", Hidden).SetValue(connection, Encoding.UTF8.GetBytes("0123456789abcdef0123456789abcdef"));
             byte[] body = Encoding.UTF8.GetBytes("{\"CustomerID\":\"1234567890\",\"Password\":\"Passw0rd1\"}");
-            byte[] Call(string name, byte[] data) => (byte[])typeof(SyrorelConnection).GetMethod(name, Hidden).Invoke(connection, new object[] { data });
+            byte[] Call(string name, byte[] data) => (byte[])typeof(SyrorelConnection).GetMethod(name, Hidden).Invoke(connection, new object[] { data, null });
 
             byte[] sealedBody = Call("Encrypt", body);
             Assert.Equal(0, sealedBody.Length % 16);

@@ -474,7 +474,7 @@ namespace BrasaRex.SAL
                 throw new SyrorelServiceException("X13", " ", "HPMMM0266#");
             }
         }
-        private Byte[] Encrypt(Byte[] data)
+        private Byte[] Encrypt(Byte[] data, Byte[] key = null)
         {
             using (Aes myAes = Aes.Create())
             {
@@ -482,7 +482,7 @@ namespace BrasaRex.SAL
                 myAes.Padding = PaddingMode.PKCS7;
 
                 // Create an encryptor to perform the stream transform.
-                using (ICryptoTransform encryptor = myAes.CreateEncryptor(EncryptKey, InitialVector))
+                using (ICryptoTransform encryptor = myAes.CreateEncryptor(key ?? EncryptKey, InitialVector))
                 {
                     // Create the streams used for encryption.
                     using (MemoryStream msEncrypt = new MemoryStream())
@@ -520,7 +520,7 @@ namespace BrasaRex.SAL
                 }
             }
         }
-        private Byte[] Decrypt(Byte[] data)
+        private Byte[] Decrypt(Byte[] data, Byte[] key = null)
         {
             using (Aes myAes = Aes.Create())
             {
@@ -528,7 +528,7 @@ namespace BrasaRex.SAL
                 myAes.Padding = PaddingMode.PKCS7;
 
                 // Create a decryptor to perform the stream transform.
-                using (ICryptoTransform decryptor = myAes.CreateDecryptor(EncryptKey, InitialVector))
+                using (ICryptoTransform decryptor = myAes.CreateDecryptor(key ?? EncryptKey, InitialVector))
                 {
                     // Create the streams used for decryption.
                     using (MemoryStream msEncrypt = new MemoryStream())

@@ -287,8 +287,9 @@ namespace BrasaRex.SAL
 				}
 
 				// encryption
+				byte[] key = EncryptKey;
 				IDictionary<string, string> encryptedPairs = new Dictionary<string, string>();
-				encryptedPairs["encrypt"] = Convert.ToBase64String(Encrypt(Encoding.UTF8.GetBytes(queryString)));
+				encryptedPairs["encrypt"] = Convert.ToBase64String(Encrypt(Encoding.UTF8.GetBytes(queryString), key));
 				WriteLog(DateTime.Now.ToString("MM-dd HH:mm:ss.fff ") + "SyrorelConnection: encrypted send : " + url +" "+ queryStringLog);
 				// The encrypted body is a single "encrypt=<url-encoded base64>" pair.
 				respString = await SendRawRequestAsync(url, appVersion, ToQueryString(encryptedPairs), retryReq);
@@ -302,13 +303,13 @@ namespace BrasaRex.SAL
 					await _requestKeySemaphor.WaitAsync();
 					try
 					{
-						EncryptKey = await RequestKey();
+						key = EncryptKey = await RequestKey();
 					}
 					finally
 					{
 						_requestKeySemaphor.Release();
 					}
-					encryptedPairs["encrypt"] = Convert.ToBase64String(Encrypt(Encoding.UTF8.GetBytes(queryString)));
+					encryptedPairs["encrypt"] = Convert.ToBase64String(Encrypt(Encoding.UTF8.GetBytes(queryString), key));
 					WriteLog(DateTime.Now.ToString("MM-dd HH:mm:ss.fff ") + "SyrorelConnection: encrypted send : " + url + " " + queryStringLog);
 					respString = await SendRawRequestAsync(url, appVersion, ToQueryString(encryptedPairs), retryReq);
 				}
@@ -321,9 +322,9 @@ namespace BrasaRex.SAL
 				}
 				// decryption
 				var encryptedData = Convert.FromBase64String(respString); // base64 string
-				// Decrypt uses the same EncryptKey that encrypted this request, including a key
-				// renewed above.
-				var bytes = Decrypt(encryptedData);
+				// Decrypt uses the key that encrypted this request, including a key renewed
+				// above, even if another request has renewed EncryptKey since.
+				var bytes = Decrypt(encryptedData, key);
 				respString = Encoding.UTF8.GetString(bytes, 0, bytes.Length);
 			}
 			else // shouldn't encrypt
@@ -448,8 +449,9 @@ namespace BrasaRex.SAL
 				}
 
 				// encryption
+				byte[] key = EncryptKey;
 				IDictionary<string, string> encryptedPairs = new Dictionary<string, string>();
-				encryptedPairs["encrypt"] = Convert.ToBase64String(Encrypt(Encoding.UTF8.GetBytes(queryString)));
+				encryptedPairs["encrypt"] = Convert.ToBase64String(Encrypt(Encoding.UTF8.GetBytes(queryString), key));
 				WriteLog(DateTime.Now.ToString("MM-dd HH:mm:ss.fff ") + "SyrorelConnection: encrypted send : " + url +" "+ queryStringLog);
 				respString = await SendRawRequestAsyncNoSyrorelHeaderNoCookie(url, ToQueryString(encryptedPairs), retryReq);
 				if (respString.StartsWith("KEY_EXPIRED", StringComparison.Ordinal))
@@ -458,13 +460,13 @@ namespace BrasaRex.SAL
 					await _requestKeySemaphor.WaitAsync();
 					try
 					{
-						EncryptKey = await RequestKey();
+						key = EncryptKey = await RequestKey();
 					}
 					finally
 					{
 						_requestKeySemaphor.Release();
 					}
-					encryptedPairs["encrypt"] = Convert.ToBase64String(Encrypt(Encoding.UTF8.GetBytes(queryString)));
+					encryptedPairs["encrypt"] = Convert.ToBase64String(Encrypt(Encoding.UTF8.GetBytes(queryString), key));
 					WriteLog(DateTime.Now.ToString("MM-dd HH:mm:ss.fff ") + "SyrorelConnection: encrypted send : " + url + " " + queryStringLog);
 					respString = await SendRawRequestAsyncNoSyrorelHeaderNoCookie(url, ToQueryString(encryptedPairs), retryReq);
 				}
@@ -476,7 +478,7 @@ namespace BrasaRex.SAL
 				}
 				// decryption
 				var encryptedData = Convert.FromBase64String(respString); // base64 string
-				var bytes = Decrypt(encryptedData);
+				var bytes = Decrypt(encryptedData, key);
 				respString = Encoding.UTF8.GetString(bytes, 0, bytes.Length);
 			}
 			else // shouldn't encrypt
