@@ -81,20 +81,21 @@ namespace BrasaRex.SAL
                 {
                     EncryptKey = await ResetKey();
                 }
+                byte[] key = EncryptKey;
                 RequestObject requestObject = new RequestObject();
                 requestObject.ServiceKey = _serverSessionId;
-                requestObject.EncryptData = System.Convert.ToBase64String(Encrypt(Encoding.UTF8.GetBytes(requestJson)));
-                requestObject.DeviceInfo = System.Convert.ToBase64String(Encrypt(Encoding.UTF8.GetBytes(deviceInfoJson)));
+                requestObject.EncryptData = System.Convert.ToBase64String(Encrypt(Encoding.UTF8.GetBytes(requestJson), key));
+                requestObject.DeviceInfo = System.Convert.ToBase64String(Encrypt(Encoding.UTF8.GetBytes(deviceInfoJson), key));
                 WriteLog(DateTime.Now.ToString("MM-dd HH:mm:ss.fff ") + "SyrorelConnection: encrypted send : " + url + " " + queryStringLog);
 
                 responseString = await SendAPIRequestAsync(url, "", JsonConvert.SerializeObject(requestObject), 0);
                 if (responseString.StartsWith("KEY_EXPIRED", StringComparison.OrdinalIgnoreCase))
                 {
                     WriteLog(DateTime.Now.ToString("MM-dd HH:mm:ss.fff ") + "SyrorelConnection: encrypt key expired, request a new key ..");
-                    EncryptKey = await ResetKey();
+                    key = EncryptKey = await ResetKey();
                     requestObject.ServiceKey = _serverSessionId;
-                    requestObject.EncryptData = System.Convert.ToBase64String(Encrypt(Encoding.UTF8.GetBytes(requestJson)));
-                    requestObject.DeviceInfo = System.Convert.ToBase64String(Encrypt(Encoding.UTF8.GetBytes(deviceInfoJson)));
+                    requestObject.EncryptData = System.Convert.ToBase64String(Encrypt(Encoding.UTF8.GetBytes(requestJson), key));
+                    requestObject.DeviceInfo = System.Convert.ToBase64String(Encrypt(Encoding.UTF8.GetBytes(deviceInfoJson), key));
                     WriteLog(DateTime.Now.ToString("MM-dd HH:mm:ss.fff ") + "SyrorelConnection: encrypted send : " + url + " " + queryStringLog);
                     responseString = await SendAPIRequestAsync(url, "", JsonConvert.SerializeObject(requestObject), 0);
                 }
@@ -105,7 +106,7 @@ namespace BrasaRex.SAL
 
                 WriteLog(DateTime.Now.ToString("MM-dd HH:mm:ss.fff ") + "SyrorelConnection: encryptedData : " + responseString);
                 byte[] encryptedResponse = System.Convert.FromBase64String(responseString);
-                byte[] decryptedResponse = Decrypt(encryptedResponse);
+                byte[] decryptedResponse = Decrypt(encryptedResponse, key);
                 responseString = System.Text.Encoding.UTF8.GetString(decryptedResponse, 0, decryptedResponse.Length);
             }
             else
@@ -321,10 +322,11 @@ namespace BrasaRex.SAL
                         _requestKeySemaphor.Release();
                     }
                 }
+                byte[] key = EncryptKey;
                 RequestObject requestObject = new RequestObject();
                 requestObject.ServiceKey = _serverSessionId;
-                requestObject.EncryptData = System.Convert.ToBase64String(Encrypt(Encoding.UTF8.GetBytes(requestJson)));
-                requestObject.DeviceInfo = System.Convert.ToBase64String(Encrypt(Encoding.UTF8.GetBytes(deviceInfoJson)));
+                requestObject.EncryptData = System.Convert.ToBase64String(Encrypt(Encoding.UTF8.GetBytes(requestJson), key));
+                requestObject.DeviceInfo = System.Convert.ToBase64String(Encrypt(Encoding.UTF8.GetBytes(deviceInfoJson), key));
 
                 WriteLog(DateTime.Now.ToString("MM-dd HH:mm:ss.fff ") + "SyrorelConnection: encrypted send : " + url + " " + queryStringLog);
                 responseString = await SendRawRequestAsync(url, appVersion, JsonConvert.SerializeObject(requestObject), retryReq);
@@ -334,14 +336,14 @@ namespace BrasaRex.SAL
                     WriteLog(DateTime.Now.ToString("MM-dd HH:mm:ss.fff ") + "SyrorelConnection: encrypt key expired, request a new key ..");
                     await _requestKeySemaphor.WaitAsync();
                     try {
-                        EncryptKey = await ResetKey();
+                        key = EncryptKey = await ResetKey();
                     }
                     finally {
                         _requestKeySemaphor.Release();
                     }
                     requestObject.ServiceKey = _serverSessionId;
-                    requestObject.EncryptData = System.Convert.ToBase64String(Encrypt(Encoding.UTF8.GetBytes(requestJson)));
-                    requestObject.DeviceInfo = System.Convert.ToBase64String(Encrypt(Encoding.UTF8.GetBytes(deviceInfoJson)));
+                    requestObject.EncryptData = System.Convert.ToBase64String(Encrypt(Encoding.UTF8.GetBytes(requestJson), key));
+                    requestObject.DeviceInfo = System.Convert.ToBase64String(Encrypt(Encoding.UTF8.GetBytes(deviceInfoJson), key));
 
                     WriteLog(DateTime.Now.ToString("MM-dd HH:mm:ss.fff ") + "SyrorelConnection: encrypted send : " + url + " " + queryStringLog);
                     responseString = await SendRawRequestAsync(url, appVersion, JsonConvert.SerializeObject(requestObject), retryReq);
@@ -353,7 +355,7 @@ namespace BrasaRex.SAL
                 try
                 {
                     byte[] encryptedResponse = System.Convert.FromBase64String(responseString);
-                    byte[] decryptedResponse = Decrypt(encryptedResponse);
+                    byte[] decryptedResponse = Decrypt(encryptedResponse, key);
                     responseString = Encoding.UTF8.GetString(decryptedResponse, 0, decryptedResponse.Length);
                 }
                 catch (FormatException exception) {
