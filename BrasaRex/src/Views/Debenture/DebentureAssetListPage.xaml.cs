@@ -135,6 +135,11 @@ namespace BrasaRex.Views.Debenture
             }
             catch (Exception ex)
             {
+                Device.BeginInvokeOnMainThread(async () =>
+                {
+                    await ErrorUtils.ShowErrorDialog(this, ex);
+                });
+                FullWaitingSign.RemoveWaitingSign(this);
             }
         }
 
