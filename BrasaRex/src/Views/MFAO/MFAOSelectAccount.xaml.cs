@@ -197,7 +197,7 @@ namespace BrasaRex.Views.MFAO
             await NavigationUtils.PopPage(this);
         }
 
-        private void Next_Clicked(object sender, EventArgs e)
+        private async void Next_Clicked(object sender, EventArgs e)
         {
             try
             {
@@ -207,9 +207,9 @@ namespace BrasaRex.Views.MFAO
                 btnNext_Click.IsEnabled = false;
                 FullWaitingSign.ShowWaitingSign(this);
                 // Network calls run off the UI thread. Every UI change after this point must go
-                // through BeginInvokeOnMainThread. An exception thrown inside this task is not
-                // caught by the catch below, because the task is not awaited.
-                System.Threading.Tasks.Task.Run(async () =>
+                // through BeginInvokeOnMainThread. The task is awaited, so an exception thrown
+                // inside it reaches the catch below.
+                await System.Threading.Tasks.Task.Run(async () =>
                 {
                     // AccountSelectionIndex indexes AccountList.Account directly, which holds only
                     // because rows were added to MainAccountSelection in the same order as
@@ -283,6 +283,7 @@ namespace BrasaRex.Views.MFAO
                 Device.BeginInvokeOnMainThread(async () =>
                 {
                     btnNext_Click.IsEnabled = true;
+                    FullWaitingSign.RemoveWaitingSign(this);
                     await DisplayAlert(BrasaRex.Resources.RegisterResources.ErrorAlertMessage, BrasaRex.Resources.MFAOResources.Error_TranSessionState, BrasaRex.Resources.RegisterResources.OK);
                 }); ;
             }
