@@ -43,12 +43,11 @@ namespace BrasaRex.ViewModels
         {
             _transactionHisEntity = item;
 
-            // A null TranStatus is compared as 0. Any of these three states shows the success
-            // image, a blank error message and the wider 68 width. Every other state shows the
-            // failure image with ErrDesc.
+            // A null TranStatus is compared as 0. Either of these two states shows the success
+            // image, a blank error message and the wider 68 width. Every other state, the failed
+            // ATM transaction included, shows the failure image with ErrDesc.
             if ((item.TranStatus ?? 0) == (int)TransactionState.TranFinish ||
-                (item.TranStatus ?? 0) == (int)TransactionState.RequestMobileAtATMSuccess ||
-                (item.TranStatus ?? 0) == (int)TransactionState.ATMTransactionFail)
+                (item.TranStatus ?? 0) == (int)TransactionState.RequestMobileAtATMSuccess)
             {
                 // suceess
                 ErrorMessage = "";
