@@ -95,9 +95,9 @@ namespace BrasaRex.Views.CreditCard.Redeem
             };
 
             // The card point balance becomes the upper limit offered by the filter page.
-            ActionRow = new ProductSelectionActionRow(BrasaRex.Resources.CreditCardResources.Redeem_label_action_filter, Account.CardPoint);
-            // A null CardPoint is shown as "0".
-            var currentPointRow = new ProductSelectionCurrentPointRow(Account.CardPoint.GetValueOrDefault(0).ToString("N0"));
+            ActionRow = new ProductSelectionActionRow(BrasaRex.Resources.CreditCardResources.Redeem_label_action_filter, Account?.CardPoint);
+            // A null CardPoint, or no account, is shown as "0".
+            var currentPointRow = new ProductSelectionCurrentPointRow((Account?.CardPoint).GetValueOrDefault(0).ToString("N0"));
 
             stackLayout.Children.Add(currentPointRow);
             stackLayout.Children.Add(ActionRow);
