@@ -84,9 +84,9 @@ namespace BrasaRex.Views.DigitalLending.ESignature
                 {
                     var result = ResuleIdpList;
 
-                    // This setter is called from the background task, so the PropertyChanged
-                    // notification is raised off the main thread.
-                    IsActivityIndicatorRunning = false;
+                    // The setter raises PropertyChanged for the bound spinner, so it is posted to
+                    // the main thread.
+                    Device.BeginInvokeOnMainThread(() => IsActivityIndicatorRunning = false);
 
                     Device.BeginInvokeOnMainThread(async () =>
                     {
