@@ -30,8 +30,7 @@ namespace BrasaRex.Views.Custom
         Request SelectAccount;
 
         /// <summary>
-        /// When false, a tap on a ticked row still decrements CountSelect even though Checked stays
-        /// true.
+        /// When false, a tap on a ticked row leaves it ticked and CountSelect unchanged.
         /// </summary>
         public bool EnableUncheck { get; set; } = true;
 
@@ -419,8 +418,8 @@ namespace BrasaRex.Views.Custom
             {
                 if (newValue == true)
                 { CountSelect++; }
-                // Guard keeps the shared count from going below zero.
-                if (newValue == false && CountSelect > 0)
+                // Guard keeps the shared count from going below zero; a refused untick keeps it.
+                if (newValue == false && CountSelect > 0 && EnableUncheck)
                 { CountSelect--; }
 
 
