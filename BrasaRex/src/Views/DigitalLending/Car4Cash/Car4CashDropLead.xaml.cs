@@ -433,6 +433,11 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
                                 BrasaRex.Resources.Car4CashResources.car4cashsuccesspage_droplead_title,
                                 false, true,
                                 BrasaRex.Resources.Car4CashResources.homebutton));
+
+                            // Only an accepted lead clears the in-memory draft and saves the
+                            // stored draft list empty; on an error the user's data stays.
+                            Car4CashDraftModel.Current.Clear();
+                            Car4CashDraftHelper.SaveDraftList(Car4CashDraftModel.Current);
                         }
                         else
                         {
@@ -449,13 +454,6 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
                                 await ErrorUtils.ShowErrorDialog(this, result);
                             }
                         }
-
-                        // Runs for both success and failure, so the in-memory draft is cleared and
-                        // the stored draft list is saved empty even when the lead was not
-                        // accepted.
-                        Car4CashDraftModel.Current.Clear();
-                        Car4CashDraftHelper.SaveDraftList(Car4CashDraftModel.Current);
-                        
                     });
                     // Called right after posting to the main thread, so the waiting sign can be
                     // removed before the navigation or dialog above has finished.
