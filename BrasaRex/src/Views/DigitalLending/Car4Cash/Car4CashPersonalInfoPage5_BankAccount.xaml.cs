@@ -421,6 +421,7 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
             Car4CashDraftModel.Current.Page5SelectAccount.BankReceive = SelectedBank;
             if (SelectedBank.BankCode == "025" && picker_dalviroAccount.ctrPicker.SelectedIndex > 0)
             {
+                accNo = Helper.ObjToStr(picker_dalviroAccount.ctrPicker.SelectedItem).Replace("-", "");
                 Car4CashDraftModel.Current.Page5SelectAccount.BankAccountNo = accNo;
             }
             else
