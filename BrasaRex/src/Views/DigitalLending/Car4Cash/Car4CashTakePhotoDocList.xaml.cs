@@ -149,10 +149,9 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
                 // fetch it again.
                 if (Car4CashDraftModel.Current.ReqDocList == null)
                 {
-                    // Only whether HaveSlip has a value is checked, not its true or false value,
-                    // to pick the employment type sent to the server.
+                    // Only an applicant with a salary slip (HaveSlip true) is sent as an employee.
                     var slip = Car4CashDraftModel.Current.Page3IncomeInfo.HaveSlip;
-                    var empType = slip.HasValue ? "Employee" : "Self Employed";
+                    var empType = slip == true ? "Employee" : "Self Employed";
 
                     var datas = await PrinoMex.Current.Connection.C4CRequestDocumentList(empType);
                     ResponseDataRequireDocumentList = datas;

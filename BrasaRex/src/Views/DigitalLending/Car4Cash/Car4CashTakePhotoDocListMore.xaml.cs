@@ -154,9 +154,9 @@ namespace BrasaRex.Views.DigitalLending.Car4Cash
                 else
                 {
                     bool? haveSlip = Car4CashDraftModel.Current.Page3IncomeInfo.HaveSlip;
-                    // "Employee" is picked whenever HaveSlip holds any value, true or false. "Self
-                    // Employed" is picked only when it is null.
-                    string personType = haveSlip.HasValue ? "Employee" : "Self Employed";
+                    // "Employee" is picked only when HaveSlip is true; false or null picks "Self
+                    // Employed".
+                    string personType = haveSlip == true ? "Employee" : "Self Employed";
                     ResponseDataRequireDocumentList = await PrinoMex.Current.Connection.C4CRequestDocumentList(personType);
                 }
 
