@@ -126,8 +126,11 @@ namespace BrasaRex.Views.DigitalLending.IFin
                 if (_isFirstLoad==true)
                 {
                     SetLayoutInitial();
-                    this.BindingContext = this;
-                    IsIndicatorRunning = false;
+                    Device.BeginInvokeOnMainThread(() =>
+                    {
+                        this.BindingContext = this;
+                        IsIndicatorRunning = false;
+                    });
                     _isFirstLoad = false;
                 }
                 FullWaitingSign.RemoveWaitingSign(this);
