@@ -460,8 +460,9 @@ namespace BrasaRex.Views.DigitalLending.IFin
                     loanCalResult = await PrinoMex.Current.Connection.IFinLoanCalculation(jobCategoryDescription, income);
                 }
                 // Saved before checking the result, so the draft keeps the entered category and
-                // income even when the calculation fails.
-                SaveData();
+                // income even when the calculation fails. SaveData reads the entry and the picker,
+                // so it runs on the main thread.
+                Device.BeginInvokeOnMainThread(SaveData);
                 // Navigation needs a Calculation object and no error; otherwise the error dialog
                 // is shown from the worker thread.
                 if (loanCalResult.Calculation != null && !loanCalResult.IsError())
