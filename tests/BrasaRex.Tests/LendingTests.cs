@@ -28,13 +28,13 @@ namespace BrasaRex.Tests
             return task.Result;
         }
 
-        /// <summary>
-        /// From the product through the calculator (held there while the income is empty), the loan asked for (lowered
-        /// by the minus button), the PIN and the terms (one read, its waiting sign gone): the bank keeps the application
-        /// with the loan, the consents and each step, and the app's list of applications offers it as the draft to go on with.
-        /// </summary>
-        [Fact]
-        public void CashPlusLoan_FromTheProduct_IsStoredWithItsConsents_AnEmptyIncomeHeldOnTheCalculator()
+        /// <summary>The stand-in's routes, which a test swaps one of for the bank's slow or refusing answer.</summary>
+        static System.Collections.Generic.IDictionary<(string, string), Func<Gateway.Call, object>> Routes =>
+            (System.Collections.Generic.IDictionary<(string, string), Func<Gateway.Call, object>>)typeof(Gateway.Call).Assembly
+                .GetType("BrasaRex.Gateway.Routes").GetField("Table", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null);
+
+        /// <summary>Signed in, from the menu's Personal loans to the Cash Plus loan's product page.</summary>
+        void ToTheCashPlusProduct()
         {
             phone.SignIn();
             phone.Tap("grid_menu_all");
@@ -43,6 +43,17 @@ namespace BrasaRex.Tests
             Until("Cash Plus personal loan");
             phone.Tap("Cash Plus personal loan");
             Until("IFinProductDetailPage");
+        }
+
+        /// <summary>
+        /// From the product through the calculator (held there while the income is empty), the loan asked for (lowered
+        /// by the minus button), the PIN and the terms (one read, its waiting sign gone): the bank keeps the application
+        /// with the loan, the consents and each step, and the app's list of applications offers it as the draft to go on with.
+        /// </summary>
+        [Fact]
+        public void CashPlusLoan_FromTheProduct_IsStoredWithItsConsents_AnEmptyIncomeHeldOnTheCalculator()
+        {
+            ToTheCashPlusProduct();
             phone.Tap("btn_next");
             Until("IFinLoanCalculate1Page");
 
@@ -94,15 +105,8 @@ namespace BrasaRex.Tests
         [Fact]
         public void CashPlusLoan_CalculatorWaitsForItsListOfValues_WithoutFreezingTheApp()
         {
-            phone.SignIn();
-            phone.Tap("grid_menu_all");
-            phone.CloseCoachmarks();
-            phone.Tap("grid_menu_8");
-            Until("Cash Plus personal loan");
-            phone.Tap("Cash Plus personal loan");
-            Until("IFinProductDetailPage");
-            var table = (System.Collections.Generic.IDictionary<(string, string), Func<Gateway.Call, object>>)typeof(Gateway.Call).Assembly
-                .GetType("BrasaRex.Gateway.Routes").GetField("Table", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null);
+            ToTheCashPlusProduct();
+            var table = Routes;
             var route = table.Keys.Single(k => k.Item1.EndsWith("/ifinlistofvalue"));
             var values = table[route];
             var answer = new System.Threading.ManualResetEventSlim();
@@ -120,6 +124,38 @@ namespace BrasaRex.Tests
             }
             phone.Until(() => !Phone.All(phone.Top).OfType<BrasaRex.Views.Custom.FullWaitingSign>().Any());
             phone.Host.Pick("PickerJobCatagory.ctrPicker", "พนักงานเอกชน");
+        }
+
+        /// <summary>
+        /// The bank refusing the calculator's loan calculation: its error is shown on the main thread, over the calculator.
+        /// </summary>
+        [Fact]
+        public void CashPlusLoan_CalculationTheBankRefuses_IsShownOnTheMainThread()
+        {
+            ToTheCashPlusProduct();
+            phone.Tap("btn_next");
+            Until("IFinLoanCalculate1Page");
+            phone.Host.Pick("PickerJobCatagory.ctrPicker", "พนักงานเอกชน");
+            phone.Type("EntryIncome.txtBoxData", "40000");
+            var table = Routes;
+            var route = table.Keys.Single(k => k.Item1.EndsWith("/ifinloancalculation"));
+            var calculation = table[route];
+            table[route] = call => throw new Gateway.BankError("M0702", "The loan cannot be calculated now.");
+            var threads = new System.Collections.Generic.List<int>();
+            Xamarin.Forms.MessagingCenter.Subscribe<Xamarin.Forms.Page, Xamarin.Forms.Internals.AlertArguments>(this, Xamarin.Forms.Page.AlertSignalName,
+                (p, a) => threads.Add(Environment.CurrentManagedThreadId));
+            try
+            {
+                phone.Tap("NextButton");
+                phone.Until(() => threads.Any());
+            }
+            finally
+            {
+                table[route] = calculation;
+                Xamarin.Forms.MessagingCenter.Unsubscribe<Xamarin.Forms.Page, Xamarin.Forms.Internals.AlertArguments>(this, Xamarin.Forms.Page.AlertSignalName);
+            }
+            Assert.All(threads, t => Assert.Equal(Environment.CurrentManagedThreadId, t));
+            Assert.Equal("IFinLoanCalculate1Page", phone.Top.GetType().Name);
         }
 
         /// <summary>

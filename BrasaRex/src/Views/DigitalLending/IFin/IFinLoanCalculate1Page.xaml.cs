@@ -464,7 +464,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
                 // so it runs on the main thread.
                 Device.BeginInvokeOnMainThread(SaveData);
                 // Navigation needs a Calculation object and no error; otherwise the error dialog
-                // is shown from the worker thread.
+                // is shown. Both are done on the main thread.
                 if (loanCalResult.Calculation != null && !loanCalResult.IsError())
                 {
                     Device.BeginInvokeOnMainThread(async () =>
@@ -482,8 +482,11 @@ namespace BrasaRex.Views.DigitalLending.IFin
                 }
                 else
                 {
-                    FullWaitingSign.RemoveWaitingSign(this);
-                    await ErrorUtils.ShowErrorDialog(this, loanCalResult);
+                    Device.BeginInvokeOnMainThread(async () =>
+                    {
+                        FullWaitingSign.RemoveWaitingSign(this);
+                        await ErrorUtils.ShowErrorDialog(this, loanCalResult);
+                    });
                 }
             });
         }
