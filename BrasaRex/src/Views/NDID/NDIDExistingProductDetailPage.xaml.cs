@@ -139,8 +139,8 @@ namespace BrasaRex.Views.NDID
                                 else
                                 {
                                     FullWaitingSign.ShowWaitingSign(this);
-                                    // ResultID must parse as an int or Convert throws and the
-                                    // catch ends the flow silently.
+                                    // ResultID must parse as an int or Convert throws in this
+                                    // posted callback, which the catch below does not cover.
                                     PrinoMex.Current.NDIDTransactionID = Convert.ToInt32(result.ResultID);
                                     PrinoMex.Current.NDIDGuidTransactionID = result.ResultValue;
                                     PrinoMex.Current.PostPageView("ApplyPdPaTerm", "ApplyNewAccount");
@@ -176,7 +176,9 @@ namespace BrasaRex.Views.NDID
             }
             catch (Exception ex)
             {
-
+                FullWaitingSign.RemoveWaitingSign(this);
+                nextButtonClicked = true;
+                await ErrorUtils.ShowErrorDialog(this, ex);
             }
 
         }
