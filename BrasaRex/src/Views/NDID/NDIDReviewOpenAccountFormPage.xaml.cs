@@ -154,8 +154,8 @@ namespace BrasaRex.Views.NDID
                             PrinoMex.Current.Connection.ServerUrl + PrinoMex.Current.Connection.NDIDServicePath + dataList.ImageCardDisplay.Substring(1);
                     }
                     // Caching is turned off so the card image is fetched fresh each time. A string
-                    // that is not an absolute URI makes new Uri throw, which ends loadData before
-                    // dataLoaded is set.
+                    // that is not an absolute URI makes new Uri throw, which ends loadData with the
+                    // error dialog before dataLoaded is set.
                     ImageSource imgSourceIdCard = new UriImageSource { Uri = new Uri(dataList.ImageCardDisplay), CachingEnabled = false };
                     this.IDCardImage.Source = imgSourceIdCard;
                 }
@@ -213,8 +213,10 @@ namespace BrasaRex.Views.NDID
                 // exception.
                 dataLoaded = true;
             }
-            catch (Exception)
-            { }
+            catch (Exception ex)
+            {
+                await ErrorUtils.ShowErrorDialog(this, ex);
+            }
         }
 
         /// <summary>
