@@ -1,5 +1,6 @@
 using BrasaRex.DTO;
 using BrasaRex.Resources;
+using BrasaRex.Services;
 using System;
 using System.Globalization;
 using System.Linq;
@@ -30,9 +31,10 @@ namespace BrasaRex.Views.TA
         /// <summary>
         /// Copies the trip choices into TAInfo and into a fresh request entity on
         /// TADetailModel.Current, then drops details for traveller slots beyond the chosen count.
-        /// Any exception is swallowed, which leaves the models partly updated.
+        /// Any exception shows the error dialog and returns false, so the caller stops with the
+        /// models partly updated.
         /// </summary>
-        private void KeepInfoToEntity()
+        private bool KeepInfoToEntity()
         {
             try
             {
@@ -41,8 +43,8 @@ namespace BrasaRex.Views.TA
                 // The chosen continent is taken from the last entry of countryTA.Countrys, and the
                 // first selected country on that continent supplies the destination. If
                 // countryTA.Countrys is empty, LastOrDefault gives null and reading Continent
-                // throws. The catch at the end of the method then swallows that, and nothing below
-                // it runs.
+                // throws. The catch at the end of the method then shows the error, and nothing
+                // below it runs.
                 var result = CountryModels.Where(x => x.Continent == countryTA.Countrys.LastOrDefault().Continent).FirstOrDefault();
                 if (result != null)
                 {
@@ -133,7 +135,7 @@ namespace BrasaRex.Views.TA
                 // count of 2 therefore clears slots 3, 4 and 5. Every clear is gated on that
                 // slot's title being non-empty, so details in a slot with no title are left as
                 // they are. A non-numeric count throws here and, through the catch below, skips
-                // all the clearing.
+                // all the clearing and stops Next.
                 if (int.Parse(TAInfo.NumOfTraveler) < 2)
                 {
                     if (!ExtentionStaticClass.IsNullOrEmpty(TAInfo.Title2))
@@ -309,10 +311,12 @@ namespace BrasaRex.Views.TA
                         TADetailModel.Current.Traverller5 = null;
                     }
                 }
+                return true;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                ErrorUtils.ShowErrorDialog(this, ex);
+                return false;
             }
         }
     }

@@ -477,7 +477,8 @@ namespace BrasaRex.Views.TA
         {
             if (CheckDate())
             {
-                 KeepInfoToEntity();
+                if (!KeepInfoToEntity())
+                    return;
 
                 // The save and package lookup run off the UI thread. The navigation below is
                 // marshalled back with BeginInvokeOnMainThread.
