@@ -84,12 +84,12 @@ namespace BrasaRex.Views.DigitalLending.ESignature
                 {
                     var result = ResuleIdpList;
 
-                    // The setter raises PropertyChanged for the bound spinner, so it is posted to
-                    // the main thread.
-                    Device.BeginInvokeOnMainThread(() => IsActivityIndicatorRunning = false);
-
                     Device.BeginInvokeOnMainThread(async () =>
                     {
+                        // The setter raises PropertyChanged for the bound spinner, so it runs here
+                        // on the main thread.
+                        IsActivityIndicatorRunning = false;
+
                         if (result.IsError())
                         {
                             // When the result is flagged as an unsuccess page, no dialog is shown
