@@ -61,8 +61,8 @@ namespace BrasaRex.Views.UserProfile
             }
             else if (state == 2)
             {
-                // State 2 logs out with false and goes to the login page; other non-zero states
-                // log out with true and do not navigate.
+                // State 2 logs out with false and any other non-zero state with true; both then go
+                // back to the login page.
                 Services.LoginLogoutUtils.LogOut(page, false);
                 Services.LoginLogoutUtils.BackToLoginPage();
             }
@@ -70,6 +70,7 @@ namespace BrasaRex.Views.UserProfile
             {
                 // ย้อนกลับไปหน้า LOGIN
                 Services.LoginLogoutUtils.LogOut(page, true);
+                Services.LoginLogoutUtils.BackToLoginPage();
             }
             return Task.FromResult(page as Page);
         }
