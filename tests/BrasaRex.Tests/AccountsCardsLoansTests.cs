@@ -591,5 +591,25 @@ namespace BrasaRex.Tests
             var others = Call(c => c.ListBillStatement("4784452000000026", 0));
             Assert.Equal("M0001", others.ErrorCode);
         }
+
+        [Fact]
+        public void ManageAccounts_AddingAFund_AClearedAccountNumber_TurnsTheAddButtonOff()
+        {
+            SignIn();
+            phone.Tap("tabbar_more");
+            phone.Tap("Setting_menu_manage_accounts");
+            Until("ManageAccountPage");
+            phone.Tap("(area) #2");                  // the add sign
+            Until("AddProductPage");
+            phone.Tap("productComboBox");
+            Until("SelectProductListPage");
+            phone.Tap(Phone.Res("NewLoanResources", "loan_mutual_fund"));
+            Until("AddProductPage");
+            phone.Type("AccountNoEntry.txtBoxData", "1231000011");
+            var add = phone.Top.FindByName<Button>("AddButton");
+            Assert.True(add.IsEnabled);
+            phone.Type("AccountNoEntry.txtBoxData", "");
+            Assert.False(add.IsEnabled);
+        }
     }
 }

@@ -172,7 +172,7 @@ namespace BrasaRex.Views.Loan.LoanManageAccount
             IsAccountDetailVisible = false;
             IsInsuranceGridDetailVisible = false;
             // Values are cleared after the icons are hidden; the text-changed handlers return
-            // early on empty text, so they do not re-validate here.
+            // early on null text, so they do not re-validate here.
             AccountNo = null;
             PassbookNo = null;
             OdLimit = null;
@@ -194,9 +194,9 @@ namespace BrasaRex.Views.Loan.LoanManageAccount
 
         private void AccountNoEntry_TextChanged(object sender, EventArgs args)
         {
-            // Nothing is validated on empty text, so the check icon and the add button keep their
-            // last state when the field is cleared.
-            if (string.IsNullOrEmpty(AccountNo))
+            // Only null text (the reset in InitializeState) skips validation; a cleared field is
+            // validated, which hides the check icon and turns the add button off.
+            if (AccountNo == null)
             {
                 return;
             }
@@ -301,9 +301,8 @@ namespace BrasaRex.Views.Loan.LoanManageAccount
 
         private void PassbookNoEntry_TextChanged(object sender, EventArgs args)
         {
-            // As with the account number, clearing the field leaves the icon and button state
-            // unchanged.
-            if (string.IsNullOrEmpty(PassbookNo))
+            // As with the account number, only null text skips validation.
+            if (PassbookNo == null)
             {
                 return;
             }
