@@ -47,6 +47,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
             UpperValue -= FineStepPrice;
             if (UpperValue < MinimumSliderPrice)
                 UpperValue = MinimumSliderPrice;
+            fromPlus = false;
             LoanCalculationUpdateDisplay(UpperValue);
         }
 
@@ -57,6 +58,7 @@ namespace BrasaRex.Views.DigitalLending.IFin
             UpperValue += FineStepPrice;
             if (UpperValue > MaximumSliderPrice)
                 UpperValue = MaximumSliderPrice;
+            fromMinus = false;
             LoanCalculationUpdateDisplay(UpperValue);
         }
 
@@ -131,8 +133,9 @@ namespace BrasaRex.Views.DigitalLending.IFin
         private void SliderLoan_ValueChanged(object sender, Xamarin.Forms.ValueChangedEventArgs e)
         {
             PrinoMex.Current.PostElement("ApplyIFin", "LoanAmountSlicer", "Y");
-            // Plus and minus set one of these flags before changing UpperValue, so the next slider
-            // event is skipped once and the fine step is not re-rounded to StepPrice.
+            // Plus and minus set one of these flags while they change UpperValue, so the slider
+            // event that change raises is skipped and the fine step is not re-rounded to StepPrice;
+            // they clear it again after, where the slider was already at its end and raised none.
             if (fromPlus || fromMinus)
             {
                 fromPlus = false;
