@@ -816,5 +816,28 @@ namespace BrasaRex.Tests
             var application = Assert.Single(Store["applications"].OfType<JObject>());
             Assert.Equal("0811111111", (string)application["MobileNo"]);
         }
+
+        // The category page's busy sign stays on from its opening until its categories have come.
+        [Fact]
+        public void AutoDebit_BillerCategories_BusyUntilListed()
+        {
+            OpenMenu("1000000001", "grid_menu_19");
+            Wait("TermandConditionsPage");
+            phone.Host.Scroll();
+            phone.Tap("AgreeButton");
+            Wait("TransferPage");
+            phone.Tap("Savings 50,000.00 THB 123-1-00001-1");
+            bool? busyWhileEmpty = null;
+            Application.Current.ModalPushing += (s, e) =>
+            {
+                if ((e.Modal as NavigationPage)?.CurrentPage is BrasaRex.Views.Favorite.BillerCatePage page)
+                    busyWhileEmpty = page.IsIndicatorRunning && page.BillerCategory_Contents.Count == 0;
+            };
+            phone.Tap("apply_autopay_please_select");
+            Wait("BillerCatePage");
+            phone.Until(() => phone.OnScreen("Utilities"));
+            Assert.True(busyWhileEmpty);
+            Assert.False(((BrasaRex.Views.Favorite.BillerCatePage)phone.Top).IsIndicatorRunning);
+        }
     }
 }

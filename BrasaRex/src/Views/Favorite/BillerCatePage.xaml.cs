@@ -209,6 +209,7 @@ namespace BrasaRex.Views.Favorite
                     // The list view is bound to these, so they change on the main thread.
                     Device.BeginInvokeOnMainThread(() =>
                     {
+                        IsIndicatorRunning = false;
                         if (contents != null && contents.BillerCategory != null && contents.BillerCategory.Count > 0)
                         {
                             this.IsNoData = false;
@@ -241,10 +242,6 @@ namespace BrasaRex.Views.Favorite
             catch (Exception ex)
             {
 
-            }
-            finally
-            {
-                IsIndicatorRunning = false;
             }
         }
 
