@@ -321,9 +321,9 @@ namespace BrasaRex.Views.Locate
 		bool _isLoaded = false;
 
 		/// <summary>
-		/// On success, replaces every LocateEntity row (all deletes, then all inserts) and then
-		/// calls PutLocate for each new item, in that order. IsMapDataLoaded is set only on this
-		/// path.
+		/// On success (of the fetch or its retry), replaces every LocateEntity row (all deletes, then
+		/// all inserts) and then calls PutLocate for each new item, in that order. IsMapDataLoaded is
+		/// set only on this path.
 		/// </summary>
 		async void UpdateLocateDetailToSQLite()
 		{
@@ -331,8 +331,8 @@ namespace BrasaRex.Views.Locate
 			{
 				var Locate = await connection.GetNearBy();
 
-				// On error, ErrorHandler decides whether to retry. A successful retry calls
-				// PutLocate for the rows already stored, but does not replace the table.
+				// On error, ErrorHandler decides whether to retry. A successful retry's locations
+				// take the failed fetch's place and replace the table below.
 				if (Locate.IsError())
 				{
 					try
@@ -342,10 +342,7 @@ namespace BrasaRex.Views.Locate
 							var newLocate = await connection.GetNearBy();
 							if (!newLocate.IsError())
 							{
-								foreach (var item in database.Table<LocateEntity>())
-								{
-									await connection.PutLocate(item.ID, item.LocationType);
-								}
+								Locate = newLocate;
 							}
 						}
 					}
@@ -357,15 +354,13 @@ namespace BrasaRex.Views.Locate
 							var newLocate = await connection.GetNearBy();
 							if (!newLocate.IsError())
 							{
-								foreach (var item in database.Table<LocateEntity>())
-								{
-									await connection.PutLocate(item.ID, item.LocationType);
-								}
+								Locate = newLocate;
 							}
 						}
 					}
 
-					return;
+					if (Locate.IsError())
+						return;
 				}
 
 
