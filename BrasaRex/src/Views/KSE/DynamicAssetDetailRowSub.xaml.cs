@@ -618,6 +618,7 @@ namespace BrasaRex.Views.KSE
             else
             {
                 // input ddMMyyyy
+                input = input.Trim();
                 var formated = input.Substring(0, 2) + "/" + input.Substring(2, 2) + "/" + input.Substring(4, 4);
                 // Rebuilds the eight characters as dd/MM/yyyy so ParseExact with the invariant
                 // culture reads them the same way on every device locale; for example "31122025"
