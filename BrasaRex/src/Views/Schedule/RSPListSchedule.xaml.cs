@@ -96,9 +96,9 @@ namespace BrasaRex.Views.Schedule
                 ShowList.ItemsSource = null;
                 // Only "0000" builds the lists. "M0492" shows the downtime notice and leaves the
                 // page, and any other code shows the server message or a generic one and leaves.
-                if (RSPMutualFundList.ErrorCode == "0000")
+                if (RSPMutualFundList?.ErrorCode == "0000")
                 {
-                    if (RSPMutualFundList != null && RSPMutualFundList.RSPMutualFund.Count > 0)
+                    if (RSPMutualFundList != null && RSPMutualFundList.RSPMutualFund?.Count > 0)
                     {
                         if (RSPMutualFundList.RSPMutualFund != null)
                         {
@@ -399,7 +399,7 @@ namespace BrasaRex.Views.Schedule
                         OnPropertyChanged("isShowNull");
                     }
                 }
-                else if (RSPMutualFundList.ErrorCode == "M0492")
+                else if (RSPMutualFundList?.ErrorCode == "M0492")
                 {
                     await DisplayAlert("", TransferResources.transfer_rsp_downtime_notify, StringResources.error_button_ok);
                     // The page pops itself when there is a navigation stack to pop. Otherwise it
@@ -411,7 +411,7 @@ namespace BrasaRex.Views.Schedule
                 }
                 else
                 {
-                    if (!RSPMutualFundList.ErrorMessage.IsNullOrEmpty() || !RSPMutualFundList.ErrorMessage.IsNullOrEmptyOrWhiteSpace())
+                    if (!(RSPMutualFundList?.ErrorMessage).IsNullOrEmpty() || !(RSPMutualFundList?.ErrorMessage).IsNullOrEmptyOrWhiteSpace())
                         await DisplayAlert("", RSPMutualFundList.ErrorMessage, StringResources.error_button_ok);
                     else
                         await DisplayAlert("", StringResources.error_message_unexpected, StringResources.error_button_ok);
