@@ -132,20 +132,30 @@ namespace BrasaRex.Views.NDID
 
                             Device.BeginInvokeOnMainThread(async () =>
                             {
-                                if (result.IsError())
+                                try
                                 {
-                                    await ErrorUtils.ShowErrorDialog(this, result);
+                                    if (result.IsError())
+                                    {
+                                        await ErrorUtils.ShowErrorDialog(this, result);
+                                    }
+                                    else
+                                    {
+                                        FullWaitingSign.ShowWaitingSign(this);
+                                        // ResultID must parse as an int or Convert throws in this
+                                        // posted callback, which the outer catch does not cover, so
+                                        // the callback has its own.
+                                        PrinoMex.Current.NDIDTransactionID = Convert.ToInt32(result.ResultID);
+                                        PrinoMex.Current.NDIDGuidTransactionID = result.ResultValue;
+                                        PrinoMex.Current.PostPageView("ApplyPdPaTerm", "ApplyNewAccount");
+                                        await Navigation.PushAsync(new Views.NDIDExistingCasa.NDIDExistingOpenAccountTermAndAgreePage_new());
+                                        FullWaitingSign.RemoveWaitingSign(this);
+                                    }
                                 }
-                                else
+                                catch (Exception ex)
                                 {
-                                    FullWaitingSign.ShowWaitingSign(this);
-                                    // ResultID must parse as an int or Convert throws in this
-                                    // posted callback, which the catch below does not cover.
-                                    PrinoMex.Current.NDIDTransactionID = Convert.ToInt32(result.ResultID);
-                                    PrinoMex.Current.NDIDGuidTransactionID = result.ResultValue;
-                                    PrinoMex.Current.PostPageView("ApplyPdPaTerm", "ApplyNewAccount");
-                                    await Navigation.PushAsync(new Views.NDIDExistingCasa.NDIDExistingOpenAccountTermAndAgreePage_new());
                                     FullWaitingSign.RemoveWaitingSign(this);
+                                    nextButtonClicked = true;
+                                    await ErrorUtils.ShowErrorDialog(this, ex);
                                 }
                             });
 
