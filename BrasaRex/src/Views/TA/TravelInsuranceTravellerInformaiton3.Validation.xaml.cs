@@ -397,16 +397,23 @@ namespace BrasaRex.Views.TA
                         {
                             // The check runs on the main thread and reports back through the
                             // completion source, so this method awaits its result. An exception
-                            // inside the lambda leaves the task unset, and the await then never
-                            // completes.
-                            bool isValid = (await PrinoMex.Current.Connection.CheckMobileNoThaiFormat(TxtMobileTel, _defaultThaiCountryCode, int.Parse(_defaultThaiCountryID ?? "0"))).Result;
-                            if (isValid)
+                            // inside the lambda is passed to the task, so the await rethrows it
+                            // into the catch below.
+                            try
                             {
-                                tcs.SetResult(true);
+                                bool isValid = (await PrinoMex.Current.Connection.CheckMobileNoThaiFormat(TxtMobileTel, _defaultThaiCountryCode, int.Parse(_defaultThaiCountryID ?? "0"))).Result;
+                                if (isValid)
+                                {
+                                    tcs.SetResult(true);
+                                }
+                                else
+                                {
+                                    tcs.SetResult(false);
+                                }
                             }
-                            else
+                            catch (Exception ex)
                             {
-                                tcs.SetResult(false);
+                                tcs.SetException(ex);
                             }
                         });
 
