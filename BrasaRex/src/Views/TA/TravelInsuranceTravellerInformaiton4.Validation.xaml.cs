@@ -425,14 +425,21 @@ namespace BrasaRex.Views.TA
                         var tsc = new TaskCompletionSource<bool>();
                         Device.BeginInvokeOnMainThread(async () =>
                         {
-                            var checkResult = await PrinoMex.Current.Connection.CheckMobileNoThaiFormat(TxtMobileTel, _defaultThaiCountryCode, int.Parse(_defaultThaiCountryID.GetValueOrDefault("0")));
-                            if (checkResult.Result)
+                            try
                             {
-                                tsc.SetResult(true);
+                                var checkResult = await PrinoMex.Current.Connection.CheckMobileNoThaiFormat(TxtMobileTel, _defaultThaiCountryCode, int.Parse(_defaultThaiCountryID.GetValueOrDefault("0")));
+                                if (checkResult.Result)
+                                {
+                                    tsc.SetResult(true);
+                                }
+                                else
+                                {
+                                    tsc.SetResult(false);
+                                }
                             }
-                            else
+                            catch (Exception ex)
                             {
-                                tsc.SetResult(false);
+                                tsc.SetException(ex);
                             }
                         });
 
