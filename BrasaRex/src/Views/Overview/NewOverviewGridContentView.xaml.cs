@@ -403,7 +403,7 @@ namespace BrasaRex.Views.Overview
             // They are applied here once, on the next appearance, and then reset.
             if (_isMenuUpdateNeeded)
             {
-                if (_newMenu != null)
+                if (_newMenu == null)
                 {
                     this.UpdateMenu();
                 }
