@@ -268,10 +268,10 @@ namespace BrasaRex.Views.Prime.Custom
                     if (control.ctrPicker.Items?.Count > 0)
                         control.ctrPicker.SelectedIndex = 0;
 
-                    // SelectedIndex is read back from the picker, which was just set to 0, so with
-                    // IsAddPleaseSelect on this reads -1 and the selection stays at 0.
-                    if (control.SelectedIndex > (-1))
-                        control.ctrPicker.SelectedIndex = control.SelectedIndex;
+                    // SelectedIndex is read from the bindable value the caller set, not back from
+                    // the picker, which was just set to 0, so a preset index is applied here.
+                    if ((int)control.GetValue(SelectedIndexProperty) > (-1))
+                        control.ctrPicker.SelectedIndex = (int)control.GetValue(SelectedIndexProperty);
 
                     if (control.ctrPicker.Items?.Count > 0)
                         control.lblDisplayData.Text = control.ctrPicker.Items[control.ctrPicker.SelectedIndex];
