@@ -418,21 +418,28 @@ namespace BrasaRex.Views.TA
 					{
 						// The carrier-format check is started on the main thread, and this method
 						// awaits the TaskCompletionSource for its outcome. Both the true and the
-						// false paths set a result, so the await always completes once the check
-						// returns.
+						// false paths set a result and a throw is passed to it, so the await always
+						// completes once the check returns or fails.
 						TaskCompletionSource<bool> choose = new TaskCompletionSource<bool>();
 						Device.BeginInvokeOnMainThread(async () =>
 						{
-							// An unset country ID is parsed from "0", so int.Parse sees a numeric
-							// string.
-							var CheckPhone = await PrinoMex.Current.Connection.CheckMobileNoThaiFormat(TxtMobileTel, _defaultThaiCountryCode, int.Parse(_defaultThaiCountryID.GetValueOrDefault("0")));
-							if (CheckPhone.Result)
+							try
 							{
-								choose.SetResult(true);
+								// An unset country ID is parsed from "0", so int.Parse sees a numeric
+								// string.
+								var CheckPhone = await PrinoMex.Current.Connection.CheckMobileNoThaiFormat(TxtMobileTel, _defaultThaiCountryCode, int.Parse(_defaultThaiCountryID.GetValueOrDefault("0")));
+								if (CheckPhone.Result)
+								{
+									choose.SetResult(true);
+								}
+								else
+								{
+									choose.SetResult(false);
+								}
 							}
-							else
+							catch (Exception ex)
 							{
-								choose.SetResult(false);
+								choose.SetException(ex);
 							}
 						});
 						bool chooseResult = await choose.Task;

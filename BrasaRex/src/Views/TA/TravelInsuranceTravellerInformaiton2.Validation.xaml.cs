@@ -419,12 +419,19 @@ namespace BrasaRex.Views.TA
                         var isMobileThaiFormat = new TaskCompletionSource<bool>();
                         Device.BeginInvokeOnMainThread(async () =>
                         {
-                            var response = await PrinoMex.Current.Connection.CheckMobileNoThaiFormat(
-                                TxtMobileTel,
-                                _defaultThaiCountryCode,
-                                int.Parse(_defaultThaiCountryID.GetValueOrDefault("0"))
-                                );
-                            isMobileThaiFormat.SetResult(response.Result);
+                            try
+                            {
+                                var response = await PrinoMex.Current.Connection.CheckMobileNoThaiFormat(
+                                    TxtMobileTel,
+                                    _defaultThaiCountryCode,
+                                    int.Parse(_defaultThaiCountryID.GetValueOrDefault("0"))
+                                    );
+                                isMobileThaiFormat.SetResult(response.Result);
+                            }
+                            catch (Exception ex)
+                            {
+                                isMobileThaiFormat.SetException(ex);
+                            }
                         });
                         if (!await isMobileThaiFormat.Task)
                         {

@@ -387,16 +387,23 @@ namespace BrasaRex.Views.TA
                         var choose = new TaskCompletionSource<bool>();
                         Device.BeginInvokeOnMainThread(async () =>
                         {
-                            // The country ID falls back to "0" before int.Parse runs, so a null
-                            // setting does not throw here. Any other exception in this block makes
-                            // the validation return false.
-                            if ((await BrasaRex.SAL.PrinoMex.Current.Connection.CheckMobileNoThaiFormat(TxtMobileTel, _defaultThaiCountryCode, int.Parse(_defaultThaiCountryID.GetValueOrDefault("0")))).Result)
+                            try
                             {
-                                choose.SetResult(true);
+                                // The country ID falls back to "0" before int.Parse runs, so a null
+                                // setting does not throw here. Any other exception in this block makes
+                                // the validation return false.
+                                if ((await BrasaRex.SAL.PrinoMex.Current.Connection.CheckMobileNoThaiFormat(TxtMobileTel, _defaultThaiCountryCode, int.Parse(_defaultThaiCountryID.GetValueOrDefault("0")))).Result)
+                                {
+                                    choose.SetResult(true);
+                                }
+                                else
+                                {
+                                    choose.SetResult(false);
+                                }
                             }
-                            else
+                            catch (Exception ex)
                             {
-                                choose.SetResult(false);
+                                choose.SetException(ex);
                             }
                         });
                         if (!await choose.Task)
