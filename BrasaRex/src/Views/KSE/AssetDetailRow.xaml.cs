@@ -963,14 +963,13 @@ namespace BrasaRex.Views.KSE
                 return "-";
             }
 
-            // The length check uses the trimmed string but the substrings below use the untrimmed
-            // input, so surrounding whitespace passes the check yet shifts the day, month and year
-            // slices.
+            // Surrounding whitespace is trimmed before the length check and the substrings below.
             if (input.Trim().Length != 8)
             {
                 return "-";
             }
 
+            input = input.Trim();
             DateTime date;
             var dateString = input.Substring(0, 2) + "/" +
                              input.Substring(2, 2) + "/" +

@@ -775,6 +775,7 @@ namespace BrasaRex.Views.KSE
                     {
                         // The eight-character input is read as ddMMyyyy and slashes are inserted
                         // for ParseExact. For example, "25122030" becomes "25/12/2030".
+                        input = input.Trim();
                         var formatinput = (input.Substring(0, 2) + "/" + input.Substring(2, 2) + "/" + input.Substring(4, 4)); //ddmmyyyy
                         var date = DateTime.ParseExact(formatinput, "dd/MM/yyyy", CultureInfo.InvariantCulture);
 
