@@ -34,12 +34,10 @@ namespace BrasaRex.Views.Schedule
                 
                 // "0000" is treated as success. "M0492" is the downtime response, and any other
                 // code is shown as an error; in both of those cases the page then leaves.
-                if (rsp_res.ErrorCode == "0000")
+                if (rsp_res?.ErrorCode == "0000")
                 {
-                    // The ErrorCode check above already reads rsp_res, so this null check cannot
-                    // protect that earlier access. RSPMutualFund is also read for Count before the
-                    // null check further down.
-                    if (rsp_res != null && rsp_res.RSPMutualFund.Count > 0)
+                    // A null reply or a null fund list takes the no-plans or the error branch.
+                    if (rsp_res != null && rsp_res.RSPMutualFund?.Count > 0)
                     {
                         
                          if (rsp_res.RSPMutualFund != null) {
@@ -363,7 +361,7 @@ namespace BrasaRex.Views.Schedule
                             OnPropertyChanged("isShowNull");
                         }
                 }
-                else if (rsp_res.ErrorCode == "M0492")
+                else if (rsp_res?.ErrorCode == "M0492")
                 {
                     await DisplayAlert("", TransferResources.transfer_rsp_downtime_notify, StringResources.error_button_ok);
 
@@ -380,7 +378,7 @@ namespace BrasaRex.Views.Schedule
                     // Because of the && operator, the message is replaced only when both checks
                     // report it as empty. A message that is only whitespace is therefore shown as
                     // it is, unless IsNullOrEmpty also treats whitespace as empty.
-                    if (ExtentionStaticClass.IsNullOrEmpty(rsp_res.ErrorMessage) && ExtentionStaticClass.IsNullOrEmptyOrWhiteSpace(rsp_res.ErrorMessage))
+                    if (ExtentionStaticClass.IsNullOrEmpty(rsp_res?.ErrorMessage) && ExtentionStaticClass.IsNullOrEmptyOrWhiteSpace(rsp_res?.ErrorMessage))
                     {
                         await DisplayAlert("", StringResources.error_message_unexpected, StringResources.error_button_ok);
                     }

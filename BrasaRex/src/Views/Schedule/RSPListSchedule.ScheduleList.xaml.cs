@@ -34,9 +34,9 @@ namespace BrasaRex.Views.Schedule
             // leave stale rows on screen.
             ShowList.ItemsSource = null;
 
-            if (listRSP.ErrorCode == "0000")
+            if (listRSP?.ErrorCode == "0000")
             {
-                if (listRSP !=null && listRSP.RSPMutualFund.Count>0) {
+                if (listRSP !=null && listRSP.RSPMutualFund?.Count>0) {
 
                     if(listRSP.RSPMutualFund != null)
                     {
@@ -356,7 +356,7 @@ namespace BrasaRex.Views.Schedule
                     OnPropertyChanged("isShowNull");
                 }
              }
-            else if (listRSP.ErrorCode == "M0492")
+            else if (listRSP?.ErrorCode == "M0492")
             {
                 await DisplayAlert("", TransferResources.transfer_rsp_downtime_notify, StringResources.error_button_ok);
                 // The page pops itself if there is a navigation stack; otherwise the app goes to
@@ -374,7 +374,7 @@ namespace BrasaRex.Views.Schedule
             {
                 // A blank or whitespace-only error message falls back to the generic
                 // unexpected-error text.
-                if (listRSP.ErrorMessage.IsNullOrEmpty() || listRSP.ErrorMessage.IsNullOrEmptyOrWhiteSpace())
+                if ((listRSP?.ErrorMessage).IsNullOrEmpty() || (listRSP?.ErrorMessage).IsNullOrEmptyOrWhiteSpace())
                 {
                     await DisplayAlert("", StringResources.error_message_unexpected, StringResources.error_button_ok);
                 }
