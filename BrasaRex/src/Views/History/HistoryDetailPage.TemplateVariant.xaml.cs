@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Security.Cryptography;
+using BrasaRex.Services;
 using BrasaRex.ViewModels;
 using BrasaRex.ViewModels.ModelDatas.ModelDatasTransaction;
 using BrasaRex.ViewModels.Resx;
@@ -59,9 +60,12 @@ namespace BrasaRex.Views.History
 		                SKAlphaType.Premul), image.GetPixels());
 	        
 	        using (SKCanvas canvas = surface.Canvas)
+	        {
 		        canvas.Clear(SKColors.White);
+		        canvas.DrawBitmap(SKBitmap.Decode(DependencyService.Get<ICaptureService>().ToImageData(ReceiptView)), 0, 0);
+	        }
 
-	        // The snapshot is taken only after the canvas has been filled with white.
+	        // The snapshot is taken only after the canvas has been filled with white and the receipt drawn on it.
 	        GetScreenShort(surface);
         }
 
