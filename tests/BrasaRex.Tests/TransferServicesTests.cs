@@ -464,5 +464,28 @@ namespace BrasaRex.Tests
             var detail = Call(c => c.GetTransactionHistorySwiftDetail(item.TransactionCode, (int)item.TransactionStatus));
             Assert.Equal((1000m, 34250m, 35435m, "USD"), (detail.AmountByCurrency.Value, detail.Amount.Value, detail.NetAmount.Value, detail.ToCurrencyCode));
         }
+
+        // Repeating an own-account transfer to a fixed deposit from its history detail sends the deposit type chosen.
+        [Fact]
+        public void History_RepeatOfATransferToAFixedDeposit_SendsTheDepositTypeChosen()
+        {
+            NoKycReviewDue();
+            Store.Record(new JObject { ["CustomerID"] = "1000000001", ["Type"] = 1, ["FromAccountNo"] = "1231000011", ["ToAccountNo"] = "1234000013", ["Amount"] = 1000m, ["Fee"] = 0m, ["Date"] = "2026-12-10T09:00:00" });
+            Store.Save();
+            phone.SignIn();
+            Menu("7");
+            Tap("history_submenu_transfer");
+            Tap("123-4-00001-3 1,000.00 THB");
+            Tap("RepeatButton");
+            Tap("3 Months");
+            Until("TransferPage");
+            Tap("NextButton");
+            Until("transfer_label_schedule");
+            Tap("NextButton");
+            Until("TransferConfirmPage");
+            Tap("ConfirmButton");
+            Until("TransferResultPage");
+            Assert.Equal("3M", (string)Store.List("transactions").Last()["FixedDepType"]);
+        }
     }
 }

@@ -475,6 +475,7 @@ namespace BrasaRex.Views.History
                 };
 
                 bool isUserCancel = false;
+                ListOfValueEntity selectedFixedDepType = null;
                 //check fixed deposit type
                 if (this.HistoryData.TransactionType == TransactionType.TransferOwner ||
                     this.HistoryData.TransactionType == TransactionType.TransferFenlarex3rd)
@@ -523,7 +524,7 @@ namespace BrasaRex.Views.History
                                 int selectedIndex = buttonList.IndexOf(action);
                                 if (selectedIndex >= 0)
                                 {
-                                    var selectedItem = fixedDepTypeList[selectedIndex];
+                                    selectedFixedDepType = fixedDepTypeList[selectedIndex];
                                 }
                             }
                             else
@@ -541,7 +542,7 @@ namespace BrasaRex.Views.History
                         TransferResources.transfer_transfer_to_own_account, StringResources.button_back,
                         fromAccount, toAccount,
                         HistoryData.Amount.GetValueOrDefault().ToString("0.00"),
-                        new OwnAccountTransferPageCallback(),
+                        new OwnAccountTransferPageCallback() { SelectedFixedDepType = selectedFixedDepType },
                         TransferPage.TransferPageState.EnterAmount,
                         TransferPage.TransferPageState.EnterAmount);
                     transPage.ForceAllowChangeFromAccount = true;
@@ -560,7 +561,7 @@ namespace BrasaRex.Views.History
                             TransferResources.transfer_transfer_to_other_account, StringResources.button_back,
                             fromAccount, toAccount,
                             HistoryData.Amount.GetValueOrDefault().ToString("0.00"),
-                            new OtherAccountTransferPageCallback(),
+                            new OtherAccountTransferPageCallback() { SelectedFixedDepType = selectedFixedDepType },
                             TransferPage.TransferPageState.EnterAmount,
                             TransferPage.TransferPageState.EnterAmount);
                         transPage.ForceAllowChangeFromAccount = true;
