@@ -839,5 +839,29 @@ namespace BrasaRex.Tests
             Assert.True(busyWhileEmpty);
             Assert.False(((BrasaRex.Views.Favorite.BillerCatePage)phone.Top).IsIndicatorRunning);
         }
+
+        // Editing a plan's schedule: Next tells the listeners of the page's "Schedule" message once, then confirms.
+        [Fact]
+        public void MutualFundPlan_EditedSchedule_IsSentOnce()
+        {
+            SignIn("1000000001");
+            int sent = 0;
+            MessagingCenter.Subscribe<BrasaRex.Views.Transfer.TransferPage, BrasaRex.DTO.TransferScheduleModel>(this, "Schedule", (p, s) => sent++);
+            phone.Tap("grid_menu_26");
+            Wait("MutualFundNewOverviewMenu");
+            phone.Tap("grid_menu_mf80");
+            Wait("MutualFundTransactionPage");
+            phone.Tap("TabRSP");
+            phone.Until(() => phone.OnScreen("schedule_recurring_monthly, schedule_label_subrecurring 25 123-1-00001-1"));
+            phone.Tap("schedule_recurring_monthly, schedule_label_subrecurring 25 123-1-00001-1");
+            Wait("ScheduleDetailPage");
+            phone.Tap("EDIT_BT");
+            Wait("TransferPage");
+            phone.Type("date #1", DateTime.Today.AddDays(8).ToString("yyyy-MM-dd"));
+            phone.Type("date #2", DateTime.Today.AddMonths(6).ToString("yyyy-MM-dd"));
+            phone.Tap("NewWealthNextButton");
+            Wait("MutualFundConfirm");
+            Assert.Equal(1, sent);
+        }
     }
 }

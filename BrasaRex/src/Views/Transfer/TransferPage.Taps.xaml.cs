@@ -272,7 +272,7 @@ namespace BrasaRex.Views.Transfer
 
                     // After the modal is popped, execution goes on, so the state change and
                     // OnPreviewConfirmed below still run.
-                    if (isScheduleEdit == true)
+                    else if (isScheduleEdit == true)
                     {
                         if (Schedule.RecurringType == DTO.RecurringType.Now)
                         {
