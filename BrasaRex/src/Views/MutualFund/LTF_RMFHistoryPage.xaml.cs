@@ -95,164 +95,171 @@ namespace BrasaRex.Views.MutualFund
             {
                 // All work, including the network call, runs inside the main-thread callback so
                 // the waiting sign and labels can be touched directly. Exceptions thrown after the
-                // first await escape this callback, not the surrounding try, and in that case
-                // RemoveWaitingSign is never reached.
+                // first await do not reach the surrounding try, so the callback catches them
+                // itself and still removes the waiting sign.
                 Device.BeginInvokeOnMainThread(async () =>
                 {
                     FullWaitingSign.ShowWaitingSign(this);
-                    var fundList = await connection.ListLTFRMFHistorySubscriptByYear1(MFAccount.AccNo, year);
-                    if (fundList != null && fundList.FundStatement != null && fundList.FundStatement.Count > 0)
+                    try
                     {
-                        LblNoDataTab2.IsVisible = false;
-                        ListDataTab2.IsVisible = true;
-                        List<MutualFundStatementListModel> statementList = new List<MutualFundStatementListModel>();
-                        // FundGroupCode is trimmed before it is compared with the enum names, so
-                        // padded values from the source still match; a null FundGroupCode throws.
-                        var Ltfstamentent = fundList.FundStatement.Where(x => x.FundGroupCode.Trim() == FundGroupCode.LTF.ToString()).ToList();
-                        var Rmfstamentent = fundList.FundStatement.Where(x => x.FundGroupCode.Trim() == FundGroupCode.RMF.ToString()).ToList();
-                        var SsfStamentEntity = fundList.FundStatement.Where(x => x.FundGroupCode.Trim() == FundGroupCode.SSF.ToString()).ToList();
-                        var SsfxStamentEntity = fundList.FundStatement.Where(x => x.FundGroupCode.Trim() == FundGroupCode.SSFX.ToString()).ToList();
-                        decimal subLTFAmt = default(decimal);
-                        decimal subRMFAmt = default(decimal);
-                        decimal subSSFAmt = default(decimal);
-                        decimal subSSFXAmt = default(decimal);
-                        decimal subLTFAmtSummary = default(decimal);
-                        decimal subRMFAmtSummary = default(decimal);
-                        decimal subSSFAmtSummary = default(decimal);
-                        decimal subSSFXAmtSummary = default(decimal);
-                        foreach (var item in Ltfstamentent)
+                        var fundList = await connection.ListLTFRMFHistorySubscriptByYear1(MFAccount.AccNo, year);
+                        if (fundList != null && fundList.FundStatement != null && fundList.FundStatement.Count > 0)
                         {
-                            // A null Amount adds nothing, so a null after [100, 200] leaves 300.
-                            if (item.Amount != null)
+                            LblNoDataTab2.IsVisible = false;
+                            ListDataTab2.IsVisible = true;
+                            List<MutualFundStatementListModel> statementList = new List<MutualFundStatementListModel>();
+                            // FundGroupCode is trimmed before it is compared with the enum names, so
+                            // padded values from the source still match; a null FundGroupCode throws and
+                            // ends in the catch below, leaving the list as it was.
+                            var Ltfstamentent = fundList.FundStatement.Where(x => x.FundGroupCode.Trim() == FundGroupCode.LTF.ToString()).ToList();
+                            var Rmfstamentent = fundList.FundStatement.Where(x => x.FundGroupCode.Trim() == FundGroupCode.RMF.ToString()).ToList();
+                            var SsfStamentEntity = fundList.FundStatement.Where(x => x.FundGroupCode.Trim() == FundGroupCode.SSF.ToString()).ToList();
+                            var SsfxStamentEntity = fundList.FundStatement.Where(x => x.FundGroupCode.Trim() == FundGroupCode.SSFX.ToString()).ToList();
+                            decimal subLTFAmt = default(decimal);
+                            decimal subRMFAmt = default(decimal);
+                            decimal subSSFAmt = default(decimal);
+                            decimal subSSFXAmt = default(decimal);
+                            decimal subLTFAmtSummary = default(decimal);
+                            decimal subRMFAmtSummary = default(decimal);
+                            decimal subSSFAmtSummary = default(decimal);
+                            decimal subSSFXAmtSummary = default(decimal);
+                            foreach (var item in Ltfstamentent)
                             {
-                                subLTFAmt = Convert.ToDecimal(item.Amount);
-                                subLTFAmtSummary += subLTFAmt;
+                                // A null Amount adds nothing, so a null after [100, 200] leaves 300.
+                                if (item.Amount != null)
+                                {
+                                    subLTFAmt = Convert.ToDecimal(item.Amount);
+                                    subLTFAmtSummary += subLTFAmt;
+                                }
+                                else
+                                {
+                                    subLTFAmt = default(decimal);
+                                }
+                            }
+                            foreach (var item in Rmfstamentent)
+                            {
+                                if (item.Amount != null)
+                                {
+                                    subRMFAmt = Convert.ToDecimal(item.Amount);
+                                    subRMFAmtSummary += subRMFAmt;
+                                }
+                                else
+                                {
+                                    subRMFAmt = default(decimal);
+                                }
+                            }
+                            foreach (var item in SsfStamentEntity)
+                            {
+                                if (item.Amount != null)
+                                {
+                                    subSSFAmt = Convert.ToDecimal(item.Amount);
+                                    subSSFAmtSummary += subSSFAmt;
+                                }
+                                else
+                                {
+                                    subSSFAmt = default(decimal);
+                                }
+                            }
+                            foreach (var item in SsfxStamentEntity)
+                            {
+                                if (item.Amount != null)
+                                {
+                                    subSSFXAmt = Convert.ToDecimal(item.Amount);
+                                    subSSFXAmtSummary += subSSFXAmt;
+                                }
+                                else
+                                {
+                                    subSSFXAmt = default(decimal);
+                                }
+                            }
+
+                            // Years before StartNoSellbyLTFYear show LTF and RMF groups. From that
+                            // year on, LTF is replaced by SSF, SSFX and RMF. For example, 2019 shows
+                            // LTF and 2020 shows SSF.
+                            if(year < StartNoSellbyLTFYear)
+                            {
+                                var ltffunds = Ltfstamentent.Select(c => c.FundCode.Trim()).Distinct().ToList();
+                                AddMutualFundStatementListModel(fundList, ltffunds, statementList);
+                                // This appends the total as an extra string after the codes have
+                                // already been used for grouping, so it adds no group to the list.
+                                ltffunds.Add(subLTFAmtSummary.ToString());
+                                summaryLTF.Text = string.Format("{0:N2}", subLTFAmtSummary);
+
+
+                                var rmffunds = Rmfstamentent.Select(c => c.FundCode.Trim()).Distinct().ToList();
+                                AddMutualFundStatementListModel(fundList, rmffunds, statementList);
+                                summaryRMF.Text = string.Format("{0:N2}", subRMFAmtSummary);
+
+                                // Every detail row is hidden first so that rows left visible from an
+                                // earlier year do not stay on screen for a year that uses other
+                                // groups.
+                                ssf_detail.IsVisible = false;
+                                ssfx_detail.IsVisible = false;
+                                ltf_detail.IsVisible = false;
+                                rmf_detail.IsVisible = false;
+                                // summaryLTF.Text was just set from a format string, so it is never
+                                // empty at this point and the detail row always shows, even when the
+                                // total is 0.00.
+                                if (!summaryLTF.Text.IsNullOrEmpty())
+                                {
+                                    ltf_detail.IsVisible = true;
+                                    summaryLTF.IsVisible = true;
+                                }
+                                if (!summaryRMF.Text.IsNullOrEmpty())
+                                {
+                                    rmf_detail.IsVisible = true;
+                                    summaryRMF.IsVisible = true;
+                                }
                             }
                             else
                             {
-                                subLTFAmt = default(decimal);
-                            }
-                        }
-                        foreach (var item in Rmfstamentent)
-                        {
-                            if (item.Amount != null)
-                            {
-                                subRMFAmt = Convert.ToDecimal(item.Amount);
-                                subRMFAmtSummary += subRMFAmt;
-                            }
-                            else
-                            {
-                                subRMFAmt = default(decimal);
-                            }
-                        }
-                        foreach (var item in SsfStamentEntity)
-                        {
-                            if (item.Amount != null)
-                            {
-                                subSSFAmt = Convert.ToDecimal(item.Amount);
-                                subSSFAmtSummary += subSSFAmt;
-                            }
-                            else
-                            {
-                                subSSFAmt = default(decimal);
-                            }
-                        }
-                        foreach (var item in SsfxStamentEntity)
-                        {
-                            if (item.Amount != null)
-                            {
-                                subSSFXAmt = Convert.ToDecimal(item.Amount);
-                                subSSFXAmtSummary += subSSFXAmt;
-                            }
-                            else
-                            {
-                                subSSFXAmt = default(decimal);
-                            }
-                        }
-
-                        // Years before StartNoSellbyLTFYear show LTF and RMF groups. From that
-                        // year on, LTF is replaced by SSF, SSFX and RMF. For example, 2019 shows
-                        // LTF and 2020 shows SSF.
-                        if(year < StartNoSellbyLTFYear)
-                        {
-                            var ltffunds = Ltfstamentent.Select(c => c.FundCode.Trim()).Distinct().ToList();
-                            AddMutualFundStatementListModel(fundList, ltffunds, statementList);
-                            // This appends the total as an extra string after the codes have
-                            // already been used for grouping, so it adds no group to the list.
-                            ltffunds.Add(subLTFAmtSummary.ToString());
-                            summaryLTF.Text = string.Format("{0:N2}", subLTFAmtSummary);
+                                var ssffunds = SsfStamentEntity.Select(c => c.FundCode.Trim()).Distinct().ToList();
+                                AddMutualFundStatementListModel(fundList, ssffunds, statementList);
+                                ssffunds.Add(subSSFAmtSummary.ToString());
+                                summarySSF.Text = string.Format("{0:N2}", subSSFAmtSummary);
 
 
-                            var rmffunds = Rmfstamentent.Select(c => c.FundCode.Trim()).Distinct().ToList();
-                            AddMutualFundStatementListModel(fundList, rmffunds, statementList);
-                            summaryRMF.Text = string.Format("{0:N2}", subRMFAmtSummary);
+                                var ssfxfunds = SsfxStamentEntity.Select(c => c.FundCode.Trim()).Distinct().ToList();
+                                AddMutualFundStatementListModel(fundList, ssfxfunds, statementList);
+                                summarySSFX.Text = string.Format("{0:N2}", subSSFXAmtSummary);
 
-                            // Every detail row is hidden first so that rows left visible from an
-                            // earlier year do not stay on screen for a year that uses other
-                            // groups.
-                            ssf_detail.IsVisible = false;
-                            ssfx_detail.IsVisible = false;
-                            ltf_detail.IsVisible = false;
-                            rmf_detail.IsVisible = false;
-                            // summaryLTF.Text was just set from a format string, so it is never
-                            // empty at this point and the detail row always shows, even when the
-                            // total is 0.00.
-                            if (!summaryLTF.Text.IsNullOrEmpty())
-                            {
-                                ltf_detail.IsVisible = true;
-                                summaryLTF.IsVisible = true;
+
+                                var rmffunds = Rmfstamentent.Select(c => c.FundCode.Trim()).Distinct().ToList();
+                                AddMutualFundStatementListModel(fundList, rmffunds, statementList);
+                                summaryRMF.Text = string.Format("{0:N2}", subRMFAmtSummary);
+
+                                ltf_detail.IsVisible = false;
+                                ssf_detail.IsVisible = false;
+                                ssfx_detail.IsVisible = false;
+                                rmf_detail.IsVisible = false;
+                                if (!summarySSF.Text.IsNullOrEmpty())
+                                {
+                                    ssf_detail.IsVisible = true;
+                                    summarySSF.IsVisible = true;
+                                }
+                                if (!summarySSFX.Text.IsNullOrEmpty())
+                                {
+                                    ssfx_detail.IsVisible = true;
+                                    summarySSFX.IsVisible = true;
+                                }
+                                if (!summaryRMF.Text.IsNullOrEmpty())
+                                {
+                                    rmf_detail.IsVisible = true;
+                                    summaryRMF.IsVisible = true;
+                                }
                             }
-                            if (!summaryRMF.Text.IsNullOrEmpty())
-                            {
-                                rmf_detail.IsVisible = true;
-                                summaryRMF.IsVisible = true;
-                            }
+                            // Groups appear in the order they were added (LTF then RMF, or SSF, SSFX
+                            // then RMF), not sorted across categories.
+                            ListDataTab2.ItemsSource = statementList;
                         }
                         else
                         {
-                            var ssffunds = SsfStamentEntity.Select(c => c.FundCode.Trim()).Distinct().ToList();
-                            AddMutualFundStatementListModel(fundList, ssffunds, statementList);
-                            ssffunds.Add(subSSFAmtSummary.ToString());
-                            summarySSF.Text = string.Format("{0:N2}", subSSFAmtSummary);
-
-
-                            var ssfxfunds = SsfxStamentEntity.Select(c => c.FundCode.Trim()).Distinct().ToList();
-                            AddMutualFundStatementListModel(fundList, ssfxfunds, statementList);
-                            summarySSFX.Text = string.Format("{0:N2}", subSSFXAmtSummary);
-
-
-                            var rmffunds = Rmfstamentent.Select(c => c.FundCode.Trim()).Distinct().ToList();
-                            AddMutualFundStatementListModel(fundList, rmffunds, statementList);
-                            summaryRMF.Text = string.Format("{0:N2}", subRMFAmtSummary);
-
-                            ltf_detail.IsVisible = false;
-                            ssf_detail.IsVisible = false;
-                            ssfx_detail.IsVisible = false;
-                            rmf_detail.IsVisible = false;
-                            if (!summarySSF.Text.IsNullOrEmpty())
-                            {
-                                ssf_detail.IsVisible = true;
-                                summarySSF.IsVisible = true;
-                            }
-                            if (!summarySSFX.Text.IsNullOrEmpty())
-                            {
-                                ssfx_detail.IsVisible = true;
-                                summarySSFX.IsVisible = true;
-                            }
-                            if (!summaryRMF.Text.IsNullOrEmpty())
-                            {
-                                rmf_detail.IsVisible = true;
-                                summaryRMF.IsVisible = true;
-                            }
+                            LblNoDataTab2.IsVisible = true;
+                            ListDataTab2.IsVisible = false;
                         }
-                        // Groups appear in the order they were added (LTF then RMF, or SSF, SSFX
-                        // then RMF), not sorted across categories.
-                        ListDataTab2.ItemsSource = statementList;
                     }
-                    else
+                    catch (System.Exception)
                     {
-                        LblNoDataTab2.IsVisible = true;
-                        ListDataTab2.IsVisible = false;
                     }
                     FullWaitingSign.RemoveWaitingSign(this);
                 });
