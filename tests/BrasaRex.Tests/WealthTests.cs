@@ -863,5 +863,28 @@ namespace BrasaRex.Tests
             Wait("MutualFundConfirm");
             Assert.Equal(1, sent);
         }
+
+        // The tax-saving funds page fills its unit holder list (bound to a list view) on the main thread.
+        [Fact]
+        public void TaxSavingFunds_TheUnitHolderList_IsFilledOnTheMainThread()
+        {
+            SignIn("1000000001");
+            phone.Tap("grid_menu_26");
+            Wait("MutualFundNewOverviewMenu");
+            var threads = new System.Collections.Generic.List<int>();
+            Application.Current.DescendantAdded += (s, e) =>
+            {
+                if (e.Element is ListView list)
+                    list.PropertyChanged += (l, a) =>
+                    {
+                        if (a.PropertyName == "ItemsSource" && list.ItemsSource is System.Collections.Generic.IEnumerable<BrasaRex.DTO.AccountEntity>)
+                            threads.Add(Environment.CurrentManagedThreadId);
+                    };
+            };
+            phone.Tap("grid_menu_mf82");
+            Wait("MutualFundSSFRMFLTFPage");
+            phone.Until(() => threads.Count > 0);
+            Assert.All(threads, t => Assert.Equal(Environment.CurrentManagedThreadId, t));
+        }
     }
 }

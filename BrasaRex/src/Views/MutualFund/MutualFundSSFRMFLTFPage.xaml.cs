@@ -248,7 +248,7 @@ namespace BrasaRex.Views.MutualFund
 
             ContentLayout.Children.Add(layout, new Rectangle(0, 0, 1, 1), AbsoluteLayoutFlags.All);
 
-            // Loading runs on a thread-pool thread and sets ItemsSource from there.
+            // Loading runs on a thread-pool thread and sets ItemsSource on the main thread.
             Task.Run(() => Loading());
         }
 
@@ -351,7 +351,9 @@ namespace BrasaRex.Views.MutualFund
         {
             var list = await PrinoMex.Current.Connection.ListAccountInquiryByAccType((int)AccountType.UT);
 
-            UnitHoderListView.ItemsSource = list.Account.OrderBy(s => s.AccNo);
+            // The list view is touched on the main thread only; a failed call lists nothing.
+            if (list != null && list.Account != null)
+                Device.BeginInvokeOnMainThread(() => UnitHoderListView.ItemsSource = list.Account.OrderBy(s => s.AccNo));
         }
 
         public void ReloadData()
