@@ -1111,8 +1111,9 @@ namespace BrasaRex.Gateway
             return start <= end ? now >= start && now <= end : now >= start || now <= end;
         }
 
-        // In the order of .NET's DayOfWeek, whose number the app reads as the list item's Order.
-        static readonly string[] WeekDays = { "Sunday", "Monday", "Tuesday", "Wednesday", "Thursday", "Friday", "Saturday" };
+        // Monday to Sunday, numbered from 1 (Order and ListOfValueID): the app takes Order 0 for no day chosen and the
+        // picker's index for Order - 1.
+        static readonly string[] WeekDays = { "Monday", "Tuesday", "Wednesday", "Thursday", "Friday", "Saturday", "Sunday" };
 
         /// <summary>The RSP master data: days of the month (m), days of the week (w), credit card payment (c), downtime (d).</summary>
         [Route("/MF.Service/service/RSPMutualFund/GetMasterData")]
@@ -1120,7 +1121,7 @@ namespace BrasaRex.Gateway
         {
             _ = call.Customer;
             var month = new JArray(Enumerable.Range(1, 28).Select(d => new JObject { ["ListOfValueID"] = d.ToString(), ["Order"] = d, ["ValueNameEN"] = d.ToString(), ["ValueNameTH"] = d.ToString() }));
-            var week = new JArray(WeekDays.Select((d, i) => new JObject { ["ListOfValueID"] = i.ToString(), ["Order"] = i, ["ValueNameEN"] = d, ["ValueNameTH"] = d }));
+            var week = new JArray(WeekDays.Select((d, i) => new JObject { ["ListOfValueID"] = (i + 1).ToString(), ["Order"] = i + 1, ["ValueNameEN"] = d, ["ValueNameTH"] = d }));
             string allowCard = (string)call.Bank.Data["rspSettings"]?["AllowCreditCard"] ?? "N";
             return new JObject
             {
