@@ -886,5 +886,31 @@ namespace BrasaRex.Tests
             phone.Until(() => threads.Count > 0);
             Assert.All(threads, t => Assert.Equal(Environment.CurrentManagedThreadId, t));
         }
+
+        // A weekly plan on Sunday, from a Friday to the Sunday after: the week's Order 7 is tested as Sunday.
+        [Fact]
+        public void MutualFundPlan_AWeeklySaleOnSunday_OverAFridayToSunday_IsAccepted()
+        {
+            DateTime start = DateTime.Today.AddDays(20);
+            while (start.DayOfWeek != DayOfWeek.Friday) start = start.AddDays(1);
+            SignIn("1000000001");
+            phone.Tap("grid_menu_26");
+            Wait("MutualFundNewOverviewMenu");
+            phone.Tap("grid_menu_mf80");
+            Wait("MutualFundTransactionPage");
+            phone.Tap("TabSell");
+            phone.Until(() => phone.OnScreen("BRX-FI"));
+            ThroughTheDisclaimer("BRX-FI");
+            Wait("MutualFundRedemptionBy");
+            phone.Tap("(area)");
+            phone.Host.Pick("RecurringPicker", Phone.Res("TransferResources", "schedule_recurring_weekly"));
+            phone.Host.Pick("WeeklyDatePicker", "Sunday");
+            phone.Type("StartPicker", start.ToString("yyyy-MM-dd"));
+            phone.Type("EndPicker", start.AddDays(2).ToString("yyyy-MM-dd"));
+            phone.Host.Pick("PickerRedemptionBy.ctrPicker", Phone.Res("MutualFundResources", "RedemChoice_UnitsAmount"));
+            phone.Type("EntryNumber.txtBoxData", "10");
+            phone.Tap("BtnNext");
+            Wait("MutualFundConfirm");
+        }
     }
 }

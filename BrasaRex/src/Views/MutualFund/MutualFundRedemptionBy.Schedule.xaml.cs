@@ -593,9 +593,9 @@ namespace BrasaRex.Views.MutualFund
                     }
                     else
                     {
-                        // This casts WeeklyDate directly to DayOfWeek, where 0 is Sunday. It
-                        // assumes the week list's Order values follow that numbering.
-                        var selectedDay = (DayOfWeek)Schedule.WeeklyDate;
+                        // The week list's Orders run 1 (Monday) to 7 (Sunday); % 7 turns them
+                        // into DayOfWeek, where 0 is Sunday.
+                        var selectedDay = (DayOfWeek)(Schedule.WeeklyDate % 7);
 
                         var date = Enumerable.Range(0, (Schedule.EndDate.Subtract(Schedule.StartDate).Days + 1))
                                   .Select(d => Schedule.StartDate.AddDays(d))

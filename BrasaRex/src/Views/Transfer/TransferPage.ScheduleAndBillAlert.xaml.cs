@@ -369,9 +369,9 @@ namespace BrasaRex.Views.Transfer
 					}
 					else
 					{
-						// The Order stored in WeeklyDate is used directly as a DayOfWeek value,
-						// where Sunday is 0.
-						DayOfWeek dayOfWeek = (DayOfWeek)Schedule.WeeklyDate;
+						// The Order stored in WeeklyDate runs 1 (Monday) to 7 (Sunday); % 7 turns
+						// it into a DayOfWeek value, where Sunday is 0.
+						DayOfWeek dayOfWeek = (DayOfWeek)(Schedule.WeeklyDate % 7);
 
 						// Adding 1 includes the end date itself. If the end date is before the
 						// start, the negative count throws, and the catch returns false.

@@ -433,10 +433,9 @@ namespace BrasaRex.Views.Transfer
                     }
                     else
                     {
-                        // WeeklyDate is cast straight to DayOfWeek, where 0 is Sunday and 6 is
-                        // Saturday. The week list's Order values are taken to follow that
-                        // numbering.
-                        DayOfWeek selectedDay = (DayOfWeek)Schedule.WeeklyDate;
+                        // The week list's Orders run 1 (Monday) to 7 (Sunday); % 7 turns them
+                        // into DayOfWeek, where 0 is Sunday and 6 is Saturday.
+                        DayOfWeek selectedDay = (DayOfWeek)(Schedule.WeeklyDate % 7);
                         // Days + 1 makes the range include both ends. For example, Monday the 3rd
                         // to Wednesday the 5th gives 2 + 1 = 3 dates to check.
                         var result = Enumerable.Range(0, Schedule.EndDate.Subtract(Schedule.StartDate).Days + 1)
