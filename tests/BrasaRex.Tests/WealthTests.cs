@@ -38,15 +38,25 @@ namespace BrasaRex.Tests
 
         void Wait(string pageName, int ms = 20000) => phone.Until(() => phone.Top.GetType().Name == pageName, ms);
 
-        // Customer 1's mutual fund transactions, on the switch tab's holdings.
-        void OpenSwitchTab()
+        // Customer 1's mutual fund transactions, on one of the page's tabs (TabSell, TabSwitch, TabRSP).
+        void OpenTransactionsTab(string tab)
         {
             SignIn("1000000001");
             phone.Tap("grid_menu_26");
             Wait("MutualFundNewOverviewMenu");
             phone.Tap("grid_menu_mf80");
             Wait("MutualFundTransactionPage");
-            phone.Tap("TabSwitch");
+            phone.Tap(tab);
+        }
+
+        // Customer 1's BRX-FI units, through the disclaimer to the redemption page's recurring plan panel.
+        void OpenTheSalePlan()
+        {
+            OpenTransactionsTab("TabSell");
+            phone.Until(() => phone.OnScreen("BRX-FI"));
+            ThroughTheDisclaimer("BRX-FI");
+            Wait("MutualFundRedemptionBy");
+            phone.Tap("(area)");   // the recurring plan's panel
         }
 
         // From a fund's row, through its detail and the disclaimer, on from the transfer page.
@@ -131,7 +141,7 @@ namespace BrasaRex.Tests
         [Fact]
         public void MutualFund_SwitchOfUnits_FromTheSwitchTabsHoldings_MovesTheUnitsAtBothNavs()
         {
-            OpenSwitchTab();
+            OpenTransactionsTab("TabSwitch");
             phone.Until(() => phone.OnScreen("BRX-EQ"));   // the holdings, not every fund
             Assert.False(phone.OnScreen("BRX-MIX"));
             OpenSwitchFrom("BRX-FI");
@@ -162,7 +172,7 @@ namespace BrasaRex.Tests
             fund["AssetCompany"] = "SOLAM";
             ((JArray)Store["funds"]).Add(fund);
             ((JArray)Store["fundHoldings"]).Add(new JObject { ["AccountNo"] = "7000000011", ["FundCode"] = "SOL-FI", ["Units"] = 500m, ["Cost"] = 5000m });
-            OpenSwitchTab();
+            OpenTransactionsTab("TabSwitch");
             phone.Until(() => phone.OnScreen("SOL-FI"));
             OpenSwitchFrom("SOL-FI");
 
@@ -173,7 +183,7 @@ namespace BrasaRex.Tests
         [Fact]
         public void MutualFund_SwitchOfUnits_ASecondDotTypedInTheUnits_TurnsNextOff()
         {
-            OpenSwitchTab();
+            OpenTransactionsTab("TabSwitch");
             phone.Until(() => phone.OnScreen("BRX-EQ"));
             OpenSwitchFrom("BRX-FI");
             phone.Until(() => phone.OnScreen("Mixed Fund"));
@@ -194,16 +204,7 @@ namespace BrasaRex.Tests
         public void MutualFundPlan_AMonthlySaleOfUnits_RunsBetweenTheDatesPicked()
         {
             DateTime start = DateTime.Today.AddDays(20), end = start.AddMonths(6);
-            SignIn("1000000001");
-            phone.Tap("grid_menu_26");
-            Wait("MutualFundNewOverviewMenu");
-            phone.Tap("grid_menu_mf80");
-            Wait("MutualFundTransactionPage");
-            phone.Tap("TabSell");
-            phone.Until(() => phone.OnScreen("BRX-FI"));
-            ThroughTheDisclaimer("BRX-FI");
-            Wait("MutualFundRedemptionBy");
-            phone.Tap("(area)");   // the recurring plan's panel
+            OpenTheSalePlan();
             phone.Host.Pick("RecurringPicker", Phone.Res("TransferResources", "schedule_recurring_monthly"));
             phone.Host.Pick("MonthlyDatePicker", "10");
             phone.Type("StartPicker", start.ToString("yyyy-MM-dd"));
@@ -769,7 +770,8 @@ namespace BrasaRex.Tests
             Assert.Empty(Store["applications"]);
         }
 
-        // The auto-debit's biller categories are bound to the category page's list view: they come on the main thread.
+        // The auto-debit's biller categories are bound to the category page's list view: they come on the main thread,
+        // and the page's busy sign stays on from its opening until they have come.
         [Fact]
         public void AutoDebit_BillerCategories_AreListedOnTheMainThread()
         {
@@ -780,16 +782,22 @@ namespace BrasaRex.Tests
             Wait("TransferPage");
             phone.Tap("Savings 50,000.00 THB 123-1-00001-1");
             var threads = new System.Collections.Generic.List<int>();
+            bool? busyWhileEmpty = null;
             Application.Current.ModalPushing += (s, e) =>
             {
                 if ((e.Modal as NavigationPage)?.CurrentPage is BrasaRex.Views.Favorite.BillerCatePage page)
+                {
+                    busyWhileEmpty = page.IsIndicatorRunning && page.BillerCategory_Contents.Count == 0;
                     page.BillerCategory_Contents.CollectionChanged += (c, a) => threads.Add(Environment.CurrentManagedThreadId);
+                }
             };
             phone.Tap("apply_autopay_please_select");
             Wait("BillerCatePage");
             phone.Until(() => phone.OnScreen("Utilities"));
             Assert.NotEmpty(threads);
             Assert.All(threads, t => Assert.Equal(Environment.CurrentManagedThreadId, t));
+            Assert.True(busyWhileEmpty);
+            Assert.False(((BrasaRex.Views.Favorite.BillerCatePage)phone.Top).IsIndicatorRunning);
         }
 
         [Fact]
@@ -817,41 +825,13 @@ namespace BrasaRex.Tests
             Assert.Equal("0811111111", (string)application["MobileNo"]);
         }
 
-        // The category page's busy sign stays on from its opening until its categories have come.
-        [Fact]
-        public void AutoDebit_BillerCategories_BusyUntilListed()
-        {
-            OpenMenu("1000000001", "grid_menu_19");
-            Wait("TermandConditionsPage");
-            phone.Host.Scroll();
-            phone.Tap("AgreeButton");
-            Wait("TransferPage");
-            phone.Tap("Savings 50,000.00 THB 123-1-00001-1");
-            bool? busyWhileEmpty = null;
-            Application.Current.ModalPushing += (s, e) =>
-            {
-                if ((e.Modal as NavigationPage)?.CurrentPage is BrasaRex.Views.Favorite.BillerCatePage page)
-                    busyWhileEmpty = page.IsIndicatorRunning && page.BillerCategory_Contents.Count == 0;
-            };
-            phone.Tap("apply_autopay_please_select");
-            Wait("BillerCatePage");
-            phone.Until(() => phone.OnScreen("Utilities"));
-            Assert.True(busyWhileEmpty);
-            Assert.False(((BrasaRex.Views.Favorite.BillerCatePage)phone.Top).IsIndicatorRunning);
-        }
-
         // Editing a plan's schedule: Next tells the listeners of the page's "Schedule" message once, then confirms.
         [Fact]
         public void MutualFundPlan_EditedSchedule_IsSentOnce()
         {
-            SignIn("1000000001");
+            OpenTransactionsTab("TabRSP");
             int sent = 0;
             MessagingCenter.Subscribe<BrasaRex.Views.Transfer.TransferPage, BrasaRex.DTO.TransferScheduleModel>(this, "Schedule", (p, s) => sent++);
-            phone.Tap("grid_menu_26");
-            Wait("MutualFundNewOverviewMenu");
-            phone.Tap("grid_menu_mf80");
-            Wait("MutualFundTransactionPage");
-            phone.Tap("TabRSP");
             phone.Until(() => phone.OnScreen("schedule_recurring_monthly, schedule_label_subrecurring 25 123-1-00001-1"));
             phone.Tap("schedule_recurring_monthly, schedule_label_subrecurring 25 123-1-00001-1");
             Wait("ScheduleDetailPage");
@@ -893,16 +873,7 @@ namespace BrasaRex.Tests
         {
             DateTime start = DateTime.Today.AddDays(20);
             while (start.DayOfWeek != DayOfWeek.Friday) start = start.AddDays(1);
-            SignIn("1000000001");
-            phone.Tap("grid_menu_26");
-            Wait("MutualFundNewOverviewMenu");
-            phone.Tap("grid_menu_mf80");
-            Wait("MutualFundTransactionPage");
-            phone.Tap("TabSell");
-            phone.Until(() => phone.OnScreen("BRX-FI"));
-            ThroughTheDisclaimer("BRX-FI");
-            Wait("MutualFundRedemptionBy");
-            phone.Tap("(area)");
+            OpenTheSalePlan();
             phone.Host.Pick("RecurringPicker", Phone.Res("TransferResources", "schedule_recurring_weekly"));
             phone.Host.Pick("WeeklyDatePicker", "Sunday");
             phone.Type("StartPicker", start.ToString("yyyy-MM-dd"));
